@@ -1,0 +1,374 @@
+using Newtonsoft.Json.Linq;
+using System;
+using System.ComponentModel;
+using System.IO;
+using ZenviNia.Structure;
+using ZenviNia.Structure.SAP;
+using ZenviNia.GH.Structure;
+using ZenviNia.SolviFen;
+using System.Windows.Forms;
+using Rhino.Geometry;
+using System.Drawing;
+
+namespace ZenviNia.Forms
+{   /// <summary>Control to display and specify <see cref="ZenviNia.Structure.SAP.SAPSolverOptions.Nature"/></summary>
+    public class SolverNatureUI : SSIenumUI
+    {
+        /// <summary>Initalises a new instance of the <see cref="SolverNatureUI"/> class </summary>
+        public SolverNatureUI() { asa.DataSource = Enum.GetNames(typeof(SAPSolverOptions.Nature)); asa.SelectedIndex = 0; }
+        /// <summary>
+        /// The selected name is parsed back into the enum, so a Nature value is found by its name,
+        /// while Set selects by the numeric value and so needs the values to run 0, 1, 2… in
+        /// declaration order.
+        /// </summary>
+        internal SAPSolverOptions.Nature Value() { return (SAPSolverOptions.Nature)Enum.Parse(typeof(SAPSolverOptions.Nature), asa.SelectedItem.ToString()); }
+        internal void Set(SAPSolverOptions.Nature value) { asa.SelectedIndex = (int)value; }
+    }
+    /// <summary>Control to display and specify <see cref="ZenviNia.Structure.SAP.SAPSolverOptions.Process"/></summary>
+    public class SolverProcessUI : SSIenumUI
+    {
+        /// <summary>Initalises a new instance of the <see cref="SolverProcessUI"/> class </summary>
+        public SolverProcessUI() { asa.DataSource = Enum.GetNames(typeof(SAPSolverOptions.Process)); asa.SelectedIndex = 0; }
+        /// <summary>
+        /// Parsed by name like SolverNatureUI; 'new' hides the base Value. Set selects by numeric
+        /// value, so Process values must match their list positions.
+        /// </summary>
+        internal new SAPSolverOptions.Process Value() { return (SAPSolverOptions.Process)Enum.Parse(typeof(SAPSolverOptions.Process), asa.SelectedItem.ToString()); }
+        internal void Set(SAPSolverOptions.Process value) { asa.SelectedIndex = (int)value; }
+    }
+    /// <summary>Control to display and specify <see cref="ZenviNia.Structure.Units.Area"/></summary>
+    public class AreaUnitUI : SSIenumUI
+    {
+        /// <summary>Initalises a new instance of the <see cref="AreaUnitUI"/> class </summary>
+        public AreaUnitUI() { asa.DataSource = Enum.GetNames(typeof(Units.Area)); asa.SelectedIndex = 0; }
+        /// <summary>
+        /// Unlike the other two controls, this casts the list position straight to the enum, so
+        /// Units.Area values must run 0, 1, 2… in the order Enum.GetNames returns them.
+        /// </summary>
+        internal Units.Area Value() { return (Units.Area)asa.SelectedIndex; }
+        internal void Set(Units.Area value) { asa.SelectedIndex = (int)value; }
+    }
+    /// <summary>Control to display and specify <see cref="ZenviNia.Structure.StructNodeRestraint"/></summary>
+    public class NodeRestraintUI : UserControl
+    {
+        private global::System.ComponentModel.IContainer components = null;
+        private CheckBox enableXTrans;
+        private CheckBox enableYTrans;
+        private CheckBox enableZTrans;
+        private CheckBox enableXRot;
+        private CheckBox enableYRot;
+        private CheckBox enableZRot;
+        internal GH_NodeRestraint m_data = new GH_NodeRestraint();
+        /// <summary>Initalises a new instance of the <see cref="NodeRestraintUI"/> class</summary>
+        public NodeRestraintUI() 
+        { 
+            InitializeComponent(); 
+        }
+        internal GH_NodeRestraint Value() { return m_data; }
+        internal void Set(GH_NodeRestraint value)
+        {
+            // Stores a new GH_NodeRestraint built from value, not the passed instance itself.
+            m_data = new GH_NodeRestraint(value);
+            // Each Checked assignment can raise CheckedChanged, whose handler rebuilds
+            // m_data.Value from m_data plus that box. Because m_data already holds the incoming
+            // values, each rebuild yields the same restraint.
+            enableXTrans.Checked = m_data.Value.X;
+            enableYTrans.Checked = m_data.Value.Y;
+            enableZTrans.Checked = m_data.Value.Z;
+            enableXRot.Checked = m_data.Value.XX;
+            enableYRot.Checked = m_data.Value.YY;
+            enableZRot.Checked = m_data.Value.ZZ;
+        }
+        /// <summary>
+        /// StructNodeRestraint is rebuilt whole, with arguments in the order X, Y, Z, XX, YY, ZZ.
+        /// Only the changed box's slot is taken from the control; the other five come from m_data.
+        /// </summary>
+        void valueXTransChanged(object sender, EventArgs e) { m_data.Value = new StructNodeRestraint(enableXTrans.Checked, m_data.Value.Y, m_data.Value.Z, m_data.Value.XX, m_data.Value.YY, m_data.Value.ZZ); }
+        void valueYTransChanged(object sender, EventArgs e) { m_data.Value = new StructNodeRestraint(m_data.Value.X, enableYTrans.Checked, m_data.Value.Z, m_data.Value.XX, m_data.Value.YY, m_data.Value.ZZ); }
+        void valueZTransChanged(object sender, EventArgs e) { m_data.Value = new StructNodeRestraint(m_data.Value.X, m_data.Value.Y, enableZTrans.Checked, m_data.Value.XX, m_data.Value.YY, m_data.Value.ZZ); }
+        void valueXRotChanged(object sender, EventArgs e) { m_data.Value = new StructNodeRestraint(m_data.Value.X, m_data.Value.Y, m_data.Value.Z, enableXRot.Checked, m_data.Value.YY, m_data.Value.ZZ); }
+        void valueYRotChanged(object sender, EventArgs e) { m_data.Value = new StructNodeRestraint(m_data.Value.X, m_data.Value.Y, m_data.Value.Z, m_data.Value.XX, enableYRot.Checked, m_data.Value.ZZ); }
+        void valueZRotChanged(object sender, EventArgs e) { m_data.Value = new StructNodeRestraint(m_data.Value.X, m_data.Value.Y, m_data.Value.Z, m_data.Value.XX, m_data.Value.YY, enableZRot.Checked); }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+                components.Dispose();
+            base.Dispose(disposing);
+            
+        }
+        private void InitializeComponent()
+        {
+            this.enableXTrans = new System.Windows.Forms.CheckBox();
+            this.enableYTrans = new System.Windows.Forms.CheckBox();
+            this.enableZTrans = new System.Windows.Forms.CheckBox();
+            this.enableXRot = new System.Windows.Forms.CheckBox();
+            this.enableYRot = new System.Windows.Forms.CheckBox();
+            this.enableZRot = new System.Windows.Forms.CheckBox();
+            this.SuspendLayout();
+            // 
+            // enableXTrans
+            // 
+            this.enableXTrans.AutoSize = true;
+            this.enableXTrans.Location = new System.Drawing.Point(18, 16);
+            this.enableXTrans.Name = "enableXTrans";
+            this.enableXTrans.Size = new System.Drawing.Size(78, 17);
+            this.enableXTrans.TabIndex = 0;
+            this.enableXTrans.Text = "X trans.";
+            this.enableXTrans.UseVisualStyleBackColor = true;
+            this.enableXTrans.CheckedChanged += new System.EventHandler(valueXTransChanged);
+            
+            // 
+            // enableYTrans
+            // 
+            this.enableYTrans.AutoSize = true;
+            this.enableYTrans.Location = new System.Drawing.Point(18, 37);
+            this.enableYTrans.Name = "enableYTrans";
+            this.enableYTrans.Size = new System.Drawing.Size(78, 17);
+            this.enableYTrans.TabIndex = 1;
+            this.enableYTrans.Text = "Y trans.";
+            this.enableYTrans.UseVisualStyleBackColor = true;
+            this.enableYTrans.CheckedChanged += new System.EventHandler(valueYTransChanged);
+            
+            // 
+            // enableZTrans
+            // 
+            this.enableZTrans.AutoSize = true;
+            this.enableZTrans.Location = new System.Drawing.Point(18, 60);
+            this.enableZTrans.Name = "enableZTrans";
+            this.enableZTrans.Size = new System.Drawing.Size(78, 17);
+            this.enableZTrans.TabIndex = 2;
+            this.enableZTrans.Text = "Z trans.";
+            this.enableZTrans.UseVisualStyleBackColor = true;
+            this.enableZTrans.CheckedChanged += new System.EventHandler(valueZTransChanged);
+            
+            // 
+            // enableXRot
+            // 
+            this.enableXRot.AutoSize = true;
+            this.enableXRot.Location = new System.Drawing.Point(18, 83);
+            this.enableXRot.Name = "enableXRot";
+            this.enableXRot.Size = new System.Drawing.Size(85, 17);
+            this.enableXRot.TabIndex = 3;
+            this.enableXRot.Text = "XX rotation";
+            this.enableXRot.UseVisualStyleBackColor = true;
+            this.enableXRot.CheckedChanged += new System.EventHandler(valueXRotChanged);
+            
+            // 
+            // enableYRot
+            // 
+            this.enableYRot.AutoSize = true;
+            this.enableYRot.Location = new System.Drawing.Point(18, 106);
+            this.enableYRot.Name = "enableYRot";
+            this.enableYRot.Size = new System.Drawing.Size(85, 17);
+            this.enableYRot.TabIndex = 4;
+            this.enableYRot.Text = "YY rotation";
+            this.enableYRot.UseVisualStyleBackColor = true;
+            this.enableYRot.CheckedChanged += new System.EventHandler(valueYRotChanged);
+            
+            // 
+            // enableZRot
+            // 
+            this.enableZRot.AutoSize = true;
+            this.enableZRot.Location = new System.Drawing.Point(18, 129);
+            this.enableZRot.Name = "enableZRot";
+            this.enableZRot.Size = new System.Drawing.Size(85, 17);
+            this.enableZRot.TabIndex = 5;
+            this.enableZRot.Text = "ZZ rotation";
+            this.enableZRot.UseVisualStyleBackColor = true;
+            this.enableZRot.CheckedChanged += new System.EventHandler(valueZRotChanged);
+
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.enableZRot);
+            this.Controls.Add(this.enableYRot);
+            this.Controls.Add(this.enableXRot);
+            this.Controls.Add(this.enableZTrans);
+            this.Controls.Add(this.enableYTrans);
+            this.Controls.Add(this.enableXTrans);
+            this.Name = "NodeRestraintUI";
+            this.Size = new System.Drawing.Size(113, 161);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+    }
+}
+namespace ZenviNia.GH
+{
+    /// <summary>Utility functions for ZenviNia</summary>
+    public static class ggGHBasic
+    {
+        internal static string ggSCwarn() { return "33° symbol was not caught in xml!!!"; }
+        internal static string ggSCbarCmt() { return "Create a structural bar member. This component uses 'dot' to individually select which modifiers to use. 'Modifiers' not connected to this component will be ignored."; }
+        internal static string formatAsRemarks(string[] value)
+        {
+            // Needs at least one element; an empty array throws. Example: {"A","B"} gives
+            // "<size=10>A</size><p><size=10>1: B</size>".
+            string res = ("<size=10>" + value[0]);
+            for (int ind = 1; ind < value.Length; ++ind)
+                res += ("</size><p><size=10>" + ind + ": " + value[ind]);
+            return res + "</size>";
+        }
+        internal static void AddNamedValues(Grasshopper.Kernel.Parameters.Param_Integer p, string[] values, bool noupdate) { AddNamedValues(p, values); }
+        internal static void AddNamedValues(Grasshopper.Kernel.Parameters.Param_Integer p, string[] values)
+        {
+            // The array index becomes the integer value, so values[0] is 0.
+            for (int ind = 0; ind < values.Length; ++ind)
+                p.AddNamedValue(values[ind], ind);
+        }
+        internal static string printTitle(string title) { return "<size=15>" + title + "</size>"; }
+        internal static string printText(string value) { return "<size=10>" + value + "</size>"; }
+        internal static bool isFilePath(string value, string ext, bool checkInclusion)
+        {
+            // The extension match ignores case, and ext must carry the leading dot because
+            // Path.GetExtension returns ".sdb" style text. With checkInclusion false, only the
+            // extension is tested.
+            return (string.Compare(ext, Path.GetExtension(value), true) == 0 && (!checkInclusion || Directory.Exists(value) || File.Exists(value)));
+        }
+        internal static string prepareFilePath(string value, Grasshopper.Kernel.GH_Document doc, string extension, bool checkInclusion)
+        {
+            string file = doc.FilePath;
+            // An empty value takes the document's folder and name. Example: document C:\p\model.gh
+            // with ".sdb" gives C:\p\model.sdb. An unsaved document has no path, so this throws.
+            if (string.IsNullOrEmpty(value))
+            {
+                if (string.IsNullOrEmpty(file))
+                    throw new Exception("File path could not be determined");
+                value = Path.Combine(Path.GetDirectoryName(file), Path.GetFileNameWithoutExtension(file) + extension);
+            }
+            else if (string.IsNullOrEmpty(Path.GetDirectoryName(value)))
+            {
+                if (string.IsNullOrEmpty(file))
+                    throw new Exception("File path could not be determined");
+                value = Path.Combine(Path.GetDirectoryName(file), value);
+            }
+            // The extension is added only when checkInclusion is set. Only value is lowercased
+            // before the test, so extension should be given in lowercase. Example: "run" becomes
+            // "run.sdb".
+            if(checkInclusion && !value.ToLower().EndsWith(extension))
+                value = value + extension;
+            return value;
+        }
+    }
+    /// <summary>ZenviNia priority load</summary>
+    public class ggGHAssemblyPriority : Grasshopper.Kernel.GH_AssemblyPriority
+    {
+        /// <summary>ZenviNia priority load</summary>
+        public ggGHAssemblyPriority()
+        {
+            // Set first so Instance is available even if the checks below fail.
+            Instance = this;
+
+            bool trusted = false;
+            string version = "";
+            string plugPath = typeof(ggPlugin).Assembly.Location;
+            if (File.Exists(plugPath))
+            {
+                try
+                {
+                    // Reads the Authenticode certificate of the plug-in file. An unsigned file
+                    // makes this throw, which sends control to the catch.
+                    string pk = System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromSignedFile(plugPath).GetPublicKeyString();
+                    string ggPublicKeyString = "00240000048000009400000006020000002400005253413100040000010001007BB52020241B23B9CE668AD1EFF850F8D70DAE994773B3D54B02241B49191065A73D77D561E192DAE28909D8BF542609A94518B30B1C61ABAB9387FFD956C7B7A37ED2F205BDF78F4885A6A43F1BF7098B8C9EA504191B05F971B877EC9749D7E85B10A29E42C48D838020F376098D0272A68832CE01E4E0A7EAE125CC39AD5A";
+                    // The key is compared as exact text; any difference leaves trusted false.
+                    if (string.Compare(pk, ggPublicKeyString) == 0)
+                    {
+                        trusted = true;
+                        GGRhinoUtil ru = new GGRhinoUtil(ggPlugin.mPlugin);
+                        ru.init(ref version);
+                    }
+                }
+                catch {
+                    // When the certificate read fails on macOS, the plug-in is still treated as
+                    // trusted and initialised with the plug-in instance.
+                    if (Rhino.Runtime.HostUtils.RunningOnOSX)
+                    {
+                        trusted = true;
+                        GGRhinoUtil ru = new GGRhinoUtil(ggPlugin.mPlugin);
+                        ru.init(ref version);
+                    }
+                }
+            }
+            // When not trusted, the native utilities are initialised without a plug-in, and a
+            // message is printed.
+            if (!trusted)
+            {
+                GGRhinoUtil ru = new GGRhinoUtil(null);
+                ru.init(ref version);
+                valleBex.printMessage("ZenviNia native dependencies not found" + System.Environment.NewLine + ggSupport.ticketGH + System.Environment.NewLine);
+
+                var linkProvider = new LinkProvider();
+                linkProvider.GetLink();
+            }
+
+        }
+        /// <summary>Static instance of priority instance</summary>
+        public static ggGHAssemblyPriority Instance { get; private set; }
+        internal ggRhinoAssemblyPriority m_ggRAP = new ggRhinoAssemblyPriority();
+        internal bool m_adding = false;
+        internal bool m_setup = false;
+        /// <summary>Initialisation process undertaken as part of Grasshopper loading</summary>
+        public override Grasshopper.Kernel.GH_LoadingInstruction PriorityLoad()
+        {
+            // Makes repeat calls return Proceed without registering the document handlers a second
+            // time. The flag is set before the work, so a call made after a failed attempt also
+            // returns Proceed.
+            if (m_setup)
+                return Grasshopper.Kernel.GH_LoadingInstruction.Proceed;
+            m_setup = true;
+            try
+            {
+                Grasshopper.Kernel.GH_ComponentServer ccs = Grasshopper.Instances.ComponentServer;
+                ccs.AddCategoryShortName(ggGHInfo.GGshortcut, ggGHInfo.ggName);
+                string ggshort = ggGHInfo.GGshortcut;
+                // Registers the symbol under the same short name that was just added.
+                ccs.AddCategorySymbolName(ggshort, 'A');
+
+                Grasshopper.Kernel.GH_DocumentServer dc = Grasshopper.Instances.DocumentServer;
+                if (dc != null)
+                {
+                    dc.DocumentAdded += new Grasshopper.Kernel.GH_DocumentServer.DocumentAddedEventHandler(m_ggRAP.documentAdded);
+                    dc.DocumentRemoved += new Grasshopper.Kernel.GH_DocumentServer.DocumentRemovedEventHandler(m_ggRAP.documentRemoved);
+                }
+                
+                
+                // Scales are set only when Rhino already has an active document.
+                if (Rhino.RhinoDoc.ActiveDoc != null)
+                    GGRhino.GGRhino.setScales(Rhino.RhinoDoc.ActiveDoc);
+
+                RHINOEventWatcher rew = new RHINOEventWatcher();
+                rew.setup();
+                // The watcher is set up before the plug-in check, so it runs even when loading is
+                // aborted below.
+                rew.onEnableRhinoCache(true);
+                Rhino.PlugIns.PlugInInfo pii = Rhino.PlugIns.PlugIn.GetPlugInInfo(ggRhinoInfo.ggPluginID);
+                if (pii == null || !pii.IsLoaded)
+                {
+                    // A headless run never aborts: a failed init is only written to the console.
+                    if (Rhino.RhinoApp.IsRunningHeadless)
+                    {
+                        string version = "";
+                        if (new GGRhinoUtil(null).init(ref version) != Rhino.PlugIns.LoadReturnCode.Success)
+                            Console.WriteLine("ZenviNia native dependencies not found" + System.Environment.NewLine + ggSupport.ticketGH + System.Environment.NewLine + version);
+                        return Grasshopper.Kernel.GH_LoadingInstruction.Proceed;
+                    }
+                    // The assembly location can be empty, and Path.GetDirectoryName would not
+                    // yield a folder from it, so an empty string is used instead.
+                    string rh = string.IsNullOrEmpty(this.GetType().Assembly.Location) ? "" : Path.GetDirectoryName(this.GetType().Assembly.Location);
+                    string info = ("ZenviNia native dependencies (rhino.inside and Eto) not loaded." + System.Environment.NewLine + ggSupport.ticketGH + System.Environment.NewLine + "See nested loading directory at:");
+                    valleBex.printMessage(info + System.Environment.NewLine + rh);
+                    MessageBox.Show(info);
+                    // In an interactive session, the missing native plug-in stops the load after
+                    // the user is told.
+                    return Grasshopper.Kernel.GH_LoadingInstruction.Abort;
+                }
+                return Grasshopper.Kernel.GH_LoadingInstruction.Proceed;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Unexpected exception occurred" + System.Environment.NewLine + ggSupport.ticketGH + System.Environment.NewLine + ex.Message + System.Environment.NewLine + ex.StackTrace);
+            }
+            // Reached only after an exception, so any failure during setup aborts loading.
+            return Grasshopper.Kernel.GH_LoadingInstruction.Abort;
+        }
+    }
+}

@@ -1,0 +1,391 @@
+using System;
+using System.Drawing;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Rhino.Geometry;
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Types;
+using Grasshopper.GUI.Gradient;
+using GHIO = GH_IO.Serialization;
+using ZenviNia.Structure;
+using Rhino.Geometry.Collections;
+using ZenviNia.GH.Structure.Goo;
+using CSiAPIv1;
+
+using ZenviNia.Structure.SAP;
+using ZenviNia.Structure.Results;
+using ZenviNia.Structure;
+using ZenviNia.Utilities;
+
+using DBG = System.Diagnostics.Debug;
+
+namespace ZenviNia.GH.Structure
+{
+	/// <summary>
+	/// Splits one global support reaction into its load case name, force vector, moment vector and
+	/// centre point, in that output order.
+	/// </summary>
+	public class fensaNoResultGlobalReactionDecompose : GH_Component
+	{
+		public fensaNoResultGlobalReactionDecompose() : base(ComponentNames.Prefix + "Result Global Reaction Decompose", "RGRD", "Returns Load Case and reaction component of global reaction", ComponentNames.Category, ComponentNames.SubCategory + "Result")
+		{
+		}
+
+		public override GH_Exposure Exposure => GH_Exposure.septenary;
+
+		protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
+		{
+			// Takes a single reaction per solve. It is read back as GH_ResultBaseReaction in
+			// SolveInstance.
+			pManager.AddGenericParameter(hb.b(-19010), hb.b(-18995), hb.b(-18993), GH_ParamAccess.item);
+		}
+		protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
+		{
+			// Output order must match the DA.SetData indices 0 to 3 in SolveInstance.
+			pManager.AddTextParameter(hb.b(-18816), hb.b(-18749), hb.b(-18816), GH_ParamAccess.item);
+			{
+				pManager.AddVectorParameter(hb.b(-18821), hb.b(-18731), hb.b(-18833), GH_ParamAccess.item);
+				pManager.AddVectorParameter(hb.b(-18842), hb.b(-18860), hb.b(-18858), GH_ParamAccess.item);
+			}
+			pManager.AddPointParameter(hb.b(-18792), hb.b(-18749), hb.b(-18792), GH_ParamAccess.item);
+		}
+
+		protected override void SolveInstance(IGH_DataAccess DA)
+		{
+			GH_ResultBaseReaction input = null;
+			// When no reaction arrives, no output is set, so all four outputs stay empty for this
+			// solve.
+			if (DA.GetData(0, ref input))
+			{
+				ZenviNia.Structure.Results.ResultBaseReaction rbr = input.Value;
+				DA.SetData(0, rbr.mCase);
+				// The three reaction components RX, RY and RZ form the force vector at output 1.
+				DA.SetData(1, new Vector3d(rbr.RX, rbr.RY, rbr.RZ));
+				// The three moment components MX, MY and MZ form the moment vector at output 2.
+				DA.SetData(2, new Vector3d(rbr.MX, rbr.MY, rbr.MZ));
+				DA.SetData(3, rbr.Centre);
+			}
+		}
+
+		public override bool Write(GH_IO.Serialization.GH_IWriter writer)
+		{
+			return base.Write(writer);
+		}
+
+		public override Guid ComponentGuid => new Guid(hb.b(-78990));
+
+		protected override System.Drawing.Bitmap Icon => Properties.Resources.ResultGlobalReaction;
+	}
+	/// <summary>
+	/// Bundles the 2d result options into one GH_Results2dOptions that the 2d force and stress
+	/// components take as their optional last input.
+	/// </summary>
+	public class fensaNoResult2dOptions : GH_Component
+	{
+		public fensaNoResult2dOptions() : base(ComponentNames.Prefix + "Result 2d Option", "R2O", "Results of derived quanties of 2d elements", ComponentNames.Category, ComponentNames.SubCategory + "Result")
+		{
+		}
+
+		public override GH_Exposure Exposure => GH_Exposure.senary;
+
+		protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
+		{
+			pManager.AddBooleanParameter(hb.b(-19164), hb.b(-19160), hb.b(-19136), GH_ParamAccess.item, true);
+			pManager.AddBooleanParameter(hb.b(-22492), hb.b(-22372), hb.b(-22404), GH_ParamAccess.item, false);
+		}
+		protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
+		{
+			pManager.AddGenericParameter(hb.b(-22381), hb.b(-22326), hb.b(-22381), GH_ParamAccess.item);
+		}
+
+		protected override void SolveInstance(IGH_DataAccess DA)
+		{
+			// These starting values match the registered defaults, so an unconnected input keeps
+			// the same behaviour.
+			bool midStrip = true, joinPlates = false;
+			DA.GetData(0, ref midStrip);
+			DA.GetData(1, ref joinPlates);
+			// Only the two flags come from inputs. The last two constructor arguments are always
+			// zero here.
+			GH_Results2dOptions res = new GH_Results2dOptions(new ZenviNia.Structure.Results.Results2DOption(midStrip, joinPlates, 0, 0));
+			DA.SetData(0, res);
+		}
+
+		public override bool Write(GH_IO.Serialization.GH_IWriter writer)
+		{
+			return base.Write(writer);
+		}
+
+		public override Guid ComponentGuid => new Guid(hb.b(-22338));
+
+		protected override System.Drawing.Bitmap Icon => Properties.Resources._0a53;
+	}
+	/// <summary>
+	/// Builds one result extraction per load case for the chosen areas, with one flag per output
+	/// quantity.
+	/// </summary>
+	public class fensaNoResult2dProjForces : GH_Component
+	{
+		public fensaNoResult2dProjForces() : base(ComponentNames.Prefix + "Result 2d Plate Forces", "R2PF", "Results of projected forces of 2d elements", ComponentNames.Category, ComponentNames.SubCategory + "Result + Beta")
+		{
+		}
+
+		public override GH_Exposure Exposure => GH_Exposure.senary;
+
+		protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
+		{
+			{
+				int index = pManager.AddGenericParameter(hb.b(-22320), hb.b(-22378), hb.b(-22320), GH_ParamAccess.list);
+				// Graft puts each incoming item in its own branch, so both list inputs can arrive
+				// split item by item across solves.
+				pManager[index].DataMapping = GH_DataMapping.Graft;
+			}
+			{
+				int index = pManager.AddGenericParameter(hb.b(-22408), hb.b(-22373), hb.b(-22491), GH_ParamAccess.list);
+				pManager[index].DataMapping = GH_DataMapping.Graft;
+			}
+			{
+				pManager.AddBooleanParameter(hb.b(-22437), hb.b(-22437), hb.b(-22359), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(hb.b(-18656), hb.b(-18656), hb.b(-18660), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(hb.b(-18700), hb.b(-18700), hb.b(-18704), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(hb.b(-18708), hb.b(-18708), hb.b(-18712), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(hb.b(-18964), hb.b(-18964), hb.b(-18968), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(hb.b(-18909), hb.b(-18909), hb.b(-18905), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(hb.b(-19159), hb.b(-19159), hb.b(-19163), GH_ParamAccess.item, false);
+			}
+			{
+				pManager.AddBooleanParameter(hb.b(-20198), hb.b(-20198), hb.b(-20226), GH_ParamAccess.item, false);
+				pManager.AddGenericParameter(wb.b(-12868), wb.b(-12900), wb.b(-12868), GH_ParamAccess.item);
+			}
+			// Index 10 is the options input, the eleventh registered: two lists, eight booleans,
+			// then the generic. Adding or removing an input before it shifts this index.
+			pManager[10].Optional = true;
+		}
+		protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
+		{
+			pManager.AddGenericParameter(hb.b(-19142), hb.b(-19163), hb.b(-19142), GH_ParamAccess.item);
+		}
+
+		/// <summary>
+		/// Holds the inputs shared by every load case, so that query can be passed directly to
+		/// ConvertAll.
+		/// </summary>
+		class Comp
+		{
+			public List<int> areas;
+			public bool membranes, plateBending, shellBending, out13, out23, outMaxPrincipal, out33, outVonMises;
+			public GH_Results2dOptions options;
+			public Comp()
+			{ }
+			/// <summary>
+			/// The last argument is true only when the aggregate is not a load combination.
+			/// </summary>
+			public GH_ResultsExtract query(GH_LoadAggregate la)
+			{
+				return new GH_ResultsExtract(pelnoVan.createResult2dProjectForces(areas, la.Value.ID, membranes, plateBending, shellBending, out13, out23, outMaxPrincipal, out33, outVonMises, options.Value, !(la is GH_LoadCaseCombo)));
+			}
+		}
+
+		protected override void SolveInstance(IGH_DataAccess DA)
+		{
+			List<GH_SAPArea> input = new List<GH_SAPArea>();
+			if (DA.GetDataList(0, input))
+			{
+				List<GH_LoadAggregate> cases = new List<GH_LoadAggregate>();
+				if (DA.GetDataList(1, cases))
+				{
+					Comp c = new Comp();
+					// All output flags start false. GetData leaves a value unchanged when nothing
+					// is read for that input.
+					c.out13 = c.out23 = c.outMaxPrincipal = c.out33 = c.outVonMises = false;
+					DA.GetData(2, ref c.membranes);
+					DA.GetData(3, ref c.plateBending);
+					DA.GetData(4, ref c.shellBending);
+					DA.GetData(5, ref c.out13);
+					DA.GetData(6, ref c.out23);
+					DA.GetData(7, ref c.outMaxPrincipal);
+					DA.GetData(8, ref c.out33);
+					DA.GetData(9, ref c.outVonMises);
+					// Starts from default options, so the optional input at index 10 can stay
+					// unconnected and a valid object is still passed on.
+					c.options = new GH_Results2dOptions();
+					DA.GetData(10, ref c.options);
+					// OfType drops null entries, so an empty slot in the area list adds no ID.
+					c.areas = input.OfType<GH_SAPArea>().Select(x => x.Value.ID).ToList();
+					// Gives one extract per load case, in the order the cases arrived. Every case
+					// uses the same area IDs and flags.
+					List<GH_ResultsExtract> res = cases.ConvertAll(c.query);
+					DA.SetDataList(0, res);
+				}
+			}
+		}
+
+		public override bool Write(GH_IO.Serialization.GH_IWriter writer)
+		{
+			return base.Write(writer);
+		}
+
+		public override Guid ComponentGuid => new Guid(hb.b(-78814));
+
+		protected override System.Drawing.Bitmap Icon => Properties.Resources._0a53;
+	}
+	/// <summary>
+	/// Same flow as the projected forces component, with five quantity flags plus an additional
+	/// flag. The combination test here passes true for combinations.
+	/// </summary>
+	public class fensaNoResult2dDerivedForces : GH_Component
+	{
+		public fensaNoResult2dDerivedForces() : base(ComponentNames.Prefix + "Result 2d Derived Forces", "R2DF", "Results of derived forces of 2d elements", ComponentNames.Category, ComponentNames.SubCategory + "Result + Beta")
+		{
+		}
+
+		public override GH_Exposure Exposure => GH_Exposure.senary;
+
+		protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
+		{
+			{
+				int index = pManager.AddGenericParameter(wb.b(-12863), wb.b(-12849), wb.b(-12863), GH_ParamAccess.list);
+				pManager[index].DataMapping = GH_DataMapping.Graft;
+			}
+			{
+				int index = pManager.AddGenericParameter(wb.b(-12869), wb.b(-12808), wb.b(-12859), GH_ParamAccess.list);
+				pManager[index].DataMapping = GH_DataMapping.Graft;
+			}
+			{
+				pManager.AddBooleanParameter(wb.b(-12812), wb.b(-12812), wb.b(-12874), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(wb.b(-11776), wb.b(-11776), wb.b(-11763), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(wb.b(-11830), wb.b(-11830), wb.b(-11841), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(wb.b(-10714), wb.b(-10714), wb.b(-10726), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(wb.b(-10759), wb.b(-10759), wb.b(-10756), GH_ParamAccess.item, false);
+			}
+			{
+				// Read into ix at index 7 and passed on as the last quantity flag.
+				pManager.AddBooleanParameter("Additional", "Additional", "Include additional results", GH_ParamAccess.item, false);
+				pManager.AddGenericParameter(wb.b(-10724), wb.b(-10736), wb.b(-10724), GH_ParamAccess.item);
+			}
+			// Index 8 is the options input: two lists, six booleans, then the generic. It must
+			// move if inputs are inserted before it.
+			pManager[8].Optional = true;
+		}
+		protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
+		{
+			pManager.AddGenericParameter(wb.b(-3803), wb.b(-56458), wb.b(-56144), GH_ParamAccess.item);
+		}
+
+		protected override void SolveInstance(IGH_DataAccess DA)
+		{
+			List<GH_SAPArea> input = new List<GH_SAPArea>();
+			if (DA.GetDataList(0, input))
+			{
+				List<GH_LoadAggregate> cases = new List<GH_LoadAggregate>();
+				if (DA.GetDataList(1, cases))
+				{
+					bool id = false, ic = false, ir = false, im = false, iv = false, ix = false;
+					DA.GetData(2, ref id);
+					DA.GetData(3, ref ic);
+					DA.GetData(4, ref ir);
+					DA.GetData(5, ref im);
+					DA.GetData(6, ref iv);
+					DA.GetData(7, ref ix);
+					// Default options are used when the optional input at index 8 is unconnected.
+					GH_Results2dOptions options = new GH_Results2dOptions();
+					DA.GetData(8, ref options);
+					// ConvertAll reads Value.ID from every entry, so each area in the list must
+					// hold a value.
+					List<int> areas = input.ConvertAll(x => x.Value.ID);
+					List<GH_ResultsExtract> res = new List<GH_ResultsExtract>(cases.Count);
+					// Gives one extract per load case, in input order, each covering all areas.
+					for (int i = 0; i < cases.Count; i++)
+						res.Add(new GH_ResultsExtract(pelnoVan.createResult2dDerivedForces(areas, cases[i].Value.ID, id, ic, ir, im, iv, ix, options.Value, cases[i] is GH_LoadCaseCombo)));
+					DA.SetDataList(0, res);
+				}
+			}
+		}
+
+		public override bool Write(GH_IO.Serialization.GH_IWriter writer)
+		{
+			return base.Write(writer);
+		}
+
+		public override Guid ComponentGuid => new Guid(wb.b(-10692));
+
+		protected override System.Drawing.Bitmap Icon => Properties.Resources._0a53;
+	}
+	/// <summary>
+	/// Same flow as the derived forces component, with four stress flags plus the additional flag.
+	/// </summary>
+	public class fensaNoResult2dProjStress : GH_Component
+	{
+		public fensaNoResult2dProjStress() : base(ComponentNames.Prefix + "Result 2d Projected Stress", "R2PS", "Results of projected stress of 2d elements", ComponentNames.Category, ComponentNames.SubCategory + "Result + Beta")
+		{
+		}
+
+		public override GH_Exposure Exposure => GH_Exposure.senary;
+
+		protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
+		{
+			{
+				int index = pManager.AddGenericParameter(wb.b(-12894), wb.b(-12842), wb.b(-12894), GH_ParamAccess.list);
+				pManager[index].DataMapping = GH_DataMapping.Graft;
+			}
+			{
+				int index = pManager.AddGenericParameter(wb.b(-10658), wb.b(-10719), wb.b(-10653), GH_ParamAccess.list);
+				pManager[index].DataMapping = GH_DataMapping.Graft;
+			}
+			{
+				pManager.AddBooleanParameter(wb.b(-10675), wb.b(-10675), wb.b(-10815), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(wb.b(-9419), wb.b(-9419), wb.b(-9480), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(wb.b(-9463), wb.b(-9463), wb.b(-9427), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(wb.b(-10923), wb.b(-10923), wb.b(-10919), GH_ParamAccess.item, false);
+			}
+			{
+				pManager.AddBooleanParameter("Additional", "Additional", "Include additional results", GH_ParamAccess.item, false);
+				pManager.AddGenericParameter(wb.b(-10866), wb.b(-10807), wb.b(-10866), GH_ParamAccess.item);
+			}
+			// Index 7 is the options input: two lists, five booleans, then the generic.
+			pManager[7].Optional = true;
+		}
+		protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
+		{
+			pManager.AddGenericParameter(wb.b(-11730), wb.b(-11741), wb.b(-11730), GH_ParamAccess.item);
+		}
+
+		protected override void SolveInstance(IGH_DataAccess DA)
+		{
+			List<GH_SAPArea> input = new List<GH_SAPArea>();
+			if (DA.GetDataList(0, input))
+			{
+				List<GH_LoadAggregate> cases = new List<GH_LoadAggregate>();
+				if (DA.GetDataList(1, cases))
+				{
+					bool id = false, ic = false, ir = false, im = false, iv = false;
+					DA.GetData(2, ref id);
+					DA.GetData(3, ref ic);
+					DA.GetData(4, ref ir);
+					DA.GetData(5, ref im);
+					DA.GetData(6, ref iv);
+					// Default options are used when the optional input at index 7 is unconnected.
+					GH_Results2dOptions options = new GH_Results2dOptions();
+					DA.GetData(7, ref options);
+					List<int> areas = input.ConvertAll(x => x.Value.ID);
+					List<GH_ResultsExtract> res = new List<GH_ResultsExtract>(cases.Count);
+					// Gives one extract per load case, in input order. The last argument is true
+					// for load combinations.
+					for (int i = 0; i < cases.Count; i++)
+						res.Add(new GH_ResultsExtract(pelnoVan.createResult2dProjectStress(areas, cases[i].Value.ID, id, ic, ir, im, iv, options.Value, cases[i] is GH_LoadCaseCombo)));
+					DA.SetDataList(0, res);
+				}
+			}
+		}
+
+		public override bool Write(GH_IO.Serialization.GH_IWriter writer)
+		{
+			return base.Write(writer);
+		}
+
+		public override Guid ComponentGuid => new Guid(wb.b(-11700));
+
+		protected override System.Drawing.Bitmap Icon => Properties.Resources._0a53;
+	}
+}

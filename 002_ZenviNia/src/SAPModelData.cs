@@ -1,0 +1,941 @@
+using System;
+using System.ComponentModel;
+using System.Collections.Generic;
+using System.Linq;
+
+using Rhino.Geometry;
+using Rhino;
+
+using ZenviNia.Ifc;
+using ZenviNia.Structure;
+using ZenviNia.Structure.Props;
+using ZenviNia.Structure.StructLists;
+using ZenviNia.Structure.CSIBridge;
+using ZenviNia.Structure.Elements;
+using ZenviNia.Structure.SAP;
+using ZenviNia.Structure.StructLoads;
+using ZenviNia.Ifc.CSIBridge;
+
+using ZenviNia.SolviFen;
+
+namespace ZenviNia
+{
+    /// <summary>
+    /// SAP2000/ETABS/SAFE/CSIBridge structural analysis model import/export engine.  
+    /// This library allows the transfer of models between Rhino and SAP2000/ETABS/SAFE/PririZo
+    /// </summary>
+    internal class SAPModelData
+    {
+        internal BindListStructProp<SAPSect> mSections = null;
+
+        internal StructureArrayAdvanced<SAPAreaProp> mAreaProps = null;
+
+        internal StructureAnalysisModel mModel = null;
+        internal StructureArray<SAPFrame> mFrames = null;
+        internal StructureArray<StructGridLine> mGridLines = null;
+        internal StructureArray<BuildingStory> mStories = null;
+        internal StructureArrayAdvanced<lh> mJoints = null;
+        internal StructureArray<StructLine> mLines = null;
+        internal StructureArray<StructNode> mNodes = null;
+        internal StructureArray<StructPropSpring> mSpringProps = null;
+        internal StructureArray<StructAxis> mAxes = null;
+        internal StructureArray<StructGridPlane> mGridPlanes = null;
+        internal StructureArray<StructArea> mAreas = null;
+        internal StructureArrayAdvanced<StructMaterial> mMaterials = null;
+        internal StructureArray<StructStage> mStages = null;
+        internal StructureArray<StructMember> mMembers = null;
+        internal StructureArray<StructPolyLine> mPolyLines = null;
+        internal StructureArray<ResponseSpectra> mResponseSpectra = null;
+        internal StructureArray<SAPLoadPattern> mLoadPatterns = null;
+        internal StructureArray<StructLoad> mLoads = null;
+        internal StructureArrayAdvanced<StructLoadCaseCombination> mLoadCombinations = null;
+        internal StructureArray<SAPLoadCase> mLoadCases = null;
+        internal StructureArray<StructTask> mTasks = null;
+        internal StructureArray<SAPArea> mSAPAreas = null;
+        internal StructureArray<SAPSolid> mSolids = null;
+        internal StructureArray<ll> mLinks = null;
+        internal StructureArray<SAPMassSource> mMassSources = null;
+        internal StructureArray<JointPattern> mJointPatterns = null;
+        internal StructureArray<JointPatternByXYZ> mJointPatternsByXYZ = null;
+        internal StructureArray<SAPSectionCut> mSectionCuts = null;
+        internal StructureArray<ku> mBridgeItems = null;
+        internal StructureArray<BridgeLayoutLine> mLayoutLines = null;
+        internal StructureArray<BridgeFixedLane> mFixedLanes = null;
+        internal StructureArray<SAPVehicle> mVehicles = null;
+        internal StructureArray<SAPConstraint> mConstraints = null;
+        internal StructureArray<StructList> mLists = null;
+        /// <summary>
+        /// Every array registered here is reset together by Reset. mSections is kept outside this
+        /// list and is reset separately.
+        /// </summary>
+        internal List<IStructureArray> mArrays = new List<IStructureArray>();
+
+        internal string mNameText = "";
+        internal string mNoteText = "";
+
+        /// <summary>
+        /// This is the point-matching tolerance in model units. It is the document tolerance scaled
+        /// from CAD units, or 0.001 when no document is open.
+        /// </summary>
+        internal double mTolerance = RhinoDoc.ActiveDoc == null ? 0.001 : RhinoDoc.ActiveDoc.ModelAbsoluteTolerance * GGRhino.GGRhino.mScaleFromCAD;
+        private ga mNodeTree = null, mJointTree = null;
+
+        internal BindingList<string> mNameListA = new BindingList<string>();
+        internal BindingList<string> mNameListB = new BindingList<string>();
+        internal BindingList<string> mNameListC = new BindingList<string>();
+
+        internal List<string> mNotes = new List<string>();
+        internal Units mUnits = new Units();
+        internal List<hz> mExtraItems = new List<hz>();
+
+        #region Constructor
+        /// <summary>
+        /// Create new instance of <see cref="SAPModelData"/>
+        /// </summary>
+        internal SAPModelData(StructureAnalysisModel model)
+        {
+            mModel = model;
+
+
+            mFrames = new StructureArray<SAPFrame>(model, 0);
+            mArrays.Add(mFrames);
+            mGridLines = new StructureArray<StructGridLine>(model, 0);
+            mArrays.Add(mGridLines);
+            mAreaProps = new StructureArrayAdvanced<SAPAreaProp>(model, 0);
+            mArrays.Add(mAreaProps);
+            mSections = new BindListStructProp<SAPSect>(model);
+            mStories = new StructureArray<BuildingStory>(model, 0);
+            mArrays.Add(mStories);
+
+            mFrames = new StructureArray<SAPFrame>(model, 0);
+            mArrays.Add(mFrames);
+            mJoints = new StructureArrayAdvanced<lh>(model, 0);
+            mArrays.Add(mJoints);
+            mLines = new StructureArray<StructLine>(model, 0);
+            mArrays.Add(mLines);
+            mNodes = new StructureArray<StructNode>(model, 0);
+            mArrays.Add(mNodes);
+            mSpringProps = new StructureArray<StructPropSpring>(model, 0);
+            mArrays.Add(mSpringProps);
+            mAxes = new StructureArray<StructAxis>(model, 0);
+            mArrays.Add(mAxes);
+            mGridPlanes = new StructureArray<StructGridPlane>(model, 0);
+            mArrays.Add(mGridPlanes);
+            mAreas = new StructureArray<StructArea>(model, 0);
+            mArrays.Add(mAreas);
+            mMaterials = new StructureArrayAdvanced<StructMaterial>(model, 0);
+            mArrays.Add(mMaterials);
+            mStages = new StructureArray<StructStage>(model, 0);
+            mArrays.Add(mStages);
+            mSAPAreas = new StructureArray<SAPArea>(model, 0);
+            mArrays.Add(mSAPAreas);
+            mMassSources = new StructureArray<SAPMassSource>(model, 0);
+            mArrays.Add(mMassSources);
+            mJointPatterns = new StructureArray<JointPattern>(model, 0);
+            mArrays.Add(mJointPatterns);
+            mJointPatternsByXYZ = new StructureArray<JointPatternByXYZ>(model, 0);
+            mArrays.Add(mJointPatternsByXYZ);
+            mConstraints = new StructureArray<SAPConstraint>(model, 0);
+            mArrays.Add(mConstraints);
+            mLayoutLines = new StructureArray<BridgeLayoutLine>(model, 0);
+			mArrays.Add(mLayoutLines);
+			mFixedLanes = new StructureArray<BridgeFixedLane>(model, 0);
+            mArrays.Add(mFixedLanes);
+            mVehicles = new StructureArray<SAPVehicle>(model, 0);
+            mArrays.Add(mVehicles);
+			mBridgeItems = new StructureArray<ku>(model, 0);
+			mArrays.Add(mBridgeItems);
+			mSectionCuts = new StructureArray<SAPSectionCut>(model, 0);
+			mArrays.Add(mSectionCuts);
+			mMembers = new StructureArray<StructMember>(model, 0);
+			mArrays.Add(mMembers);
+			mPolyLines = new StructureArray<StructPolyLine>(model, 0);
+			mArrays.Add(mPolyLines);
+            mResponseSpectra = new StructureArray<ResponseSpectra>(model, 0);
+            mArrays.Add(mResponseSpectra);
+            mLoadPatterns = new StructureArray<SAPLoadPattern>(model, 0);
+            mArrays.Add(mLoadPatterns);
+            mLoads = new StructureArray<StructLoad>(model, 0);
+            mArrays.Add(mLoads);
+            mLoadCombinations = new StructureArrayAdvanced<StructLoadCaseCombination>(model, 0);
+            mArrays.Add(mLoadCombinations);
+            mLoadCases = new StructureArray<SAPLoadCase>(model, 0);
+            mArrays.Add(mLoadCases);
+            mTasks = new StructureArray<StructTask>(model, 0);
+            mArrays.Add(mTasks);
+            mLists = new StructureArray<StructList>(model, 0);
+            mArrays.Add(mLists);
+			mSolids = new StructureArray<SAPSolid>(model);
+			mArrays.Add(mSolids);
+			mLinks = new StructureArray<ll>(model);
+			mArrays.Add(mLinks);
+        }
+
+        /// <summary>
+        /// Builds a copy of b attached to model. Each array is filled through dgd from its
+        /// counterpart in b. Sections are re-added one by one because they use a different list
+        /// type.
+        /// </summary>
+        internal SAPModelData(StructureAnalysisModel model, SAPModelData b) : this(model)
+        {
+            mGridLines.dgd(b.mGridLines);
+            mStories.dgd(b.mStories);
+            mJoints.dgd(b.mJoints);
+            mLines.dgd(b.mLines);
+            mNodes.dgd(b.mNodes);
+            mSpringProps.dgd(b.mSpringProps);
+            mAxes.dgd(b.mAxes);
+            mGridPlanes.dgd(b.mGridPlanes);
+            mAreas.dgd(b.mAreas);
+            mMaterials.dgd(b.mMaterials);
+            mAreaProps.dgd(b.mAreaProps);
+            foreach (SAPSect prop in b.mSections)
+                mSections.Add(prop);
+            mStages.dgd(b.mStages);
+            mFrames.dgd(b.mFrames);
+            mSAPAreas.dgd(b.mSAPAreas);
+            mMembers.dgd(b.mMembers);
+            mPolyLines.dgd(b.mPolyLines);
+            mResponseSpectra.dgd(b.mResponseSpectra);
+            mLoadPatterns.dgd(b.mLoadPatterns);
+            mLoads.dgd(b.mLoads);
+            mLoadCombinations.dgd(b.mLoadCombinations);
+            mLoadCases.dgd(b.mLoadCases);
+            mTasks.dgd(b.mTasks);
+            mSolids.dgd(b.mSolids);
+            mLinks.dgd(b.mLinks);
+            mMassSources.dgd(b.mMassSources);
+            mBridgeItems.dgd(b.mBridgeItems);
+            mSectionCuts.dgd(b.mSectionCuts);
+            mLayoutLines.dgd(b.mLayoutLines);
+            mFixedLanes.dgd(b.mFixedLanes);
+        }
+        #endregion
+        /// <summary>
+        /// Sections are always fully reset, while the other arrays follow the reset flag. The joint
+        /// tree is then rebuilt with a tolerance capped at 0.001. For example, a document tolerance
+        /// of 0.01 still gives 0.001.
+        /// </summary>
+        internal void Reset(bool reset)
+        {
+            mSections.Reset(mModel, true);
+            foreach (IStructureArray sa in mArrays)
+                sa.Reset(mModel, reset);
+            mJointTree = new ga(this, true);
+            mJointTree.cba = RhinoDoc.ActiveDoc == null ? 0.001 : Math.Min(0.001, RhinoDoc.ActiveDoc.ModelAbsoluteTolerance);
+        }
+
+        internal lh GetOrCreateJoint(Point3d vertex1)
+        {
+            lh node = FindJoint(vertex1);
+            if (node == null)
+            {
+                node = new lh(mJoints.dgc(1), vertex1);
+                AddJoint(node);
+            }
+            return node;
+        }
+        internal lh GetOrCreateJoint(Point3d vertex1, ref int icount, out bool created)
+        {
+            lh node = FindJoint(vertex1);
+            if (node == null)
+            {
+                created = true;
+                node = CreateJoint(vertex1, ref icount);
+            }
+            else
+                created = false;
+            return node;
+        }
+
+        /// <summary>
+        /// A negative tol skips the lookup entirely and always creates a new joint, even if one
+        /// already sits at this point. Any value of zero or more searches within tol first.
+        /// </summary>
+        internal lh GetOrCreateJoint(Point3d vertex1, ref int icount, double tol, out bool created)
+        {
+            if (tol >= 0)
+            {
+                lh node = FindJoint(vertex1, tol);
+                if (node != null)
+                {
+                    created = false;
+                    return node;
+                }
+                created = true;
+                return CreateJoint(vertex1, ref icount);
+            }
+            created = true;
+            return CreateJoint(vertex1, ref icount);
+        }
+        /// <summary>
+        /// icount is first passed through mJoints.dgc, and the joint takes the value that comes
+        /// back. icount then ends one past it, so repeated calls hand out ascending ids.
+        /// </summary>
+        internal lh CreateJoint(Point3d vertex1, ref int icount)
+        {
+            icount = mJoints.dgc(icount);
+            lh node = new lh(icount++, vertex1);
+            AddJoint(node);
+            return node;
+        }
+
+        /// <summary>
+        /// The joint tree is built lazily with mTolerance the first time a lookup happens. An id
+        /// below 1 is treated as not found, so joint ids start at 1.
+        /// </summary>
+        internal lh FindJoint(Point3d vertex1)
+        {
+            if (mJointTree == null)
+            {
+                mJointTree = new ga(this, true, mTolerance);
+            }
+            int id = mJointTree.cbh(vertex1, mTolerance);
+            if (id < 1)
+                return null;
+            return mJoints[id];
+        }
+        
+        /// <summary>
+        /// If the tree does not exist yet, it is built with this call's tol, not mTolerance.
+        /// </summary>
+        internal lh FindJoint(Point3d vertex1, double tol)
+        {
+            if (mJointTree == null)
+            {
+                mJointTree = new ga(this, true, tol);
+            }
+            int id = mJointTree.cbh(vertex1, tol);
+            if (id < 1)
+                return null;
+            return mJoints[id];
+        }
+        internal StructNode GetOrCreateNode(Point3d vertex1)
+        {
+            StructNode node = FindNode(vertex1);
+            if (node == null)
+            {
+                node = new StructNode(mNodes.dgc(1), vertex1);
+                AddNode(node);
+            }
+            return node;
+        }
+        /// <summary>
+        /// As with joints, a negative tol bypasses the lookup and always creates a node.
+        /// </summary>
+        internal StructNode GetOrCreateNode(Point3d vertex1, ref int icount, double tol, out bool created)
+        {
+            if (tol >= 0)
+            {
+                StructNode node = FindNode(vertex1);
+                if (node != null)
+                {
+                    created = false;
+                    return node;
+                }
+                created = true;
+                icount = mNodes.dgc(icount);
+                node = new StructNode(icount, vertex1);
+                icount = mNodes.dgc(icount);
+                AddNode(node);
+                return node;
+            }
+            created = true;
+            return CreateNode(vertex1, ref icount);
+        }
+        internal StructNode FindNode(Point3d vertex1)
+        {
+            int id = mNodeTree.cbh(vertex1, mNodeTree.cba);
+            if (id < 1)
+                return null;
+            return mNodes[id];
+        }
+        internal StructNode CreateNode(Point3d vertex1, ref int icount)
+        {
+            icount = mNodes.dgc(icount);
+            StructNode node = new StructNode(icount++, vertex1);
+            AddNode(node);
+            return node;
+        }
+
+        /// <summary>
+        /// Returns an existing section when one matches both the name (ignoring case) and the
+        /// material index. Otherwise it creates a new one.
+        /// </summary>
+        internal StructPropSec GetOrCreateSection(string name, IfcProfileDef profile, IfcMaterial material, Guid guid)
+        {
+            // The name falls back to the profile name, then to "PROF" plus the profile step id, or
+            // the next section id when there is no profile.
+            string sname = string.IsNullOrEmpty(name) && profile != null ? profile.Name : name;
+            if (string.IsNullOrEmpty(sname))
+                sname = profile == null ? "PROF" + mSections.dgp(1).ToString() : "PROF" + profile.StepId.ToString();
+            StructBaseProperties sbp = profile == null? StructBaseProperties.Parse(name) : StructBaseProperties.eiz(profile);
+
+            StructMaterial sm = null;
+            if (material == null)
+            {
+                // With no material given, a shared elastic isotropic material with this name is
+                // reused or created once, with all its numeric values set to zero.
+                string mname = "S235JR";
+                sm = mMaterials.getByName(mname);
+                if(sm == null)
+                {
+                    sm = new StructMaterialElasticIso(mMaterials.dgc(1), mname, 0, 0, 0, 0, 0, 0);
+                    mMaterials.Add(sm);
+                }
+            }
+            else
+                sm = material.mStructMaterial;
+            
+            // Sections are indexed from 1 up to Last inclusive, and empty slots may be null.
+            int count = mSections.Last + 1;
+            for (int i = 1; i < count; i++)
+            {
+                SAPSect sect = mSections[i];
+                if (sect != null && string.Compare(sect.Name, sname, true) == 0 && sect.mMatIndex == sm.dwh)
+                    return sect;
+            }
+            SAPSect section = new SAPSect(mSections.dgp(1), sname, sm, new StructPropSec.Parameters());
+            section.mMatIndex = sm.dwh;
+            section.enr = sbp;
+            section.eny = false;
+            if (profile != null)
+            {
+                // Only a property set named Structural_Section_Properties, matched ignoring case,
+                // overrides the parsed section values. Each listed value replaces the parsed value
+                // only when present.
+                IfcProfileProperties ifcsect = profile.HasProperties.Where(x => string.Compare(x.Name, "Structural_Section_Properties", true) == 0).FirstOrDefault();
+                if (ifcsect != null)
+                {
+                    IfcPropertySingleValue psv = ifcsect["Area"] as IfcPropertySingleValue;
+                    if (psv != null)
+                        section.enr.A = Convert.ToDouble(psv.NominalValue.ValueString);
+                    psv = ifcsect["AsY"] as IfcPropertySingleValue;
+                    if (psv != null)
+                        section.enr.Asy = Convert.ToDouble(psv.NominalValue.ValueString);
+                    psv = ifcsect["AsZ"] as IfcPropertySingleValue;
+                    if (psv != null)
+                        section.enr.Asz = Convert.ToDouble(psv.NominalValue.ValueString);
+                    psv = ifcsect["InertiaYY"] as IfcPropertySingleValue;
+                    if (psv != null)
+                        section.enr.Iyy = Convert.ToDouble(psv.NominalValue.ValueString);
+                    psv = ifcsect["InertiaZZ"] as IfcPropertySingleValue;
+                    if (psv != null)
+                        section.enr.Izz = Convert.ToDouble(psv.NominalValue.ValueString);
+                    psv = ifcsect["TorsionalConstant"] as IfcPropertySingleValue;
+                    if (psv != null)
+                        section.enr.It = Convert.ToDouble(psv.NominalValue.ValueString);
+                }
+            }
+            // An empty Guid leaves the section's own Guid unchanged.
+            if (guid != Guid.Empty)
+                section.Guid = guid;
+            mSections.Add(section);
+            return section;
+        }
+
+
+        /// <summary>
+        /// Each referenced joint is told about the solid before the solid is stored. Ids with no
+        /// joint are skipped.
+        /// </summary>
+        internal bool AddSolid(SAPSolid solidelem)
+        {
+            for (int i = 0; i < solidelem.efk.Length; i++)
+            {
+                lh vert = mJoints[solidelem.efk[i]];
+                if (vert != null)
+                    vert.dnl(solidelem.dwh);
+            }
+            return mSolids.Add(solidelem);
+        }
+        internal bool AddArea(SAPArea areaElem)
+        {
+            for (int i = 0; i <= areaElem.efk.GetUpperBound(0); ++i)
+            {
+                lh v = mJoints[areaElem.efk[i]];
+                if (v != null)
+                    v.dnn(areaElem.dwh);
+            }
+            return mSAPAreas.Add(areaElem);
+        }
+        internal bool AddLine(StructLine elem)
+        {
+            if (elem == null)
+                return false;
+            if (elem.dly != null)
+            {
+                for (int i = 0; i <= elem.dly.GetUpperBound(0); ++i)
+                {
+                    lh v = mJoints[elem.dly[i]];
+                    if (v != null)
+                        v.dne(elem);
+                }
+            }
+            
+            return mLines.Add(elem);
+        }
+        /// <summary>
+        /// Besides its end joints, a frame is recorded once in the reference list of the joint
+        /// named by efj, when that id is positive. Duplicates are avoided with the Contains check.
+        /// </summary>
+        internal bool AddFrame(SAPFrame elem)
+        {
+            if (elem == null)
+                return false;
+            if (elem.efk != null)
+            {
+                for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
+                {
+                    lh v = mJoints[elem.efk[i]];
+                    if (v != null)
+                        v.dnp(elem.dwh);
+                }
+            }
+            int inA = elem.efj;
+            if (inA > 0)
+            {
+                lh v = mJoints[inA];
+                if (v != null && !v.dmy.Contains(elem.dwh))
+                    v.dmy.Add(elem.dwh);
+            }
+
+            return mFrames.Add(elem);
+        }
+        /// <summary>
+        /// If a joint with the same id is already stored, its grid, link and line references are
+        /// merged into the incoming node first. The old entry is then taken out of the spatial
+        /// tree, so only the new one can be found by position.
+        /// </summary>
+        internal bool AddJoint(lh node)
+        {
+            lh test = mJoints[node.dwh];
+            if (test != null)
+            {
+                lh existing = test;
+                List<int> grids = node.dmy;
+                List<int> e2 = existing.dmy;
+                grids.AddRange(e2);
+                node.dmv.AddRange(existing.dmv);
+                node.dmx.AddRange(existing.dmx);
+                node.dmw.AddRange(existing.dmw);
+                foreach (StructLine sl in existing.dmp)
+                    node.dmp.Add(sl);
+                mJointTree.cbj(existing);
+            }
+            if (mJointTree == null)
+            {
+                mJointTree = new ga(this, true);
+            }
+            // The model reference is set before insertion so the stored joint belongs to this
+            // model.
+            node.tiu = mModel;
+
+            // The tree insert happens before the array insert, using the tree's own tolerance.
+            mJointTree.cbi(node, mJointTree.cba);
+            return mJoints.Add(node);
+        }
+        /// <summary>
+        /// This mirrors AddJoint for analysis nodes: references from an existing node with the same
+        /// id are carried over before it is replaced.
+        /// </summary>
+        internal bool AddNode(StructNode node)
+        {
+            StructNode existing = mNodes[node.dwh];
+            if (existing!=null)
+            {
+                List<int> grids = node.dmy;
+                List<int> e2 = existing.dmy;
+                grids.AddRange(e2);
+                node.dmv.AddRange(existing.dmv);
+                foreach (StructLine sl in existing.dmp)
+                    node.dmp.Add(sl);
+                mJointTree.cbj(existing);
+            }
+            mNodeTree.cbi(node, mNodeTree.cba);
+            return mNodes.Add(node);
+        }
+
+        /// <summary>
+        /// The joint leaves the spatial tree before the array, so a later position search cannot
+        /// return a removed joint.
+        /// </summary>
+        internal bool RemoveJoint(lh node, bool both)
+        {
+            ga tree = mJointTree;
+            tree.cbj(node);
+            mJoints.dge(node.dwh, both);
+            return true;
+        }
+ 
+        /// <summary>
+        /// Returns false when no joint has this id. Otherwise it removes the joint like the
+        /// overload above.
+        /// </summary>
+        internal bool RemoveJoint(int id, bool both)
+        {
+            lh node = mJoints[id];
+            if (node == null)
+                return false;
+            mJointTree.cbj(node);
+            
+            mJoints.dge(node.dwh, both);
+            return true;
+        }
+        internal bool RemoveNode(StructNode node, bool both)
+        {
+            ga tree = mNodeTree;
+            tree.cbj(node);
+            mNodes.dge(node.dwh, both);
+            return true;
+        }
+ 
+
+        internal bool RemoveNode(int id, bool both)
+        {
+            StructNode node = mNodes[id];
+            if (node == null)
+                return false;
+            mNodeTree.cbj(node);
+            mNodes.dge(node.dwh, both);
+            return true;
+        }
+
+
+        /// <summary>
+        /// Sets model absolute tolerance for comparing points.
+        /// </summary>
+        internal bool SetTolerance(double value)
+        {
+            // Returns false, and changes nothing, until the joint tree exists. The node tree is
+            // updated only if it too exists.
+            if (mJointTree != null)
+            {
+                ga csdt = mModel.dpr.mJointTree;
+                csdt.cba = value;
+
+                if (mNodeTree != null)
+                    mModel.dpr.mNodeTree.cba = value;
+
+                return true;
+            }
+            return false;
+        }
+
+
+        /// <summary>
+        /// This lowers the joint's use count. The joint is removed only when that count drops below
+        /// 1 and every reference list on it is empty.
+        /// </summary>
+        internal void RemoveJointIfUnused(lh node)
+        {
+            if (node == null)
+                return;
+            node.dmz--;
+            if (node.dmv.Count == 0 && node.dmy.Count == 0 && node.dmp.Count == 0 && node.dmz < 1 && node.dmx.Count == 0 && node.dmw.Count == 0)
+                RemoveJoint(node, false);
+        }
+
+
+        /// <summary>
+        /// The node ids are copied before the line is removed, because removal detaches the line
+        /// from its joints.
+        /// </summary>
+        public void DeleteLine(int id)
+        {
+            StructLine elem = mLines[id];
+            if (elem == null)
+                return;
+            List<int> nodeids = new List<int>();
+            if (elem.dly != null)
+                nodeids.AddRange(elem.dly);
+            RemoveLine(elem, false);
+            for (int i = 0; i < nodeids.Count; i++)
+            {
+                lh node = mJoints[nodeids[i]];
+                if (node == null)
+                    continue;
+                node.dmz--;
+                if (node.dmz < 1)
+                    RemoveJointIfUnused(node);
+            }
+        }
+        /// <summary>
+        /// Detaches the line from each of its joints and then removes it. Returns false when the
+        /// array reports nothing was removed.
+        /// </summary>
+        internal bool RemoveLine(StructLine elem, bool both)
+        {
+            if (elem.dly != null)
+            {
+                for (int i = 0; i <= elem.dly.GetUpperBound(0); ++i)
+                {
+                    lh v = mJoints[elem.dly[i]];
+                    if (v != null)
+                        v.dnf(elem);
+                }
+            }
+            if (mLines.dge(elem.dwh, both) == null)
+                return false;
+            return true;
+        }
+
+        internal StructLine FindLine(StructLine.LINETYPE type, int node1, int node2, int custom)
+        {
+            // The search runs from the highest id down, so the most recently added matching line
+            // wins. An id of 0 or less means no match was found.
+            int i = mLines.Last;
+            for (; i > 0; --i)
+            {
+                StructLine elem = mLines[i];
+                if (elem == null || elem.dlx != type)
+                    continue;
+                // Slot 2 of the line's node list carries the custom value. A match requires it to
+                // be equal, while the two end nodes may appear in either order.
+                if (elem.dly[2] == custom && ((elem.dly[0] == node1 && elem.dly[1] == node2) || (elem.dly[0] == node2 && elem.dly[1] == node1)))
+                    break;
+            }
+            if (i < 1)
+                return null;
+            return mLines[i];
+        }
+
+
+        /// <summary>
+        /// A grid plane with dxz equal to 0 is stored but gets no named construction plane. With a
+        /// document open, a named construction plane is added at the origin scaled to CAD units,
+        /// keeping the same axis directions.
+        /// </summary>
+        internal bool AddGridPlane(StructGridPlane sg)
+        {
+            bool b = mGridPlanes.Add(sg);
+            if (sg.dxz == 0)
+                return true; // grid plane is not to transfer to SAP2000 so dont bother
+            StructAxis ax = sg.Axis;
+            if (ax == null)
+                return true;
+            Plane rp = ax.dxh;
+            RhinoDoc doc = RhinoDoc.ActiveDoc;
+            if (doc != null)
+                doc.NamedConstructionPlanes.Add(sg.dwj, new Plane(rp.Origin * GGRhino.GGRhino.mScaleToCAD, rp.XAxis, rp.YAxis));
+            return true;
+        }
+
+        /// <summary>
+        /// Searches joints first and then frames, returning the first object whose Guid matches.
+        /// Returns null if none does.
+        /// </summary>
+        internal StructObj FindObject(Guid id)
+        {
+            for (int i = 1; i <= mJoints.Last; ++i)
+            {
+                lh node = mJoints[i];
+                if (node == null)
+                    continue;
+                if (node.Guid == id)
+                    return node;
+            }
+            for (int i = 1; i <= mFrames.Last; ++i)
+            {
+                StructElem sel = mFrames[i];
+                if (sel == null)
+                    continue;
+                if (sel.Guid == id)
+                    return sel;
+            }
+            return null;
+        }
+        internal bool DeleteRhinoObject(RhinoDoc doc, Guid id)
+        {
+            if (doc.Objects.Find(id) == null)
+                return false;
+            doc.Objects.Delete(id, true);
+            return false;
+        }
+
+        /// <summary>
+        /// Each referenced joint forgets the solid before the solid leaves the array. Returns false
+        /// when the array reports nothing was removed.
+        /// </summary>
+        internal bool RemoveSolid(SAPSolid elem, bool both)
+        {
+            for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
+            {
+                lh node = mJoints[elem.efk[i]];
+                if (node != null)
+                    node.dnm(elem.dwh);
+            }
+            if (mSolids.dge(elem.dwh, both) == null)
+                return false;
+            return true;
+        }
+        internal bool RemoveArea(SAPArea elem, bool both)
+        {
+            for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
+            {
+                lh node = mJoints[elem.efk[i]];
+                if (node != null)
+                    node.dno(elem.dwh);
+            }
+            if (mSAPAreas.dge(elem.dwh, both) == null)
+                return false;
+            return true;
+        }
+ 
+        internal bool AddAxis(StructAxis axis)
+        {
+            mAxes.Add(axis);
+            return true;
+        }
+        /// <summary>
+        /// Unlike RemoveArea, this also drops the area from the reference list of the joint named
+        /// by efj.
+        /// </summary>
+        private void DetachArea(SAPArea elem, bool both)
+        {
+            if (elem == null)
+                return;
+            for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
+            {
+                lh node = mJoints[elem.efk[i]];
+                if (node != null)
+                    node.dno(elem.dwh);
+            }
+            if (elem.efj > 0)
+            {
+                lh node = mJoints[elem.efj];
+                if (node != null)
+                    node.dmy.Remove(elem.dwh);
+            }
+        }
+        internal bool DeleteArea(SAPArea elem, bool both)
+        {
+            DetachArea(elem, both);
+            if (mSAPAreas.dge(elem.dwh, both) == null)
+                return false;
+            return true;
+        }
+        internal bool DeleteFrame(SAPFrame elem, bool both)
+        {
+            DetachElement(elem, both);
+            if (mFrames.dge(elem.dwh, both) == null)
+                return false;
+            return true;
+        }
+
+        /// <summary>
+        /// Frames are detached from their end joints, and from the efj joint when that id is
+        /// positive.
+        /// </summary>
+        private void DetachElement(StructElem elem, bool both)
+        {
+            if (elem == null)
+                return;
+            for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
+            {
+                lh node = mJoints[elem.efk[i]];
+                if (node != null)
+                    node.dnq(elem.dwh);
+            }
+            if (elem.efj > 0)
+            {
+                lh node = mJoints[elem.efj];
+                if (node != null)
+                    node.dmy.Remove(elem.dwh);
+            }
+        }
+
+        internal bool AddList(StructList load)
+        {
+            mModel.dpr.mLists.Add(load);
+            return true;
+        }
+
+        /// <summary>
+        /// Picks the frame that best continues a sweep through the joint nodeoid at p1. Only frames
+        /// within 45 degrees of the sweep direction qualify, and the smallest angle wins. flip is
+        /// set to true when the match runs backwards, meaning it ends at the joint instead of
+        /// starting there. flip is left untouched when nothing qualifies, so callers should
+        /// initialise it.
+        /// </summary>
+        internal StructElem FindContinuingFrame(Vector3d sweep_vector, Point3d p1, int profID, int nodeoid, ref bool flip)
+        {
+            StructElem pf = null;
+            // The 45 degree limit is held in radians so it can be compared directly with the
+            // Math.Acos results below. For example, 45 * pi / 180 is about 0.785.
+            double lowangle = valleBex.DEGREES_TO_RADIANS * 45;
+            // The sweep vector must be unit length, because the start-side angle test below takes
+            // Acos of a bare dot product.
+            sweep_vector.Unitize();
+            double tol = mTolerance;
+            for (int i = 1; i <= mFrames.Last; ++i)
+            {
+                StructElem elem = mFrames[i];
+                if (elem == null || !elem.ecm() || elem.dwh == profID)
+                    continue;
+                Curve crv = elem.tiy;
+                if (elem.efk[0] == nodeoid)
+                {
+                    Point3d srt = crv.PointAtStart;
+                    // The position is checked with the model-wide node tolerance, not mTolerance,
+                    // in addition to the joint id match.
+                    if (srt.DistanceTo(p1) < StructureModel.dpp.dNodeTol)
+                    {
+                        Vector3d t = crv.TangentAtStart;
+                        t.Unitize();
+                        Vector3d tDif = t - sweep_vector;
+                        // A near-identical direction forces lowangle to 0, so no later frame can
+                        // displace this one. The loop still continues so the end-side test is
+                        // skipped for this element.
+                        if (tDif.IsTiny(tol))
+                        {
+                            lowangle = 0;
+                            flip = false;
+                            pf = elem;
+                            continue;
+                        }
+                        // Both vectors are unit length here, so the dot product is the cosine.
+                        // Parallel vectors give 0 and perpendicular ones give about 1.571.
+                        double d = Math.Acos(Vector3d.Multiply(sweep_vector, t));
+                        if (d < lowangle)
+                        {
+                            lowangle = d;
+                            flip = false;
+                            pf = elem;
+                        }
+
+                    }
+                }
+                if (elem.efk[1] != nodeoid)
+                    continue;
+                Point3d end = crv.PointAtEnd;
+                if (!(end.DistanceTo(p1) < StructureModel.dpp.dNodeTol))
+                    continue;
+                // The reversed chord from end to start is used as the outgoing direction for a
+                // frame that ends at the joint. This is a straight-line direction, not the curve
+                // tangent.
+                Vector3d t1 = (crv.PointAtStart - crv.PointAtEnd);
+                t1.Unitize();
+                Vector3d t1Difference = t1 - sweep_vector;
+                if (t1Difference.IsTiny(tol))
+                {
+                    lowangle = 0;
+                    flip = true;
+                    pf = elem;
+                    continue;
+                }
+                // Dividing by the lengths is harmless here because both vectors were unitized. It
+                // keeps the ratio a cosine when lengths differ slightly from 1.
+                double d1 = Math.Acos(Vector3d.Multiply(sweep_vector, t1) / sweep_vector.Length / t1.Length);
+                if (d1 < lowangle)
+                {
+                    lowangle = d1;
+                    flip = true;
+                    pf = elem;
+                }
+
+            }
+            return pf;
+        }
+    }
+}

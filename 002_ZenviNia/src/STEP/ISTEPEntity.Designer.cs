@@ -1,0 +1,11 @@
+namespace ZenviNia.STEP {
+    public interface ISTEPEntity {
+        int StepId {
+            get;
+        }
+
+        string StepClassName {
+            get;
+        }
+    }
+}

@@ -1,0 +1,596 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using Rhino.Geometry;
+using ZenviNia.STEP;
+
+namespace ZenviNia.SectionCatalogue
+{
+/// <summary>Represents a collection of StructRegCollection.</summary>
+public partial class StructCatalogueCollection
+{
+   /// <summary>
+   /// Catalogue folder under the user's roaming application data; used when no folder is passed to
+   /// the loader.
+   /// </summary>
+   public static string getUserProfDir()
+   {
+       return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), global::alz.tdd(371905), global::alz.tdd(371933));
+   }
+
+   /// <summary>
+   /// Reads every library file and then every drawing file in the folder into cnh. Regions with the
+   /// same title are replaced, so the last file read wins and drawing files overwrite library files
+   /// of the same title.
+   /// </summary>
+   internal bool LoadCatalogueDirectory(string strDir)
+   {
+       string directory = string.IsNullOrEmpty(strDir) ? getUserProfDir() : strDir;
+       if (!System.IO.Directory.Exists(directory))
+           return false;
+       DirectoryInfo directoryInfo = new DirectoryInfo(directory);
+       foreach (FileInfo file in directoryInfo.GetFiles(global::alz.tdd(371882)))
+       {
+           string str1 = System.IO.Path.Combine(directory, file.Name);
+           string key1 = System.IO.Path.GetFileNameWithoutExtension(file.Name);
+           // Any parse or load failure skips just this file; the rest of the folder still loads.
+           try
+           {
+               ZenviNia.Ifc.DatabaseIfc ifc = new ZenviNia.Ifc.DatabaseIfc(str1);
+               ZenviNia.Ifc.IfcProjectLibrary library = ifc.Context as ZenviNia.Ifc.IfcProjectLibrary;
+               StructRegCollection region = null;
+               string str2 = file.Name;
+               bool flag = false;
+               List<ZenviNia.Ifc.IfcElementType> source = new List<ZenviNia.Ifc.IfcElementType>();
+               // A project library context exposes its element types through Declares; other files
+               // leave source empty and fall through to the raw profile scan below.
+               if (library != null)
+                   source.AddRange(library.Declares.SelectMany(x => x.RelatedDefinitions).OfType<ZenviNia.Ifc.IfcElementType>());
+               if (source.Count > 0)
+               {
+                   // The region is keyed by the library name, not the file name, so two files with
+                   // the same library name replace each other.
+                   region = new StructRegCollection(library.Name);
+                   this.cnh[region.mStrTitle] = region;
+                   foreach (ZenviNia.Ifc.IfcRelDeclares declare in library.Declares)
+                   {
+                       foreach (ZenviNia.Ifc.IfcElementType relatedDefinition1 in declare.RelatedDefinitions.OfType<ZenviNia.Ifc.IfcElementType>())
+                       {
+                           // Types with nested children are treated as groups: the parent name
+                           // becomes the collection and each nested type supplies one section.
+                           if (relatedDefinition1.IsNestedBy.Count() > 0)
+                           {
+                               foreach (ZenviNia.Ifc.IfcRelNests relNests in relatedDefinition1.IsNestedBy)
+                               {
+                                   StructPropCollection profileCollection = region.cny(relatedDefinition1.Name);
+                                   if (profileCollection == null)
+                                   {
+                                       profileCollection = new StructPropCollection(relatedDefinition1.Name, "");
+                                       region.cnx(profileCollection);
+                                   }
+                                   foreach (ZenviNia.Ifc.IfcElementType relatedObject in relNests.RelatedObjects.OfType<ZenviNia.Ifc.IfcElementType>())
+                                   {
+                                       ZenviNia.Ifc.IfcMaterialProfile materialProfile = relatedObject.MaterialSelect as ZenviNia.Ifc.IfcMaterialProfile;
+                                       if (materialProfile != null)
+                                       {
+                                           // Set as soon as any material profile is found, even
+                                           // when eiz gives no properties; the file then counts as
+                                           // a typed library and the raw profile scan is skipped.
+                                           flag = true;
+                                           ZenviNia.Structure.Props.StructBaseProperties steelProperties = ZenviNia.Structure.Props.StructBaseProperties.eiz(materialProfile.Profile);
+                                           if (steelProperties != null)
+                                           {
+                                               steelProperties.mIsCatalogue = true;
+                                               profileCollection.cof(steelProperties);
+                                           }
+                                       }
+                                   }
+                               }
+                           }
+                           else
+                           {
+                               ZenviNia.Ifc.IfcMaterialProfile materialProfile = relatedDefinition1.MaterialSelect as ZenviNia.Ifc.IfcMaterialProfile;
+                               if (materialProfile != null)
+                               {
+                                   flag = true;
+                                   ZenviNia.Structure.Props.StructBaseProperties steelProperties = ZenviNia.Structure.Props.StructBaseProperties.eiz(materialProfile.Profile);
+                                   if (steelProperties != null)
+                                   {
+                                       // Types without nesting all go into one collection named
+                                       // after the library.
+                                       StructPropCollection profileCollection = region.cny(library.Name);
+                                       if (profileCollection == null)
+                                       {
+                                           profileCollection = new StructPropCollection(library.Name, "");
+                                           region.cnx(profileCollection);
+                                       }
+                                       steelProperties.mIsCatalogue = true;
+                                       profileCollection.cof(steelProperties);
+                                   }
+                               }
+                           }
+                       }
+                   }
+               }
+               if (flag)
+                   continue;
+               // Fallback for files with no typed sections: every profile definition is loaded and
+               // grouped by its external references.
+               foreach (ZenviNia.Ifc.IfcProfileDef definition in ifc.OfType<ZenviNia.Ifc.IfcProfileDef>().ToList<ZenviNia.Ifc.IfcProfileDef>())
+               {
+                   // Without references both the region and the collection take the file name
+                   // without extension.
+                   str2 = key1;
+                   string key2 = key1;
+                   if (definition.HasExternalReference.Count > 0)
+                   {
+                       ZenviNia.Ifc.IfcExternalReference relatingReference = definition.HasExternalReference.First<ZenviNia.Ifc.IfcExternalReferenceRelationship>().RelatingReference;
+                       if (relatingReference != null)
+                       {
+                           str2 = relatingReference.Name;
+                           // A classification reference supplies the collection key through Sort;
+                           // otherwise the name of the first reference of the reference is used.
+                           if (relatingReference is ZenviNia.Ifc.IfcClassificationReference classificationReference)
+                               key2 = classificationReference.Sort;
+                           else if (relatingReference.HasExternalReference.Count > 0)
+                           {
+                               ZenviNia.Ifc.IfcExternalReference relatingReference1 = relatingReference.HasExternalReference.First<ZenviNia.Ifc.IfcExternalReferenceRelationship>().RelatingReference;
+                               if (relatingReference1 != null)
+                                   key2 = relatingReference1.Name;
+                           }
+                       }
+                   }
+                   // Regions created here are reused by later profiles and later files with the
+                   // same reference name.
+                   if (!this.cnh.TryGetValue(str2, out region))
+                   {
+                       region = new StructRegCollection(str2);
+                       this.cnh[str2] = region;
+                   }
+                   StructPropCollection profileCollection = region.cny(key2);
+                   if (profileCollection == null)
+                   {
+                       profileCollection = new StructPropCollection(key2, "");
+                       region.profileList[key2] = profileCollection;
+                   }
+                   ZenviNia.Structure.Props.StructBaseProperties steelProperties = ZenviNia.Structure.Props.StructBaseProperties.eiz(definition);
+                   if (steelProperties != null)
+                   {
+                       steelProperties.mIsCatalogue = true;
+                       profileCollection.cof(steelProperties);
+                   }
+               }
+           }
+           catch (Exception)
+           {
+           }
+       }
+       foreach (FileInfo file in directoryInfo.GetFiles(global::alz.tdd(371873)))
+       {
+           // Drops the last four characters, a dot and a three-letter extension, so the region key
+           // is the bare file name; a shorter name would throw here.
+           string key = file.Name.Substring(0, file.Name.Length - 4);
+           // Each drawing file becomes its own region, keyed by file name; it is registered only
+           // if at least one layer collection was created.
+           Rhino.FileIO.File3dm file3dm = Rhino.FileIO.File3dm.Read(Path.Combine(directory, file.Name));
+           // Factor from the file's model units to metres, so every custom profile is stored in
+           // metres whatever units the drawing was saved in.
+           double num = Rhino.RhinoMath.UnitScale(file3dm.Settings.ModelUnitSystem, Rhino.UnitSystem.Meters);
+           Transform xform = Rhino.Geometry.Transform.Scale(Plane.WorldXY, num, num, num);
+           StructRegCollection region = new StructRegCollection(key);
+           Plane plane = Plane.Unset;
+           foreach (Rhino.FileIO.File3dmObject file3dmObject in file3dm.Objects)
+           {
+               // Each layer of the drawing becomes one profile collection in the region; objects
+               // on the same layer share the collection found by cny.
+               string name = file3dm.Layers[file3dmObject.Attributes.LayerIndex].Name;
+               StructPropCollection profileCollection = region.cny(name);
+               if (profileCollection == null)
+               {
+                   string string1 = name.Replace(global::alz.tdd(371879), global::alz.tdd(371897));
+                   profileCollection = new StructPropCollection(string1, string1);
+                   region.cnx(profileCollection);
+               }
+               // Object names are turned into section keys: underscores become spaces and percent
+               // signs become hyphens. An unnamed object is reported and skipped.
+               string key1 = file3dmObject.Attributes.Name.Replace('_', ' ');
+               string key2 = key1.Replace('%', '-');
+               if (key2 == "")
+               {
+                   valleBex.printMessage(global::alz.tdd(371899) + name + global::alz.tdd(371857) + key + global::alz.tdd(371819));
+               }
+               else
+               {
+                   if (file3dmObject.Geometry is Rhino.Geometry.Curve curve)
+                   {
+                       // Works on a copy so the transforms below never alter the geometry held by
+                       // the loaded file.
+                       curve = curve.DuplicateCurve();
+                       // Only planar outlines can define a section; a non-planar curve is reported
+                       // and left out of the collection.
+                       if (!curve.IsPlanar())
+                           valleBex.printMessage(global::alz.tdd(371789) + key2 + global::alz.tdd(371793) + file.Name + global::alz.tdd(371798));
+                       else
+                       {
+                           if (curve.TryGetPlane(out plane))
+                           {
+                               // A curve whose plane normal is parallel to world Z is drawn flat
+                               // in XY; the change of basis moves it into the world YZ plane the
+                               // section code works in. IsParallelTo returns nonzero for both
+                               // parallel and antiparallel normals.
+                               if (plane.ZAxis.IsParallelTo(Vector3d.ZAxis) != 0)
+                                   curve.Transform(Rhino.Geometry.Transform.ChangeBasis(Plane.WorldYZ, Plane.WorldXY));
+                           }
+                           // Scaling to metres comes after the reorientation; both are linear, so
+                           // the order does not change the result.
+                           curve.Transform(xform);
+                           ZenviNia.Structure.Props.StructUserCurveProperties curveProperties = new ZenviNia.Structure.Props.StructUserCurveProperties(key2, new List<Rhino.Geometry.Curve> { curve });
+                           if (curveProperties != null)
+                               profileCollection.cof(curveProperties);
+                       }
+                   }
+                   else if (file3dmObject.Geometry is Brep brep)
+                   {
+                       // Copy first, then scale, so the shared drawing geometry is never altered.
+                       brep = brep.DuplicateBrep();
+                       brep.Transform(xform);
+                       // Every border curve of the surface is kept, and the first border decides
+                       // planarity and orientation for the whole set; the rest get the same change
+                       // of basis.
+                       List<Rhino.Geometry.Curve> borders = ZenviNia.SolviFen.GGRhino.duplicateBrepBorders(brep);
+                       if (borders != null)
+                       {
+                           Rhino.Geometry.Curve borderCurve = borders[0];
+                           if (!borderCurve.IsPlanar())
+                               valleBex.printMessage(global::alz.tdd(371766) + key2 + global::alz.tdd(371793) + file.Name + global::alz.tdd(371798));
+                           else
+                           {
+                               if (borderCurve.TryGetPlane(out plane) && plane.ZAxis.IsParallelTo(Vector3d.ZAxis) != 0)
+                               {
+                                   for (int index = 0; index < borders.Count; ++index)
+                                       borders[index].Transform(Rhino.Geometry.Transform.ChangeBasis(Plane.WorldYZ, Plane.WorldXY));
+                               }
+                               ZenviNia.Structure.Props.StructUserCurveProperties curveProperties = new ZenviNia.Structure.Props.StructUserCurveProperties(key2, borders);
+                               if (curveProperties != null)
+                                   profileCollection.cof(curveProperties);
+                           }
+                       }
+                   }
+               }
+           }
+           // An empty drawing produces no region, so a drawing with no objects leaves no empty
+           // menu entry.
+           if (region.profileList.Count > 0)
+               this.cnh[region.mStrTitle] = region;
+       }
+       // True only means the folder exists; files that fail to parse are skipped without notice.
+       return true;
+   }
+
+   internal StructRegCollection GetRegion(string regionTitle)
+   {
+       if (string.IsNullOrEmpty(regionTitle))
+           return null;
+       // Titles are normalised with the same substitution used elsewhere before the lookup; an
+       // empty title returns null without loading.
+       string key = regionTitle.Replace(global::alz.tdd(371740), global::alz.tdd(371742));
+       // The catalogue is filled on first use.
+       if (this.cnh == null)
+           this.fillCatalogueCollection();
+       StructRegCollection structRegCollection = null;
+       return !this.cnh.TryGetValue(key, out structRegCollection) ? null : structRegCollection;
+   }
+
+    /// <summary>
+    /// An empty region searches every region; an unknown region throws instead of returning an
+    /// empty list. The pattern is turned into a case-insensitive regex.
+    /// </summary>
+    internal List<ZenviNia.Structure.Props.StructBaseProperties> FindSections(string regionTitle, string pattern)
+    {
+        Regex regex = new Regex(valleBex.RegexPattern(pattern), RegexOptions.IgnoreCase);
+        List<ZenviNia.Structure.Props.StructBaseProperties> structBasePropertiesList = new List<ZenviNia.Structure.Props.StructBaseProperties>();
+        if (string.IsNullOrEmpty(regionTitle))
+        {
+            foreach (StructRegCollection structRegCollection in this.cnh.Values)
+                structBasePropertiesList.AddRange(structRegCollection.cnz(regex));
+        }
+        else
+        {
+            if (!this.cnh.TryGetValue(regionTitle, out StructRegCollection structRegCollection))
+                throw new Exception(global::alz.tdd(371728) + regionTitle);
+            structBasePropertiesList.AddRange(structRegCollection.cnz(regex));
+        }
+        return structBasePropertiesList;
+    }
+
+   /// <summary>
+   /// Names shorter than two characters return null, which also protects the strT2[1] check below.
+   /// </summary>
+   internal ZenviNia.Structure.Props.StructBaseProperties FindSection(string name)
+   {
+       if (name == "")
+           return null;
+       if (name.Length < 2)
+           return null;
+       string strT2 = name;
+       // Designations written with a trailing marker are rewritten with the marker in front; the
+       // three characters removed assume the marker is three characters long.
+       if (strT2.EndsWith(global::alz.tdd(372210)))
+           strT2 = global::alz.tdd(372210) + strT2.Substring(0, strT2.Length - 3);
+       else if (strT2.EndsWith(global::alz.tdd(372214)))
+           strT2 = global::alz.tdd(372214) + strT2.Substring(0, strT2.Length - 3);
+       else if (strT2.EndsWith(global::alz.tdd(372170)))
+           strT2 = global::alz.tdd(372170) + strT2.Substring(0, strT2.Length - 3);
+       else if (strT2[0] == 'U' && char.IsDigit(strT2[1]))
+           strT2 = global::alz.tdd(372174) + strT2.Substring(1);
+       else if (strT2.StartsWith(global::alz.tdd(372162)))
+           strT2 = global::alz.tdd(372166) + strT2.Substring(3) + global::alz.tdd(372185);
+       else if (strT2.StartsWith(global::alz.tdd(372187)))
+           strT2 = global::alz.tdd(372166) + strT2.Substring(3) + global::alz.tdd(372191);
+       else if (strT2.StartsWith(global::alz.tdd(372177)))
+           strT2 = global::alz.tdd(372166) + strT2.Substring(3) + global::alz.tdd(372181);
+       // str becomes the type prefix: either a known prefix or the letters after any leading
+       // digits, up to the first following digit.
+       string str = "";
+       if (strT2.StartsWith(global::alz.tdd(372183)))
+           str = global::alz.tdd(372183);
+       else if (strT2.StartsWith(global::alz.tdd(372139)))
+           str = global::alz.tdd(372139);
+       else
+       {
+           int num2 = 0;
+           if (char.IsDigit(strT2[0]))
+           {
+               num2 = 1;
+               // The break at the end of the string keeps the index in range for names made only
+               // of digits.
+               while (char.IsDigit(strT2[num2]))
+               {
+                   num2++;
+                   if (num2 == strT2.Length)
+                       break;
+               }
+           }
+           int num3;
+           for (num3 = num2; num3 < strT2.Length; ++num3)
+               if (char.IsDigit(strT2[num3]))
+                   break;
+           str = strT2.Substring(num2, num3 - num2);
+       }
+       if (strT2.StartsWith(global::alz.tdd(372142)))
+       {
+           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(global::alz.tdd(372142), strT2);
+           if (structBaseProperties != null)
+               return structBaseProperties;
+       }
+       if (strT2.StartsWith(global::alz.tdd(372129)))
+       {
+           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(global::alz.tdd(372133), strT2.Substring(3) + global::alz.tdd(372133));
+           if (structBaseProperties != null)
+               return structBaseProperties;
+       }
+       // All catalogue lookups are wrapped so that an exception from any fallback still gives null
+       // rather than an error.
+       try
+       {
+           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(str, strT2);
+           if (structBaseProperties != null)
+           {
+               // A catalogue hit carries the caller's spelling as its title, not the rewritten
+               // one.
+               structBaseProperties.Title = name;
+               return structBaseProperties;
+           }
+           if (string.Compare(strT2, global::alz.tdd(372155), true) == 0)
+               return this.FindSection(global::alz.tdd(372149));
+           if (strT2.StartsWith(global::alz.tdd(372111)) || strT2.StartsWith(global::alz.tdd(372098)) || strT2.StartsWith(global::alz.tdd(372101)) || strT2.StartsWith(global::alz.tdd(372120)))
+           {
+               // Two-letter prefixed names of the form prefix + a + separator + b are retried as a
+               // + prefix + b under a prefixed type.
+               string prefix = strT2.Substring(0, 2);
+               string[] parts = strT2.Substring(2).Split(global::alz.tdd(372123).ToCharArray());
+               if (parts.Length == 2)
+               {
+                   structBaseProperties = this.GetCatalogueSection(global::alz.tdd(372125) + prefix, parts[0] + prefix + parts[1]);
+                   if (structBaseProperties != null)
+                       return structBaseProperties;
+               }
+           }
+           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties1 = this.GetCatalogueSection(global::alz.tdd(372125) + str, strT2);
+           if (structBaseProperties1 != null)
+               return structBaseProperties1;
+       }
+       catch (Exception)
+       {
+       }
+       return null;
+   }
+
+    /// <summary>
+    /// Tries an exact match across all regions, then a rewritten name for one family, then builds a
+    /// parametric section for known type names. An unknown type ends in a retry with an empty type,
+    /// and an empty type ends in null, so the recursion stops.
+    /// </summary>
+    internal ZenviNia.Structure.Props.StructBaseProperties GetCatalogueSection(string typeName, string sectionName)
+    {
+        if (typeName == global::alz.tdd(372112))
+            return this.GetCatalogueSection(global::alz.tdd(372116), global::alz.tdd(372116) + (sectionName.ToUpper().StartsWith(global::alz.tdd(372112)) ? sectionName.Substring(3) : sectionName.Substring(0, sectionName.Length - 3)));
+        string steelType = typeName.Replace(global::alz.tdd(372119), global::alz.tdd(372073));
+        if (steelType == global::alz.tdd(372075))
+            steelType = global::alz.tdd(372065);
+        string sectionName1 = sectionName.Replace(global::alz.tdd(372119), global::alz.tdd(372073));
+        if (this.cnh == null)
+            this.fillCatalogueCollection();
+        if (steelType == global::alz.tdd(372071))
+        {
+            // The number of parts after splitting chooses between two steel types. Split never
+            // returns null, so the else branch is always reached when there are not exactly two
+            // parts.
+            string[] strArray = sectionName.Split(global::alz.tdd(372091).ToCharArray());
+            if (strArray != null)
+            {
+                if (strArray.Length == 2)
+                    steelType = global::alz.tdd(372093);
+                else
+                    steelType = global::alz.tdd(372065);
+            }
+        }
+        foreach (StructRegCollection structRegCollection in this.cnh.Values)
+        {
+            ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = structRegCollection.coa(steelType, sectionName1);
+            if (structBaseProperties != null)
+            {
+                structBaseProperties.mIsCatalogue = true;
+                return structBaseProperties;
+            }
+        }
+        if (string.Compare(steelType, global::alz.tdd(372065), true) == 0)
+        {
+            string lower = sectionName1.ToLower();
+            // Suffix rewrites in two passes. The Substring lengths assume each suffix has exactly
+            // the length removed.
+            if (lower.EndsWith(global::alz.tdd(372083)))
+                lower = lower.Substring(0, lower.Length - 5) + global::alz.tdd(372041);
+            else if (lower.EndsWith(global::alz.tdd(372045)))
+                lower = lower.Substring(0, lower.Length - 6) + global::alz.tdd(372036);
+            else if (lower.EndsWith(global::alz.tdd(372057)))
+                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372062);
+            else if (lower.EndsWith(global::alz.tdd(372050)))
+                lower = lower.Substring(0, lower.Length - 6) + global::alz.tdd(372009);
+            else if (lower.EndsWith(global::alz.tdd(372014)))
+                lower = lower.Substring(0, lower.Length - 5) + global::alz.tdd(372004);
+            else if (lower.EndsWith(global::alz.tdd(372024)))
+                lower = lower.Substring(0, lower.Length - 3) + global::alz.tdd(372028);
+            else if (lower.EndsWith(global::alz.tdd(372016)))
+                lower = lower.Substring(0, lower.Length - 5) + global::alz.tdd(372022);
+
+            if (lower.EndsWith(global::alz.tdd(371978)))
+                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372041);
+            else if (lower.EndsWith(global::alz.tdd(371968)))
+                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372036);
+            else if (lower.EndsWith(global::alz.tdd(371974)))
+                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372062);
+            else if (lower.EndsWith(global::alz.tdd(371996)))
+                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372009);
+            else if (lower.EndsWith(global::alz.tdd(371986)))
+                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372004);
+            else if (lower.EndsWith(global::alz.tdd(372456)))
+                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372028);
+            else if (lower.EndsWith(global::alz.tdd(372462)))
+                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372022);
+            foreach (StructRegCollection structRegCollection in this.cnh.Values)
+            {
+                // Catalogue keys are compared in upper case after the lower-case rewriting.
+                ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = structRegCollection.coa(steelType, lower.ToUpper());
+                if (structBaseProperties != null)
+                {
+                    structBaseProperties.mIsCatalogue = true;
+                    structBaseProperties.Title = sectionName;
+                    return structBaseProperties;
+                }
+            }
+        }
+        // Hollow section type names with no catalogue entry get a section parsed from the name, so
+        // a lookup can succeed with no catalogue at all.
+        if (string.Compare(typeName, global::alz.tdd(372452), true) == 0 || string.Compare(typeName, global::alz.tdd(372472), true) == 0 || (string.Compare(typeName, global::alz.tdd(372464), true) == 0 || string.Compare(typeName, global::alz.tdd(372471), true) == 0) || (string.Compare(typeName, global::alz.tdd(372431), true) == 0 || string.Compare(typeName, global::alz.tdd(372423), true) == 0 || string.Compare(typeName, global::alz.tdd(372432), true) == 0))
+            return new ZenviNia.Structure.Props.StructRHSProperties(sectionName) { mIsCatalogue = true, Title = sectionName };
+        if (string.Compare(typeName, global::alz.tdd(372393), true) == 0 || string.Compare(typeName, global::alz.tdd(372397), true) == 0 || (string.Compare(typeName, global::alz.tdd(372388), true) == 0 || string.Compare(typeName, global::alz.tdd(372413), true) == 0) || (string.Compare(typeName, global::alz.tdd(372405), true) == 0 || string.Compare(typeName, global::alz.tdd(372365), true) == 0))
+            return new ZenviNia.Structure.Props.StructRHSProperties(sectionName) { mIsCatalogue = true, Title = sectionName };
+        // The && binds tighter than ||. The first name is tried only when the section name differs
+        // from the type, and the other three are tried always.
+        if (string.Compare(sectionName, typeName, true) != 0 && string.Compare(typeName, global::alz.tdd(372358), true) == 0 || (string.Compare(typeName, global::alz.tdd(372378), true) == 0 || string.Compare(typeName, global::alz.tdd(372369), true) == 0 || string.Compare(typeName, global::alz.tdd(372329), true) == 0))
+        {
+            ZenviNia.Structure.Props.StructCHSProperties chsProperties = ZenviNia.Structure.Props.StructCHSProperties.TryParse(sectionName);
+            if (chsProperties != null)
+            {
+                chsProperties.mIsCatalogue = true;
+                chsProperties.Title = sectionName;
+                return chsProperties;
+            }
+        }
+        if (string.Compare(typeName, global::alz.tdd(372321), true) == 0)
+            return new ZenviNia.Structure.Props.StructAngleProperties(sectionName) { mIsCatalogue = true, Title = sectionName };
+        if (string.Compare(typeName, global::alz.tdd(372324), true) == 0)
+            return this.GetCatalogueSection("", string.Concat(sectionName.Substring(3), global::alz.tdd(372344)));
+        return string.IsNullOrEmpty(typeName) ? null : this.GetCatalogueSection("", sectionName);
+    }
+
+   /// <summary>
+   /// Returns the first catalogue name within dTol of the given I-section, or an empty string. With
+   /// All, regions are searched in dictionary order, so the first region that matches wins.
+   /// </summary>
+   internal string FindMatchingSection(ZenviNia.Structure.Props.StructIProperties iSteelPpts, double dTol, ZenviNia.SectionCatalogue.StructCatalogueCollection.Region region)
+   {
+       if (region == ZenviNia.SectionCatalogue.StructCatalogueCollection.Region.None || iSteelPpts == null)
+           return "";
+       if (this.cnh == null)
+           this.fillCatalogueCollection();
+       if (region == ZenviNia.SectionCatalogue.StructCatalogueCollection.Region.All)
+       {
+           foreach (StructRegCollection structRegCollection in this.cnh.Values)
+           {
+               string s = structRegCollection.cob(iSteelPpts, dTol);
+               if (s != "")
+                   return s;
+           }
+           return "";
+       }
+       // The enum name is mapped to a region title by a character substitution, so enum names and
+       // titles must stay in step.
+       string key = region.ToString().Replace(global::alz.tdd(372350), global::alz.tdd(372336));
+       StructRegCollection structRegCollection1 = null;
+       if (!this.cnh.TryGetValue(key, out structRegCollection1))
+           return "";
+       string str = structRegCollection1.cob(iSteelPpts, dTol);
+       if (str != "")
+           return str;
+       return "";
+   }
+
+   internal void AddRegionMenuItems(ToolStripMenuItem cb, EventHandler handler)
+   {
+       List<ToolStripMenuItem> toolStripMenuItemList = new List<ToolStripMenuItem>();
+       // Menu items and exports read tij, not cnh, which the loader fills.
+       foreach (StructRegCollection region in tij.Values.ToList())
+           toolStripMenuItemList.Add(region.coc(handler));
+       cb.DropDownItems.AddRange(toolStripMenuItemList.ToArray());
+   }
+
+   internal void ExportToIfc(string directory)
+   {
+       foreach (StructRegCollection collection in tij.Values)
+       {
+           ZenviNia.Ifc.DatabaseIfc database = new ZenviNia.Ifc.DatabaseIfc(false, ZenviNia.Ifc.ModelView.Ifc4NotAssigned);
+           // One title is written in inches and every other region in millimetres; the 25.4 factor
+           // passed to coe matches that unit choice.
+           ZenviNia.Ifc.IfcUnitAssignment.Length length = string.Compare(global::alz.tdd(372338), collection.mStrTitle, true) == 0 ? ZenviNia.Ifc.IfcUnitAssignment.Length.Inch : ZenviNia.Ifc.IfcUnitAssignment.Length.Millimetre;
+           ZenviNia.Ifc.IfcProjectLibrary projectLibrary = new ZenviNia.Ifc.IfcProjectLibrary(database, collection.mStrTitle, length);
+           collection.coe(projectLibrary, length == ZenviNia.Ifc.IfcUnitAssignment.Length.Inch ? 25.4 : 1.0);
+           database.WriteFile(Path.Combine(directory, collection.mStrTitle + global::alz.tdd(372288)));
+       }
+   }
+   /// <summary>Region constants.</summary>
+   public enum Region
+   {
+       /// <summary>Region All.</summary>
+       All,
+       /// <summary>Region None.</summary>
+       None,
+       /// <summary>Region ASIC_Imperial.</summary>
+       ASIC_Imperial,
+       /// <summary>Region ASIC_Metric.</summary>
+       ASIC_Metric,
+       /// <summary>Region British.</summary>
+       British,
+       /// <summary>Region EuroProfile.</summary>
+       EuroProfile,
+       /// <summary>Region Ruggan.</summary>
+       Ruggan,
+       Finland,
+   }
+}
+}

@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CSiAPIv1;
+using Rhino.Geometry;
+using ZenviNia.Structure;
+using ZenviNia.Structure.SAP;
+
+namespace ZenviNia.Structure.Results
+{
+    /// <summary>
+    /// Builds per-shell result sets for derived strains: maximum, minimum, shear and von Mises,
+    /// each only when its flag is set.
+    /// </summary>
+    public class ResultsExtract2dDerivedStrain : ResultsExtract2d
+    {
+        internal bool m_Max, m_Min, m_shear, m_vonMises, m_reserved;
+        public ResultsExtract2dDerivedStrain() : base() { }
+        /// <summary>
+        /// Each flag adds one result set to the output, in the order max, min, shear, von Mises.
+        /// </summary>
+        public ResultsExtract2dDerivedStrain(List<int> elements, int resultcase, bool max, bool min, bool shear, bool vonMises, Results2DOption opt, bool combo, StructureAnalysisModel mb) : base(elements, resultcase, opt, combo, mb)
+        {
+            m_Max = max;
+            m_Min = min;
+            m_shear = shear;
+            m_vonMises = vonMises;
+        }
+        /// <summary>
+        /// This extractor only yields vector results, so the scalar path always returns null.
+        /// </summary>
+        internal override object getResult(CSiAPIv1.cSapModel model, string sDir, string sDescrip)
+        {
+            return null;
+        }
+        internal override List<object> getVectorResult(cSapModel model, string sDir, string sDescrip)
+        {
+            List<object> objs = new List<object>();
+            List<Point3d> pts = new List<Point3d>();
+            string sUnits = "";
+            // The returned flag is ignored; sUnits is passed so each result set is labelled with
+            // the units this call leaves in it.
+            setCaseSelectedReturnFalse(model, ref sUnits);
+            ResultSet2dElements E11 = null, E22 = null, G12 = null, vonMises = null;
+            if (m_Max)
+            {
+                E11 = new ResultSet2dElements(m_ids, sUnits, sVem + "E-max", sPer);
+                objs.Add(E11);
+            }
+            if (m_Min)
+            {
+                E22 = new ResultSet2dElements(m_ids, sUnits, sVem + "E-min", sPer);
+                objs.Add(E22);
+            }
+            if (m_shear)
+            {
+                // The shear set reuses the "E-max" label, so shear and maximum sets can look alike
+                // by description.
+                G12 = new ResultSet2dElements(m_ids, sUnits, sVem + "E-max", sPer);
+                objs.Add(G12);
+            }
+            if (m_vonMises)
+            {
+                vonMises = new ResultSet2dElements(m_ids, sUnits, sVem + "E-vonMises", sPer);
+                objs.Add(vonMises);
+            }
+            // Each shell appends one list of values and one list of node ids, so mResults and
+            // mNodes stay index-aligned across shells; skipped shells add to neither.
+            foreach (int id in m_ids)
+            {
+                SAPArea area = m_Model.mSAPModel.Areas[id];
+                if(area==null)
+                {
+                    valleBex.printMessage("Result2DElementShell - area is null: " + id);
+                    continue;
+                }
+                // A null extraction adds nothing for that shell, though the set was already built
+                // with every id in m_ids.
+                ShellStrainResults pj = ShellStrainResults.Extract(model, m_Model, area, sUnits);
+                if (pj != null)
+                {
+                    int iCount = pj.mE11Points.Count;
+                    // Units are overwritten per shell; only later shells and the return value see
+                    // them, since the sets already hold the earlier string.
+                    sUnits = pj.mUnits;
+                    List<int> ptids = area.NodeIds.ToList();
+                    if (m_Max)
+                    {
+                        List<double> vals = new List<double>();
+                        // PointResults selects the per-node lists; otherwise the per-element lists
+                        // are used.
+                        if (m_opt.PointResults)
+                            vals = pj.mEMaxPoints;
+                        else
+                            vals = pj.mEMax;
+                        if (m_opt.AbsoluteValues)
+                            vals = vals.ConvertAll(Math.Abs);
+
+                        E11.mResults.Add(vals);
+                        E11.mNodes.Add(ptids);
+                        // vals.Max() and vals.Min() throw on an empty list, so each extracted list
+                        // must hold at least one value.
+                        E11.mMax = Math.Max(E11.mMax, vals.Max());
+                        E11.mMin = Math.Min(E11.mMin, vals.Min());
+                    }
+                    if (m_Min)
+                    {
+                        List<double> vals = new List<double>();
+                        if (m_opt.PointResults)
+                            vals = pj.mEMinPoints;
+                        else
+                            vals = pj.mEMin;
+                        if (m_opt.AbsoluteValues)
+                            vals = vals.ConvertAll(Math.Abs);
+
+                        E22.mResults.Add(vals);
+                        E22.mNodes.Add(ptids);
+                        E22.mMax = Math.Max(E22.mMax, vals.Max());
+                        E22.mMin = Math.Min(E22.mMin, vals.Min());
+                    }
+                    if (m_vonMises)
+                    {
+                        List<double> vals = new List<double>();
+                        if (m_opt.PointResults)
+                            vals = pj.mVonMisesPoints;
+                        else
+                            vals = pj.mVonMises;
+                        if (m_opt.AbsoluteValues)
+                            vals = vals.ConvertAll(Math.Abs);
+
+                        vonMises.mResults.Add(vals);
+                        vonMises.mNodes.Add(ptids);
+                        vonMises.mMax = Math.Max(vonMises.mMax, vals.Max());
+                        vonMises.mMin = Math.Min(vonMises.mMin, vals.Min());
+                    }
+                    // Shear has no per-node variant, so PointResults does not change it.
+                    if (m_shear)
+                    {
+                        // Without AbsoluteValues this is the extractor's own list, not a copy, so
+                        // later changes to the result set reach it.
+                        List<double> vals = pj.mGMax;
+                        if (m_opt.AbsoluteValues)
+                            vals = vals.ConvertAll(Math.Abs);
+                        G12.mResults.Add(vals);
+                        G12.mNodes.Add(ptids);
+                        G12.mMax = Math.Max(G12.mMax, vals.Max());
+                        G12.mMin = Math.Min(G12.mMin, vals.Min());
+
+                    }
+                }
+            }
+            return objs;
+        }
+    }
+ }

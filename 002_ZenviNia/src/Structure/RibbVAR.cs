@@ -1,0 +1,103 @@
+using System.Windows.Forms;
+
+using Rhino;
+using Rhino.Commands;
+using Rhino.DocObjects;
+using Rhino.Geometry;
+using Rhino.Input;
+using Rhino.Input.Custom;
+
+using ZenviNia.Structure.SAP;
+using GGRhino = ZenviNia.SolviFen.GGRhino;
+using System.Drawing;
+using Rhino.DocObjects.Tables;
+using Rhino.Geometry.Collections;
+
+namespace ZenviNia.Structure
+{
+    internal class PluginInfo
+    {
+        public PluginInfo()
+        {
+        }
+    }
+
+    internal class ModelLayers
+    {
+        internal Layer rootLayer = null;
+        internal Layer layer3D = null;
+        internal Layer centreLineLayer = null;
+        internal Layer nodeLayer = null;
+        internal Layer loadLayer = null;
+        internal Layer lineLayer = null;
+        internal Layer areaLayer = null;
+        internal Layer gridLayer = null;
+        internal bool initialized = false;
+
+        internal ModelLayers()
+        {
+        }
+
+        /// <summary>
+        /// Finds or creates the model's root layer and its sub-layers. A sub-layer is only created
+        /// when the model holds items of that kind and the matching draw option is on. With "all",
+        /// the node, centre-line and 3D layers are created even if empty. Always returns true.
+        /// </summary>
+        internal bool SetupLayers(RhinoDoc doc, StructureModel model, bool create, bool all)
+        {
+            // Calling with either flag marks the layers as set up, even if no layer ends up
+            // created.
+            bool bl = create || all;
+            if (bl)
+                initialized = true;
+            string layerName = StructureAnalysisModel.czc;
+            // With several models in one document, each gets its own root layer, named from the
+            // model.
+            if (StructureModel.dpp.optMultipleModel)
+                layerName = StructureAnalysisModel.czc + alz.tdd(176422) + model.dpr.drc;
+            rootLayer = GGRhino.findLayer(doc, layerName, null, create);
+
+            // Node layer, created only when the model has nodes beyond index 0 and nodes are
+            // drawn.
+            bl = all || (create && model.dpr.drj.Last > 0 && StructureModel.dpp.optDrawNodes);
+            Color color = Color.FromArgb(200, 0, 0);
+            nodeLayer = GGRhino.findLayer(doc, layerName + alz.tdd(176440), rootLayer, bl, color);
+
+            // Centre lines get their own layer only when they are not drawn on the 3D layer. This
+            // is exclusive with the next condition's second half.
+            bl = all || (create && (model.dpr.drf.Last > 0 || model.dpr.dsd.Last > 0) && StructureModel.dpp.optDrawCL && !StructureModel.dpp.optDrawCLon3dLayer);
+            centreLineLayer = GGRhino.findLayer(doc, layerName + alz.tdd(176397), rootLayer, bl, color);
+
+            // Same frame or area check as the centre-line layer. The 3D layer also receives centre
+            // lines when they are drawn there.
+            bl = all || (create && (model.dpr.drf.Last > 0 || model.dpr.dsd.Last > 0) && (StructureModel.dpp.optDraw3D || StructureModel.dpp.optDrawCLon3dLayer));
+            color = Color.FromArgb(0, 200, 0);
+            layer3D = GGRhino.findLayer(doc, layerName + alz.tdd(176412), rootLayer, bl, color);
+
+            bl = create && model.dpr.drk.Last > 0 && StructureModel.dpp.optDrawLines;
+            lineLayer = GGRhino.findLayer(doc, layerName + alz.tdd(176400), rootLayer, bl);
+
+            bl = create && model.dpr.drt.Last > 0;
+            loadLayer = GGRhino.findLayer(doc, layerName + alz.tdd(176407), rootLayer, bl);
+
+            bl = create && model.dpr.drp.Last > 0 && StructureModel.dpp.optDrawArea;
+            areaLayer = GGRhino.findLayer(doc, layerName + alz.tdd(176869), rootLayer, bl);
+            bl = create && (model.dpr.drh.Last > 0 && StructureModel.dpp.optDrawGridLine);
+            gridLayer = GGRhino.findLayer(doc, layerName + alz.tdd(176782), rootLayer, bl);
+            return true;
+        }
+
+        /// <summary>
+        /// Falls back to the document's current layer when the named layer is not found and is not
+        /// created. The result is null only without a document.
+        /// </summary>
+        internal Layer GetRootLayer(RhinoDoc doc, string name, bool create)
+        {
+            Layer l = GGRhino.findLayer(doc, name, null, create);
+            rootLayer = l;
+            if (rootLayer == null && doc != null)
+                rootLayer = doc.Layers.CurrentLayer;
+            return rootLayer;
+        }
+    }
+}

@@ -1,0 +1,1812 @@
+namespace ZenviNia.Structure.SAP.LibrarySection {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.csiamerica.com")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.csiamerica.com", IsNullable=false)]
+    public partial class CONCRETE_TRAPEZOID {
+        
+        private string lABELField;
+        
+        private string eDI_STDField;
+        
+        private string dESIGNATIONField;
+        
+        private CONCRETE_SECTION_CLASSIFICATION cONCRETE_SECTION_CLASSIFICATIONField;
+        
+        private bool cONCRETE_SECTION_CLASSIFICATIONFieldSpecified;
+        
+        private double dField;
+        
+        private double bField;
+        
+        private double bbField;
+        
+        private double aField;
+        
+        private bool aFieldSpecified;
+        
+        private double aS2Field;
+        
+        private bool aS2FieldSpecified;
+        
+        private double aS3Field;
+        
+        private bool aS3FieldSpecified;
+        
+        private double i33Field;
+        
+        private bool i33FieldSpecified;
+        
+        private double i22Field;
+        
+        private bool i22FieldSpecified;
+        
+        private double s33Field;
+        
+        private bool s33FieldSpecified;
+        
+        private double s33POSField;
+        
+        private bool s33POSFieldSpecified;
+        
+        private double s33NEGField;
+        
+        private bool s33NEGFieldSpecified;
+        
+        private double s22Field;
+        
+        private bool s22FieldSpecified;
+        
+        private double s22POSField;
+        
+        private bool s22POSFieldSpecified;
+        
+        private double s22NEGField;
+        
+        private bool s22NEGFieldSpecified;
+        
+        private double r33Field;
+        
+        private bool r33FieldSpecified;
+        
+        private double r22Field;
+        
+        private bool r22FieldSpecified;
+        
+        private double z33Field;
+        
+        private bool z33FieldSpecified;
+        
+        private double z22Field;
+        
+        private bool z22FieldSpecified;
+        
+        private double jField;
+        
+        private bool jFieldSpecified;
+        
+        private double cGOFFYField;
+        
+        private bool cGOFFYFieldSpecified;
+        
+        private double pNAOFFYField;
+        
+        private bool pNAOFFYFieldSpecified;
+        
+        private double sCOFFYField;
+        
+        private bool sCOFFYFieldSpecified;
+        
+        public string LABEL {
+            get {
+                return this.lABELField;
+            }
+            set {
+                this.lABELField = value;
+            }
+        }
+        
+        public string EDI_STD {
+            get {
+                return this.eDI_STDField;
+            }
+            set {
+                this.eDI_STDField = value;
+            }
+        }
+        
+        public string DESIGNATION {
+            get {
+                return this.dESIGNATIONField;
+            }
+            set {
+                this.dESIGNATIONField = value;
+            }
+        }
+        
+        public CONCRETE_SECTION_CLASSIFICATION CONCRETE_SECTION_CLASSIFICATION {
+            get {
+                return this.cONCRETE_SECTION_CLASSIFICATIONField;
+            }
+            set {
+                this.cONCRETE_SECTION_CLASSIFICATIONField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool CONCRETE_SECTION_CLASSIFICATIONSpecified {
+            get {
+                return this.cONCRETE_SECTION_CLASSIFICATIONFieldSpecified;
+            }
+            set {
+                this.cONCRETE_SECTION_CLASSIFICATIONFieldSpecified = value;
+            }
+        }
+        
+        public double D {
+            get {
+                return this.dField;
+            }
+            set {
+                this.dField = value;
+            }
+        }
+        
+        public double B {
+            get {
+                return this.bField;
+            }
+            set {
+                this.bField = value;
+            }
+        }
+        
+        public double BB {
+            get {
+                return this.bbField;
+            }
+            set {
+                this.bbField = value;
+            }
+        }
+        
+        public double A {
+            get {
+                return this.aField;
+            }
+            set {
+                this.aField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool ASpecified {
+            get {
+                return this.aFieldSpecified;
+            }
+            set {
+                this.aFieldSpecified = value;
+            }
+        }
+        
+        public double AS2 {
+            get {
+                return this.aS2Field;
+            }
+            set {
+                this.aS2Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool AS2Specified {
+            get {
+                return this.aS2FieldSpecified;
+            }
+            set {
+                this.aS2FieldSpecified = value;
+            }
+        }
+        
+        public double AS3 {
+            get {
+                return this.aS3Field;
+            }
+            set {
+                this.aS3Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool AS3Specified {
+            get {
+                return this.aS3FieldSpecified;
+            }
+            set {
+                this.aS3FieldSpecified = value;
+            }
+        }
+        
+        public double I33 {
+            get {
+                return this.i33Field;
+            }
+            set {
+                this.i33Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool I33Specified {
+            get {
+                return this.i33FieldSpecified;
+            }
+            set {
+                this.i33FieldSpecified = value;
+            }
+        }
+        
+        public double I22 {
+            get {
+                return this.i22Field;
+            }
+            set {
+                this.i22Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool I22Specified {
+            get {
+                return this.i22FieldSpecified;
+            }
+            set {
+                this.i22FieldSpecified = value;
+            }
+        }
+        
+        public double S33 {
+            get {
+                return this.s33Field;
+            }
+            set {
+                this.s33Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S33Specified {
+            get {
+                return this.s33FieldSpecified;
+            }
+            set {
+                this.s33FieldSpecified = value;
+            }
+        }
+        
+        public double S33POS {
+            get {
+                return this.s33POSField;
+            }
+            set {
+                this.s33POSField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S33POSSpecified {
+            get {
+                return this.s33POSFieldSpecified;
+            }
+            set {
+                this.s33POSFieldSpecified = value;
+            }
+        }
+        
+        public double S33NEG {
+            get {
+                return this.s33NEGField;
+            }
+            set {
+                this.s33NEGField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S33NEGSpecified {
+            get {
+                return this.s33NEGFieldSpecified;
+            }
+            set {
+                this.s33NEGFieldSpecified = value;
+            }
+        }
+        
+        public double S22 {
+            get {
+                return this.s22Field;
+            }
+            set {
+                this.s22Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S22Specified {
+            get {
+                return this.s22FieldSpecified;
+            }
+            set {
+                this.s22FieldSpecified = value;
+            }
+        }
+        
+        public double S22POS {
+            get {
+                return this.s22POSField;
+            }
+            set {
+                this.s22POSField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S22POSSpecified {
+            get {
+                return this.s22POSFieldSpecified;
+            }
+            set {
+                this.s22POSFieldSpecified = value;
+            }
+        }
+        
+        public double S22NEG {
+            get {
+                return this.s22NEGField;
+            }
+            set {
+                this.s22NEGField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S22NEGSpecified {
+            get {
+                return this.s22NEGFieldSpecified;
+            }
+            set {
+                this.s22NEGFieldSpecified = value;
+            }
+        }
+        
+        public double R33 {
+            get {
+                return this.r33Field;
+            }
+            set {
+                this.r33Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool R33Specified {
+            get {
+                return this.r33FieldSpecified;
+            }
+            set {
+                this.r33FieldSpecified = value;
+            }
+        }
+        
+        public double R22 {
+            get {
+                return this.r22Field;
+            }
+            set {
+                this.r22Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool R22Specified {
+            get {
+                return this.r22FieldSpecified;
+            }
+            set {
+                this.r22FieldSpecified = value;
+            }
+        }
+        
+        public double Z33 {
+            get {
+                return this.z33Field;
+            }
+            set {
+                this.z33Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool Z33Specified {
+            get {
+                return this.z33FieldSpecified;
+            }
+            set {
+                this.z33FieldSpecified = value;
+            }
+        }
+        
+        public double Z22 {
+            get {
+                return this.z22Field;
+            }
+            set {
+                this.z22Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool Z22Specified {
+            get {
+                return this.z22FieldSpecified;
+            }
+            set {
+                this.z22FieldSpecified = value;
+            }
+        }
+        
+        public double J {
+            get {
+                return this.jField;
+            }
+            set {
+                this.jField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool JSpecified {
+            get {
+                return this.jFieldSpecified;
+            }
+            set {
+                this.jFieldSpecified = value;
+            }
+        }
+        
+        public double CGOFFY {
+            get {
+                return this.cGOFFYField;
+            }
+            set {
+                this.cGOFFYField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool CGOFFYSpecified {
+            get {
+                return this.cGOFFYFieldSpecified;
+            }
+            set {
+                this.cGOFFYFieldSpecified = value;
+            }
+        }
+        
+        public double PNAOFFY {
+            get {
+                return this.pNAOFFYField;
+            }
+            set {
+                this.pNAOFFYField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool PNAOFFYSpecified {
+            get {
+                return this.pNAOFFYFieldSpecified;
+            }
+            set {
+                this.pNAOFFYFieldSpecified = value;
+            }
+        }
+        
+        public double SCOFFY {
+            get {
+                return this.sCOFFYField;
+            }
+            set {
+                this.sCOFFYField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool SCOFFYSpecified {
+            get {
+                return this.sCOFFYFieldSpecified;
+            }
+            set {
+                this.sCOFFYFieldSpecified = value;
+            }
+        }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.csiamerica.com")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.csiamerica.com", IsNullable=false)]
+    public partial class STEEL_ANGLE {
+        
+        private string lABELField;
+        
+        private string eDI_STDField;
+        
+        private string dESIGNATIONField;
+        
+        private double dField;
+        
+        private double bField;
+        
+        private double tfField;
+        
+        private double twField;
+        
+        private double fRADField;
+        
+        private bool fRADFieldSpecified;
+        
+        private double kDESField;
+        
+        private bool kDESFieldSpecified;
+        
+        private double aField;
+        
+        private bool aFieldSpecified;
+        
+        private double aS2Field;
+        
+        private bool aS2FieldSpecified;
+        
+        private double aS3Field;
+        
+        private bool aS3FieldSpecified;
+        
+        private double i33Field;
+        
+        private bool i33FieldSpecified;
+        
+        private double i22Field;
+        
+        private bool i22FieldSpecified;
+        
+        private double i23Field;
+        
+        private bool i23FieldSpecified;
+        
+        private double s33Field;
+        
+        private bool s33FieldSpecified;
+        
+        private double s33POSField;
+        
+        private bool s33POSFieldSpecified;
+        
+        private double s33NEGField;
+        
+        private bool s33NEGFieldSpecified;
+        
+        private double s22Field;
+        
+        private bool s22FieldSpecified;
+        
+        private double s22POSField;
+        
+        private bool s22POSFieldSpecified;
+        
+        private double s22NEGField;
+        
+        private bool s22NEGFieldSpecified;
+        
+        private double r33Field;
+        
+        private bool r33FieldSpecified;
+        
+        private double r22Field;
+        
+        private bool r22FieldSpecified;
+        
+        private double z33Field;
+        
+        private bool z33FieldSpecified;
+        
+        private double z22Field;
+        
+        private bool z22FieldSpecified;
+        
+        private double jField;
+        
+        private bool jFieldSpecified;
+        
+        private double cwField;
+        
+        private bool cwFieldSpecified;
+        
+        private double xField;
+        
+        private bool xFieldSpecified;
+        
+        private double yField;
+        
+        private bool yFieldSpecified;
+        
+        private double xpField;
+        
+        private bool xpFieldSpecified;
+        
+        private double ypField;
+        
+        private bool ypFieldSpecified;
+        
+        private double cGOFFXField;
+        
+        private bool cGOFFXFieldSpecified;
+        
+        private double cGOFFYField;
+        
+        private bool cGOFFYFieldSpecified;
+        
+        private double pNAOFFXField;
+        
+        private bool pNAOFFXFieldSpecified;
+        
+        private double pNAOFFYField;
+        
+        private bool pNAOFFYFieldSpecified;
+        
+        private double sCOFFXField;
+        
+        private bool sCOFFXFieldSpecified;
+        
+        private double sCOFFYField;
+        
+        private bool sCOFFYFieldSpecified;
+        
+        public string LABEL {
+            get {
+                return this.lABELField;
+            }
+            set {
+                this.lABELField = value;
+            }
+        }
+        
+        public string EDI_STD {
+            get {
+                return this.eDI_STDField;
+            }
+            set {
+                this.eDI_STDField = value;
+            }
+        }
+        
+        public string DESIGNATION {
+            get {
+                return this.dESIGNATIONField;
+            }
+            set {
+                this.dESIGNATIONField = value;
+            }
+        }
+        
+        public double D {
+            get {
+                return this.dField;
+            }
+            set {
+                this.dField = value;
+            }
+        }
+        
+        public double B {
+            get {
+                return this.bField;
+            }
+            set {
+                this.bField = value;
+            }
+        }
+        
+        public double TF {
+            get {
+                return this.tfField;
+            }
+            set {
+                this.tfField = value;
+            }
+        }
+        
+        public double TW {
+            get {
+                return this.twField;
+            }
+            set {
+                this.twField = value;
+            }
+        }
+        
+        public double FRAD {
+            get {
+                return this.fRADField;
+            }
+            set {
+                this.fRADField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool FRADSpecified {
+            get {
+                return this.fRADFieldSpecified;
+            }
+            set {
+                this.fRADFieldSpecified = value;
+            }
+        }
+        
+        public double KDES {
+            get {
+                return this.kDESField;
+            }
+            set {
+                this.kDESField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool KDESSpecified {
+            get {
+                return this.kDESFieldSpecified;
+            }
+            set {
+                this.kDESFieldSpecified = value;
+            }
+        }
+        
+        public double A {
+            get {
+                return this.aField;
+            }
+            set {
+                this.aField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool ASpecified {
+            get {
+                return this.aFieldSpecified;
+            }
+            set {
+                this.aFieldSpecified = value;
+            }
+        }
+        
+        public double AS2 {
+            get {
+                return this.aS2Field;
+            }
+            set {
+                this.aS2Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool AS2Specified {
+            get {
+                return this.aS2FieldSpecified;
+            }
+            set {
+                this.aS2FieldSpecified = value;
+            }
+        }
+        
+        public double AS3 {
+            get {
+                return this.aS3Field;
+            }
+            set {
+                this.aS3Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool AS3Specified {
+            get {
+                return this.aS3FieldSpecified;
+            }
+            set {
+                this.aS3FieldSpecified = value;
+            }
+        }
+        
+        public double I33 {
+            get {
+                return this.i33Field;
+            }
+            set {
+                this.i33Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool I33Specified {
+            get {
+                return this.i33FieldSpecified;
+            }
+            set {
+                this.i33FieldSpecified = value;
+            }
+        }
+        
+        public double I22 {
+            get {
+                return this.i22Field;
+            }
+            set {
+                this.i22Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool I22Specified {
+            get {
+                return this.i22FieldSpecified;
+            }
+            set {
+                this.i22FieldSpecified = value;
+            }
+        }
+        
+        public double I23 {
+            get {
+                return this.i23Field;
+            }
+            set {
+                this.i23Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool I23Specified {
+            get {
+                return this.i23FieldSpecified;
+            }
+            set {
+                this.i23FieldSpecified = value;
+            }
+        }
+        
+        public double S33 {
+            get {
+                return this.s33Field;
+            }
+            set {
+                this.s33Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S33Specified {
+            get {
+                return this.s33FieldSpecified;
+            }
+            set {
+                this.s33FieldSpecified = value;
+            }
+        }
+        
+        public double S33POS {
+            get {
+                return this.s33POSField;
+            }
+            set {
+                this.s33POSField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S33POSSpecified {
+            get {
+                return this.s33POSFieldSpecified;
+            }
+            set {
+                this.s33POSFieldSpecified = value;
+            }
+        }
+        
+        public double S33NEG {
+            get {
+                return this.s33NEGField;
+            }
+            set {
+                this.s33NEGField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S33NEGSpecified {
+            get {
+                return this.s33NEGFieldSpecified;
+            }
+            set {
+                this.s33NEGFieldSpecified = value;
+            }
+        }
+        
+        public double S22 {
+            get {
+                return this.s22Field;
+            }
+            set {
+                this.s22Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S22Specified {
+            get {
+                return this.s22FieldSpecified;
+            }
+            set {
+                this.s22FieldSpecified = value;
+            }
+        }
+        
+        public double S22POS {
+            get {
+                return this.s22POSField;
+            }
+            set {
+                this.s22POSField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S22POSSpecified {
+            get {
+                return this.s22POSFieldSpecified;
+            }
+            set {
+                this.s22POSFieldSpecified = value;
+            }
+        }
+        
+        public double S22NEG {
+            get {
+                return this.s22NEGField;
+            }
+            set {
+                this.s22NEGField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S22NEGSpecified {
+            get {
+                return this.s22NEGFieldSpecified;
+            }
+            set {
+                this.s22NEGFieldSpecified = value;
+            }
+        }
+        
+        public double R33 {
+            get {
+                return this.r33Field;
+            }
+            set {
+                this.r33Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool R33Specified {
+            get {
+                return this.r33FieldSpecified;
+            }
+            set {
+                this.r33FieldSpecified = value;
+            }
+        }
+        
+        public double R22 {
+            get {
+                return this.r22Field;
+            }
+            set {
+                this.r22Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool R22Specified {
+            get {
+                return this.r22FieldSpecified;
+            }
+            set {
+                this.r22FieldSpecified = value;
+            }
+        }
+        
+        public double Z33 {
+            get {
+                return this.z33Field;
+            }
+            set {
+                this.z33Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool Z33Specified {
+            get {
+                return this.z33FieldSpecified;
+            }
+            set {
+                this.z33FieldSpecified = value;
+            }
+        }
+        
+        public double Z22 {
+            get {
+                return this.z22Field;
+            }
+            set {
+                this.z22Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool Z22Specified {
+            get {
+                return this.z22FieldSpecified;
+            }
+            set {
+                this.z22FieldSpecified = value;
+            }
+        }
+        
+        public double J {
+            get {
+                return this.jField;
+            }
+            set {
+                this.jField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool JSpecified {
+            get {
+                return this.jFieldSpecified;
+            }
+            set {
+                this.jFieldSpecified = value;
+            }
+        }
+        
+        public double CW {
+            get {
+                return this.cwField;
+            }
+            set {
+                this.cwField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool CWSpecified {
+            get {
+                return this.cwFieldSpecified;
+            }
+            set {
+                this.cwFieldSpecified = value;
+            }
+        }
+        
+        public double X {
+            get {
+                return this.xField;
+            }
+            set {
+                this.xField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool XSpecified {
+            get {
+                return this.xFieldSpecified;
+            }
+            set {
+                this.xFieldSpecified = value;
+            }
+        }
+        
+        public double Y {
+            get {
+                return this.yField;
+            }
+            set {
+                this.yField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool YSpecified {
+            get {
+                return this.yFieldSpecified;
+            }
+            set {
+                this.yFieldSpecified = value;
+            }
+        }
+        
+        public double XP {
+            get {
+                return this.xpField;
+            }
+            set {
+                this.xpField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool XPSpecified {
+            get {
+                return this.xpFieldSpecified;
+            }
+            set {
+                this.xpFieldSpecified = value;
+            }
+        }
+        
+        public double YP {
+            get {
+                return this.ypField;
+            }
+            set {
+                this.ypField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool YPSpecified {
+            get {
+                return this.ypFieldSpecified;
+            }
+            set {
+                this.ypFieldSpecified = value;
+            }
+        }
+        
+        public double CGOFFX {
+            get {
+                return this.cGOFFXField;
+            }
+            set {
+                this.cGOFFXField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool CGOFFXSpecified {
+            get {
+                return this.cGOFFXFieldSpecified;
+            }
+            set {
+                this.cGOFFXFieldSpecified = value;
+            }
+        }
+        
+        public double CGOFFY {
+            get {
+                return this.cGOFFYField;
+            }
+            set {
+                this.cGOFFYField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool CGOFFYSpecified {
+            get {
+                return this.cGOFFYFieldSpecified;
+            }
+            set {
+                this.cGOFFYFieldSpecified = value;
+            }
+        }
+        
+        public double PNAOFFX {
+            get {
+                return this.pNAOFFXField;
+            }
+            set {
+                this.pNAOFFXField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool PNAOFFXSpecified {
+            get {
+                return this.pNAOFFXFieldSpecified;
+            }
+            set {
+                this.pNAOFFXFieldSpecified = value;
+            }
+        }
+        
+        public double PNAOFFY {
+            get {
+                return this.pNAOFFYField;
+            }
+            set {
+                this.pNAOFFYField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool PNAOFFYSpecified {
+            get {
+                return this.pNAOFFYFieldSpecified;
+            }
+            set {
+                this.pNAOFFYFieldSpecified = value;
+            }
+        }
+        
+        public double SCOFFX {
+            get {
+                return this.sCOFFXField;
+            }
+            set {
+                this.sCOFFXField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool SCOFFXSpecified {
+            get {
+                return this.sCOFFXFieldSpecified;
+            }
+            set {
+                this.sCOFFXFieldSpecified = value;
+            }
+        }
+        
+        public double SCOFFY {
+            get {
+                return this.sCOFFYField;
+            }
+            set {
+                this.sCOFFYField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool SCOFFYSpecified {
+            get {
+                return this.sCOFFYFieldSpecified;
+            }
+            set {
+                this.sCOFFYFieldSpecified = value;
+            }
+        }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.csiamerica.com")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.csiamerica.com", IsNullable=false)]
+    public partial class STEEL_BOX {
+        
+        private string lABELField;
+        
+        private string eDI_STDField;
+        
+        private string dESIGNATIONField;
+        
+        private double htField;
+        
+        private double bField;
+        
+        private double tfField;
+        
+        private double twField;
+        
+        private double cRADField;
+        
+        private bool cRADFieldSpecified;
+        
+        private double aField;
+        
+        private bool aFieldSpecified;
+        
+        private double aS2Field;
+        
+        private bool aS2FieldSpecified;
+        
+        private double aS3Field;
+        
+        private bool aS3FieldSpecified;
+        
+        private double i33Field;
+        
+        private bool i33FieldSpecified;
+        
+        private double i22Field;
+        
+        private bool i22FieldSpecified;
+        
+        private double s33Field;
+        
+        private bool s33FieldSpecified;
+        
+        private double s33POSField;
+        
+        private bool s33POSFieldSpecified;
+        
+        private double s33NEGField;
+        
+        private bool s33NEGFieldSpecified;
+        
+        private double s22Field;
+        
+        private bool s22FieldSpecified;
+        
+        private double s22POSField;
+        
+        private bool s22POSFieldSpecified;
+        
+        private double s22NEGField;
+        
+        private bool s22NEGFieldSpecified;
+        
+        private double r33Field;
+        
+        private bool r33FieldSpecified;
+        
+        private double r22Field;
+        
+        private bool r22FieldSpecified;
+        
+        private double z33Field;
+        
+        private bool z33FieldSpecified;
+        
+        private double z22Field;
+        
+        private bool z22FieldSpecified;
+        
+        private double jField;
+        
+        private bool jFieldSpecified;
+        
+        private bool iS_FILLEDField;
+        
+        private bool iS_FILLEDFieldSpecified;
+        
+        public string LABEL {
+            get {
+                return this.lABELField;
+            }
+            set {
+                this.lABELField = value;
+            }
+        }
+        
+        public string EDI_STD {
+            get {
+                return this.eDI_STDField;
+            }
+            set {
+                this.eDI_STDField = value;
+            }
+        }
+        
+        public string DESIGNATION {
+            get {
+                return this.dESIGNATIONField;
+            }
+            set {
+                this.dESIGNATIONField = value;
+            }
+        }
+        
+        public double HT {
+            get {
+                return this.htField;
+            }
+            set {
+                this.htField = value;
+            }
+        }
+        
+        public double B {
+            get {
+                return this.bField;
+            }
+            set {
+                this.bField = value;
+            }
+        }
+        
+        public double TF {
+            get {
+                return this.tfField;
+            }
+            set {
+                this.tfField = value;
+            }
+        }
+        
+        public double TW {
+            get {
+                return this.twField;
+            }
+            set {
+                this.twField = value;
+            }
+        }
+        
+        public double CRAD {
+            get {
+                return this.cRADField;
+            }
+            set {
+                this.cRADField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool CRADSpecified {
+            get {
+                return this.cRADFieldSpecified;
+            }
+            set {
+                this.cRADFieldSpecified = value;
+            }
+        }
+        
+        public double A {
+            get {
+                return this.aField;
+            }
+            set {
+                this.aField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool ASpecified {
+            get {
+                return this.aFieldSpecified;
+            }
+            set {
+                this.aFieldSpecified = value;
+            }
+        }
+        
+        public double AS2 {
+            get {
+                return this.aS2Field;
+            }
+            set {
+                this.aS2Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool AS2Specified {
+            get {
+                return this.aS2FieldSpecified;
+            }
+            set {
+                this.aS2FieldSpecified = value;
+            }
+        }
+        
+        public double AS3 {
+            get {
+                return this.aS3Field;
+            }
+            set {
+                this.aS3Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool AS3Specified {
+            get {
+                return this.aS3FieldSpecified;
+            }
+            set {
+                this.aS3FieldSpecified = value;
+            }
+        }
+        
+        public double I33 {
+            get {
+                return this.i33Field;
+            }
+            set {
+                this.i33Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool I33Specified {
+            get {
+                return this.i33FieldSpecified;
+            }
+            set {
+                this.i33FieldSpecified = value;
+            }
+        }
+        
+        public double I22 {
+            get {
+                return this.i22Field;
+            }
+            set {
+                this.i22Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool I22Specified {
+            get {
+                return this.i22FieldSpecified;
+            }
+            set {
+                this.i22FieldSpecified = value;
+            }
+        }
+        
+        public double S33 {
+            get {
+                return this.s33Field;
+            }
+            set {
+                this.s33Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S33Specified {
+            get {
+                return this.s33FieldSpecified;
+            }
+            set {
+                this.s33FieldSpecified = value;
+            }
+        }
+        
+        public double S33POS {
+            get {
+                return this.s33POSField;
+            }
+            set {
+                this.s33POSField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S33POSSpecified {
+            get {
+                return this.s33POSFieldSpecified;
+            }
+            set {
+                this.s33POSFieldSpecified = value;
+            }
+        }
+        
+        public double S33NEG {
+            get {
+                return this.s33NEGField;
+            }
+            set {
+                this.s33NEGField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S33NEGSpecified {
+            get {
+                return this.s33NEGFieldSpecified;
+            }
+            set {
+                this.s33NEGFieldSpecified = value;
+            }
+        }
+        
+        public double S22 {
+            get {
+                return this.s22Field;
+            }
+            set {
+                this.s22Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S22Specified {
+            get {
+                return this.s22FieldSpecified;
+            }
+            set {
+                this.s22FieldSpecified = value;
+            }
+        }
+        
+        public double S22POS {
+            get {
+                return this.s22POSField;
+            }
+            set {
+                this.s22POSField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S22POSSpecified {
+            get {
+                return this.s22POSFieldSpecified;
+            }
+            set {
+                this.s22POSFieldSpecified = value;
+            }
+        }
+        
+        public double S22NEG {
+            get {
+                return this.s22NEGField;
+            }
+            set {
+                this.s22NEGField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool S22NEGSpecified {
+            get {
+                return this.s22NEGFieldSpecified;
+            }
+            set {
+                this.s22NEGFieldSpecified = value;
+            }
+        }
+        
+        public double R33 {
+            get {
+                return this.r33Field;
+            }
+            set {
+                this.r33Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool R33Specified {
+            get {
+                return this.r33FieldSpecified;
+            }
+            set {
+                this.r33FieldSpecified = value;
+            }
+        }
+        
+        public double R22 {
+            get {
+                return this.r22Field;
+            }
+            set {
+                this.r22Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool R22Specified {
+            get {
+                return this.r22FieldSpecified;
+            }
+            set {
+                this.r22FieldSpecified = value;
+            }
+        }
+        
+        public double Z33 {
+            get {
+                return this.z33Field;
+            }
+            set {
+                this.z33Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool Z33Specified {
+            get {
+                return this.z33FieldSpecified;
+            }
+            set {
+                this.z33FieldSpecified = value;
+            }
+        }
+        
+        public double Z22 {
+            get {
+                return this.z22Field;
+            }
+            set {
+                this.z22Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool Z22Specified {
+            get {
+                return this.z22FieldSpecified;
+            }
+            set {
+                this.z22FieldSpecified = value;
+            }
+        }
+        
+        public double J {
+            get {
+                return this.jField;
+            }
+            set {
+                this.jField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool JSpecified {
+            get {
+                return this.jFieldSpecified;
+            }
+            set {
+                this.jFieldSpecified = value;
+            }
+        }
+        
+        public bool IS_FILLED {
+            get {
+                return this.iS_FILLEDField;
+            }
+            set {
+                this.iS_FILLEDField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool IS_FILLEDSpecified {
+            get {
+                return this.iS_FILLEDFieldSpecified;
+            }
+            set {
+                this.iS_FILLEDFieldSpecified = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,21 @@
+namespace ZenviNia.Structure.SAP
+{
+	public class SAPASolid:SAPAreaProp
+	{
+		public double mArc = 1;
+		public bool mIncompatible = true;
+		public SAPASolid()
+		{
+		}
+		internal override bool BakeSAP(CSiAPIv1.cSapModel model, double lengthFactor, double units)
+		{
+			int col = -1;
+			if (!Colour.IsEmpty)
+				col = valleBex.ToRGB(Colour);
+			// No thickness is sent here. mArc and mMatAngle go through unscaled, and the solid is
+			// created with "Default" as its axis argument.
+			model.PropArea.SetAsolid(Name, getMaterial(), mMatAngle, mArc, mIncompatible, "Default", col, "", "");
+			return true;
+		}
+	}
+}

@@ -1,0 +1,476 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ZenviNia.Structure;
+using ZenviNia.Structure.Elements;
+using RhinoMatrix = Rhino.Geometry.Transform;
+using valleBex = ZenviNia.Structure.valleBex;
+using ZenviNia.Structure.StructLists;
+using ZenviNia.Structure.Loads;
+using Rhino.Geometry;
+using ZenviNia.Structure.Props;
+using Rhino.Geometry.Intersect;
+using ZenviNia.Ifc;
+using CSiAPIv1;
+
+namespace ZenviNia.Structure.SAP
+{
+	/// <summary>
+	/// A shell or plane area element with optional springs, joint offsets, stiffness modifiers, an
+	/// edge constraint and curved edges.
+	/// </summary>
+	public class SAPArea : SAPElem, IStructFiniteElement
+	{
+		public List<SAPAreaSpring> mAreaSprings = new List<SAPAreaSpring>();
+		public List<double> JointOffsets = new List<double>();
+		public bool mGenerateEdgeConstraint = false;
+		public SAPShell.PROP_SHELL_MOD mModifier = null;
+		/// <summary>
+		/// An edge between consecutive nodes. For an arc, mPoints[0] is the through point.
+		/// </summary>
+		internal class EdgeCurve
+		{
+			internal enum EdgeCurveType { Straight, Arc, Circle, Spline, Polyline }
+			internal EdgeCurveType mCurveType;
+			internal List<Point3d> mPoints = new List<Point3d>();
+			internal EdgeCurve(Rhino.Geometry.Point3d a)
+			{
+				this.mCurveType = EdgeCurveType.Arc;
+				this.mPoints.Add(a);
+			}
+		}
+		/// <summary>
+		/// When this is null or empty, the perimeter is built from straight lines between nodes.
+		/// </summary>
+		internal List<EdgeCurve> mEdgeCurves = null;
+		internal SAPArea(IStructFiniteElement basis) : base(basis)
+		{
+			ebz = StructElem.ELEMTYPE.AREA;
+		}
+		public SAPArea()
+		{
+			ebz = StructElem.ELEMTYPE.AREA;
+			// The parameterless form assumes a quadrilateral.
+			efk = new int[4];
+		}
+		internal SAPArea(int id, int p, int[] conn) : base(id, p, conn)
+		{
+			ebz = StructElem.ELEMTYPE.AREA;
+			this.eca = conn.Length;
+		}
+		internal static SAPArea Parse(string strDef, StructureAnalysisModel mb, double scale)
+		{
+			List<string> values = hv.djd(strDef);
+			return Parse(values, mb, scale);
+		}
+		/// <summary>
+		/// Parses a record that begins with an AREA token followed by optional NUMPOINTS and POINTn
+		/// tokens. It returns null for an empty list or any other leading token.
+		/// </summary>
+		internal static SAPArea Parse(List<string> values, StructureAnalysisModel mb, double scale)
+		{
+			int count = values.Count;
+			if (count < 1)
+				return null;
+			bool boundary = values[0].StartsWith("AREA", true, System.Globalization.CultureInfo.CurrentCulture);
+			if (!boundary)
+				return null;
+			// The ID is read from position 5 on, right after the "AREA" prefix and one separator
+			// character.
+			int id = int.Parse(values[0].Substring(5));
+			SAPArea retValue = new SAPArea(id, -1, new int[4]);
+			// An element already registered under this ID is reused instead of the new one.
+			retValue = mb.dpr.dsd.establishByID(id, retValue);
+
+			int i = 1;
+			while (i < count)
+			{
+				if (values[i].StartsWith("NUMPOINTS", true, System.Globalization.CultureInfo.CurrentCulture))
+				{
+					int numP = int.Parse(values[i].Substring(10));
+					// This resizes the connectivity array. A count below four makes the POINTn
+					// assignments that follow go out of range.
+					retValue.efk = new int[numP];
+					i++;
+					if (i > count)
+						break;
+				}
+				// POINT3 through POINT0 fill the slots in reverse order, so POINT3 goes to index
+				// 0.
+				if (values[i].StartsWith("POINT3", true, System.Globalization.CultureInfo.CurrentCulture))
+				{
+					retValue.efk[0] = int.Parse(values[i].Substring(7));
+					i++;
+					if (i > count)
+						break;
+				}
+				if (values[i].StartsWith("POINT2", true, System.Globalization.CultureInfo.CurrentCulture))
+				{
+					retValue.efk[1] = int.Parse(values[i].Substring(7));
+					i++;
+					if (i > count)
+						break;
+				}
+				if (values[i].StartsWith("POINT1", true, System.Globalization.CultureInfo.CurrentCulture))
+				{
+					retValue.efk[2] = int.Parse(values[i].Substring(7));
+					i++;
+					if (i > count)
+						break;
+				}
+				if (values[i].StartsWith("POINT0", true, System.Globalization.CultureInfo.CurrentCulture))
+				{
+					retValue.efk[3] = int.Parse(values[i].Substring(7));
+					i++;
+					if (i > count)
+						break;
+				}
+				i++;
+			}
+			return retValue;
+		}
+		public override string ToString()
+		{
+			// With four nodes this gives "Area 7 NumPoints 4 Point1 a Point2 b ...", numbered from
+			// 1.
+			int numP = this.efk.GetUpperBound(0) + 1;
+			string retValue = "Area " + dwh.ToString() + " NumPoints " + numP.ToString();
+			for (int i = 1; i <= numP; i++)
+				retValue += " Point" + i.ToString() + " " + this.efk[i - 1].ToString();
+			return retValue;
+		}
+		/// <summary>
+		/// Adds the area, or when fpp is set, changes the connectivity and property of an existing
+		/// area. It then sets orientation, the opening flag, offsets, springs, modifiers and the
+		/// edge constraint.
+		/// </summary>
+		internal override bool __nab4a78e7d170a1d5a43d304d(CSiAPIv1.cSapModel itsModel, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
+		{
+			double meters = options.deh, scaleOtherUnits = options.dei;
+			CSiAPIv1.cAreaObj sapAreaObj = itsModel.AreaObj;
+
+			// An index of zero or below has no property. The placeholder "AWAIT" is used for it.
+			Struct2DProp spProp = efi > 0 ? ((StructObj)this).tiu.dpr.drb[efi] : null;
+			string sapShell = spProp == null ? "AWAIT" : spProp.Name;
+			int numP = this.efk.Length;
+			string[] saNames = new string[numP];
+			for (int i = 0; i < numP; i++)
+			{
+				StructNode a = ((StructObj)this).tiu.dpr.drj[this.efk[i]];
+				saNames.SetValue(a.Name, i);
+			}
+			int res = 0;
+			if (fpp)
+			{
+				itsModel.EditArea.ChangeConnectivity(Name, saNames.Length, ref saNames);
+				res = itsModel.AreaObj.SetProperty(Name, sapShell, StructObj.dwr);
+			}
+			else
+				res = sapAreaObj.AddByPoint(numP, ref saNames, ref dwj, sapShell, Name);
+			// Failure is reported and stops the export before any assignments are made to an
+			// object that may not exist.
+			if (res != 0)
+			{
+				valleBex.printMessage("Area add failed, DOF: " + dwj + " ID: " + dwh.ToString() + " NumPoints: " + numP.ToString() + " ID: " + String.Join(",", saNames));
+				return false;
+			}
+			Plane plane = OrientationPlane();
+			// Orientation is taken from the global direction of the plane's X axis.
+			int[] axisOption = new int[] { 1, 1 };
+			string[] axisVector = new string[] { "", "" };
+			double[] axisAngle = new double[] { plane.XAxis.X, plane.XAxis.Y, plane.XAxis.Z };
+			// A negative property index marks the area as an opening. The axes call that follows
+			// replaces res, so a failure here is not checked.
+			if (efi < 0)//Set as Openning
+				res = sapAreaObj.SetOpening(dwj, true, StructObj.dwr);
+			res = sapAreaObj.SetLocalAxesAdvanced(dwj, true, 31, 3, ETABSConstants.AREA_LOCAL_AXIS_FROM_GLOBAL_VECTOR, ref axisOption, ref axisVector, ref axisAngle, StructObj.dwr);
+			if (JointOffsets != null && JointOffsets.Count > 0)
+			{
+				List<double> arrOffsets = new List<double>(JointOffsets.Select(d => d * meters));
+				// Three offsets are padded with a fourth zero, so a triangle gets the four-value
+				// array.
+				if (arrOffsets.Count == 3) arrOffsets.Add(0);
+				double[] jOffsets = arrOffsets.ToArray();
+				res = sapAreaObj.SetOffsets(dwj, 2, "", 1, ref jOffsets, StructObj.dwr);
+			}
+			//area springs
+			if (mAreaSprings.Count > 0)
+			{
+				int m = 1;
+				foreach (SAPAreaSpring spring in mAreaSprings)
+				{
+					double[] localOneDir = new double[] { 1, 0, 0 };
+					// Face numbers are 1-based, and the sign is reversed for the opposite side.
+					// For example, gdf 2 with gdg true gives -3.
+					int faceDirGlobal1 = ((int)spring.gdf + 1) * (spring.gdg ? -1 : 1);
+					int directionLocal = (int)spring.gdo + 1;
+					// When gdk is set, the stiffness is scaled by length³ times the other-unit
+					// factor. For example, a length factor of 0.001 and another factor of 1 give
+					// 1e-9.
+					double springk1 = spring.gde * (spring.gdk ? meters * meters * meters * scaleOtherUnits : 1.0);
+					m = sapAreaObj.SetSpring(dwj, (int)spring.gdb, springk1, (int)spring.gdc + 1, spring.gdd, spring.gdp, directionLocal, faceDirGlobal1, spring.gdq, ref localOneDir, spring.gdh, false, spring.gdi, StructObj.dwr);
+				}
+				// Only the result of the last spring is checked.
+				if (m != 0)
+					valleBex.printMessage("Area add Springs failed, DOF: " + dwj);
+			}
+
+			if (mModifier != null)
+			{
+				double[] arrModifiers = new double[] {mModifier.ghz,mModifier.gia,mModifier.gib,mModifier.gic,mModifier.gid,mModifier.gie,mModifier.gif,mModifier.gig,mModifier.gih,mModifier.gii};
+				itsModel.AreaObj.SetModifiers(dwj, ref arrModifiers, eItemType.Objects);
+			}
+			// This is always sent, so false clears any existing edge constraint.
+			res = itsModel.AreaObj.SetEdgeConstraint(dwj, mGenerateEdgeConstraint, StructObj.dwr);
+			return true;
+		}
+		internal bool assignToGroup(cSapModel itsModel, string sapGroupCreated)
+		{
+			int res = itsModel.AreaObj.SetGroupAssign(dwj, sapGroupCreated, false,StructObj.dwr);
+			if (res != 0)
+			{
+				// When the area is being updated, a failed group assignment still counts as
+				// success.
+				if (fpp)
+					return true;
+				valleBex.printMessage("Area set Group Assign failed (Group: " + sapGroupCreated + ") on element: " + dwj);
+				return false;
+			}
+			return true;
+		}
+		public int NodeC { get { return this.efk[2]; } }
+		/// <summary>
+		/// A triangle has no fourth node, so this returns 0.
+		/// </summary>
+		public int NodeD { get { return this.efk.Length > 3 ? this.efk[3] : 0; } }
+		public PolyCurve Perimeter()
+		{
+			PolyCurve pc = new PolyCurve();
+			StructureArrayAdvanced<lh> lp = ((StructObj)this).tiu.dpr.drj;
+			Point3d end0 = lp[this.efk[0]].tio;
+			Point3d start = end0;
+			// Each edge curve i runs from node i to node i+1, and the last one wraps back to node
+			// 0.
+			if(mEdgeCurves != null && mEdgeCurves.Count > 0)
+			{
+				Point3d next;
+				int n = efk.Length;
+				for (int i = 0; i < mEdgeCurves.Count; i++)
+				{
+					int iindex = (i + 1 >= n) ? 0 : (i + 1);
+					int end = efk[iindex];
+					next = lp[end].tio;
+					EdgeCurve ls = mEdgeCurves[i];
+					if(ls == null || ls.mCurveType != EdgeCurve.EdgeCurveType.Arc)						
+						pc.Append(new Line(start, next));
+					else
+					{
+						Point3d via = ls.mPoints[0];
+						pc.Append(new Arc(start, via, next));
+					}
+					start = next;
+				}
+			}
+			else
+			{
+				foreach(int index in efk.Skip(1))
+				{
+					Point3d next = lp[index].tio;
+					pc.Append(new Line(start, next));
+					start = next;
+				}
+				// The closing segment returns to the first node.
+				pc.Append(new Line(start, end0));
+			}
+			return pc;
+		}
+		public virtual Brep GetBrep()
+		{
+			PolyCurve pc = Perimeter();
+			if (pc != null)
+			{
+				// Returns null unless exactly one planar face results.
+				Brep[] breps = Brep.CreatePlanarBreps(pc, 0.0001);
+				if (breps != null && breps.Length == 1)
+					return breps[0];
+			}
+			return null;
+		}
+		public List<int> Nodes()
+		{
+			return this.efk.ToList();
+		}
+
+		internal override IfcStructuralMember __nb15e3d43d3494d1ce469f8e0(IfcStructuralAnalysisModel model, StructureAnalysisModel.ConvertToIfcOptions options, StructureModel.ia context)
+		{
+			List<IfcVertexPoint> vertices = new List<IfcVertexPoint>();
+			foreach (int n in efk)
+			{
+				lh lp = ((StructObj)(this)).tiu.dpr.drj[n];
+				vertices.Add(lp.dnc.Vertex);
+			}
+			return eeb(model, vertices, context);
+		}
+
+		public string AnalysisSection { get { return realAnalysisSection; } }
+		internal static string s_defaultSectionName = "AWAIT";
+		/// <summary>
+		/// This is a one-entry cache shared by all instances. Because the ID starts at 0, a section
+		/// ID of 0 returns an empty name without a lookup.
+		/// </summary>
+		static string s_cachedSectionName = "";
+		static int s_cachedSectionId = 0;
+		internal string realAnalysisSection
+		{
+			get
+			{
+				int id = efi;
+				if(id == s_cachedSectionId)
+					return s_cachedSectionName;
+				SAPAreaProp asec = ((StructObj)this).tiu.dpr.drb[efi];
+				if (asec != null)
+				{
+					s_cachedSectionName = asec.Name;
+					s_cachedSectionId = efi;
+					return asec.Name;
+				}
+				return "";
+			}
+		}
+	}
+
+	public class SAPMeshOptions
+	{
+		/// <summary>
+		/// The ordinal of each value is passed directly as the mesh type code, so the order must
+		/// not change.
+		/// </summary>
+		public enum MeshType { NONE, NUM, MAXAREA, PERIMPOINTS, COOKIECUTPERIMLINES, COOKIECUTPOINTS, GENDIVIDE };
+		internal MeshType mType = MeshType.NONE;
+		public int mGroup = 0;
+		public int mN1 = 0, mN2 = 0; public double mMaxSize1 = 0, mMaxSize2 = 0, mRotation = 0, mMaxSizeGeneral = 0, mSubMeshSize = 0;
+		public bool mPointOnEdgeFromLine = false, mPointOnEdgeFromPoint = false, mExtendCookieCutLines = false;
+		public bool mLocalAxesOnEdge = true, mLocalAxesOnFace = false, mRestraintsOnEdge = false, mRestraintsOnFace = false;
+		internal SAPMeshOptions()
+		{
+		}
+		internal SAPMeshOptions(double submeshSize, bool localAxisEdges, bool localAxisFaces, bool restraintEdges, bool restraintFaces)
+		{
+			mSubMeshSize = submeshSize;
+			mLocalAxesOnEdge = localAxisEdges;
+			mLocalAxesOnFace = localAxisFaces;
+			mRestraintsOnEdge = restraintEdges;
+			mRestraintsOnFace = restraintFaces;
+		}
+		public static SAPMeshOptions MaxArea(StructList group, double maxSize1, double maxSize2, bool locAxEdge, bool locAxFace, bool restrEdge, bool restrFace)
+		{
+			SAPMeshOptions result = new SAPMeshOptions(0, locAxEdge, locAxFace, restrEdge, restrFace);
+			result.mType = MeshType.MAXAREA;
+			if (group != null)
+				result.mGroup = group.ID;
+			result.mMaxSize1 = maxSize1;
+			result.mMaxSize2 = maxSize2;
+			return result;
+		}
+		public static SAPMeshOptions GeneralAreaDivide(StructList group, double maxSize, double subMeshSize, bool locAxEdge, bool locAxFace, bool restrEdge, bool restrFace)
+		{
+			SAPMeshOptions result = new SAPMeshOptions(subMeshSize, locAxEdge, locAxFace, restrEdge, restrFace);
+			result.mType = MeshType.GENDIVIDE;
+			if (group != null)
+				result.mGroup = group.ID;
+			result.mMaxSizeGeneral = maxSize;
+			return result;
+		}
+		public static SAPMeshOptions CookieCutLines(StructList group, bool extend, double subMeshSize, bool locAxEdge, bool locAxFace, bool restrEdge, bool restrFace)
+		{
+			SAPMeshOptions result = new SAPMeshOptions(subMeshSize, locAxEdge, locAxFace, restrEdge, restrFace);
+			result.mType = MeshType.COOKIECUTPERIMLINES;
+			if (group != null)
+				result.mGroup = group.ID;
+			result.mExtendCookieCutLines = extend;
+			return result;
+		}
+		public static SAPMeshOptions PerimeterPoints(StructList group, bool pointOnEdgeFromLine, bool pointOnEdgeFromPoint, double subMeshSize, bool locAxEdge, bool locAxFace, bool restrEdge, bool restrFace)
+		{
+			SAPMeshOptions result = new SAPMeshOptions(subMeshSize, locAxEdge, locAxFace, restrEdge, restrFace);
+			result.mType = MeshType.PERIMPOINTS;
+			if (group != null)
+				result.mGroup = group.ID;
+			result.mPointOnEdgeFromLine = pointOnEdgeFromLine;
+			result.mPointOnEdgeFromPoint = pointOnEdgeFromPoint;
+			return result;
+		}
+		internal bool applyAutoMesh(StructureAnalysisModel mb, CSiAPIv1.cSapModel itsModel, string sapName, double scale)
+		{
+			switch (mType)
+			{
+				default:
+					string groupname = "All";
+					if (mGroup > 0)
+						groupname = mb.dpr.dss[mGroup].Name;
+					// Every type except NONE is sent. With no group, "All" is used. Sub-meshing is
+					// on only when the size is positive, and a negative size is sent as 0.
+					if (itsModel.AreaObj.SetAutoMesh(sapName, (int)mType, mN1, mN2, mMaxSize1 * scale, mMaxSize2 * scale, mPointOnEdgeFromLine, mPointOnEdgeFromPoint, mExtendCookieCutLines,
+							mRotation, mMaxSizeGeneral * scale, mLocalAxesOnEdge, mLocalAxesOnFace, mRestraintsOnEdge, mRestraintsOnFace, groupname, mSubMeshSize > 0, mSubMeshSize < 0 ? 0 : mSubMeshSize * scale, StructObj.dwr) != 0)
+						valleBex.printMessage("Surface mesh operation failed");
+					break;
+				case MeshType.NONE:
+					break;
+			}
+			return true;
+		}
+		public override string ToString()
+		{
+			return "Mesh Option: " + this.mType.ToString();
+		}
+	}
+	/// <summary>
+	/// An eight-node solid element. Its connectivity array must hold eight node indices.
+	/// </summary>
+	public class SAPSolid : SAPElem
+	{
+		public SAPSolidSpring mSolidSpring = null;
+		public SAPSolid() { efk = new int[8]; }
+		internal SAPSolid(int id, int p, int[] conn) : base(id, p, conn) { }
+		internal override bool __nab4a78e7d170a1d5a43d304d(CSiAPIv1.cSapModel itsModel, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
+		{
+			double meters = options.deh, scaleOtherUnits = options.dei;
+			string name = genName();
+
+			// When no property is found, the placeholder uses "AWAIT_" plus the index.
+			string sapSolid = "AWAIT_" + efi.ToString();
+			ll propSolid = ((StructObj)this).tiu.dpr.dsi[efi];
+			if (propSolid != null)
+				sapSolid = propSolid.Name;
+
+			string[] pointNames = new string[8];
+			double[] xCoords = new double[8];
+			double[] yCoords = new double[8];
+			double[] zCoords = new double[8];
+			bool DOF = false;
+			for (int i = 0; i < 8; i++)
+			{
+				lh node = ((StructObj)this).tiu.dpr.drj[this.efk[i]];
+				// Each missing joint is created before the solid refers to it by name.
+				if (itsModel.PointObj.GetSpecialPoint(node.Name, ref DOF) != 0)
+					node.gaj(itsModel, null, null, meters, scaleOtherUnits);
+				pointNames.SetValue(node.Name, i);
+				xCoords[i] = node.tio.X * meters;
+				yCoords[i] = node.tio.Y * meters;
+				zCoords[i] = node.tio.Z * meters;
+			}
+			// The solid's name is returned through name. The spring call below uses the Name
+			// property instead.
+			if(itsModel.SolidObj.AddByPoint(ref pointNames, ref name, sapSolid, "UserNum" + dwh.ToString()) != 0)
+				return false;
+			if (mSolidSpring != null)
+			{
+				SAPSolidSpring spring = mSolidSpring;
+				double[] vector = new double[] { 1, 0, 0 };
+				itsModel.SolidObj.SetSpring(Name, (int)spring.gdb, spring.gde * (spring.gdk ? meters * meters * meters * scaleOtherUnits : 1), (int)spring.gdc + 1, spring.gdd, spring.gds,
+					(int)spring.gdr + 1, (((int)spring.gdf + 1) * (spring.gdg ? -1 : 1)), spring.gdt, ref vector, spring.gdh, spring.gdj, spring.gdi, StructObj.dwr);
+			}
+			return true;
+		}
+	}
+}

@@ -1,0 +1,82 @@
+using CSiAPIv1;
+using ZenviNia.Structure.Props;
+using ZenviNia.Structure;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ZenviNia.Structure.SAP
+{
+	/// <summary>
+	/// Auto-select frame section that hands the analysis program a list of candidate sections,
+	/// stored as ids, to choose from.
+	/// </summary>
+	public class SAPAutoSelect : SAPSect
+	{
+		public enum Type { STEEL, COLDFORMED, ALUMINIUM }
+		internal Type mType; internal List<int> mSectionIds = new List<int>(); internal int mInitialIndex = -1;
+		internal string mNotes = "", mInitialCaption = "";
+
+		public SAPAutoSelect() { }
+
+		/// <summary>
+		/// initialIndex picks the starting section; if it falls outside candidates the caption
+		/// stays empty, though the index itself is still stored.
+		/// </summary>
+		public SAPAutoSelect(string name, List<StructPropSec> candidates, int initialIndex, string notes, Type type)
+		{ this.name = name; mInitialIndex = initialIndex; mSectionIds.AddRange(candidates.Select(a => a.id));
+			if (initialIndex < candidates.Count && initialIndex >= 0)	mInitialCaption = candidates[initialIndex].ToString();
+			mNotes = notes; mType = type;
+		}
+
+		public override string ToString() { return caption + " " + mSectionIds.Count.ToString() + " candidates. " + mInitialCaption; }
+		internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
+		{
+			string[] names = new string[mSectionIds.Count];
+			for (int i = 0; i < mSectionIds.Count; ++i)
+			{
+				// A missing entry leaves names[i] null, so the array handed to the analysis
+				// program may hold nulls.
+				SAPSect sec = SAPLink.Current.secLocationToSection[mSectionIds[i]];
+				if (sec != null)
+					names[i] = sec.name;
+			}
+			string dflt = "";
+			// mInitialIndex is not checked against the list length, so an index beyond the
+			// candidates throws here.
+			if (mInitialIndex >= 0)
+				dflt = names[mInitialIndex];
+			if(mType == Type.STEEL)
+			{
+				// Only the steel call has its return code checked; a nonzero result is reported as
+				// a likely license problem.
+				if (model.PropFrame.SetAutoSelectSteel(name, mSectionIds.Count, ref names, dflt, mNotes, "") != 0)
+					valleBex.printMessage("Error setting Auto Select Section " + name + "\tCheck SAP2000 license");
+			}
+			else if (mType == Type.COLDFORMED)
+				model.PropFrame.SetAutoSelectColdFormed(name, mSectionIds.Count, ref names, dflt, mNotes, "");
+			else
+				model.PropFrame.SetAutoSelectAluminum(name, mSectionIds.Count, ref names, dflt, mNotes, "");
+			// Runs after the section is defined in the model so it can use the delimiting group
+			// and load-case recipe from the bake options.
+			__n25b56af1e1c7c33dca78abac274513a4(model, options.delimitingGroup, options.delimitingLCRecipe);
+			return true;
+		}
+
+		public override void initSection(bool genGeometry)
+		{
+			// With no initial choice, the middle candidate is used for preview geometry; for
+			// example 7 candidates gives index 3. An empty list throws.
+			int index = mInitialIndex >= 0 ? mInitialIndex : mSectionIds.Count / 2;
+			StructPropSec sec = SAPLink.Current.secLocationToSection[mSectionIds[index]];
+			// With no resolved section there is no geometry to borrow, so the base initialisation
+			// is skipped as well.
+			if (sec == null)
+				return;
+			sec.initSection(genGeometry);
+			mSectionGeometry = sec.mSectionGeometry;
+			mMassImperfection = false;
+			base.initSection(genGeometry);
+		}
+	}
+}

@@ -1,0 +1,491 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Drawing;
+using valleBex = ZenviNia.valleBex;
+using ZenviNia.Ifc;
+using Rhino;
+using Rhino.Geometry;
+using CSiAPIv1;
+using ZenviNia.Structure;
+using ZenviNia.Structure.Elements;
+using ZenviNia.Structure.Props;
+
+namespace ZenviNia.Structure.SAP
+{
+    public class SAPFrame : SAPElem, IStructBeam
+    {
+        internal static double mCosOneDegree = Math.Cos(valleBex.DEGREES_TO_RADIANS);
+        internal static string mNoModify = alz.tdd(188921), mCenter = alz.tdd(188888), mMiddle = alz.tdd(188809);
+        private static string sLastSectionName = "";
+        private static int sLastSectionId = 0;
+        public AutoMesh mAutoMesh = null;
+        internal bool mTransformFrameStiff = false;
+        internal SAPElem.DESIGNPROCEDURE mDesignProcedure = SAPElem.DESIGNPROCEDURE.NONE;
+        internal Point3d mCurvePoint = Point3d.Unset;
+        internal SAPSect.Cardinal mCardinal = SAPSect.Cardinal.MID;
+        internal List<SAPHingeAssign> mHinges = new List<SAPHingeAssign>();
+        internal StationsFrame mFrameStations = null;
+        internal StructPropSec.Section_Analysis mPropertyModifier = null;
+        internal SAPFrameEndLengthOffsets mEndOffsets = null;
+        internal SAPLineSpring mLineSpring = null;
+        internal double mCompressionLimit = double.NaN, mTensionLimit = double.NaN;
+        public bool mTransferAreaLoads = true;
+        internal List<SAPFrameLateralBracing> mLateralBracing = new List<SAPFrameLateralBracing>();
+        internal SAPFrame(IStructElement structElem) : base(structElem) { UpdateOrientation(); }
+        internal SAPFrame(IStructBeam beam) : base((IStructElement)beam) { UpdateOrientation(); }
+        public SAPFrame() { }
+        internal SAPFrame(int id, int subId, int nodeA, int nodeB) : base(id, subId, new int[] { nodeA, nodeB }) { UpdateOrientation(); }
+        internal static SAPFrame CreateDefault(int name) { return new SAPFrame(name, -1, -2, -3); }
+        private void UpdateOrientation()
+        {
+            // Runs only while efj is positive, converting it into an equivalent rotation angle.
+            for (int j = 0; j < efj; ++j)
+            {
+                SAPFrame f = new SAPFrame(0, 0, NodeA, NodeB), frame = new SAPFrame(0, 0, NodeA, NodeB) { efj = efj };
+                Plane pl = f.OrientationPlane(), newPl = frame.OrientationPlane();
+                // Accumulates in degrees the angle between the local Y axes of the two
+                // orientations, folding efj into tiz; efj is then cleared so the loop body runs at
+                // most once.
+                tiz += valleBex.RADIANS_TO_DEGREES * Geometry.BasicOpenNurbs.calcAngleBetweenVectors(newPl.XAxis, pl.YAxis, newPl.YAxis);
+                efj = 0;
+            }
+        }
+        internal static SAPFrame Parse(string strDef, StructureAnalysisModel sm) { return Parse(hv.dje(strDef, ' '), sm); }
+        internal static SAPFrame Parse(List<string> props, StructureAnalysisModel sm)
+        {
+            int num = props.Count, length = props.Count, ind = 1;
+            if (length < 1)
+                return null;
+            if (!props[0].StartsWith(alz.tdd(189849), true, System.Globalization.CultureInfo.CurrentCulture))
+                return null;
+            int id;
+            // A suffix after the six-character prefix that is not an integer gets a freshly
+            // allocated id instead.
+            if (!int.TryParse(props[0].Substring(6), out id))
+                id = sm.dpr.drf.dgc(1);
+            SAPFrame frame = new SAPFrame(id, -1, -2, -3) { Name = props[0].Substring(6) };
+            // Reuses an existing element with this id when it is a frame; otherwise the new frame
+            // is registered in the model.
+            SAPElem temp = sm.dpr.drf.establishByID(id, frame);
+            if (temp is SAPFrame)
+                frame = (SAPFrame)temp;
+            else
+                sm.dpr.dtk(frame);
+            int ssid;
+            // Tokens are tested in a fixed order and each matched one advances ind; an unknown
+            // token is skipped by the final increment, and breaks stop reading past the end.
+            while (ind < num)
+            {
+                string str;
+                if (props[ind].StartsWith(alz.tdd(189840), true, System.Globalization.CultureInfo.CurrentCulture))
+                {
+                    str = props[ind].Substring(7);
+                    lh p = null;
+                    if (int.TryParse(str, out ssid))
+                    {
+                        lh temp2 = sm.dpr.drj[ssid];
+                        // The numeric lookup is accepted only when the found node's name ends with
+                        // the number, otherwise the text is resolved by name.
+                        if (temp2.Name.EndsWith(ssid.ToString()))
+                            p = temp2;
+                    }
+                    if (p == null)
+                        p = sm.dpr.drj.establishByName(str);
+                    if (p != null)
+                        frame.efk[0] = p.dwh;
+                    ind++;
+                    if (ind >= length)
+                        break;
+                }
+                if (props[ind].StartsWith(alz.tdd(189800), true, System.Globalization.CultureInfo.CurrentCulture))
+                {
+                    str = props[ind].Substring(7);
+                    lh p = null;
+                    if (int.TryParse(str, out ssid))
+                    {
+                        lh temp2 = sm.dpr.drj[ssid];
+                        if (temp2.Name.EndsWith(ssid.ToString()))
+                            p = temp2;
+                    }
+                    if (p == null)
+                        p = sm.dpr.drj.establishByName(str);
+                    if (p != null)
+                        frame.efk[1] = p.dwh;
+                    ind++;
+                    if (ind >= length)
+                        break;
+                }
+                if (props[ind].StartsWith(alz.tdd(189792), true, System.Globalization.CultureInfo.CurrentCulture))
+                {
+                    String strSec = props[ind].Substring(9);
+                    // Section lookups are cached in static fields shared by every frame, so a run
+                    // of members with the same section skips the name search; the cache is not
+                    // thread-local.
+                    if (string.Compare(strSec, sLastSectionName, true) == 0)
+                        frame.efi = sLastSectionId;
+                    else
+                    {
+                        StructPropSec sect = sm.dpr.dra.getByName(strSec);
+                        if (sect != null)
+                        {
+                            frame.efi = sect.dwh;
+                            sLastSectionId = sect.dwh;
+                            sLastSectionName = sect.Name;
+                        }
+                        else
+                            valleBex.printMessage(alz.tdd(189818) + strSec + alz.tdd(189812) + frame.dwh.ToString() + alz.tdd(189738));
+                    }
+                    ind++;
+                    if (ind >= length)
+                        break;
+                }
+                if (props[ind].StartsWith(alz.tdd(189740), true, System.Globalization.CultureInfo.CurrentCulture))
+                    frame.tiz = double.Parse(props[ind].Substring(6), valleBex.ni);
+                ind++;
+            }
+            return frame;
+        }
+
+        public override string ToString()
+        {
+            string conn = alz.tdd(189757) + dwh.ToString() + alz.tdd(189751) + efk[0].ToString() + alz.tdd(189698) + efk[1].ToString() + alz.tdd(189725) + (mCurvePoint.IsValid ? alz.tdd(190183) : alz.tdd(190180)) + alz.tdd(190203) + tiz.ToString(valleBex.niDOT);
+            if (efi > 0)
+            {
+                if (efi == sLastSectionId)
+                    conn += alz.tdd(190197) + sLastSectionName;
+                else
+                {
+                    StructPropSec sect = tiu.dpr.dra[efi];
+                    if (sect != null)
+                    {
+                        conn += alz.tdd(190197) + sect.Name.Replace(alz.tdd(190146), alz.tdd(190174));
+                        sLastSectionName = sect.Name.Replace(alz.tdd(190146), alz.tdd(190174));
+                        sLastSectionId = efi;
+                    }
+                }
+            }
+            conn += alz.tdd(190160) + dwj;
+            return conn;
+        }
+        internal string ConnectivityString() { return alz.tdd(190121) + dwh.ToString() + alz.tdd(190115) + efk[0].ToString() + alz.tdd(190142) + efk[1].ToString() + alz.tdd(190083); }
+        internal string LocalAxesString() { return (tiz == 0 ? "" : alz.tdd(190098) + dwh.ToString() + alz.tdd(190060) + tiz.ToString(valleBex.ni)); }
+
+        internal string SectionAssignString()
+        {
+            string result = null;
+            if (efi > 0)
+            {
+                result = alz.tdd(190054) + dwh.ToString();
+                string sAnalysisSectName = AnalysisSectionName();
+                if (!string.IsNullOrEmpty(sAnalysisSectName))
+                {
+                    result = result + alz.tdd(190064) + sAnalysisSectName + alz.tdd(190030);
+                }
+            }
+            return result;
+        }
+        internal string AnalysisSectionName()
+        {
+            if (efi == sLastSectionId)
+                return sLastSectionName;
+            else
+            {
+                SAPSect sect = tiu.dpr.dra[efi];
+                if (sect != null)
+                {
+                    sLastSectionName = sect.Name;
+                    sLastSectionId = efi;
+                    return sect.Name;
+                }
+                else
+                    return "";
+            }
+        }
+
+        internal virtual bool AssignGroup(cSapModel model, string name)
+        {
+            // A failed group assignment is an error only for new elements; for elements being
+            // updated it is ignored and treated as success.
+            int func = model.FrameObj.SetGroupAssign(Name, name, false, StructObj.dwr);
+            if (func != 0 && !fpp)
+            {
+                valleBex.printMessage(alz.tdd(190016) + name + alz.tdd(190047) + Name);
+                return false;
+            }
+
+            return true;
+        }
+        internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory uid)
+        {
+            cFrameObj frame = model.FrameObj;
+            double len = options.deh, mass = options.dei;
+            string name = Name, pointNameA = "", pointNameB = "";
+            StructPropSec sect = tiu.dpr.dra[efi];
+            string propName = sect == null ? alz.tdd(190033) : sect.Name;
+
+            lh pointA = tiu.dpr.drj[efk[0]], pointB = tiu.dpr.drj[efk[1]];
+            bool restrained = true;
+            // End points not yet in the application are created before the frame so the frame can
+            // reference them by name.
+            if (model.PointObj.GetSpecialPoint(pointA.Name, ref restrained) != 0)
+                pointA.gaj(model, null, null, len, mass);
+            if (model.PointObj.GetSpecialPoint(pointB.Name, ref restrained) != 0)
+                pointB.gaj(model, null, null, len, mass);
+
+            // An element already present in the application is updated in place: renamed,
+            // reconnected if its end points changed, and given the section; otherwise it is added
+            // by its two points.
+            if (fpp)
+            {
+                if (!string.IsNullOrEmpty(dwt))
+                    frame.ChangeName(dwt, Name);
+                if (frame.GetPoints(Name, ref pointNameA, ref pointNameB) != 0)
+                {
+                    valleBex.printMessage(alz.tdd(189984) + name);
+                    return false;
+                }
+                if ((string.Compare(pointNameA, pointA.Name, true) != 0) || (string.Compare(pointNameB, pointB.Name, true) != 0))
+                {
+                    if (model.EditFrame.ChangeConnectivity(name, pointA.Name, pointB.Name) != 0)
+                        valleBex.printMessage(alz.tdd(189967) + name);
+                    model.View.RefreshView(0, false);
+                }
+                // Section assignment is done here only for the update path; AddByPoint already
+                // sets it for new frames.
+                frame.SetSection(name, propName, StructObj.dwr);
+            }
+            else if (frame.AddByPoint(pointA.Name, pointB.Name, ref name, propName, name) != 0)
+            {
+                valleBex.printMessage(alz.tdd(190444) + name);
+                return false;
+            }
+            // The application may return a different name than requested, so later calls use the
+            // returned one.
+            Name = name;
+            if (mAutoMesh == null)
+                frame.SetAutoMesh(name, false, false, false, 0, 0, StructObj.dwr);
+            else
+                frame.SetAutoMesh(name, true, mAutoMesh.atP, mAutoMesh.atL, Math.Max(0, mAutoMesh.maxSegs), Math.Max(0, mAutoMesh.numSegs), StructObj.dwr);
+            Vector3d lclAxs = tiv;
+            if (lclAxs.IsValid)
+            {
+                int[] Num = new int[2];
+                string[] Str = new string[2];
+                double[] v3 = new double[] { lclAxs.X, lclAxs.Y, lclAxs.Z };
+                frame.SetLocalAxesAdvanced(name, true, 12, 3, alz.tdd(190408), ref Num, ref Str, ref v3, StructObj.dwr);
+            }
+            else if (tiz != 0)
+                frame.SetLocalAxes(name, tiz, StructObj.dwr);
+            if (efo != null)
+            {
+                StructElementRelease releaseA = efo[0], releaseB = efo[1];
+                bool[] pValue = new bool[6], vValue = new bool[6], p = new bool[] { releaseA.x, releaseA.y, releaseA.z, releaseA.xx, releaseA.yy, releaseA.zz }, v = new bool[] { releaseB.x, releaseB.y, releaseB.z, releaseB.xx, releaseB.yy, releaseB.zz };
+                double[] svalue = new double[6], evalue = new double[6];
+                // Releases are written only when reading them back succeeds and they differ from
+                // the wanted ones, so an unchanged member keeps its existing release stiffness
+                // values.
+                if (frame.GetReleases(Name, ref pValue, ref vValue, ref svalue, ref evalue) == 0)
+                {
+                    if (pValue[0] != p[0] || pValue[1] != p[1] || pValue[2] != p[2] || pValue[3] != p[3] || pValue[4] != p[4] || pValue[5] != p[5]
+                        || vValue[0] != v[0] || vValue[1] != v[1] || vValue[2] != v[2] || vValue[3] != v[3] || vValue[4] != v[4] || vValue[5] != v[5])
+                    {
+                        // When both ends release everything except axial force, the full set is
+                        // unstable, so it is replaced by torsion and both bending releases at end
+                        // A and only bending at end B.
+                        if (!releaseA.x && !releaseB.x && releaseA.y && releaseB.y && releaseA.z && releaseB.z && releaseA.xx && releaseB.xx && releaseA.yy && releaseB.yy && releaseA.zz && releaseB.zz)
+                        {
+                            p = new bool[]{ false, false, false, true, true, true };
+                            v = new bool[]{ false, false, false, false, true, true };
+                        }
+                        svalue = releaseA.getStiffness();
+                        evalue = releaseB.getStiffness();
+                        if (frame.SetReleases(Name, ref p, ref v, ref svalue, ref evalue, StructObj.dwr) != 0)
+                            valleBex.printMessage(alz.tdd(190415) + Name + alz.tdd(190378));
+                    }
+                }
+            }
+            bool setMin = !double.IsNaN(mCompressionLimit);
+            bool setMax = !double.IsNaN(mTensionLimit);
+            if (setMin || setMax)
+                frame.SetTCLimits(Name, setMin, mCompressionLimit * mass, setMax, mTensionLimit * mass, StructObj.dwr);
+
+            double[] cardOffs = new double[] { 0, 0, 0 }, cardOffe = new double[] { 0, 0, 0 };
+            if (efn != null)
+            {
+                if (efn[0].Length > 0) cardOffs = new double[] { efn[0].X * len, efn[0].Y * len, efn[0].Z * len };
+                if (efn[1].Length > 0) cardOffe = new double[] { efn[1].X * len, efn[1].Y * len, efn[1].Z * len };
+            }
+            // End offsets are sent only when automatic offsets are off, with lengths scaled by the
+            // length factor.
+            if (mEndOffsets != null && !mEndOffsets.AutoOffset)
+                frame.SetEndLengthOffset(name, mEndOffsets.AutoOffset, mEndOffsets.Length1 * len, mEndOffsets.Length2 * len, mEndOffsets.RigidZoneFactor, StructObj.dwr);
+
+            int ip = (int)mCardinal;
+            // A section's own insertion point overrides the frame's cardinal point; the
+            // application numbers points from 1, hence ip + 1.
+            if (sect != null && ((int)sect.IP != 0))
+                ip = (int)SAPSect.gee(sect.IP);
+            try
+            {
+                frame.SetInsertionPoint(name, (ip + 1), false, mTransformFrameStiff, ref cardOffs, ref cardOffe, alz.tdd(190408), StructObj.dwr);
+            }
+            catch (Exception) { valleBex.printMessage(alz.tdd(190346) + name); }
+            Guid g = Guid;
+            if (g != Guid.Empty)
+                frame.SetGUID(name, g.ToString());
+            if (mCurvePoint.IsValid)
+            {
+                ArcCurve arc = mAxisCurve as ArcCurve;
+                double dOffset = tiu.czj;
+                // Number of segments for the curved frame, rounded to nearest: half the arc angle
+                // divided by the angle whose chord sagitta equals the offset. Example: radius 10,
+                // offset 0.1, angle pi gives acos(0.99)≈0.1415, so 1.5708/0.1415+0.5 → 11
+                // segments. Requires mAxisCurve to be an ArcCurve whenever mCurvePoint is valid.
+                int sseg = (int)((arc.AngleRadians / 2 / Math.Acos((arc.Radius - dOffset) / arc.Radius)) + 0.5);
+                frame.SetCurved(name, 2, mCurvePoint.X * len, mCurvePoint.Y * len, mCurvePoint.Z * len, "", 0, sseg, alz.tdd(190408));
+            }
+            frame.SetLoadTransfer(name, mTransferAreaLoads, StructObj.dwr);
+            if (mLineSpring != null)
+            {
+                SAPLineSpring lspring = mLineSpring;
+                double[] vec = new double[] { 1, 0, 0 };
+                // Stiffness is scaled by length squared times mass only when the flag asks for it;
+                // a set direction flag negates the one-based direction value.
+                int func = frame.SetSpring(name, (int)lspring.gdb, lspring.gde * (lspring.gdk ? len*len*mass : 1), (int)lspring.gdc + 1, lspring.gdd, (int)lspring.gdl + 1, (((int)lspring.gdf + 1) * (lspring.gdg ? -1 : 1)),
+                        lspring.gdn, ref vec, lspring.gdh, lspring.gdj, lspring.gdi, StructObj.dwr);
+                if (func != 0)
+                    valleBex.printMessage( alz.tdd(190328) + Name);
+            }
+            if (mDesignProcedure != DESIGNPROCEDURE.NONE)
+            {
+                int ind = fpo[(int)mDesignProcedure];
+                frame.SetDesignProcedure(name, ind, StructObj.dwr);
+            }
+            if (mFrameStations != null)
+                frame.SetOutputStations(name, double.IsNaN(mFrameStations.MaxSpacing) ? 2 : 1, double.IsNaN(mFrameStations.MaxSpacing) ? 0.5 : mFrameStations.MaxSpacing * len, mFrameStations.MinStations, !mFrameStations.IntersectionsWithOtherElements, !mFrameStations.ConcentratedLoadLocations, StructObj.dwr);
+            foreach (SAPFrameLateralBracing bracing in mLateralBracing)
+            {
+                int braceType = bracing.gdu ? 2 : 1, lType = 1 + (int)bracing.gdv;
+                bool bL1Rat = bracing.gdw;
+                // Distances given as ratios are used as is; absolute distances are scaled by the
+                // length factor.
+                double lenA = bracing.mDistance1 * (bL1Rat ? 1 : len), lenB = bracing.mDistance2 * (bL1Rat ? 1 : len);
+                frame.SetLateralBracing(name, braceType, lType, lenA, lenB, bL1Rat, StructObj.dwr);
+            }
+            StructPropSec.Section_Analysis modifiers = mPropertyModifier;
+            if (modifiers != null)
+            {
+                double[] Value = new double[] { modifiers.epx, modifiers.eqb, modifiers.eqc, modifiers.eqa, modifiers.epy, modifiers.epz, modifiers.eqd, modifiers.eqf };
+                frame.SetModifiers (name, ref Value, eItemType.Objects);
+            }
+            return true;
+        }
+        internal override IfcCardinalPointReference tix { get { return SAPSect.ged(mCardinal); } }
+        internal override void setAtts(StructElem.StructCurveElemAtts atts)
+        {
+            base.setAtts(atts);
+            mAutoMesh = atts.mAutoMesh;
+            mPropertyModifier = atts.mPropertyModifier;
+            mTransformFrameStiff = atts.mTransformFrameStiff;
+            mLineSpring = atts.mLineSpring;
+            mLateralBracing.AddRange(atts.mBracing);
+            mDesignProcedure = atts.mDesignProcedure;
+            mEndOffsets = atts.mEndOffsets;
+            mTransferAreaLoads = atts.mTransformAreaLoads;
+            mFrameStations = atts.mFrameStations;
+        }
+        /// <summary>
+        /// Obtains the name of the Analysis Section assigned to the SAPFrame element in the analysis model
+        /// </summary>
+        public string AnalysisSection { get { return AnalysisSectionName(); } }
+        /// <summary>
+        /// Obtains the Point/Node at end A of the member
+        /// </summary>
+        public StructNode PointA() { return (tiu == null ? null : tiu.dpr.drj[NodeA]); }
+        /// <summary>
+        /// Obtains the Point/Node at end B of the member
+        /// </summary>
+        public StructNode PointB() { return (tiu == null ? null : tiu.dpr.drj[NodeB]); }
+
+        public class AutoMesh
+        {
+            public bool Active = true;
+            internal bool atP = true, atL = true;
+            internal int maxSegs = 3;
+            internal double numSegs;
+            public AutoMesh() { }
+            /// <summary>
+            /// maxSegs receives the segment count and numSegs receives the maximum length, opposite
+            /// to their names.
+            /// </summary>
+            public AutoMesh(bool atPoints, bool atLines, int numSegs, double maxLength) { atP = atPoints; atL = atLines; maxSegs = numSegs; this.numSegs = maxLength; }
+            public override string ToString() { return alz.tdd(188721) + Active.ToString() + alz.tdd(188697) + atP.ToString() + alz.tdd(189166) + atL.ToString() + alz.tdd(189170) + maxSegs.ToString() + alz.tdd(189141) + numSegs.ToString(valleBex.niDOT); }
+        }
+    }
+
+    public class SAPLink : SAPFrame
+    {
+        public SAPLink() { }
+        internal SAPLink(int name, int a, int b, int c) : base(name, a, b, c) { }
+
+        internal override bool AssignGroup(cSapModel model, string name)
+        {
+            int func = model.LinkObj.SetGroupAssign(Name, name, false, StructObj.dwr);
+            if (func != 0 && !fpp)
+            {
+                valleBex.printMessage(alz.tdd(189110) + name + alz.tdd(189075) + Name);
+                return false;
+            }
+            return true;
+        }
+        internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory uid)
+        {
+            cLinkObj linkObj = model.LinkObj;
+            double len = options.deh, mass = options.dei;
+            string name = Name;
+            string propName = (tiu.dpr.dra[efi] is StructPropSec temp2 ? temp2.Name : alz.tdd(189079));
+
+            lh pointA = tiu.dpr.drj[efk[0]], pointB = tiu.dpr.drj[efk[1]];
+
+            bool restrained = true;
+            if (model.PointObj.GetSpecialPoint(pointA.Name, ref restrained) != 0)
+                pointA.gaj(model, null, null, len, mass);
+
+            // A link without a second node is added as a single-joint link with an empty second
+            // point name, and local axes vectors are then not applied.
+            bool freed = false;
+            if (pointB == null)
+                freed = true;
+            else if (model.PointObj.GetSpecialPoint(pointB.Name, ref restrained) != 0)
+                pointB.gaj(model, null, null, len, mass);
+
+            if (linkObj.AddByPoint(pointA.Name, freed ? "" : pointB.Name, ref name, freed, propName, name) != 0)
+            {
+                valleBex.printMessage(alz.tdd(189039) + name);
+                return false;
+            }
+            Name = name;
+            Vector3d lclAxs = tiv;
+
+            if (!freed && lclAxs.IsValid)
+            {
+                int[] Num = new int[2];
+                string[] Str2 = new string[2];
+                double[] v3 = new double[] { lclAxs.X, lclAxs.Y, lclAxs.Z };
+                linkObj.SetLocalAxesAdvanced(name, true, 3, alz.tdd(188994), ref Num, ref Str2, ref v3, 12, 3, alz.tdd(188994), ref Num, ref Str2, ref v3, StructObj.dwr);
+            }
+            else if (Math.Abs(tiz) > 0.001)
+                linkObj.SetLocalAxes(name, tiz, StructObj.dwr);
+            if (Guid != Guid.Empty)
+                linkObj.SetGUID(name, Guid.ToString());
+            return true;
+        }
+        /// <summary>
+        /// Returns the element id regardless of the document.
+        /// </summary>
+        internal override int __n63af4b98098c7671d356ce63(RhinoDoc d) { return dwh; }
+        public override string ToString() { string conn = alz.tdd(189017) + dwh.ToString() + alz.tdd(188972) + efk[0].ToString() + alz.tdd(188967) + efk[1].ToString() + alz.tdd(188937) + tiz.ToString(valleBex.ni); if (tiu.dpr.dra[efi] is StructPropSec sect) { conn += alz.tdd(188953) + sect.Name.Replace(alz.tdd(188950), alz.tdd(189416)); } return conn; }
+        internal override IfcStructuralCurveMemberTypeEnum __nb50c70715eb4c08cb9cacfe3(ref string predefType) { predefType = alz.tdd(189418); return IfcStructuralCurveMemberTypeEnum.USERDEFINED; }
+    }
+}

@@ -1,0 +1,134 @@
+using Rhino.Geometry;
+
+namespace ZenviNia.Structure.SAP
+{
+    /// <summary>
+    /// A grid line written as a table row. A General line is placed by its start and end points; an
+    /// X, Y or Z line is placed by an ordinate.
+    /// </summary>
+    public class SAPGridLine : StructGridLine
+    {
+        public const string mTableKeyGridId = "GridID";
+        public const string mTableKeyGridAxis = "CoordSys";
+        public enum GRIDLINETYPE { X, Y, Z, General }
+        internal double mOrdinate = 0;
+        public GRIDLINETYPE mGridLineType = GRIDLINETYPE.X;
+        public int mAxisID = 0;
+        internal int mVisible = 0;
+        public SAPGridLine() : base() { }
+        public SAPGridLine(int id, string name, int axis, Curve crv) : base(id, name, crv)
+        {
+            mAxisID = axis;
+            mGridLineType = GRIDLINETYPE.General;
+        }
+        public SAPGridLine(int id, string name, int axis, GRIDLINETYPE type, double ord, Curve crv) : base(id, name, crv)
+        {
+            mAxisID = axis;
+            mGridLineType = type;
+            mOrdinate = ord;
+        }
+        /// <summary>
+        /// This indexes GridAxes by mAxisID, so mAxisID must be a valid key there.
+        /// </summary>
+        public SAPGridAxis Axis { get { return Model.Components.GridAxes[mAxisID] as SAPGridAxis; } }
+        /// <summary>
+        /// Rotates a copy of the curve by minus the axis angle about the axis origin, then measures
+        /// relative to that origin. This gives coordinates in the axis's own frame.
+        /// </summary>
+        internal double DimStartX
+        {
+            get
+            {
+                if (mCurve != null)
+                {
+                    Curve cont = mCurve.DuplicateCurve();
+                    cont.Rotate(Axis.DimAngle * -1, Axis.mOrientation.ZAxis, Axis.mOrientation.Origin);
+                    return cont.PointAtStart.X - Axis.mOrientation.Origin.X;
+                }
+                return 0;
+            }
+        }
+        internal double DimEndX
+        {
+            get
+            {
+                if (mCurve != null)
+                {
+                    Curve cont = mCurve.DuplicateCurve();
+                    cont.Rotate(Axis.DimAngle * -1, Axis.mOrientation.ZAxis, Axis.mOrientation.Origin);
+                    return cont.PointAtEnd.X - Axis.mOrientation.Origin.X;
+                }
+                return 0;
+            }
+        }
+        internal double DimStartY
+        {
+            get
+            {
+                if (mCurve != null)
+                {
+                    Curve cont = mCurve.DuplicateCurve();
+                    cont.Rotate(Axis.DimAngle * -1, Axis.mOrientation.ZAxis, Axis.mOrientation.Origin);
+                    return cont.PointAtStart.Y - Axis.mOrientation.Origin.Y;
+                }
+                return 0;
+            }
+        }
+        internal double DimEndY
+        {
+            get
+            {
+                if (mCurve != null)
+                {
+                    Curve cont = mCurve.DuplicateCurve();
+                    cont.Rotate(Axis.DimAngle * -1, Axis.mOrientation.ZAxis, Axis.mOrientation.Origin);
+                    return cont.PointAtEnd.Y - Axis.mOrientation.Origin.Y;
+                }
+                return 0;
+            }
+        }
+
+        internal bool addToModel(CSiAPIv1.cSapModel model, double f, TableFactory factory)
+        {
+            SAPGridAxis axis = Axis;
+            if (axis != null)
+            {
+                TableRecord values = factory.addTable(mTableKeyGridId, mName);
+                values[mTableKeyGridAxis] = Axis.mName;
+                values[StructTable.key_force] = "GLOBAL";
+                values[StructTable.key_componentModel] = "GridAssignments";
+                // The bubble settings are written only when this is the first table the factory
+                // holds.
+                if (factory.Tables.Count == 1)
+                {
+                    values["AllBubbleLoc"] = "End";
+                    // The bubble size grows with the unit factor. For example, f = 1000 gives
+                    // 1500.
+                    values["BubbleSize"] = (1.5 * f).ToString(valleBex.nfi);
+                }
+                values[mTableKeyGridId] = mName;
+                if (mGridLineType == GRIDLINETYPE.General)
+                {
+                    values["LineType"] = mVisible.ToString();
+                    // Every coordinate is multiplied by f, the same factor the ordinate uses.
+                    values["CoordSys1"] = (DimStartX *f).ToString(valleBex.nfi);
+                    values["Coordsys2"] = (DimStartY * f).ToString(valleBex.nfi);
+                    values["X3"] = (DimEndX * f).ToString(valleBex.nfi);
+                    values["Y3"] = (DimEndY * f).ToString(valleBex.nfi);
+                }
+                else
+                {
+                    values["GridType"] = mGridLineType.ToString(valleBex.nfi);
+                    values["Ordinate"] = (mOrdinate * f).ToString(valleBex.nfi);
+                }
+                values["Visible"] = (mGridLineType == GRIDLINETYPE.Y ? "Yes" : "No");
+                values["BubbleLoc"] = "End";
+            }
+            return true;
+        }
+        public Plane getVertPlane()
+        {
+            return Plane.WorldYZ;
+        }
+    }
+}

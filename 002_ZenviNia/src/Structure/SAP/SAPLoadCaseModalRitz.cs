@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CSiAPIv1;
+
+namespace ZenviNia.Structure.SAP
+{
+	public class SAPLoadCaseModalRitz : SAPLoadCaseModal
+	{
+		public SAPLoadCaseModalRitz()
+		{ }
+		public SAPLoadCaseModalRitz(string name)
+			: base(name)
+		{ }
+		public SAPLoadCaseModalRitz(string name, int maxModes, int minModes, SAPLoadCase initial, List<SAPModalCaseAppliedLoad> appliedLoads)
+			: base(name, maxModes, minModes, initial, appliedLoads)
+		{ }
+		public override string ToString()
+		{
+			return "Modal Ritz Definition:" + Name.Replace("LOCAL/","") + "Set";
+		}
+		/// <summary>
+		/// The case is created first so later calls have a case name to attach modes, initial state
+		/// and loads to.
+		/// </summary>
+		internal override bool Write(cSapModel model, double unitsScale)
+		{
+			model.LoadCases.ModalRitz.SetCase(Name);
+			model.LoadCases.ModalRitz.SetNumberModes(Name, mMaximumModes, mMinimumModes);
+			SAPLoadCase initial = mInitialCase as SAPLoadCase;
+			if (initial != null)
+				model.LoadCases.ModalRitz.SetInitialCase(Name, ((SAPLoadCase)mInitialCase).Name);
+			// With no loads, SetLoads is skipped and the case keeps whatever load list the
+			// application gives it by default.
+			if (mLoads.Count > 0)
+			{
+				// The four arrays are built from the same list in the same order, so index i
+				// describes the same load in each.
+				string[] strings = mLoads.Select(x => x.mLoadType.ToString()).ToArray();
+				string[] names = mLoads.Select(x => x.getLoadTypeName()).ToArray();
+				int[] maxCycles = mLoads.Select(x => x.mMaximumCycles).ToArray();
+				double[] ratios = mLoads.Select(x => x.mDynamicParRatio).ToArray();
+				model.LoadCases.ModalRitz.SetLoads(Name, mLoads.Count(), ref strings, ref names, ref maxCycles, ref ratios); 
+			}
+			return true;
+		}
+	}
+}

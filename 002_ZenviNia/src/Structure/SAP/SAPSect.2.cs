@@ -1,0 +1,111 @@
+using CSiAPIv1;
+using ZenviNia.Structure.Props;
+using System;
+using System.Drawing;
+using static ZenviNia.Structure.StructureAnalysisModel;
+
+namespace ZenviNia.Structure.SAP
+{
+    /// <summary>
+    /// Cable section defined by diameter. The area is derived when baking.
+    /// </summary>
+    [System.Serializable]
+    public class SAPSectCable : SAPSect
+    {
+        internal double mDiameter = 0.0;
+        internal double mAreaModifier = 1.0;
+        internal double mMassModifier = 1.0;
+        internal double mWeightModifier = 1.0;
+
+        #region Constructors
+        public SAPSectCable(int id, string name, double diam, StructMaterial material, double areaMod, double massMod, double weightMod, Color col, string notes) : base(id, name, material)
+        {
+            enz = diam.ToString();
+            dwn = col;
+            mDiameter = diam;
+            geb = notes;
+            mAreaModifier = areaMod;
+            mMassModifier = massMod;
+            mWeightModifier = weightMod;
+            epb(new StructCircProperties(name, diam), name, 1);
+        }
+        #endregion
+        public override void initSection(bool genGeometry)
+        {
+            base.initSection(genGeometry);
+            // Rebuilt from the stored diameter, since the properties object is not kept.
+            enr = new StructCircProperties(dwj, mDiameter);
+        }
+        internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, BakeOptions options, BakeFactory factory)
+        {
+            foreach (double scaling in new double[1] { options.deh })
+            {
+                int col = dwn.IsEmpty ? -1 : valleBex.ToRGB(new Color?(dwn));
+                // Area uses the scaled diameter, so a diameter of 20 at scale 0.001 gives about
+                // 3.14e-4.
+                double area = Math.PI * Math.Pow(mDiameter * scaling, 2) / 4;
+                if(model.PropCable.SetProp(dwj, Material, area, col,  geb, "") != 0)
+                {
+                    valleBex.printMessage("Failed to create cable: " + dwj);
+                    return false;
+                }
+                double[] values = new double[] { mAreaModifier, mMassModifier, mWeightModifier };
+                // The modifier order is area, mass, then weight. The return value is not checked.
+                model.PropCable.SetModifiers(dwj, ref values);
+            }
+            return true;
+        }
+    }
+}
+
+namespace ZenviNia.Structure.SAP
+{
+    [System.Serializable]
+    public class SAPSectTendon : SAPSect
+    {
+        public enum TENDONMODELOPTION
+        {
+            TENDON_AS_LOADS = 0,
+            TENDON_AS_ELEMENTS = 1,
+        }
+        internal bool mTendonAsLoads;
+        internal double mArea = 0.0;
+        internal double mDiameter = 0.0;
+
+        #region Constructors
+        /// <summary>
+        /// The diameter is derived from the area. An area of pi gives a diameter of 2.
+        /// </summary>
+        public SAPSectTendon(int id, string name, double area, StructMaterial material, bool tendonAsLoads, Color col, string notes): base(id,name, material)
+        {
+            enz = area.ToString();
+            dwn = col;
+            mArea = area;
+            geb = notes;
+            mDiameter = Math.Sqrt(area / Math.PI)*2;
+            mTendonAsLoads = tendonAsLoads;
+            epb(new StructCircProperties(name, mDiameter) { A = area}, name, 1); 
+        }
+        #endregion
+        public override void initSection(bool genGeometry)
+        {
+            base.initSection(genGeometry);
+            enr = new StructCircProperties(dwj, mDiameter) { A = mArea};
+        }
+        internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, BakeOptions options, BakeFactory factory)
+        {
+            foreach (double scaling in new double[1] { options.deh })
+            {
+                int col = dwn.IsEmpty ? -1 : valleBex.ToRGB(new Color?(dwn));
+                // The model option is 1 for loads and 2 for elements, which does not match the
+                // enum values 0 and 1.
+                if (model.PropTendon.SetProp(dwj, Material, mTendonAsLoads ? 1 : 2, mArea, col, geb, "") != 0)
+                {
+                    valleBex.printMessage("Failed to create tendon: " + dwj);
+                    return false;
+                }
+            }
+            return true;
+        }
+    }
+}

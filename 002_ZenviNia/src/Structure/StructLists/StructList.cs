@@ -1,0 +1,166 @@
+using zenvinia.geometry;
+using ZenviNia.Structure.Elements;
+using ZenviNia.Structure.GSA;
+using ZenviNia.Structure.SAP;
+using ZenviNia.Structure.StructLists;
+using CSiAPIv1;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO.Compression;
+using System.Linq;
+using Color = System.Drawing.Color;
+
+namespace ZenviNia.Structure.StructLists
+{
+    public class StructList : StructObj
+    {
+        internal bool SteelDesignReq = false;
+        public List<int> mPointIds = new List<int>(), mFrameIds = new List<int>(), mAreaIds = new List<int>();
+        internal SAPListOptions mOptions = new SAPListOptions();
+        public StructList(int id, string name, IEnumerable<int> nodeIds, IEnumerable<int> frameIds, IEnumerable<int> areaIds) : base(id, name)
+        {
+            mPointIds.AddRange(nodeIds);
+            mFrameIds.AddRange(frameIds);
+            mAreaIds.AddRange(areaIds);
+
+        }
+        /// <summary>
+        /// Ids with no matching object in the known topology are skipped. Results are appended to
+        /// the caller's lists, which are not cleared first.
+        /// </summary>
+        public void GetObjects(List<StructNode> points, List<SAPFrame> frames, List<IStructFiniteElement> areas)
+        {
+            foreach (int i in mPointIds)
+            {
+                StructNode p = KNOWN_TOPOLOGY.FindStructuralNode(i);
+                if (p != null)
+                    points.Add(p);
+            }
+            foreach (int i in mFrameIds)
+            {
+                SAPFrame p = KNOWN_TOPOLOGY.mFrames.ContainsKey(i) ? KNOWN_TOPOLOGY.mFrames[i] : null;
+                if (p != null)
+                    frames.Add(p);
+            }
+            foreach (int i in mAreaIds)
+            {
+                SAPArea s = KNOWN_TOPOLOGY.mAreas.ContainsKey(i) ? KNOWN_TOPOLOGY.mAreas[i] : null;
+                if (s != null)
+                    areas.Add(s);
+            }
+        }
+        internal bool create(cSapModel model)
+        {
+            String name = ETABSname;
+            int rgb = -1;
+            // A value of -1 is passed when no colour is set.
+            if (!mColour.IsEmpty)
+                rgb = valleBex.ToRGB(mColour);
+            // Clear the selection before defining the group, so no previously selected objects are
+            // involved.
+            model.SelectObj.ClearSelection();
+            // The CSi API returns zero on success, so any other value counts as a failure.
+            if (model.GroupDef.SetGroup(name, rgb, mOptions.mSelect, mOptions.mCut, mOptions.mSteelDesign, mOptions.mConcreteDesign, mOptions.mAlumDesign, mOptions.mColdFormDesign, mOptions.mNonLinActive, mOptions.mBridge, mOptions.mAutoSeismic, mOptions.mAutoWind, mOptions.mMassWeight) != 0)
+            {
+                valleBex.printMessage("Error creating group "+name);
+                return false;
+            }
+            // Remove any existing members, so redefining a group that already exists starts it
+            // empty before assignment.
+            model.GroupDef.Clear(name);
+            ETABSname = name;
+            return true;
+        }
+        internal bool _assignToCSi(cSapModel model)
+        {
+            // Each loop iterates over a copy of the id list. Ids not found in the topology are
+            // skipped.
+            foreach (int i in mPointIds.ToList())
+            {
+                StructNode a = KNOWN_TOPOLOGY.FindStructuralNode(i);
+                // A failed assignment is reported but doesn't stop the loop, and the method still
+                // returns true.
+                if (a != null && model.PointObj.SetGroupAssign(a.ETABSname, ETABSname, false, StructObj.eItemType) != 0)
+                    valleBex.printMessage("Error assigning group " + ETABSname +" to node "+a.ETABSname);
+            }
+            foreach (int i in mFrameIds.ToList())
+            {
+                SAPFrame a = KNOWN_TOPOLOGY.mFrames.ContainsKey(i) ? KNOWN_TOPOLOGY.mFrames[i] : null;
+                a?._assignToCSi(model, ETABSname);
+            }
+            foreach (int i in mAreaIds.ToList())
+            {
+                SAPArea a = KNOWN_TOPOLOGY.mAreas.ContainsKey(i) ? KNOWN_TOPOLOGY.mAreas[i] : null;
+                a?.assign(model, ETABSname);
+            }
+            return true;
+        }
+        internal void createIfc(ZenviNia.Ifc.IfcStructuralAnalysisModel sam)
+        {
+            List<ZenviNia.Ifc.IfcStructuralItem> list = new List<ZenviNia.Ifc.IfcStructuralItem>();
+            // Only members that have an IFC load group are collected. If none have one, no IFC
+            // group is added.
+            foreach (int i in mPointIds)
+            {
+                StructNode n = KNOWN_TOPOLOGY.FindStructuralNode(i);
+                if (n != null && n.ifcLoadGroup != null)
+                    list.Add(n.ifcLoadGroup);
+            }
+            foreach (int i in mFrameIds)
+            {
+                SAPFrame p = KNOWN_TOPOLOGY.mFrames.ContainsKey(i) ? KNOWN_TOPOLOGY.mFrames[i] : null;
+                if (p != null && p.ifcLoadGroup != null)
+                    list.Add(p.ifcLoadGroup);
+            }
+            foreach (int i in mAreaIds)
+            {
+                SAPArea s = KNOWN_TOPOLOGY.mAreas.ContainsKey(i) ? KNOWN_TOPOLOGY.mAreas[i] : null;
+                if (s != null && s.ifcLoadGroup != null)
+                    list.Add(s.ifcLoadGroup);
+            }
+            if (list.Count > 0)
+                sam.AddRelated(new ZenviNia.Ifc.IfcGroup(list) { Name = Name });
+        }
+        public override string ToString()
+        {
+            return Name + (mPointIds.Count > 0 ? "\tNodes:" + buildString(mPointIds) : "")
+                + (mFrameIds.Count > 0 ? "\tFrames:" + buildString(mFrameIds) : "")
+                + (mAreaIds.Count > 0 ? "\tAreas:" + buildString(mAreaIds) : "");
+        }
+        internal string buildString(List<int> ids)
+        {
+            // Sorts the passed list in place, so calling ToString reorders the stored ids.
+            // Consecutive ids collapse into ranges: 1,2,3,5 gives "1-3,5".
+            ids.Sort(); string str = ""; int start = 0, num = 0;
+            foreach (int id in ids)
+            {
+                // A start of zero marks that nothing has been written yet.
+                if (start == 0)
+                {
+                    str += id.ToString();
+                    start = id;
+                    num = 1;
+                    continue;
+                }
+                if (id - 1 == start)
+                    ++num;
+                else
+                {
+                    // Close the previous run with its last id before starting a new one at this
+                    // id.
+                    if (num > 1)
+                        str += "-" + start.ToString() + "," + id.ToString();
+                    else
+                        str += "," + id.ToString();
+                    num = 1;
+                }
+                start = id;
+            }
+            // Close a run that is still open when the list ends.
+            if (num > 1)
+                str += "-" + start.ToString();
+            return str;
+        }
+    }
+}

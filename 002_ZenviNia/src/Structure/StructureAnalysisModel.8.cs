@@ -1,0 +1,738 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+using Rhino;
+using Rhino.Commands;
+using Rhino.Geometry;
+using Rhino.DocObjects;
+using System.Runtime.CompilerServices;
+
+#pragma warning disable 1591
+
+namespace ZenviNia.Structure
+{
+    public partial class StructureAnalysisModel : StructureModel
+    {
+        /// <summary>
+        /// Collects every model object into the caller's lists and returns one summary string list
+        /// per group, in this order: nodes, frame sections, area sections, frames, areas, lists,
+        /// load patterns, load cases and combinations.
+        /// </summary>
+        internal List<List<string>> dcw(List<StructNode> structNodes, List<ZenviNia.Structure.Elements.IStructBeam> frames, List<ZenviNia.Structure.SAP.SAPArea> areas, List<StructMaterial> materials, List<ZenviNia.Structure.Props.StructPropSec> frameSections, List<ZenviNia.Structure.Props.Struct2DProp> areaSections, List<ZenviNia.Structure.StructLists.StructList> lists, List<ZenviNia.Structure.SAP.SAPLoadPattern> loadPatterns, List<ZenviNia.Structure.SAP.SAPLoadCase> loadCases, List<ZenviNia.Structure.StructLoads.StructLoadCaseCombination> loadCombinations)
+        {
+            // The model collections are indexed from 1 up to and including Last, and empty slots
+            // hold null, so each loop starts at 1 and skips nulls.
+            int Last = dpr.drj.Last;
+            List<List<string>> ret = new List<List<string>>();
+            List<string> summary = new List<string>(Last + 1);
+            for (int i = 1; i <= Last; ++i)
+            {
+                lh node = dpr.drj[i];
+                if (node != null)
+                {
+                    structNodes.Add(node);
+                    summary.Add(node.ToString());
+                }
+            }
+            ret.Add(summary);
+
+            Last = dpr.dra.Last;
+            summary = new List<string>(Last + 1);
+            for (int i = 1; i <= Last; ++i)
+            {
+                ZenviNia.Structure.SAP.SAPSect sec = dpr.dra[i];
+                if (sec != null)
+                {
+                    frameSections.Add(sec);
+                    summary.Add(sec.ToString());
+                }
+            }
+            ret.Add(summary);
+            // Materials fill the caller's list here, but no summary entry for them is added to the
+            // result.
+            summary = new List<string>();
+            Last = dpr.drq.Last;
+            for (int i = 1; i <= Last; ++i)
+            {
+                ZenviNia.Structure.StructMaterial mat = dpr.drq[i];
+                if (mat != null)
+                {
+                    materials.Add(mat);
+                    summary.Add(mat.ToString());
+                }
+            }
+            Last = dpr.drb.Last;
+            summary = new List<string>(Last + 1);
+            for (int i = 1; i <= Last; ++i)
+            {
+                ZenviNia.Structure.SAP.SAPAreaProp sec = dpr.drb[i];
+                if (sec != null)
+                {
+                    areaSections.Add(sec);
+                    summary.Add(sec.ToString());
+                }
+            }
+            ret.Add(summary);
+
+            Last = dpr.drf.Last;
+            summary = new List<string>(Last + 1);
+            for (int i = 1; i <= Last; ++i)
+            {
+                ZenviNia.Structure.SAP.SAPFrame rf = dpr.drf[i];
+                if (rf != null)
+                {
+                    frames.Add(rf);
+                    summary.Add(rf.ToString());
+                }
+            }
+            ret.Add(summary);
+
+            Last = dpr.dsd.Last;
+            summary = new List<string>(Last + 1);
+            for (int i = 1; i < Last + 1; ++i)
+            {
+                ZenviNia.Structure.SAP.SAPArea ra = dpr.dsd[i];
+                if (ra != null)
+                {
+                    areas.Add(ra);
+                    summary.Add(ra.ToString());
+                }
+            }
+            ret.Add(summary);
+            Last = dpr.dss.Last;
+            summary = new List<string>(Last + 1);
+            for (int i = 1; i <= Last; ++i)
+            {
+                ZenviNia.Structure.StructLists.StructList rl = dpr.dss[i];
+                if (rl != null)
+                {
+                    lists.Add(rl);
+                    summary.Add(rl.ToString());
+                }
+            }
+            ret.Add(summary);
+            
+            Last = dpr.drv.Last;
+            summary = new List<string>(Last + 1);
+            for (int i = 1; i <= Last; ++i)
+            {
+                ZenviNia.Structure.SAP.SAPLoadPattern rl = dpr.drv[i];
+                if (rl != null)
+                {
+                    loadPatterns.Add(rl);
+                    summary.Add(rl.ToString());
+                }
+            }
+            ret.Add(summary);
+
+            Last = dpr.dry.Last;
+            summary = new List<string>(Last + 1);
+            for (int i = 1; i <= Last; ++i)
+            {
+                ZenviNia.Structure.SAP.SAPLoadCase rl = dpr.dry[i];
+                if (rl != null)
+                {
+                    loadCases.Add(rl);
+                    summary.Add(rl.ToString());
+                }
+            }
+            ret.Add(summary);
+
+            Last = dpr.drx.Last;
+            summary = new List<string>(Last + 1);
+            for (int i = 1; i <= Last; ++i)
+            {
+                ZenviNia.Structure.StructLoads.StructLoadCaseCombination lcc = dpr.drx[i];
+                if (lcc != null)
+                {
+                    loadCombinations.Add(lcc);
+                    summary.Add(lcc.ToString());
+                }
+            }
+            ret.Add(summary);            
+
+            return ret;
+        }
+        /// <summary>
+        /// Closes the analysis program instance and forgets it; any exception from closing is
+        /// swallowed so this never throws.
+        /// </summary>
+        internal static void dcx()
+        {
+            try
+            {
+                if (czg != null)
+                    czg.ApplicationExit(false);
+                // Reached only when closing did not throw.
+                czg = null;
+            }
+            catch (Exception) { }
+        }
+        /// <summary>
+        /// Clears or selects earlier output before a new run, depending on the multiple-model and
+        /// delete-existing options.
+        /// </summary>
+        internal bool dcy(RhinoDoc work)
+        {
+            if (dpp.optMultipleModel)
+            {
+                dch(work, false);
+                if (dpp.optDeleteExisting)
+                {
+                    if (dpq.dul != null)
+                        ii.dux(this, dpq.dul, work);
+                }
+            }
+            else
+            {
+                if (dpp.optDeleteExisting)
+                    dch(work, true);
+                else if (work != null)
+                {
+                    // Without deleting, every object tagged with a user string under key czd is
+                    // selected, so the earlier output can be seen.
+                    foreach (RhinoObject ro in work.Objects.GetObjectList(new ObjectEnumeratorSettings() { }))
+                    {
+                        if (!string.IsNullOrEmpty(ro.Attributes.GetUserString(czd)))
+                            work.Objects.Select(ro.Id);
+                    }
+                }
+            }
+            return true;
+        }
+        /// <summary>
+        /// The lines to analysis are printed only when the old output was kept.
+        /// </summary>
+        internal bool dcz(RhinoDoc work)
+        {
+            Rhino.Commands.Result rc = dcj(work);
+            if (!dpp.optDeleteExisting)
+                valleBex.printMessage(rbl.printLinesToAnalysis);
+            valleBex.printMessage(rbl.printLinesToModelKey);
+            return true;
+        }
+        /// <summary>
+        /// Builds an IFC database from the model: grids, storeys, materials and, when requested,
+        /// the structural analysis model, slabs and loads.
+        /// </summary>
+        internal ZenviNia.Ifc.DatabaseIfc dda(ZenviNia.Ifc.ModelView mw, ConvertToIfcOptions opt)
+        {
+            dpv = dci(opt.ddx, true);
+            dpw = dci(opt.ddy, true);
+            ia perm = new ia();
+            ZenviNia.Ifc.ModelView mView = mw;
+            // The structural analysis model needs an unassigned view, so the coordination view
+            // becomes Ifc2x3NotAssigned and any other view with enum value below 5 becomes
+            // Ifc4NotAssigned.
+            if (opt.GenerateStructureAnalysis)
+            {
+                if (mView == ZenviNia.Ifc.ModelView.Ifc2x3Coordination)
+                    mView = ZenviNia.Ifc.ModelView.Ifc2x3NotAssigned;
+                else if ((int)mView < 5)
+                    mView = ZenviNia.Ifc.ModelView.Ifc4NotAssigned;
+            }
+            ZenviNia.Ifc.DatabaseIfc db = new ZenviNia.Ifc.DatabaseIfc(mView);
+            db.Factory.Options.GenerateOwnerHistory = false;
+            string fileName = "";
+            string title = "Default", name = "SAP Model", desc = "Exported by SAP20.";
+            if (czl != null && !string.IsNullOrEmpty(czl.Title)) { title = czl.Title; name = czl.Title; }
+
+            ZenviNia.Ifc.IfcBuilding building = new ZenviNia.Ifc.IfcBuilding(db, name) { Description = desc };
+            ZenviNia.Ifc.IfcProject project = new ZenviNia.Ifc.IfcProject(building, title, ZenviNia.Ifc.IfcUnitAssignment.Length.Metre);
+            project.UnitsInContext.lwg();
+            int Last = dpr.drh.Last + 1;
+            List<ZenviNia.Ifc.IfcGridAxis> ifcGridAxesX = new List<ZenviNia.Ifc.IfcGridAxis>(), ifcGridAxesY = new List<ZenviNia.Ifc.IfcGridAxis>();
+            for (int i = 1; i < Last; ++i)
+            {
+                StructGridLine sgl = dpr.drh[i];
+                if (sgl == null)
+                    continue;
+                ZenviNia.Ifc.IfcGridAxis iga = sgl.dxo(db);
+                if (iga == null)
+                    continue;
+                // A grid line whose name holds any digit goes to the X axes, any other to Y; for
+                // example "3" goes to X and "B" goes to Y.
+                if (sgl.Name.Any(char.IsDigit))
+                    ifcGridAxesX.Add(iga);
+                else
+                    ifcGridAxesY.Add(iga);
+            }
+            // The grid is created only when at least one axis was made.
+            if (ifcGridAxesX.Count > 0 || ifcGridAxesY.Count > 0)
+                new ZenviNia.Ifc.IfcGrid(building, ifcGridAxesX, ifcGridAxesY, null, new List<int>());
+            Last = dpr.dro.Last + 1;
+            List<ZenviNia.Ifc.IfcBuildingStorey> storeys = new List<ZenviNia.Ifc.IfcBuildingStorey>();
+            Dictionary<string, ZenviNia.Ifc.IfcBuildingStorey> dictStoreys = new Dictionary<string, ZenviNia.Ifc.IfcBuildingStorey>();
+            for (int i = 1; i < Last; ++i)
+            {
+                StructGridPlane sgp = dpr.dro[i];
+                // Only grid planes with dyg set become storeys.
+                if (sgp == null || !sgp.dyg)
+                    continue;
+                // The storey list is kept sorted by rising elevation. A new storey goes before the
+                // first higher one, so equal elevations keep their input order; for example 0, 3.5
+                // and then another 3.5 inserts at index 2.
+                int index = 0;
+                for (; index < storeys.Count; ++index)
+                {
+                    if (storeys[index].Elevation > sgp.dya)
+                        break;
+                }
+                ZenviNia.Ifc.IfcLocalPlacement lp = new ZenviNia.Ifc.IfcLocalPlacement(building.ObjectPlacement, new ZenviNia.Ifc.IfcAxis2Placement3D(new ZenviNia.Ifc.IfcCartesianPoint(db, 0, 0, sgp.dya)));
+                ZenviNia.Ifc.IfcBuildingStorey storey = new ZenviNia.Ifc.IfcBuildingStorey(building, sgp.Name, lp, null) { Elevation = sgp.dya };
+                storeys.Insert(index, storey);
+                // Storeys with the same name overwrite each other in the dictionary, and the last
+                // one wins, though all of them stay in the list.
+                dictStoreys[storey.Name] = storey;
+            }
+            // Building stories from the second collection are merged into the same sorted storey
+            // list.
+            Last = dpr.dri.Last + 1;
+            for (int i = 1; i < Last; ++i)
+            {
+                BuildingStory sgp = dpr.dri[i];
+                if (sgp == null)
+                    continue;
+                int index = 0;
+                for (; index < storeys.Count; ++index)
+                {
+                    if (storeys[index].Elevation > sgp.mElevation)
+                        break;
+                }
+                ZenviNia.Ifc.IfcLocalPlacement lp = new ZenviNia.Ifc.IfcLocalPlacement(building.ObjectPlacement, new ZenviNia.Ifc.IfcAxis2Placement3D(new ZenviNia.Ifc.IfcCartesianPoint(db, 0, 0, sgp.mElevation)));
+                ZenviNia.Ifc.IfcBuildingStorey storey = new ZenviNia.Ifc.IfcBuildingStorey(building, sgp.Name, lp, null) { Elevation = sgp.mElevation };
+                storeys.Insert(index, storey);
+                dictStoreys[storey.Name] = storey;
+            }
+            // Materials are converted first so later members and slabs find them in perm.
+            Last = dpr.drq.Last + 1;
+            for (int i = 1; i < Last; ++i)
+            {
+                StructMaterial sm = dpr.drq[i];
+                if (sm != null)
+                    sm.dou(db, perm);
+            }
+            ZenviNia.Ifc.IfcStructuralAnalysisModel sam = null;
+            if (opt.GenerateStructureAnalysis)
+            {
+                sam = new ZenviNia.Ifc.IfcStructuralAnalysisModel(building, "", ZenviNia.Ifc.IfcAnalysisModelTypeEnum.LOADING_3D);
+                Last = dpr.drj.Last + 1;
+                for (int i = 1; i < Last; ++i)
+                {
+                    StructNode sn = dpr.drj[i];
+                    if (sn == null)
+                        continue;
+                    // Nodes are added only to the analysis model, never to the building.
+                    sn.dnr(sam, opt, new List<int>());
+                }
+            }
+            // There is one slab collector per storey, in elevation order. With no storeys, a
+            // single "PRIMARY" storey at elevation 0 is made so that members still have a place to
+            // go.
+            List<ZenviNia.Ifc.IfcStructuralSurfaceMember.aij> actions = storeys.ConvertAll(x => new ZenviNia.Ifc.IfcStructuralSurfaceMember.aij(x));
+            if (storeys.Count == 0)
+                actions.Add(new ZenviNia.Ifc.IfcStructuralSurfaceMember.aij(new ZenviNia.Ifc.IfcBuildingStorey(building, "PRIMARY", 0)));
+
+            Last = dpr.drf.Last + 1;
+            List<ZenviNia.Structure.Elements.StructElem> retainedItems = new List<ZenviNia.Structure.Elements.StructElem>();
+
+            for (int i = 1; i < Last; ++i)
+            {
+                ZenviNia.Structure.Elements.StructElem sf = dpr.drf[i];
+                if (sf != null)
+                {
+                    // The cached references eck and ecj are cleared so each export builds fresh
+                    // IFC objects.
+                    sf.eck = null;
+                    sf.ecj = null;
+                    if (opt.GenerateStructureAnalysis)
+                        sf.__nb15e3d43d3494d1ce469f8e0(sam, opt, perm);
+                    // Elements with tiw set stay in the analysis model but are not placed in the
+                    // building.
+                    if (!sf.tiw)
+                        retainedItems.Add(sf);
+                }
+            }
+            for (int index = 0; index < retainedItems.Count; index++)
+                retainedItems[index].eea(building, opt, perm, actions);
+            Last = dpr.dsd.Last + 1;
+            for (int i = 1; i < Last; ++i)
+            {
+                ZenviNia.Structure.SAP.SAPArea sa = dpr.dsd[i];
+                if (sa != null)
+                {
+                    sa.eck = null;
+                    sa.ecj = null;
+                    // Areas are always sent to the analysis routine, even when sam is null because
+                    // analysis output is off.
+                    sa.__nb15e3d43d3494d1ce469f8e0(sam, opt, perm);
+                    sa.eea(building, opt, perm, actions);
+                }
+            }
+
+            foreach (ZenviNia.Ifc.IfcStructuralSurfaceMember.aij action in actions)
+            {
+                ZenviNia.Ifc.IfcSpatialElement spatialElement = action.lhm;
+                // With exactly one storey, slabs are attached to the building rather than the
+                // storey.
+                if (storeys.Count == 1)
+                    spatialElement = building;
+                foreach (KeyValuePair<int, ZenviNia.Ifc.IfcConnectedFaceSet> kvp in action.lho)
+                {
+                    // The key is the area property index, which selects the property and its
+                    // material.
+                    ZenviNia.Structure.SAP.SAPAreaProp sap2d = dpr.drb[kvp.Key];
+                    StructMaterial material = sap2d == null ? null : dpr.drq[sap2d.mMatIndex];
+                    // Faces whose property or material cannot be found produce no slab.
+                    if (material == null) continue;
+
+                    ZenviNia.Ifc.IfcMaterial ifcMaterial = material.dou(db, perm);
+                    ZenviNia.Ifc.IfcSlabType slabType = null;
+                    // Slab types are cached in perm by property ID, so each property gets one type
+                    // with one material layer of its thickness.
+                    if (!perm.dqq.TryGetValue(sap2d.ID, out slabType) && slabType == null)
+                    {
+                        slabType = new ZenviNia.Ifc.IfcSlabType(sap2d.Name, new ZenviNia.Ifc.IfcMaterialLayerSet(new ZenviNia.Ifc.IfcMaterialLayer(ifcMaterial, sap2d.mThickness, ""), sap2d.Name), ZenviNia.Ifc.IfcSlabTypeEnum.FLOOR);
+                        perm.dqq[sap2d.ID] = slabType;
+                    }
+                    ZenviNia.Ifc.IfcMaterialLayerSet ifcLayerSet = slabType.jau();
+                    // The face set is optimized against a node octree over its bounding box before
+                    // faces are turned into breps.
+                    ZenviNia.Geometry.NodeOctree ot = new ZenviNia.Geometry.NodeOctree(dpr.drg, kvp.Value.GetBoundingBox(false));
+                    kvp.Value.hvr(new ZenviNia.Ifc.IfcRepresentationItem.GeometryOptimizeOptions(dpr.drg, db.Tolerance, db.ToleranceAngleRadians), ot);
+
+                    foreach (ZenviNia.Ifc.IfcFace face in kvp.Value.CfsFaces)
+                    {
+                        Brep brep = face.GetBrep(new ZenviNia.Ifc.IfcRepresentationItem.GeometryGenerateOptions(dpr.drg, db.Tolerance, db.ToleranceAngleRadians) { Precise = true });
+                        if (brep != null)
+                        {
+                            try
+                            {
+                                ZenviNia.Ifc.IfcRepresentationItem.ConvertCurveOptions ccopt = new ZenviNia.Ifc.IfcRepresentationItem.ConvertCurveOptions(db);
+                                // The slab is offset by the negative of the layer set value tlg. A
+                                // failure on one face is printed, and the remaining faces still go
+                                // out.
+                                ZenviNia.Ifc.IfcSlab slab = new ZenviNia.Ifc.IfcSlab(spatialElement, slabType, brep, -ifcLayerSet.tlg, true, null, ccopt, new List<int>());
+                            }
+                            catch (Exception e) { valleBex.printMessage(e.Message); }
+                        }
+                    }
+                }
+            }
+            if (opt.GenerateStructureAnalysis)
+            {
+                Last = dpr.drv.Last + 1;
+                for (int i = 1; i < Last; ++i)
+                {
+                    ZenviNia.Structure.SAP.SAPLoadPattern sa = dpr.drv[i];
+                    if (sa != null)
+                        sa.fet(sam);
+                }
+                Last = dpr.drw.Last + 1;
+                for (int i = 1; i < Last; ++i)
+                {
+                    ZenviNia.Structure.StructLoads.StructLoad sl = dpr.drw[i];
+                    if (sl != null)
+                    {
+                        // Uniform load set assignments are added without a load case; every other
+                        // load needs the pattern at index ffi to have a case fen.
+                        if(sl is ZenviNia.Structure.SAP.SAPUniformLoadSetAssign)
+                            sl.__nc52c5cb159fd21bc7eede5ba(sam, null);
+                        else
+                        {
+                            // A bad pattern index or a failed load is ignored, so the rest of the
+                            // loads still export.
+                            try
+                            {
+                                ZenviNia.Structure.StructLoads.StructLoadCase slc = dpr.drv[sl.ffi];
+                                if(slc != null && slc.fen != null)
+                                    sl.__nc52c5cb159fd21bc7eede5ba(sam, slc.fen);
+                            }
+                            catch (Exception) { }
+                        }
+                    }
+                }
+                Last = dpr.drx.Last + 1;
+                for (int i = 1; i < Last; ++i)
+                {
+                    ZenviNia.Structure.StructLoads.StructLoadCaseCombination lc = dpr.drx[i];
+                    if (lc != null)
+                        lc.ffa(sam, new List<int>());
+                }
+                Last = dpr.dss.Last + 1;
+                for (int i = 1; i < Last; ++i)
+                {
+                    ZenviNia.Structure.StructLists.StructList sl = dpr.dss[i];
+                    if (sl != null)
+                        sl.ebw(sam);
+                }
+            }
+            if (fileName != "")
+                valleBex.SetClipboardText(fileName);
+            return db;
+        }
+
+        /// <summary>
+        /// Makes frames from curves, joining ends to existing or new nodes within the gap
+        /// tolerance.
+        /// </summary>
+        internal bool ddb(List<Curve> curves, bool split, double minlength)
+        {
+            double gap = minlength;
+            // A negative minimum length falls back to a gap of 0.001 and keeps curves of every
+            // length.
+            if (gap < 0)
+                gap = 0.001;
+            int Last = curves.Count;
+            int ptInd = 1, nodeInd = 1;
+            bool create;
+            for (int i = 0; i < Last; ++i)
+            {
+                Curve c = curves[i];
+                if (c.GetLength() < minlength) continue;
+                lh start = dpr.dsy(c.PointAtStart, ref ptInd, gap, out create);
+                lh end = dpr.dsy(c.PointAtEnd, ref ptInd, gap, out create);
+                // In split mode, a curve whose start node is already connected to its end node is
+                // skipped, so no duplicate frame is made.
+                if (split && start.dns(end.dwh) != null) continue;
+                // Frame numbers rise only for frames actually created.
+                ZenviNia.Structure.SAP.SAPFrame f = ZenviNia.Structure.SAP.SAPFrame.fqn(nodeInd++);
+                f.efk = new int[] { start.dwh, end.dwh };
+                f.mAxisCurve = c;
+                dpr.dtk(f);
+            }
+            return true;
+        }
+        internal void ddc()
+        {
+            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+                System.Windows.Forms.MessageBox.Show("The installed Xbim version isnt compatible with ZenviNia's release build " + ae.aou + ", contact ZenviNia, otherwise opening ifc files may fail", rbl.titleErrorXbim, MessageBoxButtons.OK);
+        }
+        /// <summary>
+        /// Reads one text line. A node line returns null after adding the node; a frame line
+        /// returns the frame.
+        /// </summary>
+        internal StructObj ddd(string line)
+        {
+            if (line != "")
+            {
+                List<string> tokens = hv.djd(line);
+                if (tokens.Count < 1)
+                    return null;
+                if (lh.gag(this, tokens) != null)
+                    return null;
+                ZenviNia.Structure.SAP.SAPFrame frame = ZenviNia.Structure.SAP.SAPFrame.fqp(tokens, this);
+                if (frame != null)
+                    return frame;
+                return null;
+            }
+            return null;
+        }
+        /// <summary>
+        /// Each line is tried as a node, frame, area, section and then material, and the first
+        /// parser that accepts it takes it. Empty lines and lines djh matches are skipped.
+        /// </summary>
+        internal bool dde(List<string> fileText)
+        {
+            try
+            {
+                List<List<string>> sect2Lines = new List<List<string>>();
+                for (int k = 0; k < fileText.Count; k++)
+                {
+                    string line = fileText[k];
+                    if (line == "")
+                        continue;
+                    if (hv.djh(line))
+                        continue;
+                    List<string> tokens = hv.djd(line);
+                    if (tokens.Count < 1 || lh.gag(this, tokens) != null)
+                        continue;
+                    if (ZenviNia.Structure.SAP.SAPFrame.fqp(tokens, this) != null)
+                        continue;
+                    if (ZenviNia.Structure.SAP.SAPArea.frl(tokens, this, 1) != null)
+                        continue;
+                    if (ZenviNia.Structure.SAP.SAPSect.gei(this, tokens) != null)
+                        continue;
+                    StructMaterial mat = StructMaterial.parseFields(tokens);
+                    if (mat != null)
+                        dpr.drq.Add(mat);
+                    else
+                        sect2Lines.Add(tokens);
+                }
+            }
+            catch (Exception e) { valleBex.printMessage(e.Message); }
+            return true;
+        }
+        internal string ddf()
+        {
+            return czw(rbl.strProgramKeyPath);
+        }
+        /// <summary>
+        /// Sends the model to the analysis program. It returns false when validation, creating the
+        /// model or a step fails.
+        /// </summary>
+        internal bool ddg(BakeOptions opt, ref string remark)
+        {
+            valleBex.warningsOLE(false);
+            BakeOptions btOpt = new BakeOptions(opt);
+            // ComBake is set on opt after the copy was taken, so btOpt keeps the value copied from
+            // opt.
+            opt.ComBake = true;
+            System.Globalization.NumberFormatInfo numberFormat = valleBex.ni;
+            btOpt.LicenseLevel = opt.LicenseLevel;
+            btOpt.TemplatePath = opt.TemplatePath;
+            // The .US setting switches the shared number format to the comma variant. It is put
+            // back at the end of a successful run.
+            if(GGRhinoUtil.Instance.GetSetting(cyy + ".US", false))
+                valleBex.ni = valleBex.niCOMMA;
+            string state = "";
+            if (hf.coy.cqq(ref state) != hf.VALIDATE.VALID)
+            {
+                valleBex.printMessage(state);
+                return false;
+            }
+            try
+            {
+                bool newModel = true;
+                BakeFactory sapJSON = czp(btOpt, ref newModel, ref remark);
+                if (sapJSON == null)
+                    return false;
+                // The steps below fill the opened model in order; ddh sends materials before
+                // sections and members that use them.
+                czq(btOpt, sapJSON, newModel, ref remark);
+
+                dbe(btOpt);
+                ddh(btOpt, sapJSON);
+                ddi(btOpt, sapJSON);
+                ddj(btOpt, sapJSON);
+                ddk(btOpt);
+                ddm(btOpt, sapJSON);
+                ddo(btOpt);
+                ddn(btOpt, sapJSON);
+                ddl(btOpt, sapJSON);
+
+                ddq(btOpt);
+                dds(btOpt, sapJSON);
+                ddr(btOpt);
+
+                int lastKey = 0;
+                // When writing into an existing file, restraints and special-point flags are
+                // removed from leftover points. Only points named "ggNode_..." (case-insensitive)
+                // are affected; points whose node has gae set, or that are shared with other
+                // objects, are left alone.
+                if (!opt.NewFile)
+                {
+                    string[] key = new string[1];
+                    int ret1 = czg.SapModel.PointObj.GetNameList(ref lastKey, ref key);
+                    if (ret1 == 0)
+                    {
+                        int length = key.Length;
+                        int isCommon = 0;
+                        for (int k = 0; k < length; k++)
+                        {
+                            string value = (string)key.GetValue(k);
+                            if (string.IsNullOrEmpty(value))
+                                continue;
+                            if (!value.StartsWith("ggNode_", true, System.Globalization.CultureInfo.CurrentCulture))
+                                continue;
+                            lh node = dpr.drj.getByName(value);
+                            if (node != null && node.gae)
+                                continue;
+                            ret1 = czg.SapModel.PointObj.GetCommonTo(value, ref isCommon);
+                            if (ret1 != 0 || isCommon != 0)
+                                continue;
+                            czg.SapModel.PointObj.DeleteRestraint(value, StructObj.dwr);
+                            czg.SapModel.PointObj.DeleteSpecialPoint(value, StructObj.dwr);
+                        }
+                    }
+                }
+                // The optional text log is copied to the clipboard after saving.
+                if (btOpt.dee != null)
+                    btOpt.dee.Append(czx());
+                czg.SapModel.View.RefreshView(0, false);
+                if(!string.IsNullOrEmpty(opt.DocumentPath))
+                    czg.SapModel.File.Save(opt.DocumentPath);
+                valleBex.warningsOLE(true);
+                if (btOpt.dee != null)
+                    Clipboard.SetText(btOpt.dee.ToString());
+                // The summary starts with "; ", which is cut off; for example "; Materials:3"
+                // prints "Materials:3".
+                valleBex.printMessage(btOpt.deg.ToString().Substring(2));
+            }
+            catch (Exception e)
+            {
+                string msg = btOpt.deg.ToString();
+                // The summary is printed only when it holds more than its leading two characters.
+                if (!string.IsNullOrEmpty(msg) && msg.Length > 2)
+                    valleBex.printMessage(msg.Substring(2));
+                valleBex.printMessage(string.Concat("SAP Baked Model Failed ", e.Message, "\r\n", e.StackTrace, "\r\n"));
+                return false;
+            }
+            valleBex.ni = numberFormat;
+            valleBex.warningsOLE(true);
+            return true;
+        }
+        /// <summary>
+        /// Adds model materials that the analysis program does not already hold, and counts them in
+        /// the summary.
+        /// </summary>
+        void ddh(BakeOptions opt, BakeFactory model)
+        {
+            try
+            {
+                int actCount = 0;
+                int modLast = dpr.drq.Last + 1;
+                System.Collections.Generic.HashSet<string> added = new System.Collections.Generic.HashSet<string>();
+                string[] pre = new string[0];
+                // Existing steel and concrete names are collected so that those materials are not
+                // defined twice.
+                if (czg.SapModel.PropMaterial.GetNameList(ref actCount, ref pre, CSiAPIv1.eMatType.Steel) == 0)
+                {
+                    foreach (string existing in pre)
+                        added.Add(existing);
+                }
+                if (czg.SapModel.PropMaterial.GetNameList(ref actCount, ref pre, CSiAPIv1.eMatType.Concrete) == 0)
+                {
+                    foreach (string existing in pre)
+                        added.Add(existing);
+                }
+                actCount = 0;
+                for (int k = 1; k < modLast; ++k)
+                {
+                    ZenviNia.Structure.StructMaterial mat = dpr.drq[k];
+                    if (mat == null)
+                        continue;
+                    // External materials are never sent. They are only reported when the program
+                    // does not already have them.
+                    if (mat.Status == StructObj.STATUS.EXTERNAL)
+                    {
+                        if (added.Contains(mat.Name))
+                            continue;
+                        valleBex.printMessage("External Material " + mat.Name);
+                        continue;
+                    }
+                    // Catalogue materials and names that already exist are skipped.
+                    if (added.Contains(mat.Name) || mat.IsCatalouge)
+                        continue;
+                    string line = mat.ToString();
+                    if (line == "")
+                        continue;
+                    ++actCount;
+                    // The log line gets the fixed suffix ";235;345;0" after the material text.
+                    opt.dee?.Append(line + ";235;345;0\r\n");
+
+                    mat.__nab4a78e7d170a1d5a43d304d(czg.SapModel, opt.deh, opt.dei, model);
+                }
+                opt.deg.Append("; Materials:" + actCount.ToString());
+            }
+            catch (Exception e) { valleBex.printMessage("Failure in Written Properties:" + e.Message); }
+        }
+    }
+}

@@ -1,0 +1,585 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Linq;
+#if (!CSiBridge)
+using Grasshopper.Kernel;
+using Rhino.Collections;
+using Rhino.Geometry;
+using ggGlobal;
+using ggRhinoCommon;
+using ZenviNia.Structure.SAP.Props;
+#endif
+using ZenviNia.Structure.SAP;
+using ZenviNia.Structure.Elements;
+using ZenviNia.Structure.StructLists;
+using ZenviNia.Structure.Props;
+using ZenviNia.Structure.CSIBridge;
+#pragma warning disable IDE1006
+
+namespace ZenviNia.Structure
+{
+    public partial class StructureAnalysisModel : StructureModel
+    {
+        void bakeSectionDataWriteCSV(BakeOptions o, BakeFactory f)
+        {
+            try
+            {
+                List<SapSectFilledPipe> pipes = new List<SapSectFilledPipe>();
+                List<SapSectFilledTube> tubes = new List<SapSectFilledTube>();
+                List<SAPSect> geoms = new List<SAPSect>();
+                List<SAPHingeDefinitionFiber> fhinges = new List<SAPHingeDefinitionFiber>();
+                List<SAPHingeDefinitionFiberDeformation> ihinges = new List<SAPHingeDefinitionFiberDeformation>();
+                List<SAPSectMultiLinearLink> multiLinearLinks = new List<SAPSectMultiLinearLink>();
+                int numNames = 0;
+                FrameHingeTable hingeFactory = new FrameHingeTable(App.SapModel, o.HealOption, o.DbgAction);
+                List<string> rigidZonesOverColumns = new List<string>();
+                string[] names = new string[0];
+                App.SapModel.PropFrame.GetNameList(ref numNames, ref names);
+                HashSet<string> existingFrameSections = new HashSet<string>(names);
+                App.SapModel.PropArea.GetNameList(ref numNames, ref names);
+                HashSet<string> existingAreaSections = new HashSet<string>(names);
+                int count = dpr.sections.Last + 1, numSections = 0;
+                for (int i = 1; i < count; i++)
+                {
+                    SAPSect ss = dpr.sections[i];
+                    if (ss == null || (!o.BakeAll && ss.Status != StructObj.STATUS.Primary))
+                        continue;
+                    if (ss.StoreoType || ss.Status == StructObj.STATUS.EXTERNAL)
+                        continue;
+                    if (ss is SapSectFilledPipe)
+                    {
+                        pipes.Add(ss as SapSectFilledPipe);
+                        numSections++;
+                    }
+                    else if (ss is SapSectFilledTube)
+                    {
+                        tubes.Add(ss as SapSectFilledTube);
+                        numSections++;
+                    }
+                    else
+                    {
+                        ss.initSection(false);
+                        string sa = ss.ToString();
+                        if (sa != "")
+                        {
+                            numSections++;
+                            if (o.StringBuilder != null)
+                                o.StringBuilder.Append(sa + ConvertKB.tdd(149058));
+                            if (!existingFrameSections.Contains(ss.Name))
+                            {
+                                if (ss is SAPHinge h)
+                                {
+                                    if (h is SAPHingeDefinitionFiber)
+                                    {
+                                        fhinges.Add(h as SAPHingeDefinitionFiber);
+                                        if (h is SAPHingeDefinitionFiberDeformation)
+                                            ihinges.Add(h as SAPHingeDefinitionFiberDeformation);
+                                    }
+                                    else
+                                        hingeFactory.addFrameHingeDefinition(h);
+                                }
+                                else
+                                {
+                                    if (ss.CreateFrameSection(App.SapModel, o, f))
+                                    {
+                                        if (ss.mIncAutomaticRigidZoneOverCol)
+                                            rigidZonesOverColumns.Add(ss.mName);
+                                    }
+                                    else if (ss.propSect is StructRHSProperties)
+                                    {
+                                        geoms.Add(ss);
+                                        continue;
+                                    }
+
+                                    if (ss is SAPSectMultiLinearLink && (ss as SAPSectMultiLinearLink).mStiffnessOptions != null)
+                                        multiLinearLinks.Add(ss as SAPSectMultiLinearLink);
+                                }
+                            }
+                        }
+                    }
+                }
+                if (numSections > 0)
+                    o.SummaryBuilder.Append(ConvertKB.tdd(149061) + numSections);
+                numSections = 0;
+                count = dpr.AutoWaves.Last + 1;
+                for (int i = 1; i < count; ++i)
+                {
+                    WaveLoadPattern p = dpr.AutoWaves[i];
+                    if (p == null)
+                        continue;
+                    ++numSections;
+                    p.addDefinition(App.SapModel);
+                }
+                if (numSections > 0)
+                    o.SummaryBuilder.Append(ConvertKB.tdd(149039) + numSections);
+
+                numSections = 0;
+                count = dpr.sectionAreas.Last + 1;
+                for (int i = 1; i < count; ++i)
+                {
+                    SAPAreaProp s = dpr.sectionAreas[i];
+                    if (s == null || (!o.BakeAll && s.Status != StructObj.STATUS.Primary))
+                        continue;
+                    string sa = s.ToString();
+                    if (sa == "")
+                        continue;
+                    ++numSections;
+                    if (o.StringBuilder != null)
+                        o.StringBuilder.Append(sa + ConvertKB.tdd(149058));
+                    if (!existingAreaSections.Contains(s.Name))
+                        s.addAreaSection(App.SapModel, o.HealOption, o.DbgAction);
+                }
+                if (numSections > 0)
+                    o.SummaryBuilder.Append(ConvertKB.tdd(148994) + numSections);
+            }
+            catch (Exception ex)
+            {
+                valleBex.printMessage(ConvertKB.tdd(149478) + ex.Message);
+            }
+        }
+        void bakeLinkPropData(BakeOptions o, BakeFactory f)
+        {
+            int count = dpr.linkProps.Last;
+            int added = 0;
+            GridSystemTable linkFactory = new GridSystemTable(App.SapModel);
+            if (f.existingLinkProps.Contains(linkFactory.objectType))
+                linkFactory.addTableColumns();
+            else
+            {
+                valleBex.printMessage(ConvertKB.tdd(149352) + linkFactory.tableName);
+                return;
+            }
+
+            count = dpr.AutoLinkProps.Last;
+            HashSet<string> autoList = new HashSet<string>();
+            List<ZenviNia.Structure.SAP.SAPGridAxis> gridAxes = new List<ZenviNia.Structure.SAP.SAPGridAxis>();
+            for (int i = 1; i <= count; ++i)
+                if (dpr.AutoLinkProps[i] is ZenviNia.Structure.SAP.SAPGridAxis gridLine && (gridLine.Status == StructObj.STATUS.Primary || o.BakeAll))
+                {
+                    ++added;
+                    string s = gridLine.ToString();
+                    if (o.StringBuilder != null)
+                        o.StringBuilder.Append(s + ConvertKB.tdd(149315));
+                    autoList.Add(gridLine.mName);
+                    gridAxes.Add(gridLine);
+                }
+
+            if (autoList.Count > 0)
+            {
+                linkFactory.modifyTableRecords(linkFactory.getTableKey(ConvertKB.tdd(149318)), autoList);
+                linkFactory.initTableData();
+                foreach (ZenviNia.Structure.SAP.SAPGridAxis gridAxis in gridAxes)
+                    gridAxis.addGridAxes(App.SapModel, o.HealOption, linkFactory);
+                linkFactory.writeTableData(true);
+            }
+
+            if (added > 0)
+                o.SummaryBuilder.Append(ConvertKB.tdd(149339) + added);
+
+            if (autoList.Count > 0)
+            {
+                GridLineTable gridLineFactory = new GridLineTable(App.SapModel);
+                if (f.existingLinkProps.Contains(gridLineFactory.objectType))
+                    gridLineFactory.addTableColumns();
+                else
+                    valleBex.printMessage(ConvertKB.tdd(149295) + gridLineFactory.tableName);
+                gridLineFactory.modifyTableRecords(gridLineFactory.getTableKey(ConvertKB.tdd(149278)), autoList);
+                gridLineFactory.writeTableData(true);
+
+                GridGeneratorTable gridGeneratorFactory = new GridGeneratorTable(App.SapModel);
+                if (f.existingLinkProps.Contains(gridGeneratorFactory.objectType))
+                    gridGeneratorFactory.addTableColumns();
+                else
+                    valleBex.printMessage(ConvertKB.tdd(149295) + gridGeneratorFactory.tableName);
+                gridGeneratorFactory.modifyTableRecords(gridLineFactory.getTableKey(ConvertKB.tdd(149278)), autoList);
+                gridGeneratorFactory.writeTableData(true);
+
+                count = dpr.AutoLineLink.Last;
+                HashSet<string> generalLines = new HashSet<string>();
+                HashSet<string> generatedLines = new HashSet<string>();
+                for (int i = 1; i <= count; ++i)
+                    if (dpr.AutoLineLink[i] is ZenviNia.Structure.SAP.SAPGridLine gridLine)
+                    {
+                        ++added;
+                        string s = gridLine.ToString();
+                        if (o.StringBuilder != null)
+                            o.StringBuilder.Append(s + ConvertKB.tdd(149315));
+                        if (gridLine.mGridLineType == ZenviNia.Structure.SAP.SAPGridLine.GRIDLINETYPE.General)
+                        {
+                            generalLines.Add(gridLine.mName);
+                            gridLine.addGridLine(App.SapModel, o.HealOption, gridLineFactory);
+                        }
+                        else
+                        {
+                            generatedLines.Add(gridLine.mName);
+                            gridLine.addGridLine(App.SapModel, o.HealOption, gridGeneratorFactory);
+                        }
+                    }
+                if (generalLines.Count > 0)
+                {
+                    gridLineFactory.modifyTableRecords(gridLineFactory.getTableKey(ConvertKB.tdd(147706)), generalLines);
+                    gridLineFactory.writeTableData(true);
+                }
+                else if (generatedLines.Count > 0)
+                {
+                    gridGeneratorFactory.modifyTableRecords(gridGeneratorFactory.getTableKey(ConvertKB.tdd(147706)), generatedLines);
+                    gridGeneratorFactory.writeTableData(true);
+                }
+                if (added > 0)
+                    o.SummaryBuilder.Append(ConvertKB.tdd(153911) + added);
+            }
+            count = dpr.mBridgeLayoutLines.Last;
+            if (count > 0)
+            {
+                HashSet<string> bridgeAutoLists = new HashSet<string>();
+                List<ZenviNia.Structure.CSIBridge.BridgeLayoutLine> layoutLines = new List<ZenviNia.Structure.CSIBridge.BridgeLayoutLine>();
+                for (int i = 1; i <= count; ++i)
+                {
+                    ZenviNia.Structure.CSIBridge.BridgeLayoutLine layoutLine = dpr.mBridgeLayoutLines[i];
+                    if (layoutLine == null)
+                        continue;
+                    layoutLines.Add(layoutLine);
+                    bridgeAutoLists.Add(layoutLine.mName);
+                }
+
+                BridgeLayoutLineTable bridgeLayoutFactory = new BridgeLayoutLineTable(App.SapModel);
+                if (f.existingLinkProps.Contains(bridgeLayoutFactory.objectType))
+                    bridgeLayoutFactory.addTableColumns();
+
+                bridgeLayoutFactory.modifyTableRecords(bridgeLayoutFactory.getTableKey(ConvertKB.tdd(154353)), bridgeAutoLists);
+                List<BridgeLayoutGuidedData> bridgeLayoutGuidedData = new List<BridgeLayoutGuidedData>();
+                foreach (ZenviNia.Structure.CSIBridge.BridgeLayoutLine layoutLine in layoutLines)
+                {
+                    bridgeLayoutFactory.addRecord(layoutLine);
+                    bridgeLayoutGuidedData.AddRange(layoutLine.GuidedData);
+                }
+                bridgeLayoutFactory.writeTableData(true);
+
+                BridgeLayoutGuidedDataTable spanLayoutuidedDataFactory = new BridgeLayoutGuidedDataTable(App.SapModel);
+                if (f.existingLinkProps.Contains(spanLayoutuidedDataFactory.objectType))
+                {
+                    spanLayoutuidedDataFactory.addTableColumns();
+                    spanLayoutuidedDataFactory.replaceTableRecords(bridgeLayoutFactory.getTableKey(ConvertKB.tdd(154353)), bridgeAutoLists);
+                    spanLayoutuidedDataFactory.addRecords(bridgeLayoutGuidedData);
+                    spanLayoutuidedDataFactory.writeTableData(true);
+                }
+            }
+
+            count = dpr.mBridgeFixedLanes.Last;
+            if (count > 0)
+            {
+                HashSet<string> bridgeAutoLists = new HashSet<string>();
+                List<ZenviNia.Structure.CSIBridge.BridgeFixedLane> fixedLanes = new List<ZenviNia.Structure.CSIBridge.BridgeFixedLane>();
+                for (int i = 1; i <= count; ++i)
+                {
+                    ZenviNia.Structure.CSIBridge.BridgeFixedLane fixedLane = dpr.mBridgeFixedLanes[i];
+                    if (fixedLane == null)
+                        continue;
+                    fixedLanes.Add(fixedLane);
+                    bridgeAutoLists.Add(fixedLane.mName);
+                }
+
+                BridgeFixedLaneTable bridgeLayoutFactory = new BridgeFixedLaneTable(App.SapModel);
+                if (f.existingLinkProps.Contains(bridgeLayoutFactory.objectType))
+                    bridgeLayoutFactory.addTableColumns();
+
+                bridgeLayoutFactory.modifyTableRecords(bridgeLayoutFactory.getTableKey(ConvertKB.tdd(154272)), bridgeAutoLists);
+                foreach (ZenviNia.Structure.CSIBridge.BridgeFixedLane fixedLane in fixedLanes)
+                    bridgeLayoutFactory.addRecord(fixedLane, o.HealOption);
+
+                bridgeLayoutFactory.writeTableData(true);
+            }
+        }
+        void bakeJointData(BakeOptions o)
+        {
+            int count = dpr.nodes.Last + 1;
+            int added = 0;
+            for (int i = 1; i < count; i++)
+            {
+                JointData ni = dpr.nodes[i];
+                if (ni == null || (ni.Status != StructObj.STATUS.Primary && !o.BakeAll))
+                    continue;
+                ++added;
+                string s = ni.ToString();
+                if (o.StringBuilder != null)
+                    o.StringBuilder.Append(s + ConvertKB.tdd(154152));
+                ni.appendJointData(App.SapModel, o.JointFactory, o.RestraintFactory, o.HealOption, o.DbgAction);
+            }
+            o.SummaryBuilder.Append(ConvertKB.tdd(154159) + added);
+        }
+        void bakeConstraintData(BakeOptions o, BakeFactory f)
+        {
+            foreach (SAPConstraint sc in dpr.constraints)
+            {
+                sc?.CreateConstraint(App.SapModel);
+            }
+        }
+        void bakeFrameData(BakeOptions o, BakeFactory f)
+        {
+            BeamSplitPointTable beamSplitPointFactory = new BeamSplitPointTable(App.SapModel);
+            bool addedSplits = false;
+            int count = 0, numElem = dpr.elements.Last + 1;
+            for (int i = 1; i < numElem; i++)
+            {
+                StructElem e = dpr.elements[i];
+                if (e == null || (!o.BakeAll && e.Status != StructObj.STATUS.Primary))
+                    continue;
+                count++;
+                string s = e.ToString();
+                if (o.StringBuilder != null)
+                    o.StringBuilder.Append(s + ConvertKB.tdd(154127));
+                if (!e.CreateElement(App.SapModel, o, f))
+                    continue;
+
+                SAPFrame fe = e as SAPFrame;
+                if (fe == null || fe.mPointsAlongElem.Count <= 0)
+                    continue;
+
+                beamSplitPointFactory.addRecord(fe, fe.mPointsAlongElem, o.HealOption);
+                addedSplits = true;
+            }
+            o.SummaryBuilder.Append(ConvertKB.tdd(154133) + count);
+
+            if (addedSplits)
+                beamSplitPointFactory.writeTableData(true);
+
+            numElem = dpr.SolidElements.Last + 1;
+            for (int i = 1; i < numElem; i++)
+            {
+                SAPSolid se = dpr.SolidElements[i];
+                if (se == null || (!o.BakeAll && se.Status != StructObj.STATUS.Primary))
+                    continue;
+                count++;
+                string s = se.ToString();
+                if (o.StringBuilder != null)
+                    o.StringBuilder.Append(s + ConvertKB.tdd(154127));
+                se.CreateElement(App.SapModel, o, f);
+            }
+            List<LayeredShellArea> layerAreas = new List<LayeredShellArea>();
+            int count2 = dpr.areas.Last + 1;
+            for (int i = 1; i < count2; i++)
+            {
+                SAPArea ea = dpr.areas[i];
+                if (ea == null || (!o.BakeAll && ea.Status != StructObj.STATUS.Primary))
+                    continue;
+                ++count;
+                if (o.StringBuilder != null)
+                    o.StringBuilder.Append(ea + ConvertKB.tdd(154127));
+                ea.CreateElement(App.SapModel, o, f);
+                LayeredShellArea layerArea = ea as LayeredShellArea;
+                if (layerArea != null && layerArea.mLayeredShell != null)
+                    layerAreas.Add(layerArea);
+            }
+            o.SummaryBuilder.Append(ConvertKB.tdd(156695) + count);
+
+            bakeListData(o);
+
+            foreach (LayeredShellArea layerArea in layerAreas)
+                layerArea.mLayeredShell.setLayeredShellAssignment(this, App.SapModel, layerArea.mName, o.HealOption);
+        }
+        void bakeGridLineData(BakeOptions o, BakeFactory f)
+        {
+        }
+        void bakeStructLineAndAreaData(BakeOptions o)
+        {
+            int count = dpr.structLines.Last + 1;
+            int added = 0;
+            for (int i = 1; i < count; i++)
+            {
+                StructLine line = dpr.structLines[i];
+                if (line == null || (line.Status != StructObj.STATUS.Primary && !o.BakeAll))
+                    continue;
+                ++added;
+                string s = line.ToString();
+                if (o.StringBuilder != null)
+                    o.StringBuilder.Append(s + ConvertKB.tdd(157031));
+            }
+            if (added > 0)
+                o.SummaryBuilder.Append(ConvertKB.tdd(157050) + added);
+
+            added = 0;
+            count = dpr.structAreas.Last + 1;
+            for (int i = 1; i < count; i++)
+            {
+                StructArea area = dpr.structAreas[i];
+                if (area == null || (area.Status != StructObj.STATUS.Primary && !o.BakeAll))
+                    continue;
+                ++added;
+                string s = area.ToString();
+                if (o.StringBuilder != null)
+                    o.StringBuilder.Append(s + ConvertKB.tdd(157031));
+            }
+            if (added > 0)
+                o.SummaryBuilder.Append(ConvertKB.tdd(157001) + added);
+        }
+        void bakeListData(BakeOptions o)
+        {
+            int count = dpr.structLists.Last;
+            int added = 0;
+            for (int i = 1; i <= count; i++)
+            {
+                StructList list = dpr.structLists[i];
+                if (list == null || (list.Status != StructObj.STATUS.Primary && !o.BakeAll))
+                    continue;
+                ++added;
+                string s = list.ToString();
+                if (o.StringBuilder != null)
+                    o.StringBuilder.Append(s + ConvertKB.tdd(157020));
+                list.CreateGroup(App.SapModel);
+            }
+            if (added > 0)
+                o.SummaryBuilder.Append(ConvertKB.tdd(156988) + added);
+        }
+        void bakeSectionCutData(BakeOptions o)
+        {
+            int count = dpr.sectionCuts.Last;
+            int added = 0;
+            for (int i = 1; i <= count; i++)
+            {
+                SAPSectionCut cut = dpr.sectionCuts[i];
+                if (cut == null || (cut.Status != StructObj.STATUS.Primary && !o.BakeAll))
+                    continue;
+                ++added;
+                cut.updateCOM(App.SapModel, o.HealOption);
+            }
+            if (added > 0)
+                o.SummaryBuilder.Append(ConvertKB.tdd(156929) + added);
+        }
+        void bakeResponseSpectrumData(BakeOptions o)
+        {
+            int count = dpr.ResponseSpectra.Last + 1;
+            {
+                for (int i = 1; i < count; i++)
+                {
+                    StructLoads.ResponseSpectra rs = dpr.ResponseSpectra[i];
+                    if (rs == null)
+                        continue;
+                    SAPResponseSpectrum respSpec = rs as SAPResponseSpectrum;
+                    string s = respSpec.ToString();
+                    if (s != "")
+                    {
+                        if (o.StringBuilder != null)
+                            o.StringBuilder.Append(s + ConvertKB.tdd(157421));
+
+                        respSpec.CreateResponseSpectrumCurve(App.SapModel, o.HealOption);
+                    }
+                }
+            }
+
+            int added = 0;
+            int numberNames = 0;
+            string[] loadCaseNames = new string[0], massSourceNames = new string[0];
+
+            App.SapModel.LoadCases.GetNameList(ref numberNames, ref loadCaseNames);
+            App.SapModel.SourceMass.GetNameList(ref numberNames, ref massSourceNames);
+
+            HashSet<string> existingCaseNames = new HashSet<string>();
+            HashSet<string> existingMassSources = new HashSet<string>();
+            foreach (string s in loadCaseNames)
+                existingCaseNames.Add(s.ToLower());
+
+            foreach (string s in massSourceNames)
+                existingMassSources.Add(s.ToLower());
+
+            count = dpr.massSources.Last + 1;
+            for (int i = 1; i < count; i++)
+            {
+                SAPMassSource ms = dpr.massSources[i];
+                if (ms == null)
+                    continue;
+                try
+                {
+                    string s = ms.ToString();
+                    if (s == "")
+                        continue;
+                    if (o.StringBuilder != null)
+                        o.StringBuilder.Append(s + ConvertKB.tdd(157421));
+
+                    if (!existingMassSources.Contains(ms.Name.ToLower()))
+                    {
+                        existingMassSources.Add(ms.Name.ToLower());
+                        ms.AddMassSource(App.SapModel);
+                        ++added;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    valleBex.printMessage(ConvertKB.tdd(157410) + ms.Name.ToString() + ConvertKB.tdd(157391) + ex.Message);
+                }
+            }
+            if (added > 0)
+                o.SummaryBuilder.Append(ConvertKB.tdd(157405) + added);
+
+            List<SAPLoadCase> newLoadCases = new List<SAPLoadCase>();
+            count = dpr.loadCases.Last + 1;
+            for (int i = 1; i < count; i++)
+            {
+                SAPLoadCase lc = dpr.loadCases[i];
+                if (lc == null)
+                    continue;
+                try
+                {
+                    string s = lc.ToString();
+                    if (s == "")
+                        continue;
+                    if (lc.Status == StructObj.STATUS.EXTERNAL)
+                        continue;
+                    if (o.StringBuilder != null)
+                        o.StringBuilder.Append(s + ConvertKB.tdd(157421));
+
+                    string key = lc.Name.ToLower();
+                    if (!existingCaseNames.Contains(key))
+                    {
+                        existingCaseNames.Add(key);
+                        newLoadCases.Add(lc);
+                        ++added;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    valleBex.printMessage(ConvertKB.tdd(157346) + lc.Name.ToString() + ConvertKB.tdd(157391) + ex.Message);
+                }
+            }
+            foreach (SAPLoadCase ms in newLoadCases)
+            {
+                try
+                {
+                    ms.CreateLoadCase(App.SapModel, o.HealOption);
+                }
+                catch (Exception ex)
+                {
+                    valleBex.printMessage(ConvertKB.tdd(157346) + ms.Name.ToString() + ConvertKB.tdd(157391) + ex.Message);
+                }
+            }
+            if (added > 0)
+                o.SummaryBuilder.Append(ConvertKB.tdd(157325) + added);
+
+            count = dpr.totalCombos.Last + 1;
+            added = 0;
+            for (int i = 1; i < count; i++)
+            {
+                ZenviNia.Structure.StructLoads.StructLoadCaseCombination ms = dpr.totalCombos[i];
+                if (ms == null) continue;
+                try
+                {
+                    if (ms.Status == StructObj.STATUS.EXTERNAL)
+                        continue;
+                    string s = ms.ToString();
+                    if (s == "")
+                        continue;
+                    if (o.StringBuilder != null)
+                        o.StringBuilder.Append(s + ConvertKB.tdd(157421));
+                    ms.AddLoadCaseCombination(App.SapModel);
+                    ++added;
+                }
+                catch (Exception ex)
+                {
+                    valleBex.printMessage(ConvertKB.tdd(157335) + ms.ToString() + ConvertKB.tdd(157391) + ex.Message);
+                }
+            }
+            if (added > 0)
+                o.SummaryBuilder.Append(ConvertKB.tdd(157228) + added);
+        }
+    }
+}

@@ -1,0 +1,841 @@
+using ZenviNia;
+using ZenviNia.SolviFen;
+using Rhino;
+using Rhino.Commands;
+using Rhino.DocObjects;
+using Rhino.Geometry;
+using Rhino.Input;
+using Rhino.Input.Custom;
+using Rhino.UI;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Design.Serialization;
+using System.Drawing.Design;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Text;
+using System.Windows.Forms;
+
+/// <summary>
+/// Static helpers for parsing text lines, tags, coordinate lists and reference numbers.
+/// </summary>
+internal static class TextParsing
+{
+    internal static char lineFeed = (char)10;  //Line feed
+    internal static char newLine = '\n';
+    internal static char continuationChar = '_';
+    internal static char[] lineSeparators = alz.tdd(191766).ToCharArray();
+    /// <summary>
+    /// Returns the text before the first marker and sets number from the text between the two
+    /// markers, or from the rest of the line when the closing marker is absent. Number falls back
+    /// to 1 when it is missing or does not parse.
+    /// </summary>
+    internal static string SplitTrailingNumber(string text, ref int number)
+    {
+        int num = text.IndexOf(alz.tdd(191939));
+        if (num >= 0)
+        {
+            int num2 = text.IndexOf(alz.tdd(191941));
+            string value = "";
+            if (num2 < 0)
+            {
+                value = text.Substring(num + 1);
+            }
+            else
+            {
+                // This assumes the closing marker comes after the opening one; if it comes first,
+                // the length is negative and Substring throws.
+                value = text.Substring(num + 1, num2 - num - 1);
+            }
+            if (!int.TryParse(value, out number))
+            {
+                number = 1;
+            }
+            return text.Substring(0, num);
+        }
+        number = 1;
+        num = text.IndexOf(alz.tdd(191941));
+        if (num < 0)
+        {
+            return text;
+        }
+        return text.Substring(0, num);
+    }
+    internal static string TrimAtMarker(string text)
+    {
+        int num = text.IndexOf(alz.tdd(191943));
+        if (num < 0)
+        {
+            num = text.IndexOf(alz.tdd(191961));
+            if (num < 0)
+            {
+                return text;
+            }
+        }
+        return text.Substring(0, num);
+    }
+    /// <summary>
+    /// Keeps the first Count - count - 1 words, so count + 1 words are dropped from the end. Text
+    /// with no more than count + 1 words makes GetRange or JoinWords throw.
+    /// </summary>
+    internal static string DropLastWords(string text, int count)
+    {
+        List<string> list = TextParsing.SplitWords(text);
+        return TextParsing.JoinWords(list.GetRange(0, list.Count - count - 1));
+    }
+    internal static string JoinWords(List<string> words)
+    {
+        // An empty list throws here; callers must pass at least one word.
+        string text = words[0];
+        for (int i = 1; i < words.Count; i++)
+        {
+            text = text + alz.tdd(191954) + words[i];
+        }
+        return text;
+    }
+    /// <summary>
+    /// Needs exactly three parts (upper bound 2); any other count, or any part that does not parse,
+    /// gives Vector3d.Unset.
+    /// </summary>
+    internal static Vector3d ParseVector(string text)
+    {
+        string[] array = text.Split(alz.tdd(191956).ToCharArray());
+        if (array.GetUpperBound(0) == 2)
+        {
+            if (double.TryParse(array[0], NumberStyles.Any, valleBex.ni, out double result))
+            {
+                if (double.TryParse(array[1], NumberStyles.Any, valleBex.ni, out double result2))
+                {
+                    if (double.TryParse(array[2], NumberStyles.Any, valleBex.ni, out double result3))
+                    {
+                        Vector3d result4 = default(Vector3d);
+                        result4.X = result;
+                        result4.Y = result2;
+                        result4.Z = result3;
+                        return result4;
+                    }
+                }
+            }
+        }
+        return Vector3d.Unset;
+    }
+    /// <summary>
+    /// Returns the first run of letters in the value, skipping anything before it; for example
+    /// "12abc3" gives "abc". Gives "" when there are no letters.
+    /// </summary>
+    internal static string FirstWord(string value)
+    {
+        int i = 0;
+        while (i < value.Length)
+        {
+            char c = value[i++];
+            bool is_ = char.IsLetter(c);
+            if (is_)
+            {
+                string text = c.ToString();
+                while (i < value.Length)
+                {
+                    c = value[i++];
+                    if (!char.IsLetter(c))
+                    {
+                        return text;
+                    }
+                    text += c.ToString();
+                }
+                return text;
+            }
+        }
+        return "";
+    }
+    /// <summary>
+    /// Inserts a separator wherever a digit run meets a letter run; any other character resets both
+    /// states, so no separator is added across it.
+    /// </summary>
+    internal static string SeparateDigitsAndLetters(string value)
+    {
+        string text = "";
+        bool flag = false;
+        bool flag2 = false;
+        char[] array = value.ToCharArray();
+        for (int i = 0; i < array.Length; i++)
+        {
+            char c = array[i];
+            if (char.IsDigit(c))
+            {
+                flag = true;
+                if (flag2)
+                {
+                    flag2 = false;
+                    text = text + alz.tdd(191918) + c.ToString();
+                    continue;
+                }
+                text += c.ToString();
+                continue;
+            }
+            if (char.IsLetter(c))
+            {
+                flag2 = true;
+                if (flag)
+                {
+                    flag = false;
+                    text = text + alz.tdd(191918) + c.ToString();
+                    continue;
+                }
+                text += c.ToString();
+                continue;
+            }
+            flag = false;
+            flag2 = false;
+            text += c.ToString();
+        }
+        return text;
+    }
+    /// <summary>
+    /// Returns the text before the first ')' that has no matching '('; for example "a(b)c)d" gives
+    /// "a(b)c". Gives "" if there is no such bracket.
+    /// </summary>
+    public static string TextBeforeClosingBracket(string str)
+    {
+        int depth = 0;
+        for (int i = 0; i < str.Length; i++)
+        {
+            char c = str[i];
+            if (c == '(')
+            {
+                depth++;
+            }
+            if (c == ')')
+            {
+                if (depth == 0)
+                {
+                    return str.Substring(0, i);
+                }
+                depth--;
+            }
+        }
+        return "";
+    }
+
+    /// <summary>
+    /// Splits on whitespace runs; text inside double quotes is kept as one word, quotes removed.
+    /// </summary>
+    internal static List<string> SplitWords(string line)
+    {
+        string text = "";
+        List<string> list = new List<string>();
+        line = line.Replace(alz.tdd(191928), "");
+        int length = line.Length;
+        int i;
+        for (i = 0; i < length && char.IsWhiteSpace(line[i]); i++)
+        {
+        }
+        while (i < length)
+        {
+            if (line[i] == '"')
+            {
+                i++;
+                while (i < length && line[i] != '"')
+                {
+                    text += line[i++].ToString();
+                }
+            }
+            if (i >= length)
+            {
+                break;
+            }
+            // A closing quote also ends the word, so a quoted empty string yields an empty entry.
+            if (char.IsWhiteSpace(line[i]) || line[i] == '"')
+            {
+                list.Add(text.Trim());
+                text = "";
+                for (i++; i < length && char.IsWhiteSpace(line[i]); i++)
+                {
+                }
+                if (i < length && !char.IsWhiteSpace(line[i]))
+                {
+                    // Steps back one so that the i++ below lands on the first character of the
+                    // next word.
+                    i--;
+                }
+            }
+            else
+            {
+                text += line[i].ToString();
+            }
+            i++;
+        }
+        if (text != "")
+        {
+            list.Add(text.Trim());
+        }
+        return list;
+    }
+    /// <summary>
+    /// Like SplitWords but splits on separator, and repeated separators count as one.
+    /// </summary>
+    internal static List<string> SplitFields(string line, char separator)
+    {
+        string text = "";
+        List<string> result = new List<string>();
+        line = line.Replace(alz.tdd(191922), "");
+        int length = line.Length;
+        int i;
+        for (i = 0; i < length && char.IsWhiteSpace(line[i]); i++)
+        {
+        }
+        while (i < length)
+        {
+            if (line[i] == '"')
+            {
+                text = alz.tdd(191924);
+                while (i < line.Length && line[i] != '"')
+                {
+                    text += line[i++].ToString();
+                }
+            }
+            // If a quoted run reaches the end of the line, i equals length here and this index
+            // throws.
+            if (line[i] == separator)
+            {
+                result.Add(text);
+                text = "";
+                for (i++; i < length && line[i] == separator; i++)
+                {
+                }
+                // Steps back one to undo the loop's overshoot, so the i++ below lands on the next
+                // field.
+                i--;
+            }
+            else
+            {
+                if (i < length)
+                {
+                    text += line[i].ToString();
+                }
+            }
+            i++;
+        }
+        if (text != "")
+        {
+            result.Add(text);
+        }
+        return result;
+    }
+    internal static string StripQuotes(string value)
+    {
+        string text = value;
+        // The end test uses the original value, so for a one-character quote the text is already
+        // empty and Substring(0, -1) throws.
+        if (value.StartsWith(alz.tdd(191886)))
+        {
+            text = value.Substring(1);
+        }
+        if (value.EndsWith(alz.tdd(191886)))
+        {
+            text = text.Substring(0, text.Length - 1);
+        }
+        return text;
+    }
+    internal static bool IsValidName(string name)
+    {
+        return true;
+    }
+    /// <summary>
+    /// A line counts as a skip line if it starts with the marker, ignoring case. Whitespace-only
+    /// lines are checked only when newLine has been changed from '\n'.
+    /// </summary>
+    internal static bool IsSkipLine(string line)
+    {
+        if (line.StartsWith(alz.tdd(191876), StringComparison.CurrentCultureIgnoreCase))
+        {
+            return true;
+        }
+        if (TextParsing.newLine != '\n')
+        {
+            int i = 0;
+            while (i < line.Length)
+            {
+                char c = line[i];
+                if (c == TextParsing.newLine)
+                {
+                    return true;
+                }
+                if (char.IsWhiteSpace(c))
+                {
+                    i++;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+        }
+        return false;
+    }
+    /// <summary>
+    /// Returns null when the path is empty or the file does not exist, so callers must check for
+    /// null. The file is read with a named encoding rather than the default.
+    /// </summary>
+    internal static List<string> ReadLines(string path)
+    {
+        if (string.IsNullOrEmpty(path))
+        {
+            return null;
+        }
+        if (!File.Exists(path))
+        {
+            return null;
+        }
+        StreamReader streamReader = new StreamReader(path, Encoding.GetEncoding(alz.tdd(191859)));
+        string content = streamReader.ReadToEnd();
+        streamReader.Close();
+        return TextParsing.SplitLines(content);
+    }
+    internal static List<string> ReadLinesFromUserFile(string filter, out string value)
+    {
+        value = TextParsing.ChooseFile(filter);
+        return ReadLines(value);
+    }
+    internal static string ChooseFile(string filter)
+    {
+        OpenFileDialog openFileDialog = new OpenFileDialog();
+        if (filter != null)
+        {
+            openFileDialog.Filter = filter;
+        }
+        openFileDialog.CheckFileExists = true;
+        if (openFileDialog.ShowDialog() == DialogResult.OK)
+        {
+            return openFileDialog.FileName;
+        }
+        // A cancelled dialog gives "", which makes ReadLines return null.
+        return "";
+    }
+    internal static List<string> ReadClipboardLines()
+    {
+        IDataObject dataObject = Clipboard.GetDataObject();
+        // Throws if the clipboard holds no text, because GetData then returns null.
+        return SplitLines(dataObject.GetData(DataFormats.Text).ToString());
+    }
+    internal static List<string> SplitLines(string content)
+    {
+        string[] array = content.Replace(alz.tdd(191808), string.Empty).Split(TextParsing.lineSeparators);
+        return JoinContinuedLines(array);
+    }
+    /// <summary>
+    /// Joins any line ending in continuationChar with the next one, using a line feed. Setting
+    /// continuationChar to '~' turns joining off.
+    /// </summary>
+    internal static List<string> JoinContinuedLines(string[] lines)
+    {
+        List<string> list = new List<string>();
+        int upperBound = lines.GetUpperBound(0);
+        if (TextParsing.continuationChar == '~')
+        {
+            list.AddRange(lines);
+            return list;
+        }
+        string value = Convert.ToString(TextParsing.continuationChar);
+        for (int i = 0; i <= upperBound; i++)
+        {
+            string text = lines[i];
+            text = text.Trim();
+            while (text.EndsWith(value))
+            {
+                text = text.Substring(0, text.Length - 1);
+                // This advances the outer loop index, so the absorbed lines are not visited again.
+                i++;
+                if (i > upperBound)
+                {
+                    break;
+                }
+                string text2 = lines[i];
+                text2 = text2.Trim();
+                text = text + Convert.ToString(TextParsing.lineFeed) + text2;
+            }
+            list.Add(text);
+        }
+        return list;
+    }
+    internal static string TextAfterMarker(string text)
+    {
+        int num = text.IndexOf(alz.tdd(191810));
+        int num2;
+        if (num < 0)
+        {
+            return "";
+        }
+        num2 = num + 1;
+        return text.Substring(num2);
+    }
+    /// <summary>
+    /// Scans tags shaped "{key:value}" and returns the value of the first key that matches,
+    /// ignoring case. Returns "" for empty input and null when the key is not found.
+    /// </summary>
+    internal static string GetTagValue(string tags, string key)
+    {
+        if (string.IsNullOrEmpty(tags))
+        {
+            return "";
+        }
+        int i = 0;
+        int length = tags.Length;
+        char c;
+        while (i < length)
+        {
+            while (i < length && '{' != tags[i++])
+            {
+            }
+            string str = "";
+            while (i < length && ':' != (c = tags[i++]))
+            {
+                str += c.ToString();
+            }
+            string text2 = "";
+            while (i < length && '}' != (c = tags[i++]))
+            {
+                text2 += c.ToString();
+            }
+            if (string.Compare(str, key, true) == 0)
+            {
+                return text2;
+            }
+        }
+        return null;
+    }
+    /// <summary>
+    /// Rebuilds the tag string without entries for key; text outside braces is kept.
+    /// </summary>
+    internal static string RemoveTag(string tags, string key)
+    {
+        int i = 0;
+        int length = tags.Length;
+        string text = "";
+        while (i < length)
+        {
+            char c;
+            while (i < length && '{' != (c = tags[i++]))
+            {
+                text += c.ToString();
+            }
+            string str = "";
+            while (i < length && ':' != (c = tags[i++]))
+            {
+                str += c.ToString();
+            }
+            string text3 = "";
+            while (i < length && '}' != (c = tags[i++]))
+            {
+                text3 += c.ToString();
+            }
+            if (string.Compare(str, key, true) != 0)
+            {
+                text = text + alz.tdd(191812) + str + alz.tdd(191814) + text3 + alz.tdd(191832);
+            }
+        }
+        return text;
+    }
+    /// <summary>
+    /// Replaces the value of every entry whose key matches, ignoring case, or appends "{key:value}"
+    /// if none matches. Text outside braces is kept.
+    /// </summary>
+    internal static string SetTagValue(string tags, string key, string value)
+    {
+        int i = 0;
+        int length = tags.Length;
+        string text = "";
+        bool flag = false;
+        while (i < length)
+        {
+            string text2 = "";
+            char c;
+            while (i < length && '{' != (c = tags[i++]))
+            {
+                text += c.ToString();
+            }
+            string text3 = "";
+            while (i < length && ':' != (c = tags[i++]))
+            {
+                text3 += c.ToString();
+            }
+            text = text + alz.tdd(191834) + text3 + alz.tdd(191836);
+            while (i < length && '}' != (c = tags[i++]))
+            {
+                text2 += c.ToString();
+            }
+            if (string.Compare(text3, key, true) == 0)
+            {
+                flag = true;
+                text = text + value + alz.tdd(191838);
+            }
+            else
+            {
+                text = text + text2 + alz.tdd(191838);
+            }
+        }
+        if (!flag)
+        {
+            text = text + alz.tdd(191834) + key + alz.tdd(191836) + value + alz.tdd(191838);
+        }
+        return text;
+    }
+    /// <summary>
+    /// Parses points shaped "((x,y,z),(x,y,z))" using a dot decimal. Parsing starts at index 2,
+    /// skipping the two opening brackets, and each entry is followed by a two-character separator
+    /// before the next '('.
+    /// </summary>
+    internal static Tuple<double, double, double>[] ParsePoints3d(string points)
+    {
+        double num = 0.0;
+        double num2 = 0.0;
+        double num3 = 0.0;
+        int num4 = points.Length;
+        int num5 = 100;
+        Tuple<double, double, double>[] array = new Tuple<double, double, double>[num5];
+        if (points == alz.tdd(191785))
+        {
+            // The sentinel input returns the 100-slot buffer itself, every slot null, rather than
+            // an empty array.
+            return array;
+        }
+        string text = "";
+        int i = 2;
+        int j = 0;
+        while (true)
+        {
+            char c;
+            num = 0.0;
+            num2 = 0.0;
+            num3 = 0.0;
+            while (true)
+            {
+                c = points[i];
+                if (c == ',')
+                {
+                    num = double.Parse(text, valleBex.niDOT);
+                    text = "";
+                    break;
+                }
+                text += c.ToString();
+                i++;
+            }
+            for (i++; i < num4; i++)
+            {
+                c = points[i];
+                if (c == ',')
+                {
+                    num2 = double.Parse(text, valleBex.niDOT);
+                    text = "";
+                    break;
+                }
+                text += c.ToString();
+            }
+            for (i++; i < num4; i++)
+            {
+                c = points[i];
+                if (c == ')')
+                {
+                    num3 = double.Parse(text, valleBex.niDOT);
+                    text = "";
+                    if (j == num5)
+                    {
+                        Tuple<double, double, double>[] array2 = array;
+                        // The capacity grows by a factor of 100, from 100 to 10000 and so on.
+                        num5 *= 100;
+                        array = new Tuple<double, double, double>[num5];
+                        array2.CopyTo(array, 0);
+                    }
+                    array[j++] = new Tuple<double, double, double>(num, num2, num3);
+                    break;
+                }
+                text += c.ToString();
+            }
+            // Reading past the end throws IndexOutOfRange when the closing ')' is missing.
+            c = points[++i];
+            if (c == ')')
+            {
+                break;
+            }
+            i++;
+            i++;
+        }
+        Tuple<double, double, double>[] array3 = new Tuple<double, double, double>[j];
+        for (int k = 0; k < j; k++)
+        {
+            array3[k] = array[k];
+        }
+        return array3;
+    }
+    /// <summary>
+    /// The 2D form of ParsePoints3d, with the same layout, sentinel and growth rules.
+    /// </summary>
+    internal static Tuple<double, double>[] ParsePoints2d(string points)
+    {
+        double num = 0.0;
+        double num2 = 0.0;
+        int num3 = points.Length;
+        int num4 = 100;
+        Tuple<double, double>[] array = new Tuple<double, double>[num4];
+        if (points == alz.tdd(191762))
+        {
+            return array;
+        }
+        string text = "";
+        int i = 2;
+        int j = 0;
+        while (true)
+        {
+            char c;
+            num = 0.0;
+            num2 = 0.0;
+            while (true)
+            {
+                c = points[i];
+                if (c == ',')
+                {
+                    num = double.Parse(text, valleBex.niDOT);
+                    text = "";
+                    break;
+                }
+                text += c.ToString();
+                i++;
+            }
+            for (i++; i < num3; i++)
+            {
+                c = points[i];
+                if (c == ')')
+                {
+                    num2 = double.Parse(text, valleBex.niDOT);
+                    text = "";
+                    if (j == num4)
+                    {
+                        Tuple<double, double>[] array2 = array;
+                        num4 *= 100;
+                        array = new Tuple<double, double>[num4];
+                        array2.CopyTo(array, 0);
+                    }
+                    array[j++] = new Tuple<double, double>(num, num2);
+                    break;
+                }
+                text += c.ToString();
+            }
+            c = points[++i];
+            if (c == ')')
+            {
+                break;
+            }
+            i++;
+            i++;
+        }
+        Tuple<double, double>[] array3 = new Tuple<double, double>[j];
+        for (int k = 0; k < j; k++)
+        {
+            array3[k] = array[k];
+        }
+        return array3;
+    }
+    /// <summary>
+    /// A more lenient 3D parser: it trims surrounding whitespace, tolerates any spacing between
+    /// entries, and returns an empty list if the text does not start with '('.
+    /// </summary>
+    internal static List<Tuple<double, double, double>> ParsePointList(string points)
+    {
+        List<Tuple<double, double, double>> result = new List<Tuple<double, double, double>>();
+        if (points == alz.tdd(191764))
+        {
+            return result;
+        }
+        string text = "";
+        int length = points.Length;
+        int i;
+        for (i = 0; i < length && char.IsWhiteSpace(points[i]); i++)
+        {
+        }
+        // Input that is all whitespace or empty throws here, because length - 1 goes out of range.
+        while (char.IsWhiteSpace(points[length - 1]))
+        {
+            length--;
+        }
+        if (points[i] != '(')
+        {
+            return result;
+        }
+        i++;
+        while (i < length)
+        {
+            if (points[i] == '(')
+            {
+                double x = 0.0;
+                double y = 0.0;
+                double z = 0.0;
+                for (i++; i < length; i++)
+                {
+                    char c;
+                    if ((c = points[i]) == ',')
+                    {
+                        x = double.Parse(text, valleBex.niDOT);
+                        text = "";
+                        break;
+                    }
+                    text += c.ToString();
+                }
+                for (i++; i < length; i++)
+                {
+                    char c;
+                    if ((c = points[i]) == ',')
+                    {
+                        y = double.Parse(text, valleBex.niDOT);
+                        text = "";
+                        break;
+                    }
+                    text += c.ToString();
+                }
+                for (i++; i < length; i++)
+                {
+                    char c;
+                    if ((c = points[i]) == ')')
+                    {
+                        z = double.Parse(text, valleBex.niDOT);
+                        text = "";
+                        result.Add(new Tuple<double, double, double>(x, y, z));
+                        break;
+                    }
+                    text += c.ToString();
+                }
+            }
+            i++;
+        }
+        return result;
+    }
+    /// <summary>
+    /// Parses "#123" into 123, reading only the leading digits. Returns 0 when the text is shorter
+    /// than 2 characters or does not start with '#'. "#x" throws, because int.Parse receives "".
+    /// </summary>
+    internal static int ParseReferenceNumber(string reference)
+    {
+        if (reference.Length >= 2)
+        {
+            if (reference[0] != '#')
+            {
+                return 0;
+            }
+            int length = reference.Length;
+            int i = 1;
+            string text = "";
+            while (i < length)
+            {
+                char c;
+                if (!char.IsDigit(c = reference[i]))
+                {
+                    break;
+                }
+                text += c.ToString();
+                i++;
+            }
+            return int.Parse(text);
+        }
+        return 0;
+    }
+}

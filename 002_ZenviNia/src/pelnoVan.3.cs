@@ -1,0 +1,515 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using hf;
+using System.Collections.Generic;
+
+using Rhino.Geometry;
+
+namespace ZenviNia  {
+    public partial class pelnoVan {   
+        #region StructProps
+        /// <summary>
+        /// Registers a lock-up spring property under an id from dgc seeded with loid. The new
+        /// property is added to drm and returned.
+        /// </summary>
+        public static ZenviNia.Structure.StructObj allocateSpringProp(int loid, string name, System.Drawing.Color col, int axis, double posLockUP, double negLockUp, double stiffness, double damping) {
+            apd();
+            int id = aox.dpr.drm.dgc(loid);
+            // A null or empty name falls back to the text from tdd followed by the id, so id 7
+            // gives that text plus "7".
+            ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? alz.tdd(54760) + id.ToString() : name, col, axis, ZenviNia.Structure.Props.StructPropSpring.TYPE.LOCKUP, posLockUP, negLockUp, stiffness, damping);
+            aox.dpr.drm.Add(prop);
+            return prop;
+        }
+        /// <summary>
+        /// Registers an axial-type spring. AXIAL maps to TENSION, COMPRESSION maps to COMPRESS, and
+        /// every other AXIALTYPE maps to SHEAR.
+        /// </summary>
+        public static ZenviNia.Structure.StructObj allocateSpringProp(int loid, string name, System.Drawing.Color col, int axis, ZenviNia.Structure.Props.StructPropSpring.AXIALTYPE type, double stiffness, double damping) {
+            apd();
+            int id = aox.dpr.drm.dgc(loid);
+            ZenviNia.Structure.Props.StructPropSpring.TYPE tempVar = (type == ZenviNia.Structure.Props.StructPropSpring.AXIALTYPE.AXIAL ? ZenviNia.Structure.Props.StructPropSpring.TYPE.TENSION : (type == ZenviNia.Structure.Props.StructPropSpring.AXIALTYPE.COMPRESSION ? ZenviNia.Structure.Props.StructPropSpring.TYPE.COMPRESS : ZenviNia.Structure.Props.StructPropSpring.TYPE.SHEAR));
+            ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? alz.tdd(54757) + id.ToString() : name, col, axis, tempVar, stiffness, damping);
+            aox.dpr.drm.Add(prop);
+            return prop;
+        }
+        /// <summary>
+        /// Registers a translational or rotational spring with three values. Zeros are placed
+        /// between x, y and z in the constructor's argument order, and the same ordering appears in
+        /// the general overload.
+        /// </summary>
+        public static ZenviNia.Structure.StructObj allocateSpringProp(int loid, string name, System.Drawing.Color col, int axis, bool translational, double x, double y, double z, double damping) {
+            apd();
+            int id = aox.dpr.drm.dgc(loid);
+            ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? alz.tdd(55099) + id.ToString() : name, col, axis, translational, 0, x, 0, y, 0, z, damping);
+            aox.dpr.drm.Add(prop);
+            return prop;
+        }
+        /// <summary>
+        /// Registers a general spring with six values and a zero after each one. The arguments run
+        /// x, 0, y, 0, z, 0, xx, 0, yy, 0, zz, 0.
+        /// </summary>
+        public static ZenviNia.Structure.StructObj allocateSpringPropGeneral(int loid, string name, System.Drawing.Color col, int axis, double x, double y, double z, double xx, double yy, double zz, double damping) {
+            apd();
+            int id = aox.dpr.drm.dgc(loid);
+            ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? alz.tdd(55043) + id.ToString() : name, col, axis, ZenviNia.Structure.Props.StructPropSpring.TYPE.GENERAL, x, 0, y, 0, z, 0, xx, 0, yy, 0, zz, 0, damping);
+            aox.dpr.drm.Add(prop);
+            return prop;
+        }
+
+        /// <summary>
+        /// Stores a spring that was built elsewhere. Its dwh is overwritten with the id returned by
+        /// dgc, so any id it carried is only used as the seed.
+        /// </summary>
+        public static ZenviNia.Structure.StructObj allocateSpringProp(ZenviNia.Structure.Props.StructPropSpring spring) {
+            apd();
+            ZenviNia.Structure.Props.StructPropSpring prop = spring;
+            // Math.Max keeps the seed at 1 or more, so a spring whose dwh is 0 or negative is
+            // seeded from 1.
+            int id = aox.dpr.drm.dgc(System.Math.Max(1, spring.dwh));
+            prop.dwh = id;
+            aox.dpr.drm.Add(prop);
+            return prop;
+        }
+
+        /// <summary>
+        /// Any exception from the release is printed with the id, message and stack trace, and is
+        /// not rethrown. Callers cannot tell a failed release from a successful one.
+        /// </summary>
+        public static void releaseSpringProperty(int id) {
+            try {
+                aox.dpr.drm.dge(id, false);
+            }
+            catch (Exception ex) {
+                valleBex.printMessage(alz.tdd(53484) + id + alz.tdd(53440) + ex.Message + alz.tdd(53440) + ex.StackTrace);
+            }
+        }
+        #endregion StructProps
+        #region StructMaterial
+        /// <summary>
+        /// Registers a material and returns its id. A material that already has a nonzero dwh keeps
+        /// that id unchanged, and only 0 asks dgc for a new one seeded with 1.
+        /// </summary>
+        public static int allocateMaterial(ZenviNia.Structure.StructMaterial sm, bool isReference = false) {
+            apd();
+            if (sm.dwh == 0)
+                sm.dwh = aox.dpr.drq.dgc(1);
+            aox.dpr.drq.Add(sm);
+            // The EXTERNAL status is set after the material has been added to drq, so the object
+            // Add receives still holds its earlier status at that moment.
+            if (isReference)
+                sm.Status = ZenviNia.Structure.StructObj.STATUS.EXTERNAL;
+            return sm.dwh;
+        }
+        /// <summary>
+        /// Exceptions are printed and swallowed, in the same way as releaseSpringProperty.
+        /// </summary>
+        public static void releaseMaterial(int id) {
+            try {
+                aox.dpr.drq.dge(id, false);
+            }
+            catch (Exception ex) {
+                valleBex.printMessage(alz.tdd(53422) + id + alz.tdd(53392) + ex.Message + alz.tdd(53392) + ex.StackTrace);
+            }
+        }
+        #endregion StructMaterial
+        #region StructProp2d
+        /// <summary>
+        /// Always assigns a fresh id seeded with loID, replacing whatever dwh the shell held
+        /// before, and returns that id.
+        /// </summary>
+        public static int allocate2dProp(ZenviNia.Structure.SAP.SAPShell p, int loID) {
+            apd();
+            int g = aox.dpr.drb.dgc(loID);
+            int id = g;
+            p.dwh = id;
+            aox.dpr.drb.Add(p);
+            return id;
+        }
+        /// <summary>
+        /// Keeps a nonzero dwh and only asks dgc for an id when dwh is 0. Nothing is returned, so
+        /// the caller reads p.dwh to get the id.
+        /// </summary>
+        public static void allocate2dProp(ZenviNia.Structure.SAP.SAPShell p) {
+            apd();
+            if (p.dwh == 0)
+                p.dwh = aox.dpr.drb.dgc(1);
+            aox.dpr.drb.Add(p);
+        }
+        /// <summary>
+        /// Creates a named shell marked EXTERNAL before it is added to drb. The name is passed
+        /// through without any default.
+        /// </summary>
+        public static ZenviNia.Structure.SAP.SAPShell allocate2dPropByRef(string name) {
+            apd();
+            ZenviNia.Structure.SAP.SAPShell p = new ZenviNia.Structure.SAP.SAPShell(aox.dpr.drb.dgc(1), name);
+            p.Status = ZenviNia.Structure.StructObj.STATUS.EXTERNAL;
+            aox.dpr.drb.Add(p);
+            return p;
+        }
+        /// <summary>
+        /// Exceptions are printed and swallowed.
+        /// </summary>
+        public static void release2dProp(int id) {
+            try {
+                aox.dpr.drb.dge(id, false);
+            }
+            catch (Exception ex) {
+                valleBex.printMessage(alz.tdd(53337) + id + alz.tdd(53248) + ex.Message + alz.tdd(53248) + ex.StackTrace);
+            }
+        }
+        #endregion StructProp2d
+        #region StructProp3d
+        /// <summary>
+        /// Unlike the other release methods there is no try block here, so exceptions from dge
+        /// reach the caller.
+        /// </summary>
+        public static void release3dProp(int id) {
+            aox.dpr.dsi.dge(id, false);
+        }
+        #endregion StructProp3d
+      #region StructElement3d
+        /// <summary>
+        /// Removes a solid and then each entry of drj whose id was listed in the solid's efk.
+        /// Exceptions are printed and swallowed.
+        /// </summary>
+        public static void releaseSolid(int id) {
+            try {
+                ZenviNia.Structure.SAP.SAPSolid sah = aox.dpr.dsh[id];
+                // The efk ids are copied into a separate list before dtz is called, so the loop
+                // below uses the ids as they stood before removal.
+                List<int> oid = new List<int>();
+                if(sah != null) {
+                    oid.AddRange(sah.efk);
+                    aox.dpr.dtz(sah, false);
+                    for(int h = 0; h < oid.Count; h++) {
+                        lh wz = aox.dpr.drj[oid[h]];
+                        // Ids that no longer resolve in drj are skipped.
+                        if(wz != null)
+                            aox.dpr.dts(wz);
+                    }
+                }
+                aox.dpr.dtz(sah, true);
+            }
+            catch(Exception ex) {
+                valleBex.printMessage(alz.tdd(53266) + id + alz.tdd(53749) + ex.Message + alz.tdd(53749) + ex.StackTrace);
+            }
+
+        }
+
+        #endregion StructElement3d
+        #region StructLoads
+        /// <summary>
+        /// The result is always a one-element list, which matches the return type of the node-list
+        /// overload.
+        /// </summary>
+        public static List<ZenviNia.Structure.StructLoads.StructLoadNode> allocateLoadNode(ZenviNia.Structure.IStructNode node, ZenviNia.Structure.StructLoads.StructLoadCase lc, Rhino.Geometry.Vector3d dir, Rhino.Geometry.Vector3d moment, string name = "") {
+            apd();
+            List<ZenviNia.Structure.StructLoads.StructLoadNode> lis = new List<ZenviNia.Structure.StructLoads.StructLoadNode>();
+            int id = aox.dpr.drw.dgc(1);
+            ZenviNia.Structure.StructLoads.StructLoadNode load = new ZenviNia.Structure.StructLoads.StructLoadNode(lc.dwh, node.ID, dir, moment);
+            load.dwh = id;
+            lis.Add(load);
+            aox.dpr.drw.Add(load);
+            return lis;
+        }
+
+        /// <summary>
+        /// Creates one node load per id in mPointIds, all with the same direction and moment. An
+        /// empty list returns an empty result.
+        /// </summary>
+        public static List<ZenviNia.Structure.StructLoads.StructLoadNode> allocateLoadNode(ZenviNia.Structure.StructLists.StructList nodes, ZenviNia.Structure.StructLoads.StructLoadCase lc, Rhino.Geometry.Vector3d dir, Rhino.Geometry.Vector3d moment, string name = "") {
+            apd();
+            List<ZenviNia.Structure.StructLoads.StructLoadNode> lis = new List<ZenviNia.Structure.StructLoads.StructLoadNode>();
+            int id = aox.dpr.drw.dgc(1);
+            foreach (int ii in nodes.mPointIds) {
+                ZenviNia.Structure.StructLoads.StructLoadNode load = new ZenviNia.Structure.StructLoads.StructLoadNode(lc.dwh, ii, dir, moment);
+                load.dwh = id;
+                lis.Add(load);
+                aox.dpr.drw.Add(load);
+                // The next id is seeded from the id just used, so ids are requested in increasing
+                // seed order instead of all being seeded from 1.
+                id = aox.dpr.drw.dgc(id);
+            }
+            return lis;
+        }
+
+        /// <summary>
+        /// Creates one face load on a single area and stores it in drw.
+        /// </summary>
+        public static ZenviNia.Structure.StructLoads.StructLoad allocateLoad2dFace(ZenviNia.Structure.Elements.IStructFiniteElement area, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.SAP.AreaFace face, double val, string jointPattern) {
+            int id = aox.dpr.drw.dgc(1);
+            ZenviNia.Structure.StructLoads.StructLoad load = new lf(area.ID, lc.dwh, val, face, jointPattern);
+            load.dwh = id;
+            aox.dpr.drw.Add(load);
+            id = aox.dpr.drw.dgc(id);
+            return load;
+        }
+        /// <summary>
+        /// Each load's id is seeded from the previous load's id, starting from a seed of 1. Loads
+        /// follow the order of mAreaIds.
+        /// </summary>
+        public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoad2dFace(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.SAP.AreaFace face, double val, string jointPattern) {
+            List<ZenviNia.Structure.StructLoads.StructLoad> lis = new List<ZenviNia.Structure.StructLoads.StructLoad>();
+            int id = 1;
+            foreach (int ii in elems.mAreaIds) {
+                ZenviNia.Structure.StructLoads.StructLoad load = new lf(ii, lc.dwh, val, face, jointPattern);
+                id = aox.dpr.drw.dgc(id);
+                load.dwh = id;
+                lis.Add(load);
+                aox.dpr.drw.Add(load);
+            }
+            return lis;
+        }
+        #region LoadNodeDispl
+        /// <summary>
+        /// Creates one displacement load per point id, with a zero Vector3d as the second vector.
+        /// An empty list gives an empty result.
+        /// </summary>
+        public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadNodeDisplacement(ZenviNia.Structure.StructLists.StructList nodes, ZenviNia.Structure.StructLoads.StructLoadCase lc, Vector3d dir) {
+            apd();
+            List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
+            int id = 1;
+            foreach (int ii in nodes.mPointIds) {
+                ZenviNia.Structure.StructLoads.StructLoadNodeDisp load = new ZenviNia.Structure.StructLoads.StructLoadNodeDisp(ii, lc.dwh, dir, new Vector3d());
+                id = aox.dpr.drw.dgc(id);
+                load.dwh = id;
+                aox.dpr.drw.Add(load);
+                loads.Add(load);
+            }
+            return loads;
+        }
+        public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadNodeDisplacement(ZenviNia.Structure.IStructNode node, ZenviNia.Structure.StructLoads.StructLoadCase lc, Vector3d dir) {
+            apd();
+            List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
+            int id = 1;
+            ZenviNia.Structure.StructLoads.StructLoadNodeDisp load = new ZenviNia.Structure.StructLoads.StructLoadNodeDisp(node.ID, lc.dwh, dir, new Vector3d());
+            id = aox.dpr.drw.dgc(id);
+            load.dwh = id;
+            aox.dpr.drw.Add(load);
+            loads.Add(load);
+            return loads;
+        }
+        #endregion LoadNodeDispl
+        #region LoadBeamUDL
+        /// <summary>
+        /// This overload requires a VALID result from cqg before anything is added.
+        /// </summary>
+        public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadBeamUDL(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double load, bool projected) {
+            VALIDATE tempVar = coy.cqg();
+            // The check runs before any load is created, so on failure drw is left unchanged and
+            // the exception text ends with ae.aou.
+            if (tempVar != VALIDATE.VALID) {
+                // apc runs only when aoy is set. The exception is thrown either way.
+                if (aoy)
+                    apc();
+                throw new Exception(alz.tdd(53668) + ae.aou);
+            }
+            List<int> beamIdS = elems.mFrameIds;
+            int id = 1;
+            List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
+            // Loads follow the order of mFrameIds, with each id seeded from the one before.
+            for (int ii = 0; ii < beamIdS.Count; ii++) {
+                ZenviNia.Structure.StructLoads.StructLoadBeamUDL tempLoad = new ZenviNia.Structure.StructLoads.StructLoadBeamUDL(beamIdS[ii], lc, axis, projected, dir, load);
+                id = aox.dpr.drw.dgc(id);
+                tempLoad.dwh = id;
+                aox.dpr.drw.Add(tempLoad);
+                loads.Add(tempLoad);
+            }
+            return loads;
+        }
+
+        /// <summary>
+        /// The optional name is stored in dwj. An empty string is stored as it is.
+        /// </summary>
+        public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamUDL(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double load, bool projected, string name = "") {
+            apd();
+            int id = aox.dpr.drw.dgc(1);
+            ZenviNia.Structure.StructLoads.StructLoadBeamUDL load1 = new ZenviNia.Structure.StructLoads.StructLoadBeamUDL(elem.ID, lc, axis, projected, dir, load);
+            load1.dwh = id;
+            load1.dwj = name;
+            aox.dpr.drw.Add(load1);
+            return load1;
+        }
+        #endregion LoadBeamUDL
+        #region LoadBeamPatch
+        /// <summary>
+        /// Creates one patch load per frame id, with the same two position and load pairs on every
+        /// beam.
+        /// </summary>
+        public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadBeamPatch(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double pos1, double load1, double pos2, double load2, bool projected) {
+            apd();
+            int id = 1;
+            List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
+            List<int> beamIdS = elems.mFrameIds;
+            for (int ii = 0; ii < beamIdS.Count; ii++) {
+                kd load = new kd(lc.dwh, beamIdS[ii], axis, projected, dir, pos1, load1, pos2, load2);
+                id = aox.dpr.drw.dgc(id);
+                load.dwh = id;
+                aox.dpr.drw.Add(load);
+                loads.Add(load);
+            }
+            return loads;
+        }
+        public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamPatch(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double pos1, double load1, double pos2, double load2, bool projected) {
+            apd();
+            int id = aox.dpr.drw.dgc(1);
+            kd load = new kd(lc.dwh, elem.ID, axis, projected, dir, pos1, load1, pos2, load2);
+            load.dwh = id;
+            aox.dpr.drw.Add(load);
+            return load;
+        }
+        #endregion LoadBeamPatch
+        #region LoadBeamPoint
+        /// <summary>
+        /// The global flag chooses between AxisReference.GLOBAL and AxisReference.LOCAL for every
+        /// beam in the list.
+        /// </summary>
+        public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadBeamPoint(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, bool global, ZenviNia.Structure.DIRECTION dir, double pos, double load, bool projected) {
+            apd();
+            int id = 1;
+            List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
+            foreach (int beamId in elems.mFrameIds) {
+                ZenviNia.Structure.StructLoads.StructLoadBeamPoint concentrated = new ZenviNia.Structure.StructLoads.StructLoadBeamPoint(lc.dwh, beamId, global ? ZenviNia.Structure.StructLoads.AxisReference.GLOBAL : ZenviNia.Structure.StructLoads.AxisReference.LOCAL, projected, dir, pos, load);
+                id = aox.dpr.drw.dgc(id);
+                concentrated.dwh = id;
+                aox.dpr.drw.Add(concentrated);
+                loads.Add(concentrated);
+            }
+            return loads;
+        }
+        public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamPoint(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, bool global, ZenviNia.Structure.DIRECTION dir, double pos, double load, bool projected) {
+            apd();
+            int id = aox.dpr.drw.dgc(1);
+            ZenviNia.Structure.StructLoads.StructLoadBeamPoint concentrated = new ZenviNia.Structure.StructLoads.StructLoadBeamPoint(lc.dwh, elem.ID, global ? ZenviNia.Structure.StructLoads.AxisReference.GLOBAL : ZenviNia.Structure.StructLoads.AxisReference.LOCAL, projected, dir, pos, load);
+            concentrated.dwh = id;
+            aox.dpr.drw.Add(concentrated);
+            return concentrated;
+        }
+        #endregion LoadBeamPoint
+        #region LoadBeamStrain
+        /// <summary>
+        /// Every strain load is created with DIRECTION.X, and there is no parameter to choose
+        /// another direction.
+        /// </summary>
+        public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadBeamStrain(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, double load) {
+            apd();
+            List<int> beamIdS = elems.mFrameIds;
+            List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
+            int id = 1;
+            foreach (int beamId in beamIdS) {
+                ZenviNia.Structure.StructLoads.StructLoadBeamStrain strain = new ZenviNia.Structure.StructLoads.StructLoadBeamStrain(lc.dwh, beamId, load, ZenviNia.Structure.DIRECTION.X);
+                id = aox.dpr.drw.dgc(id);
+                strain.dwh = id;
+                aox.dpr.drw.Add(strain);
+                loads.Add(strain);
+            }
+            return loads;
+        }
+        public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamStrain(ZenviNia.Structure.Elements.IStructBeam beam, ZenviNia.Structure.StructLoads.StructLoadCase lc, double load) {
+            apd();
+            ZenviNia.Structure.StructLoads.StructLoadBeamStrain strain = new ZenviNia.Structure.StructLoads.StructLoadBeamStrain(lc.dwh, beam.ID, load, ZenviNia.Structure.DIRECTION.X);
+            int id = aox.dpr.drw.dgc(1);
+            strain.dwh = id;
+            aox.dpr.drw.Add(strain);
+            return strain;
+        }
+        #endregion LoadBeamStrain
+        #region LoadAreaThermal
+        /// <summary>
+        /// Requires a VALID result from cqg before any thermal load is created. On failure nothing
+        /// is added to drw.
+        /// </summary>
+        public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadAreaThermal(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, bool gradient, double load) {
+            VALIDATE tempVar = coy.cqg();
+            if (tempVar != VALIDATE.VALID) {
+                if (aoy)
+                    apc();
+                throw new Exception(alz.tdd(53562) + ae.aou);
+            }
+            List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
+            int id = 1;
+            foreach (int ii in elems.mAreaIds) {
+                // The gradient flag is passed straight through to each area load.
+                la temp = new la(lc.dwh, ii, load, gradient);
+                id = aox.dpr.drw.dgc(id);
+                temp.dwh = id;
+                aox.dpr.drw.Add(temp);
+                loads.Add(temp);
+            }
+            return loads;
+        }
+
+        /// <summary>
+        /// The same licence check as the list overload guards this single-area version before the
+        /// load is created.
+        /// </summary>
+        public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadAreaThermal(ZenviNia.Structure.Elements.IStructFiniteElement area, ZenviNia.Structure.StructLoads.StructLoadCase lc, bool gradient, double load) {
+            VALIDATE tempVar = coy.cqg();
+            if (tempVar != VALIDATE.VALID) {
+                if (aoy)
+                    apc();
+                throw new Exception(alz.tdd(53979) + ae.aou);
+            }
+            ZenviNia.Structure.StructLoads.StructLoad temp = new la(lc.dwh, area.ID, load, gradient);
+            temp.dwh = aox.dpr.drw.dgc(1);
+            aox.dpr.drw.Add(temp);
+            return temp;
+        }
+        #endregion LoadAreaThermal
+        #region LoadBeamThermal
+        /// <summary>
+        /// Requires a VALID result from cqg before any beam thermal load is added.
+        /// </summary>
+        public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadBeamThermal(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.StructLoadBeamTemp.TYPE type, double load) {
+            VALIDATE tempVar = coy.cqg();
+            if (tempVar != VALIDATE.VALID) {
+                if (aoy)
+                    apc();
+                throw new Exception(alz.tdd(53866) + ae.aou);
+            }
+            List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
+            int id = 1;
+            foreach (int ii in elems.mFrameIds) {
+                ZenviNia.Structure.StructLoads.StructLoadBeamTemp temp = new ZenviNia.Structure.StructLoads.StructLoadBeamTemp(lc.dwh, ii, load, type);
+                id = aox.dpr.drw.dgc(id);
+                temp.dwh = id;
+                aox.dpr.drw.Add(temp);
+                loads.Add(temp);
+            }
+            return loads;
+        }
+
+        public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamThermal(ZenviNia.Structure.Elements.IStructBeam beam, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.StructLoadBeamTemp.TYPE type, double load) {
+            apd();
+            ZenviNia.Structure.StructLoads.StructLoad temp = new ZenviNia.Structure.StructLoads.StructLoadBeamTemp(lc.dwh, beam.ID, load, type);
+            int id = aox.dpr.drw.dgc(1);
+            temp.dwh = id;
+            aox.dpr.drw.Add(temp);
+            return temp;
+        }
+        #endregion LoadBeamThermal
+        #endregion StructLoads
+        /// <summary>
+        /// Reads and writes the model units held in aox.czf.
+        /// </summary>
+        public static ZenviNia.Structure.StructureAnalysisModel.UNITS Units {
+            get { return aox.czf; }
+            // The setter stores the value in both apb and aox.czf, so the two hold the same value
+            // after each assignment.
+            set { apb = aox.czf = value; }
+        }
+        public static bool UpdateTag {
+            get { return aox.czi; }
+            set { aox.czi = value; }
+        }
+        /// <summary>
+        /// Write-only property. The path is stored in aox.czk and cannot be read back through this
+        /// property.
+        /// </summary>
+        public static string ApplicationPath {
+            set { aox.czk = value; }
+        }
+    }
+}

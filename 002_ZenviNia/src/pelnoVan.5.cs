@@ -1,0 +1,571 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using System.Windows.Forms;
+
+using Rhino;
+using Rhino.Collections;
+using Rhino.DocObjects;
+using Rhino.Geometry;
+using Grasshopper;
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Special;
+using Grasshopper.Kernel.Types;
+using Grasshopper.GUI;
+using GH_IO.Serialization;
+using ZenviNia.Structure;
+using ZenviNia.Structure.Props;
+
+using static ZenviNia.Structure.SAP.SAPConstraintAxis;
+using static ZenviNia.Structure.SAP.SAPSectionCut;
+using static ZenviNia.Structure.SAP.SAPMeshOptions;
+using ZenviNia.Structure.SAP;
+using static ZenviNia.Structure.SAP.JointPattern;
+using static ZenviNia.Structure.SAP.JointPatternByXYZ;
+using ZenviNia.Structure.Elements;
+using static ZenviNia.Structure.StructLoads.StructLoad;
+using ZenviNia.Structure.StructLoads;
+using ggRhinoExe;
+using static ZenviNia.Structure.Elements.StructElem;
+using static ZenviNia.Structure.Props.StructPropSec;
+
+namespace ZenviNia
+{ 
+    public partial class pelnoVan
+    {
+#region Constraint
+        public static StructConstraint allocateConstraintBody(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz)
+        {
+            // Licence gate shared by the allocate helpers. When the check fails, apc() runs first
+            // if aoy is set, and then the call throws. No id is taken and nothing is added.
+            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            {
+                if (aoy)
+                    apc();
+                throw new Exception(alz.tdd(61323) + ae.aou);
+            }
+
+            // The id is fetched before the object is built and is assigned before Add, so the
+            // stored constraint already carries its final id.
+            int id = aox.dpr.dsr.dgc();
+            SAPConstraintBody place = new SAPConstraintBody(name, group, x, y, z, xx, yy, zz);
+            place.dwh = id;
+            aox.dpr.dsr.Add(place);
+            return place;
+        }
+        public static StructConstraint allocateConstraintEqual(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz)
+        {
+            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            {
+                if (aoy)
+                    apc();
+                throw new Exception(alz.tdd(61302) + ae.aou);
+            }
+
+            int id = aox.dpr.dsr.dgc();
+            SAPConstraintEqual place = new SAPConstraintEqual(name, group, x, y, z, xx, yy, zz);
+            place.dwh = id;
+            aox.dpr.dsr.Add(place);
+            return place;
+        }
+        public static StructConstraint allocateConstraintLine(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz)
+        {
+            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            {
+                if (aoy)
+                    apc();
+                throw new Exception(alz.tdd(61233) + ae.aou);
+            }
+
+            int id = aox.dpr.dsr.dgc();
+            SAPConstraintLine place = new SAPConstraintLine(name, group, x, y, z, xx, yy, zz);
+            place.dwh = id;
+            aox.dpr.dsr.Add(place);
+            return place;
+        }
+        public static StructConstraint allocateConstraintWeld(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz, double tolerance)
+        {
+            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            {
+                if (aoy)
+                    apc();
+                throw new Exception(alz.tdd(59574) + ae.aou);
+            }
+
+            int id = aox.dpr.dsr.dgc();
+            SAPConstraintWeld place = new SAPConstraintWeld(name, group, x, y, z, xx, yy, zz, tolerance);
+            place.dwh = id;
+            aox.dpr.dsr.Add(place);
+            return place;
+        }
+
+
+        public static SAPConstraintDiaphragm allocateConstraint(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool semiRigid, bool replace)
+        {
+            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            {
+                if (aoy)
+                    apc();
+                throw new Exception(alz.tdd(59466) + ae.aou);
+            }
+
+            int id = aox.dpr.dsr.dgc();
+            // The semi-rigid flag is not a constructor argument, so it is set through the
+            // initializer before the id is assigned.
+            SAPConstraintDiaphragm place = new SAPConstraintDiaphragm(name, group, axis, coordSys, replace) { gcz = semiRigid };
+            place.dwh = id;
+            aox.dpr.dsr.Add(place);
+            return place;
+        }
+        public static SAPConstraintPlate allocateConstraintPlate(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
+        {
+            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            {
+                if (aoy)
+                    apc();
+                throw new Exception(alz.tdd(59407) + ae.aou);
+            }
+
+            int id = aox.dpr.dsr.dgc();
+            SAPConstraintPlate place = new SAPConstraintPlate(name, group, axis, coordSys, replace);
+            place.dwh = id;
+            aox.dpr.dsr.Add(place);
+            return place;
+        }
+        public static StructConstraint allocateConstraintBeam(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
+        {
+            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            {
+                if (aoy)
+                    apc();
+                throw new Exception(alz.tdd(59855) + ae.aou);
+            }
+
+            int id = aox.dpr.dsr.dgc();
+            SAPConstraintBeam place = new SAPConstraintBeam(name, group, axis, coordSys, replace);
+            place.dwh = id;
+            aox.dpr.dsr.Add(place);
+            return place;
+        }
+        public static StructConstraint allocateConstraintRod(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
+        {
+            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            {
+                if (aoy)
+                    apc();
+                throw new Exception(alz.tdd(59750) + ae.aou);
+            }
+
+            int id = aox.dpr.dsr.dgc();
+            SAPConstraintRod place = new SAPConstraintRod(name, group, axis, coordSys, replace);
+            place.dwh = id;
+            aox.dpr.dsr.Add(place);
+            return place;
+        }
+#endregion
+#region Section Cut
+        public static SAPSectionCut allocateSectionCut(string name, string group, Polyline quadCut, Plane localaxis, Vector3d direction, SAPSectionCutType type)
+        {
+            apd();
+            SAPSectionCut place = new SAPSectionCut(0, name, group, quadCut, localaxis);
+            place.gbv = type;
+            // A non-positive id, or an id that already has an entry in dsm, is replaced with one
+            // from dgc(), so an existing section cut is never overwritten.
+            if (place.dwh <= 0 || aox.dpr.dsm[place.ID] != null)
+                place.dwh = aox.dpr.dsm.dgc();
+            // An unset direction vector is not valid, so callers can pass Vector3d.Unset to keep
+            // the default orientation.
+            if(direction.IsValid)
+                place.gcj(direction, 0);
+            aox.dpr.dsm.Add(place);
+            return place;
+        }
+        public static void releaseSectionCut(int id)
+        {
+            aox.dpr.dsm.dge(id);
+        }
+#endregion
+#region Area
+        public static SAPArea allocateArea(Struct2DProp prop, Polyline perim, string name, Vector3d direction, SAPMeshOptions meshOptions, out List<StructNode> nodes)
+        {
+            // 'nodes' is set before the licence check, so callers get an empty list rather than
+            // null when the method returns early.
+            nodes = new List<StructNode>(4);
+            string message = "";
+            // Unlike the constraint helpers, a failed check here returns null instead of throwing.
+            if (hf.coy.cqm(ref message) != hf.VALIDATE.VALID)
+            {
+                if (aoy)
+                    apc();
+                return null;
+            }
+            int globalAxis = aox.dpr.drj.Last;
+            List<int> nids = new List<int>();
+            int c = perim.Count;
+            Point3d previous = perim[c - 1];
+            double tolerance = aox.dpk;
+            while (previous.DistanceTo(perim[0]) < tolerance)
+            {
+                c--;
+                // Every point lies within the tolerance of the first point, so there is no outline
+                // to build and the method returns null.
+                if (c == 0)
+                    return null;
+                previous = perim[c - 1];
+            }
+            for (int i = 0; i < c; i++)
+            {
+                Point3d pt = perim[i];
+                // Consecutive points closer than the tolerance would give a zero-length edge, so
+                // only the first of them becomes a node. Starting 'previous' at the last kept
+                // point also drops a first point that repeats the end.
+                if (pt.DistanceTo(previous) < tolerance)
+                    continue;
+
+                StructNode nd = allocateNode(pt, null, globalAxis, aox.dpk);
+                nids.Add(nd.ID);
+                nodes.Add(nd);
+                previous = pt;
+            }
+            // An area needs at least three distinct corners. The nodes already allocated above
+            // stay in the model and are still returned through 'nodes'.
+            if (nids.Count < 3)
+                return null;
+            var place = new SAPArea(aox.dpr.dsd.dgc(), (prop == null ? 0 : prop.dwh), nids.ToArray(), meshOptions);
+            place.tiu = aox;
+            if (direction.IsValid)
+                place.ecx(direction, 0);
+            aox.dpr.dti(place);
+
+            // When czi is set, the name is always the prefix from tdd(59648) plus the id, with the
+            // given name appended after a separator if there is one. The inner 'aox.czi ?' test is
+            // always true on this branch.
+            if (aox.czi)
+                place.dwj = (aox.czi ? alz.tdd(59648) : "") + place.dwh.ToString() + (string.IsNullOrEmpty(name) ? "" : alz.tdd(59654) + name);
+            else if(string.IsNullOrEmpty(name))
+                place.dwj = place.dwh.ToString();
+            else
+            {
+                // A name already used by another area is not reused. The new area becomes
+                // "<id><separator><name>", so names stay unique. If the lookup returns this area,
+                // dwj is left unchanged.
+                StructObj exists = aox.dpr.dsd.getByName(name);
+                if (exists == null)
+                    place.dwj = name;
+                else if (exists != place)
+                    place.dwj = place.dwh.ToString() + alz.tdd(59654) + name;
+            }
+            return place;
+        }
+        public static SAPArea allocateFE(string prop, int nodeIDOne, int nodeIDTwo, int nodeIDThree, int nodeIDFour
+            , Point3d pt1, Point3d pt2, Point3d pt3, Point3d pt4, IStructNode orientNode, double orientAngle, ref SAPArea triAdditional, StructFiniteElemAtts atts, bool triangulate)
+        {
+            // The property is looked up or created by name, and the orientation vector is passed
+            // as Vector3d.Unset, so only the node and angle set orientation.
+            return allocateFE(aox.dpr.drb.establishByName(prop).dwh, nodeIDOne, nodeIDTwo, nodeIDThree, nodeIDFour
+                , pt1, pt2, pt3, pt4, orientNode, Vector3d.Unset, orientAngle, ref triAdditional, atts, triangulate);
+        }
+#endregion
+#region Grid
+        public static SAPGridLine allocateGridLine(int loID, string name, int axisID, SAPGridLine.GRIDLINETYPE type, double cOrd, Curve curve)
+        {
+            apd();
+            // Any exception from id allocation, construction or Add is swallowed, and null is
+            // returned. Callers must check for null.
+            try
+            {
+                SAPGridLine place = null;
+                int id = aox.dpr.drh.dgc(loID);
+                // General grid lines are defined only by their curve, so cOrd and type are not
+                // passed to that constructor.
+                if (type == SAPGridLine.GRIDLINETYPE.General)
+                    place = new SAPGridLine(id, name, axisID, curve);
+                else
+                    place = new SAPGridLine(id, name, axisID, type, cOrd, curve);
+                aox.dpr.drh.Add(place);
+                return place;
+            }
+            catch (Exception)
+            { }
+            return null;
+        }
+        public static void releaseGridLine(int id)
+        {
+            aox.dpr.drh.dge(id);
+        }
+        public static List<SAPGridLine> retrieveGridLines(int axisID)
+        {
+            List<SAPGridLine> ret = new List<SAPGridLine>();
+            foreach (var x in aox.dpr.drh)
+            {
+                SAPGridLine gl = x as SAPGridLine;
+                // Entries that are not SAPGridLine, or that belong to another axis, are skipped.
+                // An axis with no lines gives an empty list.
+                if (gl == null || gl.mAxisID != axisID)
+                    continue;
+                ret.Add(gl);
+            }
+            return ret;
+        }
+        public static SAPGridAxis allocateGridAxis(int loID, string name, Plane plane, STRUCTAXISTYPE type, BuildingStory upstory, BuildingStory lowstory)
+        {
+            apd();
+            try
+            {
+                // An invalid plane returns null before any id is requested.
+                if (!plane.IsValid)
+                    return null;
+                var place = new SAPGridAxis(aox.dpr.drn.dgc(loID), name, type, plane, upstory, lowstory);
+                aox.dpr.drn.Add(place);
+                return place;
+            }
+            catch (Exception)
+            { }
+            return null;
+        }
+        public static void releaseReferencePlane(int id)
+        {
+            aox.dpr.dro.dge(id);
+        }
+#endregion
+#region Data API
+        public static void comRemove()
+        {
+            aox.daq();
+        }
+        public static void comExtract(string path)
+        {
+            List<string> lst = new List<string>();
+            aox.dap(path, true, lst);
+        }
+        public static void comNew(LicenseLevel licenseLevel, bool attachToInstance)
+        {
+            // The licence level is stored before dam runs, so it is kept even if dam reports an
+            // error. Errors are printed, not thrown.
+            apa = licenseLevel;
+            string errorMessage = "";
+            aox.dam(licenseLevel, false, attachToInstance, ref errorMessage);
+            if (!string.IsNullOrEmpty(errorMessage))
+                valleBex.printMessage(errorMessage);
+        }
+#endregion
+#region Mass Source/Vehicle
+        public static int allocateMassSource(SAPMassSource ms, bool isReference = false)
+        {
+            apd();
+            SAPMassSource place = ms;
+            // Math.Max keeps the value passed to dgc at 1 or above when the incoming id is zero or
+            // negative. The object passed in is changed in place and also stored, so the caller's
+            // instance and the stored one are the same.
+            place.dwh = aox.dpr.dsj.dgc(Math.Max(ms.dwh, 1));
+            // EXTERNAL is set only when the caller marks the source as a reference. Otherwise the
+            // status is left as it came in.
+            if (isReference)
+                ms.Status = StructObj.STATUS.EXTERNAL;
+            aox.dpr.dsj.Add(ms);
+            return ms.dwh;
+        }
+        public static void releaseMassSource(int id)
+        {
+            aox.dpr.dsj.dge(id);
+        }
+        public static int allocateVehicle(SAPVehicle vehicle, bool isReference = false)
+        {
+            apd();
+            SAPVehicle place = vehicle;
+            // This follows the same id rule as mass sources: the value passed to dgc is never
+            // below 1, and the caller's vehicle is the stored object.
+            place.dwh = aox.dpr.dsq.dgc(Math.Max(vehicle.dwh, 1));
+            if (isReference)
+                vehicle.Status = StructObj.STATUS.EXTERNAL;
+            aox.dpr.dsq.Add(vehicle);
+            return vehicle.dwh;
+        }
+        public static void releaseVehicle(int id)
+        {
+            aox.dpr.dsq.dge(id);
+        }
+        #endregion
+#region JointPattern
+        public static JointPattern allocateJointPattern(string jointPatternName)
+        {
+            apd();
+            JointPattern place = new JointPattern(aox.dpr.dsk.dgc(), jointPatternName);
+            // Joint patterns made here are always marked EXTERNAL.
+            place.Status = StructObj.STATUS.EXTERNAL;
+            aox.dpr.dsk.Add(place);
+            return place;
+        }
+        public static void releaseJointPattern(int id)
+        {
+            aox.dpr.dsk.dge(id);
+        }
+#endregion
+#region Patter By XYZ
+        public static int allocateJointPatternByXYZ(JointPatternByXYZ jointPatternByXYZ)
+        {
+            apd();
+            JointPatternByXYZ place = jointPatternByXYZ;
+            // Any id already on the pattern is ignored and a new one is taken from dgc(). The
+            // pattern is always marked EXTERNAL.
+            place.dwh = aox.dpr.dsl.dgc();
+            jointPatternByXYZ.Status = StructObj.STATUS.EXTERNAL;
+            aox.dpr.dsl.Add(jointPatternByXYZ);
+            return jointPatternByXYZ.dwh;
+        }
+        public static void releasePatternByXYZ(List<int> ids)
+        {
+            foreach(int id in ids)
+                aox.dpr.dsl.dge(id);
+        }
+#endregion
+#region Load Area Uniform
+        public static StructLoad allocateLoadAreaUniform(IStructFiniteElement area, StructLoadCase lc, AxisReference axisRef, bool projected, CARTAXIS axis, double val)
+        {
+            apd();
+            int id = aox.dpr.drw.dgc();
+            StructLoad place = new SAPLoadAreaUniform(area.ID, lc.dwh, val, axisRef, projected, axis);
+            place.dwh = id;
+            aox.dpr.drw.Add(place);
+            // The result of this call is not used after the load is added.
+            id = aox.dpr.drw.dgc(id);
+            return place;
+        }
+        public static List<StructLoad> allocateLoadAreaUniform(StructLists.StructList elems, StructLoadCase lc, AxisReference axisRef, bool projected, CARTAXIS axis, double val)
+        {
+            apd();
+            List<StructLoad> ret = new List<StructLoad>();
+            int id = aox.dpr.drw.dgc();
+            // Each area gets its own load. The id is refreshed with dgc(id) after each Add, so the
+            // loads in one call get different ids. An empty mAreaIds returns an empty list.
+            foreach (int eid in elems.mAreaIds)
+            {
+                StructLoad place = new SAPLoadAreaUniform(eid, lc.dwh, val, axisRef, projected, axis);
+                place.dwh = id;
+                ret.Add(place);
+                aox.dpr.drw.Add(place);
+                id = aox.dpr.drw.dgc(id);
+            }
+            return ret;
+        }
+#endregion
+#region Load Area To Frame
+        public static StructLoad allocateLoadAreaToFrame(IStructFiniteElement area, StructLoadCase lc, AxisReference axisRef, bool twoWay, bool projected, CARTAXIS axis, double val)
+        {
+            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            {
+                if (aoy)
+                    apc();
+                throw new Exception(alz.tdd(60040) + ae.aou);
+            }
+
+            int id = aox.dpr.drw.dgc();
+            StructLoad place = new SAPLoadAreaToFrame(area.ID, lc.dwh, val, twoWay, axisRef, projected, axis);
+            place.dwh = id;
+            aox.dpr.drw.Add(place);
+            id = aox.dpr.drw.dgc(id);
+            return place;
+        }
+        public static List<StructLoad> allocateLoadAreaToFrame(StructLists.StructList elems, StructLoadCase lc, AxisReference axisRef, bool twoWay, bool projected, CARTAXIS axis, double val)
+        {
+            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            {
+                if (aoy)
+                    apc();
+                throw new Exception(alz.tdd(59997) + ae.aou);
+            }
+
+            List<StructLoad> ret = new List<StructLoad>();
+            int id = aox.dpr.drw.dgc();
+            foreach (int areaID in elems.mAreaIds)
+            {
+                StructLoad place = new SAPLoadAreaToFrame(areaID, lc.dwh, val, twoWay, axisRef, projected, axis);
+                place.dwh = id;
+                ret.Add(place);
+                aox.dpr.drw.Add(place);
+                id = aox.dpr.drw.dgc(id);
+            }
+            return ret;
+        }
+#endregion
+#region Load Wind Pressure
+        public static StructLoad allocateLoadWindPressure(IStructFiniteElement area, StructLoadCase lc, bool windward, double Cp)
+        {
+            // These wind helpers do not run the licence check or apd() that the other load helpers
+            // do.
+            int id = aox.dpr.drw.dgc();
+            StructLoad place = new SAPLoadWindPressure(area.ID, lc.dwh, Cp, windward);
+            place.dwh = id;
+            aox.dpr.drw.Add(place);
+            id = aox.dpr.drw.dgc(id);
+            return place;
+        }
+        public static List<StructLoad> allocateLoadWindPressure(StructLists.StructList elems, StructLoadCase lc, bool windward, double Cp)
+        {
+            List<StructLoad> ret = new List<StructLoad>();
+            int id = aox.dpr.drw.dgc();
+            foreach (int areaID in elems.mAreaIds)
+            {
+                StructLoad place = new SAPLoadWindPressure(areaID, lc.dwh, Cp, windward);
+                place.dwh = id;
+                ret.Add(place);
+                aox.dpr.drw.Add(place);
+                id = aox.dpr.drw.dgc(id);
+            }
+            return ret;
+        }
+#endregion
+#region Response Function
+        public static int allocateResponseFunction(ResponseSpectra rs)
+        {
+            apd();
+            ResponseSpectra place = rs;
+            // The value passed to dgc is kept at 1 or above. A spectrum with no name gets a
+            // default name: a fixed prefix followed by its id.
+            place.dwh = aox.dpr.dru.dgc(Math.Max(rs.dwh, 1));
+            if (String.IsNullOrEmpty(rs.Name))
+                rs.dwj = alz.tdd(59927) + rs.dwh.ToString();
+            aox.dpr.dru.Add(rs);
+            return rs.dwh;
+        }
+        public static void releaseResponseFunction(int id)
+        {
+            // Unlike the other release helpers, this one passes true as the second argument to
+            // dge.
+            aox.dpr.dru.dge(id, true);
+        }
+#endregion
+
+#region Section Designer
+        public static SAPSectDesignerProp allocateSDSection(List<SAPSectDesignerShape> shapes, string name, StructMaterial material, int designtype, Parameters prms)
+        {
+            apd();
+            if (string.IsNullOrEmpty(name))
+                name = alz.tdd(60366);
+            // Names are compared case-insensitively against every slot from 1 up to the last id in
+            // use. A clash throws, and the message includes the clashing id and the name.
+            int id = aox.dpr.dra.Last + 1;
+            for (int i = 1; i < id; i++)
+            {
+                SAPSect p = aox.dpr.dra[i];
+                if (p != null && string.Compare(p.dwj, name, true) == 0)
+                    throw new Exception(alz.tdd(60333) + i.ToString() + alz.tdd(60291) + name);
+            }
+            // The id for the new section comes from dgp with the parameter value epi, not from the
+            // 'Last + 1' used for the name scan.
+            id = aox.dpr.dra.dgp(prms.epi);
+            SAPSectDesignerProp place = null;
+            // With no shapes, nothing is added and null is returned. The name check above still
+            // runs and can still throw.
+            if (shapes.Count > 0)
+            {
+                place = new SAPSectDesignerProp(id, name, material, (SAPSectDesignerProp.DesignType)designtype, prms, shapes);
+                place.eoh.esr = false;
+                aox.dpr.dra.Add(place);
+            }
+            return place;
+        }
+#endregion
+    }
+}

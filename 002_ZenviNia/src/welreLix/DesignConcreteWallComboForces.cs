@@ -1,0 +1,9 @@
+using CSiAPIv1;
+
+namespace welreLix
+{
+    internal class DesignConcreteWallComboForces : EditableTable
+    {
+        public DesignConcreteWallComboForces(cSapModel sapModel) : base(sapModel, alz.tdd(194295)) { }
+    }
+}

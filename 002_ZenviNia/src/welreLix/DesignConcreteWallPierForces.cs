@@ -1,0 +1,9 @@
+using CSiAPIv1;
+
+namespace welreLix
+{
+    internal class DesignConcreteWallPierForces : EditableTable
+    {
+        public DesignConcreteWallPierForces(cSapModel sapModel) : base(sapModel, alz.tdd(194283)) { }
+    }
+}

@@ -1,0 +1,135 @@
+using CSiAPIv1;
+using Rhino.Geometry;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace welreLix
+{
+    internal class DisplayTable : ln
+    {
+        internal string CaseName;
+        internal string GroupName = "";
+        public DisplayTable(DisplayTable other) : base(other)
+        {
+            GroupName = other.GroupName;
+            CaseName = other.CaseName;
+        }
+        public DisplayTable(cSapModel sapModel, string tableKey) : base(sapModel, tableKey, tableKey)
+        {
+            GroupName = "";
+        }
+        public DisplayTable(cSapModel sapModel, string tableKey, string groupName) : base(sapModel, tableKey, groupName)
+        {
+            GroupName = "";
+        }
+        /// <summary>
+        /// Reads one case. The flag chooses whether the name goes into the combination list (true)
+        /// or the case list (false).
+        /// </summary>
+        public void ReadCase(string name, bool bLoadPattern)
+        {
+            ReadCases(new List<string>(), new List<string> { name }, new List<bool> { bLoadPattern }, false);
+        }
+
+        /// <summary>
+        /// isCS must be the same length as rgCS. Names flagged true are sent as load combinations
+        /// and the rest as load cases. No load patterns are selected. With resetPatterns set, rows
+        /// whose first column names a linear static or modal case are dropped.
+        /// </summary>
+        public void ReadCases(List<string> rgPatternStrings, List<string> rgCS, List<bool> isCS, bool resetPatterns)
+        {
+            string[] Load = new string[0], FieldsKeysIncluded = new string[0];
+            string[] TableData = new string[0];
+            int ret = 0;
+            if (rgCS.Count > 0)
+                CaseName = rgCS[0];
+
+            List<string> loadpatterns = new List<string>();
+            List<string> loadCases = new List<string>();
+            int nPatterns;
+            List<lq> records;
+            for (int i = 0; i < rgCS.Count; i++)
+            {
+                if (isCS[i])
+                    loadCases.Add(rgCS[i]);
+                else
+                    loadpatterns.Add(rgCS[i]);
+            }
+            if (loadpatterns.Count > 0 || loadCases.Count > 0)
+            {
+                // A one-item array holding an empty string is what gets passed here to clear the
+                // selection for a category with nothing chosen.
+                string[] PatternName = new string[] { "" };
+                ret = gjw.DatabaseTables.SetLoadPatternsSelectedForDisplay(ref PatternName);
+                string[] CaseName = loadpatterns.Count > 0 ? loadpatterns.ToArray() : new string[] { "" };
+                ret = gjw.DatabaseTables.SetLoadCasesSelectedForDisplay(ref CaseName);
+                string[] ComboName = loadCases.Count > 0 ? loadCases.ToArray() : new string[] { "" };
+                ret = gjw.DatabaseTables.SetLoadCombinationsSelectedForDisplay(ref ComboName);
+            }
+
+            int NumberRecords = 0;
+            ret = gjw.DatabaseTables.GetTableForDisplayArray(gju, ref Load, GroupName, ref gjv, ref FieldsKeysIncluded, ref NumberRecords, ref TableData);
+
+            gkb();
+
+            nPatterns = FieldsKeysIncluded.Length;
+            records = new List<lq>();
+            for (int i = 0; i < nPatterns; i++)
+            {
+                string k = FieldsKeysIncluded[i];
+                if (string.IsNullOrEmpty(k))
+                    records.Add(null);
+                else
+                {
+                    // Matches each returned column to a known field without regard to case.
+                    // Columns with no match stay null, and their values are skipped.
+                    lq ro = gjx.Where(o => string.Compare(o.gkl, k, true) == 0).FirstOrDefault();
+                    records.Add(ro);
+                }
+            }
+
+            if (ret == 0)
+            {
+                for (int i = 0; i < NumberRecords; i++)
+                {
+                    bool skipCaseRecord = false;
+                    lp rw = new lp(this);
+                    int rowIndex = i * nPatterns;
+                    for (int j = 0; j < nPatterns; j++)
+                    {
+                        int index = rowIndex + j;
+                        // Only the first column is tested, so the case type must be the first
+                        // field of the table for the filter to work.
+                        if (resetPatterns && j == 0)
+                        {
+                            skipCaseRecord = skipCase(TableData[index]);
+                            if (skipCaseRecord)
+                                break;
+                        }
+                        lq ro = records[j];
+                        if (ro != null)
+                        {
+                            string value = TableData[index];
+                            rw[ro.gkl] = value;
+                        }
+                    }
+                    if(!skipCaseRecord)
+                        gjy.Add(rw);
+                }
+            }
+        }
+
+        /// <summary>
+        /// True for the LinStatic and LinModal case types, compared without regard to case.
+        /// </summary>
+        bool skipCase(string val)
+        {
+            bool ret = false;
+            if (string.Compare(val, "LinStatic", true) == 0)
+                ret = true;
+            else if (string.Compare(val, "LinModal", true) == 0)
+                ret = true;
+            return ret;
+        }
+    }
+}

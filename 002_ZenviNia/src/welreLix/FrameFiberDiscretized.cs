@@ -1,0 +1,41 @@
+using CSiAPIv1;
+using ZenviNia;
+using ZenviNia.Structure.SAP;
+using System.Collections.Generic;
+
+namespace welreLix
+{
+    internal class FrameFiberDiscretized : EditableTable
+    {
+        public FrameFiberDiscretized(cSapModel sapModel) : base(sapModel, alz.tdd(194375)) { }
+
+        /// <summary>
+        /// Writes one row per fiber and numbers the fibers from 1 within each definition.
+        /// Definitions without fiber data add no rows. Both coordinates are scaled by lengthFactor,
+        /// but the area is written unscaled. The material is set only when one is given.
+        /// </summary>
+        public void AddFibers(List<SAPHingeDefinitionFiber> hds, double lengthFactor)
+        {
+            EnsureRead(true);
+            foreach (SAPHingeDefinitionFiber hd in hds)
+            {
+                if (hd.HingeData.Count != 0)
+                {
+                    int idx = 1;
+                    foreach (SAPFiberHingeData data in hd.HingeData)
+                    {
+                        lp record = AddRecord();
+                        record[alz.tdd(194362)] = hd.Name;
+                        record[alz.tdd(194356)] = idx.ToString();
+                        idx++;
+                        record[alz.tdd(194328)] = data.Area.ToString(valleBex.niDOT);
+                        record[alz.tdd(194327)] = (data.Coord3 * lengthFactor).ToString(valleBex.niDOT);
+                        record[alz.tdd(192739)] = (data.Coord2 * lengthFactor).ToString(valleBex.niDOT);
+                        if (!string.IsNullOrEmpty(data.Material))
+                            record[alz.tdd(192723)] = data.Material;
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using CSiAPIv1;
+
+namespace welreLix
+{
+    internal class ShellSectionComposite : EditableTable
+    {
+        public ShellSectionComposite(cSapModel sapModel) : base(sapModel, alz.tdd(193987)) { }
+    }
+}
