@@ -15,6 +15,7 @@ using Eto.Drawing;
 
 using ZenviNia.Structure;
 using ZenviNia.SolviFen;
+using Licensing;
 
 namespace ZenviNia
 {
@@ -38,10 +39,10 @@ namespace ZenviNia
 				// With no plug-in passed in, the plug-in is looked up by name. If the lookup
 				// result is not a PlugIn, mPlugin stays null and the settings methods fall back to
 				// defaults.
-				object plug = Rhino.RhinoApp.GetPlugInObject(ae.aon);
+				object plug = Rhino.RhinoApp.GetPlugInObject(LicenseSettings.pluginId);
 				this.mPlugin = plug as Rhino.PlugIns.PlugIn;
 			}
-            new hf();
+            new LicenseValidator();
         }
         /// <summary>
         /// Any exception during start-up is returned as ErrorShowDialog with its message, rather
@@ -60,7 +61,7 @@ namespace ZenviNia
                 Boolean doneInit = doEventWatcherInit();
                 readProductRegistry();
                 DateTime today = DateTime.Today;
-                string stored = he.cou(ab.amy.amz.binary);
+                string stored = ggEncryption.decrypt(ab.amy.amz.binary);
                 // The decoded value is read as yyyyMMdd, for example "20240315" gives year 2024,
                 // month 3, day 15. A shorter or non-numeric value throws here and fails the load.
                 DateTime storedDate = new DateTime(int.Parse(stored.Substring(0, 4)), int.Parse(stored.Substring(4, 2)), int.Parse(stored.Substring(6)));
@@ -69,7 +70,7 @@ namespace ZenviNia
                 {
                     // Writes back in the same yyyyMMdd form, padding month and day to two digits.
                     string newValue = today.Year.ToString("D4") + today.Month.ToString("D2") + today.Day.ToString("D2");
-                    ab.amy.amz.binary = he.cot(newValue);
+                    ab.amy.amz.binary = ggEncryption.encrypt(newValue);
                 }
                 return Rhino.PlugIns.LoadReturnCode.Success;
             }
@@ -176,7 +177,7 @@ namespace ZenviNia
         /// </summary>
         public bool ConvertToIFC()
         {
-	        if (hf.coy.cqg() != hf.VALIDATE.AAC && hf.coy.cqh() != hf.VALIDATE.AAC)
+	        if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.AAC && LicenseValidator.Current.ValidateAnalysisQuiet() != LicenseValidator.VALIDATE.AAC)
 		        return false;
 	        valleBex.printMessage("Reading from Grasshopper model");
 	        StructureAnalysisModel GMmodel = new StructureAnalysisModel();
@@ -205,7 +206,7 @@ namespace ZenviNia
         /// </summary>
         public bool convertFromIFC()
         {
-	        if (hf.coy.cqg() != hf.VALIDATE.AAC && hf.coy.cqh() != hf.VALIDATE.AAC)
+	        if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.AAC && LicenseValidator.Current.ValidateAnalysisQuiet() != LicenseValidator.VALIDATE.AAC)
 		        return false;
 	        string errmsg = "Reading from Grasshopper model";
 	        valleBex.printMessage(errmsg);
@@ -316,7 +317,7 @@ namespace ZenviNia
         /// </summary>
         public int updateLicense()
         {
-	        bool success = hf.coy.crb();
+	        bool success = LicenseValidator.Current.UpdateLicense();
 	        if(!success)
 		        return 3;
             return 0;
@@ -354,7 +355,7 @@ namespace ZenviNia
 
         public Rhino.Commands.Result requestLicense()
         {
-	        hf.cqe();
+	        LicenseValidator.RequestLicense();
             return Rhino.Commands.Result.Success;
         }
 
