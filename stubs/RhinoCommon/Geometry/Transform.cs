@@ -1,0 +1,183 @@
+// Stands in for the CAD host's geometry library: Transform (4x4 affine/projective matrix).
+using System;
+
+namespace Rhino.Geometry
+{
+    public struct Transform : IEquatable<Transform>
+    {
+        public double M00, M01, M02, M03;
+        public double M10, M11, M12, M13;
+        public double M20, M21, M22, M23;
+        public double M30, M31, M32, M33;
+
+        public Transform(double diagonalValue) : this()
+        {
+            M00 = M11 = M22 = diagonalValue;
+            M33 = 1.0;
+        }
+
+        internal double this[int row, int column]
+        {
+            get
+            {
+                switch (row * 4 + column)
+                {
+                    case 0: return M00; case 1: return M01; case 2: return M02; case 3: return M03;
+                    case 4: return M10; case 5: return M11; case 6: return M12; case 7: return M13;
+                    case 8: return M20; case 9: return M21; case 10: return M22; case 11: return M23;
+                    case 12: return M30; case 13: return M31; case 14: return M32; case 15: return M33;
+                    default: throw new IndexOutOfRangeException();
+                }
+            }
+            set
+            {
+                switch (row * 4 + column)
+                {
+                    case 0: M00 = value; break; case 1: M01 = value; break; case 2: M02 = value; break; case 3: M03 = value; break;
+                    case 4: M10 = value; break; case 5: M11 = value; break; case 6: M12 = value; break; case 7: M13 = value; break;
+                    case 8: M20 = value; break; case 9: M21 = value; break; case 10: M22 = value; break; case 11: M23 = value; break;
+                    case 12: M30 = value; break; case 13: M31 = value; break; case 14: M32 = value; break; case 15: M33 = value; break;
+                    default: throw new IndexOutOfRangeException();
+                }
+            }
+        }
+
+        public static Transform Identity { get { return new Transform(1.0); } }
+
+        public static Transform Unset
+        {
+            get
+            {
+                Transform t = new Transform();
+                for (int i = 0; i < 16; i++) t[i / 4, i % 4] = RhinoMath.UnsetValue;
+                return t;
+            }
+        }
+
+        public bool IsValid
+        {
+            get
+            {
+                for (int i = 0; i < 16; i++) if (!RhinoMath.IsValidDouble(this[i / 4, i % 4])) return false;
+                return true;
+            }
+        }
+
+        public bool IsIdentity { get { return Equals(Identity); } }
+
+        public static Transform Translation(Vector3d motion) { return Translation(motion.X, motion.Y, motion.Z); }
+        public static Transform Translation(double dx, double dy, double dz)
+        {
+            Transform t = Identity;
+            t.M03 = dx; t.M13 = dy; t.M23 = dz;
+            return t;
+        }
+
+        public static Transform Scale(Point3d anchor, double scaleFactor)
+        {
+            return Scale(new Plane(anchor, Vector3d.XAxis, Vector3d.YAxis), scaleFactor, scaleFactor, scaleFactor);
+        }
+
+        public static Transform Scale(Plane plane, double xScaleFactor, double yScaleFactor, double zScaleFactor)
+        {
+            Transform s = Identity;
+            s.M00 = xScaleFactor; s.M11 = yScaleFactor; s.M22 = zScaleFactor;
+            return ChangeBasis(Plane.WorldXY, plane) * s * ChangeBasis(plane, Plane.WorldXY);
+        }
+
+        /// <summary>Rotation about the axis through the centre, right-handed.</summary>
+        public static Transform Rotation(double angleRadians, Vector3d rotationAxis, Point3d rotationCenter)
+        {
+            Vector3d k = rotationAxis;
+            if (!k.Unitize()) return Identity;
+            double c = Math.Cos(angleRadians), s = Math.Sin(angleRadians), t = 1 - c;
+            Transform r = Identity;
+            r.M00 = c + k.X * k.X * t; r.M01 = k.X * k.Y * t - k.Z * s; r.M02 = k.X * k.Z * t + k.Y * s;
+            r.M10 = k.Y * k.X * t + k.Z * s; r.M11 = c + k.Y * k.Y * t; r.M12 = k.Y * k.Z * t - k.X * s;
+            r.M20 = k.Z * k.X * t - k.Y * s; r.M21 = k.Z * k.Y * t + k.X * s; r.M22 = c + k.Z * k.Z * t;
+            Vector3d o = new Vector3d(rotationCenter);
+            return Translation(o) * r * Translation(-o);
+        }
+
+        public static Transform Mirror(Plane mirrorPlane) { return Mirror(mirrorPlane.Origin, mirrorPlane.Normal); }
+        public static Transform Mirror(Point3d pointOnMirrorPlane, Vector3d normalToMirrorPlane)
+        {
+            Vector3d n = normalToMirrorPlane;
+            n.Unitize();
+            return Translation(new Vector3d(pointOnMirrorPlane)) * Householder(n, 2.0) * Translation(-new Vector3d(pointOnMirrorPlane));
+        }
+
+        public static Transform PlanarProjection(Plane plane)
+        {
+            Vector3d o = new Vector3d(plane.Origin);
+            return Translation(o) * Householder(plane.Normal, 1.0) * Translation(-o);
+        }
+
+        // I - f * n n^T
+        static Transform Householder(Vector3d n, double f)
+        {
+            Transform h = Identity;
+            h.M00 -= f * n.X * n.X; h.M01 -= f * n.X * n.Y; h.M02 -= f * n.X * n.Z;
+            h.M10 -= f * n.Y * n.X; h.M11 -= f * n.Y * n.Y; h.M12 -= f * n.Y * n.Z;
+            h.M20 -= f * n.Z * n.X; h.M21 -= f * n.Z * n.Y; h.M22 -= f * n.Z * n.Z;
+            return h;
+        }
+
+        /// <summary>Maps coordinates given in plane1 to coordinates in plane0.</summary>
+        public static Transform ChangeBasis(Plane plane0, Plane plane1)
+        {
+            // world point from plane1 coordinates
+            Transform from1 = Identity;
+            from1.M00 = plane1.XAxis.X; from1.M01 = plane1.YAxis.X; from1.M02 = plane1.ZAxis.X; from1.M03 = plane1.Origin.X;
+            from1.M10 = plane1.XAxis.Y; from1.M11 = plane1.YAxis.Y; from1.M12 = plane1.ZAxis.Y; from1.M13 = plane1.Origin.Y;
+            from1.M20 = plane1.XAxis.Z; from1.M21 = plane1.YAxis.Z; from1.M22 = plane1.ZAxis.Z; from1.M23 = plane1.Origin.Z;
+            // plane0 coordinates from a world point (the axes are orthonormal)
+            Vector3d o = new Vector3d(plane0.Origin);
+            Transform to0 = Identity;
+            to0.M00 = plane0.XAxis.X; to0.M01 = plane0.XAxis.Y; to0.M02 = plane0.XAxis.Z; to0.M03 = -(plane0.XAxis * o);
+            to0.M10 = plane0.YAxis.X; to0.M11 = plane0.YAxis.Y; to0.M12 = plane0.YAxis.Z; to0.M13 = -(plane0.YAxis * o);
+            to0.M20 = plane0.ZAxis.X; to0.M21 = plane0.ZAxis.Y; to0.M22 = plane0.ZAxis.Z; to0.M23 = -(plane0.ZAxis * o);
+            return to0 * from1;
+        }
+
+        public static Transform operator *(Transform a, Transform b)
+        {
+            Transform r = new Transform();
+            for (int i = 0; i < 4; i++)
+                for (int j = 0; j < 4; j++)
+                {
+                    double s = 0;
+                    for (int k = 0; k < 4; k++) s += a[i, k] * b[k, j];
+                    r[i, j] = s;
+                }
+            return r;
+        }
+
+        public static Point3d operator *(Transform m, Point3d p)
+        {
+            double x = m.M00 * p.X + m.M01 * p.Y + m.M02 * p.Z + m.M03;
+            double y = m.M10 * p.X + m.M11 * p.Y + m.M12 * p.Z + m.M13;
+            double z = m.M20 * p.X + m.M21 * p.Y + m.M22 * p.Z + m.M23;
+            double w = m.M30 * p.X + m.M31 * p.Y + m.M32 * p.Z + m.M33;
+            if (w != 0 && w != 1) { x /= w; y /= w; z /= w; }
+            return new Point3d(x, y, z);
+        }
+
+        public static Vector3d operator *(Transform m, Vector3d v)
+        {
+            return new Vector3d(m.M00 * v.X + m.M01 * v.Y + m.M02 * v.Z,
+                                m.M10 * v.X + m.M11 * v.Y + m.M12 * v.Z,
+                                m.M20 * v.X + m.M21 * v.Y + m.M22 * v.Z);
+        }
+
+        public bool Equals(Transform other)
+        {
+            for (int i = 0; i < 16; i++) if (this[i / 4, i % 4] != other[i / 4, i % 4]) return false;
+            return true;
+        }
+        public override bool Equals(object obj) { return obj is Transform && Equals((Transform)obj); }
+        public override int GetHashCode() { int h = 0; for (int i = 0; i < 16; i++) h = h * 31 + this[i / 4, i % 4].GetHashCode(); return h; }
+        public static bool operator ==(Transform a, Transform b) { return a.Equals(b); }
+        public static bool operator !=(Transform a, Transform b) { return !a.Equals(b); }
+    }
+}
