@@ -37,13 +37,13 @@ internal class GetCurvesWithOptions : GetObject
         optionInteger6 = new OptionInteger(1);
         base.SetCommandPrompt(prompt);
         base.GeometryFilter = ObjectType.Curve;
-        optionDouble1Index = base.AddOptionDouble(alz.tdd(185172), ref optionDouble1);
-        optionDouble2Index = base.AddOptionDouble(alz.tdd(185121), ref optionDouble2);
-        optionDouble3Index = base.AddOptionDouble(alz.tdd(185136), ref optionDouble3);
-        optionInteger1Index = base.AddOptionInteger(alz.tdd(185103), ref optionInteger1);
-        optionInteger2Index = base.AddOptionInteger(alz.tdd(185113), ref optionInteger2);
-        optionInteger3Index = base.AddOptionInteger(alz.tdd(185107), ref optionInteger3);
+        optionDouble1Index = base.AddOptionDouble(StringResources.Get(185172), ref optionDouble1);
+        optionDouble2Index = base.AddOptionDouble(StringResources.Get(185121), ref optionDouble2);
+        optionDouble3Index = base.AddOptionDouble(StringResources.Get(185136), ref optionDouble3);
+        optionInteger1Index = base.AddOptionInteger(StringResources.Get(185103), ref optionInteger1);
+        optionInteger2Index = base.AddOptionInteger(StringResources.Get(185113), ref optionInteger2);
+        optionInteger3Index = base.AddOptionInteger(StringResources.Get(185107), ref optionInteger3);
         // optionInteger4 is never assigned, so it is passed here as null.
-        optionInteger4Index = base.AddOptionInteger(alz.tdd(191717), ref optionInteger4);
+        optionInteger4Index = base.AddOptionInteger(StringResources.Get(191717), ref optionInteger4);
     }
 }

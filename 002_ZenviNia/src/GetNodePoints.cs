@@ -36,10 +36,10 @@ internal class GetNodePoints : GetObject
         OptionDouble optionDouble = new OptionDouble(nodeTolerance);
         toleranceOption = optionDouble;
         base.GeometryFilter = ObjectType.Point;
-        toleranceIndex = base.AddOptionDouble(alz.tdd(191625), ref optionDouble, alz.tdd(191623));
-        propertyIndex = base.AddOptionInteger(alz.tdd(191606), ref propertyOption, alz.tdd(191558));
-        groupIndex = base.AddOptionInteger(alz.tdd(191545), ref groupOption, alz.tdd(191542));
-        numberIndex = base.AddOptionInteger(alz.tdd(191518), ref numberOption, alz.tdd(191977));
+        toleranceIndex = base.AddOptionDouble(StringResources.Get(191625), ref optionDouble, StringResources.Get(191623));
+        propertyIndex = base.AddOptionInteger(StringResources.Get(191606), ref propertyOption, StringResources.Get(191558));
+        groupIndex = base.AddOptionInteger(StringResources.Get(191545), ref groupOption, StringResources.Get(191542));
+        numberIndex = base.AddOptionInteger(StringResources.Get(191518), ref numberOption, StringResources.Get(191977));
     }
     /// <summary>
     /// Call after the getter reports an option result; copies the changed option into its field

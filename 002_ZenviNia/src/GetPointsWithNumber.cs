@@ -17,8 +17,8 @@ internal class GetPointsWithNumber : GetObject
     internal GetPointsWithNumber(int number)
     {
         numberOption = new OptionInteger(number);
-        base.SetCommandPrompt(alz.tdd(191729));
+        base.SetCommandPrompt(StringResources.Get(191729));
         base.GeometryFilter = ObjectType.Point;
-        base.AddOptionInteger(alz.tdd(191650), ref numberOption);
+        base.AddOptionInteger(StringResources.Get(191650), ref numberOption);
     }
 }

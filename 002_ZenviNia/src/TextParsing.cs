@@ -26,7 +26,7 @@ internal static class TextParsing
     internal static char lineFeed = (char)10;  //Line feed
     internal static char newLine = '\n';
     internal static char continuationChar = '_';
-    internal static char[] lineSeparators = alz.tdd(191766).ToCharArray();
+    internal static char[] lineSeparators = StringResources.Get(191766).ToCharArray();
     /// <summary>
     /// Returns the text before the first marker and sets number from the text between the two
     /// markers, or from the rest of the line when the closing marker is absent. Number falls back
@@ -34,10 +34,10 @@ internal static class TextParsing
     /// </summary>
     internal static string SplitTrailingNumber(string text, ref int number)
     {
-        int num = text.IndexOf(alz.tdd(191939));
+        int num = text.IndexOf(StringResources.Get(191939));
         if (num >= 0)
         {
-            int num2 = text.IndexOf(alz.tdd(191941));
+            int num2 = text.IndexOf(StringResources.Get(191941));
             string value = "";
             if (num2 < 0)
             {
@@ -56,7 +56,7 @@ internal static class TextParsing
             return text.Substring(0, num);
         }
         number = 1;
-        num = text.IndexOf(alz.tdd(191941));
+        num = text.IndexOf(StringResources.Get(191941));
         if (num < 0)
         {
             return text;
@@ -65,10 +65,10 @@ internal static class TextParsing
     }
     internal static string TrimAtMarker(string text)
     {
-        int num = text.IndexOf(alz.tdd(191943));
+        int num = text.IndexOf(StringResources.Get(191943));
         if (num < 0)
         {
-            num = text.IndexOf(alz.tdd(191961));
+            num = text.IndexOf(StringResources.Get(191961));
             if (num < 0)
             {
                 return text;
@@ -91,7 +91,7 @@ internal static class TextParsing
         string text = words[0];
         for (int i = 1; i < words.Count; i++)
         {
-            text = text + alz.tdd(191954) + words[i];
+            text = text + StringResources.Get(191954) + words[i];
         }
         return text;
     }
@@ -101,7 +101,7 @@ internal static class TextParsing
     /// </summary>
     internal static Vector3d ParseVector(string text)
     {
-        string[] array = text.Split(alz.tdd(191956).ToCharArray());
+        string[] array = text.Split(StringResources.Get(191956).ToCharArray());
         if (array.GetUpperBound(0) == 2)
         {
             if (double.TryParse(array[0], NumberStyles.Any, valleBex.ni, out double result))
@@ -168,7 +168,7 @@ internal static class TextParsing
                 if (flag2)
                 {
                     flag2 = false;
-                    text = text + alz.tdd(191918) + c.ToString();
+                    text = text + StringResources.Get(191918) + c.ToString();
                     continue;
                 }
                 text += c.ToString();
@@ -180,7 +180,7 @@ internal static class TextParsing
                 if (flag)
                 {
                     flag = false;
-                    text = text + alz.tdd(191918) + c.ToString();
+                    text = text + StringResources.Get(191918) + c.ToString();
                     continue;
                 }
                 text += c.ToString();
@@ -225,7 +225,7 @@ internal static class TextParsing
     {
         string text = "";
         List<string> list = new List<string>();
-        line = line.Replace(alz.tdd(191928), "");
+        line = line.Replace(StringResources.Get(191928), "");
         int length = line.Length;
         int i;
         for (i = 0; i < length && char.IsWhiteSpace(line[i]); i++)
@@ -279,7 +279,7 @@ internal static class TextParsing
     {
         string text = "";
         List<string> result = new List<string>();
-        line = line.Replace(alz.tdd(191922), "");
+        line = line.Replace(StringResources.Get(191922), "");
         int length = line.Length;
         int i;
         for (i = 0; i < length && char.IsWhiteSpace(line[i]); i++)
@@ -289,7 +289,7 @@ internal static class TextParsing
         {
             if (line[i] == '"')
             {
-                text = alz.tdd(191924);
+                text = StringResources.Get(191924);
                 while (i < line.Length && line[i] != '"')
                 {
                     text += line[i++].ToString();
@@ -328,11 +328,11 @@ internal static class TextParsing
         string text = value;
         // The end test uses the original value, so for a one-character quote the text is already
         // empty and Substring(0, -1) throws.
-        if (value.StartsWith(alz.tdd(191886)))
+        if (value.StartsWith(StringResources.Get(191886)))
         {
             text = value.Substring(1);
         }
-        if (value.EndsWith(alz.tdd(191886)))
+        if (value.EndsWith(StringResources.Get(191886)))
         {
             text = text.Substring(0, text.Length - 1);
         }
@@ -348,7 +348,7 @@ internal static class TextParsing
     /// </summary>
     internal static bool IsSkipLine(string line)
     {
-        if (line.StartsWith(alz.tdd(191876), StringComparison.CurrentCultureIgnoreCase))
+        if (line.StartsWith(StringResources.Get(191876), StringComparison.CurrentCultureIgnoreCase))
         {
             return true;
         }
@@ -388,7 +388,7 @@ internal static class TextParsing
         {
             return null;
         }
-        StreamReader streamReader = new StreamReader(path, Encoding.GetEncoding(alz.tdd(191859)));
+        StreamReader streamReader = new StreamReader(path, Encoding.GetEncoding(StringResources.Get(191859)));
         string content = streamReader.ReadToEnd();
         streamReader.Close();
         return TextParsing.SplitLines(content);
@@ -421,7 +421,7 @@ internal static class TextParsing
     }
     internal static List<string> SplitLines(string content)
     {
-        string[] array = content.Replace(alz.tdd(191808), string.Empty).Split(TextParsing.lineSeparators);
+        string[] array = content.Replace(StringResources.Get(191808), string.Empty).Split(TextParsing.lineSeparators);
         return JoinContinuedLines(array);
     }
     /// <summary>
@@ -461,7 +461,7 @@ internal static class TextParsing
     }
     internal static string TextAfterMarker(string text)
     {
-        int num = text.IndexOf(alz.tdd(191810));
+        int num = text.IndexOf(StringResources.Get(191810));
         int num2;
         if (num < 0)
         {
@@ -532,7 +532,7 @@ internal static class TextParsing
             }
             if (string.Compare(str, key, true) != 0)
             {
-                text = text + alz.tdd(191812) + str + alz.tdd(191814) + text3 + alz.tdd(191832);
+                text = text + StringResources.Get(191812) + str + StringResources.Get(191814) + text3 + StringResources.Get(191832);
             }
         }
         return text;
@@ -560,7 +560,7 @@ internal static class TextParsing
             {
                 text3 += c.ToString();
             }
-            text = text + alz.tdd(191834) + text3 + alz.tdd(191836);
+            text = text + StringResources.Get(191834) + text3 + StringResources.Get(191836);
             while (i < length && '}' != (c = tags[i++]))
             {
                 text2 += c.ToString();
@@ -568,16 +568,16 @@ internal static class TextParsing
             if (string.Compare(text3, key, true) == 0)
             {
                 flag = true;
-                text = text + value + alz.tdd(191838);
+                text = text + value + StringResources.Get(191838);
             }
             else
             {
-                text = text + text2 + alz.tdd(191838);
+                text = text + text2 + StringResources.Get(191838);
             }
         }
         if (!flag)
         {
-            text = text + alz.tdd(191834) + key + alz.tdd(191836) + value + alz.tdd(191838);
+            text = text + StringResources.Get(191834) + key + StringResources.Get(191836) + value + StringResources.Get(191838);
         }
         return text;
     }
@@ -594,7 +594,7 @@ internal static class TextParsing
         int num4 = points.Length;
         int num5 = 100;
         Tuple<double, double, double>[] array = new Tuple<double, double, double>[num5];
-        if (points == alz.tdd(191785))
+        if (points == StringResources.Get(191785))
         {
             // The sentinel input returns the 100-slot buffer itself, every slot null, rather than
             // an empty array.
@@ -678,7 +678,7 @@ internal static class TextParsing
         int num3 = points.Length;
         int num4 = 100;
         Tuple<double, double>[] array = new Tuple<double, double>[num4];
-        if (points == alz.tdd(191762))
+        if (points == StringResources.Get(191762))
         {
             return array;
         }
@@ -743,7 +743,7 @@ internal static class TextParsing
     internal static List<Tuple<double, double, double>> ParsePointList(string points)
     {
         List<Tuple<double, double, double>> result = new List<Tuple<double, double, double>>();
-        if (points == alz.tdd(191764))
+        if (points == StringResources.Get(191764))
         {
             return result;
         }

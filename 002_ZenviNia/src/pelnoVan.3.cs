@@ -18,7 +18,7 @@ namespace ZenviNia  {
             int id = aox.dpr.drm.dgc(loid);
             // A null or empty name falls back to the text from tdd followed by the id, so id 7
             // gives that text plus "7".
-            ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? alz.tdd(54760) + id.ToString() : name, col, axis, ZenviNia.Structure.Props.StructPropSpring.TYPE.LOCKUP, posLockUP, negLockUp, stiffness, damping);
+            ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(54760) + id.ToString() : name, col, axis, ZenviNia.Structure.Props.StructPropSpring.TYPE.LOCKUP, posLockUP, negLockUp, stiffness, damping);
             aox.dpr.drm.Add(prop);
             return prop;
         }
@@ -30,7 +30,7 @@ namespace ZenviNia  {
             apd();
             int id = aox.dpr.drm.dgc(loid);
             ZenviNia.Structure.Props.StructPropSpring.TYPE tempVar = (type == ZenviNia.Structure.Props.StructPropSpring.AXIALTYPE.AXIAL ? ZenviNia.Structure.Props.StructPropSpring.TYPE.TENSION : (type == ZenviNia.Structure.Props.StructPropSpring.AXIALTYPE.COMPRESSION ? ZenviNia.Structure.Props.StructPropSpring.TYPE.COMPRESS : ZenviNia.Structure.Props.StructPropSpring.TYPE.SHEAR));
-            ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? alz.tdd(54757) + id.ToString() : name, col, axis, tempVar, stiffness, damping);
+            ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(54757) + id.ToString() : name, col, axis, tempVar, stiffness, damping);
             aox.dpr.drm.Add(prop);
             return prop;
         }
@@ -42,7 +42,7 @@ namespace ZenviNia  {
         public static ZenviNia.Structure.StructObj allocateSpringProp(int loid, string name, System.Drawing.Color col, int axis, bool translational, double x, double y, double z, double damping) {
             apd();
             int id = aox.dpr.drm.dgc(loid);
-            ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? alz.tdd(55099) + id.ToString() : name, col, axis, translational, 0, x, 0, y, 0, z, damping);
+            ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(55099) + id.ToString() : name, col, axis, translational, 0, x, 0, y, 0, z, damping);
             aox.dpr.drm.Add(prop);
             return prop;
         }
@@ -53,7 +53,7 @@ namespace ZenviNia  {
         public static ZenviNia.Structure.StructObj allocateSpringPropGeneral(int loid, string name, System.Drawing.Color col, int axis, double x, double y, double z, double xx, double yy, double zz, double damping) {
             apd();
             int id = aox.dpr.drm.dgc(loid);
-            ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? alz.tdd(55043) + id.ToString() : name, col, axis, ZenviNia.Structure.Props.StructPropSpring.TYPE.GENERAL, x, 0, y, 0, z, 0, xx, 0, yy, 0, zz, 0, damping);
+            ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(55043) + id.ToString() : name, col, axis, ZenviNia.Structure.Props.StructPropSpring.TYPE.GENERAL, x, 0, y, 0, z, 0, xx, 0, yy, 0, zz, 0, damping);
             aox.dpr.drm.Add(prop);
             return prop;
         }
@@ -82,7 +82,7 @@ namespace ZenviNia  {
                 aox.dpr.drm.dge(id, false);
             }
             catch (Exception ex) {
-                valleBex.printMessage(alz.tdd(53484) + id + alz.tdd(53440) + ex.Message + alz.tdd(53440) + ex.StackTrace);
+                valleBex.printMessage(StringResources.Get(53484) + id + StringResources.Get(53440) + ex.Message + StringResources.Get(53440) + ex.StackTrace);
             }
         }
         #endregion StructProps
@@ -110,7 +110,7 @@ namespace ZenviNia  {
                 aox.dpr.drq.dge(id, false);
             }
             catch (Exception ex) {
-                valleBex.printMessage(alz.tdd(53422) + id + alz.tdd(53392) + ex.Message + alz.tdd(53392) + ex.StackTrace);
+                valleBex.printMessage(StringResources.Get(53422) + id + StringResources.Get(53392) + ex.Message + StringResources.Get(53392) + ex.StackTrace);
             }
         }
         #endregion StructMaterial
@@ -156,7 +156,7 @@ namespace ZenviNia  {
                 aox.dpr.drb.dge(id, false);
             }
             catch (Exception ex) {
-                valleBex.printMessage(alz.tdd(53337) + id + alz.tdd(53248) + ex.Message + alz.tdd(53248) + ex.StackTrace);
+                valleBex.printMessage(StringResources.Get(53337) + id + StringResources.Get(53248) + ex.Message + StringResources.Get(53248) + ex.StackTrace);
             }
         }
         #endregion StructProp2d
@@ -193,7 +193,7 @@ namespace ZenviNia  {
                 aox.dpr.dtz(sah, true);
             }
             catch(Exception ex) {
-                valleBex.printMessage(alz.tdd(53266) + id + alz.tdd(53749) + ex.Message + alz.tdd(53749) + ex.StackTrace);
+                valleBex.printMessage(StringResources.Get(53266) + id + StringResources.Get(53749) + ex.Message + StringResources.Get(53749) + ex.StackTrace);
             }
 
         }
@@ -304,7 +304,7 @@ namespace ZenviNia  {
                 // apc runs only when aoy is set. The exception is thrown either way.
                 if (aoy)
                     apc();
-                throw new Exception(alz.tdd(53668) + ae.aou);
+                throw new Exception(StringResources.Get(53668) + ae.aou);
             }
             List<int> beamIdS = elems.mFrameIds;
             int id = 1;
@@ -426,7 +426,7 @@ namespace ZenviNia  {
             if (tempVar != VALIDATE.VALID) {
                 if (aoy)
                     apc();
-                throw new Exception(alz.tdd(53562) + ae.aou);
+                throw new Exception(StringResources.Get(53562) + ae.aou);
             }
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;
@@ -450,7 +450,7 @@ namespace ZenviNia  {
             if (tempVar != VALIDATE.VALID) {
                 if (aoy)
                     apc();
-                throw new Exception(alz.tdd(53979) + ae.aou);
+                throw new Exception(StringResources.Get(53979) + ae.aou);
             }
             ZenviNia.Structure.StructLoads.StructLoad temp = new la(lc.dwh, area.ID, load, gradient);
             temp.dwh = aox.dpr.drw.dgc(1);
@@ -467,7 +467,7 @@ namespace ZenviNia  {
             if (tempVar != VALIDATE.VALID) {
                 if (aoy)
                     apc();
-                throw new Exception(alz.tdd(53866) + ae.aou);
+                throw new Exception(StringResources.Get(53866) + ae.aou);
             }
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;

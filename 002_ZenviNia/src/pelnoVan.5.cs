@@ -27,6 +27,7 @@ using ZenviNia.Structure.Elements;
 using static ZenviNia.Structure.StructLoads.StructLoad;
 using ZenviNia.Structure.StructLoads;
 using ggRhinoExe;
+using Licensing;
 using static ZenviNia.Structure.Elements.StructElem;
 using static ZenviNia.Structure.Props.StructPropSec;
 
@@ -37,13 +38,13 @@ namespace ZenviNia
 #region Constraint
         public static StructConstraint allocateConstraintBody(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz)
         {
-            // Licence gate shared by the allocate helpers. When the check fails, apc() runs first
-            // if aoy is set, and then the call throws. No id is taken and nothing is added.
-            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            // Licence gate shared by the allocate helpers. When the check fails, genericLicenseCheck()
+            // runs first if bCheck is set, and then the call throws. No id is taken and nothing is added.
+            if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    apc();
-                throw new Exception(alz.tdd(61323) + ae.aou);
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(StringResources.Get(61323) + LicenseSettings.licenseOptionsString);
             }
 
             // The id is fetched before the object is built and is assigned before Add, so the
@@ -56,11 +57,11 @@ namespace ZenviNia
         }
         public static StructConstraint allocateConstraintEqual(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz)
         {
-            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    apc();
-                throw new Exception(alz.tdd(61302) + ae.aou);
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(StringResources.Get(61302) + LicenseSettings.licenseOptionsString);
             }
 
             int id = aox.dpr.dsr.dgc();
@@ -71,11 +72,11 @@ namespace ZenviNia
         }
         public static StructConstraint allocateConstraintLine(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz)
         {
-            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    apc();
-                throw new Exception(alz.tdd(61233) + ae.aou);
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(StringResources.Get(61233) + LicenseSettings.licenseOptionsString);
             }
 
             int id = aox.dpr.dsr.dgc();
@@ -86,11 +87,11 @@ namespace ZenviNia
         }
         public static StructConstraint allocateConstraintWeld(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz, double tolerance)
         {
-            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    apc();
-                throw new Exception(alz.tdd(59574) + ae.aou);
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(StringResources.Get(59574) + LicenseSettings.licenseOptionsString);
             }
 
             int id = aox.dpr.dsr.dgc();
@@ -103,11 +104,11 @@ namespace ZenviNia
 
         public static SAPConstraintDiaphragm allocateConstraint(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool semiRigid, bool replace)
         {
-            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    apc();
-                throw new Exception(alz.tdd(59466) + ae.aou);
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(StringResources.Get(59466) + LicenseSettings.licenseOptionsString);
             }
 
             int id = aox.dpr.dsr.dgc();
@@ -120,11 +121,11 @@ namespace ZenviNia
         }
         public static SAPConstraintPlate allocateConstraintPlate(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
         {
-            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    apc();
-                throw new Exception(alz.tdd(59407) + ae.aou);
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(StringResources.Get(59407) + LicenseSettings.licenseOptionsString);
             }
 
             int id = aox.dpr.dsr.dgc();
@@ -135,11 +136,11 @@ namespace ZenviNia
         }
         public static StructConstraint allocateConstraintBeam(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
         {
-            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    apc();
-                throw new Exception(alz.tdd(59855) + ae.aou);
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(StringResources.Get(59855) + LicenseSettings.licenseOptionsString);
             }
 
             int id = aox.dpr.dsr.dgc();
@@ -150,11 +151,11 @@ namespace ZenviNia
         }
         public static StructConstraint allocateConstraintRod(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
         {
-            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    apc();
-                throw new Exception(alz.tdd(59750) + ae.aou);
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(StringResources.Get(59750) + LicenseSettings.licenseOptionsString);
             }
 
             int id = aox.dpr.dsr.dgc();
@@ -167,7 +168,7 @@ namespace ZenviNia
 #region Section Cut
         public static SAPSectionCut allocateSectionCut(string name, string group, Polyline quadCut, Plane localaxis, Vector3d direction, SAPSectionCutType type)
         {
-            apd();
+            licenseLevelCheckDesign();
             SAPSectionCut place = new SAPSectionCut(0, name, group, quadCut, localaxis);
             place.gbv = type;
             // A non-positive id, or an id that already has an entry in dsm, is replaced with one
@@ -194,10 +195,10 @@ namespace ZenviNia
             nodes = new List<StructNode>(4);
             string message = "";
             // Unlike the constraint helpers, a failed check here returns null instead of throwing.
-            if (hf.coy.cqm(ref message) != hf.VALIDATE.VALID)
+            if (LicenseValidator.Current.Validate(ref message) != LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    apc();
+                if (bCheck)
+                    genericLicenseCheck();
                 return null;
             }
             int globalAxis = aox.dpr.drj.Last;
@@ -242,7 +243,7 @@ namespace ZenviNia
             // given name appended after a separator if there is one. The inner 'aox.czi ?' test is
             // always true on this branch.
             if (aox.czi)
-                place.dwj = (aox.czi ? alz.tdd(59648) : "") + place.dwh.ToString() + (string.IsNullOrEmpty(name) ? "" : alz.tdd(59654) + name);
+                place.dwj = (aox.czi ? StringResources.Get(59648) : "") + place.dwh.ToString() + (string.IsNullOrEmpty(name) ? "" : StringResources.Get(59654) + name);
             else if(string.IsNullOrEmpty(name))
                 place.dwj = place.dwh.ToString();
             else
@@ -254,7 +255,7 @@ namespace ZenviNia
                 if (exists == null)
                     place.dwj = name;
                 else if (exists != place)
-                    place.dwj = place.dwh.ToString() + alz.tdd(59654) + name;
+                    place.dwj = place.dwh.ToString() + StringResources.Get(59654) + name;
             }
             return place;
         }
@@ -270,7 +271,7 @@ namespace ZenviNia
 #region Grid
         public static SAPGridLine allocateGridLine(int loID, string name, int axisID, SAPGridLine.GRIDLINETYPE type, double cOrd, Curve curve)
         {
-            apd();
+            licenseLevelCheckDesign();
             // Any exception from id allocation, construction or Add is swallowed, and null is
             // returned. Callers must check for null.
             try
@@ -310,7 +311,7 @@ namespace ZenviNia
         }
         public static SAPGridAxis allocateGridAxis(int loID, string name, Plane plane, STRUCTAXISTYPE type, BuildingStory upstory, BuildingStory lowstory)
         {
-            apd();
+            licenseLevelCheckDesign();
             try
             {
                 // An invalid plane returns null before any id is requested.
@@ -343,7 +344,7 @@ namespace ZenviNia
         {
             // The licence level is stored before dam runs, so it is kept even if dam reports an
             // error. Errors are printed, not thrown.
-            apa = licenseLevel;
+            mCheckedLevel = licenseLevel;
             string errorMessage = "";
             aox.dam(licenseLevel, false, attachToInstance, ref errorMessage);
             if (!string.IsNullOrEmpty(errorMessage))
@@ -353,7 +354,7 @@ namespace ZenviNia
 #region Mass Source/Vehicle
         public static int allocateMassSource(SAPMassSource ms, bool isReference = false)
         {
-            apd();
+            licenseLevelCheckDesign();
             SAPMassSource place = ms;
             // Math.Max keeps the value passed to dgc at 1 or above when the incoming id is zero or
             // negative. The object passed in is changed in place and also stored, so the caller's
@@ -372,7 +373,7 @@ namespace ZenviNia
         }
         public static int allocateVehicle(SAPVehicle vehicle, bool isReference = false)
         {
-            apd();
+            licenseLevelCheckDesign();
             SAPVehicle place = vehicle;
             // This follows the same id rule as mass sources: the value passed to dgc is never
             // below 1, and the caller's vehicle is the stored object.
@@ -390,7 +391,7 @@ namespace ZenviNia
 #region JointPattern
         public static JointPattern allocateJointPattern(string jointPatternName)
         {
-            apd();
+            licenseLevelCheckDesign();
             JointPattern place = new JointPattern(aox.dpr.dsk.dgc(), jointPatternName);
             // Joint patterns made here are always marked EXTERNAL.
             place.Status = StructObj.STATUS.EXTERNAL;
@@ -405,7 +406,7 @@ namespace ZenviNia
 #region Patter By XYZ
         public static int allocateJointPatternByXYZ(JointPatternByXYZ jointPatternByXYZ)
         {
-            apd();
+            licenseLevelCheckDesign();
             JointPatternByXYZ place = jointPatternByXYZ;
             // Any id already on the pattern is ignored and a new one is taken from dgc(). The
             // pattern is always marked EXTERNAL.
@@ -423,7 +424,7 @@ namespace ZenviNia
 #region Load Area Uniform
         public static StructLoad allocateLoadAreaUniform(IStructFiniteElement area, StructLoadCase lc, AxisReference axisRef, bool projected, CARTAXIS axis, double val)
         {
-            apd();
+            licenseLevelCheckDesign();
             int id = aox.dpr.drw.dgc();
             StructLoad place = new SAPLoadAreaUniform(area.ID, lc.dwh, val, axisRef, projected, axis);
             place.dwh = id;
@@ -434,7 +435,7 @@ namespace ZenviNia
         }
         public static List<StructLoad> allocateLoadAreaUniform(StructLists.StructList elems, StructLoadCase lc, AxisReference axisRef, bool projected, CARTAXIS axis, double val)
         {
-            apd();
+            licenseLevelCheckDesign();
             List<StructLoad> ret = new List<StructLoad>();
             int id = aox.dpr.drw.dgc();
             // Each area gets its own load. The id is refreshed with dgc(id) after each Add, so the
@@ -453,11 +454,11 @@ namespace ZenviNia
 #region Load Area To Frame
         public static StructLoad allocateLoadAreaToFrame(IStructFiniteElement area, StructLoadCase lc, AxisReference axisRef, bool twoWay, bool projected, CARTAXIS axis, double val)
         {
-            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    apc();
-                throw new Exception(alz.tdd(60040) + ae.aou);
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(StringResources.Get(60040) + LicenseSettings.licenseOptionsString);
             }
 
             int id = aox.dpr.drw.dgc();
@@ -469,11 +470,11 @@ namespace ZenviNia
         }
         public static List<StructLoad> allocateLoadAreaToFrame(StructLists.StructList elems, StructLoadCase lc, AxisReference axisRef, bool twoWay, bool projected, CARTAXIS axis, double val)
         {
-            if (hf.coy.cqg() != hf.VALIDATE.VALID)
+            if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    apc();
-                throw new Exception(alz.tdd(59997) + ae.aou);
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(StringResources.Get(59997) + LicenseSettings.licenseOptionsString);
             }
 
             List<StructLoad> ret = new List<StructLoad>();
@@ -492,7 +493,7 @@ namespace ZenviNia
 #region Load Wind Pressure
         public static StructLoad allocateLoadWindPressure(IStructFiniteElement area, StructLoadCase lc, bool windward, double Cp)
         {
-            // These wind helpers do not run the licence check or apd() that the other load helpers
+            // These wind helpers do not run the licence check or licenseLevelCheckDesign() that the other load helpers
             // do.
             int id = aox.dpr.drw.dgc();
             StructLoad place = new SAPLoadWindPressure(area.ID, lc.dwh, Cp, windward);
@@ -519,13 +520,13 @@ namespace ZenviNia
 #region Response Function
         public static int allocateResponseFunction(ResponseSpectra rs)
         {
-            apd();
+            licenseLevelCheckDesign();
             ResponseSpectra place = rs;
             // The value passed to dgc is kept at 1 or above. A spectrum with no name gets a
             // default name: a fixed prefix followed by its id.
             place.dwh = aox.dpr.dru.dgc(Math.Max(rs.dwh, 1));
             if (String.IsNullOrEmpty(rs.Name))
-                rs.dwj = alz.tdd(59927) + rs.dwh.ToString();
+                rs.dwj = StringResources.Get(59927) + rs.dwh.ToString();
             aox.dpr.dru.Add(rs);
             return rs.dwh;
         }
@@ -540,9 +541,9 @@ namespace ZenviNia
 #region Section Designer
         public static SAPSectDesignerProp allocateSDSection(List<SAPSectDesignerShape> shapes, string name, StructMaterial material, int designtype, Parameters prms)
         {
-            apd();
+            licenseLevelCheckDesign();
             if (string.IsNullOrEmpty(name))
-                name = alz.tdd(60366);
+                name = StringResources.Get(60366);
             // Names are compared case-insensitively against every slot from 1 up to the last id in
             // use. A clash throws, and the message includes the clashing id and the name.
             int id = aox.dpr.dra.Last + 1;
@@ -550,7 +551,7 @@ namespace ZenviNia
             {
                 SAPSect p = aox.dpr.dra[i];
                 if (p != null && string.Compare(p.dwj, name, true) == 0)
-                    throw new Exception(alz.tdd(60333) + i.ToString() + alz.tdd(60291) + name);
+                    throw new Exception(StringResources.Get(60333) + i.ToString() + StringResources.Get(60291) + name);
             }
             // The id for the new section comes from dgp with the parameter value epi, not from the
             // 'Last + 1' used for the name scan.

@@ -193,7 +193,7 @@ namespace ZenviNia.Catalogue
         }
         private string SearchPattern()
         {
-            return FilePrefix + alz.tdd(172162) + FileSuffix;
+            return FilePrefix + StringResources.Get(172162) + FileSuffix;
         }
         internal virtual List<string> GetDirectoryFiles()
         {
@@ -212,7 +212,7 @@ namespace ZenviNia.Catalogue
             // Takes the last two dot-separated parts, the base name and the extension, so a name
             // with no dot makes ElementAt throw.
             string[] ss = resourceName.Split(new char[] { '.' });
-            return System.Linq.Enumerable.ElementAt<string>(ss, ss.Length - 2) + alz.tdd(172123) + System.Linq.Enumerable.Last<string>(ss);
+            return System.Linq.Enumerable.ElementAt<string>(ss, ss.Length - 2) + StringResources.Get(172123) + System.Linq.Enumerable.Last<string>(ss);
         }
         internal virtual T DeserializeCollection(string input)
         {
@@ -237,7 +237,7 @@ namespace ZenviNia.Catalogue
             }
             catch (Exception)
             {
-                valleBex.printMessage(alz.tdd(172125));
+                valleBex.printMessage(StringResources.Get(172125));
             }
             return ret;
         }
@@ -263,7 +263,7 @@ namespace ZenviNia.Catalogue
         {
             if (loadInformation.FindSources() == false)
             {
-                valleBex.printMessage(alz.tdd(172513) + loadInformation.LoadDirectory);
+                valleBex.printMessage(StringResources.Get(172513) + loadInformation.LoadDirectory);
                 return false;
             }
             foreach (U c in loadInformation.LoadCollections())

@@ -37,15 +37,15 @@ namespace ZenviNia.Ifc
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
             base.setJSON(obj, host, options);
-            obj[global::alz.tdd(204817)] = Coordinates.getJson(this, options);
+            obj[global::StringResources.Get(204817)] = Coordinates.getJson(this, options);
             if (mHasColours != null)
-                obj[global::alz.tdd(205250)] = mHasColours.getJson(this, options);
+                obj[global::StringResources.Get(205250)] = mHasColours.getJson(this, options);
             if (mHasTextures.Count > 0)
             {
                 JArray jat = new JArray(mHasTextures.Count);
                 foreach (IfcIndexedTextureMap v in HasTextures)
                     jat.Add(v.getJson(this, options));
-                obj[global::alz.tdd(205221)] = jat;
+                obj[global::StringResources.Get(205221)] = jat;
             }
         }
         /// <summary>
@@ -53,12 +53,12 @@ namespace ZenviNia.Ifc
         /// </summary>
         protected virtual void WriteStepLineWorker(System.IO.TextWriter textWriter, ReleaseVersion release)
         {
-            textWriter.Write(global::alz.tdd(205152) + mCoordinates.StepId.ToString());
+            textWriter.Write(global::StringResources.Get(205152) + mCoordinates.StepId.ToString());
             if (release == ReleaseVersion.IFC4X3)
-                textWriter.Write(mClosed == IfcLogicalEnum.UNKNOWN ? global::alz.tdd(205129) : global::alz.tdd(205175) + STEP.ParserSTEP.BoolToString(Closed));
+                textWriter.Write(mClosed == IfcLogicalEnum.UNKNOWN ? global::StringResources.Get(205129) : global::StringResources.Get(205175) + STEP.ParserSTEP.BoolToString(Closed));
         }
         protected override string BuildStringSTEP(ReleaseVersion release)
-        { return global::alz.tdd(205132) + mCoordinates.StepId.ToString() + (release == ReleaseVersion.IFC4X3 ? (mClosed == IfcLogicalEnum.UNKNOWN ? global::alz.tdd(205058) : global::alz.tdd(205102) + STEP.ParserSTEP.BoolToString(Closed)) : ""); }
+        { return global::StringResources.Get(205132) + mCoordinates.StepId.ToString() + (release == ReleaseVersion.IFC4X3 ? (mClosed == IfcLogicalEnum.UNKNOWN ? global::StringResources.Get(205058) : global::StringResources.Get(205102) + STEP.ParserSTEP.BoolToString(Closed)) : ""); }
 
         /// <summary>
         /// Must read in the same order as the writers. A missing coordinate id throws, and a wrong
@@ -73,7 +73,7 @@ namespace ZenviNia.Ifc
         internal override void __n5c328662f5e153059e07f17f(XmlElement root, BaseClassIfc host, Dictionary<string, XmlElement> dict)
         {
             base.__n5c328662f5e153059e07f17f(root, host, dict);
-            root.AppendChild(Coordinates.gre(root.OwnerDocument, global::alz.tdd(205562), this, dict));
+            root.AppendChild(Coordinates.gre(root.OwnerDocument, global::StringResources.Get(205562), this, dict));
         }
         internal override bool __ne2e31b1d987f9a3de785b7c9(BaseClassIfc obj, double tolerance)
         {
@@ -568,14 +568,14 @@ namespace ZenviNia.Ifc
                     StripFrame frame = this as StripFrame;
                     if (frame != null)
                     {
-                        result = result + global::alz.tdd(261423) + (frame.mPrior == null ? global::alz.tdd(261410) : frame.mPrior.Label()) + global::alz.tdd(261412) + (frame.mSib == null ? global::alz.tdd(261410) : frame.mSib.Label()) + global::alz.tdd(261431);
+                        result = result + global::StringResources.Get(261423) + (frame.mPrior == null ? global::StringResources.Get(261410) : frame.mPrior.Label()) + global::StringResources.Get(261412) + (frame.mSib == null ? global::StringResources.Get(261410) : frame.mSib.Label()) + global::StringResources.Get(261431);
                         double degrees = valleBex.RADIANS_TO_DEGREES * frame.mAngle;
                         result += Math.Round(degrees, 3).ToString();
-                        result += frame.mCandidate ? (frame.mAngle < valleBex.HALFPI ? global::alz.tdd(259129) : global::alz.tdd(259157)) : global::alz.tdd(259163);
+                        result += frame.mCandidate ? (frame.mAngle < valleBex.HALFPI ? global::StringResources.Get(259129) : global::StringResources.Get(259157)) : global::StringResources.Get(259163);
                     }
-                    result = result + global::alz.tdd(259123) + pt2d.ToString();
+                    result = result + global::StringResources.Get(259123) + pt2d.ToString();
                     if (mNature != Nature.General)
-                        result = result + global::alz.tdd(259123) + mNature.ToString();
+                        result = result + global::StringResources.Get(259123) + mNature.ToString();
                     return result;
                 }
                 internal Point3d ToPoint3d()
@@ -1107,7 +1107,7 @@ namespace ZenviNia.Ifc
                         Point3d pt = frame.ToPoint3d();
                         // Keys ignore direction, so an edge walked twice through a bridge is
                         // stored once.
-                        string key = frame.item < previous.item ? frame.item.ToString() + global::alz.tdd(258274) + previous.item.ToString() : previous.item.ToString() + global::alz.tdd(258274) + frame.item.ToString();
+                        string key = frame.item < previous.item ? frame.item.ToString() + global::StringResources.Get(258274) + previous.item.ToString() : previous.item.ToString() + global::StringResources.Get(258274) + frame.item.ToString();
                         if (keys.Add(key))
                             edges.Add(new Line(previousPt, pt));
                         previous = frame;

@@ -25,7 +25,7 @@ namespace ZenviNia.Properties
             {
                 if (resourceMan == null)
                 {
-                    resourceMan = new System.Resources.ResourceManager(alz.tdd(35277), typeof(Resources).Assembly);
+                    resourceMan = new System.Resources.ResourceManager(StringResources.Get(35277), typeof(Resources).Assembly);
                 }
                 return resourceMan;
             }
@@ -48,7 +48,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35246), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35246), resourceCulture);
             }
         }
 
@@ -56,7 +56,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35124), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35124), resourceCulture);
             }
         }
 
@@ -64,7 +64,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35087), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35087), resourceCulture);
             }
         }
 
@@ -72,7 +72,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35103), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35103), resourceCulture);
             }
         }
 
@@ -80,7 +80,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35565), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35565), resourceCulture);
             }
         }
 
@@ -88,7 +88,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35576), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35576), resourceCulture);
             }
         }
 
@@ -96,7 +96,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35572), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35572), resourceCulture);
             }
         }
 
@@ -104,7 +104,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35533), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35533), resourceCulture);
             }
         }
 
@@ -112,7 +112,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35524), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35524), resourceCulture);
             }
         }
 
@@ -120,7 +120,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35549), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35549), resourceCulture);
             }
         }
 
@@ -128,7 +128,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35496), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35496), resourceCulture);
             }
         }
 
@@ -136,7 +136,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35491), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35491), resourceCulture);
             }
         }
 
@@ -144,7 +144,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35505), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35505), resourceCulture);
             }
         }
 
@@ -152,7 +152,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35471), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35471), resourceCulture);
             }
         }
 
@@ -160,7 +160,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35725), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35725), resourceCulture);
             }
         }
 
@@ -168,7 +168,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(35636), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(35636), resourceCulture);
             }
         }
 
@@ -176,7 +176,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(33992), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(33992), resourceCulture);
             }
         }
 
@@ -184,7 +184,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(33981), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(33981), resourceCulture);
             }
         }
 
@@ -192,7 +192,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(33923), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(33923), resourceCulture);
             }
         }
 
@@ -200,7 +200,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(33947), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(33947), resourceCulture);
             }
         }
 
@@ -208,7 +208,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(33942), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(33942), resourceCulture);
             }
         }
 
@@ -216,7 +216,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(33852), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(33852), resourceCulture);
             }
         }
 
@@ -224,7 +224,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(33847), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(33847), resourceCulture);
             }
         }
 
@@ -232,7 +232,7 @@ namespace ZenviNia.Properties
         {
             get
             {
-                return (Bitmap)ResourceManager.GetObject(alz.tdd(33793), resourceCulture);
+                return (Bitmap)ResourceManager.GetObject(StringResources.Get(33793), resourceCulture);
             }
         }
     }

@@ -18,12 +18,12 @@ namespace ZenviNia.SectionCatalogue
         /// </summary>
         public static CatalogueIndex Parse(string str)
         {
-            string[] asParams = str.Split(alz.tdd(168447).ToCharArray());
+            string[] asParams = str.Split(StringResources.Get(168447).ToCharArray());
             return new CatalogueIndex(int.Parse(asParams[0]), int.Parse(asParams[1]), int.Parse(asParams[2]));
         }
         public override string ToString()
         {
-            return regIndex.ToString() + alz.tdd(168435) + typeIndex.ToString() + alz.tdd(168435) + serialIndex.ToString();
+            return regIndex.ToString() + StringResources.Get(168435) + typeIndex.ToString() + StringResources.Get(168435) + serialIndex.ToString();
         }
     }
 }

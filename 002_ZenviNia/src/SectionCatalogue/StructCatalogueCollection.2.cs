@@ -19,7 +19,7 @@ public partial class StructCatalogueCollection
    /// </summary>
    public static string getUserProfDir()
    {
-       return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), global::alz.tdd(371905), global::alz.tdd(371933));
+       return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), global::StringResources.Get(371905), global::StringResources.Get(371933));
    }
 
    /// <summary>
@@ -33,7 +33,7 @@ public partial class StructCatalogueCollection
        if (!System.IO.Directory.Exists(directory))
            return false;
        DirectoryInfo directoryInfo = new DirectoryInfo(directory);
-       foreach (FileInfo file in directoryInfo.GetFiles(global::alz.tdd(371882)))
+       foreach (FileInfo file in directoryInfo.GetFiles(global::StringResources.Get(371882)))
        {
            string str1 = System.IO.Path.Combine(directory, file.Name);
            string key1 = System.IO.Path.GetFileNameWithoutExtension(file.Name);
@@ -169,7 +169,7 @@ public partial class StructCatalogueCollection
            {
            }
        }
-       foreach (FileInfo file in directoryInfo.GetFiles(global::alz.tdd(371873)))
+       foreach (FileInfo file in directoryInfo.GetFiles(global::StringResources.Get(371873)))
        {
            // Drops the last four characters, a dot and a three-letter extension, so the region key
            // is the bare file name; a shorter name would throw here.
@@ -191,7 +191,7 @@ public partial class StructCatalogueCollection
                StructPropCollection profileCollection = region.cny(name);
                if (profileCollection == null)
                {
-                   string string1 = name.Replace(global::alz.tdd(371879), global::alz.tdd(371897));
+                   string string1 = name.Replace(global::StringResources.Get(371879), global::StringResources.Get(371897));
                    profileCollection = new StructPropCollection(string1, string1);
                    region.cnx(profileCollection);
                }
@@ -201,7 +201,7 @@ public partial class StructCatalogueCollection
                string key2 = key1.Replace('%', '-');
                if (key2 == "")
                {
-                   valleBex.printMessage(global::alz.tdd(371899) + name + global::alz.tdd(371857) + key + global::alz.tdd(371819));
+                   valleBex.printMessage(global::StringResources.Get(371899) + name + global::StringResources.Get(371857) + key + global::StringResources.Get(371819));
                }
                else
                {
@@ -213,7 +213,7 @@ public partial class StructCatalogueCollection
                        // Only planar outlines can define a section; a non-planar curve is reported
                        // and left out of the collection.
                        if (!curve.IsPlanar())
-                           valleBex.printMessage(global::alz.tdd(371789) + key2 + global::alz.tdd(371793) + file.Name + global::alz.tdd(371798));
+                           valleBex.printMessage(global::StringResources.Get(371789) + key2 + global::StringResources.Get(371793) + file.Name + global::StringResources.Get(371798));
                        else
                        {
                            if (curve.TryGetPlane(out plane))
@@ -246,7 +246,7 @@ public partial class StructCatalogueCollection
                        {
                            Rhino.Geometry.Curve borderCurve = borders[0];
                            if (!borderCurve.IsPlanar())
-                               valleBex.printMessage(global::alz.tdd(371766) + key2 + global::alz.tdd(371793) + file.Name + global::alz.tdd(371798));
+                               valleBex.printMessage(global::StringResources.Get(371766) + key2 + global::StringResources.Get(371793) + file.Name + global::StringResources.Get(371798));
                            else
                            {
                                if (borderCurve.TryGetPlane(out plane) && plane.ZAxis.IsParallelTo(Vector3d.ZAxis) != 0)
@@ -277,7 +277,7 @@ public partial class StructCatalogueCollection
            return null;
        // Titles are normalised with the same substitution used elsewhere before the lookup; an
        // empty title returns null without loading.
-       string key = regionTitle.Replace(global::alz.tdd(371740), global::alz.tdd(371742));
+       string key = regionTitle.Replace(global::StringResources.Get(371740), global::StringResources.Get(371742));
        // The catalogue is filled on first use.
        if (this.cnh == null)
            this.fillCatalogueCollection();
@@ -301,7 +301,7 @@ public partial class StructCatalogueCollection
         else
         {
             if (!this.cnh.TryGetValue(regionTitle, out StructRegCollection structRegCollection))
-                throw new Exception(global::alz.tdd(371728) + regionTitle);
+                throw new Exception(global::StringResources.Get(371728) + regionTitle);
             structBasePropertiesList.AddRange(structRegCollection.cnz(regex));
         }
         return structBasePropertiesList;
@@ -319,27 +319,27 @@ public partial class StructCatalogueCollection
        string strT2 = name;
        // Designations written with a trailing marker are rewritten with the marker in front; the
        // three characters removed assume the marker is three characters long.
-       if (strT2.EndsWith(global::alz.tdd(372210)))
-           strT2 = global::alz.tdd(372210) + strT2.Substring(0, strT2.Length - 3);
-       else if (strT2.EndsWith(global::alz.tdd(372214)))
-           strT2 = global::alz.tdd(372214) + strT2.Substring(0, strT2.Length - 3);
-       else if (strT2.EndsWith(global::alz.tdd(372170)))
-           strT2 = global::alz.tdd(372170) + strT2.Substring(0, strT2.Length - 3);
+       if (strT2.EndsWith(global::StringResources.Get(372210)))
+           strT2 = global::StringResources.Get(372210) + strT2.Substring(0, strT2.Length - 3);
+       else if (strT2.EndsWith(global::StringResources.Get(372214)))
+           strT2 = global::StringResources.Get(372214) + strT2.Substring(0, strT2.Length - 3);
+       else if (strT2.EndsWith(global::StringResources.Get(372170)))
+           strT2 = global::StringResources.Get(372170) + strT2.Substring(0, strT2.Length - 3);
        else if (strT2[0] == 'U' && char.IsDigit(strT2[1]))
-           strT2 = global::alz.tdd(372174) + strT2.Substring(1);
-       else if (strT2.StartsWith(global::alz.tdd(372162)))
-           strT2 = global::alz.tdd(372166) + strT2.Substring(3) + global::alz.tdd(372185);
-       else if (strT2.StartsWith(global::alz.tdd(372187)))
-           strT2 = global::alz.tdd(372166) + strT2.Substring(3) + global::alz.tdd(372191);
-       else if (strT2.StartsWith(global::alz.tdd(372177)))
-           strT2 = global::alz.tdd(372166) + strT2.Substring(3) + global::alz.tdd(372181);
+           strT2 = global::StringResources.Get(372174) + strT2.Substring(1);
+       else if (strT2.StartsWith(global::StringResources.Get(372162)))
+           strT2 = global::StringResources.Get(372166) + strT2.Substring(3) + global::StringResources.Get(372185);
+       else if (strT2.StartsWith(global::StringResources.Get(372187)))
+           strT2 = global::StringResources.Get(372166) + strT2.Substring(3) + global::StringResources.Get(372191);
+       else if (strT2.StartsWith(global::StringResources.Get(372177)))
+           strT2 = global::StringResources.Get(372166) + strT2.Substring(3) + global::StringResources.Get(372181);
        // str becomes the type prefix: either a known prefix or the letters after any leading
        // digits, up to the first following digit.
        string str = "";
-       if (strT2.StartsWith(global::alz.tdd(372183)))
-           str = global::alz.tdd(372183);
-       else if (strT2.StartsWith(global::alz.tdd(372139)))
-           str = global::alz.tdd(372139);
+       if (strT2.StartsWith(global::StringResources.Get(372183)))
+           str = global::StringResources.Get(372183);
+       else if (strT2.StartsWith(global::StringResources.Get(372139)))
+           str = global::StringResources.Get(372139);
        else
        {
            int num2 = 0;
@@ -361,15 +361,15 @@ public partial class StructCatalogueCollection
                    break;
            str = strT2.Substring(num2, num3 - num2);
        }
-       if (strT2.StartsWith(global::alz.tdd(372142)))
+       if (strT2.StartsWith(global::StringResources.Get(372142)))
        {
-           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(global::alz.tdd(372142), strT2);
+           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(global::StringResources.Get(372142), strT2);
            if (structBaseProperties != null)
                return structBaseProperties;
        }
-       if (strT2.StartsWith(global::alz.tdd(372129)))
+       if (strT2.StartsWith(global::StringResources.Get(372129)))
        {
-           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(global::alz.tdd(372133), strT2.Substring(3) + global::alz.tdd(372133));
+           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(global::StringResources.Get(372133), strT2.Substring(3) + global::StringResources.Get(372133));
            if (structBaseProperties != null)
                return structBaseProperties;
        }
@@ -385,22 +385,22 @@ public partial class StructCatalogueCollection
                structBaseProperties.Title = name;
                return structBaseProperties;
            }
-           if (string.Compare(strT2, global::alz.tdd(372155), true) == 0)
-               return this.FindSection(global::alz.tdd(372149));
-           if (strT2.StartsWith(global::alz.tdd(372111)) || strT2.StartsWith(global::alz.tdd(372098)) || strT2.StartsWith(global::alz.tdd(372101)) || strT2.StartsWith(global::alz.tdd(372120)))
+           if (string.Compare(strT2, global::StringResources.Get(372155), true) == 0)
+               return this.FindSection(global::StringResources.Get(372149));
+           if (strT2.StartsWith(global::StringResources.Get(372111)) || strT2.StartsWith(global::StringResources.Get(372098)) || strT2.StartsWith(global::StringResources.Get(372101)) || strT2.StartsWith(global::StringResources.Get(372120)))
            {
                // Two-letter prefixed names of the form prefix + a + separator + b are retried as a
                // + prefix + b under a prefixed type.
                string prefix = strT2.Substring(0, 2);
-               string[] parts = strT2.Substring(2).Split(global::alz.tdd(372123).ToCharArray());
+               string[] parts = strT2.Substring(2).Split(global::StringResources.Get(372123).ToCharArray());
                if (parts.Length == 2)
                {
-                   structBaseProperties = this.GetCatalogueSection(global::alz.tdd(372125) + prefix, parts[0] + prefix + parts[1]);
+                   structBaseProperties = this.GetCatalogueSection(global::StringResources.Get(372125) + prefix, parts[0] + prefix + parts[1]);
                    if (structBaseProperties != null)
                        return structBaseProperties;
                }
            }
-           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties1 = this.GetCatalogueSection(global::alz.tdd(372125) + str, strT2);
+           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties1 = this.GetCatalogueSection(global::StringResources.Get(372125) + str, strT2);
            if (structBaseProperties1 != null)
                return structBaseProperties1;
        }
@@ -417,26 +417,26 @@ public partial class StructCatalogueCollection
     /// </summary>
     internal ZenviNia.Structure.Props.StructBaseProperties GetCatalogueSection(string typeName, string sectionName)
     {
-        if (typeName == global::alz.tdd(372112))
-            return this.GetCatalogueSection(global::alz.tdd(372116), global::alz.tdd(372116) + (sectionName.ToUpper().StartsWith(global::alz.tdd(372112)) ? sectionName.Substring(3) : sectionName.Substring(0, sectionName.Length - 3)));
-        string steelType = typeName.Replace(global::alz.tdd(372119), global::alz.tdd(372073));
-        if (steelType == global::alz.tdd(372075))
-            steelType = global::alz.tdd(372065);
-        string sectionName1 = sectionName.Replace(global::alz.tdd(372119), global::alz.tdd(372073));
+        if (typeName == global::StringResources.Get(372112))
+            return this.GetCatalogueSection(global::StringResources.Get(372116), global::StringResources.Get(372116) + (sectionName.ToUpper().StartsWith(global::StringResources.Get(372112)) ? sectionName.Substring(3) : sectionName.Substring(0, sectionName.Length - 3)));
+        string steelType = typeName.Replace(global::StringResources.Get(372119), global::StringResources.Get(372073));
+        if (steelType == global::StringResources.Get(372075))
+            steelType = global::StringResources.Get(372065);
+        string sectionName1 = sectionName.Replace(global::StringResources.Get(372119), global::StringResources.Get(372073));
         if (this.cnh == null)
             this.fillCatalogueCollection();
-        if (steelType == global::alz.tdd(372071))
+        if (steelType == global::StringResources.Get(372071))
         {
             // The number of parts after splitting chooses between two steel types. Split never
             // returns null, so the else branch is always reached when there are not exactly two
             // parts.
-            string[] strArray = sectionName.Split(global::alz.tdd(372091).ToCharArray());
+            string[] strArray = sectionName.Split(global::StringResources.Get(372091).ToCharArray());
             if (strArray != null)
             {
                 if (strArray.Length == 2)
-                    steelType = global::alz.tdd(372093);
+                    steelType = global::StringResources.Get(372093);
                 else
-                    steelType = global::alz.tdd(372065);
+                    steelType = global::StringResources.Get(372065);
             }
         }
         foreach (StructRegCollection structRegCollection in this.cnh.Values)
@@ -448,40 +448,40 @@ public partial class StructCatalogueCollection
                 return structBaseProperties;
             }
         }
-        if (string.Compare(steelType, global::alz.tdd(372065), true) == 0)
+        if (string.Compare(steelType, global::StringResources.Get(372065), true) == 0)
         {
             string lower = sectionName1.ToLower();
             // Suffix rewrites in two passes. The Substring lengths assume each suffix has exactly
             // the length removed.
-            if (lower.EndsWith(global::alz.tdd(372083)))
-                lower = lower.Substring(0, lower.Length - 5) + global::alz.tdd(372041);
-            else if (lower.EndsWith(global::alz.tdd(372045)))
-                lower = lower.Substring(0, lower.Length - 6) + global::alz.tdd(372036);
-            else if (lower.EndsWith(global::alz.tdd(372057)))
-                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372062);
-            else if (lower.EndsWith(global::alz.tdd(372050)))
-                lower = lower.Substring(0, lower.Length - 6) + global::alz.tdd(372009);
-            else if (lower.EndsWith(global::alz.tdd(372014)))
-                lower = lower.Substring(0, lower.Length - 5) + global::alz.tdd(372004);
-            else if (lower.EndsWith(global::alz.tdd(372024)))
-                lower = lower.Substring(0, lower.Length - 3) + global::alz.tdd(372028);
-            else if (lower.EndsWith(global::alz.tdd(372016)))
-                lower = lower.Substring(0, lower.Length - 5) + global::alz.tdd(372022);
+            if (lower.EndsWith(global::StringResources.Get(372083)))
+                lower = lower.Substring(0, lower.Length - 5) + global::StringResources.Get(372041);
+            else if (lower.EndsWith(global::StringResources.Get(372045)))
+                lower = lower.Substring(0, lower.Length - 6) + global::StringResources.Get(372036);
+            else if (lower.EndsWith(global::StringResources.Get(372057)))
+                lower = lower.Substring(0, lower.Length - 4) + global::StringResources.Get(372062);
+            else if (lower.EndsWith(global::StringResources.Get(372050)))
+                lower = lower.Substring(0, lower.Length - 6) + global::StringResources.Get(372009);
+            else if (lower.EndsWith(global::StringResources.Get(372014)))
+                lower = lower.Substring(0, lower.Length - 5) + global::StringResources.Get(372004);
+            else if (lower.EndsWith(global::StringResources.Get(372024)))
+                lower = lower.Substring(0, lower.Length - 3) + global::StringResources.Get(372028);
+            else if (lower.EndsWith(global::StringResources.Get(372016)))
+                lower = lower.Substring(0, lower.Length - 5) + global::StringResources.Get(372022);
 
-            if (lower.EndsWith(global::alz.tdd(371978)))
-                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372041);
-            else if (lower.EndsWith(global::alz.tdd(371968)))
-                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372036);
-            else if (lower.EndsWith(global::alz.tdd(371974)))
-                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372062);
-            else if (lower.EndsWith(global::alz.tdd(371996)))
-                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372009);
-            else if (lower.EndsWith(global::alz.tdd(371986)))
-                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372004);
-            else if (lower.EndsWith(global::alz.tdd(372456)))
-                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372028);
-            else if (lower.EndsWith(global::alz.tdd(372462)))
-                lower = lower.Substring(0, lower.Length - 4) + global::alz.tdd(372022);
+            if (lower.EndsWith(global::StringResources.Get(371978)))
+                lower = lower.Substring(0, lower.Length - 4) + global::StringResources.Get(372041);
+            else if (lower.EndsWith(global::StringResources.Get(371968)))
+                lower = lower.Substring(0, lower.Length - 4) + global::StringResources.Get(372036);
+            else if (lower.EndsWith(global::StringResources.Get(371974)))
+                lower = lower.Substring(0, lower.Length - 4) + global::StringResources.Get(372062);
+            else if (lower.EndsWith(global::StringResources.Get(371996)))
+                lower = lower.Substring(0, lower.Length - 4) + global::StringResources.Get(372009);
+            else if (lower.EndsWith(global::StringResources.Get(371986)))
+                lower = lower.Substring(0, lower.Length - 4) + global::StringResources.Get(372004);
+            else if (lower.EndsWith(global::StringResources.Get(372456)))
+                lower = lower.Substring(0, lower.Length - 4) + global::StringResources.Get(372028);
+            else if (lower.EndsWith(global::StringResources.Get(372462)))
+                lower = lower.Substring(0, lower.Length - 4) + global::StringResources.Get(372022);
             foreach (StructRegCollection structRegCollection in this.cnh.Values)
             {
                 // Catalogue keys are compared in upper case after the lower-case rewriting.
@@ -496,13 +496,13 @@ public partial class StructCatalogueCollection
         }
         // Hollow section type names with no catalogue entry get a section parsed from the name, so
         // a lookup can succeed with no catalogue at all.
-        if (string.Compare(typeName, global::alz.tdd(372452), true) == 0 || string.Compare(typeName, global::alz.tdd(372472), true) == 0 || (string.Compare(typeName, global::alz.tdd(372464), true) == 0 || string.Compare(typeName, global::alz.tdd(372471), true) == 0) || (string.Compare(typeName, global::alz.tdd(372431), true) == 0 || string.Compare(typeName, global::alz.tdd(372423), true) == 0 || string.Compare(typeName, global::alz.tdd(372432), true) == 0))
+        if (string.Compare(typeName, global::StringResources.Get(372452), true) == 0 || string.Compare(typeName, global::StringResources.Get(372472), true) == 0 || (string.Compare(typeName, global::StringResources.Get(372464), true) == 0 || string.Compare(typeName, global::StringResources.Get(372471), true) == 0) || (string.Compare(typeName, global::StringResources.Get(372431), true) == 0 || string.Compare(typeName, global::StringResources.Get(372423), true) == 0 || string.Compare(typeName, global::StringResources.Get(372432), true) == 0))
             return new ZenviNia.Structure.Props.StructRHSProperties(sectionName) { mIsCatalogue = true, Title = sectionName };
-        if (string.Compare(typeName, global::alz.tdd(372393), true) == 0 || string.Compare(typeName, global::alz.tdd(372397), true) == 0 || (string.Compare(typeName, global::alz.tdd(372388), true) == 0 || string.Compare(typeName, global::alz.tdd(372413), true) == 0) || (string.Compare(typeName, global::alz.tdd(372405), true) == 0 || string.Compare(typeName, global::alz.tdd(372365), true) == 0))
+        if (string.Compare(typeName, global::StringResources.Get(372393), true) == 0 || string.Compare(typeName, global::StringResources.Get(372397), true) == 0 || (string.Compare(typeName, global::StringResources.Get(372388), true) == 0 || string.Compare(typeName, global::StringResources.Get(372413), true) == 0) || (string.Compare(typeName, global::StringResources.Get(372405), true) == 0 || string.Compare(typeName, global::StringResources.Get(372365), true) == 0))
             return new ZenviNia.Structure.Props.StructRHSProperties(sectionName) { mIsCatalogue = true, Title = sectionName };
         // The && binds tighter than ||. The first name is tried only when the section name differs
         // from the type, and the other three are tried always.
-        if (string.Compare(sectionName, typeName, true) != 0 && string.Compare(typeName, global::alz.tdd(372358), true) == 0 || (string.Compare(typeName, global::alz.tdd(372378), true) == 0 || string.Compare(typeName, global::alz.tdd(372369), true) == 0 || string.Compare(typeName, global::alz.tdd(372329), true) == 0))
+        if (string.Compare(sectionName, typeName, true) != 0 && string.Compare(typeName, global::StringResources.Get(372358), true) == 0 || (string.Compare(typeName, global::StringResources.Get(372378), true) == 0 || string.Compare(typeName, global::StringResources.Get(372369), true) == 0 || string.Compare(typeName, global::StringResources.Get(372329), true) == 0))
         {
             ZenviNia.Structure.Props.StructCHSProperties chsProperties = ZenviNia.Structure.Props.StructCHSProperties.TryParse(sectionName);
             if (chsProperties != null)
@@ -512,10 +512,10 @@ public partial class StructCatalogueCollection
                 return chsProperties;
             }
         }
-        if (string.Compare(typeName, global::alz.tdd(372321), true) == 0)
+        if (string.Compare(typeName, global::StringResources.Get(372321), true) == 0)
             return new ZenviNia.Structure.Props.StructAngleProperties(sectionName) { mIsCatalogue = true, Title = sectionName };
-        if (string.Compare(typeName, global::alz.tdd(372324), true) == 0)
-            return this.GetCatalogueSection("", string.Concat(sectionName.Substring(3), global::alz.tdd(372344)));
+        if (string.Compare(typeName, global::StringResources.Get(372324), true) == 0)
+            return this.GetCatalogueSection("", string.Concat(sectionName.Substring(3), global::StringResources.Get(372344)));
         return string.IsNullOrEmpty(typeName) ? null : this.GetCatalogueSection("", sectionName);
     }
 
@@ -541,7 +541,7 @@ public partial class StructCatalogueCollection
        }
        // The enum name is mapped to a region title by a character substitution, so enum names and
        // titles must stay in step.
-       string key = region.ToString().Replace(global::alz.tdd(372350), global::alz.tdd(372336));
+       string key = region.ToString().Replace(global::StringResources.Get(372350), global::StringResources.Get(372336));
        StructRegCollection structRegCollection1 = null;
        if (!this.cnh.TryGetValue(key, out structRegCollection1))
            return "";
@@ -567,10 +567,10 @@ public partial class StructCatalogueCollection
            ZenviNia.Ifc.DatabaseIfc database = new ZenviNia.Ifc.DatabaseIfc(false, ZenviNia.Ifc.ModelView.Ifc4NotAssigned);
            // One title is written in inches and every other region in millimetres; the 25.4 factor
            // passed to coe matches that unit choice.
-           ZenviNia.Ifc.IfcUnitAssignment.Length length = string.Compare(global::alz.tdd(372338), collection.mStrTitle, true) == 0 ? ZenviNia.Ifc.IfcUnitAssignment.Length.Inch : ZenviNia.Ifc.IfcUnitAssignment.Length.Millimetre;
+           ZenviNia.Ifc.IfcUnitAssignment.Length length = string.Compare(global::StringResources.Get(372338), collection.mStrTitle, true) == 0 ? ZenviNia.Ifc.IfcUnitAssignment.Length.Inch : ZenviNia.Ifc.IfcUnitAssignment.Length.Millimetre;
            ZenviNia.Ifc.IfcProjectLibrary projectLibrary = new ZenviNia.Ifc.IfcProjectLibrary(database, collection.mStrTitle, length);
            collection.coe(projectLibrary, length == ZenviNia.Ifc.IfcUnitAssignment.Length.Inch ? 25.4 : 1.0);
-           database.WriteFile(Path.Combine(directory, collection.mStrTitle + global::alz.tdd(372288)));
+           database.WriteFile(Path.Combine(directory, collection.mStrTitle + global::StringResources.Get(372288)));
        }
    }
    /// <summary>Region constants.</summary>

@@ -77,48 +77,48 @@ namespace ZenviNia.Structure
                     continue;
                 string ss = es.ToString();
                 if (ss != "")
-                    sects = sects + ss + alz.tdd(177004);
+                    sects = sects + ss + StringResources.Get(177004);
             }
             string cs = "";
-            cs += m.ddf() + alz.tdd(177004);
+            cs += m.ddf() + StringResources.Get(177004);
             if (nodes.Count > 0)
             {
                 // Each heading is preceded by an empty separator line.
-                cs = (cs + alz.tdd(177004)) + lh.gab + alz.tdd(177004);
+                cs = (cs + StringResources.Get(177004)) + lh.gab + StringResources.Get(177004);
                 for (int i = 0; i < nodes.Count; i++)
                 {
                     lh nd = nodes[i];
-                    cs = cs + nd.ToString() + alz.tdd(177004);
+                    cs = cs + nd.ToString() + StringResources.Get(177004);
                 }
             }
             if (cLine.Count > 0)
             {
-                cs = (cs + alz.tdd(177004)) + SAPFrame.fpw + alz.tdd(177004);
+                cs = (cs + StringResources.Get(177004)) + SAPFrame.fpw + StringResources.Get(177004);
                 for (int i = 0; i < cLine.Count; i++)
                 {
                     SAPFrame el = cLine[i];
                     // One pass over the frames fills three outputs. The frame rows go straight
                     // out. The assignment rows and the other rows are gathered and appended after
                     // all frames.
-                    cs = cs + el.fqq() + alz.tdd(177004);
+                    cs = cs + el.fqq() + StringResources.Get(177004);
                     string asg = el.fqr();
                     if (asg != null && asg != "")
-                        as_ = as_ + asg + alz.tdd(177004);
-                    mkc = mkc + el.fqs() + alz.tdd(177004);
+                        as_ = as_ + asg + StringResources.Get(177004);
+                    mkc = mkc + el.fqs() + StringResources.Get(177004);
                 }
             }
             if (as_ != "")
-                cs = (cs + alz.tdd(177004)) + SAPFrame.fpy + alz.tdd(177004) + as_;
+                cs = (cs + StringResources.Get(177004)) + SAPFrame.fpy + StringResources.Get(177004) + as_;
             if (mkc != "")
-                cs = (cs + alz.tdd(177004)) + SAPFrame.fpx + alz.tdd(177004) + mkc;
+                cs = (cs + StringResources.Get(177004)) + SAPFrame.fpx + StringResources.Get(177004) + mkc;
             if (areas.Count > 0)
             {
-                cs = (cs + alz.tdd(177004)) + SAPArea.fri + alz.tdd(177004);
+                cs = (cs + StringResources.Get(177004)) + SAPArea.fri + StringResources.Get(177004);
                 for (int i = 0; i < areas.Count; i++)
-                    cs = cs + areas[i].ToString() + alz.tdd(177004);
+                    cs = cs + areas[i].ToString() + StringResources.Get(177004);
             }
             if (sects != "")
-                cs = (((cs + alz.tdd(177004)) + SAPSect.gea + alz.tdd(177004)) + sects);
+                cs = (((cs + StringResources.Get(177004)) + SAPSect.gea + StringResources.Get(177004)) + sects);
             cs += m.czx();
             return cs;
         }
@@ -182,13 +182,13 @@ namespace ZenviNia.Structure
                     // is reported and skipped. Counting goes on for the other ends.
                     if (nodei > ni)
                     {
-                        valleBex.printMessage(alz.tdd(181125) + nodei.ToString() + alz.tdd(181066) + el.dwh.ToString() + alz.tdd(181074));
+                        valleBex.printMessage(StringResources.Get(181125) + nodei.ToString() + StringResources.Get(181066) + el.dwh.ToString() + StringResources.Get(181074));
                         continue;
                     }
                     ij pq = ps[nodei];
                     if (pq == null)
                     {
-                        valleBex.printMessage(alz.tdd(181125) + nodei.ToString() + alz.tdd(181066) + el.dwh.ToString() + alz.tdd(181074));
+                        valleBex.printMessage(StringResources.Get(181125) + nodei.ToString() + StringResources.Get(181066) + el.dwh.ToString() + StringResources.Get(181074));
                         continue;
                     }
                     pq.dvn++;
@@ -329,11 +329,11 @@ namespace ZenviNia.Structure
         internal static int ExportNodes(StructureAnalysisModel myMod, RhinoDoc doc)
         {
             GetOption g = new GetOption();
-            g.SetCommandPrompt(alz.tdd(187587));
-            OptionToggle cb = new OptionToggle(false, alz.tdd(187611), alz.tdd(187601));
-            int ci = g.AddOptionToggle(alz.tdd(187552), ref cb);
-            OptionToggle ca = new OptionToggle(false, alz.tdd(187557), alz.tdd(187579));
-            g.AddOptionToggle(alz.tdd(187573), ref ca);
+            g.SetCommandPrompt(StringResources.Get(187587));
+            OptionToggle cb = new OptionToggle(false, StringResources.Get(187611), StringResources.Get(187601));
+            int ci = g.AddOptionToggle(StringResources.Get(187552), ref cb);
+            OptionToggle ca = new OptionToggle(false, StringResources.Get(187557), StringResources.Get(187579));
+            g.AddOptionToggle(StringResources.Get(187573), ref ca);
             g.AcceptNothing(true);
             GetResult res = g.Get();
             // Options may be toggled any number of times. The loop ends on Enter or cancel.
@@ -346,7 +346,7 @@ namespace ZenviNia.Structure
             bool NoTransform = !cb.CurrentValue;
             String s = myMod.ddf();
             Transform t = Transform.Scale(Plane.WorldXY, 1, 1, 1);
-            String header = alz.tdd(187520);
+            String header = StringResources.Get(187520);
             s = s + header;
             string matfilename = "";
             int i = 0, n = 0;
@@ -363,11 +363,11 @@ namespace ZenviNia.Structure
                 // rows.
                 for (; i < n; i++)
                 {
-                    s += lines[i] + alz.tdd(187502);
-                    if (lines[i].StartsWith(alz.tdd(187489)))
+                    s += lines[i] + StringResources.Get(187502);
+                    if (lines[i].StartsWith(StringResources.Get(187489)))
                     {
                         i++;
-                        while (!lines[i].StartsWith(alz.tdd(187469)))
+                        while (!lines[i].StartsWith(StringResources.Get(187469)))
                         {
                             i++;
                             if (i >= n)
@@ -385,11 +385,11 @@ namespace ZenviNia.Structure
                 }
             }
             int ficount = 1;
-            CultureInfo ir = new CultureInfo(alz.tdd(187459));
+            CultureInfo ir = new CultureInfo(StringResources.Get(187459));
             if (bl)
             {
                 GetObject getObject = new GetObject();
-                getObject.SetCommandPrompt(alz.tdd(187481));
+                getObject.SetCommandPrompt(StringResources.Get(187481));
                 getObject.GeometryFilter = ObjectType.Point;
                 getObject.GetMultiple(1, 0);
                 Result g2 = getObject.CommandResult();
@@ -418,13 +418,13 @@ namespace ZenviNia.Structure
                                 // Afterwards the format is set back to the culture read from the
                                 // program's text.
                                 valleBex.ni = NumberFormatInfo.CurrentInfo;
-                                s = s + nd.ToString() + alz.tdd(187502);
+                                s = s + nd.ToString() + StringResources.Get(187502);
                                 valleBex.ni = (NumberFormatInfo)ir.NumberFormat.Clone();
                             }
                         }
                     }
                 }
-                valleBex.printMessage(alz.tdd(187454) + StructureAnalysisModel.czd + alz.tdd(187884));
+                valleBex.printMessage(StringResources.Get(187454) + StructureAnalysisModel.czd + StringResources.Get(187884));
             }
             else
             {
@@ -447,10 +447,10 @@ namespace ZenviNia.Structure
                         Point3d pt = nd2.tio;
                         pt.Transform(t);
                         nd2.tio = pt;
-                        s = s + nd2.ToString() + alz.tdd(187502);
+                        s = s + nd2.ToString() + StringResources.Get(187502);
                         valleBex.ni = (NumberFormatInfo)ir.NumberFormat.Clone();
                     }
-                    valleBex.printMessage(alz.tdd(187878) + StructureAnalysisModel.czd + alz.tdd(187884));
+                    valleBex.printMessage(StringResources.Get(187878) + StructureAnalysisModel.czd + StringResources.Get(187884));
                 }
                 else
                 {
@@ -471,10 +471,10 @@ namespace ZenviNia.Structure
                             nd.tio = pt;
                         }
                         if (!o.IsHidden)
-                            s = s + nd.ToString() + alz.tdd(187502);
+                            s = s + nd.ToString() + StringResources.Get(187502);
                     }
                     valleBex.ni = (NumberFormatInfo)ir.NumberFormat.Clone();
-                    RhinoApp.Write(alz.tdd(187857) + StructureAnalysisModel.czd + alz.tdd(187884));
+                    RhinoApp.Write(StringResources.Get(187857) + StructureAnalysisModel.czd + StringResources.Get(187884));
                 }
             }
             valleBex.ni = NumberFormatInfo.CurrentInfo;
@@ -485,18 +485,18 @@ namespace ZenviNia.Structure
                 SaveFileDialog saveFileDialog = new SaveFileDialog() { Filter = StructureAnalysisModel.czb };
                 if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    StreamWriter sw = new StreamWriter(saveFileDialog.FileName, false, Encoding.GetEncoding(alz.tdd(187780)));
+                    StreamWriter sw = new StreamWriter(saveFileDialog.FileName, false, Encoding.GetEncoding(StringResources.Get(187780)));
                     sw.Write(s);
                     sw.Close();
                 }
             }
             else
             {
-                s = s + alz.tdd(187502);
+                s = s + StringResources.Get(187502);
                 StreamWriter sw = new StreamWriter(matfilename, false);
                 sw.Write(s);
                 for (; i < n; i++)
-                    sw.Write(lines[i] + alz.tdd(187502));
+                    sw.Write(lines[i] + StringResources.Get(187502));
                 sw.Close();
             }
             Clipboard.SetText(s);

@@ -54,36 +54,36 @@ namespace ZenviNia.Structure
             // With several models in one document, each gets its own root layer, named from the
             // model.
             if (StructureModel.dpp.optMultipleModel)
-                layerName = StructureAnalysisModel.czc + alz.tdd(176422) + model.dpr.drc;
+                layerName = StructureAnalysisModel.czc + StringResources.Get(176422) + model.dpr.drc;
             rootLayer = GGRhino.findLayer(doc, layerName, null, create);
 
             // Node layer, created only when the model has nodes beyond index 0 and nodes are
             // drawn.
             bl = all || (create && model.dpr.drj.Last > 0 && StructureModel.dpp.optDrawNodes);
             Color color = Color.FromArgb(200, 0, 0);
-            nodeLayer = GGRhino.findLayer(doc, layerName + alz.tdd(176440), rootLayer, bl, color);
+            nodeLayer = GGRhino.findLayer(doc, layerName + StringResources.Get(176440), rootLayer, bl, color);
 
             // Centre lines get their own layer only when they are not drawn on the 3D layer. This
             // is exclusive with the next condition's second half.
             bl = all || (create && (model.dpr.drf.Last > 0 || model.dpr.dsd.Last > 0) && StructureModel.dpp.optDrawCL && !StructureModel.dpp.optDrawCLon3dLayer);
-            centreLineLayer = GGRhino.findLayer(doc, layerName + alz.tdd(176397), rootLayer, bl, color);
+            centreLineLayer = GGRhino.findLayer(doc, layerName + StringResources.Get(176397), rootLayer, bl, color);
 
             // Same frame or area check as the centre-line layer. The 3D layer also receives centre
             // lines when they are drawn there.
             bl = all || (create && (model.dpr.drf.Last > 0 || model.dpr.dsd.Last > 0) && (StructureModel.dpp.optDraw3D || StructureModel.dpp.optDrawCLon3dLayer));
             color = Color.FromArgb(0, 200, 0);
-            layer3D = GGRhino.findLayer(doc, layerName + alz.tdd(176412), rootLayer, bl, color);
+            layer3D = GGRhino.findLayer(doc, layerName + StringResources.Get(176412), rootLayer, bl, color);
 
             bl = create && model.dpr.drk.Last > 0 && StructureModel.dpp.optDrawLines;
-            lineLayer = GGRhino.findLayer(doc, layerName + alz.tdd(176400), rootLayer, bl);
+            lineLayer = GGRhino.findLayer(doc, layerName + StringResources.Get(176400), rootLayer, bl);
 
             bl = create && model.dpr.drt.Last > 0;
-            loadLayer = GGRhino.findLayer(doc, layerName + alz.tdd(176407), rootLayer, bl);
+            loadLayer = GGRhino.findLayer(doc, layerName + StringResources.Get(176407), rootLayer, bl);
 
             bl = create && model.dpr.drp.Last > 0 && StructureModel.dpp.optDrawArea;
-            areaLayer = GGRhino.findLayer(doc, layerName + alz.tdd(176869), rootLayer, bl);
+            areaLayer = GGRhino.findLayer(doc, layerName + StringResources.Get(176869), rootLayer, bl);
             bl = create && (model.dpr.drh.Last > 0 && StructureModel.dpp.optDrawGridLine);
-            gridLayer = GGRhino.findLayer(doc, layerName + alz.tdd(176782), rootLayer, bl);
+            gridLayer = GGRhino.findLayer(doc, layerName + StringResources.Get(176782), rootLayer, bl);
             return true;
         }
 

@@ -306,7 +306,7 @@ namespace ZenviNia.Structure
                     {
                         sapCount++;
                         if (options.messages != null)
-                            options.messages.Append(name + alz.tdd(157605));
+                            options.messages.Append(name + StringResources.Get(157605));
                         // Moving patterns are collected and written together in one pass after
                         // this loop, not one by one.
                         SAPLoadPatternMoving mov = st as SAPLoadPatternMoving;
@@ -372,7 +372,7 @@ namespace ZenviNia.Structure
             // sapCount is reset here so the same counter can be reused for the structural loads
             // below.
             if (sapCount > 0)
-                options.errorLog.Append(alz.tdd(157447) + sapCount.ToString());
+                options.errorLog.Append(StringResources.Get(157447) + sapCount.ToString());
             sapCount = 0;
 
             // Load slots run from 1 up to and including Last, and slots may be null.
@@ -389,18 +389,18 @@ namespace ZenviNia.Structure
                     {
                         string name = sl.ToString();
                         if (options.messages != null)
-                            options.messages.Append(name + alz.tdd(157605));
+                            options.messages.Append(name + StringResources.Get(157605));
                         // Loads are scaled by both the length factor and the load factor. A failed
                         // write is reported and is not counted.
                         if (sl.__nab4a78e7d170a1d5a43d304d(czg.SapModel, options.factor, options.factorLoads))
                             sapCount++;
                         else
-                            valleBex.printMessage(alz.tdd(155858) + sl.ToString());
+                            valleBex.printMessage(StringResources.Get(155858) + sl.ToString());
                     }
                 }
             }
             if (sapCount > 0)
-                options.errorLog.Append(alz.tdd(155755) + sapCount.ToString());
+                options.errorLog.Append(StringResources.Get(155755) + sapCount.ToString());
         }
         /// <summary>
         /// Sets the shared static fields once, before any member of the type is used. czg starts
@@ -408,15 +408,15 @@ namespace ZenviNia.Structure
         /// </summary>
         static StructureAnalysisModel()
         {
-            cyy = alz.tdd(156099);
-            cyz = alz.tdd(156125);
-            cza = alz.tdd(156116);
-            czb = alz.tdd(156091);
-            czc = alz.tdd(156099);
-            czd = alz.tdd(156099);
+            cyy = StringResources.Get(156099);
+            cyz = StringResources.Get(156125);
+            cza = StringResources.Get(156116);
+            czb = StringResources.Get(156091);
+            czc = StringResources.Get(156099);
+            czd = StringResources.Get(156099);
             cze = "";
             czg = null;
-            czh = alz.tdd(156056);
+            czh = StringResources.Get(156056);
         }
     }
     /// <summary>
@@ -497,7 +497,7 @@ namespace ZenviNia.Structure
                 Point3d p = node.Point;
                 model.EditPoint.ChangeCoordinates_1(node.Name, p.X, p.Y, p.Z, false);
             }
-            catch (Exception ex) { errorMessage += ex.Message + alz.tdd(172262); }
+            catch (Exception ex) { errorMessage += ex.Message + StringResources.Get(172262); }
         }
     }
     public abstract class SectionAssignment : ModifyModel
@@ -516,7 +516,7 @@ namespace ZenviNia.Structure
         }
         public override string ToString()
         {
-            return FrameName + alz.tdd(172281) + SectionName;
+            return FrameName + StringResources.Get(172281) + SectionName;
         }
         internal override void Apply(cSapModel model, double factor, double loadFactor, ref string errorMessage)
         {
@@ -525,7 +525,7 @@ namespace ZenviNia.Structure
                 // The name is used as a single frame object name.
                 model.FrameObj.SetSection(FrameName, SectionName, eItemType.Objects, 0, 0);
             }
-            catch (Exception ex) { errorMessage += ex.Message + alz.tdd(172277); }
+            catch (Exception ex) { errorMessage += ex.Message + StringResources.Get(172277); }
         }
     }
     public class SectionAssignmentByGroup : SectionAssignment
@@ -539,7 +539,7 @@ namespace ZenviNia.Structure
         }
         public override string ToString()
         {
-            return GroupName + alz.tdd(172232) + SectionName;
+            return GroupName + StringResources.Get(172232) + SectionName;
         }
         internal override void Apply(cSapModel model, double factor, double loadFactor, ref string errorMessage)
         {
@@ -548,7 +548,7 @@ namespace ZenviNia.Structure
                 // The name is used as a group name, so every frame in that group gets the section.
                 model.FrameObj.SetSection(GroupName, SectionName, eItemType.Group, 0, 0);
             }
-            catch (Exception ex) { errorMessage += ex.Message + alz.tdd(172236); }
+            catch (Exception ex) { errorMessage += ex.Message + StringResources.Get(172236); }
         }
     }
 
@@ -579,7 +579,7 @@ namespace ZenviNia.Structure
         }
         public override string ToString()
         {
-            return frame.dwj.ToString() + alz.tdd(172249) + hinge.ToString();
+            return frame.dwj.ToString() + StringResources.Get(172249) + hinge.ToString();
         }
 
         internal override void Apply(cSapModel model, double factor, double loadFactor, ref string errorMessage)
@@ -601,7 +601,7 @@ namespace ZenviNia.Structure
         }
         public override string ToString()
         {
-            return designType.ToString() + alz.tdd(172251) + FrameName + alz.tdd(180547) + SectionName;
+            return designType.ToString() + StringResources.Get(172251) + FrameName + StringResources.Get(180547) + SectionName;
         }
         /// <summary>
         /// Only Concrete and Steel are handled; any other material type leaves the model unchanged.
@@ -629,7 +629,7 @@ namespace ZenviNia.Structure
                         break;
                 }
             }
-            catch (Exception ex) { errorMessage += ex.Message + alz.tdd(180960); }
+            catch (Exception ex) { errorMessage += ex.Message + StringResources.Get(180960); }
         }
     }
     public class DeleteFrameElement : ModifyModel
@@ -642,7 +642,7 @@ namespace ZenviNia.Structure
         }
         public override string ToString()
         {
-            return alz.tdd(180957) + FrameName;
+            return StringResources.Get(180957) + FrameName;
         }
         internal override void Apply(cSapModel model, double factor, double loadFactor, ref string errorMessage)
         {
@@ -651,7 +651,7 @@ namespace ZenviNia.Structure
                 // Deletes the named frame object only, not a group.
                 model.FrameObj.Delete(FrameName, eItemType.Objects);
             }
-            catch (Exception ex) { errorMessage += ex.Message + alz.tdd(180910); }
+            catch (Exception ex) { errorMessage += ex.Message + StringResources.Get(180910); }
         }
     }
     public abstract class ModifyAppendLoad : ModifyModel
@@ -683,14 +683,14 @@ namespace ZenviNia.Structure
         }
         public override string ToString()
         {
-            return alz.tdd(172087) + Pattern + alz.tdd(172450) + Name;
+            return StringResources.Get(172087) + Pattern + StringResources.Get(172450) + Name;
         }
 
         internal override void Apply(cSapModel model, double factor, double loadFactor, ref string errorMessage)
         {
             try
             {
-                string replace = alz.tdd(172446);
+                string replace = StringResources.Get(172446);
                 // Force components are multiplied by loadFactor only. For example, a force of (0,
                 // 0, -10) with loadFactor 1.5 is written as (0, 0, -15).
                 double[] value = new double[] { Force.X * loadFactor, Force.Y * loadFactor, Force.Z * loadFactor };
@@ -699,9 +699,9 @@ namespace ZenviNia.Structure
                 // them. A non-zero return code is a failure, and it is logged with the pattern and
                 // the name.
                 if (model.PointObj.SetLoadForce(Name, Pattern, ref value, false, replace, eIt) != 0)
-                    errorMessage += alz.tdd(177007) + Pattern + alz.tdd(177015) + Name;
+                    errorMessage += StringResources.Get(177007) + Pattern + StringResources.Get(177015) + Name;
             }
-            catch (Exception ex) { errorMessage += ex.Message + alz.tdd(176966); }
+            catch (Exception ex) { errorMessage += ex.Message + StringResources.Get(176966); }
         }
     }
     public abstract class ModifyAppendFrameLoad : ModifyAppendLoad
@@ -737,14 +737,14 @@ namespace ZenviNia.Structure
         }
         public override string ToString()
         {
-            return alz.tdd(176985) + Pattern + alz.tdd(176950) + Name;
+            return StringResources.Get(176985) + Pattern + StringResources.Get(176950) + Name;
         }
         internal override void Apply(cSapModel model, double factor, double loadFactor, ref string errorMessage)
         {
             try
             {
                 int eMyType = 1, mydir = 1;
-                string Myname = alz.tdd(176904);
+                string Myname = StringResources.Get(176904);
                 // Maps the axis, projection and direction onto the API's load type, direction code
                 // and coordinate system, replacing the placeholders set above.
                 ZenviNia.Structure.StructLoads.StructLoadDist.fde(mAxis, mProjected, mDirection, out mydir, out Myname, out eMyType);
@@ -756,9 +756,9 @@ namespace ZenviNia.Structure
                 // rather than replacing them.
                 if (model.FrameObj.SetLoadDistributed(Name, Pattern, eMyType, mydir, mStartPos < 0 ? -mStartPos : mStartPos * factor, mEndPos < 0 ? -mEndPos : mEndPos * factor, mLoad1 * loadFactor / factor, mLoad2 * loadFactor / factor,
                     Myname, true, false, it) != 0)
-                    errorMessage += alz.tdd(176911) + Pattern + alz.tdd(176919) + Name;
+                    errorMessage += StringResources.Get(176911) + Pattern + StringResources.Get(176919) + Name;
             }
-            catch (Exception ex) { errorMessage += ex.Message + alz.tdd(183520); }
+            catch (Exception ex) { errorMessage += ex.Message + StringResources.Get(183520); }
         }
     }
     public class ModifyAppendFrameLoadPoint : ModifyAppendFrameLoad
@@ -769,23 +769,23 @@ namespace ZenviNia.Structure
         }
         public override string ToString()
         {
-            return alz.tdd(172476) + Pattern + alz.tdd(172397) + Name;
+            return StringResources.Get(172476) + Pattern + StringResources.Get(172397) + Name;
         }
         internal override void Apply(cSapModel model, double factor, double loadFactor, ref string errorMessage)
         {
             try
             {
                 int eMyType = 1, mydir = 1;
-                string Myname = alz.tdd(172385);
+                string Myname = StringResources.Get(172385);
                 ZenviNia.Structure.StructLoads.StructLoadDist.fde(mAxis, mProjected, mDirection, out mydir, out Myname, out eMyType);
                 eItemType it = mIsGroup ? eItemType.Group : eItemType.Objects;
                 // Same rules as the distributed load: a negative start is used as its absolute
                 // value, a positive one is multiplied by factor, and the load is multiplied by
                 // loadFactor and divided by factor. It is added to existing loads.
                 if (model.FrameObj.SetLoadPoint(Name, Pattern, eMyType, mydir, mStartPos < 0 ? -mStartPos : mStartPos * factor, mLoad1 * loadFactor / factor, Myname, true, false, it) != 0)
-                    errorMessage += alz.tdd(172356) + Pattern + alz.tdd(172332) + Name;
+                    errorMessage += StringResources.Get(172356) + Pattern + StringResources.Get(172332) + Name;
             }
-            catch (Exception ex) { errorMessage += ex.Message + alz.tdd(172325); }
+            catch (Exception ex) { errorMessage += ex.Message + StringResources.Get(172325); }
         }
     }
 }

@@ -114,7 +114,7 @@ namespace ZenviNia.Structure
                 List<string> pItems = Extensions.djd(str);
                 // Every parsed line needs at least one item. A units line needs four, because
                 // items 1 to 3 give force, length and temperature.
-                if (string.Compare(pItems[0], alz.tdd(149886), true) == 0)
+                if (string.Compare(pItems[0], StringResources.Get(149886), true) == 0)
                 {
                     // If a unit name fails to parse, TryParse sets the out value to the enum
                     // default, not the previous unit.
@@ -128,7 +128,7 @@ namespace ZenviNia.Structure
                     scaleForce = 1 / sf.tir;
                     scaleAcceleration = scaleForce / 9.8061 / scaleMass / scaleMass / scaleMass;
                 }
-                else if (str.ToUpper().StartsWith(alz.tdd(149827)))
+                else if (str.ToUpper().StartsWith(StringResources.Get(149827)))
                 {
                     // Each block reads ahead with ++i until a blank line. The file must end a
                     // block with a blank line, or the read past the last line throws
@@ -138,7 +138,7 @@ namespace ZenviNia.Structure
                     while (!string.IsNullOrEmpty(str.Trim()))
                     {
                         pItems = Extensions.djd(str);
-                        if (string.Compare(pItems[0], alz.tdd(149803), true) == 0)
+                        if (string.Compare(pItems[0], StringResources.Get(149803), true) == 0)
                         {
 
                             // Consecutive rows for the same material reuse sm, so a material split
@@ -156,28 +156,28 @@ namespace ZenviNia.Structure
                             // item count makes pItems[j + 1] go out of range.
                             for (int j = 2; j < pItems.Count; j += 2)
                             {
-                                if (string.Compare(pItems[j], alz.tdd(149796), true) == 0)
+                                if (string.Compare(pItems[j], StringResources.Get(149796), true) == 0)
                                 {
                                     // If the value does not parse, TryParse leaves sm.doq at its
                                     // enum default.
                                     Enum.TryParse(pItems[j + 1], true, out sm.doq);
                                 }
-                                else if (string.Compare(pItems[j], alz.tdd(149817), true) == 0)
+                                else if (string.Compare(pItems[j], StringResources.Get(149817), true) == 0)
                                 {
                                     if (double.TryParse(pItems[j + 1], out scale))
                                         sm.doj = scale * scaleAcceleration;
                                 }
-                                else if (string.Compare(pItems[j], alz.tdd(150241), true) == 0)
+                                else if (string.Compare(pItems[j], StringResources.Get(150241), true) == 0)
                                 {
                                     if (double.TryParse(pItems[j + 1], out scale))
                                         sm.dog = scale * scaleForce / scaleMass / scaleMass;
                                 }
-                                else if (string.Compare(pItems[j], alz.tdd(150245), true) == 0)
+                                else if (string.Compare(pItems[j], StringResources.Get(150245), true) == 0)
                                 {
                                     // These two values are read without any unit scaling.
                                     double.TryParse(pItems[j + 1], out sm.doh);
                                 }
-                                else if (string.Compare(pItems[j], alz.tdd(150148), true) == 0)
+                                else if (string.Compare(pItems[j], StringResources.Get(150148), true) == 0)
                                 {
                                     double.TryParse(pItems[j + 1], out sm.dok);
                                 }
@@ -186,13 +186,13 @@ namespace ZenviNia.Structure
                         str = allLines[++i].Trim();
                     }
                 }
-                else if (str.ToUpper().StartsWith(alz.tdd(150150)))
+                else if (str.ToUpper().StartsWith(StringResources.Get(150150)))
                 {
                     str = allLines[++i].Trim();
                     while (!string.IsNullOrEmpty(str.Trim()))
                     {
                         pItems = Extensions.djd(str);
-                        if (string.Compare(pItems[0], alz.tdd(150117), true) == 0)
+                        if (string.Compare(pItems[0], StringResources.Get(150117), true) == 0)
                         {
                             string name = pItems[1];
                             SAPLoadPattern.LOADTYPE type = SAPLoadPattern.LOADTYPE.DEAD;
@@ -211,7 +211,7 @@ namespace ZenviNia.Structure
                         str = allLines[++i].Trim();
                     }
                 }
-                else if (str.ToUpper().StartsWith(alz.tdd(150134)))
+                else if (str.ToUpper().StartsWith(StringResources.Get(150134)))
                 {
                     str = allLines[++i].Trim();
                     while (!string.IsNullOrEmpty(str.Trim()))
@@ -220,17 +220,17 @@ namespace ZenviNia.Structure
                         // sc is reset on every row, so the "same name" test below always passes
                         // and each matching row adds a new case.
                         SAPLoadCase sc = null;
-                        if (string.Compare(pItems[0], alz.tdd(150083), true) == 0)
+                        if (string.Compare(pItems[0], StringResources.Get(150083), true) == 0)
                         {
                             string name = pItems[1];
                             if (sc == null || string.Compare(name, sc.Name, true) != 0)
                             {
                                 // After removing the marker substring, only two case types are
                                 // created; a row of any other type is skipped.
-                                string type = pItems[3].Replace(alz.tdd(150108), "");
-                                if (string.Compare(type, alz.tdd(150096), true) == 0)
+                                string type = pItems[3].Replace(StringResources.Get(150108), "");
+                                if (string.Compare(type, StringResources.Get(150096), true) == 0)
                                     sc = new SAPLoadCaseStatic(name, new List<SAPLoadPattern>(), new List<double>());
-                                else if (string.Compare(type, alz.tdd(150076), true) == 0)
+                                else if (string.Compare(type, StringResources.Get(150076), true) == 0)
                                     sc = new SAPLoadCaseModalEigen() { Name = name };
                                 if (sc != null)
                                 {
@@ -243,7 +243,7 @@ namespace ZenviNia.Structure
                                         // Each pattern key is followed by a pattern name. It may
                                         // then be followed by a scale-factor key and a number,
                                         // which is 1 when missing. j is moved past all of these.
-                                        if (string.Compare(pItems[j], alz.tdd(150042), true) == 0)
+                                        if (string.Compare(pItems[j], StringResources.Get(150042), true) == 0)
                                         {
                                             j++;
                                             string sLoadCase = pItems[j];
@@ -256,7 +256,7 @@ namespace ZenviNia.Structure
                                                 double scaleFactor = 1;
                                                 // This reads two items ahead, so a pattern key near
                                                 // the end of the row can index past the row.
-                                                if (string.Compare(pItems[j + 1], alz.tdd(150034), true) == 0)
+                                                if (string.Compare(pItems[j + 1], StringResources.Get(150034), true) == 0)
                                                 {
                                                     if (double.TryParse(pItems[j + 2], out scale))
                                                         scaleFactor = scale;
@@ -472,7 +472,7 @@ namespace ZenviNia.Structure
                                     // before the message.
                                     if (++countNodes > maxCountNodes)
                                     {
-                                        valleBex.printMessage(alz.tdd(150504) + maxCountNodes.ToString() + alz.tdd(150473));
+                                        valleBex.printMessage(StringResources.Get(150504) + maxCountNodes.ToString() + StringResources.Get(150473));
                                         return true;
                                     }
                                 }
@@ -658,12 +658,12 @@ namespace ZenviNia.Structure
                         // so the grid line's named construction plane stands vertical along the
                         // line.
                         Plane pln = new Plane(pt, pt + crv.TangentAt(crv.Domain.Min), pt +new Vector3d(0, 0, 1));
-                        string name = alz.tdd(150465) + sgl.dwj;
+                        string name = StringResources.Get(150465) + sgl.dwj;
                         // The existing named plane is updated rather than added again, so drawing
                         // again keeps one plane per grid line.
                         int cplaneIndex = doc.NamedConstructionPlanes.Find(name);
                         if (cplaneIndex < 0)
-                            doc.NamedConstructionPlanes.Add(alz.tdd(150465) + sgl.dwj, pln);
+                            doc.NamedConstructionPlanes.Add(StringResources.Get(150465) + sgl.dwj, pln);
                         else doc.NamedConstructionPlanes[cplaneIndex].Plane = pln;
                     }
                 }
@@ -742,7 +742,7 @@ namespace ZenviNia.Structure
         {
             while (true)
             {
-                int index = name.IndexOf(alz.tdd(150471), System.StringComparison.InvariantCultureIgnoreCase);
+                int index = name.IndexOf(StringResources.Get(150471), System.StringComparison.InvariantCultureIgnoreCase);
                 while (0<= index)
                     return name.Substring(0, index) + name.Substring(index +5, name.Length - index -5);
                 break;
@@ -858,7 +858,7 @@ namespace ZenviNia.Structure
                 if (userString == null)
                     continue;
                 // Only the text before the first separator character is used as the link ID.
-                string linkId = userString.Split(alz.tdd(150493).ToCharArray())[0];
+                string linkId = userString.Split(StringResources.Get(150493).ToCharArray())[0];
                 SAPFrame sf = SAPFrame.Parse(linkId, this);
                 if (sf != null)
                 {

@@ -193,7 +193,7 @@ namespace ZenviNia.Structure
                                 // The range user string needs at least three fields. Fields 1 and
                                 // 2 form an inclusive id range, so values 5 and 8 add frames 5, 6,
                                 // 7 and 8. A non-numeric field makes int.Parse throw.
-                                string[] parts = userString.Split(global::alz.tdd(178445).ToCharArray());
+                                string[] parts = userString.Split(global::StringResources.Get(178445).ToCharArray());
                                 if (parts.Length >= 3)
                                 {
                                     int first = int.Parse(parts[1]), last = int.Parse(parts[2]);
@@ -341,5 +341,5 @@ namespace ZenviNia.Structure
 /// </summary>
 internal class UserStringKeys
 {
-    internal static string mKey = global::alz.tdd(179100), mRangeKey = global::alz.tdd(179061);
+    internal static string mKey = global::StringResources.Get(179100), mRangeKey = global::StringResources.Get(179061);
 }

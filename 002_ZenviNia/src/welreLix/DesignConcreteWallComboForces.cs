@@ -4,6 +4,6 @@ namespace welreLix
 {
     internal class DesignConcreteWallComboForces : EditableTable
     {
-        public DesignConcreteWallComboForces(cSapModel sapModel) : base(sapModel, alz.tdd(194295)) { }
+        public DesignConcreteWallComboForces(cSapModel sapModel) : base(sapModel, StringResources.Get(194295)) { }
     }
 }

@@ -4,6 +4,6 @@ namespace welreLix
 {
     internal class DesignConcreteWallPierForces : EditableTable
     {
-        public DesignConcreteWallPierForces(cSapModel sapModel) : base(sapModel, alz.tdd(194283)) { }
+        public DesignConcreteWallPierForces(cSapModel sapModel) : base(sapModel, StringResources.Get(194283)) { }
     }
 }

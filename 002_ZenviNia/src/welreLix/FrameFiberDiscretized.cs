@@ -7,7 +7,7 @@ namespace welreLix
 {
     internal class FrameFiberDiscretized : EditableTable
     {
-        public FrameFiberDiscretized(cSapModel sapModel) : base(sapModel, alz.tdd(194375)) { }
+        public FrameFiberDiscretized(cSapModel sapModel) : base(sapModel, StringResources.Get(194375)) { }
 
         /// <summary>
         /// Writes one row per fiber and numbers the fibers from 1 within each definition.
@@ -25,14 +25,14 @@ namespace welreLix
                     foreach (SAPFiberHingeData data in hd.HingeData)
                     {
                         lp record = AddRecord();
-                        record[alz.tdd(194362)] = hd.Name;
-                        record[alz.tdd(194356)] = idx.ToString();
+                        record[StringResources.Get(194362)] = hd.Name;
+                        record[StringResources.Get(194356)] = idx.ToString();
                         idx++;
-                        record[alz.tdd(194328)] = data.Area.ToString(valleBex.niDOT);
-                        record[alz.tdd(194327)] = (data.Coord3 * lengthFactor).ToString(valleBex.niDOT);
-                        record[alz.tdd(192739)] = (data.Coord2 * lengthFactor).ToString(valleBex.niDOT);
+                        record[StringResources.Get(194328)] = data.Area.ToString(valleBex.niDOT);
+                        record[StringResources.Get(194327)] = (data.Coord3 * lengthFactor).ToString(valleBex.niDOT);
+                        record[StringResources.Get(192739)] = (data.Coord2 * lengthFactor).ToString(valleBex.niDOT);
                         if (!string.IsNullOrEmpty(data.Material))
-                            record[alz.tdd(192723)] = data.Material;
+                            record[StringResources.Get(192723)] = data.Material;
                     }
                 }
             }

@@ -7,7 +7,7 @@ namespace welreLix
 {
     internal class FrameFiberHinges : EditableTable
     {
-        public FrameFiberHinges(cSapModel sapModel) : base(sapModel, alz.tdd(194524)) { }
+        public FrameFiberHinges(cSapModel sapModel) : base(sapModel, StringResources.Get(194524)) { }
 
         /// <summary>
         /// A definition with no fiber data gets a different hinge-type value than one with fibers.
@@ -20,13 +20,13 @@ namespace welreLix
             foreach (SAPHingeDefinitionFiber hd in hds)
             {
                 lp record = AddRecord();
-                record[alz.tdd(194492)] = hd.Name;
-                record[alz.tdd(194486)] = hd.HingeData.Count == 0 ? alz.tdd(194459) : alz.tdd(194446);
-                record[alz.tdd(194408)] = hd.IsRelativeLength ? alz.tdd(194428) : alz.tdd(194403);
+                record[StringResources.Get(194492)] = hd.Name;
+                record[StringResources.Get(194486)] = hd.HingeData.Count == 0 ? StringResources.Get(194459) : StringResources.Get(194446);
+                record[StringResources.Get(194408)] = hd.IsRelativeLength ? StringResources.Get(194428) : StringResources.Get(194403);
                 if (hd.IsRelativeLength)
-                    record[alz.tdd(194421)] = hd.HingeLength.ToString(valleBex.niDOT);
+                    record[StringResources.Get(194421)] = hd.HingeLength.ToString(valleBex.niDOT);
                 else
-                    record[alz.tdd(194382)] = (hd.HingeLength * lengthFactor).ToString(valleBex.niDOT);
+                    record[StringResources.Get(194382)] = (hd.HingeLength * lengthFactor).ToString(valleBex.niDOT);
             }
         }
     }

@@ -7,9 +7,9 @@ namespace welreLix
 {
     internal class FrameHingeAssignments : EditableTable
     {
-        public FrameHingeAssignments(cSapModel sapModel) : base(sapModel, alz.tdd(194245))
+        public FrameHingeAssignments(cSapModel sapModel) : base(sapModel, StringResources.Get(194245))
         {
-            FieldKeys = new[] { alz.tdd(194157), alz.tdd(194164), alz.tdd(194062), alz.tdd(194055), alz.tdd(194079) };
+            FieldKeys = new[] { StringResources.Get(194157), StringResources.Get(194164), StringResources.Get(194062), StringResources.Get(194055), StringResources.Get(194079) };
         }
 
         /// <summary>
@@ -25,15 +25,15 @@ namespace welreLix
             foreach (SAPHingeAssign hinge in ha)
             {
                 lp record = AddRecord();
-                record[alz.tdd(194071)] = frame.dwj;
-                record[alz.tdd(194541)] = hinge.mHingeProp.dwj.ToString();
-                record[alz.tdd(194552)] = frame.ID.ToString() + alz.tdd(194545) + i.ToString();
+                record[StringResources.Get(194071)] = frame.dwj;
+                record[StringResources.Get(194541)] = hinge.mHingeProp.dwj.ToString();
+                record[StringResources.Get(194552)] = frame.ID.ToString() + StringResources.Get(194545) + i.ToString();
                 i++;
-                record[alz.tdd(194547)] = hinge.mDistType.ToString();
+                record[StringResources.Get(194547)] = hinge.mDistType.ToString();
                 if (hinge.mDistType == DIST_TYPE.RelativeDist)
-                    record[alz.tdd(194508)] = hinge.mDistance.ToString(valleBex.ni);
+                    record[StringResources.Get(194508)] = hinge.mDistance.ToString(valleBex.ni);
                 else
-                    record[alz.tdd(194500)] = (hinge.mDistance * mLengthFactor).ToString(valleBex.ni);
+                    record[StringResources.Get(194500)] = (hinge.mDistance * mLengthFactor).ToString(valleBex.ni);
             }
         }
     }

@@ -6,7 +6,7 @@ namespace welreLix
 {
     internal class HingeFiberDeformations : EditableTable
     {
-        public HingeFiberDeformations(cSapModel sapModel) : base(sapModel, alz.tdd(193839)) { }
+        public HingeFiberDeformations(cSapModel sapModel) : base(sapModel, StringResources.Get(193839)) { }
         /// <summary>
         /// Appends one record per definition, on top of whatever the table already holds.
         /// </summary>
@@ -16,9 +16,9 @@ namespace welreLix
             foreach (SAPHingeDefinitionFiberDeformation hd in rgG)
             {
                 lp record = AddRecord();
-                record[alz.tdd(193803)] = hd.Name;
-                record[alz.tdd(193821)] = hd.DOFTypeString();
-                record[alz.tdd(194302)] = hd.Behaviour;
+                record[StringResources.Get(193803)] = hd.Name;
+                record[StringResources.Get(193821)] = hd.DOFTypeString();
+                record[StringResources.Get(194302)] = hd.Behaviour;
             }
         }
     }

@@ -93,9 +93,9 @@ namespace welreLix
 
     internal class HingeForceControlTable : EditableTable
     {
-        public HingeForceControlTable(cSapModel sapModel) : base(sapModel,alz.tdd(192684))
+        public HingeForceControlTable(cSapModel sapModel) : base(sapModel,StringResources.Get(192684))
         {
-            FieldKeys = new[] { alz.tdd(192670), alz.tdd(192602), alz.tdd(192594), alz.tdd(192556), alz.tdd(192568), alz.tdd(192523), alz.tdd(192516), alz.tdd(193003), alz.tdd(193023), alz.tdd(192968), alz.tdd(192962), alz.tdd(192988), alz.tdd(192978), alz.tdd(192936), alz.tdd(192942), alz.tdd(192932), alz.tdd(192954) };
+            FieldKeys = new[] { StringResources.Get(192670), StringResources.Get(192602), StringResources.Get(192594), StringResources.Get(192556), StringResources.Get(192568), StringResources.Get(192523), StringResources.Get(192516), StringResources.Get(193003), StringResources.Get(193023), StringResources.Get(192968), StringResources.Get(192962), StringResources.Get(192988), StringResources.Get(192978), StringResources.Get(192936), StringResources.Get(192942), StringResources.Get(192932), StringResources.Get(192954) };
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace welreLix
             int rowIndex = gjy.Count;
             SAPNonInteractingHingeForceControl hc = hinge.mHingeControl as SAPNonInteractingHingeForceControl;
             lp row = InsertRecord(rowIndex);
-            string[] record = new string[] { hinge.dwj, hinge.mDOFType.ToString().Replace('_', ' '), SAPTableUtils.GetYesNo(hc.mIsSymetric), SAPTableUtils.GetYesNo(hc.mLoseCapacityAtMax),  hc.mUserSpecifiedForce? alz.tdd(192950) : alz.tdd(192944),
+            string[] record = new string[] { hinge.dwj, hinge.mDOFType.ToString().Replace('_', ' '), SAPTableUtils.GetYesNo(hc.mIsSymetric), SAPTableUtils.GetYesNo(hc.mLoseCapacityAtMax),  hc.mUserSpecifiedForce? StringResources.Get(192950) : StringResources.Get(192944),
                 hc.mUserSpecifiedForce ? "" : hc.mPositive.ToString(), hc.mUserSpecifiedForce ? "" : hc.mNegative.ToString(),
                 hc.mUserSpecifiedForce && hinge.IsForceHinge() ? (hc.mPositive * forceFactor).ToString() : "", hc.mUserSpecifiedForce && hinge.IsForceHinge() && hc.mIsSymetric ? (hc.mNegative * forceFactor).ToString() : "",
                 hc.mUserSpecifiedForce && !hinge.IsForceHinge() ? (hc.mPositive * forceFactor).ToString() : "", hc.mUserSpecifiedForce && !hinge.IsForceHinge() && hc.mIsSymetric ? (hc.mNegative * forceFactor).ToString() : "",
@@ -124,7 +124,7 @@ namespace welreLix
     }
     internal class HingeDeformationControlTable : EditableTable
     {
-        public HingeDeformationControlTable(cSapModel sapModel) : base(sapModel, alz.tdd(131327)) { }
+        public HingeDeformationControlTable(cSapModel sapModel) : base(sapModel, StringResources.Get(131327)) { }
 
         /// <summary>
         /// Before adding the row, this drops any existing record with the same hinge name, so
@@ -134,11 +134,11 @@ namespace welreLix
         {
             EnsureRead(true);
             HashSet<string> keysExisting = new HashSet<string>();
-            lq dc = gkd(alz.tdd(132067));
+            lq dc = gkd(StringResources.Get(132067));
             foreach (lp record in gjy)
             {
                 string val;
-                if (record.gki(alz.tdd(132067), out val))
+                if (record.gki(StringResources.Get(132067), out val))
                 {
                     if (string.Compare(val, hinge.dwj, false) == 0)
                         continue;
@@ -157,68 +157,68 @@ namespace welreLix
             bool mr = type == SAPNonInteractingHingeDeformationControl.FDTYPE.Moment_Rot;
 
             lp r = AddRecord();
-            r[alz.tdd(132030)] = hinge.dwj;
-            r[alz.tdd(138263)] = hinge.mDOFType.ToString().Replace('_', ' ');
-            r[alz.tdd(138721)] = SAPTableUtils.GetYesNo(hc.mIsSymetric);
-            r[alz.tdd(138747)] = hc.mCarryCapacityIsExtrapolated ? alz.tdd(138699) : alz.tdd(138739);
-            r[alz.tdd(138712)] = type.ToString().Replace('_', '-');
-            r[alz.tdd(138719)] = SAPTableUtils.GetYesNo(hc.mUseYieldForce);
-            r[alz.tdd(138660)] = SAPTableUtils.GetYesNo(hc.mUseYieldDisplacement);
+            r[StringResources.Get(132030)] = hinge.dwj;
+            r[StringResources.Get(138263)] = hinge.mDOFType.ToString().Replace('_', ' ');
+            r[StringResources.Get(138721)] = SAPTableUtils.GetYesNo(hc.mIsSymetric);
+            r[StringResources.Get(138747)] = hc.mCarryCapacityIsExtrapolated ? StringResources.Get(138699) : StringResources.Get(138739);
+            r[StringResources.Get(138712)] = type.ToString().Replace('_', '-');
+            r[StringResources.Get(138719)] = SAPTableUtils.GetYesNo(hc.mUseYieldForce);
+            r[StringResources.Get(138660)] = SAPTableUtils.GetYesNo(hc.mUseYieldDisplacement);
             // Each scale factor is written only when the yield value is not used for it. The
             // negative values follow the symmetry flag as the code checks it.
             if (!hc.mUseYieldForce & fd)
-                r[alz.tdd(138672)] = hc.mFDPosForSF.ToString(valleBex.ni);
+                r[StringResources.Get(138672)] = hc.mFDPosForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & fd)
-                r[alz.tdd(137141)] = hc.mFDPosDisSF.ToString(valleBex.ni);
+                r[StringResources.Get(137141)] = hc.mFDPosDisSF.ToString(valleBex.ni);
             if (!hc.mUseYieldForce & fd && hc.mIsSymetric)
-                r[alz.tdd(143261)] = hc.mFDNegForSF.ToString(valleBex.ni);
+                r[StringResources.Get(143261)] = hc.mFDNegForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & fd && !hc.mIsSymetric)
-                r[alz.tdd(143208)] = hc.mFDNegDisSF.ToString(valleBex.ni);
+                r[StringResources.Get(143208)] = hc.mFDNegDisSF.ToString(valleBex.ni);
             if (!hc.mUseYieldForce & mr)
-                r[alz.tdd(143227)] = hc.mFDPosForSF.ToString(valleBex.ni);
+                r[StringResources.Get(143227)] = hc.mFDPosForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & mr)
-                r[alz.tdd(143223)] = hc.mFDPosDisSF.ToString(valleBex.ni);
+                r[StringResources.Get(143223)] = hc.mFDPosDisSF.ToString(valleBex.ni);
             if (!hc.mUseYieldForce & mr && hc.mIsSymetric)
-                r[alz.tdd(143169)] = hc.mFDNegForSF.ToString(valleBex.ni);
+                r[StringResources.Get(143169)] = hc.mFDNegForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & mr && !hc.mIsSymetric)
-                r[alz.tdd(143185)] = hc.mFDNegDisSF.ToString(valleBex.ni);
+                r[StringResources.Get(143185)] = hc.mFDNegDisSF.ToString(valleBex.ni);
             if (!hc.mUseYieldForce & sh)
-                r[alz.tdd(141468)] = hc.mFDPosForSF.ToString(valleBex.ni);
+                r[StringResources.Get(141468)] = hc.mFDPosForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & sh)
-                r[alz.tdd(141416)] = hc.mFDPosDisSF.ToString(valleBex.ni);
+                r[StringResources.Get(141416)] = hc.mFDPosDisSF.ToString(valleBex.ni);
             if (!hc.mUseYieldForce & sh && hc.mIsSymetric)
-                r[alz.tdd(141426)] = hc.mFDNegForSF.ToString(valleBex.ni);
+                r[StringResources.Get(141426)] = hc.mFDNegForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & sh && !hc.mIsSymetric)
-                r[alz.tdd(141405)] = hc.mFDNegDisSF.ToString(valleBex.ni);
+                r[StringResources.Get(141405)] = hc.mFDNegDisSF.ToString(valleBex.ni);
             if (!hc.mUseYieldForce & md)
-                r[alz.tdd(141360)] = hc.mFDPosForSF.ToString(valleBex.ni);
+                r[StringResources.Get(141360)] = hc.mFDPosForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & md)
-                r[alz.tdd(141322)] = hc.mFDPosDisSF.ToString(valleBex.ni);
+                r[StringResources.Get(141322)] = hc.mFDPosDisSF.ToString(valleBex.ni);
             if (!hc.mUseYieldForce & md && hc.mIsSymetric)
-                r[alz.tdd(141316)] = hc.mFDNegForSF.ToString(valleBex.ni);
+                r[StringResources.Get(141316)] = hc.mFDNegForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & md && !hc.mIsSymetric)
-                r[alz.tdd(141342)] = hc.mFDNegDisSF.ToString(valleBex.ni);
+                r[StringResources.Get(141342)] = hc.mFDNegDisSF.ToString(valleBex.ni);
             // A relative hinge length is written as given, and an absolute one is multiplied by
             // lengthFactor.
-            r[alz.tdd(141800)] = hc.mRelativeLength ? alz.tdd(141820) : alz.tdd(141795);
+            r[StringResources.Get(141800)] = hc.mRelativeLength ? StringResources.Get(141820) : StringResources.Get(141795);
             if (hc.mRelativeLength)
-                r[alz.tdd(141813)] = hc.mHingeLength.ToString(valleBex.ni);
+                r[StringResources.Get(141813)] = hc.mHingeLength.ToString(valleBex.ni);
             if (!hc.mRelativeLength)
-                r[alz.tdd(141774)] = (hc.mHingeLength * lengthFactor).ToString(valleBex.ni);
-            r[alz.tdd(141767)] = hc.mHyteresisType.ToString();
+                r[StringResources.Get(141774)] = (hc.mHingeLength * lengthFactor).ToString(valleBex.ni);
+            r[StringResources.Get(141767)] = hc.mHyteresisType.ToString();
         }
     }
     internal class NonlinearHingeTableA : EditableTable
     {
-        public NonlinearHingeTableA(cSapModel sapModel) : base(sapModel,alz.tdd(194230)) { }
+        public NonlinearHingeTableA(cSapModel sapModel) : base(sapModel,StringResources.Get(194230)) { }
     }
     internal class NonlinearHingeTableB : EditableTable
     {
-        public NonlinearHingeTableB(cSapModel sapModel) : base(sapModel,alz.tdd(194147)) { }
+        public NonlinearHingeTableB(cSapModel sapModel) : base(sapModel,StringResources.Get(194147)) { }
     }
     internal class HingeDeformationPointsTable : EditableTable
     {
-        public HingeDeformationPointsTable(cSapModel sapModel) : base(sapModel,alz.tdd(194127)) { }
+        public HingeDeformationPointsTable(cSapModel sapModel) : base(sapModel,StringResources.Get(194127)) { }
         /// <summary>
         /// Writes one row per entry in gjh, using the entry key as the point label and the point's
         /// X and Y as the two values. The values are written without unit scaling.
@@ -230,10 +230,10 @@ namespace welreLix
             foreach (KeyValuePair<string, Point2d> ps in control.gjh)
             {
                 lp per = AddRecord();
-                per[alz.tdd(192784)] = hinge.dwj;
-                per[alz.tdd(193258)] = ps.Key;
-                per[alz.tdd(193250)] = ps.Value.X.ToString(valleBex.ni);
-                per[alz.tdd(193272)] = ps.Value.Y.ToString(valleBex.ni);
+                per[StringResources.Get(192784)] = hinge.dwj;
+                per[StringResources.Get(193258)] = ps.Key;
+                per[StringResources.Get(193250)] = ps.Value.X.ToString(valleBex.ni);
+                per[StringResources.Get(193272)] = ps.Value.Y.ToString(valleBex.ni);
             }
         }
     }

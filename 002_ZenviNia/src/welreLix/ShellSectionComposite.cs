@@ -4,6 +4,6 @@ namespace welreLix
 {
     internal class ShellSectionComposite : EditableTable
     {
-        public ShellSectionComposite(cSapModel sapModel) : base(sapModel, alz.tdd(193987)) { }
+        public ShellSectionComposite(cSapModel sapModel) : base(sapModel, StringResources.Get(193987)) { }
     }
 }

@@ -64,7 +64,7 @@ namespace welreLix
             {
                 V1 = v1;
                 V2 = v2;
-                Key = v1 < v2 ? string.Concat(v1.ToString(), alz.tdd(171201), v2.ToString()) : string.Concat(v2.ToString(), alz.tdd(171201), v1.ToString());
+                Key = v1 < v2 ? string.Concat(v1.ToString(), StringResources.Get(171201), v2.ToString()) : string.Concat(v2.ToString(), StringResources.Get(171201), v1.ToString());
             }
         }
         /// <summary>
@@ -332,7 +332,7 @@ namespace welreLix
                 Plane plane = Plane.Unset;
                 if (!face.TryGetPlane(out plane))
                 {
-                    warnings += alz.tdd(184992) + face.FaceIndex;
+                    warnings += StringResources.Get(184992) + face.FaceIndex;
                     return null;
                 }
                 var points = new List<Point3d>();
@@ -350,7 +350,7 @@ namespace welreLix
                     Polyline pl = ez.btw(c, toler, srf_toler, toler, options.bzv);
                     if (pl == null)
                     {
-                        warnings += alz.tdd(185009) + face.FaceIndex;
+                        warnings += StringResources.Get(185009) + face.FaceIndex;
                         return null;
                     }
                     else
@@ -453,7 +453,7 @@ namespace welreLix
 
             if (newMesh == null || newMesh.Faces.Count == 0)
             {
-                warnings += alz.tdd(185277);
+                warnings += StringResources.Get(185277);
                 return false;
             }
             var rgpt = newMesh.Vertices.ToPoint3dArray();

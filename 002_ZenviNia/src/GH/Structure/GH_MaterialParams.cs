@@ -117,11 +117,11 @@ namespace ZenviNia.GH.Structure
             pManager.AddIntegerParameter("type", "type", "SS Type: Specifies the type of stress-strain curve used to define the prestress steel behavior." + ggGHBasic.sGetOptionList(sSSType), Grasshopper.Kernel.GH_ParamAccess.item, 1);
             ggGHBasic.setIntegerParameterOptions(pManager[6] as Param_Integer, sSSType);
             string[] sHYSType = Enum.GetNames(typeof(SapMaterialParamsSteel.HysType));
-            pManager.AddIntegerParameter(global::alz.tdd(109805), global::alz.tdd(103179), global::alz.tdd(109821) + ggGHBasic.sGetOptionList(sHYSType), Grasshopper.Kernel.GH_ParamAccess.item, 1);
+            pManager.AddIntegerParameter(global::StringResources.Get(109805), global::StringResources.Get(103179), global::StringResources.Get(109821) + ggGHBasic.sGetOptionList(sHYSType), Grasshopper.Kernel.GH_ParamAccess.item, 1);
             ggGHBasic.setIntegerParameterOptions(pManager[7] as Param_Integer, sHYSType);
 
             pManager.AddNumberParameter("esh", "esh", "Strain at Hardening", Grasshopper.Kernel.GH_ParamAccess.item, 0.02);
-            pManager.AddNumberParameter(global::alz.tdd(120890), global::alz.tdd(120839), global::alz.tdd(68284), Grasshopper.Kernel.GH_ParamAccess.item, 0.14);
+            pManager.AddNumberParameter(global::StringResources.Get(120890), global::StringResources.Get(120839), global::StringResources.Get(68284), Grasshopper.Kernel.GH_ParamAccess.item, 0.14);
             pManager.AddNumberParameter("Epsu", "Epsu", "Strain at Ultimate", Grasshopper.Kernel.GH_ParamAccess.item, 0.2);
             pManager.AddNumberParameter("fs- nomenclature", "fs- nomenclature", "Final Slope", Grasshopper.Kernel.GH_ParamAccess.item, -0.01);
 
@@ -173,7 +173,7 @@ namespace ZenviNia.GH.Structure
             DA.SetData(0, mat);
         }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer) => base.Write(writer);
-        public override Guid ComponentGuid => new Guid(global::alz.tdd(66995));
+        public override Guid ComponentGuid => new Guid(global::StringResources.GetGuidText(66995));
         protected override System.Drawing.Bitmap Icon => Properties.Resources.thm;
 
 
@@ -185,7 +185,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateEIMaterial : ggGHCompStructureAttributeMaterial
     {
         public override Grasshopper.Kernel.GH_Exposure Exposure => Grasshopper.Kernel.GH_Exposure.secondary;
-        public ggCreateEIMaterial() : base(global::al.axb + global::alz.tdd(25539), global::alz.tdd(25534), global::alz.tdd(25524)) { }
+        public ggCreateEIMaterial() : base(global::al.axb + global::StringResources.Get(25539), global::StringResources.Get(25534), global::StringResources.Get(25524)) { }
         protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
         {
             int iName = pManager.AddTextParameter("Name", "name", "Name", Grasshopper.Kernel.GH_ParamAccess.item);
@@ -259,7 +259,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateEIMaterialSS_OBSOLETE : ggGHCompStructureAttributes
     {
         public override Grasshopper.Kernel.GH_Exposure Exposure => Grasshopper.Kernel.GH_Exposure.hidden;
-        public ggCreateEIMaterialSS_OBSOLETE() : base(global::al.axb + "Create EI Material Steel Sec", global::alz.tdd(115941), global::alz.tdd(115963)) { }
+        public ggCreateEIMaterialSS_OBSOLETE() : base(global::al.axb + "Create EI Material Steel Sec", global::StringResources.Get(115941), global::StringResources.Get(115963)) { }
 
         protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
         {
@@ -359,7 +359,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateRebar_OBSOLETE : ggCreateSAPMaterialBase
     {
         public override Grasshopper.Kernel.GH_Exposure Exposure => Grasshopper.Kernel.GH_Exposure.hidden;
-        public ggCreateRebar_OBSOLETE() : base(global::al.axb + global::alz.tdd(32545), global::alz.tdd(32564), global::alz.tdd(32524)) { }
+        public ggCreateRebar_OBSOLETE() : base(global::al.axb + global::StringResources.Get(32545), global::StringResources.Get(32564), global::StringResources.Get(32524)) { }
         protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
         {
             ParamStructStandardRebar param = new ParamStructStandardRebar();

@@ -19,21 +19,21 @@ namespace ZenviNia.GH.Structure
 {
     public class fensaNoLoadTendonForce : ggGHComp
     {
-        public fensaNoLoadTendonForce() : base(string.Concat(al.axb, alz.tdd(79069)), alz.tdd(79039), alz.tdd(78912), al.awl, string.Concat(al.axc, alz.tdd(78868)))
+        public fensaNoLoadTendonForce() : base(string.Concat(al.axb, StringResources.Get(79069)), StringResources.Get(79039), StringResources.Get(78912), al.awl, string.Concat(al.axc, StringResources.Get(78868)))
         {
             
         }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.quinary; } }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
-            pManager.AddGenericParameter(alz.tdd(79329), alz.tdd(79357), alz.tdd(79359), GH_ParamAccess.item);
-            pManager.AddGenericParameter(alz.tdd(79308), alz.tdd(79324), alz.tdd(79326), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringResources.Get(79329), StringResources.Get(79357), StringResources.Get(79359), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringResources.Get(79308), StringResources.Get(79324), StringResources.Get(79326), GH_ParamAccess.item);
             string[] strJackPositions = System.Enum.GetNames(typeof(SAPLoadTendonForce.SAPJACKPOSITION));
-            pManager.AddIntegerParameter(alz.tdd(79281), alz.tdd(79242), string.Concat(alz.tdd(79244), ggGHBasic.wordList(strJackPositions)), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter(StringResources.Get(79281), StringResources.Get(79242), string.Concat(StringResources.Get(79244), ggGHBasic.wordList(strJackPositions)), GH_ParamAccess.item, 0);
             ggGHBasic.SetIntegerSliderRange(pManager[2] as Param_Integer, strJackPositions);
-            pManager.AddNumberParameter(alz.tdd(79251), alz.tdd(79526), alz.tdd(79544), GH_ParamAccess.item);
+            pManager.AddNumberParameter(StringResources.Get(79251), StringResources.Get(79526), StringResources.Get(79544), GH_ParamAccess.item);
             strJackPositions = System.Enum.GetNames(typeof(SAPLoadTendonForce.SAPTENDONLOADTYPE));
-            pManager.AddIntegerParameter(alz.tdd(79509), alz.tdd(79471), string.Concat(alz.tdd(79457), ggGHBasic.wordList(strJackPositions)), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter(StringResources.Get(79509), StringResources.Get(79471), string.Concat(StringResources.Get(79457), ggGHBasic.wordList(strJackPositions)), GH_ParamAccess.item, 0);
             ggGHBasic.SetIntegerSliderRange(pManager[4] as Param_Integer, strJackPositions);
 
             // The default force unit follows the active document's unit system.
@@ -44,24 +44,24 @@ namespace ZenviNia.GH.Structure
             // by the CAD scale squared. For example, with lbf at scale 1, 34473.79 becomes about
             // 7,750,000.
             double dForceToPressure = (double)(fUnit == Units.Force.lbf ? 224.81 : 1.0 )* (1 / scale) * (1 / scale);
-            pManager.AddNumberParameter(alz.tdd(79476), alz.tdd(79428), alz.tdd(79430), GH_ParamAccess.item, 0.15);
+            pManager.AddNumberParameter(StringResources.Get(79476), StringResources.Get(79428), StringResources.Get(79430), GH_ParamAccess.item, 0.15);
             // Both defaults depend on the model scale. The first is divided by scale and the
             // second is multiplied by it, so they stay in CAD units.
-            pManager.AddNumberParameter(alz.tdd(79367), alz.tdd(79380), alz.tdd(79382), GH_ParamAccess.item, 0.00328 * (1/scale));
-            pManager.AddNumberParameter(alz.tdd(79786), alz.tdd(79801), alz.tdd(79804), GH_ParamAccess.item, 0.00635 * scale);
-            pManager.AddNumberParameter(alz.tdd(79768), alz.tdd(79720), alz.tdd(79723), GH_ParamAccess.item, 0.0);
-            pManager.AddNumberParameter(alz.tdd(79700), alz.tdd(79663), alz.tdd(79650), GH_ParamAccess.item, 34473.79 * dForceToPressure);
-            pManager.AddNumberParameter(alz.tdd(79646), alz.tdd(79720), alz.tdd(78061), GH_ParamAccess.item, 48263.31 * dForceToPressure);
-            pManager.AddNumberParameter(alz.tdd(78045), alz.tdd(79720), alz.tdd(77998), GH_ParamAccess.item, 34473.79 * dForceToPressure);
+            pManager.AddNumberParameter(StringResources.Get(79367), StringResources.Get(79380), StringResources.Get(79382), GH_ParamAccess.item, 0.00328 * (1/scale));
+            pManager.AddNumberParameter(StringResources.Get(79786), StringResources.Get(79801), StringResources.Get(79804), GH_ParamAccess.item, 0.00635 * scale);
+            pManager.AddNumberParameter(StringResources.Get(79768), StringResources.Get(79720), StringResources.Get(79723), GH_ParamAccess.item, 0.0);
+            pManager.AddNumberParameter(StringResources.Get(79700), StringResources.Get(79663), StringResources.Get(79650), GH_ParamAccess.item, 34473.79 * dForceToPressure);
+            pManager.AddNumberParameter(StringResources.Get(79646), StringResources.Get(79720), StringResources.Get(78061), GH_ParamAccess.item, 48263.31 * dForceToPressure);
+            pManager.AddNumberParameter(StringResources.Get(78045), StringResources.Get(79720), StringResources.Get(77998), GH_ParamAccess.item, 34473.79 * dForceToPressure);
             strJackPositions = System.Enum.GetNames(typeof(Units.Force));
             // The slider defaults to the same unit that was used to build the pressure defaults
             // above, so they stay consistent.
-            pManager.AddIntegerParameter(alz.tdd(77932), alz.tdd(77927), string.Concat(alz.tdd(77945), ggGHBasic.wordList(strJackPositions)), GH_ParamAccess.item, (int)fUnit);
+            pManager.AddIntegerParameter(StringResources.Get(77932), StringResources.Get(77927), string.Concat(StringResources.Get(77945), ggGHBasic.wordList(strJackPositions)), GH_ParamAccess.item, (int)fUnit);
             ggGHBasic.SetIntegerSliderRange(pManager[12] as Param_Integer, strJackPositions);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
-            pManager.AddGenericParameter(alz.tdd(77939), alz.tdd(77888), alz.tdd(77939), GH_ParamAccess.list);
+            pManager.AddGenericParameter(StringResources.Get(77939), StringResources.Get(77888), StringResources.Get(77939), GH_ParamAccess.list);
         }
         protected override void SolveInstance(Grasshopper.Kernel.IGH_DataAccess DA)
         {
@@ -144,7 +144,7 @@ namespace ZenviNia.GH.Structure
                         // empty load list.
                         if (lst.mFrameIds.Count == 0)
                         {
-                            AddRuntimeMessage(GH_RuntimeMessageLevel.Error, alz.tdd(77890) + lst.Name + alz.tdd(77912));
+                            AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringResources.Get(77890) + lst.Name + StringResources.Get(77912));
                             return;
                         }
                         // The length input is a stress in STRESS mode, so it gets the per-area
@@ -171,7 +171,7 @@ namespace ZenviNia.GH.Structure
                     DA.SetData(0, str);
                 }
                 else
-                    AddRuntimeMessage(GH_RuntimeMessageLevel.Error, alz.tdd(78141));
+                    AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringResources.Get(78141));
             }
         }
         /// <summary>
@@ -190,7 +190,7 @@ namespace ZenviNia.GH.Structure
         /// </summary>
         public override Guid ComponentGuid
         {
-            get { return new Guid(alz.tdd(89559)); }
+            get { return new Guid(StringResources.GetGuidText(89559)); }
         }
 
         /// <summary>
@@ -206,27 +206,27 @@ namespace ZenviNia.GH.Structure
     }
     public class ggLoadTargetForce : ggGHComp
     {
-        public ggLoadTargetForce() : base(string.Concat(al.axb, alz.tdd(67503)), alz.tdd(67428), alz.tdd(67449), al.awl, string.Concat(al.axc, alz.tdd(65790)))
+        public ggLoadTargetForce() : base(string.Concat(al.axb, StringResources.Get(67503)), StringResources.Get(67428), StringResources.Get(67449), al.awl, string.Concat(al.axc, StringResources.Get(65790)))
         {
             
         }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.quinary; } }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
-            pManager.AddGenericParameter(alz.tdd(65739), alz.tdd(65735), alz.tdd(65753), GH_ParamAccess.item);
-            pManager.AddGenericParameter(alz.tdd(65750), alz.tdd(65702), alz.tdd(65720), GH_ParamAccess.item);
-            pManager.AddNumberParameter(alz.tdd(65691), alz.tdd(65640), alz.tdd(65642), GH_ParamAccess.item);
-            pManager.AddNumberParameter(alz.tdd(65615), alz.tdd(65629), alz.tdd(65631), GH_ParamAccess.item, 0.5);
+            pManager.AddGenericParameter(StringResources.Get(65739), StringResources.Get(65735), StringResources.Get(65753), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringResources.Get(65750), StringResources.Get(65702), StringResources.Get(65720), GH_ParamAccess.item);
+            pManager.AddNumberParameter(StringResources.Get(65691), StringResources.Get(65640), StringResources.Get(65642), GH_ParamAccess.item);
+            pManager.AddNumberParameter(StringResources.Get(65615), StringResources.Get(65629), StringResources.Get(65631), GH_ParamAccess.item, 0.5);
             ParameterForceUnit pForceType = new ParameterForceUnit();
             // The force unit defaults to enum value 1. This differs from the kN fallback used in
             // SolveInstance when no unit is read.
             pForceType.SetPersistentData(1);
             ggGHBasic.SetIntegerSliderRange(pForceType, System.Enum.GetNames(typeof(Units.Force)));
-            pManager.AddParameter(pForceType, alz.tdd(65975), alz.tdd(65922), alz.tdd(65913), GH_ParamAccess.item);
+            pManager.AddParameter(pForceType, StringResources.Get(65975), StringResources.Get(65922), StringResources.Get(65913), GH_ParamAccess.item);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
-            pManager.AddGenericParameter(alz.tdd(65873), alz.tdd(66284), alz.tdd(66286), GH_ParamAccess.list);
+            pManager.AddGenericParameter(StringResources.Get(65873), StringResources.Get(66284), StringResources.Get(66286), GH_ParamAccess.list);
         }
         protected override void SolveInstance(Grasshopper.Kernel.IGH_DataAccess DA)
         {
@@ -264,7 +264,7 @@ namespace ZenviNia.GH.Structure
                     {
                         if (lst.mFrameIds.Count == 0)
                         {
-                            AddRuntimeMessage(GH_RuntimeMessageLevel.Error, alz.tdd(66294) + lst.Name + alz.tdd(78462));
+                            AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringResources.Get(66294) + lst.Name + StringResources.Get(78462));
                             return;
                         }
                         // The load is divided by the unit factor, but no scale is applied because
@@ -288,7 +288,7 @@ namespace ZenviNia.GH.Structure
                     DA.SetData(0, str);
                 }
                 else
-                    AddRuntimeMessage(GH_RuntimeMessageLevel.Error, alz.tdd(78407));
+                    AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringResources.Get(78407));
             }
         }
         public override void ClearData()
@@ -303,7 +303,7 @@ namespace ZenviNia.GH.Structure
         /// </summary>
         public override Guid ComponentGuid
         {
-            get { return new Guid(alz.tdd(82132)); }
+            get { return new Guid(StringResources.GetGuidText(82132)); }
         }
 
         /// <summary>
@@ -319,18 +319,18 @@ namespace ZenviNia.GH.Structure
     }
     public class ggJointPattern : ggGHComp
     {
-        public ggJointPattern() : base(string.Concat(al.axb, alz.tdd(82059)), alz.tdd(96513), alz.tdd(96518), al.awl, string.Concat(al.axc, alz.tdd(97003)))
+        public ggJointPattern() : base(string.Concat(al.axb, StringResources.Get(82059)), StringResources.Get(96513), StringResources.Get(96518), al.awl, string.Concat(al.axc, StringResources.Get(97003)))
         {
             
         }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.primary; } }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
-            pManager.AddTextParameter(alz.tdd(97016), alz.tdd(97021), alz.tdd(97016), GH_ParamAccess.item);
+            pManager.AddTextParameter(StringResources.Get(97016), StringResources.Get(97021), StringResources.Get(97016), GH_ParamAccess.item);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
-            pManager.AddGenericParameter(alz.tdd(97023), alz.tdd(96972), alz.tdd(96974), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringResources.Get(97023), StringResources.Get(96972), StringResources.Get(96974), GH_ParamAccess.item);
         }
         protected override void SolveInstance(Grasshopper.Kernel.IGH_DataAccess DA)
         {
@@ -349,7 +349,7 @@ namespace ZenviNia.GH.Structure
         /// </summary>
         public override Guid ComponentGuid
         {
-            get { return new Guid(alz.tdd(96988)); }
+            get { return new Guid(StringResources.GetGuidText(96988)); }
         }
 
         /// <summary>
@@ -375,21 +375,21 @@ namespace ZenviNia.GH.Structure
     }
     public class ggLoadJointPatternByXYZ : ggGHComp
     {
-        public ggLoadJointPatternByXYZ() : base(string.Concat(al.axb, alz.tdd(65907)), alz.tdd(65881), alz.tdd(65853), al.awl, string.Concat(al.axc, alz.tdd(65817)))
+        public ggLoadJointPatternByXYZ() : base(string.Concat(al.axb, StringResources.Get(65907)), StringResources.Get(65881), StringResources.Get(65853), al.awl, string.Concat(al.axc, StringResources.Get(65817)))
         {
             
         }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.senary; } }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
-            int c = pManager.AddGenericParameter(alz.tdd(65814), alz.tdd(66252), alz.tdd(66254), GH_ParamAccess.item);
-            c = pManager.AddGenericParameter(alz.tdd(66227), alz.tdd(66176), alz.tdd(66178), GH_ParamAccess.item);
-            c = pManager.AddNumberParameter(alz.tdd(66192), alz.tdd(66192), alz.tdd(66194), GH_ParamAccess.item, 0);
-            pManager.AddNumberParameter(alz.tdd(66121), alz.tdd(66121), alz.tdd(66123), GH_ParamAccess.item, 0);
-            pManager.AddNumberParameter(alz.tdd(66082), alz.tdd(66082), alz.tdd(66084), GH_ParamAccess.item, 0);
-            pManager.AddNumberParameter(alz.tdd(66075), alz.tdd(66075), alz.tdd(66077), GH_ParamAccess.item, 0);
+            int c = pManager.AddGenericParameter(StringResources.Get(65814), StringResources.Get(66252), StringResources.Get(66254), GH_ParamAccess.item);
+            c = pManager.AddGenericParameter(StringResources.Get(66227), StringResources.Get(66176), StringResources.Get(66178), GH_ParamAccess.item);
+            c = pManager.AddNumberParameter(StringResources.Get(66192), StringResources.Get(66192), StringResources.Get(66194), GH_ParamAccess.item, 0);
+            pManager.AddNumberParameter(StringResources.Get(66121), StringResources.Get(66121), StringResources.Get(66123), GH_ParamAccess.item, 0);
+            pManager.AddNumberParameter(StringResources.Get(66082), StringResources.Get(66082), StringResources.Get(66084), GH_ParamAccess.item, 0);
+            pManager.AddNumberParameter(StringResources.Get(66075), StringResources.Get(66075), StringResources.Get(66077), GH_ParamAccess.item, 0);
             string[] s = System.Enum.GetNames(typeof(ZenviNia.Structure.SAP.JointPatternByXYZ.Restriction));
-            pManager.AddIntegerParameter(alz.tdd(66548), alz.tdd(66496), string.Concat(alz.tdd(66498), ggGHBasic.wordList(s)), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter(StringResources.Get(66548), StringResources.Get(66496), string.Concat(StringResources.Get(66498), ggGHBasic.wordList(s)), GH_ParamAccess.item, 0);
             ggGHBasic.SetIntegerSliderRange(pManager[6] as Param_Integer, s);
             // Input 0 is optional. When no list is given, the default name read in SolveInstance
             // is used.
@@ -397,12 +397,12 @@ namespace ZenviNia.GH.Structure
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
-            pManager.AddGenericParameter(alz.tdd(66527), alz.tdd(66474), alz.tdd(66527), GH_ParamAccess.list);
+            pManager.AddGenericParameter(StringResources.Get(66527), StringResources.Get(66474), StringResources.Get(66527), GH_ParamAccess.list);
         }
         protected override void SolveInstance(Grasshopper.Kernel.IGH_DataAccess DA)
         {
             // This default name is used when no list is connected to input 0.
-            string slist = alz.tdd(66476);
+            string slist = StringResources.Get(66476);
             GH_List l = null;
             if (DA.GetData(0, ref l))
                 slist = l.Value.Name;
@@ -435,7 +435,7 @@ namespace ZenviNia.GH.Structure
         /// </summary>
         public override Guid ComponentGuid
         {
-            get { return new Guid(alz.tdd(72936)); }
+            get { return new Guid(StringResources.GetGuidText(72936)); }
         }
 
         /// <summary>

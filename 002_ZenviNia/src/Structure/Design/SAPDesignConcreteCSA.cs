@@ -14,7 +14,7 @@ namespace ZenviNia.Structure.Design
         /// Indexed by the Version enum's ordinal, so the order of these entries must follow the
         /// order of Version's members.
         /// </summary>
-        static List<string> codes = new List<string>() { alz.t62160(63261), alz.t62160(63690) };
+        static List<string> codes = new List<string>() { StringResources.Get(63261), StringResources.Get(63690) };
         internal Version mVersion = Version.CSA_A23_3_04;
         /// <summary>
         /// Controls the version of code used in design
@@ -128,7 +128,7 @@ namespace ZenviNia.Structure.Design
             }
             public override string ToString()
             {
-                return mName + alz.t62160(64415) + mNature.ToString() + alz.t62160(64415) + mValue.ToString();
+                return mName + StringResources.Get(64415) + mNature.ToString() + StringResources.Get(64415) + mValue.ToString();
             }
         }
         internal List<DesignOverWrite> mDesignOverWrites = new List<DesignOverWrite>();

@@ -198,7 +198,7 @@ namespace ZenviNia.Structure.Design
             }
             public override string ToString()
             {
-                return mName + alz.t62160(64266) + mNature.ToString() + alz.t62160(64266) + mValue.ToString();
+                return mName + StringResources.Get(64266) + mNature.ToString() + StringResources.Get(64266) + mValue.ToString();
             }
         }
         /// <summary>
@@ -225,7 +225,7 @@ namespace ZenviNia.Structure.Design
         /// <summary>
         /// Indexed by the Version ordinal; the single entry serves EC2_2004.
         /// </summary>
-        public string[] mCodes = new string[] { alz.t62160(64480) };
+        public string[] mCodes = new string[] { StringResources.Get(64480) };
         /// <summary>
         /// The list is stored by reference, not copied, so later changes by the caller are seen at
         /// design time, and a null list makes setProgramParams throw.

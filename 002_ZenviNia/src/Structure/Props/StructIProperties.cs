@@ -14,7 +14,7 @@ namespace ZenviNia.Structure.Props
     {
         internal override string __nac604c3ff41ee254e6d5d064()
         {
-            return alz.tdd(180877) + h.ToString(valleBex.ni) + alz.tdd(180785) + b.ToString(valleBex.ni) + alz.tdd(180745) + tf.ToString(valleBex.ni) + alz.tdd(180736) + tw.ToString(valleBex.ni) + alz.tdd(180743) + b.ToString(valleBex.ni) + alz.tdd(181224) + tf.ToString(valleBex.ni);
+            return StringResources.Get(180877) + h.ToString(valleBex.ni) + StringResources.Get(180785) + b.ToString(valleBex.ni) + StringResources.Get(180745) + tf.ToString(valleBex.ni) + StringResources.Get(180736) + tw.ToString(valleBex.ni) + StringResources.Get(180743) + b.ToString(valleBex.ni) + StringResources.Get(181224) + tf.ToString(valleBex.ni);
         }
 
         internal override bool __n3750e03a0135a49769112a84(cSapModel model, string nm, string mat, int col, string note, string guid, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
@@ -343,7 +343,7 @@ namespace ZenviNia.Structure.Props
             if (mIsCatalogue)
                 return mName;
             else
-                return alz.tdd(181236) + mh.ToString(valleBex.ni) + alz.tdd(181198) + mb.ToString(valleBex.ni) + alz.tdd(181198) + emb.ToString(valleBex.ni) + alz.tdd(181198) + emc.ToString(valleBex.ni);
+                return StringResources.Get(181236) + mh.ToString(valleBex.ni) + StringResources.Get(181198) + mb.ToString(valleBex.ni) + StringResources.Get(181198) + emb.ToString(valleBex.ni) + StringResources.Get(181198) + emc.ToString(valleBex.ni);
         }
 
         internal override IfcProfileDef __na6e6d93557fd8f8dac766a7b(DatabaseIfc db, string name, double scale, List<int> ids)

@@ -48,7 +48,7 @@ namespace ZenviNia.Structure.Props {
             internal bool mEnabled = true;
             internal double mAreaMod = 1, mI2Mod = 1, mI3Mod = 1, mTorsionMod = 1, mShear2Mod = 1, mShear3Mod = 1, mMassMod = 1, mExtraMod = 1, mWeightMod = 1;
             public Section_Analysis() { }
-            public override String ToString() { return mAreaMod.ToString(valleBex.ni) + alz.tdd(188052) + mShear2Mod.ToString(valleBex.ni) + alz.tdd(188052) + mShear3Mod.ToString(valleBex.ni) + alz.tdd(188052) + mTorsionMod.ToString(valleBex.ni) + alz.tdd(188052) + mI2Mod.ToString(valleBex.ni) + alz.tdd(188052) + mI3Mod.ToString(valleBex.ni); }
+            public override String ToString() { return mAreaMod.ToString(valleBex.ni) + StringResources.Get(188052) + mShear2Mod.ToString(valleBex.ni) + StringResources.Get(188052) + mShear3Mod.ToString(valleBex.ni) + StringResources.Get(188052) + mTorsionMod.ToString(valleBex.ni) + StringResources.Get(188052) + mI2Mod.ToString(valleBex.ni) + StringResources.Get(188052) + mI3Mod.ToString(valleBex.ni); }
             public Section_Analysis(Section_Analysis psm) {
                 mAreaMod = psm.mAreaMod; mI2Mod = psm.mI2Mod; mI3Mod = psm.mI3Mod;
                 mTorsionMod = psm.mTorsionMod; mShear2Mod = psm.mShear2Mod; mShear3Mod = psm.mShear3Mod;
@@ -212,7 +212,7 @@ namespace ZenviNia.Structure.Props {
             construct();
             // The last two values are shear ratios scaled by the area d, in the same way as the
             // explicit text form.
-            Description = alz.tdd(188031); mIsExplicit = true; mStructProperty = new StructBaseProperties(b, d, e, f, g, h * d, i * d);
+            Description = StringResources.Get(188031); mIsExplicit = true; mStructProperty = new StructBaseProperties(b, d, e, f, g, h * d, i * d);
         }
         internal virtual bool isCatalogue() {
             if (!mSectionInitialized) { initSection(false); }
@@ -222,8 +222,8 @@ namespace ZenviNia.Structure.Props {
             return false;
         }
         internal virtual void setDefFromShapeName(string a) {
-            String s = a.Replace(alz.tdd(187980), "");
-            String val = (s.Replace(alz.tdd(187982), ""));
+            String s = a.Replace(StringResources.Get(187980), "");
+            String val = (s.Replace(StringResources.Get(187982), ""));
             if (val == "") return;
             string lt = "";
             String str = "";
@@ -236,13 +236,13 @@ namespace ZenviNia.Structure.Props {
                 }
                 lt += c.ToString();
             }
-            if (lt.StartsWith(alz.tdd(187994), true, System.Globalization.CultureInfo.CurrentCulture)) {
+            if (lt.StartsWith(StringResources.Get(187994), true, System.Globalization.CultureInfo.CurrentCulture)) {
                 // For the special prefix, the letters after its first two are moved behind the
                 // numeric part.
-                val = alz.tdd(187994) + str + lt.Substring(2);
-                lt = alz.tdd(187994);
+                val = StringResources.Get(187994) + str + lt.Substring(2);
+                lt = StringResources.Get(187994);
             }
-            Def = alz.tdd(187988) + lt + alz.tdd(187980) + val; mParseDef = true;
+            Def = StringResources.Get(187988) + lt + StringResources.Get(187980) + val; mParseDef = true;
 
         }
 
@@ -292,66 +292,66 @@ namespace ZenviNia.Structure.Props {
                 // Options are found by case-insensitive keyword search in the name string, and
                 // each keyword's value is read a fixed number of characters after its match (4 or
                 // 5 here), so those offsets must follow the keyword lengths.
-                int li = str.IndexOf(alz.tdd(187958), StringComparison.InvariantCultureIgnoreCase);
+                int li = str.IndexOf(StringResources.Get(187958), StringComparison.InvariantCultureIgnoreCase);
                 if (li >= 0) {
                     mSectionOptions.esg = true;
                     li += 4;
                     // Characters are skipped until one matches the flag character and is not a
                     // digit; the vector that follows is read as three dot-decimal numbers, and
                     // fewer than three parts throws.
-                    while (li < str.Length && (string.Compare(str.Substring(li, 1), alz.tdd(187907), true) != 0 || int.TryParse(str.Substring(li, 1), out int iii)))
+                    while (li < str.Length && (string.Compare(str.Substring(li, 1), StringResources.Get(187907), true) != 0 || int.TryParse(str.Substring(li, 1), out int iii)))
                         li++;
                     if (li < str.Length) {
-                        if (string.Compare(str.Substring(li, 1), alz.tdd(187907), true) == 0) {
+                        if (string.Compare(str.Substring(li, 1), StringResources.Get(187907), true) == 0) {
                             mSectionOptions.esl = false;
                             li++;
                         }
-                        string[] strTemp = str.Substring(li).Split(alz.tdd(187909).ToCharArray());
+                        string[] strTemp = str.Substring(li).Split(StringResources.Get(187909).ToCharArray());
                         mSectionOptions.esm = new Vector3d(double.Parse(strTemp[0], valleBex.niDOT), double.Parse(strTemp[1], valleBex.niDOT), double.Parse(strTemp[2], valleBex.niDOT));
                     }
                 }
-                li = str.IndexOf(alz.tdd(187911), StringComparison.InvariantCultureIgnoreCase);
+                li = str.IndexOf(StringResources.Get(187911), StringComparison.InvariantCultureIgnoreCase);
                 if (li >= 0) {
                     int index = 0;
                     mSectionOptions.esn = valleBex.extractInitialNumber(str.Substring(li + 5), ref index);
                 }
-                li = str.IndexOf(alz.tdd(187933), StringComparison.InvariantCultureIgnoreCase);
+                li = str.IndexOf(StringResources.Get(187933), StringComparison.InvariantCultureIgnoreCase);
                 if (li >= 0) {
                     int index = 0;
                     mSectionOptions.eso = valleBex.extractInitialNumber(str.Substring(li + 5), ref index);
                 }
-                if (str.IndexOf(alz.tdd(187923), StringComparison.InvariantCultureIgnoreCase) >= 0)
+                if (str.IndexOf(StringResources.Get(187923), StringComparison.InvariantCultureIgnoreCase) >= 0)
                     mSectionOptions.esi = true;
-                if (str.IndexOf(alz.tdd(188392), StringComparison.InvariantCultureIgnoreCase) >= 0)
+                if (str.IndexOf(StringResources.Get(188392), StringComparison.InvariantCultureIgnoreCase) >= 0)
                     mSectionOptions.esh = true;
-                li = str.IndexOf(alz.tdd(188398), StringComparison.InvariantCultureIgnoreCase);
+                li = str.IndexOf(StringResources.Get(188398), StringComparison.InvariantCultureIgnoreCase);
                 if (li >= 0)
                     mSectionOptions.esj = true;
-                li = str.IndexOf(alz.tdd(188388), StringComparison.InvariantCultureIgnoreCase);
+                li = str.IndexOf(StringResources.Get(188388), StringComparison.InvariantCultureIgnoreCase);
                 if (li >= 0)
                     mSectionOptions.esk = true;
-                li = str.IndexOf(alz.tdd(188410), StringComparison.InvariantCultureIgnoreCase);
+                li = str.IndexOf(StringResources.Get(188410), StringComparison.InvariantCultureIgnoreCase);
                 // This keyword sets the same option as the earlier one but negated, and because it
                 // is checked later it wins when both appear.
                 if (li >= 0) {
                     int index = 0;
                     mSectionOptions.esn = -1 * valleBex.extractInitialNumber(str.Substring(li + 5), ref index);
                 }
-                li = str.IndexOf(alz.tdd(188400), StringComparison.InvariantCultureIgnoreCase);
+                li = str.IndexOf(StringResources.Get(188400), StringComparison.InvariantCultureIgnoreCase);
                 if (li >= 0) {
                     int index = 0;
                     mSectionOptions.eso = -1 * valleBex.extractInitialNumber(str.Substring(li + 5), ref index);
                 }
-                li = str.IndexOf(alz.tdd(188406), StringComparison.InvariantCultureIgnoreCase);
+                li = str.IndexOf(StringResources.Get(188406), StringComparison.InvariantCultureIgnoreCase);
                 if (li >= 0) {
                     int index = 0;
                     mSectionOptions.esp = valleBex.extractInitialNumber(str.Substring(li + 4), ref index);
                 }
-                if (str.IndexOf(alz.tdd(188363), StringComparison.InvariantCultureIgnoreCase) >= 0)
+                if (str.IndexOf(StringResources.Get(188363), StringComparison.InvariantCultureIgnoreCase) >= 0)
                     mSectionOptions.esq = true;
-                if (str.IndexOf(alz.tdd(188352), StringComparison.InvariantCultureIgnoreCase) >= 0)
+                if (str.IndexOf(StringResources.Get(188352), StringComparison.InvariantCultureIgnoreCase) >= 0)
                     mSectionOptions.esr = false;
-                if (str.IndexOf(alz.tdd(188357), StringComparison.InvariantCultureIgnoreCase) >= 0)
+                if (str.IndexOf(StringResources.Get(188357), StringComparison.InvariantCultureIgnoreCase) >= 0)
                     mCap = false;
             }
             // This flag is set even when no property could be parsed, so callers must still test
@@ -362,26 +362,26 @@ namespace ZenviNia.Structure.Props {
                     if (mStructProperty != null)
                         mStructProperty.genGeomXSect(false, 0.0001);
                     else
-                        valleBex.printMessage(alz.tdd(188378) + dwh + alz.tdd(188371) + Def);
+                        valleBex.printMessage(StringResources.Get(188378) + dwh + StringResources.Get(188371) + Def);
                 }
                 catch (System.Exception) { }
             }
         }
-        internal static StructPropSec Parse(String str) { return parseFields(str.Split(alz.tdd(186579).ToCharArray()).ToList()); }
+        internal static StructPropSec Parse(String str) { return parseFields(str.Split(StringResources.Get(186579).ToCharArray()).ToList()); }
         internal static StructPropSec parseFields(List<String> a) {
             if (a == null) return null;
             string keyword = hv.diw(a[0]);
-            if (string.Compare(keyword, alz.tdd(186472), true) == 0 || string.Compare(keyword, alz.tdd(186465), true) == 0 || string.Compare(keyword, alz.tdd(186490), true) == 0) {
+            if (string.Compare(keyword, StringResources.Get(186472), true) == 0 || string.Compare(keyword, StringResources.Get(186465), true) == 0 || string.Compare(keyword, StringResources.Get(186490), true) == 0) {
                 StructPropSec sec = new StructPropSec(); sec.initFromFields(a);
                 return sec;
             }
-            if (string.Compare(keyword, alz.tdd(186487), true) == 0) {
+            if (string.Compare(keyword, StringResources.Get(186487), true) == 0) {
                 List<string> arrTemp = new List<string>(); arrTemp.AddRange(a);
                 // For this keyword the fields after the header are parsed as their own record
                 // beginning at the first field that starts with the nested keyword; number and
                 // name are then taken from the outer header.
                 for (int index = 1; index < a.Count; index++) {
-                    if (a[index].ToUpper().StartsWith(alz.tdd(186490))) {
+                    if (a[index].ToUpper().StartsWith(StringResources.Get(186490))) {
                         StructPropSec propTemp = parseFields(arrTemp.GetRange(index, a.Count - index));
                         // If the nested parse yields null this line throws.
                         propTemp.dwh = int.Parse(a[1]); propTemp.dwj = a[3];
@@ -396,8 +396,8 @@ namespace ZenviNia.Structure.Props {
             int len = arrText.Count;
             if (len < 1) return;
             string str = hv.diw(arrText[0]);
-            if (string.Compare(str, alz.tdd(186447), true) != 0) {
-                if (string.Compare(str, alz.tdd(186462), true) == 0) {
+            if (string.Compare(str, StringResources.Get(186447), true) != 0) {
+                if (string.Compare(str, StringResources.Get(186462), true) == 0) {
                     dwh = int.Parse(arrText[start++]);
                     dwj = arrText[start++];
                     // Two fields after the name are skipped in this layout.
@@ -409,7 +409,7 @@ namespace ZenviNia.Structure.Props {
                         mCost = double.Parse(arrText[start++], valleBex.ni);
                         if (start < len) {
                             string temp = arrText[start++];
-                            if (0 == string.Compare(temp, alz.tdd(186410), true)) {
+                            if (0 == string.Compare(temp, StringResources.Get(186410), true)) {
                                 mIsExplicit = true;
                                 if (mStructProperty == null) { mStructProperty = new StructBaseProperties(); mStructProperty.mIsExplicit = true; }
                                 // The explicit form stores A, Iyy, Izz and It directly, followed
@@ -427,7 +427,7 @@ namespace ZenviNia.Structure.Props {
                     catch (System.Exception) { }
 
                 }
-                else if (string.Compare(hv.diw(arrText[0]), alz.tdd(186422), true) == 0) {
+                else if (string.Compare(hv.diw(arrText[0]), StringResources.Get(186422), true) == 0) {
                     dwh = int.Parse(arrText[start++]);
                     dwj = arrText[start++];
                     // In this layout the material field is resolved to a material name before it
@@ -448,7 +448,7 @@ namespace ZenviNia.Structure.Props {
                     }
                 }
             }
-            string s = hv.djo(arrText[0]), ips = hv.djp(s, alz.tdd(186756));
+            string s = hv.djo(arrText[0]), ips = hv.djp(s, StringResources.Get(186756));
             try {
                 if (!string.IsNullOrEmpty(ips)) {
                     // An unknown insert-point token leaves the current value as it was.
@@ -456,9 +456,9 @@ namespace ZenviNia.Structure.Props {
                 }
             }
             catch (Exception) { }
-            if (hv.djp(s, alz.tdd(186739)) != null)
+            if (hv.djp(s, StringResources.Get(186739)) != null)
                 mCap = false;
-            if (hv.djp(s, alz.tdd(186688)) != null)
+            if (hv.djp(s, StringResources.Get(186688)) != null)
                 Mesh = true;
             dwk = s;
         }
@@ -535,12 +535,12 @@ namespace ZenviNia.Structure.Props {
             a.dqp[dwh] = matTemp;
             return matTemp;
         }
-        protected override string genName(int prefixLength) { return base.genName(prefixLength) + alz.tdd(187024) + Def; }
+        protected override string genName(int prefixLength) { return base.genName(prefixLength) + StringResources.Get(187024) + Def; }
         internal string instanceDefinitionName() {
-            string ret = dwl + '|' + alz.tdd(186993) + dwh + '|' + dwj.Replace(alz.tdd(186997), alz.tdd(186946)) + '|' + Def + '|' + mInsertPoint;
+            string ret = dwl + '|' + StringResources.Get(186993) + dwh + '|' + dwj.Replace(StringResources.Get(186997), StringResources.Get(186946)) + '|' + Def + '|' + mInsertPoint;
             if (!mCap)
-                ret += '|' + alz.tdd(186918);
-            if (Mesh) ret += '|' + alz.tdd(187197);
+                ret += '|' + StringResources.Get(186918);
+            if (Mesh) ret += '|' + StringResources.Get(187197);
             return ret;
         }
 
@@ -663,7 +663,7 @@ namespace ZenviNia.Structure.Props {
             return mInstanceDefinition;
         }
         internal bool setDefIfPrefixed(string str) {
-            if (str.StartsWith(alz.tdd(185516))) {
+            if (str.StartsWith(StringResources.Get(185516))) {
                 mDef = str; return true;
             }
             return false;
@@ -704,7 +704,7 @@ namespace ZenviNia.Structure.Props {
                 mStructProperty = new StructAngleDoubleProperties(sadp);
                 // Double sections store a fixed definition and keep mParseDef false so that
                 // definition is never parsed back into a different shape.
-                mDef = alz.tdd(185379);
+                mDef = StringResources.Get(185379);
                 mParseDef = false;
                 return true;
             }
@@ -715,7 +715,7 @@ namespace ZenviNia.Structure.Props {
             }
             if (a is StructChannelDoubleProperties scdp) {
                 mStructProperty = new StructChannelDoubleProperties(scdp);
-                mDef = alz.tdd(185815);
+                mDef = StringResources.Get(185815);
                 mParseDef = false;
                 return true;
             }
@@ -1031,7 +1031,7 @@ namespace ZenviNia.Structure.Props {
                 // The layer name is padded to the digit count of the largest ID, e.g. 1234 gives
                 // 3, so names sort in order.
                 int numTabs = (int)Math.Floor(Math.Log10(Math.Max(tiu.dpr.dra.Last, 1)));
-                mInd3DLayer = ZenviNia.SolviFen.GGRhino.findLayer(doc, genName(numTabs).Replace(alz.tdd(186301), "").Replace(alz.tdd(186288), ""), StructureModel.dpq.dum, true, dwn).LayerIndex;
+                mInd3DLayer = ZenviNia.SolviFen.GGRhino.findLayer(doc, genName(numTabs).Replace(StringResources.Get(186301), "").Replace(StringResources.Get(186288), ""), StructureModel.dpq.dum, true, dwn).LayerIndex;
             }
             return mInd3DLayer;
         }

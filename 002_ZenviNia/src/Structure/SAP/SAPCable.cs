@@ -46,7 +46,7 @@ namespace ZenviNia.Structure.SAP
             string name = Name;
             // A missing section yields a name built from a prefix and the section id rather than
             // failing.
-            string propName = tiu.dpr.dra[efi] is StructPropSec sect ? sect.Name : alz.tdd(189423) + efi.ToString();
+            string propName = tiu.dpr.dra[efi] is StructPropSec sect ? sect.Name : StringResources.Get(189423) + efi.ToString();
 
             var pointA = tiu.dpr.drj[efk[0]];
             var pointB = tiu.dpr.drj[efk[1]];
@@ -57,7 +57,7 @@ namespace ZenviNia.Structure.SAP
                 pointB.gaj(model, null, null, len, mass);
             if (model.CableObj.AddByPoint(pointA.Name, pointB.Name, ref name, propName, name) != 0)
             {
-                valleBex.printMessage(alz.tdd(189413) + name);
+                valleBex.printMessage(StringResources.Get(189413) + name);
                 return false;
             }
             // Cable type is zero-based here but one-based in the application, hence the plus one.
@@ -71,7 +71,7 @@ namespace ZenviNia.Structure.SAP
             int func = model.CableObj.SetGroupAssign(Name, name, false, StructObj.dwr);
             if (func != 0 && !fpp)
             {
-                valleBex.printMessage(alz.tdd(189395) + name + alz.tdd(189349) + Name);
+                valleBex.printMessage(StringResources.Get(189395) + name + StringResources.Get(189349) + Name);
                 return false;
             }
             return true;

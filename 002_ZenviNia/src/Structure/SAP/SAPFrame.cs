@@ -16,7 +16,7 @@ namespace ZenviNia.Structure.SAP
     public class SAPFrame : SAPElem, IStructBeam
     {
         internal static double mCosOneDegree = Math.Cos(valleBex.DEGREES_TO_RADIANS);
-        internal static string mNoModify = alz.tdd(188921), mCenter = alz.tdd(188888), mMiddle = alz.tdd(188809);
+        internal static string mNoModify = StringResources.Get(188921), mCenter = StringResources.Get(188888), mMiddle = StringResources.Get(188809);
         private static string sLastSectionName = "";
         private static int sLastSectionId = 0;
         public AutoMesh mAutoMesh = null;
@@ -57,7 +57,7 @@ namespace ZenviNia.Structure.SAP
             int num = props.Count, length = props.Count, ind = 1;
             if (length < 1)
                 return null;
-            if (!props[0].StartsWith(alz.tdd(189849), true, System.Globalization.CultureInfo.CurrentCulture))
+            if (!props[0].StartsWith(StringResources.Get(189849), true, System.Globalization.CultureInfo.CurrentCulture))
                 return null;
             int id;
             // A suffix after the six-character prefix that is not an integer gets a freshly
@@ -78,7 +78,7 @@ namespace ZenviNia.Structure.SAP
             while (ind < num)
             {
                 string str;
-                if (props[ind].StartsWith(alz.tdd(189840), true, System.Globalization.CultureInfo.CurrentCulture))
+                if (props[ind].StartsWith(StringResources.Get(189840), true, System.Globalization.CultureInfo.CurrentCulture))
                 {
                     str = props[ind].Substring(7);
                     lh p = null;
@@ -98,7 +98,7 @@ namespace ZenviNia.Structure.SAP
                     if (ind >= length)
                         break;
                 }
-                if (props[ind].StartsWith(alz.tdd(189800), true, System.Globalization.CultureInfo.CurrentCulture))
+                if (props[ind].StartsWith(StringResources.Get(189800), true, System.Globalization.CultureInfo.CurrentCulture))
                 {
                     str = props[ind].Substring(7);
                     lh p = null;
@@ -116,7 +116,7 @@ namespace ZenviNia.Structure.SAP
                     if (ind >= length)
                         break;
                 }
-                if (props[ind].StartsWith(alz.tdd(189792), true, System.Globalization.CultureInfo.CurrentCulture))
+                if (props[ind].StartsWith(StringResources.Get(189792), true, System.Globalization.CultureInfo.CurrentCulture))
                 {
                     String strSec = props[ind].Substring(9);
                     // Section lookups are cached in static fields shared by every frame, so a run
@@ -134,13 +134,13 @@ namespace ZenviNia.Structure.SAP
                             sLastSectionName = sect.Name;
                         }
                         else
-                            valleBex.printMessage(alz.tdd(189818) + strSec + alz.tdd(189812) + frame.dwh.ToString() + alz.tdd(189738));
+                            valleBex.printMessage(StringResources.Get(189818) + strSec + StringResources.Get(189812) + frame.dwh.ToString() + StringResources.Get(189738));
                     }
                     ind++;
                     if (ind >= length)
                         break;
                 }
-                if (props[ind].StartsWith(alz.tdd(189740), true, System.Globalization.CultureInfo.CurrentCulture))
+                if (props[ind].StartsWith(StringResources.Get(189740), true, System.Globalization.CultureInfo.CurrentCulture))
                     frame.tiz = double.Parse(props[ind].Substring(6), valleBex.ni);
                 ind++;
             }
@@ -149,38 +149,38 @@ namespace ZenviNia.Structure.SAP
 
         public override string ToString()
         {
-            string conn = alz.tdd(189757) + dwh.ToString() + alz.tdd(189751) + efk[0].ToString() + alz.tdd(189698) + efk[1].ToString() + alz.tdd(189725) + (mCurvePoint.IsValid ? alz.tdd(190183) : alz.tdd(190180)) + alz.tdd(190203) + tiz.ToString(valleBex.niDOT);
+            string conn = StringResources.Get(189757) + dwh.ToString() + StringResources.Get(189751) + efk[0].ToString() + StringResources.Get(189698) + efk[1].ToString() + StringResources.Get(189725) + (mCurvePoint.IsValid ? StringResources.Get(190183) : StringResources.Get(190180)) + StringResources.Get(190203) + tiz.ToString(valleBex.niDOT);
             if (efi > 0)
             {
                 if (efi == sLastSectionId)
-                    conn += alz.tdd(190197) + sLastSectionName;
+                    conn += StringResources.Get(190197) + sLastSectionName;
                 else
                 {
                     StructPropSec sect = tiu.dpr.dra[efi];
                     if (sect != null)
                     {
-                        conn += alz.tdd(190197) + sect.Name.Replace(alz.tdd(190146), alz.tdd(190174));
-                        sLastSectionName = sect.Name.Replace(alz.tdd(190146), alz.tdd(190174));
+                        conn += StringResources.Get(190197) + sect.Name.Replace(StringResources.Get(190146), StringResources.Get(190174));
+                        sLastSectionName = sect.Name.Replace(StringResources.Get(190146), StringResources.Get(190174));
                         sLastSectionId = efi;
                     }
                 }
             }
-            conn += alz.tdd(190160) + dwj;
+            conn += StringResources.Get(190160) + dwj;
             return conn;
         }
-        internal string ConnectivityString() { return alz.tdd(190121) + dwh.ToString() + alz.tdd(190115) + efk[0].ToString() + alz.tdd(190142) + efk[1].ToString() + alz.tdd(190083); }
-        internal string LocalAxesString() { return (tiz == 0 ? "" : alz.tdd(190098) + dwh.ToString() + alz.tdd(190060) + tiz.ToString(valleBex.ni)); }
+        internal string ConnectivityString() { return StringResources.Get(190121) + dwh.ToString() + StringResources.Get(190115) + efk[0].ToString() + StringResources.Get(190142) + efk[1].ToString() + StringResources.Get(190083); }
+        internal string LocalAxesString() { return (tiz == 0 ? "" : StringResources.Get(190098) + dwh.ToString() + StringResources.Get(190060) + tiz.ToString(valleBex.ni)); }
 
         internal string SectionAssignString()
         {
             string result = null;
             if (efi > 0)
             {
-                result = alz.tdd(190054) + dwh.ToString();
+                result = StringResources.Get(190054) + dwh.ToString();
                 string sAnalysisSectName = AnalysisSectionName();
                 if (!string.IsNullOrEmpty(sAnalysisSectName))
                 {
-                    result = result + alz.tdd(190064) + sAnalysisSectName + alz.tdd(190030);
+                    result = result + StringResources.Get(190064) + sAnalysisSectName + StringResources.Get(190030);
                 }
             }
             return result;
@@ -210,7 +210,7 @@ namespace ZenviNia.Structure.SAP
             int func = model.FrameObj.SetGroupAssign(Name, name, false, StructObj.dwr);
             if (func != 0 && !fpp)
             {
-                valleBex.printMessage(alz.tdd(190016) + name + alz.tdd(190047) + Name);
+                valleBex.printMessage(StringResources.Get(190016) + name + StringResources.Get(190047) + Name);
                 return false;
             }
 
@@ -222,7 +222,7 @@ namespace ZenviNia.Structure.SAP
             double len = options.deh, mass = options.dei;
             string name = Name, pointNameA = "", pointNameB = "";
             StructPropSec sect = tiu.dpr.dra[efi];
-            string propName = sect == null ? alz.tdd(190033) : sect.Name;
+            string propName = sect == null ? StringResources.Get(190033) : sect.Name;
 
             lh pointA = tiu.dpr.drj[efk[0]], pointB = tiu.dpr.drj[efk[1]];
             bool restrained = true;
@@ -242,13 +242,13 @@ namespace ZenviNia.Structure.SAP
                     frame.ChangeName(dwt, Name);
                 if (frame.GetPoints(Name, ref pointNameA, ref pointNameB) != 0)
                 {
-                    valleBex.printMessage(alz.tdd(189984) + name);
+                    valleBex.printMessage(StringResources.Get(189984) + name);
                     return false;
                 }
                 if ((string.Compare(pointNameA, pointA.Name, true) != 0) || (string.Compare(pointNameB, pointB.Name, true) != 0))
                 {
                     if (model.EditFrame.ChangeConnectivity(name, pointA.Name, pointB.Name) != 0)
-                        valleBex.printMessage(alz.tdd(189967) + name);
+                        valleBex.printMessage(StringResources.Get(189967) + name);
                     model.View.RefreshView(0, false);
                 }
                 // Section assignment is done here only for the update path; AddByPoint already
@@ -257,7 +257,7 @@ namespace ZenviNia.Structure.SAP
             }
             else if (frame.AddByPoint(pointA.Name, pointB.Name, ref name, propName, name) != 0)
             {
-                valleBex.printMessage(alz.tdd(190444) + name);
+                valleBex.printMessage(StringResources.Get(190444) + name);
                 return false;
             }
             // The application may return a different name than requested, so later calls use the
@@ -273,7 +273,7 @@ namespace ZenviNia.Structure.SAP
                 int[] Num = new int[2];
                 string[] Str = new string[2];
                 double[] v3 = new double[] { lclAxs.X, lclAxs.Y, lclAxs.Z };
-                frame.SetLocalAxesAdvanced(name, true, 12, 3, alz.tdd(190408), ref Num, ref Str, ref v3, StructObj.dwr);
+                frame.SetLocalAxesAdvanced(name, true, 12, 3, StringResources.Get(190408), ref Num, ref Str, ref v3, StructObj.dwr);
             }
             else if (tiz != 0)
                 frame.SetLocalAxes(name, tiz, StructObj.dwr);
@@ -301,7 +301,7 @@ namespace ZenviNia.Structure.SAP
                         svalue = releaseA.getStiffness();
                         evalue = releaseB.getStiffness();
                         if (frame.SetReleases(Name, ref p, ref v, ref svalue, ref evalue, StructObj.dwr) != 0)
-                            valleBex.printMessage(alz.tdd(190415) + Name + alz.tdd(190378));
+                            valleBex.printMessage(StringResources.Get(190415) + Name + StringResources.Get(190378));
                     }
                 }
             }
@@ -328,9 +328,9 @@ namespace ZenviNia.Structure.SAP
                 ip = (int)SAPSect.gee(sect.IP);
             try
             {
-                frame.SetInsertionPoint(name, (ip + 1), false, mTransformFrameStiff, ref cardOffs, ref cardOffe, alz.tdd(190408), StructObj.dwr);
+                frame.SetInsertionPoint(name, (ip + 1), false, mTransformFrameStiff, ref cardOffs, ref cardOffe, StringResources.Get(190408), StructObj.dwr);
             }
-            catch (Exception) { valleBex.printMessage(alz.tdd(190346) + name); }
+            catch (Exception) { valleBex.printMessage(StringResources.Get(190346) + name); }
             Guid g = Guid;
             if (g != Guid.Empty)
                 frame.SetGUID(name, g.ToString());
@@ -343,7 +343,7 @@ namespace ZenviNia.Structure.SAP
                 // offset 0.1, angle pi gives acos(0.99)≈0.1415, so 1.5708/0.1415+0.5 → 11
                 // segments. Requires mAxisCurve to be an ArcCurve whenever mCurvePoint is valid.
                 int sseg = (int)((arc.AngleRadians / 2 / Math.Acos((arc.Radius - dOffset) / arc.Radius)) + 0.5);
-                frame.SetCurved(name, 2, mCurvePoint.X * len, mCurvePoint.Y * len, mCurvePoint.Z * len, "", 0, sseg, alz.tdd(190408));
+                frame.SetCurved(name, 2, mCurvePoint.X * len, mCurvePoint.Y * len, mCurvePoint.Z * len, "", 0, sseg, StringResources.Get(190408));
             }
             frame.SetLoadTransfer(name, mTransferAreaLoads, StructObj.dwr);
             if (mLineSpring != null)
@@ -355,7 +355,7 @@ namespace ZenviNia.Structure.SAP
                 int func = frame.SetSpring(name, (int)lspring.gdb, lspring.gde * (lspring.gdk ? len*len*mass : 1), (int)lspring.gdc + 1, lspring.gdd, (int)lspring.gdl + 1, (((int)lspring.gdf + 1) * (lspring.gdg ? -1 : 1)),
                         lspring.gdn, ref vec, lspring.gdh, lspring.gdj, lspring.gdi, StructObj.dwr);
                 if (func != 0)
-                    valleBex.printMessage( alz.tdd(190328) + Name);
+                    valleBex.printMessage( StringResources.Get(190328) + Name);
             }
             if (mDesignProcedure != DESIGNPROCEDURE.NONE)
             {
@@ -420,7 +420,7 @@ namespace ZenviNia.Structure.SAP
             /// to their names.
             /// </summary>
             public AutoMesh(bool atPoints, bool atLines, int numSegs, double maxLength) { atP = atPoints; atL = atLines; maxSegs = numSegs; this.numSegs = maxLength; }
-            public override string ToString() { return alz.tdd(188721) + Active.ToString() + alz.tdd(188697) + atP.ToString() + alz.tdd(189166) + atL.ToString() + alz.tdd(189170) + maxSegs.ToString() + alz.tdd(189141) + numSegs.ToString(valleBex.niDOT); }
+            public override string ToString() { return StringResources.Get(188721) + Active.ToString() + StringResources.Get(188697) + atP.ToString() + StringResources.Get(189166) + atL.ToString() + StringResources.Get(189170) + maxSegs.ToString() + StringResources.Get(189141) + numSegs.ToString(valleBex.niDOT); }
         }
     }
 
@@ -434,7 +434,7 @@ namespace ZenviNia.Structure.SAP
             int func = model.LinkObj.SetGroupAssign(Name, name, false, StructObj.dwr);
             if (func != 0 && !fpp)
             {
-                valleBex.printMessage(alz.tdd(189110) + name + alz.tdd(189075) + Name);
+                valleBex.printMessage(StringResources.Get(189110) + name + StringResources.Get(189075) + Name);
                 return false;
             }
             return true;
@@ -444,7 +444,7 @@ namespace ZenviNia.Structure.SAP
             cLinkObj linkObj = model.LinkObj;
             double len = options.deh, mass = options.dei;
             string name = Name;
-            string propName = (tiu.dpr.dra[efi] is StructPropSec temp2 ? temp2.Name : alz.tdd(189079));
+            string propName = (tiu.dpr.dra[efi] is StructPropSec temp2 ? temp2.Name : StringResources.Get(189079));
 
             lh pointA = tiu.dpr.drj[efk[0]], pointB = tiu.dpr.drj[efk[1]];
 
@@ -462,7 +462,7 @@ namespace ZenviNia.Structure.SAP
 
             if (linkObj.AddByPoint(pointA.Name, freed ? "" : pointB.Name, ref name, freed, propName, name) != 0)
             {
-                valleBex.printMessage(alz.tdd(189039) + name);
+                valleBex.printMessage(StringResources.Get(189039) + name);
                 return false;
             }
             Name = name;
@@ -473,7 +473,7 @@ namespace ZenviNia.Structure.SAP
                 int[] Num = new int[2];
                 string[] Str2 = new string[2];
                 double[] v3 = new double[] { lclAxs.X, lclAxs.Y, lclAxs.Z };
-                linkObj.SetLocalAxesAdvanced(name, true, 3, alz.tdd(188994), ref Num, ref Str2, ref v3, 12, 3, alz.tdd(188994), ref Num, ref Str2, ref v3, StructObj.dwr);
+                linkObj.SetLocalAxesAdvanced(name, true, 3, StringResources.Get(188994), ref Num, ref Str2, ref v3, 12, 3, StringResources.Get(188994), ref Num, ref Str2, ref v3, StructObj.dwr);
             }
             else if (Math.Abs(tiz) > 0.001)
                 linkObj.SetLocalAxes(name, tiz, StructObj.dwr);
@@ -485,7 +485,7 @@ namespace ZenviNia.Structure.SAP
         /// Returns the element id regardless of the document.
         /// </summary>
         internal override int __n63af4b98098c7671d356ce63(RhinoDoc d) { return dwh; }
-        public override string ToString() { string conn = alz.tdd(189017) + dwh.ToString() + alz.tdd(188972) + efk[0].ToString() + alz.tdd(188967) + efk[1].ToString() + alz.tdd(188937) + tiz.ToString(valleBex.ni); if (tiu.dpr.dra[efi] is StructPropSec sect) { conn += alz.tdd(188953) + sect.Name.Replace(alz.tdd(188950), alz.tdd(189416)); } return conn; }
-        internal override IfcStructuralCurveMemberTypeEnum __nb50c70715eb4c08cb9cacfe3(ref string predefType) { predefType = alz.tdd(189418); return IfcStructuralCurveMemberTypeEnum.USERDEFINED; }
+        public override string ToString() { string conn = StringResources.Get(189017) + dwh.ToString() + StringResources.Get(188972) + efk[0].ToString() + StringResources.Get(188967) + efk[1].ToString() + StringResources.Get(188937) + tiz.ToString(valleBex.ni); if (tiu.dpr.dra[efi] is StructPropSec sect) { conn += StringResources.Get(188953) + sect.Name.Replace(StringResources.Get(188950), StringResources.Get(189416)); } return conn; }
+        internal override IfcStructuralCurveMemberTypeEnum __nb50c70715eb4c08cb9cacfe3(ref string predefType) { predefType = StringResources.Get(189418); return IfcStructuralCurveMemberTypeEnum.USERDEFINED; }
     }
 }

@@ -434,7 +434,7 @@ namespace ZenviNia.Structure.SAP
                 {
                     return a.mFunction;
                 }
-                return alz.tdd(189611);
+                return StringResources.Get(189611);
             })).ToArray<string>();
             string[] coordSystems = this.mAppliedLoads.Select<SAPResponseAnalysisAppliedLoad, string>((SAPResponseAnalysisAppliedLoad a) => a.mCoordsytem).ToArray<string>();
             double[] phaseAngles = this.mAppliedLoads.Select<SAPResponseAnalysisAppliedLoad, double>((SAPResponseAnalysisAppliedLoad a) => a.mPhaseAngle).ToArray<double>();
@@ -522,7 +522,7 @@ namespace ZenviNia.Structure.SAP
                 {
                     return a.mFunction;
                 }
-                return alz.tdd(189602);
+                return StringResources.Get(189602);
             })).ToArray<string>();
             string[] coordSystems = this.mAppliedLoads.Select<SAPResponseAnalysisAppliedLoad, string>((SAPResponseAnalysisAppliedLoad a) => a.mCoordsytem).ToArray<string>();
             double[] phaseAngles = this.mAppliedLoads.Select<SAPResponseAnalysisAppliedLoad, double>((SAPResponseAnalysisAppliedLoad a) => a.mPhaseAngle).ToArray<double>();

@@ -60,7 +60,7 @@ namespace ZenviNia.Structure.SAP
         public SAPLoadCaseStatic(string name, List<SAPLoadPattern> patterns, List<double> factors) : base(name, patterns, factors) { }
         public override string ToString()
         {
-            return alz.t62160(64133) + Name.Replace(alz.t62160(64159), "") + alz.t62160(64150) + (string.IsNullOrEmpty(InitialCase) ? alz.t62160(64145) : alz.t62160(63987) + InitialCase + alz.t62160(63987)) + alz.t62160(64096);
+            return StringResources.Get(64133) + Name.Replace(StringResources.Get(64159), "") + StringResources.Get(64150) + (string.IsNullOrEmpty(InitialCase) ? StringResources.Get(64145) : StringResources.Get(63987) + InitialCase + StringResources.Get(63987)) + StringResources.Get(64096);
         }
         /// <summary>
         /// The case is created even when there are no patterns, but with no patterns the initial
@@ -83,7 +83,7 @@ namespace ZenviNia.Structure.SAP
                         // reports the problem and returns false.
                         SAPLoadPattern lp = StructSAPObject.loadPatterns[mpaf.mPatternIndex];
                         LNAME[i] = lp.Name;
-                        LTYPE[i] = alz.t62160(64098);
+                        LTYPE[i] = StringResources.Get(64098);
                         SF[i] = mpaf.mFactor;
                     }
                     model.LoadCases.StaticLinear.SetLoads(Name, mPatternAndFactors.Count, ref LTYPE, ref LNAME, ref SF);
@@ -133,7 +133,7 @@ namespace ZenviNia.Structure.SAP
                         PatternAndFactorMultiStep mpaf = (PatternAndFactorMultiStep)mPatternAndFactors[i];
                         SAPLoadPattern lp = StructSAPObject.loadPatterns[mpaf.mPatternIndex];
                         LNAME[i] = lp.Name;
-                        LTYPE[i] = alz.t62160(64110);
+                        LTYPE[i] = StringResources.Get(64110);
                         SF[i] = mpaf.mFactor;
                         SFD[i] = (mpaf.mFirstStep >= 0 ? 1 : 0);
                         AF[i] = mpaf.mFirstStep;
@@ -166,7 +166,7 @@ namespace ZenviNia.Structure.SAP
         public SAPLoadCaseBuckling(string name, List<SAPLoadPattern> patterns, List<double> factors, int numBucklingModes, double eigenTol, SAPLoadCase initial) : base(name, patterns, factors) { mNumberModes = numBucklingModes; mEigenshift = eigenTol; if (initial != null) InitialCase = initial.Name; }
         public override string ToString()
         {
-            return  alz.t62160(64060) + Name.Replace(alz.t62160(64085), "") + alz.t62160(64087);
+            return  StringResources.Get(64060) + Name.Replace(StringResources.Get(64085), "") + StringResources.Get(64087);
         }
         /// <summary>
         /// There is no try/catch here, so an exception from a bad pattern index reaches the caller
@@ -188,7 +188,7 @@ namespace ZenviNia.Structure.SAP
                 PatternAndFactor mpaf = mPatternAndFactors[i];
                 SAPLoadPattern lp = StructSAPObject.loadPatterns[mpaf.mPatternIndex];
                 LNAME[i] = lp.Name;
-                LTYPE[i] = alz.t62160(64039);
+                LTYPE[i] = StringResources.Get(64039);
                 SF[i] = mpaf.mFactor;
             }
             // Empty arrays are sent when there are no patterns, so any loads already on the case
@@ -204,7 +204,7 @@ namespace ZenviNia.Structure.SAP
         public SAPLoadCaseHyperStatic(string name, string baseCase) : base(name) { mBaseCase = baseCase; }
         public override string ToString()
         {
-            return alz.t62160(64019) + Name.Replace(alz.t62160(64010), "") + alz.t62160(64012) + mBaseCase;
+            return StringResources.Get(64019) + Name.Replace(StringResources.Get(64010), "") + StringResources.Get(64012) + mBaseCase;
         }
         internal override bool construct(CSiAPIv1.cSapModel model, double lengthFactorToMetres)
         {
@@ -241,7 +241,7 @@ namespace ZenviNia.Structure.SAP
         public SAPLoadCaseModalEigen(string name, int maxModes, int minModes, double eigenShift, double eigenCutoff, double convergence, bool allowEigenShift, SAPLoadCase initial, List<SAPModalCaseAppliedLoad> appliedLoads) : base(name, maxModes, minModes, initial, appliedLoads) { mEigenShift = eigenShift; mEigenCutoff = eigenCutoff; mConvergence = convergence; mAllowEigenShift = allowEigenShift; }
         public override string ToString()
         {
-            return alz.t62160(63989) + Name.Replace(alz.t62160(64060), "") + alz.t62160(63991);
+            return StringResources.Get(63989) + Name.Replace(StringResources.Get(64060), "") + StringResources.Get(63991);
         }
         internal override bool construct(CSiAPIv1.cSapModel model, double lengthFactorToMetres)
         {
