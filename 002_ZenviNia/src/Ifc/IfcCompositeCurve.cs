@@ -69,14 +69,14 @@ namespace ZenviNia.Ifc
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
             base.setJSON(obj, host, options);
-            createArray(obj, tdd(146402), Segments, this, options);
-            obj[tdd(146416)] = mSelfIntersect.ToString();
+            createArray(obj, StringResources.Get(146402), Segments, this, options);
+            obj[StringResources.Get(146416)] = mSelfIntersect.ToString();
         }
         protected override string BuildStringSTEP(ReleaseVersion release)
         {
             // Segments are written as references by StepId, in list order, followed by the logical
             // flag.
-            return tdd(146382) + string.Join(tdd(146368), Segments.ConvertAll<string>(x => tdd(151023) + x.StepId.ToString())) + tdd(146370) + ParserIfc.LogicalToString(mSelfIntersect);
+            return StringResources.Get(146382) + string.Join(StringResources.Get(146368), Segments.ConvertAll<string>(x => StringResources.Get(151023) + x.StepId.ToString())) + StringResources.Get(146370) + ParserIfc.LogicalToString(mSelfIntersect);
         }
         internal override void parseFields(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
@@ -91,7 +91,7 @@ namespace ZenviNia.Ifc
             base.parseXML(xmlElement);
             foreach (XmlNode child in xmlElement.ChildNodes)
             {
-                if (string.Compare(child.Name, tdd(146373)) == 0)
+                if (string.Compare(child.Name, StringResources.Get(146373)) == 0)
                 {
                     foreach (XmlNode node in child.ChildNodes)
                     {
@@ -101,17 +101,17 @@ namespace ZenviNia.Ifc
                     }
                 }
             }
-            if (xmlElement.HasAttribute(tdd(146398)))
-                Enum.TryParse(xmlElement.Attributes[tdd(146349)].Value, true, out mSelfIntersect);
+            if (xmlElement.HasAttribute(StringResources.Get(146398)))
+                Enum.TryParse(xmlElement.Attributes[StringResources.Get(146349)].Value, true, out mSelfIntersect);
         }
         internal override void CollectXML(XmlElement xmlParent, BaseClassIfc host, Dictionary<string, XmlElement> dictionary)
         {
             base.CollectXML(xmlParent, host, dictionary);
-            XmlElement xmlCurve = xmlParent.OwnerDocument.CreateElement(tdd(146352), m_Database.mXmlNamespace);
+            XmlElement xmlCurve = xmlParent.OwnerDocument.CreateElement(StringResources.Get(146352), m_Database.mXmlNamespace);
             xmlParent.AppendChild(xmlCurve);
             foreach (IfcSegment seg in Segments)
                 xmlCurve.AppendChild(seg.CreateXML(xmlParent.OwnerDocument, "", this, dictionary));
-            setAttribute(xmlParent, tdd(146321), mSelfIntersect.ToString().ToLower());
+            setAttribute(xmlParent, StringResources.Get(146321), mSelfIntersect.ToString().ToLower());
         }
 
 

@@ -136,14 +136,14 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			JToken token = obj[EncodedStrings.Get(238966)];
+			JToken token = obj[StringResources.Get(238966)];
 			if (token != null)
 				Enum.TryParse<IfcProfileTypeEnum>(JsonIFCExtensions.GetValue<string>(token), true, out mProfileType);
-			token = obj[EncodedStrings.Get(238929)];
+			token = obj[StringResources.Get(238929)];
 			if (token != null)
 				ProfileName = JsonIFCExtensions.GetValue<string>(token);
-			HasExternalReference.AddRange(mDatabase.extractJArray<IfcExternalReferenceRelationship>(obj[EncodedStrings.Get(238893)] as JArray));
-			HasProperties.AddRange(mDatabase.extractJArray<IfcProfileProperties>(obj[EncodedStrings.Get(238898)] as JArray));
+			HasExternalReference.AddRange(mDatabase.extractJArray<IfcExternalReferenceRelationship>(obj[StringResources.Get(238893)] as JArray));
+			HasProperties.AddRange(mDatabase.extractJArray<IfcProfileProperties>(obj[StringResources.Get(238898)] as JArray));
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -151,8 +151,8 @@ namespace ZenviNia.Ifc
 			// The type and name are always written. The relationship arrays are written only from
 			// IFC2x3 on, or when there is no database. The host is skipped so the object that is
 			// serializing this one is not written back into it. Empty arrays are omitted.
-			obj[EncodedStrings.Get(238848)] = mProfileType.ToString();
-			setAttribute(obj, EncodedStrings.Get(238876), ProfileName);
+			obj[StringResources.Get(238848)] = mProfileType.ToString();
+			setAttribute(obj, StringResources.Get(238876), ProfileName);
 			if (mDatabase != null && mDatabase.Release < ReleaseVersion.IFC2x3)
 				return;
 			JArray array = new JArray();
@@ -162,12 +162,12 @@ namespace ZenviNia.Ifc
 					array.Add(reference.getJson(this, options));
 			}
 			if (array.Count > 0)
-				obj[EncodedStrings.Get(239336)] = array;
+				obj[StringResources.Get(239336)] = array;
 			array = new JArray();
 			foreach (IfcProfileProperties properties in mHasProperties)
 				array.Add(properties.getJson(this, options));
 			if (array.Count > 0)
-				obj[EncodedStrings.Get(239357)] = array;
+				obj[StringResources.Get(239357)] = array;
 		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
@@ -175,7 +175,7 @@ namespace ZenviNia.Ifc
 			// This string is also the sharing key in duplicateCommon, so changing its layout
 			// changes which profiles count as identical. A null or empty name takes a separate
 			// token instead of a quoted, encoded name.
-			return EncodedStrings.Get(239307) + mProfileType.ToString() + (string.IsNullOrEmpty(mProfileName) ? EncodedStrings.Get(239299) : EncodedStrings.Get(239309) + ParserSTEP.Encode(mProfileName) + EncodedStrings.Get(239297));
+			return StringResources.Get(239307) + mProfileType.ToString() + (string.IsNullOrEmpty(mProfileName) ? StringResources.Get(239299) : StringResources.Get(239309) + ParserSTEP.Encode(mProfileName) + StringResources.Get(239297));
 		}
 		/// <summary>
 		/// The type is read only when the field starts with the enum marker; Substring drops one
@@ -185,7 +185,7 @@ namespace ZenviNia.Ifc
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			string field = ParserSTEP.StripField(str, ref pos, len);
-			if (field.StartsWith(EncodedStrings.Get(239303)))
+			if (field.StartsWith(StringResources.Get(239303)))
 				Enum.TryParse<IfcProfileTypeEnum>(field.Substring(1, field.Length - 2), true, out mProfileType);
 			ProfileName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 		}
@@ -197,16 +197,16 @@ namespace ZenviNia.Ifc
 		internal override void ParseXml(XmlElement xml)
 		{
 			base.ParseXml(xml);
-			if (xml.HasAttribute(EncodedStrings.Get(239321)))
-				Enum.TryParse<IfcProfileTypeEnum>(xml.Attributes[EncodedStrings.Get(239321)].Value, true, out mProfileType);
-			if (xml.HasAttribute(EncodedStrings.Get(239317)))
-				ProfileName = xml.Attributes[EncodedStrings.Get(239317)].Value;
+			if (xml.HasAttribute(StringResources.Get(239321)))
+				Enum.TryParse<IfcProfileTypeEnum>(xml.Attributes[StringResources.Get(239321)].Value, true, out mProfileType);
+			if (xml.HasAttribute(StringResources.Get(239317)))
+				ProfileName = xml.Attributes[StringResources.Get(239317)].Value;
 			foreach (XmlNode child in xml.ChildNodes)
 			{
 				string name = child.Name;
-				if (string.Compare(name, EncodedStrings.Get(239321), true) == 0)
+				if (string.Compare(name, StringResources.Get(239321), true) == 0)
 					Enum.TryParse<IfcProfileTypeEnum>(child.InnerText, true, out mProfileType);
-				else if (string.Compare(name, EncodedStrings.Get(239265), true) == 0)
+				else if (string.Compare(name, StringResources.Get(239265), true) == 0)
 					ProfileName = child.InnerText;
 			}
 		}
@@ -214,11 +214,11 @@ namespace ZenviNia.Ifc
 		{
 			base.SetXML(xml, host, processed);
 			// The type is written in lower case; parsing accepts either case.
-			xml.SetAttribute(EncodedStrings.Get(239271), mProfileType.ToString().ToLower());
-			setAttribute(xml, EncodedStrings.Get(239283), ProfileName);
+			xml.SetAttribute(StringResources.Get(239271), mProfileType.ToString().ToLower());
+			setAttribute(xml, StringResources.Get(239283), ProfileName);
 			if (mDatabase.Release < ReleaseVersion.IFC2x3)
 				return;
-			XmlElement element = xml.OwnerDocument.CreateElement(EncodedStrings.Get(239247), mDatabase.mXmlNamespace);
+			XmlElement element = xml.OwnerDocument.CreateElement(StringResources.Get(239247), mDatabase.mXmlNamespace);
 			foreach (IfcExternalReferenceRelationship reference in mHasExternalReference)
 			{
 				if (reference != host)
@@ -231,7 +231,7 @@ namespace ZenviNia.Ifc
 			// Container elements are appended only when at least one child was produced.
 			if (element.ChildNodes.Count > 0)
 				xml.AppendChild(element);
-			element = xml.OwnerDocument.CreateElement(EncodedStrings.Get(239252), mDatabase.mXmlNamespace);
+			element = xml.OwnerDocument.CreateElement(StringResources.Get(239252), mDatabase.mXmlNamespace);
 			foreach (IfcProfileProperties properties in mHasProperties)
 			{
 				XmlElement child = properties.GetXML(xml.OwnerDocument, "", this, processed);
@@ -370,7 +370,7 @@ namespace ZenviNia.Ifc
 				if (result != null)
 					return result;
 			}
-			valleBex.printMessage(EncodedStrings.Get(239202) + profile + EncodedStrings.Get(239177));
+			valleBex.printMessage(StringResources.Get(239202) + profile + StringResources.Get(239177));
 			return null;
 		}
 
@@ -467,7 +467,7 @@ namespace ZenviNia.Ifc
 				return;
 			}
 			if (!(this is IfcArbitraryClosedProfileDef))
-				throw new Exception(EncodedStrings.Get(239186) + StepClassName);
+				throw new Exception(StringResources.Get(239186) + StepClassName);
 		}
 
 		/// <summary>

@@ -124,28 +124,28 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			JToken token = obj[StringTable.Get(257475)];
+			JToken token = obj[StringResources.Get(257475)];
 			if (token != null)
 				Enum.TryParse<IfcAnalysisModelTypeEnum>(JsonIFCExtensions.GetValue<string>(token), true, out mPredefinedType);
-			JObject jobj = obj[StringTable.Get(257492)] as JObject;
+			JObject jobj = obj[StringResources.Get(257492)] as JObject;
 			if (jobj != null)
 				OrientationOf2DPlane = mDatabase.ParseJsonObject<IfcAxis2Placement3D>(jobj);
-			mDatabase.extractJArray<IfcStructuralLoadGroup>(obj[StringTable.Get(257465)] as JArray).ForEach(x => addLoadGroup(x));
-			mDatabase.extractJArray<IfcStructuralResultGroup>(obj[StringTable.Get(257417)] as JArray).ForEach(x => addResultGroup(x));
-			SharedPlacement = mDatabase.ParseJsonObject<IfcObjectPlacement>(obj[StringTable.Get(257431)] as JObject);
+			mDatabase.extractJArray<IfcStructuralLoadGroup>(obj[StringResources.Get(257465)] as JArray).ForEach(x => addLoadGroup(x));
+			mDatabase.extractJArray<IfcStructuralResultGroup>(obj[StringResources.Get(257417)] as JArray).ForEach(x => addResultGroup(x));
+			SharedPlacement = mDatabase.ParseJsonObject<IfcObjectPlacement>(obj[StringResources.Get(257431)] as JObject);
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
 			// NOTDEFINED is left out, as in the XML writer.
 			if (mPredefinedType != IfcAnalysisModelTypeEnum.NOTDEFINED)
-				obj[StringTable.Get(257745)] = mPredefinedType.ToString();
+				obj[StringResources.Get(257745)] = mPredefinedType.ToString();
 			if (mOrientationOf2DPlane != null)
-				obj[StringTable.Get(257713)] = OrientationOf2DPlane.getJson(this, options);
-			createArray(obj, StringTable.Get(257580), LoadedBy, this, options);
-			createArray(obj, StringTable.Get(257573), HasResults, this, options);
+				obj[StringResources.Get(257713)] = OrientationOf2DPlane.getJson(this, options);
+			createArray(obj, StringResources.Get(257580), LoadedBy, this, options);
+			createArray(obj, StringResources.Get(257573), HasResults, this, options);
 			if (mSharedPlacement != null)
-				obj[StringTable.Get(257584)] = SharedPlacement.getJson(this, options);
+				obj[StringResources.Get(257584)] = SharedPlacement.getJson(this, options);
 		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
@@ -153,18 +153,18 @@ namespace ZenviNia.Ifc
 			// Field order must match parse below. Empty sets and a null orientation are written as
 			// fixed literals so the field count does not change. The shared placement field exists
 			// only after IFC2x3.
-			return base.BuildStringSTEP(release) + StringTable.Get(257558) + mPredefinedType.ToString() + StringTable.Get(258028) +
-				(mOrientationOf2DPlane == null ? StringTable.Get(256124) : StringTable.Get(257890) + mOrientationOf2DPlane.StepId.ToString()) +
-				(mLoadedBy.Count == 0 ? StringTable.Get(256488) : StringTable.Get(256126) + string.Join(StringTable.Get(256113), mLoadedBy.Select(x => StringTable.Get(250665) + x.StepId.ToString())) + StringTable.Get(256074)) +
-				(mHasResults.Count == 0 ? StringTable.Get(256124) : StringTable.Get(256492) + string.Join(StringTable.Get(256113), mHasResults.Select(x => StringTable.Get(260461) + x.StepId.ToString())) + StringTable.Get(256494)) +
-				(release > ReleaseVersion.IFC2x3 ? StringTable.Get(256113) + ParserSTEP.ObjToLinkString(mSharedPlacement) : "");
+			return base.BuildStringSTEP(release) + StringResources.Get(257558) + mPredefinedType.ToString() + StringResources.Get(258028) +
+				(mOrientationOf2DPlane == null ? StringResources.Get(256124) : StringResources.Get(257890) + mOrientationOf2DPlane.StepId.ToString()) +
+				(mLoadedBy.Count == 0 ? StringResources.Get(256488) : StringResources.Get(256126) + string.Join(StringResources.Get(256113), mLoadedBy.Select(x => StringResources.Get(250665) + x.StepId.ToString())) + StringResources.Get(256074)) +
+				(mHasResults.Count == 0 ? StringResources.Get(256124) : StringResources.Get(256492) + string.Join(StringResources.Get(256113), mHasResults.Select(x => StringResources.Get(260461) + x.StepId.ToString())) + StringResources.Get(256494)) +
+				(release > ReleaseVersion.IFC2x3 ? StringResources.Get(256113) + ParserSTEP.ObjToLinkString(mSharedPlacement) : "");
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.parse(str, ref pos, release, len, dictionary);
 			// Fields are read in the order BuildStringSTEP writes them, so a change on one side
 			// needs the same change on the other.
-			Enum.TryParse<IfcAnalysisModelTypeEnum>(ParserSTEP.StripField(str, ref pos, len).Replace(StringTable.Get(261256), ""), true, out mPredefinedType);
+			Enum.TryParse<IfcAnalysisModelTypeEnum>(ParserSTEP.StripField(str, ref pos, len).Replace(StringResources.Get(261256), ""), true, out mPredefinedType);
 			mOrientationOf2DPlane = dictionary[ParserSTEP.StripLink(str, ref pos, len)] as IfcAxis2Placement3D;
 			foreach (IfcStructuralLoadGroup group in ParserSTEP.StripListLink(str, ref pos, len).Select(x => dictionary[x] as IfcStructuralLoadGroup))
 				addLoadGroup(group);
@@ -176,15 +176,15 @@ namespace ZenviNia.Ifc
 		internal override void ParseXml(XmlElement xml)
 		{
 			base.ParseXml(xml);
-			if (xml.HasAttribute(StringTable.Get(261274)))
-				Enum.TryParse<IfcAnalysisModelTypeEnum>(xml.Attributes[StringTable.Get(261274)].Value, true, out mPredefinedType);
+			if (xml.HasAttribute(StringResources.Get(261274)))
+				Enum.TryParse<IfcAnalysisModelTypeEnum>(xml.Attributes[StringResources.Get(261274)].Value, true, out mPredefinedType);
 			foreach (XmlNode child in xml.ChildNodes)
 			{
 				string name = child.Name;
 				// Child element names are compared case-sensitively.
-				if (string.Compare(name, StringTable.Get(261227)) == 0)
+				if (string.Compare(name, StringResources.Get(261227)) == 0)
 					OrientationOf2DPlane = mDatabase.ParseXml<IfcAxis2Placement3D>(child as XmlElement);
-				else if (string.Compare(name, StringTable.Get(261236)) == 0)
+				else if (string.Compare(name, StringResources.Get(261236)) == 0)
 				{
 					foreach (XmlNode node in child.ChildNodes)
 					{
@@ -193,7 +193,7 @@ namespace ZenviNia.Ifc
 							addLoadGroup(group);
 					}
 				}
-				else if (string.Compare(name, StringTable.Get(261184)) == 0)
+				else if (string.Compare(name, StringResources.Get(261184)) == 0)
 				{
 					foreach (XmlNode node in child.ChildNodes)
 					{
@@ -202,7 +202,7 @@ namespace ZenviNia.Ifc
 							addResultGroup(group);
 					}
 				}
-				else if (string.Compare(name, StringTable.Get(261200)) == 0)
+				else if (string.Compare(name, StringResources.Get(261200)) == 0)
 					SharedPlacement = mDatabase.ParseXml<IfcObjectPlacement>(child as XmlElement);
 			}
 		}
@@ -210,26 +210,26 @@ namespace ZenviNia.Ifc
 		{
 			base.SetXML(xml, host, processed);
 			if (mPredefinedType != IfcAnalysisModelTypeEnum.NOTDEFINED)
-				xml.SetAttribute(StringTable.Get(261152), mPredefinedType.ToString().ToLower());
+				xml.SetAttribute(StringResources.Get(261152), mPredefinedType.ToString().ToLower());
 			if (mOrientationOf2DPlane != null)
-				xml.AppendChild(mOrientationOf2DPlane.GetXML(xml.OwnerDocument, StringTable.Get(261183), this, processed));
+				xml.AppendChild(mOrientationOf2DPlane.GetXML(xml.OwnerDocument, StringResources.Get(261183), this, processed));
 			// Container elements are created only for non-empty sets.
 			if (mLoadedBy.Count > 0)
 			{
-				XmlElement element = xml.OwnerDocument.CreateElement(StringTable.Get(261124), mDatabase.mXmlNamespace);
+				XmlElement element = xml.OwnerDocument.CreateElement(StringResources.Get(261124), mDatabase.mXmlNamespace);
 				xml.AppendChild(element);
 				foreach (IfcStructuralLoadGroup group in mLoadedBy)
 					element.AppendChild(group.GetXML(xml.OwnerDocument, "", this, processed));
 			}
 			if (mHasResults.Count > 0)
 			{
-				XmlElement element = xml.OwnerDocument.CreateElement(StringTable.Get(261149), mDatabase.mXmlNamespace);
+				XmlElement element = xml.OwnerDocument.CreateElement(StringResources.Get(261149), mDatabase.mXmlNamespace);
 				xml.AppendChild(element);
 				foreach (IfcStructuralResultGroup group in mHasResults)
 					element.AppendChild(group.GetXML(xml.OwnerDocument, "", this, processed));
 			}
 			if (mSharedPlacement != null)
-				xml.AppendChild(SharedPlacement.GetXML(xml.OwnerDocument, StringTable.Get(261611), this, processed));
+				xml.AppendChild(SharedPlacement.GetXML(xml.OwnerDocument, StringResources.Get(261611), this, processed));
 		}
 
 		/// <summary>
@@ -479,7 +479,7 @@ namespace ZenviNia.Ifc
 				Point3d point = mesh.Vertices[i];
 				IfcStructuralPointConnection connection = findOrCreatePoint(point, null, tol, nextNodeId, null, created);
 				if (string.IsNullOrEmpty(connection.Description))
-					connection.Description = StringTable.Get(261482) + i.ToString();
+					connection.Description = StringResources.Get(261482) + i.ToString();
 				connections.Add(connection);
 				points.Add(point);
 				nextNodeId = connection.ID + 1;
@@ -506,18 +506,18 @@ namespace ZenviNia.Ifc
 				// not define the plane.
 				IfcFaceSurface faceSurface = new IfcFaceSurface(bound, new IfcPlane(mDatabase, new Plane(points[face.A], points[face.B], points[face.C]), created), true);
 				created.Add(faceSurface.StepId);
-				IfcStructuralSurfaceMember member = new IfcStructuralSurfaceMember(this, faceSurface, type, thickness, material, nextElementId, created) { Name = StringTable.Get(261452), Description = i.ToString() };
+				IfcStructuralSurfaceMember member = new IfcStructuralSurfaceMember(this, faceSurface, type, thickness, material, nextElementId, created) { Name = StringResources.Get(261452), Description = i.ToString() };
 				members.Add(member);
 				nextElementId = member.ID + 1;
-				IfcRelConnectsStructuralMember connects = new IfcRelConnectsStructuralMember(member, connections[face.A]) { Name = StringTable.Get(261446), Description = StringTable.Get(261469) };
+				IfcRelConnectsStructuralMember connects = new IfcRelConnectsStructuralMember(member, connections[face.A]) { Name = StringResources.Get(261446), Description = StringResources.Get(261469) };
 				created.Add(connects.StepId);
-				connects = new IfcRelConnectsStructuralMember(member, connections[face.B]) { Name = StringTable.Get(261446), Description = StringTable.Get(261471) };
+				connects = new IfcRelConnectsStructuralMember(member, connections[face.B]) { Name = StringResources.Get(261446), Description = StringResources.Get(261471) };
 				created.Add(connects.StepId);
-				connects = new IfcRelConnectsStructuralMember(member, connections[face.C]) { Name = StringTable.Get(261446), Description = StringTable.Get(261457) };
+				connects = new IfcRelConnectsStructuralMember(member, connections[face.C]) { Name = StringResources.Get(261446), Description = StringResources.Get(261457) };
 				created.Add(connects.StepId);
 				if (face.IsQuad)
 				{
-					connects = new IfcRelConnectsStructuralMember(member, connections[face.D]) { Name = StringTable.Get(261446), Description = StringTable.Get(261461) };
+					connects = new IfcRelConnectsStructuralMember(member, connections[face.D]) { Name = StringResources.Get(261446), Description = StringResources.Get(261461) };
 					created.Add(connects.StepId);
 				}
 			}
@@ -1083,7 +1083,7 @@ namespace ZenviNia.Ifc
 			public override string ToString()
 			{
 				if (mElement != null)
-					return StringTable.Get(261816) + mElement.ToString();
+					return StringResources.Get(261816) + mElement.ToString();
 				return base.ToString();
 			}
 		}
@@ -1270,21 +1270,21 @@ namespace ZenviNia.Ifc
 					string objectType = element.ObjectType;
 					string predefined = element.GetPredefinedType(true);
 					string type = string.IsNullOrEmpty(predefined) ? "" : predefined.ToLower();
-					string usage = StringTable.Get(261769);
-					IfcPropertySingleValue property = element.FindProperty(StringTable.Get(261789)) as IfcPropertySingleValue;
+					string usage = StringResources.Get(261769);
+					IfcPropertySingleValue property = element.FindProperty(StringResources.Get(261789)) as IfcPropertySingleValue;
 					if (property != null)
 						usage = property.NominalValue.ValueString.ToLower();
 					bool priority = false;
 					// The order decides the category. A priority description prefix comes first,
 					// then secondary names, then brace markers in name, object type, predefined
 					// type or usage. Anything left is a beam or a member by class.
-					if (element.Description.ToLower().StartsWith(StringTable.Get(261742)))
+					if (element.Description.ToLower().StartsWith(StringResources.Get(261742)))
 						priority = true;
 					if (priority)
 						mPriority.Add(new MemberAxis(element, curve, orientation, profile));
-					else if (name.Contains(StringTable.Get(261757)) || name.Contains(StringTable.Get(261679)))
+					else if (name.Contains(StringResources.Get(261757)) || name.Contains(StringResources.Get(261679)))
 						mSecondary.Add(new MemberAxis(element, curve, orientation, profile));
-					else if (name.Contains(StringTable.Get(261670)) || name.Contains(StringTable.Get(261695)) || objectType.Contains(StringTable.Get(261670)) || objectType.Contains(StringTable.Get(261695)) || type.Contains(StringTable.Get(261670)) || type.Contains(StringTable.Get(261695)) || usage.Contains(StringTable.Get(261695)))
+					else if (name.Contains(StringResources.Get(261670)) || name.Contains(StringResources.Get(261695)) || objectType.Contains(StringResources.Get(261670)) || objectType.Contains(StringResources.Get(261695)) || type.Contains(StringResources.Get(261670)) || type.Contains(StringResources.Get(261695)) || usage.Contains(StringResources.Get(261695)))
 						mBraces.Add(new MemberAxis(element, curve, orientation, profile) { mIsBrace = true });
 					else if (beam != null)
 						mBeams.Add(new MemberAxis(element, curve, orientation, profile));
@@ -1605,8 +1605,8 @@ namespace ZenviNia.Ifc
 				if (materialProfile == null)
 				{
 					if (string.IsNullOrEmpty(profile.Name))
-						profile.Name = StringTable.Get(261654) + profile.StepId.ToString();
-					materialProfile = new IfcMaterialProfile((material == null ? "" : material.Name + StringTable.Get(262124)) + profile.Name, material, profile);
+						profile.Name = StringResources.Get(261654) + profile.StepId.ToString();
+					materialProfile = new IfcMaterialProfile((material == null ? "" : material.Name + StringResources.Get(262124)) + profile.Name, material, profile);
 					context.MaterialProfiles.Add(materialProfile);
 				}
 				Point3d from = line.From;

@@ -413,7 +413,7 @@ namespace ZenviNia.Structure
             // to null is cached as null too.
             Dictionary<string, SAPLoadPattern> dpats = new Dictionary<string, SAPLoadPattern>();
             //Point Load
-            if (model.PointObj.GetLoadForce(StringTable.Get(149759), ref count, ref ss, ref PatName, ref num, ref CoordSys, ref F1, ref F2, ref F3, ref M1, ref M2, ref M3, eItemType.Group) == 0)
+            if (model.PointObj.GetLoadForce(StringResources.Get(149759), ref count, ref ss, ref PatName, ref num, ref CoordSys, ref F1, ref F2, ref F3, ref M1, ref M2, ref M3, eItemType.Group) == 0)
             {
                 for (int i = 0; i < count; i++)
                 {
@@ -429,7 +429,7 @@ namespace ZenviNia.Structure
                 }
             }
             //Area Loads
-            if (model.AreaObj.GetLoadUniform(StringTable.Get(149749), ref count, ref ss, ref PatName, ref CoordSys, ref Dir, ref F1, eItemType.Group) == 0)
+            if (model.AreaObj.GetLoadUniform(StringResources.Get(149749), ref count, ref ss, ref PatName, ref CoordSys, ref Dir, ref F1, eItemType.Group) == 0)
             {
                 // Area loads are force per area, so the scale is force over length squared.
                 // Example: force factor 1000 and length factor 1000 give 1000/1000/1000 = 0.001.
@@ -526,7 +526,7 @@ namespace ZenviNia.Structure
             //Frame Loads
             int[] MyType = new int[0];
             double[] D1 = new double[0], D2 = new double[0], RD1 = new double[0], RD2 = new double[0];
-            if (model.FrameObj.GetLoadDistributed(StringTable.Get(149749), ref count, ref ss, ref PatName, ref MyType, ref CoordSys, ref Dir, ref RD1, ref RD2, ref D1, ref D2, ref F1, ref F2, eItemType.Group) == 0)
+            if (model.FrameObj.GetLoadDistributed(StringResources.Get(149749), ref count, ref ss, ref PatName, ref MyType, ref CoordSys, ref Dir, ref RD1, ref RD2, ref D1, ref D2, ref F1, ref F2, eItemType.Group) == 0)
             {
                 // Distributed frame loads are force per length, so the scale is force over length.
                 double fact = sf.forceScaleFactor / sf.lengthScaleFactor;
@@ -622,7 +622,7 @@ namespace ZenviNia.Structure
                     Data.Loads.Add(sl);
                 }
             }
-            if (model.FrameObj.GetLoadPoint(StringTable.Get(149749), ref count, ref ss, ref PatName, ref MyType, ref CoordSys, ref Dir, ref RD1, ref D1, ref F1, eItemType.Group) == 0)
+            if (model.FrameObj.GetLoadPoint(StringResources.Get(149749), ref count, ref ss, ref PatName, ref MyType, ref CoordSys, ref Dir, ref RD1, ref D1, ref F1, eItemType.Group) == 0)
             {
                 // Point loads on frames are plain forces, so only the force factor applies. The
                 // distance is scaled separately by the length factor.
@@ -708,7 +708,7 @@ namespace ZenviNia.Structure
             string[] DirType = new string[0];
             // This call reuses the arrays from the calls above. The ref call replaces their
             // contents, but the values can be stale if the call fails.
-            if (model.FrameObj.GetLoadTemperature(StringTable.Get(149749), ref count, ref ss, ref PatName, ref MyType, ref F1, ref DirType, eItemType.Group) == 0)
+            if (model.FrameObj.GetLoadTemperature(StringResources.Get(149749), ref count, ref ss, ref PatName, ref MyType, ref F1, ref DirType, eItemType.Group) == 0)
             {
                 for (int i = 0; i < count; i++)
                 {

@@ -65,7 +65,7 @@ namespace ZenviNia.Structure
                         {
                             numSections++;
                             if (o.StringBuilder != null)
-                                o.StringBuilder.Append(sa + ConvertKB.tdd(149058));
+                                o.StringBuilder.Append(sa + StringResources.Get(149058));
                             if (!existingFrameSections.Contains(ss.Name))
                             {
                                 if (ss is SAPHinge h)
@@ -100,7 +100,7 @@ namespace ZenviNia.Structure
                     }
                 }
                 if (numSections > 0)
-                    o.SummaryBuilder.Append(ConvertKB.tdd(149061) + numSections);
+                    o.SummaryBuilder.Append(StringResources.Get(149061) + numSections);
                 numSections = 0;
                 count = dpr.AutoWaves.Last + 1;
                 for (int i = 1; i < count; ++i)
@@ -112,7 +112,7 @@ namespace ZenviNia.Structure
                     p.addDefinition(App.SapModel);
                 }
                 if (numSections > 0)
-                    o.SummaryBuilder.Append(ConvertKB.tdd(149039) + numSections);
+                    o.SummaryBuilder.Append(StringResources.Get(149039) + numSections);
 
                 numSections = 0;
                 count = dpr.sectionAreas.Last + 1;
@@ -126,16 +126,16 @@ namespace ZenviNia.Structure
                         continue;
                     ++numSections;
                     if (o.StringBuilder != null)
-                        o.StringBuilder.Append(sa + ConvertKB.tdd(149058));
+                        o.StringBuilder.Append(sa + StringResources.Get(149058));
                     if (!existingAreaSections.Contains(s.Name))
                         s.addAreaSection(App.SapModel, o.HealOption, o.DbgAction);
                 }
                 if (numSections > 0)
-                    o.SummaryBuilder.Append(ConvertKB.tdd(148994) + numSections);
+                    o.SummaryBuilder.Append(StringResources.Get(148994) + numSections);
             }
             catch (Exception ex)
             {
-                valleBex.printMessage(ConvertKB.tdd(149478) + ex.Message);
+                valleBex.printMessage(StringResources.Get(149478) + ex.Message);
             }
         }
         void bakeLinkPropData(BakeOptions o, BakeFactory f)
@@ -147,7 +147,7 @@ namespace ZenviNia.Structure
                 linkFactory.addTableColumns();
             else
             {
-                valleBex.printMessage(ConvertKB.tdd(149352) + linkFactory.tableName);
+                valleBex.printMessage(StringResources.Get(149352) + linkFactory.tableName);
                 return;
             }
 
@@ -160,14 +160,14 @@ namespace ZenviNia.Structure
                     ++added;
                     string s = gridLine.ToString();
                     if (o.StringBuilder != null)
-                        o.StringBuilder.Append(s + ConvertKB.tdd(149315));
+                        o.StringBuilder.Append(s + StringResources.Get(149315));
                     autoList.Add(gridLine.mName);
                     gridAxes.Add(gridLine);
                 }
 
             if (autoList.Count > 0)
             {
-                linkFactory.modifyTableRecords(linkFactory.getTableKey(ConvertKB.tdd(149318)), autoList);
+                linkFactory.modifyTableRecords(linkFactory.getTableKey(StringResources.Get(149318)), autoList);
                 linkFactory.initTableData();
                 foreach (ZenviNia.Structure.SAP.SAPGridAxis gridAxis in gridAxes)
                     gridAxis.addGridAxes(App.SapModel, o.HealOption, linkFactory);
@@ -175,7 +175,7 @@ namespace ZenviNia.Structure
             }
 
             if (added > 0)
-                o.SummaryBuilder.Append(ConvertKB.tdd(149339) + added);
+                o.SummaryBuilder.Append(StringResources.Get(149339) + added);
 
             if (autoList.Count > 0)
             {
@@ -183,16 +183,16 @@ namespace ZenviNia.Structure
                 if (f.existingLinkProps.Contains(gridLineFactory.objectType))
                     gridLineFactory.addTableColumns();
                 else
-                    valleBex.printMessage(ConvertKB.tdd(149295) + gridLineFactory.tableName);
-                gridLineFactory.modifyTableRecords(gridLineFactory.getTableKey(ConvertKB.tdd(149278)), autoList);
+                    valleBex.printMessage(StringResources.Get(149295) + gridLineFactory.tableName);
+                gridLineFactory.modifyTableRecords(gridLineFactory.getTableKey(StringResources.Get(149278)), autoList);
                 gridLineFactory.writeTableData(true);
 
                 GridGeneratorTable gridGeneratorFactory = new GridGeneratorTable(App.SapModel);
                 if (f.existingLinkProps.Contains(gridGeneratorFactory.objectType))
                     gridGeneratorFactory.addTableColumns();
                 else
-                    valleBex.printMessage(ConvertKB.tdd(149295) + gridGeneratorFactory.tableName);
-                gridGeneratorFactory.modifyTableRecords(gridLineFactory.getTableKey(ConvertKB.tdd(149278)), autoList);
+                    valleBex.printMessage(StringResources.Get(149295) + gridGeneratorFactory.tableName);
+                gridGeneratorFactory.modifyTableRecords(gridLineFactory.getTableKey(StringResources.Get(149278)), autoList);
                 gridGeneratorFactory.writeTableData(true);
 
                 count = dpr.AutoLineLink.Last;
@@ -204,7 +204,7 @@ namespace ZenviNia.Structure
                         ++added;
                         string s = gridLine.ToString();
                         if (o.StringBuilder != null)
-                            o.StringBuilder.Append(s + ConvertKB.tdd(149315));
+                            o.StringBuilder.Append(s + StringResources.Get(149315));
                         if (gridLine.mGridLineType == ZenviNia.Structure.SAP.SAPGridLine.GRIDLINETYPE.General)
                         {
                             generalLines.Add(gridLine.mName);
@@ -218,16 +218,16 @@ namespace ZenviNia.Structure
                     }
                 if (generalLines.Count > 0)
                 {
-                    gridLineFactory.modifyTableRecords(gridLineFactory.getTableKey(ConvertKB.tdd(147706)), generalLines);
+                    gridLineFactory.modifyTableRecords(gridLineFactory.getTableKey(StringResources.Get(147706)), generalLines);
                     gridLineFactory.writeTableData(true);
                 }
                 else if (generatedLines.Count > 0)
                 {
-                    gridGeneratorFactory.modifyTableRecords(gridGeneratorFactory.getTableKey(ConvertKB.tdd(147706)), generatedLines);
+                    gridGeneratorFactory.modifyTableRecords(gridGeneratorFactory.getTableKey(StringResources.Get(147706)), generatedLines);
                     gridGeneratorFactory.writeTableData(true);
                 }
                 if (added > 0)
-                    o.SummaryBuilder.Append(ConvertKB.tdd(153911) + added);
+                    o.SummaryBuilder.Append(StringResources.Get(153911) + added);
             }
             count = dpr.mBridgeLayoutLines.Last;
             if (count > 0)
@@ -247,7 +247,7 @@ namespace ZenviNia.Structure
                 if (f.existingLinkProps.Contains(bridgeLayoutFactory.objectType))
                     bridgeLayoutFactory.addTableColumns();
 
-                bridgeLayoutFactory.modifyTableRecords(bridgeLayoutFactory.getTableKey(ConvertKB.tdd(154353)), bridgeAutoLists);
+                bridgeLayoutFactory.modifyTableRecords(bridgeLayoutFactory.getTableKey(StringResources.Get(154353)), bridgeAutoLists);
                 List<BridgeLayoutGuidedData> bridgeLayoutGuidedData = new List<BridgeLayoutGuidedData>();
                 foreach (ZenviNia.Structure.CSIBridge.BridgeLayoutLine layoutLine in layoutLines)
                 {
@@ -260,7 +260,7 @@ namespace ZenviNia.Structure
                 if (f.existingLinkProps.Contains(spanLayoutuidedDataFactory.objectType))
                 {
                     spanLayoutuidedDataFactory.addTableColumns();
-                    spanLayoutuidedDataFactory.replaceTableRecords(bridgeLayoutFactory.getTableKey(ConvertKB.tdd(154353)), bridgeAutoLists);
+                    spanLayoutuidedDataFactory.replaceTableRecords(bridgeLayoutFactory.getTableKey(StringResources.Get(154353)), bridgeAutoLists);
                     spanLayoutuidedDataFactory.addRecords(bridgeLayoutGuidedData);
                     spanLayoutuidedDataFactory.writeTableData(true);
                 }
@@ -284,7 +284,7 @@ namespace ZenviNia.Structure
                 if (f.existingLinkProps.Contains(bridgeLayoutFactory.objectType))
                     bridgeLayoutFactory.addTableColumns();
 
-                bridgeLayoutFactory.modifyTableRecords(bridgeLayoutFactory.getTableKey(ConvertKB.tdd(154272)), bridgeAutoLists);
+                bridgeLayoutFactory.modifyTableRecords(bridgeLayoutFactory.getTableKey(StringResources.Get(154272)), bridgeAutoLists);
                 foreach (ZenviNia.Structure.CSIBridge.BridgeFixedLane fixedLane in fixedLanes)
                     bridgeLayoutFactory.addRecord(fixedLane, o.HealOption);
 
@@ -303,10 +303,10 @@ namespace ZenviNia.Structure
                 ++added;
                 string s = ni.ToString();
                 if (o.StringBuilder != null)
-                    o.StringBuilder.Append(s + ConvertKB.tdd(154152));
+                    o.StringBuilder.Append(s + StringResources.Get(154152));
                 ni.appendJointData(App.SapModel, o.JointFactory, o.RestraintFactory, o.HealOption, o.DbgAction);
             }
-            o.SummaryBuilder.Append(ConvertKB.tdd(154159) + added);
+            o.SummaryBuilder.Append(StringResources.Get(154159) + added);
         }
         void bakeConstraintData(BakeOptions o, BakeFactory f)
         {
@@ -328,7 +328,7 @@ namespace ZenviNia.Structure
                 count++;
                 string s = e.ToString();
                 if (o.StringBuilder != null)
-                    o.StringBuilder.Append(s + ConvertKB.tdd(154127));
+                    o.StringBuilder.Append(s + StringResources.Get(154127));
                 if (!e.CreateElement(App.SapModel, o, f))
                     continue;
 
@@ -339,7 +339,7 @@ namespace ZenviNia.Structure
                 beamSplitPointFactory.addRecord(fe, fe.mPointsAlongElem, o.HealOption);
                 addedSplits = true;
             }
-            o.SummaryBuilder.Append(ConvertKB.tdd(154133) + count);
+            o.SummaryBuilder.Append(StringResources.Get(154133) + count);
 
             if (addedSplits)
                 beamSplitPointFactory.writeTableData(true);
@@ -353,7 +353,7 @@ namespace ZenviNia.Structure
                 count++;
                 string s = se.ToString();
                 if (o.StringBuilder != null)
-                    o.StringBuilder.Append(s + ConvertKB.tdd(154127));
+                    o.StringBuilder.Append(s + StringResources.Get(154127));
                 se.CreateElement(App.SapModel, o, f);
             }
             List<LayeredShellArea> layerAreas = new List<LayeredShellArea>();
@@ -365,13 +365,13 @@ namespace ZenviNia.Structure
                     continue;
                 ++count;
                 if (o.StringBuilder != null)
-                    o.StringBuilder.Append(ea + ConvertKB.tdd(154127));
+                    o.StringBuilder.Append(ea + StringResources.Get(154127));
                 ea.CreateElement(App.SapModel, o, f);
                 LayeredShellArea layerArea = ea as LayeredShellArea;
                 if (layerArea != null && layerArea.mLayeredShell != null)
                     layerAreas.Add(layerArea);
             }
-            o.SummaryBuilder.Append(ConvertKB.tdd(156695) + count);
+            o.SummaryBuilder.Append(StringResources.Get(156695) + count);
 
             bakeListData(o);
 
@@ -393,10 +393,10 @@ namespace ZenviNia.Structure
                 ++added;
                 string s = line.ToString();
                 if (o.StringBuilder != null)
-                    o.StringBuilder.Append(s + ConvertKB.tdd(157031));
+                    o.StringBuilder.Append(s + StringResources.Get(157031));
             }
             if (added > 0)
-                o.SummaryBuilder.Append(ConvertKB.tdd(157050) + added);
+                o.SummaryBuilder.Append(StringResources.Get(157050) + added);
 
             added = 0;
             count = dpr.structAreas.Last + 1;
@@ -408,10 +408,10 @@ namespace ZenviNia.Structure
                 ++added;
                 string s = area.ToString();
                 if (o.StringBuilder != null)
-                    o.StringBuilder.Append(s + ConvertKB.tdd(157031));
+                    o.StringBuilder.Append(s + StringResources.Get(157031));
             }
             if (added > 0)
-                o.SummaryBuilder.Append(ConvertKB.tdd(157001) + added);
+                o.SummaryBuilder.Append(StringResources.Get(157001) + added);
         }
         void bakeListData(BakeOptions o)
         {
@@ -425,11 +425,11 @@ namespace ZenviNia.Structure
                 ++added;
                 string s = list.ToString();
                 if (o.StringBuilder != null)
-                    o.StringBuilder.Append(s + ConvertKB.tdd(157020));
+                    o.StringBuilder.Append(s + StringResources.Get(157020));
                 list.CreateGroup(App.SapModel);
             }
             if (added > 0)
-                o.SummaryBuilder.Append(ConvertKB.tdd(156988) + added);
+                o.SummaryBuilder.Append(StringResources.Get(156988) + added);
         }
         void bakeSectionCutData(BakeOptions o)
         {
@@ -444,7 +444,7 @@ namespace ZenviNia.Structure
                 cut.updateCOM(App.SapModel, o.HealOption);
             }
             if (added > 0)
-                o.SummaryBuilder.Append(ConvertKB.tdd(156929) + added);
+                o.SummaryBuilder.Append(StringResources.Get(156929) + added);
         }
         void bakeResponseSpectrumData(BakeOptions o)
         {
@@ -460,7 +460,7 @@ namespace ZenviNia.Structure
                     if (s != "")
                     {
                         if (o.StringBuilder != null)
-                            o.StringBuilder.Append(s + ConvertKB.tdd(157421));
+                            o.StringBuilder.Append(s + StringResources.Get(157421));
 
                         respSpec.CreateResponseSpectrumCurve(App.SapModel, o.HealOption);
                     }
@@ -494,7 +494,7 @@ namespace ZenviNia.Structure
                     if (s == "")
                         continue;
                     if (o.StringBuilder != null)
-                        o.StringBuilder.Append(s + ConvertKB.tdd(157421));
+                        o.StringBuilder.Append(s + StringResources.Get(157421));
 
                     if (!existingMassSources.Contains(ms.Name.ToLower()))
                     {
@@ -505,11 +505,11 @@ namespace ZenviNia.Structure
                 }
                 catch (Exception ex)
                 {
-                    valleBex.printMessage(ConvertKB.tdd(157410) + ms.Name.ToString() + ConvertKB.tdd(157391) + ex.Message);
+                    valleBex.printMessage(StringResources.Get(157410) + ms.Name.ToString() + StringResources.Get(157391) + ex.Message);
                 }
             }
             if (added > 0)
-                o.SummaryBuilder.Append(ConvertKB.tdd(157405) + added);
+                o.SummaryBuilder.Append(StringResources.Get(157405) + added);
 
             List<SAPLoadCase> newLoadCases = new List<SAPLoadCase>();
             count = dpr.loadCases.Last + 1;
@@ -526,7 +526,7 @@ namespace ZenviNia.Structure
                     if (lc.Status == StructObj.STATUS.EXTERNAL)
                         continue;
                     if (o.StringBuilder != null)
-                        o.StringBuilder.Append(s + ConvertKB.tdd(157421));
+                        o.StringBuilder.Append(s + StringResources.Get(157421));
 
                     string key = lc.Name.ToLower();
                     if (!existingCaseNames.Contains(key))
@@ -538,7 +538,7 @@ namespace ZenviNia.Structure
                 }
                 catch (Exception ex)
                 {
-                    valleBex.printMessage(ConvertKB.tdd(157346) + lc.Name.ToString() + ConvertKB.tdd(157391) + ex.Message);
+                    valleBex.printMessage(StringResources.Get(157346) + lc.Name.ToString() + StringResources.Get(157391) + ex.Message);
                 }
             }
             foreach (SAPLoadCase ms in newLoadCases)
@@ -549,11 +549,11 @@ namespace ZenviNia.Structure
                 }
                 catch (Exception ex)
                 {
-                    valleBex.printMessage(ConvertKB.tdd(157346) + ms.Name.ToString() + ConvertKB.tdd(157391) + ex.Message);
+                    valleBex.printMessage(StringResources.Get(157346) + ms.Name.ToString() + StringResources.Get(157391) + ex.Message);
                 }
             }
             if (added > 0)
-                o.SummaryBuilder.Append(ConvertKB.tdd(157325) + added);
+                o.SummaryBuilder.Append(StringResources.Get(157325) + added);
 
             count = dpr.totalCombos.Last + 1;
             added = 0;
@@ -569,17 +569,17 @@ namespace ZenviNia.Structure
                     if (s == "")
                         continue;
                     if (o.StringBuilder != null)
-                        o.StringBuilder.Append(s + ConvertKB.tdd(157421));
+                        o.StringBuilder.Append(s + StringResources.Get(157421));
                     ms.AddLoadCaseCombination(App.SapModel);
                     ++added;
                 }
                 catch (Exception ex)
                 {
-                    valleBex.printMessage(ConvertKB.tdd(157335) + ms.ToString() + ConvertKB.tdd(157391) + ex.Message);
+                    valleBex.printMessage(StringResources.Get(157335) + ms.ToString() + StringResources.Get(157391) + ex.Message);
                 }
             }
             if (added > 0)
-                o.SummaryBuilder.Append(ConvertKB.tdd(157228) + added);
+                o.SummaryBuilder.Append(StringResources.Get(157228) + added);
         }
     }
 }

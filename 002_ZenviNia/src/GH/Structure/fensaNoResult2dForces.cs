@@ -38,17 +38,17 @@ namespace ZenviNia.GH.Structure
 		{
 			// Takes a single reaction per solve. It is read back as GH_ResultBaseReaction in
 			// SolveInstance.
-			pManager.AddGenericParameter(hb.b(-19010), hb.b(-18995), hb.b(-18993), GH_ParamAccess.item);
+			pManager.AddGenericParameter(StringResources.Get(-19010), StringResources.Get(-18995), StringResources.Get(-18993), GH_ParamAccess.item);
 		}
 		protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
 		{
 			// Output order must match the DA.SetData indices 0 to 3 in SolveInstance.
-			pManager.AddTextParameter(hb.b(-18816), hb.b(-18749), hb.b(-18816), GH_ParamAccess.item);
+			pManager.AddTextParameter(StringResources.Get(-18816), StringResources.Get(-18749), StringResources.Get(-18816), GH_ParamAccess.item);
 			{
-				pManager.AddVectorParameter(hb.b(-18821), hb.b(-18731), hb.b(-18833), GH_ParamAccess.item);
-				pManager.AddVectorParameter(hb.b(-18842), hb.b(-18860), hb.b(-18858), GH_ParamAccess.item);
+				pManager.AddVectorParameter(StringResources.Get(-18821), StringResources.Get(-18731), StringResources.Get(-18833), GH_ParamAccess.item);
+				pManager.AddVectorParameter(StringResources.Get(-18842), StringResources.Get(-18860), StringResources.Get(-18858), GH_ParamAccess.item);
 			}
-			pManager.AddPointParameter(hb.b(-18792), hb.b(-18749), hb.b(-18792), GH_ParamAccess.item);
+			pManager.AddPointParameter(StringResources.Get(-18792), StringResources.Get(-18749), StringResources.Get(-18792), GH_ParamAccess.item);
 		}
 
 		protected override void SolveInstance(IGH_DataAccess DA)
@@ -73,7 +73,7 @@ namespace ZenviNia.GH.Structure
 			return base.Write(writer);
 		}
 
-		public override Guid ComponentGuid => new Guid(hb.b(-78990));
+		public override Guid ComponentGuid => new Guid(StringResources.GetGuidText(-78990));
 
 		protected override System.Drawing.Bitmap Icon => Properties.Resources.ResultGlobalReaction;
 	}
@@ -91,12 +91,12 @@ namespace ZenviNia.GH.Structure
 
 		protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
 		{
-			pManager.AddBooleanParameter(hb.b(-19164), hb.b(-19160), hb.b(-19136), GH_ParamAccess.item, true);
-			pManager.AddBooleanParameter(hb.b(-22492), hb.b(-22372), hb.b(-22404), GH_ParamAccess.item, false);
+			pManager.AddBooleanParameter(StringResources.Get(-19164), StringResources.Get(-19160), StringResources.Get(-19136), GH_ParamAccess.item, true);
+			pManager.AddBooleanParameter(StringResources.Get(-22492), StringResources.Get(-22372), StringResources.Get(-22404), GH_ParamAccess.item, false);
 		}
 		protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
 		{
-			pManager.AddGenericParameter(hb.b(-22381), hb.b(-22326), hb.b(-22381), GH_ParamAccess.item);
+			pManager.AddGenericParameter(StringResources.Get(-22381), StringResources.Get(-22326), StringResources.Get(-22381), GH_ParamAccess.item);
 		}
 
 		protected override void SolveInstance(IGH_DataAccess DA)
@@ -117,7 +117,7 @@ namespace ZenviNia.GH.Structure
 			return base.Write(writer);
 		}
 
-		public override Guid ComponentGuid => new Guid(hb.b(-22338));
+		public override Guid ComponentGuid => new Guid(StringResources.GetGuidText(-22338));
 
 		protected override System.Drawing.Bitmap Icon => Properties.Resources._0a53;
 	}
@@ -136,27 +136,27 @@ namespace ZenviNia.GH.Structure
 		protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
 		{
 			{
-				int index = pManager.AddGenericParameter(hb.b(-22320), hb.b(-22378), hb.b(-22320), GH_ParamAccess.list);
+				int index = pManager.AddGenericParameter(StringResources.Get(-22320), StringResources.Get(-22378), StringResources.Get(-22320), GH_ParamAccess.list);
 				// Graft puts each incoming item in its own branch, so both list inputs can arrive
 				// split item by item across solves.
 				pManager[index].DataMapping = GH_DataMapping.Graft;
 			}
 			{
-				int index = pManager.AddGenericParameter(hb.b(-22408), hb.b(-22373), hb.b(-22491), GH_ParamAccess.list);
+				int index = pManager.AddGenericParameter(StringResources.Get(-22408), StringResources.Get(-22373), StringResources.Get(-22491), GH_ParamAccess.list);
 				pManager[index].DataMapping = GH_DataMapping.Graft;
 			}
 			{
-				pManager.AddBooleanParameter(hb.b(-22437), hb.b(-22437), hb.b(-22359), GH_ParamAccess.item, false);
-				pManager.AddBooleanParameter(hb.b(-18656), hb.b(-18656), hb.b(-18660), GH_ParamAccess.item, false);
-				pManager.AddBooleanParameter(hb.b(-18700), hb.b(-18700), hb.b(-18704), GH_ParamAccess.item, false);
-				pManager.AddBooleanParameter(hb.b(-18708), hb.b(-18708), hb.b(-18712), GH_ParamAccess.item, false);
-				pManager.AddBooleanParameter(hb.b(-18964), hb.b(-18964), hb.b(-18968), GH_ParamAccess.item, false);
-				pManager.AddBooleanParameter(hb.b(-18909), hb.b(-18909), hb.b(-18905), GH_ParamAccess.item, false);
-				pManager.AddBooleanParameter(hb.b(-19159), hb.b(-19159), hb.b(-19163), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-22437), StringResources.Get(-22437), StringResources.Get(-22359), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-18656), StringResources.Get(-18656), StringResources.Get(-18660), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-18700), StringResources.Get(-18700), StringResources.Get(-18704), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-18708), StringResources.Get(-18708), StringResources.Get(-18712), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-18964), StringResources.Get(-18964), StringResources.Get(-18968), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-18909), StringResources.Get(-18909), StringResources.Get(-18905), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-19159), StringResources.Get(-19159), StringResources.Get(-19163), GH_ParamAccess.item, false);
 			}
 			{
-				pManager.AddBooleanParameter(hb.b(-20198), hb.b(-20198), hb.b(-20226), GH_ParamAccess.item, false);
-				pManager.AddGenericParameter(wb.b(-12868), wb.b(-12900), wb.b(-12868), GH_ParamAccess.item);
+				pManager.AddBooleanParameter(StringResources.Get(-20198), StringResources.Get(-20198), StringResources.Get(-20226), GH_ParamAccess.item, false);
+				pManager.AddGenericParameter(StringResources.Get(-12868), StringResources.Get(-12900), StringResources.Get(-12868), GH_ParamAccess.item);
 			}
 			// Index 10 is the options input, the eleventh registered: two lists, eight booleans,
 			// then the generic. Adding or removing an input before it shifts this index.
@@ -164,7 +164,7 @@ namespace ZenviNia.GH.Structure
 		}
 		protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
 		{
-			pManager.AddGenericParameter(hb.b(-19142), hb.b(-19163), hb.b(-19142), GH_ParamAccess.item);
+			pManager.AddGenericParameter(StringResources.Get(-19142), StringResources.Get(-19163), StringResources.Get(-19142), GH_ParamAccess.item);
 		}
 
 		/// <summary>
@@ -226,7 +226,7 @@ namespace ZenviNia.GH.Structure
 			return base.Write(writer);
 		}
 
-		public override Guid ComponentGuid => new Guid(hb.b(-78814));
+		public override Guid ComponentGuid => new Guid(StringResources.GetGuidText(-78814));
 
 		protected override System.Drawing.Bitmap Icon => Properties.Resources._0a53;
 	}
@@ -245,24 +245,24 @@ namespace ZenviNia.GH.Structure
 		protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
 		{
 			{
-				int index = pManager.AddGenericParameter(wb.b(-12863), wb.b(-12849), wb.b(-12863), GH_ParamAccess.list);
+				int index = pManager.AddGenericParameter(StringResources.Get(-12863), StringResources.Get(-12849), StringResources.Get(-12863), GH_ParamAccess.list);
 				pManager[index].DataMapping = GH_DataMapping.Graft;
 			}
 			{
-				int index = pManager.AddGenericParameter(wb.b(-12869), wb.b(-12808), wb.b(-12859), GH_ParamAccess.list);
+				int index = pManager.AddGenericParameter(StringResources.Get(-12869), StringResources.Get(-12808), StringResources.Get(-12859), GH_ParamAccess.list);
 				pManager[index].DataMapping = GH_DataMapping.Graft;
 			}
 			{
-				pManager.AddBooleanParameter(wb.b(-12812), wb.b(-12812), wb.b(-12874), GH_ParamAccess.item, false);
-				pManager.AddBooleanParameter(wb.b(-11776), wb.b(-11776), wb.b(-11763), GH_ParamAccess.item, false);
-				pManager.AddBooleanParameter(wb.b(-11830), wb.b(-11830), wb.b(-11841), GH_ParamAccess.item, false);
-				pManager.AddBooleanParameter(wb.b(-10714), wb.b(-10714), wb.b(-10726), GH_ParamAccess.item, false);
-				pManager.AddBooleanParameter(wb.b(-10759), wb.b(-10759), wb.b(-10756), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-12812), StringResources.Get(-12812), StringResources.Get(-12874), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-11776), StringResources.Get(-11776), StringResources.Get(-11763), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-11830), StringResources.Get(-11830), StringResources.Get(-11841), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-10714), StringResources.Get(-10714), StringResources.Get(-10726), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-10759), StringResources.Get(-10759), StringResources.Get(-10756), GH_ParamAccess.item, false);
 			}
 			{
 				// Read into ix at index 7 and passed on as the last quantity flag.
 				pManager.AddBooleanParameter("Additional", "Additional", "Include additional results", GH_ParamAccess.item, false);
-				pManager.AddGenericParameter(wb.b(-10724), wb.b(-10736), wb.b(-10724), GH_ParamAccess.item);
+				pManager.AddGenericParameter(StringResources.Get(-10724), StringResources.Get(-10736), StringResources.Get(-10724), GH_ParamAccess.item);
 			}
 			// Index 8 is the options input: two lists, six booleans, then the generic. It must
 			// move if inputs are inserted before it.
@@ -270,7 +270,7 @@ namespace ZenviNia.GH.Structure
 		}
 		protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
 		{
-			pManager.AddGenericParameter(wb.b(-3803), wb.b(-56458), wb.b(-56144), GH_ParamAccess.item);
+			pManager.AddGenericParameter(StringResources.Get(-3803), StringResources.Get(-56458), StringResources.Get(-56144), GH_ParamAccess.item);
 		}
 
 		protected override void SolveInstance(IGH_DataAccess DA)
@@ -308,7 +308,7 @@ namespace ZenviNia.GH.Structure
 			return base.Write(writer);
 		}
 
-		public override Guid ComponentGuid => new Guid(wb.b(-10692));
+		public override Guid ComponentGuid => new Guid(StringResources.GetGuidText(-10692));
 
 		protected override System.Drawing.Bitmap Icon => Properties.Resources._0a53;
 	}
@@ -326,29 +326,29 @@ namespace ZenviNia.GH.Structure
 		protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
 		{
 			{
-				int index = pManager.AddGenericParameter(wb.b(-12894), wb.b(-12842), wb.b(-12894), GH_ParamAccess.list);
+				int index = pManager.AddGenericParameter(StringResources.Get(-12894), StringResources.Get(-12842), StringResources.Get(-12894), GH_ParamAccess.list);
 				pManager[index].DataMapping = GH_DataMapping.Graft;
 			}
 			{
-				int index = pManager.AddGenericParameter(wb.b(-10658), wb.b(-10719), wb.b(-10653), GH_ParamAccess.list);
+				int index = pManager.AddGenericParameter(StringResources.Get(-10658), StringResources.Get(-10719), StringResources.Get(-10653), GH_ParamAccess.list);
 				pManager[index].DataMapping = GH_DataMapping.Graft;
 			}
 			{
-				pManager.AddBooleanParameter(wb.b(-10675), wb.b(-10675), wb.b(-10815), GH_ParamAccess.item, false);
-				pManager.AddBooleanParameter(wb.b(-9419), wb.b(-9419), wb.b(-9480), GH_ParamAccess.item, false);
-				pManager.AddBooleanParameter(wb.b(-9463), wb.b(-9463), wb.b(-9427), GH_ParamAccess.item, false);
-				pManager.AddBooleanParameter(wb.b(-10923), wb.b(-10923), wb.b(-10919), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-10675), StringResources.Get(-10675), StringResources.Get(-10815), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-9419), StringResources.Get(-9419), StringResources.Get(-9480), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-9463), StringResources.Get(-9463), StringResources.Get(-9427), GH_ParamAccess.item, false);
+				pManager.AddBooleanParameter(StringResources.Get(-10923), StringResources.Get(-10923), StringResources.Get(-10919), GH_ParamAccess.item, false);
 			}
 			{
 				pManager.AddBooleanParameter("Additional", "Additional", "Include additional results", GH_ParamAccess.item, false);
-				pManager.AddGenericParameter(wb.b(-10866), wb.b(-10807), wb.b(-10866), GH_ParamAccess.item);
+				pManager.AddGenericParameter(StringResources.Get(-10866), StringResources.Get(-10807), StringResources.Get(-10866), GH_ParamAccess.item);
 			}
 			// Index 7 is the options input: two lists, five booleans, then the generic.
 			pManager[7].Optional = true;
 		}
 		protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
 		{
-			pManager.AddGenericParameter(wb.b(-11730), wb.b(-11741), wb.b(-11730), GH_ParamAccess.item);
+			pManager.AddGenericParameter(StringResources.Get(-11730), StringResources.Get(-11741), StringResources.Get(-11730), GH_ParamAccess.item);
 		}
 
 		protected override void SolveInstance(IGH_DataAccess DA)
@@ -384,7 +384,7 @@ namespace ZenviNia.GH.Structure
 			return base.Write(writer);
 		}
 
-		public override Guid ComponentGuid => new Guid(wb.b(-11700));
+		public override Guid ComponentGuid => new Guid(StringResources.GetGuidText(-11700));
 
 		protected override System.Drawing.Bitmap Icon => Properties.Resources._0a53;
 	}

@@ -13,26 +13,26 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggCreateLinkGapProperty : ggGHCompStructureAttributeCurveLink
     {
-        public ggCreateLinkGapProperty() : base(GHStrings.NamePrefix + altzdd("tdd(8936)"), altzdd("tdd(8903)"), altzdd("tdd(8924)")) { }
+        public ggCreateLinkGapProperty() : base(GHStrings.NamePrefix + StringResources.Get(8936), StringResources.Get(8903), StringResources.Get(8924)) { }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
-            pManager.AddTextParameter(altzdd("tdd(8880)"), altzdd("tdd(8861)"), altzdd("tdd(8863)"), GH_ParamAccess.item);
-            pManager.AddGenericParameter(altzdd("tdd(8826)"), altzdd("tdd(8826)"), altzdd("tdd(8829)"), GH_ParamAccess.item);
-            pManager.AddGenericParameter(altzdd("tdd(9209)"), altzdd("tdd(9209)"), altzdd("tdd(8829)"), GH_ParamAccess.item);
-            pManager.AddGenericParameter(altzdd("tdd(9122)"), altzdd("tdd(9122)"), altzdd("tdd(8829)"), GH_ParamAccess.item);
-            pManager.AddGenericParameter(altzdd("tdd(9136)"), altzdd("tdd(9136)"), altzdd("tdd(8829)"), GH_ParamAccess.item);
-            pManager.AddGenericParameter(altzdd("tdd(9139)"), altzdd("tdd(9139)"), altzdd("tdd(8829)"), GH_ParamAccess.item);
-            pManager.AddGenericParameter(altzdd("tdd(9142)"), altzdd("tdd(9142)"), altzdd("tdd(8829)"), GH_ParamAccess.item);
-            pManager.AddNumberParameter(altzdd("tdd(9097)"), altzdd("tdd(9101)"), altzdd("tdd(9088)"), GH_ParamAccess.item, 0.0);
-            pManager.AddNumberParameter(altzdd("tdd(9010)"), altzdd("tdd(9014)"), altzdd("tdd(8969)"), GH_ParamAccess.item, 0.0);
-            pManager.AddNumberParameter(altzdd("tdd(15547)"), altzdd("tdd(15536)"), altzdd("tdd(15442)"), GH_ParamAccess.item, 0.0);
-            pManager.AddNumberParameter(altzdd("tdd(15362)"), altzdd("tdd(15386)"), altzdd("tdd(15389)"), GH_ParamAccess.item, 0.0);
-            pManager.AddNumberParameter(altzdd("tdd(15838)"), altzdd("tdd(15830)"), altzdd("tdd(15785)"), GH_ParamAccess.item, 0.0);
-            pManager.AddNumberParameter(altzdd("tdd(15722)"), altzdd("tdd(15714)"), altzdd("tdd(15717)"), GH_ParamAccess.item, 0.0);
-            pManager.AddNumberParameter(altzdd("tdd(15654)"), altzdd("tdd(15677)"), altzdd("tdd(15679)"), GH_ParamAccess.item, 1.0);
-            pManager.AddNumberParameter(altzdd("tdd(16118)"), altzdd("tdd(16075)"), altzdd("tdd(16077)"), GH_ParamAccess.item, 1.0);
-            pManager.AddGenericParameter(altzdd("tdd(16011)"), altzdd("tdd(16026)"), altzdd("tdd(16028)"), GH_ParamAccess.item);
-            pManager.AddTextParameter(altzdd("tdd(15934)"), altzdd("tdd(8861)"), altzdd("tdd(15934)"), GH_ParamAccess.item, "");
+            pManager.AddTextParameter(StringResources.Get(8880), StringResources.Get(8861), StringResources.Get(8863), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringResources.Get(8826), StringResources.Get(8826), StringResources.Get(8829), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringResources.Get(9209), StringResources.Get(9209), StringResources.Get(8829), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringResources.Get(9122), StringResources.Get(9122), StringResources.Get(8829), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringResources.Get(9136), StringResources.Get(9136), StringResources.Get(8829), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringResources.Get(9139), StringResources.Get(9139), StringResources.Get(8829), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringResources.Get(9142), StringResources.Get(9142), StringResources.Get(8829), GH_ParamAccess.item);
+            pManager.AddNumberParameter(StringResources.Get(9097), StringResources.Get(9101), StringResources.Get(9088), GH_ParamAccess.item, 0.0);
+            pManager.AddNumberParameter(StringResources.Get(9010), StringResources.Get(9014), StringResources.Get(8969), GH_ParamAccess.item, 0.0);
+            pManager.AddNumberParameter(StringResources.Get(15547), StringResources.Get(15536), StringResources.Get(15442), GH_ParamAccess.item, 0.0);
+            pManager.AddNumberParameter(StringResources.Get(15362), StringResources.Get(15386), StringResources.Get(15389), GH_ParamAccess.item, 0.0);
+            pManager.AddNumberParameter(StringResources.Get(15838), StringResources.Get(15830), StringResources.Get(15785), GH_ParamAccess.item, 0.0);
+            pManager.AddNumberParameter(StringResources.Get(15722), StringResources.Get(15714), StringResources.Get(15717), GH_ParamAccess.item, 0.0);
+            pManager.AddNumberParameter(StringResources.Get(15654), StringResources.Get(15677), StringResources.Get(15679), GH_ParamAccess.item, 1.0);
+            pManager.AddNumberParameter(StringResources.Get(16118), StringResources.Get(16075), StringResources.Get(16077), GH_ParamAccess.item, 1.0);
+            pManager.AddGenericParameter(StringResources.Get(16011), StringResources.Get(16026), StringResources.Get(16028), GH_ParamAccess.item);
+            pManager.AddTextParameter(StringResources.Get(15934), StringResources.Get(8861), StringResources.Get(15934), GH_ParamAccess.item, "");
             // Only the name input (index 0) is required; every other input is optional, so a
             // missing direction or coefficient falls back to the locals' initial values or the
             // registered defaults.
@@ -40,7 +40,7 @@ namespace ZenviNia.GH.Structure
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
-            pManager.AddGenericParameter(altzdd("tdd(16266)"), altzdd("tdd(16281)"), altzdd("tdd(16275)"), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringResources.Get(16266), StringResources.Get(16281), StringResources.Get(16275), GH_ParamAccess.item);
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
@@ -72,7 +72,7 @@ namespace ZenviNia.GH.Structure
                         attrib0 = true;
                     }
                     else if (!GH_Convert.ToBoolean(attribute0, out attrib0, GH_Conversion.Secondary))
-                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, altzdd("tdd(14442)"));
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringResources.Get(14442));
                 }
                 if (DA.GetData(2, ref attribute1))
                 {
@@ -82,7 +82,7 @@ namespace ZenviNia.GH.Structure
                         attrib1 = true;
                     }
                     else if (!GH_Convert.ToBoolean(attribute1, out attrib1, GH_Conversion.Secondary))
-                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, altzdd("tdd(14442)"));
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringResources.Get(14442));
                 }
                 if (DA.GetData(3, ref attribute2))
                 {
@@ -92,7 +92,7 @@ namespace ZenviNia.GH.Structure
                         attrib2 = true;
                     }
                     else if (!GH_Convert.ToBoolean(attribute2, out attrib2, GH_Conversion.Secondary))
-                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, altzdd("tdd(14442)"));
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringResources.Get(14442));
                 }
                 if (DA.GetData(4, ref attribute3))
                 {
@@ -102,7 +102,7 @@ namespace ZenviNia.GH.Structure
                         attrib3 = true;
                     }
                     else if (!GH_Convert.ToBoolean(attribute3, out attrib3, GH_Conversion.Secondary))
-                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, altzdd("tdd(14442)"));
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringResources.Get(14442));
                 }
                 if (DA.GetData(5, ref attribute4))
                 {
@@ -112,7 +112,7 @@ namespace ZenviNia.GH.Structure
                         attrib4 = true;
                     }
                     else if (!GH_Convert.ToBoolean(attribute4, out attrib4, GH_Conversion.Secondary))
-                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, altzdd("tdd(14442)"));
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringResources.Get(14442));
                 }
                 if (DA.GetData(6, ref attribute5))
                 {
@@ -122,7 +122,7 @@ namespace ZenviNia.GH.Structure
                         attrib5 = true;
                     }
                     else if (!GH_Convert.ToBoolean(attribute5, out attrib5, GH_Conversion.Secondary))
-                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, altzdd("tdd(14442)"));
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringResources.Get(14442));
                 }
                 DA.GetData(7, ref rotation);
                 DA.GetData(8, ref kui_sm);
@@ -160,12 +160,12 @@ namespace ZenviNia.GH.Structure
                     mExistData.Add(st.ID);
                     DA.SetData(0, gh);
                 }
-                else AddRuntimeMessage(GH_RuntimeMessageLevel.Error, altzdd("tdd(14430)"));
+                else AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringResources.Get(14430));
             }
         }
         public override Guid ComponentGuid
         {
-            get { return new Guid(altzdd("tdd(13602)")); }
+            get { return new Guid(StringResources.GetGuidText(13602)); }
         }
     }
 }

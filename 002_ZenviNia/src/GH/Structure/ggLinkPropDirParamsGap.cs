@@ -10,18 +10,18 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggLinkPropDirParamsGap : ggGHCompStructureAttributeCurveLink
     {
-        public ggLinkPropDirParamsGap() : base(GHStrings.NamePrefix + altzdd("tdd(14024)"), altzdd("tdd(14035)"), altzdd("tdd(14260)")) { }
+        public ggLinkPropDirParamsGap() : base(GHStrings.NamePrefix + StringResources.Get(14024), StringResources.Get(14035), StringResources.Get(14260)) { }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
-            pManager.AddNumberParameter(altzdd("tdd(12524)"), altzdd("tdd(12498)"), altzdd("tdd(12501)"), GH_ParamAccess.item, 0.0);
-            pManager.AddNumberParameter(altzdd("tdd(12401)"), altzdd("tdd(12311)"), altzdd("tdd(12772)"), GH_ParamAccess.item, 0.0);
-            pManager.AddBooleanParameter(altzdd("tdd(12725)"), altzdd("tdd(12654)"), altzdd("tdd(12658)"), GH_ParamAccess.item, false);
-            pManager.AddNumberParameter(altzdd("tdd(13053)"), altzdd("tdd(13047)"), altzdd("tdd(13001)"), GH_ParamAccess.item, 0.0);
-            pManager.AddNumberParameter(altzdd("tdd(12870)"), altzdd("tdd(19546)"), altzdd("tdd(19548)"), GH_ParamAccess.item, 0.0);
+            pManager.AddNumberParameter(StringResources.Get(12524), StringResources.Get(12498), StringResources.Get(12501), GH_ParamAccess.item, 0.0);
+            pManager.AddNumberParameter(StringResources.Get(12401), StringResources.Get(12311), StringResources.Get(12772), GH_ParamAccess.item, 0.0);
+            pManager.AddBooleanParameter(StringResources.Get(12725), StringResources.Get(12654), StringResources.Get(12658), GH_ParamAccess.item, false);
+            pManager.AddNumberParameter(StringResources.Get(13053), StringResources.Get(13047), StringResources.Get(13001), GH_ParamAccess.item, 0.0);
+            pManager.AddNumberParameter(StringResources.Get(12870), StringResources.Get(19546), StringResources.Get(19548), GH_ParamAccess.item, 0.0);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
-            pManager.AddGenericParameter(altzdd("tdd(19892)"), altzdd("tdd(19844)"), altzdd("tdd(19846)"), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringResources.Get(19892), StringResources.Get(19844), StringResources.Get(19846), GH_ParamAccess.item);
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
@@ -43,7 +43,7 @@ namespace ZenviNia.GH.Structure
         }
         public override Guid ComponentGuid
         {
-            get { return new Guid(altzdd("tdd(19835)")); }
+            get { return new Guid(StringResources.GetGuidText(19835)); }
         }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.thl; } }
     }

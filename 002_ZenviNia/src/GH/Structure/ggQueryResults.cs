@@ -54,7 +54,7 @@ namespace ZenviNia.GH.Structure
 		/// The GUID must stay the same across builds, or saved definitions can no longer find this
 		/// component.
 		/// </summary>
-		public override Guid ComponentGuid { get { return new Guid(EncodedStrings.Decode(55684)); } }
+		public override Guid ComponentGuid { get { return new Guid(StringResources.GetGuidText(55684)); } }
 		protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.thf; } }
 	}
 	/// <summary>
@@ -97,7 +97,7 @@ namespace ZenviNia.GH.Structure
 			}
 		}
 		public override bool Write(GH_IO.Serialization.GH_IWriter writer) { return base.Write(writer); }
-		public override Guid ComponentGuid { get { return new Guid(EncodedStrings.Decode(55877)); } }
+		public override Guid ComponentGuid { get { return new Guid(StringResources.GetGuidText(55877)); } }
 		protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.thf; } }
 	}
 	/// <summary>
@@ -134,7 +134,7 @@ namespace ZenviNia.GH.Structure
 			}
 		}
 		public override bool Write(GH_IO.Serialization.GH_IWriter writer) { return base.Write(writer); }
-		public override Guid ComponentGuid { get { return new Guid(EncodedStrings.Decode(52297)); } }
+		public override Guid ComponentGuid { get { return new Guid(StringResources.GetGuidText(52297)); } }
 		protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.thf; } }
 	}
 	/// <summary>
@@ -171,7 +171,7 @@ namespace ZenviNia.GH.Structure
 			}
 		}
 		public override bool Write(GH_IO.Serialization.GH_IWriter writer) { return base.Write(writer); }
-		public override Guid ComponentGuid { get { return new Guid(EncodedStrings.Decode(47771)); } }
+		public override Guid ComponentGuid { get { return new Guid(StringResources.GetGuidText(47771)); } }
 		protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.thf; } }
 	}
 	/// <summary>
@@ -199,7 +199,7 @@ namespace ZenviNia.GH.Structure
 			}
 		}
 		public override bool Write(GH_IO.Serialization.GH_IWriter writer) { return base.Write(writer); }
-		public override Guid ComponentGuid { get { return new Guid(EncodedStrings.Decode(46225)); } }
+		public override Guid ComponentGuid { get { return new Guid(StringResources.GetGuidText(46225)); } }
 		protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.thf; } }
 	}
 	/// <summary>
@@ -241,7 +241,7 @@ namespace ZenviNia.GH.Structure
 			}
 		}
 		public override bool Write(GH_IO.Serialization.GH_IWriter writer) { return base.Write(writer); }
-		public override Guid ComponentGuid { get { return new Guid(EncodedStrings.Decode(46378)); } }
+		public override Guid ComponentGuid { get { return new Guid(StringResources.GetGuidText(46378)); } }
 		protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.thf; } }
 	}
 	/// <summary>
@@ -304,7 +304,7 @@ namespace ZenviNia.GH.Structure
 			}
 		}
 		public override bool Write(GH_IO.Serialization.GH_IWriter writer) { return base.Write(writer); }
-		public override Guid ComponentGuid { get { return new Guid(EncodedStrings.Decode(45492)); } }
+		public override Guid ComponentGuid { get { return new Guid(StringResources.GetGuidText(45492)); } }
 		protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.tgw; } }
 	}
 }
