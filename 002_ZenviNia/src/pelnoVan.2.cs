@@ -220,12 +220,12 @@ namespace ZenviNia
         public static StructNode TransformNode(IStructNode node, int loNode, Transform xform, double tol)
         {
             string prefix = "";
-            Licensing.VALIDATE status = Licensing.Validator.checkEdit(ref prefix);
-            if (status != Licensing.VALIDATE.PASS)
+            Licensing.LicenseValidator.VALIDATE status = Licensing.LicenseValidator.Current.Validate(ref prefix);
+            if (status != Licensing.LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    reportLicenseFailure();
-                throw new Exception(prefix + " Failed: " + ApplicationInfo.ApplicationText);
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(prefix + " Failed: " + LicenseSettings.licenseOptionsString);
             }
             // Any failure after the licence check returns null rather than throwing.
             try
@@ -251,12 +251,12 @@ namespace ZenviNia
         public static IStructBeam TransformBeam(int id, int loId, int loNode, int group, Transform xform, double tol)
         {
             string prefix = "";
-            Licensing.VALIDATE status = Licensing.Validator.checkEdit(ref prefix);
-            if (status != Licensing.VALIDATE.PASS)
+            Licensing.LicenseValidator.VALIDATE status = Licensing.LicenseValidator.Current.Validate(ref prefix);
+            if (status != Licensing.LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    reportLicenseFailure();
-                throw new Exception(prefix + " Failed: " + ApplicationInfo.ApplicationText);
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(prefix + " Failed: " + LicenseSettings.licenseOptionsString);
             }
             try
             {
@@ -373,12 +373,12 @@ namespace ZenviNia
         public static IStructLine allocateLine(int nodeIDOne, int nodeIDTwo, Point3d nPt1, Point3d nPt2, Curve cl, LineAttributes atts)
         {
             string prefix = "";
-            Licensing.VALIDATE status = Licensing.Validator.checkCreate(ref prefix);
-            if (status != Licensing.VALIDATE.PASS)
+            Licensing.LicenseValidator.VALIDATE status = Licensing.LicenseValidator.Current.Validate(ref prefix);
+            if (status != Licensing.LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    reportLicenseFailure();
-                throw new Exception(prefix + " Failed: " + ApplicationInfo.ApplicationText);
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(prefix + " Failed: " + LicenseSettings.licenseOptionsString);
             }
             try
             {
@@ -547,12 +547,12 @@ namespace ZenviNia
         public static List<SAPArea> MeshGenFE(List<int> propIDs, Mesh mesh, ZenviNia.Structure.Elements.StructElem.StructFiniteElemAtts atts, out List<StructNode> nodes, bool triangulate, List<Vector3d> orientations, List<double> rotAngles, IStructNode orientNode, out Mesh reshapedFaces)
         {
             string prefix = "";
-            Licensing.VALIDATE status = Licensing.Validator.checkCreate(ref prefix);
-            if (status != Licensing.VALIDATE.PASS)
+            Licensing.LicenseValidator.VALIDATE status = Licensing.LicenseValidator.Current.Validate(ref prefix);
+            if (status != Licensing.LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    reportLicenseFailure();
-                throw new Exception(prefix + " Failed: " + ApplicationInfo.ApplicationText);
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(prefix + " Failed: " + LicenseSettings.licenseOptionsString);
             }
             reshapedFaces = new Mesh();
             nodes = new List<StructNode>();

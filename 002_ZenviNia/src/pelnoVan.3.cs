@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
-using hf;
+using Licensing;
 using System.Collections.Generic;
 
 using Rhino.Geometry;
@@ -14,7 +14,7 @@ namespace ZenviNia  {
         /// property is added to drm and returned.
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringProp(int loid, string name, System.Drawing.Color col, int axis, double posLockUP, double negLockUp, double stiffness, double damping) {
-            apd();
+            licenseLevelCheckDesign();
             int id = aox.dpr.drm.dgc(loid);
             // A null or empty name falls back to the text from tdd followed by the id, so id 7
             // gives that text plus "7".
@@ -27,7 +27,7 @@ namespace ZenviNia  {
         /// every other AXIALTYPE maps to SHEAR.
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringProp(int loid, string name, System.Drawing.Color col, int axis, ZenviNia.Structure.Props.StructPropSpring.AXIALTYPE type, double stiffness, double damping) {
-            apd();
+            licenseLevelCheckDesign();
             int id = aox.dpr.drm.dgc(loid);
             ZenviNia.Structure.Props.StructPropSpring.TYPE tempVar = (type == ZenviNia.Structure.Props.StructPropSpring.AXIALTYPE.AXIAL ? ZenviNia.Structure.Props.StructPropSpring.TYPE.TENSION : (type == ZenviNia.Structure.Props.StructPropSpring.AXIALTYPE.COMPRESSION ? ZenviNia.Structure.Props.StructPropSpring.TYPE.COMPRESS : ZenviNia.Structure.Props.StructPropSpring.TYPE.SHEAR));
             ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(54757) + id.ToString() : name, col, axis, tempVar, stiffness, damping);
@@ -40,7 +40,7 @@ namespace ZenviNia  {
         /// the general overload.
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringProp(int loid, string name, System.Drawing.Color col, int axis, bool translational, double x, double y, double z, double damping) {
-            apd();
+            licenseLevelCheckDesign();
             int id = aox.dpr.drm.dgc(loid);
             ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(55099) + id.ToString() : name, col, axis, translational, 0, x, 0, y, 0, z, damping);
             aox.dpr.drm.Add(prop);
@@ -51,7 +51,7 @@ namespace ZenviNia  {
         /// x, 0, y, 0, z, 0, xx, 0, yy, 0, zz, 0.
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringPropGeneral(int loid, string name, System.Drawing.Color col, int axis, double x, double y, double z, double xx, double yy, double zz, double damping) {
-            apd();
+            licenseLevelCheckDesign();
             int id = aox.dpr.drm.dgc(loid);
             ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(55043) + id.ToString() : name, col, axis, ZenviNia.Structure.Props.StructPropSpring.TYPE.GENERAL, x, 0, y, 0, z, 0, xx, 0, yy, 0, zz, 0, damping);
             aox.dpr.drm.Add(prop);
@@ -63,7 +63,7 @@ namespace ZenviNia  {
         /// dgc, so any id it carried is only used as the seed.
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringProp(ZenviNia.Structure.Props.StructPropSpring spring) {
-            apd();
+            licenseLevelCheckDesign();
             ZenviNia.Structure.Props.StructPropSpring prop = spring;
             // Math.Max keeps the seed at 1 or more, so a spring whose dwh is 0 or negative is
             // seeded from 1.
@@ -92,7 +92,7 @@ namespace ZenviNia  {
         /// that id unchanged, and only 0 asks dgc for a new one seeded with 1.
         /// </summary>
         public static int allocateMaterial(ZenviNia.Structure.StructMaterial sm, bool isReference = false) {
-            apd();
+            licenseLevelCheckDesign();
             if (sm.dwh == 0)
                 sm.dwh = aox.dpr.drq.dgc(1);
             aox.dpr.drq.Add(sm);
@@ -120,7 +120,7 @@ namespace ZenviNia  {
         /// before, and returns that id.
         /// </summary>
         public static int allocate2dProp(ZenviNia.Structure.SAP.SAPShell p, int loID) {
-            apd();
+            licenseLevelCheckDesign();
             int g = aox.dpr.drb.dgc(loID);
             int id = g;
             p.dwh = id;
@@ -132,7 +132,7 @@ namespace ZenviNia  {
         /// the caller reads p.dwh to get the id.
         /// </summary>
         public static void allocate2dProp(ZenviNia.Structure.SAP.SAPShell p) {
-            apd();
+            licenseLevelCheckDesign();
             if (p.dwh == 0)
                 p.dwh = aox.dpr.drb.dgc(1);
             aox.dpr.drb.Add(p);
@@ -142,7 +142,7 @@ namespace ZenviNia  {
         /// through without any default.
         /// </summary>
         public static ZenviNia.Structure.SAP.SAPShell allocate2dPropByRef(string name) {
-            apd();
+            licenseLevelCheckDesign();
             ZenviNia.Structure.SAP.SAPShell p = new ZenviNia.Structure.SAP.SAPShell(aox.dpr.drb.dgc(1), name);
             p.Status = ZenviNia.Structure.StructObj.STATUS.EXTERNAL;
             aox.dpr.drb.Add(p);
@@ -205,7 +205,7 @@ namespace ZenviNia  {
         /// overload.
         /// </summary>
         public static List<ZenviNia.Structure.StructLoads.StructLoadNode> allocateLoadNode(ZenviNia.Structure.IStructNode node, ZenviNia.Structure.StructLoads.StructLoadCase lc, Rhino.Geometry.Vector3d dir, Rhino.Geometry.Vector3d moment, string name = "") {
-            apd();
+            licenseLevelCheckDesign();
             List<ZenviNia.Structure.StructLoads.StructLoadNode> lis = new List<ZenviNia.Structure.StructLoads.StructLoadNode>();
             int id = aox.dpr.drw.dgc(1);
             ZenviNia.Structure.StructLoads.StructLoadNode load = new ZenviNia.Structure.StructLoads.StructLoadNode(lc.dwh, node.ID, dir, moment);
@@ -220,7 +220,7 @@ namespace ZenviNia  {
         /// empty list returns an empty result.
         /// </summary>
         public static List<ZenviNia.Structure.StructLoads.StructLoadNode> allocateLoadNode(ZenviNia.Structure.StructLists.StructList nodes, ZenviNia.Structure.StructLoads.StructLoadCase lc, Rhino.Geometry.Vector3d dir, Rhino.Geometry.Vector3d moment, string name = "") {
-            apd();
+            licenseLevelCheckDesign();
             List<ZenviNia.Structure.StructLoads.StructLoadNode> lis = new List<ZenviNia.Structure.StructLoads.StructLoadNode>();
             int id = aox.dpr.drw.dgc(1);
             foreach (int ii in nodes.mPointIds) {
@@ -268,7 +268,7 @@ namespace ZenviNia  {
         /// An empty list gives an empty result.
         /// </summary>
         public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadNodeDisplacement(ZenviNia.Structure.StructLists.StructList nodes, ZenviNia.Structure.StructLoads.StructLoadCase lc, Vector3d dir) {
-            apd();
+            licenseLevelCheckDesign();
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;
             foreach (int ii in nodes.mPointIds) {
@@ -281,7 +281,7 @@ namespace ZenviNia  {
             return loads;
         }
         public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadNodeDisplacement(ZenviNia.Structure.IStructNode node, ZenviNia.Structure.StructLoads.StructLoadCase lc, Vector3d dir) {
-            apd();
+            licenseLevelCheckDesign();
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;
             ZenviNia.Structure.StructLoads.StructLoadNodeDisp load = new ZenviNia.Structure.StructLoads.StructLoadNodeDisp(node.ID, lc.dwh, dir, new Vector3d());
@@ -297,14 +297,15 @@ namespace ZenviNia  {
         /// This overload requires a VALID result from cqg before anything is added.
         /// </summary>
         public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadBeamUDL(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double load, bool projected) {
-            VALIDATE tempVar = coy.cqg();
+            LicenseValidator.VALIDATE tempVar = LicenseValidator.Current.ValidateQuiet();
             // The check runs before any load is created, so on failure drw is left unchanged and
-            // the exception text ends with ae.aou.
-            if (tempVar != VALIDATE.VALID) {
-                // apc runs only when aoy is set. The exception is thrown either way.
-                if (aoy)
-                    apc();
-                throw new Exception(StringResources.Get(53668) + ae.aou);
+            // the exception text ends with LicenseSettings.licenseOptionsString.
+            if (tempVar != LicenseValidator.VALIDATE.VALID) {
+                // genericLicenseCheck runs only when bCheck is set. The exception is thrown
+                // either way.
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(StringResources.Get(53668) + LicenseSettings.licenseOptionsString);
             }
             List<int> beamIdS = elems.mFrameIds;
             int id = 1;
@@ -324,7 +325,7 @@ namespace ZenviNia  {
         /// The optional name is stored in dwj. An empty string is stored as it is.
         /// </summary>
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamUDL(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double load, bool projected, string name = "") {
-            apd();
+            licenseLevelCheckDesign();
             int id = aox.dpr.drw.dgc(1);
             ZenviNia.Structure.StructLoads.StructLoadBeamUDL load1 = new ZenviNia.Structure.StructLoads.StructLoadBeamUDL(elem.ID, lc, axis, projected, dir, load);
             load1.dwh = id;
@@ -339,7 +340,7 @@ namespace ZenviNia  {
         /// beam.
         /// </summary>
         public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadBeamPatch(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double pos1, double load1, double pos2, double load2, bool projected) {
-            apd();
+            licenseLevelCheckDesign();
             int id = 1;
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             List<int> beamIdS = elems.mFrameIds;
@@ -353,7 +354,7 @@ namespace ZenviNia  {
             return loads;
         }
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamPatch(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double pos1, double load1, double pos2, double load2, bool projected) {
-            apd();
+            licenseLevelCheckDesign();
             int id = aox.dpr.drw.dgc(1);
             kd load = new kd(lc.dwh, elem.ID, axis, projected, dir, pos1, load1, pos2, load2);
             load.dwh = id;
@@ -367,7 +368,7 @@ namespace ZenviNia  {
         /// beam in the list.
         /// </summary>
         public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadBeamPoint(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, bool global, ZenviNia.Structure.DIRECTION dir, double pos, double load, bool projected) {
-            apd();
+            licenseLevelCheckDesign();
             int id = 1;
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             foreach (int beamId in elems.mFrameIds) {
@@ -380,7 +381,7 @@ namespace ZenviNia  {
             return loads;
         }
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamPoint(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, bool global, ZenviNia.Structure.DIRECTION dir, double pos, double load, bool projected) {
-            apd();
+            licenseLevelCheckDesign();
             int id = aox.dpr.drw.dgc(1);
             ZenviNia.Structure.StructLoads.StructLoadBeamPoint concentrated = new ZenviNia.Structure.StructLoads.StructLoadBeamPoint(lc.dwh, elem.ID, global ? ZenviNia.Structure.StructLoads.AxisReference.GLOBAL : ZenviNia.Structure.StructLoads.AxisReference.LOCAL, projected, dir, pos, load);
             concentrated.dwh = id;
@@ -394,7 +395,7 @@ namespace ZenviNia  {
         /// another direction.
         /// </summary>
         public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadBeamStrain(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, double load) {
-            apd();
+            licenseLevelCheckDesign();
             List<int> beamIdS = elems.mFrameIds;
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;
@@ -408,7 +409,7 @@ namespace ZenviNia  {
             return loads;
         }
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamStrain(ZenviNia.Structure.Elements.IStructBeam beam, ZenviNia.Structure.StructLoads.StructLoadCase lc, double load) {
-            apd();
+            licenseLevelCheckDesign();
             ZenviNia.Structure.StructLoads.StructLoadBeamStrain strain = new ZenviNia.Structure.StructLoads.StructLoadBeamStrain(lc.dwh, beam.ID, load, ZenviNia.Structure.DIRECTION.X);
             int id = aox.dpr.drw.dgc(1);
             strain.dwh = id;
@@ -422,11 +423,11 @@ namespace ZenviNia  {
         /// is added to drw.
         /// </summary>
         public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadAreaThermal(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, bool gradient, double load) {
-            VALIDATE tempVar = coy.cqg();
-            if (tempVar != VALIDATE.VALID) {
-                if (aoy)
-                    apc();
-                throw new Exception(StringResources.Get(53562) + ae.aou);
+            LicenseValidator.VALIDATE tempVar = LicenseValidator.Current.ValidateQuiet();
+            if (tempVar != LicenseValidator.VALIDATE.VALID) {
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(StringResources.Get(53562) + LicenseSettings.licenseOptionsString);
             }
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;
@@ -446,11 +447,11 @@ namespace ZenviNia  {
         /// load is created.
         /// </summary>
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadAreaThermal(ZenviNia.Structure.Elements.IStructFiniteElement area, ZenviNia.Structure.StructLoads.StructLoadCase lc, bool gradient, double load) {
-            VALIDATE tempVar = coy.cqg();
-            if (tempVar != VALIDATE.VALID) {
-                if (aoy)
-                    apc();
-                throw new Exception(StringResources.Get(53979) + ae.aou);
+            LicenseValidator.VALIDATE tempVar = LicenseValidator.Current.ValidateQuiet();
+            if (tempVar != LicenseValidator.VALIDATE.VALID) {
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(StringResources.Get(53979) + LicenseSettings.licenseOptionsString);
             }
             ZenviNia.Structure.StructLoads.StructLoad temp = new la(lc.dwh, area.ID, load, gradient);
             temp.dwh = aox.dpr.drw.dgc(1);
@@ -463,11 +464,11 @@ namespace ZenviNia  {
         /// Requires a VALID result from cqg before any beam thermal load is added.
         /// </summary>
         public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadBeamThermal(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.StructLoadBeamTemp.TYPE type, double load) {
-            VALIDATE tempVar = coy.cqg();
-            if (tempVar != VALIDATE.VALID) {
-                if (aoy)
-                    apc();
-                throw new Exception(StringResources.Get(53866) + ae.aou);
+            LicenseValidator.VALIDATE tempVar = LicenseValidator.Current.ValidateQuiet();
+            if (tempVar != LicenseValidator.VALIDATE.VALID) {
+                if (bCheck)
+                    genericLicenseCheck();
+                throw new Exception(StringResources.Get(53866) + LicenseSettings.licenseOptionsString);
             }
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;
@@ -482,7 +483,7 @@ namespace ZenviNia  {
         }
 
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamThermal(ZenviNia.Structure.Elements.IStructBeam beam, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.StructLoadBeamTemp.TYPE type, double load) {
-            apd();
+            licenseLevelCheckDesign();
             ZenviNia.Structure.StructLoads.StructLoad temp = new ZenviNia.Structure.StructLoads.StructLoadBeamTemp(lc.dwh, beam.ID, load, type);
             int id = aox.dpr.drw.dgc(1);
             temp.dwh = id;

@@ -10,6 +10,7 @@ using ZenviNia.Structure;
 using ZenviNia.Structure.Elements;
 using ZenviNia.Structure.SAP;
 using ZenviNia.Ifc;
+using Licensing;
 using Results = ZenviNia.Structure.Results;
 using SAP = ZenviNia.Structure.SAP;
 using Props = ZenviNia.Structure.Props;
@@ -123,7 +124,7 @@ namespace ZenviNia
                 return false;
             // The template is read first, then the modifications are applied to it, and then it is
             // saved. This order means the saved file holds the modified template.
-            aox.readModel(apa, attachToInstance, templateFileName);
+            aox.readModel(mCheckedLevel, attachToInstance, templateFileName);
             aox.modify(modifications, ref log);
             if (save)
                 aox.save(solveFileName);
@@ -137,7 +138,7 @@ namespace ZenviNia
             // Saving the solved model depends only on whether a file name was given.
             bool save = !string.IsNullOrEmpty(solveFileName);
             aox.enableInstanceProperties();
-            aox.readModel(apa, attachToInstance, templateFileName);
+            aox.readModel(mCheckedLevel, attachToInstance, templateFileName);
             aox.modify(modifications, ref log);
             aox.solve(solveFileName, save, options, ref log);
             if (extractResults != null && extractResults.Count > 0)
@@ -169,7 +170,7 @@ namespace ZenviNia
         public static bool query(List<Results.ResultsExtract> extractResults, List<List<object>> results, bool attachToInstance, ref string log)
         {
             // Results come back in the analysis model's space and are moved into CAD space below.
-            aox.queryResults(apa, attachToInstance, extractResults, results, ref log);
+            aox.queryResults(mCheckedLevel, attachToInstance, extractResults, results, ref log);
             // Only geometry and principal-stress location lists are transformed. Other result
             // types are returned unchanged.
             foreach (object obj in results)
@@ -288,12 +289,12 @@ namespace ZenviNia
 
         public static StructObj allocateAutoSelect(string name, List<Props.StructPropSec> candidates, int initialIndex, string notes, SAPAutoSelect.Type type)
         {
-            // The licence is checked quietly. A failure is reported only when aoy is set, but it
+            // The licence is checked quietly. A failure is reported only when bCheck is set, but it
             // always throws.
             if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    reportLicenseFailure();
+                if (bCheck)
+                    genericLicenseCheck();
                 throw new Exception("Invalid license: " + LicenseSettings.licenseOptionsString);
             }
             // Auto-select IDs start searching from 1, so 0 is never assigned.
@@ -314,8 +315,8 @@ namespace ZenviNia
         {
             if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    reportLicenseFailure();
+                if (bCheck)
+                    genericLicenseCheck();
                 throw new Exception("Invalid license: " + LicenseSettings.licenseOptionsString);
             }
             double factor = GGRhino.GGRhino.Scale();
@@ -403,7 +404,7 @@ namespace ZenviNia
         public static IStructBeam allocateCable(Props.StructPropSec prop, int nodeIDOne, int nodeIDTwo, Point3d nPt1, Point3d nPt2, Curve cl, SAPCableType cableType, int numSegs, double addWeight, double projLoad, double shapeVal, bool useDeform, bool asFrame, int loNodeID, int loELemID, double coincNodeTol)
         {
             // The licence check throws on failure before any node is allocated.
-            verifyLicense();
+            licenseLevelCheckDesign();
             double factor = GGRhino.GGRhino.Scale();
             int NodeOne = nodeIDOne, NodeTwo = nodeIDTwo;
             Point3d pos = Point3d.Unset;
@@ -494,8 +495,8 @@ namespace ZenviNia
             // throws when invalid.
             if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
-                if (aoy)
-                    reportLicenseFailure();
+                if (bCheck)
+                    genericLicenseCheck();
                 throw new Exception("Invalid license: " + LicenseSettings.licenseOptionsString);
             }
             // Constraint IDs start searching from 1.

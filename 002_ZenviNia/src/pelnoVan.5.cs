@@ -38,8 +38,9 @@ namespace ZenviNia
 #region Constraint
         public static StructConstraint allocateConstraintBody(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz)
         {
-            // Licence gate shared by the allocate helpers. When the check fails, genericLicenseCheck()
-            // runs first if bCheck is set, and then the call throws. No id is taken and nothing is added.
+            // Licence gate shared by the allocate helpers. When the check fails,
+            // genericLicenseCheck() runs first if bCheck is set, and then the call throws. No id is
+            // taken and nothing is added.
             if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
                 if (bCheck)
@@ -493,8 +494,8 @@ namespace ZenviNia
 #region Load Wind Pressure
         public static StructLoad allocateLoadWindPressure(IStructFiniteElement area, StructLoadCase lc, bool windward, double Cp)
         {
-            // These wind helpers do not run the licence check or licenseLevelCheckDesign() that the other load helpers
-            // do.
+            // These wind helpers do not run the licence check or licenseLevelCheckDesign() that the
+            // other load helpers do.
             int id = aox.dpr.drw.dgc();
             StructLoad place = new SAPLoadWindPressure(area.ID, lc.dwh, Cp, windward);
             place.dwh = id;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO.Compression;
 using System.Linq;
+using Licensing;
 
 using Rhino;
 using Rhino.Geometry;
@@ -14,7 +15,8 @@ namespace ZenviNia
     {
         /// <summary>
         /// Adds one tendon-force load per frame id in the list and returns them in the same order
-        /// as elems.mFrameIds. An empty id list gives an empty result, but apd() still runs first.
+        /// as elems.mFrameIds. An empty id list gives an empty result, but licenseLevelCheckDesign()
+        /// still runs first.
         /// </summary>
         public static List<Structure.StructLoads.StructLoad> allocateLoadTendonForce(
           Structure.StructLists.StructList elems,
@@ -26,7 +28,7 @@ namespace ZenviNia
           bool replace)
         {
             // Runs before any load is allocated, so it also runs when the list holds no frames.
-            apd();
+            licenseLevelCheckDesign();
             List<Structure.StructLoads.StructLoad> structLoadList = new List<Structure.StructLoads.StructLoad>();
             foreach (int index in elems.mFrameIds)
             {
@@ -55,7 +57,7 @@ namespace ZenviNia
           Structure.SAP.SAPTendonForceAtts atts,
           bool replace)
         {
-            apd();
+            licenseLevelCheckDesign();
             // The number is taken before the load is built, so it is drawn even if the constructor
             // throws.
             int num = pelnoVan.aox.dpr.drw.dgc(1);
@@ -65,8 +67,8 @@ namespace ZenviNia
             return (Structure.StructLoads.StructLoad)sapLoadTendonForce;
         }
         /// <summary>
-        /// Adds target-force loads only when cqg() reports AAC. Any other result throws before any
-        /// load is created.
+        /// Adds target-force loads only when ValidateQuiet() reports AAC. Any other result throws
+        /// before any load is created.
         /// </summary>
         public static List<Structure.StructLoads.StructLoad> allocateLoadBeamTargetForce(
           Structure.StructLists.StructList elems,
@@ -76,8 +78,8 @@ namespace ZenviNia
         {
 	        // The check happens once per call, not once per element, so a long list is either
 	        // fully processed or not touched.
-	        switch (hf.coy.cqg()) {
-		        case hf.VALIDATE.AAC:
+	        switch (LicenseValidator.Current.ValidateQuiet()) {
+		        case LicenseValidator.VALIDATE.AAC:
 			        List<Structure.StructLoads.StructLoad> structLoadList = new List<Structure.StructLoads.StructLoad>();
 			        foreach (int index in (elems).mFrameIds) {
 				        // Every element gets its own number from dgc(1), in the same order as the
@@ -90,18 +92,18 @@ namespace ZenviNia
 			        }
 			        return structLoadList;
 		        default:
-			        // apc() runs only when aoy is set, and the exception below is thrown either
-			        // way.
-			        if (aoy) {
-				        apc();
+			        // genericLicenseCheck() runs only when bCheck is set, and the exception
+			        // below is thrown either way.
+			        if (bCheck) {
+				        genericLicenseCheck();
 			        }
-			        throw new Exception("Licence not valid. " + ae.aou);
+			        throw new Exception("Licence not valid. " + LicenseSettings.licenseOptionsString);
 	        }
         }
 
         /// <summary>
-        /// Single-beam form. Unlike the list form, it calls apd() rather than checking the switch
-        /// result here.
+        /// Single-beam form. Unlike the list form, it calls licenseLevelCheckDesign() rather than
+        /// checking the switch result here.
         /// </summary>
         public static Structure.StructLoads.StructLoad allocateLoadBeamTargetForce(
           Structure.Elements.IStructBeam elem,
@@ -109,7 +111,7 @@ namespace ZenviNia
           double targetForce,
           double relativedistance)
         {
-            apd();
+            licenseLevelCheckDesign();
             int num = pelnoVan.aox.dpr.drw.dgc(1);
             kz beamTargetForce = new kz(elem.ID, lc, targetForce, relativedistance);
             (beamTargetForce).dwh = num;

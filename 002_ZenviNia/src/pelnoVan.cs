@@ -31,6 +31,7 @@ using zalteZa;
 using Grasshopper.Rhinoceros.Model;
 using Rhino.Render;
 using System.Security.Policy;
+using Licensing;
 namespace ZenviNia {
   public partial class pelnoVan {
     internal static List<StructureAnalysisModel> groups = null ;
@@ -43,12 +44,12 @@ namespace ZenviNia {
     private static void genericLicenseCheck() {
       bool bOne = false ;
       bCheck = bOne ;
-      if (!ggBase.LicenseSuppression)
-        MessageBox.Show( "License Level is " + ggHelperUtils.APP_NAME + ".", caption: "welreLix License.", buttons: MessageBoxButtons.OK );
+      if (!OptionsHost.Current.Options.bSuppressLicense)
+        MessageBox.Show( "License Level is " + LicenseSettings.licenseOptionsString + ".", caption: "welreLix License.", buttons: MessageBoxButtons.OK );
     }
     public static bool LicenseSuppression {
-      get { return ggBase.LicenseSuppression ; }
-      set { ggBase.LicenseSuppression = value ; }
+      get { return OptionsHost.Current.Options.bSuppressLicense ; }
+      set { OptionsHost.Current.Options.bSuppressLicense = value ; }
     }
     /// <summary>
     /// Makes the group with the given id active. An unknown id creates a virtual group with the
@@ -83,18 +84,18 @@ namespace ZenviNia {
       }
     }
     /// <summary>
-    /// Throws when the design licence level is not GOOD, and every extract, export and convert call
+    /// Throws when the design licence level is not VALID, and every extract, export and convert call
     /// starts with it.
     /// </summary>
     private static void licenseLevelCheckDesign() {
       string sMessage = "" ;
-      var lcheck = ggHelperUtils.licenseLevelCheck( ref sMessage ) ;
-      if (lcheck != VALIDATE.GOOD ) {
+      var lcheck = LicenseValidator.Current.Validate( ref sMessage ) ;
+      if (lcheck != LicenseValidator.VALIDATE.VALID ) {
         // bCheck is only ever set to false in this file, so the message box is shown only if other
         // code sets it to true.
         if (bCheck)
           genericLicenseCheck() ;
-        throw new Exception( sMessage + " Not licensed for GxSAP bridge: " + ggHelperUtils.APP_NAME );
+        throw new Exception( sMessage + " Not licensed for GxSAP bridge: " + LicenseSettings.licenseOptionsString );
       }
     }
     /// <summary>
@@ -102,11 +103,11 @@ namespace ZenviNia {
     /// </summary>
     private static void licenseLevelCheckView() {
       string sMessage = "" ;
-      var lcheck = ggHelperUtils.licenseLevelCheckAnalysis( ref sMessage ) ;
-      if (lcheck != VALIDATE.GOOD ) {
+      var lcheck = LicenseValidator.Current.ValidateAnalysis( ref sMessage ) ;
+      if (lcheck != LicenseValidator.VALIDATE.VALID ) {
         if (bCheck)
           genericLicenseCheck() ;
-        throw new Exception( sMessage + " Not licensed for GxSAP analysis bridge: " + ggHelperUtils.APP_NAME );
+        throw new Exception( sMessage + " Not licensed for GxSAP analysis bridge: " + LicenseSettings.licenseOptionsString );
       }
     }
     /// <summary>
@@ -197,7 +198,7 @@ namespace ZenviNia {
       licenseLevelCheckDesign() ;
       // This check repeats the one in licenseLevelCheckDesign, which already throws on failure,
       // and on a failure here the log carries its message.
-      if (ggHelperUtils.licenseLevelCheck( ref log ) != VALIDATE.GOOD)
+      if (LicenseValidator.Current.Validate( ref log ) != LicenseValidator.VALIDATE.VALID)
         return false ;
       // With append set, the IFC content is extracted into the active group. Otherwise it goes
       // into a new model that is not added to groups.
@@ -218,7 +219,7 @@ namespace ZenviNia {
     public static bool BakeFromIFC(DatabaseIfc db, bool independent, string savePath, string templatePath, IfcStructuralAnalysisModel.ConvertFromIfcOptions options, ref string log) {
       // Baking goes ahead if either check passes. It stops only when both the level check and the
       // plain licence check fail.
-      if (ggHelperUtils.licenseLevelCheck( ref log ) != VALIDATE.GOOD && ggHelperUtils.licenseCheck() != VALIDATE.GOOD)
+      if (LicenseValidator.Current.Validate( ref log ) != LicenseValidator.VALIDATE.VALID && LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
         return false ;
       string errorMessage = "" ;
       // When not independent, the bake works on a model built from the active group instead of on

@@ -30,7 +30,7 @@ namespace ZenviNia
         /// </summary>
         static ssiUtilListApply()
         {
-            ssiUtilListApply.mCmdName = ae.aom + " Highlight List";
+            ssiUtilListApply.mCmdName = LicenseSettings.commandPrefix + " Highlight List";
             ssiUtilListApply.mMode = "Highlight";
             ssiUtilListApply.mSelect = "Selection";
             ssiUtilListApply.mView = "Hidden";

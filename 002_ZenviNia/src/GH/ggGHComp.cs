@@ -9,6 +9,7 @@ using Grasshopper.Kernel.Types;
 using Grasshopper;
 using Grasshopper.GUI.Canvas;
 using ZenviNia.Structure;
+using Licensing;
 
 namespace ZenviNia.GH
 {
@@ -94,27 +95,27 @@ namespace ZenviNia.GH
         {
             GH_Document Document = OnPingDocument();
 
-            hf ioCSi = hf.goDatabase;
+            LicenseValidator ioCSi = LicenseValidator.Current;
             if (ioCSi == null)
                 throw new Exception("Problem with zalteZaBridgeComponent");
             string sErr = "";
-            hf.VALIDATE valid = hf.VALIDATE.NOFILE;
+            LicenseValidator.VALIDATE valid = LicenseValidator.VALIDATE.NOFILE;
             // An IFC import may go ahead on a valid IFC state alone; only when that fails does it
             // fall through to the analysis file check.
             if (IFCImport)
             {
-                valid = hf.goDatabase.validateIFC();
-                if (valid == hf.VALIDATE.VALID || valid == hf.VALIDATE.VALIDIFC)
+                valid = LicenseValidator.Current.validateIFC();
+                if (valid == LicenseValidator.VALIDATE.VALID || valid == LicenseValidator.VALIDATE.VALIDIFC)
                     return;
             }
-            valid = hf.goDatabase.validate(ref sErr);
+            valid = LicenseValidator.Current.Validate(ref sErr);
             // These states mean the link itself cannot work, so the message is passed on as it is,
             // without the save hint.
-            if (valid == hf.VALIDATE.INCAPABLE || valid == hf.VALIDATE.INUSE || valid == hf.VALIDATE.NOTINITIALIZED)
+            if (valid == LicenseValidator.VALIDATE.INCAPABLE || valid == LicenseValidator.VALIDATE.INUSE || valid == LicenseValidator.VALIDATE.NOTINITIALIZED)
                 throw new Exception(sErr);
-            if (valid == hf.VALIDATE.VALID)
+            if (valid == LicenseValidator.VALIDATE.VALID)
                 return;
-            if (valid == hf.VALIDATE.NOFILE)
+            if (valid == LicenseValidator.VALIDATE.NOFILE)
                 throw new Exception(sErr);
             // Any remaining state gets the hint to save, since a new unsaved model has no file for
             // the link to work with.
@@ -236,8 +237,8 @@ namespace ZenviNia.GH
         protected bool validate()
         {
             string sErr = "";
-            hf.VALIDATE valid = hf.goDatabase.validate(ref sErr);
-            if (valid == hf.VALIDATE.VALID)
+            LicenseValidator.VALIDATE valid = LicenseValidator.Current.Validate(ref sErr);
+            if (valid == LicenseValidator.VALIDATE.VALID)
                 return true;
             if (string.IsNullOrEmpty(sErr))
                 sErr = @"No CSI File Open" + Environment.NewLine;

@@ -163,8 +163,8 @@ namespace ZenviNia.Ifc
             string r = s;
             // Geometry generation is gated on a license check. Any result other than VALID throws,
             // with the validator's message prepended.
-            if (global::Licensing.LicenseValidator.Validate(ref r) != global::Licensing.VALIDATE.VALID)
-                throw new Exception(r + "\nInvalid Options " + global::ProductInfo.Name + " in nomination " + "Brep generateBrep(GeometryGenerateOptions)");
+            if (global::Licensing.LicenseValidator.Current.Validate(ref r) != global::Licensing.LicenseValidator.VALIDATE.VALID)
+                throw new Exception(r + "\nInvalid Options " + global::LicenseSettings.licenseOptionsString + " in nomination " + "Brep generateBrep(GeometryGenerateOptions)");
             return getBrepWorker(options, null);
         }
         /// <summary>Generate a Rhino.Geometry.GeometryBase representation of this item</summary>
@@ -172,8 +172,8 @@ namespace ZenviNia.Ifc
         {
             string s = "";
             string r = s;
-            if (global::Licensing.LicenseValidator.Validate(ref r) != global::Licensing.VALIDATE.VALID)
-                throw new Exception(r + "\nInvalid Options " + global::ProductInfo.Name + " in nomination " + "Brep generateBrep(GeometryGenerateOptions)");   
+            if (global::Licensing.LicenseValidator.Current.Validate(ref r) != global::Licensing.LicenseValidator.VALIDATE.VALID)
+                throw new Exception(r + "\nInvalid Options " + global::LicenseSettings.licenseOptionsString + " in nomination " + "Brep generateBrep(GeometryGenerateOptions)");   
             List<IfcRepresentationItem> items = new List<IfcRepresentationItem>();
             return getGeometryInstances(options, null, ref items);
         }

@@ -354,7 +354,7 @@ namespace ZenviNia.Structure
             if (NoTransform)
             {
                 s = "";
-                lines = hv.djj(ae.aor, out matfilename);
+                lines = hv.djj(LicenseSettings.modelFileFilter, out matfilename);
                 if (lines == null)
                     return 1;
                 n = lines.Count;

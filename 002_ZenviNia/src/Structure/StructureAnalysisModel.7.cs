@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Licensing;
 using Rhino;
 using Rhino.Geometry;
 using Rhino.DocObjects;
@@ -377,9 +378,9 @@ namespace ZenviNia.Structure
             {
                 int count = dpr.drj.Last;
                 string errMsg = "";
-                switch (hf.coy.cqq(ref errMsg))
+                switch (LicenseValidator.Current.ValidateAnalysis(ref errMsg))
                 {
-                    case hf.VALIDATE.VALID:
+                    case LicenseValidator.VALIDATE.VALID:
                         {
                             // Drawing both dummy and unused nodes means every node is drawn, so
                             // the frame scan is skipped.
@@ -490,7 +491,7 @@ namespace ZenviNia.Structure
         internal bool dcl(RhinoDoc doc,bool show2d, bool draw3dCL)
         {
             int countFrames = dpr.drf.Last;
-            bool ok = hf.coy.cqg() == hf.VALIDATE.VALID;
+            bool ok = LicenseValidator.Current.ValidateQuiet() == LicenseValidator.VALIDATE.VALID;
             int draws = 0;
             int maxDraws = 150;
             while (true)
@@ -691,8 +692,8 @@ namespace ZenviNia.Structure
         }
         internal bool dcq(RhinoDoc doc)
         {
-            hf.VALIDATE what = hf.coy.cqg();
-            if (what == hf.VALIDATE.VALID)
+            LicenseValidator.VALIDATE what = LicenseValidator.Current.ValidateQuiet();
+            if (what == LicenseValidator.VALIDATE.VALID)
             {
                 int countFrames = dpr.drf.Last;
                 for (int i = 1; i <= countFrames; i++)

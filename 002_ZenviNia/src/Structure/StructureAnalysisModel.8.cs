@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Licensing;
 using System.Windows.Forms;
 
 using Newtonsoft.Json;
@@ -512,8 +513,8 @@ namespace ZenviNia.Structure
         }
         internal void ddc()
         {
-            if (hf.coy.cqg() != hf.VALIDATE.VALID)
-                System.Windows.Forms.MessageBox.Show("The installed Xbim version isnt compatible with ZenviNia's release build " + ae.aou + ", contact ZenviNia, otherwise opening ifc files may fail", rbl.titleErrorXbim, MessageBoxButtons.OK);
+            if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
+                System.Windows.Forms.MessageBox.Show("The installed Xbim version isnt compatible with ZenviNia's release build " + LicenseSettings.licenseOptionsString + ", contact ZenviNia, otherwise opening ifc files may fail", rbl.titleErrorXbim, MessageBoxButtons.OK);
         }
         /// <summary>
         /// Reads one text line. A node line returns null after adding the node; a frame line
@@ -593,7 +594,7 @@ namespace ZenviNia.Structure
             if(GGRhinoUtil.Instance.GetSetting(cyy + ".US", false))
                 valleBex.ni = valleBex.niCOMMA;
             string state = "";
-            if (hf.coy.cqq(ref state) != hf.VALIDATE.VALID)
+            if (LicenseValidator.Current.ValidateAnalysis(ref state) != LicenseValidator.VALIDATE.VALID)
             {
                 valleBex.printMessage(state);
                 return false;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Licensing;
 using Rhino.DocObjects;
 using Rhino.Commands;
 using Rhino.Geometry;
@@ -34,7 +35,7 @@ namespace ZenviNia.welreLix
         internal int AddFrames(RhinoDoc doc)
         {
             string units = "";
-            if (hf.coy.cqq(ref units) != hf.VALIDATE.VALID)
+            if (LicenseValidator.Current.ValidateAnalysis(ref units) != LicenseValidator.VALIDATE.VALID)
                 return (int)Rhino.Commands.Result.Failure;
             double cad2Mod = GGRhino.GGRhino.mScaleToCAD, mod2Rhino = GGRhino.GGRhino.mScaleFromCAD;
             Transform mod2Model = GGRhino.GGRhino.mXformToCAD, model2Rhino = GGRhino.GGRhino.mXformFromCAD;
