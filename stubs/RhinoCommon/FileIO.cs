@@ -99,7 +99,7 @@ namespace Rhino.FileIO
 
     public class File3dmObject
     {
-        public File3dmObject(GeometryBase geometry, ObjectAttributes attributes)
+        internal File3dmObject(GeometryBase geometry, ObjectAttributes attributes)
         {
             Geometry = geometry;
             Attributes = attributes ?? new ObjectAttributes();
@@ -119,7 +119,6 @@ namespace Rhino.FileIO
     public class File3dmLayerTable
     {
         readonly List<Layer> layers = new List<Layer>();
-        public int Count { get { return layers.Count; } }
         public Layer this[int index] { get { return index >= 0 && index < layers.Count ? layers[index] : null; } }
     }
 }

@@ -36,12 +36,6 @@ namespace Rhino
             return found == null ? null : found.GetPlugInObject();
         }
 
-        public static object GetPlugInObject(Guid plugInId)
-        {
-            PlugIn found = PlugIn.Find(plugInId);
-            return found == null ? null : found.GetPlugInObject();
-        }
-
         /// <summary>Runs "CommandName answer answer ...": the words after the name go first in the scripted answers.</summary>
         public static bool RunScript(string script, bool echo)
         {

@@ -14,8 +14,6 @@ namespace Rhino.DocObjects.Tables
 
         internal ObjectTable(RhinoDoc doc) { document = doc; }
 
-        public int Count { get { return objects.Count; } }
-
         public Guid Add(GeometryBase geometry, ObjectAttributes attributes = null)
         {
             if (geometry == null)
@@ -288,8 +286,6 @@ namespace Rhino.DocObjects.Tables
 
         internal InstanceDefinitionTable(RhinoDoc doc) { document = doc; }
 
-        public int Count { get { return definitions.Count; } }
-
         public InstanceDefinition this[int index] { get { return index >= 0 && index < definitions.Count ? definitions[index] : null; } }
 
         /// <summary>A block made of one piece of geometry; -1 when the name is empty or taken.</summary>
@@ -318,8 +314,6 @@ namespace Rhino.DocObjects.Tables
     public class NamedConstructionPlaneTable
     {
         readonly List<ConstructionPlane> planes = new List<ConstructionPlane>();
-
-        public int Count { get { return planes.Count; } }
 
         public ConstructionPlane this[int index] { get { return index >= 0 && index < planes.Count ? planes[index] : null; } }
 
