@@ -191,7 +191,7 @@ namespace ZenviNia.GH.Structure
         {
             get
             {
-                return ZenviNia.GH.Structure.Properties.Resources.icon_SAPCreateLink;
+                return ZenviNia.Properties.Resources.icon_SAPCreateLink;
             }
         }
     }

@@ -77,7 +77,7 @@ namespace ZenviNia.GH.Structure
         {
             get
             {
-                return ZenviNia.GH.Structure.Properties.Resources.icon_StationFrame;
+                return ZenviNia.Properties.Resources.icon_StationFrame;
             }
         }
     }

@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ZenviNia.Structure;
 using System;
-using ZenviNia.GH.Structure.Properties;
+using ZenviNia.Properties;
 using GH_IO;
 using GH_IO.Types;
 using System.Windows.Forms.Design;
