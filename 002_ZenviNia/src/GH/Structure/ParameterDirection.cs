@@ -12,7 +12,7 @@ namespace ZenviNia.GH.Structure
 
         public override System.Guid ComponentGuid
         {
-            get { return new System.Guid(gg.ggl[503]); }
+            get { return new System.Guid(gg.ggl.GetGuidText(503)); }
         }
     }
 }

@@ -138,7 +138,7 @@ namespace ZenviNia.GH.Structure
         }
         public override Guid ComponentGuid
         {
-            get { return new Guid(gg.kge[507]); }
+            get { return new Guid(gg.kge.GetGuidText(507)); }
         }
         protected override System.Drawing.Bitmap Icon
         {

@@ -103,7 +103,7 @@ namespace ZenviNia.GH.Structure
 
         public override Guid ComponentGuid
         {
-            get { return new Guid(gg.ggl[557]); }
+            get { return new Guid(gg.ggl.GetGuidText(557)); }
         }
 
         protected override System.Drawing.Bitmap Icon

@@ -65,7 +65,7 @@ namespace ZenviNia.GH.Structure
         }
         public override Guid ComponentGuid
         {
-            get { return new Guid(gg.ggl[542]); }
+            get { return new Guid(gg.ggl.GetGuidText(542)); }
         }
 
         protected override System.Drawing.Bitmap Icon

@@ -52,7 +52,7 @@ namespace ZenviNia.GH.Structure
 
         public override Guid ComponentGuid
         {
-            get { return new Guid(gg.ggl[608]); }
+            get { return new Guid(gg.ggl.GetGuidText(608)); }
         }
 
         protected override System.Drawing.Bitmap Icon
