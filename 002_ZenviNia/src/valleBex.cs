@@ -24,6 +24,10 @@ namespace ZenviNia
         public static NumberFormatInfo ni, niDOT, niCOMMA;
         public static double DEGREES_TO_RADIANS, RADIANS_TO_DEGREES;
         public static double TWOPI, HALFPI;
+        // Field separators of the result and load text lines. Their text is hidden in the source:
+        // each gives its own name.
+        public static readonly string ika = nameof(ika), ikb = nameof(ikb), ike = nameof(ike), ikf = nameof(ikf), ikg = nameof(ikg), ikh = nameof(ikh), ikj = nameof(ikj), ikk = nameof(ikk);
+        public static readonly string ikl = nameof(ikl), ikm = nameof(ikm), ikn = nameof(ikn), iko = nameof(iko), iku = nameof(iku), jh = nameof(jh), kha = nameof(kha);
         public static void warningsOLE(bool enable) { Rhino.Runtime.HostUtils.DisplayOleAlerts(enable); }
         public static string ASCII(string s) { return Encoding.ASCII.GetString(Encoding.ASCII.GetBytes(s)); }
         public static NumberFormatInfo setDot() { NumberFormatInfo info = ni; ni = niDOT; return info; }
