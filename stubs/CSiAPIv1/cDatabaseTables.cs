@@ -73,9 +73,9 @@ namespace CSiAPIv1
                 return 1;
             ModelItem edit = Model.Table("DatabaseTableEdit").Add(TableKey);
             edit.Set("Version", TableVersion);
-            edit.Set("Fields", FieldsKeysIncluded);
+            edit.Set("Fields", (object)FieldsKeysIncluded);
             edit.Set("Records", NumberRecords);
-            edit.Set("Data", TableData.Take(width * NumberRecords).ToArray());
+            edit.Set("Data", (object)TableData.Take(width * NumberRecords).ToArray());
             return 0;
         }
 
@@ -104,7 +104,7 @@ namespace CSiAPIv1
 
         int SelectForDisplay(string key, string[] names)
         {
-            Model.Table("DatabaseTableDisplay").Add("Selection").Set(key, names ?? new string[0]);
+            Model.Table("DatabaseTableDisplay").Add("Selection").Set(key, (object)(names ?? new string[0]));
             return 0;
         }
     }

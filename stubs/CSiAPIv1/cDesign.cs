@@ -41,7 +41,7 @@ namespace CSiAPIv1
             if (!exists)
                 return 1;
             IEnumerable<string> names = Settings.Value(list, 0, new string[0]).Where(n => !string.Equals(n, name, System.StringComparison.OrdinalIgnoreCase));
-            Settings.Set(list, (selected ? names.Concat(new[] { name }) : names).ToArray());
+            Settings.Set(list, (object)(selected ? names.Concat(new[] { name }) : names).ToArray());
             return 0;
         }
 
