@@ -17,8 +17,9 @@ namespace CSiAPIv1
             => AddLoad(Name, ItemType, "Strain", LoadPat, Replace, Strain, PatternName);
         public int SetLoadTemperature(string Name, string LoadPat, double Val, string PatternName, bool Replace, eItemType ItemType)
             => AddLoad(Name, ItemType, "Temperature", LoadPat, Replace, Val, PatternName);
-        public int SetLoadTargetForce(string Name, string LoadPat, ref bool[] DOF, ref double[] f, eItemType ItemType)
-            => AddLoad(Name, ItemType, "TargetForce", LoadPat, true, DOF, f);
+        /// <summary>Target axial forces at the cable's I and J ends.</summary>
+        public int SetLoadTargetForce(string Name, string LoadPat, ref double ForceI, ref double ForceJ, eItemType ItemType)
+            => AddLoad(Name, ItemType, "TargetForce", LoadPat, true, ForceI, ForceJ);
     }
 
     public class cTendonObj : ObjectPart
@@ -28,7 +29,7 @@ namespace CSiAPIv1
         public int AddByPoint(string Point1, string Point2, ref string Name, string PropName, string UserName) => AddByPoints(new[] { Point1, Point2 }, ref Name, PropName, UserName);
         public int SetGUID(string Name, string GUID) => SetGuid(Name, GUID);
         public int SetDiscretization(string Name, double Value, eItemType ItemType) => Assign(Name, ItemType, "Discretization", Value);
-        public int SetLocalAxes(string Name, double Ang, eItemType ItemType) => Assign(Name, ItemType, "LocalAxes", Ang);
+        public int SetLocalAxes(string Name, double Ang, eItemType ItemType) => LocalAxes(Name, Ang, ItemType);
         public int SetLoadedGroup(string Name, string GroupName, eItemType ItemType)
             => Model.GroupExists(GroupName) ? Assign(Name, ItemType, "LoadedGroup", GroupName) : 1;
         public int SetTendonData(string Name, int NumberPoints, ref int[] MyType, ref double[] X, ref double[] Y, ref double[] Z, string CSys)
@@ -51,17 +52,9 @@ namespace CSiAPIv1
         public int GetGUID(string Name, ref string GUID) => GetGuid(Name, ref GUID);
         public int SetGUID(string Name, string GUID) => SetGuid(Name, GUID);
         public int SetGroupAssign(string Name, string GroupName, bool Remove, eItemType ItemType) => GroupAssign(Name, GroupName, Remove, ItemType);
-        public int SetLocalAxes(string Name, double Ang, eItemType ItemType) => ForEach(Name, ItemType, l => { l.Set("LocalAxes", Ang); l.Values.Remove("LocalAxesAdvanced"); });
+        public int SetLocalAxes(string Name, double Ang, eItemType ItemType) => LocalAxes(Name, Ang, ItemType);
         public int SetLocalAxesAdvanced(string Name, bool Active, int AxVectOpt, string AxCSys, ref int[] AxDir, ref string[] AxPt, ref double[] AxVect, int Plane2, int PlVectOpt, string PlCSys, ref int[] PlDir, ref string[] PlPt, ref double[] PlVect, eItemType ItemType)
             => Assign(Name, ItemType, "LocalAxesAdvanced", Active, AxVectOpt, AxCSys, AxDir, AxPt, AxVect, Plane2, PlVectOpt, PlCSys, PlDir, PlPt, PlVect);
-        public int GetLocalAxes(string Name, ref double Ang, ref bool Advanced)
-        {
-            ModelItem link = Table[Name];
-            if (link == null)
-                return 1;
-            Ang = link.Value("LocalAxes", 0, 0.0);
-            Advanced = link.Value("LocalAxesAdvanced", 0, false);
-            return 0;
-        }
+        public int GetLocalAxes(string Name, ref double Ang, ref bool Advanced) => GetAxes(Name, ref Ang, ref Advanced);
     }
 }

@@ -215,6 +215,18 @@ namespace CSiAPIv1
             propName = item?.Value("Property", 0, "") ?? propName;
             return Code(item != null);
         }
+        /// <summary>Sets the local axis angle; advanced local axes set before are dropped.</summary>
+        protected int LocalAxes(string name, double angle, eItemType itemType) => ForEach(name, itemType, i => { i.Set("LocalAxes", angle); i.Values.Remove("LocalAxesAdvanced"); });
+        /// <summary>The local axis angle, and whether advanced local axes are active.</summary>
+        protected int GetAxes(string name, ref double angle, ref bool advanced)
+        {
+            ModelItem item = Table[name];
+            if (item == null)
+                return 1;
+            angle = item.Value("LocalAxes", 0, 0.0);
+            advanced = item.Value("LocalAxesAdvanced", 0, false);
+            return 0;
+        }
         protected int GetGuid(string name, ref string guid)
         {
             ModelItem item = Table[name];

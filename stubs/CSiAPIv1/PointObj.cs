@@ -17,7 +17,7 @@ namespace CSiAPIv1
 
         double[] Coord(ModelItem point) => point.Value<double[]>("Coord", 0);
 
-        public int AddCartesian(double x, double y, double z, ref string Name, string UserName = "", string CSys = "Global", bool MergeOff = false, int MergeNumber = 0)
+        public int AddCartesian(double x, double y, double z, ref string Name, string UserName, string CSys = "Global", bool MergeOff = false, int MergeNumber = 0)
         {
             if (!MergeOff)
             {
@@ -73,14 +73,14 @@ namespace CSiAPIv1
             return 0;
         }
 
-        public int SetMergeNumber(string Name, int MergeNumber, eItemType ItemType = eItemType.Objects) => Assign(Name, ItemType, "Merge", MergeNumber);
+        public int SetMergeNumber(string Name, int MergeNumber, eItemType ItemType) => Assign(Name, ItemType, "Merge", MergeNumber);
         public int GetMergeNumber(string Name, ref int MergeNumber)
         {
             ModelItem point = Table[Name];
             MergeNumber = point?.Value("Merge", 0, 0) ?? MergeNumber;
             return Code(point != null);
         }
-        public int SetSpecialPoint(string Name, bool SpecialPoint, eItemType ItemType = eItemType.Objects) => Assign(Name, ItemType, "Special", SpecialPoint);
+        public int SetSpecialPoint(string Name, bool SpecialPoint, eItemType ItemType) => Assign(Name, ItemType, "Special", SpecialPoint);
         public int GetSpecialPoint(string Name, ref bool SpecialPoint)
         {
             ModelItem point = Table[Name];
@@ -88,7 +88,7 @@ namespace CSiAPIv1
             return Code(point != null);
         }
         /// <summary>Clears the special flag; a point that is then connected to nothing is removed, as the program does with free points.</summary>
-        public int DeleteSpecialPoint(string Name, eItemType ItemType = eItemType.Objects)
+        public int DeleteSpecialPoint(string Name, eItemType ItemType)
         {
             return ForEach(Name, ItemType, p =>
             {
@@ -100,8 +100,8 @@ namespace CSiAPIv1
             });
         }
 
-        public int SetRestraint(string Name, ref bool[] Value, eItemType ItemType = eItemType.Objects) => Assign(Name, ItemType, "Restraint", Value);
-        public int DeleteRestraint(string Name, eItemType ItemType = eItemType.Objects) => Assign(Name, ItemType, "Restraint", new bool[6]);
+        public int SetRestraint(string Name, ref bool[] Value, eItemType ItemType) => Assign(Name, ItemType, "Restraint", Value);
+        public int DeleteRestraint(string Name, eItemType ItemType) => Assign(Name, ItemType, "Restraint", new bool[6]);
         public int GetRestraint(string Name, ref bool[] Value)
         {
             ModelItem point = Table[Name];
@@ -127,7 +127,7 @@ namespace CSiAPIv1
             return Code(point != null);
         }
         public int SetMass(string Name, ref double[] m, eItemType ItemType, bool IsLocalCSys, bool Replace) => Assign(Name, ItemType, "Mass", m, IsLocalCSys);
-        public int SetLocalAxesAdvanced(string Name, bool Active, int AxVectOpt, string AxCSys, ref int[] AxDir, ref string[] AxPt, ref double[] AxVect, int Plane2, int PlVectOpt, string PlCSys, ref int[] PlDir, ref string[] PlPt, ref double[] PlVect, eItemType ItemType = eItemType.Objects)
+        public int SetLocalAxesAdvanced(string Name, bool Active, int AxVectOpt, string AxCSys, ref int[] AxDir, ref string[] AxPt, ref double[] AxVect, int Plane2, int PlVectOpt, string PlCSys, ref int[] PlDir, ref string[] PlPt, ref double[] PlVect, eItemType ItemType)
             => Assign(Name, ItemType, "LocalAxesAdvanced", Active, AxVectOpt, AxCSys, AxDir, AxPt, AxVect, Plane2, PlVectOpt, PlCSys, PlDir, PlPt, PlVect);
         public int SetConstraint(string Name, ref string ConstraintName, eItemType ItemType, bool Replace)
         {
@@ -152,15 +152,15 @@ namespace CSiAPIv1
                 p.Set("JointPattern:" + PatternName, Replace ? value : value + p.Value("JointPattern:" + PatternName, 0, 0.0));
             });
         }
-        public int SetGUID(string Name, string GUID = "") => SetGuid(Name, GUID);
-        public int SetGroupAssign(string Name, string GroupName, bool Remove = false, eItemType ItemType = eItemType.Objects) => GroupAssign(Name, GroupName, Remove, ItemType);
+        public int SetGUID(string Name, string GUID) => SetGuid(Name, GUID);
+        public int SetGroupAssign(string Name, string GroupName, bool Remove, eItemType ItemType) => GroupAssign(Name, GroupName, Remove, ItemType);
 
-        public int SetLoadForce(string Name, string LoadPat, ref double[] Value, bool Replace = false, string CSys = "Global", eItemType ItemType = eItemType.Objects)
+        public int SetLoadForce(string Name, string LoadPat, ref double[] Value, bool Replace, string CSys, eItemType ItemType)
             => AddLoad(Name, ItemType, "Force", LoadPat, Replace, 0, CSys, Value[0], Value[1], Value[2], Value[3], Value[4], Value[5]);
-        public int SetLoadDispl(string Name, string LoadPat, ref double[] Value, bool Replace = false, string CSys = "Global", eItemType ItemType = eItemType.Objects)
+        public int SetLoadDispl(string Name, string LoadPat, ref double[] Value, bool Replace, string CSys, eItemType ItemType)
             => AddLoad(Name, ItemType, "Displ", LoadPat, Replace, 0, CSys, Value[0], Value[1], Value[2], Value[3], Value[4], Value[5]);
-        public int DeleteLoadForce(string Name, string LoadPat, eItemType ItemType = eItemType.Objects) => DeleteLoads(Name, ItemType, "Force", LoadPat);
-        public int GetLoadForce(string Name, ref int NumberItems, ref string[] PointName, ref string[] LoadPat, ref int[] LCStep, ref string[] CSys, ref double[] F1, ref double[] F2, ref double[] F3, ref double[] M1, ref double[] M2, ref double[] M3, eItemType ItemType = eItemType.Objects)
+        public int DeleteLoadForce(string Name, string LoadPat, eItemType ItemType) => DeleteLoads(Name, ItemType, "Force", LoadPat);
+        public int GetLoadForce(string Name, ref int NumberItems, ref string[] PointName, ref string[] LoadPat, ref int[] LCStep, ref string[] CSys, ref double[] F1, ref double[] F2, ref double[] F3, ref double[] M1, ref double[] M2, ref double[] M3, eItemType ItemType)
         {
             var rows = Loads(Name, ItemType, "Force", ref NumberItems, ref PointName, ref LoadPat);
             if (rows == null)

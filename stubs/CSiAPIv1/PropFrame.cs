@@ -37,6 +37,23 @@ namespace CSiAPIv1
             return v;
         }
         static double D(object[] v, int i) => (double)v[i];
+        /// <summary>The getters of the shapes with depth, width, flange and web thickness (angle, channel, tee, tube).</summary>
+        int GetFlanged(eFramePropType type, string Name, ref string FileName, ref string MatProp, ref double T3, ref double T2, ref double Tf, ref double Tw, ref int Color, ref string Notes, ref string GUID)
+        {
+            object[] v = Shape(Name, type, ref FileName, ref MatProp, ref Color, ref Notes, ref GUID);
+            if (v == null)
+                return 1;
+            T3 = D(v, 1); T2 = D(v, 2); Tf = D(v, 3); Tw = D(v, 4);
+            return 0;
+        }
+        /// <summary>The getters of the back to back shapes: a flanged shape and the distance between the two.</summary>
+        int GetDoubled(eFramePropType type, string Name, ref string FileName, ref string MatProp, ref double T3, ref double T2, ref double Tf, ref double Tw, ref double Dis, ref int Color, ref string Notes, ref string GUID)
+        {
+            int done = GetFlanged(type, Name, ref FileName, ref MatProp, ref T3, ref T2, ref Tf, ref Tw, ref Color, ref Notes, ref GUID);
+            if (done == 0)
+                Dis = D(Table[Name].Get("Shape"), 5);
+            return done;
+        }
 
         public int GetNameList(ref int NumberNames, ref string[] MyName) => Table.Names(ref NumberNames, ref MyName);
         public int GetNameList(ref int NumberNames, ref string[] MyName, eFramePropType PropType) => Table.Names(ref NumberNames, ref MyName, p => p.Kind == (int)PropType);
@@ -59,57 +76,21 @@ namespace CSiAPIv1
 
         public int SetAngle(string Name, string MatProp, double T3, double T2, double Tf, double Tw, int Color, string Notes, string GUID) => Define(Name, eFramePropType.Angle, MatProp, T3, T2, Tf, Tw, Color, Notes, GUID);
         public int GetAngle(string Name, ref string FileName, ref string MatProp, ref double T3, ref double T2, ref double Tf, ref double Tw, ref int Color, ref string Notes, ref string GUID)
-        {
-            object[] v = Shape(Name, eFramePropType.Angle, ref FileName, ref MatProp, ref Color, ref Notes, ref GUID);
-            if (v == null)
-                return 1;
-            T3 = D(v, 1); T2 = D(v, 2); Tf = D(v, 3); Tw = D(v, 4);
-            return 0;
-        }
+            => GetFlanged(eFramePropType.Angle, Name, ref FileName, ref MatProp, ref T3, ref T2, ref Tf, ref Tw, ref Color, ref Notes, ref GUID);
         public int SetChannel(string Name, string MatProp, double T3, double T2, double Tf, double Tw, int Color, string Notes, string GUID) => Define(Name, eFramePropType.Channel, MatProp, T3, T2, Tf, Tw, Color, Notes, GUID);
         public int GetChannel(string Name, ref string FileName, ref string MatProp, ref double T3, ref double T2, ref double Tf, ref double Tw, ref int Color, ref string Notes, ref string GUID)
-        {
-            object[] v = Shape(Name, eFramePropType.Channel, ref FileName, ref MatProp, ref Color, ref Notes, ref GUID);
-            if (v == null)
-                return 1;
-            T3 = D(v, 1); T2 = D(v, 2); Tf = D(v, 3); Tw = D(v, 4);
-            return 0;
-        }
+            => GetFlanged(eFramePropType.Channel, Name, ref FileName, ref MatProp, ref T3, ref T2, ref Tf, ref Tw, ref Color, ref Notes, ref GUID);
         public int SetTee(string Name, string MatProp, double T3, double T2, double Tf, double Tw, int Color, string Notes, string GUID) => Define(Name, eFramePropType.T, MatProp, T3, T2, Tf, Tw, Color, Notes, GUID);
         public int GetTee(string Name, ref string FileName, ref string MatProp, ref double T3, ref double T2, ref double Tf, ref double Tw, ref int Color, ref string Notes, ref string GUID)
-        {
-            object[] v = Shape(Name, eFramePropType.T, ref FileName, ref MatProp, ref Color, ref Notes, ref GUID);
-            if (v == null)
-                return 1;
-            T3 = D(v, 1); T2 = D(v, 2); Tf = D(v, 3); Tw = D(v, 4);
-            return 0;
-        }
+            => GetFlanged(eFramePropType.T, Name, ref FileName, ref MatProp, ref T3, ref T2, ref Tf, ref Tw, ref Color, ref Notes, ref GUID);
         public int GetTube(string Name, ref string FileName, ref string MatProp, ref double T3, ref double T2, ref double Tf, ref double Tw, ref int Color, ref string Notes, ref string GUID)
-        {
-            object[] v = Shape(Name, eFramePropType.Box, ref FileName, ref MatProp, ref Color, ref Notes, ref GUID);
-            if (v == null)
-                return 1;
-            T3 = D(v, 1); T2 = D(v, 2); Tf = D(v, 3); Tw = D(v, 4);
-            return 0;
-        }
+            => GetFlanged(eFramePropType.Box, Name, ref FileName, ref MatProp, ref T3, ref T2, ref Tf, ref Tw, ref Color, ref Notes, ref GUID);
         public int SetDblAngle(string Name, string MatProp, double T3, double T2, double Tf, double Tw, double Dis, int Color, string Notes, string GUID) => Define(Name, eFramePropType.DblAngle, MatProp, T3, T2, Tf, Tw, Dis, Color, Notes, GUID);
         public int GetDblAngle(string Name, ref string FileName, ref string MatProp, ref double T3, ref double T2, ref double Tf, ref double Tw, ref double Dis, ref int Color, ref string Notes, ref string GUID)
-        {
-            object[] v = Shape(Name, eFramePropType.DblAngle, ref FileName, ref MatProp, ref Color, ref Notes, ref GUID);
-            if (v == null)
-                return 1;
-            T3 = D(v, 1); T2 = D(v, 2); Tf = D(v, 3); Tw = D(v, 4); Dis = D(v, 5);
-            return 0;
-        }
+            => GetDoubled(eFramePropType.DblAngle, Name, ref FileName, ref MatProp, ref T3, ref T2, ref Tf, ref Tw, ref Dis, ref Color, ref Notes, ref GUID);
         public int SetDblChannel(string Name, string MatProp, double T3, double T2, double Tf, double Tw, double Dis, int Color, string Notes, string GUID) => Define(Name, eFramePropType.DbChannel, MatProp, T3, T2, Tf, Tw, Dis, Color, Notes, GUID);
         public int GetDblChannel(string Name, ref string FileName, ref string MatProp, ref double T3, ref double T2, ref double Tf, ref double Tw, ref double Dis, ref int Color, ref string Notes, ref string GUID)
-        {
-            object[] v = Shape(Name, eFramePropType.DbChannel, ref FileName, ref MatProp, ref Color, ref Notes, ref GUID);
-            if (v == null)
-                return 1;
-            T3 = D(v, 1); T2 = D(v, 2); Tf = D(v, 3); Tw = D(v, 4); Dis = D(v, 5);
-            return 0;
-        }
+            => GetDoubled(eFramePropType.DbChannel, Name, ref FileName, ref MatProp, ref T3, ref T2, ref Tf, ref Tw, ref Dis, ref Color, ref Notes, ref GUID);
         public int SetISection(string Name, string MatProp, double T3, double T2, double Tf, double Tw, double T2b, double Tfb, int Color, string Notes, string GUID) => Define(Name, eFramePropType.I, MatProp, T3, T2, Tf, Tw, T2b, Tfb, Color, Notes, GUID);
         public int GetISection(string Name, ref string FileName, ref string MatProp, ref double T3, ref double T2, ref double Tf, ref double Tw, ref double T2b, ref double Tfb, ref int Color, ref string Notes, ref string GUID)
         {

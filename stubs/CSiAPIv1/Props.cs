@@ -32,12 +32,12 @@ namespace CSiAPIv1
             return 0;
         }
         /// <summary>Layers make the property a layered shell (shell type 6).</summary>
-        public int SetShellLayer_2(string Name, ref int NumberLayers, ref string[] LayerName, ref double[] Dist, ref double[] Thickness, ref int[] MyType, ref int[] NumIntegrationPts, ref string[] MatProp, ref double[] MatAng, ref int[] S11Type, ref int[] S22Type, ref int[] S12Type, ref bool[] S13Nonlinear)
+        public int SetShellLayer_2(string Name, ref int NumberLayers, ref string[] LayerName, ref double[] Dist, ref double[] Thickness, ref int[] MyType, ref int[] NumIntegrationPts, ref string[] MatProp, ref double[] MatAng, ref int[] MatBehavior, ref int[] S11Type, ref int[] S22Type, ref int[] S12Type)
         {
             ModelItem prop = Table[Name];
             if (prop == null || prop.Kind != 1)
                 return 1;
-            prop.Set("ShellLayers", NumberLayers, LayerName, Dist, Thickness, MyType, NumIntegrationPts, MatProp, MatAng, S11Type, S22Type, S12Type, S13Nonlinear);
+            prop.Set("ShellLayers", NumberLayers, LayerName, Dist, Thickness, MyType, NumIntegrationPts, MatProp, MatAng, MatBehavior, S11Type, S22Type, S12Type);
             object[] shell = prop.Get("Shell");
             shell[0] = 6;
             prop.Set("Shell", shell);
@@ -141,12 +141,12 @@ namespace CSiAPIv1
         public int SetORebar_1(string Name, double Fy, double Fu, double EFy, double EFu, int SSType, int SSHysType, double StrainAtHardening, double StrainUltimate, double FinalSlope, bool UseCaltransSSDefaults, double Temp)
             => Put(Table, Name, "ORebar", Fy, Fu, EFy, EFu, SSType, SSHysType, StrainAtHardening, StrainUltimate, FinalSlope, UseCaltransSSDefaults);
         /// <summary>Aluminum design values; the stand-in has no setter for them, so they are there only in a model that stored them under "OAluminum".</summary>
-        public int GetOAluminum(string Name, ref int MyType, ref int Alloy, ref double Fcy, ref double Fty, ref double Ftu, ref double Fsu, ref int SSHysType, double Temp)
+        public int GetOAluminum(string Name, ref int MyType, ref string Alloy, ref double Fcy, ref double Fty, ref double Ftu, ref double Fsu, ref int SSHysType, double Temp)
         {
             object[] v = Take(Table, Name, "OAluminum");
             if (v == null)
                 return 1;
-            MyType = (int)v[0]; Alloy = (int)v[1]; Fcy = (double)v[2]; Fty = (double)v[3]; Ftu = (double)v[4]; Fsu = (double)v[5]; SSHysType = (int)v[6];
+            MyType = (int)v[0]; Alloy = (string)v[1]; Fcy = (double)v[2]; Fty = (double)v[3]; Ftu = (double)v[4]; Fsu = (double)v[5]; SSHysType = (int)v[6];
             return 0;
         }
     }
