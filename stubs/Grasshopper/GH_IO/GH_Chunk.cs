@@ -78,9 +78,7 @@ namespace GH_IO.Serialization
             catch (Exception) { return false; }
             return true;
         }
-        public bool GetBoolean(string name) { return GetItem<bool>(name); }
         public int GetInt32(string name) { return GetItem<int>(name); }
-        public double GetDouble(string name) { return GetItem<double>(name); }
         public string GetString(string name) { return GetItem<string>(name); }
         public bool TryGetBoolean(string name, ref bool value) { return TryGetItem(name, ref value); }
         public bool TryGetInt32(string name, ref int value) { return TryGetItem(name, ref value); }

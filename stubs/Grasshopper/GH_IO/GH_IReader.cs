@@ -16,9 +16,7 @@ namespace GH_IO.Serialization
         GH_IReader FindChunk(string name, int index);
         bool ChunkExists(string name);
         bool ItemExists(string name);
-        bool GetBoolean(string name);
         int GetInt32(string name);
-        double GetDouble(string name);
         string GetString(string name);
         bool TryGetBoolean(string name, ref bool value);
         bool TryGetInt32(string name, ref int value);
