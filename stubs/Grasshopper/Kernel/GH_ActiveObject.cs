@@ -16,10 +16,10 @@ namespace Grasshopper.Kernel
         void ComputeData();
     }
 
+    /// <summary>An object whose state a document can hand back to it.</summary>
     public partial interface IGH_StateAwareObject
     {
         void LoadState(string state);
-        string SaveState();
     }
 
     public abstract partial class GH_ActiveObject : GH_DocumentObject, IGH_ActiveObject

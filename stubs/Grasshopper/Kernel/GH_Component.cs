@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using Grasshopper.Kernel.Attributes;
+using GH_IO.Serialization;
 using Grasshopper.Kernel.Data;
 using Rhino;
 using Rhino.DocObjects;
@@ -133,6 +134,30 @@ namespace Grasshopper.Kernel
             }
             AfterSolveInstance();
             Phase = GH_SolutionPhase.Computed;
+        }
+
+        /// <summary>Writes the component and, in a chunk each, its inputs (their persistent data).</summary>
+        public override bool Write(GH_IWriter writer)
+        {
+            if (!base.Write(writer))
+                return false;
+            for (int i = 0; i < Params.Input.Count; i++)
+                if (!Params.Input[i].Write(writer.CreateChunk("param_input", i)))
+                    return false;
+            return true;
+        }
+
+        public override bool Read(GH_IReader reader)
+        {
+            if (!base.Read(reader))
+                return false;
+            for (int i = 0; i < Params.Input.Count; i++)
+            {
+                GH_IReader chunk = reader.FindChunk("param_input", i);
+                if (chunk != null && !Params.Input[i].Read(chunk))
+                    return false;
+            }
+            return true;
         }
 
         protected override void ExpireDownStreamObjects()

@@ -1,5 +1,6 @@
 // Stands in for the geometry goo of Grasshopper.Kernel.Types: GH_Point, GH_Vector, GH_Plane, GH_Curve, GH_Brep, GH_Mesh.
 using System.Globalization;
+using GH_IO.Serialization;
 using Rhino.Display;
 using Rhino.Geometry;
 
@@ -46,6 +47,23 @@ namespace Grasshopper.Kernel.Types
         }
 
         public override bool CastTo<Q>(ref Q target) { return GH_Convert.ToType(m_value, ref target); }
+
+        public override bool Write(GH_IWriter writer)
+        {
+            writer.SetDouble("X", m_value.X);
+            writer.SetDouble("Y", m_value.Y);
+            writer.SetDouble("Z", m_value.Z);
+            return true;
+        }
+
+        public override bool Read(GH_IReader reader)
+        {
+            double x = 0, y = 0, z = 0;
+            if (!reader.TryGetDouble("X", ref x) || !reader.TryGetDouble("Y", ref y) || !reader.TryGetDouble("Z", ref z))
+                return false;
+            m_value = new Point3d(x, y, z);
+            return true;
+        }
     }
 
     public partial class GH_Vector : GH_GeometricGoo<Vector3d>
@@ -82,6 +100,17 @@ namespace Grasshopper.Kernel.Types
         }
 
         public override bool CastTo<Q>(ref Q target) { return GH_Convert.ToType(m_value, ref target); }
+
+        public override bool Write(GH_IWriter writer) { return new GH_Point(new Point3d(m_value.X, m_value.Y, m_value.Z)).Write(writer); }
+
+        public override bool Read(GH_IReader reader)
+        {
+            GH_Point point = new GH_Point();
+            if (!point.Read(reader))
+                return false;
+            m_value = new Vector3d(point.Value.X, point.Value.Y, point.Value.Z);
+            return true;
+        }
     }
 
     public partial class GH_Plane : GH_GeometricGoo<Plane>

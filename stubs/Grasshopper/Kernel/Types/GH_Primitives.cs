@@ -1,6 +1,7 @@
 // Stands in for the plain-value goo of Grasshopper.Kernel.Types: GH_Integer, GH_Number, GH_String, GH_Boolean, GH_Colour, GH_Transform, GH_ObjectWrapper.
 using System.Drawing;
 using System.Globalization;
+using GH_IO.Serialization;
 using Rhino.Geometry;
 
 namespace Grasshopper.Kernel.Types
@@ -26,6 +27,8 @@ namespace Grasshopper.Kernel.Types
         }
 
         public override bool CastTo<Q>(ref Q target) { return GH_Convert.ToType(m_value, ref target); }
+        public override bool Write(GH_IWriter writer) { writer.SetInt32("Value", m_value); return true; }
+        public override bool Read(GH_IReader reader) { return reader.TryGetInt32("Value", ref m_value); }
     }
 
     public partial class GH_Number : GH_Goo<double>
@@ -49,6 +52,8 @@ namespace Grasshopper.Kernel.Types
         }
 
         public override bool CastTo<Q>(ref Q target) { return GH_Convert.ToType(m_value, ref target); }
+        public override bool Write(GH_IWriter writer) { writer.SetDouble("Value", m_value); return true; }
+        public override bool Read(GH_IReader reader) { return reader.TryGetDouble("Value", ref m_value); }
     }
 
     public partial class GH_String : GH_Goo<string>
@@ -71,6 +76,8 @@ namespace Grasshopper.Kernel.Types
         }
 
         public override bool CastTo<Q>(ref Q target) { return m_value != null && GH_Convert.ToType(m_value, ref target); }
+        public override bool Write(GH_IWriter writer) { writer.SetString("Value", m_value); return true; }
+        public override bool Read(GH_IReader reader) { return reader.TryGetString("Value", ref m_value); }
     }
 
     public partial class GH_Boolean : GH_Goo<bool>
@@ -94,6 +101,8 @@ namespace Grasshopper.Kernel.Types
         }
 
         public override bool CastTo<Q>(ref Q target) { return GH_Convert.ToType(m_value, ref target); }
+        public override bool Write(GH_IWriter writer) { writer.SetBoolean("Value", m_value); return true; }
+        public override bool Read(GH_IReader reader) { return reader.TryGetBoolean("Value", ref m_value); }
     }
 
     public partial class GH_Colour : GH_Goo<Color>
@@ -126,6 +135,17 @@ namespace Grasshopper.Kernel.Types
             if (!named.IsKnownColor)
                 return false;
             m_value = named;
+            return true;
+        }
+
+        public override bool Write(GH_IWriter writer) { writer.SetInt32("ARGB", m_value.ToArgb()); return true; }
+
+        public override bool Read(GH_IReader reader)
+        {
+            int argb = 0;
+            if (!reader.TryGetInt32("ARGB", ref argb))
+                return false;
+            m_value = Color.FromArgb(argb);
             return true;
         }
     }
