@@ -117,7 +117,7 @@ namespace CSiAPIv1
         }
         public int SetLoadDistributed(string Name, string LoadPat, int MyType, int Dir, double Dist1, double Dist2, double Val1, double Val2, string CSys, bool RelDist, bool Replace, eItemType ItemType)
         {
-            return ForEach(Name, ItemType, f =>
+            return ForPattern(Name, ItemType, LoadPat, f =>
             {
                 double[] d1 = Distance(f, Dist1, RelDist), d2 = Distance(f, Dist2, RelDist);
                 f.AddLoad("Distributed", LoadPat, Replace, MyType, CSys, Dir, d1[0], d2[0], d1[1], d2[1], Val1, Val2);
@@ -125,7 +125,7 @@ namespace CSiAPIv1
         }
         public int SetLoadPoint(string Name, string LoadPat, int MyType, int Dir, double Dist, double Val, string CSys, bool RelDist, bool Replace, eItemType ItemType)
         {
-            return ForEach(Name, ItemType, f =>
+            return ForPattern(Name, ItemType, LoadPat, f =>
             {
                 double[] d = Distance(f, Dist, RelDist);
                 f.AddLoad("Point", LoadPat, Replace, MyType, CSys, Dir, d[0], d[1], Val);

@@ -173,8 +173,13 @@ namespace CSiAPIv1
                 return 1;
             return ForEach(name, itemType, i => { if (remove) i.Groups.Remove(group); else i.Groups.Add(group); });
         }
-        protected int AddLoad(string name, eItemType itemType, string kind, string pattern, bool replace, params object[] values) => ForEach(name, itemType, i => i.AddLoad(kind, pattern, replace, values));
-        protected int DeleteLoads(string name, eItemType itemType, string kind, string pattern) => ForEach(name, itemType, i => i.DeleteLoads(kind, pattern));
+        /// <summary>Adds a load of the given load pattern to the addressed objects; 1 when the pattern or the name is not there.</summary>
+        protected int AddLoad(string name, eItemType itemType, string kind, string pattern, bool replace, params object[] values)
+            => ForPattern(name, itemType, pattern, i => i.AddLoad(kind, pattern, replace, values));
+        /// <summary>Runs a load change of the given load pattern on the addressed objects; 1 when the pattern or the name is not there.</summary>
+        protected int ForPattern(string name, eItemType itemType, string pattern, Action<ModelItem> add)
+            => Model.Table("LoadPattern")[pattern] == null ? 1 : ForEach(name, itemType, add);
+        protected int DeleteLoads(string name, eItemType itemType, string kind, string pattern) => ForPattern(name, itemType, pattern, i => i.DeleteLoads(kind, pattern));
         /// <summary>The loads of one kind on the addressed objects, one row each: object names and patterns filled, the stored values returned.</summary>
         protected List<object[]> Loads(string name, eItemType itemType, string kind, ref int count, ref string[] names, ref string[] patterns)
         {
