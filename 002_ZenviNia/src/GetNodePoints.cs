@@ -53,7 +53,7 @@ internal class GetNodePoints : GetObject
             tolerance = toleranceOption.CurrentValue;
             // The stored node tolerance is scaled by mScaleFromCAD, so it is held in the model's
             // units rather than the document's.
-            StructureModel.dpp.dNodeTol = tolerance * ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
+            StructureModel.dpp.dNodeTol = tolerance * ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
         }
         if (commandLineOption.Index == propertyIndex)
         {

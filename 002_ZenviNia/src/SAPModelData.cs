@@ -77,7 +77,7 @@ namespace ZenviNia
         /// This is the point-matching tolerance in model units. It is the document tolerance scaled
         /// from CAD units, or 0.001 when no document is open.
         /// </summary>
-        internal double mTolerance = RhinoDoc.ActiveDoc == null ? 0.001 : RhinoDoc.ActiveDoc.ModelAbsoluteTolerance * GGRhino.GGRhino.mScaleFromCAD;
+        internal double mTolerance = RhinoDoc.ActiveDoc == null ? 0.001 : RhinoDoc.ActiveDoc.ModelAbsoluteTolerance * SolviFen.SolviFen.mScaleFromCAD;
         private ga mNodeTree = null, mJointTree = null;
 
         internal BindingList<string> mNameListA = new BindingList<string>();
@@ -717,7 +717,7 @@ namespace ZenviNia
             Plane rp = ax.dxh;
             RhinoDoc doc = RhinoDoc.ActiveDoc;
             if (doc != null)
-                doc.NamedConstructionPlanes.Add(sg.dwj, new Plane(rp.Origin * GGRhino.GGRhino.mScaleToCAD, rp.XAxis, rp.YAxis));
+                doc.NamedConstructionPlanes.Add(sg.dwj, new Plane(rp.Origin * SolviFen.SolviFen.mScaleToCAD, rp.XAxis, rp.YAxis));
             return true;
         }
 

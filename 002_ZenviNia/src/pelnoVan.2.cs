@@ -21,7 +21,7 @@ namespace ZenviNia
         {
             initStructs();
             SAPFrame f = null;
-            double unitsLength = GGRhino.GGRhino.scaleFromCAD();
+            double unitsLength = SolviFen.SolviFen.getScaleFromCAD();
             
 
             // The frame ID is the first free ID at or above the requested low ID, which is clamped
@@ -53,7 +53,7 @@ namespace ZenviNia
             // drawing units scaled to the CAD model. For example, with mScaleToCAD of 1000 the
             // tolerance becomes 0.5. A negative tolerance is kept as given.
             if (pointTol >= 0 && pointTol < 0.000001)
-                pointTol = 0.0005 * GGRhino.GGRhino.mScaleToCAD;
+                pointTol = 0.0005 * SolviFen.SolviFen.mScaleToCAD;
             Vector3d offsetStart = Vector3d.Unset;
             Vector3d offsetEnd = Vector3d.Unset;
             SAPPoint ptStart = null;
@@ -109,7 +109,7 @@ namespace ZenviNia
                 Point3d ptLap = ptStart.mLocation;
                 // ptLocation is scaled to model units only after it is passed to allocateNode. The
                 // allocation uses drawing units and the offset test uses model units.
-                ptLocation *= GGRhino.GGRhino.mScaleFromCAD;
+                ptLocation *= SolviFen.SolviFen.mScaleFromCAD;
                 if (ptLap.DistanceTo(ptLocation) > pointTol)
                     offsetStart = ptLocation - ptLap;
 
@@ -117,7 +117,7 @@ namespace ZenviNia
                 ptEnd = (SAPPoint)allocateNode(ptLocation, null, Plane.Unset, loPointID2, 0, pointTol, true);
                 hiPID = ptEnd.mLowID;
                 ptLap = ptEnd.mLocation;
-                ptLocation *= GGRhino.GGRhino.mScaleFromCAD;
+                ptLocation *= SolviFen.SolviFen.mScaleFromCAD;
                 if (ptLap.DistanceTo(ptLocation) > pointTol)
                     offsetEnd = ptLocation - ptLap;
 
@@ -125,8 +125,8 @@ namespace ZenviNia
                 // point and its end, all in model units. Straight axes keep no axis curve.
                 if (!axis.IsLinear(aox.tolerance))
                 {
-                    f.mMid = axis.PointAtNormalizedLength(0.5) * GGRhino.GGRhino.mScaleFromCAD;
-                    f.mAxisCurve = new ArcCurve(new Arc(axis.PointAtStart * GGRhino.GGRhino.mScaleFromCAD, f.mMid, axis.PointAtEnd * GGRhino.GGRhino.mScaleFromCAD));
+                    f.mMid = axis.PointAtNormalizedLength(0.5) * SolviFen.SolviFen.mScaleFromCAD;
+                    f.mAxisCurve = new ArcCurve(new Arc(axis.PointAtStart * SolviFen.SolviFen.mScaleFromCAD, f.mMid, axis.PointAtEnd * SolviFen.SolviFen.mScaleFromCAD));
                 }
             }
             // Both ends snapped to the same node. The use counts taken above are handed back
@@ -235,9 +235,9 @@ namespace ZenviNia
                 // Stored node locations are in model units. The user transform is defined in CAD
                 // space, so the point goes to CAD space, is transformed there, and is brought back
                 // again.
-                pt.Transform(GGRhino.GGRhino.mXformToCAD);
+                pt.Transform(SolviFen.SolviFen.mXformToCAD);
                 pt.Transform(xform);
-                pt.Transform(GGRhino.GGRhino.mXformFromCAD);
+                pt.Transform(SolviFen.SolviFen.mXformFromCAD);
                 StructNodeAttributes atts = new StructNodeAttributes(nd.mGlobalID, nd.mName, nd.mDescription, nd.mTag, nd.mGroupID, loNode);
                 // The copy keeps the source node's identity attributes but is allocated from
                 // loNode. It may snap onto an existing node within tol.
@@ -274,9 +274,9 @@ namespace ZenviNia
                 if (nd == null)
                     return null;
                 Point3d pt = nd.mLocation;
-                pt.Transform(GGRhino.GGRhino.mXformToCAD);
+                pt.Transform(SolviFen.SolviFen.mXformToCAD);
                 pt.Transform(xform);
-                pt.Transform(GGRhino.GGRhino.mXformFromCAD);
+                pt.Transform(SolviFen.SolviFen.mXformFromCAD);
                 // The transformed start point is kept in model units. It is the base for the
                 // orientation vector when the frame has no orientation node.
                 Point3d ptStart = pt;
@@ -300,9 +300,9 @@ namespace ZenviNia
                     // CAD space. The orientation vector then runs from the new start point to that
                     // tip.
                     Plane plane = elem.OrientationPlane();
-                    Point3d pt2 = GGRhino.GGRhino.mScaleToCAD * (plane.Origin + plane.ZAxis);
+                    Point3d pt2 = SolviFen.SolviFen.mScaleToCAD * (plane.Origin + plane.ZAxis);
                     pt2.Transform(xform);
-                    pt2 = GGRhino.GGRhino.mScaleFromCAD * pt2;
+                    pt2 = SolviFen.SolviFen.mScaleFromCAD * pt2;
                     Vector3d v2 = pt2 - ptStart;
                     n.setOrientationVector(v2, 0);
                 }
@@ -382,7 +382,7 @@ namespace ZenviNia
             }
             try
             {
-                double unitsLength = GGRhino.GGRhino.scaleFromCAD();
+                double unitsLength = SolviFen.SolviFen.getScaleFromCAD();
                 int loPID = nodeIDOne;
                 int hiPID = nodeIDTwo;
                 int prevID = 0;
@@ -412,7 +412,7 @@ namespace ZenviNia
                 if (cl != null)
                 {
                     Curve dup = cl.DuplicateCurve();
-                    dup.Transform(GGRhino.GGRhino.mXformFromCAD);
+                    dup.Transform(SolviFen.SolviFen.mXformFromCAD);
                     SAPPoint nd = aox.SAPModel.getNode(dup.PointAtStart, ref loNodeID, out found);
                     loPID = nd.mLowID;
                     nd.mCount++;
@@ -573,7 +573,7 @@ namespace ZenviNia
             SAPArea prevFE = null;
             List<SAPArea> fes = new List<SAPArea>(mesh.Faces.Count);
             bool found = false;
-            double scale = GGRhino.GGRhino.mScaleFromCAD;
+            double scale = SolviFen.SolviFen.mScaleFromCAD;
             // The coincidence tolerance is converted to model units together with the vertex
             // coordinates. For example, a tolerance of 0.01 with a scale of 0.001 becomes 0.00001.
             double tol = (atts.mCoincTol) * scale;

@@ -177,7 +177,7 @@ namespace ZenviNia
             {
                 GeometryBase geom = obj as GeometryBase;
                 if (geom != null)
-                    geom.Transform(GGRhino.GGRhino.mXformToCAD);
+                    geom.Transform(SolviFen.SolviFen.mXformToCAD);
                 else if (obj is Results.ResultSet2dElementsPrincipalStress rs2dps)
                 {
                     for (int j = 0; j < rs2dps.mLocations.Count; j++)
@@ -185,7 +185,7 @@ namespace ZenviNia
                         // Point3d is a struct, so the transformed copy has to be written back into
                         // the list.
                         Point3d pt = rs2dps.mLocations[j];
-                        pt.Transform(GGRhino.GGRhino.mXformToCAD);
+                        pt.Transform(SolviFen.SolviFen.mXformToCAD);
                         rs2dps.mLocations[j] = pt;
                     }
                 }
@@ -319,7 +319,7 @@ namespace ZenviNia
                     genericLicenseCheck();
                 throw new Exception("Invalid license: " + LicenseSettings.licenseOptionsString);
             }
-            double factor = GGRhino.GGRhino.Scale();
+            double factor = SolviFen.SolviFen.getScaleFromCAD();
             int NodeOne = nodeIDOne, NodeTwo = nodeIDTwo;
             Point3d pos = Point3d.Unset;
             // The lowest node ID is clamped to at least 1. For example, 0 or -5 becomes 1.
@@ -405,7 +405,7 @@ namespace ZenviNia
         {
             // The licence check throws on failure before any node is allocated.
             licenseLevelCheckDesign();
-            double factor = GGRhino.GGRhino.Scale();
+            double factor = SolviFen.SolviFen.getScaleFromCAD();
             int NodeOne = nodeIDOne, NodeTwo = nodeIDTwo;
             Point3d pos = Point3d.Unset;
             int lowestAvailableNodeID = Math.Max(1, loNodeID);

@@ -339,7 +339,7 @@ namespace ZenviNia {
       StructureAnalysisModel model = activeGroup ;
       // An invalid point maps to the origin. The point is scaled to SI units only when scaleToSI
       // is set, and the same factor is then applied to the tolerance.
-      Point3d ip = pt.IsValid ? new Point3d(pt.X, pt.Y, pt.Z) * (scaleToSI ? GGRhino.GGRhino.mScaleFromCAD : 1) : new Point3d();
+      Point3d ip = pt.IsValid ? new Point3d(pt.X, pt.Y, pt.Z) * (scaleToSI ? SolviFen.SolviFen.mScaleFromCAD : 1) : new Point3d();
 
       // Node ids start at 1, so a zero or negative loID asks for id 1; the lookup may change id
       // through the ref argument.
@@ -352,7 +352,7 @@ namespace ZenviNia {
       if (tol < 0)
         mapTol = -1 ;
       else if (Math.Abs(tol) > 0.000001)
-        mapTol = tol * (scaleToSI ? GGRhino.GGRhino.mScaleFromCAD : 1) ;
+        mapTol = tol * (scaleToSI ? SolviFen.SolviFen.mScaleFromCAD : 1) ;
 
       var pObject = model.model.RetreiveStructuralObject(ip, ref id, mapTol, out bUnique );
 
@@ -437,7 +437,7 @@ namespace ZenviNia {
         double x = pt.X, y = pt.Y, z = pt.Z ;
         ip = new Point3d(x, y, z);
       }
-      ip.Transform(GGRhino.GGRhino.mXformFromCAD) ;
+      ip.Transform(SolviFen.SolviFen.mXformFromCAD) ;
       int id = Math.Max(1, loID) ;
       bool bUnique = false ;
       var pObject = activeGroup.model.RetreiveStructuralNode(ip, ref id, tol, out bUnique ) ;

@@ -333,7 +333,7 @@ namespace ZenviNia.GH
                 
                 // Scales are set only when Rhino already has an active document.
                 if (Rhino.RhinoDoc.ActiveDoc != null)
-                    GGRhino.GGRhino.setScales(Rhino.RhinoDoc.ActiveDoc);
+                    SolviFen.SolviFen.setScales(Rhino.RhinoDoc.ActiveDoc);
 
                 RHINOEventWatcher rew = new RHINOEventWatcher();
                 rew.setup();

@@ -30,11 +30,11 @@ internal class DocumentSolutionMonitor
     internal IfcProduct.GeometryCache SolutionGeometryCache = null;
     public void RhinoDocumentChanged(object a, Rhino.DocumentEventArgs b)
     {
-        ZenviNia.SolviFen.GGRhino.setScales(b.Document);
+        ZenviNia.SolviFen.SolviFen.setScales(b.Document);
     }
     public void RhinoDocumentOpened(object a, Rhino.DocumentOpenEventArgs b)
     {
-        ZenviNia.SolviFen.GGRhino.setScales(b.Document);
+        ZenviNia.SolviFen.SolviFen.setScales(b.Document);
     }
 
     /// <summary>
@@ -65,7 +65,7 @@ internal class DocumentSolutionMonitor
         {
             ggGHSettingsDocObject ggS = ggGHSettingsDocObject.FindSettings(doc);
             if (ggS != null && ggS.DocumentUnits != Rhino.UnitSystem.None)
-                ZenviNia.SolviFen.GGRhino.setScales(ggS.DocumentUnits);
+                ZenviNia.SolviFen.SolviFen.setScales(ggS.DocumentUnits);
         }
 
     }

@@ -33,7 +33,7 @@ namespace ZenviNia.GH
             // reads them by index 0 to 13. Only names and nicknames differ. Each default is
             // multiplied by the CAD scale, so with a scale of 1000 the seek tolerance default of
             // 0.2 becomes 200.
-            double dScaling = GGRhino.GGRhino.mScaleToCAD;
+            double dScaling = SolviFen.SolviFen.mScaleToCAD;
             if (dScaling > 0.001)
             {
                 int index = pManager.AddNumberParameter("Seek Tolerance", "NST", "The spatial distance used for default seek when testing if start and end node of two members should be merge", Grasshopper.Kernel.GH_ParamAccess.item, 0.2 * dScaling);
@@ -456,7 +456,7 @@ namespace ZenviNia.GH
                         // message is reported, which may be empty if the call failed without
                         // setting one.
                         if (pelnoVan.BakeFromIFC(modelIfc, true, "", etabsFilename, ifcOptions, ref message) && string.IsNullOrEmpty(message))
-                            DA.SetData(0, GGRhino.GGRhino.ggConstruction + (b ? "" : string.IsNullOrEmpty(folder) ? "" : " and bakefrom " + folder));
+                            DA.SetData(0, SolviFen.SolviFen.ggConstruction + (b ? "" : string.IsNullOrEmpty(folder) ? "" : " and bakefrom " + folder));
                         else
                             DA.SetData(0, message);
                     }
@@ -532,7 +532,7 @@ namespace ZenviNia.GH
                         }
                         // The filter argument is always empty in this variant.
                         if (pelnoVan.BakeFromIFC(modelIfc, true, "", "", ifcOptions, ref message) && string.IsNullOrEmpty(message))
-                            DA.SetData(0, GGRhino.GGRhino.ggConstruction + (goUpdated ? "" : " and bakefrom " + etabsFilename));
+                            DA.SetData(0, SolviFen.SolviFen.ggConstruction + (goUpdated ? "" : " and bakefrom " + etabsFilename));
                         else
                             DA.SetData(0, message);
                     }

@@ -46,7 +46,7 @@ namespace ZenviNia.GH {
                     documentServer.DocumentRemoved += new GH_DocumentServer.DocumentRemovedEventHandler(documentWatcher.removeDoc);
                 }
                 if(RhinoDoc.ActiveDoc != null)
-                    GGRhino.GGRhino.setScales(RhinoDoc.ActiveDoc);
+                    SolviFen.SolviFen.setScales(RhinoDoc.ActiveDoc);
                 RHINOEventWatcher rhinoWatcher = new RHINOEventWatcher();
                 rhinoWatcher.activate();
                 // The watcher is told about the current active document right away, so a document

@@ -239,7 +239,7 @@ namespace ZenviNia.GH
         {
             // The defaults are stated in metres and scaled to document units. For example, with a
             // scale of 1000 the 0.5 metre vertical tolerance becomes 500.
-            double u = GGRhino.GGRhino.mScaleToCAD;
+            double u = SolviFen.SolviFen.mScaleToCAD;
             pManager.AddNumberParameter("NodeSeekTolerance", "N", "Optional (Default = 1E-4 metre) Elements within this distance of nodes are assigned to them", GH_ParamAccess.item, 0.0001 * u);
             pManager.AddNumberParameter("VerticalTolerance", "V", "Optional (Default = 0.5 metre) Vertical distance in which nodes are considered to be on the same floor", GH_ParamAccess.item, 0.5 * u);
             pManager.AddNumberParameter("BraceNodeSeekTolerance", "BN", "Optional (Default = 1.2 metre) Elements in which both ends are within this distance of nodes can be moved to form braces", GH_ParamAccess.item, 1.2 * u);

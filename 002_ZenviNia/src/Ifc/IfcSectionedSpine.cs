@@ -96,7 +96,7 @@ namespace ZenviNia.Ifc
                 Curve c1 = crossSections[1].getCurve(opt, cache);
                 c0.Transform(crossSectionPositions[0].Transform());
                 c1.Transform(crossSectionPositions[1].Transform());
-                Brep res = GGRhino.GGRhino.joinIGCurvesIntoBrepFace(ic, new List<Curve>() { c0, c1 }, crossSections[0].mProfileType == IfcProfileTypeEnum.AREA, Vector3d.Unset, STEPfileIfc.Tolerance, STEPfileIfc.ToleranceAngleRadians);
+                Brep res = SolviFen.SolviFen.sweepProfiles(ic, new List<Curve>() { c0, c1 }, crossSections[0].mProfileType == IfcProfileTypeEnum.AREA, Vector3d.Unset, STEPfileIfc.Tolerance, STEPfileIfc.ToleranceAngleRadians);
                 if (res != null && res.IsValid)
                     return res;
             }
@@ -122,7 +122,7 @@ namespace ZenviNia.Ifc
                 return null;
             // Besides the two-profile branch, the spine only decides whether the loft closes on
             // itself.
-            result = GGRhino.GGRhino.createLoft(bcs, LoftType.Normal, ic.IsClosed, tolerance);
+            result = SolviFen.SolviFen.breakOut(bcs, LoftType.Normal, ic.IsClosed, tolerance);
             string log = "";
             // A loft that fails validation is still kept after its log is printed. Only a null
             // loft aborts.

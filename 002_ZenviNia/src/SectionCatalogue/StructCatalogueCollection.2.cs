@@ -241,7 +241,7 @@ public partial class StructCatalogueCollection
                        // Every border curve of the surface is kept, and the first border decides
                        // planarity and orientation for the whole set; the rest get the same change
                        // of basis.
-                       List<Rhino.Geometry.Curve> borders = ZenviNia.SolviFen.GGRhino.duplicateBrepBorders(brep);
+                       List<Rhino.Geometry.Curve> borders = ZenviNia.SolviFen.SolviFen.duplicateBrepBorders(brep);
                        if (borders != null)
                        {
                            Rhino.Geometry.Curve borderCurve = borders[0];

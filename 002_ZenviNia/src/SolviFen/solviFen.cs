@@ -18,6 +18,7 @@ namespace ZenviNia.SolviFen
 		public static Rhino.Geometry.Transform mXformToCAD;
 		public static double mScaleToCAD;
 		public static double mScaleFromCAD;
+		internal const string ggConstruction = "Converted";
 
 		internal class MeshStation
 		{
@@ -156,6 +157,43 @@ namespace ZenviNia.SolviFen
 				mp.MaximumEdgeLength = 0;
 				return mp;
 			}
+		}
+
+		public static Polyline joinCurvesQuadSharpCorners(Curve curve, double tol, double minEdgeLength, double angleTol)
+		{
+			if (curve == null)
+				return null;
+			Polyline pl;
+			if (curve.TryGetPolyline(out pl))
+				return pl;
+			List<double> breaks = new List<double>() { curve.Domain.T0 };
+			double t0 = curve.Domain.T0, t;
+			while (curve.GetNextDiscontinuity(Continuity.C1_continuous, t0, curve.Domain.T1, out t))
+			{
+				breaks.Add(t);
+				t0 = t;
+			}
+			breaks.Add(curve.Domain.T1);
+			pl = new Polyline();
+			pl.Add(curve.PointAt(breaks[0]));
+			for (int i = 1; i < breaks.Count; i++)
+				addSpanPoints(curve, breaks[i - 1], breaks[i], tol, minEdgeLength, angleTol, pl, 0);
+			return pl;
+		}
+
+		private static void addSpanPoints(Curve curve, double t0, double t1, double tol, double minEdgeLength, double angleTol, Polyline pl, int depth)
+		{
+			double tm = 0.5 * (t0 + t1);
+			Point3d p0 = curve.PointAt(t0), p1 = curve.PointAt(t1);
+			double deviation = new Line(p0, p1).DistanceTo(curve.PointAt(tm), true);
+			double angle = Vector3d.VectorAngle(curve.TangentAt(t0), curve.TangentAt(t1));
+			if (depth >= 10 || (deviation <= tol && (angle <= angleTol || p0.DistanceTo(p1) <= minEdgeLength)))
+			{
+				pl.Add(p1);
+				return;
+			}
+			addSpanPoints(curve, t0, tm, tol, minEdgeLength, angleTol, pl, depth + 1);
+			addSpanPoints(curve, tm, t1, tol, minEdgeLength, angleTol, pl, depth + 1);
 		}
 
 		public static Mesh BrepToMesh(Brep b, MeshingParameters meshingParameters)

@@ -14,7 +14,7 @@ namespace ZenviNia.Structure
         public Plane getPlane()
         {
             // Only the origin is scaled; the axis directions are kept as they are.
-            return new Plane(mPlane.Origin * GGRhino.GGRhino.mScaleToCAD, mPlane.XAxis, mPlane.YAxis);
+            return new Plane(mPlane.Origin * SolviFen.SolviFen.mScaleToCAD, mPlane.XAxis, mPlane.YAxis);
         }
         /// <summary>
         /// Constructor

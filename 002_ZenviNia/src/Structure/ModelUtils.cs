@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using ZenviNia.Structure.SAP;
-using GGRhino = ZenviNia.SolviFen.GGRhino;
 
 using Rhino;
 using Rhino.Commands;
@@ -304,7 +303,7 @@ namespace ZenviNia.Structure
                             {
                                 Point p = rhinoObject.Geometry as Point;
                                 if (p != null)
-                                    nd.tio = p.Location * GGRhino.mScaleFromCAD;
+                                    nd.tio = p.Location * SolviFen.SolviFen.mScaleFromCAD;
                                 n.dpr.dtl(nd);
                             }
                             SAPFrame el = SAPFrame.Parse(val, elm);
@@ -412,7 +411,7 @@ namespace ZenviNia.Structure
                             if (p != null)
                             {
                                 Point3d loc = p.Location;
-                                loc.Transform(GGRhino.mXformFromCAD);
+                                loc.Transform(SolviFen.SolviFen.mXformFromCAD);
                                 nd.tio = loc;
                                 // Node rows are written with the current culture's number format.
                                 // Afterwards the format is set back to the culture read from the
@@ -467,7 +466,7 @@ namespace ZenviNia.Structure
                         if (o.Geometry is Point p)
                         {
                             Point3d pt = p.Location;
-                            pt.Transform(GGRhino.mXformFromCAD);
+                            pt.Transform(SolviFen.SolviFen.mXformFromCAD);
                             nd.tio = pt;
                         }
                         if (!o.IsHidden)
@@ -529,7 +528,7 @@ namespace ZenviNia.Structure
                             return Guid.Empty;
                         Guid id = doc.Objects.AddBrep(br);
                         RhinoObject obj = doc.Objects.Find(id);
-                        GGRhino.bop(doc, obj, name, doc.Layers.CurrentLayerIndex);
+                        SolviFen.SolviFen.createBlockDefinition(doc, obj, name, doc.Layers.CurrentLayerIndex);
                         block = doc.InstanceDefinitions.Find(name, false);
                         // The Brep only served to define the block, so it is removed from the
                         // document.

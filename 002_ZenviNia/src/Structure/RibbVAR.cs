@@ -8,7 +8,6 @@ using Rhino.Input;
 using Rhino.Input.Custom;
 
 using ZenviNia.Structure.SAP;
-using GGRhino = ZenviNia.SolviFen.GGRhino;
 using System.Drawing;
 using Rhino.DocObjects.Tables;
 using Rhino.Geometry.Collections;
@@ -55,35 +54,35 @@ namespace ZenviNia.Structure
             // model.
             if (StructureModel.dpp.optMultipleModel)
                 layerName = StructureAnalysisModel.czc + StringResources.Get(176422) + model.dpr.drc;
-            rootLayer = GGRhino.findLayer(doc, layerName, null, create);
+            rootLayer = SolviFen.SolviFen.findLayer(doc, layerName, null, create);
 
             // Node layer, created only when the model has nodes beyond index 0 and nodes are
             // drawn.
             bl = all || (create && model.dpr.drj.Last > 0 && StructureModel.dpp.optDrawNodes);
             Color color = Color.FromArgb(200, 0, 0);
-            nodeLayer = GGRhino.findLayer(doc, layerName + StringResources.Get(176440), rootLayer, bl, color);
+            nodeLayer = SolviFen.SolviFen.findLayer(doc, layerName + StringResources.Get(176440), rootLayer, bl, color);
 
             // Centre lines get their own layer only when they are not drawn on the 3D layer. This
             // is exclusive with the next condition's second half.
             bl = all || (create && (model.dpr.drf.Last > 0 || model.dpr.dsd.Last > 0) && StructureModel.dpp.optDrawCL && !StructureModel.dpp.optDrawCLon3dLayer);
-            centreLineLayer = GGRhino.findLayer(doc, layerName + StringResources.Get(176397), rootLayer, bl, color);
+            centreLineLayer = SolviFen.SolviFen.findLayer(doc, layerName + StringResources.Get(176397), rootLayer, bl, color);
 
             // Same frame or area check as the centre-line layer. The 3D layer also receives centre
             // lines when they are drawn there.
             bl = all || (create && (model.dpr.drf.Last > 0 || model.dpr.dsd.Last > 0) && (StructureModel.dpp.optDraw3D || StructureModel.dpp.optDrawCLon3dLayer));
             color = Color.FromArgb(0, 200, 0);
-            layer3D = GGRhino.findLayer(doc, layerName + StringResources.Get(176412), rootLayer, bl, color);
+            layer3D = SolviFen.SolviFen.findLayer(doc, layerName + StringResources.Get(176412), rootLayer, bl, color);
 
             bl = create && model.dpr.drk.Last > 0 && StructureModel.dpp.optDrawLines;
-            lineLayer = GGRhino.findLayer(doc, layerName + StringResources.Get(176400), rootLayer, bl);
+            lineLayer = SolviFen.SolviFen.findLayer(doc, layerName + StringResources.Get(176400), rootLayer, bl);
 
             bl = create && model.dpr.drt.Last > 0;
-            loadLayer = GGRhino.findLayer(doc, layerName + StringResources.Get(176407), rootLayer, bl);
+            loadLayer = SolviFen.SolviFen.findLayer(doc, layerName + StringResources.Get(176407), rootLayer, bl);
 
             bl = create && model.dpr.drp.Last > 0 && StructureModel.dpp.optDrawArea;
-            areaLayer = GGRhino.findLayer(doc, layerName + StringResources.Get(176869), rootLayer, bl);
+            areaLayer = SolviFen.SolviFen.findLayer(doc, layerName + StringResources.Get(176869), rootLayer, bl);
             bl = create && (model.dpr.drh.Last > 0 && StructureModel.dpp.optDrawGridLine);
-            gridLayer = GGRhino.findLayer(doc, layerName + StringResources.Get(176782), rootLayer, bl);
+            gridLayer = SolviFen.SolviFen.findLayer(doc, layerName + StringResources.Get(176782), rootLayer, bl);
             return true;
         }
 
@@ -93,7 +92,7 @@ namespace ZenviNia.Structure
         /// </summary>
         internal Layer GetRootLayer(RhinoDoc doc, string name, bool create)
         {
-            Layer l = GGRhino.findLayer(doc, name, null, create);
+            Layer l = SolviFen.SolviFen.findLayer(doc, name, null, create);
             rootLayer = l;
             if (rootLayer == null && doc != null)
                 rootLayer = doc.Layers.CurrentLayer;

@@ -29,7 +29,7 @@ namespace ZenviNia.Structure
                 Brep b = compose(ref a);
                 if (b == null)
                     return null;
-                b.Transform(ZenviNia.SolviFen.GGRhino.mXformToCAD);
+                b.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD);
                 return b;
             }
         }
@@ -117,13 +117,13 @@ namespace ZenviNia.Structure
                 atts.LayerIndex = StructureModel.mLayers.mLayer2D.LayerIndex;
                 if (b != null)
                 {
-                    b.Transform(ZenviNia.SolviFen.GGRhino.mXformToCAD);
+                    b.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD);
                     Guid = doc.Objects.AddBrep(b, atts);
                     return true;
                 }
                 else if (profile != null)
                 {
-                    profile.Transform(ZenviNia.SolviFen.GGRhino.mXformToCAD);
+                    profile.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD);
                     Guid = doc.Objects.AddCurve(profile, atts);
                     return true;
                 }
@@ -179,8 +179,8 @@ namespace ZenviNia.Structure
                     v.Unitize();
                     // The tolerance is scaled from CAD units because the Brep is still in model
                     // space; it is transformed into CAD space only afterwards.
-                    b = b.CreateThickSolid(thick * v, true, doc.ModelAbsoluteTolerance * ZenviNia.SolviFen.GGRhino.mScaleFromCAD);
-                    b.Transform(ZenviNia.SolviFen.GGRhino.mXformToCAD);
+                    b = b.CreateThickSolid(thick * v, true, doc.ModelAbsoluteTolerance * ZenviNia.SolviFen.SolviFen.mScaleFromCAD);
+                    b.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD);
                     IDthreeD = doc.Objects.AddBrep(b, atts);
                     if (IDthreeD == Guid.Empty)
                     {

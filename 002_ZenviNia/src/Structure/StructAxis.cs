@@ -18,7 +18,7 @@ namespace ZenviNia.Structure
         /// <summary>
         /// Global axis information
         /// </summary>
-        public Plane Axis { get { return new Plane(mPlane.Origin * GGRhino.GGRhino.mScaleToCAD, mPlane.XAxis, mPlane.YAxis); } }
+        public Plane Axis { get { return new Plane(mPlane.Origin * SolviFen.SolviFen.mScaleToCAD, mPlane.XAxis, mPlane.YAxis); } }
         public STRUCTAXISTYPE mType;
 
         public StructAxis() : base() { }

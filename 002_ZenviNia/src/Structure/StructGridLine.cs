@@ -40,7 +40,7 @@ namespace ZenviNia.Structure
         {
             double scale_factor = 1;
             if (scale)
-                scale_factor = ZenviNia.SolviFen.GGRhino.mScaleToCAD;
+                scale_factor = ZenviNia.SolviFen.SolviFen.mScaleToCAD;
             Curve ret = mCurve;
             if(ret != null)
             {
@@ -90,7 +90,7 @@ namespace ZenviNia.Structure
             if (crv != null)
             {
                 // Nothing is added when the transform fails, but the method still returns true.
-                if (crv.Transform(ZenviNia.SolviFen.GGRhino.mXformToCAD))
+                if (crv.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD))
                 {
                     ObjectAttributes att = doc.CreateDefaultAttributes();
                     att.LayerIndex = StructureModel.Layers.layerGridLine.LayerIndex;
@@ -124,7 +124,7 @@ namespace ZenviNia.Structure
             {
                 // Returns a scaled copy, so callers cannot change mPoints through this property.
                 Polyline ret = new Polyline(mPoints);
-                ret.Transform(Transform.Scale(Point3d.Origin, ZenviNia.SolviFen.GGRhino.mScaleToCAD));
+                ret.Transform(Transform.Scale(Point3d.Origin, ZenviNia.SolviFen.SolviFen.mScaleToCAD));
                 return ret;
             }
         }
@@ -223,7 +223,7 @@ namespace ZenviNia.Structure
             // Works on a copy of mPoints, so the stored points keep their own coordinates after
             // the document transform.
             PolylineCurve crv = new PolylineCurve(mPoints);
-            if (crv.Transform(ZenviNia.SolviFen.GGRhino.mXformToCAD))
+            if (crv.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD))
             {
                 ObjectAttributes att = doc.CreateDefaultAttributes();
                 att.Name = mLabel;

@@ -53,7 +53,7 @@ namespace ZenviNia.Structure
                 Curve a = Compose();
                 if (a == null)
                     return null;
-                a.Transform(ZenviNia.SolviFen.GGRhino.mXformToCAD);
+                a.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD);
                 return a;
             }
         }
@@ -102,7 +102,7 @@ namespace ZenviNia.Structure
             Curve c = Compose();
             if (c == null)
                 return false;
-            c.Transform(ZenviNia.SolviFen.GGRhino.mXformToCAD);
+            c.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD);
             ObjectAttributes atts = doc.CreateDefaultAttributes();
             atts.Name = StructureAnalysisModel.prefix + "-" + mID.ToString();
             atts.SetUserString(StructureAnalysisModel.mKey, comp);

@@ -13,7 +13,6 @@ using Rhino.Geometry.Intersect;
 
 
 
-using GGRhino = ZenviNia.SolviFen.GGRhino;
 using Newtonsoft.Json;
 using System.IO.Compression;
 

@@ -279,7 +279,7 @@ namespace ZenviNia.Structure
         /// The default tolerance is the document's absolute tolerance times the CAD scale; with no
         /// active document it is 0.001.
         /// </summary>
-        internal StructureAnalysisModel() : this((RhinoDoc.ActiveDoc != null ? RhinoDoc.ActiveDoc.ModelAbsoluteTolerance * GGRhino.GGRhino.mScaleFromCAD : 0.001)){ }
+        internal StructureAnalysisModel() : this((RhinoDoc.ActiveDoc != null ? RhinoDoc.ActiveDoc.ModelAbsoluteTolerance * SolviFen.SolviFen.mScaleFromCAD : 0.001)){ }
         internal UNITS czf = UNITS.kN_m_C;
         internal bool czi = true;
         internal double czj = 5.0e-3;
@@ -727,7 +727,7 @@ namespace ZenviNia.Structure
                 }
             }
             if(StructureModel.dpp.optContourLayers)
-                GGRhino.GGRhino.contourSubLayers(doc, StructureModel.dpq.dum, true, 0, 1);
+                SolviFen.SolviFen.contourSubLayers(doc, StructureModel.dpq.dum, true, 0, 1);
             doc.Views.Redraw();
             return true;
         }
@@ -781,7 +781,7 @@ namespace ZenviNia.Structure
                         Curve c = sf.tiy;
                         // Transform changes the curve returned by tiy in place before the distance
                         // test.
-                        c.Transform(GGRhino.GGRhino.mXformToCAD);
+                        c.Transform(SolviFen.SolviFen.mXformToCAD);
                         if (c.PointAtEnd.DistanceTo(point) < dpp.dNodeTol)
                         {
                             Vector3d v2 = c.TangentAtEnd;
@@ -811,7 +811,7 @@ namespace ZenviNia.Structure
                     if (sf.efk[1] == index)
                     {
                         Curve c = sf.tiy;
-                        c.Transform(GGRhino.GGRhino.mXformToCAD);
+                        c.Transform(SolviFen.SolviFen.mXformToCAD);
                         if (c.PointAtEnd.DistanceTo(point) < dpp.dNodeTol)
                         {
                             Vector3d v2 = c.PointAtEnd - c.PointAtStart;

@@ -30,13 +30,13 @@ namespace AlveLor {
         internal bool boolEXT = true;
         /// <summary>
         /// The default tolerance is 1e-3, shrunk to the active document's absolute tolerance scaled
-        /// by GGRhino.mScaleFromCAD when that product is smaller. It is never larger than 1e-3.
+        /// by SolviFen.mScaleFromCAD when that product is smaller. It is never larger than 1e-3.
         /// </summary>
         public NodeHashTree(ModelClasses.IModelEditor modEd, bool extBool) {
             mTolerance = 1e-3;
             RhinoDoc doc = RhinoDoc.ActiveDoc;
             if (doc != null)
-                mTolerance = Math.Min(1e-3, GGRhino.mScaleFromCAD * doc.ModelAbsoluteTolerance);
+                mTolerance = Math.Min(1e-3, SolviFen.mScaleFromCAD * doc.ModelAbsoluteTolerance);
             mModel = modEd;
             boolEXT = extBool;
 

@@ -15,8 +15,8 @@ namespace alveLor
         /// </summary>
         private static int findLayer(RhinoDoc doc, string level, string resultName, bool deleteObjs)
         {
-            Layer Level = GGRhino.findLayer(doc, StructureAnalysisModel.AnalysisRootLayerName + "::" + level, StructureModel.Current.ModelRootLayer, true);
-            Layer AnalysisResult = GGRhino.findLayer(doc, level + "::" + resultName, Level, true);
+            Layer Level = SolviFen.findLayer(doc, StructureAnalysisModel.AnalysisRootLayerName + "::" + level, StructureModel.Current.ModelRootLayer, true);
+            Layer AnalysisResult = SolviFen.findLayer(doc, level + "::" + resultName, Level, true);
             RhinoObject[] existingObjs = doc.Objects.FindByLayer(AnalysisResult);
             if (existingObjs != null)
                 foreach (var eo in existingObjs)

@@ -37,7 +37,7 @@ namespace jalvoZo
         internal double _MaxBranchLevel;
         internal StructureArray<Node> _Nodes = new StructureArray<Node>(null, 0);
         internal List<Node> _Vertices = new List<Node>();
-        internal double _MinArea = 1 * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
+        internal double _MinArea = 1 * ZenviNia.SolviFen.SolviFen.mScaleToCAD;
 
         /// <summary>
         /// Works directly on the given model. When init is false, the graph is built on first use.

@@ -37,8 +37,8 @@ namespace ZenviNia.welreLix
             string units = "";
             if (LicenseValidator.Current.ValidateAnalysis(ref units) != LicenseValidator.VALIDATE.VALID)
                 return (int)Rhino.Commands.Result.Failure;
-            double cad2Mod = GGRhino.GGRhino.mScaleToCAD, mod2Rhino = GGRhino.GGRhino.mScaleFromCAD;
-            Transform mod2Model = GGRhino.GGRhino.mXformToCAD, model2Rhino = GGRhino.GGRhino.mXformFromCAD;
+            double cad2Mod = SolviFen.SolviFen.mScaleToCAD, mod2Rhino = SolviFen.SolviFen.mScaleFromCAD;
+            Transform mod2Model = SolviFen.SolviFen.mXformToCAD, model2Rhino = SolviFen.SolviFen.mXformFromCAD;
             double nodeTol = StructureModel.dpp.dNodeTol * cad2Mod, lenTol = StructureModel.dpp.dLenTol * cad2Mod;
             int defaultProp = StructureModel.dpp.defaultProperty, defaultGroup = StructureModel.dpp.defaultGroup;
             // Numbering restarts from the model on every call, so the values set in the
@@ -294,12 +294,12 @@ namespace ZenviNia.welreLix
             mScaleText = "0.001";
             // The secondary scale always equals the primary scale here: 0.001 times the CAD scale
             // factor.
-            mScale = GGRhino.GGRhino.mScaleToCAD * 0.001;
+            mScale = SolviFen.SolviFen.mScaleToCAD * 0.001;
             mSecondaryScale = mScale;
         }
         internal int NumberNodes(RhinoDoc doc)
         {
-            Transform model2Rhino = GGRhino.GGRhino.mXformFromCAD;
+            Transform model2Rhino = SolviFen.SolviFen.mXformFromCAD;
             GetObject go = new GetObject();
             do
             {
@@ -486,8 +486,8 @@ namespace ZenviNia.welreLix
         }
         internal int MeshToAreas(RhinoDoc doc)
         {
-            double scaleX = GGRhino.GGRhino.mScaleToCAD, mod2Rhino = GGRhino.GGRhino.mScaleFromCAD;
-            var mod2Model = GGRhino.GGRhino.mXformToCAD, model2Rhino = GGRhino.GGRhino.mXformFromCAD;
+            double scaleX = SolviFen.SolviFen.mScaleToCAD, mod2Rhino = SolviFen.SolviFen.mScaleFromCAD;
+            var mod2Model = SolviFen.SolviFen.mXformToCAD, model2Rhino = SolviFen.SolviFen.mXformFromCAD;
             double nodeTol = StructureModel.dpp.dNodeTol * scaleX;
             int defaultProp = StructureModel.dpp.defaultProperty, defaultGroup = StructureModel.dpp.defaultGroup;
             OptionInteger optProp = new OptionInteger(defaultProp), optGroup = new OptionInteger(defaultGroup);
@@ -519,7 +519,7 @@ namespace ZenviNia.welreLix
             Mesh m = sel.Object(0).Object().Geometry as Mesh;
             // Vertices are moved into the working frame before the node lookup, so positions match
             // nodes stored in that frame.
-            m.Transform(GGRhino.GGRhino.mXformFromCAD);
+            m.Transform(SolviFen.SolviFen.mXformFromCAD);
             int nPt = m.Vertices.Count;
             int next = mModel.dpr.drj.dgc(1);
             string str = "";

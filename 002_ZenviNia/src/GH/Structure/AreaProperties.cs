@@ -83,7 +83,7 @@ namespace ZenviNia.GH.Structure
                     // Convert the outline into analysis coordinates before allocation, so the area
                     // and its created nodes are built in that space. The Deconstruct component
                     // scales perimeters back with mScaleToCAD.
-                    tmp.Transform(GGRhino.GGRhino.mXformFromCAD);
+                    tmp.Transform(SolviFen.SolviFen.mXformFromCAD);
                     List<StructNode> NodesAdded = new List<StructNode>();
                     SAPMeshOptions so = null;
                     GH_SAPMeshOptions ghso = null ;
@@ -186,7 +186,7 @@ namespace ZenviNia.GH.Structure
                 GH_Vector ghOrientation = null;
                 if (DA.GetData(2, ref ghOrientation))
                     orientation = (ghOrientation).Value;
-                tmp.Transform(GGRhino.GGRhino.mXformFromCAD);
+                tmp.Transform(SolviFen.SolviFen.mXformFromCAD);
                 List<StructNode> NodesAdded = new List<StructNode>();
                 SAPMeshOptions so = null;
                 GH_SAPMeshOptions ghso = null ;
@@ -268,7 +268,7 @@ namespace ZenviNia.GH.Structure
                 // Perimeter may return null. When it does, the output is null and no scaling is
                 // attempted.
                 if (crv != null)
-                    crv.Scale(GGRhino.GGRhino.mScaleToCAD);
+                    crv.Scale(SolviFen.SolviFen.mScaleToCAD);
 
                 DA.SetData(0, area.AnalysisSection);
                 DA.SetData(1, crv);

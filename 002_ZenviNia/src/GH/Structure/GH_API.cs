@@ -404,7 +404,7 @@ namespace ZenviNia.GH.Structure
                 // this factor before they reach the section. With a factor of 0.001, an area of 2
                 // becomes 2 * 0.001 = 0.002 here, while the same 2 given as Iz becomes 2 *
                 // 0.000001.
-                double FL = GGRhino.GGRhino.mScaleFromCAD;
+                double FL = SolviFen.SolviFen.mScaleFromCAD;
                 double L2 = FL * FL;
                 double L3 = FL * FL * FL;
                 double L4 = FL * FL * FL * FL;

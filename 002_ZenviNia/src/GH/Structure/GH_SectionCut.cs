@@ -33,7 +33,7 @@ namespace ZenviNia.GH.Structure
         {
             if (d.mQuadCut != null)
             {
-                double dScale = ZenviNia.SolviFen.GGRhino.mScaleToCAD;
+                double dScale = ZenviNia.SolviFen.SolviFen.mScaleToCAD;
                 mPline = new Polyline(from x in d.mQuadCut select x * dScale);
             }
             // The orientation plane is copied as it stands, with no scaling, unlike the outline.

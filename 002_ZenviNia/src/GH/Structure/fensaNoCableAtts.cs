@@ -97,7 +97,7 @@ namespace ZenviNia.GH.Structure
                 if (ct == SAPCableType.TensionI || ct == SAPCableType.TensionJ || ct == SAPCableType.HorizontalTension)
                     dval = dReq * dLengthUnitFactor;
                 else if (ct == SAPCableType.LowVertSag || ct == SAPCableType.MaxVertSag || ct == SAPCableType.UndeformedLen)
-                    dval = dReq * ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
+                    dval = dReq * ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
 
                 // Weight and added load are divided by the factor rather than multiplied, unlike
                 // tension.

@@ -9,7 +9,7 @@ using Rhino.Geometry;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
-using GGRH = ZenviNia.SolviFen.GGRhino;
+using GGRH = ZenviNia.SolviFen.SolviFen;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Elements;
 using ZenviNia.Structure.SAP;

@@ -144,7 +144,7 @@ namespace ZenviNia.GH.Structure
                         // mScaleToCAD unit.
                         if (br.ClosestPoint(node1, out Point3d cp, out ComponentIndex ci, out double u, out double v, 0, out Vector3d normal))
                         {
-                            pt0 = node1 + normal * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
+                            pt0 = node1 + normal * ZenviNia.SolviFen.SolviFen.mScaleToCAD;
                         }
                         else
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Couldn't find closest point for continuous beam end");
@@ -161,7 +161,7 @@ namespace ZenviNia.GH.Structure
                                 // The direction is unitized, so pt0 is always one mScaleToCAD unit
                                 // from node1 whatever the input length.
                                 vec.Unitize();
-                                pt0 = node1 + vec * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
+                                pt0 = node1 + vec * ZenviNia.SolviFen.SolviFen.mScaleToCAD;
                             }
                         }
                         else if (GH_Convert.ToPoint3d_Primary(ghPoint2, ref pt) || GH_Convert.ToPoint3d_Secondary(ghPoint2, ref pt) || GH_Convert.ToInt32(ghPoint2, out n2, GH_Conversion.Both))

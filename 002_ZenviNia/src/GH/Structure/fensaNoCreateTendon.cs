@@ -103,7 +103,7 @@ namespace ZenviNia.GH.Structure
                     // The offset point lies one model unit along the surface normal at the point
                     // closest to the midpoint, scaled into CAD units.
                     if (brep.ClosestPoint(mid, out closest, out ci, out s, out t, 0, out normal))
-                        offsetPt = mid + normal * GGRhino.GGRhino.mScaleToCAD;
+                        offsetPt = mid + normal * SolviFen.SolviFen.mScaleToCAD;
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Closest point on reference surface not found");
                 }
@@ -119,7 +119,7 @@ namespace ZenviNia.GH.Structure
                         if (retV.IsValid)
                         {
                             retV.Unitize();
-                            offsetPt = mid + retV * GGRhino.GGRhino.mScaleToCAD;
+                            offsetPt = mid + retV * SolviFen.SolviFen.mScaleToCAD;
                         }
                     }
                     else

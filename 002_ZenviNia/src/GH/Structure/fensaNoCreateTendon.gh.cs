@@ -48,7 +48,7 @@ namespace ZenviNia.GH.Structure
                 DA.GetData(4, ref notes);
                 GH_Colour ghcol = new GH_Colour(Color.Empty);
                 DA.GetData(5, ref ghcol);
-                double scale = GGRhino.GGRhino.mScaleFromCAD;
+                double scale = SolviFen.SolviFen.mScaleFromCAD;
                 // Area is a squared length, so the CAD scale is applied twice; with a scale of
                 // 0.001, 150 becomes 0.00015.
                 StructPropSec prop = pelnoVan.allocatePropertyTendon(name, area * scale * scale, ghmat.Value, sod, ghcol.Value, notes);

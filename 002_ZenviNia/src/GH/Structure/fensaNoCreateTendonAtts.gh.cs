@@ -75,7 +75,7 @@ namespace ZenviNia.GH.Structure
             DA.GetData(6, ref nst);
             DA.GetData(7, ref dst);
             DA.GetData(8, ref ast);
-            double scale = GGRhino.GGRhino.mScaleFromCAD;
+            double scale = SolviFen.SolviFen.mScaleFromCAD;
             // Length is scaled once by the CAD scale, while strand counts and strand area are
             // passed on unscaled.
             fensaNo.SAPTendonAtts atts = new fensaNo.SAPTendonAtts(ghname.Value, fone / factor, fmax / factor, name, len * scale, Color.Empty, nst, dst, ast);

@@ -51,7 +51,7 @@ namespace ZenviNia.GH.Structure
                     // The integer is cast straight to the enum, so the index order of DISTTYPE
                     // names must match the options listed in the input description.
                     objs.mDistType = (SAPHingeAssign.DISTTYPE)distType;
-                    double dScale = GGRhino.GGRhino.mScaleFromCAD;
+                    double dScale = SolviFen.SolviFen.mScaleFromCAD;
                     double dist = 0.1;
                     DA.GetData(2, ref dist);
                     // Only an absolute distance carries a length unit and is scaled from CAD

@@ -50,7 +50,7 @@ namespace ZenviNia.GH.Structure
             {
                 // The offset arrives in model units and is converted with mScaleFromCAD before it
                 // is stored.
-                fs = new ZenviNia.Structure.SAP.StationsFrame(offset * ZenviNia.SolviFen.GGRhino.mScaleFromCAD, mult, phantom);
+                fs = new ZenviNia.Structure.SAP.StationsFrame(offset * ZenviNia.SolviFen.SolviFen.mScaleFromCAD, mult, phantom);
             }
             else if (DA.GetData(1, ref num))
             {

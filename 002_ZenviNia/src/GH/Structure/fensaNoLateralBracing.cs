@@ -47,7 +47,7 @@ namespace ZenviNia.GH.Structure
             // In relative mode the offset is multiplied by the CAD scale, and in absolute mode it
             // is passed as is. The first argument false marks this as point bracing, and the
             // fourth argument is fixed at 0.
-            SAPFrameLateralBracing br = new SAPFrameLateralBracing(false, location, offset * (abs? 1 : GGRhino.GGRhino.mScaleFromCAD), 0, abs);
+            SAPFrameLateralBracing br = new SAPFrameLateralBracing(false, location, offset * (abs? 1 : SolviFen.SolviFen.mScaleFromCAD), 0, abs);
             DA.SetData(0, new GH_LateralBracing(br));
         }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer)
@@ -98,7 +98,7 @@ namespace ZenviNia.GH.Structure
 
             // The uniform flag is true. In relative mode both the load and the offset are
             // multiplied by the same CAD scale, while absolute mode leaves both unscaled.
-            SAPFrameLateralBracing br = new SAPFrameLateralBracing(true, location, W * (absolute ? 1 : GGRhino.GGRhino.mScaleFromCAD), o * (absolute ? 1 : GGRhino.GGRhino.mScaleFromCAD), absolute);
+            SAPFrameLateralBracing br = new SAPFrameLateralBracing(true, location, W * (absolute ? 1 : SolviFen.SolviFen.mScaleFromCAD), o * (absolute ? 1 : SolviFen.SolviFen.mScaleFromCAD), absolute);
             DA.SetData(0, new GH_LateralBracing(br));
         }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer)

@@ -195,7 +195,7 @@ namespace ZenviNia.GH.Structure
             {
                 // An absolute length is converted from model units. For example, l = 500 with a
                 // scale of 0.001 gives 0.5.
-                double m = GGRhino.GGRhino.mScaleFromCAD;
+                double m = SolviFen.SolviFen.mScaleFromCAD;
                 deformationControl.mHingeLength = l * m;
             }
             IGH_Goo iH = null;

@@ -41,7 +41,7 @@ namespace ZenviNia.GH.Structure
                 try { type = (SAPTendonLayoutPoint.TENDONPOINTTYPE)unit; } catch (Exception) { }
                 // The location is converted from CAD units to model units, the inverse of the
                 // scale used when creating tendons.
-                double factor = GGRhino.GGRhino.mScaleFromCAD;
+                double factor = SolviFen.SolviFen.mScaleFromCAD;
                 Point3d point = new Point3d(loc.X * factor, loc.Y * factor, loc.Z * factor);
                 DA.SetData(0, new GH_TendonLayoutPoint(new SAPTendonLayoutPoint(point, type)));
             }

@@ -77,7 +77,7 @@ namespace ZenviNia.GH.Structure
                 double fractionOfCritDamping = 0, quadOpt = 0; 
                 DA.GetData(4, ref fractionOfCritDamping);
                 DA.GetData(6, ref quadOpt);
-                double scale = GGRhino.GGRhino.mScaleFromCAD;
+                double scale = SolviFen.SolviFen.mScaleFromCAD;
                 switch (dirindex)
                 {
 

@@ -59,7 +59,7 @@ namespace ZenviNia.GH.Structure
                 // Only the X, Y and Z directions take the model scale, since their acceleration
                 // carries a length unit; other directions keep the factor as given. With a scale
                 // of 0.001 and SF 2, the factor becomes 0.002.
-                double scale = GGRhino.GGRhino.mScaleFromCAD;
+                double scale = SolviFen.SolviFen.mScaleFromCAD;
                 switch (dirindex)
                 {
                     case (int)SAPResponseAnalysisAppliedLoad.DIRECTION.X:

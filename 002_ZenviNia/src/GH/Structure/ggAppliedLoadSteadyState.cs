@@ -61,7 +61,7 @@ namespace ZenviNia.GH.Structure
                 double scaleFactor = 1; DA.GetData(3, ref scaleFactor);
                 double phaseAngle = 0; DA.GetData(4, ref phaseAngle);
                 double modalDamping = 0; DA.GetData(6, ref modalDamping);
-                double siScale = GGRhino.GGRhino.mScaleFromCAD;
+                double siScale = SolviFen.SolviFen.mScaleFromCAD;
                 // Acceleration loading in direction indices 0 to 2 multiplies the scale factor by
                 // the CAD-to-SI factor. For example, S = 2 with a factor of 0.001 gives 0.002.
                 // Load-case loading and other directions keep the entered factor.

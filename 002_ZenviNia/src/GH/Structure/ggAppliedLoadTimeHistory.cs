@@ -67,7 +67,7 @@ namespace ZenviNia.GH.Structure
                 double arrivalTime = 1; DA.GetData(4, ref arrivalTime);
                 double modeVariation = 0; DA.GetData(5, ref modeVariation);
                 double phaseAngle = 0; DA.GetData(7, ref phaseAngle);
-                double siScale = GGRhino.GGRhino.mScaleFromCAD;
+                double siScale = SolviFen.SolviFen.mScaleFromCAD;
                 // Acceleration loading in direction indices 0 to 2 multiplies the scale factor by
                 // the CAD-to-SI factor. For example, S = 1 with a factor of 0.001 gives 0.001.
                 // Load-case loading and other directions keep the entered factor.

@@ -63,7 +63,7 @@ namespace ZenviNia.GH.Structure
                 // Both sizes are multiplied by the CAD scale factor. If the factor were 0.001, an
                 // ideal size of 500 would become 0.5, and the default minimum of -1 would become
                 // -0.001.
-                SAP.SAPMeshOptions opts = SAP.SAPMeshOptions.GeneralAreaDivide(edgeDivisions, ideal.Value * GGRhino.GGRhino.mScaleFromCAD, minimum.Value * GGRhino.GGRhino.mScaleFromCAD, 
+                SAP.SAPMeshOptions opts = SAP.SAPMeshOptions.GeneralAreaDivide(edgeDivisions, ideal.Value * SolviFen.SolviFen.mScaleFromCAD, minimum.Value * SolviFen.SolviFen.mScaleFromCAD, 
                     maintainCorners.Value, localisedMesh.Value, maintainBoundary.Value, maintainBeamNodes.Value);
                 DA.SetData(0, new GH_SAPMeshOptions(opts));
             }

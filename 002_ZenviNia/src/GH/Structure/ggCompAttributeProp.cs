@@ -75,7 +75,7 @@ namespace ZenviNia.GH.Structure
                     DA.SetData(2, new GH_StructMaterial(pelnoVan.findMaterial(fp.Material)));
                     // Thickness is stored in model units and scaled to CAD units on output, the
                     // opposite direction from the hinge distance input.
-                    double dUnitScale = GGRhino.GGRhino.mScaleToCAD;
+                    double dUnitScale = SolviFen.SolviFen.mScaleToCAD;
                     DA.SetData(3, fp.mThickness * dUnitScale);
                 }
             }

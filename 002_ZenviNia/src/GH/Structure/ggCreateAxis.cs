@@ -61,7 +61,7 @@ namespace ZenviNia.GH.Structure
                 // Only the origin is scaled into model units. The axis directions are unit
                 // directions and carry no length, so they pass through unchanged. For example,
                 // with a factor of 1000, an origin at (1, 2, 0) becomes (1000, 2000, 0).
-                IStructAxis axis = pelnoVan.allocateAxis(id.Value, nam.Value, new Plane(pl.Origin * GGRhino.GGRhino.mScaleFromCAD, pl.XAxis, pl.YAxis), type);
+                IStructAxis axis = pelnoVan.allocateAxis(id.Value, nam.Value, new Plane(pl.Origin * SolviFen.SolviFen.mScaleFromCAD, pl.XAxis, pl.YAxis), type);
                 // When allocation returns null, no output is set and no ID is recorded, so
                 // ClearData has nothing to release for this solve.
                 if (axis != null)

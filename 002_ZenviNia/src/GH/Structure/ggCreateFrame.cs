@@ -150,7 +150,7 @@ namespace ZenviNia.GH.Structure
                         // by mScaleToCAD. If the lookup fails, upPoint stays Unset and the solve
                         // continues with only a warning.
                         if (br.ClosestPoint(midpoint, out closest, out ci, out s, out t, 0, out n))
-                            upPoint = midpoint + n * GGRhino.GGRhino.mScaleToCAD;
+                            upPoint = midpoint + n * SolviFen.SolviFen.mScaleToCAD;
                         else
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Unable to locate up point");
                     }
@@ -168,7 +168,7 @@ namespace ZenviNia.GH.Structure
                                 // Unitized so the up point always lies mScaleToCAD away from the
                                 // midpoint, whatever the input vector's length.
                                 vec.Unitize();
-                                upPoint = midpoint + vec * GGRhino.GGRhino.mScaleToCAD;
+                                upPoint = midpoint + vec * SolviFen.SolviFen.mScaleToCAD;
                             }
                         }
                         else if (GH_Convert.ToPoint3d_Primary(gUp, ref p) || GH_Convert.ToPoint3d_Secondary(gUp, ref p) || GH_Convert.ToInt32(gUp, out upID, GH_Conversion.Both))

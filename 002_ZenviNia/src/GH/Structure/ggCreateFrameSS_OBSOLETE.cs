@@ -138,7 +138,7 @@ namespace ZenviNia.GH.Structure
                     // Offsets the midpoint by the surface normal scaled by mScaleToCAD. On failure
                     // only a warning is raised and upPoint stays Unset.
                     if (br.ClosestPoint(midpoint, out closest, out ci, out s, out t, 0, out n))
-                        upPoint = midpoint + n * GGRhino.GGRhino.mScaleToCAD;
+                        upPoint = midpoint + n * SolviFen.SolviFen.mScaleToCAD;
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Unable to locate up point");
                 }
@@ -154,7 +154,7 @@ namespace ZenviNia.GH.Structure
                         if (vec.IsValid)
                         {
                             vec.Unitize();
-                            upPoint = midpoint + vec * GGRhino.GGRhino.mScaleToCAD;
+                            upPoint = midpoint + vec * SolviFen.SolviFen.mScaleToCAD;
                         }
                     }
                     else if (GH_Convert.ToPoint3d_Primary(gUp, ref p) || GH_Convert.ToPoint3d_Secondary(gUp, ref p) || GH_Convert.ToInt32(gUp, out upID, GH_Conversion.Both))

@@ -56,7 +56,7 @@ namespace ZenviNia.GH.Structure
       {
         // Offsets are stored in analysis units, so CAD-unit offsets are multiplied by this factor.
         // With a factor of 0.001, an offset of 250 becomes 0.25.
-        double scale = ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
+        double scale = ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
 
         double rotation = 0, offset2 = 0, offset3 = 0;
         IGH_Goo gshape = null;
@@ -213,7 +213,7 @@ namespace ZenviNia.GH.Structure
           // above it, converted to CAD units, raises an error for each such vertex. The solve
           // carries on after the error.
           for (int i = 0; i < line.Count; ++i)
-            if (line[i].Z > 0.01 * ZenviNia.SolviFen.GGRhino.mScaleToCAD)
+            if (line[i].Z > 0.01 * ZenviNia.SolviFen.SolviFen.mScaleToCAD)
               AddRuntimeMessage(GH_RuntimeMessageLevel.Error, al.ggCreateFrameSectionDesignerShPolygonErrPlPlanar);
         }
         string name = "";
@@ -233,7 +233,7 @@ namespace ZenviNia.GH.Structure
           }
         }
 
-        double scale = ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
+        double scale = ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
         List<double> radii = new List<double>();
         DA.GetDataList(3, radii);
 
@@ -283,7 +283,7 @@ namespace ZenviNia.GH.Structure
       pManager.AddGenericParameter(al.ggFramePropertyParametersTimeNotName, al.ggFramePropertyParametersTimeNotAbbrev, al.ggFramePropertyParametersTimeNotDesc, GH_ParamAccess.item);
       pManager.AddTextParameter(al.ggFramePropertyParametersNameName, al.ggFramePropertyParametersNameAbbrev, al.ggFramePropertyParametersNameDesc, GH_ParamAccess.item, "");
       pManager.AddTextParameter(al.ggFramePropertyParametersSetName, al.ggFramePropertyParametersSetAbbrev, al.ggFramePropertyParametersSetDesc, GH_ParamAccess.item, "");
-      pManager.AddNumberParameter(al.ggFramePropertyParametersMatDensName, al.ggFramePropertyParametersMatDensAbbrev, al.ggFramePropertyParametersMatDensDesc, GH_ParamAccess.item, 0.01 * ZenviNia.SolviFen.GGRhino.mScaleToCAD);
+      pManager.AddNumberParameter(al.ggFramePropertyParametersMatDensName, al.ggFramePropertyParametersMatDensAbbrev, al.ggFramePropertyParametersMatDensDesc, GH_ParamAccess.item, 0.01 * ZenviNia.SolviFen.SolviFen.mScaleToCAD);
       pManager[0].Optional = pManager[1].Optional = pManager[2].Optional = pManager[3].Optional = true;
     }
 
@@ -291,7 +291,7 @@ namespace ZenviNia.GH.Structure
     {
       // The default density is 0.01 analysis units converted to CAD units. The same value also
       // serves as the registered default for input 6.
-      double scale = 0.01 * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
+      double scale = 0.01 * ZenviNia.SolviFen.SolviFen.mScaleToCAD;
 
       double adensity = scale;
       Grasshopper.Kernel.Types.GH_Colour col = new Grasshopper.Kernel.Types.GH_Colour();
@@ -354,13 +354,13 @@ namespace ZenviNia.GH.Structure
       pManager.AddGenericParameter(al.ggFramePropertyParametersConcreteAttsName, al.ggFramePropertyParametersConcreteAttsAbbrev, al.ggFramePropertyParametersConcreteAttsDesc, GH_ParamAccess.item);
       pManager.AddTextParameter(al.ggFramePropertyParametersNameName, al.ggFramePropertyParametersNameAbbrev, al.ggFramePropertyParametersNameDesc, GH_ParamAccess.item, "");
       pManager.AddTextParameter(al.ggFramePropertyParametersSetName, al.ggFramePropertyParametersSetAbbrev, al.ggFramePropertyParametersSetDesc, GH_ParamAccess.item, "");
-      pManager.AddNumberParameter(al.ggFramePropertyParametersMatDensName, al.ggFramePropertyParametersMatDensAbbrev, al.ggFramePropertyParametersMatDensDesc, GH_ParamAccess.item, 0.01 * ZenviNia.SolviFen.GGRhino.mScaleToCAD);
+      pManager.AddNumberParameter(al.ggFramePropertyParametersMatDensName, al.ggFramePropertyParametersMatDensAbbrev, al.ggFramePropertyParametersMatDensDesc, GH_ParamAccess.item, 0.01 * ZenviNia.SolviFen.SolviFen.mScaleToCAD);
       pManager[0].Optional = pManager[1].Optional = pManager[2].Optional = true;
     }
 
     protected override void SolveInstance(IGH_DataAccess DA)
     {
-      double scale = 0.01 * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
+      double scale = 0.01 * ZenviNia.SolviFen.SolviFen.mScaleToCAD;
 
       double adensity = scale;
       Grasshopper.Kernel.Types.GH_Colour col = new Grasshopper.Kernel.Types.GH_Colour();

@@ -70,7 +70,7 @@ namespace ZenviNia.GH.Structure
                 // These defaults match the registered defaults, including R22 and R33 at 1. They
                 // apply when an input gives no data.
                 double mass = 0, weight = 0, I11 = 0, I22 = 0, I33 = 0, R11 = 0, R22 = 1, R33 = 1;
-                double scale = GGRhino.GGRhino.mScaleFromCAD;
+                double scale = SolviFen.SolviFen.mScaleFromCAD;
                 bool overwriteExisting = false;
                 // dirs and indices are parallel lists. indices holds the direction number, 1 to 6,
                 // for each entry in dirs.
@@ -86,7 +86,7 @@ namespace ZenviNia.GH.Structure
                 bool set33 = false;
                 IGH_Goo d1 = null, d2 = null, d3 = null, r1 = null, r2 = null, r3 = null;
                 GH_LinkPropDirParamsMultiLinear l1 = null, l2 = null, l3 = null, lr1 = null, lr2 = null, lr3 = null;
-                scale = GGRhino.GGRhino.mScaleFromCAD;
+                scale = SolviFen.SolviFen.mScaleFromCAD;
                 GH_LinkPropStiffnessOptions ggso = null;
                 DA.GetData(1, ref overwriteExisting);
                 // A direction input takes either a multilinear definition object or any value

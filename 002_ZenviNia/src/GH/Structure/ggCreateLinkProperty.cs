@@ -48,7 +48,7 @@ namespace ZenviNia.GH.Structure
                 return;
             double kzi = 0, kzj = 0, kyi = 0, kyj = 0, kxi = 0, kxj = 0, mi = 1, mj = 1;
             double szi = 0, szj = 0, syi = 0, syj = 0, sxi = 0, sxj = 0;
-            double scale = ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
+            double scale = ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
             DA.GetData(1, ref szi);
             DA.GetData(2, ref szj);
             DA.GetData(3, ref syi);

@@ -30,7 +30,7 @@ namespace ZenviNia.GH.Structure
                 pManager.AddGenericParameter(ID + " Attributes", "Att", "Optional ZenviNia Attributes of " + ID, GH_ParamAccess.item ); pManager[1].Optional = true;
                 // The default tolerance is written in model units and scaled to CAD units. For
                 // example, with a scale of 1000 it becomes 1.
-                double tol = 1e-3 * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
+                double tol = 1e-3 * ZenviNia.SolviFen.SolviFen.mScaleToCAD;
                 pManager.AddNumberParameter("Tolerance", "Tol", "Base Tolerance for matching points", GH_ParamAccess.item, tol);
             }
             catch (Exception ex) { Console.WriteLine(ex.Message + "\n" + ex.StackTrace); }
@@ -66,7 +66,7 @@ namespace ZenviNia.GH.Structure
                     // value. For example, with a scale of 1000 the input default is 1 and the
                     // fallback is 0.5.
                     if (Math.Abs(tol) < 1e-7)
-                        tol = 0.5e-3 * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
+                        tol = 0.5e-3 * ZenviNia.SolviFen.SolviFen.mScaleToCAD;
                     Plane pln = Plane.Unset;
                     if (atts != null)
                     {
@@ -321,7 +321,7 @@ namespace ZenviNia.GH.Structure
             // document's absolute tolerance is converted from CAD units to model units.
             double tol = 0.0001;
             Rhino.RhinoDoc doc = Rhino.RhinoDoc.ActiveDoc;
-            if (doc != null) tol = doc.ModelAbsoluteTolerance * ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
+            if (doc != null) tol = doc.ModelAbsoluteTolerance * ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
             if (DA.GetData(0, ref ghTransform))
             {
                 // Low ID and merge are read only when a transform is present. An empty transform

@@ -118,9 +118,9 @@ namespace ZenviNia.GH.Structure
           // scale of 0.001 turns 200 into 0.2.
           SAPShell s;
           if(matGoo != null)
-            s = new SAPShell(name, type, flag, matGoo.Value, num4, value * GGRhino.GGRhino.mScaleFromCAD, val * GGRhino.GGRhino.mScaleFromCAD, color, pROP_SHELL_MOD);
+            s = new SAPShell(name, type, flag, matGoo.Value, num4, value * SolviFen.SolviFen.mScaleFromCAD, val * SolviFen.SolviFen.mScaleFromCAD, color, pROP_SHELL_MOD);
           else
-            s = new SAPShell(0, name, type, flag, matname, num4, value * GGRhino.GGRhino.mScaleFromCAD, val * GGRhino.GGRhino.mScaleFromCAD, color, pROP_SHELL_MOD);
+            s = new SAPShell(0, name, type, flag, matname, num4, value * SolviFen.SolviFen.mScaleFromCAD, val * SolviFen.SolviFen.mScaleFromCAD, color, pROP_SHELL_MOD);
           GH_ShellDesign covdata = null;
           if(DA.GetData(9, ref covdata))
             s.mShellDesign = covdata.Value;
@@ -231,9 +231,9 @@ namespace ZenviNia.GH.Structure
             mod = gh_pmod.Value;
           SAPShell p;
           if (matGoo != null)
-            p = new SAPShell(name, type, mem, matGoo.Value, reinforce, value * GGRhino.GGRhino.mScaleFromCAD, phi * GGRhino.GGRhino.mScaleFromCAD, color, mod);
+            p = new SAPShell(name, type, mem, matGoo.Value, reinforce, value * SolviFen.SolviFen.mScaleFromCAD, phi * SolviFen.SolviFen.mScaleFromCAD, color, mod);
           else
-            p = new SAPShell(0, name, type, mem, materialname, reinforce, value * GGRhino.GGRhino.mScaleFromCAD, phi * GGRhino.GGRhino.mScaleFromCAD, color, mod);
+            p = new SAPShell(0, name, type, mem, materialname, reinforce, value * SolviFen.SolviFen.mScaleFromCAD, phi * SolviFen.SolviFen.mScaleFromCAD, color, mod);
           mExistData.Add(pelnoVan.allocate2dProp(p, num));
 
           GH_Struct2dProp gH_Struct2dProp = new GH_Struct2dProp(p);

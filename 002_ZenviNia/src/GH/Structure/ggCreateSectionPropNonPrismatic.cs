@@ -81,7 +81,7 @@ namespace ZenviNia.GH.Structure
             if (gAbsolute.Count < start.Count)
                 for (int i = gAbsolute.Count; i < start.Count; i++)
                     gAbsolute.Add(new GH_Boolean(true));
-            double scale = GGRhino.GGRhino.mScaleFromCAD;
+            double scale = SolviFen.SolviFen.mScaleFromCAD;
             List<double> lengths = new List<double>();
             for (int i = 0; i < gLengths.Count; i++)
             {

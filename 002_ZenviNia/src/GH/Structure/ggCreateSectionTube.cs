@@ -54,7 +54,7 @@ namespace ZenviNia.GH.Structure
             if (!DA.GetData(1, ref mat)) return;
             GH_SectModifier mod = new GH_SectModifier(new StructPropSec.Parameters());
             DA.GetData(7, ref mod);
-            double od = 0, ir=0, mitres = 0, scale = GGRhino.GGRhino.mScaleFromCAD;
+            double od = 0, ir=0, mitres = 0, scale = SolviFen.SolviFen.mScaleFromCAD;
             if (!DA.GetData(2, ref od) || !DA.GetData(4, ref ir))
                 return;
             // With no thickness input the wall thickness falls back to the full outer diameter.

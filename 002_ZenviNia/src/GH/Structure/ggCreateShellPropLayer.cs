@@ -71,7 +71,7 @@ namespace ZenviNia.GH.Structure
             return;
           }
         }
-        double scale = GGRhino.GGRhino.mScaleFromCAD;
+        double scale = SolviFen.SolviFen.mScaleFromCAD;
         e l = new e(name, thickness * scale, offset * scale, matname);
         // Each optional value is set only when read, so the layer keeps its own defaults
         // otherwise.

@@ -206,7 +206,7 @@ namespace ZenviNia.GH.Structure
 				// Elevations arrive in document units and are multiplied by this scale. Inputs 12
 				// and 13 are the only ones scaled; the other inputs are factors or periods and are
 				// passed through unchanged.
-				double wReferenceL = GGRhino.GGRhino.mScaleFromCAD;
+				double wReferenceL = SolviFen.SolviFen.mScaleFromCAD;
 				
 				double wTemp = 0;
                 // GetData writes straight into the field by ref. When an optional input is empty

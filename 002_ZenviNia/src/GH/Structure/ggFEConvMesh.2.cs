@@ -107,7 +107,7 @@ namespace ZenviNia.GH.Structure
                     // A negative tolerance factor on the grid means no factor was given, so the
                     // tolerance falls back to the active document's absolute tolerance, or to
                     // 0.0001 when no document is open.
-                    double tol = grid.mToleranceFactor * GGRhino.GGRhino.mScaleToCAD;
+                    double tol = grid.mToleranceFactor * SolviFen.SolviFen.mScaleToCAD;
                     if (grid.mToleranceFactor < 0)
                     {
                 var doc = Rhino.RhinoDoc.ActiveDoc;
@@ -228,7 +228,7 @@ namespace ZenviNia.GH.Structure
                 localAxis = INPUTlocalAxis.Value;
             // The outline is moved into model space only after it has been validated, and before
             // allocation, so the area and its nodes are built in model units.
-            pl.Transform(GGRhino.GGRhino.mXformFromCAD);
+            pl.Transform(SolviFen.SolviFen.mXformFromCAD);
             List<StructNode> nds = new List<StructNode>();
             SAPMeshOptions meshOptions = null;
             GH_SAPMeshOptions GHmeshOptions = null;
@@ -250,7 +250,7 @@ namespace ZenviNia.GH.Structure
             List<double> jointOffsets = new List<double>();
             if (DA.GetDataList(7, jointOffsets))
             {
-                double TL = GGRhino.GGRhino.mScaleFromCAD;
+                double TL = SolviFen.SolviFen.mScaleFromCAD;
                 // Called before the offset count is compared against the node list returned by
                 // allocation.
                 area.Nodes();
@@ -367,7 +367,7 @@ namespace ZenviNia.GH.Structure
             GH_Vector INPUTlocalAxis = null;//Define the variable which we will use for our local axis
             if (DA.GetData(3, ref INPUTlocalAxis))
                 localAxis = INPUTlocalAxis.Value;
-            pl.Transform(GGRhino.GGRhino.mXformFromCAD);
+            pl.Transform(SolviFen.SolviFen.mXformFromCAD);
             List<StructNode> nds = new List<StructNode>();
             SAPMeshOptions meshOptions = null;
             GH_SAPMeshOptions GHmeshOptions = null;
@@ -387,7 +387,7 @@ namespace ZenviNia.GH.Structure
             List<double> jointOffsets = new List<double>();
             if (DA.GetDataList(7, jointOffsets))
             {
-                double TL = GGRhino.GGRhino.mScaleFromCAD;
+                double TL = SolviFen.SolviFen.mScaleFromCAD;
                 area.Nodes();
                 if (jointOffsets.Count != nds.Count)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, $"Input offsets, {jointOffsets.Count}, does not match number of nodes, {nds.Count}. Mesh is rotated relative to Area");

@@ -87,7 +87,7 @@ namespace ZenviNia.GH.Structure
 
             // Tolerance is stored in model units, so a CAD length is scaled from CAD before being
             // passed.
-            StructElem.StructFiniteElemAtts atts = new StructElem.StructFiniteElemAtts(1, "", 1, System.Drawing.Color.Empty, false, 1, null, null, tol * GGRhino.GGRhino.mScaleFromCAD, 0);
+            StructElem.StructFiniteElemAtts atts = new StructElem.StructFiniteElemAtts(1, "", 1, System.Drawing.Color.Empty, false, 1, null, null, tol * SolviFen.SolviFen.mScaleFromCAD, 0);
             // Empty vector and number lists and null are passed for the unused options; startNodes
             // and m1 are filled by the call.
             List<SAPArea> areas = pelnoVan.MeshGenFE(ids, mesh, atts, out startNodes, bMeshCurves, new List<Vector3d>(), new List<double>(), null, out m1);

@@ -35,7 +35,7 @@ namespace ZenviNia.GH.Structure
             double max = 0; DA.GetData(3, ref max);
             // Max is a length drawn in CAD units, so it is scaled into analysis units. Min is an
             // object count and is passed through unscaled.
-            double scale = GGRhino.GGRhino.mScaleFromCAD;
+            double scale = SolviFen.SolviFen.mScaleFromCAD;
             DA.SetData(0, new GH_AutoMesh(new SAPFrame.AutoMesh(mpl, mll, min, max * scale)));
         }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer) { return base.Write(writer); }

@@ -58,7 +58,7 @@ namespace ZenviNia.GH.Structure
             // Scales the min and max load lengths from CAD units to model units. For example, with
             // a factor of 0.001, MinLoadLength 5000 becomes 5. Gap and Extreme Lane Strip are set
             // without this factor.
-            double dFactor = GGRhino.GGRhino.mScaleFromCAD;
+            double dFactor = SolviFen.SolviFen.mScaleFromCAD;
             bool bGap = true, bImpact = true;
             // Index 7 is the Include Impact input and index 8 is Steady State; bGap receives the
             // Include Impact value. Both inputs default to true.

@@ -43,7 +43,7 @@ namespace ZenviNia.GH.Structure
                 return;
             if (!DA.GetData(2, ref InnerRoC) || !DA.GetData(3, ref length) || !DA.GetData(4, ref OuterRoC) || !DA.GetData(5, ref thickness))
                 return;
-            double scale = GGRhino.GGRhino.mScaleFromCAD;
+            double scale = SolviFen.SolviFen.mScaleFromCAD;
             // Height, flange, lip and both radii are scaled to analysis units but thickness is
             // passed unscaled. Inner and outer radius are handed over in the opposite order to
             // their input slots.

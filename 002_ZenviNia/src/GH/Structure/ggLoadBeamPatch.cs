@@ -97,7 +97,7 @@ namespace ZenviNia.GH.Structure
 
 			// Only positive distances are multiplied by the CAD scale; load values are multiplied
 			// by the unit factor instead.
-			double factor = 1.0, scale = GGRhino.GGRhino.mScaleFromCAD;
+			double factor = 1.0, scale = SolviFen.SolviFen.mScaleFromCAD;
 			// For newtons per metre the factor stays 1.0, so the unit-factor lookup is skipped.
 			if (u != Units.ForcePerLength.NewtonPerMetre)
 				factor = Units.getForcePerLengthUnitFactor(u);

@@ -128,7 +128,7 @@ namespace ZenviNia.GH.Structure
                                     // rather than "absolute". Only positive distances are scaled
                                     // from model units, so zero and negative values reach the
                                     // helper unchanged.
-                                    List<StructLoad> loads = pelnoVan.allocateLoadBeamPoint(strList, (StructLoadCase)loadCase.Value, !absoluteDist, dir, distance > 0 ? GGRhino.GGRhino.mScaleFromCAD * distance : distance, factor * load, localAxes);
+                                    List<StructLoad> loads = pelnoVan.allocateLoadBeamPoint(strList, (StructLoadCase)loadCase.Value, !absoluteDist, dir, distance > 0 ? SolviFen.SolviFen.mScaleFromCAD * distance : distance, factor * load, localAxes);
                                     // The IDs are kept so that ClearData can remove these loads
                                     // before the next solve.
                                     mExistData.AddRange(loads.ConvertAll(x => x.ID));
@@ -140,7 +140,7 @@ namespace ZenviNia.GH.Structure
                         GH_StructBeam beam = obj as GH_StructBeam;
                         if (beam != null && beam.IsValid)
                         {
-                            sload = pelnoVan.allocateLoadBeamPoint(beam.Value, (StructLoadCase)loadCase.Value, !absoluteDist, dir, distance > 0 ? GGRhino.GGRhino.mScaleFromCAD * distance : distance, factor * load, localAxes);
+                            sload = pelnoVan.allocateLoadBeamPoint(beam.Value, (StructLoadCase)loadCase.Value, !absoluteDist, dir, distance > 0 ? SolviFen.SolviFen.mScaleFromCAD * distance : distance, factor * load, localAxes);
                             mExistData.Add(sload.ID);
                             DA.SetDataList(0, new List<GH_StructLoad>() { new GH_StructLoad(sload) });
                         }

@@ -102,7 +102,7 @@ namespace ZenviNia.GH.Structure {
             // Only the eccentricities are lengths, so only they are converted by the CAD scale.
             // For example, with a scale of 0.001 an input of 500 becomes 0.5. The factors and
             // accelerations pass through unscaled.
-            double scale = ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
+            double scale = ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
 			ZenviNia.Structure.SAP.SAPLoadPatternAutoSeismicASCE716 lp = new ZenviNia.Structure.SAP.SAPLoadPatternAutoSeismicASCE716(0, name, extraCalc, factor, pFlag, ct, period, x * scale, y * scale, r, i, sDS, sD1, sS, s1, tl, siteClass, csMax, csMin);
 			GH_LoadCase ghlp = new GH_LoadCase(lp);
 			DA.SetData(0, ghlp);

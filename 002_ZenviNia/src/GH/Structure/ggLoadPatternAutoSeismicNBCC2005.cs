@@ -105,7 +105,7 @@ namespace ZenviNia.GH.Structure {
             DA.GetData(19, ref fmyi);
             // Only the eccentricity lengths take the CAD scale. The spectral values, site data and
             // factors are passed as entered.
-            double scale = ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
+            double scale = ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
 			// This constructor takes the Ct type before the period flag, which is the reverse of
 			// the ASCE constructor's order.
 			ZenviNia.Structure.SAP.SAPLoadPatternAutoSeismicNBCC2005 lp = new ZenviNia.Structure.SAP.SAPLoadPatternAutoSeismicNBCC2005(0, name, extraCalc, factor, ct, pFlag, period, x * scale, y * scale, sa0_pga, sa02, sa05, sa10, sa20, siteClass, sitePeriod, siteVelocity, fxi, fyi, fmxi, fmyi);

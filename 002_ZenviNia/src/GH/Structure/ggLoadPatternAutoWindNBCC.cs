@@ -105,9 +105,9 @@ namespace ZenviNia.GH.Structure
             // Elevations are only set when supplied and are scaled from CAD units by
             // mScaleFromCAD; for example a top of 12 with a factor of 1000 becomes 12000.
             if (DA.GetData(9, ref Top))
-                pat.TopZ = Top * ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
+                pat.TopZ = Top * ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
             if (DA.GetData(10, ref Bottom))
-                pat.BottomZ = Bottom * ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
+                pat.BottomZ = Bottom * ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
             DA.GetData(11, ref gust);
             pat.q = gust;
             DA.GetData(12, ref g1);

@@ -275,7 +275,7 @@ namespace ZenviNia.GH.Structure
                     if (DA.GetData<Vector3d>(2, ref disp))
                     {
                         // Scaled from document units by mScaleFromCAD before allocation.
-                        disp *= ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
+                        disp *= ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
                         if (go is GH_List)
                         {
                             // The value is cast with as, so a GH_List that does not hold a

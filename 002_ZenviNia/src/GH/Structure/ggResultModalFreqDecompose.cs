@@ -59,7 +59,7 @@ namespace ZenviNia.GH.Structure
             // Shape points are multiplied by this factor so they come out in CAD units; the
             // numeric lists are passed through unscaled. For example, a factor of 1000 turns a
             // point at 0.25 into 250.
-            double s = GGRhino.GGRhino.mScaleToCAD;
+            double s = SolviFen.SolviFen.mScaleToCAD;
             DA.SetData(0, new GH_String(r.mCase));
             // Each list keeps the order of the result set, so index k in any output refers to the
             // same mode as Modes[k].

@@ -38,7 +38,7 @@ namespace ZenviNia.GH.Structure
 
             // The default force unit follows the active document's unit system.
             Units.Force fUnit = isActiveRhinoImperial() ? Units.Force.lbf : Units.Force.kN;
-            double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD;
+            double scale = ZenviNia.SolviFen.SolviFen.mScaleToCAD;
             // Default pressures are given in N per square CAD unit before the force slider is set.
             // The value is multiplied by 224.81 when the active document is imperial and divided
             // by the CAD scale squared. For example, with lbf at scale 1, 34473.79 becomes about
@@ -123,7 +123,7 @@ namespace ZenviNia.GH.Structure
                 if (fUnit != Units.Force.N)
                     dFactorToSI = Units.getForceUnitFactor(fUnit);
 
-                double scale = ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
+                double scale = ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
                 // Turns a force per CAD area in the chosen unit into the solver's per-area value.
                 // It divides by the unit factor and by the squared scale. For example, with a
                 // factor of 1000 and a scale of 1000, 5 becomes 5e-9.

@@ -55,7 +55,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddTextParameter("MaterialConcretRebar", "ConR", "OPTIONAL Concrete Reinforcing Material Name.", GH_ParamAccess.item, "");
             // The default haunch length is 0.01 in model units multiplied by the CAD scale, e.g. a
             // scale of 1000 gives 10.
-            pManager.AddNumberParameter("BeamHaunchLength", "HaunchLength", "OPTIONAL Concrete Haunch Length.", GH_ParamAccess.item, .01 * GGRhino.GGRhino.mScaleToCAD);
+            pManager.AddNumberParameter("BeamHaunchLength", "HaunchLength", "OPTIONAL Concrete Haunch Length.", GH_ParamAccess.item, .01 * SolviFen.SolviFen.mScaleToCAD);
             // Material names and haunch length have defaults, so only the first three inputs are
             // marked optional.
             pManager[0].Optional = pManager[1].Optional = pManager[2].Optional = true;
@@ -68,7 +68,7 @@ namespace ZenviNia.GH.Structure
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             // Same default as the haunch input, used if that input yields no value.
-            double length = .01 * GGRhino.GGRhino.mScaleToCAD;
+            double length = .01 * SolviFen.SolviFen.mScaleToCAD;
             GH_Colour gC = new GH_Colour();
             StructPropSec.Section_Analysis def = null;
             GH_PropSecMod section = new GH_PropSecMod();

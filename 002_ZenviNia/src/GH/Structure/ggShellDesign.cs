@@ -66,7 +66,7 @@ namespace ZenviNia.GH.Structure
                     }
                     // Areas and distances are multiplied by the model scale factor so they reach
                     // the section in analysis units.
-                    double mScale = ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
+                    double mScale = ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
                     // For example, with a factor of 0.001 a top distance of 50 becomes 0.05.
                     sd = new ShellDesign(mat.Value.Name, aTop * mScale, aBottom * mScale, dTop * mScale, dBottom * mScale);
                 }

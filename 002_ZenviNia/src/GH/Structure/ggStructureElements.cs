@@ -86,10 +86,10 @@ namespace ZenviNia.GH.Structure
                 Brep c = bge.Value.DuplicateBrep();
                 // The copy, not the input Brep, is moved into the analysis frame, so the upstream
                 // geometry is never changed.
-                c.Transform(GGRhino.GGRhino.mXformFromCAD);
+                c.Transform(SolviFen.SolviFen.mXformFromCAD);
                 // The plane gets the same CAD-to-analysis transform as the surface, so both stay
                 // in one coordinate frame.
-                plane.Transform(GGRhino.GGRhino.mXformFromCAD);
+                plane.Transform(SolviFen.SolviFen.mXformFromCAD);
                 if (c.Vertices.Count == 4)
                   poly = new Polyline(new List<Point3d>() { c.Vertices[0].Location, c.Vertices[1].Location, c.Vertices[2].Location, c.Vertices[3].Location });
               }
@@ -103,7 +103,7 @@ namespace ZenviNia.GH.Structure
             {
               plane = (goo as GH_Plane).Value;
               // A plane input alone gives no polyline, so the cut is defined only by the plane.
-              plane.Transform(GGRhino.GGRhino.mXformFromCAD);
+              plane.Transform(SolviFen.SolviFen.mXformFromCAD);
             }
             else
             {
@@ -204,8 +204,8 @@ namespace ZenviNia.GH.Structure
               if (GH_Convert.ToPlane(bge, ref plane, GH_Conversion.Both) || bge.Value.Vertices.Count != 4)
               {
                 Brep c = bge.Value.DuplicateBrep();
-                c.Transform(GGRhino.GGRhino.mXformFromCAD);
-                plane.Transform(GGRhino.GGRhino.mXformFromCAD);
+                c.Transform(SolviFen.SolviFen.mXformFromCAD);
+                plane.Transform(SolviFen.SolviFen.mXformFromCAD);
                 if (c.Vertices.Count == 4)
                   poly = new Polyline(new List<Point3d>() { c.Vertices[0].Location, c.Vertices[1].Location, c.Vertices[2].Location, c.Vertices[3].Location });
               }
@@ -218,7 +218,7 @@ namespace ZenviNia.GH.Structure
             else if (goo is GH_Plane)
             {
               plane = (goo as GH_Plane).Value;
-              plane.Transform(GGRhino.GGRhino.mXformFromCAD);
+              plane.Transform(SolviFen.SolviFen.mXformFromCAD);
             }
             else
             {
@@ -416,7 +416,7 @@ namespace ZenviNia.GH.Structure
         // 4 to tw, and the constructor receives them in the order rw, rm.
         if (DA.GetData(2, ref rw) && DA.GetData(3, ref rm) && DA.GetData(4, ref tw))
         {
-          double SCALE = GGRhino.GGRhino.mScaleFromCAD;
+          double SCALE = SolviFen.SolviFen.mScaleFromCAD;
           // Every dimension is multiplied by the same factor. With a factor of 0.001, h = 200
           // becomes 0.2.
           StructCProperties sp = new StructCProperties("", h * SCALE, w  * SCALE, rw * SCALE, rm * SCALE, tw * SCALE);

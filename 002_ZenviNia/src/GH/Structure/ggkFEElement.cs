@@ -192,7 +192,7 @@ namespace ZenviNia.GH.Structure
             int i = 1, j = 1;
             // The size is converted from CAD units; the default -1 stays negative after scaling,
             // e.g. -1 times a factor of 1000 gives -1000. The last two arguments are fixed at 1.
-            global::ZenviNia.Structure.Options2D opt = new Options2D(b, d * GGRhino.GGRhino.mScaleFromCAD,i,j);
+            global::ZenviNia.Structure.Options2D opt = new Options2D(b, d * SolviFen.SolviFen.mScaleFromCAD,i,j);
             DA.SetData(0, new GH_Options2D(opt));
         }
         public override Guid ComponentGuid => new Guid("f162960f-5e7c-46c9-9563-656ded8c7234");
@@ -249,7 +249,7 @@ namespace ZenviNia.GH.Structure
                 List<StructNode> mNodes = new List<StructNode>();
                 // A negative tolerance means use the active document's absolute tolerance, or
                 // 0.0001 when no document is open.
-                double brepPlanarTol = opt.mBrepTol * GGRhino.GGRhino.mScaleToCAD;
+                double brepPlanarTol = opt.mBrepTol * SolviFen.SolviFen.mScaleToCAD;
                 if (opt.mBrepTol < 0) //retrieve from document
                 {
                     RhinoDoc doc = RhinoDoc.ActiveDoc;

@@ -81,7 +81,7 @@ namespace ZenviNia.Structure.Elements
 					m.Faces.AddFace(0, 1, 2, 3);
 				// Node coordinates are model units; the mesh is converted to CAD units before it
 				// is returned.
-				m.Transform(GGRhino.GGRhino.mXformToCAD);
+				m.Transform(SolviFen.SolviFen.mXformToCAD);
 				return m;
 			}
 		}
@@ -94,7 +94,7 @@ namespace ZenviNia.Structure.Elements
 					return null;
 				// curveLoc already returns a copy, so transforming it here leaves mAxisCurve
 				// unchanged.
-				c.Transform(GGRhino.GGRhino.mXformToCAD);
+				c.Transform(SolviFen.SolviFen.mXformToCAD);
 				return c;
 			}
 			set
@@ -106,7 +106,7 @@ namespace ZenviNia.Structure.Elements
 					mAxisCurve = value.DuplicateCurve();
 					// The stored axis is transformed to CAD here, while the getter transforms a
 					// copy of curveLoc.
-					mAxisCurve.Transform(GGRhino.GGRhino.mXformToCAD);
+					mAxisCurve.Transform(SolviFen.SolviFen.mXformToCAD);
 				}
 			}
 		}
@@ -116,7 +116,7 @@ namespace ZenviNia.Structure.Elements
 			{
 				Mesh m = meshRep();
 				if (m != null)
-					m.Scale(GGRhino.GGRhino.mScaleToCAD);
+					m.Scale(SolviFen.SolviFen.mScaleToCAD);
 				return m;
 			}
 		}
@@ -453,7 +453,7 @@ namespace ZenviNia.Structure.Elements
 				Curve c = curveLoc;
 				if (c == null)
 					return default(Point3d);
-				c.Transform(GGRhino.GGRhino.mXformToCAD);
+				c.Transform(SolviFen.SolviFen.mXformToCAD);
 				Vector3d v = c.PointAtEnd - c.PointAtStart;
 				v.Unitize();
 				double length = c.GetLength();
@@ -474,7 +474,7 @@ namespace ZenviNia.Structure.Elements
 			}
 			// Area midpoint is the average of the corner positions, scaled to CAD units. A missing
 			// node counts as the origin but still counts in the divisor.
-			double factor = GGRhino.GGRhino.mScaleToCAD / count;
+			double factor = SolviFen.SolviFen.mScaleToCAD / count;
 			return new Point3d(factor * sum.X, factor * sum.Y, factor * sum.Z);
 		}
 		internal bool setOrientation(Vector3d orientation, double rotation)
@@ -904,7 +904,7 @@ namespace ZenviNia.Structure.Elements
 				return null;
 			Curve c = ss.getSection(cl, p.Origin + p.ZAxis, mRotationAngle);
 			if (c != null)
-				c.Transform(GGRhino.GGRhino.mXformToCAD);
+				c.Transform(SolviFen.SolviFen.mXformToCAD);
 			return c;
 		}
 		public Brep GetBrep(bool accurate)
@@ -913,7 +913,7 @@ namespace ZenviNia.Structure.Elements
 			if (b == null)
 				return null;
 			b = b.DuplicateBrep();
-			b.Transform(GGRhino.GGRhino.mXformToCAD);
+			b.Transform(SolviFen.SolviFen.mXformToCAD);
 			return b;
 		}
 		protected virtual Brep getBrepWorker(bool accurate)
@@ -935,7 +935,7 @@ namespace ZenviNia.Structure.Elements
 			double tol = 0.00001;
 			RhinoDoc doc = RhinoDoc.ActiveDoc;
 			if (doc != null)
-				tol = doc.ModelAbsoluteTolerance * GGRhino.GGRhino.mScaleFromCAD;
+				tol = doc.ModelAbsoluteTolerance * SolviFen.SolviFen.mScaleFromCAD;
 			GeometryBase g = ss.getSolid(c, p.Origin + p.ZAxis, 0, tol, accurate, cardinalPoint);
 			ss.Cap = cap;
 			ss.Fillets = fillets;
@@ -969,7 +969,7 @@ namespace ZenviNia.Structure.Elements
 				double tol = 0.0001;
 				RhinoDoc doc = RhinoDoc.ActiveDoc;
 				if (doc != null)
-					tol = doc.ModelAbsoluteTolerance * GGRhino.GGRhino.mScaleFromCAD;
+					tol = doc.ModelAbsoluteTolerance * SolviFen.SolviFen.mScaleFromCAD;
 
 				// Curved members are swept. Straight ones use a unit-length section mesh stretched
 				// along X and placed by mat4x4.
@@ -1413,7 +1413,7 @@ namespace ZenviNia.Structure.Elements
 				return mID;
 			if (IsSingular())
 				return mID;
-			double tol = doc.ModelAbsoluteTolerance * GGRhino.GGRhino.mScaleFromCAD;
+			double tol = doc.ModelAbsoluteTolerance * SolviFen.SolviFen.mScaleFromCAD;
 			Curve c;
 			StructElem next;
 
@@ -1449,7 +1449,7 @@ namespace ZenviNia.Structure.Elements
 					if (dThickTemp > 0)
 						face = SolidTools.thicken(face, dThickTemp, tol);
 
-					face.Transform(GGRhino.GGRhino.mXformToCAD);
+					face.Transform(SolviFen.SolviFen.mXformToCAD);
 					mGuid = doc.Objects.AddBrep(face, attr2);
 					RhinoObject rhObj = doc.Objects.Find(Guid);
 					ObjectAttributes attr3 = rhObj.Attributes;
@@ -1560,7 +1560,7 @@ namespace ZenviNia.Structure.Elements
 		}
 		private bool drawElement(RhinoDoc doc, Curve curve, double tol)
 		{
-			double scale = GGRhino.GGRhino.mScaleToCAD;
+			double scale = SolviFen.SolviFen.mScaleToCAD;
 			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
 			if (prop == null)
 				return false;
@@ -1576,7 +1576,7 @@ namespace ZenviNia.Structure.Elements
 				GeometryBase g = prop.getSolid(curve, pt, mRotationAngle, tol, StructureModel.DrawSettings.optSimpleProfiles, cardinalPoint);
 				if (g == null)
 					return false;
-				g.Transform(GGRhino.GGRhino.mXformToCAD);
+				g.Transform(SolviFen.SolviFen.mXformToCAD);
 				if (g is Mesh)
 					mGuid = doc.Objects.AddMesh((Mesh)g, attr);
 				else if (g is Brep)
@@ -1603,7 +1603,7 @@ namespace ZenviNia.Structure.Elements
 			if (StructureModel.DrawSettings.optDrawMeshElements)
 			{
 				Mesh m = meshRep();
-				m.Transform(GGRhino.GGRhino.mXformToCAD);
+				m.Transform(SolviFen.SolviFen.mXformToCAD);
 				mGuid = doc.Objects.AddMesh(m, attr);
 				if (doc.Objects.Find(mGuid) == null)
 					return false;
@@ -1636,7 +1636,7 @@ namespace ZenviNia.Structure.Elements
 		internal bool drawMergedCurved(RhinoDoc doc, int endID, MiterPlane startMiter, MiterPlane endMiter)
 		{
 			int id;
-			double tol = doc.ModelAbsoluteTolerance * GGRhino.GGRhino.mScaleFromCAD;
+			double tol = doc.ModelAbsoluteTolerance * SolviFen.SolviFen.mScaleFromCAD;
 			List<Point3d> pts = new List<Point3d>();
 			int nodeID = mNodeIDs[0];
 			StructNode node = master.dRhinoStructModel.mDicNodes[nodeID];
@@ -1781,7 +1781,7 @@ namespace ZenviNia.Structure.Elements
 				profile.Transform(last.mSectTransform);
 			profile.Transform(tr);
 			profiles.Add(profile);
-			Brep brep = GGRhino.GGRhino.loftSections(profiles, tol);
+			Brep brep = SolviFen.SolviFen.loftCurves(profiles, tol);
 			if (brep != null)
 			{
 				if (startMiter != null || endMiter != null)
@@ -1802,7 +1802,7 @@ namespace ZenviNia.Structure.Elements
 						brep = brep.Split(cutter.ToBrep(), tol)[1];
 					}
 				}
-				brep.Transform(GGRhino.GGRhino.mXformToCAD);
+				brep.Transform(SolviFen.SolviFen.mXformToCAD);
 				ObjectAttributes attr = setAttributes(doc, endID);
 				mGuid = doc.Objects.AddBrep(brep, attr);
 				return true;
@@ -1825,7 +1825,7 @@ namespace ZenviNia.Structure.Elements
 				if (mSectTransform.IsValid)
 					m.Transform(mSectTransform);
 				m.Transform(tr);
-				m.Transform(GGRhino.GGRhino.mXformToCAD);
+				m.Transform(SolviFen.SolviFen.mXformToCAD);
 				mGuid = doc.Objects.AddMesh(m, attr);
 				return true;
 			}
@@ -1834,7 +1834,7 @@ namespace ZenviNia.Structure.Elements
 		}
 		internal Brep taperedBrep(RhinoDoc doc)
 		{
-			double tol = doc.ModelAbsoluteTolerance * GGRhino.GGRhino.mScaleFromCAD;
+			double tol = doc.ModelAbsoluteTolerance * SolviFen.SolviFen.mScaleFromCAD;
 			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
 			List<Curve> profiles = new List<Curve>(2);
 			Transform tr = mat4x4(1);
@@ -1845,16 +1845,16 @@ namespace ZenviNia.Structure.Elements
 			profiles[0].Transform(tr);
 			Transform shift = Transform.Translation(new Vector3d(curveLoc.GetLength(), 0, 0));
 			profiles[1].Transform(tr * shift);
-			Brep brep = GGRhino.GGRhino.loftSections(profiles, tol);
+			Brep brep = SolviFen.SolviFen.loftCurves(profiles, tol);
 			if (brep != null)
-				brep.Transform(GGRhino.GGRhino.mXformToCAD);
+				brep.Transform(SolviFen.SolviFen.mXformToCAD);
 			return brep;
 		}
 		internal System.Guid addExtrusion(RhinoDoc doc, double length, MiterPlane startMiter, MiterPlane endMiter, ObjectAttributes attr, IfcCardinalPointReference cardinal)
 		{
 			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
-			double extendStart = prop.mDrawOptions.mExtendStart * GGRhino.GGRhino.mScaleToCAD;
-			double extendEnd = prop.mDrawOptions.mExtendEnd * GGRhino.GGRhino.mScaleToCAD;
+			double extendStart = prop.mDrawOptions.mExtendStart * SolviFen.SolviFen.mScaleToCAD;
+			double extendEnd = prop.mDrawOptions.mExtendEnd * SolviFen.SolviFen.mScaleToCAD;
 			List<Curve> profiles = prop.profileCurves(cardinal);
 			if (profiles == null)
 				return System.Guid.Empty;
@@ -1863,14 +1863,14 @@ namespace ZenviNia.Structure.Elements
 			// converted to CAD units.
 			Point3d start = plane.Origin - plane.XAxis * extendStart;
 			Point3d end = plane.Origin + plane.XAxis * (length + extendEnd);
-			start.Transform(GGRhino.GGRhino.mXformToCAD);
-			end.Transform(GGRhino.GGRhino.mXformToCAD);
+			start.Transform(SolviFen.SolviFen.mXformToCAD);
+			end.Transform(SolviFen.SolviFen.mXformToCAD);
 			Extrusion extrusion = new Extrusion();
 			extrusion.SetPathAndUp(start, end, plane.YAxis);
 			Curve profile = profiles[0];
 			// Profiles are defined in world XY. The basis change maps them into YZ so they lie
 			// across the X-direction path.
-			Transform tr = GGRhino.GGRhino.mXformToCAD * Transform.ChangeBasis(Plane.WorldXY, Plane.WorldYZ);
+			Transform tr = SolviFen.SolviFen.mXformToCAD * Transform.ChangeBasis(Plane.WorldXY, Plane.WorldYZ);
 			if (mSectTransform.IsValid)
 				profile.Transform(mSectTransform);
 			profile.Transform(tr);
@@ -1894,18 +1894,18 @@ namespace ZenviNia.Structure.Elements
 		internal Brep extrusionBrep(double length, MiterPlane startMiter, MiterPlane endMiter, bool accurate, double tol)
 		{
 			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
-			double extendStart = prop.mDrawOptions.mExtendStart * GGRhino.GGRhino.mScaleToCAD;
-			double extendEnd = prop.mDrawOptions.mExtendEnd * GGRhino.GGRhino.mScaleToCAD;
+			double extendStart = prop.mDrawOptions.mExtendStart * SolviFen.SolviFen.mScaleToCAD;
+			double extendEnd = prop.mDrawOptions.mExtendEnd * SolviFen.SolviFen.mScaleToCAD;
 			if (startMiter != null)
-				extendStart += prop.mBaseSection.getWidth() / Math.Atan(startMiter.mAngle) * GGRhino.GGRhino.mScaleToCAD;
+				extendStart += prop.mBaseSection.getWidth() / Math.Atan(startMiter.mAngle) * SolviFen.SolviFen.mScaleToCAD;
 			if (endMiter != null)
-				extendEnd += prop.mBaseSection.getWidth() / Math.Atan(endMiter.mAngle) * GGRhino.GGRhino.mScaleToCAD;
+				extendEnd += prop.mBaseSection.getWidth() / Math.Atan(endMiter.mAngle) * SolviFen.SolviFen.mScaleToCAD;
 			// Unit-length brep stretched along X to the full CAD length plus both extensions, then
 			// shifted back by the start extension. With length 2 m at scale 1000 and extensions of
 			// 50 and 30, X spans -50 to 2030.
-			Transform stretch = Transform.Scale(Plane.WorldXY, length * GGRhino.GGRhino.mScaleToCAD + extendStart + extendEnd, 1, 1);
+			Transform stretch = Transform.Scale(Plane.WorldXY, length * SolviFen.SolviFen.mScaleToCAD + extendStart + extendEnd, 1, 1);
 			Transform shift = Transform.Translation(-extendStart, 0, 0);
-			Transform tr = mat4x4(GGRhino.GGRhino.mScaleToCAD);
+			Transform tr = mat4x4(SolviFen.SolviFen.mScaleToCAD);
 			if (!tr.IsValid)
 				return null;
 			Brep brep = prop.unitBrep(mJustification);
@@ -2088,7 +2088,7 @@ namespace ZenviNia.Structure.Elements
 				Brep b = volumeBrep();
 				if (b != null)
 				{
-					b.Transform(GGRhino.GGRhino.mXformToCAD);
+					b.Transform(SolviFen.SolviFen.mXformToCAD);
 					Guid = doc.Objects.AddBrep(b, attr);
 				}
 				return true;
@@ -2113,7 +2113,7 @@ namespace ZenviNia.Structure.Elements
 				valleBex.printMessage("" + mID.ToString() + "" + mNodeIDs[0].ToString() + "" + mNodeIDs[1].ToString() + "");
 				return false;
 			}
-			c.Transform(GGRhino.GGRhino.mXformToCAD);
+			c.Transform(SolviFen.SolviFen.mXformToCAD);
 			// Curves shorter than the document tolerance after unit conversion are reported and
 			// not added.
 			if (c.PointAtStart.DistanceTo(c.PointAtEnd) < doc.ModelAbsoluteTolerance)
@@ -2138,7 +2138,7 @@ namespace ZenviNia.Structure.Elements
 					if (b == null)
 						return false;
 					b.Transform(tr);
-					b.Transform(GGRhino.GGRhino.mXformToCAD);
+					b.Transform(SolviFen.SolviFen.mXformToCAD);
 					ObjectAttributes attr = doc.CreateDefaultAttributes();
 					attr.Name = StructureAnalysisModel.mNamePrefix + "" + subTypeString() + "" + mID.ToString();
 					mGuid = doc.Objects.AddBrep(b, attr);

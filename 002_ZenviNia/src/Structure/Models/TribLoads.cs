@@ -75,7 +75,7 @@ namespace ZenviNia.Structure.Models
             // The ray is one unit long along the layout normal. If the brep lies beyond that span,
             // the direct intersection misses and the extension steps below handle it.
             Curve c = new LineCurve(intPt, intPt + mLayoutPlane.ZAxis);
-            c.Transform(ZenviNia.SolviFen.GGRhino.mXformToCAD);
+            c.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD);
             Curve[] olc = new Curve[0]; Point3d[] olp = new Point3d[0];
             // When several hits exist, only the first returned point is used.
             if (Rhino.Geometry.Intersect.Intersection.CurveBrep(c, mBrep, tolerance, out olc, out olp) && olp.Length >= 1)

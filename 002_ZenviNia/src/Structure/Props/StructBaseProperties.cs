@@ -69,7 +69,7 @@ namespace ZenviNia.Structure.Props
         return null;
       Brep ans = mGeom.GetBrepSect(IP, fillets);
       if (ans != null)
-        ans.Scale(GGRhino.GGRhino.mScaleToCAD);
+        ans.Scale(SolviFen.SolviFen.mScaleToCAD);
       return ans;
     }
     public Curve Profile(double tol, IfcCardinalPointReference IP, bool fillets)
@@ -80,7 +80,7 @@ namespace ZenviNia.Structure.Props
         return null;
       // Unlike Face, the curve is scaled without a null check.
       Curve ans = mGeom.GetOuterProfileCurve(IP, fillets);
-      ans.Scale(GGRhino.GGRhino.mScaleToCAD);
+      ans.Scale(SolviFen.SolviFen.mScaleToCAD);
       return ans;
     }
 
@@ -149,7 +149,7 @@ namespace ZenviNia.Structure.Props
         {
           StructBaseProperties ans = GetBaseProperties(pd);
           if (ans != null)
-            ans = ans.scale(GGRhino.GGRhino.mScaleFromCAD);
+            ans = ans.scale(SolviFen.SolviFen.mScaleFromCAD);
           // If the profile type gives no properties, the catalogue entry named by the profile is
           // used instead. It is scaled in the same way.
           if (ans == null)
@@ -157,7 +157,7 @@ namespace ZenviNia.Structure.Props
             ans = StructureModel.mCatalogue.FindByName(pd.Name);
             if (ans == null)
               return null;
-            ans = ans.scale(GGRhino.GGRhino.mScaleFromCAD);
+            ans = ans.scale(SolviFen.SolviFen.mScaleFromCAD);
           }
           else if (StructureModel.mCatalogue.FindByName(pd.Name) != null)
             ans.mIsCatalogue = true;
@@ -177,7 +177,7 @@ namespace ZenviNia.Structure.Props
           {
             StructBaseProperties ans = GetBaseProperties(pd);
             if (ans != null)
-              ans = ans.scale(GGRhino.GGRhino.mScaleFromCAD);
+              ans = ans.scale(SolviFen.SolviFen.mScaleFromCAD);
             // In the JSON path a catalogue entry with the same name replaces the parsed
             // properties, and the entry is returned without the CAD scaling.
             if (ans == null)
@@ -227,7 +227,7 @@ namespace ZenviNia.Structure.Props
           double multiplier2 = 0.001;
           Rhino.RhinoDoc doc = Rhino.RhinoDoc.ActiveDoc;
           if (doc != null && doc.ModelUnitSystem == UnitSystem.Inches)
-            multiplier2 = GGRhino.GGRhino.mScaleFromCAD;
+            multiplier2 = SolviFen.SolviFen.mScaleFromCAD;
           return new StructRectProperties("", width * multiplier2, height * multiplier2);
         }
         // Drops the last five characters, which covers the suffix plus one separator. Only the

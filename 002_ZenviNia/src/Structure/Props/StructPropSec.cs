@@ -90,7 +90,7 @@ namespace ZenviNia.Structure.Props {
         public Brep Face {
             get {
                 Brep b = getFaceBrep();
-                if (b != null) { b.Transform(ZenviNia.SolviFen.GGRhino.mXformToCAD); }
+                if (b != null) { b.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD); }
                 return b;
             }
         }
@@ -658,7 +658,7 @@ namespace ZenviNia.Structure.Props {
             if (ro == null) return null;
             // The temporary object becomes a block definition on the section's 3D layer; the
             // definition is then looked up again by name and cached.
-            ZenviNia.SolviFen.GGRhino.bop(doc, ro, name, li);
+            ZenviNia.SolviFen.SolviFen.createBlockDefinition(doc, ro, name, li);
             mInstanceDefinition = doc.InstanceDefinitions.Find(name);
             return mInstanceDefinition;
         }
@@ -847,7 +847,7 @@ namespace ZenviNia.Structure.Props {
                 initSection(true);
             if (mStructProperty == null) return Guid.Empty;
             LineCurve lc = new LineCurve(line);
-            double HCTS = ZenviNia.SolviFen.GGRhino.mScaleToCAD;
+            double HCTS = ZenviNia.SolviFen.SolviFen.mScaleToCAD;
             Plane plane = ez.bvv(lc.Domain.Min, origin, beta, lc);
             List<Curve> curves = getProfileCurves(ipr);
             if (curves == null) return Guid.Empty;
@@ -895,21 +895,21 @@ namespace ZenviNia.Structure.Props {
             Point3d basePoint = plane.Origin;
             // The base point is moved into the section's units before placing, and mXformToCAD is
             // applied first so the profile reaches document units before the placement transform.
-            basePoint.Transform(ZenviNia.SolviFen.GGRhino.mXformFromCAD);
+            basePoint.Transform(ZenviNia.SolviFen.SolviFen.mXformFromCAD);
             plane = new Plane(basePoint, plane.XAxis, plane.YAxis);
             Transform xform = Transform.ChangeBasis(plane, Plane.WorldXY);
             if (returnCurveOnly) {
                 Curve profile = a.getOuterProfileCurveSI(ipr, fillets);
                 if (profile == null)
                     return null;
-                profile.Transform(ZenviNia.SolviFen.GGRhino.mXformToCAD * xform);
+                profile.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD * xform);
                 return profile;
             }
             else {
                 Brep brep = a.GetBrepSect(ipr, fillets);
                 if (brep == null)
                     return null;
-                brep.Transform(ZenviNia.SolviFen.GGRhino.mXformToCAD * xform);
+                brep.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD * xform);
                 return brep;
             }
 
@@ -979,7 +979,7 @@ namespace ZenviNia.Structure.Props {
             for (int i = 0; i < sectCurves.Count; i++) {
                 Curve crv = sectCurves[i];
                 crv.Transform(scale);
-                brep = ZenviNia.SolviFen.GGRhino.boq(curve, crv, false, Vector3d.Unset, angTol, RhinoDoc.ActiveDoc.ModelAngleToleranceRadians);
+                brep = ZenviNia.SolviFen.SolviFen.sweepProfile(curve, crv, false, Vector3d.Unset, angTol, RhinoDoc.ActiveDoc.ModelAngleToleranceRadians);
                 if (brep == null)
                     return null;
                 lb.Add(brep);
@@ -1031,7 +1031,7 @@ namespace ZenviNia.Structure.Props {
                 // The layer name is padded to the digit count of the largest ID, e.g. 1234 gives
                 // 3, so names sort in order.
                 int numTabs = (int)Math.Floor(Math.Log10(Math.Max(tiu.dpr.dra.Last, 1)));
-                mInd3DLayer = ZenviNia.SolviFen.GGRhino.findLayer(doc, genName(numTabs).Replace(StringResources.Get(186301), "").Replace(StringResources.Get(186288), ""), StructureModel.dpq.dum, true, dwn).LayerIndex;
+                mInd3DLayer = ZenviNia.SolviFen.SolviFen.findLayer(doc, genName(numTabs).Replace(StringResources.Get(186301), "").Replace(StringResources.Get(186288), ""), StructureModel.dpq.dum, true, dwn).LayerIndex;
             }
             return mInd3DLayer;
         }

@@ -110,7 +110,7 @@ namespace ZenviNia.Structure.Props
             string[] geoms = this.mName.Split('L');
             // Every parsed length is multiplied by the section factor and mScaleToCAD. Example:
             // with 2 and 1000, a value of 0.01 becomes 20.
-            double subScale = mScaleFactor * GGRhino.GGRhino.mScaleToCAD;
+            double subScale = mScaleFactor * SolviFen.SolviFen.mScaleToCAD;
             string[] vars = geoms[2].Split(',');
             double width = double.Parse(vars[1], valleBex.niDOT) * subScale;
             vars = geoms[3].Split(',');

@@ -39,7 +39,7 @@ namespace ZenviNia.Structure.Props
         /// </summary>
         internal override bool genMeshes(double tol, ref Mesh mesh, ref Mesh mesht, ref Mesh meshb, ref Mesh meshc)
         {
-            Polyline pl = ZenviNia.SolviFen.GGRhino.joinCurvesQuadSharpCorners(ena[0], 0.001, 0.001, 0.08726646259971647) ;
+            Polyline pl = ZenviNia.SolviFen.SolviFen.joinCurvesQuadSharpCorners(ena[0], 0.001, 0.001, 0.08726646259971647) ;
             List<int> faceList = new List<int>() ;
             List<int> li = new List<int>() ;
             List<Point3d> verts = new List<Point3d>() ;

@@ -174,7 +174,7 @@ namespace ZenviNia.Structure.SAP
                 // The frame is built in model space and converted to CAD space only at the end.
                 // The rotation angle and the tolerance tests above therefore work on unconverted
                 // vectors.
-                result.Transform(GGRhino.GGRhino.mXformToCAD);
+                result.Transform(SolviFen.SolviFen.mXformToCAD);
                 return result;
             }
         }
@@ -191,7 +191,7 @@ namespace ZenviNia.Structure.SAP
                     centre += pt;
                 // Summing the vertices and multiplying by scale/4 averages and scales in one step.
                 // Vertices summing to (4, 8, 0) with scale 1 give a centre of (1, 2, 0).
-                double factor = GGRhino.GGRhino.mScaleFromCAD / 4;
+                double factor = SolviFen.SolviFen.mScaleFromCAD / 4;
                 centre = new Point3d(factor * centre.X, factor * centre.Y, factor * centre.Z);
                 return centre;
             }
