@@ -23,10 +23,10 @@ namespace Rhino.DocObjects.Tables
             return obj.Id;
         }
 
-        /// <summary>An object holding its own copy of the geometry and attributes, not yet in the table.</summary>
+        /// <summary>An object holding its own copy of the geometry and attributes (the caller may go on changing theirs), not yet in the table.</summary>
         internal RhinoObject Create(GeometryBase geometry, ObjectAttributes attributes)
         {
-            geometry = OwnCopy(geometry);
+            geometry = geometry.Duplicate();
             attributes = AttributesFor(attributes);
             if (geometry is Rhino.Geometry.Point)
                 return new PointObject(document, (Rhino.Geometry.Point)geometry, attributes);
@@ -154,18 +154,6 @@ namespace Rhino.DocObjects.Tables
             if (document.Layers[result.LayerIndex] == null)
                 result.LayerIndex = document.Layers.CurrentLayerIndex;
             return result;
-        }
-
-        /// <summary>The document keeps its own copy of curves, Breps and meshes, so the caller may go on changing theirs.</summary>
-        static GeometryBase OwnCopy(GeometryBase geometry)
-        {
-            if (geometry is Curve)
-                return ((Curve)geometry).DuplicateCurve();
-            if (geometry is Brep)
-                return ((Brep)geometry).DuplicateBrep();
-            if (geometry is Mesh)
-                return ((Mesh)geometry).DuplicateMesh();
-            return geometry;
         }
 
         static ObjectType TypeOf(GeometryBase geometry)
