@@ -289,6 +289,7 @@ namespace ZenviNia.Geometry
 	public class NodeOctree : OcTree<int, PointLocation>
 	{
 		internal int mMaxIndex = 0;
+		internal double minNodeSize = 0;
 		public NodeOctree(double tol) : base(tol)
 		{		}
 		public NodeOctree(double tol, BoundingBox bb) : base(tol, bb)

@@ -631,7 +631,7 @@ namespace ZenviNia.Ifc
                if (!plane0.IsValid || !plane1.IsValid)
                   return null;
                Point3d pt = Point3d.Unset;
-               foreach (Point3d p in ot.getPoints())
+               foreach (Point3d p in ot.getLocations())
                {
                   plane0.RemapToPlaneSpace(p, out pt);
                   if (Math.Abs(pt.Z) > options.Tolerance)

@@ -265,7 +265,7 @@ namespace ZenviNia.Ifc
             List<IfcVertexPoint> vertexPoints = new List<IfcVertexPoint>() ;
             foreach(Point3d point in verts)
             {
-                if(ocTree.getItemAtLocation(point) == null)
+                if(ocTree.findPoint(point) == null)
                 {
                     IfcVertexPoint vp = new IfcVertexPoint(model, point) ;
                     vertexPoints.Add(vp) ;
@@ -286,25 +286,25 @@ namespace ZenviNia.Ifc
                 PolyCurve pc = c as PolyCurve ;
                 if (pc != null)
                 {
-                    TreeNode<int, PointLocation> node = ocTree.getItemAtLocation(pc.PointAtStart);
+                    TreeNode<int, PointLocation> node = ocTree.findPoint(pc.PointAtStart);
                     if (node == null)
                     {
                         IfcVertexPoint vp = new IfcVertexPoint(model, pc.PointAtStart);
                         vertexPoints.Add(vp);
                         node = ocTree.insert(vp.StepId, pc.PointAtStart);
                     }
-                    IfcVertexPoint vp1 = model[node.Tag] as IfcVertexPoint;
+                    IfcVertexPoint vp1 = model[node.Item] as IfcVertexPoint;
                     for (int i = 0; i < pc.SegmentCount; i++)
                     {
                         Curve sc = pc.SegmentCurve(i);
-                        node = ocTree.getItemAtLocation(sc.PointAtEnd);
+                        node = ocTree.findPoint(sc.PointAtEnd);
                         if (node == null)
                         {
                             IfcVertexPoint vp = new IfcVertexPoint(model, sc.PointAtEnd);
                             vertexPoints.Add(vp);
                             node = ocTree.insert(vp.StepId, sc.PointAtEnd);
                         }
-                        IfcVertexPoint vp2 = model[node.Tag] as IfcVertexPoint;
+                        IfcVertexPoint vp2 = model[node.Item] as IfcVertexPoint;
                         // Every segment edge is given the whole curve c, not the segment sc,
                         // together with that segment's own start and end vertices.
                         edgesDict[vp2.StepId] =  new IfcEdgeCurve(vp1, vp2, c, cco);
@@ -316,7 +316,7 @@ namespace ZenviNia.Ifc
                 else
                 {
                     IfcVertexPoint vp1 = null, vp2 = null;
-                    TreeNode<int, PointLocation> node = ocTree.getItemAtLocation(c.PointAtStart);
+                    TreeNode<int, PointLocation> node = ocTree.findPoint(c.PointAtStart);
                     if (node == null)
                     {
                         vp1 = new IfcVertexPoint(model, c.PointAtStart);
@@ -324,8 +324,8 @@ namespace ZenviNia.Ifc
                         node = ocTree.insert(vp1.StepId, c.PointAtStart);
                     }
                     else
-                        vp1 = model[node.Tag] as IfcVertexPoint;
-                    node = ocTree.getItemAtLocation(c.PointAtEnd);
+                        vp1 = model[node.Item] as IfcVertexPoint;
+                    node = ocTree.findPoint(c.PointAtEnd);
                     if (node == null)
                     {
                         vp2 = new IfcVertexPoint(model, c.PointAtEnd);
@@ -333,7 +333,7 @@ namespace ZenviNia.Ifc
                         node = ocTree.insert(vp2.StepId, c.PointAtEnd);
                     }
                     else
-                        vp2 = model[node.Tag] as IfcVertexPoint;
+                        vp2 = model[node.Item] as IfcVertexPoint;
                     edgesDict[0] = new IfcEdgeCurve(vp1, vp2, c, cco);
                 }
             }
@@ -346,7 +346,7 @@ namespace ZenviNia.Ifc
                     // trims that refer to them are dropped from the face loops below.
                     if (c == null || c.GetLength() < gto.Tolerance)
                         continue;
-                    TreeNode<int, PointLocation> ptStart = ocTree.getItemAtLocation(c.PointAtStart), ptEnd = ocTree.getItemAtLocation(c.PointAtEnd);
+                    TreeNode<int, PointLocation> ptStart = ocTree.findPoint(c.PointAtStart), ptEnd = ocTree.findPoint(c.PointAtEnd);
                     if (ptStart == null)
                     {
                         IfcVertexPoint vp = new IfcVertexPoint(model, c.PointAtStart);
@@ -358,8 +358,8 @@ namespace ZenviNia.Ifc
                         ptEnd = ocTree.insert(vp.StepId, c.PointAtEnd);
                     }
 
-                    IfcVertexPoint vp1 = model[ptStart.Tag] as IfcVertexPoint;
-                    IfcVertexPoint vp2 = model[ptEnd.Tag] as IfcVertexPoint;
+                    IfcVertexPoint vp1 = model[ptStart.Item] as IfcVertexPoint;
+                    IfcVertexPoint vp2 = model[ptEnd.Item] as IfcVertexPoint;
                     // A positive edge tolerance smaller than the model tolerance tightens
                     // conversion of this edge only; the lower bound keeps a zero or near-zero
                     // tolerance from being used. The tolerance is restored to the model tolerance
@@ -484,9 +484,9 @@ namespace ZenviNia.Ifc
                     // nextIndex stays above every brep vertex index, so vertices added later for
                     // polyline points never reuse a brep vertex's index.
                     nextIndex = Math.Max(nextIndex, brepVertex.VertexIndex + 1);
-                    TreeNode<int, PointLocation> node = ocTree.getItemAtLocation(brepVertex.Location);
+                    TreeNode<int, PointLocation> node = ocTree.findPoint(brepVertex.Location);
                     if (node != null)
-                        vertices[brepVertex.VertexIndex] = vertices[node.Tag];
+                        vertices[brepVertex.VertexIndex] = vertices[node.Item];
                     else
                     {
                         TopologyVertex vertex = new TopologyVertex(brepVertex.VertexIndex, brepVertex.Location);
@@ -674,8 +674,8 @@ namespace ZenviNia.Ifc
                     // Each loop point is inserted into the octree as a fresh node, even if that
                     // location is already there, and is tagged with the vertex index.
                     TreeNode<int, PointLocation> node = new TreeNode<int, PointLocation>(-1, new PointLocation(vertex.Point));
-                    ocTree.insertNode(node);
-                    node.Tag = vertex.Index;
+                    ocTree.insert(node);
+                    node.Item = vertex.Index;
                 }
                 orientedEdges.Add(oriented);
             }
@@ -879,11 +879,11 @@ namespace ZenviNia.Ifc
             vertices[nextIndex] = vertex;
             nextIndex++;
             TreeNode<int, PointLocation> node = new TreeNode<int, PointLocation>(-1, new PointLocation(pt));
-            ocTree.insertNode(node);
+            ocTree.insert(node);
             model.Vertices[vertex.Index] = vertex;
-            node.Tag = vertex.Index;
+            node.Item = vertex.Index;
             if (indices != null)
-                indices.Add(node.Tag);
+                indices.Add(node.Item);
             return vertex;
         }
         /// <summary>
@@ -892,12 +892,12 @@ namespace ZenviNia.Ifc
         /// </summary>
         private static TopologyVertex getVertex(Point3d pt, NodeOctree ocTree, Dictionary<int, TopologyVertex> vertices, TopologyModel model, ref List<int> indices, ref int nextIndex)
         {
-            TreeNode<int, PointLocation> node = ocTree.getItemAtLocation(pt);
+            TreeNode<int, PointLocation> node = ocTree.findPoint(pt);
             if (node == null)
                 return addVertex(pt, ocTree, vertices, model, ref indices, ref nextIndex);
             if (indices != null)
-                indices.Add(node.Tag);
-            return vertices[node.Tag];
+                indices.Add(node.Item);
+            return vertices[node.Item];
         }
         /// <summary>
         /// Splits a brep edge into straight topology edges between existing or new vertices.
@@ -1170,7 +1170,7 @@ namespace ZenviNia.Ifc
             {
                 foreach (Point3d pt in face.getPoints(tol))
                 {
-                    if (ocTree.getItemAtLocation(pt) == null)
+                    if (ocTree.findPoint(pt) == null)
                     {
                         ocTree.insert(points.Count, pt);
                         points.Add(pt);
@@ -1244,23 +1244,23 @@ namespace ZenviNia.Ifc
                 planes.Add(plane);
                 HashSet<int> edgeIndices = new HashSet<int>();
                 List<int> indices = new List<int>(polyline.Count);
-                TreeNode<int, PointLocation> node = pointTree.getItemAtLocation(polyline[0]);
+                TreeNode<int, PointLocation> node = pointTree.findPoint(polyline[0]);
                 if (node == null)
                 {
                     node = pointTree.insert(nextIndex++, polyline[0]);
                     points.Add(polyline[0]);
                 }
-                indices.Add(node.Tag);
+                indices.Add(node.Item);
                 for (int j = 1; j < polyline.Count; j++)
                 {
-                    TreeNode<int, PointLocation> next = pointTree.getItemAtLocation(polyline[j]);
+                    TreeNode<int, PointLocation> next = pointTree.findPoint(polyline[j]);
                     if (next == null)
                     {
                         next = pointTree.insert(nextIndex++, polyline[j]);
                         points.Add(polyline[j]);
                     }
-                    indices.Add(next.Tag);
-                    Math2.EdgeKey key = new Math2.EdgeKey(node.Tag, next.Tag);
+                    indices.Add(next.Item);
+                    Math2.EdgeKey key = new Math2.EdgeKey(node.Item, next.Item);
                     Math2.EdgeInfo info;
                     if (edgeInfos.TryGetValue(key.Key, out info))
                     {
@@ -1273,7 +1273,7 @@ namespace ZenviNia.Ifc
                     }
                     else
                     {
-                        edgeInfos.Add(key.Key, new Math2.EdgeInfo(node.Position.Location.DistanceTo(next.Position.Location), edgeKeys.Count, i));
+                        edgeInfos.Add(key.Key, new Math2.EdgeInfo(node.Node.Location.DistanceTo(next.Node.Location), edgeKeys.Count, i));
                         edgeIndices.Add(edgeKeys.Count);
                         edgeKeys.Add(key);
                     }
@@ -1608,7 +1608,7 @@ namespace ZenviNia.Ifc
                         // The start point of every edge is looked up in the vertex octree; a start
                         // point not within tolerance of any brep vertex leaves the lookup null and
                         // throws.
-                        verts.Add(vpts[ocTree.getItemAtLocation(edge.PointAtStart).Tag]);
+                        verts.Add(vpts[ocTree.findPoint(edge.PointAtStart).Item]);
                     }
                     IfcPolyLoop pl = new IfcPolyLoop(verts);
                     highestStepId.Add(pl.StepId);

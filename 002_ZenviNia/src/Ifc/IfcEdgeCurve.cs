@@ -357,37 +357,37 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal static IfcEdgeCurve Create(DatabaseIfc db, Curve curve, NodeOctree vertexTree, bool sameSense, double tol, double angleTol, NodeOctree pointTree)
 		{
-			TreeNode<int, PointLocation> startNode = vertexTree.Find(curve.PointAtStart);
-			TreeNode<int, PointLocation> endNode = vertexTree.Find(curve.PointAtEnd);
+			TreeNode<int, PointLocation> startNode = vertexTree.findPoint(curve.PointAtStart);
+			TreeNode<int, PointLocation> endNode = vertexTree.findPoint(curve.PointAtEnd);
 			IfcCartesianPoint point = null;
 			if (startNode == null)
 			{
-				TreeNode<int, PointLocation> pointNode = pointTree.Find(curve.PointAtStart);
+				TreeNode<int, PointLocation> pointNode = pointTree.findPoint(curve.PointAtStart);
 				if (pointNode == null)
 				{
 					point = new IfcCartesianPoint(db, curve.PointAtStart);
-					pointTree.Add(point.StepId, curve.PointAtStart);
+					pointTree.addPoint(point.StepId, curve.PointAtStart);
 				}
 				else
-					point = db[pointNode.Key] as IfcCartesianPoint;
+					point = db[pointNode.Item] as IfcCartesianPoint;
 				IfcVertexPoint vertex = new IfcVertexPoint(point);
-				startNode = vertexTree.Add(vertex.StepId, curve.PointAtStart);
+				startNode = vertexTree.addPoint(vertex.StepId, curve.PointAtStart);
 			}
 			if (endNode == null)
 			{
-				TreeNode<int, PointLocation> pointNode = pointTree.Find(curve.PointAtEnd);
+				TreeNode<int, PointLocation> pointNode = pointTree.findPoint(curve.PointAtEnd);
 				if (pointNode == null)
 				{
 					point = new IfcCartesianPoint(db, curve.PointAtEnd);
-					pointTree.Add(point.StepId, curve.PointAtEnd);
+					pointTree.addPoint(point.StepId, curve.PointAtEnd);
 				}
 				else
-					point = db[pointNode.Key] as IfcCartesianPoint;
+					point = db[pointNode.Item] as IfcCartesianPoint;
 				IfcVertexPoint vertex = new IfcVertexPoint(point);
-				endNode = vertexTree.Add(vertex.StepId, curve.PointAtEnd);
+				endNode = vertexTree.addPoint(vertex.StepId, curve.PointAtEnd);
 			}
-			IfcVertexPoint start = db[startNode.Key] as IfcVertexPoint;
-			IfcVertexPoint end = db[endNode.Key] as IfcVertexPoint;
+			IfcVertexPoint start = db[startNode.Item] as IfcVertexPoint;
+			IfcVertexPoint end = db[endNode.Item] as IfcVertexPoint;
 			IfcBoundedCurve boundedCurve = IfcBoundedCurve.Create(db, curve, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol), pointTree, new List<int>());
 			if (boundedCurve == null)
 				return null;

@@ -477,17 +477,17 @@ namespace ZenviNia.Ifc
             List<int> vertexIndices = new List<int>();
             foreach (Point3d point in boundary.Take(boundary.Count - 1))
             {
-                ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = octree.FindNode(point);
+                ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = octree.findPoint(point);
                 if (node != null)
-                    vertexIndices.Add(node.Index);
+                    vertexIndices.Add(node.Item);
                 else
                 {
                     // The octree index doubles as the mesh vertex index. The octree must therefore
                     // be numbered in step with mesh.Vertices, with LastIndex + 1 equal to
                     // mesh.Vertices.Count.
-                    octree.AddNode(octree.LastIndex + 1, point);
+                    octree.addPoint(octree.mMaxIndex + 1, point);
                     mesh.Vertices.Add(point);
-                    vertexIndices.Add(octree.LastIndex);
+                    vertexIndices.Add(octree.mMaxIndex);
                 }
             }
             if (vertexIndices.Count == 3)
@@ -534,13 +534,13 @@ namespace ZenviNia.Ifc
             {
                 Point3d local;
                 plane.RemapToPlaneSpace(point, out local);
-                ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = octree.FindNode(point);
+                ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = octree.findPoint(point);
                 if (node == null)
                 {
-                    node = octree.AddNode(octree.LastIndex + 1, point);
+                    node = octree.addPoint(octree.mMaxIndex + 1, point);
                     mesh.Vertices.Add(point);
                 }
-                outerVertices.Add(new Triangulation.Vertex(node.Index, new Point2d(local.X, local.Y)));
+                outerVertices.Add(new Triangulation.Vertex(node.Item, new Point2d(local.X, local.Y)));
             }
             List<Triangulation.InnerLoop> innerLoops = new List<Triangulation.InnerLoop>();
             foreach (IfcFaceBound bound in innerBounds)
@@ -553,13 +553,13 @@ namespace ZenviNia.Ifc
                 {
                     Point3d local;
                     plane.RemapToPlaneSpace(point, out local);
-                    ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = octree.FindNode(point);
+                    ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = octree.findPoint(point);
                     if (node == null)
                     {
-                        node = octree.AddNode(octree.LastIndex + 1, point);
+                        node = octree.addPoint(octree.mMaxIndex + 1, point);
                         mesh.Vertices.Add(point);
                     }
-                    vertices.Add(new Triangulation.Vertex(node.Index, new Point2d(local.X, local.Y)));
+                    vertices.Add(new Triangulation.Vertex(node.Item, new Point2d(local.X, local.Y)));
                 }
                 innerLoops.Add(new Triangulation.InnerLoop(vertices, tol));
             }
@@ -689,14 +689,14 @@ namespace ZenviNia.Ifc
                 }
                 foreach (Point3d point in polyline)
                 {
-                    ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = octree.FindNode(point);
+                    ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = octree.findPoint(point);
                     if (node == null)
                     {
                         // New vertices get their mesh index as octree index, keeping the two
                         // numberings aligned.
                         int index = mesh.Vertices.Count;
                         mesh.Vertices.Add(point);
-                        octree.AddNode(index, point);
+                        octree.addPoint(index, point);
                     }
                 }
                 polylines.Add(polyline);

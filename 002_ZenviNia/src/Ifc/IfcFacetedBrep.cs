@@ -194,16 +194,16 @@ namespace ZenviNia.Ifc
                         if (!pts.TryGetValue(p.StepId, out P))
                         {
                             P = p.Location;
-                            TreeNode<int, PointLocation> octreeNode = octree.findClosest(P);
+                            TreeNode<int, PointLocation> octreeNode = octree.findPoint(P);
                             if (octreeNode == null)
                             {
                                 pts[p.StepId] = P;
-                                octree.add(i, P);
+                                octree.addPoint(i, P);
                             }
                             else
                             {
-                                i = octreeNode.mId;
-                                P = octreeNode.mLocation.Location;
+                                i = octreeNode.Item;
+                                P = octreeNode.Node.Location;
                             }
                         }
                         // Merging can make a loop visit the same vertex twice; only the first
@@ -260,11 +260,11 @@ namespace ZenviNia.Ifc
                                         if (!pts.TryGetValue(ic.StepId, out p))
                                         {
                                             p = ic.Location;
-                                            TreeNode<int, PointLocation> octreeNode = octree.findClosest(p);
+                                            TreeNode<int, PointLocation> octreeNode = octree.findPoint(p);
                                             if (octreeNode != null)
                                             {
-                                                p = octreeNode.mLocation.Location;
-                                                ii = octreeNode.mId;
+                                                p = octreeNode.Node.Location;
+                                                ii = octreeNode.Item;
                                             }
                                             else
                                             {
@@ -625,20 +625,20 @@ namespace ZenviNia.Ifc
                         if (!dictPoints.TryGetValue(p.StepId, out mappedPoint))
                         {
                             Point3d pNew = p.Location;
-                            TreeNode<int, PointLocation> octreeTreeNode = octree.findClosest(pNew);
+                            TreeNode<int, PointLocation> octreeTreeNode = octree.findPoint(pNew);
                             if (octreeTreeNode != null)
                             {
                                 // A point close to an existing node takes that node's point and is
                                 // recorded under its own step id, so later visits are resolved
                                 // straight from the dictionary.
-                                mappedPoint = dictPoints[octreeTreeNode.mId];
+                                mappedPoint = dictPoints[octreeTreeNode.Item];
                                 if (mappedPoint.StepId != p.StepId)
                                     dictPoints[p.StepId] = mappedPoint;
                             }
                             else
                             {
                                 dictPoints[p.StepId] = mappedPoint = p;
-                                octree.add(new TreeNode<int, PointLocation>(p.StepId, new PointLocation(pNew)));
+                                octree.insert(new TreeNode<int, PointLocation>(p.StepId, new PointLocation(pNew)));
                             }
                         }
                         // Only consecutive repeats are removed after merging; a vertex that
@@ -989,15 +989,15 @@ namespace ZenviNia.Ifc
                     IfcCartesianPoint mappedPoint;
                     if (!dictPoints.TryGetValue(p.StepId, out mappedPoint))
                     {
-                        TreeNode<int, PointLocation> octreeNode = octree.findClosest(p.Location);
+                        TreeNode<int, PointLocation> octreeNode = octree.findPoint(p.Location);
                         if (octreeNode == null)
                         {
                             mappedPoint = p;
-                            octree.add(p.StepId, p.Location);
+                            octree.addPoint(p.StepId, p.Location);
                             dictPoints[p.StepId] = mappedPoint;
                         }
                         else
-                            mappedPoint = dictPoints[octreeNode.mId];
+                            mappedPoint = dictPoints[octreeNode.Item];
                     }
                     Line line = new Line(previous, mappedPoint.Location);
                     // A point closer than shortLength to the previous point is skipped. previous
@@ -1054,9 +1054,9 @@ namespace ZenviNia.Ifc
                     double startParameter = 0, endParameter = 0;
                     IfcCartesianPoint start = null, end = null;
                     if (polyline.isPointOn(line.From, shortLength, out startParameter))
-                        start = dictPoints[octree.findClosest(line.From).mId];
+                        start = dictPoints[octree.findPoint(line.From).Item];
                     if (polyline.isPointOn(line.To, shortLength, out endParameter))
-                        end = dictPoints[octree.findClosest(line.To).mId];
+                        end = dictPoints[octree.findPoint(line.To).Item];
                     if (start != null)
                     {
                         if (end != null)

@@ -355,15 +355,15 @@ namespace ZenviNia.Ifc
 				if(is2D)
 				{
 					Point2d mark = new Point2d(polyline[0].X, polyline[0].Y), other;
-					TreeNode<int, PointLocation> n = cachedLocations.GetClosestPoint(polyline[0]);
+					TreeNode<int, PointLocation> n = cachedLocations.findPoint(polyline[0]);
 					IfcCartesianPoint p = null;
 					if (n == null)
 					{
 						p = new IfcCartesianPoint(db, mark, cachedPoints);
-						cachedLocations.Add(p.StepId, polyline[0]);
+						cachedLocations.addPoint(p.StepId, polyline[0]);
 					}
 					else
-						p = db[n.Tag] as IfcCartesianPoint;
+						p = db[n.Item] as IfcCartesianPoint;
 					points.Add(p);
 
 					for (int i = 1; i < polyline.Count - 1; i++)
@@ -371,14 +371,14 @@ namespace ZenviNia.Ifc
 						other = new Point2d(polyline[i].X, polyline[i].Y);
 						if (other.DistanceTo(mark) > tol)
 						{
-							n = cachedLocations.GetClosestPoint(polyline[i]);
+							n = cachedLocations.findPoint(polyline[i]);
 							if (n == null)
 							{
 								p = new IfcCartesianPoint(db, other, cachedPoints);
-								cachedLocations.Add(p.StepId, polyline[i]);
+								cachedLocations.addPoint(p.StepId, polyline[i]);
 							}
 							else
-								p = db[n.Tag] as IfcCartesianPoint;
+								p = db[n.Item] as IfcCartesianPoint;
 							points.Add(p);
 							mark = other;
 						}
@@ -392,30 +392,30 @@ namespace ZenviNia.Ifc
 							points.Add(points[0]);
 						else
 						{
-							n = cachedLocations.GetClosestPoint(polyline[polyline.Count - 1]);
+							n = cachedLocations.findPoint(polyline[polyline.Count - 1]);
 							if (n == null)
 							{
 								p = new IfcCartesianPoint(db, other, cachedPoints);
-								cachedLocations.Add(p.StepId, polyline[polyline.Count - 1]);
+								cachedLocations.addPoint(p.StepId, polyline[polyline.Count - 1]);
 								points.Add(p);
 							}
 							else
-								points.Add(db[n.Tag] as IfcCartesianPoint);
+								points.Add(db[n.Item] as IfcCartesianPoint);
 						}
 					}
 				}
 				else
 				{
 					Point3d mark = polyline[0];
-					TreeNode<int, PointLocation> n = cachedLocations.GetClosestPoint(mark);
+					TreeNode<int, PointLocation> n = cachedLocations.findPoint(mark);
 					IfcCartesianPoint p = null; 
 					if (n == null)
 					{
 						p = new IfcCartesianPoint(db, mark, cachedPoints);
-						cachedLocations.Add(p.StepId, mark);
+						cachedLocations.addPoint(p.StepId, mark);
 					}
 					else
-						p = db[n.Tag] as IfcCartesianPoint;
+						p = db[n.Item] as IfcCartesianPoint;
 					points.Add(p);
 
 					for (int i = 1; i < polyline.Count; i++)
@@ -423,14 +423,14 @@ namespace ZenviNia.Ifc
 						Point3d pt = polyline[i];
 						if (pt.DistanceTo(mark) > tol)
 						{
-							n = cachedLocations.GetClosestPoint(pt);
+							n = cachedLocations.findPoint(pt);
 							if (n == null)
 							{
 								p = new IfcCartesianPoint(db, pt, cachedPoints);
-								cachedLocations.Add(p.StepId, pt);
+								cachedLocations.addPoint(p.StepId, pt);
 							}
 							else
-								p = db[n.Tag] as IfcCartesianPoint;
+								p = db[n.Item] as IfcCartesianPoint;
 							points.Add(p);
 							mark = pt;
 						}

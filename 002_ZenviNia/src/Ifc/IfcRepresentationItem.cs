@@ -1112,14 +1112,14 @@ namespace ZenviNia.Ifc
                 int index = 0;
                 if (mLocationMap.TryGetValue(p.StepId, out index))
                     return index;
-                TreeNode<int, PointLocation> match = mLocationCloud.ClosestLeaf(p.Location);
+                TreeNode<int, PointLocation> match = mLocationCloud.findPoint(p.Location);
                 // A point close to one already stored reuses that index, and its StepId is
                 // recorded so the octree is not searched again.
                 if (match != null)
                     return mLocationMap[p.StepId] = match.Item;
                 Pnts.Add(p.Location);
                 index = Pnts.Count;
-                mLocationCloud.Add(index, p.Location);
+                mLocationCloud.addPoint(index, p.Location);
                 mLocationMap[p.StepId] = index;
                 return index;
             }

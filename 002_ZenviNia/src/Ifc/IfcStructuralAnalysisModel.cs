@@ -400,9 +400,9 @@ namespace ZenviNia.Ifc
 
 		internal void removeFromOctree(IfcStructuralPointConnection point)
 		{
-			TreeNode<int, PointLocation> node = mOcTree.Find(point.Coordinates);
+			TreeNode<int, PointLocation> node = mOcTree.findPoint(point.Coordinates);
 			if (node != null)
-				mOcTree.Remove(node);
+				mOcTree.remove(node);
 		}
 		/// <summary>
 		/// A positive tol overrides the database tolerance. If both are zero or negative, nothing
@@ -415,9 +415,9 @@ namespace ZenviNia.Ifc
 				tolerance = tol;
 			if (tolerance > 0)
 			{
-				TreeNode<int, PointLocation> node = mOcTree.FindNearest(point, tolerance);
+				TreeNode<int, PointLocation> node = mOcTree.findPoint(point, tolerance);
 				if (node != null)
-					return mDatabase[node.Key] as IfcStructuralPointConnection;
+					return mDatabase[node.Item] as IfcStructuralPointConnection;
 			}
 			return null;
 		}
@@ -457,7 +457,7 @@ namespace ZenviNia.Ifc
 		}
 		internal List<Point3d> pointsBetween(double min, double max)
 		{
-			return mOcTree.NodesBetween(min, max).ConvertAll(x => x.Value.Location);
+			return mOcTree.find((min + max) / 2, (max - min) / 2).ConvertAll(x => x.Node.Location);
 		}
 
 		/// <summary>
@@ -599,9 +599,9 @@ namespace ZenviNia.Ifc
 				if (point.Vertex == null)
 					continue;
 				Point3d location = point.Vertex.Location;
-				if (octree.Find(location) != null)
+				if (octree.findPoint(location) != null)
 					continue;
-				octree.Add(point.StepId, location);
+				octree.addPoint(point.StepId, location);
 			}
 			List<IfcStructuralSurfaceMember> walls = new List<IfcStructuralSurfaceMember>();
 			List<IfcStructuralSurfaceMember> others = new List<IfcStructuralSurfaceMember>();
@@ -833,7 +833,7 @@ namespace ZenviNia.Ifc
 						{
 							Point3d point = new Point3d(intersection.FromX, intersection.FromY, 0);
 							if (bounds.Contains(point) && first.Contains(point) && second.Contains(point))
-								mGridNodes.Add(nodeId++, point);
+								mGridNodes.addPoint(nodeId++, point);
 						}
 					}
 				}
@@ -845,11 +845,11 @@ namespace ZenviNia.Ifc
 			/// </summary>
 			private IfcCartesianPoint findOrCreateCartesian(Point3d point, double tol, double verticalTol)
 			{
-				TreeNode<int, PointLocation> node = mPointTree.FindNearest(point, tol, verticalTol);
+				TreeNode<int, PointLocation> node = mPointTree.findPoint(point, tol, verticalTol);
 				if (node != null)
-					return mDatabase[node.Key] as IfcCartesianPoint;
+					return mDatabase[node.Item] as IfcCartesianPoint;
 				IfcCartesianPoint cartesianPoint = new IfcCartesianPoint(mDatabase, point);
-				mPointTree.Add(cartesianPoint.StepId, point);
+				mPointTree.addPoint(cartesianPoint.StepId, point);
 				return cartesianPoint;
 			}
 			internal void FindEnds(Line line, double tol, out IfcCartesianPoint start, out IfcCartesianPoint end)
@@ -858,11 +858,11 @@ namespace ZenviNia.Ifc
 				end = null;
 				TreeNode<int, PointLocation> startNode = null;
 				TreeNode<int, PointLocation> endNode = null;
-				mPointTree.FindEnds(line, tol, out startNode, out endNode);
+				mPointTree.findPoints(line, tol, out startNode, out endNode);
 				if (startNode != null)
-					start = mDatabase[startNode.Key] as IfcCartesianPoint;
+					start = mDatabase[startNode.Item] as IfcCartesianPoint;
 				if (endNode != null)
-					end = mDatabase[endNode.Key] as IfcCartesianPoint;
+					end = mDatabase[endNode.Item] as IfcCartesianPoint;
 			}
 			internal IfcCartesianPoint FindOrCreate(Point3d point)
 			{
@@ -964,8 +964,8 @@ namespace ZenviNia.Ifc
 					location = result;
 				// Each snapped plan position is stored as a grid node at z = 0, unless one already
 				// lies within tolerance.
-				if (mGridNodes.FindNearest(new Point3d(location.X, location.Y, 0), nodeTol, verticalTol) == null)
-					mGridNodes.Add(mGridNodes.MaxId + 1, new Point3d(location.X, location.Y, 0));
+				if (mGridNodes.findPoint(new Point3d(location.X, location.Y, 0), nodeTol, verticalTol) == null)
+					mGridNodes.addPoint(mGridNodes.mMaxIndex + 1, new Point3d(location.X, location.Y, 0));
 				return findOrCreateCartesian(location, nodeTol, verticalTol);
 			}
 

@@ -191,17 +191,17 @@ namespace ZenviNia.Ifc
             {
                 ZenviNia.Geometry.NodeOctree no = new ZenviNia.Geometry.NodeOctree(options.DeviationTolerance);
                 // With ccz at −1, the first new index is 0, matching the first entry of vertices.
-                no.ccz = -1;
+                no.mMaxIndex = -1;
                 List<int> indMap = new List<int>();
                 foreach (Point3d pt in mesh.Vertices.ToPoint3dArray())
                 {
-                    ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = no.cdb(pt);
+                    ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = no.findPoint(pt);
                     if (node != null)
-                        indMap.Add(node.ceq);
+                        indMap.Add(node.Item);
                     else
                     {
-                        int i = no.ccz + 1;
-                        no.cda(i, pt);
+                        int i = no.mMaxIndex + 1;
+                        no.addPoint(i, pt);
                         indMap.Add(i);
                         vertices.Add(pt);
                     }
@@ -1519,7 +1519,7 @@ namespace ZenviNia.Ifc
                                         no = new ZenviNia.Geometry.NodeOctree(collT);
                                         int ind = 0;
                                         foreach (Point3d pt in pts)
-                                            no.cda(ind++, pt);
+                                            no.addPoint(ind++, pt);
                                     }
                                     List<Point3d> lp = new List<Point3d>();
                                     foreach (int ci in cis)

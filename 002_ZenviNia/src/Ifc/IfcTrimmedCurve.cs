@@ -711,28 +711,28 @@ namespace ZenviNia.Ifc
 			IfcCartesianPoint trimSP = null, trimEP = null;
 			// A point already in the octree at this location is reused, so neighbouring segments
 			// share one cartesian point. Only new points are added to the octree.
-			tn = octree.cdb(sp);
+			tn = octree.findPoint(sp);
 			if (tn == null)
 			{
 				if (planar)
 					trimSP = new IfcCartesianPoint(m, new Rhino.Geometry.Point2d(sp.X, sp.Y), entities);
 				else
 					trimSP = new IfcCartesianPoint(m, sp, entities);
-				octree.cda(trimSP.StepId, sp);
+				octree.addPoint(trimSP.StepId, sp);
 			}
 			else
-				trimSP = m[tn.ceq] as IfcCartesianPoint;
-			tn = octree.cdb(ep);
+				trimSP = m[tn.Item] as IfcCartesianPoint;
+			tn = octree.findPoint(ep);
 			if (tn == null)
 			{
 				if (planar)
 					trimEP = new IfcCartesianPoint(m, new Rhino.Geometry.Point2d(ep.X, ep.Y), entities);
 				else
 					trimEP = new IfcCartesianPoint(m, ep, entities);
-				octree.cda(trimEP.StepId, ep);
+				octree.addPoint(trimEP.StepId, ep);
 			}
 			else
-				trimEP = m[tn.ceq] as IfcCartesianPoint;
+				trimEP = m[tn.Item] as IfcCartesianPoint;
 			//move starting point to angle zero
 			if (planar)
 			{

@@ -226,17 +226,17 @@ namespace ZenviNia.SolviFen
 				List<int> keys = new List<int>();
 				foreach (Point3d node in cn)
 				{
-					TreeNode<int, PointLocation> oun = oct.FindNode(node);
+					TreeNode<int, PointLocation> oun = oct.findPoint(node);
 					if (oun == null)
 					{
 						{
 							keys.Add(ia);
 							aPM.Vertices.Add(node);
-							oct.AddNode(new TreeNode<int, PointLocation>(ia++, new PointLocation(node)));
+							oct.insert(new TreeNode<int, PointLocation>(ia++, new PointLocation(node)));
 						}
 					}
 					else
-						keys.Add(oun.Value);
+						keys.Add(oun.Item);
 				}
 				foreach (MeshFace face in serMesh.Faces)
 				{

@@ -146,19 +146,19 @@ namespace ZenviNia.Structure
             }
             TreeNode<int, PointLocation> newNode = null;
             if (lookup != null)
-                newNode = lookup.getNode(pos);
+                newNode = lookup.findPoint(pos);
             if (newNode != null)
             {
-                if (Identity != newNode.mContent)
+                if (Identity != newNode.Item)
                 {
-                    StructureAnalysisModel.replaceNode(0, Model, scale, newNode.mContent, lookup, array);
+                    StructureAnalysisModel.replaceNode(0, Model, scale, newNode.Item, lookup, array);
                     model.PointObj.GetMergeNumber(Name, ref meshNum);
                     // Gives the point a temporary merge number while it moves, so it does not
                     // merge with points at the target location. The old number is restored
                     // afterwards.
                     model.PointObj.SetMergeNumber(Name, 1977, StructObj.mReplace);
                     if (model.EditPoint.ChangeCoordinates_1(Name, Math.Round(pos.X * scale, 5), Math.Round(pos.Y * scale, 5), Math.Round(pos.Z * scale, 5), true) != 0)
-                        valleBex.printMessage(Name + " not scaled succesfully." + newNode.mContent.ToString());
+                        valleBex.printMessage(Name + " not scaled succesfully." + newNode.Item.ToString());
                     model.PointObj.SetMergeNumber(Name, meshNum, StructObj.mReplace);
                 }
             }

@@ -661,9 +661,9 @@ namespace ZenviNia.Structure
             if (node != null)
             {
                 pt = node.worldLocation;
-                TreeNode<int, PointLocation> oo = octree.findNode(pt);
+                TreeNode<int, PointLocation> oo = octree.findPoint(pt);
                 if (oo != null)
-                    reassignAnalyticalModel(count + 1, model, lengthFactor, oo.Value, octree, coordinates);
+                    reassignAnalyticalModel(count + 1, model, lengthFactor, oo.Item, octree, coordinates);
                 if (node.analyticalNodeName != string.Empty)
                 {
                     czg.SapModel.PointObj.ChangeName(node.analyticalNodeName, node.GUID);

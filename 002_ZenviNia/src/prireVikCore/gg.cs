@@ -97,15 +97,15 @@ namespace prireVikCore {
         internal gg GetVertex(Point3d point, int id) {
             // A point within the octree tolerance of an existing vertex reuses that vertex, so the
             // given id is ignored and the first point stored wins.
-            var node = Octree.cdb(point);
+            var node = Octree.findPoint(point);
             if (node != null) {
-                return Vertices[node.ceq];
+                return Vertices[node.Item];
             }
             // The new vertex takes the next list position as its id, which keeps Vertices[id]
             // pointing at it.
             gg vertex = new gg(Vertices.Count, point) { thz = id };
             Vertices.Add(vertex);
-            Octree.cda(vertex.thy, point);
+            Octree.addPoint(vertex.thy, point);
             return vertex;
         }
 

@@ -325,7 +325,7 @@ namespace welreLix
             var nodeOctree = new ZenviNia.Geometry.NodeOctree(srf_toler, brep.GetBoundingBox(false));
             // Starts the index counter below zero, so the first vertex inserted gets index 0. bzm
             // adds ccz + 1.
-            nodeOctree.ccz = -1;
+            nodeOctree.mMaxIndex = -1;
             var mesh = new Mesh();
             foreach (var face in brep.Faces)
             {
@@ -501,19 +501,19 @@ namespace welreLix
                     pt = ptA;
                 }
 
-                var node = nodeOctree.cdb(pt);
+                var node = nodeOctree.findPoint(pt);
                 if (node == null)
                 {
                     // Inserts the new vertex at the next index. That index has to equal msh's
                     // vertex count, which holds only while every vertex is added through this
                     // octree.
-                    nodeOctree.cda(nodeOctree.ccz + 1, pt);
-                    ndxFrom3ToNew.Add(nodeOctree.ccz);
+                    nodeOctree.addPoint(nodeOctree.mMaxIndex + 1, pt);
+                    ndxFrom3ToNew.Add(nodeOctree.mMaxIndex);
                     msh.Vertices.Add(pt);
                 }
                 else
                 {
-                    ndxFrom3ToNew.Add(node.ceq);
+                    ndxFrom3ToNew.Add(node.Item);
                 }
             }
             List<int> ngon_face_list = new List<int>();
@@ -1892,14 +1892,14 @@ namespace welreLix
             for (int i = 0; i < list_vertices_three.Count; i++)
             {
                 Point3d pt = list_vertices_three[i];
-                var pp = nodeOctree.cdb(pt);
+                var pp = nodeOctree.findPoint(pt);
                 if (pp == null)
                 {
-                    nodeOctree.cda(i, pt);
+                    nodeOctree.addPoint(i, pt);
                 }
                 else
                 {
-                    list_vertices_three[i] = pp.cer.Location;
+                    list_vertices_three[i] = pp.Node.Location;
                 }
             }
 
