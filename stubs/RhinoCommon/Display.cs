@@ -12,9 +12,6 @@ namespace Rhino.Display
 
     public class DisplayMaterial
     {
-        public DisplayMaterial() { Diffuse = Color.White; }
-        public DisplayMaterial(Color diffuse) { Diffuse = diffuse; }
-        public Color Diffuse { get; set; }
     }
 
     public class DisplayPipeline
