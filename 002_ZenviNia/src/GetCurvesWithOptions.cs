@@ -28,9 +28,9 @@ internal class GetCurvesWithOptions : GetObject
         optionDouble3 = new OptionDouble(value3);
         // Each start number is one past the last in use on the model, floored at 1, so an empty
         // model starts numbering at 1.
-        optionInteger1 = new OptionInteger(Math.Max(_StructModel.dpr.drj.Last + 1, 1));
-        optionInteger2 = new OptionInteger(Math.Max(_StructModel.dpr.drk.Last + 1, 1));
-        optionInteger3 = new OptionInteger(Math.Max(_StructModel.dpr.drp.Last + 1, 1));
+        optionInteger1 = new OptionInteger(Math.Max(_StructModel.mData.mJoints.Last + 1, 1));
+        optionInteger2 = new OptionInteger(Math.Max(_StructModel.mData.mLines.Last + 1, 1));
+        optionInteger3 = new OptionInteger(Math.Max(_StructModel.mData.mAreas.Last + 1, 1));
         // Options 5 and 6 start at 1 but are never added to the prompt, so they keep that value
         // unless a caller changes them.
         optionInteger5 = new OptionInteger(1);

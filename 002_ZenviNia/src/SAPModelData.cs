@@ -178,37 +178,37 @@ namespace ZenviNia
         /// </summary>
         internal SAPModelData(StructureAnalysisModel model, SAPModelData b) : this(model)
         {
-            mGridLines.dgd(b.mGridLines);
-            mStories.dgd(b.mStories);
-            mJoints.dgd(b.mJoints);
-            mLines.dgd(b.mLines);
-            mNodes.dgd(b.mNodes);
-            mSpringProps.dgd(b.mSpringProps);
-            mAxes.dgd(b.mAxes);
-            mGridPlanes.dgd(b.mGridPlanes);
-            mAreas.dgd(b.mAreas);
-            mMaterials.dgd(b.mMaterials);
-            mAreaProps.dgd(b.mAreaProps);
+            mGridLines.addAll(b.mGridLines);
+            mStories.addAll(b.mStories);
+            mJoints.addAll(b.mJoints);
+            mLines.addAll(b.mLines);
+            mNodes.addAll(b.mNodes);
+            mSpringProps.addAll(b.mSpringProps);
+            mAxes.addAll(b.mAxes);
+            mGridPlanes.addAll(b.mGridPlanes);
+            mAreas.addAll(b.mAreas);
+            mMaterials.addAll(b.mMaterials);
+            mAreaProps.addAll(b.mAreaProps);
             foreach (SAPSect prop in b.mSections)
                 mSections.Add(prop);
-            mStages.dgd(b.mStages);
-            mFrames.dgd(b.mFrames);
-            mSAPAreas.dgd(b.mSAPAreas);
-            mMembers.dgd(b.mMembers);
-            mPolyLines.dgd(b.mPolyLines);
-            mResponseSpectra.dgd(b.mResponseSpectra);
-            mLoadPatterns.dgd(b.mLoadPatterns);
-            mLoads.dgd(b.mLoads);
-            mLoadCombinations.dgd(b.mLoadCombinations);
-            mLoadCases.dgd(b.mLoadCases);
-            mTasks.dgd(b.mTasks);
-            mSolids.dgd(b.mSolids);
-            mLinks.dgd(b.mLinks);
-            mMassSources.dgd(b.mMassSources);
-            mBridgeItems.dgd(b.mBridgeItems);
-            mSectionCuts.dgd(b.mSectionCuts);
-            mLayoutLines.dgd(b.mLayoutLines);
-            mFixedLanes.dgd(b.mFixedLanes);
+            mStages.addAll(b.mStages);
+            mFrames.addAll(b.mFrames);
+            mSAPAreas.addAll(b.mSAPAreas);
+            mMembers.addAll(b.mMembers);
+            mPolyLines.addAll(b.mPolyLines);
+            mResponseSpectra.addAll(b.mResponseSpectra);
+            mLoadPatterns.addAll(b.mLoadPatterns);
+            mLoads.addAll(b.mLoads);
+            mLoadCombinations.addAll(b.mLoadCombinations);
+            mLoadCases.addAll(b.mLoadCases);
+            mTasks.addAll(b.mTasks);
+            mSolids.addAll(b.mSolids);
+            mLinks.addAll(b.mLinks);
+            mMassSources.addAll(b.mMassSources);
+            mBridgeItems.addAll(b.mBridgeItems);
+            mSectionCuts.addAll(b.mSectionCuts);
+            mLayoutLines.addAll(b.mLayoutLines);
+            mFixedLanes.addAll(b.mFixedLanes);
         }
         #endregion
         /// <summary>
@@ -230,7 +230,7 @@ namespace ZenviNia
             lh node = FindJoint(vertex1);
             if (node == null)
             {
-                node = new lh(mJoints.dgc(1), vertex1);
+                node = new lh(mJoints.findLowestAvailableID(1), vertex1);
                 AddJoint(node);
             }
             return node;
@@ -274,7 +274,7 @@ namespace ZenviNia
         /// </summary>
         internal lh CreateJoint(Point3d vertex1, ref int icount)
         {
-            icount = mJoints.dgc(icount);
+            icount = mJoints.findLowestAvailableID(icount);
             lh node = new lh(icount++, vertex1);
             AddJoint(node);
             return node;
@@ -315,7 +315,7 @@ namespace ZenviNia
             StructNode node = FindNode(vertex1);
             if (node == null)
             {
-                node = new StructNode(mNodes.dgc(1), vertex1);
+                node = new StructNode(mNodes.findLowestAvailableID(1), vertex1);
                 AddNode(node);
             }
             return node;
@@ -334,9 +334,9 @@ namespace ZenviNia
                     return node;
                 }
                 created = true;
-                icount = mNodes.dgc(icount);
+                icount = mNodes.findLowestAvailableID(icount);
                 node = new StructNode(icount, vertex1);
-                icount = mNodes.dgc(icount);
+                icount = mNodes.findLowestAvailableID(icount);
                 AddNode(node);
                 return node;
             }
@@ -352,7 +352,7 @@ namespace ZenviNia
         }
         internal StructNode CreateNode(Point3d vertex1, ref int icount)
         {
-            icount = mNodes.dgc(icount);
+            icount = mNodes.findLowestAvailableID(icount);
             StructNode node = new StructNode(icount++, vertex1);
             AddNode(node);
             return node;
@@ -368,7 +368,7 @@ namespace ZenviNia
             // the next section id when there is no profile.
             string sname = string.IsNullOrEmpty(name) && profile != null ? profile.Name : name;
             if (string.IsNullOrEmpty(sname))
-                sname = profile == null ? "PROF" + mSections.dgp(1).ToString() : "PROF" + profile.StepId.ToString();
+                sname = profile == null ? "PROF" + mSections.findLowestAvailableID(1).ToString() : "PROF" + profile.StepId.ToString();
             StructBaseProperties sbp = profile == null? StructBaseProperties.Parse(name) : StructBaseProperties.eiz(profile);
 
             StructMaterial sm = null;
@@ -380,7 +380,7 @@ namespace ZenviNia
                 sm = mMaterials.getByName(mname);
                 if(sm == null)
                 {
-                    sm = new StructMaterialElasticIso(mMaterials.dgc(1), mname, 0, 0, 0, 0, 0, 0);
+                    sm = new StructMaterialElasticIso(mMaterials.findLowestAvailableID(1), mname, 0, 0, 0, 0, 0, 0);
                     mMaterials.Add(sm);
                 }
             }
@@ -395,7 +395,7 @@ namespace ZenviNia
                 if (sect != null && string.Compare(sect.Name, sname, true) == 0 && sect.mMatIndex == sm.dwh)
                     return sect;
             }
-            SAPSect section = new SAPSect(mSections.dgp(1), sname, sm, new StructPropSec.Parameters());
+            SAPSect section = new SAPSect(mSections.findLowestAvailableID(1), sname, sm, new StructPropSec.Parameters());
             section.mMatIndex = sm.dwh;
             section.enr = sbp;
             section.eny = false;
@@ -564,7 +564,7 @@ namespace ZenviNia
         {
             ga tree = mJointTree;
             tree.cbj(node);
-            mJoints.dge(node.dwh, both);
+            mJoints.lockable_physdeleteByID(node.dwh, both);
             return true;
         }
  
@@ -579,14 +579,14 @@ namespace ZenviNia
                 return false;
             mJointTree.cbj(node);
             
-            mJoints.dge(node.dwh, both);
+            mJoints.lockable_physdeleteByID(node.dwh, both);
             return true;
         }
         internal bool RemoveNode(StructNode node, bool both)
         {
             ga tree = mNodeTree;
             tree.cbj(node);
-            mNodes.dge(node.dwh, both);
+            mNodes.lockable_physdeleteByID(node.dwh, both);
             return true;
         }
  
@@ -597,7 +597,7 @@ namespace ZenviNia
             if (node == null)
                 return false;
             mNodeTree.cbj(node);
-            mNodes.dge(node.dwh, both);
+            mNodes.lockable_physdeleteByID(node.dwh, both);
             return true;
         }
 
@@ -611,11 +611,11 @@ namespace ZenviNia
             // updated only if it too exists.
             if (mJointTree != null)
             {
-                ga csdt = mModel.dpr.mJointTree;
+                ga csdt = mModel.mData.mJointTree;
                 csdt.cba = value;
 
                 if (mNodeTree != null)
-                    mModel.dpr.mNodeTree.cba = value;
+                    mModel.mData.mNodeTree.cba = value;
 
                 return true;
             }
@@ -675,7 +675,7 @@ namespace ZenviNia
                         v.dnf(elem);
                 }
             }
-            if (mLines.dge(elem.dwh, both) == null)
+            if (mLines.lockable_physdeleteByID(elem.dwh, both) == null)
                 return false;
             return true;
         }
@@ -765,7 +765,7 @@ namespace ZenviNia
                 if (node != null)
                     node.dnm(elem.dwh);
             }
-            if (mSolids.dge(elem.dwh, both) == null)
+            if (mSolids.lockable_physdeleteByID(elem.dwh, both) == null)
                 return false;
             return true;
         }
@@ -777,7 +777,7 @@ namespace ZenviNia
                 if (node != null)
                     node.dno(elem.dwh);
             }
-            if (mSAPAreas.dge(elem.dwh, both) == null)
+            if (mSAPAreas.lockable_physdeleteByID(elem.dwh, both) == null)
                 return false;
             return true;
         }
@@ -811,14 +811,14 @@ namespace ZenviNia
         internal bool DeleteArea(SAPArea elem, bool both)
         {
             DetachArea(elem, both);
-            if (mSAPAreas.dge(elem.dwh, both) == null)
+            if (mSAPAreas.lockable_physdeleteByID(elem.dwh, both) == null)
                 return false;
             return true;
         }
         internal bool DeleteFrame(SAPFrame elem, bool both)
         {
             DetachElement(elem, both);
-            if (mFrames.dge(elem.dwh, both) == null)
+            if (mFrames.lockable_physdeleteByID(elem.dwh, both) == null)
                 return false;
             return true;
         }
@@ -847,7 +847,7 @@ namespace ZenviNia
 
         internal bool AddList(StructList load)
         {
-            mModel.dpr.mLists.Add(load);
+            mModel.mData.mLists.Add(load);
             return true;
         }
 

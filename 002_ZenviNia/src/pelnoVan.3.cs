@@ -15,11 +15,11 @@ namespace ZenviNia  {
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringProp(int loid, string name, System.Drawing.Color col, int axis, double posLockUP, double negLockUp, double stiffness, double damping) {
             licenseLevelCheckDesign();
-            int id = aox.dpr.drm.dgc(loid);
+            int id = aox.mData.mSpringProps.findLowestAvailableID(loid);
             // A null or empty name falls back to the text from tdd followed by the id, so id 7
             // gives that text plus "7".
             ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(54760) + id.ToString() : name, col, axis, ZenviNia.Structure.Props.StructPropSpring.TYPE.LOCKUP, posLockUP, negLockUp, stiffness, damping);
-            aox.dpr.drm.Add(prop);
+            aox.mData.mSpringProps.Add(prop);
             return prop;
         }
         /// <summary>
@@ -28,10 +28,10 @@ namespace ZenviNia  {
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringProp(int loid, string name, System.Drawing.Color col, int axis, ZenviNia.Structure.Props.StructPropSpring.AXIALTYPE type, double stiffness, double damping) {
             licenseLevelCheckDesign();
-            int id = aox.dpr.drm.dgc(loid);
+            int id = aox.mData.mSpringProps.findLowestAvailableID(loid);
             ZenviNia.Structure.Props.StructPropSpring.TYPE tempVar = (type == ZenviNia.Structure.Props.StructPropSpring.AXIALTYPE.AXIAL ? ZenviNia.Structure.Props.StructPropSpring.TYPE.TENSION : (type == ZenviNia.Structure.Props.StructPropSpring.AXIALTYPE.COMPRESSION ? ZenviNia.Structure.Props.StructPropSpring.TYPE.COMPRESS : ZenviNia.Structure.Props.StructPropSpring.TYPE.SHEAR));
             ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(54757) + id.ToString() : name, col, axis, tempVar, stiffness, damping);
-            aox.dpr.drm.Add(prop);
+            aox.mData.mSpringProps.Add(prop);
             return prop;
         }
         /// <summary>
@@ -41,9 +41,9 @@ namespace ZenviNia  {
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringProp(int loid, string name, System.Drawing.Color col, int axis, bool translational, double x, double y, double z, double damping) {
             licenseLevelCheckDesign();
-            int id = aox.dpr.drm.dgc(loid);
+            int id = aox.mData.mSpringProps.findLowestAvailableID(loid);
             ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(55099) + id.ToString() : name, col, axis, translational, 0, x, 0, y, 0, z, damping);
-            aox.dpr.drm.Add(prop);
+            aox.mData.mSpringProps.Add(prop);
             return prop;
         }
         /// <summary>
@@ -52,9 +52,9 @@ namespace ZenviNia  {
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringPropGeneral(int loid, string name, System.Drawing.Color col, int axis, double x, double y, double z, double xx, double yy, double zz, double damping) {
             licenseLevelCheckDesign();
-            int id = aox.dpr.drm.dgc(loid);
+            int id = aox.mData.mSpringProps.findLowestAvailableID(loid);
             ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(55043) + id.ToString() : name, col, axis, ZenviNia.Structure.Props.StructPropSpring.TYPE.GENERAL, x, 0, y, 0, z, 0, xx, 0, yy, 0, zz, 0, damping);
-            aox.dpr.drm.Add(prop);
+            aox.mData.mSpringProps.Add(prop);
             return prop;
         }
 
@@ -67,9 +67,9 @@ namespace ZenviNia  {
             ZenviNia.Structure.Props.StructPropSpring prop = spring;
             // Math.Max keeps the seed at 1 or more, so a spring whose dwh is 0 or negative is
             // seeded from 1.
-            int id = aox.dpr.drm.dgc(System.Math.Max(1, spring.dwh));
+            int id = aox.mData.mSpringProps.findLowestAvailableID(System.Math.Max(1, spring.dwh));
             prop.dwh = id;
-            aox.dpr.drm.Add(prop);
+            aox.mData.mSpringProps.Add(prop);
             return prop;
         }
 
@@ -79,7 +79,7 @@ namespace ZenviNia  {
         /// </summary>
         public static void releaseSpringProperty(int id) {
             try {
-                aox.dpr.drm.dge(id, false);
+                aox.mData.mSpringProps.lockable_physdeleteByID(id, false);
             }
             catch (Exception ex) {
                 valleBex.printMessage(StringResources.Get(53484) + id + StringResources.Get(53440) + ex.Message + StringResources.Get(53440) + ex.StackTrace);
@@ -94,8 +94,8 @@ namespace ZenviNia  {
         public static int allocateMaterial(ZenviNia.Structure.StructMaterial sm, bool isReference = false) {
             licenseLevelCheckDesign();
             if (sm.dwh == 0)
-                sm.dwh = aox.dpr.drq.dgc(1);
-            aox.dpr.drq.Add(sm);
+                sm.dwh = aox.mData.mMaterials.findLowestAvailableID(1);
+            aox.mData.mMaterials.Add(sm);
             // The EXTERNAL status is set after the material has been added to drq, so the object
             // Add receives still holds its earlier status at that moment.
             if (isReference)
@@ -107,7 +107,7 @@ namespace ZenviNia  {
         /// </summary>
         public static void releaseMaterial(int id) {
             try {
-                aox.dpr.drq.dge(id, false);
+                aox.mData.mMaterials.lockable_physdeleteByID(id, false);
             }
             catch (Exception ex) {
                 valleBex.printMessage(StringResources.Get(53422) + id + StringResources.Get(53392) + ex.Message + StringResources.Get(53392) + ex.StackTrace);
@@ -121,10 +121,10 @@ namespace ZenviNia  {
         /// </summary>
         public static int allocate2dProp(ZenviNia.Structure.SAP.SAPShell p, int loID) {
             licenseLevelCheckDesign();
-            int g = aox.dpr.drb.dgc(loID);
+            int g = aox.mData.mAreaProps.findLowestAvailableID(loID);
             int id = g;
             p.dwh = id;
-            aox.dpr.drb.Add(p);
+            aox.mData.mAreaProps.Add(p);
             return id;
         }
         /// <summary>
@@ -134,8 +134,8 @@ namespace ZenviNia  {
         public static void allocate2dProp(ZenviNia.Structure.SAP.SAPShell p) {
             licenseLevelCheckDesign();
             if (p.dwh == 0)
-                p.dwh = aox.dpr.drb.dgc(1);
-            aox.dpr.drb.Add(p);
+                p.dwh = aox.mData.mAreaProps.findLowestAvailableID(1);
+            aox.mData.mAreaProps.Add(p);
         }
         /// <summary>
         /// Creates a named shell marked EXTERNAL before it is added to drb. The name is passed
@@ -143,9 +143,9 @@ namespace ZenviNia  {
         /// </summary>
         public static ZenviNia.Structure.SAP.SAPShell allocate2dPropByRef(string name) {
             licenseLevelCheckDesign();
-            ZenviNia.Structure.SAP.SAPShell p = new ZenviNia.Structure.SAP.SAPShell(aox.dpr.drb.dgc(1), name);
+            ZenviNia.Structure.SAP.SAPShell p = new ZenviNia.Structure.SAP.SAPShell(aox.mData.mAreaProps.findLowestAvailableID(1), name);
             p.Status = ZenviNia.Structure.StructObj.STATUS.EXTERNAL;
-            aox.dpr.drb.Add(p);
+            aox.mData.mAreaProps.Add(p);
             return p;
         }
         /// <summary>
@@ -153,7 +153,7 @@ namespace ZenviNia  {
         /// </summary>
         public static void release2dProp(int id) {
             try {
-                aox.dpr.drb.dge(id, false);
+                aox.mData.mAreaProps.lockable_physdeleteByID(id, false);
             }
             catch (Exception ex) {
                 valleBex.printMessage(StringResources.Get(53337) + id + StringResources.Get(53248) + ex.Message + StringResources.Get(53248) + ex.StackTrace);
@@ -166,7 +166,7 @@ namespace ZenviNia  {
         /// reach the caller.
         /// </summary>
         public static void release3dProp(int id) {
-            aox.dpr.dsi.dge(id, false);
+            aox.mData.mLinks.lockable_physdeleteByID(id, false);
         }
         #endregion StructProp3d
       #region StructElement3d
@@ -176,21 +176,21 @@ namespace ZenviNia  {
         /// </summary>
         public static void releaseSolid(int id) {
             try {
-                ZenviNia.Structure.SAP.SAPSolid sah = aox.dpr.dsh[id];
+                ZenviNia.Structure.SAP.SAPSolid sah = aox.mData.mSolids[id];
                 // The efk ids are copied into a separate list before dtz is called, so the loop
                 // below uses the ids as they stood before removal.
                 List<int> oid = new List<int>();
                 if(sah != null) {
                     oid.AddRange(sah.efk);
-                    aox.dpr.dtz(sah, false);
+                    aox.mData.RemoveSolid(sah, false);
                     for(int h = 0; h < oid.Count; h++) {
-                        lh wz = aox.dpr.drj[oid[h]];
+                        lh wz = aox.mData.mJoints[oid[h]];
                         // Ids that no longer resolve in drj are skipped.
                         if(wz != null)
-                            aox.dpr.dts(wz);
+                            aox.mData.RemoveJointIfUnused(wz);
                     }
                 }
-                aox.dpr.dtz(sah, true);
+                aox.mData.RemoveSolid(sah, true);
             }
             catch(Exception ex) {
                 valleBex.printMessage(StringResources.Get(53266) + id + StringResources.Get(53749) + ex.Message + StringResources.Get(53749) + ex.StackTrace);
@@ -207,11 +207,11 @@ namespace ZenviNia  {
         public static List<ZenviNia.Structure.StructLoads.StructLoadNode> allocateLoadNode(ZenviNia.Structure.IStructNode node, ZenviNia.Structure.StructLoads.StructLoadCase lc, Rhino.Geometry.Vector3d dir, Rhino.Geometry.Vector3d moment, string name = "") {
             licenseLevelCheckDesign();
             List<ZenviNia.Structure.StructLoads.StructLoadNode> lis = new List<ZenviNia.Structure.StructLoads.StructLoadNode>();
-            int id = aox.dpr.drw.dgc(1);
+            int id = aox.mData.mLoads.findLowestAvailableID(1);
             ZenviNia.Structure.StructLoads.StructLoadNode load = new ZenviNia.Structure.StructLoads.StructLoadNode(lc.dwh, node.ID, dir, moment);
             load.dwh = id;
             lis.Add(load);
-            aox.dpr.drw.Add(load);
+            aox.mData.mLoads.Add(load);
             return lis;
         }
 
@@ -222,15 +222,15 @@ namespace ZenviNia  {
         public static List<ZenviNia.Structure.StructLoads.StructLoadNode> allocateLoadNode(ZenviNia.Structure.StructLists.StructList nodes, ZenviNia.Structure.StructLoads.StructLoadCase lc, Rhino.Geometry.Vector3d dir, Rhino.Geometry.Vector3d moment, string name = "") {
             licenseLevelCheckDesign();
             List<ZenviNia.Structure.StructLoads.StructLoadNode> lis = new List<ZenviNia.Structure.StructLoads.StructLoadNode>();
-            int id = aox.dpr.drw.dgc(1);
+            int id = aox.mData.mLoads.findLowestAvailableID(1);
             foreach (int ii in nodes.mPointIds) {
                 ZenviNia.Structure.StructLoads.StructLoadNode load = new ZenviNia.Structure.StructLoads.StructLoadNode(lc.dwh, ii, dir, moment);
                 load.dwh = id;
                 lis.Add(load);
-                aox.dpr.drw.Add(load);
+                aox.mData.mLoads.Add(load);
                 // The next id is seeded from the id just used, so ids are requested in increasing
                 // seed order instead of all being seeded from 1.
-                id = aox.dpr.drw.dgc(id);
+                id = aox.mData.mLoads.findLowestAvailableID(id);
             }
             return lis;
         }
@@ -239,11 +239,11 @@ namespace ZenviNia  {
         /// Creates one face load on a single area and stores it in drw.
         /// </summary>
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoad2dFace(ZenviNia.Structure.Elements.IStructFiniteElement area, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.SAP.AreaFace face, double val, string jointPattern) {
-            int id = aox.dpr.drw.dgc(1);
+            int id = aox.mData.mLoads.findLowestAvailableID(1);
             ZenviNia.Structure.StructLoads.StructLoad load = new lf(area.ID, lc.dwh, val, face, jointPattern);
             load.dwh = id;
-            aox.dpr.drw.Add(load);
-            id = aox.dpr.drw.dgc(id);
+            aox.mData.mLoads.Add(load);
+            id = aox.mData.mLoads.findLowestAvailableID(id);
             return load;
         }
         /// <summary>
@@ -255,10 +255,10 @@ namespace ZenviNia  {
             int id = 1;
             foreach (int ii in elems.mAreaIds) {
                 ZenviNia.Structure.StructLoads.StructLoad load = new lf(ii, lc.dwh, val, face, jointPattern);
-                id = aox.dpr.drw.dgc(id);
+                id = aox.mData.mLoads.findLowestAvailableID(id);
                 load.dwh = id;
                 lis.Add(load);
-                aox.dpr.drw.Add(load);
+                aox.mData.mLoads.Add(load);
             }
             return lis;
         }
@@ -273,9 +273,9 @@ namespace ZenviNia  {
             int id = 1;
             foreach (int ii in nodes.mPointIds) {
                 ZenviNia.Structure.StructLoads.StructLoadNodeDisp load = new ZenviNia.Structure.StructLoads.StructLoadNodeDisp(ii, lc.dwh, dir, new Vector3d());
-                id = aox.dpr.drw.dgc(id);
+                id = aox.mData.mLoads.findLowestAvailableID(id);
                 load.dwh = id;
-                aox.dpr.drw.Add(load);
+                aox.mData.mLoads.Add(load);
                 loads.Add(load);
             }
             return loads;
@@ -285,9 +285,9 @@ namespace ZenviNia  {
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;
             ZenviNia.Structure.StructLoads.StructLoadNodeDisp load = new ZenviNia.Structure.StructLoads.StructLoadNodeDisp(node.ID, lc.dwh, dir, new Vector3d());
-            id = aox.dpr.drw.dgc(id);
+            id = aox.mData.mLoads.findLowestAvailableID(id);
             load.dwh = id;
-            aox.dpr.drw.Add(load);
+            aox.mData.mLoads.Add(load);
             loads.Add(load);
             return loads;
         }
@@ -313,9 +313,9 @@ namespace ZenviNia  {
             // Loads follow the order of mFrameIds, with each id seeded from the one before.
             for (int ii = 0; ii < beamIdS.Count; ii++) {
                 ZenviNia.Structure.StructLoads.StructLoadBeamUDL tempLoad = new ZenviNia.Structure.StructLoads.StructLoadBeamUDL(beamIdS[ii], lc, axis, projected, dir, load);
-                id = aox.dpr.drw.dgc(id);
+                id = aox.mData.mLoads.findLowestAvailableID(id);
                 tempLoad.dwh = id;
-                aox.dpr.drw.Add(tempLoad);
+                aox.mData.mLoads.Add(tempLoad);
                 loads.Add(tempLoad);
             }
             return loads;
@@ -326,11 +326,11 @@ namespace ZenviNia  {
         /// </summary>
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamUDL(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double load, bool projected, string name = "") {
             licenseLevelCheckDesign();
-            int id = aox.dpr.drw.dgc(1);
+            int id = aox.mData.mLoads.findLowestAvailableID(1);
             ZenviNia.Structure.StructLoads.StructLoadBeamUDL load1 = new ZenviNia.Structure.StructLoads.StructLoadBeamUDL(elem.ID, lc, axis, projected, dir, load);
             load1.dwh = id;
             load1.dwj = name;
-            aox.dpr.drw.Add(load1);
+            aox.mData.mLoads.Add(load1);
             return load1;
         }
         #endregion LoadBeamUDL
@@ -346,19 +346,19 @@ namespace ZenviNia  {
             List<int> beamIdS = elems.mFrameIds;
             for (int ii = 0; ii < beamIdS.Count; ii++) {
                 kd load = new kd(lc.dwh, beamIdS[ii], axis, projected, dir, pos1, load1, pos2, load2);
-                id = aox.dpr.drw.dgc(id);
+                id = aox.mData.mLoads.findLowestAvailableID(id);
                 load.dwh = id;
-                aox.dpr.drw.Add(load);
+                aox.mData.mLoads.Add(load);
                 loads.Add(load);
             }
             return loads;
         }
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamPatch(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double pos1, double load1, double pos2, double load2, bool projected) {
             licenseLevelCheckDesign();
-            int id = aox.dpr.drw.dgc(1);
+            int id = aox.mData.mLoads.findLowestAvailableID(1);
             kd load = new kd(lc.dwh, elem.ID, axis, projected, dir, pos1, load1, pos2, load2);
             load.dwh = id;
-            aox.dpr.drw.Add(load);
+            aox.mData.mLoads.Add(load);
             return load;
         }
         #endregion LoadBeamPatch
@@ -373,19 +373,19 @@ namespace ZenviNia  {
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             foreach (int beamId in elems.mFrameIds) {
                 ZenviNia.Structure.StructLoads.StructLoadBeamPoint concentrated = new ZenviNia.Structure.StructLoads.StructLoadBeamPoint(lc.dwh, beamId, global ? ZenviNia.Structure.StructLoads.AxisReference.GLOBAL : ZenviNia.Structure.StructLoads.AxisReference.LOCAL, projected, dir, pos, load);
-                id = aox.dpr.drw.dgc(id);
+                id = aox.mData.mLoads.findLowestAvailableID(id);
                 concentrated.dwh = id;
-                aox.dpr.drw.Add(concentrated);
+                aox.mData.mLoads.Add(concentrated);
                 loads.Add(concentrated);
             }
             return loads;
         }
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamPoint(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, bool global, ZenviNia.Structure.DIRECTION dir, double pos, double load, bool projected) {
             licenseLevelCheckDesign();
-            int id = aox.dpr.drw.dgc(1);
+            int id = aox.mData.mLoads.findLowestAvailableID(1);
             ZenviNia.Structure.StructLoads.StructLoadBeamPoint concentrated = new ZenviNia.Structure.StructLoads.StructLoadBeamPoint(lc.dwh, elem.ID, global ? ZenviNia.Structure.StructLoads.AxisReference.GLOBAL : ZenviNia.Structure.StructLoads.AxisReference.LOCAL, projected, dir, pos, load);
             concentrated.dwh = id;
-            aox.dpr.drw.Add(concentrated);
+            aox.mData.mLoads.Add(concentrated);
             return concentrated;
         }
         #endregion LoadBeamPoint
@@ -401,9 +401,9 @@ namespace ZenviNia  {
             int id = 1;
             foreach (int beamId in beamIdS) {
                 ZenviNia.Structure.StructLoads.StructLoadBeamStrain strain = new ZenviNia.Structure.StructLoads.StructLoadBeamStrain(lc.dwh, beamId, load, ZenviNia.Structure.DIRECTION.X);
-                id = aox.dpr.drw.dgc(id);
+                id = aox.mData.mLoads.findLowestAvailableID(id);
                 strain.dwh = id;
-                aox.dpr.drw.Add(strain);
+                aox.mData.mLoads.Add(strain);
                 loads.Add(strain);
             }
             return loads;
@@ -411,9 +411,9 @@ namespace ZenviNia  {
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamStrain(ZenviNia.Structure.Elements.IStructBeam beam, ZenviNia.Structure.StructLoads.StructLoadCase lc, double load) {
             licenseLevelCheckDesign();
             ZenviNia.Structure.StructLoads.StructLoadBeamStrain strain = new ZenviNia.Structure.StructLoads.StructLoadBeamStrain(lc.dwh, beam.ID, load, ZenviNia.Structure.DIRECTION.X);
-            int id = aox.dpr.drw.dgc(1);
+            int id = aox.mData.mLoads.findLowestAvailableID(1);
             strain.dwh = id;
-            aox.dpr.drw.Add(strain);
+            aox.mData.mLoads.Add(strain);
             return strain;
         }
         #endregion LoadBeamStrain
@@ -434,9 +434,9 @@ namespace ZenviNia  {
             foreach (int ii in elems.mAreaIds) {
                 // The gradient flag is passed straight through to each area load.
                 la temp = new la(lc.dwh, ii, load, gradient);
-                id = aox.dpr.drw.dgc(id);
+                id = aox.mData.mLoads.findLowestAvailableID(id);
                 temp.dwh = id;
-                aox.dpr.drw.Add(temp);
+                aox.mData.mLoads.Add(temp);
                 loads.Add(temp);
             }
             return loads;
@@ -454,8 +454,8 @@ namespace ZenviNia  {
                 throw new Exception(StringResources.Get(53979) + LicenseSettings.licenseOptionsString);
             }
             ZenviNia.Structure.StructLoads.StructLoad temp = new la(lc.dwh, area.ID, load, gradient);
-            temp.dwh = aox.dpr.drw.dgc(1);
-            aox.dpr.drw.Add(temp);
+            temp.dwh = aox.mData.mLoads.findLowestAvailableID(1);
+            aox.mData.mLoads.Add(temp);
             return temp;
         }
         #endregion LoadAreaThermal
@@ -474,9 +474,9 @@ namespace ZenviNia  {
             int id = 1;
             foreach (int ii in elems.mFrameIds) {
                 ZenviNia.Structure.StructLoads.StructLoadBeamTemp temp = new ZenviNia.Structure.StructLoads.StructLoadBeamTemp(lc.dwh, ii, load, type);
-                id = aox.dpr.drw.dgc(id);
+                id = aox.mData.mLoads.findLowestAvailableID(id);
                 temp.dwh = id;
-                aox.dpr.drw.Add(temp);
+                aox.mData.mLoads.Add(temp);
                 loads.Add(temp);
             }
             return loads;
@@ -485,9 +485,9 @@ namespace ZenviNia  {
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamThermal(ZenviNia.Structure.Elements.IStructBeam beam, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.StructLoadBeamTemp.TYPE type, double load) {
             licenseLevelCheckDesign();
             ZenviNia.Structure.StructLoads.StructLoad temp = new ZenviNia.Structure.StructLoads.StructLoadBeamTemp(lc.dwh, beam.ID, load, type);
-            int id = aox.dpr.drw.dgc(1);
+            int id = aox.mData.mLoads.findLowestAvailableID(1);
             temp.dwh = id;
-            aox.dpr.drw.Add(temp);
+            aox.mData.mLoads.Add(temp);
             return temp;
         }
         #endregion LoadBeamThermal

@@ -50,10 +50,10 @@ namespace ZenviNia
 
             // The id is fetched before the object is built and is assigned before Add, so the
             // stored constraint already carries its final id.
-            int id = aox.dpr.dsr.dgc();
+            int id = aox.mData.mConstraints.findLowestAvailableID();
             SAPConstraintBody place = new SAPConstraintBody(name, group, x, y, z, xx, yy, zz);
             place.dwh = id;
-            aox.dpr.dsr.Add(place);
+            aox.mData.mConstraints.Add(place);
             return place;
         }
         public static StructConstraint allocateConstraintEqual(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz)
@@ -65,10 +65,10 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(61302) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.dpr.dsr.dgc();
+            int id = aox.mData.mConstraints.findLowestAvailableID();
             SAPConstraintEqual place = new SAPConstraintEqual(name, group, x, y, z, xx, yy, zz);
             place.dwh = id;
-            aox.dpr.dsr.Add(place);
+            aox.mData.mConstraints.Add(place);
             return place;
         }
         public static StructConstraint allocateConstraintLine(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz)
@@ -80,10 +80,10 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(61233) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.dpr.dsr.dgc();
+            int id = aox.mData.mConstraints.findLowestAvailableID();
             SAPConstraintLine place = new SAPConstraintLine(name, group, x, y, z, xx, yy, zz);
             place.dwh = id;
-            aox.dpr.dsr.Add(place);
+            aox.mData.mConstraints.Add(place);
             return place;
         }
         public static StructConstraint allocateConstraintWeld(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz, double tolerance)
@@ -95,10 +95,10 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(59574) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.dpr.dsr.dgc();
+            int id = aox.mData.mConstraints.findLowestAvailableID();
             SAPConstraintWeld place = new SAPConstraintWeld(name, group, x, y, z, xx, yy, zz, tolerance);
             place.dwh = id;
-            aox.dpr.dsr.Add(place);
+            aox.mData.mConstraints.Add(place);
             return place;
         }
 
@@ -112,12 +112,12 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(59466) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.dpr.dsr.dgc();
+            int id = aox.mData.mConstraints.findLowestAvailableID();
             // The semi-rigid flag is not a constructor argument, so it is set through the
             // initializer before the id is assigned.
             SAPConstraintDiaphragm place = new SAPConstraintDiaphragm(name, group, axis, coordSys, replace) { gcz = semiRigid };
             place.dwh = id;
-            aox.dpr.dsr.Add(place);
+            aox.mData.mConstraints.Add(place);
             return place;
         }
         public static SAPConstraintPlate allocateConstraintPlate(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
@@ -129,10 +129,10 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(59407) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.dpr.dsr.dgc();
+            int id = aox.mData.mConstraints.findLowestAvailableID();
             SAPConstraintPlate place = new SAPConstraintPlate(name, group, axis, coordSys, replace);
             place.dwh = id;
-            aox.dpr.dsr.Add(place);
+            aox.mData.mConstraints.Add(place);
             return place;
         }
         public static StructConstraint allocateConstraintBeam(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
@@ -144,10 +144,10 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(59855) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.dpr.dsr.dgc();
+            int id = aox.mData.mConstraints.findLowestAvailableID();
             SAPConstraintBeam place = new SAPConstraintBeam(name, group, axis, coordSys, replace);
             place.dwh = id;
-            aox.dpr.dsr.Add(place);
+            aox.mData.mConstraints.Add(place);
             return place;
         }
         public static StructConstraint allocateConstraintRod(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
@@ -159,10 +159,10 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(59750) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.dpr.dsr.dgc();
+            int id = aox.mData.mConstraints.findLowestAvailableID();
             SAPConstraintRod place = new SAPConstraintRod(name, group, axis, coordSys, replace);
             place.dwh = id;
-            aox.dpr.dsr.Add(place);
+            aox.mData.mConstraints.Add(place);
             return place;
         }
 #endregion
@@ -174,18 +174,18 @@ namespace ZenviNia
             place.gbv = type;
             // A non-positive id, or an id that already has an entry in dsm, is replaced with one
             // from dgc(), so an existing section cut is never overwritten.
-            if (place.dwh <= 0 || aox.dpr.dsm[place.ID] != null)
-                place.dwh = aox.dpr.dsm.dgc();
+            if (place.dwh <= 0 || aox.mData.mSectionCuts[place.ID] != null)
+                place.dwh = aox.mData.mSectionCuts.findLowestAvailableID();
             // An unset direction vector is not valid, so callers can pass Vector3d.Unset to keep
             // the default orientation.
             if(direction.IsValid)
                 place.gcj(direction, 0);
-            aox.dpr.dsm.Add(place);
+            aox.mData.mSectionCuts.Add(place);
             return place;
         }
         public static void releaseSectionCut(int id)
         {
-            aox.dpr.dsm.dge(id);
+            aox.mData.mSectionCuts.lockable_physdeleteByID(id);
         }
 #endregion
 #region Area
@@ -202,7 +202,7 @@ namespace ZenviNia
                     genericLicenseCheck();
                 return null;
             }
-            int globalAxis = aox.dpr.drj.Last;
+            int globalAxis = aox.mData.mJoints.Last;
             List<int> nids = new List<int>();
             int c = perim.Count;
             Point3d previous = perim[c - 1];
@@ -234,11 +234,11 @@ namespace ZenviNia
             // stay in the model and are still returned through 'nodes'.
             if (nids.Count < 3)
                 return null;
-            var place = new SAPArea(aox.dpr.dsd.dgc(), (prop == null ? 0 : prop.dwh), nids.ToArray(), meshOptions);
+            var place = new SAPArea(aox.mData.mSAPAreas.findLowestAvailableID(), (prop == null ? 0 : prop.dwh), nids.ToArray(), meshOptions);
             place.tiu = aox;
             if (direction.IsValid)
                 place.ecx(direction, 0);
-            aox.dpr.dti(place);
+            aox.mData.AddArea(place);
 
             // When czi is set, the name is always the prefix from tdd(59648) plus the id, with the
             // given name appended after a separator if there is one. The inner 'aox.czi ?' test is
@@ -252,7 +252,7 @@ namespace ZenviNia
                 // A name already used by another area is not reused. The new area becomes
                 // "<id><separator><name>", so names stay unique. If the lookup returns this area,
                 // dwj is left unchanged.
-                StructObj exists = aox.dpr.dsd.getByName(name);
+                StructObj exists = aox.mData.mSAPAreas.getByName(name);
                 if (exists == null)
                     place.dwj = name;
                 else if (exists != place)
@@ -265,7 +265,7 @@ namespace ZenviNia
         {
             // The property is looked up or created by name, and the orientation vector is passed
             // as Vector3d.Unset, so only the node and angle set orientation.
-            return allocateFE(aox.dpr.drb.establishByName(prop).dwh, nodeIDOne, nodeIDTwo, nodeIDThree, nodeIDFour
+            return allocateFE(aox.mData.mAreaProps.establishByName(prop).dwh, nodeIDOne, nodeIDTwo, nodeIDThree, nodeIDFour
                 , pt1, pt2, pt3, pt4, orientNode, Vector3d.Unset, orientAngle, ref triAdditional, atts, triangulate);
         }
 #endregion
@@ -278,14 +278,14 @@ namespace ZenviNia
             try
             {
                 SAPGridLine place = null;
-                int id = aox.dpr.drh.dgc(loID);
+                int id = aox.mData.mGridLines.findLowestAvailableID(loID);
                 // General grid lines are defined only by their curve, so cOrd and type are not
                 // passed to that constructor.
                 if (type == SAPGridLine.GRIDLINETYPE.General)
                     place = new SAPGridLine(id, name, axisID, curve);
                 else
                     place = new SAPGridLine(id, name, axisID, type, cOrd, curve);
-                aox.dpr.drh.Add(place);
+                aox.mData.mGridLines.Add(place);
                 return place;
             }
             catch (Exception)
@@ -294,12 +294,12 @@ namespace ZenviNia
         }
         public static void releaseGridLine(int id)
         {
-            aox.dpr.drh.dge(id);
+            aox.mData.mGridLines.lockable_physdeleteByID(id);
         }
         public static List<SAPGridLine> retrieveGridLines(int axisID)
         {
             List<SAPGridLine> ret = new List<SAPGridLine>();
-            foreach (var x in aox.dpr.drh)
+            foreach (var x in aox.mData.mGridLines)
             {
                 SAPGridLine gl = x as SAPGridLine;
                 // Entries that are not SAPGridLine, or that belong to another axis, are skipped.
@@ -318,8 +318,8 @@ namespace ZenviNia
                 // An invalid plane returns null before any id is requested.
                 if (!plane.IsValid)
                     return null;
-                var place = new SAPGridAxis(aox.dpr.drn.dgc(loID), name, type, plane, upstory, lowstory);
-                aox.dpr.drn.Add(place);
+                var place = new SAPGridAxis(aox.mData.mAxes.findLowestAvailableID(loID), name, type, plane, upstory, lowstory);
+                aox.mData.mAxes.Add(place);
                 return place;
             }
             catch (Exception)
@@ -328,7 +328,7 @@ namespace ZenviNia
         }
         public static void releaseReferencePlane(int id)
         {
-            aox.dpr.dro.dge(id);
+            aox.mData.mGridPlanes.lockable_physdeleteByID(id);
         }
 #endregion
 #region Data API
@@ -360,17 +360,17 @@ namespace ZenviNia
             // Math.Max keeps the value passed to dgc at 1 or above when the incoming id is zero or
             // negative. The object passed in is changed in place and also stored, so the caller's
             // instance and the stored one are the same.
-            place.dwh = aox.dpr.dsj.dgc(Math.Max(ms.dwh, 1));
+            place.dwh = aox.mData.mMassSources.findLowestAvailableID(Math.Max(ms.dwh, 1));
             // EXTERNAL is set only when the caller marks the source as a reference. Otherwise the
             // status is left as it came in.
             if (isReference)
                 ms.Status = StructObj.STATUS.EXTERNAL;
-            aox.dpr.dsj.Add(ms);
+            aox.mData.mMassSources.Add(ms);
             return ms.dwh;
         }
         public static void releaseMassSource(int id)
         {
-            aox.dpr.dsj.dge(id);
+            aox.mData.mMassSources.lockable_physdeleteByID(id);
         }
         public static int allocateVehicle(SAPVehicle vehicle, bool isReference = false)
         {
@@ -378,30 +378,30 @@ namespace ZenviNia
             SAPVehicle place = vehicle;
             // This follows the same id rule as mass sources: the value passed to dgc is never
             // below 1, and the caller's vehicle is the stored object.
-            place.dwh = aox.dpr.dsq.dgc(Math.Max(vehicle.dwh, 1));
+            place.dwh = aox.mData.mVehicles.findLowestAvailableID(Math.Max(vehicle.dwh, 1));
             if (isReference)
                 vehicle.Status = StructObj.STATUS.EXTERNAL;
-            aox.dpr.dsq.Add(vehicle);
+            aox.mData.mVehicles.Add(vehicle);
             return vehicle.dwh;
         }
         public static void releaseVehicle(int id)
         {
-            aox.dpr.dsq.dge(id);
+            aox.mData.mVehicles.lockable_physdeleteByID(id);
         }
         #endregion
 #region JointPattern
         public static JointPattern allocateJointPattern(string jointPatternName)
         {
             licenseLevelCheckDesign();
-            JointPattern place = new JointPattern(aox.dpr.dsk.dgc(), jointPatternName);
+            JointPattern place = new JointPattern(aox.mData.mJointPatterns.findLowestAvailableID(), jointPatternName);
             // Joint patterns made here are always marked EXTERNAL.
             place.Status = StructObj.STATUS.EXTERNAL;
-            aox.dpr.dsk.Add(place);
+            aox.mData.mJointPatterns.Add(place);
             return place;
         }
         public static void releaseJointPattern(int id)
         {
-            aox.dpr.dsk.dge(id);
+            aox.mData.mJointPatterns.lockable_physdeleteByID(id);
         }
 #endregion
 #region Patter By XYZ
@@ -411,34 +411,34 @@ namespace ZenviNia
             JointPatternByXYZ place = jointPatternByXYZ;
             // Any id already on the pattern is ignored and a new one is taken from dgc(). The
             // pattern is always marked EXTERNAL.
-            place.dwh = aox.dpr.dsl.dgc();
+            place.dwh = aox.mData.mJointPatternsByXYZ.findLowestAvailableID();
             jointPatternByXYZ.Status = StructObj.STATUS.EXTERNAL;
-            aox.dpr.dsl.Add(jointPatternByXYZ);
+            aox.mData.mJointPatternsByXYZ.Add(jointPatternByXYZ);
             return jointPatternByXYZ.dwh;
         }
         public static void releasePatternByXYZ(List<int> ids)
         {
             foreach(int id in ids)
-                aox.dpr.dsl.dge(id);
+                aox.mData.mJointPatternsByXYZ.lockable_physdeleteByID(id);
         }
 #endregion
 #region Load Area Uniform
         public static StructLoad allocateLoadAreaUniform(IStructFiniteElement area, StructLoadCase lc, AxisReference axisRef, bool projected, CARTAXIS axis, double val)
         {
             licenseLevelCheckDesign();
-            int id = aox.dpr.drw.dgc();
+            int id = aox.mData.mLoads.findLowestAvailableID();
             StructLoad place = new SAPLoadAreaUniform(area.ID, lc.dwh, val, axisRef, projected, axis);
             place.dwh = id;
-            aox.dpr.drw.Add(place);
+            aox.mData.mLoads.Add(place);
             // The result of this call is not used after the load is added.
-            id = aox.dpr.drw.dgc(id);
+            id = aox.mData.mLoads.findLowestAvailableID(id);
             return place;
         }
         public static List<StructLoad> allocateLoadAreaUniform(StructLists.StructList elems, StructLoadCase lc, AxisReference axisRef, bool projected, CARTAXIS axis, double val)
         {
             licenseLevelCheckDesign();
             List<StructLoad> ret = new List<StructLoad>();
-            int id = aox.dpr.drw.dgc();
+            int id = aox.mData.mLoads.findLowestAvailableID();
             // Each area gets its own load. The id is refreshed with dgc(id) after each Add, so the
             // loads in one call get different ids. An empty mAreaIds returns an empty list.
             foreach (int eid in elems.mAreaIds)
@@ -446,8 +446,8 @@ namespace ZenviNia
                 StructLoad place = new SAPLoadAreaUniform(eid, lc.dwh, val, axisRef, projected, axis);
                 place.dwh = id;
                 ret.Add(place);
-                aox.dpr.drw.Add(place);
-                id = aox.dpr.drw.dgc(id);
+                aox.mData.mLoads.Add(place);
+                id = aox.mData.mLoads.findLowestAvailableID(id);
             }
             return ret;
         }
@@ -462,11 +462,11 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(60040) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.dpr.drw.dgc();
+            int id = aox.mData.mLoads.findLowestAvailableID();
             StructLoad place = new SAPLoadAreaToFrame(area.ID, lc.dwh, val, twoWay, axisRef, projected, axis);
             place.dwh = id;
-            aox.dpr.drw.Add(place);
-            id = aox.dpr.drw.dgc(id);
+            aox.mData.mLoads.Add(place);
+            id = aox.mData.mLoads.findLowestAvailableID(id);
             return place;
         }
         public static List<StructLoad> allocateLoadAreaToFrame(StructLists.StructList elems, StructLoadCase lc, AxisReference axisRef, bool twoWay, bool projected, CARTAXIS axis, double val)
@@ -479,14 +479,14 @@ namespace ZenviNia
             }
 
             List<StructLoad> ret = new List<StructLoad>();
-            int id = aox.dpr.drw.dgc();
+            int id = aox.mData.mLoads.findLowestAvailableID();
             foreach (int areaID in elems.mAreaIds)
             {
                 StructLoad place = new SAPLoadAreaToFrame(areaID, lc.dwh, val, twoWay, axisRef, projected, axis);
                 place.dwh = id;
                 ret.Add(place);
-                aox.dpr.drw.Add(place);
-                id = aox.dpr.drw.dgc(id);
+                aox.mData.mLoads.Add(place);
+                id = aox.mData.mLoads.findLowestAvailableID(id);
             }
             return ret;
         }
@@ -496,24 +496,24 @@ namespace ZenviNia
         {
             // These wind helpers do not run the licence check or licenseLevelCheckDesign() that the
             // other load helpers do.
-            int id = aox.dpr.drw.dgc();
+            int id = aox.mData.mLoads.findLowestAvailableID();
             StructLoad place = new SAPLoadWindPressure(area.ID, lc.dwh, Cp, windward);
             place.dwh = id;
-            aox.dpr.drw.Add(place);
-            id = aox.dpr.drw.dgc(id);
+            aox.mData.mLoads.Add(place);
+            id = aox.mData.mLoads.findLowestAvailableID(id);
             return place;
         }
         public static List<StructLoad> allocateLoadWindPressure(StructLists.StructList elems, StructLoadCase lc, bool windward, double Cp)
         {
             List<StructLoad> ret = new List<StructLoad>();
-            int id = aox.dpr.drw.dgc();
+            int id = aox.mData.mLoads.findLowestAvailableID();
             foreach (int areaID in elems.mAreaIds)
             {
                 StructLoad place = new SAPLoadWindPressure(areaID, lc.dwh, Cp, windward);
                 place.dwh = id;
                 ret.Add(place);
-                aox.dpr.drw.Add(place);
-                id = aox.dpr.drw.dgc(id);
+                aox.mData.mLoads.Add(place);
+                id = aox.mData.mLoads.findLowestAvailableID(id);
             }
             return ret;
         }
@@ -525,17 +525,17 @@ namespace ZenviNia
             ResponseSpectra place = rs;
             // The value passed to dgc is kept at 1 or above. A spectrum with no name gets a
             // default name: a fixed prefix followed by its id.
-            place.dwh = aox.dpr.dru.dgc(Math.Max(rs.dwh, 1));
+            place.dwh = aox.mData.mResponseSpectra.findLowestAvailableID(Math.Max(rs.dwh, 1));
             if (String.IsNullOrEmpty(rs.Name))
                 rs.dwj = StringResources.Get(59927) + rs.dwh.ToString();
-            aox.dpr.dru.Add(rs);
+            aox.mData.mResponseSpectra.Add(rs);
             return rs.dwh;
         }
         public static void releaseResponseFunction(int id)
         {
             // Unlike the other release helpers, this one passes true as the second argument to
             // dge.
-            aox.dpr.dru.dge(id, true);
+            aox.mData.mResponseSpectra.lockable_physdeleteByID(id, true);
         }
 #endregion
 
@@ -547,16 +547,16 @@ namespace ZenviNia
                 name = StringResources.Get(60366);
             // Names are compared case-insensitively against every slot from 1 up to the last id in
             // use. A clash throws, and the message includes the clashing id and the name.
-            int id = aox.dpr.dra.Last + 1;
+            int id = aox.mData.mSections.Last + 1;
             for (int i = 1; i < id; i++)
             {
-                SAPSect p = aox.dpr.dra[i];
+                SAPSect p = aox.mData.mSections[i];
                 if (p != null && string.Compare(p.dwj, name, true) == 0)
                     throw new Exception(StringResources.Get(60333) + i.ToString() + StringResources.Get(60291) + name);
             }
             // The id for the new section comes from dgp with the parameter value epi, not from the
             // 'Last + 1' used for the name scan.
-            id = aox.dpr.dra.dgp(prms.epi);
+            id = aox.mData.mSections.findLowestAvailableID(prms.epi);
             SAPSectDesignerProp place = null;
             // With no shapes, nothing is added and null is returned. The name check above still
             // runs and can still throw.
@@ -564,7 +564,7 @@ namespace ZenviNia
             {
                 place = new SAPSectDesignerProp(id, name, material, (SAPSectDesignerProp.DesignType)designtype, prms, shapes);
                 place.eoh.esr = false;
-                aox.dpr.dra.Add(place);
+                aox.mData.mSections.Add(place);
             }
             return place;
         }

@@ -42,36 +42,36 @@ namespace ZenviNia.Structure
             string sects = "";
             // Nodes start at index 0 here, but frames, areas and sections start at 1. A model
             // whose highest node index is 0 writes no nodes.
-            if ((ni = m.dpr.drj.Last) > 0)
+            if ((ni = m.mData.mJoints.Last) > 0)
             {
                 for (int i = 0; i <= ni; i++)
                 {
-                    lh nd = m.dpr.drj[i];
+                    lh nd = m.mData.mJoints[i];
                     if (nd != null)
                         nodes.Add(nd);
                 }
             }
-            if ((ni = m.dpr.drf.Last) > 0)
+            if ((ni = m.mData.mFrames.Last) > 0)
             {
                 for (int i = 1; i <= ni; i++)
                 {
-                    SAPFrame el = m.dpr.drf[i];
+                    SAPFrame el = m.mData.mFrames[i];
                     if (el != null)
                         cLine.Add(el);
                 }
             }
-            if ((ni = m.dpr.dsd.Last) > 0)
+            if ((ni = m.mData.mSAPAreas.Last) > 0)
             {
                 for (int i = 1; i <= ni; i++)
                 {
-                    SAPArea ar = m.dpr.dsd[i];
+                    SAPArea ar = m.mData.mSAPAreas[i];
                     if (ar != null)
                         areas.Add(ar);
                 }
             }
-            for (int i = 1; i <= (ni = m.dpr.dra.Last); i++)
+            for (int i = 1; i <= (ni = m.mData.mSections.Last); i++)
             {
-                SAPSect es = m.dpr.dra[i];
+                SAPSect es = m.mData.mSections[i];
                 if (es == null)
                     continue;
                 string ss = es.ToString();
@@ -151,7 +151,7 @@ namespace ZenviNia.Structure
         /// </summary>
         internal static ij[] GetNodeConnections(StructureAnalysisModel net)
         {
-            int ni = net.dpr.drj.Last;
+            int ni = net.mData.mJoints.Last;
             ij[] ps = new ij[ni + 1];
             lh nd;
 
@@ -159,7 +159,7 @@ namespace ZenviNia.Structure
 
             for (int i = 0; i <= ni; i++)
             {
-                nd = net.dpr.drj[i];
+                nd = net.mData.mJoints[i];
                 if (nd != null)
                 {
                     Point3d loc = nd.tio;
@@ -168,10 +168,10 @@ namespace ZenviNia.Structure
                 }
 
             }
-            int ne = net.dpr.drf.Last;
+            int ne = net.mData.mFrames.Last;
             for (int i = 0; i <= ne; i++)
             {
-                el = net.dpr.drf[i];
+                el = net.mData.mFrames[i];
                 if (el == null)
                     continue;
                 for (int j = 0; j <= el.efk.GetUpperBound(0); j++)
@@ -204,31 +204,31 @@ namespace ZenviNia.Structure
         internal static StructureAnalysisModel GetActiveModel(StructureAnalysisModel elm)
         {
             StructureAnalysisModel netEmpty = new StructureAnalysisModel();
-            int ni = elm.dpr.drj.Last;
+            int ni = elm.mData.mJoints.Last;
             // The arrays are sized to the source's last index so that items keep their original
             // numbers.
-            netEmpty.dpr.drj.resize(ni);
+            netEmpty.mData.mJoints.resize(ni);
             for (int i = 0; i <= ni; i++)
             {
-                lh nd = elm.dpr.drj[i];
+                lh nd = elm.mData.mJoints[i];
                 if (nd != null && nd.dww())
-                    netEmpty.dpr.dtl(nd);
+                    netEmpty.mData.AddJoint(nd);
             }
-            ni = elm.dpr.drf.Last;
-            netEmpty.dpr.drf.resize(ni);
+            ni = elm.mData.mFrames.Last;
+            netEmpty.mData.mFrames.resize(ni);
             for (int i = 0; i <= ni; i++)
             {
-                SAPFrame el = elm.dpr.drf[i];
+                SAPFrame el = elm.mData.mFrames[i];
                 if (el == null || !el.dww())
                     continue;
-                netEmpty.dpr.dtk(el);
+                netEmpty.mData.AddFrame(el);
                 int ei = el.efk.GetUpperBound(0);
 
                 for (int j = 0; j <= ei; j++)
                 {
                     int ni2 = el.efk[j];
-                    if (netEmpty.dpr.drj[ni2] == null)
-                        netEmpty.dpr.dtl(elm.dpr.drj[ni2]);
+                    if (netEmpty.mData.mJoints[ni2] == null)
+                        netEmpty.mData.AddJoint(elm.mData.mJoints[ni2]);
                 }
             }
             return netEmpty;
@@ -262,24 +262,24 @@ namespace ZenviNia.Structure
                         if (el != null && el.ecm())
                         {
                             el.Guid = rhinoObject.Id;
-                            n.dpr.dtk(el);
+                            n.mData.AddFrame(el);
                             Curve crv = rhinoObject.Geometry as Curve;
                             // The first two entries of efk are taken as the start and end nodes. A
                             // node already added is kept, so the first curve sharing that node
                             // sets its location.
                             int n2 = el.efk[0];
-                            if (n.dpr.drj[n2] == null)
+                            if (n.mData.mJoints[n2] == null)
                             {
                                 Point3d location = crv.PointAtStart;
                                 lh lh = new lh(n2, location);
-                                n.dpr.dtl(lh);
+                                n.mData.AddJoint(lh);
                             }
                             n2 = el.efk[1];
-                            if (n.dpr.drj[n2] == null)
+                            if (n.mData.mJoints[n2] == null)
                             {
                                 Point3d location = crv.PointAtEnd;
                                 lh lh2 = new lh(n2, location);
-                                n.dpr.dtl(lh2);
+                                n.mData.AddJoint(lh2);
                             }
                         }
                     }
@@ -304,13 +304,13 @@ namespace ZenviNia.Structure
                                 Point p = rhinoObject.Geometry as Point;
                                 if (p != null)
                                     nd.tio = p.Location * SolviFen.SolviFen.mScaleFromCAD;
-                                n.dpr.dtl(nd);
+                                n.mData.AddJoint(nd);
                             }
                             SAPFrame el = SAPFrame.Parse(val, elm);
                             if (el != null)
                             {
                                 el.Guid = rhinoObject.Id;
-                                n.dpr.dtk(el);
+                                n.mData.AddFrame(el);
                             }
                         }
                     }
@@ -427,7 +427,7 @@ namespace ZenviNia.Structure
             }
             else
             {
-                ficount = myMod.dpr.drj.Last;
+                ficount = myMod.mData.mJoints.Last;
                 valleBex.ni = NumberFormatInfo.CurrentInfo;
                 if (NoTransform)
                 {
@@ -437,7 +437,7 @@ namespace ZenviNia.Structure
                     for (int j = 1; j <= ficount; j++)
                     {
                         lh nd;
-                        if ((nd = myMod.dpr.drj[j]) == null)
+                        if ((nd = myMod.mData.mJoints[j]) == null)
                             continue;
                         RhinoObject o = null;
                         if ((o = doc.Objects.Find(nd.Guid)) == null)
@@ -455,7 +455,7 @@ namespace ZenviNia.Structure
                 {
                     for (int j = 1; j <= ficount; j++)
                     {
-                        lh nd = myMod.dpr.drj[j];
+                        lh nd = myMod.mData.mJoints[j];
                         if (nd == null)
                             continue;
                         RhinoObject o = null;

@@ -188,13 +188,13 @@ namespace ZenviNia.Structure
         public override bool deleteObj(RhinoDoc doc, bool removeHigher)
         {
             if (tiu != null)
-                tiu.dpr.dto(dwh, false);
+                tiu.mData.RemoveJoint(dwh, false);
             return base.deleteObj(doc, removeHigher);
         }
         public override bool deleteObj(RhinoDoc doc)
         {
             if (tiu != null)
-                tiu.dpr.dto(dwh, false);
+                tiu.mData.RemoveJoint(dwh, false);
             return base.deleteObj(doc);
         }
         string RestraintCode(StructNodeRestraint r)
@@ -325,7 +325,7 @@ namespace ZenviNia.Structure
             // returned.
             foreach(int linz in mFrameIds)
             {
-                SAPFrame z = tiu.dpr.drf[linz];
+                SAPFrame z = tiu.mData.mFrames[linz];
                 if(z == null)
                     continue;
                 if(z is SAPTendon)

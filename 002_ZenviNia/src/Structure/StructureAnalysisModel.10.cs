@@ -255,10 +255,10 @@ namespace ZenviNia.Structure
             foreach (string s in names)
                 jointPatternNames.Add(s.ToLower());
             // Joint patterns already defined in the model are not written again.
-            foreach (JointPattern jp in dpr.dsk)
+            foreach (JointPattern jp in mData.mJointPatterns)
                 if (jp != null && !jointPatternNames.Contains(jp.Name))
                     jp.gak(czg.SapModel);
-            foreach (JointPatternByXYZ jp in dpr.dsl)
+            foreach (JointPatternByXYZ jp in mData.mJointPatternsByXYZ)
                 if (jp != null)
                     jp.gat(czg.SapModel);
 
@@ -270,13 +270,13 @@ namespace ZenviNia.Structure
 
             // The vehicle collection is indexed from 1 up to and including Last, and its slots may
             // be null.
-            int vehicleCount = dpr.dsq.Last;
+            int vehicleCount = mData.mVehicles.Last;
             if (vehicleCount > 0)
             {
                 System.Collections.Generic.List<SAPVehicle> veh = new System.Collections.Generic.List<SAPVehicle>();
                 for (int i = 1; i <= vehicleCount; i++)
                 {
-                    SAPVehicle sv = dpr.dsq[i];
+                    SAPVehicle sv = mData.mVehicles[i];
                     if (sv != null)
                         veh.Add(sv);
                 }
@@ -295,7 +295,7 @@ namespace ZenviNia.Structure
                 offset.gli(true);
             }
             System.Collections.Generic.List<SAPLoadPatternMoving> movings = new System.Collections.Generic.List<SAPLoadPatternMoving>();
-            foreach (SAPLoadPattern st in dpr.drv)
+            foreach (SAPLoadPattern st in mData.mLoadPatterns)
             {
                 // Only patterns that are not flagged dwm and not EXTERNAL are baked. Patterns
                 // whose ToString gives an empty name are skipped and not counted.
@@ -376,11 +376,11 @@ namespace ZenviNia.Structure
             sapCount = 0;
 
             // Load slots run from 1 up to and including Last, and slots may be null.
-            int type = dpr.drw.Last + 1;
+            int type = mData.mLoads.Last + 1;
 
             for (int j = 1; j < type; j++)
             {
-                StructLoad sl = dpr.drw[j];
+                StructLoad sl = mData.mLoads[j];
                 if (sl != null)
                 {
                     // Loads flagged INTERNAL are always baked. Other loads are baked only when

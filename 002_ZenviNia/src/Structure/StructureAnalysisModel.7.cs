@@ -58,19 +58,19 @@ namespace ZenviNia.Structure
                         string name = elemNames.GetValue(j) as string;
                         if (type == 1)
                         {
-                            StructNode sn = dpr.drl.getByName(name);
+                            StructNode sn = mData.mNodes.getByName(name);
                             if (sn != null)
                                 joints.Add(sn.ID);
                         }
                         else if (type == 2)
                         {
-                            ZenviNia.Structure.SAP.SAPFrame sn = dpr.drf.getByName(name);
+                            ZenviNia.Structure.SAP.SAPFrame sn = mData.mFrames.getByName(name);
                             if (sn != null)
                                 frames.Add(sn.ID);
                         }
                         else if (type == 5)
                         {
-                            ZenviNia.Structure.SAP.SAPArea sn = dpr.dsd.getByName(name);
+                            ZenviNia.Structure.SAP.SAPArea sn = mData.mSAPAreas.getByName(name);
                             if (sn != null)
                                 areas.Add(sn.ID);
                         }
@@ -81,8 +81,8 @@ namespace ZenviNia.Structure
                 }
                 // A new ID is taken from dgc(1) for each group, and the group is added even when
                 // all three lists are empty.
-                StructList sg = new StructList(dpr.dss.dgc(1), groupName, joints, frames, areas);
-                dpr.dss.Add(sg);
+                StructList sg = new StructList(mData.mLists.findLowestAvailableID(1), groupName, joints, frames, areas);
+                mData.mLists.Add(sg);
             }
 
             return true;
@@ -147,11 +147,11 @@ namespace ZenviNia.Structure
                             // case.
                             if (sm == null || string.Compare(sm.Name, pItems[1], true) != 0)
                             {
-                                sm = dpr.drq[pItems[1]] as StructMaterialElasticIso;
+                                sm = mData.mMaterials[pItems[1]] as StructMaterialElasticIso;
                                 // A material not yet in the list is added with the next free
                                 // index, Last + 1.
                                 if (sm == null)
-                                    dpr.drq.Add(sm = new StructMaterialElasticIso(dpr.drq.Last + 1) { Name = pItems[1] });
+                                    mData.mMaterials.Add(sm = new StructMaterialElasticIso(mData.mMaterials.Last + 1) { Name = pItems[1] });
                             }
                             // After the key and the name, items come in key/value pairs. An odd
                             // item count makes pItems[j + 1] go out of range.
@@ -206,8 +206,8 @@ namespace ZenviNia.Structure
                             double.TryParse(pItems[5], out sw);
                             // Patterns are numbered in the order read, starting after the current
                             // last index.
-                            SAPLoadPattern sp = new SAPLoadPattern(dpr.drv.Last + 1, name, type, sw);
-                            dpr.drv.Add(sp);
+                            SAPLoadPattern sp = new SAPLoadPattern(mData.mLoadPatterns.Last + 1, name, type, sw);
+                            mData.mLoadPatterns.Add(sp);
                         }
                         str = allLines[++i].Trim();
                     }
@@ -237,8 +237,8 @@ namespace ZenviNia.Structure
                                 {
                                     // The case ID must be set before Add, so the collection keeps
                                     // IDs in sequence.
-                                    sc.dwh = dpr.dry.Last + 1;
-                                    dpr.dry.Add(sc);
+                                    sc.dwh = mData.mLoadCases.Last + 1;
+                                    mData.mLoadCases.Add(sc);
                                     for (int j = 2; j < pItems.Count; j++)
                                     {
                                         // Each pattern key is followed by a pattern name. It may
@@ -251,7 +251,7 @@ namespace ZenviNia.Structure
                                             // A pattern name that does not match is skipped, and
                                             // its scale-factor pair is read as ordinary items on
                                             // the next pass.
-                                            SAPLoadPattern sp = dpr.drv[sLoadCase];
+                                            SAPLoadPattern sp = mData.mLoadPatterns[sLoadCase];
                                             if (sp != null)
                                             {
                                                 double scaleFactor = 1;
@@ -301,9 +301,9 @@ namespace ZenviNia.Structure
         }
         /// <summary>
         /// The copy shares the tolerance of other and deep-builds its own data container from
-        /// other.dpr.
+        /// other.mData.
         /// </summary>
-        internal StructureAnalysisModel(StructureAnalysisModel other) : this(other.dpr.drg) { dpr = new global::ic(this, other.dpr); }
+        internal StructureAnalysisModel(StructureAnalysisModel other) : this(other.mData.mTolerance) { mData = new SAPModelData(this, other.mData); }
         #region Member functions
 
         /// <summary>
@@ -316,8 +316,8 @@ namespace ZenviNia.Structure
             {
                 Layer lSAP = StructureModel.dpq.duv(doc, czc, false);
             }
-            if (dpr != null)
-                dpr.dsv(clear);
+            if (mData != null)
+                mData.Reset(clear);
             StructureModel.dpq.dut = false;
             return 0;
         }
@@ -329,13 +329,13 @@ namespace ZenviNia.Structure
             valleBex.ni = valleBex.niDOT;
             StructureModel.dpq.duu(doc, this, true, false);
             // Nodes are drawn only when at least one of the two node collections has items.
-            if (StructureModel.dpp.optDrawNodes && dpr.drj.Last + dpr.drl.Last > 0)
+            if (StructureModel.dpp.optDrawNodes && mData.mJoints.Last + mData.mNodes.Last > 0)
             {
                 dck(doc);
                 if(doc!=null) doc.Views.Redraw();
             }
 
-            if (dpr.drf.Last > 0 || dpr.dsd.Last > 0)
+            if (mData.mFrames.Last > 0 || mData.mSAPAreas.Last > 0)
             {
                 if (StructureModel.dpp.optDrawCL)
                 {
@@ -356,13 +356,13 @@ namespace ZenviNia.Structure
                 }
             }
 
-            if (dpr.drk.Last > 0 && StructureModel.dpp.optDrawLines)
+            if (mData.mLines.Last > 0 && StructureModel.dpp.optDrawLines)
                 dcm(doc);
-            if (dpr.drp.Last > 0 && StructureModel.dpp.optDrawArea)
+            if (mData.mAreas.Last > 0 && StructureModel.dpp.optDrawArea)
                 dcp(doc);
-            if (dpr.drt.Last > 0)
+            if (mData.mPolyLines.Last > 0)
                 dcn(doc);
-            if (dpr.drh.Last > 0)
+            if (mData.mGridLines.Last > 0)
                 dco(doc);
             valleBex.ni = ni;
             return Result.Success;
@@ -376,7 +376,7 @@ namespace ZenviNia.Structure
         {
             while (true)
             {
-                int count = dpr.drj.Last;
+                int count = mData.mJoints.Last;
                 string errMsg = "";
                 switch (LicenseValidator.Current.ValidateAnalysis(ref errMsg))
                 {
@@ -388,20 +388,20 @@ namespace ZenviNia.Structure
                             {
                                 for (int i = 1; i <= count; i++)
                                 {
-                                    StructNode sn = dpr.drj[i];
+                                    StructNode sn = mData.mJoints[i];
                                     if (sn != null)
                                         sn.draw(doc);
                                 }
                                 return true;
                             }
-                            int countFrames = dpr.drf.Last;
+                            int countFrames = mData.mFrames.Last;
                             // The arrays are sized count + 1 because node indices run from 1 to
                             // count. The range checks below drop indices outside that range.
                             bool[] addNode = new bool[count + 1];
                             bool[] dummyNode = new bool[count + 1];
                             for (int j = 1; j <= countFrames; j++)
                             {
-                                SAPFrame frame = dpr.drf[j];
+                                SAPFrame frame = mData.mFrames[j];
                                 if (frame != null)
                                 {
                                     // Nodes of frames flagged dwm are kept apart as dummy nodes,
@@ -426,12 +426,12 @@ namespace ZenviNia.Structure
                                     }
                                 }
                             }
-                            int countSup = dpr.dsr.Count;
+                            int countSup = mData.mConstraints.Count;
                             // Only dsg is walked; the count read from dsr is overwritten.
-                            countSup = dpr.dsg.Count;
+                            countSup = mData.mExtraItems.Count;
                             for (int i = 0; i < countSup; i++)
                             {
-                                global::hz nodeSupport = dpr.dsg[i];
+                                global::hz nodeSupport = mData.mExtraItems[i];
                                 if (nodeSupport != null)
                                 {
                                     // Both node indices of each support mark their nodes to be
@@ -448,7 +448,7 @@ namespace ZenviNia.Structure
                             bool drawDummy = StructureModel.dpp.optDrawDummyNodes;
                             for (int iPoint = 1; iPoint <= count; iPoint++)
                             {
-                                global::lh sn = dpr.drj[iPoint];
+                                global::lh sn = mData.mJoints[iPoint];
                                 // A node is drawn when a frame or support uses it, when it is a
                                 // dummy node and dummies are shown, or when it is not a dummy and
                                 // unused nodes are shown.
@@ -465,7 +465,7 @@ namespace ZenviNia.Structure
                             int countNodes = 0;
                             for (int i = 1; i <= count; i++)
                             {
-                                StructNode sn = dpr.drj[i];
+                                StructNode sn = mData.mJoints[i];
                                 if (sn != null)
                                 {
                                     sn.draw(doc);
@@ -490,7 +490,7 @@ namespace ZenviNia.Structure
         /// </summary>
         internal bool dcl(RhinoDoc doc,bool show2d, bool draw3dCL)
         {
-            int countFrames = dpr.drf.Last;
+            int countFrames = mData.mFrames.Last;
             bool ok = LicenseValidator.Current.ValidateQuiet() == LicenseValidator.VALIDATE.VALID;
             int draws = 0;
             int maxDraws = 150;
@@ -502,16 +502,16 @@ namespace ZenviNia.Structure
                     {
                         for (int i = 1; i <= countFrames; i++)
                         {
-                            StructElem se = dpr.drf[i];
+                            StructElem se = mData.mFrames[i];
                             if (se != null)
                                 se.dnt(doc, StructureModel.dpq.dun.LayerIndex);
                         }
                         if (StructureModel.dpp.optDraw2DCL)
                         {
-                            countFrames = dpr.dsd.Last;
+                            countFrames = mData.mSAPAreas.Last;
                             for (int i = 1; i <= countFrames; i++)
                             {
-                                SAPArea sa = dpr.dsd[i];
+                                SAPArea sa = mData.mSAPAreas[i];
                                 if (sa != null)
                                     sa.dnt(doc, StructureModel.dpq.dun.LayerIndex);
                             }
@@ -521,7 +521,7 @@ namespace ZenviNia.Structure
                     {
                         for (int i = 1; i <= countFrames; i++)
                         {
-                            StructElem se = dpr.drf[i];
+                            StructElem se = mData.mFrames[i];
                             if (se != null)
                             {
                                 se.dnt(doc, StructureModel.dpq.dun.LayerIndex);
@@ -531,10 +531,10 @@ namespace ZenviNia.Structure
                         }
                         if (StructureModel.dpp.optDraw2DCL)
                         {
-                            countFrames = dpr.dsd.Last;
+                            countFrames = mData.mSAPAreas.Last;
                             for (int i = 1; i <= countFrames; i++)
                             {
-                                SAPArea sa = dpr.dsd[i];
+                                SAPArea sa = mData.mSAPAreas[i];
                                 if (sa != null)
                                 {
                                     sa.dnt(doc, StructureModel.dpq.dun.LayerIndex);
@@ -553,10 +553,10 @@ namespace ZenviNia.Structure
                     {
                         for (int i = 1; i <= countFrames; i++)
                         {
-                            StructElem se = dpr.drf[i];
+                            StructElem se = mData.mFrames[i];
                             if (se != null)
                             {
-                                StructPropSec sp = dpr.dra[se.efi];
+                                StructPropSec sp = mData.mSections[se.efi];
                                 int layer = 0;
                                 if (sp != null)
                                     layer = sp.get3DLayer(doc);
@@ -565,10 +565,10 @@ namespace ZenviNia.Structure
                         }
                         if (StructureModel.dpp.optDraw2DCL)
                         {
-                            countFrames = dpr.dsd.Last;
+                            countFrames = mData.mSAPAreas.Last;
                             for (int i = 1; i <= countFrames; i++)
                             {
-                                SAPArea sa = dpr.dsd[i];
+                                SAPArea sa = mData.mSAPAreas[i];
                                 if (sa != null)
                                     sa.dnt(doc, StructureModel.dpq.dun.LayerIndex);
                             }
@@ -578,10 +578,10 @@ namespace ZenviNia.Structure
                     {
                         for (int i = 1; i <= countFrames; i++)
                         {
-                            StructElem se = dpr.drf[i];
+                            StructElem se = mData.mFrames[i];
                             if (se != null)
                             {
-                                StructPropSec sp = dpr.dra[se.efi];
+                                StructPropSec sp = mData.mSections[se.efi];
                                 int layer = 0;
                                 if (sp != null)
                                     layer = sp.get3DLayer(doc);
@@ -592,10 +592,10 @@ namespace ZenviNia.Structure
                         }
                         if (StructureModel.dpp.optDraw2DCL)
                         {
-                            countFrames = dpr.dsd.Last;
+                            countFrames = mData.mSAPAreas.Last;
                             for (int i = 1; i <= countFrames; i++)
                             {
-                                SAPArea sa = dpr.dsd[i];
+                                SAPArea sa = mData.mSAPAreas[i];
                                 if (sa != null)
                                 {
                                     sa.dnt(doc, StructureModel.dpq.dun.LayerIndex);
@@ -614,10 +614,10 @@ namespace ZenviNia.Structure
         }
         internal bool dcm(RhinoDoc doc)
         {
-            int countFrames = dpr.drk.Last;
+            int countFrames = mData.mLines.Last;
             for (int i = 1; i <= countFrames; i++)
             {
-                StructLine sl = dpr.drk[i];
+                StructLine sl = mData.mLines[i];
                 while (sl != null)
                 {
                     sl.dmm(doc);
@@ -629,10 +629,10 @@ namespace ZenviNia.Structure
         }
         internal bool dcn(RhinoDoc doc)
         {
-            int countFrames = dpr.drt.Last;
+            int countFrames = mData.mPolyLines.Last;
             for (int i = 1; i <= countFrames; i++)
             {
-                StructPolyLine sl = dpr.drt[i];
+                StructPolyLine sl = mData.mPolyLines[i];
                 while (sl != null)
                 {
                     sl.dxw(doc, StructureModel.dpq.dup.LayerIndex);
@@ -644,10 +644,10 @@ namespace ZenviNia.Structure
         }
         internal bool dco(RhinoDoc doc)
         {
-            int count = dpr.drh.Last;
+            int count = mData.mGridLines.Last;
             for (int i = 1; i <= count; i++)
             {
-                StructGridLine sgl = dpr.drh[i];
+                StructGridLine sgl = mData.mGridLines[i];
                 if (sgl != null)
                 {
                     sgl.dxp(doc);
@@ -675,10 +675,10 @@ namespace ZenviNia.Structure
         }
         internal bool dcp(RhinoDoc doc)
         {
-            int countFrames = dpr.drp.Last;
+            int countFrames = mData.mAreas.Last;
             for (int i = 1; i <= countFrames; i++)
             {
-                StructArea sl = dpr.drp[i];
+                StructArea sl = mData.mAreas[i];
                 while (sl != null)
                 {
                     sl.dke(doc);
@@ -695,10 +695,10 @@ namespace ZenviNia.Structure
             LicenseValidator.VALIDATE what = LicenseValidator.Current.ValidateQuiet();
             if (what == LicenseValidator.VALIDATE.VALID)
             {
-                int countFrames = dpr.drf.Last;
+                int countFrames = mData.mFrames.Last;
                 for (int i = 1; i <= countFrames; i++)
                 {
-                    SAPFrame sf = dpr.drf[i];
+                    SAPFrame sf = mData.mFrames[i];
                     while (true)
                     {
                         if (sf != null)
@@ -717,10 +717,10 @@ namespace ZenviNia.Structure
                 {
                     // The bound is Last + 1 with a strict "less than", so indices 1 to Last are
                     // covered, the same as the other loops.
-                    countFrames = dpr.dsd.Last + 1;
+                    countFrames = mData.mSAPAreas.Last + 1;
                     for (int i = 1; i < countFrames; i++)
                     {
-                        SAPArea sa = dpr.dsd[i];
+                        SAPArea sa = mData.mSAPAreas[i];
                         if (sa != null)
                             sa.dke3d(doc);
                     }
@@ -770,11 +770,11 @@ namespace ZenviNia.Structure
                 double dTiny = 0.00001;
                 // vecDir is unitized here, so the dot product below is a cosine.
                 vecDir.Unitize();
-                int count = dpr.drf.Last;
+                int count = mData.mFrames.Last;
                 // The strict "less than" means the frame at index count is never looked at.
                 for (int i = 1; i < count; i++)
                 {
-                    StructElem sf = dpr.drf[i];
+                    StructElem sf = mData.mFrames[i];
                     if (sf == null || !sf.ecm() || sf.dwh == excludeInt) continue;
                     if (sf.efk[0] == index)
                     {
@@ -864,7 +864,7 @@ namespace ZenviNia.Structure
                 if (sf != null)
                 {
                     doc.Objects.Show(obj, true);
-                    SAPFrame sf2 = dpr.drf[sf.dwh];
+                    SAPFrame sf2 = mData.mFrames[sf.dwh];
                     if (sf2 != null)
                         doc.Objects.Show(sf2.dwp, true);
                 }

@@ -30,12 +30,12 @@ namespace ZenviNia.Structure
         {
             // The model collections are indexed from 1 up to and including Last, and empty slots
             // hold null, so each loop starts at 1 and skips nulls.
-            int Last = dpr.drj.Last;
+            int Last = mData.mJoints.Last;
             List<List<string>> ret = new List<List<string>>();
             List<string> summary = new List<string>(Last + 1);
             for (int i = 1; i <= Last; ++i)
             {
-                lh node = dpr.drj[i];
+                lh node = mData.mJoints[i];
                 if (node != null)
                 {
                     structNodes.Add(node);
@@ -44,11 +44,11 @@ namespace ZenviNia.Structure
             }
             ret.Add(summary);
 
-            Last = dpr.dra.Last;
+            Last = mData.mSections.Last;
             summary = new List<string>(Last + 1);
             for (int i = 1; i <= Last; ++i)
             {
-                ZenviNia.Structure.SAP.SAPSect sec = dpr.dra[i];
+                ZenviNia.Structure.SAP.SAPSect sec = mData.mSections[i];
                 if (sec != null)
                 {
                     frameSections.Add(sec);
@@ -59,21 +59,21 @@ namespace ZenviNia.Structure
             // Materials fill the caller's list here, but no summary entry for them is added to the
             // result.
             summary = new List<string>();
-            Last = dpr.drq.Last;
+            Last = mData.mMaterials.Last;
             for (int i = 1; i <= Last; ++i)
             {
-                ZenviNia.Structure.StructMaterial mat = dpr.drq[i];
+                ZenviNia.Structure.StructMaterial mat = mData.mMaterials[i];
                 if (mat != null)
                 {
                     materials.Add(mat);
                     summary.Add(mat.ToString());
                 }
             }
-            Last = dpr.drb.Last;
+            Last = mData.mAreaProps.Last;
             summary = new List<string>(Last + 1);
             for (int i = 1; i <= Last; ++i)
             {
-                ZenviNia.Structure.SAP.SAPAreaProp sec = dpr.drb[i];
+                ZenviNia.Structure.SAP.SAPAreaProp sec = mData.mAreaProps[i];
                 if (sec != null)
                 {
                     areaSections.Add(sec);
@@ -82,11 +82,11 @@ namespace ZenviNia.Structure
             }
             ret.Add(summary);
 
-            Last = dpr.drf.Last;
+            Last = mData.mFrames.Last;
             summary = new List<string>(Last + 1);
             for (int i = 1; i <= Last; ++i)
             {
-                ZenviNia.Structure.SAP.SAPFrame rf = dpr.drf[i];
+                ZenviNia.Structure.SAP.SAPFrame rf = mData.mFrames[i];
                 if (rf != null)
                 {
                     frames.Add(rf);
@@ -95,11 +95,11 @@ namespace ZenviNia.Structure
             }
             ret.Add(summary);
 
-            Last = dpr.dsd.Last;
+            Last = mData.mSAPAreas.Last;
             summary = new List<string>(Last + 1);
             for (int i = 1; i < Last + 1; ++i)
             {
-                ZenviNia.Structure.SAP.SAPArea ra = dpr.dsd[i];
+                ZenviNia.Structure.SAP.SAPArea ra = mData.mSAPAreas[i];
                 if (ra != null)
                 {
                     areas.Add(ra);
@@ -107,11 +107,11 @@ namespace ZenviNia.Structure
                 }
             }
             ret.Add(summary);
-            Last = dpr.dss.Last;
+            Last = mData.mLists.Last;
             summary = new List<string>(Last + 1);
             for (int i = 1; i <= Last; ++i)
             {
-                ZenviNia.Structure.StructLists.StructList rl = dpr.dss[i];
+                ZenviNia.Structure.StructLists.StructList rl = mData.mLists[i];
                 if (rl != null)
                 {
                     lists.Add(rl);
@@ -120,11 +120,11 @@ namespace ZenviNia.Structure
             }
             ret.Add(summary);
             
-            Last = dpr.drv.Last;
+            Last = mData.mLoadPatterns.Last;
             summary = new List<string>(Last + 1);
             for (int i = 1; i <= Last; ++i)
             {
-                ZenviNia.Structure.SAP.SAPLoadPattern rl = dpr.drv[i];
+                ZenviNia.Structure.SAP.SAPLoadPattern rl = mData.mLoadPatterns[i];
                 if (rl != null)
                 {
                     loadPatterns.Add(rl);
@@ -133,11 +133,11 @@ namespace ZenviNia.Structure
             }
             ret.Add(summary);
 
-            Last = dpr.dry.Last;
+            Last = mData.mLoadCases.Last;
             summary = new List<string>(Last + 1);
             for (int i = 1; i <= Last; ++i)
             {
-                ZenviNia.Structure.SAP.SAPLoadCase rl = dpr.dry[i];
+                ZenviNia.Structure.SAP.SAPLoadCase rl = mData.mLoadCases[i];
                 if (rl != null)
                 {
                     loadCases.Add(rl);
@@ -146,11 +146,11 @@ namespace ZenviNia.Structure
             }
             ret.Add(summary);
 
-            Last = dpr.drx.Last;
+            Last = mData.mLoadCombinations.Last;
             summary = new List<string>(Last + 1);
             for (int i = 1; i <= Last; ++i)
             {
-                ZenviNia.Structure.StructLoads.StructLoadCaseCombination lcc = dpr.drx[i];
+                ZenviNia.Structure.StructLoads.StructLoadCaseCombination lcc = mData.mLoadCombinations[i];
                 if (lcc != null)
                 {
                     loadCombinations.Add(lcc);
@@ -248,11 +248,11 @@ namespace ZenviNia.Structure
             ZenviNia.Ifc.IfcBuilding building = new ZenviNia.Ifc.IfcBuilding(db, name) { Description = desc };
             ZenviNia.Ifc.IfcProject project = new ZenviNia.Ifc.IfcProject(building, title, ZenviNia.Ifc.IfcUnitAssignment.Length.Metre);
             project.UnitsInContext.lwg();
-            int Last = dpr.drh.Last + 1;
+            int Last = mData.mGridLines.Last + 1;
             List<ZenviNia.Ifc.IfcGridAxis> ifcGridAxesX = new List<ZenviNia.Ifc.IfcGridAxis>(), ifcGridAxesY = new List<ZenviNia.Ifc.IfcGridAxis>();
             for (int i = 1; i < Last; ++i)
             {
-                StructGridLine sgl = dpr.drh[i];
+                StructGridLine sgl = mData.mGridLines[i];
                 if (sgl == null)
                     continue;
                 ZenviNia.Ifc.IfcGridAxis iga = sgl.dxo(db);
@@ -268,12 +268,12 @@ namespace ZenviNia.Structure
             // The grid is created only when at least one axis was made.
             if (ifcGridAxesX.Count > 0 || ifcGridAxesY.Count > 0)
                 new ZenviNia.Ifc.IfcGrid(building, ifcGridAxesX, ifcGridAxesY, null, new List<int>());
-            Last = dpr.dro.Last + 1;
+            Last = mData.mGridPlanes.Last + 1;
             List<ZenviNia.Ifc.IfcBuildingStorey> storeys = new List<ZenviNia.Ifc.IfcBuildingStorey>();
             Dictionary<string, ZenviNia.Ifc.IfcBuildingStorey> dictStoreys = new Dictionary<string, ZenviNia.Ifc.IfcBuildingStorey>();
             for (int i = 1; i < Last; ++i)
             {
-                StructGridPlane sgp = dpr.dro[i];
+                StructGridPlane sgp = mData.mGridPlanes[i];
                 // Only grid planes with dyg set become storeys.
                 if (sgp == null || !sgp.dyg)
                     continue;
@@ -295,10 +295,10 @@ namespace ZenviNia.Structure
             }
             // Building stories from the second collection are merged into the same sorted storey
             // list.
-            Last = dpr.dri.Last + 1;
+            Last = mData.mStories.Last + 1;
             for (int i = 1; i < Last; ++i)
             {
-                BuildingStory sgp = dpr.dri[i];
+                BuildingStory sgp = mData.mStories[i];
                 if (sgp == null)
                     continue;
                 int index = 0;
@@ -313,10 +313,10 @@ namespace ZenviNia.Structure
                 dictStoreys[storey.Name] = storey;
             }
             // Materials are converted first so later members and slabs find them in perm.
-            Last = dpr.drq.Last + 1;
+            Last = mData.mMaterials.Last + 1;
             for (int i = 1; i < Last; ++i)
             {
-                StructMaterial sm = dpr.drq[i];
+                StructMaterial sm = mData.mMaterials[i];
                 if (sm != null)
                     sm.dou(db, perm);
             }
@@ -324,10 +324,10 @@ namespace ZenviNia.Structure
             if (opt.GenerateStructureAnalysis)
             {
                 sam = new ZenviNia.Ifc.IfcStructuralAnalysisModel(building, "", ZenviNia.Ifc.IfcAnalysisModelTypeEnum.LOADING_3D);
-                Last = dpr.drj.Last + 1;
+                Last = mData.mJoints.Last + 1;
                 for (int i = 1; i < Last; ++i)
                 {
-                    StructNode sn = dpr.drj[i];
+                    StructNode sn = mData.mJoints[i];
                     if (sn == null)
                         continue;
                     // Nodes are added only to the analysis model, never to the building.
@@ -341,12 +341,12 @@ namespace ZenviNia.Structure
             if (storeys.Count == 0)
                 actions.Add(new ZenviNia.Ifc.IfcStructuralSurfaceMember.aij(new ZenviNia.Ifc.IfcBuildingStorey(building, "PRIMARY", 0)));
 
-            Last = dpr.drf.Last + 1;
+            Last = mData.mFrames.Last + 1;
             List<ZenviNia.Structure.Elements.StructElem> retainedItems = new List<ZenviNia.Structure.Elements.StructElem>();
 
             for (int i = 1; i < Last; ++i)
             {
-                ZenviNia.Structure.Elements.StructElem sf = dpr.drf[i];
+                ZenviNia.Structure.Elements.StructElem sf = mData.mFrames[i];
                 if (sf != null)
                 {
                     // The cached references eck and ecj are cleared so each export builds fresh
@@ -363,10 +363,10 @@ namespace ZenviNia.Structure
             }
             for (int index = 0; index < retainedItems.Count; index++)
                 retainedItems[index].eea(building, opt, perm, actions);
-            Last = dpr.dsd.Last + 1;
+            Last = mData.mSAPAreas.Last + 1;
             for (int i = 1; i < Last; ++i)
             {
-                ZenviNia.Structure.SAP.SAPArea sa = dpr.dsd[i];
+                ZenviNia.Structure.SAP.SAPArea sa = mData.mSAPAreas[i];
                 if (sa != null)
                 {
                     sa.eck = null;
@@ -389,8 +389,8 @@ namespace ZenviNia.Structure
                 {
                     // The key is the area property index, which selects the property and its
                     // material.
-                    ZenviNia.Structure.SAP.SAPAreaProp sap2d = dpr.drb[kvp.Key];
-                    StructMaterial material = sap2d == null ? null : dpr.drq[sap2d.mMatIndex];
+                    ZenviNia.Structure.SAP.SAPAreaProp sap2d = mData.mAreaProps[kvp.Key];
+                    StructMaterial material = sap2d == null ? null : mData.mMaterials[sap2d.mMatIndex];
                     // Faces whose property or material cannot be found produce no slab.
                     if (material == null) continue;
 
@@ -406,12 +406,12 @@ namespace ZenviNia.Structure
                     ZenviNia.Ifc.IfcMaterialLayerSet ifcLayerSet = slabType.jau();
                     // The face set is optimized against a node octree over its bounding box before
                     // faces are turned into breps.
-                    ZenviNia.Geometry.NodeOctree ot = new ZenviNia.Geometry.NodeOctree(dpr.drg, kvp.Value.GetBoundingBox(false));
-                    kvp.Value.hvr(new ZenviNia.Ifc.IfcRepresentationItem.GeometryOptimizeOptions(dpr.drg, db.Tolerance, db.ToleranceAngleRadians), ot);
+                    ZenviNia.Geometry.NodeOctree ot = new ZenviNia.Geometry.NodeOctree(mData.mTolerance, kvp.Value.GetBoundingBox(false));
+                    kvp.Value.hvr(new ZenviNia.Ifc.IfcRepresentationItem.GeometryOptimizeOptions(mData.mTolerance, db.Tolerance, db.ToleranceAngleRadians), ot);
 
                     foreach (ZenviNia.Ifc.IfcFace face in kvp.Value.CfsFaces)
                     {
-                        Brep brep = face.GetBrep(new ZenviNia.Ifc.IfcRepresentationItem.GeometryGenerateOptions(dpr.drg, db.Tolerance, db.ToleranceAngleRadians) { Precise = true });
+                        Brep brep = face.GetBrep(new ZenviNia.Ifc.IfcRepresentationItem.GeometryGenerateOptions(mData.mTolerance, db.Tolerance, db.ToleranceAngleRadians) { Precise = true });
                         if (brep != null)
                         {
                             try
@@ -429,17 +429,17 @@ namespace ZenviNia.Structure
             }
             if (opt.GenerateStructureAnalysis)
             {
-                Last = dpr.drv.Last + 1;
+                Last = mData.mLoadPatterns.Last + 1;
                 for (int i = 1; i < Last; ++i)
                 {
-                    ZenviNia.Structure.SAP.SAPLoadPattern sa = dpr.drv[i];
+                    ZenviNia.Structure.SAP.SAPLoadPattern sa = mData.mLoadPatterns[i];
                     if (sa != null)
                         sa.fet(sam);
                 }
-                Last = dpr.drw.Last + 1;
+                Last = mData.mLoads.Last + 1;
                 for (int i = 1; i < Last; ++i)
                 {
-                    ZenviNia.Structure.StructLoads.StructLoad sl = dpr.drw[i];
+                    ZenviNia.Structure.StructLoads.StructLoad sl = mData.mLoads[i];
                     if (sl != null)
                     {
                         // Uniform load set assignments are added without a load case; every other
@@ -452,7 +452,7 @@ namespace ZenviNia.Structure
                             // loads still export.
                             try
                             {
-                                ZenviNia.Structure.StructLoads.StructLoadCase slc = dpr.drv[sl.ffi];
+                                ZenviNia.Structure.StructLoads.StructLoadCase slc = mData.mLoadPatterns[sl.ffi];
                                 if(slc != null && slc.fen != null)
                                     sl.__nc52c5cb159fd21bc7eede5ba(sam, slc.fen);
                             }
@@ -460,17 +460,17 @@ namespace ZenviNia.Structure
                         }
                     }
                 }
-                Last = dpr.drx.Last + 1;
+                Last = mData.mLoadCombinations.Last + 1;
                 for (int i = 1; i < Last; ++i)
                 {
-                    ZenviNia.Structure.StructLoads.StructLoadCaseCombination lc = dpr.drx[i];
+                    ZenviNia.Structure.StructLoads.StructLoadCaseCombination lc = mData.mLoadCombinations[i];
                     if (lc != null)
                         lc.ffa(sam, new List<int>());
                 }
-                Last = dpr.dss.Last + 1;
+                Last = mData.mLists.Last + 1;
                 for (int i = 1; i < Last; ++i)
                 {
-                    ZenviNia.Structure.StructLists.StructList sl = dpr.dss[i];
+                    ZenviNia.Structure.StructLists.StructList sl = mData.mLists[i];
                     if (sl != null)
                         sl.ebw(sam);
                 }
@@ -498,8 +498,8 @@ namespace ZenviNia.Structure
             {
                 Curve c = curves[i];
                 if (c.GetLength() < minlength) continue;
-                lh start = dpr.dsy(c.PointAtStart, ref ptInd, gap, out create);
-                lh end = dpr.dsy(c.PointAtEnd, ref ptInd, gap, out create);
+                lh start = mData.GetOrCreateJoint(c.PointAtStart, ref ptInd, gap, out create);
+                lh end = mData.GetOrCreateJoint(c.PointAtEnd, ref ptInd, gap, out create);
                 // In split mode, a curve whose start node is already connected to its end node is
                 // skipped, so no duplicate frame is made.
                 if (split && start.dns(end.dwh) != null) continue;
@@ -507,7 +507,7 @@ namespace ZenviNia.Structure
                 ZenviNia.Structure.SAP.SAPFrame f = ZenviNia.Structure.SAP.SAPFrame.fqn(nodeInd++);
                 f.efk = new int[] { start.dwh, end.dwh };
                 f.mAxisCurve = c;
-                dpr.dtk(f);
+                mData.AddFrame(f);
             }
             return true;
         }
@@ -563,7 +563,7 @@ namespace ZenviNia.Structure
                         continue;
                     StructMaterial mat = StructMaterial.parseFields(tokens);
                     if (mat != null)
-                        dpr.drq.Add(mat);
+                        mData.mMaterials.Add(mat);
                     else
                         sect2Lines.Add(tokens);
                 }
@@ -643,7 +643,7 @@ namespace ZenviNia.Structure
                                 continue;
                             if (!value.StartsWith("ggNode_", true, System.Globalization.CultureInfo.CurrentCulture))
                                 continue;
-                            lh node = dpr.drj.getByName(value);
+                            lh node = mData.mJoints.getByName(value);
                             if (node != null && node.gae)
                                 continue;
                             ret1 = czg.SapModel.PointObj.GetCommonTo(value, ref isCommon);
@@ -689,7 +689,7 @@ namespace ZenviNia.Structure
             try
             {
                 int actCount = 0;
-                int modLast = dpr.drq.Last + 1;
+                int modLast = mData.mMaterials.Last + 1;
                 System.Collections.Generic.HashSet<string> added = new System.Collections.Generic.HashSet<string>();
                 string[] pre = new string[0];
                 // Existing steel and concrete names are collected so that those materials are not
@@ -707,7 +707,7 @@ namespace ZenviNia.Structure
                 actCount = 0;
                 for (int k = 1; k < modLast; ++k)
                 {
-                    ZenviNia.Structure.StructMaterial mat = dpr.drq[k];
+                    ZenviNia.Structure.StructMaterial mat = mData.mMaterials[k];
                     if (mat == null)
                         continue;
                     // External materials are never sent. They are only reported when the program

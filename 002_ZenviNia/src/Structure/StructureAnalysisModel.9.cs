@@ -39,10 +39,10 @@ namespace ZenviNia.Structure
                 HashSet<string> existingFrameSections = new HashSet<string>(names);
                 App.SapModel.PropArea.GetNameList(ref numNames, ref names);
                 HashSet<string> existingAreaSections = new HashSet<string>(names);
-                int count = dpr.sections.Last + 1, numSections = 0;
+                int count = mData.sections.Last + 1, numSections = 0;
                 for (int i = 1; i < count; i++)
                 {
-                    SAPSect ss = dpr.sections[i];
+                    SAPSect ss = mData.sections[i];
                     if (ss == null || (!o.BakeAll && ss.Status != StructObj.STATUS.Primary))
                         continue;
                     if (ss.StoreoType || ss.Status == StructObj.STATUS.EXTERNAL)
@@ -102,10 +102,10 @@ namespace ZenviNia.Structure
                 if (numSections > 0)
                     o.SummaryBuilder.Append(StringResources.Get(149061) + numSections);
                 numSections = 0;
-                count = dpr.AutoWaves.Last + 1;
+                count = mData.AutoWaves.Last + 1;
                 for (int i = 1; i < count; ++i)
                 {
-                    WaveLoadPattern p = dpr.AutoWaves[i];
+                    WaveLoadPattern p = mData.AutoWaves[i];
                     if (p == null)
                         continue;
                     ++numSections;
@@ -115,10 +115,10 @@ namespace ZenviNia.Structure
                     o.SummaryBuilder.Append(StringResources.Get(149039) + numSections);
 
                 numSections = 0;
-                count = dpr.sectionAreas.Last + 1;
+                count = mData.sectionAreas.Last + 1;
                 for (int i = 1; i < count; ++i)
                 {
-                    SAPAreaProp s = dpr.sectionAreas[i];
+                    SAPAreaProp s = mData.sectionAreas[i];
                     if (s == null || (!o.BakeAll && s.Status != StructObj.STATUS.Primary))
                         continue;
                     string sa = s.ToString();
@@ -140,7 +140,7 @@ namespace ZenviNia.Structure
         }
         void bakeLinkPropData(BakeOptions o, BakeFactory f)
         {
-            int count = dpr.linkProps.Last;
+            int count = mData.linkProps.Last;
             int added = 0;
             GridSystemTable linkFactory = new GridSystemTable(App.SapModel);
             if (f.existingLinkProps.Contains(linkFactory.objectType))
@@ -151,11 +151,11 @@ namespace ZenviNia.Structure
                 return;
             }
 
-            count = dpr.AutoLinkProps.Last;
+            count = mData.AutoLinkProps.Last;
             HashSet<string> autoList = new HashSet<string>();
             List<ZenviNia.Structure.SAP.SAPGridAxis> gridAxes = new List<ZenviNia.Structure.SAP.SAPGridAxis>();
             for (int i = 1; i <= count; ++i)
-                if (dpr.AutoLinkProps[i] is ZenviNia.Structure.SAP.SAPGridAxis gridLine && (gridLine.Status == StructObj.STATUS.Primary || o.BakeAll))
+                if (mData.AutoLinkProps[i] is ZenviNia.Structure.SAP.SAPGridAxis gridLine && (gridLine.Status == StructObj.STATUS.Primary || o.BakeAll))
                 {
                     ++added;
                     string s = gridLine.ToString();
@@ -195,11 +195,11 @@ namespace ZenviNia.Structure
                 gridGeneratorFactory.modifyTableRecords(gridLineFactory.getTableKey(StringResources.Get(149278)), autoList);
                 gridGeneratorFactory.writeTableData(true);
 
-                count = dpr.AutoLineLink.Last;
+                count = mData.AutoLineLink.Last;
                 HashSet<string> generalLines = new HashSet<string>();
                 HashSet<string> generatedLines = new HashSet<string>();
                 for (int i = 1; i <= count; ++i)
-                    if (dpr.AutoLineLink[i] is ZenviNia.Structure.SAP.SAPGridLine gridLine)
+                    if (mData.AutoLineLink[i] is ZenviNia.Structure.SAP.SAPGridLine gridLine)
                     {
                         ++added;
                         string s = gridLine.ToString();
@@ -229,14 +229,14 @@ namespace ZenviNia.Structure
                 if (added > 0)
                     o.SummaryBuilder.Append(StringResources.Get(153911) + added);
             }
-            count = dpr.mBridgeLayoutLines.Last;
+            count = mData.mBridgeLayoutLines.Last;
             if (count > 0)
             {
                 HashSet<string> bridgeAutoLists = new HashSet<string>();
                 List<ZenviNia.Structure.CSIBridge.BridgeLayoutLine> layoutLines = new List<ZenviNia.Structure.CSIBridge.BridgeLayoutLine>();
                 for (int i = 1; i <= count; ++i)
                 {
-                    ZenviNia.Structure.CSIBridge.BridgeLayoutLine layoutLine = dpr.mBridgeLayoutLines[i];
+                    ZenviNia.Structure.CSIBridge.BridgeLayoutLine layoutLine = mData.mBridgeLayoutLines[i];
                     if (layoutLine == null)
                         continue;
                     layoutLines.Add(layoutLine);
@@ -266,14 +266,14 @@ namespace ZenviNia.Structure
                 }
             }
 
-            count = dpr.mBridgeFixedLanes.Last;
+            count = mData.mBridgeFixedLanes.Last;
             if (count > 0)
             {
                 HashSet<string> bridgeAutoLists = new HashSet<string>();
                 List<ZenviNia.Structure.CSIBridge.BridgeFixedLane> fixedLanes = new List<ZenviNia.Structure.CSIBridge.BridgeFixedLane>();
                 for (int i = 1; i <= count; ++i)
                 {
-                    ZenviNia.Structure.CSIBridge.BridgeFixedLane fixedLane = dpr.mBridgeFixedLanes[i];
+                    ZenviNia.Structure.CSIBridge.BridgeFixedLane fixedLane = mData.mBridgeFixedLanes[i];
                     if (fixedLane == null)
                         continue;
                     fixedLanes.Add(fixedLane);
@@ -293,11 +293,11 @@ namespace ZenviNia.Structure
         }
         void bakeJointData(BakeOptions o)
         {
-            int count = dpr.nodes.Last + 1;
+            int count = mData.nodes.Last + 1;
             int added = 0;
             for (int i = 1; i < count; i++)
             {
-                JointData ni = dpr.nodes[i];
+                JointData ni = mData.nodes[i];
                 if (ni == null || (ni.Status != StructObj.STATUS.Primary && !o.BakeAll))
                     continue;
                 ++added;
@@ -310,7 +310,7 @@ namespace ZenviNia.Structure
         }
         void bakeConstraintData(BakeOptions o, BakeFactory f)
         {
-            foreach (SAPConstraint sc in dpr.constraints)
+            foreach (SAPConstraint sc in mData.constraints)
             {
                 sc?.CreateConstraint(App.SapModel);
             }
@@ -319,10 +319,10 @@ namespace ZenviNia.Structure
         {
             BeamSplitPointTable beamSplitPointFactory = new BeamSplitPointTable(App.SapModel);
             bool addedSplits = false;
-            int count = 0, numElem = dpr.elements.Last + 1;
+            int count = 0, numElem = mData.elements.Last + 1;
             for (int i = 1; i < numElem; i++)
             {
-                StructElem e = dpr.elements[i];
+                StructElem e = mData.elements[i];
                 if (e == null || (!o.BakeAll && e.Status != StructObj.STATUS.Primary))
                     continue;
                 count++;
@@ -344,10 +344,10 @@ namespace ZenviNia.Structure
             if (addedSplits)
                 beamSplitPointFactory.writeTableData(true);
 
-            numElem = dpr.SolidElements.Last + 1;
+            numElem = mData.SolidElements.Last + 1;
             for (int i = 1; i < numElem; i++)
             {
-                SAPSolid se = dpr.SolidElements[i];
+                SAPSolid se = mData.SolidElements[i];
                 if (se == null || (!o.BakeAll && se.Status != StructObj.STATUS.Primary))
                     continue;
                 count++;
@@ -357,10 +357,10 @@ namespace ZenviNia.Structure
                 se.CreateElement(App.SapModel, o, f);
             }
             List<LayeredShellArea> layerAreas = new List<LayeredShellArea>();
-            int count2 = dpr.areas.Last + 1;
+            int count2 = mData.areas.Last + 1;
             for (int i = 1; i < count2; i++)
             {
-                SAPArea ea = dpr.areas[i];
+                SAPArea ea = mData.areas[i];
                 if (ea == null || (!o.BakeAll && ea.Status != StructObj.STATUS.Primary))
                     continue;
                 ++count;
@@ -383,11 +383,11 @@ namespace ZenviNia.Structure
         }
         void bakeStructLineAndAreaData(BakeOptions o)
         {
-            int count = dpr.structLines.Last + 1;
+            int count = mData.structLines.Last + 1;
             int added = 0;
             for (int i = 1; i < count; i++)
             {
-                StructLine line = dpr.structLines[i];
+                StructLine line = mData.structLines[i];
                 if (line == null || (line.Status != StructObj.STATUS.Primary && !o.BakeAll))
                     continue;
                 ++added;
@@ -399,10 +399,10 @@ namespace ZenviNia.Structure
                 o.SummaryBuilder.Append(StringResources.Get(157050) + added);
 
             added = 0;
-            count = dpr.structAreas.Last + 1;
+            count = mData.structAreas.Last + 1;
             for (int i = 1; i < count; i++)
             {
-                StructArea area = dpr.structAreas[i];
+                StructArea area = mData.structAreas[i];
                 if (area == null || (area.Status != StructObj.STATUS.Primary && !o.BakeAll))
                     continue;
                 ++added;
@@ -415,11 +415,11 @@ namespace ZenviNia.Structure
         }
         void bakeListData(BakeOptions o)
         {
-            int count = dpr.structLists.Last;
+            int count = mData.structLists.Last;
             int added = 0;
             for (int i = 1; i <= count; i++)
             {
-                StructList list = dpr.structLists[i];
+                StructList list = mData.structLists[i];
                 if (list == null || (list.Status != StructObj.STATUS.Primary && !o.BakeAll))
                     continue;
                 ++added;
@@ -433,11 +433,11 @@ namespace ZenviNia.Structure
         }
         void bakeSectionCutData(BakeOptions o)
         {
-            int count = dpr.sectionCuts.Last;
+            int count = mData.sectionCuts.Last;
             int added = 0;
             for (int i = 1; i <= count; i++)
             {
-                SAPSectionCut cut = dpr.sectionCuts[i];
+                SAPSectionCut cut = mData.sectionCuts[i];
                 if (cut == null || (cut.Status != StructObj.STATUS.Primary && !o.BakeAll))
                     continue;
                 ++added;
@@ -448,11 +448,11 @@ namespace ZenviNia.Structure
         }
         void bakeResponseSpectrumData(BakeOptions o)
         {
-            int count = dpr.ResponseSpectra.Last + 1;
+            int count = mData.ResponseSpectra.Last + 1;
             {
                 for (int i = 1; i < count; i++)
                 {
-                    StructLoads.ResponseSpectra rs = dpr.ResponseSpectra[i];
+                    StructLoads.ResponseSpectra rs = mData.ResponseSpectra[i];
                     if (rs == null)
                         continue;
                     SAPResponseSpectrum respSpec = rs as SAPResponseSpectrum;
@@ -482,10 +482,10 @@ namespace ZenviNia.Structure
             foreach (string s in massSourceNames)
                 existingMassSources.Add(s.ToLower());
 
-            count = dpr.massSources.Last + 1;
+            count = mData.massSources.Last + 1;
             for (int i = 1; i < count; i++)
             {
-                SAPMassSource ms = dpr.massSources[i];
+                SAPMassSource ms = mData.massSources[i];
                 if (ms == null)
                     continue;
                 try
@@ -512,10 +512,10 @@ namespace ZenviNia.Structure
                 o.SummaryBuilder.Append(StringResources.Get(157405) + added);
 
             List<SAPLoadCase> newLoadCases = new List<SAPLoadCase>();
-            count = dpr.loadCases.Last + 1;
+            count = mData.loadCases.Last + 1;
             for (int i = 1; i < count; i++)
             {
-                SAPLoadCase lc = dpr.loadCases[i];
+                SAPLoadCase lc = mData.loadCases[i];
                 if (lc == null)
                     continue;
                 try
@@ -555,11 +555,11 @@ namespace ZenviNia.Structure
             if (added > 0)
                 o.SummaryBuilder.Append(StringResources.Get(157325) + added);
 
-            count = dpr.totalCombos.Last + 1;
+            count = mData.totalCombos.Last + 1;
             added = 0;
             for (int i = 1; i < count; i++)
             {
-                ZenviNia.Structure.StructLoads.StructLoadCaseCombination ms = dpr.totalCombos[i];
+                ZenviNia.Structure.StructLoads.StructLoadCaseCombination ms = mData.totalCombos[i];
                 if (ms == null) continue;
                 try
                 {

@@ -123,7 +123,7 @@ namespace ZenviNia.Structure
         /// Returns the first empty slot at or above min, which is clamped to at least 1. When every
         /// slot is full it returns the next ID past the end, e.g. max 10 and full gives 11.
         /// </summary>
-        internal int findLowestAvailableID(int min)
+        internal int findLowestAvailableID(int min = 1)
         {
             int max = lockable_max_id;
             min = Math.Max(1, min);
@@ -179,7 +179,7 @@ namespace ZenviNia.Structure
         /// Always clears the slot, but the drawing object is deleted only when deleteObjs is set.
         /// The object is returned and not disposed.
         /// </summary>
-        internal T lockable_physdeleteByID(int ID, bool deleteObjs)
+        internal T lockable_physdeleteByID(int ID, bool deleteObjs = true)
         {
             if (ID > lockable_max_id)
                 return default(T);

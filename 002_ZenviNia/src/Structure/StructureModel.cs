@@ -71,7 +71,7 @@ namespace ZenviNia.Structure
         internal static global::ih mLayers = new global::ih();
         internal StructureModel.ScaleFactors mScaleFactors;
         internal StructureAnalysisModel.hm mFirstMap, mSecondMap;
-        internal global::ic mData;
+        internal SAPModelData mData;
         private static StructCatalogueCollection mCatalogueCollection = null;
         internal bool mEnabled;
         internal double mUnitScale;
@@ -117,8 +117,8 @@ namespace ZenviNia.Structure
             this.mSecondMap = new StructureAnalysisModel.hm();
             // The data object receives this model through an "as" cast, so it gets null unless the
             // instance is a StructureAnalysisModel. It is built after both maps exist.
-            mData = new global::ic(this as StructureAnalysisModel); mData.dsv(false);
-            mData.drg = collapseTol;
+            mData = new SAPModelData(this as StructureAnalysisModel); mData.Reset(false);
+            mData.mTolerance = collapseTol;
         }
         internal bool RedrawConnected(Rhino.RhinoDoc doc, List<StructNode> nodes, List<int> frameIds, List<int> areaIds, List<int> lineIds, List<int> reservedA, List<int> reservedB, List<int> groupIds)
         {
@@ -137,7 +137,7 @@ namespace ZenviNia.Structure
             {
                 // The connection lookup is keyed by node id. A null result means the node has no
                 // frames or areas attached.
-                global::lh connections = mData.drj[nodes[p].dwh];
+                global::lh connections = mData.mJoints[nodes[p].dwh];
                 if (connections != null)
                 {
                     int r = connections.dmv.Count;
@@ -153,10 +153,10 @@ namespace ZenviNia.Structure
 
             // This index runs from 0 to Last inclusive. Enabled frames whose group is listed are
             // added once each, in addition to those reached through node connections.
-            int v = mData.drf.Last;
+            int v = mData.mFrames.Last;
             for (int w = 0; w <= v; w++)
             {
-                ZenviNia.Structure.SAP.SAPFrame frame = mData.drf[w];
+                ZenviNia.Structure.SAP.SAPFrame frame = mData.mFrames[w];
                 if (frame != null && frame.ecm() && groups.Contains(frame.efi) && !frameIds.Contains(frame.dwh))
                     frameIds.Add(frame.dwh);
             }
@@ -173,7 +173,7 @@ namespace ZenviNia.Structure
                 int frameLayer = mLayers.dun.LayerIndex;
                 for (int z = 0; z < v; z++)
                 {
-                    ZenviNia.Structure.SAP.SAPFrame frame = mData.drf[frameIds[z]];
+                    ZenviNia.Structure.SAP.SAPFrame frame = mData.mFrames[frameIds[z]];
                     if (frame != null)
                     {
                         if (mDocOptions.optDrawCL)
@@ -214,7 +214,7 @@ namespace ZenviNia.Structure
                 int areaLayer = mLayers.dun.LayerIndex;
                 for (int aj = 0; aj < v; aj++)
                 {
-                    ZenviNia.Structure.SAP.SAPArea area = mData.dsd[areaIds[aj]];
+                    ZenviNia.Structure.SAP.SAPArea area = mData.mSAPAreas[areaIds[aj]];
                     if (area != null)
                     {
                         if (mDocOptions.optDrawCL)
@@ -228,7 +228,7 @@ namespace ZenviNia.Structure
             }
             if (mDocOptions.optDrawLines)
             {
-                v = mData.drk.Last;
+                v = mData.mLines.Last;
                 if (v > 0)
                 {
                     if (!mLayers.dut)
@@ -238,7 +238,7 @@ namespace ZenviNia.Structure
                     // whole block is skipped.
                     for (int an = 1; an <= v; an++)
                     {
-                        StructLine line = mData.drk[an];
+                        StructLine line = mData.mLines[an];
                         if (line != null)
                         {
                             // lineIds is both input and output. Lines passed in are redrawn, and
@@ -270,12 +270,12 @@ namespace ZenviNia.Structure
             }
             if (mDocOptions.optDraw3D)
             {
-                v = mData.drf.Last;
+                v = mData.mFrames.Last;
                 // Frames are visited by index, and only those whose index is in frameIds are drawn
                 // in 3D, including the ids added from groups and ranges above.
                 for (int ar = 0; ar <= v; ar++)
                 {
-                    ZenviNia.Structure.Elements.StructElem element = mData.drf[ar];
+                    ZenviNia.Structure.Elements.StructElem element = mData.mFrames[ar];
                     if (element != null)
                     {
                         if (frameIds.Contains(ar))
@@ -288,7 +288,7 @@ namespace ZenviNia.Structure
                     v = areaIds.Count;
                     for (int at = 0; at < v; at++)
                     {
-                        ZenviNia.Structure.SAP.SAPArea area = mData.dsd[areaIds[at]];
+                        ZenviNia.Structure.SAP.SAPArea area = mData.mSAPAreas[areaIds[at]];
                         if (area != null)
                             area.__n63af4b98098c7671d356ce63(doc);
                     }

@@ -31,7 +31,7 @@ namespace ZenviNia.welreLix
         internal string mScaleText;
         internal int mNextNode = 1, mStartNode = 1, mNextIndexP = 1, mNextIndexS = 1, mNextElement = 1, mCount = 1;
         internal double mScale = 0.001, mSecondaryScale = 0.001, mDegreesToRadians = Math.PI / 180;
-        internal ModelAddTools(StructureAnalysisModel mod) { mModel = mod; mNextNode = mModel.dpr.drj.dgc(1); mStartNode = mModel.dpr.drj.dgc(1); mNextIndexP = mModel.dpr.drp.dgc(1); mNextIndexS = mModel.dpr.drs.dgc(1); mNextElement = mModel.dpr.drf.dgc(1); }
+        internal ModelAddTools(StructureAnalysisModel mod) { mModel = mod; mNextNode = mModel.mData.mJoints.findLowestAvailableID(1); mStartNode = mModel.mData.mJoints.findLowestAvailableID(1); mNextIndexP = mModel.mData.mAreas.findLowestAvailableID(1); mNextIndexS = mModel.mData.mMembers.findLowestAvailableID(1); mNextElement = mModel.mData.mFrames.findLowestAvailableID(1); }
         internal int AddFrames(RhinoDoc doc)
         {
             string units = "";
@@ -43,7 +43,7 @@ namespace ZenviNia.welreLix
             int defaultProp = StructureModel.dpp.defaultProperty, defaultGroup = StructureModel.dpp.defaultGroup;
             // Numbering restarts from the model on every call, so the values set in the
             // constructor are overwritten here.
-            mNextElement = mModel.dpr.drf.dgc(1); mNextNode = mModel.dpr.drj.dgc(1);
+            mNextElement = mModel.mData.mFrames.findLowestAvailableID(1); mNextNode = mModel.mData.mJoints.findLowestAvailableID(1);
             OptionInteger optDefaultProp = new OptionInteger(mNextElement), optNode = new OptionInteger(mNextNode);
             OptionInteger optProp = new OptionInteger(defaultProp), optGroup = new OptionInteger(defaultGroup);
             OptionDouble tol = new OptionDouble(lenTol), optNodeTol = new OptionDouble(nodeTol);
@@ -116,11 +116,11 @@ namespace ZenviNia.welreLix
                     locPT.Transform(model2Rhino);
                     pts.Add(locPT);
                     orPts.Add(beamsGO.Object(i));
-                    lh n = mModel.dpr.dta(locPT);
+                    lh n = mModel.mData.FindJoint(locPT);
                     if (n == null)
                     {
                         n = new lh(mNextNode++, locPT);
-                        mModel.dpr.dtl(n);
+                        mModel.mData.AddJoint(n);
                         n.__nffdd50dda2e596e1a951fe52(doc);
                         str += n.ToString() + ",";
                     }
@@ -133,11 +133,11 @@ namespace ZenviNia.welreLix
                 List<double> dbl = new List<double>();
                 Point3d pt = c.PointAtStart;
                 double t = 0;
-                lh lastNode = mModel.dpr.dta(pt);
+                lh lastNode = mModel.mData.FindJoint(pt);
                 if (lastNode == null)
                 {
                     lastNode = new lh(mNextNode++, pt);
-                    mModel.dpr.dtl(lastNode);
+                    mModel.mData.AddJoint(lastNode);
                     lastNode.__nffdd50dda2e596e1a951fe52(doc);
                     str += lastNode.ToString() + ",";
                 }
@@ -198,11 +198,11 @@ namespace ZenviNia.welreLix
                 // node to itself.
                 if (dbl.Count > 0 && dbl[0] == c.Domain.Min)
                     k1 = 1;
-                lastNode = mModel.dpr.dta(pt);
+                lastNode = mModel.mData.FindJoint(pt);
                 if (lastNode == null)
                 {
                     lastNode = new lh(mNextNode++, pt);
-                    mModel.dpr.dtl(lastNode);
+                    mModel.mData.AddJoint(lastNode);
                     lastNode.__nffdd50dda2e596e1a951fe52(doc);
                     str += lastNode.ToString() + ",";
                 }
@@ -225,11 +225,11 @@ namespace ZenviNia.welreLix
                 while (k1 < dbl.Count)
                 {
                     pt = c.PointAt(dbl[k1]);
-                    lh newNode = mModel.dpr.dta(pt);
+                    lh newNode = mModel.mData.FindJoint(pt);
                     if (newNode == null)
                     {
                         newNode = new lh(mNextNode++, pt);
-                        mModel.dpr.dtl(newNode);
+                        mModel.mData.AddJoint(newNode);
                         newNode.__nffdd50dda2e596e1a951fe52(doc);
                         str += newNode.ToString() + ",";
                     }
@@ -246,7 +246,7 @@ namespace ZenviNia.welreLix
                         od.dwi = group;
                         od.OrientNode = ang;
                         od.RotationAngle = rangle;
-                        mModel.dpr.dtk(od);
+                        mModel.mData.AddFrame(od);
                         od.__nd569f65ac7be64108c26cf33(doc, layNodes);
                         str += od.ToString() + ",";
                     }
@@ -259,11 +259,11 @@ namespace ZenviNia.welreLix
                 if (cE.DistanceTo(pt) > nodeTol)
                 {
                     pt = cE;
-                    lh newNode = mModel.dpr.dta(pt);
+                    lh newNode = mModel.mData.FindJoint(pt);
                     if (newNode == null)
                     {
                         newNode = new lh(mNextNode++, pt);
-                        mModel.dpr.dtl(newNode);
+                        mModel.mData.AddJoint(newNode);
                         newNode.__nffdd50dda2e596e1a951fe52(doc);
                         str += newNode.ToString() + ",";
                     }
@@ -275,7 +275,7 @@ namespace ZenviNia.welreLix
                             OrientNode = ang,
                             RotationAngle = rangle
                         };
-                        mModel.dpr.dtk(od);
+                        mModel.mData.AddFrame(od);
                         od.__nd569f65ac7be64108c26cf33(doc, layNodes);
                         od.__n63af4b98098c7671d356ce63(doc);
                         str += od.ToString() + ",";
@@ -314,7 +314,7 @@ namespace ZenviNia.welreLix
             StructureAnalysisModel mod = new StructureAnalysisModel();
             GetInteger gi = new GetInteger();
             gi.SetCommandPrompt("Next number for unnumbered points");
-            gi.SetDefaultInteger(mod.dpr.drj.Last + 1);
+            gi.SetDefaultInteger(mod.mData.mJoints.Last + 1);
             gi.Get();
             string str = "";
             int n = gi.Number();
@@ -356,7 +356,7 @@ namespace ZenviNia.welreLix
                 {
                     // Free numbers are searched upward from the requested value, so an unnumbered
                     // point never reuses a number already taken in this run.
-                    while (mod.dpr.drj[n] != null)
+                    while (mod.mData.mJoints[n] != null)
                         ++n;
                     nd = new lh(n++, fromP);
                 }
@@ -367,7 +367,7 @@ namespace ZenviNia.welreLix
                 att.SetUserString(StructureAnalysisModel.czd, s);
                 att.Name = StructureAnalysisModel.czc + "-" + nd.dwh.ToString();
                 str += s + "\n";
-                mod.dpr.dtl(nd);
+                mod.mData.AddJoint(nd);
                 doc.Objects.ModifyAttributes(po.Id, att, true);
             }
             valleBex.printMessage("Nodes updated");
@@ -378,7 +378,7 @@ namespace ZenviNia.welreLix
         SAPArea AddArea(int i, int m, int propIndex, int n1, int n2, int n3, int n4)
         {
             SAPArea a = new SAPArea(i, m, new int[] { n1, n2, n3 });
-            mModel.dpr.dti(a);
+            mModel.mData.AddArea(a);
             return a;
         }
         internal Result AddGridAreas()
@@ -394,7 +394,7 @@ namespace ZenviNia.welreLix
                 if (select.Object(i).Object() is PointObject po)
                     P1.Add(po);
             ha c1 = new ha(P1);
-            int node = 1, group = 1, newI = mModel.dpr.drf.Last + 1;
+            int node = 1, group = 1, newI = mModel.mData.mFrames.Last + 1;
             GetObject nodeGet = new GetObject();
             nodeGet.GeometryFilter = ObjectType.Point;
             nodeGet.SetCommandPrompt("Select points to continue grid. Third point is used to define orientation of D2");
@@ -437,7 +437,7 @@ namespace ZenviNia.welreLix
             double nodeTol = pts1[0].DistanceTo(pts2[0]);
             if (pts1[0].DistanceTo(pts2[pts2.Count - 1]) < nodeTol)
                 pts2.Reverse();
-            int next = mModel.dpr.drj.Last + 1;
+            int next = mModel.mData.mJoints.Last + 1;
             lh lastPt = null;
             string s = "";
             List<lh> pt1 = new List<lh>(), pt2 = new List<lh>();
@@ -453,7 +453,7 @@ namespace ZenviNia.welreLix
                 if (lastPt == null)
                 {
                     lastPt = new lh(next++, pts1[i]);
-                    mModel.dpr.dtl(lastPt);
+                    mModel.mData.AddJoint(lastPt);
                     s += lastPt.ToString() + "\n";
                 }
                 pt1.Add(lastPt);
@@ -467,7 +467,7 @@ namespace ZenviNia.welreLix
                 if (lastPt == null)
                 {
                     lastPt = new lh(next++, pts2[i]);
-                    mModel.dpr.dtl(lastPt);
+                    mModel.mData.AddJoint(lastPt);
                     s += lastPt.ToString() + "\n";
                 }
                 pt2.Add(lastPt);
@@ -521,26 +521,26 @@ namespace ZenviNia.welreLix
             // nodes stored in that frame.
             m.Transform(SolviFen.SolviFen.mXformFromCAD);
             int nPt = m.Vertices.Count;
-            int next = mModel.dpr.drj.dgc(1);
+            int next = mModel.mData.mJoints.findLowestAvailableID(1);
             string str = "";
             List<int> node = new List<int>(nPt);
             for (int i = 0; i < nPt; i++)
             {
                 Point3f p3 = m.Vertices[i];
                 Point3d pt = new Point3d(p3.X, p3.Y, p3.Z);
-                lh d = mModel.dpr.dta(pt);
+                lh d = mModel.mData.FindJoint(pt);
                 if (d == null)
                 {
                     d = new lh(next, pt);
                     // The next number is taken from dgc starting one past the number just used,
                     // rather than simply incremented, so vertex nodes keep following the model's
                     // own numbering.
-                    next = mModel.dpr.drj.dgc(next + 1);
+                    next = mModel.mData.mJoints.findLowestAvailableID(next + 1);
                 }
                 str += d.ToString() + "\n";
                 node.Add(d.dwh);
             }
-            next = mModel.dpr.drf.dgc(1);
+            next = mModel.mData.mFrames.findLowestAvailableID(1);
             for (int i = 0; i < m.Faces.Count; i++)
             {
                 MeshFace mf = m.Faces.GetFace(i);
@@ -573,26 +573,26 @@ namespace ZenviNia.welreLix
                         {
                             sa = new SAPArea(next, defaultProp, new int[] { nd[0], nd[1], nd[3] });
                             str += sa.ToString() + "\n";
-                            next = mModel.dpr.drf.dgc(next + 1);
+                            next = mModel.mData.mFrames.findLowestAvailableID(next + 1);
                             sa = new SAPArea(next, defaultProp, new int[] { nd[1], nd[2], nd[3] });
                             str += sa.ToString() + "\n";
-                            next = mModel.dpr.drf.dgc(next + 1);
+                            next = mModel.mData.mFrames.findLowestAvailableID(next + 1);
                         }
                         else
                         {
                             sa = new SAPArea(next, defaultProp, new int[] { nd[0], nd[1], nd[2] });
                             str += sa.ToString() + "\n";
-                            next = mModel.dpr.drf.dgc(next + 1);
+                            next = mModel.mData.mFrames.findLowestAvailableID(next + 1);
                             sa = new SAPArea(next, defaultProp, new int[] { nd[2], nd[3], nd[0] });
                             str += sa.ToString() + "\n";
-                            next = mModel.dpr.drf.dgc(next + 1);
+                            next = mModel.mData.mFrames.findLowestAvailableID(next + 1);
                         }
                     }
                     else
                     {
                         SAPArea sa = new SAPArea(next, defaultProp, nd);
                         sa.dwi = defaultGroup;
-                        next = mModel.dpr.drf.dgc(next + 1);
+                        next = mModel.mData.mFrames.findLowestAvailableID(next + 1);
                         str += sa.ToString() + "\n";
                     }
                 }
@@ -600,7 +600,7 @@ namespace ZenviNia.welreLix
                 {
                     SAPArea sa = new SAPArea(next, defaultProp, new int[] { node[mf.A], node[mf.B], node[mf.C] });
                     sa.dwi = defaultGroup;
-                    next = mModel.dpr.drf.dgc(next + 1);
+                    next = mModel.mData.mFrames.findLowestAvailableID(next + 1);
                     str += sa.ToString() + "\n";
                 }
             }

@@ -1030,7 +1030,7 @@ namespace ZenviNia.Structure.Props {
             if (mInd3DLayer < 0) {
                 // The layer name is padded to the digit count of the largest ID, e.g. 1234 gives
                 // 3, so names sort in order.
-                int numTabs = (int)Math.Floor(Math.Log10(Math.Max(tiu.dpr.dra.Last, 1)));
+                int numTabs = (int)Math.Floor(Math.Log10(Math.Max(tiu.mData.mSections.Last, 1)));
                 mInd3DLayer = ZenviNia.SolviFen.SolviFen.findLayer(doc, genName(numTabs).Replace(StringResources.Get(186301), "").Replace(StringResources.Get(186288), ""), StructureModel.dpq.dum, true, dwn).LayerIndex;
             }
             return mInd3DLayer;

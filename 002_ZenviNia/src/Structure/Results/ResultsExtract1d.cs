@@ -27,7 +27,7 @@ namespace ZenviNia.Structure.Results
 			List<double> f1Max = new List<double>(), f2Max = new List<double>(), f3Max = new List<double>(), m1Max = new List<double>(), m2Max = new List<double>(), m3Max = new List<double>();
 			foreach (int id in ewq)
 			{
-				SAPSectionCut sectionCut = eww.dpr.dsm[id];
+				SAPSectionCut sectionCut = eww.mData.mSectionCuts[id];
 				if (sectionCut == null)
 					continue;
 				int i, NumberItems = 1;

@@ -366,8 +366,8 @@ namespace ZenviNia.Structure.SAP
             int numCurves = mStartSections.Length;
             if (numCurves == 1)
             {
-                SAPSect startPropId = tiu.dpr.dra.getByName(mStartSections[0]);
-                SAPSect endPropId = tiu.dpr.dra.getByName(mEndSections[0]);
+                SAPSect startPropId = tiu.mData.mSections.getByName(mStartSections[0]);
+                SAPSect endPropId = tiu.mData.mSections.getByName(mEndSections[0]);
 
                 List<IfcMaterialProfile> items = new List<IfcMaterialProfile>(2);
                 IfcMaterialProfile mat1 = startPropId.eop(_DB, model, material, factory);

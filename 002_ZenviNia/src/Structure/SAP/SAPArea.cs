@@ -80,7 +80,7 @@ namespace ZenviNia.Structure.SAP
 			int id = int.Parse(values[0].Substring(5));
 			SAPArea retValue = new SAPArea(id, -1, new int[4]);
 			// An element already registered under this ID is reused instead of the new one.
-			retValue = mb.dpr.dsd.establishByID(id, retValue);
+			retValue = mb.mData.mSAPAreas.establishByID(id, retValue);
 
 			int i = 1;
 			while (i < count)
@@ -150,13 +150,13 @@ namespace ZenviNia.Structure.SAP
 			CSiAPIv1.cAreaObj sapAreaObj = itsModel.AreaObj;
 
 			// An index of zero or below has no property. The placeholder "AWAIT" is used for it.
-			Struct2DProp spProp = efi > 0 ? ((StructObj)this).tiu.dpr.drb[efi] : null;
+			Struct2DProp spProp = efi > 0 ? ((StructObj)this).tiu.mData.mAreaProps[efi] : null;
 			string sapShell = spProp == null ? "AWAIT" : spProp.Name;
 			int numP = this.efk.Length;
 			string[] saNames = new string[numP];
 			for (int i = 0; i < numP; i++)
 			{
-				StructNode a = ((StructObj)this).tiu.dpr.drj[this.efk[i]];
+				StructNode a = ((StructObj)this).tiu.mData.mJoints[this.efk[i]];
 				saNames.SetValue(a.Name, i);
 			}
 			int res = 0;
@@ -246,7 +246,7 @@ namespace ZenviNia.Structure.SAP
 		public PolyCurve Perimeter()
 		{
 			PolyCurve pc = new PolyCurve();
-			StructureArrayAdvanced<lh> lp = ((StructObj)this).tiu.dpr.drj;
+			StructureArrayAdvanced<lh> lp = ((StructObj)this).tiu.mData.mJoints;
 			Point3d end0 = lp[this.efk[0]].tio;
 			Point3d start = end0;
 			// Each edge curve i runs from node i to node i+1, and the last one wraps back to node
@@ -306,7 +306,7 @@ namespace ZenviNia.Structure.SAP
 			List<IfcVertexPoint> vertices = new List<IfcVertexPoint>();
 			foreach (int n in efk)
 			{
-				lh lp = ((StructObj)(this)).tiu.dpr.drj[n];
+				lh lp = ((StructObj)(this)).tiu.mData.mJoints[n];
 				vertices.Add(lp.dnc.Vertex);
 			}
 			return eeb(model, vertices, context);
@@ -327,7 +327,7 @@ namespace ZenviNia.Structure.SAP
 				int id = efi;
 				if(id == s_cachedSectionId)
 					return s_cachedSectionName;
-				SAPAreaProp asec = ((StructObj)this).tiu.dpr.drb[efi];
+				SAPAreaProp asec = ((StructObj)this).tiu.mData.mAreaProps[efi];
 				if (asec != null)
 				{
 					s_cachedSectionName = asec.Name;
@@ -407,7 +407,7 @@ namespace ZenviNia.Structure.SAP
 				default:
 					string groupname = "All";
 					if (mGroup > 0)
-						groupname = mb.dpr.dss[mGroup].Name;
+						groupname = mb.mData.mLists[mGroup].Name;
 					// Every type except NONE is sent. With no group, "All" is used. Sub-meshing is
 					// on only when the size is positive, and a negative size is sent as 0.
 					if (itsModel.AreaObj.SetAutoMesh(sapName, (int)mType, mN1, mN2, mMaxSize1 * scale, mMaxSize2 * scale, mPointOnEdgeFromLine, mPointOnEdgeFromPoint, mExtendCookieCutLines,
@@ -439,7 +439,7 @@ namespace ZenviNia.Structure.SAP
 
 			// When no property is found, the placeholder uses "AWAIT_" plus the index.
 			string sapSolid = "AWAIT_" + efi.ToString();
-			ll propSolid = ((StructObj)this).tiu.dpr.dsi[efi];
+			ll propSolid = ((StructObj)this).tiu.mData.mLinks[efi];
 			if (propSolid != null)
 				sapSolid = propSolid.Name;
 
@@ -450,7 +450,7 @@ namespace ZenviNia.Structure.SAP
 			bool DOF = false;
 			for (int i = 0; i < 8; i++)
 			{
-				lh node = ((StructObj)this).tiu.dpr.drj[this.efk[i]];
+				lh node = ((StructObj)this).tiu.mData.mJoints[this.efk[i]];
 				// Each missing joint is created before the solid refers to it by name.
 				if (itsModel.PointObj.GetSpecialPoint(node.Name, ref DOF) != 0)
 					node.gaj(itsModel, null, null, meters, scaleOtherUnits);

@@ -46,10 +46,10 @@ namespace ZenviNia.Structure.SAP
             string name = Name;
             // A missing section yields a name built from a prefix and the section id rather than
             // failing.
-            string propName = tiu.dpr.dra[efi] is StructPropSec sect ? sect.Name : StringResources.Get(189423) + efi.ToString();
+            string propName = tiu.mData.mSections[efi] is StructPropSec sect ? sect.Name : StringResources.Get(189423) + efi.ToString();
 
-            var pointA = tiu.dpr.drj[efk[0]];
-            var pointB = tiu.dpr.drj[efk[1]];
+            var pointA = tiu.mData.mJoints[efk[0]];
+            var pointB = tiu.mData.mJoints[efk[1]];
             bool restrained = true;
             if (model.PointObj.GetSpecialPoint(pointA.Name, ref restrained) != 0)
                 pointA.gaj(model, null, null, len, mass);

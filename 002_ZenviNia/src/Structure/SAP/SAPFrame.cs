@@ -63,15 +63,15 @@ namespace ZenviNia.Structure.SAP
             // A suffix after the six-character prefix that is not an integer gets a freshly
             // allocated id instead.
             if (!int.TryParse(props[0].Substring(6), out id))
-                id = sm.dpr.drf.dgc(1);
+                id = sm.mData.mFrames.findLowestAvailableID(1);
             SAPFrame frame = new SAPFrame(id, -1, -2, -3) { Name = props[0].Substring(6) };
             // Reuses an existing element with this id when it is a frame; otherwise the new frame
             // is registered in the model.
-            SAPElem temp = sm.dpr.drf.establishByID(id, frame);
+            SAPElem temp = sm.mData.mFrames.establishByID(id, frame);
             if (temp is SAPFrame)
                 frame = (SAPFrame)temp;
             else
-                sm.dpr.dtk(frame);
+                sm.mData.AddFrame(frame);
             int ssid;
             // Tokens are tested in a fixed order and each matched one advances ind; an unknown
             // token is skipped by the final increment, and breaks stop reading past the end.
@@ -84,14 +84,14 @@ namespace ZenviNia.Structure.SAP
                     lh p = null;
                     if (int.TryParse(str, out ssid))
                     {
-                        lh temp2 = sm.dpr.drj[ssid];
+                        lh temp2 = sm.mData.mJoints[ssid];
                         // The numeric lookup is accepted only when the found node's name ends with
                         // the number, otherwise the text is resolved by name.
                         if (temp2.Name.EndsWith(ssid.ToString()))
                             p = temp2;
                     }
                     if (p == null)
-                        p = sm.dpr.drj.establishByName(str);
+                        p = sm.mData.mJoints.establishByName(str);
                     if (p != null)
                         frame.efk[0] = p.dwh;
                     ind++;
@@ -104,12 +104,12 @@ namespace ZenviNia.Structure.SAP
                     lh p = null;
                     if (int.TryParse(str, out ssid))
                     {
-                        lh temp2 = sm.dpr.drj[ssid];
+                        lh temp2 = sm.mData.mJoints[ssid];
                         if (temp2.Name.EndsWith(ssid.ToString()))
                             p = temp2;
                     }
                     if (p == null)
-                        p = sm.dpr.drj.establishByName(str);
+                        p = sm.mData.mJoints.establishByName(str);
                     if (p != null)
                         frame.efk[1] = p.dwh;
                     ind++;
@@ -126,7 +126,7 @@ namespace ZenviNia.Structure.SAP
                         frame.efi = sLastSectionId;
                     else
                     {
-                        StructPropSec sect = sm.dpr.dra.getByName(strSec);
+                        StructPropSec sect = sm.mData.mSections.getByName(strSec);
                         if (sect != null)
                         {
                             frame.efi = sect.dwh;
@@ -156,7 +156,7 @@ namespace ZenviNia.Structure.SAP
                     conn += StringResources.Get(190197) + sLastSectionName;
                 else
                 {
-                    StructPropSec sect = tiu.dpr.dra[efi];
+                    StructPropSec sect = tiu.mData.mSections[efi];
                     if (sect != null)
                     {
                         conn += StringResources.Get(190197) + sect.Name.Replace(StringResources.Get(190146), StringResources.Get(190174));
@@ -191,7 +191,7 @@ namespace ZenviNia.Structure.SAP
                 return sLastSectionName;
             else
             {
-                SAPSect sect = tiu.dpr.dra[efi];
+                SAPSect sect = tiu.mData.mSections[efi];
                 if (sect != null)
                 {
                     sLastSectionName = sect.Name;
@@ -221,10 +221,10 @@ namespace ZenviNia.Structure.SAP
             cFrameObj frame = model.FrameObj;
             double len = options.deh, mass = options.dei;
             string name = Name, pointNameA = "", pointNameB = "";
-            StructPropSec sect = tiu.dpr.dra[efi];
+            StructPropSec sect = tiu.mData.mSections[efi];
             string propName = sect == null ? StringResources.Get(190033) : sect.Name;
 
-            lh pointA = tiu.dpr.drj[efk[0]], pointB = tiu.dpr.drj[efk[1]];
+            lh pointA = tiu.mData.mJoints[efk[0]], pointB = tiu.mData.mJoints[efk[1]];
             bool restrained = true;
             // End points not yet in the application are created before the frame so the frame can
             // reference them by name.
@@ -402,11 +402,11 @@ namespace ZenviNia.Structure.SAP
         /// <summary>
         /// Obtains the Point/Node at end A of the member
         /// </summary>
-        public StructNode PointA() { return (tiu == null ? null : tiu.dpr.drj[NodeA]); }
+        public StructNode PointA() { return (tiu == null ? null : tiu.mData.mJoints[NodeA]); }
         /// <summary>
         /// Obtains the Point/Node at end B of the member
         /// </summary>
-        public StructNode PointB() { return (tiu == null ? null : tiu.dpr.drj[NodeB]); }
+        public StructNode PointB() { return (tiu == null ? null : tiu.mData.mJoints[NodeB]); }
 
         public class AutoMesh
         {
@@ -444,9 +444,9 @@ namespace ZenviNia.Structure.SAP
             cLinkObj linkObj = model.LinkObj;
             double len = options.deh, mass = options.dei;
             string name = Name;
-            string propName = (tiu.dpr.dra[efi] is StructPropSec temp2 ? temp2.Name : StringResources.Get(189079));
+            string propName = (tiu.mData.mSections[efi] is StructPropSec temp2 ? temp2.Name : StringResources.Get(189079));
 
-            lh pointA = tiu.dpr.drj[efk[0]], pointB = tiu.dpr.drj[efk[1]];
+            lh pointA = tiu.mData.mJoints[efk[0]], pointB = tiu.mData.mJoints[efk[1]];
 
             bool restrained = true;
             if (model.PointObj.GetSpecialPoint(pointA.Name, ref restrained) != 0)
@@ -485,7 +485,7 @@ namespace ZenviNia.Structure.SAP
         /// Returns the element id regardless of the document.
         /// </summary>
         internal override int __n63af4b98098c7671d356ce63(RhinoDoc d) { return dwh; }
-        public override string ToString() { string conn = StringResources.Get(189017) + dwh.ToString() + StringResources.Get(188972) + efk[0].ToString() + StringResources.Get(188967) + efk[1].ToString() + StringResources.Get(188937) + tiz.ToString(valleBex.ni); if (tiu.dpr.dra[efi] is StructPropSec sect) { conn += StringResources.Get(188953) + sect.Name.Replace(StringResources.Get(188950), StringResources.Get(189416)); } return conn; }
+        public override string ToString() { string conn = StringResources.Get(189017) + dwh.ToString() + StringResources.Get(188972) + efk[0].ToString() + StringResources.Get(188967) + efk[1].ToString() + StringResources.Get(188937) + tiz.ToString(valleBex.ni); if (tiu.mData.mSections[efi] is StructPropSec sect) { conn += StringResources.Get(188953) + sect.Name.Replace(StringResources.Get(188950), StringResources.Get(189416)); } return conn; }
         internal override IfcStructuralCurveMemberTypeEnum __nb50c70715eb4c08cb9cacfe3(ref string predefType) { predefType = StringResources.Get(189418); return IfcStructuralCurveMemberTypeEnum.USERDEFINED; }
     }
 }

@@ -39,12 +39,12 @@ namespace ZenviNia.Structure.SAP
 			string name = Name;
 			// When no property is found, the name falls back to "Unnamed_" plus the property
 			// index.
-			StructPropSec frmProp = ((StructObj)this).tiu.dpr.dra[efi];
+			StructPropSec frmProp = ((StructObj)this).tiu.mData.mSections[efi];
 			string sapFrmName = "Unnamed_" + efi.ToString();
 			if (frmProp != null)//should be always true as all elements should be given a property.  Just in case.
 				sapFrmName = frmProp.Name;
-			lh point1 = ((StructObj)this).tiu.dpr.drj[efk[0]];
-			lh point2 = ((StructObj)this).tiu.dpr.drj[efk[1]];
+			lh point1 = ((StructObj)this).tiu.mData.mJoints[efk[0]];
+			lh point2 = ((StructObj)this).tiu.mData.mJoints[efk[1]];
 			bool DOF = true;
 			//if a joint doesn't already exist there, create it.
 			if (itsModel.PointObj.GetSpecialPoint(point1.Name, ref DOF) != 0)
