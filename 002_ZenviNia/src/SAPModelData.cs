@@ -34,7 +34,7 @@ namespace ZenviNia
         internal StructureArray<SAPFrame> mFrames = null;
         internal StructureArray<StructGridLine> mGridLines = null;
         internal StructureArray<BuildingStory> mStories = null;
-        internal StructureArrayAdvanced<lh> mJoints = null;
+        internal StructureArrayAdvanced<SAPNode> mJoints = null;
         internal StructureArray<StructLine> mLines = null;
         internal StructureArray<StructNode> mNodes = null;
         internal StructureArray<StructPropSpring> mSpringProps = null;
@@ -109,7 +109,7 @@ namespace ZenviNia
 
             mFrames = new StructureArray<SAPFrame>(model, 0);
             mArrays.Add(mFrames);
-            mJoints = new StructureArrayAdvanced<lh>(model, 0);
+            mJoints = new StructureArrayAdvanced<SAPNode>(model, 0);
             mArrays.Add(mJoints);
             mLines = new StructureArray<StructLine>(model, 0);
             mArrays.Add(mLines);
@@ -225,19 +225,19 @@ namespace ZenviNia
             mJointTree.cba = RhinoDoc.ActiveDoc == null ? 0.001 : Math.Min(0.001, RhinoDoc.ActiveDoc.ModelAbsoluteTolerance);
         }
 
-        internal lh GetOrCreateJoint(Point3d vertex1)
+        internal SAPNode GetOrCreateJoint(Point3d vertex1)
         {
-            lh node = FindJoint(vertex1);
+            SAPNode node = FindJoint(vertex1);
             if (node == null)
             {
-                node = new lh(mJoints.findLowestAvailableID(1), vertex1);
+                node = new SAPNode(mJoints.findLowestAvailableID(1), vertex1);
                 AddJoint(node);
             }
             return node;
         }
-        internal lh GetOrCreateJoint(Point3d vertex1, ref int icount, out bool created)
+        internal SAPNode GetOrCreateJoint(Point3d vertex1, ref int icount, out bool created)
         {
-            lh node = FindJoint(vertex1);
+            SAPNode node = FindJoint(vertex1);
             if (node == null)
             {
                 created = true;
@@ -252,11 +252,11 @@ namespace ZenviNia
         /// A negative tol skips the lookup entirely and always creates a new joint, even if one
         /// already sits at this point. Any value of zero or more searches within tol first.
         /// </summary>
-        internal lh GetOrCreateJoint(Point3d vertex1, ref int icount, double tol, out bool created)
+        internal SAPNode GetOrCreateJoint(Point3d vertex1, ref int icount, double tol, out bool created)
         {
             if (tol >= 0)
             {
-                lh node = FindJoint(vertex1, tol);
+                SAPNode node = FindJoint(vertex1, tol);
                 if (node != null)
                 {
                     created = false;
@@ -272,10 +272,10 @@ namespace ZenviNia
         /// icount is first passed through mJoints.dgc, and the joint takes the value that comes
         /// back. icount then ends one past it, so repeated calls hand out ascending ids.
         /// </summary>
-        internal lh CreateJoint(Point3d vertex1, ref int icount)
+        internal SAPNode CreateJoint(Point3d vertex1, ref int icount)
         {
             icount = mJoints.findLowestAvailableID(icount);
-            lh node = new lh(icount++, vertex1);
+            SAPNode node = new SAPNode(icount++, vertex1);
             AddJoint(node);
             return node;
         }
@@ -284,7 +284,7 @@ namespace ZenviNia
         /// The joint tree is built lazily with mTolerance the first time a lookup happens. An id
         /// below 1 is treated as not found, so joint ids start at 1.
         /// </summary>
-        internal lh FindJoint(Point3d vertex1)
+        internal SAPNode FindJoint(Point3d vertex1)
         {
             if (mJointTree == null)
             {
@@ -299,7 +299,7 @@ namespace ZenviNia
         /// <summary>
         /// If the tree does not exist yet, it is built with this call's tol, not mTolerance.
         /// </summary>
-        internal lh FindJoint(Point3d vertex1, double tol)
+        internal SAPNode FindJoint(Point3d vertex1, double tol)
         {
             if (mJointTree == null)
             {
@@ -443,9 +443,9 @@ namespace ZenviNia
         {
             for (int i = 0; i < solidelem.efk.Length; i++)
             {
-                lh vert = mJoints[solidelem.efk[i]];
+                SAPNode vert = mJoints[solidelem.efk[i]];
                 if (vert != null)
-                    vert.dnl(solidelem.dwh);
+                    vert.AddLoadId(solidelem.dwh);
             }
             return mSolids.Add(solidelem);
         }
@@ -453,9 +453,9 @@ namespace ZenviNia
         {
             for (int i = 0; i <= areaElem.efk.GetUpperBound(0); ++i)
             {
-                lh v = mJoints[areaElem.efk[i]];
+                SAPNode v = mJoints[areaElem.efk[i]];
                 if (v != null)
-                    v.dnn(areaElem.dwh);
+                    v.AddOtherLoadId(areaElem.dwh);
             }
             return mSAPAreas.Add(areaElem);
         }
@@ -467,9 +467,9 @@ namespace ZenviNia
             {
                 for (int i = 0; i <= elem.dly.GetUpperBound(0); ++i)
                 {
-                    lh v = mJoints[elem.dly[i]];
+                    SAPNode v = mJoints[elem.dly[i]];
                     if (v != null)
-                        v.dne(elem);
+                        v.AddLine(elem);
                 }
             }
             
@@ -487,17 +487,17 @@ namespace ZenviNia
             {
                 for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
                 {
-                    lh v = mJoints[elem.efk[i]];
+                    SAPNode v = mJoints[elem.efk[i]];
                     if (v != null)
-                        v.dnp(elem.dwh);
+                        v.AddFrameId(elem.dwh);
                 }
             }
             int inA = elem.efj;
             if (inA > 0)
             {
-                lh v = mJoints[inA];
-                if (v != null && !v.dmy.Contains(elem.dwh))
-                    v.dmy.Add(elem.dwh);
+                SAPNode v = mJoints[inA];
+                if (v != null && !v.mElementIds.Contains(elem.dwh))
+                    v.mElementIds.Add(elem.dwh);
             }
 
             return mFrames.Add(elem);
@@ -507,20 +507,20 @@ namespace ZenviNia
         /// merged into the incoming node first. The old entry is then taken out of the spatial
         /// tree, so only the new one can be found by position.
         /// </summary>
-        internal bool AddJoint(lh node)
+        internal bool AddJoint(SAPNode node)
         {
-            lh test = mJoints[node.dwh];
+            SAPNode test = mJoints[node.dwh];
             if (test != null)
             {
-                lh existing = test;
-                List<int> grids = node.dmy;
-                List<int> e2 = existing.dmy;
+                SAPNode existing = test;
+                List<int> grids = node.mElementIds;
+                List<int> e2 = existing.mElementIds;
                 grids.AddRange(e2);
-                node.dmv.AddRange(existing.dmv);
-                node.dmx.AddRange(existing.dmx);
-                node.dmw.AddRange(existing.dmw);
-                foreach (StructLine sl in existing.dmp)
-                    node.dmp.Add(sl);
+                node.mFrameIds.AddRange(existing.mFrameIds);
+                node.mOtherLoadIds.AddRange(existing.mOtherLoadIds);
+                node.mLoadIds.AddRange(existing.mLoadIds);
+                foreach (StructLine sl in existing.mLines)
+                    node.mLines.Add(sl);
                 mJointTree.cbj(existing);
             }
             if (mJointTree == null)
@@ -544,12 +544,12 @@ namespace ZenviNia
             StructNode existing = mNodes[node.dwh];
             if (existing!=null)
             {
-                List<int> grids = node.dmy;
-                List<int> e2 = existing.dmy;
+                List<int> grids = node.mElementIds;
+                List<int> e2 = existing.mElementIds;
                 grids.AddRange(e2);
-                node.dmv.AddRange(existing.dmv);
-                foreach (StructLine sl in existing.dmp)
-                    node.dmp.Add(sl);
+                node.mFrameIds.AddRange(existing.mFrameIds);
+                foreach (StructLine sl in existing.mLines)
+                    node.mLines.Add(sl);
                 mJointTree.cbj(existing);
             }
             mNodeTree.cbi(node, mNodeTree.cba);
@@ -560,7 +560,7 @@ namespace ZenviNia
         /// The joint leaves the spatial tree before the array, so a later position search cannot
         /// return a removed joint.
         /// </summary>
-        internal bool RemoveJoint(lh node, bool both)
+        internal bool RemoveJoint(SAPNode node, bool both)
         {
             ga tree = mJointTree;
             tree.cbj(node);
@@ -574,7 +574,7 @@ namespace ZenviNia
         /// </summary>
         internal bool RemoveJoint(int id, bool both)
         {
-            lh node = mJoints[id];
+            SAPNode node = mJoints[id];
             if (node == null)
                 return false;
             mJointTree.cbj(node);
@@ -627,12 +627,12 @@ namespace ZenviNia
         /// This lowers the joint's use count. The joint is removed only when that count drops below
         /// 1 and every reference list on it is empty.
         /// </summary>
-        internal void RemoveJointIfUnused(lh node)
+        internal void RemoveJointIfUnused(SAPNode node)
         {
             if (node == null)
                 return;
-            node.dmz--;
-            if (node.dmv.Count == 0 && node.dmy.Count == 0 && node.dmp.Count == 0 && node.dmz < 1 && node.dmx.Count == 0 && node.dmw.Count == 0)
+            node.mIndex--;
+            if (node.mFrameIds.Count == 0 && node.mElementIds.Count == 0 && node.mLines.Count == 0 && node.mIndex < 1 && node.mOtherLoadIds.Count == 0 && node.mLoadIds.Count == 0)
                 RemoveJoint(node, false);
         }
 
@@ -652,11 +652,11 @@ namespace ZenviNia
             RemoveLine(elem, false);
             for (int i = 0; i < nodeids.Count; i++)
             {
-                lh node = mJoints[nodeids[i]];
+                SAPNode node = mJoints[nodeids[i]];
                 if (node == null)
                     continue;
-                node.dmz--;
-                if (node.dmz < 1)
+                node.mIndex--;
+                if (node.mIndex < 1)
                     RemoveJointIfUnused(node);
             }
         }
@@ -670,9 +670,9 @@ namespace ZenviNia
             {
                 for (int i = 0; i <= elem.dly.GetUpperBound(0); ++i)
                 {
-                    lh v = mJoints[elem.dly[i]];
+                    SAPNode v = mJoints[elem.dly[i]];
                     if (v != null)
-                        v.dnf(elem);
+                        v.RemoveLine(elem);
                 }
             }
             if (mLines.lockable_physdeleteByID(elem.dwh, both) == null)
@@ -729,7 +729,7 @@ namespace ZenviNia
         {
             for (int i = 1; i <= mJoints.Last; ++i)
             {
-                lh node = mJoints[i];
+                SAPNode node = mJoints[i];
                 if (node == null)
                     continue;
                 if (node.Guid == id)
@@ -761,9 +761,9 @@ namespace ZenviNia
         {
             for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
             {
-                lh node = mJoints[elem.efk[i]];
+                SAPNode node = mJoints[elem.efk[i]];
                 if (node != null)
-                    node.dnm(elem.dwh);
+                    node.RemoveLoadId(elem.dwh);
             }
             if (mSolids.lockable_physdeleteByID(elem.dwh, both) == null)
                 return false;
@@ -773,9 +773,9 @@ namespace ZenviNia
         {
             for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
             {
-                lh node = mJoints[elem.efk[i]];
+                SAPNode node = mJoints[elem.efk[i]];
                 if (node != null)
-                    node.dno(elem.dwh);
+                    node.RemoveOtherLoadId(elem.dwh);
             }
             if (mSAPAreas.lockable_physdeleteByID(elem.dwh, both) == null)
                 return false;
@@ -797,15 +797,15 @@ namespace ZenviNia
                 return;
             for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
             {
-                lh node = mJoints[elem.efk[i]];
+                SAPNode node = mJoints[elem.efk[i]];
                 if (node != null)
-                    node.dno(elem.dwh);
+                    node.RemoveOtherLoadId(elem.dwh);
             }
             if (elem.efj > 0)
             {
-                lh node = mJoints[elem.efj];
+                SAPNode node = mJoints[elem.efj];
                 if (node != null)
-                    node.dmy.Remove(elem.dwh);
+                    node.mElementIds.Remove(elem.dwh);
             }
         }
         internal bool DeleteArea(SAPArea elem, bool both)
@@ -833,15 +833,15 @@ namespace ZenviNia
                 return;
             for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
             {
-                lh node = mJoints[elem.efk[i]];
+                SAPNode node = mJoints[elem.efk[i]];
                 if (node != null)
-                    node.dnq(elem.dwh);
+                    node.RemoveFrameId(elem.dwh);
             }
             if (elem.efj > 0)
             {
-                lh node = mJoints[elem.efj];
+                SAPNode node = mJoints[elem.efj];
                 if (node != null)
-                    node.dmy.Remove(elem.dwh);
+                    node.mElementIds.Remove(elem.dwh);
             }
         }
 

@@ -49,7 +49,7 @@ internal class RingNode : StructNode
                 return 0;
         }
         g.mLinks.Add(end);
-        return tio.DistanceTo(end.mNode.tio);
+        return ModelPoint.DistanceTo(end.mNode.ModelPoint);
     }
     /// <summary>
     /// Inserts the link at its angular position in mLocalPlane, so mLocalPlane must already be set
@@ -62,7 +62,7 @@ internal class RingNode : StructNode
         g.mLinkCount = linkCount;
 
         Rhino.Geometry.Transform T = Rhino.Geometry.Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, g.mLocalPlane);
-        Rhino.Geometry.Point3d cp = g.mLocalPlane.ClosestPoint(underside.tio);
+        Rhino.Geometry.Point3d cp = g.mLocalPlane.ClosestPoint(underside.ModelPoint);
         cp.Transform(T);
         Rhino.Geometry.Vector3d v = new Rhino.Geometry.Vector3d(cp.X, cp.Y, cp.Z);
         v.Unitize();
@@ -113,13 +113,13 @@ internal class RingNode : StructNode
     {
         if (!mSorted)
         {
-            Rhino.Geometry.Point3d pt = tio;
+            Rhino.Geometry.Point3d pt = ModelPoint;
             List<Rhino.Geometry.Point3d > pts = new List<Rhino.Geometry.Point3d >();
             mSegments = new ik[mLinks.Count];
             mLinkPoints = new Rhino.Geometry.Point3d[mLinks.Count];
             for (int iBeg = 0; iBeg < mLinks.Count; iBeg++)
             {
-                Rhino.Geometry.Vector3d vPerp = (mLinks[iBeg].mNode.tio - pt);
+                Rhino.Geometry.Vector3d vPerp = (mLinks[iBeg].mNode.ModelPoint - pt);
                 vPerp.Unitize();
                 // Unit directions make every neighbour weigh equally in the fitted plane
                 // regardless of link length.

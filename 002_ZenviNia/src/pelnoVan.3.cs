@@ -184,7 +184,7 @@ namespace ZenviNia  {
                     oid.AddRange(sah.efk);
                     aox.mData.RemoveSolid(sah, false);
                     for(int h = 0; h < oid.Count; h++) {
-                        lh wz = aox.mData.mJoints[oid[h]];
+                        Structure.SAPNode wz = aox.mData.mJoints[oid[h]];
                         // Ids that no longer resolve in drj are skipped.
                         if(wz != null)
                             aox.mData.RemoveJointIfUnused(wz);

@@ -33,7 +33,7 @@ namespace ZenviNia.Structure
         {
             int ni;
 
-            List<lh> nodes = new List<lh>();
+            List<SAPNode> nodes = new List<SAPNode>();
             List<SAPFrame> cLine = new List<SAPFrame>();
             List<SAPArea> areas = new List<SAPArea>();
 
@@ -46,7 +46,7 @@ namespace ZenviNia.Structure
             {
                 for (int i = 0; i <= ni; i++)
                 {
-                    lh nd = m.mData.mJoints[i];
+                    SAPNode nd = m.mData.mJoints[i];
                     if (nd != null)
                         nodes.Add(nd);
                 }
@@ -83,10 +83,10 @@ namespace ZenviNia.Structure
             if (nodes.Count > 0)
             {
                 // Each heading is preceded by an empty separator line.
-                cs = (cs + StringResources.Get(177004)) + lh.gab + StringResources.Get(177004);
+                cs = (cs + StringResources.Get(177004)) + SAPNode.sAt + StringResources.Get(177004);
                 for (int i = 0; i < nodes.Count; i++)
                 {
-                    lh nd = nodes[i];
+                    SAPNode nd = nodes[i];
                     cs = cs + nd.ToString() + StringResources.Get(177004);
                 }
             }
@@ -153,7 +153,7 @@ namespace ZenviNia.Structure
         {
             int ni = net.mData.mJoints.Last;
             ij[] ps = new ij[ni + 1];
-            lh nd;
+            SAPNode nd;
 
             SAPFrame el;
 
@@ -162,7 +162,7 @@ namespace ZenviNia.Structure
                 nd = net.mData.mJoints[i];
                 if (nd != null)
                 {
-                    Point3d loc = nd.tio;
+                    Point3d loc = nd.ModelPoint;
                     ps[i] = new ij(nd.dwh, loc);
                     ps[i].Guid = nd.Guid;
                 }
@@ -210,7 +210,7 @@ namespace ZenviNia.Structure
             netEmpty.mData.mJoints.resize(ni);
             for (int i = 0; i <= ni; i++)
             {
-                lh nd = elm.mData.mJoints[i];
+                SAPNode nd = elm.mData.mJoints[i];
                 if (nd != null && nd.dww())
                     netEmpty.mData.AddJoint(nd);
             }
@@ -271,14 +271,14 @@ namespace ZenviNia.Structure
                             if (n.mData.mJoints[n2] == null)
                             {
                                 Point3d location = crv.PointAtStart;
-                                lh lh = new lh(n2, location);
+                                SAPNode lh = new SAPNode(n2, location);
                                 n.mData.AddJoint(lh);
                             }
                             n2 = el.efk[1];
                             if (n.mData.mJoints[n2] == null)
                             {
                                 Point3d location = crv.PointAtEnd;
-                                lh lh2 = new lh(n2, location);
+                                SAPNode lh2 = new SAPNode(n2, location);
                                 n.mData.AddJoint(lh2);
                             }
                         }
@@ -298,12 +298,12 @@ namespace ZenviNia.Structure
                         val = rhinoObject.Attributes.GetUserString(StructureAnalysisModel.czd);
                         if (!string.IsNullOrEmpty(val))
                         {
-                            lh nd = lh.Parse(elm, val);
+                            SAPNode nd = SAPNode.Parse(elm, val);
                             if (nd != null)
                             {
                                 Point p = rhinoObject.Geometry as Point;
                                 if (p != null)
-                                    nd.tio = p.Location * SolviFen.SolviFen.mScaleFromCAD;
+                                    nd.ModelPoint = p.Location * SolviFen.SolviFen.mScaleFromCAD;
                                 n.mData.AddJoint(nd);
                             }
                             SAPFrame el = SAPFrame.Parse(val, elm);
@@ -402,7 +402,7 @@ namespace ZenviNia.Structure
                     value2 = rhinoObject.Attributes.GetUserString(StructureAnalysisModel.czd);
                     if (!string.IsNullOrEmpty(value2))
                     {
-                        lh nd = lh.Parse(myMod, value2);
+                        SAPNode nd = SAPNode.Parse(myMod, value2);
                         if (nd != null)
                         {
                             if (nd.dwh > ficount)
@@ -412,7 +412,7 @@ namespace ZenviNia.Structure
                             {
                                 Point3d loc = p.Location;
                                 loc.Transform(SolviFen.SolviFen.mXformFromCAD);
-                                nd.tio = loc;
+                                nd.ModelPoint = loc;
                                 // Node rows are written with the current culture's number format.
                                 // Afterwards the format is set back to the culture read from the
                                 // program's text.
@@ -436,16 +436,16 @@ namespace ZenviNia.Structure
                     // copied so that the scale does not change the stored location.
                     for (int j = 1; j <= ficount; j++)
                     {
-                        lh nd;
+                        SAPNode nd;
                         if ((nd = myMod.mData.mJoints[j]) == null)
                             continue;
                         RhinoObject o = null;
                         if ((o = doc.Objects.Find(nd.Guid)) == null)
                             continue;
-                        lh nd2 = new lh(nd);
-                        Point3d pt = nd2.tio;
+                        SAPNode nd2 = new SAPNode(nd);
+                        Point3d pt = nd2.ModelPoint;
                         pt.Transform(t);
-                        nd2.tio = pt;
+                        nd2.ModelPoint = pt;
                         s = s + nd2.ToString() + StringResources.Get(187502);
                         valleBex.ni = (NumberFormatInfo)ir.NumberFormat.Clone();
                     }
@@ -455,7 +455,7 @@ namespace ZenviNia.Structure
                 {
                     for (int j = 1; j <= ficount; j++)
                     {
-                        lh nd = myMod.mData.mJoints[j];
+                        SAPNode nd = myMod.mData.mJoints[j];
                         if (nd == null)
                             continue;
                         RhinoObject o = null;
@@ -467,7 +467,7 @@ namespace ZenviNia.Structure
                         {
                             Point3d pt = p.Location;
                             pt.Transform(SolviFen.SolviFen.mXformFromCAD);
-                            nd.tio = pt;
+                            nd.ModelPoint = pt;
                         }
                         if (!o.IsHidden)
                             s = s + nd.ToString() + StringResources.Get(187502);

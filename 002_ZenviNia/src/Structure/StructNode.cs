@@ -115,8 +115,8 @@ namespace ZenviNia.Structure
             // attributes leave them at their defaults.
             dwn = atts.Color;
             mConstraintAxis = atts.ConstraintAxis;
-            if (atts.PointMass != null && this is StructPointAbstract)
-                (this as StructPointAbstract).gaf = atts.PointMass;
+            if (atts.PointMass != null && this is SAPNode)
+                (this as SAPNode).mPointMass = atts.PointMass;
             mLocalAxisSupport = atts.mLocalAxisSupport;
         }
         internal static StructNode Parse(StructureAnalysisModel m, string str) { List<string> arrText = StructObj.getFields(str); return Parse(m, arrText); }

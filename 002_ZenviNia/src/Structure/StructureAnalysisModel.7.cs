@@ -448,7 +448,7 @@ namespace ZenviNia.Structure
                             bool drawDummy = StructureModel.dpp.optDrawDummyNodes;
                             for (int iPoint = 1; iPoint <= count; iPoint++)
                             {
-                                global::lh sn = mData.mJoints[iPoint];
+                                SAPNode sn = mData.mJoints[iPoint];
                                 // A node is drawn when a frame or support uses it, when it is a
                                 // dummy node and dummies are shown, or when it is not a dummy and
                                 // unused nodes are shown.
@@ -870,7 +870,7 @@ namespace ZenviNia.Structure
                 }
                 else
                 {
-                    global::lh s = global::lh.Parse(this, linkId);
+                    SAPNode s = SAPNode.Parse(this, linkId);
                     if (s != null)
                        doc.Objects.Show(obj, true);
                 }

@@ -35,7 +35,7 @@ namespace ZenviNia.Structure
             List<string> summary = new List<string>(Last + 1);
             for (int i = 1; i <= Last; ++i)
             {
-                lh node = mData.mJoints[i];
+                SAPNode node = mData.mJoints[i];
                 if (node != null)
                 {
                     structNodes.Add(node);
@@ -331,7 +331,7 @@ namespace ZenviNia.Structure
                     if (sn == null)
                         continue;
                     // Nodes are added only to the analysis model, never to the building.
-                    sn.dnr(sam, opt, new List<int>());
+                    sn.ToIfc(sam, opt, new List<int>());
                 }
             }
             // There is one slab collector per storey, in elevation order. With no storeys, a
@@ -498,11 +498,11 @@ namespace ZenviNia.Structure
             {
                 Curve c = curves[i];
                 if (c.GetLength() < minlength) continue;
-                lh start = mData.GetOrCreateJoint(c.PointAtStart, ref ptInd, gap, out create);
-                lh end = mData.GetOrCreateJoint(c.PointAtEnd, ref ptInd, gap, out create);
+                SAPNode start = mData.GetOrCreateJoint(c.PointAtStart, ref ptInd, gap, out create);
+                SAPNode end = mData.GetOrCreateJoint(c.PointAtEnd, ref ptInd, gap, out create);
                 // In split mode, a curve whose start node is already connected to its end node is
                 // skipped, so no duplicate frame is made.
-                if (split && start.dns(end.dwh) != null) continue;
+                if (split && start.FindLine(end.dwh) != null) continue;
                 // Frame numbers rise only for frames actually created.
                 ZenviNia.Structure.SAP.SAPFrame f = ZenviNia.Structure.SAP.SAPFrame.fqn(nodeInd++);
                 f.efk = new int[] { start.dwh, end.dwh };
@@ -527,7 +527,7 @@ namespace ZenviNia.Structure
                 List<string> tokens = hv.djd(line);
                 if (tokens.Count < 1)
                     return null;
-                if (lh.gag(this, tokens) != null)
+                if (SAPNode.parseFields(this, tokens) != null)
                     return null;
                 ZenviNia.Structure.SAP.SAPFrame frame = ZenviNia.Structure.SAP.SAPFrame.fqp(tokens, this);
                 if (frame != null)
@@ -553,7 +553,7 @@ namespace ZenviNia.Structure
                     if (hv.djh(line))
                         continue;
                     List<string> tokens = hv.djd(line);
-                    if (tokens.Count < 1 || lh.gag(this, tokens) != null)
+                    if (tokens.Count < 1 || SAPNode.parseFields(this, tokens) != null)
                         continue;
                     if (ZenviNia.Structure.SAP.SAPFrame.fqp(tokens, this) != null)
                         continue;
@@ -643,8 +643,8 @@ namespace ZenviNia.Structure
                                 continue;
                             if (!value.StartsWith("ggNode_", true, System.Globalization.CultureInfo.CurrentCulture))
                                 continue;
-                            lh node = mData.mJoints.getByName(value);
-                            if (node != null && node.gae)
+                            SAPNode node = mData.mJoints.getByName(value);
+                            if (node != null && node.mAutoMesh)
                                 continue;
                             ret1 = czg.SapModel.PointObj.GetCommonTo(value, ref isCommon);
                             if (ret1 != 0 || isCommon != 0)

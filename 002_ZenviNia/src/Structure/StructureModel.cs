@@ -137,17 +137,17 @@ namespace ZenviNia.Structure
             {
                 // The connection lookup is keyed by node id. A null result means the node has no
                 // frames or areas attached.
-                global::lh connections = mData.mJoints[nodes[p].dwh];
+                SAPNode connections = mData.mJoints[nodes[p].dwh];
                 if (connections != null)
                 {
-                    int r = connections.dmv.Count;
+                    int r = connections.mFrameIds.Count;
                     for (int s = 0; s < r; s++)
-                        if (!frameIds.Contains(connections.dmv[s]))
-                            frameIds.Add(connections.dmv[s]);
-                    r = connections.dmy.Count;
-                    for (int t = 0; t < r; t++) { if (!frameIds.Contains(connections.dmy[t])) { frameIds.Add(connections.dmy[t]); } }
-                    r = connections.dmx.Count;
-                    for (int u = 0; u < r; u++) { if (!areaIds.Contains(connections.dmx[u])) { areaIds.Add(connections.dmx[u]); } }
+                        if (!frameIds.Contains(connections.mFrameIds[s]))
+                            frameIds.Add(connections.mFrameIds[s]);
+                    r = connections.mElementIds.Count;
+                    for (int t = 0; t < r; t++) { if (!frameIds.Contains(connections.mElementIds[t])) { frameIds.Add(connections.mElementIds[t]); } }
+                    r = connections.mOtherLoadIds.Count;
+                    for (int u = 0; u < r; u++) { if (!areaIds.Contains(connections.mOtherLoadIds[u])) { areaIds.Add(connections.mOtherLoadIds[u]); } }
                 }
             }
 

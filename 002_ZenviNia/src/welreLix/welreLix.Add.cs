@@ -116,10 +116,10 @@ namespace ZenviNia.welreLix
                     locPT.Transform(model2Rhino);
                     pts.Add(locPT);
                     orPts.Add(beamsGO.Object(i));
-                    lh n = mModel.mData.FindJoint(locPT);
+                    SAPNode n = mModel.mData.FindJoint(locPT);
                     if (n == null)
                     {
-                        n = new lh(mNextNode++, locPT);
+                        n = new SAPNode(mNextNode++, locPT);
                         mModel.mData.AddJoint(n);
                         n.__nffdd50dda2e596e1a951fe52(doc);
                         str += n.ToString() + ",";
@@ -133,10 +133,10 @@ namespace ZenviNia.welreLix
                 List<double> dbl = new List<double>();
                 Point3d pt = c.PointAtStart;
                 double t = 0;
-                lh lastNode = mModel.mData.FindJoint(pt);
+                SAPNode lastNode = mModel.mData.FindJoint(pt);
                 if (lastNode == null)
                 {
-                    lastNode = new lh(mNextNode++, pt);
+                    lastNode = new SAPNode(mNextNode++, pt);
                     mModel.mData.AddJoint(lastNode);
                     lastNode.__nffdd50dda2e596e1a951fe52(doc);
                     str += lastNode.ToString() + ",";
@@ -201,7 +201,7 @@ namespace ZenviNia.welreLix
                 lastNode = mModel.mData.FindJoint(pt);
                 if (lastNode == null)
                 {
-                    lastNode = new lh(mNextNode++, pt);
+                    lastNode = new SAPNode(mNextNode++, pt);
                     mModel.mData.AddJoint(lastNode);
                     lastNode.__nffdd50dda2e596e1a951fe52(doc);
                     str += lastNode.ToString() + ",";
@@ -225,10 +225,10 @@ namespace ZenviNia.welreLix
                 while (k1 < dbl.Count)
                 {
                     pt = c.PointAt(dbl[k1]);
-                    lh newNode = mModel.mData.FindJoint(pt);
+                    SAPNode newNode = mModel.mData.FindJoint(pt);
                     if (newNode == null)
                     {
-                        newNode = new lh(mNextNode++, pt);
+                        newNode = new SAPNode(mNextNode++, pt);
                         mModel.mData.AddJoint(newNode);
                         newNode.__nffdd50dda2e596e1a951fe52(doc);
                         str += newNode.ToString() + ",";
@@ -259,10 +259,10 @@ namespace ZenviNia.welreLix
                 if (cE.DistanceTo(pt) > nodeTol)
                 {
                     pt = cE;
-                    lh newNode = mModel.mData.FindJoint(pt);
+                    SAPNode newNode = mModel.mData.FindJoint(pt);
                     if (newNode == null)
                     {
-                        newNode = new lh(mNextNode++, pt);
+                        newNode = new SAPNode(mNextNode++, pt);
                         mModel.mData.AddJoint(newNode);
                         newNode.__nffdd50dda2e596e1a951fe52(doc);
                         str += newNode.ToString() + ",";
@@ -327,13 +327,13 @@ namespace ZenviNia.welreLix
                 Point3d fromP = po.PointGeometry.Location;
                 fromP.Transform(model2Rhino);
                 Rhino.DocObjects.ObjectAttributes att = po.Attributes;
-                lh nd = null;
+                SAPNode nd = null;
                 string s = att.GetUserString(StructureAnalysisModel.czd);
                 if (!string.IsNullOrEmpty(s))
                 {
                     // Only the first line of the stored text is parsed as the node.
                     s = s.Split("\n".ToCharArray())[0];
-                    nd = lh.Parse(mod, s);
+                    nd = SAPNode.Parse(mod, s);
                 }
                 if (nd == null)
                 {
@@ -341,7 +341,7 @@ namespace ZenviNia.welreLix
                     if (!string.IsNullOrEmpty(s))
                     {
                         s = s.Split("\n".ToCharArray())[0];
-                        nd = lh.Parse(mod, s);
+                        nd = SAPNode.Parse(mod, s);
                     }
                 }
                 // This is a fallback for points that have no parsable data but are named with the
@@ -350,7 +350,7 @@ namespace ZenviNia.welreLix
                 {
                     int j = 0;
                     int.TryParse(att.Name.Substring((StructureAnalysisModel.czc + "-").Length), out j);
-                    nd = new lh(j, fromP);
+                    nd = new SAPNode(j, fromP);
                 }
                 if (nd == null)
                 {
@@ -358,7 +358,7 @@ namespace ZenviNia.welreLix
                     // point never reuses a number already taken in this run.
                     while (mod.mData.mJoints[n] != null)
                         ++n;
-                    nd = new lh(n++, fromP);
+                    nd = new SAPNode(n++, fromP);
                 }
                 nd.Guid = po.Id;
                 s = nd.ToString();
@@ -438,9 +438,9 @@ namespace ZenviNia.welreLix
             if (pts1[0].DistanceTo(pts2[pts2.Count - 1]) < nodeTol)
                 pts2.Reverse();
             int next = mModel.mData.mJoints.Last + 1;
-            lh lastPt = null;
+            SAPNode lastPt = null;
             string s = "";
-            List<lh> pt1 = new List<lh>(), pt2 = new List<lh>();
+            List<SAPNode> pt1 = new List<SAPNode>(), pt2 = new List<SAPNode>();
             string ssModel = "", sUD = StructureAnalysisModel.czd;
             for (int i = 0; i < pts1.Count; i++)
             {
@@ -449,10 +449,10 @@ namespace ZenviNia.welreLix
                 // only when none can be parsed.
                 ssModel = c1.cmg(pts1[i]).Attributes.GetUserString(sUD);
                 if (!String.IsNullOrEmpty(ssModel))
-                    lastPt = lh.Parse(mModel, ssModel);
+                    lastPt = SAPNode.Parse(mModel, ssModel);
                 if (lastPt == null)
                 {
-                    lastPt = new lh(next++, pts1[i]);
+                    lastPt = new SAPNode(next++, pts1[i]);
                     mModel.mData.AddJoint(lastPt);
                     s += lastPt.ToString() + "\n";
                 }
@@ -463,10 +463,10 @@ namespace ZenviNia.welreLix
                 lastPt = null;
                 ssModel = c2.cmg(pts2[i]).Attributes.GetUserString(sUD);
                 if (!String.IsNullOrEmpty(ssModel))
-                    lastPt = lh.Parse(mModel, ssModel);
+                    lastPt = SAPNode.Parse(mModel, ssModel);
                 if (lastPt == null)
                 {
-                    lastPt = new lh(next++, pts2[i]);
+                    lastPt = new SAPNode(next++, pts2[i]);
                     mModel.mData.AddJoint(lastPt);
                     s += lastPt.ToString() + "\n";
                 }
@@ -528,10 +528,10 @@ namespace ZenviNia.welreLix
             {
                 Point3f p3 = m.Vertices[i];
                 Point3d pt = new Point3d(p3.X, p3.Y, p3.Z);
-                lh d = mModel.mData.FindJoint(pt);
+                SAPNode d = mModel.mData.FindJoint(pt);
                 if (d == null)
                 {
-                    d = new lh(next, pt);
+                    d = new SAPNode(next, pt);
                     // The next number is taken from dgc starting one past the number just used,
                     // rather than simply incremented, so vertex nodes keep following the model's
                     // own numbering.

@@ -246,8 +246,8 @@ namespace ZenviNia.Structure.SAP
 		public PolyCurve Perimeter()
 		{
 			PolyCurve pc = new PolyCurve();
-			StructureArrayAdvanced<lh> lp = ((StructObj)this).tiu.mData.mJoints;
-			Point3d end0 = lp[this.efk[0]].tio;
+			StructureArrayAdvanced<SAPNode> lp = ((StructObj)this).tiu.mData.mJoints;
+			Point3d end0 = lp[this.efk[0]].ModelPoint;
 			Point3d start = end0;
 			// Each edge curve i runs from node i to node i+1, and the last one wraps back to node
 			// 0.
@@ -259,7 +259,7 @@ namespace ZenviNia.Structure.SAP
 				{
 					int iindex = (i + 1 >= n) ? 0 : (i + 1);
 					int end = efk[iindex];
-					next = lp[end].tio;
+					next = lp[end].ModelPoint;
 					EdgeCurve ls = mEdgeCurves[i];
 					if(ls == null || ls.mCurveType != EdgeCurve.EdgeCurveType.Arc)						
 						pc.Append(new Line(start, next));
@@ -275,7 +275,7 @@ namespace ZenviNia.Structure.SAP
 			{
 				foreach(int index in efk.Skip(1))
 				{
-					Point3d next = lp[index].tio;
+					Point3d next = lp[index].ModelPoint;
 					pc.Append(new Line(start, next));
 					start = next;
 				}
@@ -306,8 +306,8 @@ namespace ZenviNia.Structure.SAP
 			List<IfcVertexPoint> vertices = new List<IfcVertexPoint>();
 			foreach (int n in efk)
 			{
-				lh lp = ((StructObj)(this)).tiu.mData.mJoints[n];
-				vertices.Add(lp.dnc.Vertex);
+				SAPNode lp = ((StructObj)(this)).tiu.mData.mJoints[n];
+				vertices.Add(lp.mIfcConnection.Vertex);
 			}
 			return eeb(model, vertices, context);
 		}
@@ -450,14 +450,14 @@ namespace ZenviNia.Structure.SAP
 			bool DOF = false;
 			for (int i = 0; i < 8; i++)
 			{
-				lh node = ((StructObj)this).tiu.mData.mJoints[this.efk[i]];
+				SAPNode node = ((StructObj)this).tiu.mData.mJoints[this.efk[i]];
 				// Each missing joint is created before the solid refers to it by name.
 				if (itsModel.PointObj.GetSpecialPoint(node.Name, ref DOF) != 0)
-					node.gaj(itsModel, null, null, meters, scaleOtherUnits);
+					node.addToModel(itsModel, null, null, meters, scaleOtherUnits);
 				pointNames.SetValue(node.Name, i);
-				xCoords[i] = node.tio.X * meters;
-				yCoords[i] = node.tio.Y * meters;
-				zCoords[i] = node.tio.Z * meters;
+				xCoords[i] = node.ModelPoint.X * meters;
+				yCoords[i] = node.ModelPoint.Y * meters;
+				zCoords[i] = node.ModelPoint.Z * meters;
 			}
 			// The solid's name is returned through name. The spring call below uses the Name
 			// property instead.

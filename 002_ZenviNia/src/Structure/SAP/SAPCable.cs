@@ -52,9 +52,9 @@ namespace ZenviNia.Structure.SAP
             var pointB = tiu.mData.mJoints[efk[1]];
             bool restrained = true;
             if (model.PointObj.GetSpecialPoint(pointA.Name, ref restrained) != 0)
-                pointA.gaj(model, null, null, len, mass);
+                pointA.addToModel(model, null, null, len, mass);
             if (model.PointObj.GetSpecialPoint(pointB.Name, ref restrained) != 0)
-                pointB.gaj(model, null, null, len, mass);
+                pointB.addToModel(model, null, null, len, mass);
             if (model.CableObj.AddByPoint(pointA.Name, pointB.Name, ref name, propName, name) != 0)
             {
                 valleBex.printMessage(StringResources.Get(189413) + name);

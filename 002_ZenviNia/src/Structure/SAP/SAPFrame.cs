@@ -81,10 +81,10 @@ namespace ZenviNia.Structure.SAP
                 if (props[ind].StartsWith(StringResources.Get(189840), true, System.Globalization.CultureInfo.CurrentCulture))
                 {
                     str = props[ind].Substring(7);
-                    lh p = null;
+                    SAPNode p = null;
                     if (int.TryParse(str, out ssid))
                     {
-                        lh temp2 = sm.mData.mJoints[ssid];
+                        SAPNode temp2 = sm.mData.mJoints[ssid];
                         // The numeric lookup is accepted only when the found node's name ends with
                         // the number, otherwise the text is resolved by name.
                         if (temp2.Name.EndsWith(ssid.ToString()))
@@ -101,10 +101,10 @@ namespace ZenviNia.Structure.SAP
                 if (props[ind].StartsWith(StringResources.Get(189800), true, System.Globalization.CultureInfo.CurrentCulture))
                 {
                     str = props[ind].Substring(7);
-                    lh p = null;
+                    SAPNode p = null;
                     if (int.TryParse(str, out ssid))
                     {
-                        lh temp2 = sm.mData.mJoints[ssid];
+                        SAPNode temp2 = sm.mData.mJoints[ssid];
                         if (temp2.Name.EndsWith(ssid.ToString()))
                             p = temp2;
                     }
@@ -224,14 +224,14 @@ namespace ZenviNia.Structure.SAP
             StructPropSec sect = tiu.mData.mSections[efi];
             string propName = sect == null ? StringResources.Get(190033) : sect.Name;
 
-            lh pointA = tiu.mData.mJoints[efk[0]], pointB = tiu.mData.mJoints[efk[1]];
+            SAPNode pointA = tiu.mData.mJoints[efk[0]], pointB = tiu.mData.mJoints[efk[1]];
             bool restrained = true;
             // End points not yet in the application are created before the frame so the frame can
             // reference them by name.
             if (model.PointObj.GetSpecialPoint(pointA.Name, ref restrained) != 0)
-                pointA.gaj(model, null, null, len, mass);
+                pointA.addToModel(model, null, null, len, mass);
             if (model.PointObj.GetSpecialPoint(pointB.Name, ref restrained) != 0)
-                pointB.gaj(model, null, null, len, mass);
+                pointB.addToModel(model, null, null, len, mass);
 
             // An element already present in the application is updated in place: renamed,
             // reconnected if its end points changed, and given the section; otherwise it is added
@@ -446,11 +446,11 @@ namespace ZenviNia.Structure.SAP
             string name = Name;
             string propName = (tiu.mData.mSections[efi] is StructPropSec temp2 ? temp2.Name : StringResources.Get(189079));
 
-            lh pointA = tiu.mData.mJoints[efk[0]], pointB = tiu.mData.mJoints[efk[1]];
+            SAPNode pointA = tiu.mData.mJoints[efk[0]], pointB = tiu.mData.mJoints[efk[1]];
 
             bool restrained = true;
             if (model.PointObj.GetSpecialPoint(pointA.Name, ref restrained) != 0)
-                pointA.gaj(model, null, null, len, mass);
+                pointA.addToModel(model, null, null, len, mass);
 
             // A link without a second node is added as a single-joint link with an empty second
             // point name, and local axes vectors are then not applied.
@@ -458,7 +458,7 @@ namespace ZenviNia.Structure.SAP
             if (pointB == null)
                 freed = true;
             else if (model.PointObj.GetSpecialPoint(pointB.Name, ref restrained) != 0)
-                pointB.gaj(model, null, null, len, mass);
+                pointB.addToModel(model, null, null, len, mass);
 
             if (linkObj.AddByPoint(pointA.Name, freed ? "" : pointB.Name, ref name, freed, propName, name) != 0)
             {

@@ -43,14 +43,14 @@ namespace ZenviNia.Structure.SAP
 			string sapFrmName = "Unnamed_" + efi.ToString();
 			if (frmProp != null)//should be always true as all elements should be given a property.  Just in case.
 				sapFrmName = frmProp.Name;
-			lh point1 = ((StructObj)this).tiu.mData.mJoints[efk[0]];
-			lh point2 = ((StructObj)this).tiu.mData.mJoints[efk[1]];
+			SAPNode point1 = ((StructObj)this).tiu.mData.mJoints[efk[0]];
+			SAPNode point2 = ((StructObj)this).tiu.mData.mJoints[efk[1]];
 			bool DOF = true;
 			//if a joint doesn't already exist there, create it.
 			if (itsModel.PointObj.GetSpecialPoint(point1.Name, ref DOF) != 0)
-				point1.gaj(itsModel, null, null, scaleForNz, scaleForOtherUnits);
+				point1.addToModel(itsModel, null, null, scaleForNz, scaleForOtherUnits);
 			if (itsModel.PointObj.GetSpecialPoint(point2.Name, ref DOF) != 0)
-				point2.gaj(itsModel, null, null, scaleForNz, scaleForOtherUnits);
+				point2.addToModel(itsModel, null, null, scaleForNz, scaleForOtherUnits);
 			
 			// The object must exist before the Set calls below, because they address it by name.
 			itsModel.TendonObj.AddByPoint(point1.Name, point2.Name, ref dwj, sapFrmName, name);
@@ -102,7 +102,7 @@ namespace ZenviNia.Structure.SAP
 		/// <summary>
 		/// Replaces any layout with a start point at a and a linear segment ending at b.
 		/// </summary>
-		private void calculateLinear(lh a, lh b)
+		private void calculateLinear(SAPNode a, SAPNode b)
 		{
 			List<SAPTendonLayoutPoint> result = new List<SAPTendonLayoutPoint>();
 			result.Add(new SAPTendonLayoutPoint(a.Point, SAPTendonLayoutPoint.TENDONPOINTTYPE.TENDON_START));
