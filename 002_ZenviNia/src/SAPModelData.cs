@@ -392,11 +392,11 @@ namespace ZenviNia
             for (int i = 1; i < count; i++)
             {
                 SAPSect sect = mSections[i];
-                if (sect != null && string.Compare(sect.Name, sname, true) == 0 && sect.mMatIndex == sm.dwh)
+                if (sect != null && string.Compare(sect.Name, sname, true) == 0 && sect.mMatIndex == sm.mID)
                     return sect;
             }
             SAPSect section = new SAPSect(mSections.findLowestAvailableID(1), sname, sm, new StructPropSec.Parameters());
-            section.mMatIndex = sm.dwh;
+            section.mMatIndex = sm.mID;
             section.enr = sbp;
             section.eny = false;
             if (profile != null)
@@ -445,7 +445,7 @@ namespace ZenviNia
             {
                 SAPNode vert = mJoints[solidelem.efk[i]];
                 if (vert != null)
-                    vert.AddLoadId(solidelem.dwh);
+                    vert.AddLoadId(solidelem.mID);
             }
             return mSolids.Add(solidelem);
         }
@@ -455,7 +455,7 @@ namespace ZenviNia
             {
                 SAPNode v = mJoints[areaElem.efk[i]];
                 if (v != null)
-                    v.AddOtherLoadId(areaElem.dwh);
+                    v.AddOtherLoadId(areaElem.mID);
             }
             return mSAPAreas.Add(areaElem);
         }
@@ -489,15 +489,15 @@ namespace ZenviNia
                 {
                     SAPNode v = mJoints[elem.efk[i]];
                     if (v != null)
-                        v.AddFrameId(elem.dwh);
+                        v.AddFrameId(elem.mID);
                 }
             }
             int inA = elem.efj;
             if (inA > 0)
             {
                 SAPNode v = mJoints[inA];
-                if (v != null && !v.mElementIds.Contains(elem.dwh))
-                    v.mElementIds.Add(elem.dwh);
+                if (v != null && !v.mElementIds.Contains(elem.mID))
+                    v.mElementIds.Add(elem.mID);
             }
 
             return mFrames.Add(elem);
@@ -509,7 +509,7 @@ namespace ZenviNia
         /// </summary>
         internal bool AddJoint(SAPNode node)
         {
-            SAPNode test = mJoints[node.dwh];
+            SAPNode test = mJoints[node.mID];
             if (test != null)
             {
                 SAPNode existing = test;
@@ -529,7 +529,7 @@ namespace ZenviNia
             }
             // The model reference is set before insertion so the stored joint belongs to this
             // model.
-            node.tiu = mModel;
+            node.Model = mModel;
 
             // The tree insert happens before the array insert, using the tree's own tolerance.
             mJointTree.cbi(node, mJointTree.cba);
@@ -541,7 +541,7 @@ namespace ZenviNia
         /// </summary>
         internal bool AddNode(StructNode node)
         {
-            StructNode existing = mNodes[node.dwh];
+            StructNode existing = mNodes[node.mID];
             if (existing!=null)
             {
                 List<int> grids = node.mElementIds;
@@ -564,7 +564,7 @@ namespace ZenviNia
         {
             ga tree = mJointTree;
             tree.cbj(node);
-            mJoints.lockable_physdeleteByID(node.dwh, both);
+            mJoints.lockable_physdeleteByID(node.mID, both);
             return true;
         }
  
@@ -579,14 +579,14 @@ namespace ZenviNia
                 return false;
             mJointTree.cbj(node);
             
-            mJoints.lockable_physdeleteByID(node.dwh, both);
+            mJoints.lockable_physdeleteByID(node.mID, both);
             return true;
         }
         internal bool RemoveNode(StructNode node, bool both)
         {
             ga tree = mNodeTree;
             tree.cbj(node);
-            mNodes.lockable_physdeleteByID(node.dwh, both);
+            mNodes.lockable_physdeleteByID(node.mID, both);
             return true;
         }
  
@@ -597,7 +597,7 @@ namespace ZenviNia
             if (node == null)
                 return false;
             mNodeTree.cbj(node);
-            mNodes.lockable_physdeleteByID(node.dwh, both);
+            mNodes.lockable_physdeleteByID(node.mID, both);
             return true;
         }
 
@@ -675,7 +675,7 @@ namespace ZenviNia
                         v.RemoveLine(elem);
                 }
             }
-            if (mLines.lockable_physdeleteByID(elem.dwh, both) == null)
+            if (mLines.lockable_physdeleteByID(elem.mID, both) == null)
                 return false;
             return true;
         }
@@ -717,7 +717,7 @@ namespace ZenviNia
             Plane rp = ax.dxh;
             RhinoDoc doc = RhinoDoc.ActiveDoc;
             if (doc != null)
-                doc.NamedConstructionPlanes.Add(sg.dwj, new Plane(rp.Origin * SolviFen.SolviFen.mScaleToCAD, rp.XAxis, rp.YAxis));
+                doc.NamedConstructionPlanes.Add(sg.mName, new Plane(rp.Origin * SolviFen.SolviFen.mScaleToCAD, rp.XAxis, rp.YAxis));
             return true;
         }
 
@@ -763,9 +763,9 @@ namespace ZenviNia
             {
                 SAPNode node = mJoints[elem.efk[i]];
                 if (node != null)
-                    node.RemoveLoadId(elem.dwh);
+                    node.RemoveLoadId(elem.mID);
             }
-            if (mSolids.lockable_physdeleteByID(elem.dwh, both) == null)
+            if (mSolids.lockable_physdeleteByID(elem.mID, both) == null)
                 return false;
             return true;
         }
@@ -775,9 +775,9 @@ namespace ZenviNia
             {
                 SAPNode node = mJoints[elem.efk[i]];
                 if (node != null)
-                    node.RemoveOtherLoadId(elem.dwh);
+                    node.RemoveOtherLoadId(elem.mID);
             }
-            if (mSAPAreas.lockable_physdeleteByID(elem.dwh, both) == null)
+            if (mSAPAreas.lockable_physdeleteByID(elem.mID, both) == null)
                 return false;
             return true;
         }
@@ -799,26 +799,26 @@ namespace ZenviNia
             {
                 SAPNode node = mJoints[elem.efk[i]];
                 if (node != null)
-                    node.RemoveOtherLoadId(elem.dwh);
+                    node.RemoveOtherLoadId(elem.mID);
             }
             if (elem.efj > 0)
             {
                 SAPNode node = mJoints[elem.efj];
                 if (node != null)
-                    node.mElementIds.Remove(elem.dwh);
+                    node.mElementIds.Remove(elem.mID);
             }
         }
         internal bool DeleteArea(SAPArea elem, bool both)
         {
             DetachArea(elem, both);
-            if (mSAPAreas.lockable_physdeleteByID(elem.dwh, both) == null)
+            if (mSAPAreas.lockable_physdeleteByID(elem.mID, both) == null)
                 return false;
             return true;
         }
         internal bool DeleteFrame(SAPFrame elem, bool both)
         {
             DetachElement(elem, both);
-            if (mFrames.lockable_physdeleteByID(elem.dwh, both) == null)
+            if (mFrames.lockable_physdeleteByID(elem.mID, both) == null)
                 return false;
             return true;
         }
@@ -835,13 +835,13 @@ namespace ZenviNia
             {
                 SAPNode node = mJoints[elem.efk[i]];
                 if (node != null)
-                    node.RemoveFrameId(elem.dwh);
+                    node.RemoveFrameId(elem.mID);
             }
             if (elem.efj > 0)
             {
                 SAPNode node = mJoints[elem.efj];
                 if (node != null)
-                    node.mElementIds.Remove(elem.dwh);
+                    node.mElementIds.Remove(elem.mID);
             }
         }
 
@@ -871,7 +871,7 @@ namespace ZenviNia
             for (int i = 1; i <= mFrames.Last; ++i)
             {
                 StructElem elem = mFrames[i];
-                if (elem == null || !elem.ecm() || elem.dwh == profID)
+                if (elem == null || !elem.ecm() || elem.mID == profID)
                     continue;
                 Curve crv = elem.tiy;
                 if (elem.efk[0] == nodeoid)

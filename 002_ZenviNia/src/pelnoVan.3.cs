@@ -59,16 +59,16 @@ namespace ZenviNia  {
         }
 
         /// <summary>
-        /// Stores a spring that was built elsewhere. Its dwh is overwritten with the id returned by
+        /// Stores a spring that was built elsewhere. Its mID is overwritten with the id returned by
         /// dgc, so any id it carried is only used as the seed.
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringProp(ZenviNia.Structure.Props.StructPropSpring spring) {
             licenseLevelCheckDesign();
             ZenviNia.Structure.Props.StructPropSpring prop = spring;
-            // Math.Max keeps the seed at 1 or more, so a spring whose dwh is 0 or negative is
+            // Math.Max keeps the seed at 1 or more, so a spring whose mID is 0 or negative is
             // seeded from 1.
-            int id = aox.mData.mSpringProps.findLowestAvailableID(System.Math.Max(1, spring.dwh));
-            prop.dwh = id;
+            int id = aox.mData.mSpringProps.findLowestAvailableID(System.Math.Max(1, spring.mID));
+            prop.mID = id;
             aox.mData.mSpringProps.Add(prop);
             return prop;
         }
@@ -88,19 +88,19 @@ namespace ZenviNia  {
         #endregion StructProps
         #region StructMaterial
         /// <summary>
-        /// Registers a material and returns its id. A material that already has a nonzero dwh keeps
+        /// Registers a material and returns its id. A material that already has a nonzero mID keeps
         /// that id unchanged, and only 0 asks dgc for a new one seeded with 1.
         /// </summary>
         public static int allocateMaterial(ZenviNia.Structure.StructMaterial sm, bool isReference = false) {
             licenseLevelCheckDesign();
-            if (sm.dwh == 0)
-                sm.dwh = aox.mData.mMaterials.findLowestAvailableID(1);
+            if (sm.mID == 0)
+                sm.mID = aox.mData.mMaterials.findLowestAvailableID(1);
             aox.mData.mMaterials.Add(sm);
             // The EXTERNAL status is set after the material has been added to drq, so the object
             // Add receives still holds its earlier status at that moment.
             if (isReference)
                 sm.Status = ZenviNia.Structure.StructObj.STATUS.EXTERNAL;
-            return sm.dwh;
+            return sm.mID;
         }
         /// <summary>
         /// Exceptions are printed and swallowed, in the same way as releaseSpringProperty.
@@ -116,25 +116,25 @@ namespace ZenviNia  {
         #endregion StructMaterial
         #region StructProp2d
         /// <summary>
-        /// Always assigns a fresh id seeded with loID, replacing whatever dwh the shell held
+        /// Always assigns a fresh id seeded with loID, replacing whatever mID the shell held
         /// before, and returns that id.
         /// </summary>
         public static int allocate2dProp(ZenviNia.Structure.SAP.SAPShell p, int loID) {
             licenseLevelCheckDesign();
             int g = aox.mData.mAreaProps.findLowestAvailableID(loID);
             int id = g;
-            p.dwh = id;
+            p.mID = id;
             aox.mData.mAreaProps.Add(p);
             return id;
         }
         /// <summary>
-        /// Keeps a nonzero dwh and only asks dgc for an id when dwh is 0. Nothing is returned, so
-        /// the caller reads p.dwh to get the id.
+        /// Keeps a nonzero mID and only asks dgc for an id when mID is 0. Nothing is returned, so
+        /// the caller reads p.mID to get the id.
         /// </summary>
         public static void allocate2dProp(ZenviNia.Structure.SAP.SAPShell p) {
             licenseLevelCheckDesign();
-            if (p.dwh == 0)
-                p.dwh = aox.mData.mAreaProps.findLowestAvailableID(1);
+            if (p.mID == 0)
+                p.mID = aox.mData.mAreaProps.findLowestAvailableID(1);
             aox.mData.mAreaProps.Add(p);
         }
         /// <summary>
@@ -208,8 +208,8 @@ namespace ZenviNia  {
             licenseLevelCheckDesign();
             List<ZenviNia.Structure.StructLoads.StructLoadNode> lis = new List<ZenviNia.Structure.StructLoads.StructLoadNode>();
             int id = aox.mData.mLoads.findLowestAvailableID(1);
-            ZenviNia.Structure.StructLoads.StructLoadNode load = new ZenviNia.Structure.StructLoads.StructLoadNode(lc.dwh, node.ID, dir, moment);
-            load.dwh = id;
+            ZenviNia.Structure.StructLoads.StructLoadNode load = new ZenviNia.Structure.StructLoads.StructLoadNode(lc.mID, node.ID, dir, moment);
+            load.mID = id;
             lis.Add(load);
             aox.mData.mLoads.Add(load);
             return lis;
@@ -224,8 +224,8 @@ namespace ZenviNia  {
             List<ZenviNia.Structure.StructLoads.StructLoadNode> lis = new List<ZenviNia.Structure.StructLoads.StructLoadNode>();
             int id = aox.mData.mLoads.findLowestAvailableID(1);
             foreach (int ii in nodes.mPointIds) {
-                ZenviNia.Structure.StructLoads.StructLoadNode load = new ZenviNia.Structure.StructLoads.StructLoadNode(lc.dwh, ii, dir, moment);
-                load.dwh = id;
+                ZenviNia.Structure.StructLoads.StructLoadNode load = new ZenviNia.Structure.StructLoads.StructLoadNode(lc.mID, ii, dir, moment);
+                load.mID = id;
                 lis.Add(load);
                 aox.mData.mLoads.Add(load);
                 // The next id is seeded from the id just used, so ids are requested in increasing
@@ -240,8 +240,8 @@ namespace ZenviNia  {
         /// </summary>
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoad2dFace(ZenviNia.Structure.Elements.IStructFiniteElement area, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.SAP.AreaFace face, double val, string jointPattern) {
             int id = aox.mData.mLoads.findLowestAvailableID(1);
-            ZenviNia.Structure.StructLoads.StructLoad load = new lf(area.ID, lc.dwh, val, face, jointPattern);
-            load.dwh = id;
+            ZenviNia.Structure.StructLoads.StructLoad load = new lf(area.ID, lc.mID, val, face, jointPattern);
+            load.mID = id;
             aox.mData.mLoads.Add(load);
             id = aox.mData.mLoads.findLowestAvailableID(id);
             return load;
@@ -254,9 +254,9 @@ namespace ZenviNia  {
             List<ZenviNia.Structure.StructLoads.StructLoad> lis = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;
             foreach (int ii in elems.mAreaIds) {
-                ZenviNia.Structure.StructLoads.StructLoad load = new lf(ii, lc.dwh, val, face, jointPattern);
+                ZenviNia.Structure.StructLoads.StructLoad load = new lf(ii, lc.mID, val, face, jointPattern);
                 id = aox.mData.mLoads.findLowestAvailableID(id);
-                load.dwh = id;
+                load.mID = id;
                 lis.Add(load);
                 aox.mData.mLoads.Add(load);
             }
@@ -272,9 +272,9 @@ namespace ZenviNia  {
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;
             foreach (int ii in nodes.mPointIds) {
-                ZenviNia.Structure.StructLoads.StructLoadNodeDisp load = new ZenviNia.Structure.StructLoads.StructLoadNodeDisp(ii, lc.dwh, dir, new Vector3d());
+                ZenviNia.Structure.StructLoads.StructLoadNodeDisp load = new ZenviNia.Structure.StructLoads.StructLoadNodeDisp(ii, lc.mID, dir, new Vector3d());
                 id = aox.mData.mLoads.findLowestAvailableID(id);
-                load.dwh = id;
+                load.mID = id;
                 aox.mData.mLoads.Add(load);
                 loads.Add(load);
             }
@@ -284,9 +284,9 @@ namespace ZenviNia  {
             licenseLevelCheckDesign();
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;
-            ZenviNia.Structure.StructLoads.StructLoadNodeDisp load = new ZenviNia.Structure.StructLoads.StructLoadNodeDisp(node.ID, lc.dwh, dir, new Vector3d());
+            ZenviNia.Structure.StructLoads.StructLoadNodeDisp load = new ZenviNia.Structure.StructLoads.StructLoadNodeDisp(node.ID, lc.mID, dir, new Vector3d());
             id = aox.mData.mLoads.findLowestAvailableID(id);
-            load.dwh = id;
+            load.mID = id;
             aox.mData.mLoads.Add(load);
             loads.Add(load);
             return loads;
@@ -314,7 +314,7 @@ namespace ZenviNia  {
             for (int ii = 0; ii < beamIdS.Count; ii++) {
                 ZenviNia.Structure.StructLoads.StructLoadBeamUDL tempLoad = new ZenviNia.Structure.StructLoads.StructLoadBeamUDL(beamIdS[ii], lc, axis, projected, dir, load);
                 id = aox.mData.mLoads.findLowestAvailableID(id);
-                tempLoad.dwh = id;
+                tempLoad.mID = id;
                 aox.mData.mLoads.Add(tempLoad);
                 loads.Add(tempLoad);
             }
@@ -322,14 +322,14 @@ namespace ZenviNia  {
         }
 
         /// <summary>
-        /// The optional name is stored in dwj. An empty string is stored as it is.
+        /// The optional name is stored in mName. An empty string is stored as it is.
         /// </summary>
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamUDL(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double load, bool projected, string name = "") {
             licenseLevelCheckDesign();
             int id = aox.mData.mLoads.findLowestAvailableID(1);
             ZenviNia.Structure.StructLoads.StructLoadBeamUDL load1 = new ZenviNia.Structure.StructLoads.StructLoadBeamUDL(elem.ID, lc, axis, projected, dir, load);
-            load1.dwh = id;
-            load1.dwj = name;
+            load1.mID = id;
+            load1.mName = name;
             aox.mData.mLoads.Add(load1);
             return load1;
         }
@@ -345,9 +345,9 @@ namespace ZenviNia  {
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             List<int> beamIdS = elems.mFrameIds;
             for (int ii = 0; ii < beamIdS.Count; ii++) {
-                kd load = new kd(lc.dwh, beamIdS[ii], axis, projected, dir, pos1, load1, pos2, load2);
+                kd load = new kd(lc.mID, beamIdS[ii], axis, projected, dir, pos1, load1, pos2, load2);
                 id = aox.mData.mLoads.findLowestAvailableID(id);
-                load.dwh = id;
+                load.mID = id;
                 aox.mData.mLoads.Add(load);
                 loads.Add(load);
             }
@@ -356,8 +356,8 @@ namespace ZenviNia  {
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamPatch(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double pos1, double load1, double pos2, double load2, bool projected) {
             licenseLevelCheckDesign();
             int id = aox.mData.mLoads.findLowestAvailableID(1);
-            kd load = new kd(lc.dwh, elem.ID, axis, projected, dir, pos1, load1, pos2, load2);
-            load.dwh = id;
+            kd load = new kd(lc.mID, elem.ID, axis, projected, dir, pos1, load1, pos2, load2);
+            load.mID = id;
             aox.mData.mLoads.Add(load);
             return load;
         }
@@ -372,9 +372,9 @@ namespace ZenviNia  {
             int id = 1;
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             foreach (int beamId in elems.mFrameIds) {
-                ZenviNia.Structure.StructLoads.StructLoadBeamPoint concentrated = new ZenviNia.Structure.StructLoads.StructLoadBeamPoint(lc.dwh, beamId, global ? ZenviNia.Structure.StructLoads.AxisReference.GLOBAL : ZenviNia.Structure.StructLoads.AxisReference.LOCAL, projected, dir, pos, load);
+                ZenviNia.Structure.StructLoads.StructLoadBeamPoint concentrated = new ZenviNia.Structure.StructLoads.StructLoadBeamPoint(lc.mID, beamId, global ? ZenviNia.Structure.StructLoads.AxisReference.GLOBAL : ZenviNia.Structure.StructLoads.AxisReference.LOCAL, projected, dir, pos, load);
                 id = aox.mData.mLoads.findLowestAvailableID(id);
-                concentrated.dwh = id;
+                concentrated.mID = id;
                 aox.mData.mLoads.Add(concentrated);
                 loads.Add(concentrated);
             }
@@ -383,8 +383,8 @@ namespace ZenviNia  {
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamPoint(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, bool global, ZenviNia.Structure.DIRECTION dir, double pos, double load, bool projected) {
             licenseLevelCheckDesign();
             int id = aox.mData.mLoads.findLowestAvailableID(1);
-            ZenviNia.Structure.StructLoads.StructLoadBeamPoint concentrated = new ZenviNia.Structure.StructLoads.StructLoadBeamPoint(lc.dwh, elem.ID, global ? ZenviNia.Structure.StructLoads.AxisReference.GLOBAL : ZenviNia.Structure.StructLoads.AxisReference.LOCAL, projected, dir, pos, load);
-            concentrated.dwh = id;
+            ZenviNia.Structure.StructLoads.StructLoadBeamPoint concentrated = new ZenviNia.Structure.StructLoads.StructLoadBeamPoint(lc.mID, elem.ID, global ? ZenviNia.Structure.StructLoads.AxisReference.GLOBAL : ZenviNia.Structure.StructLoads.AxisReference.LOCAL, projected, dir, pos, load);
+            concentrated.mID = id;
             aox.mData.mLoads.Add(concentrated);
             return concentrated;
         }
@@ -400,9 +400,9 @@ namespace ZenviNia  {
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;
             foreach (int beamId in beamIdS) {
-                ZenviNia.Structure.StructLoads.StructLoadBeamStrain strain = new ZenviNia.Structure.StructLoads.StructLoadBeamStrain(lc.dwh, beamId, load, ZenviNia.Structure.DIRECTION.X);
+                ZenviNia.Structure.StructLoads.StructLoadBeamStrain strain = new ZenviNia.Structure.StructLoads.StructLoadBeamStrain(lc.mID, beamId, load, ZenviNia.Structure.DIRECTION.X);
                 id = aox.mData.mLoads.findLowestAvailableID(id);
-                strain.dwh = id;
+                strain.mID = id;
                 aox.mData.mLoads.Add(strain);
                 loads.Add(strain);
             }
@@ -410,9 +410,9 @@ namespace ZenviNia  {
         }
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamStrain(ZenviNia.Structure.Elements.IStructBeam beam, ZenviNia.Structure.StructLoads.StructLoadCase lc, double load) {
             licenseLevelCheckDesign();
-            ZenviNia.Structure.StructLoads.StructLoadBeamStrain strain = new ZenviNia.Structure.StructLoads.StructLoadBeamStrain(lc.dwh, beam.ID, load, ZenviNia.Structure.DIRECTION.X);
+            ZenviNia.Structure.StructLoads.StructLoadBeamStrain strain = new ZenviNia.Structure.StructLoads.StructLoadBeamStrain(lc.mID, beam.ID, load, ZenviNia.Structure.DIRECTION.X);
             int id = aox.mData.mLoads.findLowestAvailableID(1);
-            strain.dwh = id;
+            strain.mID = id;
             aox.mData.mLoads.Add(strain);
             return strain;
         }
@@ -433,9 +433,9 @@ namespace ZenviNia  {
             int id = 1;
             foreach (int ii in elems.mAreaIds) {
                 // The gradient flag is passed straight through to each area load.
-                la temp = new la(lc.dwh, ii, load, gradient);
+                la temp = new la(lc.mID, ii, load, gradient);
                 id = aox.mData.mLoads.findLowestAvailableID(id);
-                temp.dwh = id;
+                temp.mID = id;
                 aox.mData.mLoads.Add(temp);
                 loads.Add(temp);
             }
@@ -453,8 +453,8 @@ namespace ZenviNia  {
                     genericLicenseCheck();
                 throw new Exception(StringResources.Get(53979) + LicenseSettings.licenseOptionsString);
             }
-            ZenviNia.Structure.StructLoads.StructLoad temp = new la(lc.dwh, area.ID, load, gradient);
-            temp.dwh = aox.mData.mLoads.findLowestAvailableID(1);
+            ZenviNia.Structure.StructLoads.StructLoad temp = new la(lc.mID, area.ID, load, gradient);
+            temp.mID = aox.mData.mLoads.findLowestAvailableID(1);
             aox.mData.mLoads.Add(temp);
             return temp;
         }
@@ -473,9 +473,9 @@ namespace ZenviNia  {
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;
             foreach (int ii in elems.mFrameIds) {
-                ZenviNia.Structure.StructLoads.StructLoadBeamTemp temp = new ZenviNia.Structure.StructLoads.StructLoadBeamTemp(lc.dwh, ii, load, type);
+                ZenviNia.Structure.StructLoads.StructLoadBeamTemp temp = new ZenviNia.Structure.StructLoads.StructLoadBeamTemp(lc.mID, ii, load, type);
                 id = aox.mData.mLoads.findLowestAvailableID(id);
-                temp.dwh = id;
+                temp.mID = id;
                 aox.mData.mLoads.Add(temp);
                 loads.Add(temp);
             }
@@ -484,9 +484,9 @@ namespace ZenviNia  {
 
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamThermal(ZenviNia.Structure.Elements.IStructBeam beam, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.StructLoadBeamTemp.TYPE type, double load) {
             licenseLevelCheckDesign();
-            ZenviNia.Structure.StructLoads.StructLoad temp = new ZenviNia.Structure.StructLoads.StructLoadBeamTemp(lc.dwh, beam.ID, load, type);
+            ZenviNia.Structure.StructLoads.StructLoad temp = new ZenviNia.Structure.StructLoads.StructLoadBeamTemp(lc.mID, beam.ID, load, type);
             int id = aox.mData.mLoads.findLowestAvailableID(1);
-            temp.dwh = id;
+            temp.mID = id;
             aox.mData.mLoads.Add(temp);
             return temp;
         }

@@ -52,7 +52,7 @@ namespace ZenviNia
             // stored constraint already carries its final id.
             int id = aox.mData.mConstraints.findLowestAvailableID();
             SAPConstraintBody place = new SAPConstraintBody(name, group, x, y, z, xx, yy, zz);
-            place.dwh = id;
+            place.mID = id;
             aox.mData.mConstraints.Add(place);
             return place;
         }
@@ -67,7 +67,7 @@ namespace ZenviNia
 
             int id = aox.mData.mConstraints.findLowestAvailableID();
             SAPConstraintEqual place = new SAPConstraintEqual(name, group, x, y, z, xx, yy, zz);
-            place.dwh = id;
+            place.mID = id;
             aox.mData.mConstraints.Add(place);
             return place;
         }
@@ -82,7 +82,7 @@ namespace ZenviNia
 
             int id = aox.mData.mConstraints.findLowestAvailableID();
             SAPConstraintLine place = new SAPConstraintLine(name, group, x, y, z, xx, yy, zz);
-            place.dwh = id;
+            place.mID = id;
             aox.mData.mConstraints.Add(place);
             return place;
         }
@@ -97,7 +97,7 @@ namespace ZenviNia
 
             int id = aox.mData.mConstraints.findLowestAvailableID();
             SAPConstraintWeld place = new SAPConstraintWeld(name, group, x, y, z, xx, yy, zz, tolerance);
-            place.dwh = id;
+            place.mID = id;
             aox.mData.mConstraints.Add(place);
             return place;
         }
@@ -116,7 +116,7 @@ namespace ZenviNia
             // The semi-rigid flag is not a constructor argument, so it is set through the
             // initializer before the id is assigned.
             SAPConstraintDiaphragm place = new SAPConstraintDiaphragm(name, group, axis, coordSys, replace) { gcz = semiRigid };
-            place.dwh = id;
+            place.mID = id;
             aox.mData.mConstraints.Add(place);
             return place;
         }
@@ -131,7 +131,7 @@ namespace ZenviNia
 
             int id = aox.mData.mConstraints.findLowestAvailableID();
             SAPConstraintPlate place = new SAPConstraintPlate(name, group, axis, coordSys, replace);
-            place.dwh = id;
+            place.mID = id;
             aox.mData.mConstraints.Add(place);
             return place;
         }
@@ -146,7 +146,7 @@ namespace ZenviNia
 
             int id = aox.mData.mConstraints.findLowestAvailableID();
             SAPConstraintBeam place = new SAPConstraintBeam(name, group, axis, coordSys, replace);
-            place.dwh = id;
+            place.mID = id;
             aox.mData.mConstraints.Add(place);
             return place;
         }
@@ -161,7 +161,7 @@ namespace ZenviNia
 
             int id = aox.mData.mConstraints.findLowestAvailableID();
             SAPConstraintRod place = new SAPConstraintRod(name, group, axis, coordSys, replace);
-            place.dwh = id;
+            place.mID = id;
             aox.mData.mConstraints.Add(place);
             return place;
         }
@@ -174,8 +174,8 @@ namespace ZenviNia
             place.gbv = type;
             // A non-positive id, or an id that already has an entry in dsm, is replaced with one
             // from dgc(), so an existing section cut is never overwritten.
-            if (place.dwh <= 0 || aox.mData.mSectionCuts[place.ID] != null)
-                place.dwh = aox.mData.mSectionCuts.findLowestAvailableID();
+            if (place.mID <= 0 || aox.mData.mSectionCuts[place.ID] != null)
+                place.mID = aox.mData.mSectionCuts.findLowestAvailableID();
             // An unset direction vector is not valid, so callers can pass Vector3d.Unset to keep
             // the default orientation.
             if(direction.IsValid)
@@ -234,8 +234,8 @@ namespace ZenviNia
             // stay in the model and are still returned through 'nodes'.
             if (nids.Count < 3)
                 return null;
-            var place = new SAPArea(aox.mData.mSAPAreas.findLowestAvailableID(), (prop == null ? 0 : prop.dwh), nids.ToArray(), meshOptions);
-            place.tiu = aox;
+            var place = new SAPArea(aox.mData.mSAPAreas.findLowestAvailableID(), (prop == null ? 0 : prop.mID), nids.ToArray(), meshOptions);
+            place.Model = aox;
             if (direction.IsValid)
                 place.ecx(direction, 0);
             aox.mData.AddArea(place);
@@ -244,19 +244,19 @@ namespace ZenviNia
             // given name appended after a separator if there is one. The inner 'aox.czi ?' test is
             // always true on this branch.
             if (aox.czi)
-                place.dwj = (aox.czi ? StringResources.Get(59648) : "") + place.dwh.ToString() + (string.IsNullOrEmpty(name) ? "" : StringResources.Get(59654) + name);
+                place.mName = (aox.czi ? StringResources.Get(59648) : "") + place.mID.ToString() + (string.IsNullOrEmpty(name) ? "" : StringResources.Get(59654) + name);
             else if(string.IsNullOrEmpty(name))
-                place.dwj = place.dwh.ToString();
+                place.mName = place.mID.ToString();
             else
             {
                 // A name already used by another area is not reused. The new area becomes
                 // "<id><separator><name>", so names stay unique. If the lookup returns this area,
-                // dwj is left unchanged.
+                // mName is left unchanged.
                 StructObj exists = aox.mData.mSAPAreas.getByName(name);
                 if (exists == null)
-                    place.dwj = name;
+                    place.mName = name;
                 else if (exists != place)
-                    place.dwj = place.dwh.ToString() + StringResources.Get(59654) + name;
+                    place.mName = place.mID.ToString() + StringResources.Get(59654) + name;
             }
             return place;
         }
@@ -265,7 +265,7 @@ namespace ZenviNia
         {
             // The property is looked up or created by name, and the orientation vector is passed
             // as Vector3d.Unset, so only the node and angle set orientation.
-            return allocateFE(aox.mData.mAreaProps.establishByName(prop).dwh, nodeIDOne, nodeIDTwo, nodeIDThree, nodeIDFour
+            return allocateFE(aox.mData.mAreaProps.establishByName(prop).mID, nodeIDOne, nodeIDTwo, nodeIDThree, nodeIDFour
                 , pt1, pt2, pt3, pt4, orientNode, Vector3d.Unset, orientAngle, ref triAdditional, atts, triangulate);
         }
 #endregion
@@ -360,13 +360,13 @@ namespace ZenviNia
             // Math.Max keeps the value passed to dgc at 1 or above when the incoming id is zero or
             // negative. The object passed in is changed in place and also stored, so the caller's
             // instance and the stored one are the same.
-            place.dwh = aox.mData.mMassSources.findLowestAvailableID(Math.Max(ms.dwh, 1));
+            place.mID = aox.mData.mMassSources.findLowestAvailableID(Math.Max(ms.mID, 1));
             // EXTERNAL is set only when the caller marks the source as a reference. Otherwise the
             // status is left as it came in.
             if (isReference)
                 ms.Status = StructObj.STATUS.EXTERNAL;
             aox.mData.mMassSources.Add(ms);
-            return ms.dwh;
+            return ms.mID;
         }
         public static void releaseMassSource(int id)
         {
@@ -378,11 +378,11 @@ namespace ZenviNia
             SAPVehicle place = vehicle;
             // This follows the same id rule as mass sources: the value passed to dgc is never
             // below 1, and the caller's vehicle is the stored object.
-            place.dwh = aox.mData.mVehicles.findLowestAvailableID(Math.Max(vehicle.dwh, 1));
+            place.mID = aox.mData.mVehicles.findLowestAvailableID(Math.Max(vehicle.mID, 1));
             if (isReference)
                 vehicle.Status = StructObj.STATUS.EXTERNAL;
             aox.mData.mVehicles.Add(vehicle);
-            return vehicle.dwh;
+            return vehicle.mID;
         }
         public static void releaseVehicle(int id)
         {
@@ -411,10 +411,10 @@ namespace ZenviNia
             JointPatternByXYZ place = jointPatternByXYZ;
             // Any id already on the pattern is ignored and a new one is taken from dgc(). The
             // pattern is always marked EXTERNAL.
-            place.dwh = aox.mData.mJointPatternsByXYZ.findLowestAvailableID();
+            place.mID = aox.mData.mJointPatternsByXYZ.findLowestAvailableID();
             jointPatternByXYZ.Status = StructObj.STATUS.EXTERNAL;
             aox.mData.mJointPatternsByXYZ.Add(jointPatternByXYZ);
-            return jointPatternByXYZ.dwh;
+            return jointPatternByXYZ.mID;
         }
         public static void releasePatternByXYZ(List<int> ids)
         {
@@ -427,8 +427,8 @@ namespace ZenviNia
         {
             licenseLevelCheckDesign();
             int id = aox.mData.mLoads.findLowestAvailableID();
-            StructLoad place = new SAPLoadAreaUniform(area.ID, lc.dwh, val, axisRef, projected, axis);
-            place.dwh = id;
+            StructLoad place = new SAPLoadAreaUniform(area.ID, lc.mID, val, axisRef, projected, axis);
+            place.mID = id;
             aox.mData.mLoads.Add(place);
             // The result of this call is not used after the load is added.
             id = aox.mData.mLoads.findLowestAvailableID(id);
@@ -443,8 +443,8 @@ namespace ZenviNia
             // loads in one call get different ids. An empty mAreaIds returns an empty list.
             foreach (int eid in elems.mAreaIds)
             {
-                StructLoad place = new SAPLoadAreaUniform(eid, lc.dwh, val, axisRef, projected, axis);
-                place.dwh = id;
+                StructLoad place = new SAPLoadAreaUniform(eid, lc.mID, val, axisRef, projected, axis);
+                place.mID = id;
                 ret.Add(place);
                 aox.mData.mLoads.Add(place);
                 id = aox.mData.mLoads.findLowestAvailableID(id);
@@ -463,8 +463,8 @@ namespace ZenviNia
             }
 
             int id = aox.mData.mLoads.findLowestAvailableID();
-            StructLoad place = new SAPLoadAreaToFrame(area.ID, lc.dwh, val, twoWay, axisRef, projected, axis);
-            place.dwh = id;
+            StructLoad place = new SAPLoadAreaToFrame(area.ID, lc.mID, val, twoWay, axisRef, projected, axis);
+            place.mID = id;
             aox.mData.mLoads.Add(place);
             id = aox.mData.mLoads.findLowestAvailableID(id);
             return place;
@@ -482,8 +482,8 @@ namespace ZenviNia
             int id = aox.mData.mLoads.findLowestAvailableID();
             foreach (int areaID in elems.mAreaIds)
             {
-                StructLoad place = new SAPLoadAreaToFrame(areaID, lc.dwh, val, twoWay, axisRef, projected, axis);
-                place.dwh = id;
+                StructLoad place = new SAPLoadAreaToFrame(areaID, lc.mID, val, twoWay, axisRef, projected, axis);
+                place.mID = id;
                 ret.Add(place);
                 aox.mData.mLoads.Add(place);
                 id = aox.mData.mLoads.findLowestAvailableID(id);
@@ -497,8 +497,8 @@ namespace ZenviNia
             // These wind helpers do not run the licence check or licenseLevelCheckDesign() that the
             // other load helpers do.
             int id = aox.mData.mLoads.findLowestAvailableID();
-            StructLoad place = new SAPLoadWindPressure(area.ID, lc.dwh, Cp, windward);
-            place.dwh = id;
+            StructLoad place = new SAPLoadWindPressure(area.ID, lc.mID, Cp, windward);
+            place.mID = id;
             aox.mData.mLoads.Add(place);
             id = aox.mData.mLoads.findLowestAvailableID(id);
             return place;
@@ -509,8 +509,8 @@ namespace ZenviNia
             int id = aox.mData.mLoads.findLowestAvailableID();
             foreach (int areaID in elems.mAreaIds)
             {
-                StructLoad place = new SAPLoadWindPressure(areaID, lc.dwh, Cp, windward);
-                place.dwh = id;
+                StructLoad place = new SAPLoadWindPressure(areaID, lc.mID, Cp, windward);
+                place.mID = id;
                 ret.Add(place);
                 aox.mData.mLoads.Add(place);
                 id = aox.mData.mLoads.findLowestAvailableID(id);
@@ -525,11 +525,11 @@ namespace ZenviNia
             ResponseSpectra place = rs;
             // The value passed to dgc is kept at 1 or above. A spectrum with no name gets a
             // default name: a fixed prefix followed by its id.
-            place.dwh = aox.mData.mResponseSpectra.findLowestAvailableID(Math.Max(rs.dwh, 1));
+            place.mID = aox.mData.mResponseSpectra.findLowestAvailableID(Math.Max(rs.mID, 1));
             if (String.IsNullOrEmpty(rs.Name))
-                rs.dwj = StringResources.Get(59927) + rs.dwh.ToString();
+                rs.mName = StringResources.Get(59927) + rs.mID.ToString();
             aox.mData.mResponseSpectra.Add(rs);
-            return rs.dwh;
+            return rs.mID;
         }
         public static void releaseResponseFunction(int id)
         {
@@ -551,7 +551,7 @@ namespace ZenviNia
             for (int i = 1; i < id; i++)
             {
                 SAPSect p = aox.mData.mSections[i];
-                if (p != null && string.Compare(p.dwj, name, true) == 0)
+                if (p != null && string.Compare(p.mName, name, true) == 0)
                     throw new Exception(StringResources.Get(60333) + i.ToString() + StringResources.Get(60291) + name);
             }
             // The id for the new section comes from dgp with the parameter value epi, not from the

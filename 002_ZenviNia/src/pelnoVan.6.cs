@@ -32,11 +32,11 @@ namespace ZenviNia
             List<Structure.StructLoads.StructLoad> structLoadList = new List<Structure.StructLoads.StructLoad>();
             foreach (int index in elems.mFrameIds)
             {
-                // Takes a fresh number for every load, so each load in one call gets its own dwh
+                // Takes a fresh number for every load, so each load in one call gets its own mID
                 // value.
                 int num = pelnoVan.aox.mData.mLoads.findLowestAvailableID(1);
                 Structure.SAP.SAPLoadTendonForce sapLoadTendonForce;
-                (sapLoadTendonForce = new Structure.SAP.SAPLoadTendonForce(index, lc, jackPosition, loadType, forceValue, atts, replace)).dwh = num;
+                (sapLoadTendonForce = new Structure.SAP.SAPLoadTendonForce(index, lc, jackPosition, loadType, forceValue, atts, replace)).mID = num;
                 // The load is stored in the shared collection first and then added to the returned
                 // list. Both hold the same object.
                 pelnoVan.aox.mData.mLoads.Add((Structure.StructLoads.StructLoad)sapLoadTendonForce);
@@ -62,7 +62,7 @@ namespace ZenviNia
             // throws.
             int num = pelnoVan.aox.mData.mLoads.findLowestAvailableID(1);
             Structure.SAP.SAPLoadTendonForce sapLoadTendonForce = new Structure.SAP.SAPLoadTendonForce(elem.ID, lc, jackPosition, loadType, forceValue, atts, replace);
-            (sapLoadTendonForce).dwh = num;
+            (sapLoadTendonForce).mID = num;
             pelnoVan.aox.mData.mLoads.Add((Structure.StructLoads.StructLoad)sapLoadTendonForce);
             return (Structure.StructLoads.StructLoad)sapLoadTendonForce;
         }
@@ -86,7 +86,7 @@ namespace ZenviNia
 				        // frame ids.
 				        int num = pelnoVan.aox.mData.mLoads.findLowestAvailableID(1);
 				        kz beamTargetForce;
-				        (beamTargetForce = new kz(index, lc, targetForce, relativedistance)).dwh = num;
+				        (beamTargetForce = new kz(index, lc, targetForce, relativedistance)).mID = num;
 				        pelnoVan.aox.mData.mLoads.Add((Structure.StructLoads.StructLoad)beamTargetForce);
 				        structLoadList.Add((Structure.StructLoads.StructLoad)beamTargetForce);
 			        }
@@ -114,7 +114,7 @@ namespace ZenviNia
             licenseLevelCheckDesign();
             int num = pelnoVan.aox.mData.mLoads.findLowestAvailableID(1);
             kz beamTargetForce = new kz(elem.ID, lc, targetForce, relativedistance);
-            (beamTargetForce).dwh = num;
+            (beamTargetForce).mID = num;
             pelnoVan.aox.mData.mLoads.Add((Structure.StructLoads.StructLoad)beamTargetForce);
             return (Structure.StructLoads.StructLoad)beamTargetForce;
         }

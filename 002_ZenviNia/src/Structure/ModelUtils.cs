@@ -163,7 +163,7 @@ namespace ZenviNia.Structure
                 if (nd != null)
                 {
                     Point3d loc = nd.ModelPoint;
-                    ps[i] = new ij(nd.dwh, loc);
+                    ps[i] = new ij(nd.mID, loc);
                     ps[i].Guid = nd.Guid;
                 }
 
@@ -181,13 +181,13 @@ namespace ZenviNia.Structure
                     // is reported and skipped. Counting goes on for the other ends.
                     if (nodei > ni)
                     {
-                        valleBex.printMessage(StringResources.Get(181125) + nodei.ToString() + StringResources.Get(181066) + el.dwh.ToString() + StringResources.Get(181074));
+                        valleBex.printMessage(StringResources.Get(181125) + nodei.ToString() + StringResources.Get(181066) + el.mID.ToString() + StringResources.Get(181074));
                         continue;
                     }
                     ij pq = ps[nodei];
                     if (pq == null)
                     {
-                        valleBex.printMessage(StringResources.Get(181125) + nodei.ToString() + StringResources.Get(181066) + el.dwh.ToString() + StringResources.Get(181074));
+                        valleBex.printMessage(StringResources.Get(181125) + nodei.ToString() + StringResources.Get(181066) + el.mID.ToString() + StringResources.Get(181074));
                         continue;
                     }
                     pq.dvn++;
@@ -197,7 +197,7 @@ namespace ZenviNia.Structure
         }
 
         /// <summary>
-        /// Builds a new model from the items for which dww holds. Frames bring their end nodes
+        /// Builds a new model from the items for which isVisible holds. Frames bring their end nodes
         /// along even when those nodes fail the test. For example, an active frame on nodes 3 and 7
         /// adds node 7 although node 7 itself is inactive.
         /// </summary>
@@ -211,7 +211,7 @@ namespace ZenviNia.Structure
             for (int i = 0; i <= ni; i++)
             {
                 SAPNode nd = elm.mData.mJoints[i];
-                if (nd != null && nd.dww())
+                if (nd != null && nd.isVisible())
                     netEmpty.mData.AddJoint(nd);
             }
             ni = elm.mData.mFrames.Last;
@@ -219,7 +219,7 @@ namespace ZenviNia.Structure
             for (int i = 0; i <= ni; i++)
             {
                 SAPFrame el = elm.mData.mFrames[i];
-                if (el == null || !el.dww())
+                if (el == null || !el.isVisible())
                     continue;
                 netEmpty.mData.AddFrame(el);
                 int ei = el.efk.GetUpperBound(0);
@@ -405,8 +405,8 @@ namespace ZenviNia.Structure
                         SAPNode nd = SAPNode.Parse(myMod, value2);
                         if (nd != null)
                         {
-                            if (nd.dwh > ficount)
-                                ficount = nd.dwh;
+                            if (nd.mID > ficount)
+                                ficount = nd.mID;
                             Point p = rhinoObject.Geometry as Point;
                             if (p != null)
                             {

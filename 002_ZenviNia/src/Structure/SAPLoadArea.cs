@@ -20,7 +20,7 @@ namespace ZenviNia.Structure
                 return false;
             // Code 3 applies the temperature to the top surface and 1 to the whole area. The
             // return code is ignored.
-            sapModel.AreaObj.SetLoadTemperature(area.mName, mParent.mModel.mLoadPatterns[mLoadCase].mName, mTopSurface ? 3 : 1, mValue, "", false, StructObj.mItemType);
+            sapModel.AreaObj.SetLoadTemperature(area.mName, mParent.mModel.mLoadPatterns[mLoadCase].mName, mTopSurface ? 3 : 1, mValue, "", false, StructObj.mItemTypeObjects);
             return true;
         }
     }
@@ -53,7 +53,7 @@ namespace ZenviNia.Structure.SAP
                 dir = mDir == DIRECTION.X ? 7 : (mDir == DIRECTION.Y ? 8 : 9);
             else
                 dir = mDir == DIRECTION.X ? 4 : (mDir == DIRECTION.Y ? 5 : 6);
-            sapModel.AreaObj.SetLoadUniform(area.mName, cst, factor, dir, false, scmt, StructObj.mItemType);
+            sapModel.AreaObj.SetLoadUniform(area.mName, cst, factor, dir, false, scmt, StructObj.mItemTypeObjects);
             return true;
         }
         /// <summary>
@@ -147,7 +147,7 @@ namespace ZenviNia.Structure
             else
                 dir = mDir == DIRECTION.X ? 4 : (mDir == DIRECTION.Y ? 5 : 6);
             // Distribution code: 2 when mTransformLoadSystem is true, and 1 otherwise.
-            sapModel.AreaObj.SetLoadUniformToFrame(area.mName, cst, factor, dir, mTransformLoadSystem ? 2 : 1, false, scmt, StructObj.mItemType);
+            sapModel.AreaObj.SetLoadUniformToFrame(area.mName, cst, factor, dir, mTransformLoadSystem ? 2 : 1, false, scmt, StructObj.mItemTypeObjects);
             return true;
         }
     }

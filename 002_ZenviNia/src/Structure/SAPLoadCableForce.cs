@@ -79,7 +79,7 @@ namespace ZenviNia.Structure.SAP
             // The shortening, creep, shrinkage and relaxation losses are treated as stresses and
             // always use the area scaling, whatever the load type.
             double mul2 = forceFactor / (lengthFactor * lengthFactor);
-            return !Convert.ToBoolean(sapModel.TendonObj.SetLoadForceStress(mParent.mModel.mLineObjects[mTendonID].Name, mSAPLoadPattern.Name, (int)mJackPosition + 1, (int)mTendonLoadType, mValue * mul, mCurvatureCoeff, mWobbleCoeff * 1.0 / lengthFactor, mLossAnchorage * lengthFactor, mLossShortening * mul2, mLossCreep * mul2, mLossShrinkage * mul2, mLossSteelRelax * mul2, mGetPrestressLossData, StructObj.mItemType));
+            return !Convert.ToBoolean(sapModel.TendonObj.SetLoadForceStress(mParent.mModel.mLineObjects[mTendonID].Name, mSAPLoadPattern.Name, (int)mJackPosition + 1, (int)mTendonLoadType, mValue * mul, mCurvatureCoeff, mWobbleCoeff * 1.0 / lengthFactor, mLossAnchorage * lengthFactor, mLossShortening * mul2, mLossCreep * mul2, mLossShrinkage * mul2, mLossSteelRelax * mul2, mGetPrestressLossData, StructObj.mItemTypeObjects));
         }
     }
 }

@@ -156,10 +156,10 @@ namespace ZenviNia.Structure
                     // Gives the point a temporary merge number while it moves, so it does not
                     // merge with points at the target location. The old number is restored
                     // afterwards.
-                    model.PointObj.SetMergeNumber(Name, 1977, StructObj.mReplace);
+                    model.PointObj.SetMergeNumber(Name, 1977, StructObj.mItemTypeObjects);
                     if (model.EditPoint.ChangeCoordinates_1(Name, Math.Round(pos.X * scale, 5), Math.Round(pos.Y * scale, 5), Math.Round(pos.Z * scale, 5), true) != 0)
                         valleBex.printMessage(Name + " not scaled succesfully." + newNode.Item.ToString());
-                    model.PointObj.SetMergeNumber(Name, meshNum, StructObj.mReplace);
+                    model.PointObj.SetMergeNumber(Name, meshNum, StructObj.mItemTypeObjects);
                 }
             }
             else if (model.PointObj.GetCoordCartesian(Name, ref x, ref y, ref z, "Global") == 0)
@@ -169,10 +169,10 @@ namespace ZenviNia.Structure
                 if ((new Point3d(x, y, z)).DistanceTo(new Point3d(Math.Round(pos.X * scale, 5), Math.Round(pos.Y * scale, 5), Math.Round(pos.Z * scale, 5))) > 0.00005)
                 {
                     model.PointObj.GetMergeNumber(Name, ref meshNum);
-                    model.PointObj.SetMergeNumber(Name, 1977, StructObj.mReplace);
+                    model.PointObj.SetMergeNumber(Name, 1977, StructObj.mItemTypeObjects);
                     if (model.EditPoint.ChangeCoordinates_1(Name, Math.Round(pos.X * scale, 5), Math.Round(pos.Y * scale, 5), Math.Round(pos.Z * scale, 5), true) != 0)
                         valleBex.printMessage(Name + " not scaled succesfully.");
-                    model.PointObj.SetMergeNumber(Name, meshNum, StructObj.mReplace);
+                    model.PointObj.SetMergeNumber(Name, meshNum, StructObj.mItemTypeObjects);
                 }
             }
             else
@@ -181,13 +181,13 @@ namespace ZenviNia.Structure
                 // later calls address the point the model actually created.
                 if(model.PointObj.AddCartesian(Math.Round(pos.X * scale, 5), Math.Round(pos.Y * scale, 5), Math.Round(pos.Z * scale, 5), ref name, Name, "Global", true, ignore) != 0)
                     valleBex.printMessage("Node "+name+" not added successfully.");
-                if(model.PointObj. SetSpecialPoint(name, true, StructObj.mReplace) != 0)
+                if(model.PointObj. SetSpecialPoint(name, true, StructObj.mItemTypeObjects) != 0)
                     valleBex.printMessage("Node not specified special: " + name); 
                 Name = name;
             }
             // A merge number of zero means no merge number is applied.
             if (mMergeNumber != 0)
-                model.PointObj.SetMergeNumber(Name, mMergeNumber, StructObj.mReplace);
+                model.PointObj.SetMergeNumber(Name, mMergeNumber, StructObj.mItemTypeObjects);
             if (mLocalAxes.IsValid)
             {
                Vector3d x1 = mLocalAxes.XAxis, y1 = mLocalAxes.YAxis;
@@ -198,7 +198,7 @@ namespace ZenviNia.Structure
                string[] error1 = { "", "" }, error2 = { "" , "" };
                // Local axes use the name from the add step. For a point that already existed, that
                // name is the unchanged Name.
-               model.PointObj.SetLocalAxesAdvanced(name, true, 3, "Global", ref points, ref error1, ref X11, 12, 3, "Global", ref otherpoints, ref error2, ref X22, StructObj.mReplace);
+               model.PointObj.SetLocalAxesAdvanced(name, true, 3, "Global", ref points, ref error1, ref X11, 12, 3, "Global", ref otherpoints, ref error2, ref X22, StructObj.mItemTypeObjects);
          }
          StructNodeRestraint r = Restraint;
          if (r!=null)
@@ -208,7 +208,7 @@ namespace ZenviNia.Structure
             if (r.X || r.Y || r.Z || r.XX || r.YY || r.ZZ)
             {
                bool[] restraints = { r.X, r.Y, r.Z, r.XX, r.YY, r.ZZ };
-               ignore = model.PointObj.SetRestraint(Name, ref restraints, StructObj.mReplace);
+               ignore = model.PointObj.SetRestraint(Name, ref restraints, StructObj.mItemTypeObjects);
                if (ignore != 0)
                   valleBex.printMessage(sAt + Name);
             }
@@ -221,12 +221,12 @@ namespace ZenviNia.Structure
             if (support is StructNodeSupportCoupled)
             {
                double[] springs = (support as StructNodeSupportCoupled).Stiffness();
-               ignore = model.PointObj.SetSpringCoupled(Name, ref springs, StructObj.mReplace, mSpringOrigin, true);
+               ignore = model.PointObj.SetSpringCoupled(Name, ref springs, StructObj.mItemTypeObjects, mSpringOrigin, true);
             }
             else
             {
                double[] springs = { support.X, support.Y, support.Z, support.XX, support.YY, support.ZZ };
-               ignore = model.PointObj.SetSpring(Name, ref springs, StructObj.mReplace, mSpringOrigin, true);
+               ignore = model.PointObj.SetSpring(Name, ref springs, StructObj.mItemTypeObjects, mSpringOrigin, true);
             }
             if (ignore != 0)
             {

@@ -17,7 +17,7 @@ namespace ZenviNia.Structure
         internal int mTime;
         public StructStage() : base() { }
         public StructStage(int ID, string Name) : base(ID, Name) { }
-        public StructStage(int ID, string Name, System.Drawing.Color color, string ListDef, double phi, int time, string listLock) : base(ID, Name) { dwn = color; mListDefinition = ListDef; mPhi = phi; mListLock = listLock; mTime = time; }
+        public StructStage(int ID, string Name, System.Drawing.Color color, string ListDef, double phi, int time, string listLock) : base(ID, Name) { mColor = color; mListDefinition = ListDef; mPhi = phi; mListLock = listLock; mTime = time; }
 
         internal static StructStage Parse(string str) { List<string> arrText = StructObj.getFields(str); return Parse(arrText); }
         /// <summary>
@@ -35,7 +35,7 @@ namespace ZenviNia.Structure
         /// <summary>
         /// The output does not close the NAME( bracket.
         /// </summary>
-        public override string ToString() { return "STAGE_DEFINITION," + dwh.ToString() + ",NAME(" + dwj; }
+        public override string ToString() { return "STAGE_DEFINITION," + mID.ToString() + ",NAME(" + mName; }
     }
     /// <summary>
     /// Links a stage, an element type and an element property to a stage property.

@@ -55,7 +55,7 @@ namespace ZenviNia.Structure
         public StructMaterial(MaterialTypes type)
             : base()
         {
-            dwj = type.ToString();
+            mName = type.ToString();
             IsCatalouge = true;
             mMaterialType = type;
         }
@@ -133,14 +133,14 @@ namespace ZenviNia.Structure
                 return "FRP";
             return m;
         }
-        public override string ToString() { return dwj; }
+        public override string ToString() { return mName; }
         ///<summary> Exports material to IFC </summary> 
 
         internal ZenviNia.Ifc.IfcMaterial ToIfc(ZenviNia.Ifc.DatabaseIfc db, StructureModel.ia bakeContext)
         {
             // Materials are cached by their exported name, so two materials with the same name
             // share one IFC material.
-            String name = tiu.dpv.deb(dwj);
+            String name = Model.dpv.deb(mName);
             ZenviNia.Ifc.IfcMaterial mat = null;
             if (!bakeContext.dqn.TryGetValue(name, out mat))
             {

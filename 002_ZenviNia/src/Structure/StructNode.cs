@@ -75,7 +75,7 @@ namespace ZenviNia.Structure
         }
         public StructNode() : base() { }
         internal StructNode(int ID, Point3d pt) : base(ID) { ModelPoint = new Point3d(pt.X, pt.Y, pt.Z); }
-        internal StructNode(int ID, string name, Point3d pt) : this(ID, pt) { dwj = name; }
+        internal StructNode(int ID, string name, Point3d pt) : this(ID, pt) { mName = name; }
         internal StructNode(int ID) : this(ID, new Point3d()) { }
         /// <summary>
         /// useglobal is stored as the constraint axis; restraint and support are duplicated and
@@ -83,7 +83,7 @@ namespace ZenviNia.Structure
         /// </summary>
         internal StructNode(int ID, Point3d pt, int useglobal, StructNodeRestraint r, StructNodeSupport s)
         {
-            dwh = ID;
+            mID = ID;
             ModelPoint = pt;
             if (r != null) mRestraint = r.Duplicate();
             if (s != null) mSupport = s.Duplicate();
@@ -100,8 +100,8 @@ namespace ZenviNia.Structure
             {
                 // Delimiter characters in the name are replaced so that the name cannot split a
                 // record into extra fields when it is written out.
-                dwj = atts.Name.Replace(valleBex.Delimiter, valleBex.DelimiterReplacement);
-                dwj = dwj.Replace(valleBex.cls, valleBex.DelimiterReplacement);
+                mName = atts.Name.Replace(valleBex.Delimiter, valleBex.DelimiterReplacement);
+                mName = mName.Replace(valleBex.cls, valleBex.DelimiterReplacement);
             }
             if (atts.Restraint != null)
                 mRestraint = atts.Restraint.Duplicate();
@@ -113,7 +113,7 @@ namespace ZenviNia.Structure
                 mSupport = atts.SupportStiffness.Duplicate();
             // Colour, constraint axis and local-axis support are always overwritten, even when the
             // attributes leave them at their defaults.
-            dwn = atts.Color;
+            mColor = atts.Color;
             mConstraintAxis = atts.ConstraintAxis;
             if (atts.PointMass != null && this is SAPNode)
                 (this as SAPNode).mPointMass = atts.PointMass;
@@ -154,8 +154,8 @@ namespace ZenviNia.Structure
         {
             // An explicit name wins; otherwise the name is the prefix plus "nd" plus the id, for
             // example id 12 gives prefix + "nd12".
-            if (!string.IsNullOrEmpty(dwj)) return dwj;
-            return StructureAnalysisModel.czc + "nd" + dwh.ToString();
+            if (!string.IsNullOrEmpty(mName)) return mName;
+            return StructureAnalysisModel.czc + "nd" + mID.ToString();
         }
         public override string genNamePref() { return StructureAnalysisModel.czc + "Node"; }
 
@@ -172,13 +172,13 @@ namespace ZenviNia.Structure
             pt.Transform(SolviFen.SolviFen.mXformToCAD);
             var attr = doc.CreateDefaultAttributes();
             attr.LayerIndex = StructureModel.dpq.duo.LayerIndex;
-            if (dwn != Color.Empty)
+            if (mColor != Color.Empty)
             {
                 attr.ColorSource = Rhino.DocObjects.ObjectColorSource.ColorFromObject;
-                attr.ObjectColor = dwn;
+                attr.ObjectColor = mColor;
             }
-            dwy(attr);
-            attr.SetUserString(StructObj.dwf, "SyroMex StructCAD3D");
+            setAttributes(attr);
+            attr.SetUserString(StructObj.mOrganizationName, "SyroMex StructCAD3D");
             // The new object's id replaces Guid; moves made later through ModelPoint look the node
             // up by this id.
             Guid = doc.Objects.AddPoint(pt, attr);
@@ -187,14 +187,14 @@ namespace ZenviNia.Structure
         }
         public override bool deleteObj(RhinoDoc doc, bool removeHigher)
         {
-            if (tiu != null)
-                tiu.mData.RemoveJoint(dwh, false);
+            if (Model != null)
+                Model.mData.RemoveJoint(mID, false);
             return base.deleteObj(doc, removeHigher);
         }
         public override bool deleteObj(RhinoDoc doc)
         {
-            if (tiu != null)
-                tiu.mData.RemoveJoint(dwh, false);
+            if (Model != null)
+                Model.mData.RemoveJoint(mID, false);
             return base.deleteObj(doc);
         }
         string RestraintCode(StructNodeRestraint r)
@@ -271,7 +271,7 @@ namespace ZenviNia.Structure
             if (mRestraint != null)
                 if (mRestraint.X || mRestraint.Y || mRestraint.Z || mRestraint.XX || mRestraint.YY || mRestraint.ZZ)
                 {
-                    bnc = new IfcBoundaryNodeCondition(db) { Name = dwj };
+                    bnc = new IfcBoundaryNodeCondition(db) { Name = mName };
                     if (mRestraint.X) bnc.TranslationalStiffnessX = new IfcTranslationalStiffnessSelect(mRestraint.X);
                     if (mRestraint.Y) bnc.TranslationalStiffnessY = new IfcTranslationalStiffnessSelect(mRestraint.Y);
                     if (mRestraint.Z) bnc.TranslationalStiffnessZ = new IfcTranslationalStiffnessSelect(mRestraint.Z);
@@ -317,7 +317,7 @@ namespace ZenviNia.Structure
             }
             Point3d pt = ModelPoint;
             // The connection is cached in mIfcConnection, and the node id goes into Description.
-            return mIfcConnection = new IfcStructuralPointConnection(a, new IfcVertexPoint(db, pt, ids), dwh, ids) { Guid=Guid, Name = dwj, Description = dwh.ToString(), AppliedCondition = bnc };
+            return mIfcConnection = new IfcStructuralPointConnection(a, new IfcVertexPoint(db, pt, ids), mID, ids) { Guid=Guid, Name = mName, Description = mID.ToString(), AppliedCondition = bnc };
         }
         internal SAPFrame FindFrame(int zz)
         {
@@ -325,7 +325,7 @@ namespace ZenviNia.Structure
             // returned.
             foreach(int linz in mFrameIds)
             {
-                SAPFrame z = tiu.mData.mFrames[linz];
+                SAPFrame z = Model.mData.mFrames[linz];
                 if(z == null)
                     continue;
                 if(z is SAPTendon)

@@ -267,7 +267,7 @@ namespace ZenviNia.Structure
         /// <summary>
         /// Status of an object in the document
         /// </summary>
-        public enum STATUS { ACTIVE, EXTERNAL };
+        public enum STATUS { ACTIVE, EXTERNAL, INTERNAL, COMPLETE };
         /// <summary>
         /// Get the status of this object in document
         /// </summary>

@@ -297,9 +297,9 @@ namespace ZenviNia.Structure
             System.Collections.Generic.List<SAPLoadPatternMoving> movings = new System.Collections.Generic.List<SAPLoadPatternMoving>();
             foreach (SAPLoadPattern st in mData.mLoadPatterns)
             {
-                // Only patterns that are not flagged dwm and not EXTERNAL are baked. Patterns
+                // Only patterns that are not flagged mDummy and not EXTERNAL are baked. Patterns
                 // whose ToString gives an empty name are skipped and not counted.
-                if (st != null && !st.dwm && st.Status != StructObj.STATUS.EXTERNAL)
+                if (st != null && !st.mDummy && st.Status != StructObj.STATUS.EXTERNAL)
                 {
                     string name = st.ToString();
                     if (!string.IsNullOrEmpty(name))
@@ -579,7 +579,7 @@ namespace ZenviNia.Structure
         }
         public override string ToString()
         {
-            return frame.dwj.ToString() + StringResources.Get(172249) + hinge.ToString();
+            return frame.mName.ToString() + StringResources.Get(172249) + hinge.ToString();
         }
 
         internal override void Apply(cSapModel model, double factor, double loadFactor, ref string errorMessage)

@@ -673,10 +673,10 @@ namespace ZenviNia.Structure
                 // The merge number is temporarily set to 1977 so the coordinate change does not
                 // merge this point with others. The original number read just above is restored
                 // after the move.
-                czg.SapModel.PointObj.SetMergeNumber(node.GUID, 1977, StructObj.ApiItemType);
+                czg.SapModel.PointObj.SetMergeNumber(node.GUID, 1977, StructObj.mItemTypeObjects);
                 if (czg.SapModel.EditPoint.ChangeCoordinates_1(node.GUID, pt.X * lengthFactor, pt.Y * lengthFactor, pt.Z * lengthFactor, true) != 0)
                     valleBex.printMessage(node.GUID + " failed to connect analytical model to structural model");
-                czg.SapModel.PointObj.SetMergeNumber(node.GUID, tReq, StructObj.ApiItemType);
+                czg.SapModel.PointObj.SetMergeNumber(node.GUID, tReq, StructObj.mItemTypeObjects);
                 return true;
             }
             node = coordinates[tolRequired];
@@ -684,11 +684,11 @@ namespace ZenviNia.Structure
                 return true;
             pt = node.worldLocation;
             czg.SapModel.PointObj.GetMergeNumber(node.GUID, ref tReq);
-            czg.SapModel.PointObj.SetMergeNumber(node.GUID, 1977, StructObj.ApiItemType);
+            czg.SapModel.PointObj.SetMergeNumber(node.GUID, 1977, StructObj.mItemTypeObjects);
             // A node found only in coordinates is placed one unit above its location along Z,
             // scaled by lengthFactor.
             czg.SapModel.EditPoint.ChangeCoordinates_1(node.GUID, pt.X * lengthFactor, pt.Y * lengthFactor, (pt.Z + 1) * lengthFactor, true);
-            czg.SapModel.PointObj.SetMergeNumber(node.GUID, tReq, StructObj.ApiItemType);
+            czg.SapModel.PointObj.SetMergeNumber(node.GUID, tReq, StructObj.mItemTypeObjects);
             return true;
         }
         /// <summary>

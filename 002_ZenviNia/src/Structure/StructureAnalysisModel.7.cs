@@ -237,7 +237,7 @@ namespace ZenviNia.Structure
                                 {
                                     // The case ID must be set before Add, so the collection keeps
                                     // IDs in sequence.
-                                    sc.dwh = mData.mLoadCases.Last + 1;
+                                    sc.mID = mData.mLoadCases.Last + 1;
                                     mData.mLoadCases.Add(sc);
                                     for (int j = 2; j < pItems.Count; j++)
                                     {
@@ -404,9 +404,9 @@ namespace ZenviNia.Structure
                                 SAPFrame frame = mData.mFrames[j];
                                 if (frame != null)
                                 {
-                                    // Nodes of frames flagged dwm are kept apart as dummy nodes,
+                                    // Nodes of frames flagged mDummy are kept apart as dummy nodes,
                                     // unless dummy nodes are drawn anyway.
-                                    if (frame.dwm && !StructureModel.dpp.optDrawDummyNodes)
+                                    if (frame.mDummy && !StructureModel.dpp.optDrawDummyNodes)
                                     {
                                         for (int i = 0, num1 = frame.efk.GetUpperBound(0); i <= num1; i++)
                                         {
@@ -659,12 +659,12 @@ namespace ZenviNia.Structure
                         // so the grid line's named construction plane stands vertical along the
                         // line.
                         Plane pln = new Plane(pt, pt + crv.TangentAt(crv.Domain.Min), pt +new Vector3d(0, 0, 1));
-                        string name = StringResources.Get(150465) + sgl.dwj;
+                        string name = StringResources.Get(150465) + sgl.mName;
                         // The existing named plane is updated rather than added again, so drawing
                         // again keeps one plane per grid line.
                         int cplaneIndex = doc.NamedConstructionPlanes.Find(name);
                         if (cplaneIndex < 0)
-                            doc.NamedConstructionPlanes.Add(StringResources.Get(150465) + sgl.dwj, pln);
+                            doc.NamedConstructionPlanes.Add(StringResources.Get(150465) + sgl.mName, pln);
                         else doc.NamedConstructionPlanes[cplaneIndex].Plane = pln;
                     }
                 }
@@ -775,7 +775,7 @@ namespace ZenviNia.Structure
                 for (int i = 1; i < count; i++)
                 {
                     StructElem sf = mData.mFrames[i];
-                    if (sf == null || !sf.ecm() || sf.dwh == excludeInt) continue;
+                    if (sf == null || !sf.ecm() || sf.mID == excludeInt) continue;
                     if (sf.efk[0] == index)
                     {
                         Curve c = sf.tiy;
@@ -864,9 +864,9 @@ namespace ZenviNia.Structure
                 if (sf != null)
                 {
                     doc.Objects.Show(obj, true);
-                    SAPFrame sf2 = mData.mFrames[sf.dwh];
+                    SAPFrame sf2 = mData.mFrames[sf.mID];
                     if (sf2 != null)
-                        doc.Objects.Show(sf2.dwp, true);
+                        doc.Objects.Show(sf2.Guid, true);
                 }
                 else
                 {

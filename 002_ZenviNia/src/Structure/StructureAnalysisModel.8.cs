@@ -502,10 +502,10 @@ namespace ZenviNia.Structure
                 SAPNode end = mData.GetOrCreateJoint(c.PointAtEnd, ref ptInd, gap, out create);
                 // In split mode, a curve whose start node is already connected to its end node is
                 // skipped, so no duplicate frame is made.
-                if (split && start.FindLine(end.dwh) != null) continue;
+                if (split && start.FindLine(end.mID) != null) continue;
                 // Frame numbers rise only for frames actually created.
                 ZenviNia.Structure.SAP.SAPFrame f = ZenviNia.Structure.SAP.SAPFrame.fqn(nodeInd++);
-                f.efk = new int[] { start.dwh, end.dwh };
+                f.efk = new int[] { start.mID, end.mID };
                 f.mAxisCurve = c;
                 mData.AddFrame(f);
             }
@@ -649,8 +649,8 @@ namespace ZenviNia.Structure
                             ret1 = czg.SapModel.PointObj.GetCommonTo(value, ref isCommon);
                             if (ret1 != 0 || isCommon != 0)
                                 continue;
-                            czg.SapModel.PointObj.DeleteRestraint(value, StructObj.dwr);
-                            czg.SapModel.PointObj.DeleteSpecialPoint(value, StructObj.dwr);
+                            czg.SapModel.PointObj.DeleteRestraint(value, StructObj.mItemTypeObjects);
+                            czg.SapModel.PointObj.DeleteSpecialPoint(value, StructObj.mItemTypeObjects);
                         }
                     }
                 }

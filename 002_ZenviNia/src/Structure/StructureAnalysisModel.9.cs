@@ -43,7 +43,7 @@ namespace ZenviNia.Structure
                 for (int i = 1; i < count; i++)
                 {
                     SAPSect ss = mData.sections[i];
-                    if (ss == null || (!o.BakeAll && ss.Status != StructObj.STATUS.Primary))
+                    if (ss == null || (!o.BakeAll && ss.Status != StructObj.STATUS.ACTIVE))
                         continue;
                     if (ss.StoreoType || ss.Status == StructObj.STATUS.EXTERNAL)
                         continue;
@@ -119,7 +119,7 @@ namespace ZenviNia.Structure
                 for (int i = 1; i < count; ++i)
                 {
                     SAPAreaProp s = mData.sectionAreas[i];
-                    if (s == null || (!o.BakeAll && s.Status != StructObj.STATUS.Primary))
+                    if (s == null || (!o.BakeAll && s.Status != StructObj.STATUS.ACTIVE))
                         continue;
                     string sa = s.ToString();
                     if (sa == "")
@@ -155,7 +155,7 @@ namespace ZenviNia.Structure
             HashSet<string> autoList = new HashSet<string>();
             List<ZenviNia.Structure.SAP.SAPGridAxis> gridAxes = new List<ZenviNia.Structure.SAP.SAPGridAxis>();
             for (int i = 1; i <= count; ++i)
-                if (mData.AutoLinkProps[i] is ZenviNia.Structure.SAP.SAPGridAxis gridLine && (gridLine.Status == StructObj.STATUS.Primary || o.BakeAll))
+                if (mData.AutoLinkProps[i] is ZenviNia.Structure.SAP.SAPGridAxis gridLine && (gridLine.Status == StructObj.STATUS.ACTIVE || o.BakeAll))
                 {
                     ++added;
                     string s = gridLine.ToString();
@@ -298,7 +298,7 @@ namespace ZenviNia.Structure
             for (int i = 1; i < count; i++)
             {
                 JointData ni = mData.nodes[i];
-                if (ni == null || (ni.Status != StructObj.STATUS.Primary && !o.BakeAll))
+                if (ni == null || (ni.Status != StructObj.STATUS.ACTIVE && !o.BakeAll))
                     continue;
                 ++added;
                 string s = ni.ToString();
@@ -323,7 +323,7 @@ namespace ZenviNia.Structure
             for (int i = 1; i < numElem; i++)
             {
                 StructElem e = mData.elements[i];
-                if (e == null || (!o.BakeAll && e.Status != StructObj.STATUS.Primary))
+                if (e == null || (!o.BakeAll && e.Status != StructObj.STATUS.ACTIVE))
                     continue;
                 count++;
                 string s = e.ToString();
@@ -348,7 +348,7 @@ namespace ZenviNia.Structure
             for (int i = 1; i < numElem; i++)
             {
                 SAPSolid se = mData.SolidElements[i];
-                if (se == null || (!o.BakeAll && se.Status != StructObj.STATUS.Primary))
+                if (se == null || (!o.BakeAll && se.Status != StructObj.STATUS.ACTIVE))
                     continue;
                 count++;
                 string s = se.ToString();
@@ -361,7 +361,7 @@ namespace ZenviNia.Structure
             for (int i = 1; i < count2; i++)
             {
                 SAPArea ea = mData.areas[i];
-                if (ea == null || (!o.BakeAll && ea.Status != StructObj.STATUS.Primary))
+                if (ea == null || (!o.BakeAll && ea.Status != StructObj.STATUS.ACTIVE))
                     continue;
                 ++count;
                 if (o.StringBuilder != null)
@@ -388,7 +388,7 @@ namespace ZenviNia.Structure
             for (int i = 1; i < count; i++)
             {
                 StructLine line = mData.structLines[i];
-                if (line == null || (line.Status != StructObj.STATUS.Primary && !o.BakeAll))
+                if (line == null || (line.Status != StructObj.STATUS.ACTIVE && !o.BakeAll))
                     continue;
                 ++added;
                 string s = line.ToString();
@@ -403,7 +403,7 @@ namespace ZenviNia.Structure
             for (int i = 1; i < count; i++)
             {
                 StructArea area = mData.structAreas[i];
-                if (area == null || (area.Status != StructObj.STATUS.Primary && !o.BakeAll))
+                if (area == null || (area.Status != StructObj.STATUS.ACTIVE && !o.BakeAll))
                     continue;
                 ++added;
                 string s = area.ToString();
@@ -420,7 +420,7 @@ namespace ZenviNia.Structure
             for (int i = 1; i <= count; i++)
             {
                 StructList list = mData.structLists[i];
-                if (list == null || (list.Status != StructObj.STATUS.Primary && !o.BakeAll))
+                if (list == null || (list.Status != StructObj.STATUS.ACTIVE && !o.BakeAll))
                     continue;
                 ++added;
                 string s = list.ToString();
@@ -438,7 +438,7 @@ namespace ZenviNia.Structure
             for (int i = 1; i <= count; i++)
             {
                 SAPSectionCut cut = mData.sectionCuts[i];
-                if (cut == null || (cut.Status != StructObj.STATUS.Primary && !o.BakeAll))
+                if (cut == null || (cut.Status != StructObj.STATUS.ACTIVE && !o.BakeAll))
                     continue;
                 ++added;
                 cut.updateCOM(App.SapModel, o.HealOption);

@@ -118,7 +118,7 @@ namespace ZenviNia.Structure
                         {
                             StructNode node = new StructNode(iGG, coord); node.mName = name;
                             Opts.NodesToAdd.Add(node);
-                            myETABSObject.SapModel.PointObj.SetSpecialPoint(name, false, StructObj.PointName);
+                            myETABSObject.SapModel.PointObj.SetSpecialPoint(name, false, StructObj.mItemTypeObjects);
                         }
                         else if (n.mName != name)
                             n.NumericTag = name;
@@ -130,7 +130,7 @@ namespace ZenviNia.Structure
                         {
                             StructNode n = new StructNode(node.ID, node.Pt);
                             Opts.NodesToAdd.Add(n);
-                            myETABSObject.SapModel.PointObj.SetSpecialPoint(name, false, StructObj.PointName);
+                            myETABSObject.SapModel.PointObj.SetSpecialPoint(name, false, StructObj.mItemTypeObjects);
                         }
                     }
                 }
@@ -153,7 +153,7 @@ namespace ZenviNia.Structure
                                 // A GG frame with no database beam is removed from the model. A
                                 // matched one is only flagged Delete, to be replaced when the
                                 // beams are baked.
-                                if (beam == null) { if (myETABSObject.SapModel.FrameObj.Delete(name, StructObj.PointName) != 0) valleBex.printMessage("Error deleting element " + name); }
+                                if (beam == null) { if (myETABSObject.SapModel.FrameObj.Delete(name, StructObj.mItemTypeObjects) != 0) valleBex.printMessage("Error deleting element " + name); }
                                 else
                                 {
                                     beam.Delete = true;
@@ -186,7 +186,7 @@ namespace ZenviNia.Structure
                             if (iGG > 0)
                             {
                                 SAPElem beam = DatabaseIDs.StructBeams[iGG];
-                                if (beam == null) { if (myETABSObject.SapModel.LinkObj.Delete(name, StructObj.PointName) != 0) valleBex.printMessage("Error deleting element " + name); }
+                                if (beam == null) { if (myETABSObject.SapModel.LinkObj.Delete(name, StructObj.mItemTypeObjects) != 0) valleBex.printMessage("Error deleting element " + name); }
                                 else
                                 {
                                     beam.Delete = true;
@@ -218,7 +218,7 @@ namespace ZenviNia.Structure
                             // the beam entry under the same number is flagged instead, so area and
                             // beam numbers share one index space.
                             if (DatabaseIDs.SAPAreas[iGG] == null)
-                                myETABSObject.SapModel.AreaObj.Delete(name, StructObj.PointName);
+                                myETABSObject.SapModel.AreaObj.Delete(name, StructObj.mItemTypeObjects);
                             else
                             {
                                 if (DatabaseIDs.StructBeams[iGG] != null)
@@ -243,7 +243,7 @@ namespace ZenviNia.Structure
                     {
                         iGG = GetGG(name, 7);
                         if (iGG > 0)
-                            myETABSObject.SapModel.CableObj.Delete(name, StructObj.PointName);
+                            myETABSObject.SapModel.CableObj.Delete(name, StructObj.mItemTypeObjects);
                     }
                 }
             }
@@ -253,7 +253,7 @@ namespace ZenviNia.Structure
                 {
                     string name = (string)ObjectNames.GetValue(i);
                     if (name.StartsWith("GG", true, System.Globalization.CultureInfo.CurrentCulture))
-                        myETABSObject.SapModel.SolidObj.Delete(name, StructObj.PointName);
+                        myETABSObject.SapModel.SolidObj.Delete(name, StructObj.mItemTypeObjects);
                 }
             }
             if (myETABSObject.SapModel.ConstraintDef.GetNameList(ref number, ref ObjectNames) == 0)
@@ -618,7 +618,7 @@ namespace ZenviNia.Structure
                         if (restraint.X || restraint.Y || restraint.Z || restraint.XX || restraint.YY || restraint.ZZ)
                         {
                             bool[] dofs = { restraint.X, restraint.Y, restraint.Z, restraint.XX, restraint.YY, restraint.ZZ };
-                            myETABSObject.SapModel.PointObj.SetRestraint(name, ref dofs, StructObj.PointName);
+                            myETABSObject.SapModel.PointObj.SetRestraint(name, ref dofs, StructObj.mItemTypeObjects);
                         }
                     }
                 }

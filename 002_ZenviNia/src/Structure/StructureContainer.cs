@@ -172,7 +172,7 @@ namespace ZenviNia.Structure
             _lockable_list[obj.ID] = obj;
             StructObj so = obj as StructObj;
             if (so != null)
-                so.tiu = StructureAnalysisModel;
+                so.Model = StructureAnalysisModel;
             return true;
         }
         /// <summary>
@@ -391,7 +391,7 @@ namespace ZenviNia.Structure
                 OnAdd(this, null);
             StructObj so = item as StructObj;
             if (so != null)
-                so.tiu = StructureAnalysisModel;
+                so.Model = StructureAnalysisModel;
         }
         public int Last
         {

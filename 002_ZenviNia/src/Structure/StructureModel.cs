@@ -57,7 +57,7 @@ namespace ZenviNia.Structure
         /// <summary>
         /// Constructor from parameters
         /// </summary>
-        public StructMaterialFabric(int id, string Name, double Ex, double Ey, double ν, double G, bool compression) { dwh = id; dwj = Name; mEx = Ex; mEy = Ey; doh = ν; doi = G; mCompression = compression; }
+        public StructMaterialFabric(int id, string Name, double Ex, double Ey, double ν, double G, bool compression) { mID = id; mName = Name; mEx = Ex; mEy = Ey; doh = ν; doi = G; mCompression = compression; }
     }
     /// <summary>
     /// Class representing a structural model
@@ -132,12 +132,12 @@ namespace ZenviNia.Structure
             List<int> nodeIds = new List<int>(nodes.Count);
             int nodeCount = nodes.Count;
             for (int p = 0; p < nodeCount; p++)
-                nodeIds.Add(nodes[p].dwh);
+                nodeIds.Add(nodes[p].mID);
             for (int p = 0; p < nodeCount; p++)
             {
                 // The connection lookup is keyed by node id. A null result means the node has no
                 // frames or areas attached.
-                SAPNode connections = mData.mJoints[nodes[p].dwh];
+                SAPNode connections = mData.mJoints[nodes[p].mID];
                 if (connections != null)
                 {
                     int r = connections.mFrameIds.Count;
@@ -157,8 +157,8 @@ namespace ZenviNia.Structure
             for (int w = 0; w <= v; w++)
             {
                 ZenviNia.Structure.SAP.SAPFrame frame = mData.mFrames[w];
-                if (frame != null && frame.ecm() && groups.Contains(frame.efi) && !frameIds.Contains(frame.dwh))
-                    frameIds.Add(frame.dwh);
+                if (frame != null && frame.ecm() && groups.Contains(frame.efi) && !frameIds.Contains(frame.mID))
+                    frameIds.Add(frame.mID);
             }
             // The count is captured before the loop, so ids added from a range below are not
             // expanded again. For example, with 2 frames whose range adds 5 ids, only the first 2
@@ -184,7 +184,7 @@ namespace ZenviNia.Structure
                             if (frame.__nd569f65ac7be64108c26cf33(doc, frameLayer))
                                 doc.Objects.Delete(oldGuid, true);
                         }
-                        Rhino.DocObjects.RhinoObject rhinoObject = doc.Objects.Find(frame.dwp);
+                        Rhino.DocObjects.RhinoObject rhinoObject = doc.Objects.Find(frame.Guid);
                         if (rhinoObject != null)
                         {
                             string userString = rhinoObject.Attributes.GetUserString(UserStringKeys.mRangeKey);

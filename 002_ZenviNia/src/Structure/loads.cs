@@ -69,7 +69,7 @@ namespace ZenviNia.Structure
                     valleBex.printMessage("Load not supported for strain load cases");
                 else
                     retVal = model.FrameObj.SetLoadPoint(f.tag, assemblyMain.Load[mLoadCase].tag, (mDir == DIRECTION.X || mDir == DIRECTION.Y || mDir == DIRECTION.Z) ? 1 : 2
-                        , iDir, mPosition < 0 ? -mPosition : mPosition * lengthFactor, mMagnitude * cFactor, path2, (mPosition < 0 ? true : false), false, StructObj.kSNAME);
+                        , iDir, mPosition < 0 ? -mPosition : mPosition * lengthFactor, mMagnitude * cFactor, path2, (mPosition < 0 ? true : false), false, StructObj.mItemTypeObjects);
                 // For cables no API call is made and retVal stays 0, so the method still reports
                 // success.
                 return retVal == 0;
@@ -192,9 +192,9 @@ namespace ZenviNia.Structure
                 // A cable takes only a uniform temperature. Gradient types on a cable fall through
                 // to the frame call.
                 if (f is SAPCable && mType == TYPE.TEMP)
-                    retVal = model.CableObj.SetLoadTemperature(f.tag, path3, mMagnitude, "", false, StructObj.kSNAME);
+                    retVal = model.CableObj.SetLoadTemperature(f.tag, path3, mMagnitude, "", false, StructObj.mItemTypeObjects);
                 else
-                    retVal = model.FrameObj.SetLoadTemperature(f.tag, path3, (1 + (int)mType), mMagnitude, "", false, StructObj.kSNAME);
+                    retVal = model.FrameObj.SetLoadTemperature(f.tag, path3, (1 + (int)mType), mMagnitude, "", false, StructObj.mItemTypeObjects);
                 return retVal == 0;
             }
             internal static StructLoadBeamTemp Parse(string str, StructureModel.ScaleFactors scale)
@@ -357,10 +357,10 @@ namespace ZenviNia.Structure
                 if (f is SAPCable)
                 {
                     // A cable takes a force per length over its whole length, with no positions.
-                    retVal = model.CableObj.SetLoadDistributed(f.tag, assemblyMain.Load[mLoadCase].tag, 1, iDir, (mMagnitude * cFactor / lengthFactor), path2, false, StructObj.kSNAME);
+                    retVal = model.CableObj.SetLoadDistributed(f.tag, assemblyMain.Load[mLoadCase].tag, 1, iDir, (mMagnitude * cFactor / lengthFactor), path2, false, StructObj.mItemTypeObjects);
                 }
                 else
-                    retVal = model.FrameObj.SetLoadDistributed(f.tag, assemblyMain.Load[mLoadCase].tag, val, iDir,0,1, (mMagnitude * cFactor / lengthFactor), (mMagnitude * cFactor / lengthFactor), path2, true, false, StructObj.kSNAME);
+                    retVal = model.FrameObj.SetLoadDistributed(f.tag, assemblyMain.Load[mLoadCase].tag, val, iDir,0,1, (mMagnitude * cFactor / lengthFactor), (mMagnitude * cFactor / lengthFactor), path2, true, false, StructObj.mItemTypeObjects);
 
                 return retVal == 0;
             }
@@ -385,9 +385,9 @@ namespace ZenviNia.Structure
                 // The return codes are not checked, so true is returned even if the API rejects
                 // the strain.
                 if (f is SAPCable)
-                    model.CableObj.SetLoadStrain(f.tag, assemblyMain.Load[mLoadCase].tag, mMagnitude, false, "", StructObj.kSNAME);
+                    model.CableObj.SetLoadStrain(f.tag, assemblyMain.Load[mLoadCase].tag, mMagnitude, false, "", StructObj.mItemTypeObjects);
                 else
-                    model.FrameObj.SetLoadStrain(f.tag, assemblyMain.Load[mLoadCase].tag, 1 + (int)mDir, mMagnitude, false, "", StructObj.kSNAME);
+                    model.FrameObj.SetLoadStrain(f.tag, assemblyMain.Load[mLoadCase].tag, 1 + (int)mDir, mMagnitude, false, "", StructObj.mItemTypeObjects);
                 return true;
             }
 

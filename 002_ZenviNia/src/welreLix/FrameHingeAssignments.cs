@@ -25,8 +25,8 @@ namespace welreLix
             foreach (SAPHingeAssign hinge in ha)
             {
                 lp record = AddRecord();
-                record[StringResources.Get(194071)] = frame.dwj;
-                record[StringResources.Get(194541)] = hinge.mHingeProp.dwj.ToString();
+                record[StringResources.Get(194071)] = frame.mName;
+                record[StringResources.Get(194541)] = hinge.mHingeProp.mName.ToString();
                 record[StringResources.Get(194552)] = frame.ID.ToString() + StringResources.Get(194545) + i.ToString();
                 i++;
                 record[StringResources.Get(194547)] = hinge.mDistType.ToString();

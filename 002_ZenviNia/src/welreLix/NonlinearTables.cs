@@ -112,7 +112,7 @@ namespace welreLix
             int rowIndex = gjy.Count;
             SAPNonInteractingHingeForceControl hc = hinge.mHingeControl as SAPNonInteractingHingeForceControl;
             lp row = InsertRecord(rowIndex);
-            string[] record = new string[] { hinge.dwj, hinge.mDOFType.ToString().Replace('_', ' '), SAPTableUtils.GetYesNo(hc.mIsSymetric), SAPTableUtils.GetYesNo(hc.mLoseCapacityAtMax),  hc.mUserSpecifiedForce? StringResources.Get(192950) : StringResources.Get(192944),
+            string[] record = new string[] { hinge.mName, hinge.mDOFType.ToString().Replace('_', ' '), SAPTableUtils.GetYesNo(hc.mIsSymetric), SAPTableUtils.GetYesNo(hc.mLoseCapacityAtMax),  hc.mUserSpecifiedForce? StringResources.Get(192950) : StringResources.Get(192944),
                 hc.mUserSpecifiedForce ? "" : hc.mPositive.ToString(), hc.mUserSpecifiedForce ? "" : hc.mNegative.ToString(),
                 hc.mUserSpecifiedForce && hinge.IsForceHinge() ? (hc.mPositive * forceFactor).ToString() : "", hc.mUserSpecifiedForce && hinge.IsForceHinge() && hc.mIsSymetric ? (hc.mNegative * forceFactor).ToString() : "",
                 hc.mUserSpecifiedForce && !hinge.IsForceHinge() ? (hc.mPositive * forceFactor).ToString() : "", hc.mUserSpecifiedForce && !hinge.IsForceHinge() && hc.mIsSymetric ? (hc.mNegative * forceFactor).ToString() : "",
@@ -140,7 +140,7 @@ namespace welreLix
                 string val;
                 if (record.gki(StringResources.Get(132067), out val))
                 {
-                    if (string.Compare(val, hinge.dwj, false) == 0)
+                    if (string.Compare(val, hinge.mName, false) == 0)
                         continue;
                     keysExisting.Add(val);
                 }
@@ -157,7 +157,7 @@ namespace welreLix
             bool mr = type == SAPNonInteractingHingeDeformationControl.FDTYPE.Moment_Rot;
 
             lp r = AddRecord();
-            r[StringResources.Get(132030)] = hinge.dwj;
+            r[StringResources.Get(132030)] = hinge.mName;
             r[StringResources.Get(138263)] = hinge.mDOFType.ToString().Replace('_', ' ');
             r[StringResources.Get(138721)] = SAPTableUtils.GetYesNo(hc.mIsSymetric);
             r[StringResources.Get(138747)] = hc.mCarryCapacityIsExtrapolated ? StringResources.Get(138699) : StringResources.Get(138739);
@@ -230,7 +230,7 @@ namespace welreLix
             foreach (KeyValuePair<string, Point2d> ps in control.gjh)
             {
                 lp per = AddRecord();
-                per[StringResources.Get(192784)] = hinge.dwj;
+                per[StringResources.Get(192784)] = hinge.mName;
                 per[StringResources.Get(193258)] = ps.Key;
                 per[StringResources.Get(193250)] = ps.Value.X.ToString(valleBex.ni);
                 per[StringResources.Get(193272)] = ps.Value.Y.ToString(valleBex.ni);

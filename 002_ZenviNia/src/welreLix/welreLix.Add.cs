@@ -217,7 +217,7 @@ namespace ZenviNia.welreLix
                     if (od != null)
                     {
                         prop = od.efi;
-                        group = od.dwi;
+                        group = od.mGroupID;
                         rangle = od.tiz;
                         ang = od.efj;
                     }
@@ -236,14 +236,14 @@ namespace ZenviNia.welreLix
                     // A frame is added only between two different nodes. Split points that resolve
                     // to the same node, such as repeated intersections or points within the lookup
                     // tolerance, produce no frame.
-                    if (newNode.dwh != lastNode.dwh)
+                    if (newNode.mID != lastNode.mID)
                     {
-                        SAPFrame od = new SAPFrame(mNextElement++, prop, lastNode.dwh, newNode.dwh)
+                        SAPFrame od = new SAPFrame(mNextElement++, prop, lastNode.mID, newNode.mID)
                         {
                             OrientNode = ang,
                             RotationAngle = rangle
                         };
-                        od.dwi = group;
+                        od.mGroupID = group;
                         od.OrientNode = ang;
                         od.RotationAngle = rangle;
                         mModel.mData.AddFrame(od);
@@ -267,11 +267,11 @@ namespace ZenviNia.welreLix
                         newNode.__nffdd50dda2e596e1a951fe52(doc);
                         str += newNode.ToString() + ",";
                     }
-                    if (lastNode.dwh != newNode.dwh)
+                    if (lastNode.mID != newNode.mID)
                     {
-                        SAPFrame od = new SAPFrame(mNextElement++, prop, lastNode.dwh, newNode.dwh)
+                        SAPFrame od = new SAPFrame(mNextElement++, prop, lastNode.mID, newNode.mID)
                         {
-                            dwi = group,
+                            mGroupID = group,
                             OrientNode = ang,
                             RotationAngle = rangle
                         };
@@ -365,7 +365,7 @@ namespace ZenviNia.welreLix
                 // The node text and the prefix-dash-number name are written back, so a later run
                 // finds the node through either path.
                 att.SetUserString(StructureAnalysisModel.czd, s);
-                att.Name = StructureAnalysisModel.czc + "-" + nd.dwh.ToString();
+                att.Name = StructureAnalysisModel.czc + "-" + nd.mID.ToString();
                 str += s + "\n";
                 mod.mData.AddJoint(nd);
                 doc.Objects.ModifyAttributes(po.Id, att, true);
@@ -476,8 +476,8 @@ namespace ZenviNia.welreLix
             {
                 // Each area is a quad whose corners are walked in order: along row one, then back
                 // along row two. For example, rows of 4 points each give 3 areas.
-                var area = new SAPArea(newI++, node, new int[] { pt1[i].dwh, pt1[i + 1].dwh, pt2[i + 1].dwh, pt2[i].dwh });
-                area.dwi = group;
+                var area = new SAPArea(newI++, node, new int[] { pt1[i].mID, pt1[i + 1].mID, pt2[i + 1].mID, pt2[i].mID });
+                area.mGroupID = group;
                 s += area.ToString() + "\n";
             }
             Clipboard.SetText(s);
@@ -538,7 +538,7 @@ namespace ZenviNia.welreLix
                     next = mModel.mData.mJoints.findLowestAvailableID(next + 1);
                 }
                 str += d.ToString() + "\n";
-                node.Add(d.dwh);
+                node.Add(d.mID);
             }
             next = mModel.mData.mFrames.findLowestAvailableID(1);
             for (int i = 0; i < m.Faces.Count; i++)
@@ -591,7 +591,7 @@ namespace ZenviNia.welreLix
                     else
                     {
                         SAPArea sa = new SAPArea(next, defaultProp, nd);
-                        sa.dwi = defaultGroup;
+                        sa.mGroupID = defaultGroup;
                         next = mModel.mData.mFrames.findLowestAvailableID(next + 1);
                         str += sa.ToString() + "\n";
                     }
@@ -599,7 +599,7 @@ namespace ZenviNia.welreLix
                 else
                 {
                     SAPArea sa = new SAPArea(next, defaultProp, new int[] { node[mf.A], node[mf.B], node[mf.C] });
-                    sa.dwi = defaultGroup;
+                    sa.mGroupID = defaultGroup;
                     next = mModel.mData.mFrames.findLowestAvailableID(next + 1);
                     str += sa.ToString() + "\n";
                 }

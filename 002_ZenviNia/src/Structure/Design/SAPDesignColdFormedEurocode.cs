@@ -157,7 +157,7 @@ namespace ZenviNia.Structure.Design
             model.DesignColdFormed.EuroCold06.SetPreference((int)DesignPreferences.EC3.BucklingEquation, 1 + (int)mBucklingEquation);
             // Applied last. The item number is 1 + the nature.
             foreach (DesignOverWrite dow in mOverWrites)
-                model.DesignColdFormed.EuroCold06.SetOverwrite(dow.mName, 1 + (int)dow.mNature, dow.mValue, dow.mIsGroup ? eItemType.Group : StructObj.dwr);
+                model.DesignColdFormed.EuroCold06.SetOverwrite(dow.mName, 1 + (int)dow.mNature, dow.mValue, dow.mIsGroup ? eItemType.Group : StructObj.mItemTypeObjects);
         }
     }
 }

@@ -178,7 +178,7 @@ namespace ZenviNia.Structure.Design
             // Applied last, after all the preferences. An empty list sets nothing. The item number
             // is 1 + the nature, which matches the enum numbering above.
             foreach (DesignOverWrite dow in mOverWrites)
-                model.DesignSteel.Australian_AS4100_98.SetOverwrite(dow.mName, 1 + (int)dow.mNature, dow.mValue, dow.mIsGroup ? eItemType.Group : StructObj.dwr);
+                model.DesignSteel.Australian_AS4100_98.SetOverwrite(dow.mName, 1 + (int)dow.mNature, dow.mValue, dow.mIsGroup ? eItemType.Group : StructObj.mItemTypeObjects);
         }
     }
 }

@@ -182,7 +182,7 @@ namespace ZenviNia.Structure.Design
             // Applied after all the preferences. The item number is 1 + the position of the nature
             // in the enum.
             foreach (DesignOverWrite dow in mOverWrites)
-                model.DesignSteel.NewZealand_NZS3404_97.SetOverwrite(dow.mName, 1 + (int)dow.mNature, dow.mValue, dow.mIsGroup ? eItemType.Group : StructObj.dwr);
+                model.DesignSteel.NewZealand_NZS3404_97.SetOverwrite(dow.mName, 1 + (int)dow.mNature, dow.mValue, dow.mIsGroup ? eItemType.Group : StructObj.mItemTypeObjects);
         }
     }
 }

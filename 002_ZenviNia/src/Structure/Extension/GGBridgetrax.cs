@@ -61,7 +61,7 @@ namespace ZenviNia.Structure.Extension
             // positions are multiplied by lengthFactor. The intensities are force per length, so
             // they take cFactor and are divided by lengthFactor. For example, 10 with cFactor 1000
             // and lengthFactor 1000 gives 10.
-            model.FrameObj.SetLoadDistributed(f.tag, path3, val, iDir, mSnoW1 < 0 ? -mSnoW1 : mSnoW1 * lengthFactor, mSnoW2 < 0 ? -mSnoW2 : mSnoW2 * lengthFactor, mMagnitude * cFactor / lengthFactor, mCeLLanneL * cFactor / lengthFactor, path2, bLoadIsUpInThief, false, StructObj.kSNAME);
+            model.FrameObj.SetLoadDistributed(f.tag, path3, val, iDir, mSnoW1 < 0 ? -mSnoW1 : mSnoW1 * lengthFactor, mSnoW2 < 0 ? -mSnoW2 : mSnoW2 * lengthFactor, mMagnitude * cFactor / lengthFactor, mCeLLanneL * cFactor / lengthFactor, path2, bLoadIsUpInThief, false, StructObj.mItemTypeObjects);
           
             return true;
         }

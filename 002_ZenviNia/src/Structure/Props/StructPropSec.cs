@@ -133,7 +133,7 @@ namespace ZenviNia.Structure.Props {
                     return null;
                 // The profile is built into a fresh IFC4 database at scale 1, kept apart from any
                 // export database.
-                return mStructProperty.__na6e6d93557fd8f8dac766a7b(new Ifc.DatabaseIfc(false, Ifc.ModelView.Ifc4NotAssigned), dwj, 1, new List<int>());
+                return mStructProperty.__na6e6d93557fd8f8dac766a7b(new Ifc.DatabaseIfc(false, Ifc.ModelView.Ifc4NotAssigned), mName, 1, new List<int>());
             }
         }
 
@@ -198,7 +198,7 @@ namespace ZenviNia.Structure.Props {
             // construct runs first so settings taken from the parameters override its defaults.
             construct();
             if (d != null) {
-                dwn = d.mColour;
+                mColor = d.mColour;
                 mType = d.mType;
                 if (d.mModifiers != null) { mHasAnalysisModifiers = true; mAnalysisModifiers = d.mModifiers; }
                 mCost = d.mCost;
@@ -275,8 +275,8 @@ namespace ZenviNia.Structure.Props {
             // The single-item loop lets each early return skip the rest of the parse; neither
             // return reaches the line that marks the section initialized, so later calls will try
             // again.
-            foreach (string str in new String[] { dwj }) {
-                if (dwh < 0)
+            foreach (string str in new String[] { mName }) {
+                if (mID < 0)
                     return;
                 if (mIsExplicit)
                     return;
@@ -362,7 +362,7 @@ namespace ZenviNia.Structure.Props {
                     if (mStructProperty != null)
                         mStructProperty.genGeomXSect(false, 0.0001);
                     else
-                        valleBex.printMessage(StringResources.Get(188378) + dwh + StringResources.Get(188371) + Def);
+                        valleBex.printMessage(StringResources.Get(188378) + mID + StringResources.Get(188371) + Def);
                 }
                 catch (System.Exception) { }
             }
@@ -384,7 +384,7 @@ namespace ZenviNia.Structure.Props {
                     if (a[index].ToUpper().StartsWith(StringResources.Get(186490))) {
                         StructPropSec propTemp = parseFields(arrTemp.GetRange(index, a.Count - index));
                         // If the nested parse yields null this line throws.
-                        propTemp.dwh = int.Parse(a[1]); propTemp.dwj = a[3];
+                        propTemp.mID = int.Parse(a[1]); propTemp.mName = a[3];
                         return propTemp;
                     }
                 }
@@ -398,8 +398,8 @@ namespace ZenviNia.Structure.Props {
             string str = hv.diw(arrText[0]);
             if (string.Compare(str, StringResources.Get(186447), true) != 0) {
                 if (string.Compare(str, StringResources.Get(186462), true) == 0) {
-                    dwh = int.Parse(arrText[start++]);
-                    dwj = arrText[start++];
+                    mID = int.Parse(arrText[start++]);
+                    mName = arrText[start++];
                     // Two fields after the name are skipped in this layout.
                     start += 2;
                     try {
@@ -428,11 +428,11 @@ namespace ZenviNia.Structure.Props {
 
                 }
                 else if (string.Compare(hv.diw(arrText[0]), StringResources.Get(186422), true) == 0) {
-                    dwh = int.Parse(arrText[start++]);
-                    dwj = arrText[start++];
+                    mID = int.Parse(arrText[start++]);
+                    mName = arrText[start++];
                     // In this layout the material field is resolved to a material name before it
                     // is stored.
-                    mStrMaterial = StructMaterial.dos(arrText[start++]).dwj;
+                    mStrMaterial = StructMaterial.dos(arrText[start++]).mName;
                     mDef = arrText[start++];
                     mType = (TYPE)Enum.Parse(typeof(TYPE), arrText[start++]);
                     mCost = double.Parse(arrText[start++], valleBex.ni);
@@ -460,23 +460,23 @@ namespace ZenviNia.Structure.Props {
                 mCap = false;
             if (hv.djp(s, StringResources.Get(186688)) != null)
                 Mesh = true;
-            dwk = s;
+            mDescription = s;
         }
         internal Ifc.IfcMaterialProfileSet getMaterialProfileSet(Ifc.DatabaseIfc database, StructureAnalysisModel model, Ifc.IfcMaterial material, StructureModel.ia a) {
             // Profile sets are cached per section number in the export context, so each section is
             // written once per file and the colour style is attached only on first creation.
-            if (!a.dqo.TryGetValue(dwh, out Ifc.IfcMaterialProfileSet sts)) {
+            if (!a.dqo.TryGetValue(mID, out Ifc.IfcMaterialProfileSet sts)) {
                 Ifc.IfcMaterialProfileSet mps = createMaterialProfileSet(database, model, material, a);
-                a.dqo[dwh] = mps;
+                a.dqo[mID] = mps;
                 if (Color != System.Drawing.Color.Empty) {
                     Ifc.IfcSurfaceStyle ss = new Ifc.IfcSurfaceStyle(new Ifc.IfcSurfaceStyleShading(new Ifc.IfcColourRgb(database, Color)));
                     try {
                         // Releases older than IFC4 need the surface style wrapped in a
                         // presentation style assignment; IFC4 and later take the style directly.
                         if (database.Release < ReleaseVersion.IFC4)
-                            a.dqv[dwh] = new Ifc.IfcPresentationStyleAssignment(ss);
+                            a.dqv[mID] = new Ifc.IfcPresentationStyleAssignment(ss);
                         else
-                            a.dqv[dwh] = ss;
+                            a.dqv[mID] = ss;
                     }
                     catch (System.Exception) { }
                 }
@@ -489,14 +489,14 @@ namespace ZenviNia.Structure.Props {
             if (temp == null)
                 return null;
             // A profile already tied to another set is copied so that it belongs to just one set.
-            Ifc.IfcMaterialProfileSet ret = new Ifc.IfcMaterialProfileSet(dwj, temp.ToMaterialProfileSet == null ? temp : new Ifc.IfcMaterialProfile(temp.Name, temp.Material, temp.Profile));
+            Ifc.IfcMaterialProfileSet ret = new Ifc.IfcMaterialProfileSet(mName, temp.ToMaterialProfileSet == null ? temp : new Ifc.IfcMaterialProfile(temp.Name, temp.Material, temp.Profile));
             return ret;
         }
 
         internal Ifc.IfcMaterialProfile getMaterialProfile(Ifc.DatabaseIfc database, StructureAnalysisModel model, Ifc.IfcMaterial material, StructureModel.ia a) {
             // Material profiles are cached by section number as well; later calls return the
             // cached one even if the material argument differs.
-            if (a.dqp.TryGetValue(dwh, out Ifc.IfcMaterialProfile mp))
+            if (a.dqp.TryGetValue(mID, out Ifc.IfcMaterialProfile mp))
                 return mp;
             if (!mSectionInitialized) {
                 initSection(false);
@@ -504,7 +504,7 @@ namespace ZenviNia.Structure.Props {
             Ifc.IfcMaterial mat = material;
             if (mat == null)
                 mat = enq(database, model, a);
-            string desc = "" + dwh, name = mStructProperty == null || string.IsNullOrEmpty(mStructProperty.Title) ? dwj : mStructProperty.Title;
+            string desc = "" + mID, name = mStructProperty == null || string.IsNullOrEmpty(mStructProperty.Title) ? mName : mStructProperty.Title;
             // The name is passed through the model's name map and replaced whenever the result
             // differs by more than letter case.
             String str2 = model.dpw.deb(name.ToLower());
@@ -531,13 +531,13 @@ namespace ZenviNia.Structure.Props {
                 if (mStructProperty.weight > 0) pmt.MassPerLength = mStructProperty.weight / 9.806;
                 if (mStructProperty.Asy > 0) pmt.ShearAreaY = mStructProperty.Asy; if (mStructProperty.Asz > 0) pmt.ShearAreaZ = mStructProperty.Asz;
             }
-            Ifc.IfcMaterialProfile matTemp = new Ifc.IfcMaterialProfile(database) { Name = dwj, Description = desc, Material = mat, Profile = temp };
-            a.dqp[dwh] = matTemp;
+            Ifc.IfcMaterialProfile matTemp = new Ifc.IfcMaterialProfile(database) { Name = mName, Description = desc, Material = mat, Profile = temp };
+            a.dqp[mID] = matTemp;
             return matTemp;
         }
         protected override string genName(int prefixLength) { return base.genName(prefixLength) + StringResources.Get(187024) + Def; }
         internal string instanceDefinitionName() {
-            string ret = dwl + '|' + StringResources.Get(186993) + dwh + '|' + dwj.Replace(StringResources.Get(186997), StringResources.Get(186946)) + '|' + Def + '|' + mInsertPoint;
+            string ret = mPrefix + '|' + StringResources.Get(186993) + mID + '|' + mName.Replace(StringResources.Get(186997), StringResources.Get(186946)) + '|' + Def + '|' + mInsertPoint;
             if (!mCap)
                 ret += '|' + StringResources.Get(186918);
             if (Mesh) ret += '|' + StringResources.Get(187197);
@@ -798,7 +798,7 @@ namespace ZenviNia.Structure.Props {
                     return true;
                 }
                 else {
-                    Polyline poly = ez.bsz(c, tol, tol, angTol);
+                    Polyline poly = ez.ToPolyline(c, tol, tol, angTol);
                     mStructProperty = new StructGeoPerim(poly, 1);
                     mDef = mStructProperty.Title;
                     return true;
@@ -829,10 +829,10 @@ namespace ZenviNia.Structure.Props {
                             double l = curves[i].GetLength(); if (l > maxLength) { maxLength = l; li = i; }
                         }
                         List<Polyline> plList = new List<Polyline>();
-                            plList.Add(ez.bsz(curves[li], tol, tol, angTol));
+                            plList.Add(ez.ToPolyline(curves[li], tol, tol, angTol));
                         for (int i = 0; i < curves.Length; i++)
                             if (i != li)
-                                plList.Add(ez.bsz(curves[i], tol, tol, angTol));
+                                plList.Add(ez.ToPolyline(curves[i], tol, tol, angTol));
                         mStructProperty = new StructGeoPerim(plList, tol, 1);
                         mDef = mStructProperty.Title;
                         return true;
@@ -1030,8 +1030,8 @@ namespace ZenviNia.Structure.Props {
             if (mInd3DLayer < 0) {
                 // The layer name is padded to the digit count of the largest ID, e.g. 1234 gives
                 // 3, so names sort in order.
-                int numTabs = (int)Math.Floor(Math.Log10(Math.Max(tiu.mData.mSections.Last, 1)));
-                mInd3DLayer = ZenviNia.SolviFen.SolviFen.findLayer(doc, genName(numTabs).Replace(StringResources.Get(186301), "").Replace(StringResources.Get(186288), ""), StructureModel.dpq.dum, true, dwn).LayerIndex;
+                int numTabs = (int)Math.Floor(Math.Log10(Math.Max(Model.mData.mSections.Last, 1)));
+                mInd3DLayer = ZenviNia.SolviFen.SolviFen.findLayer(doc, genName(numTabs).Replace(StringResources.Get(186301), "").Replace(StringResources.Get(186288), ""), StructureModel.dpq.dum, true, mColor).LayerIndex;
             }
             return mInd3DLayer;
         }

@@ -37,7 +37,7 @@ namespace ZenviNia.Structure.Results
 				// Deselecting every cut first makes sure each call returns rows for only the
 				// current cut.
 				i = s.Results.Setup.SelectAllSectionCutsForOutput(false);
-				i = s.Results.Setup.SetSectionCutSelectedForOutput(sectionCut.dwj, true);
+				i = s.Results.Setup.SetSectionCutSelectedForOutput(sectionCut.mName, true);
 				// A gbv value of 0 uses analysis-type results; any other value uses design-type
 				// results.
 				if ((int)sectionCut.gbv == 0)
@@ -48,7 +48,7 @@ namespace ZenviNia.Structure.Results
 				{
 					mTagsValid.Add(id);
 					cutTypes.Add(sectionCut.gbv.ToString());
-					cutNames.Add(sectionCut.dwj);
+					cutNames.Add(sectionCut.mName);
 					string stepType = StepType[0];
 					// Two rows with a max or min step type form an envelope. The first row's step
 					// type sets which index holds the max: with "max" first, F1[0] is the max and

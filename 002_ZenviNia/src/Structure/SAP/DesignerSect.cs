@@ -51,12 +51,12 @@ namespace ZenviNia.Structure.SAP
             foreach (double scaling in new double[1] { options.deh })
             {
                 double factor = scaling;
-                int col = dwn.IsEmpty ? -1 : valleBex.ToRGB(new Color?(dwn));
+                int col = mColor.IsEmpty ? -1 : valleBex.ToRGB(new Color?(mColor));
                 string properties = Material;
                 string property = Material;
                 // The section must exist before shapes are added to it. An empty Guid is sent as
                 // an empty string, not as the all-zero text.
-                model.PropFrame.SetSDSection(dwj, properties, (int)mDesignType, col, geb, Guid == Guid.Empty ? "" : Guid.ToString());
+                model.PropFrame.SetSDSection(mName, properties, (int)mDesignType, col, geb, Guid == Guid.Empty ? "" : Guid.ToString());
                 foreach (SAPSectDesignerShape shape in mShapes)
                 {
                     bool done = false;
@@ -67,7 +67,7 @@ namespace ZenviNia.Structure.SAP
                         properties = shape.Material;
                     else
                         properties = property;
-                    string section = shape.dwj;
+                    string section = shape.mName;
                     // Shapes with a library reference are imported first. Their offsets are scaled
                     // here, while the fallback call below passes the raw offsets together with the
                     // factor.
@@ -75,20 +75,20 @@ namespace ZenviNia.Structure.SAP
                     {
                         // Only a zero return from ImportProp counts as success. If it fails, the
                         // shape is built again from its own properties below.
-                        done = model.PropFrame.ImportProp(shape.dwj, properties, shape.gec, section, col, shape.geb, shape.Guid == Guid.Empty ? "" : shape.Guid.ToString()) == 0;
+                        done = model.PropFrame.ImportProp(shape.mName, properties, shape.gec, section, col, shape.geb, shape.Guid == Guid.Empty ? "" : shape.Guid.ToString()) == 0;
 
                         // A failure here is only reported and does not stop the bake.
-                        if (!shape.enr.__n258cf5fc0db750e348b7ab62(model, dwj, shape.dwj, properties, shape.dwj, col, shape.gem * factor, 
+                        if (!shape.enr.__n258cf5fc0db750e348b7ab62(model, mName, shape.mName, properties, shape.mName, col, shape.gem * factor, 
                             shape.gen * factor, shape.geo, factor))
-                            valleBex.printMessage("Function createProp1218: could not create Designer Section " + dwh.ToString() + ": " + enz + " from import");
+                            valleBex.printMessage("Function createProp1218: could not create Designer Section " + mID.ToString() + ": " + enz + " from import");
                     }
                     if (!done)
                     {
                         // A shape with no properties object fails the whole section.
-                        if (shape.enr == null || !shape.enr.__n258cf5fc0db750e348b7ab62(model, dwj, section, properties, "",
+                        if (shape.enr == null || !shape.enr.__n258cf5fc0db750e348b7ab62(model, mName, section, properties, "",
                             col, shape.gem, shape.gen, shape.geo, factor))
                         {
-                            valleBex.printMessage("Function createProp1218: could not create Designer Section " + dwh.ToString() + ": " + dwj + (string.IsNullOrEmpty(enz) ? "" : " because " + enz) + " of property ");
+                            valleBex.printMessage("Function createProp1218: could not create Designer Section " + mID.ToString() + ": " + mName + (string.IsNullOrEmpty(enz) ? "" : " because " + enz) + " of property ");
                             return false;
                         }
                     }
@@ -337,7 +337,7 @@ namespace ZenviNia.Structure.SAP
         {
             foreach (double scaling in new double[1] { options.deh })
             {
-                int col = dwn.IsEmpty ? -1 : valleBex.ToRGB(new Color?(dwn));
+                int col = mColor.IsEmpty ? -1 : valleBex.ToRGB(new Color?(mColor));
                 // Segment length type: 1 for a length value, 2 otherwise.
                 int[] isType = mStartIsLength.Select(x=> x ? 1 : 2).ToArray();
                 List<double> raw = new List<double>();
@@ -351,7 +351,7 @@ namespace ZenviNia.Structure.SAP
                         raw.Add(mStartLocations[s] * scaling);
                 }
                 double[] locs = raw.ToArray();
-                if (model.PropFrame.SetNonPrismatic(dwj, mStartSections.Length, ref mStartSections, ref mEndSections, ref locs, ref isType,
+                if (model.PropFrame.SetNonPrismatic(mName, mStartSections.Length, ref mStartSections, ref mEndSections, ref locs, ref isType,
                      ref mStartVariations, ref mEndVariations, col, geb, Guid == Guid.Empty ? "" : Guid.ToString()) == 0)
                     return gej(model, scaling, options.dei);
             }
@@ -366,8 +366,8 @@ namespace ZenviNia.Structure.SAP
             int numCurves = mStartSections.Length;
             if (numCurves == 1)
             {
-                SAPSect startPropId = tiu.mData.mSections.getByName(mStartSections[0]);
-                SAPSect endPropId = tiu.mData.mSections.getByName(mEndSections[0]);
+                SAPSect startPropId = Model.mData.mSections.getByName(mStartSections[0]);
+                SAPSect endPropId = Model.mData.mSections.getByName(mEndSections[0]);
 
                 List<IfcMaterialProfile> items = new List<IfcMaterialProfile>(2);
                 IfcMaterialProfile mat1 = startPropId.eop(_DB, model, material, factory);
@@ -379,7 +379,7 @@ namespace ZenviNia.Structure.SAP
                 IfcMaterialProfile mat2 = endPropId.eop(_DB, model, material, factory);
                 if (mat2.ToMaterialProfileSet != null)
                     mat2 = new IfcMaterialProfile(mat2.Name, mat2.Material, mat2.Profile);
-                return new IfcMaterialProfileSet(dwj, items) { mTaperEnd = new IfcMaterialProfileSet(mat2.Name, mat2) };
+                return new IfcMaterialProfileSet(mName, items) { mTaperEnd = new IfcMaterialProfileSet(mat2.Name, mat2) };
             }
             return null;
         }

@@ -134,7 +134,7 @@ namespace ZenviNia.Structure.SAP
 			// With four nodes this gives "Area 7 NumPoints 4 Point1 a Point2 b ...", numbered from
 			// 1.
 			int numP = this.efk.GetUpperBound(0) + 1;
-			string retValue = "Area " + dwh.ToString() + " NumPoints " + numP.ToString();
+			string retValue = "Area " + mID.ToString() + " NumPoints " + numP.ToString();
 			for (int i = 1; i <= numP; i++)
 				retValue += " Point" + i.ToString() + " " + this.efk[i - 1].ToString();
 			return retValue;
@@ -150,28 +150,28 @@ namespace ZenviNia.Structure.SAP
 			CSiAPIv1.cAreaObj sapAreaObj = itsModel.AreaObj;
 
 			// An index of zero or below has no property. The placeholder "AWAIT" is used for it.
-			Struct2DProp spProp = efi > 0 ? ((StructObj)this).tiu.mData.mAreaProps[efi] : null;
+			Struct2DProp spProp = efi > 0 ? ((StructObj)this).Model.mData.mAreaProps[efi] : null;
 			string sapShell = spProp == null ? "AWAIT" : spProp.Name;
 			int numP = this.efk.Length;
 			string[] saNames = new string[numP];
 			for (int i = 0; i < numP; i++)
 			{
-				StructNode a = ((StructObj)this).tiu.mData.mJoints[this.efk[i]];
+				StructNode a = ((StructObj)this).Model.mData.mJoints[this.efk[i]];
 				saNames.SetValue(a.Name, i);
 			}
 			int res = 0;
 			if (fpp)
 			{
 				itsModel.EditArea.ChangeConnectivity(Name, saNames.Length, ref saNames);
-				res = itsModel.AreaObj.SetProperty(Name, sapShell, StructObj.dwr);
+				res = itsModel.AreaObj.SetProperty(Name, sapShell, StructObj.mItemTypeObjects);
 			}
 			else
-				res = sapAreaObj.AddByPoint(numP, ref saNames, ref dwj, sapShell, Name);
+				res = sapAreaObj.AddByPoint(numP, ref saNames, ref mName, sapShell, Name);
 			// Failure is reported and stops the export before any assignments are made to an
 			// object that may not exist.
 			if (res != 0)
 			{
-				valleBex.printMessage("Area add failed, DOF: " + dwj + " ID: " + dwh.ToString() + " NumPoints: " + numP.ToString() + " ID: " + String.Join(",", saNames));
+				valleBex.printMessage("Area add failed, DOF: " + mName + " ID: " + mID.ToString() + " NumPoints: " + numP.ToString() + " ID: " + String.Join(",", saNames));
 				return false;
 			}
 			Plane plane = OrientationPlane();
@@ -182,8 +182,8 @@ namespace ZenviNia.Structure.SAP
 			// A negative property index marks the area as an opening. The axes call that follows
 			// replaces res, so a failure here is not checked.
 			if (efi < 0)//Set as Openning
-				res = sapAreaObj.SetOpening(dwj, true, StructObj.dwr);
-			res = sapAreaObj.SetLocalAxesAdvanced(dwj, true, 31, 3, ETABSConstants.AREA_LOCAL_AXIS_FROM_GLOBAL_VECTOR, ref axisOption, ref axisVector, ref axisAngle, StructObj.dwr);
+				res = sapAreaObj.SetOpening(mName, true, StructObj.mItemTypeObjects);
+			res = sapAreaObj.SetLocalAxesAdvanced(mName, true, 31, 3, ETABSConstants.AREA_LOCAL_AXIS_FROM_GLOBAL_VECTOR, ref axisOption, ref axisVector, ref axisAngle, StructObj.mItemTypeObjects);
 			if (JointOffsets != null && JointOffsets.Count > 0)
 			{
 				List<double> arrOffsets = new List<double>(JointOffsets.Select(d => d * meters));
@@ -191,7 +191,7 @@ namespace ZenviNia.Structure.SAP
 				// array.
 				if (arrOffsets.Count == 3) arrOffsets.Add(0);
 				double[] jOffsets = arrOffsets.ToArray();
-				res = sapAreaObj.SetOffsets(dwj, 2, "", 1, ref jOffsets, StructObj.dwr);
+				res = sapAreaObj.SetOffsets(mName, 2, "", 1, ref jOffsets, StructObj.mItemTypeObjects);
 			}
 			//area springs
 			if (mAreaSprings.Count > 0)
@@ -208,32 +208,32 @@ namespace ZenviNia.Structure.SAP
 					// factor. For example, a length factor of 0.001 and another factor of 1 give
 					// 1e-9.
 					double springk1 = spring.gde * (spring.gdk ? meters * meters * meters * scaleOtherUnits : 1.0);
-					m = sapAreaObj.SetSpring(dwj, (int)spring.gdb, springk1, (int)spring.gdc + 1, spring.gdd, spring.gdp, directionLocal, faceDirGlobal1, spring.gdq, ref localOneDir, spring.gdh, false, spring.gdi, StructObj.dwr);
+					m = sapAreaObj.SetSpring(mName, (int)spring.gdb, springk1, (int)spring.gdc + 1, spring.gdd, spring.gdp, directionLocal, faceDirGlobal1, spring.gdq, ref localOneDir, spring.gdh, false, spring.gdi, StructObj.mItemTypeObjects);
 				}
 				// Only the result of the last spring is checked.
 				if (m != 0)
-					valleBex.printMessage("Area add Springs failed, DOF: " + dwj);
+					valleBex.printMessage("Area add Springs failed, DOF: " + mName);
 			}
 
 			if (mModifier != null)
 			{
 				double[] arrModifiers = new double[] {mModifier.ghz,mModifier.gia,mModifier.gib,mModifier.gic,mModifier.gid,mModifier.gie,mModifier.gif,mModifier.gig,mModifier.gih,mModifier.gii};
-				itsModel.AreaObj.SetModifiers(dwj, ref arrModifiers, eItemType.Objects);
+				itsModel.AreaObj.SetModifiers(mName, ref arrModifiers, eItemType.Objects);
 			}
 			// This is always sent, so false clears any existing edge constraint.
-			res = itsModel.AreaObj.SetEdgeConstraint(dwj, mGenerateEdgeConstraint, StructObj.dwr);
+			res = itsModel.AreaObj.SetEdgeConstraint(mName, mGenerateEdgeConstraint, StructObj.mItemTypeObjects);
 			return true;
 		}
 		internal bool assignToGroup(cSapModel itsModel, string sapGroupCreated)
 		{
-			int res = itsModel.AreaObj.SetGroupAssign(dwj, sapGroupCreated, false,StructObj.dwr);
+			int res = itsModel.AreaObj.SetGroupAssign(mName, sapGroupCreated, false,StructObj.mItemTypeObjects);
 			if (res != 0)
 			{
 				// When the area is being updated, a failed group assignment still counts as
 				// success.
 				if (fpp)
 					return true;
-				valleBex.printMessage("Area set Group Assign failed (Group: " + sapGroupCreated + ") on element: " + dwj);
+				valleBex.printMessage("Area set Group Assign failed (Group: " + sapGroupCreated + ") on element: " + mName);
 				return false;
 			}
 			return true;
@@ -246,7 +246,7 @@ namespace ZenviNia.Structure.SAP
 		public PolyCurve Perimeter()
 		{
 			PolyCurve pc = new PolyCurve();
-			StructureArrayAdvanced<SAPNode> lp = ((StructObj)this).tiu.mData.mJoints;
+			StructureArrayAdvanced<SAPNode> lp = ((StructObj)this).Model.mData.mJoints;
 			Point3d end0 = lp[this.efk[0]].ModelPoint;
 			Point3d start = end0;
 			// Each edge curve i runs from node i to node i+1, and the last one wraps back to node
@@ -306,7 +306,7 @@ namespace ZenviNia.Structure.SAP
 			List<IfcVertexPoint> vertices = new List<IfcVertexPoint>();
 			foreach (int n in efk)
 			{
-				SAPNode lp = ((StructObj)(this)).tiu.mData.mJoints[n];
+				SAPNode lp = ((StructObj)(this)).Model.mData.mJoints[n];
 				vertices.Add(lp.mIfcConnection.Vertex);
 			}
 			return eeb(model, vertices, context);
@@ -327,7 +327,7 @@ namespace ZenviNia.Structure.SAP
 				int id = efi;
 				if(id == s_cachedSectionId)
 					return s_cachedSectionName;
-				SAPAreaProp asec = ((StructObj)this).tiu.mData.mAreaProps[efi];
+				SAPAreaProp asec = ((StructObj)this).Model.mData.mAreaProps[efi];
 				if (asec != null)
 				{
 					s_cachedSectionName = asec.Name;
@@ -411,7 +411,7 @@ namespace ZenviNia.Structure.SAP
 					// Every type except NONE is sent. With no group, "All" is used. Sub-meshing is
 					// on only when the size is positive, and a negative size is sent as 0.
 					if (itsModel.AreaObj.SetAutoMesh(sapName, (int)mType, mN1, mN2, mMaxSize1 * scale, mMaxSize2 * scale, mPointOnEdgeFromLine, mPointOnEdgeFromPoint, mExtendCookieCutLines,
-							mRotation, mMaxSizeGeneral * scale, mLocalAxesOnEdge, mLocalAxesOnFace, mRestraintsOnEdge, mRestraintsOnFace, groupname, mSubMeshSize > 0, mSubMeshSize < 0 ? 0 : mSubMeshSize * scale, StructObj.dwr) != 0)
+							mRotation, mMaxSizeGeneral * scale, mLocalAxesOnEdge, mLocalAxesOnFace, mRestraintsOnEdge, mRestraintsOnFace, groupname, mSubMeshSize > 0, mSubMeshSize < 0 ? 0 : mSubMeshSize * scale, StructObj.mItemTypeObjects) != 0)
 						valleBex.printMessage("Surface mesh operation failed");
 					break;
 				case MeshType.NONE:
@@ -439,7 +439,7 @@ namespace ZenviNia.Structure.SAP
 
 			// When no property is found, the placeholder uses "AWAIT_" plus the index.
 			string sapSolid = "AWAIT_" + efi.ToString();
-			ll propSolid = ((StructObj)this).tiu.mData.mLinks[efi];
+			ll propSolid = ((StructObj)this).Model.mData.mLinks[efi];
 			if (propSolid != null)
 				sapSolid = propSolid.Name;
 
@@ -450,7 +450,7 @@ namespace ZenviNia.Structure.SAP
 			bool DOF = false;
 			for (int i = 0; i < 8; i++)
 			{
-				SAPNode node = ((StructObj)this).tiu.mData.mJoints[this.efk[i]];
+				SAPNode node = ((StructObj)this).Model.mData.mJoints[this.efk[i]];
 				// Each missing joint is created before the solid refers to it by name.
 				if (itsModel.PointObj.GetSpecialPoint(node.Name, ref DOF) != 0)
 					node.addToModel(itsModel, null, null, meters, scaleOtherUnits);
@@ -461,14 +461,14 @@ namespace ZenviNia.Structure.SAP
 			}
 			// The solid's name is returned through name. The spring call below uses the Name
 			// property instead.
-			if(itsModel.SolidObj.AddByPoint(ref pointNames, ref name, sapSolid, "UserNum" + dwh.ToString()) != 0)
+			if(itsModel.SolidObj.AddByPoint(ref pointNames, ref name, sapSolid, "UserNum" + mID.ToString()) != 0)
 				return false;
 			if (mSolidSpring != null)
 			{
 				SAPSolidSpring spring = mSolidSpring;
 				double[] vector = new double[] { 1, 0, 0 };
 				itsModel.SolidObj.SetSpring(Name, (int)spring.gdb, spring.gde * (spring.gdk ? meters * meters * meters * scaleOtherUnits : 1), (int)spring.gdc + 1, spring.gdd, spring.gds,
-					(int)spring.gdr + 1, (((int)spring.gdf + 1) * (spring.gdg ? -1 : 1)), spring.gdt, ref vector, spring.gdh, spring.gdj, spring.gdi, StructObj.dwr);
+					(int)spring.gdr + 1, (((int)spring.gdf + 1) * (spring.gdg ? -1 : 1)), spring.gdt, ref vector, spring.gdh, spring.gdj, spring.gdi, StructObj.mItemTypeObjects);
 			}
 			return true;
 		}

@@ -46,10 +46,10 @@ namespace ZenviNia.Structure.SAP
             string name = Name;
             // A missing section yields a name built from a prefix and the section id rather than
             // failing.
-            string propName = tiu.mData.mSections[efi] is StructPropSec sect ? sect.Name : StringResources.Get(189423) + efi.ToString();
+            string propName = Model.mData.mSections[efi] is StructPropSec sect ? sect.Name : StringResources.Get(189423) + efi.ToString();
 
-            var pointA = tiu.mData.mJoints[efk[0]];
-            var pointB = tiu.mData.mJoints[efk[1]];
+            var pointA = Model.mData.mJoints[efk[0]];
+            var pointB = Model.mData.mJoints[efk[1]];
             bool restrained = true;
             if (model.PointObj.GetSpecialPoint(pointA.Name, ref restrained) != 0)
                 pointA.addToModel(model, null, null, len, mass);
@@ -68,7 +68,7 @@ namespace ZenviNia.Structure.SAP
         }
         internal override bool AssignGroup(cSapModel model, string name)
         {
-            int func = model.CableObj.SetGroupAssign(Name, name, false, StructObj.dwr);
+            int func = model.CableObj.SetGroupAssign(Name, name, false, StructObj.mItemTypeObjects);
             if (func != 0 && !fpp)
             {
                 valleBex.printMessage(StringResources.Get(189395) + name + StringResources.Get(189349) + Name);

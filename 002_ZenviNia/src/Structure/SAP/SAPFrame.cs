@@ -93,7 +93,7 @@ namespace ZenviNia.Structure.SAP
                     if (p == null)
                         p = sm.mData.mJoints.establishByName(str);
                     if (p != null)
-                        frame.efk[0] = p.dwh;
+                        frame.efk[0] = p.mID;
                     ind++;
                     if (ind >= length)
                         break;
@@ -111,7 +111,7 @@ namespace ZenviNia.Structure.SAP
                     if (p == null)
                         p = sm.mData.mJoints.establishByName(str);
                     if (p != null)
-                        frame.efk[1] = p.dwh;
+                        frame.efk[1] = p.mID;
                     ind++;
                     if (ind >= length)
                         break;
@@ -129,12 +129,12 @@ namespace ZenviNia.Structure.SAP
                         StructPropSec sect = sm.mData.mSections.getByName(strSec);
                         if (sect != null)
                         {
-                            frame.efi = sect.dwh;
-                            sLastSectionId = sect.dwh;
+                            frame.efi = sect.mID;
+                            sLastSectionId = sect.mID;
                             sLastSectionName = sect.Name;
                         }
                         else
-                            valleBex.printMessage(StringResources.Get(189818) + strSec + StringResources.Get(189812) + frame.dwh.ToString() + StringResources.Get(189738));
+                            valleBex.printMessage(StringResources.Get(189818) + strSec + StringResources.Get(189812) + frame.mID.ToString() + StringResources.Get(189738));
                     }
                     ind++;
                     if (ind >= length)
@@ -149,14 +149,14 @@ namespace ZenviNia.Structure.SAP
 
         public override string ToString()
         {
-            string conn = StringResources.Get(189757) + dwh.ToString() + StringResources.Get(189751) + efk[0].ToString() + StringResources.Get(189698) + efk[1].ToString() + StringResources.Get(189725) + (mCurvePoint.IsValid ? StringResources.Get(190183) : StringResources.Get(190180)) + StringResources.Get(190203) + tiz.ToString(valleBex.niDOT);
+            string conn = StringResources.Get(189757) + mID.ToString() + StringResources.Get(189751) + efk[0].ToString() + StringResources.Get(189698) + efk[1].ToString() + StringResources.Get(189725) + (mCurvePoint.IsValid ? StringResources.Get(190183) : StringResources.Get(190180)) + StringResources.Get(190203) + tiz.ToString(valleBex.niDOT);
             if (efi > 0)
             {
                 if (efi == sLastSectionId)
                     conn += StringResources.Get(190197) + sLastSectionName;
                 else
                 {
-                    StructPropSec sect = tiu.mData.mSections[efi];
+                    StructPropSec sect = Model.mData.mSections[efi];
                     if (sect != null)
                     {
                         conn += StringResources.Get(190197) + sect.Name.Replace(StringResources.Get(190146), StringResources.Get(190174));
@@ -165,18 +165,18 @@ namespace ZenviNia.Structure.SAP
                     }
                 }
             }
-            conn += StringResources.Get(190160) + dwj;
+            conn += StringResources.Get(190160) + mName;
             return conn;
         }
-        internal string ConnectivityString() { return StringResources.Get(190121) + dwh.ToString() + StringResources.Get(190115) + efk[0].ToString() + StringResources.Get(190142) + efk[1].ToString() + StringResources.Get(190083); }
-        internal string LocalAxesString() { return (tiz == 0 ? "" : StringResources.Get(190098) + dwh.ToString() + StringResources.Get(190060) + tiz.ToString(valleBex.ni)); }
+        internal string ConnectivityString() { return StringResources.Get(190121) + mID.ToString() + StringResources.Get(190115) + efk[0].ToString() + StringResources.Get(190142) + efk[1].ToString() + StringResources.Get(190083); }
+        internal string LocalAxesString() { return (tiz == 0 ? "" : StringResources.Get(190098) + mID.ToString() + StringResources.Get(190060) + tiz.ToString(valleBex.ni)); }
 
         internal string SectionAssignString()
         {
             string result = null;
             if (efi > 0)
             {
-                result = StringResources.Get(190054) + dwh.ToString();
+                result = StringResources.Get(190054) + mID.ToString();
                 string sAnalysisSectName = AnalysisSectionName();
                 if (!string.IsNullOrEmpty(sAnalysisSectName))
                 {
@@ -191,7 +191,7 @@ namespace ZenviNia.Structure.SAP
                 return sLastSectionName;
             else
             {
-                SAPSect sect = tiu.mData.mSections[efi];
+                SAPSect sect = Model.mData.mSections[efi];
                 if (sect != null)
                 {
                     sLastSectionName = sect.Name;
@@ -207,7 +207,7 @@ namespace ZenviNia.Structure.SAP
         {
             // A failed group assignment is an error only for new elements; for elements being
             // updated it is ignored and treated as success.
-            int func = model.FrameObj.SetGroupAssign(Name, name, false, StructObj.dwr);
+            int func = model.FrameObj.SetGroupAssign(Name, name, false, StructObj.mItemTypeObjects);
             if (func != 0 && !fpp)
             {
                 valleBex.printMessage(StringResources.Get(190016) + name + StringResources.Get(190047) + Name);
@@ -221,10 +221,10 @@ namespace ZenviNia.Structure.SAP
             cFrameObj frame = model.FrameObj;
             double len = options.deh, mass = options.dei;
             string name = Name, pointNameA = "", pointNameB = "";
-            StructPropSec sect = tiu.mData.mSections[efi];
+            StructPropSec sect = Model.mData.mSections[efi];
             string propName = sect == null ? StringResources.Get(190033) : sect.Name;
 
-            SAPNode pointA = tiu.mData.mJoints[efk[0]], pointB = tiu.mData.mJoints[efk[1]];
+            SAPNode pointA = Model.mData.mJoints[efk[0]], pointB = Model.mData.mJoints[efk[1]];
             bool restrained = true;
             // End points not yet in the application are created before the frame so the frame can
             // reference them by name.
@@ -238,8 +238,8 @@ namespace ZenviNia.Structure.SAP
             // by its two points.
             if (fpp)
             {
-                if (!string.IsNullOrEmpty(dwt))
-                    frame.ChangeName(dwt, Name);
+                if (!string.IsNullOrEmpty(mReference))
+                    frame.ChangeName(mReference, Name);
                 if (frame.GetPoints(Name, ref pointNameA, ref pointNameB) != 0)
                 {
                     valleBex.printMessage(StringResources.Get(189984) + name);
@@ -253,7 +253,7 @@ namespace ZenviNia.Structure.SAP
                 }
                 // Section assignment is done here only for the update path; AddByPoint already
                 // sets it for new frames.
-                frame.SetSection(name, propName, StructObj.dwr);
+                frame.SetSection(name, propName, StructObj.mItemTypeObjects);
             }
             else if (frame.AddByPoint(pointA.Name, pointB.Name, ref name, propName, name) != 0)
             {
@@ -264,19 +264,19 @@ namespace ZenviNia.Structure.SAP
             // returned one.
             Name = name;
             if (mAutoMesh == null)
-                frame.SetAutoMesh(name, false, false, false, 0, 0, StructObj.dwr);
+                frame.SetAutoMesh(name, false, false, false, 0, 0, StructObj.mItemTypeObjects);
             else
-                frame.SetAutoMesh(name, true, mAutoMesh.atP, mAutoMesh.atL, Math.Max(0, mAutoMesh.maxSegs), Math.Max(0, mAutoMesh.numSegs), StructObj.dwr);
+                frame.SetAutoMesh(name, true, mAutoMesh.atP, mAutoMesh.atL, Math.Max(0, mAutoMesh.maxSegs), Math.Max(0, mAutoMesh.numSegs), StructObj.mItemTypeObjects);
             Vector3d lclAxs = tiv;
             if (lclAxs.IsValid)
             {
                 int[] Num = new int[2];
                 string[] Str = new string[2];
                 double[] v3 = new double[] { lclAxs.X, lclAxs.Y, lclAxs.Z };
-                frame.SetLocalAxesAdvanced(name, true, 12, 3, StringResources.Get(190408), ref Num, ref Str, ref v3, StructObj.dwr);
+                frame.SetLocalAxesAdvanced(name, true, 12, 3, StringResources.Get(190408), ref Num, ref Str, ref v3, StructObj.mItemTypeObjects);
             }
             else if (tiz != 0)
-                frame.SetLocalAxes(name, tiz, StructObj.dwr);
+                frame.SetLocalAxes(name, tiz, StructObj.mItemTypeObjects);
             if (efo != null)
             {
                 StructElementRelease releaseA = efo[0], releaseB = efo[1];
@@ -300,7 +300,7 @@ namespace ZenviNia.Structure.SAP
                         }
                         svalue = releaseA.getStiffness();
                         evalue = releaseB.getStiffness();
-                        if (frame.SetReleases(Name, ref p, ref v, ref svalue, ref evalue, StructObj.dwr) != 0)
+                        if (frame.SetReleases(Name, ref p, ref v, ref svalue, ref evalue, StructObj.mItemTypeObjects) != 0)
                             valleBex.printMessage(StringResources.Get(190415) + Name + StringResources.Get(190378));
                     }
                 }
@@ -308,7 +308,7 @@ namespace ZenviNia.Structure.SAP
             bool setMin = !double.IsNaN(mCompressionLimit);
             bool setMax = !double.IsNaN(mTensionLimit);
             if (setMin || setMax)
-                frame.SetTCLimits(Name, setMin, mCompressionLimit * mass, setMax, mTensionLimit * mass, StructObj.dwr);
+                frame.SetTCLimits(Name, setMin, mCompressionLimit * mass, setMax, mTensionLimit * mass, StructObj.mItemTypeObjects);
 
             double[] cardOffs = new double[] { 0, 0, 0 }, cardOffe = new double[] { 0, 0, 0 };
             if (efn != null)
@@ -319,7 +319,7 @@ namespace ZenviNia.Structure.SAP
             // End offsets are sent only when automatic offsets are off, with lengths scaled by the
             // length factor.
             if (mEndOffsets != null && !mEndOffsets.AutoOffset)
-                frame.SetEndLengthOffset(name, mEndOffsets.AutoOffset, mEndOffsets.Length1 * len, mEndOffsets.Length2 * len, mEndOffsets.RigidZoneFactor, StructObj.dwr);
+                frame.SetEndLengthOffset(name, mEndOffsets.AutoOffset, mEndOffsets.Length1 * len, mEndOffsets.Length2 * len, mEndOffsets.RigidZoneFactor, StructObj.mItemTypeObjects);
 
             int ip = (int)mCardinal;
             // A section's own insertion point overrides the frame's cardinal point; the
@@ -328,7 +328,7 @@ namespace ZenviNia.Structure.SAP
                 ip = (int)SAPSect.gee(sect.IP);
             try
             {
-                frame.SetInsertionPoint(name, (ip + 1), false, mTransformFrameStiff, ref cardOffs, ref cardOffe, StringResources.Get(190408), StructObj.dwr);
+                frame.SetInsertionPoint(name, (ip + 1), false, mTransformFrameStiff, ref cardOffs, ref cardOffe, StringResources.Get(190408), StructObj.mItemTypeObjects);
             }
             catch (Exception) { valleBex.printMessage(StringResources.Get(190346) + name); }
             Guid g = Guid;
@@ -337,7 +337,7 @@ namespace ZenviNia.Structure.SAP
             if (mCurvePoint.IsValid)
             {
                 ArcCurve arc = mAxisCurve as ArcCurve;
-                double dOffset = tiu.czj;
+                double dOffset = Model.czj;
                 // Number of segments for the curved frame, rounded to nearest: half the arc angle
                 // divided by the angle whose chord sagitta equals the offset. Example: radius 10,
                 // offset 0.1, angle pi gives acos(0.99)≈0.1415, so 1.5708/0.1415+0.5 → 11
@@ -345,7 +345,7 @@ namespace ZenviNia.Structure.SAP
                 int sseg = (int)((arc.AngleRadians / 2 / Math.Acos((arc.Radius - dOffset) / arc.Radius)) + 0.5);
                 frame.SetCurved(name, 2, mCurvePoint.X * len, mCurvePoint.Y * len, mCurvePoint.Z * len, "", 0, sseg, StringResources.Get(190408));
             }
-            frame.SetLoadTransfer(name, mTransferAreaLoads, StructObj.dwr);
+            frame.SetLoadTransfer(name, mTransferAreaLoads, StructObj.mItemTypeObjects);
             if (mLineSpring != null)
             {
                 SAPLineSpring lspring = mLineSpring;
@@ -353,17 +353,17 @@ namespace ZenviNia.Structure.SAP
                 // Stiffness is scaled by length squared times mass only when the flag asks for it;
                 // a set direction flag negates the one-based direction value.
                 int func = frame.SetSpring(name, (int)lspring.gdb, lspring.gde * (lspring.gdk ? len*len*mass : 1), (int)lspring.gdc + 1, lspring.gdd, (int)lspring.gdl + 1, (((int)lspring.gdf + 1) * (lspring.gdg ? -1 : 1)),
-                        lspring.gdn, ref vec, lspring.gdh, lspring.gdj, lspring.gdi, StructObj.dwr);
+                        lspring.gdn, ref vec, lspring.gdh, lspring.gdj, lspring.gdi, StructObj.mItemTypeObjects);
                 if (func != 0)
                     valleBex.printMessage( StringResources.Get(190328) + Name);
             }
             if (mDesignProcedure != DESIGNPROCEDURE.NONE)
             {
                 int ind = fpo[(int)mDesignProcedure];
-                frame.SetDesignProcedure(name, ind, StructObj.dwr);
+                frame.SetDesignProcedure(name, ind, StructObj.mItemTypeObjects);
             }
             if (mFrameStations != null)
-                frame.SetOutputStations(name, double.IsNaN(mFrameStations.MaxSpacing) ? 2 : 1, double.IsNaN(mFrameStations.MaxSpacing) ? 0.5 : mFrameStations.MaxSpacing * len, mFrameStations.MinStations, !mFrameStations.IntersectionsWithOtherElements, !mFrameStations.ConcentratedLoadLocations, StructObj.dwr);
+                frame.SetOutputStations(name, double.IsNaN(mFrameStations.MaxSpacing) ? 2 : 1, double.IsNaN(mFrameStations.MaxSpacing) ? 0.5 : mFrameStations.MaxSpacing * len, mFrameStations.MinStations, !mFrameStations.IntersectionsWithOtherElements, !mFrameStations.ConcentratedLoadLocations, StructObj.mItemTypeObjects);
             foreach (SAPFrameLateralBracing bracing in mLateralBracing)
             {
                 int braceType = bracing.gdu ? 2 : 1, lType = 1 + (int)bracing.gdv;
@@ -371,7 +371,7 @@ namespace ZenviNia.Structure.SAP
                 // Distances given as ratios are used as is; absolute distances are scaled by the
                 // length factor.
                 double lenA = bracing.mDistance1 * (bL1Rat ? 1 : len), lenB = bracing.mDistance2 * (bL1Rat ? 1 : len);
-                frame.SetLateralBracing(name, braceType, lType, lenA, lenB, bL1Rat, StructObj.dwr);
+                frame.SetLateralBracing(name, braceType, lType, lenA, lenB, bL1Rat, StructObj.mItemTypeObjects);
             }
             StructPropSec.Section_Analysis modifiers = mPropertyModifier;
             if (modifiers != null)
@@ -402,11 +402,11 @@ namespace ZenviNia.Structure.SAP
         /// <summary>
         /// Obtains the Point/Node at end A of the member
         /// </summary>
-        public StructNode PointA() { return (tiu == null ? null : tiu.mData.mJoints[NodeA]); }
+        public StructNode PointA() { return (Model == null ? null : Model.mData.mJoints[NodeA]); }
         /// <summary>
         /// Obtains the Point/Node at end B of the member
         /// </summary>
-        public StructNode PointB() { return (tiu == null ? null : tiu.mData.mJoints[NodeB]); }
+        public StructNode PointB() { return (Model == null ? null : Model.mData.mJoints[NodeB]); }
 
         public class AutoMesh
         {
@@ -431,7 +431,7 @@ namespace ZenviNia.Structure.SAP
 
         internal override bool AssignGroup(cSapModel model, string name)
         {
-            int func = model.LinkObj.SetGroupAssign(Name, name, false, StructObj.dwr);
+            int func = model.LinkObj.SetGroupAssign(Name, name, false, StructObj.mItemTypeObjects);
             if (func != 0 && !fpp)
             {
                 valleBex.printMessage(StringResources.Get(189110) + name + StringResources.Get(189075) + Name);
@@ -444,9 +444,9 @@ namespace ZenviNia.Structure.SAP
             cLinkObj linkObj = model.LinkObj;
             double len = options.deh, mass = options.dei;
             string name = Name;
-            string propName = (tiu.mData.mSections[efi] is StructPropSec temp2 ? temp2.Name : StringResources.Get(189079));
+            string propName = (Model.mData.mSections[efi] is StructPropSec temp2 ? temp2.Name : StringResources.Get(189079));
 
-            SAPNode pointA = tiu.mData.mJoints[efk[0]], pointB = tiu.mData.mJoints[efk[1]];
+            SAPNode pointA = Model.mData.mJoints[efk[0]], pointB = Model.mData.mJoints[efk[1]];
 
             bool restrained = true;
             if (model.PointObj.GetSpecialPoint(pointA.Name, ref restrained) != 0)
@@ -473,10 +473,10 @@ namespace ZenviNia.Structure.SAP
                 int[] Num = new int[2];
                 string[] Str2 = new string[2];
                 double[] v3 = new double[] { lclAxs.X, lclAxs.Y, lclAxs.Z };
-                linkObj.SetLocalAxesAdvanced(name, true, 3, StringResources.Get(188994), ref Num, ref Str2, ref v3, 12, 3, StringResources.Get(188994), ref Num, ref Str2, ref v3, StructObj.dwr);
+                linkObj.SetLocalAxesAdvanced(name, true, 3, StringResources.Get(188994), ref Num, ref Str2, ref v3, 12, 3, StringResources.Get(188994), ref Num, ref Str2, ref v3, StructObj.mItemTypeObjects);
             }
             else if (Math.Abs(tiz) > 0.001)
-                linkObj.SetLocalAxes(name, tiz, StructObj.dwr);
+                linkObj.SetLocalAxes(name, tiz, StructObj.mItemTypeObjects);
             if (Guid != Guid.Empty)
                 linkObj.SetGUID(name, Guid.ToString());
             return true;
@@ -484,8 +484,8 @@ namespace ZenviNia.Structure.SAP
         /// <summary>
         /// Returns the element id regardless of the document.
         /// </summary>
-        internal override int __n63af4b98098c7671d356ce63(RhinoDoc d) { return dwh; }
-        public override string ToString() { string conn = StringResources.Get(189017) + dwh.ToString() + StringResources.Get(188972) + efk[0].ToString() + StringResources.Get(188967) + efk[1].ToString() + StringResources.Get(188937) + tiz.ToString(valleBex.ni); if (tiu.mData.mSections[efi] is StructPropSec sect) { conn += StringResources.Get(188953) + sect.Name.Replace(StringResources.Get(188950), StringResources.Get(189416)); } return conn; }
+        internal override int __n63af4b98098c7671d356ce63(RhinoDoc d) { return mID; }
+        public override string ToString() { string conn = StringResources.Get(189017) + mID.ToString() + StringResources.Get(188972) + efk[0].ToString() + StringResources.Get(188967) + efk[1].ToString() + StringResources.Get(188937) + tiz.ToString(valleBex.ni); if (Model.mData.mSections[efi] is StructPropSec sect) { conn += StringResources.Get(188953) + sect.Name.Replace(StringResources.Get(188950), StringResources.Get(189416)); } return conn; }
         internal override IfcStructuralCurveMemberTypeEnum __nb50c70715eb4c08cb9cacfe3(ref string predefType) { predefType = StringResources.Get(189418); return IfcStructuralCurveMemberTypeEnum.USERDEFINED; }
     }
 }

@@ -421,7 +421,7 @@ namespace ZenviNia.Structure.SAP
             {
                 var lp = systemModel.mStructure.mLoadingPoints[id];
                 if (lp != null)
-                    ret = model.PointObj.SetConstraint(lp.mName, ref mName, StructObj.mItemType, mReplace);
+                    ret = model.PointObj.SetConstraint(lp.mName, ref mName, StructObj.mItemTypeObjects, mReplace);
 
             }
             return ret==0;

@@ -17,7 +17,7 @@ namespace ZenviNia.Structure.SAP
          double miscale = scale * scale;
          double[] Value = { MassTranslation1 * mass, MassTranslation2 * mass, MassTranslation3 * mass, MassMomentInertia1 * miscale * mass, MassMomentInertia2 * miscale * mass, MassMomentInertia3 * miscale * mass };
          // Returns false when the call gives a nonzero result, that is, when it fails.
-         return model.PointObj.SetMass(name, ref Value, StructObj.mReplace, LocalCoordinates, true) == 0;
+         return model.PointObj.SetMass(name, ref Value, StructObj.mItemTypeObjects, LocalCoordinates, true) == 0;
       }
       public override string ToString() { return "[" + MassTranslation1.ToString() + "," + MassTranslation2.ToString() + "," + MassTranslation3.ToString() + "," + MassMomentInertia1.ToString() + "," + MassMomentInertia2.ToString() + "," + MassMomentInertia3.ToString() + (LocalCoordinates ? ",true]" : ",false]"); }
    }

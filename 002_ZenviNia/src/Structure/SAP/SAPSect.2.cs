@@ -21,7 +21,7 @@ namespace ZenviNia.Structure.SAP
         public SAPSectCable(int id, string name, double diam, StructMaterial material, double areaMod, double massMod, double weightMod, Color col, string notes) : base(id, name, material)
         {
             enz = diam.ToString();
-            dwn = col;
+            mColor = col;
             mDiameter = diam;
             geb = notes;
             mAreaModifier = areaMod;
@@ -34,24 +34,24 @@ namespace ZenviNia.Structure.SAP
         {
             base.initSection(genGeometry);
             // Rebuilt from the stored diameter, since the properties object is not kept.
-            enr = new StructCircProperties(dwj, mDiameter);
+            enr = new StructCircProperties(mName, mDiameter);
         }
         internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, BakeOptions options, BakeFactory factory)
         {
             foreach (double scaling in new double[1] { options.deh })
             {
-                int col = dwn.IsEmpty ? -1 : valleBex.ToRGB(new Color?(dwn));
+                int col = mColor.IsEmpty ? -1 : valleBex.ToRGB(new Color?(mColor));
                 // Area uses the scaled diameter, so a diameter of 20 at scale 0.001 gives about
                 // 3.14e-4.
                 double area = Math.PI * Math.Pow(mDiameter * scaling, 2) / 4;
-                if(model.PropCable.SetProp(dwj, Material, area, col,  geb, "") != 0)
+                if(model.PropCable.SetProp(mName, Material, area, col,  geb, "") != 0)
                 {
-                    valleBex.printMessage("Failed to create cable: " + dwj);
+                    valleBex.printMessage("Failed to create cable: " + mName);
                     return false;
                 }
                 double[] values = new double[] { mAreaModifier, mMassModifier, mWeightModifier };
                 // The modifier order is area, mass, then weight. The return value is not checked.
-                model.PropCable.SetModifiers(dwj, ref values);
+                model.PropCable.SetModifiers(mName, ref values);
             }
             return true;
         }
@@ -79,7 +79,7 @@ namespace ZenviNia.Structure.SAP
         public SAPSectTendon(int id, string name, double area, StructMaterial material, bool tendonAsLoads, Color col, string notes): base(id,name, material)
         {
             enz = area.ToString();
-            dwn = col;
+            mColor = col;
             mArea = area;
             geb = notes;
             mDiameter = Math.Sqrt(area / Math.PI)*2;
@@ -90,18 +90,18 @@ namespace ZenviNia.Structure.SAP
         public override void initSection(bool genGeometry)
         {
             base.initSection(genGeometry);
-            enr = new StructCircProperties(dwj, mDiameter) { A = mArea};
+            enr = new StructCircProperties(mName, mDiameter) { A = mArea};
         }
         internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, BakeOptions options, BakeFactory factory)
         {
             foreach (double scaling in new double[1] { options.deh })
             {
-                int col = dwn.IsEmpty ? -1 : valleBex.ToRGB(new Color?(dwn));
+                int col = mColor.IsEmpty ? -1 : valleBex.ToRGB(new Color?(mColor));
                 // The model option is 1 for loads and 2 for elements, which does not match the
                 // enum values 0 and 1.
-                if (model.PropTendon.SetProp(dwj, Material, mTendonAsLoads ? 1 : 2, mArea, col, geb, "") != 0)
+                if (model.PropTendon.SetProp(mName, Material, mTendonAsLoads ? 1 : 2, mArea, col, geb, "") != 0)
                 {
-                    valleBex.printMessage("Failed to create tendon: " + dwj);
+                    valleBex.printMessage("Failed to create tendon: " + mName);
                     return false;
                 }
             }

@@ -129,10 +129,10 @@ namespace ZenviNia.Structure.SAP
             foreach (double scaling in new double[1] { options.deh })
             {
                 if (mMass > 0 || mRotation1Inertia > 0 || mRotation2Inertia > 0 || mRotation3Inertia > 0)
-                    model.PropLink.SetWeightAndMass(dwj, 0, mMass, mRotation1Inertia, mRotation2Inertia, mRotation3Inertia);
+                    model.PropLink.SetWeightAndMass(mName, 0, mMass, mRotation1Inertia, mRotation2Inertia, mRotation3Inertia);
                 // The spring length scales linearly and the area by the square of the scale, so an
                 // area of 1 at scale 0.001 becomes 1e-6.
-                model.PropLink.SetSpringData(dwj, mSpringLength * scaling, mSpringArea * scaling * scaling);
+                model.PropLink.SetSpringData(mName, mSpringLength * scaling, mSpringArea * scaling * scaling);
             }
             return true;
         }

@@ -39,12 +39,12 @@ namespace ZenviNia.Structure.SAP
 			string name = Name;
 			// When no property is found, the name falls back to "Unnamed_" plus the property
 			// index.
-			StructPropSec frmProp = ((StructObj)this).tiu.mData.mSections[efi];
+			StructPropSec frmProp = ((StructObj)this).Model.mData.mSections[efi];
 			string sapFrmName = "Unnamed_" + efi.ToString();
 			if (frmProp != null)//should be always true as all elements should be given a property.  Just in case.
 				sapFrmName = frmProp.Name;
-			SAPNode point1 = ((StructObj)this).tiu.mData.mJoints[efk[0]];
-			SAPNode point2 = ((StructObj)this).tiu.mData.mJoints[efk[1]];
+			SAPNode point1 = ((StructObj)this).Model.mData.mJoints[efk[0]];
+			SAPNode point2 = ((StructObj)this).Model.mData.mJoints[efk[1]];
 			bool DOF = true;
 			//if a joint doesn't already exist there, create it.
 			if (itsModel.PointObj.GetSpecialPoint(point1.Name, ref DOF) != 0)
@@ -53,17 +53,17 @@ namespace ZenviNia.Structure.SAP
 				point2.addToModel(itsModel, null, null, scaleForNz, scaleForOtherUnits);
 			
 			// The object must exist before the Set calls below, because they address it by name.
-			itsModel.TendonObj.AddByPoint(point1.Name, point2.Name, ref dwj, sapFrmName, name);
+			itsModel.TendonObj.AddByPoint(point1.Name, point2.Name, ref mName, sapFrmName, name);
 			// A zero angle is the default orientation, so the call is skipped.
 			if(tiz != 0)
-				itsModel.TendonObj.SetLocalAxes(name, tiz, StructObj.dwr);
+				itsModel.TendonObj.SetLocalAxes(name, tiz, StructObj.mItemTypeObjects);
 			if (Guid != System.Guid.Empty)
 				itsModel.TendonObj.SetGUID(name, Guid.ToString());
 			// Zero or a negative value leaves the program's own discretization in place.
 			if (mDiscretization > 0)
 				itsModel.TendonObj.SetDiscretization(name, mDiscretization, eItemType.Objects);
 			if (!string.IsNullOrEmpty(mGroupLoadedByTendon))
-				itsModel.TendonObj.SetLoadedGroup(name, mGroupLoadedByTendon, StructObj.dwr);
+				itsModel.TendonObj.SetLoadedGroup(name, mGroupLoadedByTendon, StructObj.mItemTypeObjects);
 			// Without user layout points, the tendon falls back to a straight two-point layout
 			// between the end joints.
 			if (mLayoutPoints == null || mLayoutPoints.Count < 1)

@@ -44,7 +44,7 @@ namespace ZenviNia.Structure.SAP
       double val = (mLoadFactor * scaleload) / scale / scale;
       // The face code sent is the AreaFace value minus 2, so the enum order must stay aligned with
       // the program's face numbering.
-      sm.AreaObj.SetLoadSurfacePressure(area.Name, StructSapModel.LoadPatterns[mPattern].Name, (int)mAppliedToSAP - 2, val, m_LoadPattern, false, ZenviNia.Structure.StructObj.eItemType);
+      sm.AreaObj.SetLoadSurfacePressure(area.Name, StructSapModel.LoadPatterns[mPattern].Name, (int)mAppliedToSAP - 2, val, m_LoadPattern, false, ZenviNia.Structure.StructObj.mItemTypeObjects);
       return true;
     }   
   }

@@ -39,7 +39,7 @@ namespace ZenviNia.Structure.SAP
       double val = (mLoadFactor * scaleload) / scale / scale;
       // Direction flag is 1 when mNormal is true and 2 otherwise; the load goes to the pattern
       // named by mPattern.
-      sm.AreaObj.SetLoadWindPressure(area.Name, StructSapModel.LoadPatterns[mPattern].Name, mNormal ? 1 : 2, val, ZenviNia.Structure.StructObj.eItemType);
+      sm.AreaObj.SetLoadWindPressure(area.Name, StructSapModel.LoadPatterns[mPattern].Name, mNormal ? 1 : 2, val, ZenviNia.Structure.StructObj.mItemTypeObjects);
       return true;
     }   
   }

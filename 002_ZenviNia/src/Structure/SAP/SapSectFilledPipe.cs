@@ -21,7 +21,7 @@ namespace ZenviNia.Structure.SAP
             eny = false;
             mDiameter = diameter;
             mThickness = t;
-            mInfillMaterialId = infillMaterial.dwh;
+            mInfillMaterialId = infillMaterial.mID;
             enr = new StructCircProperties(name, diameter);
         }
         #endregion

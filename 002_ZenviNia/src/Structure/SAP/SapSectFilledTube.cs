@@ -28,7 +28,7 @@ namespace ZenviNia.Structure.SAP
             mThickness = t;
             mFlangeThickness = tf;
             mWebThickness = tw;
-            mInfillMaterialId = infillMaterial.dwh;
+            mInfillMaterialId = infillMaterial.mID;
             enr = new StructRectProperties(name,height,width);
         } 
         #endregion

@@ -81,7 +81,7 @@ namespace ZenviNia.Structure.StructLists
                 StructNode a = KNOWN_TOPOLOGY.FindStructuralNode(i);
                 // A failed assignment is reported but doesn't stop the loop, and the method still
                 // returns true.
-                if (a != null && model.PointObj.SetGroupAssign(a.ETABSname, ETABSname, false, StructObj.eItemType) != 0)
+                if (a != null && model.PointObj.SetGroupAssign(a.ETABSname, ETABSname, false, StructObj.mItemTypeObjects) != 0)
                     valleBex.printMessage("Error assigning group " + ETABSname +" to node "+a.ETABSname);
             }
             foreach (int i in mFrameIds.ToList())
