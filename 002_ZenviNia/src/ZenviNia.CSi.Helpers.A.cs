@@ -147,7 +147,7 @@ internal static partial class ez
                 plnew = new Rhino.Geometry.Plane(cen, xdir, -ydir);
                 curveArc = new Rhino.Geometry.Arc(plnew, crv.PointAtStart.DistanceTo(cen), 2 * Math.PI);
             }
-            if (bvl(new Rhino.Geometry.ArcCurve(curveArc), crv, tol) < tol)
+            if (alveLor.ez.GetMaxDist(new Rhino.Geometry.ArcCurve(curveArc), crv, tol) < tol)
                 return true;
         }
         else
@@ -160,7 +160,7 @@ internal static partial class ez
             Rhino.Geometry.Point3d pt2 = crv.PointAtNormalizedLength(0.66);
             Rhino.Geometry.Point3d cp1 = curveArc.ClosestPoint(pt1);
             Rhino.Geometry.Point3d cp2 = curveArc.ClosestPoint(pt2);
-            double dist = bvl(new Rhino.Geometry.ArcCurve(curveArc), crv, tol);
+            double dist = alveLor.ez.GetMaxDist(new Rhino.Geometry.ArcCurve(curveArc), crv, tol);
             double dist1 = cp1.DistanceTo(pt1);
             double dist2 = cp2.DistanceTo(pt2);
             if (dist1 < tol && dist2 < tol && dist < tol)
@@ -271,11 +271,11 @@ internal static partial class ez
                 return true;
             }
         }
-        if (btt(crv, tol, out Rhino.Geometry.Arc arc))
+        if (alveLor.ez.IsArc(crv, tol, out Rhino.Geometry.Arc arc))
         {
-            // When bsv returns null, the arc is still reported as handled even though no points
+            // When arcToPolyline returns null, the arc is still reported as handled even though no points
             // were added.
-            Rhino.Geometry.Polyline plagg = bsv(arc, loops, tol);
+            Rhino.Geometry.Polyline plagg = arcToPolyline(arc, loops, tol);
             if (plagg is object)
             {
                 double tt = 0;
@@ -319,8 +319,8 @@ internal static partial class ez
         if (subcrv is null)
             return;
 
-        // Pieces whose bvy measure is below ptol add no point at all.
-        if (bvy(subcrv, tol) < ptol)
+        // Pieces shorter than ptol add no point at all.
+        if (curveLength(subcrv, tol) < ptol)
             return;
 
         if (bty(subcrv, poly, tol, ptol, fitTol, 1))

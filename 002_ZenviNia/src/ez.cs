@@ -126,8 +126,8 @@ internal static partial class ez
         // A straight curve only fixes one axis: the second axis is world X when the chord is
         // within 0.1 degree of world Z, otherwise Z cross chord, so the plane contains the chord
         // and stays horizontal.
-        if (ez.btc(curve, tolerance)) { var v = curve.PointAtEnd - curve.PointAtStart; return new (curve.PointAtStart, v, v.IsParallelTo(Vector3d.ZAxis, 0.0017453292519943296) != 0 ? Vector3d.XAxis : Vector3d.CrossProduct(Vector3d.ZAxis, v)); }
-        if (ez.btt(curve, tolerance, out Arc arc)) return arc.Plane; // is the curve an arc?
+        if (ez.isLinear(curve, tolerance)) { var v = curve.PointAtEnd - curve.PointAtStart; return new (curve.PointAtStart, v, v.IsParallelTo(Vector3d.ZAxis, 0.0017453292519943296) != 0 ? Vector3d.XAxis : Vector3d.CrossProduct(Vector3d.ZAxis, v)); }
+        if (alveLor.ez.IsArc(curve, tolerance, out Arc arc)) return arc.Plane; // is the curve an arc?
         // For polycurves, fit a plane through the segment points and check that the curve stays within tolerance of it
         List<Point3d> pts = new ();
         if (curve is PolyCurve pc)
@@ -136,8 +136,8 @@ internal static partial class ez
             {
                 Curve segment = pc.SegmentCurve(i);
                 pts.Add(segment.PointAtStart);
-                if (ez.btc(segment, tolerance)) continue;
-                if (!ez.btt(segment, tolerance, out arc))
+                if (ez.isLinear(segment, tolerance)) continue;
+                if (!alveLor.ez.IsArc(segment, tolerance, out arc))
                 {
                     Plane segmentPlane = ez.but(segment, tolerance);
                     if (!segmentPlane.IsValid) return Plane.Unset;
@@ -280,7 +280,7 @@ internal static partial class ez
     /// <param name="angleTolerance">the angle tolerance in radians for a segment to count as parallel with the horizontal or vertical axis</param>
     internal static Polyline buy(Polyline polyline, double tolerance, double angleTolerance)
     {
-        Polyline p = ez.bvf(polyline, tolerance);
+        Polyline p = alveLor.ez.PruneClosePoints(polyline, tolerance);
         Point3d prevpt = p[p.Count - 1], curpt = p[0];
         Vector3d dir = curpt - prevpt;
         double np = 0d;
@@ -409,5 +409,148 @@ internal static partial class ez
             return ip.DistanceTo(first.To) < ip.DistanceTo(first.From) ? (ip.DistanceTo(second.To) < ip.DistanceTo(second.From) ? Tuple.Create(new Line(first.From, ip), new Line(second.From, ip)) : Tuple.Create(new Line(first.From, ip), new Line(ip, second.To))) : (ip.DistanceTo(second.To) < ip.DistanceTo(second.From) ? Tuple.Create(new Line(ip, first.To), new Line(second.From, ip)) : Tuple.Create(new Line(ip, first.To), new Line(ip, second.To)));
         }
         return Tuple.Create(first, second);
+    }
+    /// <summary>
+    /// True when the curve lies within tolerance of the chord between its ends.
+    /// </summary>
+    internal static bool isLinear(Curve curve, double tolerance) => curve is not null && curve.IsLinear(tolerance);
+    internal static double curveLength(Curve curve, double tolerance) => curve is null ? 0d : curve.GetLength();
+    /// <summary>
+    /// Divides the arc so that no chord strays more than tolerance from it, with at least minSegments chords.
+    /// </summary>
+    internal static Polyline arcToPolyline(Arc arc, int minSegments, double tolerance)
+    {
+        if (!arc.IsValid) return null;
+        // The sagitta of a chord spanning angle a is r(1 - cos(a/2)); the largest angle keeping it within tolerance sets the count.
+        double step = tolerance > 0 && tolerance < arc.Radius ? 2 * Math.Acos(1 - tolerance / arc.Radius) : arc.Angle;
+        int n = Math.Max(Math.Max(1, minSegments), (int)Math.Ceiling(arc.Angle / step));
+        Polyline pl = new ();
+        for (int i = 0; i <= n; i++) pl.Add(arc.PointAt(arc.AngleDomain.T0 + arc.Angle * i / n));
+        return pl;
+    }
+    internal static Polyline ToPolyline(Curve curve, double tolerance, double pointTolerance, double angleTolerance) => ez.btw(curve, tolerance, angleTolerance, pointTolerance, angleTolerance);
+    /// <summary>
+    /// A straight run becomes a line, anything else a polyline curve through the points.
+    /// </summary>
+    internal static Curve ToCurve(ZenviNia.Geometry.TangentPolyline polyline, double tolerance, double deviationTolerance, double angleTolerance)
+    {
+        Polyline pl = polyline.Polyline;
+        if (pl is null || pl.Count < 2) return null;
+        Line chord = new (pl[0], pl[pl.Count - 1]);
+        if (pl.All(p => chord.DistanceTo(p, true) <= deviationTolerance) && polyline.StartTangent.IsParallelTo(chord.Direction, angleTolerance) == 1 && polyline.EndTangent.IsParallelTo(chord.Direction, angleTolerance) == 1) return new LineCurve(chord);
+        return new PolylineCurve(alveLor.ez.PruneClosePoints(pl, tolerance));
+    }
+    /// <summary>
+    /// True when every vertex of inner lies inside outer or on it within tolerance, and not all of them lie on it.
+    /// </summary>
+    internal static bool IsInside(Polyline outer, Polyline inner, Plane plane, double tolerance)
+    {
+        bool strictly = false;
+        foreach (Point3d pt in inner)
+        {
+            if (outer.ClosestPoint(pt).DistanceTo(pt) <= tolerance) continue;
+            if (!ez.bup(outer, pt, plane, tolerance)) return false;
+            strictly = true;
+        }
+        return strictly;
+    }
+    /// <summary>
+    /// True when the polyline encloses no area: fewer than three distinct points, or all within tolerance of one line.
+    /// </summary>
+    internal static bool IsDegenerate(Polyline polyline, double tolerance)
+    {
+        if (polyline is null || polyline.Count < 3) return true;
+        Point3d a = polyline[0], b = polyline.OrderByDescending(p => p.DistanceTo(a)).First();
+        if (a.DistanceTo(b) <= tolerance) return true;
+        Line ln = new (a, b);
+        return polyline.All(p => ln.DistanceTo(p, false) <= tolerance);
+    }
+    /// <summary>
+    /// Closes a nearly closed curve and turns a polycurve that is one line, polyline or arc into that single curve.
+    /// </summary>
+    internal static Curve PrepareCurve(Curve curve, double tolerance)
+    {
+        if (curve is null || !curve.IsValid) return null;
+        Curve c = curve.DuplicateCurve();
+        if (!c.IsClosed && c.IsClosable(tolerance)) c.MakeClosed(tolerance);
+        if (c is PolyCurve pc) return ZenviNia.Geometry.CurveTools.ToSingleCurve(pc, tolerance, 0.0017453292519943296) ?? c;
+        return c;
+    }
+    /// <summary>
+    /// Gives a polycurve of lines and arcs, with runs of collinear lines merged; with toLines the arcs become chords too.
+    /// </summary>
+    internal static Curve SimplifyCurve(Curve curve, double tolerance, double pointTolerance, double angleTolerance, bool toLines)
+    {
+        if (curve is null) return null;
+        PolyCurve pc = curve as PolyCurve;
+        if (pc is null || toLines)
+        {
+            Polyline pl = toLines || !(curve is ArcCurve) ? ez.btw(curve, tolerance, angleTolerance, pointTolerance, angleTolerance) : null;
+            if (pl is null) { pc = new PolyCurve(); pc.Append(curve.DuplicateCurve()); }
+            else pc = ez.bua(alveLor.ez.PruneColinear(alveLor.ez.PruneClosePoints(pl, pointTolerance), tolerance));
+        }
+        return ZenviNia.Geometry.CurveTools.CleanPolyCurve(pc, tolerance, angleTolerance);
+    }
+    /// <summary>
+    /// The arc (a full circle for a closed polyline) through the polyline's points, or Arc.Unset when a point strays more than tolerance from it.
+    /// </summary>
+    internal static Arc bts(Polyline polyline, double tolerance)
+    {
+        if (polyline is null || polyline.Count < 3) return Arc.Unset;
+        int n = polyline.Count - 1;
+        Arc arc;
+        if (polyline.IsClosedWithinTolerance(tolerance))
+        {
+            if (n < 3) return Arc.Unset;
+            Circle circle = new (polyline[0], polyline[n / 3], polyline[2 * n / 3]);
+            if (!circle.IsValid) return Arc.Unset;
+            arc = new (circle, 2 * Math.PI);
+        }
+        else arc = new (polyline[0], polyline[n / 2], polyline[n]);
+        if (!arc.IsValid) return Arc.Unset;
+        foreach (Point3d pt in polyline)
+        {
+            if (arc.ClosestPoint(pt).DistanceTo(pt) > tolerance) return Arc.Unset;
+        }
+        return arc;
+    }
+    /// <summary>
+    /// A polyline curve with its points spaced about length apart along the polyline, corners kept at their places.
+    /// </summary>
+    internal static Curve btq(Polyline polyline, double length)
+    {
+        if (polyline is null || polyline.Count < 2) return null;
+        if (length <= 0) return new PolylineCurve(polyline);
+        Polyline pl = new () { polyline[0] };
+        for (int i = 1; i < polyline.Count; i++)
+        {
+            Line seg = new (polyline[i - 1], polyline[i]);
+            int cuts = Math.Max(1, (int)Math.Round(seg.Length / length));
+            for (int j = 1; j <= cuts; j++) pl.Add(seg.PointAt((double)j / cuts));
+        }
+        return new PolylineCurve(pl);
+    }
+    /// <summary>
+    /// True when the point lies on the polyline within tolerance.
+    /// </summary>
+    internal static bool buo(Polyline polyline, Point3d point, double tolerance) => polyline.ClosestPoint(point).DistanceTo(point) <= tolerance;
+    /// <summary>
+    /// The section plane at parameter t: X along the curve, Z the up direction towards the origin point (world Z when the origin is unset or on the axis, world X for an upright curve), turned by beta degrees about X.
+    /// </summary>
+    internal static Plane bvv(double t, Point3d origin, double beta, Curve curve)
+    {
+        Point3d pt = curve.PointAt(t);
+        Vector3d x = curve.TangentAt(t);
+        Vector3d up = origin.IsValid ? origin - pt : Vector3d.Unset;
+        if (up.IsValid) up -= (up * x) * x;
+        if (!up.IsValid || up.Length < RhinoMath.ZeroTolerance)
+        {
+            up = x.IsParallelTo(Vector3d.ZAxis, 0.0017453292519943296) != 0 ? Vector3d.XAxis : Vector3d.ZAxis;
+            up -= (up * x) * x;
+        }
+        up.Unitize();
+        Plane plane = new (pt, x, Vector3d.CrossProduct(up, x));
+        if (beta != 0) plane.Rotate(beta * Math.PI / 180, x);
+        return plane;
     }
 }

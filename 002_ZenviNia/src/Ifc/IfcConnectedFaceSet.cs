@@ -521,7 +521,7 @@ namespace ZenviNia.Ifc
                         model.Faces.Remove(topologyFace.Index);
                         continue;
                     }
-                    Plane loopPlane = GeomUtils.planeFromPolyline(loop.Polyline, deviation);
+                    Plane loopPlane = ez.buv(loop.Polyline, deviation);
                     // When the loop's own polyline plane differs from the face plane by more than
                     // 45 degrees, the face plane is flipped so its normal matches the loop
                     // winding.
@@ -710,11 +710,11 @@ namespace ZenviNia.Ifc
             // points are used as polygon vertices.
             boundary.Add(boundary[0]);
             if (!resultPlane.IsValid)
-                resultPlane = GeomUtils.planeFromPolyline(boundary, deviation);
+                resultPlane = ez.buv(boundary, deviation);
             Polyline planarBoundary = null;
             if (!resultPlane.IsValid && nature == Nature.Unknown)
             {
-                resultPlane = GeomUtils.bestFitPlane(boundary, deviation, -1);
+                resultPlane = ez.buw(boundary, deviation, -1);
                 BoundingBox bb = face.GetBoundingBox(resultPlane);
                 double height = Math.Max(bb.Max.Z, bb.Min.Z);
                 Vector2d extents = new Vector2d(bb.Max.X - bb.Min.X, bb.Max.Y - bb.Min.Y);
@@ -750,7 +750,7 @@ namespace ZenviNia.Ifc
                     planarBoundary.Add(planarBoundary[0]);
                     // A boundary that folds over itself once projected onto the best-fit plane
                     // cannot be triangulated there, so the (u,v) fallback is used instead.
-                    if (GeomUtils.isSelfIntersecting(planarBoundary, tol))
+                    if (ez.buq(planarBoundary, tol))
                         valid = false;
                 }
                 if (valid)
@@ -923,13 +923,13 @@ namespace ZenviNia.Ifc
             Curve curve = edge;
             if (curve == null)
                 return null;
-            if (GeomUtils.curveLength(curve, tol) < options.Tolerance)
+            if (ez.curveLength(curve, tol) < options.Tolerance)
                 return null;
             Polyline polyline = null;
             PolylineCurve polylineCurve = curve as PolylineCurve;
             if (polylineCurve != null)
                 polyline = polylineCurve.ToPolyline();
-            else if (GeomUtils.isLinear(curve, options.DeviationTolerance))
+            else if (ez.isLinear(curve, options.DeviationTolerance))
             {
                 Polyline line = new Polyline();
                 line.Add(curve.PointAtStart);
@@ -937,7 +937,7 @@ namespace ZenviNia.Ifc
                 polyline = line;
             }
             else
-                polyline = GeomUtils.curveToPolyline(curve, deviation / 2, tol, options.ShortLineLength, segments, options.AngleTolerance);
+                polyline = ez.btx(curve, deviation / 2, tol, options.ShortLineLength, segments, options.AngleTolerance);
             if (polyline == null)
                 return null;
             TopologyVertex start = vertices[startIndex];
@@ -995,7 +995,7 @@ namespace ZenviNia.Ifc
                 {
                     Arc arc = Arc.Unset;
                     Arc otherArc = Arc.Unset;
-                    if (firstEdge.TryGetArc(out arc, deviation) || GeomUtils.tryFitArc(firstEdge.ToNurbsCurve(), deviation, tol, angleTol, out arc))
+                    if (firstEdge.TryGetArc(out arc, deviation) || ez.btv(firstEdge.ToNurbsCurve(), deviation, tol, angleTol, out arc))
                     {
                         int[] adjacentFaces = firstEdge.AdjacentFaces();
                         if (adjacentFaces.Length == 2)
@@ -1009,7 +1009,7 @@ namespace ZenviNia.Ifc
                             {
                                 if (brepEdge == null)
                                     continue;
-                                if (!(brepEdge.TryGetArc(out otherArc, deviation) || GeomUtils.tryFitArc(brepEdge, deviation, tol, angleTol, out otherArc)))
+                                if (!(brepEdge.TryGetArc(out otherArc, deviation) || ez.btv(brepEdge, deviation, tol, angleTol, out otherArc)))
                                 {
                                     sameArc = false;
                                     break;
@@ -1086,7 +1086,7 @@ namespace ZenviNia.Ifc
                                     // A full circle is sampled starting at the seam end nearer the
                                     // arc centre, so the sampled circle begins on the neighbour's
                                     // seam vertex.
-                                    arcPolyline = GeomUtils.arcToPolyline(new Arc(new Circle(new Plane(arc.Center, xAxis, Vector3d.CrossProduct(arc.Plane.Normal, xAxis)), arc.Radius), valleBex.TWOPI), 1, deviation / 2);
+                                    arcPolyline = ez.arcToPolyline(new Arc(new Circle(new Plane(arc.Center, xAxis, Vector3d.CrossProduct(arc.Plane.Normal, xAxis)), arc.Radius), valleBex.TWOPI), 1, deviation / 2);
                                     TopologyVertex previous = model.Vertices[atStart ? seam.StartVertex.VertexIndex : seam.EndVertex.VertexIndex];
                                     arcIndices.Add(atStart ? seam.StartVertex.VertexIndex : seam.EndVertex.VertexIndex);
                                     for (int i = 1; i < arcPolyline.Count - 1; i++)
@@ -1238,7 +1238,7 @@ namespace ZenviNia.Ifc
                 Polyline polyline = face.Bounds.First().Bound.Polyline(tol);
                 if (polyline == null)
                     continue;
-                Plane plane = GeomUtils.planeFromPolyline(polyline, tol);
+                Plane plane = ez.buv(polyline, tol);
                 if (!plane.IsValid)
                     return null;
                 planes.Add(plane);

@@ -420,7 +420,7 @@ namespace ZenviNia.Ifc
 				EdgeGeometry = new IfcLine(start.VertexGeometry as IfcCartesianPoint, new IfcVector(Database, v, genData));
 				genData.Add(mEdgeGeometry.StepId);
 			}
-			else if (!c.IsArc(dDevTol, dTol, dAngleTol, out arc))
+			else if (!ez.btv(c, dDevTol, dTol, dAngleTol, out arc))
 			{
 				EdgeGeometry = ZenviNia.Ifc.IfcBoundedCurve.Create(Database, c, options, genData);
 				genData.Add(mEdgeGeometry.StepId);

@@ -427,7 +427,7 @@ namespace ZenviNia.Ifc
                     Polyline polyline = loop.Polyline(options.Tolerance);
                     if (polyline == null)
                         return true;
-                    plane = PolylineUtils.FitPlane(polyline, options.DeviationTolerance, -1);
+                    plane = ez.buw(polyline, options.DeviationTolerance, -1);
                 }
                 if (!plane.IsValid)
                     return false;
@@ -468,8 +468,8 @@ namespace ZenviNia.Ifc
                 return true;
             if (!outer.Orientation)
                 boundary.Reverse();
-            plane = PolylineUtils.FitPlane(boundary, options.DeviationTolerance, -1);
-            boundary = PolylineUtils.RemoveDuplicatePoints(boundary, options.Tolerance);
+            plane = ez.buw(boundary, options.DeviationTolerance, -1);
+            boundary = alveLor.ez.PruneClosePoints(boundary, options.Tolerance);
             // The polyline is closed and repeats its first point, so fewer than 4 points encloses
             // no area. A closed square has 5 points, gives 4 vertices and becomes one quad.
             if (boundary.Count < 4)
@@ -496,7 +496,7 @@ namespace ZenviNia.Ifc
                 mesh.Faces.AddFace(vertexIndices[0], vertexIndices[1], vertexIndices[2], vertexIndices[3]);
             else
             {
-                Plane fitPlane = PolylineUtils.FitPlane(boundary, options.Tolerance, -1);
+                Plane fitPlane = ez.buw(boundary, options.Tolerance, -1);
                 if (fitPlane.IsValid)
                 {
                     List<Triangulation.Vertex> vertices = new List<Triangulation.Vertex>();
@@ -593,13 +593,13 @@ namespace ZenviNia.Ifc
                 {
                     List<Triangulation.Node> nodes = loop.Nodes();
                     Polyline polyline = new Polyline(nodes.Select(x => x.Location()));
-                    Plane plane = PolylineUtils.GetPlane(polyline, tol);
+                    Plane plane = ez.buv(polyline, tol);
                     bool contained = false;
                     // Only top-level regions are tested, so a loop lying inside a hole is added as
                     // one more hole of the region that encloses it.
                     foreach (Tuple<Triangulation.OuterLoop, Polyline, List<Triangulation.InnerLoop>> region in regions)
                     {
-                        if (PolylineUtils.IsInside(region.Item2, polyline, Plane.WorldXY, tol))
+                        if (ez.IsInside(region.Item2, polyline, Plane.WorldXY, tol))
                         {
                             // Holes are made to run clockwise in plane space (normal Z not
                             // positive), opposite to the counter-clockwise regions built below.
@@ -730,7 +730,7 @@ namespace ZenviNia.Ifc
                         // Skips a bound of fewer than 10 points that collapses to 2 points once
                         // collinear points are removed, since it encloses no area. An exception
                         // there keeps the curve.
-                        if (polyline.Count < 10 && PolylineUtils.RemoveColinearPoints(polyline, tol).Count == 2)
+                        if (polyline.Count < 10 && alveLor.ez.PruneColinear(polyline, tol).Count == 2)
                             continue;
                     }
                     catch (Exception) { }
@@ -860,7 +860,7 @@ namespace ZenviNia.Ifc
                 breps = Brep.CreatePlanarBreps(new PolylineCurve(points), tol);
                 if (breps != null)
                     return breps[0];
-                if (PolylineUtils.IsDegenerate(new Polyline(points), tol))
+                if (ez.IsDegenerate(new Polyline(points), tol))
                     return null;
             }
             PolyCurve polyCurve = outer as PolyCurve;

@@ -643,7 +643,7 @@ namespace ZenviNia.Ifc
 			double deviationTol = convertOptions.DeviationTolerance;
 			if (curve == null)
 				return null;
-			Curve prepared = GeometryUtils.PrepareCurve(curve, tol);
+			Curve prepared = ez.PrepareCurve(curve, tol);
 			if (prepared == null)
 				return null;
 			Circle circle;
@@ -663,7 +663,7 @@ namespace ZenviNia.Ifc
 			{
 				if (db.ModelView != ModelView.Ifc4Reference)
 				{
-					Rectangle3d rectangle = GeometryUtils.FindRectangle(polyline, deviationTol);
+					Rectangle3d rectangle = alveLor.ez.RectangularApproximation(polyline, deviationTol);
 					if (rectangle.IsValid)
 					{
 						IfcRectangleProfileDef rectangleProfile = new IfcRectangleProfileDef(db, name, rectangle.Height, rectangle.Width, genData);
@@ -766,8 +766,8 @@ namespace ZenviNia.Ifc
 						Rhino.Geometry.Polyline outerPolyline = null, innerPolyline = null;
 						if (outer.TryGetPolyline(out outerPolyline) && voids[0].TryGetPolyline(out innerPolyline))
 						{
-							Rectangle3d outerRectangle = GeometryUtils.FindRectangle(outerPolyline, tol);
-							Rectangle3d innerRectangle = GeometryUtils.FindRectangle(innerPolyline, tol);
+							Rectangle3d outerRectangle = alveLor.ez.RectangularApproximation(outerPolyline, tol);
+							Rectangle3d innerRectangle = alveLor.ez.RectangularApproximation(innerPolyline, tol);
 							// Wall widths must match on both axes within tolerance, the plane
 							// origins must coincide, and the axes must be parallel. For example,
 							// an outer 200 by 100 with an inner 180 by 80 gives a wall of 10.
@@ -901,7 +901,7 @@ namespace ZenviNia.Ifc
 					}
 					else
 					{
-						PolyCurve polyCurve = GeometryUtils.SimplifyCurve(curve, tol, tol, 0.0017453292519943296, false) as PolyCurve;
+						PolyCurve polyCurve = ez.SimplifyCurve(curve, tol, tol, 0.0017453292519943296, false) as PolyCurve;
 						if (polyCurve != null)
 						{
 							for (int i = 0; i < polyCurve.SegmentCount; i++)

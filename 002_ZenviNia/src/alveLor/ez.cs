@@ -948,6 +948,45 @@ namespace alveLor
 
             return rect;
         }
+
+        /// <summary>
+        /// Keeps the lines at least as long as the tolerance
+        /// </summary>
+        /// <param name="lines">Lines</param>
+        /// <param name="tolerance">Shortest length kept</param>
+        /// <returns>Lines not shorter than tolerance</returns>
+        internal static List<Line> FilterOutShortLines(this List<Line> lines, double tolerance)
+        {
+            return lines.Where(l => l.Length >= tolerance).ToList();
+        }
+
+        /// <summary>
+        /// Drops the last point, the one that repeats the start of a closed loop
+        /// </summary>
+        /// <param name="polyline">Polyline</param>
+        /// <returns>Polyline without its last point</returns>
+        internal static Polyline TrimPolyline(this Polyline polyline)
+        {
+            Polyline trimmed = new Polyline(polyline);
+            if (trimmed.Count > 0)
+            {
+                trimmed.RemoveAt(trimmed.Count - 1);
+            }
+            return trimmed;
+        }
+
+        /// <summary>
+        /// True when the curve is an arc, or a full circle, within tolerance
+        /// </summary>
+        /// <param name="curve">Curve</param>
+        /// <param name="tolerance">Distance tolerance</param>
+        /// <param name="arc">The arc found, or Arc.Unset</param>
+        /// <returns></returns>
+        internal static bool IsArc(this Curve curve, double tolerance, out Arc arc)
+        {
+            // One degree is allowed between the end tangents of the curve and of the fitted arc.
+            return global::ez.btv(curve, tolerance, tolerance, 0.017453292519943295, out arc);
+        }
     }
 
 }
