@@ -52,8 +52,8 @@ namespace ZenviNia
         {
             try
             {
-                ab.amy = new ab();
-                ab.amy.amz = new MelmeBexOptions();
+                OptionsHost.Current = new OptionsHost();
+                OptionsHost.Current.Options = new MelmeBexOptions();
                 // The flag is cleared and then set, so it ends up true whatever the static
                 // constructor did.
                 ssiUtilListApply.init = false;
@@ -61,7 +61,7 @@ namespace ZenviNia
                 Boolean doneInit = doEventWatcherInit();
                 readProductRegistry();
                 DateTime today = DateTime.Today;
-                string stored = ggEncryption.decrypt(ab.amy.amz.binary);
+                string stored = ggEncryption.decrypt(OptionsHost.Current.Options.binary);
                 // The decoded value is read as yyyyMMdd, for example "20240315" gives year 2024,
                 // month 3, day 15. A shorter or non-numeric value throws here and fails the load.
                 DateTime storedDate = new DateTime(int.Parse(stored.Substring(0, 4)), int.Parse(stored.Substring(4, 2)), int.Parse(stored.Substring(6)));
@@ -70,7 +70,7 @@ namespace ZenviNia
                 {
                     // Writes back in the same yyyyMMdd form, padding month and day to two digits.
                     string newValue = today.Year.ToString("D4") + today.Month.ToString("D2") + today.Day.ToString("D2");
-                    ab.amy.amz.binary = ggEncryption.encrypt(newValue);
+                    OptionsHost.Current.Options.binary = ggEncryption.encrypt(newValue);
                 }
                 return Rhino.PlugIns.LoadReturnCode.Success;
             }
@@ -150,7 +150,7 @@ namespace ZenviNia
         {
             try
             {
-                string str = ab.amy.amz.SaveAppSettingsFile(j.amp);
+                string str = OptionsHost.Current.Options.SaveAppSettingsFile(ggGHConstants.AppName);
                 valleBex.printMessage("Settings saved: " + str);
             }
             catch (Exception ex)
@@ -164,7 +164,7 @@ namespace ZenviNia
         /// </summary>
         public bool unload()
         {
-			if (ab.amy.amz.bCloseApp) {
+			if (OptionsHost.Current.Options.bCloseApp) {
 				StructureAnalysisModel.dcx();
             }
             this.SaveAppSettings();
@@ -280,16 +280,16 @@ namespace ZenviNia
             {
                 if (string.IsNullOrEmpty(xmlString))
                     return false;
-                StructureModel.dpp = new StructDocOptions(xmlString);
+                StructureModel.mDocOptions = new StructDocOptions(xmlString);
                 // A zero point tolerance would merge nothing, so it is replaced with 0.001.
-                if (StructureModel.dpp.pointTol == 0) {
-                    StructureModel.dpp.pointTol = .001;
+                if (StructureModel.mDocOptions.pointTol == 0) {
+                    StructureModel.mDocOptions.pointTol = .001;
 
                 }
             }
             catch(Exception)
             {
-                StructureModel.dpp = new StructDocOptions("");
+                StructureModel.mDocOptions = new StructDocOptions("");
             }
             return false;
         }
@@ -298,7 +298,7 @@ namespace ZenviNia
             try
             {
                 // Any error gives an empty string instead of an exception.
-                return StructureModel.dpp.getXMLString();
+                return StructureModel.mDocOptions.getXMLString();
             }
             catch(Exception) { }
             return "";
@@ -311,6 +311,55 @@ namespace ZenviNia
         {
             extension =StructureAnalysisModel.cyz;
             return StructureAnalysisModel.cza;
+        }
+
+        /// <summary>
+        /// Reads an analysis program's text model file into the model and draws the model into the
+        /// document. Without a file name the file is asked for: in a dialog when interactive, on the
+        /// command line otherwise. Returns false when no file is given or the file can't be read.
+        /// </summary>
+        public bool openModel(RhinoDoc doc, string filename, bool interactive)
+        {
+            string path = filename;
+            if (string.IsNullOrEmpty(path))
+            {
+                if (interactive)
+                {
+                    System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog() { CheckFileExists = true, Filter = LicenseSettings.modelFileFilter };
+                    if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                        return false;
+                    path = dialog.FileName;
+                }
+                else if (RhinoGet.GetString("Model file", false, ref path) != Rhino.Commands.Result.Success)
+                    return false;
+            }
+            if (!File.Exists(path))
+            {
+                valleBex.printMessage("File not found: " + path);
+                return false;
+            }
+            // The scales come from the document's units, so the model is drawn in them.
+            ZenviNia.SolviFen.SolviFen.setScales(doc);
+            StructureAnalysisModel read = new StructureAnalysisModel();
+            List<string> messages = new List<string>();
+            bool working = read.readFile(path, new ImportOptions(), messages);
+            foreach (string msg in messages)
+                valleBex.printMessage(msg);
+            if (!working)
+                return false;
+            model = read;
+            return model.dcj(doc) == Rhino.Commands.Result.Success;
+        }
+
+        /// <summary>
+        /// The object other programs script the plug-in through: the plug-in loaded under the id.
+        /// An empty id stands for this plug-in, and its id is passed back.
+        /// </summary>
+        public static object GetPlugInObjectInterface(ref Guid id)
+        {
+            if (id == Guid.Empty)
+                id = new Guid(LicenseSettings.pluginId);
+            return Rhino.PlugIns.PlugIn.Find(id);
         }
         /// <summary>
         /// Returns 0 on success and 3 on failure, the same codes disableEventWatcher uses.
@@ -337,7 +386,7 @@ namespace ZenviNia
 
 	        string mailBody = "";
 	        mailBody += "(please add details below this line)\n\n\n\n\n\n";
-	        mailBody += "Library: " + j.amp + j.tgp.ToString() + "\n\n";
+	        mailBody += "Library: " + ggGHConstants.AppName + ggGHConstants.Version.ToString() + "\n\n";
 	        mailBody += "Rhino Version: " + strVersion + "\n\n";
 	        mailBody += "Details of Issue:";
 	        mailBody += "\n\n\n\n\n\n";
@@ -361,17 +410,17 @@ namespace ZenviNia
 
         public int disableEventWatcher()
         {
-            if (!Instance.eventWatcher.bqf())
+            if (!Instance.eventWatcher.deactivate())
                 return 3;
             return 0;
         }
         internal bool doEventWatcherInit()
         {
-            // bqg() runs before bqe(true), and init calls this before reading the product
-            // registry.
+            // activate() runs before activeDocChanged(true), and init calls this before reading the
+            // product registry.
             ZenviNia.SolviFen.RHINOEventWatcher rheventWatcher = this.eventWatcher;
-            rheventWatcher.bqg();
-            this.eventWatcher.bqe(true);
+            rheventWatcher.activate();
+            this.eventWatcher.activeDocChanged(true);
             return true;
         }
         /// <summary>

@@ -53,17 +53,17 @@ internal class GetNodePoints : GetObject
             tolerance = toleranceOption.CurrentValue;
             // The stored node tolerance is scaled by mScaleFromCAD, so it is held in the model's
             // units rather than the document's.
-            StructureModel.dpp.dNodeTol = tolerance * ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
+            StructureModel.mDocOptions.dNodeTol = tolerance * ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
         }
         if (commandLineOption.Index == propertyIndex)
         {
             property = propertyOption.CurrentValue;
-            StructureModel.dpp.defaultProperty = property;
+            StructureModel.mDocOptions.defaultProperty = property;
         }
         if (commandLineOption.Index == groupIndex)
         {
             group = groupOption.CurrentValue;
-            StructureModel.dpp.defaultGroup = group;
+            StructureModel.mDocOptions.defaultGroup = group;
         }
         if (commandLineOption.Index == numberIndex)
         {

@@ -86,7 +86,7 @@ namespace ZenviNia
 
         internal List<string> mNotes = new List<string>();
         internal Units mUnits = new Units();
-        internal List<hz> mExtraItems = new List<hz>();
+        internal List<NodeSupportItem> mExtraItems = new List<NodeSupportItem>();
 
         #region Constructor
         /// <summary>
@@ -879,7 +879,7 @@ namespace ZenviNia
                     Point3d srt = crv.PointAtStart;
                     // The position is checked with the model-wide node tolerance, not mTolerance,
                     // in addition to the joint id match.
-                    if (srt.DistanceTo(p1) < StructureModel.dpp.dNodeTol)
+                    if (srt.DistanceTo(p1) < StructureModel.mDocOptions.dNodeTol)
                     {
                         Vector3d t = crv.TangentAtStart;
                         t.Unitize();
@@ -909,7 +909,7 @@ namespace ZenviNia
                 if (elem.efk[1] != nodeoid)
                     continue;
                 Point3d end = crv.PointAtEnd;
-                if (!(end.DistanceTo(p1) < StructureModel.dpp.dNodeTol))
+                if (!(end.DistanceTo(p1) < StructureModel.mDocOptions.dNodeTol))
                     continue;
                 // The reversed chord from end to start is used as the outgoing direction for a
                 // frame that ends at the joint. This is a straight-line direction, not the curve
@@ -937,5 +937,13 @@ namespace ZenviNia
             }
             return pf;
         }
+    }
+    /// <summary>
+    /// An extra item of the model data that ties two nodes; drawing the nodes marks both of its
+    /// nodes as used.
+    /// </summary>
+    internal class NodeSupportItem
+    {
+        internal int mNodeA, mNodeB;
     }
 }

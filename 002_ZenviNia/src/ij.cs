@@ -15,7 +15,7 @@ internal class RingNode : StructNode
 
     internal Rhino.Geometry.Brep mBrep;
     internal List<RingNodeLink > mLinks = new List<RingNodeLink >();
-    internal ik[] mSegments;
+    internal RingNodeLink[] mSegments;
     internal Rhino.Geometry.Point3d[] mLinkPoints;
     internal int mLinkCount = 0;
     internal double mParameter0, mParameter1;
@@ -115,7 +115,7 @@ internal class RingNode : StructNode
         {
             Rhino.Geometry.Point3d pt = ModelPoint;
             List<Rhino.Geometry.Point3d > pts = new List<Rhino.Geometry.Point3d >();
-            mSegments = new ik[mLinks.Count];
+            mSegments = new RingNodeLink[mLinks.Count];
             mLinkPoints = new Rhino.Geometry.Point3d[mLinks.Count];
             for (int iBeg = 0; iBeg < mLinks.Count; iBeg++)
             {

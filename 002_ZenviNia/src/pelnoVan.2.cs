@@ -324,8 +324,8 @@ namespace ZenviNia
             }
             // A model must be active before anything is baked, because the analysis layer index is
             // read from the model manager.
-            if (!StructureModel.modelManager.active)
-                StructureModel.modelManager.newModel(rhinoDoc, aox, true, false);
+            if (!StructureModel.mLayers.initialized)
+                StructureModel.mLayers.SetupLayers(rhinoDoc, aox, true, false);
             SAPPoint n = aox.SAPModel.points[e.mPointsLowID[0]];
             // Nodes already baked are skipped, so two frames sharing a node draw it only once.
             if(n != null && !n.baked)
@@ -333,8 +333,8 @@ namespace ZenviNia
             n = aox.SAPModel.points[e.mPointsLowID[1]];
             if (n != null && !n.baked)
                 bakeNode(rhinoDoc, n);
-            e.bakeMeshesOnly(rhinoDoc, StructureModel.modelManager.analysisLayer.LayerIndex);
-            if (StructureModel.optionSettings.optDraw3D)
+            e.bakeMeshesOnly(rhinoDoc, StructureModel.mLayers.centreLineLayer.LayerIndex);
+            if (StructureModel.mDocOptions.optDraw3D)
             {
                 if(aox.SAPModel.sections[e.mSectLowID] == null)
                 {
@@ -466,8 +466,8 @@ namespace ZenviNia
                 line = new StructLine( elem);
                 aox.SAPModel.addLine(line);
             }
-            if (!StructureModel.modelManager.active)
-                StructureModel.modelManager.newModel(rhinoDoc, aox, true, false);
+            if (!StructureModel.mLayers.initialized)
+                StructureModel.mLayers.SetupLayers(rhinoDoc, aox, true, false);
             line.bakeGeometry(rhinoDoc);
             SAPPoint n = aox.SAPModel.points[line.mLoPointIDs[0]];
             if (n != null)
@@ -498,8 +498,8 @@ namespace ZenviNia
             SAPAreaElement a = aox.SAPModel.finiteElements[area.ID] as SAPAreaElement;
             if (a == null)
                 return Guid.Empty;
-            if (!StructureModel.modelManager.active)
-                StructureModel.modelManager.newModel(doc, aox, true, false);
+            if (!StructureModel.mLayers.initialized)
+                StructureModel.mLayers.SetupLayers(doc, aox, true, false);
             a.bakeDrawing(doc);
             return a.Guid;
         }
@@ -519,9 +519,9 @@ namespace ZenviNia
                 fe = new SAPArea(elem);
                 aox.SAPModel.addArea(fe);
             }
-            if (!StructureModel.modelManager.active)
-                StructureModel.modelManager.newModel(rhinoDoc, aox, true, false);
-            fe.bakeMeshesOnly(rhinoDoc, StructureModel.modelManager.analysisLayer.LayerIndex);
+            if (!StructureModel.mLayers.initialized)
+                StructureModel.mLayers.SetupLayers(rhinoDoc, aox, true, false);
+            fe.bakeMeshesOnly(rhinoDoc, StructureModel.mLayers.centreLineLayer.LayerIndex);
             // GetUpperBound makes the loop cover every corner node, three or four, whatever the
             // element's size.
             for (int j = 0; j <= fe.mPointsLowID.GetUpperBound(0); j++)
@@ -531,7 +531,7 @@ namespace ZenviNia
             }
             // The extruded drawing is made only when the 2D extrusion option is set. The meshes
             // are always baked.
-            if(StructureModel.optionSettings.optExtrude2d)
+            if(StructureModel.mDocOptions.optExtrude2d)
                 fe.bakeDrawing(rhinoDoc);
             return fe.Guid;
         }

@@ -206,7 +206,7 @@ namespace ZenviNia
             List<int> nids = new List<int>();
             int c = perim.Count;
             Point3d previous = perim[c - 1];
-            double tolerance = aox.dpk;
+            double tolerance = aox.mTolerance;
             while (previous.DistanceTo(perim[0]) < tolerance)
             {
                 c--;
@@ -225,7 +225,7 @@ namespace ZenviNia
                 if (pt.DistanceTo(previous) < tolerance)
                     continue;
 
-                StructNode nd = allocateNode(pt, null, globalAxis, aox.dpk);
+                StructNode nd = allocateNode(pt, null, globalAxis, aox.mTolerance);
                 nids.Add(nd.ID);
                 nodes.Add(nd);
                 previous = pt;

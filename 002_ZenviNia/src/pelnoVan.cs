@@ -302,8 +302,8 @@ namespace ZenviNia {
     /// baking.
     /// </summary>
     public static Guid bakeNode(RhinoDoc rhinoDoc, IStructNode node) {
-      if (!StructureModel.Session.IsConnected)
-        StructureModel.Session.connect(rhinoDoc, activeGroup, true, false) ;
+      if (!StructureModel.mLayers.initialized)
+        StructureModel.mLayers.SetupLayers(rhinoDoc, activeGroup, true, false) ;
       var obj = activeGroup.model.StructuralPointObj[node.ID] ;
       if (obj == null) {
         obj = new StructNodeSAP(node) ;
@@ -422,8 +422,8 @@ namespace ZenviNia {
         activeGroup.model.addPoint(obj) ;
       }
       obj.Point = node.Point;
-      if (!StructureModel.Session.IsConnected)
-        StructureModel.Session.connect(rhinoDoc, activeGroup, true, false) ;
+      if (!StructureModel.mLayers.initialized)
+        StructureModel.mLayers.SetupLayers(rhinoDoc, activeGroup, true, false) ;
       obj.bakeRhino(rhinoDoc) ;
       return obj.Guid ;
     }

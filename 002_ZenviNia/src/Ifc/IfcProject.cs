@@ -23,14 +23,14 @@ namespace ZenviNia.Ifc
 		/// <summary>Constructor</summary>
 		/// <param name="building">Containing building</param>
 		/// <param name="name">Name of the object</param>
-		public IfcProject(IfcBuilding building, string name) : this(building.m_DB, name)
+		public IfcProject(IfcBuilding building, string name) : this(building.Database, name)
 		{
 			new IfcRelAggregates(this, building);
 		}
 		/// <summary>Constructor</summary>
 		/// <param name="site">Containing site</param>
 		/// <param name="name">Name of the object</param>
-		public IfcProject(IfcSite site, string name) : this(site.m_DB, name)
+		public IfcProject(IfcSite site, string name) : this(site.Database, name)
 		{
 			new IfcRelAggregates(this, site);
 		}
@@ -45,7 +45,7 @@ namespace ZenviNia.Ifc
 		/// <param name="building">Containing building</param>
 		/// <param name="name">Name of the object</param>
 		/// <param name="length">Length maesurement after conversion</param>
-		public IfcProject(IfcBuilding building, string name, IfcUnitAssignment.Length length) : this(building.m_DB, name, length) {
+		public IfcProject(IfcBuilding building, string name, IfcUnitAssignment.Length length) : this(building.Database, name, length) {
 			new IfcRelAggregates(this, building);
 		}
 		/// <param name="facility">Containing facility</param>
@@ -58,7 +58,7 @@ namespace ZenviNia.Ifc
 		/// <param name="facility">Containing facility</param>
 		/// <param name="name">Name of the object</param>
 		/// <param name="length">Length maesurement after conversion</param>
-		public IfcProject(IfcFacility facility, string name, IfcUnitAssignment.Length length) : this(facility.m_DB, name, length)
+		public IfcProject(IfcFacility facility, string name, IfcUnitAssignment.Length length) : this(facility.Database, name, length)
 		{
 			new IfcRelAggregates(this, facility);
 		}
@@ -72,7 +72,7 @@ namespace ZenviNia.Ifc
 		/// <param name="site">Containing site</param>
 		/// <param name="name">Name of the object</param>
 		/// <param name="length">Length maesurement after conversion</param>
-		public IfcProject(IfcSite site, string name, IfcUnitAssignment.Length length) : this(site.m_DB, name, length)
+		public IfcProject(IfcSite site, string name, IfcUnitAssignment.Length length) : this(site.Database, name, length)
 		{
 			new IfcRelAggregates(this, site);
 		}
@@ -86,7 +86,7 @@ namespace ZenviNia.Ifc
 		/// <param name="zone">Containing spatial zone</param>
 		/// <param name="name">Name of the object</param>
 		/// <param name="length">Length maesurement after conversion</param>
-		public IfcProject(IfcSpatialZone zone, string name, IfcUnitAssignment.Length length) : this(zone.m_DB, name, length)
+		public IfcProject(IfcSpatialZone zone, string name, IfcUnitAssignment.Length length) : this(zone.Database, name, length)
 		{
 			new IfcRelAggregates(this, zone);
 		}
@@ -153,26 +153,26 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public IfcProject DuplicateProject(DuplicateOptions options)
 		{
-			DatabaseIfc db = new DatabaseIfc(m_DB);
+			DatabaseIfc db = new DatabaseIfc(Database);
 			// Header, owner and application data are set on the new database before the project is
 			// duplicated into it.
-			db.OriginatingFileInformation = m_DB.OriginatingFileInformation;
-			if(m_DB.Factory.mPerson != null)
-				db.Factory.Person = db.Factory.Duplicate<IfcPerson>(m_DB.Factory.Person);
-			if(m_DB.Factory.Organization != null)
-				db.Factory.Organization = db.Factory.Duplicate<IfcOrganization>(m_DB.Factory.Organization);
-			if(m_DB.Factory.mPersonOrganization != null)
-				db.Factory.PersonOrganization = db.Factory.Duplicate<IfcPersonAndOrganization>(m_DB.Factory.PersonOrganization);
-			if(!string.IsNullOrEmpty(m_DB.Factory.mApplicationFullName))
-				db.Factory.ApplicationFullName = m_DB.Factory.ApplicationFullName;
-			if(!string.IsNullOrEmpty(m_DB.Factory.mApplicationVersion))
-				db.Factory.ApplicationVersion = m_DB.Factory.ApplicationVersion;
-			if(!string.IsNullOrEmpty(m_DB.Factory.mApplicationIdentifier))
-				db.Factory.ApplicationIdentifier = m_DB.Factory.ApplicationIdentifier;
-		    IfcApplication app = m_DB.Factory.mApplication;
+			db.OriginatingFileInformation = Database.OriginatingFileInformation;
+			if(Database.Factory.mPerson != null)
+				db.Factory.Person = db.Factory.Duplicate<IfcPerson>(Database.Factory.Person);
+			if(Database.Factory.Organization != null)
+				db.Factory.Organization = db.Factory.Duplicate<IfcOrganization>(Database.Factory.Organization);
+			if(Database.Factory.mPersonOrganization != null)
+				db.Factory.PersonOrganization = db.Factory.Duplicate<IfcPersonAndOrganization>(Database.Factory.PersonOrganization);
+			if(!string.IsNullOrEmpty(Database.Factory.mApplicationFullName))
+				db.Factory.ApplicationFullName = Database.Factory.ApplicationFullName;
+			if(!string.IsNullOrEmpty(Database.Factory.mApplicationVersion))
+				db.Factory.ApplicationVersion = Database.Factory.ApplicationVersion;
+			if(!string.IsNullOrEmpty(Database.Factory.mApplicationIdentifier))
+				db.Factory.ApplicationIdentifier = Database.Factory.ApplicationIdentifier;
+		    IfcApplication app = Database.Factory.mApplication;
 			if(app != null)
 				db.Factory.Application = IfcApplication.Construct(db.Factory.Duplicate<IfcOrganization>(app.ApplicationDeveloper), app.Version, app.ApplicationFullName, app.ApplicationIdentifier);
-			db.Authorization = m_DB.Authorization;
+			db.Authorization = Database.Authorization;
 			return db.Factory.Duplicate<IfcProject>(this, options);
 		}
 
@@ -183,7 +183,7 @@ namespace ZenviNia.Ifc
 			string nameb = string.IsNullOrEmpty(name) ? "Default" : name;
 			if(mIsDecomposedBy == null || mIsDecomposedBy.Count == 0)
 			{
-				IfcBuilding building = new IfcBuilding(m_DB, nameb);
+				IfcBuilding building = new IfcBuilding(Database, nameb);
 				new IfcRelAggregates(this, building);
 				return building;
 			}
@@ -198,8 +198,8 @@ namespace ZenviNia.Ifc
 
 		internal static Transform setUnits(DatabaseIfc db, StructureAnalysisModel sm, IfcStructuralAnalysisModel.ConvertFromIfcOptions options)
 		{
-			sm.MaterialMapping = StructureAnalysisModel.GetUnitMapping(options.MappingMaterialsFilename, false);
-			sm.ProfileMapping = StructureAnalysisModel.GetUnitMapping(options.MappingProfilesFilename, false);
+			sm.mFirstMap = StructureAnalysisModel.GetUnitMapping(options.MappingMaterialsFilename, false);
+			sm.mSecondMap = StructureAnalysisModel.GetUnitMapping(options.MappingProfilesFilename, false);
 			List<IfcMaterial> mats = db.OfType<IfcMaterial>().ToList();
 			for(int i = 0; i < mats.Count; i++)
 			{
@@ -210,7 +210,7 @@ namespace ZenviNia.Ifc
 					continue;
 				string name = material.Name;
 				StructMaterial sm1 = material.GetStructMaterial(sm);
-				sm1.Name = sm.MaterialMapping.getToValue(name);
+				sm1.Name = sm.mFirstMap.GetName(name);
 				// Later materials whose names match case-insensitively share this StructMaterial,
 				// so "Steel" and "STEEL" map to one entry.
 				for(int j = i + 1; j < mats.Count; j++)
@@ -241,7 +241,7 @@ namespace ZenviNia.Ifc
 			}
 			// This fills the material and profile mappings and returns the scale passed to the
 			// analysis model.
-			Transform scale = setUnits(m_DB, sm, options);
+			Transform scale = setUnits(Database, sm, options);
 			List<IfcTypeProduct> products = DeclaredTypes().OfType<IfcTypeProduct>().ToList();
 			for(int i = 0; i < products.Count; i++)
 				products[i].setStructAnalysis(sm);
@@ -255,7 +255,7 @@ namespace ZenviNia.Ifc
 			else
 				sam = Declares.SelectMany(x => x.RelatedDefinitions).OfType<IfcStructuralAnalysisModel>().FirstOrDefault();
 			if(sam == null)
-				sam = m_DB.OfType<IfcStructuralAnalysisModel>().FirstOrDefault();
+				sam = Database.OfType<IfcStructuralAnalysisModel>().FirstOrDefault();
 			if(se != null)
 			{
 				// Storeys are sorted by elevation, so new ids rise with height, starting from the
@@ -268,7 +268,7 @@ namespace ZenviNia.Ifc
 					sam = b.detectStructureAnalysis(sm, options);
 				int id = sm.BuildingStories.getIncrementAvailable(1);
 				foreach(IfcBuildingStorey story in stories)
-					sm.BuildingStories.Add(new BuildingStory(id++, story.Name, story.mElevation * story.m_DB.ScaleSI));
+					sm.BuildingStories.Add(new BuildingStory(id++, story.Name, story.mElevation * story.Database.ScaleSI));
 			}
 			if(sam != null)
 				sam.extractStructureAnalysis(sm, scale, options);
@@ -276,7 +276,7 @@ namespace ZenviNia.Ifc
 
 		internal void relocateGeometry()
 		{
-			DatabaseIfc db1 = m_DB;
+			DatabaseIfc db1 = Database;
 			IfcSlab.mGeneratedLayers.Clear();
 			List<IfcRepresentationContext> ircs = RepresentationContexts.ToList();
 			foreach(IfcRepresentationContext irc in ircs) {

@@ -149,10 +149,10 @@ namespace ZenviNia.Structure
         /// Returns an array indexed by node number with one entry per existing node. Each entry
         /// counts the frame ends that reference that node. Missing node slots stay null.
         /// </summary>
-        internal static ij[] GetNodeConnections(StructureAnalysisModel net)
+        internal static RingNode[] GetNodeConnections(StructureAnalysisModel net)
         {
             int ni = net.mData.mJoints.Last;
-            ij[] ps = new ij[ni + 1];
+            RingNode[] ps = new RingNode[ni + 1];
             SAPNode nd;
 
             SAPFrame el;
@@ -163,7 +163,7 @@ namespace ZenviNia.Structure
                 if (nd != null)
                 {
                     Point3d loc = nd.ModelPoint;
-                    ps[i] = new ij(nd.mID, loc);
+                    ps[i] = new RingNode(nd.mID, loc);
                     ps[i].Guid = nd.Guid;
                 }
 
@@ -184,13 +184,13 @@ namespace ZenviNia.Structure
                         valleBex.printMessage(StringResources.Get(181125) + nodei.ToString() + StringResources.Get(181066) + el.mID.ToString() + StringResources.Get(181074));
                         continue;
                     }
-                    ij pq = ps[nodei];
+                    RingNode pq = ps[nodei];
                     if (pq == null)
                     {
                         valleBex.printMessage(StringResources.Get(181125) + nodei.ToString() + StringResources.Get(181066) + el.mID.ToString() + StringResources.Get(181074));
                         continue;
                     }
-                    pq.dvn++;
+                    pq.mLinkCount++;
                 }
             }
             return ps;

@@ -52,36 +52,36 @@ namespace ZenviNia.Structure
             string layerName = StructureAnalysisModel.czc;
             // With several models in one document, each gets its own root layer, named from the
             // model.
-            if (StructureModel.dpp.optMultipleModel)
+            if (StructureModel.mDocOptions.optMultipleModel)
                 layerName = StructureAnalysisModel.czc + StringResources.Get(176422) + model.mData.mModel;
             rootLayer = SolviFen.SolviFen.findLayer(doc, layerName, null, create);
 
             // Node layer, created only when the model has nodes beyond index 0 and nodes are
             // drawn.
-            bl = all || (create && model.mData.mJoints.Last > 0 && StructureModel.dpp.optDrawNodes);
+            bl = all || (create && model.mData.mJoints.Last > 0 && StructureModel.mDocOptions.optDrawNodes);
             Color color = Color.FromArgb(200, 0, 0);
             nodeLayer = SolviFen.SolviFen.findLayer(doc, layerName + StringResources.Get(176440), rootLayer, bl, color);
 
             // Centre lines get their own layer only when they are not drawn on the 3D layer. This
             // is exclusive with the next condition's second half.
-            bl = all || (create && (model.mData.mFrames.Last > 0 || model.mData.mSAPAreas.Last > 0) && StructureModel.dpp.optDrawCL && !StructureModel.dpp.optDrawCLon3dLayer);
+            bl = all || (create && (model.mData.mFrames.Last > 0 || model.mData.mSAPAreas.Last > 0) && StructureModel.mDocOptions.optDrawCL && !StructureModel.mDocOptions.optDrawCLon3dLayer);
             centreLineLayer = SolviFen.SolviFen.findLayer(doc, layerName + StringResources.Get(176397), rootLayer, bl, color);
 
             // Same frame or area check as the centre-line layer. The 3D layer also receives centre
             // lines when they are drawn there.
-            bl = all || (create && (model.mData.mFrames.Last > 0 || model.mData.mSAPAreas.Last > 0) && (StructureModel.dpp.optDraw3D || StructureModel.dpp.optDrawCLon3dLayer));
+            bl = all || (create && (model.mData.mFrames.Last > 0 || model.mData.mSAPAreas.Last > 0) && (StructureModel.mDocOptions.optDraw3D || StructureModel.mDocOptions.optDrawCLon3dLayer));
             color = Color.FromArgb(0, 200, 0);
             layer3D = SolviFen.SolviFen.findLayer(doc, layerName + StringResources.Get(176412), rootLayer, bl, color);
 
-            bl = create && model.mData.mLines.Last > 0 && StructureModel.dpp.optDrawLines;
+            bl = create && model.mData.mLines.Last > 0 && StructureModel.mDocOptions.optDrawLines;
             lineLayer = SolviFen.SolviFen.findLayer(doc, layerName + StringResources.Get(176400), rootLayer, bl);
 
             bl = create && model.mData.mPolyLines.Last > 0;
             loadLayer = SolviFen.SolviFen.findLayer(doc, layerName + StringResources.Get(176407), rootLayer, bl);
 
-            bl = create && model.mData.mAreas.Last > 0 && StructureModel.dpp.optDrawArea;
+            bl = create && model.mData.mAreas.Last > 0 && StructureModel.mDocOptions.optDrawArea;
             areaLayer = SolviFen.SolviFen.findLayer(doc, layerName + StringResources.Get(176869), rootLayer, bl);
-            bl = create && (model.mData.mGridLines.Last > 0 && StructureModel.dpp.optDrawGridLine);
+            bl = create && (model.mData.mGridLines.Last > 0 && StructureModel.mDocOptions.optDrawGridLine);
             gridLayer = SolviFen.SolviFen.findLayer(doc, layerName + StringResources.Get(176782), rootLayer, bl);
             return true;
         }

@@ -114,7 +114,7 @@ namespace ZenviNia.Structure
                 // The serialized record is stored as a user string under the model key, so the
                 // object can be read back from the document.
                 atts.SetUserString(StructureAnalysisModel.mKey, ToString());
-                atts.LayerIndex = StructureModel.mLayers.mLayer2D.LayerIndex;
+                atts.LayerIndex = StructureModel.mLayers.areaLayer.LayerIndex;
                 if (b != null)
                 {
                     b.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD);
@@ -149,7 +149,7 @@ namespace ZenviNia.Structure
                 if (b == null)
                     return false;
                 double thick = 0;
-                int layer = StructureModel.mLayers.mLayer2D.LayerIndex;
+                int layer = StructureModel.mLayers.areaLayer.LayerIndex;
                 
                 Struct2DProp p;
                 if (thickness > 0)
@@ -161,7 +161,7 @@ namespace ZenviNia.Structure
                     p = mModel.mStructure.m2DProps.getByID(propID);
                     if(p != null)
                     {
-                        if (StructureModel.mOption.optDraw3DbyLayer)
+                        if (StructureModel.mDocOptions.optDraw3DbyLayer)
                             layer = p.get3DLayer(doc);
                         thick = p.mThickness;
                     }

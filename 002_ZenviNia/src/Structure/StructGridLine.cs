@@ -93,7 +93,7 @@ namespace ZenviNia.Structure
                 if (crv.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD))
                 {
                     ObjectAttributes att = doc.CreateDefaultAttributes();
-                    att.LayerIndex = StructureModel.Layers.layerGridLine.LayerIndex;
+                    att.LayerIndex = StructureModel.mLayers.gridLayer.LayerIndex;
                     att.Name = mName;
                     att.SetUserString(StructureAnalysisModel.sDXFLABEL, this.ToString());
                     // The curve and its label dot share the same layer, name and attributes. The

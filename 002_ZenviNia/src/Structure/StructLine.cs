@@ -106,7 +106,7 @@ namespace ZenviNia.Structure
             ObjectAttributes atts = doc.CreateDefaultAttributes();
             atts.Name = StructureAnalysisModel.prefix + "-" + mID.ToString();
             atts.SetUserString(StructureAnalysisModel.mKey, comp);
-            atts.LayerIndex = StructureModel.mLayers.mLayer1D.LayerIndex;
+            atts.LayerIndex = StructureModel.mLayers.lineLayer.LayerIndex;
             Guid = doc.Objects.AddCurve(c, atts);
             return true;
         }

@@ -140,7 +140,7 @@ namespace ZenviNia.Structure
         {
             // Materials are cached by their exported name, so two materials with the same name
             // share one IFC material.
-            String name = Model.dpv.deb(mName);
+            String name = Model.mFirstMap.GetName(mName);
             ZenviNia.Ifc.IfcMaterial mat = null;
             if (!bakeContext.dqn.TryGetValue(name, out mat))
             {

@@ -171,7 +171,7 @@ namespace ZenviNia.Structure
             Point3d pt = ModelPoint;
             pt.Transform(SolviFen.SolviFen.mXformToCAD);
             var attr = doc.CreateDefaultAttributes();
-            attr.LayerIndex = StructureModel.dpq.duo.LayerIndex;
+            attr.LayerIndex = StructureModel.mLayers.nodeLayer.LayerIndex;
             if (mColor != Color.Empty)
             {
                 attr.ColorSource = Rhino.DocObjects.ObjectColorSource.ColorFromObject;

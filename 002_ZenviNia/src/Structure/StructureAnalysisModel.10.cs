@@ -101,6 +101,28 @@ namespace ZenviNia.Structure
             }
         }
         /// <summary>
+        /// Reads a name mapping file, one pair of names a line separated by a comma. With keyFirst
+        /// the first name of a pair is looked up and the second returned; otherwise the other way
+        /// round. A missing file gives an empty lookup, which returns every name unchanged.
+        /// </summary>
+        internal static NameLookup GetUnitMapping(string fileName, bool keyFirst)
+        {
+            NameLookup lookup = new NameLookup();
+            if (string.IsNullOrEmpty(fileName) || !System.IO.File.Exists(fileName))
+                return lookup;
+            foreach (string line in System.IO.File.ReadAllLines(fileName))
+            {
+                string[] pair = line.Split(',');
+                if (pair.Length < 2 || string.IsNullOrWhiteSpace(pair[0]) || string.IsNullOrWhiteSpace(pair[1]))
+                    continue;
+                if (keyFirst)
+                    lookup.SetName(pair[0], pair[1]);
+                else
+                    lookup.SetName(pair[1], pair[0]);
+            }
+            return lookup;
+        }
+        /// <summary>
         /// Options triggering how a StructureAnalysisModel object is baked
         /// </summary>
         public class BakeOptions
@@ -185,7 +207,7 @@ namespace ZenviNia.Structure
             /// <summary>
             /// Nodes closer together than the point tolerance fall in the same cell of this tree.
             /// </summary>
-            internal NodeOctree nodeTree = new NodeOctree(StructureModel.dpp.pointTol);
+            internal NodeOctree nodeTree = new NodeOctree(StructureModel.mDocOptions.pointTol);
 
             /// <summary>
             /// Null means progress messages are not collected.

@@ -291,13 +291,13 @@ namespace ZenviNia.Structure
         {
             // The point tolerance is taken from the previous document options before they are
             // replaced below.
-            if (StructureModel.dpp != null)
-                dpk = StructureModel.dpp.pointTol;
-            // dpj is the cosine of 1 degree, so it can be compared directly with dot products of
+            if (StructureModel.mDocOptions != null)
+                mTolerance = StructureModel.mDocOptions.pointTol;
+            // mCosAngleTolerance is the cosine of 1 degree, so it can be compared directly with dot products of
             // unit vectors.
-            dpj = Math.Cos(Math.PI / 180 * 1);
+            mCosAngleTolerance = Math.Cos(Math.PI / 180 * 1);
             czr();
-            StructureModel.dpp = new StructDocOptions();
+            StructureModel.mDocOptions = new StructDocOptions();
         }
         /// <summary>
         /// The copy shares the tolerance of other and deep-builds its own data container from
@@ -307,18 +307,18 @@ namespace ZenviNia.Structure
         #region Member functions
 
         /// <summary>
-        /// Prepares the layer and clears or resets the model data, then marks dpq.dut false. It
+        /// Prepares the layer and clears or resets the model data, then marks mLayers.initialized false. It
         /// always returns 0.
         /// </summary>
         internal int dch(RhinoDoc doc, bool clear)
         {
             if (doc != null)
             {
-                Layer lSAP = StructureModel.dpq.duv(doc, czc, false);
+                Layer lSAP = StructureModel.mLayers.GetRootLayer(doc, czc, false);
             }
             if (mData != null)
                 mData.Reset(clear);
-            StructureModel.dpq.dut = false;
+            StructureModel.mLayers.initialized = false;
             return 0;
         }
         internal Result dcj(RhinoDoc doc)
@@ -327,9 +327,9 @@ namespace ZenviNia.Structure
             // at the end. An exception before line 288 leaves the dot format in place.
             NumberFormatInfo ni = valleBex.ni;
             valleBex.ni = valleBex.niDOT;
-            StructureModel.dpq.duu(doc, this, true, false);
+            StructureModel.mLayers.SetupLayers(doc, this, true, false);
             // Nodes are drawn only when at least one of the two node collections has items.
-            if (StructureModel.dpp.optDrawNodes && mData.mJoints.Last + mData.mNodes.Last > 0)
+            if (StructureModel.mDocOptions.optDrawNodes && mData.mJoints.Last + mData.mNodes.Last > 0)
             {
                 dck(doc);
                 if(doc!=null) doc.Views.Redraw();
@@ -337,17 +337,17 @@ namespace ZenviNia.Structure
 
             if (mData.mFrames.Last > 0 || mData.mSAPAreas.Last > 0)
             {
-                if (StructureModel.dpp.optDrawCL)
+                if (StructureModel.mDocOptions.optDrawCL)
                 {
                     // On the 3D layer route, dcr and dct bracket the centre-line drawing.
-                    if (StructureModel.dpp.optDrawCLon3dLayer)
+                    if (StructureModel.mDocOptions.optDrawCLon3dLayer)
                         dcr(doc);
-                    dcl(doc, StructureModel.dpp.optDraw2DCL, StructureModel.dpp.optDrawCLon3dLayer);
-                    if (StructureModel.dpp.optDrawCLon3dLayer)
+                    dcl(doc, StructureModel.mDocOptions.optDraw2DCL, StructureModel.mDocOptions.optDrawCLon3dLayer);
+                    if (StructureModel.mDocOptions.optDrawCLon3dLayer)
                         dct(doc);
                     if (doc != null) doc.Views.Redraw();
                 }
-                if (StructureModel.dpp.optDraw3D)
+                if (StructureModel.mDocOptions.optDraw3D)
                 {
                     dcr(doc);
                     dcq(doc);
@@ -356,9 +356,9 @@ namespace ZenviNia.Structure
                 }
             }
 
-            if (mData.mLines.Last > 0 && StructureModel.dpp.optDrawLines)
+            if (mData.mLines.Last > 0 && StructureModel.mDocOptions.optDrawLines)
                 dcm(doc);
-            if (mData.mAreas.Last > 0 && StructureModel.dpp.optDrawArea)
+            if (mData.mAreas.Last > 0 && StructureModel.mDocOptions.optDrawArea)
                 dcp(doc);
             if (mData.mPolyLines.Last > 0)
                 dcn(doc);
@@ -384,7 +384,7 @@ namespace ZenviNia.Structure
                         {
                             // Drawing both dummy and unused nodes means every node is drawn, so
                             // the frame scan is skipped.
-                            if (StructureModel.dpp.optDrawDummyNodes && StructureModel.dpp.optDrawUnused)
+                            if (StructureModel.mDocOptions.optDrawDummyNodes && StructureModel.mDocOptions.optDrawUnused)
                             {
                                 for (int i = 1; i <= count; i++)
                                 {
@@ -406,7 +406,7 @@ namespace ZenviNia.Structure
                                 {
                                     // Nodes of frames flagged mDummy are kept apart as dummy nodes,
                                     // unless dummy nodes are drawn anyway.
-                                    if (frame.mDummy && !StructureModel.dpp.optDrawDummyNodes)
+                                    if (frame.mDummy && !StructureModel.mDocOptions.optDrawDummyNodes)
                                     {
                                         for (int i = 0, num1 = frame.efk.GetUpperBound(0); i <= num1; i++)
                                         {
@@ -431,21 +431,21 @@ namespace ZenviNia.Structure
                             countSup = mData.mExtraItems.Count;
                             for (int i = 0; i < countSup; i++)
                             {
-                                global::hz nodeSupport = mData.mExtraItems[i];
+                                NodeSupportItem nodeSupport = mData.mExtraItems[i];
                                 if (nodeSupport != null)
                                 {
                                     // Both node indices of each support mark their nodes to be
                                     // drawn.
-                                    int iPoint = nodeSupport.dln;
+                                    int iPoint = nodeSupport.mNodeB;
                                     if (iPoint >= 0 && iPoint <= count)
                                         addNode[iPoint] = true;
-                                    iPoint = nodeSupport.dlm;
+                                    iPoint = nodeSupport.mNodeA;
                                     if (iPoint >= 0 && iPoint <= count)
                                         addNode[iPoint] = true;
                                 }
                             }
-                            bool drawUnused = StructureModel.dpp.optDrawUnused;
-                            bool drawDummy = StructureModel.dpp.optDrawDummyNodes;
+                            bool drawUnused = StructureModel.mDocOptions.optDrawUnused;
+                            bool drawDummy = StructureModel.mDocOptions.optDrawDummyNodes;
                             for (int iPoint = 1; iPoint <= count; iPoint++)
                             {
                                 SAPNode sn = mData.mJoints[iPoint];
@@ -504,16 +504,16 @@ namespace ZenviNia.Structure
                         {
                             StructElem se = mData.mFrames[i];
                             if (se != null)
-                                se.dnt(doc, StructureModel.dpq.dun.LayerIndex);
+                                se.dnt(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
                         }
-                        if (StructureModel.dpp.optDraw2DCL)
+                        if (StructureModel.mDocOptions.optDraw2DCL)
                         {
                             countFrames = mData.mSAPAreas.Last;
                             for (int i = 1; i <= countFrames; i++)
                             {
                                 SAPArea sa = mData.mSAPAreas[i];
                                 if (sa != null)
-                                    sa.dnt(doc, StructureModel.dpq.dun.LayerIndex);
+                                    sa.dnt(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
                             }
                         }
                     }
@@ -524,12 +524,12 @@ namespace ZenviNia.Structure
                             StructElem se = mData.mFrames[i];
                             if (se != null)
                             {
-                                se.dnt(doc, StructureModel.dpq.dun.LayerIndex);
+                                se.dnt(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
                                 if (++draws > maxDraws)
                                     return false;
                             }
                         }
-                        if (StructureModel.dpp.optDraw2DCL)
+                        if (StructureModel.mDocOptions.optDraw2DCL)
                         {
                             countFrames = mData.mSAPAreas.Last;
                             for (int i = 1; i <= countFrames; i++)
@@ -537,7 +537,7 @@ namespace ZenviNia.Structure
                                 SAPArea sa = mData.mSAPAreas[i];
                                 if (sa != null)
                                 {
-                                    sa.dnt(doc, StructureModel.dpq.dun.LayerIndex);
+                                    sa.dnt(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
                                     // The area loops check the counter but never increase it, so
                                     // areas stop only when frames already went past the limit.
                                     if (draws > maxDraws)
@@ -563,14 +563,14 @@ namespace ZenviNia.Structure
                                 se.dnt(doc, layer);
                             }
                         }
-                        if (StructureModel.dpp.optDraw2DCL)
+                        if (StructureModel.mDocOptions.optDraw2DCL)
                         {
                             countFrames = mData.mSAPAreas.Last;
                             for (int i = 1; i <= countFrames; i++)
                             {
                                 SAPArea sa = mData.mSAPAreas[i];
                                 if (sa != null)
-                                    sa.dnt(doc, StructureModel.dpq.dun.LayerIndex);
+                                    sa.dnt(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
                             }
                         }
                     }
@@ -590,7 +590,7 @@ namespace ZenviNia.Structure
                                     return false;
                             }
                         }
-                        if (StructureModel.dpp.optDraw2DCL)
+                        if (StructureModel.mDocOptions.optDraw2DCL)
                         {
                             countFrames = mData.mSAPAreas.Last;
                             for (int i = 1; i <= countFrames; i++)
@@ -598,7 +598,7 @@ namespace ZenviNia.Structure
                                 SAPArea sa = mData.mSAPAreas[i];
                                 if (sa != null)
                                 {
-                                    sa.dnt(doc, StructureModel.dpq.dun.LayerIndex);
+                                    sa.dnt(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
                                     if (draws > maxDraws)
                                         return false;
                                 }
@@ -635,7 +635,7 @@ namespace ZenviNia.Structure
                 StructPolyLine sl = mData.mPolyLines[i];
                 while (sl != null)
                 {
-                    sl.dxw(doc, StructureModel.dpq.dup.LayerIndex);
+                    sl.dxw(doc, StructureModel.mLayers.loadLayer.LayerIndex);
                     break;
                 }
             }
@@ -682,7 +682,7 @@ namespace ZenviNia.Structure
                 while (sl != null)
                 {
                     sl.dke(doc);
-                    if (StructureModel.dpp.optDraw3D && StructureModel.dpp.optExtrudeArea)
+                    if (StructureModel.mDocOptions.optDraw3D && StructureModel.mDocOptions.optExtrudeArea)
                         sl.dke3d(doc);
                     break;
                 }
@@ -705,7 +705,7 @@ namespace ZenviNia.Structure
                         {
                             if(sf.ecn())
                             {
-                                if (StructureModel.dpp.optExtrude2d)
+                                if (StructureModel.mDocOptions.optExtrude2d)
                                     sf.dke3d(doc);
                             }
                             else i = sf.dke3d(doc);
@@ -713,7 +713,7 @@ namespace ZenviNia.Structure
                         break;
                     }
                 }
-                if (StructureModel.dpp.optExtrude2d)
+                if (StructureModel.mDocOptions.optExtrude2d)
                 {
                     // The bound is Last + 1 with a strict "less than", so indices 1 to Last are
                     // covered, the same as the other loops.
@@ -726,8 +726,8 @@ namespace ZenviNia.Structure
                     }
                 }
             }
-            if(StructureModel.dpp.optContourLayers)
-                SolviFen.SolviFen.contourSubLayers(doc, StructureModel.dpq.dum, true, 0, 1);
+            if(StructureModel.mDocOptions.optContourLayers)
+                SolviFen.SolviFen.contourSubLayers(doc, StructureModel.mLayers.layer3D, true, 0, 1);
             doc.Views.Redraw();
             return true;
         }
@@ -782,7 +782,7 @@ namespace ZenviNia.Structure
                         // Transform changes the curve returned by tiy in place before the distance
                         // test.
                         c.Transform(SolviFen.SolviFen.mXformToCAD);
-                        if (c.PointAtEnd.DistanceTo(point) < dpp.dNodeTol)
+                        if (c.PointAtEnd.DistanceTo(point) < mDocOptions.dNodeTol)
                         {
                             Vector3d v2 = c.TangentAtEnd;
                             v2.Unitize();
@@ -812,7 +812,7 @@ namespace ZenviNia.Structure
                     {
                         Curve c = sf.tiy;
                         c.Transform(SolviFen.SolviFen.mXformToCAD);
-                        if (c.PointAtEnd.DistanceTo(point) < dpp.dNodeTol)
+                        if (c.PointAtEnd.DistanceTo(point) < mDocOptions.dNodeTol)
                         {
                             Vector3d v2 = c.PointAtEnd - c.PointAtStart;
                             v2.Unitize();

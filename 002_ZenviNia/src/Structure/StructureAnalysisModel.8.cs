@@ -182,18 +182,18 @@ namespace ZenviNia.Structure
         /// </summary>
         internal bool dcy(RhinoDoc work)
         {
-            if (dpp.optMultipleModel)
+            if (mDocOptions.optMultipleModel)
             {
                 dch(work, false);
-                if (dpp.optDeleteExisting)
+                if (mDocOptions.optDeleteExisting)
                 {
-                    if (dpq.dul != null)
-                        ii.dux(this, dpq.dul, work);
+                    if (mLayers.rootLayer != null)
+                        ModelUtils.DeleteModelObjects(this, mLayers.rootLayer, work);
                 }
             }
             else
             {
-                if (dpp.optDeleteExisting)
+                if (mDocOptions.optDeleteExisting)
                     dch(work, true);
                 else if (work != null)
                 {
@@ -214,7 +214,7 @@ namespace ZenviNia.Structure
         internal bool dcz(RhinoDoc work)
         {
             Rhino.Commands.Result rc = dcj(work);
-            if (!dpp.optDeleteExisting)
+            if (!mDocOptions.optDeleteExisting)
                 valleBex.printMessage(rbl.printLinesToAnalysis);
             valleBex.printMessage(rbl.printLinesToModelKey);
             return true;
@@ -225,8 +225,8 @@ namespace ZenviNia.Structure
         /// </summary>
         internal ZenviNia.Ifc.DatabaseIfc dda(ZenviNia.Ifc.ModelView mw, ConvertToIfcOptions opt)
         {
-            dpv = dci(opt.ddx, true);
-            dpw = dci(opt.ddy, true);
+            mFirstMap = GetUnitMapping(opt.BoundaryConditionsModifier, true);
+            mSecondMap = GetUnitMapping(opt.MemberReleaseStartModifier, true);
             ia perm = new ia();
             ZenviNia.Ifc.ModelView mView = mw;
             // The structural analysis model needs an unassigned view, so the coordination view

@@ -68,9 +68,9 @@ namespace ZenviNia.Structure
         private static ulong mModelCount = 0;
         internal ulong mModelId;
         internal static StructDocOptions mDocOptions = new StructDocOptions();
-        internal static global::ih mLayers = new global::ih();
+        internal static ModelLayers mLayers = new ModelLayers();
         internal StructureModel.ScaleFactors mScaleFactors;
-        internal StructureAnalysisModel.hm mFirstMap, mSecondMap;
+        internal StructureAnalysisModel.NameLookup mFirstMap, mSecondMap;
         internal SAPModelData mData;
         private static StructCatalogueCollection mCatalogueCollection = null;
         internal bool mEnabled;
@@ -113,8 +113,8 @@ namespace ZenviNia.Structure
             mScaleFactors = new ScaleFactors();
             this.mEnabled = true;
             this.mUnitScale = 1.0;
-            this.mFirstMap = new StructureAnalysisModel.hm();
-            this.mSecondMap = new StructureAnalysisModel.hm();
+            this.mFirstMap = new StructureAnalysisModel.NameLookup();
+            this.mSecondMap = new StructureAnalysisModel.NameLookup();
             // The data object receives this model through an "as" cast, so it gets null unless the
             // instance is a StructureAnalysisModel. It is built after both maps exist.
             mData = new SAPModelData(this as StructureAnalysisModel); mData.Reset(false);
@@ -168,9 +168,9 @@ namespace ZenviNia.Structure
             {
                 // Layers are set up on first need only. The same check is repeated before each
                 // layer index is read, because any of the branches may run first.
-                if (!mLayers.dut)
-                    mLayers.duu(doc, this, true, false);
-                int frameLayer = mLayers.dun.LayerIndex;
+                if (!mLayers.initialized)
+                    mLayers.SetupLayers(doc, this, true, false);
+                int frameLayer = mLayers.centreLineLayer.LayerIndex;
                 for (int z = 0; z < v; z++)
                 {
                     ZenviNia.Structure.SAP.SAPFrame frame = mData.mFrames[frameIds[z]];
@@ -209,9 +209,9 @@ namespace ZenviNia.Structure
             v = areaIds.Count;
             if (v > 0)
             {
-                if (!mLayers.dut)
-                    mLayers.duu(doc, this, true, false);
-                int areaLayer = mLayers.dun.LayerIndex;
+                if (!mLayers.initialized)
+                    mLayers.SetupLayers(doc, this, true, false);
+                int areaLayer = mLayers.centreLineLayer.LayerIndex;
                 for (int aj = 0; aj < v; aj++)
                 {
                     ZenviNia.Structure.SAP.SAPArea area = mData.mSAPAreas[areaIds[aj]];
@@ -231,9 +231,9 @@ namespace ZenviNia.Structure
                 v = mData.mLines.Last;
                 if (v > 0)
                 {
-                    if (!mLayers.dut)
-                        mLayers.duu(doc, this, true, false);
-                    int lineLayer = mLayers.duq.LayerIndex;
+                    if (!mLayers.initialized)
+                        mLayers.SetupLayers(doc, this, true, false);
+                    int lineLayer = mLayers.lineLayer.LayerIndex;
                     // Line indices start at 1, so slot 0 is never visited. When Last is 0 the
                     // whole block is skipped.
                     for (int an = 1; an <= v; an++)

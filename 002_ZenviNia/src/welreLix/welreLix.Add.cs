@@ -39,8 +39,8 @@ namespace ZenviNia.welreLix
                 return (int)Rhino.Commands.Result.Failure;
             double cad2Mod = SolviFen.SolviFen.mScaleToCAD, mod2Rhino = SolviFen.SolviFen.mScaleFromCAD;
             Transform mod2Model = SolviFen.SolviFen.mXformToCAD, model2Rhino = SolviFen.SolviFen.mXformFromCAD;
-            double nodeTol = StructureModel.dpp.dNodeTol * cad2Mod, lenTol = StructureModel.dpp.dLenTol * cad2Mod;
-            int defaultProp = StructureModel.dpp.defaultProperty, defaultGroup = StructureModel.dpp.defaultGroup;
+            double nodeTol = StructureModel.mDocOptions.dNodeTol * cad2Mod, lenTol = StructureModel.mDocOptions.dLenTol * cad2Mod;
+            int defaultProp = StructureModel.mDocOptions.defaultProperty, defaultGroup = StructureModel.mDocOptions.defaultGroup;
             // Numbering restarts from the model on every call, so the values set in the
             // constructor are overwritten here.
             mNextElement = mModel.mData.mFrames.findLowestAvailableID(1); mNextNode = mModel.mData.mJoints.findLowestAvailableID(1);
@@ -56,7 +56,7 @@ namespace ZenviNia.welreLix
             beamsGO.AddOptionInteger("DefaultPropertyMod", ref optDefaultProp, "Area property used when importing mesh");
             beamsGO.AddOptionInteger("NodeNumber", ref optNode, "Next node number to be assigned");
             beamsGO.AddOptionDouble("GridTolerance", ref tol, "Projection tolerance for printing grid only");
-            OptionToggle gridOnly = new OptionToggle(StructureModel.dpp.bConnCurves, "false", "true");
+            OptionToggle gridOnly = new OptionToggle(StructureModel.mDocOptions.bConnCurves, "false", "true");
             beamsGO.AddOptionToggle("PrintGridOnly", ref gridOnly);
             // Choosing an option returns Option without ending the selection, so the prompt
             // repeats until objects are picked or the command is cancelled.
@@ -65,15 +65,15 @@ namespace ZenviNia.welreLix
                 beamRes = beamsGO.GetMultiple(0, 0);
             // The tolerances are stored back in the other unit (multiplied by mod2Rhino), the
             // reverse of the cad2Mod scaling used to show them above.
-            StructureModel.dpp.dNodeTol = optNodeTol.CurrentValue * mod2Rhino;
-            StructureModel.dpp.defaultProperty = optProp.CurrentValue;
-            StructureModel.dpp.defaultGroup = optGroup.CurrentValue;
-            StructureModel.dpp.dLenTol = tol.CurrentValue * mod2Rhino;
-            StructureModel.dpp.bConnCurves = gridOnly.CurrentValue;
+            StructureModel.mDocOptions.dNodeTol = optNodeTol.CurrentValue * mod2Rhino;
+            StructureModel.mDocOptions.defaultProperty = optProp.CurrentValue;
+            StructureModel.mDocOptions.defaultGroup = optGroup.CurrentValue;
+            StructureModel.mDocOptions.dLenTol = tol.CurrentValue * mod2Rhino;
+            StructureModel.mDocOptions.bConnCurves = gridOnly.CurrentValue;
             if (beamsGO.CommandResult() != Rhino.Commands.Result.Success)
                 return (int)beamsGO.CommandResult();
             List<Curve> limit = new List<Curve>(); int nLimit = 0;
-            if (StructureModel.dpp.bConnCurves)
+            if (StructureModel.mDocOptions.bConnCurves)
             {
                 GetObject go = new GetObject();
                 go.SetCommandPrompt("Select Curve Lines to connect - Any other curves will be printed on sheet but not connected to any frames");
@@ -90,8 +90,8 @@ namespace ZenviNia.welreLix
             nodeTol *= mod2Rhino;
             double roundTol = doc.ModelAbsoluteTolerance;
             string str = mModel.ddf();
-            StructureModel.dpq.duu(doc, mModel, true, true);
-            int layGrid = StructureModel.dpq.duo.LayerIndex, layNodes = StructureModel.dpq.dun.LayerIndex;
+            StructureModel.mLayers.SetupLayers(doc, mModel, true, true);
+            int layGrid = StructureModel.mLayers.nodeLayer.LayerIndex, layNodes = StructureModel.mLayers.centreLineLayer.LayerIndex;
             List<Curve> crv = new List<Curve>();
             List<ObjRef> orCrv = new List<ObjRef>();
             List<Point3d> pts = new List<Point3d>();
@@ -423,7 +423,7 @@ namespace ZenviNia.welreLix
                 if (nodeGet.Object(i).Object() is PointObject po)
                     P2.Add(po);
             ha c2 = new ha(P2);
-            List<Point3d> pts1 = c1.cmi(StructureModel.dpp.dNodeTol), pts2 = c2.cmi(StructureModel.dpp.dNodeTol);
+            List<Point3d> pts1 = c1.cmi(StructureModel.mDocOptions.dNodeTol), pts2 = c2.cmi(StructureModel.mDocOptions.dNodeTol);
             // Both rows must hold the same number of points, because each area pairs point i and
             // i+1 of one row with the same indices of the other.
             if (pts1.Count != pts2.Count)
@@ -488,8 +488,8 @@ namespace ZenviNia.welreLix
         {
             double scaleX = SolviFen.SolviFen.mScaleToCAD, mod2Rhino = SolviFen.SolviFen.mScaleFromCAD;
             var mod2Model = SolviFen.SolviFen.mXformToCAD, model2Rhino = SolviFen.SolviFen.mXformFromCAD;
-            double nodeTol = StructureModel.dpp.dNodeTol * scaleX;
-            int defaultProp = StructureModel.dpp.defaultProperty, defaultGroup = StructureModel.dpp.defaultGroup;
+            double nodeTol = StructureModel.mDocOptions.dNodeTol * scaleX;
+            int defaultProp = StructureModel.mDocOptions.defaultProperty, defaultGroup = StructureModel.mDocOptions.defaultGroup;
             OptionInteger optProp = new OptionInteger(defaultProp), optGroup = new OptionInteger(defaultGroup);
             OptionDouble optNodeTol = new OptionDouble(nodeTol);
             GetObject sel = new GetObject();
@@ -505,11 +505,11 @@ namespace ZenviNia.welreLix
             if (sel.CommandResult() != Result.Success)
                 return (int)sel.CommandResult();
             nodeTol = optNodeTol.CurrentValue;
-            StructureModel.dpp.dNodeTol = nodeTol * mod2Rhino;
+            StructureModel.mDocOptions.dNodeTol = nodeTol * mod2Rhino;
             defaultProp = optProp.CurrentValue;
-            StructureModel.dpp.defaultProperty = defaultProp;
+            StructureModel.mDocOptions.defaultProperty = defaultProp;
             defaultGroup = optGroup.CurrentValue;
-            StructureModel.dpp.defaultGroup = defaultGroup;
+            StructureModel.mDocOptions.defaultGroup = defaultGroup;
             // The current number format is saved here and restored just before the method returns,
             // because the comma format may be switched in while the text is built.
             var nfi = valleBex.ni;

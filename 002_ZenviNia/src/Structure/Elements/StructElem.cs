@@ -1396,7 +1396,7 @@ namespace ZenviNia.Structure.Elements
 			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
 			if (prop == null)
 				return mID;
-			if (mDummy && !StructureModel.DrawSettings.optDrawDummy)
+			if (mDummy && !StructureModel.mDocOptions.optDrawDummy)
 				return mID;
 
 			MiterPlane startMiter = null;
@@ -1421,7 +1421,7 @@ namespace ZenviNia.Structure.Elements
 			{
 				double dThickTemp = mExtrusion;
 				ObjectAttributes attr2 = setAttributes(doc, mID);
-				attr2.LayerIndex = StructureModel.LayerSettings.mElementLayer.LayerIndex;
+				attr2.LayerIndex = StructureModel.mLayers.layer3D.LayerIndex;
 				// Zero extrusion falls back to the 2D property thickness. Still zero means nothing
 				// is drawn.
 				if (dThickTemp <= 0)
@@ -1478,7 +1478,7 @@ namespace ZenviNia.Structure.Elements
 				int last = master.dRhinoStructModel.mDicFrameElems.Last;
 				if (!prop.mDrawOptions.mNoMerge)
 				{
-					if (prop.mDrawOptions.mMergeCurved && !StructureModel.DrawSettings.optDrawMeshElements && canMergeCurved(this))
+					if (prop.mDrawOptions.mMergeCurved && !StructureModel.mDocOptions.optDrawMeshElements && canMergeCurved(this))
 					{
 						next = master.dRhinoStructModel.mDicFrameElems[++END_ID];
 						// Following ids are merged while they join. Each absorbed member's own
@@ -1573,7 +1573,7 @@ namespace ZenviNia.Structure.Elements
 			{
 				Plane plane = OrientationPlane();
 				Point3d pt = plane.Origin + plane.ZAxis;
-				GeometryBase g = prop.getSolid(curve, pt, mRotationAngle, tol, StructureModel.DrawSettings.optSimpleProfiles, cardinalPoint);
+				GeometryBase g = prop.getSolid(curve, pt, mRotationAngle, tol, StructureModel.mDocOptions.optSimpleProfiles, cardinalPoint);
 				if (g == null)
 					return false;
 				g.Transform(SolviFen.SolviFen.mXformToCAD);
@@ -1600,7 +1600,7 @@ namespace ZenviNia.Structure.Elements
 			length += scale * (options.mExtendStart + options.mExtendEnd);
 			if (length == 0)
 				return false;
-			if (StructureModel.DrawSettings.optDrawMeshElements)
+			if (StructureModel.mDocOptions.optDrawMeshElements)
 			{
 				Mesh m = meshRep();
 				m.Transform(SolviFen.SolviFen.mXformToCAD);
@@ -1816,7 +1816,7 @@ namespace ZenviNia.Structure.Elements
 			Point3d end = master.dRhinoStructModel.mDicFrameElems[endID].curveLoc.PointAtEnd;
 			double length = end.DistanceTo(c.PointAtStart);
 			ObjectAttributes attr = setAttributes(doc, endID);
-			if (StructureModel.DrawSettings.optDrawMeshElements)
+			if (StructureModel.mDocOptions.optDrawMeshElements)
 			{
 				Transform tr = mat4x4(1);
 				Mesh m = master.dRhinoStructModel.mDicProps[mPropID].fastMeshSection(mJustification);
@@ -1993,13 +1993,13 @@ namespace ZenviNia.Structure.Elements
 			Curve c1 = elem.curveLoc;
 			Curve c2 = next.curveLoc;
 			Point3d pt = c1.PointAtEnd;
-			if (pt.DistanceTo(c2.PointAtStart) > StructureModel.DrawSettings.dNodeTol)
+			if (pt.DistanceTo(c2.PointAtStart) > StructureModel.mDocOptions.dNodeTol)
 				return false;
 			// The shared point must lie on the chord from the first start to the second end within
 			// node tolerance, so the joint is nearly straight.
 			Line line = new Line(c1.PointAtStart, c2.PointAtEnd);
 			pt = line.ClosestPoint(c1.PointAtEnd, true);
-			if (pt.DistanceTo(c1.PointAtEnd) > StructureModel.DrawSettings.dNodeTol)
+			if (pt.DistanceTo(c1.PointAtEnd) > StructureModel.mDocOptions.dNodeTol)
 				return false;
 			return true;
 		}
@@ -2028,7 +2028,7 @@ namespace ZenviNia.Structure.Elements
 			if (c2 == null)
 				return false;
 			Point3d pt = c1.PointAtEnd;
-			if (pt.DistanceTo(c2.PointAtStart) > StructureModel.DrawSettings.pointTol)
+			if (pt.DistanceTo(c2.PointAtStart) > StructureModel.mDocOptions.pointTol)
 				return false;
 			if (elem.mPropID != next.mPropID)
 				return false;
@@ -2037,7 +2037,7 @@ namespace ZenviNia.Structure.Elements
 			// within point tolerance. This keeps the whole run collinear from its origin.
 			Point3d expected = origin + direction * (length + nextLength);
 			pt = c2.PointAtEnd;
-			if (pt.DistanceTo(expected) > StructureModel.DrawSettings.pointTol)
+			if (pt.DistanceTo(expected) > StructureModel.mDocOptions.pointTol)
 				return false;
 			return true;
 		}
@@ -2067,7 +2067,7 @@ namespace ZenviNia.Structure.Elements
 			// The previous analytical object is removed even when the element is then skipped as a
 			// dummy.
 			doc.Objects.Delete(Guid, true);
-			if (mDummy && !StructureModel.DrawSettings.optDrawDummy)
+			if (mDummy && !StructureModel.mDocOptions.optDrawDummy)
 				return false;
 			ObjectAttributes attr = doc.CreateDefaultAttributes();
 			attr.LayerIndex = layer;
@@ -2095,7 +2095,7 @@ namespace ZenviNia.Structure.Elements
 			}
 			if (IsArea())
 			{
-				if (!StructureModel.DrawSettings.optDraw2DCL)
+				if (!StructureModel.mDocOptions.optDraw2DCL)
 					return false;
 				Mesh face = Face;
 				if (face != null)

@@ -90,7 +90,7 @@ namespace ZenviNia.Structure.Props
       Rhino.Geometry.ArcCurve circle = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Circle(new Rhino.Geometry.Point3d(0, -ejb / 2, 0), new Rhino.Geometry.Point3d(0, ejb / 2, 0), new Rhino.Geometry.Point3d(0, 0, ejb / 2)));
       // The bore is only modelled when the thickness is positive and simple profiles are turned
       // off. Otherwise a solid disc is used.
-      if (eje > 0 && !StructureModel.dpp.optSimpleProfiles) {
+      if (eje > 0 && !StructureModel.mDocOptions.optSimpleProfiles) {
         Rhino.Geometry.Curve circle2 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Circle(new Rhino.Geometry.Point3d(0, -ejb / 2 + eje, 0), new Rhino.Geometry.Point3d(0, ejb / 2 - eje, 0), new Rhino.Geometry.Point3d(0, 0, ejb / 2 - eje)));
         List<Rhino.Geometry.Curve> l1 = new List<Rhino.Geometry.Curve>(new Rhino.Geometry.Curve[] { circle, circle2 });
         mGeom = calcXSectFromCurve(l1, null, forceSecCentroid, tol);

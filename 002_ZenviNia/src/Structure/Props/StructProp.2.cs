@@ -123,7 +123,7 @@ namespace ZenviNia.Structure.Props
                 int ddigit = (int)Math.Floor(Math.Log10(Math.Max(MaterialsById.Ids.Range.Last, 1)));
                 // The layer is created under the settings' root layer when absent, using this
                 // prop's colour.
-                mInd3DLayer = ZenviNia.SolviFen.SolviFen.findLayer(doc, genName(ddigit), StructureModel.Settings.mLayerRoot, true, mColour).LayerIndex;
+                mInd3DLayer = ZenviNia.SolviFen.SolviFen.findLayer(doc, genName(ddigit), StructureModel.mLayers.rootLayer, true, mColour).LayerIndex;
             }
             return mInd3DLayer;
         }

@@ -507,7 +507,7 @@ namespace ZenviNia.Structure.Props {
             string desc = "" + mID, name = mStructProperty == null || string.IsNullOrEmpty(mStructProperty.Title) ? mName : mStructProperty.Title;
             // The name is passed through the model's name map and replaced whenever the result
             // differs by more than letter case.
-            String str2 = model.dpw.deb(name.ToLower());
+            String str2 = model.mSecondMap.GetName(name.ToLower());
             if (string.Compare(str2, name, true) != 0)
                 name = str2;
             Ifc.IfcProfileDef temp = null;
@@ -1031,7 +1031,7 @@ namespace ZenviNia.Structure.Props {
                 // The layer name is padded to the digit count of the largest ID, e.g. 1234 gives
                 // 3, so names sort in order.
                 int numTabs = (int)Math.Floor(Math.Log10(Math.Max(Model.mData.mSections.Last, 1)));
-                mInd3DLayer = ZenviNia.SolviFen.SolviFen.findLayer(doc, genName(numTabs).Replace(StringResources.Get(186301), "").Replace(StringResources.Get(186288), ""), StructureModel.dpq.dum, true, mColor).LayerIndex;
+                mInd3DLayer = ZenviNia.SolviFen.SolviFen.findLayer(doc, genName(numTabs).Replace(StringResources.Get(186301), "").Replace(StringResources.Get(186288), ""), StructureModel.mLayers.layer3D, true, mColor).LayerIndex;
             }
             return mInd3DLayer;
         }
