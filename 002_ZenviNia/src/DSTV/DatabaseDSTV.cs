@@ -212,7 +212,7 @@ namespace ZenviNia.DSTV
         internal IfcStructuralAnalysisModel bhAnalysisModel(ReleaseVersion schema)
         {
             DatabaseIfc db = new DatabaseIfc(true, ReleaseVersion.IFC4);
-            db.Factory.mOptions.AngleUnitsInRadians = false;
+            db.Factory.Options.AngleUnitsInRadians = false;
             IfcBuilding building = new IfcBuilding(db, "");
             IfcProject project = new IfcProject(building, "", IfcUnitAssignment.Length.Millimetre);
             project.UnitsInContext.saveAsFile();

@@ -24,7 +24,7 @@ namespace ZenviNia.DSTV
                 BaseClassDSTV ans = BaseClassDSTV.Construct(type, repN);
                 if (ans == null)
                     return null;
-                ans.StepLine = step;
+                ans.StepId = step;
                 return ans;
             }
         }

@@ -29,10 +29,10 @@ namespace ZenviNia.Ifc
       }
       public IfcArbitraryClosedProfileDef(string name, IfcCurve boundedCurve) : base(boundedCurve.Database, name) { mOuterCurve = boundedCurve; }
       public override string StepClassName { get { return (this is IfcArbitraryProfileDefWithVoids && (this as IfcArbitraryProfileDefWithVoids).InnerCurves.Count == 0 ? "IfcArbitraryProfileDefWithVoids" : base.StepClassName); } }
-      internal override void Parse(JObject obj)
+      internal override void parseJObject(JObject obj)
       {
          // JSON and XML input expect a bounded curve for OuterCurve.
-         base.Parse(obj); OuterCurve = Database.ParseJsonObject<IfcBoundedCurve>(obj["OuterCurve"] as JObject);
+         base.parseJObject(obj); OuterCurve = Database.ParseJsonObject<IfcBoundedCurve>(obj["OuterCurve"] as JObject);
       }
       protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
       {
@@ -50,21 +50,21 @@ namespace ZenviNia.Ifc
          base.parse(str, ref pos, schema, currentRep, dictionary);
          mOuterCurve = dictionary[ParserSTEP.StripLink(str, ref pos, currentRep)] as IfcCurve;
       }
-      internal override void readXml(XmlElement element)
+      internal override void ParseXml(XmlElement element)
       {
-         base.readXml(element);
+         base.ParseXml(element);
          foreach (XmlNode node in element.ChildNodes)
          {
             if (string.Compare(node.Name, "OuterCurve") == 0)
                OuterCurve = Database.ReadXmlClass<IfcBoundedCurve>(node as XmlElement);
          }
       }
-      internal override void writeXml(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> dictionary)
+      internal override void SetXML(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> dictionary)
       {
-         base.writeXml(element, host, dictionary);
-         element.AppendChild(OuterCurve.getXML(element.OwnerDocument, "OuterCurve", this, dictionary));
+         base.SetXML(element, host, dictionary);
+         element.AppendChild(OuterCurve.GetXML(element.OwnerDocument, "OuterCurve", this, dictionary));
       }
-      internal override bool Identical(BaseClassIfc b, double tol)
+      internal override bool isDuplicate(BaseClassIfc b, double tol)
       {
          if (b is IfcArbitraryClosedProfileDef c)
          {
@@ -72,12 +72,12 @@ namespace ZenviNia.Ifc
             // skipped. A profile of any other type is never identical.
             if (c.mOuterCurve != mOuterCurve)
             {
-               if (!OuterCurve.Identical(c.OuterCurve, tol))
+               if (!OuterCurve.isDuplicate(c.OuterCurve, tol))
                   return false;
             }
          }
          else return false;
-         return base.Identical(b, tol);
+         return base.isDuplicate(b, tol);
       }
       public IfcArbitraryClosedProfileDef(string name, IfcCurve boundedCurve, List<int> genData) : base(boundedCurve.Database, genData) { Name = name; mOuterCurve = boundedCurve; }
       internal override void roundDimensions(int decimalPlaces)

@@ -52,14 +52,14 @@ namespace ZenviNia.Ifc
         /// <summary>
         /// Takes its database from the first segment, so an empty sequence throws.
         /// </summary>
-        public IfcCompositeCurve(IEnumerable<IfcSegment> segments) : base(segments.First().m_Database)
+        public IfcCompositeCurve(IEnumerable<IfcSegment> segments) : base(segments.First().Database)
         {
             mSegments.AddRange(segments);
         }
         /// <summary>
         /// Takes its database from the first element, so an empty array throws.
         /// </summary>
-        public IfcCompositeCurve(params IfcSegment[] segments)  : base(segments[0].m_Database)
+        public IfcCompositeCurve(params IfcSegment[] segments)  : base(segments[0].Database)
         {
             mSegments.AddRange(segments);
         }
@@ -78,7 +78,7 @@ namespace ZenviNia.Ifc
             // flag.
             return StringResources.Get(146382) + string.Join(StringResources.Get(146368), Segments.ConvertAll<string>(x => StringResources.Get(151023) + x.StepId.ToString())) + StringResources.Get(146370) + ParserIfc.LogicalToString(mSelfIntersect);
         }
-        internal override void parseFields(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+        internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
             // For IFC4X3_RC2 gradient and segmented reference curves no segment list is read here,
             // so the next field parsed is the logical.
@@ -86,16 +86,16 @@ namespace ZenviNia.Ifc
                 Segments.AddRange(STEP.ParserSTEP.StripListLink(str, ref pos, len).ConvertAll(x => dictionary[x] as IfcSegment));
             mSelfIntersect = ParserIfc.StripLogical(str, ref pos, len);
         }
-        internal override void parseXML(XmlElement xmlElement)
+        internal override void ParseXml(XmlElement xmlElement)
         {
-            base.parseXML(xmlElement);
+            base.ParseXml(xmlElement);
             foreach (XmlNode child in xmlElement.ChildNodes)
             {
                 if (string.Compare(child.Name, StringResources.Get(146373)) == 0)
                 {
                     foreach (XmlNode node in child.ChildNodes)
                     {
-                        IfcSegment seg = m_Database.ParseXml<IfcSegment>(node as XmlElement);
+                        IfcSegment seg = Database.ParseXml<IfcSegment>(node as XmlElement);
                         if (seg != null)
                             Segments.Add(seg);
                     }
@@ -104,10 +104,10 @@ namespace ZenviNia.Ifc
             if (xmlElement.HasAttribute(StringResources.Get(146398)))
                 Enum.TryParse(xmlElement.Attributes[StringResources.Get(146349)].Value, true, out mSelfIntersect);
         }
-        internal override void CollectXML(XmlElement xmlParent, BaseClassIfc host, Dictionary<string, XmlElement> dictionary)
+        internal override void SetXML(XmlElement xmlParent, BaseClassIfc host, Dictionary<string, XmlElement> dictionary)
         {
-            base.CollectXML(xmlParent, host, dictionary);
-            XmlElement xmlCurve = xmlParent.OwnerDocument.CreateElement(StringResources.Get(146352), m_Database.mXmlNamespace);
+            base.SetXML(xmlParent, host, dictionary);
+            XmlElement xmlCurve = xmlParent.OwnerDocument.CreateElement(StringResources.Get(146352), Database.mXmlNamespace);
             xmlParent.AppendChild(xmlCurve);
             foreach (IfcSegment seg in Segments)
                 xmlCurve.AppendChild(seg.CreateXML(xmlParent.OwnerDocument, "", this, dictionary));
@@ -119,7 +119,7 @@ namespace ZenviNia.Ifc
         /// Segments are compared pairwise in order, so the same segments in a different order are
         /// not congruent.
         /// </summary>
-        internal override bool isCongruentTo(BaseClassIfc other, double tol)
+        internal override bool isDuplicate(BaseClassIfc other, double tol)
         {
             if (other is IfcCompositeCurve cCurveOther)
             {
@@ -128,12 +128,12 @@ namespace ZenviNia.Ifc
                 if (segs1.Count != segs2.Count)
                     return false;
                 for (int i = 0; i < segs1.Count; i++)
-                    if (!segs1[i].isCongruentTo(segs2[i], tol))
+                    if (!segs1[i].isDuplicate(segs2[i], tol))
                         return false;
             }
             else
                 return false;
-            return base.isCongruentTo(other, tol);
+            return base.isDuplicate(other, tol);
         }
 
         internal override IfcRepresentationItem updateCoincident(IfcRoot.SimplificationOptions options)
@@ -152,7 +152,7 @@ namespace ZenviNia.Ifc
             PolyCurve pc = curve as PolyCurve;
             IfcIndexedPolyCurve polyCurve = null;
             if (pc != null)
-                polyCurve = IfcIndexedPolyCurve.Create(m_Database, pc,
+                polyCurve = IfcIndexedPolyCurve.Create(Database, pc,
                     new ConvertCurveOptions(tol, tol, Math.PI / 180) { Curve3d = containsCurve3ds() },
                     new List<int>());
             else
@@ -172,9 +172,9 @@ namespace ZenviNia.Ifc
                         }
                     IfcCartesianPointList cpl = null;
                     if (is2D)
-                        cpl = new IfcCartesianPointList2D(m_Database, pl.ConvertAll(x => new Point2d(x.X, x.Y)));
+                        cpl = new IfcCartesianPointList2D(Database, pl.ConvertAll(x => new Point2d(x.X, x.Y)));
                     else
-                        cpl = new IfcCartesianPointList3D(m_Database, pl);
+                        cpl = new IfcCartesianPointList3D(Database, pl);
                     polyCurve = new IfcIndexedPolyCurve(cpl);
                 }
             }
@@ -192,7 +192,7 @@ namespace ZenviNia.Ifc
         {
             if (options.CommonGeometry)
             {
-                IfcCompositeCurve shared = db.Factory.duplicateItem(this, options) as IfcCompositeCurve;
+                IfcCompositeCurve shared = db.Factory.DuplicateWorker(this, options) as IfcCompositeCurve;
                 // The STEP text is the cache key, so curves with the same segment references and
                 // flag share one instance.
                 string key = shared.BuildStringSTEP(db.Release);
@@ -209,26 +209,26 @@ namespace ZenviNia.Ifc
             }
             return null;
         }
-        internal override int sizeWrite()
+        internal override int GetCoreStepId()
         {
             // Defers to the last segment; an empty curve falls back to its own StepId.
             IfcSegment seg = Segments.LastOrDefault();
             if (seg != null)
-                return seg.sizeWrite();
+                return seg.GetCoreStepId();
             return StepId;
         }
         /// <summary>
         /// When every segment with geometry is linear, this yields one LineCurve or PolylineCurve.
         /// Any non-linear segment falls back to basicGeometry.
         /// </summary>
-        internal override Curve createCurveGeometry(GeometryGenerateOptions gOptions, IfcProduct.GeometryCache cache)
+        internal override Curve generateCurve(GeometryGenerateOptions gOptions, IfcProduct.GeometryCache cache)
         {
             List<Point3d> pts = new List<Point3d>(mSegments.Count);
             int i = 0;
             Curve c = null;
             for (; i < mSegments.Count; ++i)
             {
-                c = Segments[i].createCurveGeometry(gOptions, cache);
+                c = Segments[i].generateCurve(gOptions, cache);
                 if (c != null)
                     break;
             }
@@ -244,7 +244,7 @@ namespace ZenviNia.Ifc
                 pts.Add(c.PointAtEnd);
                 for (int j = i + 1; j < Segments.Count; j++)
                 {
-                    c = Segments[j].createCurveGeometry(gOptions, cache);
+                    c = Segments[j].generateCurve(gOptions, cache);
                     if (c != null)
                     {
                         if (c.IsLinear(gOptions.Tolerance))
@@ -277,7 +277,7 @@ namespace ZenviNia.Ifc
         {
             var segs = Segments;
             IfcSegment last = segs[segs.Count - 1];
-            Curve firstseg = segs[0].createCurveGeometry(gOptions, cache);
+            Curve firstseg = segs[0].generateCurve(gOptions, cache);
             Point3d end = last.EndPoint(gOptions, cache);
             PolyCurve pc = new PolyCurve();
             double halfTol = gOptions.Tolerance / 2;
@@ -297,7 +297,7 @@ namespace ZenviNia.Ifc
             }
             foreach (IfcSegment startSeg in segs)
             {
-                Curve segCurve = startSeg.createCurveGeometry(gOptions, cache);
+                Curve segCurve = startSeg.generateCurve(gOptions, cache);
                 if (segCurve != null)
                 {
                     // A closed segment cannot join a chain, so it is kept only when it is the sole
@@ -408,7 +408,7 @@ namespace ZenviNia.Ifc
             // New segments are appended after any already held.
             foreach (Curve c in Enumerable.Range(0, polyCurve.SegmentCount).Select(x => polyCurve.SegmentCurve(x)).ToList())
             {
-                IfcCompositeCurveSegment seg = new IfcCompositeCurveSegment(m_Database, c, true, IfcTransitionCode.CONTINUOUS, options, octree, nmlTrimKeep);
+                IfcCompositeCurveSegment seg = new IfcCompositeCurveSegment(Database, c, true, IfcTransitionCode.CONTINUOUS, options, octree, nmlTrimKeep);
                 mSegments.Add(seg);
             }
         }

@@ -49,9 +49,9 @@ namespace ZenviNia.Ifc
             return list ;
         }
 
-        internal override void Parse(JObject jObject)
+        internal override void parseJObject(JObject jObject)
         {
-            base.Parse(jObject);
+            base.parseJObject(jObject);
             CfsFaces.AddRange(mDatabase.extractJArray<IfcFace>(jObject["CfsFaces"] as JArray));
         }
         protected override void setJSON(JObject obj, BaseClassIfc host = null, SetJsonOptions options = null)
@@ -69,13 +69,13 @@ namespace ZenviNia.Ifc
                 return "";
             return "(" + String.Join("", CfsFaces.ConvertAll(x => "#" + x.StepId.ToString())) + ")";
         }
-        internal override void parseFields(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+        internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
             CfsFaces.AddRange(ParserSTEP.StripListLink(str, ref pos, len).ConvertAll(x => dictionary[x] as IfcFace));
         }
-        internal override void addReferences(XmlElement xml)
+        internal override void ParseXml(XmlElement xml)
         {
-            base.addReferences(xml);
+            base.ParseXml(xml);
             foreach (XmlNode node in xml.ChildNodes)
             {
                 if (string.Compare(node.Name, "CfsFaces") == 0)
@@ -89,13 +89,13 @@ namespace ZenviNia.Ifc
                 }
             }
         }
-        internal override void setXML(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> idDictionary)
+        internal override void SetXML(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> idDictionary)
         {
-            base.setXML(element, host, idDictionary);
+            base.SetXML(element, host, idDictionary);
             XmlElement node = element.OwnerDocument.CreateElement("CfsFaces", mDatabase.mXmlNamespace);
             element.AppendChild(node);
             foreach(IfcFace f in CfsFaces)
-                node.AppendChild(f.getXML(element.OwnerDocument, "", host, idDictionary));
+                node.AppendChild(f.GetXML(element.OwnerDocument, "", host, idDictionary));
         }
         /// <summary>
         /// Face sets match when every face matches a distinct face in the other set within tol, in
@@ -138,7 +138,7 @@ namespace ZenviNia.Ifc
             return null;
         }
 
-        internal override BaseClassIfc DuplicateForStepFile(DatabaseIfc db, DuplicateOptions options)
+        internal override BaseClassIfc Duplicate(DatabaseIfc db, DuplicateOptions options)
         {
             // Face sets are shared only when common geometry is requested and the item has no
             // style or layer. A set whose duplicated face ids match one seen before returns that
@@ -166,11 +166,11 @@ namespace ZenviNia.Ifc
         /// <summary>
         /// Uses the last face as the source of the highest id.
         /// </summary>
-        internal override int getHighestStepId()
+        internal override int GetCoreStepId()
         {
             IfcFace f = mCfsFaces.LastOrDefault();
             if (f != null)
-                return f.getHighestStepId();
+                return f.GetCoreStepId();
             return StepId;
         }
         protected override bool DisposeWorker(bool children)
@@ -1183,7 +1183,7 @@ namespace ZenviNia.Ifc
         /// to them. The faces are replaced only when merging succeeds, and the method always
         /// returns null.
         /// </summary>
-        internal override List<IfcRepresentationItem> optimize(GeometryOptimizeOptions options)
+        internal override List<IfcRepresentationItem> OptimizeWorker(GeometryOptimizeOptions options)
         {
             Mesh mesh = generateMesh(new MeshingParameters() { Tolerance = options.DeviationTolerance });
             if (mOriginalBrep == null)

@@ -27,9 +27,9 @@ namespace ZenviNia.Ifc
             // as the unset marker "$" rather than as an enumeration literal.
             return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : (mPredefinedType == IfcCurtainWallTypeEnum.NOTDEFINED ? ",$" : ",." + mPredefinedType.ToString() + "."));
         }
-        internal override void parseFields(string fields, ref int ipos, ReleaseVersion schema, int numFields, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+        internal override void parse(string fields, ref int ipos, ReleaseVersion schema, int numFields, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
-            base.parseFields(fields, ref ipos, schema, numFields, dictionary);
+            base.parse(fields, ref ipos, schema, numFields, dictionary);
             // IFC2x3 records have no PredefinedType field, so parsing stops before another field
             // is consumed.
             if (schema == ReleaseVersion.IFC2x3)
@@ -42,15 +42,15 @@ namespace ZenviNia.Ifc
                 Enum.TryParse(str.Substring(1, str.Length - 2), true, out mPredefinedType);
         }
 
-        internal override void parseSchemaFields(XmlElement element)
+        internal override void ParseXml(XmlElement element)
         {
-            base.parseSchemaFields(element);
+            base.ParseXml(element);
             if (element.HasAttribute("PredefinedType"))
                 Enum.TryParse(element.Attributes["PredefinedType"].Value, true, out mPredefinedType);
         }
-        internal override void addStepData(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> ifcProducts)
+        internal override void SetXML(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> ifcProducts)
         {
-            base.addStepData(element, host, ifcProducts);
+            base.SetXML(element, host, ifcProducts);
             if (mPredefinedType != IfcCurtainWallTypeEnum.NOTDEFINED)
                 element.SetAttribute("PredefinedType", mPredefinedType.ToString().ToLower());
         }

@@ -29,24 +29,24 @@ namespace ZenviNia.Ifc
             // NOTDEFINED.
             return base.BuildStringSTEP(release) + ",." + mPredefinedType.ToString() + ".";
         }
-        internal override void parseFields(string arrFields, ref int ipos, ReleaseVersion schema, int numFields, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+        internal override void parse(string arrFields, ref int ipos, ReleaseVersion schema, int numFields, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
-            base.parseFields(arrFields, ref ipos, schema, numFields, dictionary);
+            base.parse(arrFields, ref ipos, schema, numFields, dictionary);
             // The PredefinedType field is read for every schema, IFC2x3 included, which matches
             // the unconditional write.
             string str = ParserSTEP.StripField(arrFields, ref ipos, numFields);
             if (str.StartsWith("."))
                 Enum.TryParse(str.Substring(1, str.Length - 2), true, out mPredefinedType);
         }
-        internal override void parseSchemaFields(XmlElement element)
+        internal override void ParseXml(XmlElement element)
         {
-            base.parseSchemaFields(element);
+            base.ParseXml(element);
             if (element.HasAttribute("PredefinedType"))
                 Enum.TryParse(element.Attributes["PredefinedType"].Value, true, out mPredefinedType);
         }
-        internal override void addStepData(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> ifcProducts)
+        internal override void SetXML(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> ifcProducts)
         {
-            base.addStepData(element, host, ifcProducts);
+            base.SetXML(element, host, ifcProducts);
             // XML omits NOTDEFINED and writes other values in lower case. Parsing ignores case, so
             // the value reads back the same.
             if (mPredefinedType != IfcCurtainWallTypeEnum.NOTDEFINED)

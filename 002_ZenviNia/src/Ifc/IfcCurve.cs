@@ -7,7 +7,7 @@ using System.Linq;
 namespace ZenviNia.Ifc
 {
 	[Serializable]
-	public abstract class IfcCurve : IfcGeometricRepresentationItem, IfcGeometricSetSelect, IfcLinearAxisSelect
+	public abstract partial class IfcCurve : IfcGeometricRepresentationItem, IfcGeometricSetSelect, IfcLinearAxisSelect
 	{
 		internal IfcLinearPositioningElement mPositioningElement = null;
 		public IfcLinearPositioningElement PositioningElement { get { return mPositioningElement; } set { mPositioningElement = value; } }
@@ -255,7 +255,7 @@ namespace ZenviNia.Ifc
 			return Rhino.Geometry.Plane.Unset;
 		}
 
-        internal override Rhino.Geometry.GeometryBase generateGeometry(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+        internal override Rhino.Geometry.GeometryBase GetGeometryWorker(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         {
             Rhino.Geometry.GeometryBase geom = cache != null ? cache.checkCache(this) : null;
             if (geom == null)

@@ -49,9 +49,9 @@ namespace ZenviNia.Ifc
 		/// The attribute order here must match the order read in Parse.
 		/// </summary>
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + mEdgeGeometry.StepId.ToString() + "," + ParserSTEP.BoolToString(mSameSense); }
-		internal override void Parse(string str, ref int nStart, ReleaseVersion release, int nLength, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		internal override void parse(string str, ref int nStart, ReleaseVersion release, int nLength, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
-			base.Parse(str, ref nStart, release, nLength, dictionary);
+			base.parse(str, ref nStart, release, nLength, dictionary);
 			// The referenced curve must already be in the dictionary, or the lookup throws.
 			EdgeGeometry = dictionary[ParserSTEP.StripLink(str, ref nStart, nLength)] as IfcCurve;
 			mSameSense = ParserSTEP.StripBool(str, ref nStart, nLength);
@@ -104,10 +104,10 @@ namespace ZenviNia.Ifc
 				edges.Insert(nindex, ooe.Orientation ? fwd : rev);
 			}
 		}
-		internal override int GetStart()
+		internal override int GetCoreStepId()
 		{
 			if (EdgeGeometry is IfcCurve ia)
-				return ia.GetStart();
+				return ia.GetCoreStepId();
 			return StepId;
 		}
 		internal override Vector3d Tangent(double loc)

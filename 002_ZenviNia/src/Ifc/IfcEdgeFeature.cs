@@ -17,9 +17,9 @@ namespace ZenviNia.Ifc
 		/// The feature length is written as an optional double.
 		/// </summary>
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.DoubleOptionalToString(mFeatureLength); }
-		internal override void Parse(string str, ref int nStart, ReleaseVersion release, int nLength, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		internal override void parse(string str, ref int nStart, ReleaseVersion release, int nLength, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
-			base.Parse(str, ref nStart, release, nLength, dictionary);
+			base.parse(str, ref nStart, release, nLength, dictionary);
 			mFeatureLength = ParserSTEP.StripDouble(str, ref nStart, nLength);
 		}
 	}

@@ -32,8 +32,8 @@ namespace ZenviNia.Ifc
 		public IfcExtrudedAreaSolid(IfcProfileDef prof, IfcAxis2Placement3D position, double depth) : base(prof, position) { ExtrudedDirection = Model.Factory.ZAxis ; mDepth = depth ; }
 		public IfcExtrudedAreaSolid(IfcProfileDef prof, IfcAxis2Placement3D position, IfcDirection dir, double depth) : base(prof, position) { if(dir != null) mExtrudedDirection = dir ; mDepth = depth ; }
 
-        internal override void finishJson(JObject obj)	{
-			base.finishJson(obj) ;
+        internal override void parseJObject(JObject obj)	{
+			base.parseJObject(obj) ;
 			JObject jobj = obj[nameof(ExtrudedDirection)] as JObject ;
 			if(jobj != null)
 				ExtrudedDirection = Model.ParseJsonObject<IfcDirection>(jobj) ;
@@ -45,17 +45,17 @@ namespace ZenviNia.Ifc
             obj[nameof(Depth)] = mDepth ;
 		}
         /// <summary>
-        /// Direction then depth, the same order finishStepParse reads them.
+        /// Direction then depth, the same order parse reads them.
         /// </summary>
         protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "IFCEXTRUDEDAREASOLID(" + mExtrudedDirection.StepId.ToString() + ","+formatLength(mDepth) ; }
 
-        internal override void finishStepParse(string str, ref int pos, ReleaseVersion release, int ind, ConcurrentDictionary<int, BaseClassIfc> dictEntities)  {
-			base.finishStepParse(str, ref pos, release, ind, dictEntities) ;
+        internal override void parse(string str, ref int pos, ReleaseVersion release, int ind, ConcurrentDictionary<int, BaseClassIfc> dictEntities)  {
+			base.parse(str, ref pos, release, ind, dictEntities) ;
 			ExtrudedDirection = dictEntities[ParserSTEP.StripLink(str, ref pos, ind)] as IfcDirection ;
 			mDepth = ParserSTEP.StripDouble(str, ref pos, ind) ;
         }
-        internal override void finishXml(XmlElement elem)		{
-			base.finishXml(elem) ; 
+        internal override void ParseXml(XmlElement elem)		{
+			base.ParseXml(elem) ; 
 			foreach(XmlNode node in elem.ChildNodes)
 			{
 				string name = node.Name ;
@@ -68,9 +68,9 @@ namespace ZenviNia.Ifc
 			// Depth element.
 			if(elem.HasAttribute(nameof(Depth).ToLower()))	mDepth = Double.Parse(elem.Attributes[nameof(Depth).ToLower()].Value) ;
 		}	
-		internal override void writeXmlContent( XmlElement elem, BaseClassIfc host, Dictionary<string,XmlElement> dictExisting)	
+		internal override void SetXML( XmlElement elem, BaseClassIfc host, Dictionary<string,XmlElement> dictExisting)	
 		{ 
-			base.writeXmlContent(elem, host, dictExisting) ; 
+			base.SetXML(elem, host, dictExisting) ; 
 			elem.AppendChild(ExtrudedDirection.GetXML(elem.OwnerDocument,nameof(ExtrudedDirection), this, dictExisting)) ;
 			elem.SetAttribute(nameof(Depth).ToLower(),mDepth.ToString()); 
 		}	
@@ -132,8 +132,8 @@ namespace ZenviNia.Ifc
                     di.snapToTolerance(t);
 			}
         }
-		internal override int getInnerMostStepId()
-		{ IfcDirection s = ExtrudedDirection ; if(s != null) return s.StepId ; return base.getInnerMostStepId() ; }
+		internal override int GetCoreStepId()
+		{ IfcDirection s = ExtrudedDirection ; if(s != null) return s.StepId ; return base.GetCoreStepId() ; }
 		/// <summary>
 		/// The bottom argument becomes the depth, with a Z direction created for the solid.
 		/// </summary>
@@ -565,7 +565,7 @@ namespace ZenviNia.Ifc
 						// difference: 50 and 45 give 5.
 						if (ggCurve.TryGetArc(crvs[0], tol, out a0) && ggCurve.TryGetArc(crvs[1], tol, out a1) && a1.Center.DistanceTo(Point3d.Origin) < tol && a0.Center.DistanceTo(Point3d.Origin) < tol )
 						{
-							if (a.ModelView == ModelViewIFC.DesignTransferView)
+							if (a.ModelView == ModelView.Ifc4DesignTransfer)
 							{
 								IfcCircle c0 = new IfcCircle(a, a0.Radius);
 								IfcCircle c1 = new IfcCircle(a, a1.Radius);

@@ -222,13 +222,13 @@ namespace ZenviNia.Ifc
             return polyLoop.Polygon.Count < 5;
         }
 
-        internal override BaseClassIfc duplicateCommonGeometry(DatabaseIfc db, DuplicateOptions options)
+        internal override BaseClassIfc Duplicate(DatabaseIfc db, DuplicateOptions options)
         {
             // Only faces without texture maps whose step class name matches the tested name
             // (ignoring case) are shared. Every other face returns null here.
             if (!options.CommonGeometry || mHasTextureMaps.Count != 0 || string.Compare(StepClassName, StringResources.Get(158277), true) != 0)
                 return null;
-            IfcFace face = db.Factory.DuplicateItem(this, options) as IfcFace;
+            IfcFace face = db.Factory.DuplicateWorker(this, options) as IfcFace;
             // The key is the ordered StepIds of the duplicated bounds, for example ids 12 and 15
             // joined by the separator. The same bounds in another order give another key.
             string key = string.Join(StringResources.Get(162394), face.mBounds.Select(x => x.StepId));
@@ -262,12 +262,12 @@ namespace ZenviNia.Ifc
         /// Bounds are written before the face, so the last bound's id is reported when there is
         /// one.
         /// </summary>
-        internal override int findLastStepId()
+        internal override int GetCoreStepId()
         {
             IfcRepresentationItem item = Bounds.LastOrDefault();
             if (item != null)
                 return item.StepId;
-            return base.findLastStepId();
+            return base.GetCoreStepId();
         }
 
         /// <summary>
@@ -711,7 +711,7 @@ namespace ZenviNia.Ifc
             return MeshUtils.MeshPlanarBrep(brep, plane, polylines.SelectMany(x => x), polylines, octree, new MeshUtils.MeshOptions(tol) { WeldTolerance = tol, Refine = false }, null, ref mesh, ref message);
         }
 
-        internal override Brep GenerateBrep(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+        internal override Brep getBrepWorker(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         {
             List<IfcFaceBound> bounds = OrderedBounds();
             List<Curve> curves = new List<Curve>(bounds.Count);

@@ -29,7 +29,7 @@ namespace ZenviNia.Ifc
             if (options.Release <= ReleaseVersion.IFC4)
                 return null;
             IfcConnectedFaceSet cfs = Outer;
-            IfcTessellatedFaceSet mesh = IfcRepresentationItem.convertCfsFaces(AModel, cfs.CfsFaces, IfcLogicalEnum.TRUE, options.Settings.MeshOptions);
+            IfcTessellatedFaceSet mesh = IfcRepresentationItem.convertCfsFaces(Database, cfs.CfsFaces, IfcLogicalEnum.TRUE, options.Settings.MeshOptions);
             if (mesh != null)
             {
                 // The tessellated set is built from this item's faces, so it is moved into this
@@ -148,12 +148,12 @@ namespace ZenviNia.Ifc
         /// The faceted-specific rebuild is tried first; the general base conversion runs only when
         /// that yields nothing.
         /// </summary>
-        internal override Rhino.Geometry.Brep convertBrep(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+        internal override Rhino.Geometry.Brep getBrepWorker(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         {
             Rhino.Geometry.Brep b = convertToBrep(options);
             if (b != null)
                 return b;
-            return base.convertBrep(options, cache);
+            return base.getBrepWorker(options, cache);
         }
         /// <summary>
         /// Builds one planar brep per face from welded points and joins them. Faces that are
@@ -597,7 +597,7 @@ namespace ZenviNia.Ifc
             double tolerance = options.Tolerance, deviation = options.DeviationTolerance;
             double angleTol = options.AngleTolerance;
 
-            Brep brep = convertBrep(options, cache);
+            Brep brep = getBrepWorker(options, cache);
             if (brep != null && brep.IsValid && brep.IsSolid && brep.IsManifold)
                 return brep;
 
@@ -838,12 +838,12 @@ namespace ZenviNia.Ifc
             // If the rebuilt shell still fails, deviation and short-line length are both lowered
             // to the strict tolerance and it is tried once more. These changes stay on the
             // caller's options object.
-            brep = convertBrep(options, cache);
+            brep = getBrepWorker(options, cache);
             if (brep == null || !brep.IsValid || !brep.IsSolid || !brep.IsManifold)
             {
                 options.ShortLineLength = options.Tolerance;
                 options.DeviationTolerance = options.Tolerance;
-                brep = convertBrep(options, cache);
+                brep = getBrepWorker(options, cache);
                 if (brep == null)
                     return null;
             }
@@ -857,7 +857,7 @@ namespace ZenviNia.Ifc
                     return duplicate;
             return brep;
         }
-        internal override Rhino.Geometry.GeometryBase convert(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+        internal override Rhino.Geometry.GeometryBase GetGeometryWorker(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         {
             IfcClosedShell cs = Outer;
             // The shell is returned as a mesh when meshes are requested, or when the face count is
@@ -877,7 +877,7 @@ namespace ZenviNia.Ifc
                 if (m != null)
                     return m;
             }
-            return base.convert(options, cache);
+            return base.GetGeometryWorker(options, cache);
         }
         protected override Rhino.Geometry.Mesh getMeshWorker(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         {
@@ -937,19 +937,19 @@ namespace ZenviNia.Ifc
             foreach (IfcCartesianPoint point in points)
                 point.transform(transform);
         }
-        internal override List<IfcRepresentationItem> optimizeItems(IfcRepresentationItem.GeometryOptimizeOptions options)
+        internal override List<IfcRepresentationItem> OptimizeWorker(IfcRepresentationItem.GeometryOptimizeOptions options)
         {
             // The optimiser prefers remeshing the shell at the deviation tolerance; face merging
             // and the face set optimiser are used only when that yields no items.
             Rhino.Geometry.Mesh mesh = Outer.toMesh(new MeshingParameters() { Tolerance = options.DeviationTolerance });
             if (mesh != null && mesh.IsValid)
             {
-                IEnumerable<IfcGeometricRepresentationItem> ieSheets = IfcSolidModel.convertMeshToItems(AModel, mesh, new IfcRepresentationItem.GeometryToIfcOptions(options.DeviationTolerance, AModel), new List<int>());
+                IEnumerable<IfcGeometricRepresentationItem> ieSheets = IfcSolidModel.convertMeshToItems(Database, mesh, new IfcRepresentationItem.GeometryToIfcOptions(options.DeviationTolerance, Database), new List<int>());
                 if (ieSheets != null && ieSheets.Count() > 0)
                     return ieSheets.Select(x => x as IfcRepresentationItem).ToList();
             }
             Outer.mergeFaces(options);
-            return new FaceSetOptimizer(Outer).optimize(AModel, options);
+            return new FaceSetOptimizer(Outer).optimize(Database, options);
         }
         /// <summary>
         /// Welds points within shortLength, drops edges shorter than that, removes faces left with

@@ -136,7 +136,7 @@ namespace ZenviNia.Ifc
                             (mSegments.Count == 0 ? ",$" : ",(" + string.Join(",", mSegments) + ")") +
                             (mSelfIntersect == IfcLogicalEnum.UNKNOWN && release != ReleaseVersion.IFC4X3 ? ",$" : ParserIfc.LogicalToString(mSelfIntersect));
       }
-        internal override void parseFields(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+        internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
             // Fields come in this order: point list reference, segment list, self-intersect flag.
             // The referenced point list must already be in the dictionary.
@@ -197,10 +197,10 @@ namespace ZenviNia.Ifc
             }
         }
 
-        internal override void ConvertToXml(XmlElement xp, BaseClassIfc host, Dictionary<string, XmlElement> lookup)
+        internal override void SetXML(XmlElement xp, BaseClassIfc host, Dictionary<string, XmlElement> lookup)
         {
-            base.ConvertToXml(xp, host, lookup);
-            xp.AppendChild(Points.GetXml(xp.OwnerDocument, "Points", this, lookup));
+            base.SetXML(xp, host, lookup);
+            xp.AppendChild(Points.GetXML(xp.OwnerDocument, "Points", this, lookup));
             if (mSegments.Count > 0)
             {
                 XmlElement xe = xp.OwnerDocument.CreateElement("Segments", Database.mXmlNamespace);
@@ -421,7 +421,7 @@ namespace ZenviNia.Ifc
                 return Deviation(db, options.DeviationTolerance);
             return null;
         }
-        internal override int incrementSTEPNumber()
+        internal override int GetCoreStepId()
         {
             return StepId + Segments.Count();
         }
@@ -467,7 +467,7 @@ namespace ZenviNia.Ifc
             }
             return pc;
         }
-        internal override Curve Curve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache = null)
+        internal override Curve generateCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache = null)
         {
             List<Point3d> pts = Points.Points();
             if (mSegments.Count == 0)
@@ -504,7 +504,7 @@ namespace ZenviNia.Ifc
             }
             return PolyCurve();
         }
-        internal override Curve Trim(double t0, double t1, GeometryGenerateOptions options, IfcProduct.GeometryCache cache = null)
+        internal override Curve generateTrimmedCurve(double t0, double t1, GeometryGenerateOptions options, IfcProduct.GeometryCache cache = null)
         {
             bool angUnitsRad = Database.Factory.Options.AngleUnitsInRadians;
             PolyCurve pc = PolyCurve();
@@ -753,6 +753,6 @@ namespace ZenviNia.Ifc
         /// <summary>
         /// The segment count is used when there are segments; otherwise the number of points.
         /// </summary>
-        internal override int numListItems() { return mSegments.Count > 0 ? mSegments.Count : Points.Points().Count; }
+        internal override int lineCount() { return mSegments.Count > 0 ? mSegments.Count : Points.Points().Count; }
     }
 }

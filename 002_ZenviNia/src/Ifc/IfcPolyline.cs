@@ -35,9 +35,9 @@ namespace ZenviNia.Ifc
 		public IfcPolyline(DatabaseIfc db, List< Tuple<double, double, double> > points) : base(db)
 			{ Points.AddRange(points.ConvertAll(x => new IfcCartesianPoint(db, x.Item1, x.Item2, x.Item3))); }
 
-		internal override void readJSON(JObject jObj)
+		internal override void parseJObject(JObject jObj)
 		{
-			base.readJSON(jObj);
+			base.parseJObject(jObj);
 			// Replaces the whole list rather than appending to it.
 			Points = new LIST<IfcCartesianPoint>(db.extractJArray<IfcCartesianPoint>(jObj["Points"] as JArray));
 		}
@@ -55,9 +55,9 @@ namespace ZenviNia.Ifc
 			// dLines. A link missing from dLines throws, and one that is not a point gives null.
 			Points.AddRange(ParserSTEP.SplitListLinks(strLine.Substring(1, strLine.Length-2)).ConvertAll(x => dLines[x] as IfcCartesianPoint)); 
 		}
-		internal override void readXml(XmlElement xElement)
+		internal override void ParseXml(XmlElement xElement)
 		{
-			base.readXml(xElement);
+			base.ParseXml(xElement);
 			foreach (XmlNode xn in xElement.ChildNodes)
 			{
 				if(string.Compare(xn.Name, "Points") == 0)
@@ -71,13 +71,13 @@ namespace ZenviNia.Ifc
 				}
 			}
 		}
-		internal override void writeXml(XmlElement xElement, BaseClassIfc host, Dictionary<string, XmlElement> uniqueElements)
+		internal override void SetXML(XmlElement xElement, BaseClassIfc host, Dictionary<string, XmlElement> uniqueElements)
 		{
-			base.writeXml(xElement, host, uniqueElements);
+			base.SetXML(xElement, host, uniqueElements);
 			XmlElement points = xElement.OwnerDocument.CreateElement("Points", db.mXmlNamespace);
 			xElement.AppendChild(points);
 			foreach (IfcCartesianPoint pt in Points)
-				points.AppendChild(pt.writeXml(xElement.OwnerDocument, "", this, uniqueElements));
+				points.AppendChild(pt.GetXML(xElement.OwnerDocument, "", this, uniqueElements));
 		}
 		internal IfcPolyline(DatabaseIfc db, Line ln) : base(db) 
 		{ Points.Add(new IfcCartesianPoint(db, ln.From)); Points.Add(new IfcCartesianPoint(db, ln.To)); }
@@ -102,7 +102,7 @@ namespace ZenviNia.Ifc
 		/// Equal only with the same count and matching points in the same order, so a reversed
 		/// chain is not equal.
 		/// </summary>
-		internal override bool ContainsEqual(BaseClassIfc entity, double tol)
+		internal override bool isDuplicate(BaseClassIfc entity, double tol)
 		{
 			if (entity is IfcPolyline pline)
 			{
@@ -110,10 +110,10 @@ namespace ZenviNia.Ifc
 				{
 					for (int i = 0; i < Points.Count; i++)
 					{
-						if (!Points[i].ContainsEqual(pline.Points[i], tol))
+						if (!Points[i].isDuplicate(pline.Points[i], tol))
 							return false;
 					}
-					return base.ContainsEqual(entity, tol);
+					return base.isDuplicate(entity, tol);
 				}
 			}
 			return false;
@@ -259,7 +259,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// Two points that are the same entity, or closer than options.Tolerance, give no curve.
 		/// </summary>
-		internal override Curve getCurveWorker(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		internal override Curve generateCurve(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			var points = Points;
 			if (points.Count == 2)
@@ -276,9 +276,9 @@ namespace ZenviNia.Ifc
 		}
 
 		/// <summary>
-		/// t0 and t1 are in the vertex-index parameter space of getInterval.
+		/// t0 and t1 are in the vertex-index parameter space of parameterInterval.
 		/// </summary>
-		internal override Curve getCurveWorker(double t0, double t1, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		internal override Curve generateTrimmedCurve(double t0, double t1, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			return new PolylineCurve(getPolyline().Trim(new Interval(t0,t1)));
 		}
@@ -442,12 +442,12 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// Vertex i sits at parameter i, so five points span 0 to 4.
 		/// </summary>
-		internal override Interval getInterval() { return new Interval(0, (double)(mPoints.Count - 1)); }
+		internal override Interval parameterInterval() { return new Interval(0, (double)(mPoints.Count - 1)); }
 		/// <summary>
 		/// Interpolates linearly between the vertices on either side of t. For example, 1.5 is
 		/// midway between points 1 and 2, and 1.0000005 snaps to point 1.
 		/// </summary>
-		internal override Point3d pointAtInt(double t)
+		internal override Point3d pointAt(double t)
 		{
 			double tol = 1e-06; 
 			if (!(t > -tol && t <= (double)mPoints.Count + tol))
@@ -539,7 +539,7 @@ namespace ZenviNia.Ifc
 				pt.align(tol);
 		}
 
-		internal override int jumpForLoad() { return mPoints.Count; }
+		internal override int lineCount() { return mPoints.Count; }
 		
 		public override BoundingBox GetBoundingBox(bool accurate, double tol)
 		{
@@ -783,7 +783,7 @@ namespace ZenviNia.Ifc
 			bb.Inflate(bb.Diagonal.Length * 5);
 			List<IfcCartesianPoint> points = Points.ToList();
 
-			bool closed = points[0].ContainsEqual(points[points.Count - 1], tol);
+			bool closed = points[0].isDuplicate(points[points.Count - 1], tol);
 			IfcCartesianPoint start = points[p0 == 0 ? points.Count - (closed ? 2 : 1) : p0 - 1], x0 = points[p0], x1 = points[p1], end = points[p1 == points.Count - 1 ? (!closed ? 1 : 0) : p1 + 1];
 			Point3d pt0 = x1.Location, pt1 = end.Location;
 			Line ln0 = new Line(start.Location, x0.Location);

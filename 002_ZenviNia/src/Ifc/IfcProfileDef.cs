@@ -172,7 +172,7 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			// This string is also the sharing key in duplicateCommon, so changing its layout
+			// This string is also the sharing key in Duplicate, so changing its layout
 			// changes which profiles count as identical. A null or empty name takes a separate
 			// token instead of a quoted, encoded name.
 			return StringResources.Get(239307) + mProfileType.ToString() + (string.IsNullOrEmpty(mProfileName) ? StringResources.Get(239299) : StringResources.Get(239309) + ParserSTEP.Encode(mProfileName) + StringResources.Get(239297));
@@ -300,7 +300,7 @@ namespace ZenviNia.Ifc
 		/// formed for the target release. That string is the cache key. On a match, the new copy is
 		/// cleared from the database slot and the cached profile is returned instead.
 		/// </summary>
-		internal override BaseClassIfc duplicateCommon(DatabaseIfc db, DuplicateOptions options)
+		internal override BaseClassIfc Duplicate(DatabaseIfc db, DuplicateOptions options)
 		{
 			if (!options.CommonGeometry)
 				return null;
@@ -308,7 +308,7 @@ namespace ZenviNia.Ifc
 				return null;
 			if (!(this is IfcParameterizedProfileDef))
 				return null;
-			IfcProfileDef duplicate = db.Factory.DuplicateObject(this, options) as IfcProfileDef;
+			IfcProfileDef duplicate = db.Factory.DuplicateWorker(this, options) as IfcProfileDef;
 			string step = duplicate.BuildStringSTEP(db.Release);
 			IfcProfileDef existing;
 			if (options.Cache.Profiles.TryGetValue(step, out existing))

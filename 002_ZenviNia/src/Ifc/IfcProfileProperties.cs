@@ -18,10 +18,10 @@ namespace ZenviNia.Ifc
 		{
 			get
 			{
-				DatabaseIfc db = m_DB;
+				DatabaseIfc db = Database;
 				// With no database, or IFC4 and later, the entity is written under its own name.
 				// Earlier releases use the base class name.
-				if(db == null || m_DB.Release >= ReleaseVersion.IFC4)
+				if(db == null || Database.Release >= ReleaseVersion.IFC4)
 					return "IFCPROFILEPROPERTIES";
 				return base.StepClassName;
 			}
@@ -46,12 +46,12 @@ namespace ZenviNia.Ifc
 		internal IfcProfileProperties(DatabaseIfc db, IfcProfileProperties p, DuplicateOptions options) : base(db, p, options) { ProfileDefinition = db.Factory.Duplicate<IfcProfileDef>(p.ProfileDefinition); }
 		/// <summary>Constructor</summary>
 		/// <param name="profile">Profile this property set is for</param>
-		public IfcProfileProperties(IfcProfileDef profile) : base(profile.m_DB)
+		public IfcProfileProperties(IfcProfileDef profile) : base(profile.Database)
 		{
 			ProfileDefinition = profile;
 			// Before IFC4 the profile link is also carried by an IfcRelAssociatesProfileProperties
 			// relation named after the profile. From IFC4 on, none is created.
-			if(m_DB != null && m_DB.mRelease < ReleaseVersion.IFC4)
+			if(Database != null && Database.mRelease < ReleaseVersion.IFC4)
 				mAssociates = new IfcRelAssociatesProfileProperties(this) { Name = profile.ProfileName };
 		}
 		/// <summary>Constructor</summary>
@@ -71,9 +71,9 @@ namespace ZenviNia.Ifc
 				AddProperty(property);
 		}
 	#region Methods
-		internal override void loadJSONData(JObject obj)
+		internal override void parseJObject(JObject obj)
 		{
-			base.loadJSONData(obj);
+			base.parseJObject(obj);
 			JToken token = obj["SP_NAME"];
 			if(token != null)
 				Name = token.GetValue<string>();
@@ -85,7 +85,7 @@ namespace ZenviNia.Ifc
 		protected override void setJSON(JObject obj, BaseClassIfc host, BaseClassIfc.SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			// Name goes to JSON only for releases after IFC2x3. loadJSONData reads it whenever
+			// Name goes to JSON only for releases after IFC2x3. parseJObject reads it whenever
 			// SP_NAME is present.
 			if(options.Version > ReleaseVersion.IFC2x3)
 				setAttribute(obj, "SP_NAME", Name);
@@ -100,7 +100,7 @@ namespace ZenviNia.Ifc
 			// Without a profile this set writes nothing.
 			if(profile == null)
 				return "";
-			// The field order here must match parseFields. Before IFC4 an optional name is
+			// The field order here must match parse. Before IFC4 an optional name is
 			// followed by the profile reference, and a null or empty name adds no field. From IFC4
 			// on, only the reference follows the base fields.
 			if(release < ReleaseVersion.IFC4)
@@ -110,9 +110,9 @@ namespace ZenviNia.Ifc
 			return base.BuildStringSTEP(release) + ",#" + profile.StepId;
 		}
 
-		internal override void parseFields(string p, ref int i, ReleaseVersion release, int length, ConcurrentDictionary<int, BaseClassIfc> d)
+		internal override void parse(string p, ref int i, ReleaseVersion release, int length, ConcurrentDictionary<int, BaseClassIfc> d)
 		{
-			base.parseFields(p, ref i, release, length, d);
+			base.parse(p, ref i, release, length, d);
 			// Before IFC4 a name field comes before the profile link, so it has to be consumed
 			// first or the link would be read from the wrong field.
 			if(release < ReleaseVersion.IFC4) 

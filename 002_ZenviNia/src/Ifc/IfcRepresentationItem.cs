@@ -13,7 +13,7 @@ namespace ZenviNia.Ifc
     /// <summary>Abstract base class for any shape or representation</summary>
     //ENTITY IfcRepresentationItem
     [Serializable]
-    public abstract class IfcRepresentationItem : BaseClassIfc, IfcLayeredItem
+    public abstract partial class IfcRepresentationItem : BaseClassIfc, IfcLayeredItem
     {
         /// <summary>
         /// The layer this item belongs to. DisposeWorker removes the item from this layer's
@@ -46,7 +46,7 @@ namespace ZenviNia.Ifc
         /// Two items count as duplicates only if both are unstyled or both have styles that are
         /// duplicates within tol. After that the base comparison applies.
         /// </summary>
-        internal override bool IsDuplicate(BaseClassIfc obj, double tol)
+        internal override bool isDuplicate(BaseClassIfc obj, double tol)
         {
             IfcRepresentationItem item = obj as IfcRepresentationItem;
             if (item == null)
@@ -55,12 +55,12 @@ namespace ZenviNia.Ifc
             {
                 if (item.mStyledByItem == null)
                     return false;
-                if (!mStyledByItem.IsDuplicate(item.mStyledByItem, tol))
+                if (!mStyledByItem.isDuplicate(item.mStyledByItem, tol))
                     return false;
             }
             else if (item.mStyledByItem != null)
                 return false;
-            return base.IsDuplicate(obj, tol);
+            return base.isDuplicate(obj, tol);
         }
         /// <summary>
         /// Lets a subclass supply its own copy through DuplicateWorker. When the subclass returns
@@ -79,9 +79,9 @@ namespace ZenviNia.Ifc
         /// Returns null by default, which sends DuplicateDown to the factory duplicate.
         /// </summary>
         protected virtual IfcRepresentationItem DuplicateWorker(DatabaseIfc db, DuplicateOptions options) { return null; }
-        internal override void setJSON(JObject a)
+        internal override void parseJObject(JObject a)
         {
-            base.setJSON(a);
+            base.parseJObject(a);
             // Layer assignments are stored on the layer side, so each parsed layer gets this item
             // added to its AssignedItems. A missing array yields no instances.
             foreach (IfcPresentationLayerAssignment i in getInstances<IfcPresentationLayerAssignment>(a["LayerAssignment"] as JArray))
@@ -98,9 +98,9 @@ namespace ZenviNia.Ifc
             if (mStyledByItem != null)
                 obj["StyledByItem"] = mStyledByItem.getJson(this, options);
         }
-        internal override void setXML(XmlElement e)
+        internal override void ParseXml(XmlElement e)
         {
-            base.setXML(e);
+            base.ParseXml(e);
             // Only the LayerAssignment and StyledByItem child elements are read here. Other
             // children are left to the base class.
             foreach (XmlNode x in e.ChildNodes)
@@ -130,20 +130,20 @@ namespace ZenviNia.Ifc
                 }
             }
         }
-        internal override void getXML(XmlElement entity, BaseClassIfc host, Dictionary<String, XmlElement> idMapping)
+        internal override void SetXML(XmlElement entity, BaseClassIfc host, Dictionary<String, XmlElement> idMapping)
         {
-            base.getXML(entity, host, idMapping);
+            base.SetXML(entity, host, idMapping);
             if (mLayerAssignment != null)
             {
                 XmlElement subElem = entity.OwnerDocument.CreateElement("LayerAssignment", mXmlNamespace);
                 entity.AppendChild(subElem);
-                subElem.AppendChild(mLayerAssignment.gre(entity.OwnerDocument, "", this, idMapping));
+                subElem.AppendChild(mLayerAssignment.GetXML(entity.OwnerDocument, "", this, idMapping));
             }
             if (mStyledByItem != null)
             {
                 XmlElement subElem = entity.OwnerDocument.CreateElement("StyledByItem", mXmlNamespace);
                 entity.AppendChild(subElem);
-                subElem.AppendChild(mStyledByItem.gre(entity.OwnerDocument, "", this, idMapping));
+                subElem.AppendChild(mStyledByItem.GetXML(entity.OwnerDocument, "", this, idMapping));
             }
         }
         /// <summary>
@@ -211,7 +211,7 @@ namespace ZenviNia.Ifc
                                 // TotalHeight. For example, Height1 = -2 with TotalHeight = 5
                                 // starts 2 below the base plane and ends 3 above it.
                                 Plane p = new Plane(cyl.BasePlane.Origin + cyl.BasePlane.Normal * cyl.Height1, cyl.BasePlane.XAxis, cyl.BasePlane.YAxis);
-                                profilecreated.Add(new IfcSurfaceOfLinearExtrusion(new IfcCircleProfileDef(m_DB, "", cyl.Radius), new IfcAxis2Placement3D(m_DB, p), cyl.TotalHeight));
+                                profilecreated.Add(new IfcSurfaceOfLinearExtrusion(new IfcCircleProfileDef(Database, "", cyl.Radius), new IfcAxis2Placement3D(Database, p), cyl.TotalHeight));
                             }
                         }
                     }
@@ -492,7 +492,7 @@ namespace ZenviNia.Ifc
         {
             // The deviation tolerance comes from the meshing parameters, and the distance and
             // angle tolerances come from the database.
-            GeometryGenerateOptions o = new GeometryGenerateOptions(mp.Tolerance, m_DB.Tolerance, m_DB.ToleranceAngleRadians);
+            GeometryGenerateOptions o = new GeometryGenerateOptions(mp.Tolerance, Database.Tolerance, Database.ToleranceAngleRadians);
             Brep b = getBrepWorker(o, null);
             if (b == null)
                 return null;
@@ -504,7 +504,7 @@ namespace ZenviNia.Ifc
         /// <summary>
         /// Falls back to a tolerance of 1e-5 when the item has no database.
         /// </summary>
-        public BoundingBox GetBoundingBox(bool accurate) { return GetBoundingBox(accurate, m_DB == null ? 1e-5 : m_DB.Tolerance); }
+        public BoundingBox GetBoundingBox(bool accurate) { return GetBoundingBox(accurate, Database == null ? 1e-5 : Database.Tolerance); }
 
         public bool AreBoundingBoxEdgesSmallerThan(double d) { return areBoundingBoxEdgesSmallerThanInstance(d); }
         /// <summary>
@@ -514,7 +514,7 @@ namespace ZenviNia.Ifc
         /// </summary>
         internal virtual bool areBoundingBoxEdgesSmallerThanInstance(double tol)
         {
-            BoundingBox b = GetBoundingBox(false, m_DB.Tolerance);
+            BoundingBox b = GetBoundingBox(false, Database.Tolerance);
             Vector3d v = b.Diagonal;
             return v.X < tol && v.Y < tol && v.Z < tol;
         }
@@ -526,7 +526,7 @@ namespace ZenviNia.Ifc
             BoundingBox bb = BoundingBox.Empty;
             List<IfcRepresentationItem> denied = new List<IfcRepresentationItem>();
 
-            GeometryGenerateOptions options = new GeometryGenerateOptions(m_DB.Tolerance, m_DB.Tolerance, m_DB.ToleranceAngleRadians);
+            GeometryGenerateOptions options = new GeometryGenerateOptions(Database.Tolerance, Database.Tolerance, Database.ToleranceAngleRadians);
             options.Precise = accurate;
             List<GeometryBase> geom = getGeometryInstances(options, null, ref denied);
             if (geom != null)
@@ -542,7 +542,7 @@ namespace ZenviNia.Ifc
         {
             List<IfcRepresentationItem> denied = new List<IfcRepresentationItem>();
 
-            GeometryGenerateOptions options = new GeometryGenerateOptions(m_DB);
+            GeometryGenerateOptions options = new GeometryGenerateOptions(Database);
             options.Precise = accurate;
             List<GeometryBase> geom = getGeometryInstances(options, null, ref denied);
             BoundingBox bb = BoundingBox.Empty;
@@ -620,7 +620,7 @@ namespace ZenviNia.Ifc
                     // returns what is left over, and only that remainder is applied to the profile
                     // below.
                     Plane pp = BasicOpenNurbs.AdjustCartesianData(p, ct.cartesianTransform, tolAngle, out chk);
-                    sweep.Position = new IfcAxis2Placement3D(m_DB, pp);
+                    sweep.Position = new IfcAxis2Placement3D(Database, pp);
                     xForm = chk.IsValid ? chk : Transform.Unset;
                 }
                 if (xForm.IsValid)
@@ -630,7 +630,7 @@ namespace ZenviNia.Ifc
                     // A profile used by more than one swept solid is duplicated first. Otherwise
                     // editing it would also move the other solids.
                     if (prof.mSweptSolids.Count > 1)
-                        sweep.SweptArea = prof = m_DB.Factory.ForcedDuplicate(prof, new DuplicateOptions(m_DB.Tolerance), Guid.NewGuid().ToString()) as IfcProfileDef;
+                        sweep.SweptArea = prof = Database.Factory.ForcedDuplicate(prof, new DuplicateOptions(Database.Tolerance), Guid.NewGuid().ToString()) as IfcProfileDef;
                     if (prof is IfcParameterizedProfileDef)
                     {
                         IfcParameterizedProfileDef pr = prof as IfcParameterizedProfileDef;
@@ -642,7 +642,7 @@ namespace ZenviNia.Ifc
                             Plane pp = BasicOpenNurbs.AdjustCartesianData(p, xForm, tolAngle, out x);
                             // Only the 2D origin and x axis of the adjusted plane are kept. The
                             // parameterized profile's own shape values stay unchanged.
-                            pr.Position = new IfcAxis2Placement2D(m_DB, new Point2d(pp.Origin.X, pp.Origin.Y), new Vector2d(pp.XAxis.X, pp.XAxis.Y));
+                            pr.Position = new IfcAxis2Placement2D(Database, new Point2d(pp.Origin.X, pp.Origin.Y), new Vector2d(pp.XAxis.X, pp.XAxis.Y));
                             // Returns straight away, because a parameterized profile with a
                             // placement needs no further work.
                             return;
@@ -690,13 +690,13 @@ namespace ZenviNia.Ifc
                     // composed result replaces the target operator.
                     t *= mstran;
                 }
-                (this as IfcMappedItem).MappingTarget = IfcCartesianTransformationOperator3D.construct(m_DB, t, new List<int>());
+                (this as IfcMappedItem).MappingTarget = IfcCartesianTransformationOperator3D.construct(Database, t, new List<int>());
             }
             else if (this is IfcPlane)
             {
                 Transform chk = Transform.Unset;
                 Plane pp = BasicOpenNurbs.AdjustCartesianData((this as IfcPlane).Position.Plane(), ct.cartesianTransform, tolAngle, out chk);
-                (this as IfcPlane).Position = new IfcAxis2Placement3D(m_DB, pp);
+                (this as IfcPlane).Position = new IfcAxis2Placement3D(Database, pp);
             }
             else if (this is IfcPolyline)
             {
@@ -716,15 +716,15 @@ namespace ZenviNia.Ifc
             {
                 Transform chk = Transform.Unset;
                 Plane pp = BasicOpenNurbs.AdjustCartesianData((this as IfcConic).Position.Plane(), ct.cartesianTransform, tolAngle, out chk);
-                (this as IfcConic).Position = new IfcAxis2Placement3D(m_DB, pp);
+                (this as IfcConic).Position = new IfcAxis2Placement3D(Database, pp);
             }
             else if (this is IfcLine)
             {
                 IfcLine ln = this as IfcLine;
                 Line plane = ln.Line();
                 plane.Transform(ct.cartesianTransform);
-                ln.Pnt = new IfcCartesianPoint(m_DB, plane.From);
-                ln.mDir = new IfcVector(m_DB, plane.To - plane.From);
+                ln.Pnt = new IfcCartesianPoint(Database, plane.From);
+                ln.mDir = new IfcVector(Database, plane.To - plane.From);
             } 
             else if (this is IfcTrimmedCurve)
             {
@@ -733,12 +733,12 @@ namespace ZenviNia.Ifc
                 // Arcs are rebuilt from the transformed circle, so that trim parameters and sense
                 // stay consistent with the new basis curve. The temporary curve is disposed after
                 // its basis and parameters are copied.
-                if (tr.IsArc(out arc, m_DB.Tolerance))
+                if (tr.IsArc(out arc, Database.Tolerance))
                 {
                     newarc = new Arc(new Circle(arc.Plane, arc.Radius), arc.AngleDomain);
                     newarc.Transform(ct.cartesianTransform);
                     bool reversed = tr.IsReversed();
-                    IfcTrimmedCurve newtrim = new IfcTrimmedCurve(m_DB, newarc, reversed);
+                    IfcTrimmedCurve newtrim = new IfcTrimmedCurve(Database, newarc, reversed);
                     tr.mTrim1.ParameterValue = newtrim.Trim1.ParameterValue;
                     tr.mTrim2.ParameterValue = newtrim.Trim2.ParameterValue;
                     tr.SenseAgreement = newtrim.SenseAgreement;
@@ -772,7 +772,7 @@ namespace ZenviNia.Ifc
                 // A missing placement is passed as Plane.Unset, and the result always becomes a 3D
                 // placement.
                 Plane pp = BasicOpenNurbs.AdjustCartesianData(place == null ? Plane.Unset : place.Plane(), ct.cartesianTransform, tolAngle, out chk);
-                l.Placement = new IfcAxis2Placement3D(m_DB, pp);
+                l.Placement = new IfcAxis2Placement3D(Database, pp);
             }
             else if (this is IfcAnnotationFillArea)
             {

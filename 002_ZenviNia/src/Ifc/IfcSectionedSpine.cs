@@ -37,11 +37,11 @@ namespace ZenviNia.Ifc
 
         protected override string BuildStringSTEP(ReleaseVersion release)
         {
-            // Attribute order is spine, profile list, position list, and must match setValues.
+            // Attribute order is spine, profile list, position list, and must match parse.
             return "(" + SpineCurve.StepId.ToString() + ",(" + string.Join(",", CrossSections.ConvertAll(x=> "#"+x.StepId.ToString())) + "),(" + string.Join(",", mCrossSectionPositions.ConvertAll(x => "#" + x.StepId.ToString())) + ")";
         }
 
-        internal override void setValues(string str, ref int pos, ReleaseVersion schema, int stepLineNumber, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+        internal override void parse(string str, ref int pos, ReleaseVersion schema, int stepLineNumber, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
             // Every referenced id must already be in the dictionary. A referenced entity of the
             // wrong type becomes null.
@@ -51,14 +51,14 @@ namespace ZenviNia.Ifc
             CrossSectionPositions.AddRange(ParserSTEP.StripListLink(str, ref pos, stepLineNumber).ConvertAll(x => dictionary[x] as IfcAxis2Placement3D));
         }
 
-        internal override int getMinStepLine()
+        internal override int GetCoreStepId()
         {
             // The last placement is used as the lowest line, and the base value only when there
             // are no positions.
             IfcAxis2Placement3D placement = CrossSectionPositions.LastOrDefault();
             if (placement != null)
                 return placement.StepId;
-            return base.getMinStepLine();
+            return base.GetCoreStepId();
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace ZenviNia.Ifc
                 Curve c1 = crossSections[1].getCurve(opt, cache);
                 c0.Transform(crossSectionPositions[0].Transform());
                 c1.Transform(crossSectionPositions[1].Transform());
-                Brep res = SolviFen.SolviFen.sweepProfiles(ic, new List<Curve>() { c0, c1 }, crossSections[0].mProfileType == IfcProfileTypeEnum.AREA, Vector3d.Unset, STEPfileIfc.Tolerance, STEPfileIfc.ToleranceAngleRadians);
+                Brep res = SolviFen.SolviFen.sweepProfiles(ic, new List<Curve>() { c0, c1 }, crossSections[0].mProfileType == IfcProfileTypeEnum.AREA, Vector3d.Unset, Database.Tolerance, Database.ToleranceAngleRadians);
                 if (res != null && res.IsValid)
                     return res;
             }
@@ -153,7 +153,7 @@ namespace ZenviNia.Ifc
         {
             return null;
         }
-        internal override GeometryBase getGeometryBase(GeometryGenerateOptions opt, IfcProduct.GeometryCache cache)
+        internal override GeometryBase GetGeometryWorker(GeometryGenerateOptions opt, IfcProduct.GeometryCache cache)
         {
             return getBrep(opt, cache);
         }

@@ -1593,7 +1593,7 @@ namespace ZenviNia.Ifc
 				{
 					// A material profile is reused when the profile matches within tol and either
 					// the material names match ignoring case or neither has a material.
-					if (candidate.Profile.IsDuplicate(profile, tol))
+					if (candidate.Profile.isDuplicate(profile, tol))
 					{
 						if (material == null && candidate.Material == null || material != null && candidate.Material != null && string.Compare(material.Name, candidate.Material.Name, true) == 0)
 						{

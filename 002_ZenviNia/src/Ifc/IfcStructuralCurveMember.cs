@@ -65,9 +65,9 @@ namespace ZenviNia.Ifc
             Axis = dir;
         }
 
-        internal override void extractJson(JObject jsonObject)
+        internal override void parseJObject(JObject jsonObject)
         {
-            base.extractJson(jsonObject);
+            base.parseJObject(jsonObject);
             if(jsonObject[strPredefinedType] != null)
                 Enum.TryParse(JsonIFCExtensions.GetValue<string>(jsonObject[strPredefinedType]), true, out mPredefinedType);
             if (jsonObject[strAxis] is JObject jo)
@@ -88,9 +88,9 @@ namespace ZenviNia.Ifc
             // without a null check, so Axis must be set.
             return base.BuildStringSTEP(release) + "." + mPredefinedType.ToString() + (release < ReleaseVersion.IFC4 ? "." : ".," + mAxis.StepId.ToString());
         }
-        internal override void setBrepSTEP(string s, ref int pos, ReleaseVersion release, int strt, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+        internal override void parse(string s, ref int pos, ReleaseVersion release, int strt, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
-            base.setBrepSTEP(s, ref pos, release, strt, dictionary);
+            base.parse(s, ref pos, release, strt, dictionary);
             // This field holds a dotted enumeration, and its first and last characters are
             // stripped before parsing.
             string str = ParserSTEP.StripField(s, ref pos, strt);
@@ -105,9 +105,9 @@ namespace ZenviNia.Ifc
             mAxis = dictionary[id] as IfcDirection;
         }
 
-        internal override void setXML(XmlElement element)
+        internal override void ParseXml(XmlElement element)
         {
-            base.setXML(element);
+            base.ParseXml(element);
             if (element.HasAttribute(strPredefinedType))
                 Enum.TryParse(element.Attributes[strPredefinedType].Value, true, out mPredefinedType);
             foreach(XmlNode xe in element.ChildNodes)

@@ -33,7 +33,7 @@ namespace ZenviNia.Ifc
         /// </summary>
         protected IfcTessellatedFaceSet(DatabaseIfc db, IfcTessellatedFaceSet s, DuplicateOptions options) : base(db, s, options)
         { Coordinates = db.Factory.Duplicate(s.Coordinates); }
-        protected IfcTessellatedFaceSet(IfcCartesianPointList pl) : base(pl.gqm) { Coordinates = pl; }
+        protected IfcTessellatedFaceSet(IfcCartesianPointList pl) : base(pl.Database) { Coordinates = pl; }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
             base.setJSON(obj, host, options);
@@ -64,28 +64,28 @@ namespace ZenviNia.Ifc
         /// Must read in the same order as the writers. A missing coordinate id throws, and a wrong
         /// type leaves null.
         /// </summary>
-        internal override void __neac246d156cce3167223053c(string line, ref int pos, ReleaseVersion schema, int len, ConcurrentDictionary<int, BaseClassIfc> dict)
+        internal override void parse(string line, ref int pos, ReleaseVersion schema, int len, ConcurrentDictionary<int, BaseClassIfc> dict)
         {
             mCoordinates = dict[STEP.ParserSTEP.StripLink(line, ref pos, len)] as IfcCartesianPointList;
             if (schema == ReleaseVersion.IFC4X3)
                 mClosed = ParserIfc.StripLogical(line, ref pos, len);
         }
-        internal override void __n5c328662f5e153059e07f17f(XmlElement root, BaseClassIfc host, Dictionary<string, XmlElement> dict)
+        internal override void SetXML(XmlElement root, BaseClassIfc host, Dictionary<string, XmlElement> dict)
         {
-            base.__n5c328662f5e153059e07f17f(root, host, dict);
-            root.AppendChild(Coordinates.gre(root.OwnerDocument, global::StringResources.Get(205562), this, dict));
+            base.SetXML(root, host, dict);
+            root.AppendChild(Coordinates.GetXML(root.OwnerDocument, global::StringResources.Get(205562), this, dict));
         }
-        internal override bool __ne2e31b1d987f9a3de785b7c9(BaseClassIfc obj, double tolerance)
+        internal override bool isDuplicate(BaseClassIfc obj, double tolerance)
         {
             if (!(obj is IfcTessellatedFaceSet other)) return false;
-            if (!base.__ne2e31b1d987f9a3de785b7c9(obj, tolerance)) return false;
-            return Coordinates.__ne2e31b1d987f9a3de785b7c9(other.Coordinates, tolerance);
+            if (!base.isDuplicate(obj, tolerance)) return false;
+            return Coordinates.isDuplicate(other.Coordinates, tolerance);
         }
-        internal override int __n28eb4b4ddb4457092ffa65b6()
+        internal override int hashGeometry()
         {
             IfcRepresentationItem coordinates = Coordinates;
             // Falls back to this item's StepId when there are no coordinates.
-            return coordinates != null ? coordinates.__n28eb4b4ddb4457092ffa65b6() : StepId;
+            return coordinates != null ? coordinates.hashGeometry() : StepId;
         }
         protected override bool DisposeWorker(bool children)
         {
@@ -97,7 +97,7 @@ namespace ZenviNia.Ifc
         /// <summary>
         /// Only the first face is tested. It fails when its box exceeds tolerance along any axis.
         /// </summary>
-        internal override bool __nb594d2b8c62ff0e490233123(double tolerance)
+        internal override bool areBoundingBoxEdgesSmallerThanInstance(double tolerance)
         {
             List<Point3d> pts = Coordinates.Points();
             if(this is IfcTriangulatedFaceSet tri)
@@ -127,7 +127,7 @@ namespace ZenviNia.Ifc
                         return false;
                 }
             }
-            return base.__nb594d2b8c62ff0e490233123(tolerance);
+            return base.areBoundingBoxEdgesSmallerThanInstance(tolerance);
         }
         /// <summary>
         /// Only referenced points count, each once. Every point is used when no face refers to any.
@@ -166,7 +166,7 @@ namespace ZenviNia.Ifc
         { return Coordinates.GetBoundingBox(plane, accurate, tol); }
         protected void setVertices(Mesh m)
         { m.Vertices.AddVertices(Coordinates.Points()); }
-        internal override GeometryBase __ne7f768df8fcf6314906b7528(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+        internal override GeometryBase GetGeometryWorker(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         { return GetBrep(options); }
 
         #region Meshing

@@ -41,20 +41,20 @@ namespace ZenviNia.Ifc
 			mSenseAgreement = p.mSenseAgreement;
 			mMasterRepresentation = p.mMasterRepresentation;
 		}
-		public IfcTrimmedCurve(IfcConic basis, IfcTrimmingSelect start, IfcTrimmingSelect end, bool senseAgreement, IfcTrimmingPreference tp) : this(basis.gqm, start, end, senseAgreement, tp) { BasisCurve = basis; }
-		public IfcTrimmedCurve(IfcLine basis, IfcTrimmingSelect start, IfcTrimmingSelect end, bool senseAgreement, IfcTrimmingPreference tp) : this(basis.gqm, start, end, senseAgreement, tp) { BasisCurve = basis; }
+		public IfcTrimmedCurve(IfcConic basis, IfcTrimmingSelect start, IfcTrimmingSelect end, bool senseAgreement, IfcTrimmingPreference tp) : this(basis.Database, start, end, senseAgreement, tp) { BasisCurve = basis; }
+		public IfcTrimmedCurve(IfcLine basis, IfcTrimmingSelect start, IfcTrimmingSelect end, bool senseAgreement, IfcTrimmingPreference tp) : this(basis.Database, start, end, senseAgreement, tp) { BasisCurve = basis; }
 		public IfcTrimmedCurve(IfcPolynomialCurve basis, IfcTrimmingSelect start, IfcTrimmingSelect end, bool senseAgreement, IfcTrimmingPreference tp) : this(basis.Database, start, end, senseAgreement, tp) { BasisCurve = basis; }
 		public IfcTrimmedCurve(IfcClothoid basis, IfcTrimmingSelect start, IfcTrimmingSelect end, bool senseAgreement, IfcTrimmingPreference tp) : this(basis.Database, start, end, senseAgreement, tp) { BasisCurve = basis; }
 		private IfcTrimmedCurve(DatabaseIfc db, IfcTrimmingSelect st, IfcTrimmingSelect end, bool sa, IfcTrimmingPreference mr) : base(db)
 		{
 			mTrim1 = st; mTrim2 = end; mSenseAgreement = sa; mMasterRepresentation = mr;
 		}
-		internal IfcTrimmedCurve(IfcCartesianPoint sp, Tuple<double, double> middle, IfcCartesianPoint ep) : base(sp.gqm) //3 pt arc
+		internal IfcTrimmedCurve(IfcCartesianPoint sp, Tuple<double, double> middle, IfcCartesianPoint ep) : base(sp.Database) //3 pt arc
 		{
 			ZenviNia.STEP.LIST<double> sL = sp.Coordinates;
 			ZenviNia.STEP.LIST<double> eL = ep.Coordinates;
 
-			DatabaseIfc m = sp.gqm;
+			DatabaseIfc m = sp.Database;
 
 			//finding the center of the circle which passes through three points
 			double o_x1 = middle.Item1 - sL[0], o_y1 = middle.Item2 - sL[1];
@@ -112,16 +112,16 @@ namespace ZenviNia.Ifc
 			mTrim2 = new IfcTrimmingSelect((endAngle - startAngle) / m.Context.UnitsInContext.ScaleSI(IfcUnitEnum.PLANEANGLEUNIT), ep);
 			MasterRepresentation = IfcTrimmingPreference.PARAMETER;
 		}
-		internal override void __nb29a9fc739a4e8993db3a3bd(JObject jo)
+		internal override void parseJObject(JObject jo)
 		{
-			base.__nb29a9fc739a4e8993db3a3bd(jo);
+			base.parseJObject(jo);
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
 			obj["BasisCurve"] = BasisCurve.getJson(this, options);
-			obj["Trim1"] = Trim1.luu(gqm);
-			obj["Trim2"] = Trim2.luu(gqm);
+			obj["Trim1"] = Trim1.luu(Database);
+			obj["Trim2"] = Trim2.luu(Database);
 			obj["SenseAgreement"] = mSenseAgreement;
 			obj["MasterRepresentation"] = mMasterRepresentation.ToString();
 		}
@@ -137,8 +137,8 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// Fields are read in the order they are written, and each read advances pos.
 		/// </summary>
-		internal override void __neac246d156cce3167223053c(string strLine, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> d)		{
-			base.__neac246d156cce3167223053c(strLine, ref pos, release, len, d);
+		internal override void parse(string strLine, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> d)		{
+			base.parse(strLine, ref pos, release, len, d);
 			mBasisCurve = d[STEP.ParserSTEP.StripLink(strLine, ref pos, len)] as IfcCurve;
 			mTrim1 = IfcTrimmingSelect.Parse(d, STEP.ParserSTEP.StripField(strLine, ref pos, len));
 			mTrim2 = IfcTrimmingSelect.Parse(d, STEP.ParserSTEP.StripField(strLine, ref pos, len));
@@ -147,21 +147,21 @@ namespace ZenviNia.Ifc
 			// is ignored. If parsing fails, the field is set to the enum's default value.
 			Enum.TryParse(STEP.ParserSTEP.StripField(strLine, ref pos, len).Replace(".", ""), true, out mMasterRepresentation);
 		}
-		internal override void __n0f2d42860a1380dd685b84d7(System.Xml.XmlElement x)
+		internal override void ParseXml(System.Xml.XmlElement x)
 		{
-			base.__n0f2d42860a1380dd685b84d7(x);
+			base.ParseXml(x);
 			foreach (System.Xml.XmlNode node in x.ChildNodes)
 			{
 				switch (node.Name)
 				{
 					case "BasisCurve":
-						BasisCurve = gqm.gss<IfcCurve>(node as System.Xml.XmlElement);
+						BasisCurve = Database.ParseXml<IfcCurve>(node as System.Xml.XmlElement);
 						break;
 					case "Trim1":
-						mTrim1 = IfcTrimmingSelect.Parse(node as System.Xml.XmlElement, gqm);
+						mTrim1 = IfcTrimmingSelect.Parse(node as System.Xml.XmlElement, Database);
 						break;
 					case "Trim2":
-						mTrim2 = IfcTrimmingSelect.Parse(node as System.Xml.XmlElement, gqm);
+						mTrim2 = IfcTrimmingSelect.Parse(node as System.Xml.XmlElement, Database);
 						break;
 				}
 			}
@@ -171,12 +171,12 @@ namespace ZenviNia.Ifc
 			if (x.HasAttribute("MasterRepresentation"))
 				Enum.TryParse(x.Attributes["MasterRepresentation"].Value, true, out mMasterRepresentation);
 		}
-		internal override void __n5c328662f5e153059e07f17f(System.Xml.XmlElement x, BaseClassIfc host, Dictionary<string, System.Xml.XmlElement> map)
+		internal override void SetXML(System.Xml.XmlElement x, BaseClassIfc host, Dictionary<string, System.Xml.XmlElement> map)
 		{
-			base.__n5c328662f5e153059e07f17f(x, host, map);
-			x.AppendChild(BasisCurve.gre(x.OwnerDocument, "BasisCurve", this, map));
-			x.AppendChild(mTrim1.luv(x.OwnerDocument, "Trim1", map, gqm));
-			x.AppendChild(mTrim2.luv(x.OwnerDocument, "Trim2", map, gqm));
+			base.SetXML(x, host, map);
+			x.AppendChild(BasisCurve.GetXML(x.OwnerDocument, "BasisCurve", this, map));
+			x.AppendChild(mTrim1.luv(x.OwnerDocument, "Trim1", map, Database));
+			x.AppendChild(mTrim2.luv(x.OwnerDocument, "Trim2", map, Database));
 			// Values are written in lower case, which the case-insensitive parsing on reading
 			// accepts.
 			x.SetAttribute("SenseAgreement", mSenseAgreement.ToString().ToLower());
@@ -186,9 +186,9 @@ namespace ZenviNia.Ifc
 		/// Trims are points only and the preference is CARTESIAN, so the trim parameters are not
 		/// set.
 		/// </summary>
-		public IfcTrimmedCurve(IfcCartesianPoint s, IfcCartesianPoint e) : base(s.gqm)
+		public IfcTrimmedCurve(IfcCartesianPoint s, IfcCartesianPoint e) : base(s.Database)
 		{
-			BasisCurve = new IfcLine(s, new IfcVector(s.gqm, e.Location - s.Location));
+			BasisCurve = new IfcLine(s, new IfcVector(s.Database, e.Location - s.Location));
 			mTrim1 = new IfcTrimmingSelect(s);
 			mTrim2 = new IfcTrimmingSelect(e);
 			mMasterRepresentation = IfcTrimmingPreference.CARTESIAN;
@@ -218,7 +218,7 @@ namespace ZenviNia.Ifc
 			Rhino.Geometry.Point3d sp = arc.StartPoint;
 			Rhino.Geometry.Point3d ep = arc.EndPoint;
 			Rhino.Geometry.Vector3d v = sp - center;
-			double angleScale = gqm.Context.UnitsInContext.ScaleSI(IfcUnitEnum.PLANEANGLEUNIT);
+			double angleScale = Database.Context.UnitsInContext.ScaleSI(IfcUnitEnum.PLANEANGLEUNIT);
 			mSenseAgreement = true;
 			if (planar)
 			{
@@ -261,7 +261,7 @@ namespace ZenviNia.Ifc
 		/// Parameters must both be NaN, or both be numbers within a fixed 1e-6, whatever delta is.
 		/// Trim points must both be null, or both match within delta.
 		/// </summary>
-		internal override bool __ne2e31b1d987f9a3de785b7c9(BaseClassIfc o, double delta)
+		internal override bool isDuplicate(BaseClassIfc o, double delta)
 		{
 			IfcTrimmedCurve insertCurve = o as IfcTrimmedCurve;
 			if (insertCurve == null) return false;
@@ -293,7 +293,7 @@ namespace ZenviNia.Ifc
 			else
 			{
 				if (pt2 == null) return false;
-				if (!pt1.__ne2e31b1d987f9a3de785b7c9(pt2, delta)) return false;
+				if (!pt1.isDuplicate(pt2, delta)) return false;
 			}
 			pt1 = mTrim2.CartesianPoint; pt2 = insertCurve.mTrim2.CartesianPoint;
 			if (pt1 == null)
@@ -303,12 +303,12 @@ namespace ZenviNia.Ifc
 			else
 			{
 				if (pt2 == null) return false;
-				if (!pt1.__ne2e31b1d987f9a3de785b7c9(pt2, delta)) return false;
+				if (!pt1.isDuplicate(pt2, delta)) return false;
 			}
-			if (!BasisCurve.__ne2e31b1d987f9a3de785b7c9(insertCurve.BasisCurve, delta)) return false;
-			return base.__ne2e31b1d987f9a3de785b7c9(o, delta);
+			if (!BasisCurve.isDuplicate(insertCurve.BasisCurve, delta)) return false;
+			return base.isDuplicate(o, delta);
 		}
-		internal IfcTrimmedCurve(IfcCartesianPoint s, IfcCartesianPoint end, List<int> entities) : base(s.gqm)
+		internal IfcTrimmedCurve(IfcCartesianPoint s, IfcCartesianPoint end, List<int> entities) : base(s.Database)
 		{
 			entities.Add(StepId);
 			BasisCurve = new IfcLine(s, end, entities);
@@ -322,28 +322,28 @@ namespace ZenviNia.Ifc
 		/// StepId, two curves merge only when they already share one basis curve in the target. A
 		/// repeat frees its own slot and returns the earlier copy.
 		/// </summary>
-		internal override BaseClassIfc __n1f773efd55f4a7c6092e8291(DatabaseIfc o, DuplicateOptions options)
+		internal override BaseClassIfc Duplicate(DatabaseIfc o, DuplicateOptions options)
 		{
 			if (options.CommonGeometry)
 			{
-				IfcTrimmedCurve prop = o.Factory.gus(this, options) as IfcTrimmedCurve;
+				IfcTrimmedCurve prop = o.Factory.DuplicateWorker(this, options) as IfcTrimmedCurve;
 				string str = prop.BuildStringSTEP(o.Release);
-				if (options.gwa.gwk.TryGetValue(str, out IfcTrimmedCurve existing))
+				if (options.CommonGeometryCache.TrimmedCurves.TryGetValue(str, out IfcTrimmedCurve existing))
 				{
 					o[prop.StepId] = null;
 					return existing;
 				}
-				options.gwa.gwk[str] = prop;
+				options.CommonGeometryCache.TrimmedCurves[str] = prop;
 				return prop;
 			}
 			else
 				return null;
 		}
 
-		internal override int __n28eb4b4ddb4457092ffa65b6()
+		internal override int hashGeometry()
 		{
 			if (BasisCurve is IfcRepresentationItem rep)
-				return rep.__n28eb4b4ddb4457092ffa65b6();
+				return rep.hashGeometry();
 			return StepId;
 		}
 		/// <summary>
@@ -359,10 +359,10 @@ namespace ZenviNia.Ifc
 		/// Polynomial basis curves, circles and ellipses are handled first. Their builders already
 		/// apply the sense, which is why they return before the reversal at the end.
 		/// </summary>
-		internal override Rhino.Geometry.Curve __nf4fd3fc082dd12ae212f61d5(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache geomCache)
+		internal override Rhino.Geometry.Curve generateCurve(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache geomCache)
 		{
 			if (BasisCurve is IfcPolynomialCurve nc)
-				return nc.__n994cd444ab4e4fb9fbddbc30(mTrim1.ParameterValue, mTrim2.ParameterValue, options, geomCache);
+				return nc.generateTrimmedCurve(mTrim1.ParameterValue, mTrim2.ParameterValue, options, geomCache);
 			if (lus(out Rhino.Geometry.Arc arc, options.DeviationTolerance))
 				return new Rhino.Geometry.ArcCurve(arc);
 			if (lut(out Rhino.Geometry.Curve curve, options.DeviationTolerance))
@@ -386,14 +386,14 @@ namespace ZenviNia.Ifc
 						}
 						if(curve == null)
 						{
-							curve = bc.iae(options, geomCache);
+							curve = bc.Curve(options, geomCache);
 							if (curve.ClosestPoint(sp, out double tstart) && curve.ClosestPoint(ep, out double tEnd))
 								curve = curve.Trim(tstart, tEnd);
 						}
 					}
 					else 
 					{
-						curve = bc.__n994cd444ab4e4fb9fbddbc30(mTrim1.ParameterValue, mTrim2.ParameterValue, options, geomCache);
+						curve = bc.generateTrimmedCurve(mTrim1.ParameterValue, mTrim2.ParameterValue, options, geomCache);
 						// Parametric trimming can leave the ends slightly off the stored points,
 						// so the ends are snapped to them exactly.
 						curve.SetStartPoint(sp);
@@ -404,9 +404,9 @@ namespace ZenviNia.Ifc
 			if (curve == null)
 			{
 				if (double.IsNaN(mTrim1.ParameterValue) || double.IsNaN(mTrim2.ParameterValue))
-					curve = bc.iae(options, geomCache);
+					curve = bc.Curve(options, geomCache);
 				else
-					curve = bc.__n994cd444ab4e4fb9fbddbc30(mTrim1.ParameterValue, mTrim2.ParameterValue, options, geomCache);
+					curve = bc.generateTrimmedCurve(mTrim1.ParameterValue, mTrim2.ParameterValue, options, geomCache);
 			}
 			if(!mSenseAgreement)
 				curve.Reverse();
@@ -424,19 +424,19 @@ namespace ZenviNia.Ifc
 				d -= (int)Math.Floor(d / valleBex.TWOPI) * valleBex.TWOPI;
 			return d;
 		}
-		internal override Rhino.Geometry.Curve __n994cd444ab4e4fb9fbddbc30(double low, double high, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache geomCache)
+		internal override Rhino.Geometry.Curve generateTrimmedCurve(double low, double high, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache geomCache)
 		{
 			// A request for exactly this curve's own trim range returns the trimmed curve itself.
 			// Any other range is cut from the basis curve.
 			if (Math.Abs(low - mTrim1.ParameterValue) < options.Tolerance && Math.Abs(high - mTrim2.ParameterValue) < options.Tolerance)
-				return iae(options, geomCache);
+				return Curve(options, geomCache);
 			if(BasisCurve is IfcCurve bc)
-				return bc.__n994cd444ab4e4fb9fbddbc30(low, high, options, geomCache);
+				return bc.generateTrimmedCurve(low, high, options, geomCache);
 			return null;
 		}
 		internal bool lus(out Rhino.Geometry.Arc arc, double t)
 		{
-			double angleScale = gqm.ScaleAngle();
+			double angleScale = Database.ScaleAngle();
 			if (BasisCurve is IfcCircle circle)
 			{
 				// Turns the distance tolerance into an angle tolerance. For example, t = 0.001 on
@@ -445,7 +445,7 @@ namespace ZenviNia.Ifc
 				double p1 = mTrim1.ParameterValue, p2 = mTrim2.ParameterValue;
 				IfcCartesianPoint cpTrim1 = mTrim1.CartesianPoint, cpTrim2 = mTrim2.CartesianPoint;
 				Rhino.Geometry.Point3d spt = cpTrim1 == null ? Rhino.Geometry.Point3d.Unset : cpTrim1.Location, ept = cpTrim2 == null ? Rhino.Geometry.Point3d.Unset : cpTrim2.Location;
-				Rhino.Geometry.Point3d xpt = circle.__n63078565ba2f5cc0251ab237(0);
+				Rhino.Geometry.Point3d xpt = circle.pointAt(0);
 				// The parametric path is taken whenever either trim point is missing or the
 				// preference is PARAMETER. Stored points are then ignored.
 				if (spt.IsValid == false || ept.IsValid == false || mMasterRepresentation == IfcTrimmingPreference.PARAMETER)
@@ -485,12 +485,12 @@ namespace ZenviNia.Ifc
 					// the middle.
 					Rhino.Geometry.Point3d mid = Rhino.Geometry.Point3d.Unset;
 					if (Math.Abs(p2) < angleTol && p1 > angleTol)
-						mid = circle.__n63078565ba2f5cc0251ab237(mSenseAgreement ? (Math.PI * 2 + p1) / 2 : p1 / 2);
+						mid = circle.pointAt(mSenseAgreement ? (Math.PI * 2 + p1) / 2 : p1 / 2);
 					else if (p1 < p2)
-						mid = mSenseAgreement ? circle.__n63078565ba2f5cc0251ab237((p1 + p2) / 2) : xpt;
+						mid = mSenseAgreement ? circle.pointAt((p1 + p2) / 2) : xpt;
 					else
-						mid = mSenseAgreement ? xpt : circle.__n63078565ba2f5cc0251ab237((p1 + p2) / 2);
-					arc = new Rhino.Geometry.Arc(circle.__n63078565ba2f5cc0251ab237(p1), mid, circle.__n63078565ba2f5cc0251ab237(p2));
+						mid = mSenseAgreement ? xpt : circle.pointAt((p1 + p2) / 2);
+					arc = new Rhino.Geometry.Arc(circle.pointAt(p1), mid, circle.pointAt(p2));
 					return (true);
 				}
 				// Both trim points lying at parameter 0 mean a full circle. Its radius is taken
@@ -507,13 +507,13 @@ namespace ZenviNia.Ifc
 					if (Math.Abs(p1) < angleTol && p2 > angleTol)
 					{
 						rescircle.ClosestParameter(ept, out p2);
-						arc = new Rhino.Geometry.Arc(spt, circle.__n63078565ba2f5cc0251ab237(mSenseAgreement ? p2 / 2 : (p2 + 2 * Math.PI) / 2), ept);
+						arc = new Rhino.Geometry.Arc(spt, circle.pointAt(mSenseAgreement ? p2 / 2 : (p2 + 2 * Math.PI) / 2), ept);
 						return (true);
 					}
 					if (Math.Abs(p2) < angleTol && p1 > angleTol)
 					{
 						rescircle.ClosestParameter(spt, out p1);
-						arc = new Rhino.Geometry.Arc(spt, circle.__n63078565ba2f5cc0251ab237(mSenseAgreement ? (p1 + 2 * Math.PI) / 2 : p1 / 2), ept);
+						arc = new Rhino.Geometry.Arc(spt, circle.pointAt(mSenseAgreement ? (p1 + 2 * Math.PI) / 2 : p1 / 2), ept);
 						return (true);
 					}
 				}
@@ -523,13 +523,13 @@ namespace ZenviNia.Ifc
 					
 				Rhino.Geometry.Point3d midPoint = Rhino.Geometry.Point3d.Unset;
 				if(spt.DistanceTo(xpt) < t)
-					midPoint = circle.__n63078565ba2f5cc0251ab237(mSenseAgreement ? p2 / 2 : (2 * Math.PI + p2) / 2);
+					midPoint = circle.pointAt(mSenseAgreement ? p2 / 2 : (2 * Math.PI + p2) / 2);
 				else if(ept.DistanceTo(xpt) < t)
-					midPoint = circle.__n63078565ba2f5cc0251ab237(mSenseAgreement ? (2 * Math.PI + p1) / 2 : p1 / 2);
+					midPoint = circle.pointAt(mSenseAgreement ? (2 * Math.PI + p1) / 2 : p1 / 2);
 				else if (p1 < p2)
-					midPoint = circle.__n63078565ba2f5cc0251ab237(mSenseAgreement ? (p1 + p2) / 2 : (p2 + 2 * Math.PI) / 2);
+					midPoint = circle.pointAt(mSenseAgreement ? (p1 + p2) / 2 : (p2 + 2 * Math.PI) / 2);
 				else
-					midPoint = circle.__n63078565ba2f5cc0251ab237(mSenseAgreement ? (p1 + 2 * Math.PI) / 2 : (p1 + p2) / 2);
+					midPoint = circle.pointAt(mSenseAgreement ? (p1 + 2 * Math.PI) / 2 : (p1 + p2) / 2);
 				arc = new Rhino.Geometry.Arc(spt, midPoint, ept);
 				return (true);
 			}
@@ -539,10 +539,10 @@ namespace ZenviNia.Ifc
 		internal bool lut(out Rhino.Geometry.Curve curve, double t)
 		{
 			curve = null;
-			double angleScale = gqm.ScaleAngle();
+			double angleScale = Database.ScaleAngle();
 			if (BasisCurve is IfcEllipse ellipse)
 			{
-				curve = ellipse.iae(new IfcRepresentationItem.GeometryGenerateOptions(gqm), null);
+				curve = ellipse.Curve(new IfcRepresentationItem.GeometryGenerateOptions(Database), null);
 				Rhino.Geometry.Plane pln = ellipse.Plane();
 				ellipse.Ellipse(true);
 				if (mMasterRepresentation == IfcTrimmingPreference.PARAMETER)
@@ -564,7 +564,7 @@ namespace ZenviNia.Ifc
 						return true;
 					if (low < t && high > t)//start is on xaxis
 					{
-						Rhino.Geometry.Point3d hp = ellipse.__n63078565ba2f5cc0251ab237(high);
+						Rhino.Geometry.Point3d hp = ellipse.pointAt(high);
 						curve.ClosestPoint(hp, out high);
 						if (mSenseAgreement)
 						{
@@ -577,7 +577,7 @@ namespace ZenviNia.Ifc
 					}
 					if (high < t && low > t)//end is on xaxisS
 					{
-						Rhino.Geometry.Point3d hp = ellipse.__n63078565ba2f5cc0251ab237(low);
+						Rhino.Geometry.Point3d hp = ellipse.pointAt(low);
 						curve.ClosestPoint(hp, out low);
 						if (mSenseAgreement)
 						{
@@ -592,7 +592,7 @@ namespace ZenviNia.Ifc
 					{
 						if (mSenseAgreement)
 						{
-							Rhino.Geometry.Point3d hp1 = ellipse.__n63078565ba2f5cc0251ab237(low), hp2 = ellipse.__n63078565ba2f5cc0251ab237(high);
+							Rhino.Geometry.Point3d hp1 = ellipse.pointAt(low), hp2 = ellipse.pointAt(high);
 							curve.ClosestPoint(hp1, out low);
 							curve.ClosestPoint(hp2, out high);
 							curve = curve.Trim(low, high);
@@ -601,10 +601,10 @@ namespace ZenviNia.Ifc
 						// For the opposite sense, the trim points are mirrored across the ellipse
 						// x-axis, the forward span is trimmed, and the result is mirrored back.
 						Rhino.Geometry.Transform t1 = Rhino.Geometry.Transform.Mirror(pln.Origin, pln.XAxis);
-						Rhino.Geometry.Point3d pte1 = ellipse.__n63078565ba2f5cc0251ab237(low);
+						Rhino.Geometry.Point3d pte1 = ellipse.pointAt(low);
 						pte1.Transform(t1);
 						curve.ClosestPoint(pte1, out low);
-						pte1 = ellipse.__n63078565ba2f5cc0251ab237(high);
+						pte1 = ellipse.pointAt(high);
 						pte1.Transform(t1);
 						curve.ClosestPoint(pte1, out high);
 						curve = curve.Trim(low, high);
@@ -615,7 +615,7 @@ namespace ZenviNia.Ifc
 					{
 						if (mSenseAgreement)
 						{
-							Rhino.Geometry.Point3d hp1 = ellipse.__n63078565ba2f5cc0251ab237(low), hp2 = ellipse.__n63078565ba2f5cc0251ab237(high);
+							Rhino.Geometry.Point3d hp1 = ellipse.pointAt(low), hp2 = ellipse.pointAt(high);
 							Rhino.Geometry.Transform t1 = Rhino.Geometry.Transform.Mirror(pln.Origin, pln.XAxis);
 							hp1.Transform(t1);
 							curve.ClosestPoint(hp1, out low);
@@ -626,9 +626,9 @@ namespace ZenviNia.Ifc
 							curve.Reverse();
 							return true;
 						}
-						Rhino.Geometry.Point3d hp = ellipse.__n63078565ba2f5cc0251ab237(high);
+						Rhino.Geometry.Point3d hp = ellipse.pointAt(high);
 						curve.ClosestPoint(hp, out high);
-						hp = ellipse.__n63078565ba2f5cc0251ab237(low);
+						hp = ellipse.pointAt(low);
 						curve.ClosestPoint(hp, out low);
 						curve = curve.Trim(high, low);
 						curve.Reverse();
@@ -683,19 +683,19 @@ namespace ZenviNia.Ifc
 		/// A parameter within tolerance of a trim value returns the stored trim point, so the ends
 		/// coincide exactly with those points.
 		/// </summary>
-		internal override Rhino.Geometry.Point3d __n63078565ba2f5cc0251ab237(double v)
+		internal override Rhino.Geometry.Point3d pointAt(double v)
 		{
-			double t = gqm.Tolerance;
+			double t = Database.Tolerance;
 			if (Math.Abs(v - mTrim1.ParameterValue) < t && mTrim1.CartesianPoint != null)
 				return mTrim1.CartesianPoint.Location;
 			if (Math.Abs(v - mTrim2.ParameterValue) < t && mTrim2.CartesianPoint != null)
 				return mTrim2.CartesianPoint.Location;
-			return base.__n63078565ba2f5cc0251ab237(v);
+			return base.pointAt(v);
 		}
 
-		internal override bool __n5f4ccc7f5a249fe3e80d6add()
+		internal override bool isHorizontal()
 		{
-			return BasisCurve.__n5f4ccc7f5a249fe3e80d6add();
+			return BasisCurve.isHorizontal();
 		}
 		internal IfcTrimmedCurve(DatabaseIfc m, Rhino.Geometry.Arc arc, bool planar, ZenviNia.Geometry.NodeOctree octree, List<int> entities) : base(m)
 		{
@@ -781,13 +781,13 @@ namespace ZenviNia.Ifc
 			}
 			mMasterRepresentation = IfcTrimmingPreference.PARAMETER;
 		}
-		internal override bool __n56313129f482f5c0a3a00051(double x) { return BasisCurve.__n56313129f482f5c0a3a00051(x) || base.__n56313129f482f5c0a3a00051(x); }
+		internal override bool isPlanar(double x) { return BasisCurve.isPlanar(x) || base.isPlanar(x); }
 
 		/// <summary>
 		/// For preferences other than CARTESIAN, equal trim parameters (such as 0 and 0) fall back
 		/// to the base domain.
 		/// </summary>
-		internal override Rhino.Geometry.Interval __n2425f9a286d12ff2cd259a11()
+		internal override Rhino.Geometry.Interval parameterInterval()
 		{
 			switch (mMasterRepresentation)
 			{
@@ -799,18 +799,18 @@ namespace ZenviNia.Ifc
 					break;
 			}
 
-			return base.__n2425f9a286d12ff2cd259a11();
+			return base.parameterInterval();
 		}
 
 		public override Rhino.Geometry.BoundingBox GetBoundingBox(bool accurate, double tol)
 		{
-			if (iae(new IfcRepresentationItem.GeometryGenerateOptions(gqm), null) is Rhino.Geometry.Curve curve)
+			if (Curve(new IfcRepresentationItem.GeometryGenerateOptions(Database), null) is Rhino.Geometry.Curve curve)
 				return curve.GetBoundingBox(accurate);
 			return Rhino.Geometry.BoundingBox.Empty;
 		}
-		internal override void __n1ffad09302ebe76872c58430(double ias)
+		internal override void setParameterMinimum(double ias)
 		{
-			BasisCurve.__n1ffad09302ebe76872c58430(ias);
+			BasisCurve.setParameterMinimum(ias);
 		}
 	}
 }

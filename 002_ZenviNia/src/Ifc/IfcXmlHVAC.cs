@@ -24,9 +24,9 @@ namespace ZenviNia.Ifc
     internal IfcAirTerminal(DatabaseIfc db, IfcAirTerminal t, DuplicateOptions options) : base(db, t, options) { PredefinedType = t.PredefinedType; }
     public IfcAirTerminal(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system)
       : base(host, placement, representation, system) {  }
-    internal override void parse(JObject jObject)
+    internal override void parseJObject(JObject jObject)
     {
-      base.parse(jObject);
+      base.parseJObject(jObject);
       JToken jt = jObject["PredefinedType"];
       if (jt != null)
         Enum.TryParse<IfcAirTerminalTypeEnum>(jt.GetValue<string>(), true, out mPredefinedType);
@@ -45,9 +45,9 @@ namespace ZenviNia.Ifc
       return base.BuildStringSTEP(release) + ((release < ReleaseVersion.IFC4) ? "" : (mPredefinedType == IfcAirTerminalTypeEnum.NOTDEFINED) ? ",$" : ",." + mPredefinedType.ToString() + ".");
     }
 
-    internal override void parseFields(string strDecode, ref int pos, ReleaseVersion release, int len, System.Collections.Concurrent.ConcurrentDictionary<int, BaseClassIfc> entities)
+    internal override void parse(string strDecode, ref int pos, ReleaseVersion release, int len, System.Collections.Concurrent.ConcurrentDictionary<int, BaseClassIfc> entities)
     {
-      base.parseFields(strDecode, ref pos, release, len, entities);
+      base.parse(strDecode, ref pos, release, len, entities);
       // IFC2x3 records carry no field here, while every other release consumes one.
       if (release != ReleaseVersion.IFC2x3)
       {
@@ -57,9 +57,9 @@ namespace ZenviNia.Ifc
           Enum.TryParse<IfcAirTerminalTypeEnum>(s.Substring(1, s.Length - 2), true, out mPredefinedType);
       }
     }
-    internal override void parseXML(XmlElement xml)
+    internal override void ParseXml(XmlElement xml)
     {
-      base.parseXML(xml);
+      base.ParseXml(xml);
       if (xml.HasAttribute("PredefinedType"))
         Enum.TryParse<IfcAirTerminalTypeEnum>(xml.Attributes["PredefinedType"].Value, true, out mPredefinedType);
       // A child element is read after the attribute, so the child element wins when both are
@@ -70,9 +70,9 @@ namespace ZenviNia.Ifc
           Enum.TryParse<IfcAirTerminalTypeEnum>(nn.InnerText, true, out mPredefinedType);
       }
     }
-    internal override void parse(XmlElement xml, BaseClassIfc hostHolder, Dictionary<string, XmlElement> entities)
+    internal override void SetXML(XmlElement xml, BaseClassIfc hostHolder, Dictionary<string, XmlElement> entities)
     {
-      base.parse(xml, hostHolder, entities);
+      base.SetXML(xml, hostHolder, entities);
       if (mPredefinedType != IfcAirTerminalTypeEnum.NOTDEFINED)
         xml.SetAttribute("PredefinedType", mPredefinedType.ToString().ToLower());
     }
@@ -93,9 +93,9 @@ namespace ZenviNia.Ifc
     {
       return base.BuildStringSTEP(release) + ((release < ReleaseVersion.IFC4) ? "" : (mPredefinedType == IfcAirTerminalBoxTypeEnum.NOTDEFINED) ? ",$" : ",." + mPredefinedType.ToString() + ".");
     }
-    internal override void parseFields(string strDecode, ref int pos, ReleaseVersion release, int len, System.Collections.Concurrent.ConcurrentDictionary<int, BaseClassIfc> entities)
+    internal override void parse(string strDecode, ref int pos, ReleaseVersion release, int len, System.Collections.Concurrent.ConcurrentDictionary<int, BaseClassIfc> entities)
     {
-      base.parseFields(strDecode, ref pos, release, len, entities);
+      base.parse(strDecode, ref pos, release, len, entities);
       if (release != ReleaseVersion.IFC2x3)
       {
         string s = ParserSTEP.StripField(strDecode, ref pos, len);
@@ -121,9 +121,9 @@ namespace ZenviNia.Ifc
       // The type always writes its enum, including NOTDEFINED, for every release.
       return base.BuildStringSTEP(release) + ",." + mPredefinedType.ToString() + ".";
     }
-    internal override void parseFields(string strDecode, ref int pos, ReleaseVersion release, int len, System.Collections.Concurrent.ConcurrentDictionary<int, BaseClassIfc> entities)
+    internal override void parse(string strDecode, ref int pos, ReleaseVersion release, int len, System.Collections.Concurrent.ConcurrentDictionary<int, BaseClassIfc> entities)
     {
-      base.parseFields(strDecode, ref pos, release, len, entities);
+      base.parse(strDecode, ref pos, release, len, entities);
       // The field is read for every release, unlike IfcAirTerminalBox.
       string s = ParserSTEP.StripField(strDecode, ref pos, len);
       if (s.StartsWith("."))

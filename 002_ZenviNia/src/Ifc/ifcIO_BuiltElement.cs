@@ -399,9 +399,9 @@ namespace ZenviNia.Ifc
 		/// other value as ".NAME.", so ELEMENT and an unset value read back the same.
 		/// </summary>
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : (mPredefinedType == IfcBuildingElementPartTypeEnum.ELEMENT) ? ",$" : ",." + mPredefinedType.ToString() + "."); }
-		internal override void parseFields(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
-			base.parseFields(str, ref pos, release, len, dictionary);
+			base.parse(str, ref pos, release, len, dictionary);
 			ReleaseVersion r = release;
 			// Every release except IFC2x3 carries a trailing predefined-type field. A "$" value
 			// leaves the current value untouched. For ".NAME." the dots are stripped before
@@ -436,9 +436,9 @@ namespace ZenviNia.Ifc
 		/// Unlike the part, the type always writes its predefined type, whatever the release.
 		/// </summary>
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",." + mPredefinedType.ToString() + "."; }
-		internal override void parseFields(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
-			base.parseFields(str, ref pos, release, len, dictionary);
+			base.parse(str, ref pos, release, len, dictionary);
 			// The predefined-type field is read for every release, matching the writer above.
 			string s = ZenviNia.STEP.ParserSTEP.StripField(str, ref pos, len);
 			if (s.StartsWith("."))

@@ -54,9 +54,9 @@ namespace ZenviNia.Ifc
             if (EndPoint != null)
                 obj["EndPoint"] = EndPoint.getJson(this, options);
         }
-        internal override void parseJSON(JObject obj)
+        internal override void parseJObject(JObject obj)
         {
-            base.parseJSON(obj);
+            base.parseJObject(obj);
             JObject obase = obj["BaseCurve"] as JObject;
             if (obase != null)
                 BaseCurve = db.ParseJsonObject<IfcBoundedCurve>(obase);
@@ -73,29 +73,29 @@ namespace ZenviNia.Ifc
             + mBaseCurve.StepId.ToString() + (release == ReleaseVersion.IFC4X3_RC2 ? ",(#" + string.Join(",#", Segments.ConvertAll(x => x.StepId.ToString())) + ")" : "")
             + (mEndPoint == null ? ",$" : ",#" + mEndPoint.StepId.ToString());
         }
-        internal override void parseStep(string value, ref int pos, ReleaseVersion release, int index, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+        internal override void parse(string value, ref int pos, ReleaseVersion release, int index, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
             // Mirrors BuildStringSTEP: RC2 carries its segments after BaseCurve rather than in the
             // inherited attributes.
             if (release != ReleaseVersion.IFC4X3_RC2)
-                base.parseStep(value, ref pos, release, index, dictionary);
+                base.parse(value, ref pos, release, index, dictionary);
 
             BaseCurve = dictionary[ParserSTEP.StripLink(value, ref pos, index)] as IfcBoundedCurve;
             if (release == ReleaseVersion.IFC4X3_RC2)
                 Segments.AddRange(ParserSTEP.StripListLink(value, ref pos, index).ConvertAll(x => dictionary[x] as IfcCurveSegment));
             EndPoint = dictionary[ParserSTEP.StripLink(value, ref pos, index)] as IfcPlacement;
         }
-        internal override void setXML(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> props)
+        internal override void SetXML(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> props)
         {
-            base.setXML(element, host, props);
+            base.SetXML(element, host, props);
             element.AppendChild(BaseCurve.GetXML(element.OwnerDocument, "BaseCurve", this, props));
             if (EndPoint != null)
                 element.AppendChild(EndPoint.GetXML(element.OwnerDocument, "EndPoint", this, props));
         }
 
-        internal override void parseXml(XmlElement element)
+        internal override void ParseXml(XmlElement element)
         {
-            base.parseXml(element);
+            base.ParseXml(element);
             foreach (XmlNode node in element.ChildNodes)
             {
                 string name = node.Name;
@@ -120,7 +120,7 @@ namespace ZenviNia.Ifc
             return double.NaN;
         }
 
-        internal override Curve generateUnTransformedCurve(IfcRepresentationItem.GeometryGenerateOptions settings, IfcProduct.GeometryCache cache)
+        internal override Curve generateCurve(IfcRepresentationItem.GeometryGenerateOptions settings, IfcProduct.GeometryCache cache)
         {
             // NaN bounds take the whole curve.
             List<TangentPolyline> segs = curveSegments(settings, double.NaN, double.NaN, cache);
