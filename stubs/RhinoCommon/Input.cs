@@ -64,6 +64,21 @@ namespace Rhino.Input
             return true;
         }
     }
+
+    public static class RhinoGet
+    {
+        /// <summary>The next answer as the text; Enter gives Nothing, or Success when acceptNothing.</summary>
+        public static Result GetString(string prompt, bool acceptNothing, ref string outputString)
+        {
+            string answer;
+            if (!ScriptedAnswers.Next(prompt, out answer))
+                return Result.Cancel;
+            if (answer.Length == 0)
+                return acceptNothing ? Result.Success : Result.Nothing;
+            outputString = answer;
+            return Result.Success;
+        }
+    }
 }
 
 namespace Rhino.Input.Custom

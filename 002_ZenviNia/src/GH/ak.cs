@@ -54,11 +54,11 @@ internal class DocumentSolutionMonitor
         pelnoVan.changeDatabase(doc.RuntimeID);
         doc.SolutionStart += DocumentSolutionStart;
         doc.SolutionEnd += DocumentSolutionEnd;
-        GH_GGBakeStructure bgs = GH_GGBakeStructure.TemporaryHolder;
+        GH_GGBakeStructure bgs = GH_GGBakeStructure.activeComponent;
         if (bgs != null)
-            pelnoVan.UpdateTag = bgs.UpdateTag;
+            pelnoVan.UpdateTag = bgs.maintainUniqueIds;
         // The holder is cleared after its tag is taken, so it is consumed at most once.
-        GH_GGBakeStructure.TemporaryHolder = null;
+        GH_GGBakeStructure.activeComponent = null;
         // When running headless, scales come from the document's stored settings, and only if
         // those settings name a unit system.
         if (Rhino.RhinoApp.IsRunningHeadless)

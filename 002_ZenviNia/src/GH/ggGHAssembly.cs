@@ -21,10 +21,11 @@ namespace ZenviNia.GH {
         internal bool _lnk = false, secure = false;
         public ggGHAssembly() {
             ggGHAssembly.Instance = this;
-            GGRhino.GGRhinoUtil lif = new GGRhino.GGRhinoUtil();
-            lif.init();
+            GGRhinoUtil lif = new GGRhinoUtil(null);
+            string message = "";
+            lif.init(ref message);
         }
-        internal ggGHDocumentWatcher documentWatcher = new ggGHDocumentWatcher();
+        internal DocumentSolutionMonitor documentWatcher = new DocumentSolutionMonitor();
         /// <summary>
         /// Returning Abort stops this assembly from loading. That happens when the required Rhino
         /// plug-in is missing or loaded, or when setup throws.
@@ -42,8 +43,8 @@ namespace ZenviNia.GH {
                 // Document handlers are attached only when a document server exists. Otherwise
                 // setup carries on without watching documents.
                 if (documentServer != null) {
-                    documentServer.DocumentAdded += new GH_DocumentServer.DocumentAddedEventHandler(documentWatcher.addDocument);
-                    documentServer.DocumentRemoved += new GH_DocumentServer.DocumentRemovedEventHandler(documentWatcher.removeDoc);
+                    documentServer.DocumentAdded += new GH_DocumentServer.DocumentAddedEventHandler(documentWatcher.DocumentAdded);
+                    documentServer.DocumentRemoved += new GH_DocumentServer.DocumentRemovedEventHandler(documentWatcher.DocumentRemoved);
                 }
                 if(RhinoDoc.ActiveDoc != null)
                     SolviFen.SolviFen.setScales(RhinoDoc.ActiveDoc);
@@ -52,7 +53,7 @@ namespace ZenviNia.GH {
                 // The watcher is told about the current active document right away, so a document
                 // that is already open is handled without waiting for a change event.
                 rhinoWatcher.activeDocChanged(true);
-                Guid ggrhinoID = GGEtoEnums.ID;
+                Guid ggrhinoID = new Guid(LicenseSettings.pluginId);
                 PlugIn.GetInstalledPlugInFolders();
                 Rhino.PlugIns.PlugInInfo pi = PlugIn.GetPlugInInfo(ggrhinoID);
                 if (pi == null || !pi.IsLoaded) {
