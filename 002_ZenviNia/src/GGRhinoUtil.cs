@@ -309,8 +309,8 @@ namespace ZenviNia
         /// </summary>
         public string AddFileType(ref string extension)
         {
-            extension =StructureAnalysisModel.cyz;
-            return StructureAnalysisModel.cza;
+            extension =StructureAnalysisModel.saveAs;
+            return StructureAnalysisModel.FileTypeDescription;
         }
 
         /// <summary>

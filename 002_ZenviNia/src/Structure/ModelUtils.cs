@@ -131,7 +131,7 @@ namespace ZenviNia.Structure
             RhinoObject[] objs = doc.Objects.FindByLayer(la);
             foreach (RhinoObject o in objs)
             {
-                bool empty = string.IsNullOrEmpty(o.Attributes.GetUserString(StructureAnalysisModel.czd));
+                bool empty = string.IsNullOrEmpty(o.Attributes.GetUserString(UserStringKeys.mKey));
                 if (!empty)
                     doc.Objects.Delete(o.Id, true);
             }
@@ -255,7 +255,7 @@ namespace ZenviNia.Structure
                 for (int i = 0; i < getObject.ObjectCount; i++)
                 {
                     RhinoObject rhinoObject = getObject.Object(i).Object();
-                    val = rhinoObject.Attributes.GetUserString(StructureAnalysisModel.czd);
+                    val = rhinoObject.Attributes.GetUserString(UserStringKeys.mKey);
                     if (!string.IsNullOrEmpty(val))
                     {
                         SAPFrame el = SAPFrame.Parse(val, elm);
@@ -295,7 +295,7 @@ namespace ZenviNia.Structure
                 {
                     if (!rhinoObject.IsHidden)
                     {
-                        val = rhinoObject.Attributes.GetUserString(StructureAnalysisModel.czd);
+                        val = rhinoObject.Attributes.GetUserString(UserStringKeys.mKey);
                         if (!string.IsNullOrEmpty(val))
                         {
                             SAPNode nd = SAPNode.Parse(elm, val);
@@ -399,7 +399,7 @@ namespace ZenviNia.Structure
                 for (int j = 0; j < n2; j++)
                 {
                     RhinoObject rhinoObject = getObject.Object(j).Object();
-                    value2 = rhinoObject.Attributes.GetUserString(StructureAnalysisModel.czd);
+                    value2 = rhinoObject.Attributes.GetUserString(UserStringKeys.mKey);
                     if (!string.IsNullOrEmpty(value2))
                     {
                         SAPNode nd = SAPNode.Parse(myMod, value2);
@@ -423,7 +423,7 @@ namespace ZenviNia.Structure
                         }
                     }
                 }
-                valleBex.printMessage(StringResources.Get(187454) + StructureAnalysisModel.czd + StringResources.Get(187884));
+                valleBex.printMessage(StringResources.Get(187454) + UserStringKeys.mKey + StringResources.Get(187884));
             }
             else
             {
@@ -449,7 +449,7 @@ namespace ZenviNia.Structure
                         s = s + nd2.ToString() + StringResources.Get(187502);
                         valleBex.ni = (NumberFormatInfo)ir.NumberFormat.Clone();
                     }
-                    valleBex.printMessage(StringResources.Get(187878) + StructureAnalysisModel.czd + StringResources.Get(187884));
+                    valleBex.printMessage(StringResources.Get(187878) + UserStringKeys.mKey + StringResources.Get(187884));
                 }
                 else
                 {
@@ -473,7 +473,7 @@ namespace ZenviNia.Structure
                             s = s + nd.ToString() + StringResources.Get(187502);
                     }
                     valleBex.ni = (NumberFormatInfo)ir.NumberFormat.Clone();
-                    RhinoApp.Write(StringResources.Get(187857) + StructureAnalysisModel.czd + StringResources.Get(187884));
+                    RhinoApp.Write(StringResources.Get(187857) + UserStringKeys.mKey + StringResources.Get(187884));
                 }
             }
             valleBex.ni = NumberFormatInfo.CurrentInfo;
@@ -481,7 +481,7 @@ namespace ZenviNia.Structure
             valleBex.ni = (NumberFormatInfo)ir.NumberFormat.Clone();
             if (!NoTransform)
             {
-                SaveFileDialog saveFileDialog = new SaveFileDialog() { Filter = StructureAnalysisModel.czb };
+                SaveFileDialog saveFileDialog = new SaveFileDialog() { Filter = StructureAnalysisModel.csvFilter };
                 if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     StreamWriter sw = new StreamWriter(saveFileDialog.FileName, false, Encoding.GetEncoding(StringResources.Get(187780)));

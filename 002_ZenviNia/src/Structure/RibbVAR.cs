@@ -49,11 +49,11 @@ namespace ZenviNia.Structure
             bool bl = create || all;
             if (bl)
                 initialized = true;
-            string layerName = StructureAnalysisModel.czc;
+            string layerName = StructureAnalysisModel.mNamePrefix;
             // With several models in one document, each gets its own root layer, named from the
             // model.
             if (StructureModel.mDocOptions.optMultipleModel)
-                layerName = StructureAnalysisModel.czc + StringResources.Get(176422) + model.mData.mModel;
+                layerName = StructureAnalysisModel.mNamePrefix + StringResources.Get(176422) + model.mData.mModel;
             rootLayer = SolviFen.SolviFen.findLayer(doc, layerName, null, create);
 
             // Node layer, created only when the model has nodes beyond index 0 and nodes are

@@ -110,10 +110,10 @@ namespace ZenviNia.Structure
                 Curve profile = null;
                 Brep b = compose(ref profile);
                 ObjectAttributes atts = doc.CreateDefaultAttributes();
-                atts.Name = StructureAnalysisModel.prefix + "-" + mID.ToString();
+                atts.Name = StructureAnalysisModel.mNamePrefix + "-" + mID.ToString();
                 // The serialized record is stored as a user string under the model key, so the
                 // object can be read back from the document.
-                atts.SetUserString(StructureAnalysisModel.mKey, ToString());
+                atts.SetUserString(UserStringKeys.mKey, ToString());
                 atts.LayerIndex = StructureModel.mLayers.areaLayer.LayerIndex;
                 if (b != null)
                 {
@@ -169,8 +169,8 @@ namespace ZenviNia.Structure
                 if (thick > 0)
                 {
                     ObjectAttributes atts = doc.CreateDefaultAttributes();
-                    atts.Name = StructureAnalysisModel.prefix + "-" + mID.ToString();
-                    atts.SetUserString(StructureAnalysisModel.mKey, ToString());
+                    atts.Name = StructureAnalysisModel.mNamePrefix + "-" + mID.ToString();
+                    atts.SetUserString(UserStringKeys.mKey, ToString());
                     atts.LayerIndex = layer;
                     // The extrusion direction is the unit normal at the middle of the face's
                     // parameter domain. Thickness t becomes the vector t·n, so it follows the face

@@ -95,7 +95,7 @@ namespace ZenviNia.Structure
                     ObjectAttributes att = doc.CreateDefaultAttributes();
                     att.LayerIndex = StructureModel.mLayers.gridLayer.LayerIndex;
                     att.Name = mName;
-                    att.SetUserString(StructureAnalysisModel.sDXFLABEL, this.ToString());
+                    att.SetUserString(UserStringKeys.mKey, this.ToString());
                     // The curve and its label dot share the same layer, name and attributes. The
                     // dot sits at the transformed curve start.
                     Guid = doc.Objects.AddCurve(crv, att);
@@ -227,7 +227,7 @@ namespace ZenviNia.Structure
             {
                 ObjectAttributes att = doc.CreateDefaultAttributes();
                 att.Name = mLabel;
-                att.SetUserString(StructureAnalysisModel.sDXFLABEL, this.ToString());
+                att.SetUserString(UserStringKeys.mKey, this.ToString());
                 att.LayerIndex = layer;
                 doc.Objects.AddCurve(crv, att);
             }

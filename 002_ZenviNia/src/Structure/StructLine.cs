@@ -104,8 +104,8 @@ namespace ZenviNia.Structure
                 return false;
             c.Transform(ZenviNia.SolviFen.SolviFen.mXformToCAD);
             ObjectAttributes atts = doc.CreateDefaultAttributes();
-            atts.Name = StructureAnalysisModel.prefix + "-" + mID.ToString();
-            atts.SetUserString(StructureAnalysisModel.mKey, comp);
+            atts.Name = StructureAnalysisModel.mNamePrefix + "-" + mID.ToString();
+            atts.SetUserString(UserStringKeys.mKey, comp);
             atts.LayerIndex = StructureModel.mLayers.lineLayer.LayerIndex;
             Guid = doc.Objects.AddCurve(c, atts);
             return true;

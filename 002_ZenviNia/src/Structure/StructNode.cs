@@ -155,9 +155,9 @@ namespace ZenviNia.Structure
             // An explicit name wins; otherwise the name is the prefix plus "nd" plus the id, for
             // example id 12 gives prefix + "nd12".
             if (!string.IsNullOrEmpty(mName)) return mName;
-            return StructureAnalysisModel.czc + "nd" + mID.ToString();
+            return StructureAnalysisModel.mNamePrefix + "nd" + mID.ToString();
         }
-        public override string genNamePref() { return StructureAnalysisModel.czc + "Node"; }
+        public override string genNamePref() { return StructureAnalysisModel.mNamePrefix + "Node"; }
 
         /// <summary>
         /// Any existing document object for this node is deleted first, so baking twice leaves a

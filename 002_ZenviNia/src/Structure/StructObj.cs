@@ -13,7 +13,7 @@ namespace ZenviNia.Structure
 {
     /// <summary>
     /// Base of every model object; its state round-trips through a single user string on the
-    /// drawing object, keyed by StructureAnalysisModel.czd.
+    /// drawing object, keyed by UserStringKeys.mKey.
     /// </summary>
     public abstract class StructObj : IStructObj, ISerializable, IDisposable
     {
@@ -136,7 +136,7 @@ namespace ZenviNia.Structure
         {
             // Restores the object from the same string that GetObjectData writes, so subclasses
             // must parse in initFromFields whatever their ToString writes.
-            initFromFields(hv.djd(info.GetString(StructureAnalysisModel.czd)));
+            initFromFields(hv.djd(info.GetString(UserStringKeys.mKey)));
         }
         [SecurityPermissionAttribute(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]
         /// <summary>
@@ -146,7 +146,7 @@ namespace ZenviNia.Structure
         /// <param name="context">Context</param>
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            info.AddValue(StructureAnalysisModel.czd, ToString());
+            info.AddValue(UserStringKeys.mKey, ToString());
         }
         /// <summary>
         /// Split a definition string into fields
@@ -248,7 +248,7 @@ namespace ZenviNia.Structure
             atts.Name = genName();
             // The prefix goes before the serialised text so initFromFields can read it back.
             string color = mPrefix + ToString();
-            atts.SetUserString(StructureAnalysisModel.czd, color);
+            atts.SetUserString(UserStringKeys.mKey, color);
         }
 
         /// <summary>

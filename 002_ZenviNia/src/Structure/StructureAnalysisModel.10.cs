@@ -270,7 +270,7 @@ namespace ZenviNia.Structure
             int count = 0;
             // The API fills names and count by reference, so they start empty and are replaced.
             string[] names = new string[0];
-            czg.SapModel.PatternDef.GetNameList(ref count, ref names);
+            myETABSObject.SapModel.PatternDef.GetNameList(ref count, ref names);
             // Existing names are stored lower-case, so look-ups against this set must be
             // lower-case too.
             System.Collections.Generic.HashSet<string> jointPatternNames = new HashSet<string>();
@@ -279,13 +279,13 @@ namespace ZenviNia.Structure
             // Joint patterns already defined in the model are not written again.
             foreach (JointPattern jp in mData.mJointPatterns)
                 if (jp != null && !jointPatternNames.Contains(jp.Name))
-                    jp.gak(czg.SapModel);
+                    jp.gak(myETABSObject.SapModel);
             foreach (JointPatternByXYZ jp in mData.mJointPatternsByXYZ)
                 if (jp != null)
-                    jp.gat(czg.SapModel);
+                    jp.gat(myETABSObject.SapModel);
 
             names = new string[0];
-            czg.SapModel.LoadPatterns.GetNameList(ref count, ref names);
+            myETABSObject.SapModel.LoadPatterns.GetNameList(ref count, ref names);
             HashSet<string> loadPatternNames = new HashSet<string>();
             foreach (string s in names)
                 loadPatternNames.Add(s.ToLower());
@@ -305,12 +305,12 @@ namespace ZenviNia.Structure
                 // If the factory found this table among the model's existing names, gkw runs on it
                 // before the vehicles are written. When the model version is below 23, that name
                 // set is empty and the step never runs.
-                nf moving = new nf(czg.SapModel);
+                nf moving = new nf(myETABSObject.SapModel);
                 if (factory.existingNames.Contains(moving.gju))
                     moving.gkw();
                 moving.gmy(veh);
                 moving.gli(true);
-                ng offset = new ng(czg.SapModel);
+                ng offset = new ng(myETABSObject.SapModel);
                 if (factory.existingNames.Contains(offset.gju))
                     offset.gkw();
                 offset.gna(veh);
@@ -348,15 +348,15 @@ namespace ZenviNia.Structure
                             {
                                 if (st.Status != StructObj.STATUS.EXTERNAL)
                                 {
-                                    czg.SapModel.SelectObj.All(false);
-                                    czg.SapModel.PointObj.DeleteLoadForce("", st.Name, eItemType.SelectedObjects);
-                                    czg.SapModel.LoadPatterns.SetSelfWTMultiplier(st.Name, st.mSelfWeightMltpr);
-                                    czg.SapModel.FrameObj.DeleteLoadDistributed("", st.Name, eItemType.SelectedObjects);
-                                    czg.SapModel.FrameObj.DeleteLoadPoint("", st.Name, eItemType.SelectedObjects);
-                                    czg.SapModel.AreaObj.DeleteLoadSurfacePressure("", st.Name, eItemType.SelectedObjects);
+                                    myETABSObject.SapModel.SelectObj.All(false);
+                                    myETABSObject.SapModel.PointObj.DeleteLoadForce("", st.Name, eItemType.SelectedObjects);
+                                    myETABSObject.SapModel.LoadPatterns.SetSelfWTMultiplier(st.Name, st.mSelfWeightMltpr);
+                                    myETABSObject.SapModel.FrameObj.DeleteLoadDistributed("", st.Name, eItemType.SelectedObjects);
+                                    myETABSObject.SapModel.FrameObj.DeleteLoadPoint("", st.Name, eItemType.SelectedObjects);
+                                    myETABSObject.SapModel.AreaObj.DeleteLoadSurfacePressure("", st.Name, eItemType.SelectedObjects);
 
                                 }
-                                czg.SapModel.SelectObj.ClearSelection();
+                                myETABSObject.SapModel.SelectObj.ClearSelection();
                             }
                             else
                             {
@@ -365,7 +365,7 @@ namespace ZenviNia.Structure
                                 // existing instead of being created twice.
                                 loadPatternNames.Add(st.Name.ToLower());
                                 // Pattern values are scaled by options.factor when written.
-                                st.__nab4a78e7d170a1d5a43d304d(czg.SapModel, options.factor);
+                                st.__nab4a78e7d170a1d5a43d304d(myETABSObject.SapModel, options.factor);
                             }
                         }
                     }
@@ -377,13 +377,13 @@ namespace ZenviNia.Structure
                 // Each of the three tables has gkw run on it before it is filled from the same
                 // moving patterns. Only the last one is finished with gli(true), after the other
                 // two with gli(false).
-                nb axles = new nb(czg.SapModel);
+                nb axles = new nb(myETABSObject.SapModel);
                 axles.gkw();
                 axles.gms(movings);
-                nd areaLoads = new nd(czg.SapModel);
+                nd areaLoads = new nd(myETABSObject.SapModel);
                 areaLoads.gkw();
                 areaLoads.gmu(movings);
-                ne ll = new ne(czg.SapModel);
+                ne ll = new ne(myETABSObject.SapModel);
                 ll.gkw();
                 ll.gmw(movings);
 
@@ -414,7 +414,7 @@ namespace ZenviNia.Structure
                             options.messages.Append(name + StringResources.Get(157605));
                         // Loads are scaled by both the length factor and the load factor. A failed
                         // write is reported and is not counted.
-                        if (sl.__nab4a78e7d170a1d5a43d304d(czg.SapModel, options.factor, options.factorLoads))
+                        if (sl.__nab4a78e7d170a1d5a43d304d(myETABSObject.SapModel, options.factor, options.factorLoads))
                             sapCount++;
                         else
                             valleBex.printMessage(StringResources.Get(155858) + sl.ToString());
@@ -425,20 +425,20 @@ namespace ZenviNia.Structure
                 options.errorLog.Append(StringResources.Get(155755) + sapCount.ToString());
         }
         /// <summary>
-        /// Sets the shared static fields once, before any member of the type is used. czg starts
-        /// null and must be assigned before BakeLoadPatterns runs.
+        /// Sets the shared static fields once, before any member of the type is used. myETABSObject
+        /// starts null and must be assigned before BakeLoadPatterns runs.
         /// </summary>
         static StructureAnalysisModel()
         {
-            cyy = StringResources.Get(156099);
-            cyz = StringResources.Get(156125);
-            cza = StringResources.Get(156116);
-            czb = StringResources.Get(156091);
-            czc = StringResources.Get(156099);
-            czd = StringResources.Get(156099);
-            cze = "";
-            czg = null;
-            czh = StringResources.Get(156056);
+            AppName = StringResources.Get(156099);
+            saveAs = StringResources.Get(156125);
+            FileTypeDescription = StringResources.Get(156116);
+            csvFilter = StringResources.Get(156091);
+            mNamePrefix = StringResources.Get(156099);
+            UserStringKeys.mKey = StringResources.Get(156099);
+            detailedModelVersion = "";
+            myETABSObject = null;
+            SettingSection = StringResources.Get(156056);
         }
     }
     /// <summary>

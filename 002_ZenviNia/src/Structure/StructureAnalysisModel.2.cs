@@ -22,9 +22,9 @@ namespace ZenviNia.Structure
             // exception from an extractor leaves them off.
             valleBex.warningsOLE(false);
             // A missing connection is relaunched with an empty path, so launchAPI falls back to
-            // czk or the install folder. A failed launch still leaves czg null, and the first
+            // czk or the install folder. A failed launch still leaves myETABSObject null, and the first
             // extract then throws.
-            if (czg == null)
+            if (myETABSObject == null)
             {
                 string message = "";
                 launchAPI(license, "", noGUIWindow, ref message);
@@ -100,19 +100,19 @@ namespace ZenviNia.Structure
             {
                 Results.ResultsExtract1dForce r1d = r as Results.ResultsExtract1dForce;
                 if (r1d != null)
-                    results.Add(r1d.getResults(czg.SapModel, force, length));
+                    results.Add(r1d.getResults(myETABSObject.SapModel, force, length));
                 else
                 {
                     Results.ResultsExtract2dPrincipalStress r2dP = r as Results.ResultsExtract2dPrincipalStress;
                     if (r2dP != null)
-                        results.Add(new List<Object> { r2dP.getResults(czg.SapModel) });
+                        results.Add(new List<Object> { r2dP.getResults(myETABSObject.SapModel) });
                     else
                     {
                         Results.ResultsExtract2d r2d = r as Results.ResultsExtract2d;
                         if (r2d != null)
-                            results.Add(r2d.getResultList(czg.SapModel, force, length));
+                            results.Add(r2d.getResultList(myETABSObject.SapModel, force, length));
                         else
-                            results.Add(new List<Object>() { r.getResults(czg.SapModel, force, length) });
+                            results.Add(new List<Object>() { r.getResults(myETABSObject.SapModel, force, length) });
                     }
                 }
             }
@@ -128,13 +128,13 @@ namespace ZenviNia.Structure
                 eUnits un = (eUnits)czf;
                 string filePath = modelFilePath();
                 launchAPI(license, filePath, noGUIWindow, ref failMessage);
-                if (czg == null)
+                if (myETABSObject == null)
                     return false;
                 // InitializeNewModel runs only when open is set; otherwise the program keeps
                 // whatever model is already loaded.
                 if (open)
-                    czg.SapModel.InitializeNewModel(un);
-                czg.Unhide();
+                    myETABSObject.SapModel.InitializeNewModel(un);
+                myETABSObject.Unhide();
                 return true;
             }
             catch (Exception e) { valleBex.printMessage("Failed to update Analysis Model through the API.\nModel = " + czk); failMessage = e.Message + "\n" + e.StackTrace; }
@@ -143,7 +143,7 @@ namespace ZenviNia.Structure
         /// <summary>
         /// Connection attempts run in order: attach to a running instance, start the given
         /// executable, start by program id, then start from the install folder. Each later step
-        /// runs only while czg is still null, and a started object with no SapModel counts as a
+        /// runs only while myETABSObject is still null, and a started object with no SapModel counts as a
         /// failure.
         /// </summary>
         private bool launchAPI(LicenseLevel license, string filePath, bool attachToInstance, ref string failMessage)
@@ -166,7 +166,7 @@ namespace ZenviNia.Structure
                 {
                     // A path that is neither a file nor a folder is reported but not fatal, and
                     // the later fallbacks still run.
-                    failMessage = "Filepath '" + cyy + "'\nnot found\n   " + path + "\n";
+                    failMessage = "Filepath '" + AppName + "'\nnot found\n   " + path + "\n";
                     if (!string.IsNullOrEmpty(czk))
                         failMessage = failMessage + "\nUsing model file path instead";
                     valleBex.printMessage(failMessage);
@@ -176,7 +176,7 @@ namespace ZenviNia.Structure
                     exePath = Path.Combine(path, programName + ".exe");
                     if (!File.Exists(exePath))
                     {
-                        failMessage = "Filepath '" + cyy + "'\nexecutable not found\n   " + exePath + "\n";
+                        failMessage = "Filepath '" + AppName + "'\nexecutable not found\n   " + exePath + "\n";
                         if (!string.IsNullOrEmpty(czk))
                             failMessage = failMessage + "\nUsing model file path instead";
                         valleBex.printMessage(failMessage);
@@ -220,7 +220,7 @@ namespace ZenviNia.Structure
                     cOAPI instance = helper.GetObject("CSI.SAP2000.API.SapObject");
                     if (instance != null && instance.SapModel != null)
                     {
-                        czg = instance;
+                        myETABSObject = instance;
                         valleBex.printMessage("Attached to running instance of " + programName);
                     }
                     else
@@ -232,45 +232,45 @@ namespace ZenviNia.Structure
                     failMessage = "Failed to attach to running instance";
                 }
             }
-            if (czg == null)
+            if (myETABSObject == null)
             {
                 if (fileFound)
                 {
                     try
                     {
-                        valleBex.printMessage("Starting " + cyy + " from " + exePath);
-                        czg = helper.CreateObject(exePath);
-                        if (czg == null || czg.SapModel == null)
-                            czg = null;
+                        valleBex.printMessage("Starting " + AppName + " from " + exePath);
+                        myETABSObject = helper.CreateObject(exePath);
+                        if (myETABSObject == null || myETABSObject.SapModel == null)
+                            myETABSObject = null;
                         else
-                            czg.SapModel.GetVersion(ref versionName, ref versionNumber);
+                            myETABSObject.SapModel.GetVersion(ref versionName, ref versionNumber);
                     }
                     catch (Exception)
                     {
-                        czg = null;
+                        myETABSObject = null;
                         failMessage = "Failed to start " + exePath;
                     }
                 }
             }
-            if (czg == null)
+            if (myETABSObject == null)
             {
                 try
                 {
-                    czg = helper.CreateObjectProgID("CSI.SAP2000.API.SapObject");
-                    if (czg == null || czg.SapModel == null)
-                        czg = null;
+                    myETABSObject = helper.CreateObjectProgID("CSI.SAP2000.API.SapObject");
+                    if (myETABSObject == null || myETABSObject.SapModel == null)
+                        myETABSObject = null;
                     else
-                        czg.SapModel.GetVersion(ref versionName, ref versionNumber);
+                        myETABSObject.SapModel.GetVersion(ref versionName, ref versionNumber);
                 }
                 catch (Exception e)
                 {
-                    czg = null;
+                    myETABSObject = null;
                     valleBex.printMessage("Failed to start from program id: " + e.Message.ToString());
                 }
             }
             // A missing executable in the install folder ends the search here without the
             // recursive retry below.
-            if (czg == null)
+            if (myETABSObject == null)
             {
                 exePath = Path.Combine(installFolder(), programName + ".exe");
                 if (!File.Exists(exePath))
@@ -278,18 +278,18 @@ namespace ZenviNia.Structure
                 try
                 {
                     valleBex.printMessage("Starting from installation folder " + exePath);
-                    czg = helper.CreateObject(exePath);
-                    if (czg == null || czg.SapModel == null)
-                        czg = null;
+                    myETABSObject = helper.CreateObject(exePath);
+                    if (myETABSObject == null || myETABSObject.SapModel == null)
+                        myETABSObject = null;
                     else
-                        czg.SapModel.GetVersion(ref versionName, ref versionNumber);
+                        myETABSObject.SapModel.GetVersion(ref versionName, ref versionNumber);
                 }
                 catch
                 {
                     failMessage = "Failed to start " + exePath;
                 }
             }
-            if (czg != null)
+            if (myETABSObject != null)
             {
                 string licenseFile = "", backupFile = "";
                 // The requested license level is written to LicenseLevel.txt only while
@@ -334,7 +334,7 @@ namespace ZenviNia.Structure
                 }
                 try
                 {
-                    czg.ApplicationStart();
+                    myETABSObject.ApplicationStart();
                 }
                 catch { }
                 if (!string.IsNullOrEmpty(licenseFile))
@@ -348,11 +348,11 @@ namespace ZenviNia.Structure
                     catch { }
                 }
             }
-            if (czg != null)
+            if (myETABSObject != null)
             {
-                if (czg.SapModel != null)
+                if (myETABSObject.SapModel != null)
                     return true;
-                czg = null;
+                myETABSObject = null;
             }
             else if (string.IsNullOrEmpty(filePath))
                 return launchAPI(license, installFolder(), attachToInstance, ref failMessage);
@@ -360,9 +360,9 @@ namespace ZenviNia.Structure
             return false;
         }
         /// <summary>
-        /// Throws if czg is null, so call it only after a connection attempt has succeeded.
+        /// Throws if myETABSObject is null, so call it only after a connection attempt has succeeded.
         /// </summary>
-        internal bool isAPIConnected() { return czg.SapModel != null; }
+        internal bool isAPIConnected() { return myETABSObject.SapModel != null; }
         internal void loadResults(string s, bool attach, List<string> errors)
         {
             if (importModel(LicenseLevel.NOTDEFINED, attach, s))
@@ -434,7 +434,7 @@ namespace ZenviNia.Structure
             string filePath = modelFilePath();
             string message = "";
             launchAPI(license, filePath, attach, ref message);
-            return czg != null;
+            return myETABSObject != null;
         }
         internal bool importModel(LicenseLevel license, bool attach, string filePath)
         {
@@ -443,13 +443,13 @@ namespace ZenviNia.Structure
             {
                 OpenFileDialog dialog = new OpenFileDialog();
                 dialog.CheckFileExists = true;
-                dialog.Filter = czb;
+                dialog.Filter = csvFilter;
                 if (dialog.ShowDialog() != DialogResult.OK)
                     return false;
                 path = dialog.FileName;
             }
             valleBex.warningsOLE(false);
-            if (czg == null)
+            if (myETABSObject == null)
             {
                 string message = "";
                 updateAnalysisModel(license, false, attach, ref message);
@@ -463,18 +463,18 @@ namespace ZenviNia.Structure
             // A model with the same filename, compared without case, is already open and is not
             // reopened, and units are not reread. This early return also skips turning OLE
             // warnings back on.
-            if (string.Compare(czg.SapModel.GetModelFilename(true), path, true) == 0)
+            if (string.Compare(myETABSObject.SapModel.GetModelFilename(true), path, true) == 0)
                 return true;
-            int ret = czg.SapModel.File.OpenFile(path);
+            int ret = myETABSObject.SapModel.File.OpenFile(path);
             if (ret != 0)
             {
                 valleBex.printMessage("Failed to open " + path);
                 return false;
             }
             // Database units the UNITS enum cannot parse fall back to kN_m_C.
-            if (!Enum.TryParse<UNITS>(czg.SapModel.GetDatabaseUnits().ToString(), out czf))
+            if (!Enum.TryParse<UNITS>(myETABSObject.SapModel.GetDatabaseUnits().ToString(), out czf))
                 czf = UNITS.kN_m_C;
-            valleBex.printMessage(path + " opened in " + cyy + ".");
+            valleBex.printMessage(path + " opened in " + AppName + ".");
             valleBex.warningsOLE(true);
             return true;
         }
@@ -484,7 +484,7 @@ namespace ZenviNia.Structure
             // A missing or empty path opens a file dialog, and cancelling it does nothing.
             if (!File.Exists(path))
             {
-                OpenFileDialog dialog = new OpenFileDialog() { CheckFileExists = true, Filter = czb };
+                OpenFileDialog dialog = new OpenFileDialog() { CheckFileExists = true, Filter = csvFilter };
                 if (dialog.ShowDialog() != DialogResult.OK)
                     return;
                 path = dialog.FileName;
@@ -496,7 +496,7 @@ namespace ZenviNia.Structure
                 valleBex.printMessage(message);
             // The OpenFile return code is not checked, so "opened." is printed even when the open
             // fails.
-            czg.SapModel.File.OpenFile(path);
+            myETABSObject.SapModel.File.OpenFile(path);
             valleBex.printMessage(path + " opened.");
             valleBex.warningsOLE(true);
         }
@@ -549,9 +549,9 @@ namespace ZenviNia.Structure
             setFactors(au, out lengthFactor, out loadFactor);
             // The lock must be cleared before edits are applied. It is not restored afterwards, so
             // a locked model stays unlocked after this call.
-            bool wasLocked = czg.SapModel.GetModelIsLocked();
+            bool wasLocked = myETABSObject.SapModel.GetModelIsLocked();
             if (wasLocked)
-                czg.SapModel.SetModelIsLocked(false);
+                myETABSObject.SapModel.SetModelIsLocked(false);
             List<ModifyModel> everythingElse = new List<ModifyModel>();
             List<SetHinge> setHinge = new List<SetHinge>();
             List<AssignHinge> assignHinge = new List<AssignHinge>();
@@ -573,22 +573,22 @@ namespace ZenviNia.Structure
             // General edits are applied first, then hinge property definitions, then hinge
             // assignments, so assignments can refer to properties set in the same batch.
             foreach (ModifyModel mm in everythingElse)
-                mm.modify(czg.SapModel, lengthFactor, loadFactor, ref sectionMessage);
+                mm.modify(myETABSObject.SapModel, lengthFactor, loadFactor, ref sectionMessage);
             if (setHinge.Count > 0)
             {
-                SetHingeProperties sah = new SetHingeProperties(czg.SapModel, lengthFactor, loadFactor);
+                SetHingeProperties sah = new SetHingeProperties(myETABSObject.SapModel, lengthFactor, loadFactor);
                 foreach (SetHinge sh in setHinge)
                     sah.assign(sh.hinge);
-                sah.apply(czg.SapModel);
+                sah.apply(myETABSObject.SapModel);
             }
             if (assignHinge.Count > 0)
             {
-                AssignHinges ah = new AssignHinges(czg.SapModel);
+                AssignHinges ah = new AssignHinges(myETABSObject.SapModel);
                 foreach (AssignHinge hh in assignHinge)
                     ah.assign(hh.frame, new List<SAPHingeAssign> { hh.hingeAssign }, lengthFactor);
                 ah.end(true);
             }
-            czg.SapModel.View.RefreshWindow(0);
+            myETABSObject.SapModel.View.RefreshWindow(0);
         }
 
         internal void updateDesignModel(List<ModifyModel> modify, ref string sectionMessage)
@@ -599,10 +599,10 @@ namespace ZenviNia.Structure
             double lengthFactor = 1, loadFactor = 1;
             setFactors(au, out lengthFactor, out loadFactor);
             // The lock state is read but ignored here, and the model is not unlocked.
-            czg.SapModel.GetModelIsLocked();
+            myETABSObject.SapModel.GetModelIsLocked();
             foreach (ModifyModel mm in modify)
             {
-                mm.modify(czg.SapModel, lengthFactor, loadFactor, ref sectionMessage);
+                mm.modify(myETABSObject.SapModel, lengthFactor, loadFactor, ref sectionMessage);
                 DesignSectionAssignment assign = mm as DesignSectionAssignment;
                 if (assign != null)
                 {
@@ -612,12 +612,12 @@ namespace ZenviNia.Structure
                         bDesignConcrete = true;
                 }
             }
-            czg.SapModel.View.RefreshWindow(0);
+            myETABSObject.SapModel.View.RefreshWindow(0);
             // Design runs once per material after all edits, not once per assignment.
             if (bDesignSteel)
-                czg.SapModel.DesignSteel.StartDesign();
+                myETABSObject.SapModel.DesignSteel.StartDesign();
             if (bDesignConcrete)
-                czg.SapModel.DesignConcrete.StartDesign();
+                myETABSObject.SapModel.DesignConcrete.StartDesign();
         }
         internal bool setDesignOptions(SAPDesignCode dCode, SAPDesignCode.SAPDesignInputs dxInputs)
         {
@@ -627,13 +627,13 @@ namespace ZenviNia.Structure
                 switch (dCode.dCode)
                 {
                     case SAPDesignCode.Material.ConcreteFrame:
-                        red = czg.SapModel.DesignConcrete.StartDesign();
+                        red = myETABSObject.SapModel.DesignConcrete.StartDesign();
                         break;
                     case SAPDesignCode.Material.Steel:
-                        red = czg.SapModel.DesignSteel.StartDesign();
+                        red = myETABSObject.SapModel.DesignSteel.StartDesign();
                         break;
                     case SAPDesignCode.Material.ColdFormed:
-                        red = czg.SapModel.DesignColdFormed.StartDesign();
+                        red = myETABSObject.SapModel.DesignColdFormed.StartDesign();
                         break;
                     default:
                         red = 1;
@@ -666,29 +666,29 @@ namespace ZenviNia.Structure
                     reassignAnalyticalModel(count + 1, model, lengthFactor, oo.Item, octree, coordinates);
                 if (node.analyticalNodeName != string.Empty)
                 {
-                    czg.SapModel.PointObj.ChangeName(node.analyticalNodeName, node.GUID);
+                    myETABSObject.SapModel.PointObj.ChangeName(node.analyticalNodeName, node.GUID);
                     node.analyticalNodeName = string.Empty;
                 }
-                czg.SapModel.PointObj.GetMergeNumber(node.GUID, ref tReq);
+                myETABSObject.SapModel.PointObj.GetMergeNumber(node.GUID, ref tReq);
                 // The merge number is temporarily set to 1977 so the coordinate change does not
                 // merge this point with others. The original number read just above is restored
                 // after the move.
-                czg.SapModel.PointObj.SetMergeNumber(node.GUID, 1977, StructObj.mItemTypeObjects);
-                if (czg.SapModel.EditPoint.ChangeCoordinates_1(node.GUID, pt.X * lengthFactor, pt.Y * lengthFactor, pt.Z * lengthFactor, true) != 0)
+                myETABSObject.SapModel.PointObj.SetMergeNumber(node.GUID, 1977, StructObj.mItemTypeObjects);
+                if (myETABSObject.SapModel.EditPoint.ChangeCoordinates_1(node.GUID, pt.X * lengthFactor, pt.Y * lengthFactor, pt.Z * lengthFactor, true) != 0)
                     valleBex.printMessage(node.GUID + " failed to connect analytical model to structural model");
-                czg.SapModel.PointObj.SetMergeNumber(node.GUID, tReq, StructObj.mItemTypeObjects);
+                myETABSObject.SapModel.PointObj.SetMergeNumber(node.GUID, tReq, StructObj.mItemTypeObjects);
                 return true;
             }
             node = coordinates[tolRequired];
             if (node == null)
                 return true;
             pt = node.worldLocation;
-            czg.SapModel.PointObj.GetMergeNumber(node.GUID, ref tReq);
-            czg.SapModel.PointObj.SetMergeNumber(node.GUID, 1977, StructObj.mItemTypeObjects);
+            myETABSObject.SapModel.PointObj.GetMergeNumber(node.GUID, ref tReq);
+            myETABSObject.SapModel.PointObj.SetMergeNumber(node.GUID, 1977, StructObj.mItemTypeObjects);
             // A node found only in coordinates is placed one unit above its location along Z,
             // scaled by lengthFactor.
-            czg.SapModel.EditPoint.ChangeCoordinates_1(node.GUID, pt.X * lengthFactor, pt.Y * lengthFactor, (pt.Z + 1) * lengthFactor, true);
-            czg.SapModel.PointObj.SetMergeNumber(node.GUID, tReq, StructObj.mItemTypeObjects);
+            myETABSObject.SapModel.EditPoint.ChangeCoordinates_1(node.GUID, pt.X * lengthFactor, pt.Y * lengthFactor, (pt.Z + 1) * lengthFactor, true);
+            myETABSObject.SapModel.PointObj.SetMergeNumber(node.GUID, tReq, StructObj.mItemTypeObjects);
             return true;
         }
         /// <summary>
@@ -718,7 +718,7 @@ namespace ZenviNia.Structure
         }
         internal void openAPI()
         {
-            if (czg == null)
+            if (myETABSObject == null)
             {
                 string message = "";
                 // A missing connection is opened with open=true, so InitializeNewModel resets the
@@ -727,19 +727,19 @@ namespace ZenviNia.Structure
                 if (!string.IsNullOrEmpty(message))
                     valleBex.printMessage(message);
             }
-            if (czg != null)
-                czg.Hide();
+            if (myETABSObject != null)
+                myETABSObject.Hide();
         }
         internal void showAPI()
         {
-            czg.Unhide();
+            myETABSObject.Unhide();
         }
         private void bakeGroups(StructureAnalysisModel.BakeOptions options)
         {
             int count = 0;
             string[] names = new string[0];
             int last = modelData.Lists.Last;
-            czg.SapModel.GroupDef.GetNameList(ref count, ref names);
+            myETABSObject.SapModel.GroupDef.GetNameList(ref count, ref names);
             // Groups that already exist in the program are not baked again, so existing groups
             // keep their members. Inactive lists are skipped unless BakeAll is set.
             HashSet<string> existing = count == 0 ? new HashSet<string>() : new HashSet<string>(names);
@@ -749,7 +749,7 @@ namespace ZenviNia.Structure
                 if (list == null || (list.Status != StructObj.STATUS.ACTIVE && !options.BakeAll))
                     continue;
                 if (!existing.Contains(list.Name))
-                    list.bake(czg.SapModel);
+                    list.bake(myETABSObject.SapModel);
             }
         }
         internal bool readModel(string filePath, ImportOptions options, List<string> errors)

@@ -20,7 +20,7 @@ namespace ZenviNia.Structure
                 return SapModel_Setup(status, ado, errors);
             if (!string.IsNullOrEmpty(error))
                 errors.Add(error);
-            System.Windows.Forms.MessageBox.Show("A model could not be opened in " + cyy + ".exe.  Please open an existent model or create a new model.", "Import To CSi", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+            System.Windows.Forms.MessageBox.Show("A model could not be opened in " + AppName + ".exe.  Please open an existent model or create a new model.", "Import To CSi", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
             return false;
         }
         /// <summary>
@@ -35,9 +35,9 @@ namespace ZenviNia.Structure
             // do not affect it.
             double tDefault = 0.00001;
             this.m_dbltol = tDefault;
-            string t1 = "Model Opened from " + czg.SapModel.GetModelFilename(true);
+            string t1 = "Model Opened from " + myETABSObject.SapModel.GetModelFilename(true);
             valleBex.printMessage(t1);
-            ScaleFactors units = ScaleForces(czg.SapModel.GetPresentUnits());
+            ScaleFactors units = ScaleForces(myETABSObject.SapModel.GetPresentUnits());
             // The present-unit scale factors are inverted so that values read from the model are
             // multiplied into this program's units. For example, a length factor of 0.001 gives a
             // multiplier of 1000.
@@ -135,7 +135,7 @@ namespace ZenviNia.Structure
             string[] materialNames = new string[1];
             // For steel, the count is taken from GetNameList, not from Count. A nonzero return
             // skips steel entirely.
-            if (czg.SapModel.PropMaterial.GetNameList(ref steelCount, ref materialNames, CSiAPIv1.eMatType.Steel) == 0)
+            if (myETABSObject.SapModel.PropMaterial.GetNameList(ref steelCount, ref materialNames, CSiAPIv1.eMatType.Steel) == 0)
             {
                 double fy = 0;
                 double fu = 0;
@@ -155,9 +155,9 @@ namespace ZenviNia.Structure
                         name = (string)materialNames.GetValue(i);
                         // The steel strength values are read but not stored; the read only has to
                         // succeed for the material to be added.
-                        czg.SapModel.PropMaterial.GetOSteel_1(name, ref fy, ref fu, ref eFy, ref eFu, ref ssType, ref ssHysType, ref SHard, ref SHardU, ref SRupture, ref finalSlope, temperature);
-                        czg.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
-                        czg.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetOSteel_1(name, ref fy, ref fu, ref eFy, ref eFu, ref ssType, ref ssHysType, ref SHard, ref SHardU, ref SRupture, ref finalSlope, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
                         // The working variables are shared across materials and kinds. A call that
                         // returns without setting a value leaves the previous material's value in
                         // place.
@@ -177,16 +177,16 @@ namespace ZenviNia.Structure
             //Create Concrete materials
             materialNames = new string[1];
             // steelCount is reused as the count for every kind, not only steel.
-            steelCount = czg.SapModel.PropMaterial.Count(CSiAPIv1.eMatType.Concrete);
-            if (czg.SapModel.PropMaterial.GetNameList(ref steelCount, ref materialNames, CSiAPIv1.eMatType.Concrete) == 0)
+            steelCount = myETABSObject.SapModel.PropMaterial.Count(CSiAPIv1.eMatType.Concrete);
+            if (myETABSObject.SapModel.PropMaterial.GetNameList(ref steelCount, ref materialNames, CSiAPIv1.eMatType.Concrete) == 0)
             {
                 for (int i = 0; i < steelCount; i++)
                 {
                     name = (string)materialNames.GetValue(i);
                     try
                     {
-                        czg.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
-                        czg.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
                         SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, poisson, Gnit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, dWeightPerVolume * scales.m_dblM, thermalCoefficient, 0)
                         {
                             Status = status,
@@ -202,8 +202,8 @@ namespace ZenviNia.Structure
             }
             //Create Aluminium materials
             materialNames = new string[1];
-            steelCount = czg.SapModel.PropMaterial.Count(CSiAPIv1.eMatType.Aluminum);
-            if (czg.SapModel.PropMaterial.GetNameList(ref steelCount, ref materialNames, CSiAPIv1.eMatType.Aluminum) == 0)
+            steelCount = myETABSObject.SapModel.PropMaterial.Count(CSiAPIv1.eMatType.Aluminum);
+            if (myETABSObject.SapModel.PropMaterial.GetNameList(ref steelCount, ref materialNames, CSiAPIv1.eMatType.Aluminum) == 0)
             {
                 string str = "";
                 double fcy = 0.0;
@@ -215,10 +215,10 @@ namespace ZenviNia.Structure
                     name = (string)materialNames.GetValue(i);
                     try
                     {
-                        czg.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
                         // The aluminium type and strengths are read but not stored.
-                        czg.SapModel.PropMaterial.GetOAluminum(name, ref alType, ref str, ref fcy, ref fty, ref ftu, ref fsu, ref ssHysType, temperature);
-                        czg.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetOAluminum(name, ref alType, ref str, ref fcy, ref fty, ref ftu, ref fsu, ref ssHysType, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
                         SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, poisson, Gnit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, dWeightPerVolume * scales.m_dblM, thermalCoefficient, 0)
                         {
                             Status = status,
@@ -236,15 +236,15 @@ namespace ZenviNia.Structure
             materialNames = new string[1];
             // steelCount is not refreshed by Count here. This kind, and the ones after it, rely on
             // GetNameList to set the count.
-            if (czg.SapModel.PropMaterial.GetNameList(ref steelCount, ref materialNames, CSiAPIv1.eMatType.ColdFormed) == 0)
+            if (myETABSObject.SapModel.PropMaterial.GetNameList(ref steelCount, ref materialNames, CSiAPIv1.eMatType.ColdFormed) == 0)
             {
                 for (int i = 0; i < steelCount; i++)
                 {
                     name = (string)materialNames.GetValue(i);
                     try
                     {
-                        czg.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
-                        czg.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
                         // Cold-formed, rebar and tendon materials are all stored with the STEEL
                         // type.
                         SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, poisson, Gnit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, dWeightPerVolume * scales.m_dblM, thermalCoefficient, 0)
@@ -261,15 +261,15 @@ namespace ZenviNia.Structure
                 }
             }
             materialNames = new string[1];
-            if (czg.SapModel.PropMaterial.GetNameList(ref steelCount, ref materialNames, CSiAPIv1.eMatType.Rebar) == 0)
+            if (myETABSObject.SapModel.PropMaterial.GetNameList(ref steelCount, ref materialNames, CSiAPIv1.eMatType.Rebar) == 0)
             {
                 for (int i = 0; i < steelCount; i++)
                 {
                     name = (string)materialNames.GetValue(i);
                     try
                     {
-                        czg.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
-                        czg.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
                         SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, poisson, Gnit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, dWeightPerVolume * scales.m_dblM, thermalCoefficient, 0)
                         {
                             Status = status,
@@ -284,15 +284,15 @@ namespace ZenviNia.Structure
                 }
             }
             materialNames = new string[1];
-            if (czg.SapModel.PropMaterial.GetNameList(ref steelCount, ref materialNames, CSiAPIv1.eMatType.Tendon) == 0)
+            if (myETABSObject.SapModel.PropMaterial.GetNameList(ref steelCount, ref materialNames, CSiAPIv1.eMatType.Tendon) == 0)
             {
                 for (int i = 0; i < steelCount; i++)
                 {
                     name = (string)materialNames.GetValue(i);
                     try
                     {
-                        czg.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
-                        czg.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
                         SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, poisson, Gnit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, dWeightPerVolume * scales.m_dblM, thermalCoefficient, 0)
                         {
                             Status = status,
@@ -308,15 +308,15 @@ namespace ZenviNia.Structure
             }
             materialNames = new string[1];
             // NoDesign materials are stored as UNDEF.
-            if (czg.SapModel.PropMaterial.GetNameList(ref steelCount, ref materialNames, CSiAPIv1.eMatType.NoDesign) == 0)
+            if (myETABSObject.SapModel.PropMaterial.GetNameList(ref steelCount, ref materialNames, CSiAPIv1.eMatType.NoDesign) == 0)
             {
                 for (int i = 0; i < steelCount; i++)
                 {
                     name = (string)materialNames.GetValue(i);
                     try
                     {
-                        czg.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
-                        czg.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
+                        myETABSObject.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
                         SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, poisson, Gnit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, dWeightPerVolume * scales.m_dblM, thermalCoefficient, 0)
                         {
                             Status = status,

@@ -25,7 +25,7 @@ namespace ZenviNia.Structure
             // Every imported length is multiplied by this factor. For example, a depth of 300 with
             // a factor of 0.001 is stored as 0.3.
             double tolerance = sf.tip;
-            CSiAPIv1.cPropFrame fProps = czg.SapModel.PropFrame;
+            CSiAPIv1.cPropFrame fProps = myETABSObject.SapModel.PropFrame;
             // The section-designer block is the only one wrapped per section in try/catch. A
             // failure records "Error with 'name' : message" and the loop moves on to the next
             // name.
@@ -118,7 +118,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
-                        setScaling(czg.SapModel, section, tolerance);
+                        setScaling(myETABSObject.SapModel, section, tolerance);
                         curModel.Sections.Add(section);
                     }
                 }
@@ -144,7 +144,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
-                        setScaling(czg.SapModel, section, tolerance);
+                        setScaling(myETABSObject.SapModel, section, tolerance);
                         curModel.Sections.Add(section);
                     }
                 }
@@ -169,7 +169,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
-                        setScaling(czg.SapModel, section, tolerance);
+                        setScaling(myETABSObject.SapModel, section, tolerance);
                         curModel.Sections.Add(section);
                     }
                 }
@@ -192,7 +192,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
-                        setScaling(czg.SapModel, section, tolerance);
+                        setScaling(myETABSObject.SapModel, section, tolerance);
                         curModel.Sections.Add(section);
                     }
                 }
@@ -220,7 +220,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
-                        setScaling(czg.SapModel, section, tolerance);
+                        setScaling(myETABSObject.SapModel, section, tolerance);
                         curModel.Sections.Add(section);
                     }
                 }
@@ -244,7 +244,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
-                        setScaling(czg.SapModel, section, tolerance);
+                        setScaling(myETABSObject.SapModel, section, tolerance);
                         curModel.Sections.Add(section);
                     }
                 }
@@ -269,7 +269,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
-                        setScaling(czg.SapModel, section, tolerance);
+                        setScaling(myETABSObject.SapModel, section, tolerance);
                         curModel.Sections.Add(section);
                     }
                 }
@@ -292,7 +292,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
-                        setScaling(czg.SapModel, section, tolerance);
+                        setScaling(myETABSObject.SapModel, section, tolerance);
                         curModel.Sections.Add(section);
                     }
                 }
@@ -303,7 +303,7 @@ namespace ZenviNia.Structure
                 {
                     name = (string)names.GetValue(i);
                     // This is the same PropFrame object as fProps, reached through the full path.
-                    if (czg.SapModel.PropFrame.GetCircle(name, ref filename, ref matName, ref depth, ref Color, ref notes, ref guid) == 0)
+                    if (myETABSObject.SapModel.PropFrame.GetCircle(name, ref filename, ref matName, ref depth, ref Color, ref notes, ref guid) == 0)
                     {
                         colour = curModel.Sections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
@@ -316,7 +316,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
-                        setScaling(czg.SapModel, section, tolerance);
+                        setScaling(myETABSObject.SapModel, section, tolerance);
                         curModel.Sections.Add(section);
                     }
                 }
@@ -341,7 +341,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
-                        setScaling(czg.SapModel, section, tolerance);
+                        setScaling(myETABSObject.SapModel, section, tolerance);
                         curModel.Sections.Add(section);
                     }
                 }
@@ -384,7 +384,7 @@ namespace ZenviNia.Structure
                             section.isTemplate = false; section.description = section.prop.ToString();
                             section.Status = stat;
                             curModel.Sections.Add(section);
-                            setScaling(czg.SapModel, section, tolerance);
+                            setScaling(myETABSObject.SapModel, section, tolerance);
                         }
                     }
                     else if (fProps.GetAutoSelectAluminum(name, ref numAuto, ref autoSectionNames, ref startSection, ref notes, ref guid) == 0)
@@ -403,7 +403,7 @@ namespace ZenviNia.Structure
                             section.prop = source.prop;
                             section.isTemplate = false; section.description = section.prop.ToString();
                             section.Status = stat;
-                            setScaling(czg.SapModel, section, tolerance);
+                            setScaling(myETABSObject.SapModel, section, tolerance);
                             curModel.Sections.Add(section);
                         }
                     }
@@ -423,7 +423,7 @@ namespace ZenviNia.Structure
                             section.prop = source.prop;
                             section.isTemplate = false; section.description = section.prop.ToString();
                             section.Status = stat;
-                            setScaling(czg.SapModel, section, tolerance);
+                            setScaling(myETABSObject.SapModel, section, tolerance);
                             curModel.Sections.Add(section);
                         }
                     }
@@ -448,7 +448,7 @@ namespace ZenviNia.Structure
                         if (mat != null)
                             section.mMatIndex = mat.mIndex;
                     }
-                    setScaling(czg.SapModel, section, tolerance);
+                    setScaling(myETABSObject.SapModel, section, tolerance);
                     curModel.Sections.Add(section);
                 }
             }
@@ -472,7 +472,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
-                        setScaling(czg.SapModel, section, tolerance);
+                        setScaling(myETABSObject.SapModel, section, tolerance);
                         curModel.Sections.Add(section);
                     }
                 }
@@ -497,7 +497,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
-                        setScaling(czg.SapModel, section, tolerance);
+                        setScaling(myETABSObject.SapModel, section, tolerance);
                         curModel.Sections.Add(section);
                     }
                 }
@@ -521,7 +521,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
-                        setScaling(czg.SapModel, section, tolerance);
+                        setScaling(myETABSObject.SapModel, section, tolerance);
                         curModel.Sections.Add(section);
                     }
                 }
@@ -550,7 +550,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
-                        setScaling(czg.SapModel, section, tolerance);
+                        setScaling(myETABSObject.SapModel, section, tolerance);
                         curModel.Sections.Add(section);
                     }
                 }
@@ -591,7 +591,7 @@ namespace ZenviNia.Structure
                         if (start.Count == 0 || end.Count != start.Count)
                         {
                             SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
-                            setScaling(czg.SapModel, section, tolerance);
+                            setScaling(myETABSObject.SapModel, section, tolerance);
                             curModel.Sections.Add(section);
                         }
                         else
@@ -600,7 +600,7 @@ namespace ZenviNia.Structure
                             // segments were kept.
                             SAP.SapSectNonPrismatic section = new SAP.SapSectNonPrismatic(colour, name, null, start, end, new List<double>(dist), autoLinks, inertiaF33, inertiaF22);
                             section.balanceOffset(Color);
-                            setScaling(czg.SapModel, section, tolerance);
+                            setScaling(myETABSObject.SapModel, section, tolerance);
                             curModel.Sections.Add(section);
                         }
                     }
@@ -608,7 +608,7 @@ namespace ZenviNia.Structure
             }
             // This runs once, after all frame sections have been added.
             curModel.Sections.cleanseColours();
-            if (czg.SapModel.PropLink.GetNameList(ref ii, ref names, CSiAPIv1.eLinkPropType.Hook) == 0)
+            if (myETABSObject.SapModel.PropLink.GetNameList(ref ii, ref names, CSiAPIv1.eLinkPropType.Hook) == 0)
             {
                 for (int i = 0; i < ii; i++)
                 {
@@ -631,7 +631,7 @@ namespace ZenviNia.Structure
             int Color = 0, ii = 0;
             double thickness = 0;
             double tolerance = sf.tip;
-            if (czg.SapModel.PropArea.GetNameList(ref ii, ref names, 1) == 0)
+            if (myETABSObject.SapModel.PropArea.GetNameList(ref ii, ref names, 1) == 0)
             {
                 int shType = 0; bool includeDrillingDOF = false;
                 double matAngle = 0, bending = 0;
@@ -640,7 +640,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     try
                     {
-                        if (czg.SapModel.PropArea.GetShell_1(name, ref shType, ref includeDrillingDOF, ref matName, ref matAngle, ref thickness, ref bending, ref Color, ref notes, ref guid) == 0)
+                        if (myETABSObject.SapModel.PropArea.GetShell_1(name, ref shType, ref includeDrillingDOF, ref matName, ref matAngle, ref thickness, ref bending, ref Color, ref notes, ref guid) == 0)
                         {
                             // The API gives the colour as a single integer, which is turned into a
                             // System.Drawing.Color here.
@@ -658,7 +658,7 @@ namespace ZenviNia.Structure
                     }
                 }
             }
-            if (czg.SapModel.PropArea.GetNameList(ref ii, ref names, 2) == 0)
+            if (myETABSObject.SapModel.PropArea.GetNameList(ref ii, ref names, 2) == 0)
             {
                 int pType = 0; double matAngle = 0;
                 bool incompatible = false;
@@ -667,7 +667,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     try
                     {
-                        if (czg.SapModel.PropArea.GetPlane(name, ref pType, ref matName, ref matAngle, ref thickness, ref incompatible, ref Color, ref notes, ref guid) == 0)
+                        if (myETABSObject.SapModel.PropArea.GetPlane(name, ref pType, ref matName, ref matAngle, ref thickness, ref incompatible, ref Color, ref notes, ref guid) == 0)
                         {
                             System.Drawing.Color c = valleBex.ColorFromRGB(Color);
                             SAP.SAPPlane plane = new SAP.SAPPlane(name, (SAP.PlaneType)pType, matName, matAngle, thickness, incompatible, c);

@@ -33,14 +33,14 @@ namespace ZenviNia.Structure
             string[] names = new string[0];
             int nPts = 0;
             List<StructPoint> importNodes = new List<StructPoint>();
-            if (SAPObject.SapModel.PointObj.GetNameList(ref nPts, ref names) == 0)
+            if (myETABSObject.SapModel.PointObj.GetNameList(ref nPts, ref names) == 0)
             {
                 foreach (string nm in names)
                 {
                     try
                     {
                         double d1 = 0, d2 = 0, d3 = 0;
-                        if (SAPObject.SapModel.PointObj.GetCoordCartesian(nm, ref d1, ref d2, ref d3) == 0)
+                        if (myETABSObject.SapModel.PointObj.GetCoordCartesian(nm, ref d1, ref d2, ref d3) == 0)
                         {
                             int i;
                             if (nm.StartsWith("Point "))
@@ -69,10 +69,10 @@ namespace ZenviNia.Structure
                             bool[] restraint = new bool[6];
                             // The array is passed by ref, so its length is checked again before
                             // indexing all six entries.
-                            if (SAPObject.SapModel.PointObj.GetRestraint(nm, ref restraint) == 0 && restraint.Length == 6)
+                            if (myETABSObject.SapModel.PointObj.GetRestraint(nm, ref restraint) == 0 && restraint.Length == 6)
                                 sp.Restraint = new StructNodeRestraint(restraint[0], restraint[1], restraint[2], restraint[3], restraint[4], restraint[5]);
                             double[] spring = new double[6];
-                            if (SAPObject.SapModel.PointObj.GetSpring(nm, ref spring) == 0 && spring.Length == 6)
+                            if (myETABSObject.SapModel.PointObj.GetSpring(nm, ref spring) == 0 && spring.Length == 6)
                             {
                                 // Spring values are multiplied by sc.tir / sc.tip. For example,
                                 // tip = 0.001 and tir = 1 give a factor of 1000, so a spring of 5
@@ -121,7 +121,7 @@ namespace ZenviNia.Structure
             int i = 0;
             string[] names = new string[0];
             int nFrames = 0;
-            cFrameObj fm = SAPObject.SapModel.FrameObj;
+            cFrameObj fm = myETABSObject.SapModel.FrameObj;
             string nm = "", name1 = "", name2 = "", propName = "", guid = "";
             List<SAPFrame> frames = new List<SAPFrame>();
 
@@ -265,7 +265,7 @@ namespace ZenviNia.Structure
             }
             // Links reuse nFrames, names, nm and guid from the frame pass. Each GetNameList call
             // overwrites them.
-            cLinkObj lm = SAPObject.SapModel.LinkObj;
+            cLinkObj lm = myETABSObject.SapModel.LinkObj;
             if (lm.GetNameList(ref nFrames, ref names) == 0)
             {
                 for (int j = 0; j < nFrames; j++)
@@ -363,7 +363,7 @@ namespace ZenviNia.Structure
         bool importAreaShells(ScaleFactors sc, StructObj.STATUS status, List<string> messages)
         {
             string[] names = new string[0];
-            cAreaObj area = SAPObject.SapModel.AreaObj;
+            cAreaObj area = myETABSObject.SapModel.AreaObj;
             List<SAPArea> areas = new List<SAPArea>();
             int n = 0;
             string propName = "";
@@ -385,7 +385,7 @@ namespace ZenviNia.Structure
                             if (numPoints > 4)
                             {
                                 string MeshType = "Auto";
-                                cAreaObj anm = SAPObject.SapModel.AreaObj;
+                                cAreaObj anm = myETABSObject.SapModel.AreaObj;
                                 Double MaxSizeEdge = 1;
                                 Int32 NumDivisions1 = 0, NumDivisions2 = 0;
                                 Double MaxNumElemSize = 1, UMax = 1, VMax = 1, Circumferential = 0;
@@ -477,13 +477,13 @@ namespace ZenviNia.Structure
         {
             string[] names = new string[0];
             int nFunc = 0;
-            if (SAPObject.SapModel.Func.GetNameList(ref nFunc, ref names) == 0)
+            if (myETABSObject.SapModel.Func.GetNameList(ref nFunc, ref names) == 0)
             {
                 for (int j = 0; j < nFunc; j++)
                 {
                     string name = (string)names.GetValue(j);
                     int np = 0, ft = 0;
-                    SAPObject.SapModel.Func.GetTypeOAPI(name, ref np, ref ft);
+                    myETABSObject.SapModel.Func.GetTypeOAPI(name, ref np, ref ft);
                     // Only functions where np equals 1 are imported. Other function types are
                     // skipped.
                     if (np == 1)
@@ -500,7 +500,7 @@ namespace ZenviNia.Structure
                                 double[] acc = new double[0];
                                 // Periods and accelerations are taken as returned. sc is not
                                 // applied to them.
-                                SAPObject.SapModel.Func.GetValues(name, ref v, ref tp, ref acc);
+                                myETABSObject.SapModel.Func.GetValues(name, ref v, ref tp, ref acc);
                                 p = new SAPResponseSpectrumUserDefined(j, name, tp.ToList(), acc.ToList(), 0);
                                 break;
                             case 8:
@@ -531,16 +531,16 @@ namespace ZenviNia.Structure
         {
             string[] names = new string[0];
             int n = 0;
-            if (SAPObject.SapModel.LoadPatterns.GetNameList(ref n, ref names) == 0)
+            if (myETABSObject.SapModel.LoadPatterns.GetNameList(ref n, ref names) == 0)
             {
                 foreach(string name in names)
                 {
                     // If GetLoadType fails, lt stays Other. Likewise, sw stays 0 when
                     // GetSelfWTMultiplier fails.
                     eLoadPatternType lt =  eLoadPatternType.Other;
-                    SAPObject.SapModel.LoadPatterns.GetLoadType(name, ref lt);
+                    myETABSObject.SapModel.LoadPatterns.GetLoadType(name, ref lt);
                     double sw = 0;
-                    SAPObject.SapModel.LoadPatterns.GetSelfWTMultiplier(name, ref sw);
+                    myETABSObject.SapModel.LoadPatterns.GetSelfWTMultiplier(name, ref sw);
                     SAPLoadPattern.LOADTYPE type = SAPLoadPattern.convert(lt);
                     // Each pattern takes the next free index from 1 at the time it is added.
                     SAPLoadPattern pattern = new SAPLoadPattern(G.LoadPatterns.getAvailableIndex(1), name, type, sw)

@@ -23,7 +23,7 @@ namespace ZenviNia.Structure
             string name = "";
             // GetNameList returns 0 on success. On any other value nothing is imported, yet the
             // method still returns true.
-            if (czg.SapModel.LoadCases.GetNameList(ref count, ref ss) == 0)
+            if (myETABSObject.SapModel.LoadCases.GetNameList(ref count, ref ss) == 0)
             {
                 for (int i = 0; i < count; i++)
                 {
@@ -37,7 +37,7 @@ namespace ZenviNia.Structure
                         int FEA = 0;
                         // FEA is the subtype code. It is read for every case but only used below
                         // to tell the two modal solvers apart.
-                        czg.SapModel.LoadCases.GetTypeOAPI(name, ref lct, ref FEA);
+                        myETABSObject.SapModel.LoadCases.GetTypeOAPI(name, ref lct, ref FEA);
                         int n = 0;
                         string[] lps = new string[0];
                         string[] tp = new string[0];
@@ -46,7 +46,7 @@ namespace ZenviNia.Structure
                         List<double> lfs = new List<double>();
                         if (lct == eLoadCaseType.LinearStatic)
                         {
-                            czg.SapModel.LoadCases.StaticLinear.GetLoads(name, ref n, ref lps, ref tp, ref sfs);
+                            myETABSObject.SapModel.LoadCases.StaticLinear.GetLoads(name, ref n, ref lps, ref tp, ref sfs);
 
                             ls = new List<SAP.SAPLoadPattern>();
                             lfs = new List<double>();
@@ -72,7 +72,7 @@ namespace ZenviNia.Structure
                         if (lct == eLoadCaseType.NonlinearStatic)
                         {
                             int geomType = 0;
-                            czg.SapModel.LoadCases.StaticNonlinear.GetGeometricNonlinearity(name, ref geomType);
+                            myETABSObject.SapModel.LoadCases.StaticNonlinear.GetGeometricNonlinearity(name, ref geomType);
                             SAP.SAPGeometricNonLinearity geom = (SAP.SAPGeometricNonLinearity)geomType;
 
                             int LoadApp = 0;
@@ -82,7 +82,7 @@ namespace ZenviNia.Structure
                             int TargetDOF = 0;
                             string Owner = "";
                             string LoadName = "";
-                            czg.SapModel.LoadCases.StaticNonlinear.GetLoadApplication(name, ref LoadApp, ref IterType, ref Toler, ref numPTS, ref TargetDOF, ref Owner, ref LoadName);
+                            myETABSObject.SapModel.LoadCases.StaticNonlinear.GetLoadApplication(name, ref LoadApp, ref IterType, ref Toler, ref numPTS, ref TargetDOF, ref Owner, ref LoadName);
                             // The application reports TargetDOF counting from 1 while the internal
                             // DOF enum counts from 0, hence the minus one. Example: TargetDOF 3
                             // maps to the enum member with value 2.
@@ -99,29 +99,29 @@ namespace ZenviNia.Structure
                             int maxIterEvent = 0;
                             double StplnSlope = 0;
                             double lineSearchFactor = 0;
-                            czg.SapModel.LoadCases.StaticNonlinear.GetSolControlParameters(name, ref solMethod, ref solControlIt, ref maxLineSearch, ref MaxTotSteps, ref minStepSize, ref event2step, ref stepSizeEvent, ref maxIterEvent, ref StplnSlope, ref lineSearchFactor);
+                            myETABSObject.SapModel.LoadCases.StaticNonlinear.GetSolControlParameters(name, ref solMethod, ref solControlIt, ref maxLineSearch, ref MaxTotSteps, ref minStepSize, ref event2step, ref stepSizeEvent, ref maxIterEvent, ref StplnSlope, ref lineSearchFactor);
                             SAP.SAPNonLinearSolutionOptions sol = new SAP.SAPNonLinearSolutionOptions(solMethod, solControlIt, maxLineSearch, MaxTotSteps, minStepSize, event2step, stepSizeEvent, maxIterEvent, StplnSlope, lineSearchFactor);
 
                             double ForceInt = 0;
                             int ForceDOF = 0;
                             double ForceTol = 0;
                             bool useForce = false;
-                            czg.SapModel.LoadCases.StaticNonlinear.GetTargetForceParameters(name, ref ForceInt, ref ForceDOF, ref ForceTol, ref useForce);
+                            myETABSObject.SapModel.LoadCases.StaticNonlinear.GetTargetForceParameters(name, ref ForceInt, ref ForceDOF, ref ForceTol, ref useForce);
                             SAP.SAPTargetForceOptions target = new SAP.SAPTargetForceOptions(ForceInt, ForceDOF, ForceTol, useForce);
 
                             int unloading = 0;
-                            czg.SapModel.LoadCases.StaticNonlinear.GetHingeUnloading(name, ref unloading);
+                            myETABSObject.SapModel.LoadCases.StaticNonlinear.GetHingeUnloading(name, ref unloading);
                             // Hinge unloading is also reported counting from 1 and is shifted down
                             // by one to match the internal enum.
                             SAP.SAPHingeUnloading hu = (SAP.SAPHingeUnloading)(unloading - 1);
 
                             string sInitial = "";
-                            czg.SapModel.LoadCases.StaticNonlinear.GetInitialCase(name, ref sInitial);
+                            myETABSObject.SapModel.LoadCases.StaticNonlinear.GetInitialCase(name, ref sInitial);
 
                             // This is read last, into the shared n, lps, tp and sfs arrays.
                             // Nothing above reads those arrays, so the order does not matter
                             // within this branch.
-                            czg.SapModel.LoadCases.StaticNonlinear.GetLoads(name, ref n, ref lps, ref tp, ref sfs);
+                            myETABSObject.SapModel.LoadCases.StaticNonlinear.GetLoads(name, ref n, ref lps, ref tp, ref sfs);
 
                             ls = new List<SAP.SAPLoadPattern>();
                             lfs = new List<double>();
@@ -145,9 +145,9 @@ namespace ZenviNia.Structure
                             int number = 20;
                             string initial = "";
                             double minStiffness = 0;
-                            czg.SapModel.LoadCases.Buckling.GetLoads(name, ref n, ref lps, ref tp, ref sfs);
-                            czg.SapModel.LoadCases.Buckling.GetInitialCase(name, ref initial);
-                            czg.SapModel.LoadCases.Buckling.GetParameters(name, ref number, ref minStiffness);
+                            myETABSObject.SapModel.LoadCases.Buckling.GetLoads(name, ref n, ref lps, ref tp, ref sfs);
+                            myETABSObject.SapModel.LoadCases.Buckling.GetInitialCase(name, ref initial);
+                            myETABSObject.SapModel.LoadCases.Buckling.GetParameters(name, ref number, ref minStiffness);
 
                             ls = new List<SAP.SAPLoadPattern>();
                             lfs = new List<double>();
@@ -177,9 +177,9 @@ namespace ZenviNia.Structure
                                 // The Ritz GetLoads returns the load types in tp and the names or
                                 // directions in lps. This is the reverse of the static GetLoads
                                 // order.
-                                czg.SapModel.LoadCases.ModalRitz.GetLoads(name, ref n, ref tp, ref lps, ref eigens, ref scaleFactors);
-                                czg.SapModel.LoadCases.ModalRitz.GetInitialCase(name, ref Initial);
-                                czg.SapModel.LoadCases.ModalRitz.GetNumberModes(name, ref nLoadsApplied, ref nModes);
+                                myETABSObject.SapModel.LoadCases.ModalRitz.GetLoads(name, ref n, ref tp, ref lps, ref eigens, ref scaleFactors);
+                                myETABSObject.SapModel.LoadCases.ModalRitz.GetInitialCase(name, ref Initial);
+                                myETABSObject.SapModel.LoadCases.ModalRitz.GetNumberModes(name, ref nLoadsApplied, ref nModes);
                                 List<SAP.SAPModalCaseAppliedLoad> list = new List<SAP.SAPModalCaseAppliedLoad>();
                                 for (int j = 0; j < n; j++)
                                 {
@@ -215,10 +215,10 @@ namespace ZenviNia.Structure
 
                                 // The eigen GetLoads also returns a replaces flag per load. It is
                                 // passed on per load below.
-                                czg.SapModel.LoadCases.ModalEigen.GetLoads(name, ref n, ref tp, ref lps, ref scaleFactors, ref replaces);
-                                czg.SapModel.LoadCases.ModalEigen.GetInitialCase(name, ref Initial);
-                                czg.SapModel.LoadCases.ModalEigen.GetParameters(name, ref eigenshift, ref cutoffFrequency, ref convergenceTolerance, ref eigensAllowed);
-                                czg.SapModel.LoadCases.ModalEigen.GetNumberModes(name, ref nLoadsApplied, ref nModes);
+                                myETABSObject.SapModel.LoadCases.ModalEigen.GetLoads(name, ref n, ref tp, ref lps, ref scaleFactors, ref replaces);
+                                myETABSObject.SapModel.LoadCases.ModalEigen.GetInitialCase(name, ref Initial);
+                                myETABSObject.SapModel.LoadCases.ModalEigen.GetParameters(name, ref eigenshift, ref cutoffFrequency, ref convergenceTolerance, ref eigensAllowed);
+                                myETABSObject.SapModel.LoadCases.ModalEigen.GetNumberModes(name, ref nLoadsApplied, ref nModes);
                                 List<SAP.SAPModalCaseAppliedLoad> list = new List<SAP.SAPModalCaseAppliedLoad>();
                                 for (int j = 0; j < n; j++)
                                 {
@@ -249,12 +249,12 @@ namespace ZenviNia.Structure
                             // the starting value is used in its place.
                             int comboType = 1, comboMethod = 1;
                             double fact = 1, td = 0, f1 = 1, f2 = 0, period = 60, dampRatio = 5 / 100.0;
-                            czg.SapModel.LoadCases.ResponseSpectrum.GetLoads(name, ref n, ref directions, ref functions, ref scaleFactors, ref tp, ref angles);
-                            czg.SapModel.LoadCases.ResponseSpectrum.GetModalCase(name, ref modalCase);
-                            czg.SapModel.LoadCases.ResponseSpectrum.GetModalComb(name, ref comboType, ref f1, ref f2, ref period);
-                            czg.SapModel.LoadCases.ResponseSpectrum.GetDampConstant(name, ref dampRatio);
-                            czg.SapModel.LoadCases.ResponseSpectrum.GetDirComb(name, ref comboMethod, ref fact);
-                            czg.SapModel.LoadCases.ResponseSpectrum.GetEccentricity(name, ref td);
+                            myETABSObject.SapModel.LoadCases.ResponseSpectrum.GetLoads(name, ref n, ref directions, ref functions, ref scaleFactors, ref tp, ref angles);
+                            myETABSObject.SapModel.LoadCases.ResponseSpectrum.GetModalCase(name, ref modalCase);
+                            myETABSObject.SapModel.LoadCases.ResponseSpectrum.GetModalComb(name, ref comboType, ref f1, ref f2, ref period);
+                            myETABSObject.SapModel.LoadCases.ResponseSpectrum.GetDampConstant(name, ref dampRatio);
+                            myETABSObject.SapModel.LoadCases.ResponseSpectrum.GetDirComb(name, ref comboMethod, ref fact);
+                            myETABSObject.SapModel.LoadCases.ResponseSpectrum.GetEccentricity(name, ref td);
 
                             // Both combination codes come from the application counting from 1 and
                             // are shifted down to the internal enums counting from 0.
@@ -301,7 +301,7 @@ namespace ZenviNia.Structure
             string[] ss = new string[1];
             int count = 0;
             string name = "";
-            if (czg.SapModel.RespCombo.GetNameList(ref count, ref ss) == 0)
+            if (myETABSObject.SapModel.RespCombo.GetNameList(ref count, ref ss) == 0)
             {
                 for (int i = 0; i < count; i++)
                 {
@@ -319,15 +319,15 @@ namespace ZenviNia.Structure
                         continue;
                     int type = 0;
                     string note = "";
-                    czg.SapModel.RespCombo.GetTypeOAPI(name, ref type);
-                    czg.SapModel.RespCombo.GetNote(name, ref note);
+                    myETABSObject.SapModel.RespCombo.GetTypeOAPI(name, ref type);
+                    myETABSObject.SapModel.RespCombo.GetNote(name, ref note);
                     int lComboIndex = 0;
                     eCNameType[] cnt = new eCNameType[1];
                     string[] names = new string[1];
                     double[] sfs = new double[1];
                     // Only successful case lists are applied. On failure, the combination keeps
                     // whatever it held after establishByName.
-                    if (czg.SapModel.RespCombo.GetCaseList(name, ref lComboIndex, ref cnt, ref names,  ref sfs) == 0)
+                    if (myETABSObject.SapModel.RespCombo.GetCaseList(name, ref lComboIndex, ref cnt, ref names,  ref sfs) == 0)
                     {
                         List <SAP.SAPLoadCase> ls = new List<SAP.SAPLoadCase>();
                         List<double> lfs = new List<double>();
@@ -401,7 +401,7 @@ namespace ZenviNia.Structure
             string[] ss = new string[1];
             int count = 0;
             string name = "";
-            var model = czg.SapModel;
+            var model = myETABSObject.SapModel;
 
             string[] PatName = new string[1], CoordSys = new string[1];
             int[] num = new int[1], Dir = new int[1];

@@ -31,7 +31,7 @@ namespace ZenviNia.Structure
             string[] groupNames = new string[1];
             // A non-zero return from the API means the call failed; the method then exits with no
             // groups added.
-            if (czg.SapModel.GroupDef.GetNameList(ref num, ref groupNames) != 0)
+            if (myETABSObject.SapModel.GroupDef.GetNameList(ref num, ref groupNames) != 0)
                 return true;
             for (int i = 0; i < num; i++)
             {
@@ -41,7 +41,7 @@ namespace ZenviNia.Structure
                 int[] elmType = new int[0];
                 // The return code is not checked here; if the call fails, nAssigns stays 0 and the
                 // group is still added with empty lists.
-                czg.SapModel.GroupDef.GetAssignments(groupName, ref nAssigns, ref elmType, ref elemNames);
+                myETABSObject.SapModel.GroupDef.GetAssignments(groupName, ref nAssigns, ref elmType, ref elemNames);
                 List<int> joints = new List<int>();
                 List<int> frames = new List<int>();
                 List<int> areas = new List<int>();
@@ -314,7 +314,7 @@ namespace ZenviNia.Structure
         {
             if (doc != null)
             {
-                Layer lSAP = StructureModel.mLayers.GetRootLayer(doc, czc, false);
+                Layer lSAP = StructureModel.mLayers.GetRootLayer(doc, mNamePrefix, false);
             }
             if (mData != null)
                 mData.Reset(clear);
@@ -842,7 +842,7 @@ namespace ZenviNia.Structure
             return otherSE;
         }
         /// <summary>
-        /// Shows every document object whose user string under key czd parses as a frame or node
+        /// Shows every document object whose user string under key UserStringKeys.mKey parses as a frame or node
         /// link ID. For frames it also shows the stored object of the matching model frame. Objects
         /// without that user string are skipped.
         /// </summary>
@@ -855,7 +855,7 @@ namespace ZenviNia.Structure
             string userString="";
             foreach (RhinoObject obj in doc.Objects.GetObjectList(obj_settings))
             {
-                userString = obj.Attributes.GetUserString(czd);
+                userString = obj.Attributes.GetUserString(UserStringKeys.mKey);
                 if (userString == null)
                     continue;
                 // Only the text before the first separator character is used as the link ID.

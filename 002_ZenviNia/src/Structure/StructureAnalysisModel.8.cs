@@ -169,10 +169,10 @@ namespace ZenviNia.Structure
         {
             try
             {
-                if (czg != null)
-                    czg.ApplicationExit(false);
+                if (myETABSObject != null)
+                    myETABSObject.ApplicationExit(false);
                 // Reached only when closing did not throw.
-                czg = null;
+                myETABSObject = null;
             }
             catch (Exception) { }
         }
@@ -197,11 +197,11 @@ namespace ZenviNia.Structure
                     dch(work, true);
                 else if (work != null)
                 {
-                    // Without deleting, every object tagged with a user string under key czd is
+                    // Without deleting, every object tagged with a user string under key UserStringKeys.mKey is
                     // selected, so the earlier output can be seen.
                     foreach (RhinoObject ro in work.Objects.GetObjectList(new ObjectEnumeratorSettings() { }))
                     {
-                        if (!string.IsNullOrEmpty(ro.Attributes.GetUserString(czd)))
+                        if (!string.IsNullOrEmpty(ro.Attributes.GetUserString(UserStringKeys.mKey)))
                             work.Objects.Select(ro.Id);
                     }
                 }
@@ -591,7 +591,7 @@ namespace ZenviNia.Structure
             btOpt.TemplatePath = opt.TemplatePath;
             // The .US setting switches the shared number format to the comma variant. It is put
             // back at the end of a successful run.
-            if(GGRhinoUtil.Instance.GetSetting(cyy + ".US", false))
+            if(GGRhinoUtil.Instance.GetSetting(AppName + ".US", false))
                 valleBex.ni = valleBex.niCOMMA;
             string state = "";
             if (LicenseValidator.Current.ValidateAnalysis(ref state) != LicenseValidator.VALIDATE.VALID)
@@ -631,7 +631,7 @@ namespace ZenviNia.Structure
                 if (!opt.NewFile)
                 {
                     string[] key = new string[1];
-                    int ret1 = czg.SapModel.PointObj.GetNameList(ref lastKey, ref key);
+                    int ret1 = myETABSObject.SapModel.PointObj.GetNameList(ref lastKey, ref key);
                     if (ret1 == 0)
                     {
                         int length = key.Length;
@@ -646,20 +646,20 @@ namespace ZenviNia.Structure
                             SAPNode node = mData.mJoints.getByName(value);
                             if (node != null && node.mAutoMesh)
                                 continue;
-                            ret1 = czg.SapModel.PointObj.GetCommonTo(value, ref isCommon);
+                            ret1 = myETABSObject.SapModel.PointObj.GetCommonTo(value, ref isCommon);
                             if (ret1 != 0 || isCommon != 0)
                                 continue;
-                            czg.SapModel.PointObj.DeleteRestraint(value, StructObj.mItemTypeObjects);
-                            czg.SapModel.PointObj.DeleteSpecialPoint(value, StructObj.mItemTypeObjects);
+                            myETABSObject.SapModel.PointObj.DeleteRestraint(value, StructObj.mItemTypeObjects);
+                            myETABSObject.SapModel.PointObj.DeleteSpecialPoint(value, StructObj.mItemTypeObjects);
                         }
                     }
                 }
                 // The optional text log is copied to the clipboard after saving.
                 if (btOpt.dee != null)
                     btOpt.dee.Append(czx());
-                czg.SapModel.View.RefreshView(0, false);
+                myETABSObject.SapModel.View.RefreshView(0, false);
                 if(!string.IsNullOrEmpty(opt.DocumentPath))
-                    czg.SapModel.File.Save(opt.DocumentPath);
+                    myETABSObject.SapModel.File.Save(opt.DocumentPath);
                 valleBex.warningsOLE(true);
                 if (btOpt.dee != null)
                     Clipboard.SetText(btOpt.dee.ToString());
@@ -694,12 +694,12 @@ namespace ZenviNia.Structure
                 string[] pre = new string[0];
                 // Existing steel and concrete names are collected so that those materials are not
                 // defined twice.
-                if (czg.SapModel.PropMaterial.GetNameList(ref actCount, ref pre, CSiAPIv1.eMatType.Steel) == 0)
+                if (myETABSObject.SapModel.PropMaterial.GetNameList(ref actCount, ref pre, CSiAPIv1.eMatType.Steel) == 0)
                 {
                     foreach (string existing in pre)
                         added.Add(existing);
                 }
-                if (czg.SapModel.PropMaterial.GetNameList(ref actCount, ref pre, CSiAPIv1.eMatType.Concrete) == 0)
+                if (myETABSObject.SapModel.PropMaterial.GetNameList(ref actCount, ref pre, CSiAPIv1.eMatType.Concrete) == 0)
                 {
                     foreach (string existing in pre)
                         added.Add(existing);
@@ -729,7 +729,7 @@ namespace ZenviNia.Structure
                     // The log line gets the fixed suffix ";235;345;0" after the material text.
                     opt.dee?.Append(line + ";235;345;0\r\n");
 
-                    mat.__nab4a78e7d170a1d5a43d304d(czg.SapModel, opt.deh, opt.dei, model);
+                    mat.__nab4a78e7d170a1d5a43d304d(myETABSObject.SapModel, opt.deh, opt.dei, model);
                 }
                 opt.deg.Append("; Materials:" + actCount.ToString());
             }

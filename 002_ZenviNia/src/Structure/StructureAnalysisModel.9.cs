@@ -32,12 +32,12 @@ namespace ZenviNia.Structure
                 List<SAPHingeDefinitionFiberDeformation> ihinges = new List<SAPHingeDefinitionFiberDeformation>();
                 List<SAPSectMultiLinearLink> multiLinearLinks = new List<SAPSectMultiLinearLink>();
                 int numNames = 0;
-                FrameHingeTable hingeFactory = new FrameHingeTable(App.SapModel, o.HealOption, o.DbgAction);
+                FrameHingeTable hingeFactory = new FrameHingeTable(myETABSObject.SapModel, o.HealOption, o.DbgAction);
                 List<string> rigidZonesOverColumns = new List<string>();
                 string[] names = new string[0];
-                App.SapModel.PropFrame.GetNameList(ref numNames, ref names);
+                myETABSObject.SapModel.PropFrame.GetNameList(ref numNames, ref names);
                 HashSet<string> existingFrameSections = new HashSet<string>(names);
-                App.SapModel.PropArea.GetNameList(ref numNames, ref names);
+                myETABSObject.SapModel.PropArea.GetNameList(ref numNames, ref names);
                 HashSet<string> existingAreaSections = new HashSet<string>(names);
                 int count = mData.sections.Last + 1, numSections = 0;
                 for (int i = 1; i < count; i++)
@@ -81,7 +81,7 @@ namespace ZenviNia.Structure
                                 }
                                 else
                                 {
-                                    if (ss.CreateFrameSection(App.SapModel, o, f))
+                                    if (ss.CreateFrameSection(myETABSObject.SapModel, o, f))
                                     {
                                         if (ss.mIncAutomaticRigidZoneOverCol)
                                             rigidZonesOverColumns.Add(ss.mName);
@@ -109,7 +109,7 @@ namespace ZenviNia.Structure
                     if (p == null)
                         continue;
                     ++numSections;
-                    p.addDefinition(App.SapModel);
+                    p.addDefinition(myETABSObject.SapModel);
                 }
                 if (numSections > 0)
                     o.SummaryBuilder.Append(StringResources.Get(149039) + numSections);
@@ -128,7 +128,7 @@ namespace ZenviNia.Structure
                     if (o.StringBuilder != null)
                         o.StringBuilder.Append(sa + StringResources.Get(149058));
                     if (!existingAreaSections.Contains(s.Name))
-                        s.addAreaSection(App.SapModel, o.HealOption, o.DbgAction);
+                        s.addAreaSection(myETABSObject.SapModel, o.HealOption, o.DbgAction);
                 }
                 if (numSections > 0)
                     o.SummaryBuilder.Append(StringResources.Get(148994) + numSections);
@@ -142,7 +142,7 @@ namespace ZenviNia.Structure
         {
             int count = mData.linkProps.Last;
             int added = 0;
-            GridSystemTable linkFactory = new GridSystemTable(App.SapModel);
+            GridSystemTable linkFactory = new GridSystemTable(myETABSObject.SapModel);
             if (f.existingLinkProps.Contains(linkFactory.objectType))
                 linkFactory.addTableColumns();
             else
@@ -170,7 +170,7 @@ namespace ZenviNia.Structure
                 linkFactory.modifyTableRecords(linkFactory.getTableKey(StringResources.Get(149318)), autoList);
                 linkFactory.initTableData();
                 foreach (ZenviNia.Structure.SAP.SAPGridAxis gridAxis in gridAxes)
-                    gridAxis.addGridAxes(App.SapModel, o.HealOption, linkFactory);
+                    gridAxis.addGridAxes(myETABSObject.SapModel, o.HealOption, linkFactory);
                 linkFactory.writeTableData(true);
             }
 
@@ -179,7 +179,7 @@ namespace ZenviNia.Structure
 
             if (autoList.Count > 0)
             {
-                GridLineTable gridLineFactory = new GridLineTable(App.SapModel);
+                GridLineTable gridLineFactory = new GridLineTable(myETABSObject.SapModel);
                 if (f.existingLinkProps.Contains(gridLineFactory.objectType))
                     gridLineFactory.addTableColumns();
                 else
@@ -187,7 +187,7 @@ namespace ZenviNia.Structure
                 gridLineFactory.modifyTableRecords(gridLineFactory.getTableKey(StringResources.Get(149278)), autoList);
                 gridLineFactory.writeTableData(true);
 
-                GridGeneratorTable gridGeneratorFactory = new GridGeneratorTable(App.SapModel);
+                GridGeneratorTable gridGeneratorFactory = new GridGeneratorTable(myETABSObject.SapModel);
                 if (f.existingLinkProps.Contains(gridGeneratorFactory.objectType))
                     gridGeneratorFactory.addTableColumns();
                 else
@@ -208,12 +208,12 @@ namespace ZenviNia.Structure
                         if (gridLine.mGridLineType == ZenviNia.Structure.SAP.SAPGridLine.GRIDLINETYPE.General)
                         {
                             generalLines.Add(gridLine.mName);
-                            gridLine.addGridLine(App.SapModel, o.HealOption, gridLineFactory);
+                            gridLine.addGridLine(myETABSObject.SapModel, o.HealOption, gridLineFactory);
                         }
                         else
                         {
                             generatedLines.Add(gridLine.mName);
-                            gridLine.addGridLine(App.SapModel, o.HealOption, gridGeneratorFactory);
+                            gridLine.addGridLine(myETABSObject.SapModel, o.HealOption, gridGeneratorFactory);
                         }
                     }
                 if (generalLines.Count > 0)
@@ -243,7 +243,7 @@ namespace ZenviNia.Structure
                     bridgeAutoLists.Add(layoutLine.mName);
                 }
 
-                BridgeLayoutLineTable bridgeLayoutFactory = new BridgeLayoutLineTable(App.SapModel);
+                BridgeLayoutLineTable bridgeLayoutFactory = new BridgeLayoutLineTable(myETABSObject.SapModel);
                 if (f.existingLinkProps.Contains(bridgeLayoutFactory.objectType))
                     bridgeLayoutFactory.addTableColumns();
 
@@ -256,7 +256,7 @@ namespace ZenviNia.Structure
                 }
                 bridgeLayoutFactory.writeTableData(true);
 
-                BridgeLayoutGuidedDataTable spanLayoutuidedDataFactory = new BridgeLayoutGuidedDataTable(App.SapModel);
+                BridgeLayoutGuidedDataTable spanLayoutuidedDataFactory = new BridgeLayoutGuidedDataTable(myETABSObject.SapModel);
                 if (f.existingLinkProps.Contains(spanLayoutuidedDataFactory.objectType))
                 {
                     spanLayoutuidedDataFactory.addTableColumns();
@@ -280,7 +280,7 @@ namespace ZenviNia.Structure
                     bridgeAutoLists.Add(fixedLane.mName);
                 }
 
-                BridgeFixedLaneTable bridgeLayoutFactory = new BridgeFixedLaneTable(App.SapModel);
+                BridgeFixedLaneTable bridgeLayoutFactory = new BridgeFixedLaneTable(myETABSObject.SapModel);
                 if (f.existingLinkProps.Contains(bridgeLayoutFactory.objectType))
                     bridgeLayoutFactory.addTableColumns();
 
@@ -304,7 +304,7 @@ namespace ZenviNia.Structure
                 string s = ni.ToString();
                 if (o.StringBuilder != null)
                     o.StringBuilder.Append(s + StringResources.Get(154152));
-                ni.appendJointData(App.SapModel, o.JointFactory, o.RestraintFactory, o.HealOption, o.DbgAction);
+                ni.appendJointData(myETABSObject.SapModel, o.JointFactory, o.RestraintFactory, o.HealOption, o.DbgAction);
             }
             o.SummaryBuilder.Append(StringResources.Get(154159) + added);
         }
@@ -312,12 +312,12 @@ namespace ZenviNia.Structure
         {
             foreach (SAPConstraint sc in mData.constraints)
             {
-                sc?.CreateConstraint(App.SapModel);
+                sc?.CreateConstraint(myETABSObject.SapModel);
             }
         }
         void bakeFrameData(BakeOptions o, BakeFactory f)
         {
-            BeamSplitPointTable beamSplitPointFactory = new BeamSplitPointTable(App.SapModel);
+            BeamSplitPointTable beamSplitPointFactory = new BeamSplitPointTable(myETABSObject.SapModel);
             bool addedSplits = false;
             int count = 0, numElem = mData.elements.Last + 1;
             for (int i = 1; i < numElem; i++)
@@ -329,7 +329,7 @@ namespace ZenviNia.Structure
                 string s = e.ToString();
                 if (o.StringBuilder != null)
                     o.StringBuilder.Append(s + StringResources.Get(154127));
-                if (!e.CreateElement(App.SapModel, o, f))
+                if (!e.CreateElement(myETABSObject.SapModel, o, f))
                     continue;
 
                 SAPFrame fe = e as SAPFrame;
@@ -354,7 +354,7 @@ namespace ZenviNia.Structure
                 string s = se.ToString();
                 if (o.StringBuilder != null)
                     o.StringBuilder.Append(s + StringResources.Get(154127));
-                se.CreateElement(App.SapModel, o, f);
+                se.CreateElement(myETABSObject.SapModel, o, f);
             }
             List<LayeredShellArea> layerAreas = new List<LayeredShellArea>();
             int count2 = mData.areas.Last + 1;
@@ -366,7 +366,7 @@ namespace ZenviNia.Structure
                 ++count;
                 if (o.StringBuilder != null)
                     o.StringBuilder.Append(ea + StringResources.Get(154127));
-                ea.CreateElement(App.SapModel, o, f);
+                ea.CreateElement(myETABSObject.SapModel, o, f);
                 LayeredShellArea layerArea = ea as LayeredShellArea;
                 if (layerArea != null && layerArea.mLayeredShell != null)
                     layerAreas.Add(layerArea);
@@ -376,7 +376,7 @@ namespace ZenviNia.Structure
             bakeListData(o);
 
             foreach (LayeredShellArea layerArea in layerAreas)
-                layerArea.mLayeredShell.setLayeredShellAssignment(this, App.SapModel, layerArea.mName, o.HealOption);
+                layerArea.mLayeredShell.setLayeredShellAssignment(this, myETABSObject.SapModel, layerArea.mName, o.HealOption);
         }
         void bakeGridLineData(BakeOptions o, BakeFactory f)
         {
@@ -426,7 +426,7 @@ namespace ZenviNia.Structure
                 string s = list.ToString();
                 if (o.StringBuilder != null)
                     o.StringBuilder.Append(s + StringResources.Get(157020));
-                list.CreateGroup(App.SapModel);
+                list.CreateGroup(myETABSObject.SapModel);
             }
             if (added > 0)
                 o.SummaryBuilder.Append(StringResources.Get(156988) + added);
@@ -441,7 +441,7 @@ namespace ZenviNia.Structure
                 if (cut == null || (cut.Status != StructObj.STATUS.ACTIVE && !o.BakeAll))
                     continue;
                 ++added;
-                cut.updateCOM(App.SapModel, o.HealOption);
+                cut.updateCOM(myETABSObject.SapModel, o.HealOption);
             }
             if (added > 0)
                 o.SummaryBuilder.Append(StringResources.Get(156929) + added);
@@ -462,7 +462,7 @@ namespace ZenviNia.Structure
                         if (o.StringBuilder != null)
                             o.StringBuilder.Append(s + StringResources.Get(157421));
 
-                        respSpec.CreateResponseSpectrumCurve(App.SapModel, o.HealOption);
+                        respSpec.CreateResponseSpectrumCurve(myETABSObject.SapModel, o.HealOption);
                     }
                 }
             }
@@ -471,8 +471,8 @@ namespace ZenviNia.Structure
             int numberNames = 0;
             string[] loadCaseNames = new string[0], massSourceNames = new string[0];
 
-            App.SapModel.LoadCases.GetNameList(ref numberNames, ref loadCaseNames);
-            App.SapModel.SourceMass.GetNameList(ref numberNames, ref massSourceNames);
+            myETABSObject.SapModel.LoadCases.GetNameList(ref numberNames, ref loadCaseNames);
+            myETABSObject.SapModel.SourceMass.GetNameList(ref numberNames, ref massSourceNames);
 
             HashSet<string> existingCaseNames = new HashSet<string>();
             HashSet<string> existingMassSources = new HashSet<string>();
@@ -499,7 +499,7 @@ namespace ZenviNia.Structure
                     if (!existingMassSources.Contains(ms.Name.ToLower()))
                     {
                         existingMassSources.Add(ms.Name.ToLower());
-                        ms.AddMassSource(App.SapModel);
+                        ms.AddMassSource(myETABSObject.SapModel);
                         ++added;
                     }
                 }
@@ -545,7 +545,7 @@ namespace ZenviNia.Structure
             {
                 try
                 {
-                    ms.CreateLoadCase(App.SapModel, o.HealOption);
+                    ms.CreateLoadCase(myETABSObject.SapModel, o.HealOption);
                 }
                 catch (Exception ex)
                 {
@@ -570,7 +570,7 @@ namespace ZenviNia.Structure
                         continue;
                     if (o.StringBuilder != null)
                         o.StringBuilder.Append(s + StringResources.Get(157421));
-                    ms.AddLoadCaseCombination(App.SapModel);
+                    ms.AddLoadCaseCombination(myETABSObject.SapModel);
                     ++added;
                 }
                 catch (Exception ex)

@@ -25,6 +25,7 @@ namespace ZenviNia.Structure
         internal static string NewFile, SolverOptions, CombinationMethod, detailedModelVersion;
         internal static CSiAPIv1.cOAPI myETABSObject = null;
         internal static string SettingSection;
+        internal static string AppName, FileTypeDescription, mNamePrefix;
 
         private BakeFactory CreateBakeFactory(StructureAnalysisModel.BakeOptions Opts, ref bool StartApplication, ref string warningString)
         {

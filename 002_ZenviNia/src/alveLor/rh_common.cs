@@ -15,7 +15,7 @@ namespace alveLor
         /// </summary>
         private static int findLayer(RhinoDoc doc, string level, string resultName, bool deleteObjs)
         {
-            Layer Level = SolviFen.findLayer(doc, StructureAnalysisModel.AnalysisRootLayerName + "::" + level, StructureModel.mLayers.rootLayer, true);
+            Layer Level = SolviFen.findLayer(doc, StructureAnalysisModel.mNamePrefix + "::" + level, StructureModel.mLayers.rootLayer, true);
             Layer AnalysisResult = SolviFen.findLayer(doc, level + "::" + resultName, Level, true);
             RhinoObject[] existingObjs = doc.Objects.FindByLayer(AnalysisResult);
             if (existingObjs != null)

@@ -120,13 +120,13 @@ namespace jalvoZo
                 go1.GeometryFilter = ObjectType.Point;
                 go1.Get();
                 // Nodes are identified by the model ID stored in the picked point's user string.
-                String s = go1.Object(0).Object().Attributes.GetUserString(StructureAnalysisModel.IDKey);
+                String s = go1.Object(0).Object().Attributes.GetUserString(UserStringKeys.mKey);
                 SAPNode node = SAPNode.Parse(_M, s);
                 ids.Add(node.ID);
                 go1.DisablePreSelect();
                 go1.SetCommandPrompt("Select second node");
                 go1.Get();
-                s = go1.Object(0).Object().Attributes.GetUserString(StructureAnalysisModel.IDKey);
+                s = go1.Object(0).Object().Attributes.GetUserString(UserStringKeys.mKey);
                 node = SAPNode.Parse(_M, s);
                 ids.Add(node.ID);
             }

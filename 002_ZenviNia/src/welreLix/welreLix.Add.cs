@@ -328,7 +328,7 @@ namespace ZenviNia.welreLix
                 fromP.Transform(model2Rhino);
                 Rhino.DocObjects.ObjectAttributes att = po.Attributes;
                 SAPNode nd = null;
-                string s = att.GetUserString(StructureAnalysisModel.czd);
+                string s = att.GetUserString(UserStringKeys.mKey);
                 if (!string.IsNullOrEmpty(s))
                 {
                     // Only the first line of the stored text is parsed as the node.
@@ -337,7 +337,7 @@ namespace ZenviNia.welreLix
                 }
                 if (nd == null)
                 {
-                    s = att.GetUserString(StructureAnalysisModel.czd);
+                    s = att.GetUserString(UserStringKeys.mKey);
                     if (!string.IsNullOrEmpty(s))
                     {
                         s = s.Split("\n".ToCharArray())[0];
@@ -346,10 +346,10 @@ namespace ZenviNia.welreLix
                 }
                 // This is a fallback for points that have no parsable data but are named with the
                 // node prefix and a dash. An unparsable suffix leaves the number 0.
-                if (nd == null && att.Name.StartsWith(StructureAnalysisModel.czc + "-", true, System.Globalization.CultureInfo.CurrentCulture))
+                if (nd == null && att.Name.StartsWith(StructureAnalysisModel.mNamePrefix + "-", true, System.Globalization.CultureInfo.CurrentCulture))
                 {
                     int j = 0;
-                    int.TryParse(att.Name.Substring((StructureAnalysisModel.czc + "-").Length), out j);
+                    int.TryParse(att.Name.Substring((StructureAnalysisModel.mNamePrefix + "-").Length), out j);
                     nd = new SAPNode(j, fromP);
                 }
                 if (nd == null)
@@ -364,8 +364,8 @@ namespace ZenviNia.welreLix
                 s = nd.ToString();
                 // The node text and the prefix-dash-number name are written back, so a later run
                 // finds the node through either path.
-                att.SetUserString(StructureAnalysisModel.czd, s);
-                att.Name = StructureAnalysisModel.czc + "-" + nd.mID.ToString();
+                att.SetUserString(UserStringKeys.mKey, s);
+                att.Name = StructureAnalysisModel.mNamePrefix + "-" + nd.mID.ToString();
                 str += s + "\n";
                 mod.mData.AddJoint(nd);
                 doc.Objects.ModifyAttributes(po.Id, att, true);
@@ -441,7 +441,7 @@ namespace ZenviNia.welreLix
             SAPNode lastPt = null;
             string s = "";
             List<SAPNode> pt1 = new List<SAPNode>(), pt2 = new List<SAPNode>();
-            string ssModel = "", sUD = StructureAnalysisModel.czd;
+            string ssModel = "", sUD = UserStringKeys.mKey;
             for (int i = 0; i < pts1.Count; i++)
             {
                 lastPt = null;

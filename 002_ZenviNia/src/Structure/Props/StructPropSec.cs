@@ -257,14 +257,14 @@ namespace ZenviNia.Structure.Props {
         /// <param name="info">Serialization to serialize data to,.</param>
         /// <param name="context">Context of serialization.</param>
         public StructPropSec(SerializationInfo info, StreamingContext context) {
-            initFromFields(hv.djd(info.GetString(StructureAnalysisModel.czd)));
+            initFromFields(hv.djd(info.GetString(UserStringKeys.mKey)));
         }
         /// <summary>For Object Serialization support.</summary>
         /// <param name="info">Serialization to serialize data to,.</param>
         /// <param name="context">Context of serialization.</param>
         [SecurityPermissionAttribute(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]
         public void GetObjectData(SerializationInfo info, StreamingContext context) {
-            info.AddValue(StructureAnalysisModel.czd, this.ToString());
+            info.AddValue(UserStringKeys.mKey, this.ToString());
         }
 
         internal void refresh() {
