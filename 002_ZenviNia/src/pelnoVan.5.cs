@@ -26,7 +26,6 @@ using static ZenviNia.Structure.SAP.JointPatternByXYZ;
 using ZenviNia.Structure.Elements;
 using static ZenviNia.Structure.StructLoads.StructLoad;
 using ZenviNia.Structure.StructLoads;
-using ggRhinoExe;
 using Licensing;
 using static ZenviNia.Structure.Elements.StructElem;
 using static ZenviNia.Structure.Props.StructPropSec;

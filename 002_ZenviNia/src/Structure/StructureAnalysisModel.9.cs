@@ -7,8 +7,6 @@ using Grasshopper.Kernel;
 using Rhino.Collections;
 using Rhino.Geometry;
 using ggGlobal;
-using ggRhinoCommon;
-using ZenviNia.Structure.SAP.Props;
 #endif
 using ZenviNia.Structure.SAP;
 using ZenviNia.Structure.Elements;

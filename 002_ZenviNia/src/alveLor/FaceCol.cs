@@ -6,7 +6,6 @@ using GH_IO.Serialization;
 using ZenviNia.Structure;
 using Rhino.Geometry.Intersect;
 using Grasshopper.Kernel;
-using welreLix.ModelClasses;
 using Grasshopper.Kernel.Geometry;
 using welreLix;
 using Eto.Forms;

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 
 using CSiAPIv1;
 
-using calleTix;
 using zalteZa;
 
 using Newtonsoft.Json.Linq;

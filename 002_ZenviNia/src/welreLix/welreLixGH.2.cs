@@ -14,7 +14,6 @@ using Grasshopper.Kernel.Attributes;
 
 using Newtonsoft.Json.Linq;
 using zalteZa;
-using calleTix;
 
 
 namespace welreLix

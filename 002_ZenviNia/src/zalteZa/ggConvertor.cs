@@ -15,7 +15,6 @@ using Eto.Drawing;
 
 using Newtonsoft.Json.Linq;
 
-using norreLin;
 
 
 namespace zalteZa

@@ -18,7 +18,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Grasshopper.Kernel.Parameters;
 using ZenviNia.Structure;
-using Z_Objects;
 using System.Reflection;
 using ZenviNia.Structure.SAP;
 using ZenviNia.Structure.CSIBridge;

@@ -9,7 +9,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Parameters;
 using ZenviNia.Structure;
-using ZenviNia.Structure.IO;
 
 namespace ZenviNia.GH.Structure
 {

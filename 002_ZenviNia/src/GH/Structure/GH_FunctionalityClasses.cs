@@ -2,7 +2,6 @@ using System;
 using Grasshopper;
 using Grasshopper.Kernel;
 using System.Drawing;
-using ZenviNia.GH.Core;
 using GH_IO.Serialization;
 
 using Rhino.Geometry;

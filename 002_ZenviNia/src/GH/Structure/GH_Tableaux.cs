@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using Grasshopper;
 using Grasshopper.Kernel;
-using ZenviNia.GH.Core;
 using GH_IO.Serialization;
 
 namespace ZenviNia.GH.Structure

@@ -8,7 +8,7 @@ using RhinoCommon = Rhino.Geometry;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using CSI = CSiAPIv1;
-using ZenviNia.Utilities;
+using ZenviNia.Properties;
 using ZenviNia.Structure;
 using SAP = ZenviNia.Structure.SAP;
 using Design = ZenviNia.Structure.Design;

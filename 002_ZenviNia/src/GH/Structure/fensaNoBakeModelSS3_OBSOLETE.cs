@@ -4,7 +4,6 @@ using System.IO;
 
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
-using ZenviNia.Utilities;
 using ZenviNia.Structure;
 
 namespace ZenviNia.GH.Structure

@@ -6,7 +6,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Rhino.Geometry;
 using Grasshopper.Kernel.Types;
-using ZenviNia.Utilities;
 using ZenviNia.Structure;
 
 namespace ZenviNia.GH.Structure

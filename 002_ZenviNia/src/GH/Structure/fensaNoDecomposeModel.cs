@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
-using ZenviNia.Utilities;
 using ZenviNia.Structure.SAP;
 using ZenviNia.Structure.Props;
 using ZenviNia.Structure.StructLists;

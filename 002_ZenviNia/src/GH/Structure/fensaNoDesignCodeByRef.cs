@@ -9,7 +9,6 @@ using ZenviNia.Structure.Loading;
 using ZenviNia.Structure.SAP;
 using ZenviNia.Structure;
 using ZenviNia.Ifc;
-using ZenviNia.Utilities;
 
 namespace ZenviNia.GH.Structure
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
-using ZenviNia.GHRhino;
 using System.Drawing;
 using ZenviNia.Structure;
 using Grasshopper.GUI;

@@ -6,7 +6,6 @@ using ZenviNia.Structure.Results;
 using ZenviNia.Structure.SAP;
 using ZenviNia.Structure.Loading;
 using ZenviNia.Ifc;
-using ZenviNia.Utilities;
 
 namespace ZenviNia.GH.Structure
 {

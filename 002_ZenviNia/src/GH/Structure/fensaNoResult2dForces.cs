@@ -16,7 +16,6 @@ using CSiAPIv1;
 using ZenviNia.Structure.SAP;
 using ZenviNia.Structure.Results;
 using ZenviNia.Structure;
-using ZenviNia.Utilities;
 
 using DBG = System.Diagnostics.Debug;
 

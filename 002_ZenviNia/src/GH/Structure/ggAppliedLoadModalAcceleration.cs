@@ -1,12 +1,9 @@
 using Grasshopper.Kernel;
 using ZenviNia.Structure;
-using static ZenviNia.Utilities;
 using System;
 using ZenviNia.Structure.SAP;
 using static Grasshopper.Kernel.GH_ParamAccess;
-using ZenviNia.Rhinoceros;
 using Rhino.Geometry;
-using static ZenviNia.Rhinoceros.Utilities;
 using Rhino;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Parameters;

@@ -6,7 +6,6 @@ using static Grasshopper.Kernel.GH_ParamAccess;
 using static ZenviNia.Utilities;
 using ZenviNia.Structure;
 using Grasshopper.Kernel.Parameters;
-using ZenviNia.Rhinoceros;
 using Rhino;
 
 namespace ZenviNia.GH.Structure

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Grasshopper.Kernel;
-using ZenviNia.GHRhino;
 using System.Drawing;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Props;

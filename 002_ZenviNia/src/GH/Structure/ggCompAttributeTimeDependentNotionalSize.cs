@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Grasshopper.Kernel.Types;
 using Grasshopper.GUI.Canvas;
-using ZenviNia.GHRhino;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Props;
 using ZenviNia.Structure.SAP;

@@ -5,7 +5,6 @@ using System;
 using Grasshopper.Kernel.Types;
 using System.Linq;
 using ZenviNia.Structure;
-using ZenviNia.GH.Properties;
 using ZenviNia.SolviFen;
 using ZenviNia.Structure.Elements;
 using ZenviNia.Structure.SAP;

@@ -6,7 +6,6 @@ using ZenviNia.Structure;
 using Grasshopper.Kernel;
 using ZenviNia.Structure.SAP;
 using Rhino.Collections;
-using ZenviNia.Structure.DB;
 using ZenviNia.Structure.StructLists;
 
 namespace ZenviNia.GH.Structure

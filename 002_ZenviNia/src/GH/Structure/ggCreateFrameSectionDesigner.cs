@@ -5,7 +5,6 @@ using Grasshopper.Kernel;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Props;
 using Grasshopper.Kernel.Types;
-using ZenviNia.GH.Types;
 using GH_IO.Serialization;
 using Rhino.Geometry;
 using System.Linq;

@@ -7,7 +7,6 @@ using ZenviNia.Structure;
 using GH_IO;
 using GH_IO.Types;
 using GH_IO.Serialization;
-using ZenviNia.Technology;
 using Rhino.NodeInCode;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Parameters;

@@ -1,6 +1,5 @@
 using Grasshopper.Kernel;
 using System.Drawing;
-using ZenviNia.GHRhino;
 using ZenviNia.Structure;
 using Grasshopper.Kernel.Types;
 namespace ZenviNia.GH.Structure

@@ -7,7 +7,6 @@ using Rhino.FileIO;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 
-using ZenviNia.Utility;
 using ZenviNia.SolviFen;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Props;

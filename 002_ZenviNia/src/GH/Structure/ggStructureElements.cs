@@ -11,7 +11,6 @@ using Rhino;
 using Rhino.Geometry;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ZenviNia.Utilities;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Props;
 using ZenviNia.Structure.SAP;

@@ -1,5 +1,4 @@
 using CSiAPIv1;
-using ZenviNia.Structure.Extensions;
 using ZenviNia.Structure.StructLoads;
 using Rhino.Geometry;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZenviNia.Structure.GH;
 
 namespace ZenviNia.Structure.SAP
 {

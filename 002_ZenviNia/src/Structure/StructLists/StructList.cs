@@ -1,4 +1,3 @@
-using zenvinia.geometry;
 using ZenviNia.Structure.Elements;
 using ZenviNia.Structure.GSA;
 using ZenviNia.Structure.SAP;
