@@ -5,16 +5,15 @@ namespace Rhino
 {
     public static class RhinoMath
     {
-        public const double UnsetValue = -1.23432101234321e+308;
-        public const float UnsetSingle = -1.234321e+38f;
+        internal const double UnsetValue = -1.23432101234321e+308;
         public const double ZeroTolerance = 2.3283064365386963e-10;
-        public const double SqrtEpsilon = 1.490116119385000000e-8;
-        public const double DefaultAngleTolerance = Math.PI / 180.0;
+        internal const double SqrtEpsilon = 1.490116119385000000e-8;
+        internal const double DefaultAngleTolerance = Math.PI / 180.0;
 
         public static double ToRadians(double degrees) { return degrees * Math.PI / 180.0; }
         public static double ToDegrees(double radians) { return radians * 180.0 / Math.PI; }
 
-        public static bool IsValidDouble(double x) { return x != UnsetValue && !double.IsNaN(x) && !double.IsInfinity(x); }
+        internal static bool IsValidDouble(double x) { return x != UnsetValue && !double.IsNaN(x) && !double.IsInfinity(x); }
 
         /// <summary>Factor that converts a length in unit system <paramref name="from"/> to unit system <paramref name="to"/>.</summary>
         public static double UnitScale(UnitSystem from, UnitSystem to)

@@ -11,12 +11,10 @@ namespace Rhino.Collections
     {
         internal readonly List<T> m_items;
 
-        public RhinoList() { m_items = new List<T>(); }
-        public RhinoList(int initialCapacity) { m_items = new List<T>(initialCapacity); }
-        public RhinoList(IEnumerable<T> collection) { m_items = collection == null ? new List<T>() : new List<T>(collection); }
+        internal RhinoList() { m_items = new List<T>(); }
+        internal RhinoList(IEnumerable<T> collection) { m_items = collection == null ? new List<T>() : new List<T>(collection); }
 
         public int Count { get { return m_items.Count; } }
-        public int Capacity { get { return m_items.Capacity; } set { m_items.Capacity = value; } }
         public bool IsReadOnly { get { return false; } }
         public T this[int index] { get { return m_items[index]; } set { m_items[index] = value; } }
 
@@ -28,10 +26,7 @@ namespace Rhino.Collections
         public int IndexOf(T item) { return m_items.IndexOf(item); }
         public bool Remove(T item) { return m_items.Remove(item); }
         public void RemoveAt(int index) { m_items.RemoveAt(index); }
-        public void RemoveRange(int index, int count) { m_items.RemoveRange(index, count); }
         public void Reverse() { m_items.Reverse(); }
-        public void Sort(Comparison<T> comparison) { m_items.Sort(comparison); }
-        public T[] ToArray() { return m_items.ToArray(); }
         public void CopyTo(T[] array, int arrayIndex) { m_items.CopyTo(array, arrayIndex); }
         public RhinoList<TOutput> ConvertAll<TOutput>(Converter<T, TOutput> converter) { return new RhinoList<TOutput>(m_items.ConvertAll(converter)); }
         public IEnumerator<T> GetEnumerator() { return m_items.GetEnumerator(); }
@@ -40,10 +35,8 @@ namespace Rhino.Collections
 
     public class Point3dList : RhinoList<Point3d>
     {
-        public Point3dList() { }
-        public Point3dList(int initialCapacity) : base(initialCapacity) { }
-        public Point3dList(IEnumerable<Point3d> collection) : base(collection) { }
-        public Point3dList(params Point3d[] initialPoints) : base(initialPoints) { }
+        internal Point3dList() { }
+        internal Point3dList(IEnumerable<Point3d> collection) : base(collection) { }
 
         public void Add(double x, double y, double z) { Add(new Point3d(x, y, z)); }
 

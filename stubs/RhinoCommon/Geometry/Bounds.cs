@@ -15,24 +15,20 @@ namespace Rhino.Geometry
         public double Mid { get { return 0.5 * (m_t0 + m_t1); } }
         public double Length { get { return m_t1 - m_t0; } }
         public static Interval Unset { get { return new Interval(RhinoMath.UnsetValue, RhinoMath.UnsetValue); } }
-        public bool IsValid { get { return RhinoMath.IsValidDouble(m_t0) && RhinoMath.IsValidDouble(m_t1); } }
-        public double ParameterAt(double normalizedParameter) { return m_t0 + normalizedParameter * (m_t1 - m_t0); }
-        public double NormalizedParameterAt(double parameter) { return m_t1 == m_t0 ? 0 : (parameter - m_t0) / (m_t1 - m_t0); }
-        public bool IncludesParameter(double t) { return t >= Min && t <= Max; }
+        internal bool IsValid { get { return RhinoMath.IsValidDouble(m_t0) && RhinoMath.IsValidDouble(m_t1); } }
+        internal double ParameterAt(double normalizedParameter) { return m_t0 + normalizedParameter * (m_t1 - m_t0); }
+        internal double NormalizedParameterAt(double parameter) { return m_t1 == m_t0 ? 0 : (parameter - m_t0) / (m_t1 - m_t0); }
         public bool Equals(Interval other) { return m_t0 == other.m_t0 && m_t1 == other.m_t1; }
         public override bool Equals(object obj) { return obj is Interval && Equals((Interval)obj); }
         public override int GetHashCode() { return m_t0.GetHashCode() ^ (m_t1.GetHashCode() * 397); }
         public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1}", m_t0, m_t1); }
-        public static bool operator ==(Interval a, Interval b) { return a.Equals(b); }
-        public static bool operator !=(Interval a, Interval b) { return !a.Equals(b); }
     }
 
     public struct BoundingBox
     {
         Point3d m_min, m_max;
         public BoundingBox(Point3d min, Point3d max) { m_min = min; m_max = max; }
-        public BoundingBox(double minX, double minY, double minZ, double maxX, double maxY, double maxZ)
-            : this(new Point3d(minX, minY, minZ), new Point3d(maxX, maxY, maxZ)) { }
+        public BoundingBox(double minX, double minY, double minZ, double maxX, double maxY, double maxZ) : this(new Point3d(minX, minY, minZ), new Point3d(maxX, maxY, maxZ)) { }
         public BoundingBox(IEnumerable<Point3d> points) : this()
         {
             this = Empty;
@@ -51,7 +47,9 @@ namespace Rhino.Geometry
         }
 
         public bool Contains(Point3d point) { return Contains(point, false); }
-        public bool Contains(Point3d point, bool strict)
+        public bool Contains(BoundingBox box) { return IsValid && box.IsValid && Contains(box.Min) && Contains(box.Max); }
+
+        internal bool Contains(Point3d point, bool strict)
         {
             if (!IsValid || !point.IsValid) return false;
             if (strict)
@@ -116,7 +114,7 @@ namespace Rhino.Geometry
             m_max = new Point3d(Math.Max(m_max.X, point.X), Math.Max(m_max.Y, point.Y), Math.Max(m_max.Z, point.Z));
         }
 
-        public static BoundingBox Union(BoundingBox a, BoundingBox b) { a.Union(b); return a; }
+        internal static BoundingBox Union(BoundingBox a, BoundingBox b) { a.Union(b); return a; }
 
         public override string ToString() { return m_min + " - " + m_max; }
     }
@@ -124,15 +122,14 @@ namespace Rhino.Geometry
     /// <summary>A box aligned with a plane: the plane and the extents along its axes.</summary>
     public struct Box
     {
-        public Box(Plane basePlane, Interval xSize, Interval ySize, Interval zSize) : this()
+        internal Box(Plane basePlane, Interval xSize, Interval ySize, Interval zSize) : this()
         {
             Plane = basePlane; X = xSize; Y = ySize; Z = zSize;
         }
         public Box(BoundingBox bbox) : this(Plane.WorldXY, new Interval(bbox.Min.X, bbox.Max.X), new Interval(bbox.Min.Y, bbox.Max.Y), new Interval(bbox.Min.Z, bbox.Max.Z)) { }
-        public Plane Plane { get; set; }
-        public Interval X { get; set; }
-        public Interval Y { get; set; }
-        public Interval Z { get; set; }
-        public Point3d Center { get { return Plane.PointAt(X.Mid, Y.Mid, Z.Mid); } }
+        internal Plane Plane { get; set; }
+        internal Interval X { get; set; }
+        internal Interval Y { get; set; }
+        internal Interval Z { get; set; }
     }
 }

@@ -24,7 +24,7 @@ namespace Rhino.Geometry
         internal readonly List<Surface> m_surfaces = new List<Surface>();
         internal double m_tolerance = RhinoMath.SqrtEpsilon;
 
-        public Brep() { }
+        internal Brep() { }
 
         public BrepVertexList Vertices { get { return new BrepVertexList(m_vertices); } }
         public BrepEdgeList Edges { get { return new BrepEdgeList(this); } }
@@ -66,6 +66,12 @@ namespace Rhino.Geometry
 
         public void Flip() { foreach (BrepFace f in m_faces) f.OrientationIsReversed = !f.OrientationIsReversed; }
         public bool Repair(double tolerance) { return IsValid; }
+
+        public bool IsValidWithLog(out string log)
+        {
+            log = m_faces.Count == 0 ? "The brep has no faces." : string.Join("\n", m_faces.Where(f => f.OuterLoop == null).Select(f => "Face " + f.FaceIndex + " has no outer loop."));
+            return IsValid;
+        }
 
         public int AddSurface(Surface surface)
         {
@@ -454,7 +460,7 @@ namespace Rhino.Geometry
         readonly Brep m_brep;
         internal BrepVertex(Brep brep, int index, Point3d location) : base(location) { m_brep = brep; VertexIndex = index; }
         public int VertexIndex { get; private set; }
-        public Brep Brep { get { return m_brep; } }
+        internal Brep Brep { get { return m_brep; } }
     }
 
     /// <summary>Curve wrapper: evaluates through another curve.</summary>
@@ -490,7 +496,7 @@ namespace Rhino.Geometry
         internal BrepEdge(Brep brep, int index, Curve curve, int v0, int v1) { m_brep = brep; EdgeIndex = index; m_curve = curve; m_v0 = v0; m_v1 = v1; }
         internal override Curve Inner { get { return m_curve; } }
 
-        public Brep Brep { get { return m_brep; } }
+        internal Brep Brep { get { return m_brep; } }
         public int EdgeIndex { get; private set; }
         public Curve EdgeCurve { get { return m_curve; } }
         public BrepVertex StartVertex { get { return m_brep.m_vertices[m_v0]; } }
@@ -520,17 +526,16 @@ namespace Rhino.Geometry
             }
         }
 
-        public int TrimIndex { get; private set; }
-        public Brep Brep { get { return m_brep; } }
+        internal int TrimIndex { get; private set; }
         public BrepEdge Edge { get { return m_brep.m_edges[m_edge]; } }
-        public BrepLoop Loop { get { return m_brep.m_loops[m_loop]; } }
-        public BrepFace Face { get { return m_brep.m_faces[Loop.m_face]; } }
+        internal BrepLoop Loop { get { return m_brep.m_loops[m_loop]; } }
+        internal BrepFace Face { get { return m_brep.m_faces[Loop.m_face]; } }
         public bool IsReversed() { return m_reversed; }
         public Curve TrimCurve { get { return Inner; } }
         public BrepTrimType TrimType { get { return Edge.TrimCount > 1 ? BrepTrimType.Mated : BrepTrimType.Boundary; } }
     }
 
-    public class BrepLoop
+    public class BrepLoop : GeometryBase
     {
         readonly Brep m_brep;
         internal int m_face;
@@ -542,6 +547,10 @@ namespace Rhino.Geometry
         public Brep Brep { get { return m_brep; } }
         public BrepFace Face { get { return m_brep.m_faces[m_face]; } }
         public BrepTrimList Trims { get { return new BrepTrimList(m_trims.Select(i => m_brep.m_trims[i]).ToList()); } }
+
+        internal override IEnumerable<Point3d> BoxPoints() { return m_trims.SelectMany(i => m_brep.m_trims[i].Edge.EdgeCurve.ShapePoints()); }
+        public override bool Transform(Transform xform) { return false; }
+        public override GeometryBase Duplicate() { return To3dCurve(); }
 
         public Curve To3dCurve()
         {
@@ -561,6 +570,7 @@ namespace Rhino.Geometry
 
         public Brep Brep { get { return m_brep; } }
         public int FaceIndex { get; private set; }
+        public int OriginalFaceIndex { get { return FaceIndex; } }
         public int SurfaceIndex { get; private set; }
         public bool OrientationIsReversed { get; set; }
         public BrepLoopList Loops { get { return new BrepLoopList(m_brep, m_loops.Select(i => m_brep.m_loops[i]).ToList()); } }
@@ -617,25 +627,12 @@ namespace Rhino.Geometry
 
         internal IEnumerable<List<Point3d>> Holes() { return m_loops.Select(li => m_brep.m_loops[li]).Where(l => l.LoopType == BrepLoopType.Inner).Select(LoopPolygon); }
 
-        internal double Area
-        {
-            get
-            {
-                double a = OuterLoop == null ? 0 : Geo.AreaVector(LoopPolygon(OuterLoop)).Length;
-                return a - Holes().Sum(h => Geo.AreaVector(h).Length);
-            }
-        }
+        internal double Area { get { double a; Point3d c; Moments(out a, out c); return a; } }
+        internal Point3d Centroid { get { double a; Point3d c; Moments(out a, out c); return c; } }
 
-        internal Point3d Centroid
+        void Moments(out double area, out Point3d centroid)
         {
-            get
-            {
-                List<Point3d> outer = LoopPolygon(OuterLoop);
-                double a = Geo.AreaVector(outer).Length;
-                Vector3d m = a * new Vector3d(Geo.Centroid(outer));
-                foreach (List<Point3d> h in Holes()) { double ah = Geo.AreaVector(h).Length; a -= ah; m -= ah * new Vector3d(Geo.Centroid(h)); }
-                return a > 0 ? new Point3d(m / a) : Geo.Centroid(outer);
-            }
+            Geo.PlanarMoments(m_loops.SelectMany(li => m_brep.m_loops[li].Trims).Select(t => t.Oriented3d()), Plane, out area, out centroid);
         }
 
         internal bool ContainsPoint(Point3d p, double tolerance)

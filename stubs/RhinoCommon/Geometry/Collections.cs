@@ -127,8 +127,6 @@ namespace Rhino.Geometry.Collections
         public int Count { get { return m_mesh.m_v.Count; } }
         public Point3f this[int index] { get { return (Point3f)m_mesh.m_v[index]; } set { m_mesh.m_v[index] = value; } }
         public int Add(Point3d vertex) { m_mesh.m_v.Add(vertex); return m_mesh.m_v.Count - 1; }
-        public int Add(Point3f vertex) { return Add((Point3d)vertex); }
-        public int Add(double x, double y, double z) { return Add(new Point3d(x, y, z)); }
         public bool AddVertices(IEnumerable<Point3d> vertices) { m_mesh.m_v.AddRange(vertices); return true; }
         public void Clear() { m_mesh.m_v.Clear(); m_mesh.m_n.Clear(); m_mesh.m_colors.Clear(); }
         public Point3d Point3dAt(int index) { return m_mesh.m_v[index]; }
@@ -216,9 +214,7 @@ namespace Rhino.Geometry.Collections
     {
         readonly Mesh m_mesh;
         internal MeshFaceNormalList(Mesh mesh) { m_mesh = mesh; }
-        public int Count { get { return m_mesh.m_f.Count; } }
         public Vector3f this[int index] { get { return (Vector3f)m_mesh.FaceNormal(index); } }
-        public bool ComputeFaceNormals() { return true; }
     }
 
     public class MeshVertexNormalList
@@ -226,7 +222,6 @@ namespace Rhino.Geometry.Collections
         readonly Mesh m_mesh;
         internal MeshVertexNormalList(Mesh mesh) { m_mesh = mesh; }
         public int Count { get { return m_mesh.m_n.Count; } }
-        public Vector3f this[int index] { get { return m_mesh.m_n[index]; } }
 
         /// <summary>Each vertex normal is the mean of the normals of the faces around it.</summary>
         public bool ComputeNormals()
@@ -247,8 +242,6 @@ namespace Rhino.Geometry.Collections
     {
         readonly List<Color> m_colors;
         internal MeshVertexColorList(List<Color> colors) { m_colors = colors; }
-        public int Count { get { return m_colors.Count; } }
-        public Color this[int index] { get { return m_colors[index]; } set { m_colors[index] = value; } }
         public int Add(Color color) { m_colors.Add(color); return m_colors.Count - 1; }
     }
 
@@ -256,7 +249,6 @@ namespace Rhino.Geometry.Collections
     {
         readonly List<MeshNgon> m_ngons;
         internal MeshNgonList(List<MeshNgon> ngons) { m_ngons = ngons; }
-        public int Count { get { return m_ngons.Count; } }
         public int AddNgon(MeshNgon ngon) { m_ngons.Add(ngon); return m_ngons.Count - 1; }
         public int AddPlanarNgons(double planarTolerance) { return 0; }
         public void Clear() { m_ngons.Clear(); }

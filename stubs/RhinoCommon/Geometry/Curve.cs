@@ -108,11 +108,11 @@ namespace Rhino.Geometry
 
         // ---- length ----
 
-        static readonly double[] GaussX = { -0.9061798459386640, -0.5384693101056831, 0.0, 0.5384693101056831, 0.9061798459386640 };
-        static readonly double[] GaussW = { 0.2369268850561891, 0.4786286704993665, 0.5688888888888889, 0.4786286704993665, 0.2369268850561891 };
+        internal static readonly double[] GaussX = { -0.9061798459386640, -0.5384693101056831, 0.0, 0.5384693101056831, 0.9061798459386640 };
+        internal static readonly double[] GaussW = { 0.2369268850561891, 0.4786286704993665, 0.5688888888888889, 0.4786286704993665, 0.2369268850561891 };
 
         /// <summary>Arc length between two natural parameters (s0 &lt;= s1).</summary>
-        internal double LengthNat(double s0, double s1)
+        internal virtual double LengthNat(double s0, double s1)
         {
             double total = 0;
             double[] b = Breaks();
@@ -135,7 +135,7 @@ namespace Rhino.Geometry
         public double GetLength(Interval subdomain) { return LengthNat(S(subdomain.Min), S(subdomain.Max)); }
 
         /// <summary>Natural parameter at the given arc length from the start.</summary>
-        internal double NatAtLength(double length)
+        internal virtual double NatAtLength(double length)
         {
             Interval n = Natural;
             double[] b = Breaks();
@@ -260,13 +260,6 @@ namespace Rhino.Geometry
             return dist.Select(d => T(NatAtLength(reverse ? len - d : d))).ToArray();
         }
 
-        public double[] DivideByLength(double segmentLength, bool includeEnds, out Point3d[] points)
-        {
-            double[] ts = DivideByLength(segmentLength, includeEnds, false);
-            points = ts == null ? null : ts.Select(PointAt).ToArray();
-            return ts;
-        }
-
         // ---- shape queries ----
 
         public bool IsLinear() { return IsLinear(RhinoMath.ZeroTolerance); }
@@ -310,7 +303,6 @@ namespace Rhino.Geometry
 
         public virtual bool TryGetPolyline(out Polyline polyline) { polyline = null; return false; }
 
-        public bool TryGetArc(out Arc arc) { return TryGetArc(out arc, RhinoMath.ZeroTolerance); }
         public virtual bool TryGetArc(out Arc arc, double tolerance)
         {
             arc = Arc.Unset;
@@ -385,7 +377,6 @@ namespace Rhino.Geometry
 
         // ---- trimming and extending ----
 
-        public Curve Trim(Interval domain) { return Trim(domain.T0, domain.T1); }
 
         public Curve Trim(double t0, double t1)
         {
@@ -407,7 +398,7 @@ namespace Rhino.Geometry
             return c;
         }
 
-        public Curve[] Split(double t)
+        internal Curve[] Split(double t)
         {
             Interval d = Domain;
             if (t <= d.T0 || t >= d.T1) return null;

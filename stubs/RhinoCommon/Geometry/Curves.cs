@@ -12,7 +12,7 @@ namespace Rhino.Geometry
         public LineCurve(Line line) { m_line = line; }
         public LineCurve(Point3d from, Point3d to) : this(new Line(from, to)) { }
 
-        public Line Line { get { return m_line; } set { m_line = value; } }
+        internal Line Line { get { return m_line; } }
 
         internal override Interval Natural { get { double l = m_line.Length; return new Interval(0, l > 0 ? l : 1); } }
         internal override Point3d Eval(double s) { return m_line.PointAt(s / Natural.T1); }
@@ -22,6 +22,8 @@ namespace Rhino.Geometry
         internal override void ReverseNatural() { m_line.Flip(); }
         internal override Curve SubCurve(double s0, double s1) { return new LineCurve(Eval(s0), Eval(s1)); }
         internal override double ClosestNat(Point3d p) { return Math.Max(0, Math.Min(1, m_line.ClosestParameter(p))) * Natural.T1; }
+        internal override double LengthNat(double s0, double s1) { return (s1 - s0) * m_line.Length / Natural.T1; }
+        internal override double NatAtLength(double length) { double l = m_line.Length; return l > 0 ? Math.Max(0, Math.Min(l, length)) : 0; }
 
         public override bool IsClosed { get { return false; } }
         public override bool Transform(Transform xform) { return m_line.Transform(xform); }
@@ -40,12 +42,10 @@ namespace Rhino.Geometry
     public class PolylineCurve : Curve
     {
         readonly List<Point3d> m_pts;
-        public PolylineCurve() { m_pts = new List<Point3d>(); }
         public PolylineCurve(IEnumerable<Point3d> points) { m_pts = points == null ? new List<Point3d>() : points.ToList(); }
 
         public int PointCount { get { return m_pts.Count; } }
         public Point3d Point(int index) { return m_pts[index]; }
-        public void SetPoint(int index, Point3d point) { m_pts[index] = point; }
         public Polyline ToPolyline() { return new Polyline(m_pts); }
 
         internal override Interval Natural { get { return new Interval(0, Math.Max(1, m_pts.Count - 1)); } }
@@ -62,6 +62,29 @@ namespace Rhino.Geometry
         internal override void ReverseNatural() { m_pts.Reverse(); }
         internal override Curve SubCurve(double s0, double s1) { return new PolylineCurve(ToPolyline().Trim(new Interval(s0, s1))); }
         internal override double ClosestNat(Point3d p) { return ToPolyline().ClosestParameter(p); }
+
+        internal override double LengthNat(double s0, double s1)
+        {
+            double l = 0;
+            for (int i = 0; i + 1 < m_pts.Count; i++)
+            {
+                double a = Math.Max(s0, i), b = Math.Min(s1, i + 1);
+                if (b > a) l += (b - a) * m_pts[i].DistanceTo(m_pts[i + 1]);
+            }
+            return l;
+        }
+
+        internal override double NatAtLength(double length)
+        {
+            double run = 0;
+            for (int i = 0; i + 1 < m_pts.Count; i++)
+            {
+                double seg = m_pts[i].DistanceTo(m_pts[i + 1]);
+                if (run + seg >= length && seg > 0) return i + (length - run) / seg;
+                run += seg;
+            }
+            return Natural.T1;
+        }
 
         public override bool IsClosed { get { return ToPolyline().IsClosed; } }
         public override bool Transform(Transform xform) { for (int i = 0; i < m_pts.Count; i++) m_pts[i] = xform * m_pts[i]; return true; }
@@ -104,13 +127,15 @@ namespace Rhino.Geometry
         public Arc Arc { get { return m_arc; } }
         public double Radius { get { return m_arc.Radius; } }
         public double AngleRadians { get { return m_arc.Angle; } }
-        public bool IsCompleteCircle { get { return m_arc.IsCircle; } }
 
         double AngleAt(double s) { return m_arc.StartAngle + s / m_arc.Radius; }
         internal override Interval Natural { get { return new Interval(0, m_arc.Length > 0 ? m_arc.Length : 1); } }
         internal override Point3d Eval(double s) { return m_arc.PointAt(AngleAt(s)); }
         internal override Vector3d Deriv(double s) { return m_arc.TangentAt(AngleAt(s)); }
         internal override Curve Copy() { ArcCurve c = new ArcCurve(m_arc); CopyDomainTo(c); return c; }
+        internal override double LengthNat(double s0, double s1) { return m_arc.Length > 0 ? s1 - s0 : 0; }
+        internal override List<Point3d> ShapePoints() { return Samples(Math.Max(4, (int)Math.Ceiling(m_arc.Angle / (Math.PI / 32)))); }
+        internal override double NatAtLength(double length) { return Math.Max(0, Math.Min(Natural.T1, length)); }
         internal override void ReverseNatural() { m_arc.Reverse(); }
         internal override Curve SubCurve(double s0, double s1) { Circle c = new Circle(m_arc.Plane, m_arc.Radius); return new ArcCurve(new Arc(c, new Interval(AngleAt(s0), AngleAt(s1)))); }
         internal override double ClosestNat(Point3d p)

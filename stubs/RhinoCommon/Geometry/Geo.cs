@@ -302,5 +302,40 @@ namespace Rhino.Geometry
             if (v.Count == 3 && cross(v[0], v[1], v[2]) > 1e-14) tris.Add(v.ToArray());
             return tris;
         }
+
+        /// <summary>
+        /// Area and centre of the region bounded by loops lying in the plane, by Green's theorem along
+        /// the curves (anticlockwise loops add, clockwise ones subtract).
+        /// </summary>
+        internal static bool PlanarMoments(IEnumerable<Curve> loopCurves, Plane plane, out double area, out Point3d centroid)
+        {
+            Transform toPlane = Transform.ChangeBasis(plane, Plane.WorldXY);
+            double a = 0, mx = 0, my = 0;
+            foreach (Curve c in loopCurves)
+            {
+                double[] b = c.Breaks();
+                for (int i = 0; i + 1 < b.Length; i++)
+                {
+                    const int pieces = 8;
+                    for (int k = 0; k < pieces; k++)
+                    {
+                        double p0 = b[i] + (b[i + 1] - b[i]) * k / pieces, p1 = b[i] + (b[i + 1] - b[i]) * (k + 1) / pieces;
+                        double half = 0.5 * (p1 - p0), mid = 0.5 * (p0 + p1);
+                        for (int g = 0; g < Curve.GaussX.Length; g++)
+                        {
+                            double s = mid + half * Curve.GaussX[g], w = Curve.GaussW[g] * half;
+                            Point3d q = toPlane * c.Eval(s);
+                            Vector3d d = toPlane * c.Deriv(s);
+                            a += w * 0.5 * (q.X * d.Y - q.Y * d.X);
+                            mx += w * 0.5 * q.X * q.X * d.Y;
+                            my -= w * 0.5 * q.Y * q.Y * d.X;
+                        }
+                    }
+                }
+            }
+            area = Math.Abs(a);
+            centroid = a == 0 ? Point3d.Unset : plane.PointAt(mx / a, my / a);
+            return a != 0;
+        }
     }
 }

@@ -11,13 +11,13 @@ namespace Rhino.Geometry
     public enum Continuity { None = 0, C0_continuous = 1, C1_continuous = 2, C2_continuous = 3 }
     public enum PointContainment { Unset = 0, Inside = 1, Outside = 2, Coincident = 3 }
     public enum LoftType { Normal = 0, Loose = 1, Tight = 2, Straight = 3, Uniform = 5 }
-    public enum ComponentIndexType { InvalidType = 0, BrepVertex = 1, BrepEdge = 2, BrepFace = 3, BrepTrim = 4, BrepLoop = 5, MeshVertex = 11, MeshFace = 13 }
+    internal enum ComponentIndexType { InvalidType = 0, BrepVertex = 1, BrepEdge = 2, BrepFace = 3, BrepTrim = 4, BrepLoop = 5, MeshVertex = 11, MeshFace = 13 }
 
     public struct ComponentIndex
     {
-        public ComponentIndex(ComponentIndexType type, int index) : this() { ComponentIndexType = type; Index = index; }
-        public ComponentIndexType ComponentIndexType { get; private set; }
-        public int Index { get; private set; }
+        internal ComponentIndex(ComponentIndexType type, int index) : this() { ComponentIndexType = type; Index = index; }
+        internal ComponentIndexType ComponentIndexType { get; private set; }
+        internal int Index { get; private set; }
     }
 
     public abstract class GeometryBase : IDisposable
@@ -45,7 +45,7 @@ namespace Rhino.Geometry
             return new BoundingBox(BoxPoints().Select(p => toPlane * p));
         }
 
-        public BoundingBox GetBoundingBox(Transform xform) { return new BoundingBox(BoxPoints().Select(p => xform * p)); }
+        internal BoundingBox GetBoundingBox(Transform xform) { return new BoundingBox(BoxPoints().Select(p => xform * p)); }
 
         public bool MakeDeformable() { return true; }
         public abstract GeometryBase Duplicate();
@@ -65,8 +65,8 @@ namespace Rhino.Geometry
     public class TextDot : GeometryBase
     {
         public TextDot(string text, Point3d location) { Text = text; Point = location; }
-        public string Text { get; set; }
-        public Point3d Point { get; set; }
+        internal string Text { get; set; }
+        internal Point3d Point { get; set; }
         public override bool Transform(Transform xform) { Point = xform * Point; return true; }
         internal override IEnumerable<Point3d> BoxPoints() { yield return Point; }
         public override GeometryBase Duplicate() { return new TextDot(Text, Point); }

@@ -10,15 +10,15 @@ namespace Rhino.Geometry.Intersect
     {
         internal IntersectionEvent() { }
         public bool IsPoint { get { return !IsOverlap; } }
-        public bool IsOverlap { get; internal set; }
+        internal bool IsOverlap { get; set; }
         public Point3d PointA { get; internal set; }
-        public Point3d PointB { get; internal set; }
-        public Point3d PointA2 { get; internal set; }
-        public Point3d PointB2 { get; internal set; }
+        internal Point3d PointB { get; set; }
+        internal Point3d PointA2 { get; set; }
+        internal Point3d PointB2 { get; set; }
         public double ParameterA { get; internal set; }
-        public double ParameterB { get; internal set; }
+        internal double ParameterB { get; set; }
         public Interval OverlapA { get; internal set; }
-        public Interval OverlapB { get; internal set; }
+        internal Interval OverlapB { get; set; }
     }
 
     public class CurveIntersections : IEnumerable<IntersectionEvent>

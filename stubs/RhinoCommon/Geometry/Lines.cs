@@ -10,7 +10,6 @@ namespace Rhino.Geometry
     {
         Point3d m_from, m_to;
         public Line(Point3d from, Point3d to) { m_from = from; m_to = to; }
-        public Line(Point3d start, Vector3d span) { m_from = start; m_to = start + span; }
         public Line(double x0, double y0, double z0, double x1, double y1, double z1) : this(new Point3d(x0, y0, z0), new Point3d(x1, y1, z1)) { }
 
         public Point3d From { get { return m_from; } set { m_from = value; } }
@@ -18,15 +17,12 @@ namespace Rhino.Geometry
         public double FromX { get { return m_from.X; } set { m_from.X = value; } }
         public double FromY { get { return m_from.Y; } set { m_from.Y = value; } }
         public double FromZ { get { return m_from.Z; } set { m_from.Z = value; } }
-        public double ToX { get { return m_to.X; } set { m_to.X = value; } }
-        public double ToY { get { return m_to.Y; } set { m_to.Y = value; } }
         public double ToZ { get { return m_to.Z; } set { m_to.Z = value; } }
         public static Line Unset { get { return new Line(Point3d.Unset, Point3d.Unset); } }
         public bool IsValid { get { return m_from.IsValid && m_to.IsValid && m_from != m_to; } }
         public double Length { get { return m_from.DistanceTo(m_to); } }
         public Vector3d Direction { get { return m_to - m_from; } }
         public Vector3d UnitTangent { get { Vector3d v = Direction; v.Unitize(); return v; } }
-        public BoundingBox BoundingBox { get { BoundingBox b = new BoundingBox(m_from, m_from); b.Union(m_to); return b; } }
 
         public Point3d PointAt(double t) { return m_from + t * (m_to - m_from); }
 
@@ -53,34 +49,23 @@ namespace Rhino.Geometry
             return true;
         }
 
-        public void Flip() { Point3d p = m_from; m_from = m_to; m_to = p; }
+        internal void Flip() { Point3d p = m_from; m_from = m_to; m_to = p; }
 
-        public bool Extend(double startLength, double endLength)
-        {
-            Vector3d u = UnitTangent;
-            if (!IsValid) return false;
-            m_from = m_from - startLength * u; m_to = m_to + endLength * u;
-            return true;
-        }
-
-        public NurbsCurve ToNurbsCurve() { return new LineCurve(this).ToNurbsCurve(); }
+        internal NurbsCurve ToNurbsCurve() { return new LineCurve(this).ToNurbsCurve(); }
 
         public bool Equals(Line other) { return m_from == other.m_from && m_to == other.m_to; }
         public override bool Equals(object obj) { return obj is Line && Equals((Line)obj); }
         public override int GetHashCode() { return m_from.GetHashCode() ^ (m_to.GetHashCode() * 31); }
         public override string ToString() { return m_from + "," + m_to; }
-        public static bool operator ==(Line a, Line b) { return a.Equals(b); }
-        public static bool operator !=(Line a, Line b) { return !a.Equals(b); }
     }
 
     /// <summary>Ordered points; parameter t runs from 0 at the first point to Count-1 at the last, one unit a segment.</summary>
     public class Polyline : Point3dList
     {
         public Polyline() { }
-        public Polyline(int initialCapacity) : base(initialCapacity) { }
+        public Polyline(int initialCapacity) { }
         public Polyline(IEnumerable<Point3d> collection) : base(collection) { }
 
-        public bool IsValid { get { return Count >= 2 && this.All(p => p.IsValid); } }
         public bool IsClosed { get { return Count >= 4 && this[0].DistanceTo(this[Count - 1]) <= RhinoMath.ZeroTolerance; } }
         public bool IsClosedWithinTolerance(double tolerance) { return Count >= 4 && this[0].DistanceTo(this[Count - 1]) <= tolerance; }
         public int SegmentCount { get { return Math.Max(0, Count - 1); } }
@@ -101,14 +86,6 @@ namespace Rhino.Geometry
         {
             if (index < 0 || index >= SegmentCount) return Line.Unset;
             return new Line(this[index], this[index + 1]);
-        }
-
-        public Line[] GetSegments()
-        {
-            if (Count < 2) return null;
-            Line[] segs = new Line[Count - 1];
-            for (int i = 0; i < segs.Length; i++) segs[i] = SegmentAt(i);
-            return segs;
         }
 
         public Point3d PointAt(double t)
@@ -151,17 +128,7 @@ namespace Rhino.Geometry
             return true;
         }
 
-        public Point3d CenterPoint()
-        {
-            if (Count == 0) return Point3d.Unset;
-            int n = IsClosed ? Count - 1 : Count;
-            Point3d c = Point3d.Origin;
-            for (int i = 0; i < n; i++) c += this[i];
-            return c / n;
-        }
-
-        public PolylineCurve ToPolylineCurve() { return new PolylineCurve(this); }
-        public NurbsCurve ToNurbsCurve() { return new PolylineCurve(this).ToNurbsCurve(); }
+        internal NurbsCurve ToNurbsCurve() { return new PolylineCurve(this).ToNurbsCurve(); }
     }
 
     /// <summary>Circular arc: a plane centred on the arc's centre, a radius and an angle interval (radians) from the plane's x axis.</summary>
@@ -221,7 +188,7 @@ namespace Rhino.Geometry
         public bool IsValid { get { return m_plane.IsValid && RhinoMath.IsValidDouble(m_radius) && m_radius > 0 && m_angle.IsValid && m_angle.Length > 0 && m_angle.Length <= 2 * Math.PI + 1e-12; } }
         public Plane Plane { get { return m_plane; } set { m_plane = value; } }
         public double Radius { get { return m_radius; } set { m_radius = value; } }
-        public double Diameter { get { return 2 * m_radius; } }
+        internal double Diameter { get { return 2 * m_radius; } }
         public Point3d Center { get { return m_plane.Origin; } }
         public Interval AngleDomain { get { return m_angle; } set { m_angle = value; } }
         public double StartAngle { get { return m_angle.T0; } set { m_angle = new Interval(value, m_angle.T1); } }
@@ -279,9 +246,9 @@ namespace Rhino.Geometry
             return b;
         }
 
-        public NurbsCurve ToNurbsCurve() { return NurbsCurve.FromArc(this); }
+        internal NurbsCurve ToNurbsCurve() { return NurbsCurve.FromArc(this); }
 
-        public bool Equals(Arc other) { return m_plane == other.m_plane && m_radius == other.m_radius && m_angle == other.m_angle; }
+        public bool Equals(Arc other) { return m_plane == other.m_plane && m_radius == other.m_radius && m_angle.Equals(other.m_angle); }
         public override bool Equals(object obj) { return obj is Arc && Equals((Arc)obj); }
         public override int GetHashCode() { return m_plane.GetHashCode() ^ m_radius.GetHashCode() ^ m_angle.GetHashCode(); }
     }
@@ -291,10 +258,7 @@ namespace Rhino.Geometry
         Plane m_plane;
         double m_radius;
 
-        public Circle(double radius) : this(Plane.WorldXY, radius) { }
         public Circle(Plane plane, double radius) { m_plane = plane; m_radius = radius; }
-        public Circle(Point3d center, double radius) : this(new Plane(center, Vector3d.XAxis, Vector3d.YAxis), radius) { }
-        public Circle(Plane plane, Point3d center, double radius) { m_plane = plane; m_plane.Origin = center; m_radius = radius; }
         public Circle(Arc arc) { m_plane = arc.Plane; m_radius = arc.Radius; }
         public Circle(Point3d point1, Point3d point2, Point3d point3)
         {
@@ -325,21 +289,18 @@ namespace Rhino.Geometry
         public Plane Plane { get { return m_plane; } set { m_plane = value; } }
         public double Radius { get { return m_radius; } set { m_radius = value; } }
         public double Diameter { get { return 2 * m_radius; } set { m_radius = value / 2; } }
-        public double Circumference { get { return 2 * Math.PI * m_radius; } }
         public Point3d Center { get { return m_plane.Origin; } set { m_plane.Origin = value; } }
-        public Vector3d Normal { get { return m_plane.ZAxis; } }
 
-        public Point3d PointAt(double t) { return new Arc(this, 2 * Math.PI).PointAt(t); }
+        internal Point3d PointAt(double t) { return new Arc(this, 2 * Math.PI).PointAt(t); }
         public Vector3d TangentAt(double t) { return new Arc(this, 2 * Math.PI).TangentAt(t); }
         public bool ClosestParameter(Point3d testPoint, out double t)
         {
             t = Arc.AngleOf(m_plane, testPoint, true);
             return IsValid;
         }
-        public Point3d ClosestPoint(Point3d testPoint) { double t; ClosestParameter(testPoint, out t); return PointAt(t); }
         public void Reverse() { m_plane = new Plane(m_plane.Origin, m_plane.XAxis, -m_plane.YAxis); }
 
-        public bool Transform(Transform xform)
+        internal bool Transform(Transform xform)
         {
             Point3d c = xform * m_plane.Origin;
             Vector3d x = xform * (m_plane.Origin + m_radius * m_plane.XAxis) - c;
@@ -350,7 +311,7 @@ namespace Rhino.Geometry
             return m_plane.IsValid;
         }
 
-        public NurbsCurve ToNurbsCurve() { return new Arc(this, 2 * Math.PI).ToNurbsCurve(); }
+        internal NurbsCurve ToNurbsCurve() { return new Arc(this, 2 * Math.PI).ToNurbsCurve(); }
     }
 
     public struct Rectangle3d
@@ -359,7 +320,6 @@ namespace Rhino.Geometry
         Interval m_x, m_y;
 
         public Rectangle3d(Plane plane, Interval width, Interval height) { m_plane = plane; m_x = width; m_y = height; }
-        public Rectangle3d(Plane plane, double width, double height) : this(plane, new Interval(0, width), new Interval(0, height)) { }
         public Rectangle3d(Plane plane, Point3d cornerA, Point3d cornerB)
         {
             m_plane = plane;
@@ -377,7 +337,7 @@ namespace Rhino.Geometry
         public double Width { get { return Math.Abs(m_x.Length); } }
         public double Height { get { return Math.Abs(m_y.Length); } }
         public Point3d Center { get { return m_plane.PointAt(m_x.Mid, m_y.Mid); } }
-        public double Area { get { return Width * Height; } }
+        internal double Area { get { return Width * Height; } }
 
         /// <summary>Corners counter-clockwise from (X.T0, Y.T0).</summary>
         public Point3d Corner(int index)
@@ -393,7 +353,7 @@ namespace Rhino.Geometry
         }
 
         public Polyline ToPolyline() { return new Polyline { Corner(0), Corner(1), Corner(2), Corner(3), Corner(0) }; }
-        public NurbsCurve ToNurbsCurve() { return ToPolyline().ToNurbsCurve(); }
+        internal NurbsCurve ToNurbsCurve() { return ToPolyline().ToNurbsCurve(); }
 
         /// <summary>Rectangle from a closed polyline of four corners: its plane on the first corner and first edge.</summary>
         public static Rectangle3d CreateFromPolyline(IEnumerable<Point3d> polyline, out double deviation, out double angleDeviation)
@@ -426,7 +386,6 @@ namespace Rhino.Geometry
         public Plane BasePlane { get { return m_base.Plane; } }
         public double Radius { get { return m_base.Radius; } }
         public double Height1 { get { return m_h1; } set { m_h1 = value; } }
-        public double Height2 { get { return m_h2; } set { m_h2 = value; } }
         public double TotalHeight { get { return m_h2 - m_h1; } }
     }
 
@@ -434,8 +393,8 @@ namespace Rhino.Geometry
     {
         public Ellipse(Plane plane, double radius1, double radius2) : this() { Plane = plane; Radius1 = radius1; Radius2 = radius2; }
         public Plane Plane { get; set; }
-        public double Radius1 { get; set; }
-        public double Radius2 { get; set; }
+        internal double Radius1 { get; set; }
+        internal double Radius2 { get; set; }
 
         /// <summary>The unit circle's rational quadratic form, stretched along the plane's axes.</summary>
         public NurbsCurve ToNurbsCurve()
@@ -451,9 +410,9 @@ namespace Rhino.Geometry
     public struct Triangle3d
     {
         public Triangle3d(Point3d a, Point3d b, Point3d c) : this() { A = a; B = b; C = c; }
-        public Point3d A { get; set; }
-        public Point3d B { get; set; }
-        public Point3d C { get; set; }
-        public double Area { get { return 0.5 * Vector3d.CrossProduct(B - A, C - A).Length; } }
+        internal Point3d A { get; set; }
+        internal Point3d B { get; set; }
+        internal Point3d C { get; set; }
+        internal double Area { get { return 0.5 * Vector3d.CrossProduct(B - A, C - A).Length; } }
     }
 }

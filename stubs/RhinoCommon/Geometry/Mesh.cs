@@ -10,7 +10,7 @@ namespace Rhino.Geometry
     public struct MeshFace : IEquatable<MeshFace>
     {
         public MeshFace(int a, int b, int c) : this(a, b, c, c) { }
-        public MeshFace(int a, int b, int c, int d) : this() { A = a; B = b; C = c; D = d; }
+        internal MeshFace(int a, int b, int c, int d) : this() { A = a; B = b; C = c; D = d; }
         public int A { get; set; }
         public int B { get; set; }
         public int C { get; set; }
@@ -18,8 +18,8 @@ namespace Rhino.Geometry
         public bool IsTriangle { get { return C == D; } }
         public bool IsQuad { get { return C != D; } }
         public static MeshFace Unset { get { return new MeshFace(-1, -1, -1, -1); } }
-        public bool IsValid() { return A >= 0 && B >= 0 && C >= 0 && D >= 0 && A != B && B != C && A != C; }
-        public MeshFace Flip() { return IsQuad ? new MeshFace(A, D, C, B) : new MeshFace(A, C, B); }
+        internal bool IsValid() { return A >= 0 && B >= 0 && C >= 0 && D >= 0 && A != B && B != C && A != C; }
+        internal MeshFace Flip() { return IsQuad ? new MeshFace(A, D, C, B) : new MeshFace(A, C, B); }
         internal int[] Corners { get { return IsQuad ? new[] { A, B, C, D } : new[] { A, B, C }; } }
         public bool Equals(MeshFace other) { return A == other.A && B == other.B && C == other.C && D == other.D; }
         public override bool Equals(object obj) { return obj is MeshFace && Equals((MeshFace)obj); }
@@ -31,8 +31,6 @@ namespace Rhino.Geometry
         internal readonly int[] m_vertices, m_faces;
         MeshNgon(IEnumerable<int> vertices, IEnumerable<int> faces) { m_vertices = vertices.ToArray(); m_faces = faces.ToArray(); }
         public static MeshNgon Create(IList<int> meshVertexIndexList, IList<int> meshFaceIndexList) { return new MeshNgon(meshVertexIndexList, meshFaceIndexList); }
-        public int BoundaryVertexCount { get { return m_vertices.Length; } }
-        public int FaceCount { get { return m_faces.Length; } }
     }
 
     public class MeshingParameters
@@ -58,10 +56,6 @@ namespace Rhino.Geometry
 
     public class QuadRemeshParameters
     {
-        public int TargetQuadCount { get; set; }
-        public bool AdaptiveQuadCount { get; set; }
-        public double AdaptiveSize { get; set; }
-        public int DetectHardEdges { get; set; }
     }
 
     public class Mesh : GeometryBase
@@ -103,6 +97,7 @@ namespace Rhino.Geometry
             if (other.m_n.Count == other.m_v.Count && m_n.Count == off) m_n.AddRange(other.m_n);
             if (other.m_colors.Count == other.m_v.Count && m_colors.Count == off) m_colors.AddRange(other.m_colors);
         }
+
 
         public void Append(IEnumerable<Mesh> meshes) { foreach (Mesh m in meshes) Append(m); }
 
@@ -318,31 +313,13 @@ namespace Rhino.Geometry
             return brep == null ? null : Sum(brep.Faces.Select(f => Tuple.Create(f.Area, f.Centroid)));
         }
 
-        public static AreaMassProperties Compute(Surface surface)
-        {
-            return surface == null ? null : Compute(surface.ToBrep());
-        }
-
-        public static AreaMassProperties Compute(Mesh mesh)
-        {
-            if (mesh == null) return null;
-            List<Tuple<double, Point3d>> parts = new List<Tuple<double, Point3d>>();
-            foreach (MeshFace f in mesh.m_f)
-            {
-                List<Point3d> c = f.Corners.Select(i => mesh.m_v[i]).ToList();
-                parts.Add(Tuple.Create(Geo.AreaVector(c).Length, Geo.Centroid(c)));
-            }
-            return Sum(parts);
-        }
-
         /// <summary>Area enclosed by a closed planar curve and its centre.</summary>
         public static AreaMassProperties Compute(Curve closedPlanarCurve)
         {
             Plane p;
             if (closedPlanarCurve == null || !closedPlanarCurve.IsClosed || !closedPlanarCurve.TryGetPlane(out p, RhinoMath.SqrtEpsilon)) return null;
-            Polyline pl;
-            List<Point3d> pts = closedPlanarCurve.TryGetPolyline(out pl) ? pl.ToList() : closedPlanarCurve.Samples(64);
-            return new AreaMassProperties(Geo.AreaVector(pts).Length, Geo.Centroid(pts));
+            double a; Point3d c;
+            return Geo.PlanarMoments(new[] { closedPlanarCurve }, p, out a, out c) ? new AreaMassProperties(a, c) : null;
         }
     }
 }

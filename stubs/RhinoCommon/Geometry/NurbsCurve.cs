@@ -100,7 +100,6 @@ namespace Rhino.Geometry
         }
 
         public int Degree { get { return m_degree; } }
-        public int Order { get { return m_degree + 1; } }
         public override bool IsPeriodic { get { return m_periodic; } }
         public NurbsCurveKnotList Knots { get { return new NurbsCurveKnotList(m_knots); } }
         public NurbsCurvePointList Points { get { return new NurbsCurvePointList(m_cv); } }

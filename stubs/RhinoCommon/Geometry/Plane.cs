@@ -30,6 +30,7 @@ namespace Rhino.Geometry
             m_y = Vector3d.CrossProduct(m_z, m_x); m_y.Unitize();
         }
 
+
         public Plane(Point3d origin, Point3d xPoint, Point3d yPoint) : this(origin, xPoint - origin, yPoint - origin) { }
 
         /// <summary>A unit vector perpendicular to the unit vector n: horizontal where n is not near vertical.</summary>
@@ -84,7 +85,7 @@ namespace Rhino.Geometry
         }
 
         /// <summary>Signed distance from the plane along its normal.</summary>
-        public double DistanceTo(Point3d point) { return (point - m_origin) * m_z; }
+        internal double DistanceTo(Point3d point) { return (point - m_origin) * m_z; }
 
         public bool RemapToPlaneSpace(Point3d ptSample, out Point3d ptPlane)
         {
@@ -123,7 +124,7 @@ namespace Rhino.Geometry
             return FitPlaneToPoints(points, out plane, out deviation);
         }
 
-        public static PlaneFitResult FitPlaneToPoints(IEnumerable<Point3d> points, out Plane plane, out double maximumDeviation)
+        internal static PlaneFitResult FitPlaneToPoints(IEnumerable<Point3d> points, out Plane plane, out double maximumDeviation)
         {
             plane = Unset; maximumDeviation = 0;
             List<Point3d> pts = points == null ? new List<Point3d>() : points.Where(p => p.IsValid).ToList();

@@ -8,9 +8,8 @@ namespace Rhino.Geometry
     {
         double m_x, m_y, m_z;
         public Point3d(double x, double y, double z) { m_x = x; m_y = y; m_z = z; }
-        public Point3d(Point3d p) { m_x = p.m_x; m_y = p.m_y; m_z = p.m_z; }
-        public Point3d(Vector3d v) { m_x = v.X; m_y = v.Y; m_z = v.Z; }
-        public Point3d(Point3f p) { m_x = p.X; m_y = p.Y; m_z = p.Z; }
+        internal Point3d(Vector3d v) { m_x = v.X; m_y = v.Y; m_z = v.Z; }
+        internal Point3d(Point3f p) { m_x = p.X; m_y = p.Y; m_z = p.Z; }
 
         public double X { get { return m_x; } set { m_x = value; } }
         public double Y { get { return m_y; } set { m_y = value; } }
@@ -29,7 +28,7 @@ namespace Rhino.Geometry
 
         public void Transform(Transform xform) { this = xform * this; }
 
-        public bool EpsilonEquals(Point3d other, double epsilon)
+        internal bool EpsilonEquals(Point3d other, double epsilon)
         {
             return Math.Abs(m_x - other.m_x) <= epsilon && Math.Abs(m_y - other.m_y) <= epsilon && Math.Abs(m_z - other.m_z) <= epsilon;
         }
@@ -49,17 +48,14 @@ namespace Rhino.Geometry
 
         public static Point3d operator +(Point3d a, Point3d b) { return new Point3d(a.m_x + b.m_x, a.m_y + b.m_y, a.m_z + b.m_z); }
         public static Point3d operator +(Point3d a, Vector3d b) { return new Point3d(a.m_x + b.X, a.m_y + b.Y, a.m_z + b.Z); }
-        public static Point3d operator +(Vector3d a, Point3d b) { return b + a; }
         public static Vector3d operator -(Point3d a, Point3d b) { return new Vector3d(a.m_x - b.m_x, a.m_y - b.m_y, a.m_z - b.m_z); }
         public static Point3d operator -(Point3d a, Vector3d b) { return new Point3d(a.m_x - b.X, a.m_y - b.Y, a.m_z - b.Z); }
-        public static Point3d operator -(Point3d a) { return new Point3d(-a.m_x, -a.m_y, -a.m_z); }
         public static Point3d operator *(Point3d p, double t) { return new Point3d(p.m_x * t, p.m_y * t, p.m_z * t); }
         public static Point3d operator *(double t, Point3d p) { return p * t; }
         public static Point3d operator /(Point3d p, double t) { return new Point3d(p.m_x / t, p.m_y / t, p.m_z / t); }
         public static bool operator ==(Point3d a, Point3d b) { return a.Equals(b); }
         public static bool operator !=(Point3d a, Point3d b) { return !a.Equals(b); }
         public static implicit operator Point3d(Point3f p) { return new Point3d(p.X, p.Y, p.Z); }
-        public static explicit operator Point3d(Vector3d v) { return new Point3d(v); }
     }
 
     public struct Point3f : IEquatable<Point3f>
@@ -81,9 +77,8 @@ namespace Rhino.Geometry
     {
         double m_x, m_y, m_z;
         public Vector3d(double x, double y, double z) { m_x = x; m_y = y; m_z = z; }
-        public Vector3d(Point3d p) { m_x = p.X; m_y = p.Y; m_z = p.Z; }
-        public Vector3d(Vector3d v) { m_x = v.m_x; m_y = v.m_y; m_z = v.m_z; }
-        public Vector3d(Vector3f v) { m_x = v.X; m_y = v.Y; m_z = v.Z; }
+        internal Vector3d(Point3d p) { m_x = p.X; m_y = p.Y; m_z = p.Z; }
+        internal Vector3d(Vector3f v) { m_x = v.X; m_y = v.Y; m_z = v.Z; }
 
         public double X { get { return m_x; } set { m_x = value; } }
         public double Y { get { return m_y; } set { m_y = value; } }
@@ -97,12 +92,11 @@ namespace Rhino.Geometry
 
         public bool IsValid { get { return RhinoMath.IsValidDouble(m_x) && RhinoMath.IsValidDouble(m_y) && RhinoMath.IsValidDouble(m_z); } }
         public bool IsZero { get { return m_x == 0 && m_y == 0 && m_z == 0; } }
-        public bool IsUnitVector { get { return IsValid && Math.Abs(Length - 1.0) <= RhinoMath.SqrtEpsilon; } }
         public double Length { get { return Math.Sqrt(SquareLength); } }
-        public double SquareLength { get { return m_x * m_x + m_y * m_y + m_z * m_z; } }
+        internal double SquareLength { get { return m_x * m_x + m_y * m_y + m_z * m_z; } }
 
         public bool IsTiny(double tolerance) { return Math.Abs(m_x) <= tolerance && Math.Abs(m_y) <= tolerance && Math.Abs(m_z) <= tolerance; }
-        public bool IsTiny() { return IsTiny(RhinoMath.ZeroTolerance); }
+        internal bool IsTiny() { return IsTiny(RhinoMath.ZeroTolerance); }
 
         public bool Unitize()
         {
@@ -146,23 +140,12 @@ namespace Rhino.Geometry
             if (la <= RhinoMath.ZeroTolerance || lb <= RhinoMath.ZeroTolerance) return false;
             return Math.Abs((this * other) / (la * lb)) <= Math.Sin(angleTolerance);
         }
-
-        /// <summary>Sets this vector to one perpendicular to <paramref name="other"/>.</summary>
-        public bool PerpendicularTo(Vector3d other)
-        {
-            Vector3d v = Math.Abs(other.m_x) <= Math.Abs(other.m_z) && Math.Abs(other.m_y) <= Math.Abs(other.m_z)
-                ? new Vector3d(0, -other.m_z, other.m_y) : new Vector3d(-other.m_y, other.m_x, 0);
-            if (v.IsTiny()) return false;
-            this = v;
-            return true;
-        }
-
         public static Vector3d CrossProduct(Vector3d a, Vector3d b)
         {
             return new Vector3d(a.m_y * b.m_z - a.m_z * b.m_y, a.m_z * b.m_x - a.m_x * b.m_z, a.m_x * b.m_y - a.m_y * b.m_x);
         }
         public static double Multiply(Vector3d a, Vector3d b) { return a * b; }
-        public static Vector3d Multiply(Vector3d a, double t) { return a * t; }
+        internal static Vector3d Multiply(Vector3d a, double t) { return a * t; }
 
         public static double VectorAngle(Vector3d a, Vector3d b)
         {
@@ -183,11 +166,6 @@ namespace Rhino.Geometry
         }
         public static double VectorAngle(Vector3d a, Vector3d b, Plane plane) { return VectorAngle(a, b, plane.ZAxis); }
 
-        public bool EpsilonEquals(Vector3d other, double epsilon)
-        {
-            return Math.Abs(m_x - other.m_x) <= epsilon && Math.Abs(m_y - other.m_y) <= epsilon && Math.Abs(m_z - other.m_z) <= epsilon;
-        }
-
         public bool Equals(Vector3d other) { return m_x == other.m_x && m_y == other.m_y && m_z == other.m_z; }
         public override bool Equals(object obj) { return obj is Vector3d && Equals((Vector3d)obj); }
         public override int GetHashCode() { return m_x.GetHashCode() ^ (m_y.GetHashCode() * 397) ^ (m_z.GetHashCode() * 7919); }
@@ -202,14 +180,13 @@ namespace Rhino.Geometry
         public static Vector3d operator /(Vector3d a, double t) { return new Vector3d(a.m_x / t, a.m_y / t, a.m_z / t); }
         public static bool operator ==(Vector3d a, Vector3d b) { return a.Equals(b); }
         public static bool operator !=(Vector3d a, Vector3d b) { return !a.Equals(b); }
-        public static explicit operator Vector3d(Point3d p) { return new Vector3d(p); }
         public static implicit operator Vector3d(Vector3f v) { return new Vector3d(v); }
     }
 
     public struct Vector3f
     {
         float m_x, m_y, m_z;
-        public Vector3f(float x, float y, float z) { m_x = x; m_y = y; m_z = z; }
+        internal Vector3f(float x, float y, float z) { m_x = x; m_y = y; m_z = z; }
         public float X { get { return m_x; } set { m_x = value; } }
         public float Y { get { return m_y; } set { m_y = value; } }
         public float Z { get { return m_z; } set { m_z = value; } }
@@ -232,7 +209,6 @@ namespace Rhino.Geometry
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "{0},{1}", m_x, m_y); }
         public static Vector2d operator -(Point2d a, Point2d b) { return new Vector2d(a.m_x - b.m_x, a.m_y - b.m_y); }
         public static Point2d operator +(Point2d a, Vector2d b) { return new Point2d(a.m_x + b.X, a.m_y + b.Y); }
-        public static Point2d operator -(Point2d a, Vector2d b) { return new Point2d(a.m_x - b.X, a.m_y - b.Y); }
         public static bool operator ==(Point2d a, Point2d b) { return a.Equals(b); }
         public static bool operator !=(Point2d a, Point2d b) { return !a.Equals(b); }
     }
@@ -256,8 +232,6 @@ namespace Rhino.Geometry
         public override int GetHashCode() { return m_x.GetHashCode() ^ (m_y.GetHashCode() * 397); }
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "{0},{1}", m_x, m_y); }
         public static Vector2d operator +(Vector2d a, Vector2d b) { return new Vector2d(a.m_x + b.m_x, a.m_y + b.m_y); }
-        public static Vector2d operator -(Vector2d a, Vector2d b) { return new Vector2d(a.m_x - b.m_x, a.m_y - b.m_y); }
         public static Vector2d operator *(double t, Vector2d a) { return new Vector2d(a.m_x * t, a.m_y * t); }
-        public static Vector2d operator *(Vector2d a, double t) { return t * a; }
     }
 }

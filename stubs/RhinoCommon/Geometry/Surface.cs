@@ -36,7 +36,6 @@ namespace Rhino.Geometry
 
         internal override IEnumerable<Point3d> BoxPoints() { return Grid(16); }
 
-        public bool IsPlanar() { return IsPlanar(RhinoMath.ZeroTolerance); }
         public bool IsPlanar(double tolerance) { Plane p; return TryGetPlane(out p, tolerance); }
         public bool TryGetPlane(out Plane plane) { return TryGetPlane(out plane, RhinoMath.ZeroTolerance); }
 

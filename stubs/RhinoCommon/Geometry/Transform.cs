@@ -10,7 +10,7 @@ namespace Rhino.Geometry
         public double M20, M21, M22, M23;
         public double M30, M31, M32, M33;
 
-        public Transform(double diagonalValue) : this()
+        internal Transform(double diagonalValue) : this()
         {
             M00 = M11 = M22 = diagonalValue;
             M33 = 1.0;
