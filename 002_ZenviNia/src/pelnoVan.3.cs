@@ -15,11 +15,11 @@ namespace ZenviNia  {
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringProp(int loid, string name, System.Drawing.Color col, int axis, double posLockUP, double negLockUp, double stiffness, double damping) {
             licenseLevelCheckDesign();
-            int id = aox.mData.mSpringProps.findLowestAvailableID(loid);
+            int id = activeGroup.mData.mSpringProps.findLowestAvailableID(loid);
             // A null or empty name falls back to the text from tdd followed by the id, so id 7
             // gives that text plus "7".
             ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(54760) + id.ToString() : name, col, axis, ZenviNia.Structure.Props.StructPropSpring.TYPE.LOCKUP, posLockUP, negLockUp, stiffness, damping);
-            aox.mData.mSpringProps.Add(prop);
+            activeGroup.mData.mSpringProps.Add(prop);
             return prop;
         }
         /// <summary>
@@ -28,10 +28,10 @@ namespace ZenviNia  {
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringProp(int loid, string name, System.Drawing.Color col, int axis, ZenviNia.Structure.Props.StructPropSpring.AXIALTYPE type, double stiffness, double damping) {
             licenseLevelCheckDesign();
-            int id = aox.mData.mSpringProps.findLowestAvailableID(loid);
+            int id = activeGroup.mData.mSpringProps.findLowestAvailableID(loid);
             ZenviNia.Structure.Props.StructPropSpring.TYPE tempVar = (type == ZenviNia.Structure.Props.StructPropSpring.AXIALTYPE.AXIAL ? ZenviNia.Structure.Props.StructPropSpring.TYPE.TENSION : (type == ZenviNia.Structure.Props.StructPropSpring.AXIALTYPE.COMPRESSION ? ZenviNia.Structure.Props.StructPropSpring.TYPE.COMPRESS : ZenviNia.Structure.Props.StructPropSpring.TYPE.SHEAR));
             ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(54757) + id.ToString() : name, col, axis, tempVar, stiffness, damping);
-            aox.mData.mSpringProps.Add(prop);
+            activeGroup.mData.mSpringProps.Add(prop);
             return prop;
         }
         /// <summary>
@@ -41,9 +41,9 @@ namespace ZenviNia  {
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringProp(int loid, string name, System.Drawing.Color col, int axis, bool translational, double x, double y, double z, double damping) {
             licenseLevelCheckDesign();
-            int id = aox.mData.mSpringProps.findLowestAvailableID(loid);
+            int id = activeGroup.mData.mSpringProps.findLowestAvailableID(loid);
             ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(55099) + id.ToString() : name, col, axis, translational, 0, x, 0, y, 0, z, damping);
-            aox.mData.mSpringProps.Add(prop);
+            activeGroup.mData.mSpringProps.Add(prop);
             return prop;
         }
         /// <summary>
@@ -52,9 +52,9 @@ namespace ZenviNia  {
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringPropGeneral(int loid, string name, System.Drawing.Color col, int axis, double x, double y, double z, double xx, double yy, double zz, double damping) {
             licenseLevelCheckDesign();
-            int id = aox.mData.mSpringProps.findLowestAvailableID(loid);
+            int id = activeGroup.mData.mSpringProps.findLowestAvailableID(loid);
             ZenviNia.Structure.Props.StructPropSpring prop = new ZenviNia.Structure.Props.StructPropSpring(id, string.IsNullOrEmpty(name) ? StringResources.Get(55043) + id.ToString() : name, col, axis, ZenviNia.Structure.Props.StructPropSpring.TYPE.GENERAL, x, 0, y, 0, z, 0, xx, 0, yy, 0, zz, 0, damping);
-            aox.mData.mSpringProps.Add(prop);
+            activeGroup.mData.mSpringProps.Add(prop);
             return prop;
         }
 
@@ -67,9 +67,9 @@ namespace ZenviNia  {
             ZenviNia.Structure.Props.StructPropSpring prop = spring;
             // Math.Max keeps the seed at 1 or more, so a spring whose mID is 0 or negative is
             // seeded from 1.
-            int id = aox.mData.mSpringProps.findLowestAvailableID(System.Math.Max(1, spring.mID));
+            int id = activeGroup.mData.mSpringProps.findLowestAvailableID(System.Math.Max(1, spring.mID));
             prop.mID = id;
-            aox.mData.mSpringProps.Add(prop);
+            activeGroup.mData.mSpringProps.Add(prop);
             return prop;
         }
 
@@ -79,7 +79,7 @@ namespace ZenviNia  {
         /// </summary>
         public static void releaseSpringProperty(int id) {
             try {
-                aox.mData.mSpringProps.lockable_physdeleteByID(id, false);
+                activeGroup.mData.mSpringProps.lockable_physdeleteByID(id, false);
             }
             catch (Exception ex) {
                 valleBex.printMessage(StringResources.Get(53484) + id + StringResources.Get(53440) + ex.Message + StringResources.Get(53440) + ex.StackTrace);
@@ -94,8 +94,8 @@ namespace ZenviNia  {
         public static int allocateMaterial(ZenviNia.Structure.StructMaterial sm, bool isReference = false) {
             licenseLevelCheckDesign();
             if (sm.mID == 0)
-                sm.mID = aox.mData.mMaterials.findLowestAvailableID(1);
-            aox.mData.mMaterials.Add(sm);
+                sm.mID = activeGroup.mData.mMaterials.findLowestAvailableID(1);
+            activeGroup.mData.mMaterials.Add(sm);
             // The EXTERNAL status is set after the material has been added to drq, so the object
             // Add receives still holds its earlier status at that moment.
             if (isReference)
@@ -107,7 +107,7 @@ namespace ZenviNia  {
         /// </summary>
         public static void releaseMaterial(int id) {
             try {
-                aox.mData.mMaterials.lockable_physdeleteByID(id, false);
+                activeGroup.mData.mMaterials.lockable_physdeleteByID(id, false);
             }
             catch (Exception ex) {
                 valleBex.printMessage(StringResources.Get(53422) + id + StringResources.Get(53392) + ex.Message + StringResources.Get(53392) + ex.StackTrace);
@@ -121,10 +121,10 @@ namespace ZenviNia  {
         /// </summary>
         public static int allocate2dProp(ZenviNia.Structure.SAP.SAPShell p, int loID) {
             licenseLevelCheckDesign();
-            int g = aox.mData.mAreaProps.findLowestAvailableID(loID);
+            int g = activeGroup.mData.mAreaProps.findLowestAvailableID(loID);
             int id = g;
             p.mID = id;
-            aox.mData.mAreaProps.Add(p);
+            activeGroup.mData.mAreaProps.Add(p);
             return id;
         }
         /// <summary>
@@ -134,8 +134,8 @@ namespace ZenviNia  {
         public static void allocate2dProp(ZenviNia.Structure.SAP.SAPShell p) {
             licenseLevelCheckDesign();
             if (p.mID == 0)
-                p.mID = aox.mData.mAreaProps.findLowestAvailableID(1);
-            aox.mData.mAreaProps.Add(p);
+                p.mID = activeGroup.mData.mAreaProps.findLowestAvailableID(1);
+            activeGroup.mData.mAreaProps.Add(p);
         }
         /// <summary>
         /// Creates a named shell marked EXTERNAL before it is added to drb. The name is passed
@@ -143,9 +143,9 @@ namespace ZenviNia  {
         /// </summary>
         public static ZenviNia.Structure.SAP.SAPShell allocate2dPropByRef(string name) {
             licenseLevelCheckDesign();
-            ZenviNia.Structure.SAP.SAPShell p = new ZenviNia.Structure.SAP.SAPShell(aox.mData.mAreaProps.findLowestAvailableID(1), name);
+            ZenviNia.Structure.SAP.SAPShell p = new ZenviNia.Structure.SAP.SAPShell(activeGroup.mData.mAreaProps.findLowestAvailableID(1), name);
             p.Status = ZenviNia.Structure.StructObj.STATUS.EXTERNAL;
-            aox.mData.mAreaProps.Add(p);
+            activeGroup.mData.mAreaProps.Add(p);
             return p;
         }
         /// <summary>
@@ -153,7 +153,7 @@ namespace ZenviNia  {
         /// </summary>
         public static void release2dProp(int id) {
             try {
-                aox.mData.mAreaProps.lockable_physdeleteByID(id, false);
+                activeGroup.mData.mAreaProps.lockable_physdeleteByID(id, false);
             }
             catch (Exception ex) {
                 valleBex.printMessage(StringResources.Get(53337) + id + StringResources.Get(53248) + ex.Message + StringResources.Get(53248) + ex.StackTrace);
@@ -166,7 +166,7 @@ namespace ZenviNia  {
         /// reach the caller.
         /// </summary>
         public static void release3dProp(int id) {
-            aox.mData.mLinks.lockable_physdeleteByID(id, false);
+            activeGroup.mData.mLinks.lockable_physdeleteByID(id, false);
         }
         #endregion StructProp3d
       #region StructElement3d
@@ -176,21 +176,21 @@ namespace ZenviNia  {
         /// </summary>
         public static void releaseSolid(int id) {
             try {
-                ZenviNia.Structure.SAP.SAPSolid sah = aox.mData.mSolids[id];
+                ZenviNia.Structure.SAP.SAPSolid sah = activeGroup.mData.mSolids[id];
                 // The efk ids are copied into a separate list before dtz is called, so the loop
                 // below uses the ids as they stood before removal.
                 List<int> oid = new List<int>();
                 if(sah != null) {
                     oid.AddRange(sah.efk);
-                    aox.mData.RemoveSolid(sah, false);
+                    activeGroup.mData.RemoveSolid(sah, false);
                     for(int h = 0; h < oid.Count; h++) {
-                        Structure.SAPNode wz = aox.mData.mJoints[oid[h]];
+                        Structure.SAPNode wz = activeGroup.mData.mJoints[oid[h]];
                         // Ids that no longer resolve in drj are skipped.
                         if(wz != null)
-                            aox.mData.RemoveJointIfUnused(wz);
+                            activeGroup.mData.RemoveJointIfUnused(wz);
                     }
                 }
-                aox.mData.RemoveSolid(sah, true);
+                activeGroup.mData.RemoveSolid(sah, true);
             }
             catch(Exception ex) {
                 valleBex.printMessage(StringResources.Get(53266) + id + StringResources.Get(53749) + ex.Message + StringResources.Get(53749) + ex.StackTrace);
@@ -207,11 +207,11 @@ namespace ZenviNia  {
         public static List<ZenviNia.Structure.StructLoads.StructLoadNode> allocateLoadNode(ZenviNia.Structure.IStructNode node, ZenviNia.Structure.StructLoads.StructLoadCase lc, Rhino.Geometry.Vector3d dir, Rhino.Geometry.Vector3d moment, string name = "") {
             licenseLevelCheckDesign();
             List<ZenviNia.Structure.StructLoads.StructLoadNode> lis = new List<ZenviNia.Structure.StructLoads.StructLoadNode>();
-            int id = aox.mData.mLoads.findLowestAvailableID(1);
+            int id = activeGroup.mData.mLoads.findLowestAvailableID(1);
             ZenviNia.Structure.StructLoads.StructLoadNode load = new ZenviNia.Structure.StructLoads.StructLoadNode(lc.mID, node.ID, dir, moment);
             load.mID = id;
             lis.Add(load);
-            aox.mData.mLoads.Add(load);
+            activeGroup.mData.mLoads.Add(load);
             return lis;
         }
 
@@ -222,15 +222,15 @@ namespace ZenviNia  {
         public static List<ZenviNia.Structure.StructLoads.StructLoadNode> allocateLoadNode(ZenviNia.Structure.StructLists.StructList nodes, ZenviNia.Structure.StructLoads.StructLoadCase lc, Rhino.Geometry.Vector3d dir, Rhino.Geometry.Vector3d moment, string name = "") {
             licenseLevelCheckDesign();
             List<ZenviNia.Structure.StructLoads.StructLoadNode> lis = new List<ZenviNia.Structure.StructLoads.StructLoadNode>();
-            int id = aox.mData.mLoads.findLowestAvailableID(1);
+            int id = activeGroup.mData.mLoads.findLowestAvailableID(1);
             foreach (int ii in nodes.mPointIds) {
                 ZenviNia.Structure.StructLoads.StructLoadNode load = new ZenviNia.Structure.StructLoads.StructLoadNode(lc.mID, ii, dir, moment);
                 load.mID = id;
                 lis.Add(load);
-                aox.mData.mLoads.Add(load);
+                activeGroup.mData.mLoads.Add(load);
                 // The next id is seeded from the id just used, so ids are requested in increasing
                 // seed order instead of all being seeded from 1.
-                id = aox.mData.mLoads.findLowestAvailableID(id);
+                id = activeGroup.mData.mLoads.findLowestAvailableID(id);
             }
             return lis;
         }
@@ -239,11 +239,11 @@ namespace ZenviNia  {
         /// Creates one face load on a single area and stores it in drw.
         /// </summary>
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoad2dFace(ZenviNia.Structure.Elements.IStructFiniteElement area, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.SAP.AreaFace face, double val, string jointPattern) {
-            int id = aox.mData.mLoads.findLowestAvailableID(1);
+            int id = activeGroup.mData.mLoads.findLowestAvailableID(1);
             ZenviNia.Structure.StructLoads.StructLoad load = new lf(area.ID, lc.mID, val, face, jointPattern);
             load.mID = id;
-            aox.mData.mLoads.Add(load);
-            id = aox.mData.mLoads.findLowestAvailableID(id);
+            activeGroup.mData.mLoads.Add(load);
+            id = activeGroup.mData.mLoads.findLowestAvailableID(id);
             return load;
         }
         /// <summary>
@@ -255,10 +255,10 @@ namespace ZenviNia  {
             int id = 1;
             foreach (int ii in elems.mAreaIds) {
                 ZenviNia.Structure.StructLoads.StructLoad load = new lf(ii, lc.mID, val, face, jointPattern);
-                id = aox.mData.mLoads.findLowestAvailableID(id);
+                id = activeGroup.mData.mLoads.findLowestAvailableID(id);
                 load.mID = id;
                 lis.Add(load);
-                aox.mData.mLoads.Add(load);
+                activeGroup.mData.mLoads.Add(load);
             }
             return lis;
         }
@@ -273,9 +273,9 @@ namespace ZenviNia  {
             int id = 1;
             foreach (int ii in nodes.mPointIds) {
                 ZenviNia.Structure.StructLoads.StructLoadNodeDisp load = new ZenviNia.Structure.StructLoads.StructLoadNodeDisp(ii, lc.mID, dir, new Vector3d());
-                id = aox.mData.mLoads.findLowestAvailableID(id);
+                id = activeGroup.mData.mLoads.findLowestAvailableID(id);
                 load.mID = id;
-                aox.mData.mLoads.Add(load);
+                activeGroup.mData.mLoads.Add(load);
                 loads.Add(load);
             }
             return loads;
@@ -285,9 +285,9 @@ namespace ZenviNia  {
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;
             ZenviNia.Structure.StructLoads.StructLoadNodeDisp load = new ZenviNia.Structure.StructLoads.StructLoadNodeDisp(node.ID, lc.mID, dir, new Vector3d());
-            id = aox.mData.mLoads.findLowestAvailableID(id);
+            id = activeGroup.mData.mLoads.findLowestAvailableID(id);
             load.mID = id;
-            aox.mData.mLoads.Add(load);
+            activeGroup.mData.mLoads.Add(load);
             loads.Add(load);
             return loads;
         }
@@ -313,9 +313,9 @@ namespace ZenviNia  {
             // Loads follow the order of mFrameIds, with each id seeded from the one before.
             for (int ii = 0; ii < beamIdS.Count; ii++) {
                 ZenviNia.Structure.StructLoads.StructLoadBeamUDL tempLoad = new ZenviNia.Structure.StructLoads.StructLoadBeamUDL(beamIdS[ii], lc, axis, projected, dir, load);
-                id = aox.mData.mLoads.findLowestAvailableID(id);
+                id = activeGroup.mData.mLoads.findLowestAvailableID(id);
                 tempLoad.mID = id;
-                aox.mData.mLoads.Add(tempLoad);
+                activeGroup.mData.mLoads.Add(tempLoad);
                 loads.Add(tempLoad);
             }
             return loads;
@@ -326,11 +326,11 @@ namespace ZenviNia  {
         /// </summary>
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamUDL(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double load, bool projected, string name = "") {
             licenseLevelCheckDesign();
-            int id = aox.mData.mLoads.findLowestAvailableID(1);
+            int id = activeGroup.mData.mLoads.findLowestAvailableID(1);
             ZenviNia.Structure.StructLoads.StructLoadBeamUDL load1 = new ZenviNia.Structure.StructLoads.StructLoadBeamUDL(elem.ID, lc, axis, projected, dir, load);
             load1.mID = id;
             load1.mName = name;
-            aox.mData.mLoads.Add(load1);
+            activeGroup.mData.mLoads.Add(load1);
             return load1;
         }
         #endregion LoadBeamUDL
@@ -346,19 +346,19 @@ namespace ZenviNia  {
             List<int> beamIdS = elems.mFrameIds;
             for (int ii = 0; ii < beamIdS.Count; ii++) {
                 kd load = new kd(lc.mID, beamIdS[ii], axis, projected, dir, pos1, load1, pos2, load2);
-                id = aox.mData.mLoads.findLowestAvailableID(id);
+                id = activeGroup.mData.mLoads.findLowestAvailableID(id);
                 load.mID = id;
-                aox.mData.mLoads.Add(load);
+                activeGroup.mData.mLoads.Add(load);
                 loads.Add(load);
             }
             return loads;
         }
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamPatch(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double pos1, double load1, double pos2, double load2, bool projected) {
             licenseLevelCheckDesign();
-            int id = aox.mData.mLoads.findLowestAvailableID(1);
+            int id = activeGroup.mData.mLoads.findLowestAvailableID(1);
             kd load = new kd(lc.mID, elem.ID, axis, projected, dir, pos1, load1, pos2, load2);
             load.mID = id;
-            aox.mData.mLoads.Add(load);
+            activeGroup.mData.mLoads.Add(load);
             return load;
         }
         #endregion LoadBeamPatch
@@ -373,19 +373,19 @@ namespace ZenviNia  {
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             foreach (int beamId in elems.mFrameIds) {
                 ZenviNia.Structure.StructLoads.StructLoadBeamPoint concentrated = new ZenviNia.Structure.StructLoads.StructLoadBeamPoint(lc.mID, beamId, global ? ZenviNia.Structure.StructLoads.AxisReference.GLOBAL : ZenviNia.Structure.StructLoads.AxisReference.LOCAL, projected, dir, pos, load);
-                id = aox.mData.mLoads.findLowestAvailableID(id);
+                id = activeGroup.mData.mLoads.findLowestAvailableID(id);
                 concentrated.mID = id;
-                aox.mData.mLoads.Add(concentrated);
+                activeGroup.mData.mLoads.Add(concentrated);
                 loads.Add(concentrated);
             }
             return loads;
         }
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamPoint(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, bool global, ZenviNia.Structure.DIRECTION dir, double pos, double load, bool projected) {
             licenseLevelCheckDesign();
-            int id = aox.mData.mLoads.findLowestAvailableID(1);
+            int id = activeGroup.mData.mLoads.findLowestAvailableID(1);
             ZenviNia.Structure.StructLoads.StructLoadBeamPoint concentrated = new ZenviNia.Structure.StructLoads.StructLoadBeamPoint(lc.mID, elem.ID, global ? ZenviNia.Structure.StructLoads.AxisReference.GLOBAL : ZenviNia.Structure.StructLoads.AxisReference.LOCAL, projected, dir, pos, load);
             concentrated.mID = id;
-            aox.mData.mLoads.Add(concentrated);
+            activeGroup.mData.mLoads.Add(concentrated);
             return concentrated;
         }
         #endregion LoadBeamPoint
@@ -401,9 +401,9 @@ namespace ZenviNia  {
             int id = 1;
             foreach (int beamId in beamIdS) {
                 ZenviNia.Structure.StructLoads.StructLoadBeamStrain strain = new ZenviNia.Structure.StructLoads.StructLoadBeamStrain(lc.mID, beamId, load, ZenviNia.Structure.DIRECTION.X);
-                id = aox.mData.mLoads.findLowestAvailableID(id);
+                id = activeGroup.mData.mLoads.findLowestAvailableID(id);
                 strain.mID = id;
-                aox.mData.mLoads.Add(strain);
+                activeGroup.mData.mLoads.Add(strain);
                 loads.Add(strain);
             }
             return loads;
@@ -411,9 +411,9 @@ namespace ZenviNia  {
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamStrain(ZenviNia.Structure.Elements.IStructBeam beam, ZenviNia.Structure.StructLoads.StructLoadCase lc, double load) {
             licenseLevelCheckDesign();
             ZenviNia.Structure.StructLoads.StructLoadBeamStrain strain = new ZenviNia.Structure.StructLoads.StructLoadBeamStrain(lc.mID, beam.ID, load, ZenviNia.Structure.DIRECTION.X);
-            int id = aox.mData.mLoads.findLowestAvailableID(1);
+            int id = activeGroup.mData.mLoads.findLowestAvailableID(1);
             strain.mID = id;
-            aox.mData.mLoads.Add(strain);
+            activeGroup.mData.mLoads.Add(strain);
             return strain;
         }
         #endregion LoadBeamStrain
@@ -434,9 +434,9 @@ namespace ZenviNia  {
             foreach (int ii in elems.mAreaIds) {
                 // The gradient flag is passed straight through to each area load.
                 la temp = new la(lc.mID, ii, load, gradient);
-                id = aox.mData.mLoads.findLowestAvailableID(id);
+                id = activeGroup.mData.mLoads.findLowestAvailableID(id);
                 temp.mID = id;
-                aox.mData.mLoads.Add(temp);
+                activeGroup.mData.mLoads.Add(temp);
                 loads.Add(temp);
             }
             return loads;
@@ -454,8 +454,8 @@ namespace ZenviNia  {
                 throw new Exception(StringResources.Get(53979) + LicenseSettings.licenseOptionsString);
             }
             ZenviNia.Structure.StructLoads.StructLoad temp = new la(lc.mID, area.ID, load, gradient);
-            temp.mID = aox.mData.mLoads.findLowestAvailableID(1);
-            aox.mData.mLoads.Add(temp);
+            temp.mID = activeGroup.mData.mLoads.findLowestAvailableID(1);
+            activeGroup.mData.mLoads.Add(temp);
             return temp;
         }
         #endregion LoadAreaThermal
@@ -474,9 +474,9 @@ namespace ZenviNia  {
             int id = 1;
             foreach (int ii in elems.mFrameIds) {
                 ZenviNia.Structure.StructLoads.StructLoadBeamTemp temp = new ZenviNia.Structure.StructLoads.StructLoadBeamTemp(lc.mID, ii, load, type);
-                id = aox.mData.mLoads.findLowestAvailableID(id);
+                id = activeGroup.mData.mLoads.findLowestAvailableID(id);
                 temp.mID = id;
-                aox.mData.mLoads.Add(temp);
+                activeGroup.mData.mLoads.Add(temp);
                 loads.Add(temp);
             }
             return loads;
@@ -485,32 +485,32 @@ namespace ZenviNia  {
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamThermal(ZenviNia.Structure.Elements.IStructBeam beam, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.StructLoadBeamTemp.TYPE type, double load) {
             licenseLevelCheckDesign();
             ZenviNia.Structure.StructLoads.StructLoad temp = new ZenviNia.Structure.StructLoads.StructLoadBeamTemp(lc.mID, beam.ID, load, type);
-            int id = aox.mData.mLoads.findLowestAvailableID(1);
+            int id = activeGroup.mData.mLoads.findLowestAvailableID(1);
             temp.mID = id;
-            aox.mData.mLoads.Add(temp);
+            activeGroup.mData.mLoads.Add(temp);
             return temp;
         }
         #endregion LoadBeamThermal
         #endregion StructLoads
         /// <summary>
-        /// Reads and writes the model units held in aox.czf.
+        /// Reads and writes the model units held in activeGroup.czf.
         /// </summary>
         public static ZenviNia.Structure.StructureAnalysisModel.UNITS Units {
-            get { return aox.czf; }
-            // The setter stores the value in both apb and aox.czf, so the two hold the same value
+            get { return activeGroup.czf; }
+            // The setter stores the value in both defaultSet and activeGroup.czf, so the two hold the same value
             // after each assignment.
-            set { apb = aox.czf = value; }
+            set { defaultSet = activeGroup.czf = value; }
         }
         public static bool UpdateTag {
-            get { return aox.czi; }
-            set { aox.czi = value; }
+            get { return activeGroup.czi; }
+            set { activeGroup.czi = value; }
         }
         /// <summary>
-        /// Write-only property. The path is stored in aox.czk and cannot be read back through this
+        /// Write-only property. The path is stored in activeGroup.czk and cannot be read back through this
         /// property.
         /// </summary>
         public static string ApplicationPath {
-            set { aox.czk = value; }
+            set { activeGroup.czk = value; }
         }
     }
 }

@@ -38,7 +38,7 @@ namespace ZenviNia
                     momitTheseIndices.Add(i);
                     // The solve list grows here, so the caller's SolveOptions ends up holding
                     // every case that the design combinations need.
-                    options.mLoadCases.Add(aox.mStructureModel.mLoadCaseRegister[i]);
+                    options.mLoadCases.Add(activeGroup.mData.mLoadCases[i]);
                 }
             // Strength combinations go through the same dedupe set, so a case shared with a
             // deflection combination is not added twice.
@@ -48,7 +48,7 @@ namespace ZenviNia
                     if (i <= 0 || momitTheseIndices.Contains(i))
                         continue;
                     momitTheseIndices.Add(i);
-                    options.mLoadCases.Add(aox.mStructureModel.mLoadCaseRegister[i]);
+                    options.mLoadCases.Add(activeGroup.mData.mLoadCases[i]);
                 }
             // A result request's combo case is also added, so the later query finds that case
             // already solved.
@@ -58,7 +58,7 @@ namespace ZenviNia
                 if (i <= 0 || momitTheseIndices.Contains(i))
                     continue;
                 momitTheseIndices.Add(i);
-                options.mLoadCases.Add(aox.mStructureModel.mLoadCaseRegister[i]);
+                options.mLoadCases.Add(activeGroup.mData.mLoadCases[i]);
             }
             CSiAPIv1.cSapModel SapModel = StructureAnalysisModel.mContainingInstances.SapModel;
             // Design inputs are pushed to the model before any solve, so they are in place when
@@ -94,7 +94,7 @@ namespace ZenviNia
                 query(extractResults, results, attachToInstance, ref log);
             // Design-result extraction runs only when design reports success. On failure, resultsD
             // is left untouched.
-            bool designed = aox.design(design, inputs);
+            bool designed = activeGroup.design(design, inputs);
             if (designed && extractResultsD?.Count > 0)
                 query(extractResultsD, resultsD, attachToInstance, ref log);
             return designed;
@@ -102,16 +102,16 @@ namespace ZenviNia
 
         public static bool modifyModel(List<ModifyModel> modifications, string savefileName, bool save, ref string log)
         {
-            aox.modify(modifications, ref log);
+            activeGroup.modify(modifications, ref log);
             if (save)
-                aox.save(savefileName);
+                activeGroup.save(savefileName);
             return true;
         }
         public static bool modifyDesignModel(List<ModifyModel> modifications, string savefileName, bool save, ref string log)
         {
-            aox.modifyDesignModel(modifications, ref log);
+            activeGroup.modifyDesignModel(modifications, ref log);
             if (save)
-                aox.save(savefileName);
+                activeGroup.save(savefileName);
             return true;
         }
         public static bool modifyBake(List<ModifyModel> modifications, string templateFileName, string solveFileName, bool save, bool attachToInstance, ref string log)
@@ -119,31 +119,31 @@ namespace ZenviNia
             // Without a target file name, nothing is saved, whatever the caller passed.
             if (string.IsNullOrEmpty(solveFileName))
                 save = false;
-            aox.enableInstanceProperties();
+            activeGroup.enableInstanceProperties();
             if (!System.IO.File.Exists(templateFileName))
                 return false;
             // The template is read first, then the modifications are applied to it, and then it is
             // saved. This order means the saved file holds the modified template.
-            aox.readModel(mCheckedLevel, attachToInstance, templateFileName);
-            aox.modify(modifications, ref log);
+            activeGroup.readModel(mCheckedLevel, attachToInstance, templateFileName);
+            activeGroup.modify(modifications, ref log);
             if (save)
-                aox.save(solveFileName);
+                activeGroup.save(solveFileName);
             // Instance properties are turned off again on the success path only. The early return
             // for a missing template comes after they are enabled.
-            aox.disableInstanceProperties();
+            activeGroup.disableInstanceProperties();
             return true;
         }
         public static bool modifySolve(List<ModifyModel> modifications, string templateFileName, string solveFileName, SolveOptions options, List<Results.ResultsExtract> extractResults, List<List<object>> results, bool attachToInstance, ref string log)
         {
             // Saving the solved model depends only on whether a file name was given.
             bool save = !string.IsNullOrEmpty(solveFileName);
-            aox.enableInstanceProperties();
-            aox.readModel(mCheckedLevel, attachToInstance, templateFileName);
-            aox.modify(modifications, ref log);
-            aox.solve(solveFileName, save, options, ref log);
+            activeGroup.enableInstanceProperties();
+            activeGroup.readModel(mCheckedLevel, attachToInstance, templateFileName);
+            activeGroup.modify(modifications, ref log);
+            activeGroup.solve(solveFileName, save, options, ref log);
             if (extractResults != null && extractResults.Count > 0)
                 query(extractResults, results, attachToInstance, ref log);
-            aox.disableInstanceProperties();
+            activeGroup.disableInstanceProperties();
             return true;
         }
         public static bool solve(StructureAnalysisModel.BakeOptions bakeOptions, bool bake, List<ModifyModel> modifications, SolveOptions options, List<Results.ResultsExtract> extractResults, List<List<object>> results, ref string log)
@@ -151,7 +151,7 @@ namespace ZenviNia
             string bakeError = "";
             // A bake error is reported but does not stop the solve.
             if (bake)
-                aox.bake(bakeOptions, ref bakeError);
+                activeGroup.bake(bakeOptions, ref bakeError);
             if (!string.IsNullOrEmpty(bakeError))
                 valleBex.printMessage(bakeError);
             // The solve is always attached to the instance. The caller's AttachToInstance flag
@@ -160,17 +160,17 @@ namespace ZenviNia
             // Modifications are applied after the bake and before the solve, so the solve sees
             // them.
             if (modifications != null && modifications.Count > 0)
-                aox.modify(modifications, ref log);
-            aox.solve(bakeOptions.DocumentPath, attachToInstance, options, ref log);
+                activeGroup.modify(modifications, ref log);
+            activeGroup.solve(bakeOptions.DocumentPath, attachToInstance, options, ref log);
             if (extractResults != null && extractResults.Count > 0)
                 query(extractResults, results, bakeOptions.AttachToInstance, ref log);
-            aox.disableInstanceProperties();
+            activeGroup.disableInstanceProperties();
             return true;
         }
         public static bool query(List<Results.ResultsExtract> extractResults, List<List<object>> results, bool attachToInstance, ref string log)
         {
             // Results come back in the analysis model's space and are moved into CAD space below.
-            aox.queryResults(mCheckedLevel, attachToInstance, extractResults, results, ref log);
+            activeGroup.queryResults(mCheckedLevel, attachToInstance, extractResults, results, ref log);
             // Only geometry and principal-stress location lists are transformed. Other result
             // types are returned unchanged.
             foreach (object obj in results)
@@ -200,7 +200,7 @@ namespace ZenviNia
                 return false;
             // Design outcomes are sorted into the failed, notChecked and designed lists supplied
             // by the caller.
-            aox.applyDesignResults(designTasks, failed, notChecked, designed);
+            activeGroup.applyDesignResults(designTasks, failed, notChecked, designed);
             // The query output goes into a throwaway list, so the caller's results list is not
             // filled by this call.
             query(extractResults, new List<List<object>>(), bakeOptions.AttachToInstance, ref log);
@@ -208,50 +208,50 @@ namespace ZenviNia
         }
 
         public static Results.SAPResultsExtractSectionCut createResultSectionCutForces(List<int> elements, int resultcase, bool combo)
-        { return new Results.SAPResultsExtractSectionCut(elements, resultcase, combo, aox); }
+        { return new Results.SAPResultsExtractSectionCut(elements, resultcase, combo, activeGroup); }
         public static Results.SAPResultsExtractDatabaseTable createResultDatabaseTable(string key, List<string> resultCases, List<bool> combos, string groupName)
-        { return new Results.SAPResultsExtractDatabaseTable(key, resultCases, combos, aox) { mGroupName = groupName }; }
+        { return new Results.SAPResultsExtractDatabaseTable(key, resultCases, combos, activeGroup) { mGroupName = groupName }; }
 
         public static Results.ResultsExtractBaseReaction createResultGlobalReaction(string resultcase, bool combo)
-        { return new Results.ResultsExtractBaseReaction(resultcase, combo, aox); }
+        { return new Results.ResultsExtractBaseReaction(resultcase, combo, activeGroup); }
         public static Results.ResultsExtractNodeDisplacement createResultNodeDisp(List<int> elements, int resultcase, bool combo)
-        { return new Results.ResultsExtractNodeDisplacement(elements, resultcase, combo, aox); }
+        { return new Results.ResultsExtractNodeDisplacement(elements, resultcase, combo, activeGroup); }
         public static Results.ResultsExtractNodeReactionF createResultNodeReactionF(List<int> ids, string resultcase, bool combo)
-        { return new Results.ResultsExtractNodeReactionF(ids, resultcase, combo, aox); }
+        { return new Results.ResultsExtractNodeReactionF(ids, resultcase, combo, activeGroup); }
         public static Results.ResultsExtractNodeReactionM createResultNodeReactionM(List<int> ids, int resultcase, bool combo)
-        { return new Results.ResultsExtractNodeReactionM(ids, resultcase, combo, aox); }
+        { return new Results.ResultsExtractNodeReactionM(ids, resultcase, combo, activeGroup); }
         public static Results.ResultsExtractNodeVelocity createResultNodeVelocity(List<int> ids, int resultcase, bool combo)
-        { return new Results.ResultsExtractNodeVelocity(ids, resultcase, combo, aox); }
+        { return new Results.ResultsExtractNodeVelocity(ids, resultcase, combo, activeGroup); }
         public static Results.ResultsExtractNodeAcceleration createResultNodeAcceleration(List<int> ids, int resultcase, bool combo)
-        { return new Results.ResultsExtractNodeAcceleration(ids, resultcase, combo, aox); }
+        { return new Results.ResultsExtractNodeAcceleration(ids, resultcase, combo, activeGroup); }
 
         public static Results.ResultsExtract1dForce createResultForce1d(List<int> elements, int resultcase, bool Fx, bool Fy, bool Fz, bool Mxx, bool Myy, bool mZZ, Results.Results1DOption opt, bool combo)
-        { return new Results.ResultsExtract1dForce(elements, resultcase, Fx, Fy, Fz, Mxx, Myy, mZZ, opt, combo, aox); }
+        { return new Results.ResultsExtract1dForce(elements, resultcase, Fx, Fy, Fz, Mxx, Myy, mZZ, opt, combo, activeGroup); }
         public static Results.ResultsExtract1dForces createResultForces1d(List<int> elements, int resultcase, Results.Results1DOption opt, bool combo)
-        { return new Results.ResultsExtract1dForces(elements, resultcase, opt, combo, aox); }
+        { return new Results.ResultsExtract1dForces(elements, resultcase, opt, combo, activeGroup); }
         public static Results.ResultsExtract2dProjectForces createResult2dProjectForces(List<int> elements, int resultcase, bool f11, bool f22, bool f12, bool m11, bool m22, bool m12, bool v13, bool v23, Results.Results2DOption opt, bool combo)
-        { return new Results.ResultsExtract2dProjectForces(elements, resultcase, f11, f22, f12, m11, m22, m12, v13, v23, opt, combo, aox); }
+        { return new Results.ResultsExtract2dProjectForces(elements, resultcase, f11, f22, f12, m11, m22, m12, v13, v23, opt, combo, activeGroup); }
         public static Results.ResultsExtract2dDerivedForces createResult2dDerivedForces(List<int> elements, int resultcase, bool fmax, bool fmin, bool fvm, bool mmax, bool mmin, bool vmax, Results.Results2DOption opt, bool combo)
-        { return new Results.ResultsExtract2dDerivedForces(elements, resultcase, fmax, fmin, fvm, mmax, mmin, vmax, opt, combo, aox); }
+        { return new Results.ResultsExtract2dDerivedForces(elements, resultcase, fmax, fmin, fvm, mmax, mmin, vmax, opt, combo, activeGroup); }
 
         public static Results.ResultsExtract2dPrincipalStress createResult2dPrincipalStress(List<int> elements, int resultcase, Results.Results2DOption opt, bool combo)
-        { return new Results.ResultsExtract2dPrincipalStress(elements, resultcase, opt, combo, aox); }
+        { return new Results.ResultsExtract2dPrincipalStress(elements, resultcase, opt, combo, activeGroup); }
         public static Results.ResultsExtract2dProjectStress createResult2dProjectStress(List<int> elements, int resultcase, bool s11, bool s22, bool s12, bool s13, bool s23, Results.Results2DOption opt, bool combo)
-        { return new Results.ResultsExtract2dProjectStress(elements, resultcase, s11, s22, s12, s13, s23, opt, combo, aox); }
+        { return new Results.ResultsExtract2dProjectStress(elements, resultcase, s11, s22, s12, s13, s23, opt, combo, activeGroup); }
         public static Results.ResultsExtract2dDerivedStress createResult2dDerivedStress(List<int> elements, int resultcase, bool max, bool min, bool vm, bool shear, Results.Results2DOption opt, bool combo)
-        { return new Results.ResultsExtract2dDerivedStress(elements, resultcase, max, min, vm, shear, opt, combo, aox); }
+        { return new Results.ResultsExtract2dDerivedStress(elements, resultcase, max, min, vm, shear, opt, combo, activeGroup); }
         public static Results.ResultsExtract2dProjectStrain createResult2dProjectStrain(List<int> elements, int resultcase, bool e11, bool e22, bool g12, bool g13, bool g23, Results.Results2DOption opt, bool combo)
-        { return new Results.ResultsExtract2dProjectStrain(elements, resultcase, e11, e22, g12, g13, g23, opt, combo, aox); }
+        { return new Results.ResultsExtract2dProjectStrain(elements, resultcase, e11, e22, g12, g13, g23, opt, combo, activeGroup); }
         public static Results.ResultsExtract2dDerivedStrain createResult2dDerivedStrain(List<int> elements, int resultcase, bool max, bool min, bool vm, bool shear, Results.Results2DOption opt, bool combo)
-        { return new Results.ResultsExtract2dDerivedStrain(elements, resultcase, max, min, vm, shear, opt, combo, aox); }
+        { return new Results.ResultsExtract2dDerivedStrain(elements, resultcase, max, min, vm, shear, opt, combo, activeGroup); }
         public static Results.SAPResultsExtractColdFormedUtilisationSummarySet createResultColdFormedUtilisationSummary(List<int> ids)
-        { return new Results.SAPResultsExtractColdFormedUtilisationSummarySet(ids, aox); }
+        { return new Results.SAPResultsExtractColdFormedUtilisationSummarySet(ids, activeGroup); }
         public static Results.SAPResultsExtractSteelUtilisationSummarySet createResultSteelUtilisationSummary(List<int> ids)
-        { return new Results.SAPResultsExtractSteelUtilisationSummarySet(ids, aox); }
+        { return new Results.SAPResultsExtractSteelUtilisationSummarySet(ids, activeGroup); }
         public static Results.SAPResultsExtractConcBeamUtilisationSummarySet createResultConcBeamUtilisationSummary(List<int> ids)
-        { return new Results.SAPResultsExtractConcBeamUtilisationSummarySet(ids, aox); }
+        { return new Results.SAPResultsExtractConcBeamUtilisationSummarySet(ids, activeGroup); }
         public static Results.SAPResultsExtractConcColumnUtilisationSummarySet createResultConcColumnUtilisationSummary(List<int> ids)
-        { return new Results.SAPResultsExtractConcColumnUtilisationSummarySet(ids, aox); }
+        { return new Results.SAPResultsExtractConcColumnUtilisationSummarySet(ids, activeGroup); }
 
         public static IfcStructuralAnalysisModel ModelToIFC(string filepath)
         {
@@ -298,12 +298,12 @@ namespace ZenviNia
                 throw new Exception("Invalid license: " + LicenseSettings.licenseOptionsString);
             }
             // Auto-select IDs start searching from 1, so 0 is never assigned.
-            int id = aox.mStructureModel.mAutoSelectRegister.nextAvailableIndex(1);
+            int id = activeGroup.mData.mSections.findLowestAvailableID(1);
             SAPAutoSelect autoSelect = new SAPAutoSelect(name, candidates, initialIndex, notes, type)
             {
                 ID = id
             };
-            aox.mStructureModel.mAutoSelectRegister.Add(autoSelect);
+            activeGroup.mData.mSections.Add(autoSelect);
             return autoSelect;
         }
 
@@ -344,9 +344,9 @@ namespace ZenviNia
             }
             else
             {
-                newNode1 = aox.mStructureModel.mNodeRegister[NodeOne];
+                newNode1 = activeGroup.mData.mJoints[NodeOne];
                 if (newNode1 != null)
-                    newNode1.mConnectedElements++;
+                    newNode1.mIndex++;
             }
             if (nodeIDTwo <= 0)
             {
@@ -362,30 +362,30 @@ namespace ZenviNia
             }
             else
             {
-                newNode2 = aox.mStructureModel.mNodeRegister[NodeTwo];
+                newNode2 = activeGroup.mData.mJoints[NodeTwo];
                 if (newNode2 != null)
-                    newNode2.mConnectedElements++;
+                    newNode2.mIndex++;
             }
             // A link whose two ends are the same node is rejected. The connection counts raised
             // above are decremented first, so the registry stays balanced.
             if (NodeOne == NodeTwo)
             {
-                StructNode sN = aox.mStructureModel.mNodeRegister[NodeOne];
+                StructNode sN = activeGroup.mData.mJoints[NodeOne];
                 string pos1String = "";
                 if (sN != null)
                     pos1String = sN.mPoint.ToString();
                 if (newNode1 != null)
-                    newNode1.mConnectedElements--;
+                    newNode1.mIndex--;
                 if (newNode2 != null)
-                    newNode2.mConnectedElements--;
+                    newNode2.mIndex--;
                 throw new Exception("Adding link with start Node " + NodeOne.ToString() + " and end Node" + pos1String);
             }
             // Element IDs start searching from the larger of 1 and loElemID.
-            int id = aox.mStructureModel.mBeamRegister.nextAvailableIndex(Math.Max(1, loElemID));
+            int id = activeGroup.mData.mFrames.findLowestAvailableID(Math.Max(1, loElemID));
             string name = "Link " + id.ToString();
             SAPLink link = new SAPLink(id, prop.ID, NodeOne, NodeTwo) { Name = name };
             link.mNodes = new int[] { NodeOne, NodeTwo };
-            aox.mStructureModel.addBeam(link);
+            activeGroup.mData.AddFrame(link);
             return link;
         }
         public static IStructBeam allocateTendon(List<SAPTendonLayoutPoint> layoutPoints, SAPTendonAtts atts, int prop, int nodeIDOne, int nodeIDTwo, Point3d nPt1, Point3d nPt2, Curve cl, int nodeIDOrient, Point3d ptOrient, double ang)
@@ -425,9 +425,9 @@ namespace ZenviNia
             }
             else
             {
-                newNode1 = aox.mStructureModel.mNodeRegister[NodeOne];
+                newNode1 = activeGroup.mData.mJoints[NodeOne];
                 if (newNode1 != null)
-                    newNode1.mConnectedElements++;
+                    newNode1.mIndex++;
             }
             if (nodeIDTwo <= 0)
             {
@@ -443,9 +443,9 @@ namespace ZenviNia
             }
             else
             {
-                newNode2 = aox.mStructureModel.mNodeRegister[NodeTwo];
+                newNode2 = activeGroup.mData.mJoints[NodeTwo];
                 if (newNode2 != null)
-                    newNode2.mConnectedElements++;
+                    newNode2.mIndex++;
             }
             // A centreline overrides the node IDs and points: nodes are allocated at the curve's
             // start and end. Counts raised on nodes chosen above are not undone.
@@ -469,23 +469,23 @@ namespace ZenviNia
             // connection counts.
             if (NodeOne == NodeTwo)
             {
-                StructNode sN = aox.mStructureModel.mNodeRegister[NodeOne];
+                StructNode sN = activeGroup.mData.mJoints[NodeOne];
                 string pos1String = "";
                 if (sN != null)
                     pos1String = sN.mPoint.ToString();
                 if (newNode1 != null)
-                    newNode1.mConnectedElements--;
+                    newNode1.mIndex--;
                 if (newNode2 != null)
-                    newNode2.mConnectedElements--;
+                    newNode2.mIndex--;
                 throw new Exception("Adding cable with start Node " + NodeOne.ToString() + " and end Node" + pos1String);
             }
-            int id = aox.mStructureModel.mBeamRegister.nextAvailableIndex(Math.Max(1, loELemID));
+            int id = activeGroup.mData.mFrames.findLowestAvailableID(Math.Max(1, loELemID));
             string name = "Cable " + id.ToString();
             SAPCable cab = new SAPCable(id, NodeOne, NodeTwo, cableType, numSegs, addWeight, projLoad, shapeVal, useDeform, asFrame) { Name = name };
             // The property ID is set after construction because the constructor does not take it.
             cab.mPropertyID = prop.ID;
             cab.mNodes = new int[] { NodeOne, NodeTwo };
-            aox.mStructureModel.addBeam(cab);
+            activeGroup.mData.AddFrame(cab);
             return cab;
         }
 
@@ -500,9 +500,9 @@ namespace ZenviNia
                 throw new Exception("Invalid license: " + LicenseSettings.licenseOptionsString);
             }
             // Constraint IDs start searching from 1.
-            int id = aox.mStructureModel.mConstraintRegister.nextAvailableIndex(1);
+            int id = activeGroup.mData.mConstraints.findLowestAvailableID(1);
             SAP.SAPConstraintLocal cons = new SAP.SAPConstraintLocal(name, group, x, y, z, xx, yy, zz) { ID = id };
-            aox.mStructureModel.mConstraintRegister.Add(cons);
+            activeGroup.mData.mConstraints.Add(cons);
             return cons;
         }
     }

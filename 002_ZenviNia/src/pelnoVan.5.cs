@@ -49,10 +49,10 @@ namespace ZenviNia
 
             // The id is fetched before the object is built and is assigned before Add, so the
             // stored constraint already carries its final id.
-            int id = aox.mData.mConstraints.findLowestAvailableID();
+            int id = activeGroup.mData.mConstraints.findLowestAvailableID();
             SAPConstraintBody place = new SAPConstraintBody(name, group, x, y, z, xx, yy, zz);
             place.mID = id;
-            aox.mData.mConstraints.Add(place);
+            activeGroup.mData.mConstraints.Add(place);
             return place;
         }
         public static StructConstraint allocateConstraintEqual(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz)
@@ -64,10 +64,10 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(61302) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.mData.mConstraints.findLowestAvailableID();
+            int id = activeGroup.mData.mConstraints.findLowestAvailableID();
             SAPConstraintEqual place = new SAPConstraintEqual(name, group, x, y, z, xx, yy, zz);
             place.mID = id;
-            aox.mData.mConstraints.Add(place);
+            activeGroup.mData.mConstraints.Add(place);
             return place;
         }
         public static StructConstraint allocateConstraintLine(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz)
@@ -79,10 +79,10 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(61233) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.mData.mConstraints.findLowestAvailableID();
+            int id = activeGroup.mData.mConstraints.findLowestAvailableID();
             SAPConstraintLine place = new SAPConstraintLine(name, group, x, y, z, xx, yy, zz);
             place.mID = id;
-            aox.mData.mConstraints.Add(place);
+            activeGroup.mData.mConstraints.Add(place);
             return place;
         }
         public static StructConstraint allocateConstraintWeld(string name, StructLists.StructList group, bool x, bool y, bool z, bool xx, bool yy, bool zz, double tolerance)
@@ -94,10 +94,10 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(59574) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.mData.mConstraints.findLowestAvailableID();
+            int id = activeGroup.mData.mConstraints.findLowestAvailableID();
             SAPConstraintWeld place = new SAPConstraintWeld(name, group, x, y, z, xx, yy, zz, tolerance);
             place.mID = id;
-            aox.mData.mConstraints.Add(place);
+            activeGroup.mData.mConstraints.Add(place);
             return place;
         }
 
@@ -111,12 +111,12 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(59466) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.mData.mConstraints.findLowestAvailableID();
+            int id = activeGroup.mData.mConstraints.findLowestAvailableID();
             // The semi-rigid flag is not a constructor argument, so it is set through the
             // initializer before the id is assigned.
             SAPConstraintDiaphragm place = new SAPConstraintDiaphragm(name, group, axis, coordSys, replace) { gcz = semiRigid };
             place.mID = id;
-            aox.mData.mConstraints.Add(place);
+            activeGroup.mData.mConstraints.Add(place);
             return place;
         }
         public static SAPConstraintPlate allocateConstraintPlate(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
@@ -128,10 +128,10 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(59407) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.mData.mConstraints.findLowestAvailableID();
+            int id = activeGroup.mData.mConstraints.findLowestAvailableID();
             SAPConstraintPlate place = new SAPConstraintPlate(name, group, axis, coordSys, replace);
             place.mID = id;
-            aox.mData.mConstraints.Add(place);
+            activeGroup.mData.mConstraints.Add(place);
             return place;
         }
         public static StructConstraint allocateConstraintBeam(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
@@ -143,10 +143,10 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(59855) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.mData.mConstraints.findLowestAvailableID();
+            int id = activeGroup.mData.mConstraints.findLowestAvailableID();
             SAPConstraintBeam place = new SAPConstraintBeam(name, group, axis, coordSys, replace);
             place.mID = id;
-            aox.mData.mConstraints.Add(place);
+            activeGroup.mData.mConstraints.Add(place);
             return place;
         }
         public static StructConstraint allocateConstraintRod(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
@@ -158,10 +158,10 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(59750) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.mData.mConstraints.findLowestAvailableID();
+            int id = activeGroup.mData.mConstraints.findLowestAvailableID();
             SAPConstraintRod place = new SAPConstraintRod(name, group, axis, coordSys, replace);
             place.mID = id;
-            aox.mData.mConstraints.Add(place);
+            activeGroup.mData.mConstraints.Add(place);
             return place;
         }
 #endregion
@@ -173,18 +173,18 @@ namespace ZenviNia
             place.gbv = type;
             // A non-positive id, or an id that already has an entry in dsm, is replaced with one
             // from dgc(), so an existing section cut is never overwritten.
-            if (place.mID <= 0 || aox.mData.mSectionCuts[place.ID] != null)
-                place.mID = aox.mData.mSectionCuts.findLowestAvailableID();
+            if (place.mID <= 0 || activeGroup.mData.mSectionCuts[place.ID] != null)
+                place.mID = activeGroup.mData.mSectionCuts.findLowestAvailableID();
             // An unset direction vector is not valid, so callers can pass Vector3d.Unset to keep
             // the default orientation.
             if(direction.IsValid)
                 place.gcj(direction, 0);
-            aox.mData.mSectionCuts.Add(place);
+            activeGroup.mData.mSectionCuts.Add(place);
             return place;
         }
         public static void releaseSectionCut(int id)
         {
-            aox.mData.mSectionCuts.lockable_physdeleteByID(id);
+            activeGroup.mData.mSectionCuts.lockable_physdeleteByID(id);
         }
 #endregion
 #region Area
@@ -201,11 +201,11 @@ namespace ZenviNia
                     genericLicenseCheck();
                 return null;
             }
-            int globalAxis = aox.mData.mJoints.Last;
+            int globalAxis = activeGroup.mData.mJoints.Last;
             List<int> nids = new List<int>();
             int c = perim.Count;
             Point3d previous = perim[c - 1];
-            double tolerance = aox.mTolerance;
+            double tolerance = activeGroup.mTolerance;
             while (previous.DistanceTo(perim[0]) < tolerance)
             {
                 c--;
@@ -224,7 +224,7 @@ namespace ZenviNia
                 if (pt.DistanceTo(previous) < tolerance)
                     continue;
 
-                StructNode nd = allocateNode(pt, null, globalAxis, aox.mTolerance);
+                StructNode nd = allocateNode(pt, null, globalAxis, activeGroup.mTolerance);
                 nids.Add(nd.ID);
                 nodes.Add(nd);
                 previous = pt;
@@ -233,17 +233,17 @@ namespace ZenviNia
             // stay in the model and are still returned through 'nodes'.
             if (nids.Count < 3)
                 return null;
-            var place = new SAPArea(aox.mData.mSAPAreas.findLowestAvailableID(), (prop == null ? 0 : prop.mID), nids.ToArray(), meshOptions);
-            place.Model = aox;
+            var place = new SAPArea(activeGroup.mData.mSAPAreas.findLowestAvailableID(), (prop == null ? 0 : prop.mID), nids.ToArray(), meshOptions);
+            place.Model = activeGroup;
             if (direction.IsValid)
                 place.ecx(direction, 0);
-            aox.mData.AddArea(place);
+            activeGroup.mData.AddArea(place);
 
             // When czi is set, the name is always the prefix from tdd(59648) plus the id, with the
-            // given name appended after a separator if there is one. The inner 'aox.czi ?' test is
+            // given name appended after a separator if there is one. The inner 'activeGroup.czi ?' test is
             // always true on this branch.
-            if (aox.czi)
-                place.mName = (aox.czi ? StringResources.Get(59648) : "") + place.mID.ToString() + (string.IsNullOrEmpty(name) ? "" : StringResources.Get(59654) + name);
+            if (activeGroup.czi)
+                place.mName = (activeGroup.czi ? StringResources.Get(59648) : "") + place.mID.ToString() + (string.IsNullOrEmpty(name) ? "" : StringResources.Get(59654) + name);
             else if(string.IsNullOrEmpty(name))
                 place.mName = place.mID.ToString();
             else
@@ -251,7 +251,7 @@ namespace ZenviNia
                 // A name already used by another area is not reused. The new area becomes
                 // "<id><separator><name>", so names stay unique. If the lookup returns this area,
                 // mName is left unchanged.
-                StructObj exists = aox.mData.mSAPAreas.getByName(name);
+                StructObj exists = activeGroup.mData.mSAPAreas.getByName(name);
                 if (exists == null)
                     place.mName = name;
                 else if (exists != place)
@@ -264,7 +264,7 @@ namespace ZenviNia
         {
             // The property is looked up or created by name, and the orientation vector is passed
             // as Vector3d.Unset, so only the node and angle set orientation.
-            return allocateFE(aox.mData.mAreaProps.establishByName(prop).mID, nodeIDOne, nodeIDTwo, nodeIDThree, nodeIDFour
+            return allocateFE(activeGroup.mData.mAreaProps.establishByName(prop).mID, nodeIDOne, nodeIDTwo, nodeIDThree, nodeIDFour
                 , pt1, pt2, pt3, pt4, orientNode, Vector3d.Unset, orientAngle, ref triAdditional, atts, triangulate);
         }
 #endregion
@@ -277,14 +277,14 @@ namespace ZenviNia
             try
             {
                 SAPGridLine place = null;
-                int id = aox.mData.mGridLines.findLowestAvailableID(loID);
+                int id = activeGroup.mData.mGridLines.findLowestAvailableID(loID);
                 // General grid lines are defined only by their curve, so cOrd and type are not
                 // passed to that constructor.
                 if (type == SAPGridLine.GRIDLINETYPE.General)
                     place = new SAPGridLine(id, name, axisID, curve);
                 else
                     place = new SAPGridLine(id, name, axisID, type, cOrd, curve);
-                aox.mData.mGridLines.Add(place);
+                activeGroup.mData.mGridLines.Add(place);
                 return place;
             }
             catch (Exception)
@@ -293,12 +293,12 @@ namespace ZenviNia
         }
         public static void releaseGridLine(int id)
         {
-            aox.mData.mGridLines.lockable_physdeleteByID(id);
+            activeGroup.mData.mGridLines.lockable_physdeleteByID(id);
         }
         public static List<SAPGridLine> retrieveGridLines(int axisID)
         {
             List<SAPGridLine> ret = new List<SAPGridLine>();
-            foreach (var x in aox.mData.mGridLines)
+            foreach (var x in activeGroup.mData.mGridLines)
             {
                 SAPGridLine gl = x as SAPGridLine;
                 // Entries that are not SAPGridLine, or that belong to another axis, are skipped.
@@ -317,8 +317,8 @@ namespace ZenviNia
                 // An invalid plane returns null before any id is requested.
                 if (!plane.IsValid)
                     return null;
-                var place = new SAPGridAxis(aox.mData.mAxes.findLowestAvailableID(loID), name, type, plane, upstory, lowstory);
-                aox.mData.mAxes.Add(place);
+                var place = new SAPGridAxis(activeGroup.mData.mAxes.findLowestAvailableID(loID), name, type, plane, upstory, lowstory);
+                activeGroup.mData.mAxes.Add(place);
                 return place;
             }
             catch (Exception)
@@ -327,18 +327,18 @@ namespace ZenviNia
         }
         public static void releaseReferencePlane(int id)
         {
-            aox.mData.mGridPlanes.lockable_physdeleteByID(id);
+            activeGroup.mData.mGridPlanes.lockable_physdeleteByID(id);
         }
 #endregion
 #region Data API
         public static void comRemove()
         {
-            aox.daq();
+            activeGroup.daq();
         }
         public static void comExtract(string path)
         {
             List<string> lst = new List<string>();
-            aox.dap(path, true, lst);
+            activeGroup.dap(path, true, lst);
         }
         public static void comNew(LicenseLevel licenseLevel, bool attachToInstance)
         {
@@ -346,7 +346,7 @@ namespace ZenviNia
             // error. Errors are printed, not thrown.
             mCheckedLevel = licenseLevel;
             string errorMessage = "";
-            aox.dam(licenseLevel, false, attachToInstance, ref errorMessage);
+            activeGroup.dam(licenseLevel, false, attachToInstance, ref errorMessage);
             if (!string.IsNullOrEmpty(errorMessage))
                 valleBex.printMessage(errorMessage);
         }
@@ -359,17 +359,17 @@ namespace ZenviNia
             // Math.Max keeps the value passed to dgc at 1 or above when the incoming id is zero or
             // negative. The object passed in is changed in place and also stored, so the caller's
             // instance and the stored one are the same.
-            place.mID = aox.mData.mMassSources.findLowestAvailableID(Math.Max(ms.mID, 1));
+            place.mID = activeGroup.mData.mMassSources.findLowestAvailableID(Math.Max(ms.mID, 1));
             // EXTERNAL is set only when the caller marks the source as a reference. Otherwise the
             // status is left as it came in.
             if (isReference)
                 ms.Status = StructObj.STATUS.EXTERNAL;
-            aox.mData.mMassSources.Add(ms);
+            activeGroup.mData.mMassSources.Add(ms);
             return ms.mID;
         }
         public static void releaseMassSource(int id)
         {
-            aox.mData.mMassSources.lockable_physdeleteByID(id);
+            activeGroup.mData.mMassSources.lockable_physdeleteByID(id);
         }
         public static int allocateVehicle(SAPVehicle vehicle, bool isReference = false)
         {
@@ -377,30 +377,30 @@ namespace ZenviNia
             SAPVehicle place = vehicle;
             // This follows the same id rule as mass sources: the value passed to dgc is never
             // below 1, and the caller's vehicle is the stored object.
-            place.mID = aox.mData.mVehicles.findLowestAvailableID(Math.Max(vehicle.mID, 1));
+            place.mID = activeGroup.mData.mVehicles.findLowestAvailableID(Math.Max(vehicle.mID, 1));
             if (isReference)
                 vehicle.Status = StructObj.STATUS.EXTERNAL;
-            aox.mData.mVehicles.Add(vehicle);
+            activeGroup.mData.mVehicles.Add(vehicle);
             return vehicle.mID;
         }
         public static void releaseVehicle(int id)
         {
-            aox.mData.mVehicles.lockable_physdeleteByID(id);
+            activeGroup.mData.mVehicles.lockable_physdeleteByID(id);
         }
         #endregion
 #region JointPattern
         public static JointPattern allocateJointPattern(string jointPatternName)
         {
             licenseLevelCheckDesign();
-            JointPattern place = new JointPattern(aox.mData.mJointPatterns.findLowestAvailableID(), jointPatternName);
+            JointPattern place = new JointPattern(activeGroup.mData.mJointPatterns.findLowestAvailableID(), jointPatternName);
             // Joint patterns made here are always marked EXTERNAL.
             place.Status = StructObj.STATUS.EXTERNAL;
-            aox.mData.mJointPatterns.Add(place);
+            activeGroup.mData.mJointPatterns.Add(place);
             return place;
         }
         public static void releaseJointPattern(int id)
         {
-            aox.mData.mJointPatterns.lockable_physdeleteByID(id);
+            activeGroup.mData.mJointPatterns.lockable_physdeleteByID(id);
         }
 #endregion
 #region Patter By XYZ
@@ -410,34 +410,34 @@ namespace ZenviNia
             JointPatternByXYZ place = jointPatternByXYZ;
             // Any id already on the pattern is ignored and a new one is taken from dgc(). The
             // pattern is always marked EXTERNAL.
-            place.mID = aox.mData.mJointPatternsByXYZ.findLowestAvailableID();
+            place.mID = activeGroup.mData.mJointPatternsByXYZ.findLowestAvailableID();
             jointPatternByXYZ.Status = StructObj.STATUS.EXTERNAL;
-            aox.mData.mJointPatternsByXYZ.Add(jointPatternByXYZ);
+            activeGroup.mData.mJointPatternsByXYZ.Add(jointPatternByXYZ);
             return jointPatternByXYZ.mID;
         }
         public static void releasePatternByXYZ(List<int> ids)
         {
             foreach(int id in ids)
-                aox.mData.mJointPatternsByXYZ.lockable_physdeleteByID(id);
+                activeGroup.mData.mJointPatternsByXYZ.lockable_physdeleteByID(id);
         }
 #endregion
 #region Load Area Uniform
         public static StructLoad allocateLoadAreaUniform(IStructFiniteElement area, StructLoadCase lc, AxisReference axisRef, bool projected, CARTAXIS axis, double val)
         {
             licenseLevelCheckDesign();
-            int id = aox.mData.mLoads.findLowestAvailableID();
+            int id = activeGroup.mData.mLoads.findLowestAvailableID();
             StructLoad place = new SAPLoadAreaUniform(area.ID, lc.mID, val, axisRef, projected, axis);
             place.mID = id;
-            aox.mData.mLoads.Add(place);
+            activeGroup.mData.mLoads.Add(place);
             // The result of this call is not used after the load is added.
-            id = aox.mData.mLoads.findLowestAvailableID(id);
+            id = activeGroup.mData.mLoads.findLowestAvailableID(id);
             return place;
         }
         public static List<StructLoad> allocateLoadAreaUniform(StructLists.StructList elems, StructLoadCase lc, AxisReference axisRef, bool projected, CARTAXIS axis, double val)
         {
             licenseLevelCheckDesign();
             List<StructLoad> ret = new List<StructLoad>();
-            int id = aox.mData.mLoads.findLowestAvailableID();
+            int id = activeGroup.mData.mLoads.findLowestAvailableID();
             // Each area gets its own load. The id is refreshed with dgc(id) after each Add, so the
             // loads in one call get different ids. An empty mAreaIds returns an empty list.
             foreach (int eid in elems.mAreaIds)
@@ -445,8 +445,8 @@ namespace ZenviNia
                 StructLoad place = new SAPLoadAreaUniform(eid, lc.mID, val, axisRef, projected, axis);
                 place.mID = id;
                 ret.Add(place);
-                aox.mData.mLoads.Add(place);
-                id = aox.mData.mLoads.findLowestAvailableID(id);
+                activeGroup.mData.mLoads.Add(place);
+                id = activeGroup.mData.mLoads.findLowestAvailableID(id);
             }
             return ret;
         }
@@ -461,11 +461,11 @@ namespace ZenviNia
                 throw new Exception(StringResources.Get(60040) + LicenseSettings.licenseOptionsString);
             }
 
-            int id = aox.mData.mLoads.findLowestAvailableID();
+            int id = activeGroup.mData.mLoads.findLowestAvailableID();
             StructLoad place = new SAPLoadAreaToFrame(area.ID, lc.mID, val, twoWay, axisRef, projected, axis);
             place.mID = id;
-            aox.mData.mLoads.Add(place);
-            id = aox.mData.mLoads.findLowestAvailableID(id);
+            activeGroup.mData.mLoads.Add(place);
+            id = activeGroup.mData.mLoads.findLowestAvailableID(id);
             return place;
         }
         public static List<StructLoad> allocateLoadAreaToFrame(StructLists.StructList elems, StructLoadCase lc, AxisReference axisRef, bool twoWay, bool projected, CARTAXIS axis, double val)
@@ -478,14 +478,14 @@ namespace ZenviNia
             }
 
             List<StructLoad> ret = new List<StructLoad>();
-            int id = aox.mData.mLoads.findLowestAvailableID();
+            int id = activeGroup.mData.mLoads.findLowestAvailableID();
             foreach (int areaID in elems.mAreaIds)
             {
                 StructLoad place = new SAPLoadAreaToFrame(areaID, lc.mID, val, twoWay, axisRef, projected, axis);
                 place.mID = id;
                 ret.Add(place);
-                aox.mData.mLoads.Add(place);
-                id = aox.mData.mLoads.findLowestAvailableID(id);
+                activeGroup.mData.mLoads.Add(place);
+                id = activeGroup.mData.mLoads.findLowestAvailableID(id);
             }
             return ret;
         }
@@ -495,24 +495,24 @@ namespace ZenviNia
         {
             // These wind helpers do not run the licence check or licenseLevelCheckDesign() that the
             // other load helpers do.
-            int id = aox.mData.mLoads.findLowestAvailableID();
+            int id = activeGroup.mData.mLoads.findLowestAvailableID();
             StructLoad place = new SAPLoadWindPressure(area.ID, lc.mID, Cp, windward);
             place.mID = id;
-            aox.mData.mLoads.Add(place);
-            id = aox.mData.mLoads.findLowestAvailableID(id);
+            activeGroup.mData.mLoads.Add(place);
+            id = activeGroup.mData.mLoads.findLowestAvailableID(id);
             return place;
         }
         public static List<StructLoad> allocateLoadWindPressure(StructLists.StructList elems, StructLoadCase lc, bool windward, double Cp)
         {
             List<StructLoad> ret = new List<StructLoad>();
-            int id = aox.mData.mLoads.findLowestAvailableID();
+            int id = activeGroup.mData.mLoads.findLowestAvailableID();
             foreach (int areaID in elems.mAreaIds)
             {
                 StructLoad place = new SAPLoadWindPressure(areaID, lc.mID, Cp, windward);
                 place.mID = id;
                 ret.Add(place);
-                aox.mData.mLoads.Add(place);
-                id = aox.mData.mLoads.findLowestAvailableID(id);
+                activeGroup.mData.mLoads.Add(place);
+                id = activeGroup.mData.mLoads.findLowestAvailableID(id);
             }
             return ret;
         }
@@ -524,17 +524,17 @@ namespace ZenviNia
             ResponseSpectra place = rs;
             // The value passed to dgc is kept at 1 or above. A spectrum with no name gets a
             // default name: a fixed prefix followed by its id.
-            place.mID = aox.mData.mResponseSpectra.findLowestAvailableID(Math.Max(rs.mID, 1));
+            place.mID = activeGroup.mData.mResponseSpectra.findLowestAvailableID(Math.Max(rs.mID, 1));
             if (String.IsNullOrEmpty(rs.Name))
                 rs.mName = StringResources.Get(59927) + rs.mID.ToString();
-            aox.mData.mResponseSpectra.Add(rs);
+            activeGroup.mData.mResponseSpectra.Add(rs);
             return rs.mID;
         }
         public static void releaseResponseFunction(int id)
         {
             // Unlike the other release helpers, this one passes true as the second argument to
             // dge.
-            aox.mData.mResponseSpectra.lockable_physdeleteByID(id, true);
+            activeGroup.mData.mResponseSpectra.lockable_physdeleteByID(id, true);
         }
 #endregion
 
@@ -546,16 +546,16 @@ namespace ZenviNia
                 name = StringResources.Get(60366);
             // Names are compared case-insensitively against every slot from 1 up to the last id in
             // use. A clash throws, and the message includes the clashing id and the name.
-            int id = aox.mData.mSections.Last + 1;
+            int id = activeGroup.mData.mSections.Last + 1;
             for (int i = 1; i < id; i++)
             {
-                SAPSect p = aox.mData.mSections[i];
+                SAPSect p = activeGroup.mData.mSections[i];
                 if (p != null && string.Compare(p.mName, name, true) == 0)
                     throw new Exception(StringResources.Get(60333) + i.ToString() + StringResources.Get(60291) + name);
             }
             // The id for the new section comes from dgp with the parameter value epi, not from the
             // 'Last + 1' used for the name scan.
-            id = aox.mData.mSections.findLowestAvailableID(prms.epi);
+            id = activeGroup.mData.mSections.findLowestAvailableID(prms.epi);
             SAPSectDesignerProp place = null;
             // With no shapes, nothing is added and null is returned. The name check above still
             // runs and can still throw.
@@ -563,7 +563,7 @@ namespace ZenviNia
             {
                 place = new SAPSectDesignerProp(id, name, material, (SAPSectDesignerProp.DesignType)designtype, prms, shapes);
                 place.eoh.esr = false;
-                aox.mData.mSections.Add(place);
+                activeGroup.mData.mSections.Add(place);
             }
             return place;
         }

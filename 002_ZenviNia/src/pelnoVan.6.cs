@@ -34,12 +34,12 @@ namespace ZenviNia
             {
                 // Takes a fresh number for every load, so each load in one call gets its own mID
                 // value.
-                int num = pelnoVan.aox.mData.mLoads.findLowestAvailableID(1);
+                int num = pelnoVan.activeGroup.mData.mLoads.findLowestAvailableID(1);
                 Structure.SAP.SAPLoadTendonForce sapLoadTendonForce;
                 (sapLoadTendonForce = new Structure.SAP.SAPLoadTendonForce(index, lc, jackPosition, loadType, forceValue, atts, replace)).mID = num;
                 // The load is stored in the shared collection first and then added to the returned
                 // list. Both hold the same object.
-                pelnoVan.aox.mData.mLoads.Add((Structure.StructLoads.StructLoad)sapLoadTendonForce);
+                pelnoVan.activeGroup.mData.mLoads.Add((Structure.StructLoads.StructLoad)sapLoadTendonForce);
                 structLoadList.Add((Structure.StructLoads.StructLoad)sapLoadTendonForce);
             }
             return structLoadList;
@@ -60,10 +60,10 @@ namespace ZenviNia
             licenseLevelCheckDesign();
             // The number is taken before the load is built, so it is drawn even if the constructor
             // throws.
-            int num = pelnoVan.aox.mData.mLoads.findLowestAvailableID(1);
+            int num = pelnoVan.activeGroup.mData.mLoads.findLowestAvailableID(1);
             Structure.SAP.SAPLoadTendonForce sapLoadTendonForce = new Structure.SAP.SAPLoadTendonForce(elem.ID, lc, jackPosition, loadType, forceValue, atts, replace);
             (sapLoadTendonForce).mID = num;
-            pelnoVan.aox.mData.mLoads.Add((Structure.StructLoads.StructLoad)sapLoadTendonForce);
+            pelnoVan.activeGroup.mData.mLoads.Add((Structure.StructLoads.StructLoad)sapLoadTendonForce);
             return (Structure.StructLoads.StructLoad)sapLoadTendonForce;
         }
         /// <summary>
@@ -84,10 +84,10 @@ namespace ZenviNia
 			        foreach (int index in (elems).mFrameIds) {
 				        // Every element gets its own number from dgc(1), in the same order as the
 				        // frame ids.
-				        int num = pelnoVan.aox.mData.mLoads.findLowestAvailableID(1);
+				        int num = pelnoVan.activeGroup.mData.mLoads.findLowestAvailableID(1);
 				        kz beamTargetForce;
 				        (beamTargetForce = new kz(index, lc, targetForce, relativedistance)).mID = num;
-				        pelnoVan.aox.mData.mLoads.Add((Structure.StructLoads.StructLoad)beamTargetForce);
+				        pelnoVan.activeGroup.mData.mLoads.Add((Structure.StructLoads.StructLoad)beamTargetForce);
 				        structLoadList.Add((Structure.StructLoads.StructLoad)beamTargetForce);
 			        }
 			        return structLoadList;
@@ -112,10 +112,10 @@ namespace ZenviNia
           double relativedistance)
         {
             licenseLevelCheckDesign();
-            int num = pelnoVan.aox.mData.mLoads.findLowestAvailableID(1);
+            int num = pelnoVan.activeGroup.mData.mLoads.findLowestAvailableID(1);
             kz beamTargetForce = new kz(elem.ID, lc, targetForce, relativedistance);
             (beamTargetForce).mID = num;
-            pelnoVan.aox.mData.mLoads.Add((Structure.StructLoads.StructLoad)beamTargetForce);
+            pelnoVan.activeGroup.mData.mLoads.Add((Structure.StructLoads.StructLoad)beamTargetForce);
             return (Structure.StructLoads.StructLoad)beamTargetForce;
         }
 

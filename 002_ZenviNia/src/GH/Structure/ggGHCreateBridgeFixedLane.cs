@@ -16,7 +16,7 @@ namespace ZenviNia.GH.Structure
 		/// Builds a fixed-lane vehicle class from lane data tied to one layout line, registers it
 		/// in the shared model, and removes it again in ClearData.
 		/// </summary>
-		public ggGHCreateBridgeFixedLane() : base(Properties.Resources.UnderConstructionPrepend +"Create Bridge Fixed lane", "Bridge Fixed Lane", "Create Bridge Fixed Lane type vehicle class for bridge based analysis.\nDefines a vehicle load using a collection of Tandem of axle type lines to apply forces along a defined length") { }
+		public ggGHCreateBridgeFixedLane() : base(ggGHConstants.UnderConstructionPrepend +"Create Bridge Fixed lane", "Bridge Fixed Lane", "Create Bridge Fixed Lane type vehicle class for bridge based analysis.\nDefines a vehicle load using a collection of Tandem of axle type lines to apply forces along a defined length") { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
@@ -64,7 +64,7 @@ namespace ZenviNia.GH.Structure
             // Include Impact value. Both inputs default to true.
             if (!DA.GetData<bool>(7, ref bGap) || !DA.GetData<bool>(8, ref bImpact))
                 return;
-            int iPriority = pelnoVan.Model.BridgeObject.VehicleFixedLanes.getUniquePriorityIndex(1);
+            int iPriority = pelnoVan.activeGroup.mData.mFixedLanes.findLowestAvailableID(1);
             BridgeFixedLane fl = new BridgeFixedLane(iPriority,
                 sName, laneData.ConvertAll(x => new BridgeLaneData(x.Value) { BridgeLayoutLine = bll.Value }), minLoad * dFactor, maxLoad * dFactor, bGap, bImpact, pstring);
             double gap = 0, extreme = 0;
@@ -77,7 +77,7 @@ namespace ZenviNia.GH.Structure
             // Records the priority so that ClearData removes exactly this fixed lane from the
             // shared model.
             mExistData.Add(iPriority);
-            pelnoVan.Model.BridgeObject.VehicleFixedLanes.Add(fl);
+            pelnoVan.activeGroup.mData.mFixedLanes.Add(fl);
             DA.SetData(0, new GH_MovingLoadPath(fl));
         }
         /// <summary>
@@ -87,7 +87,7 @@ namespace ZenviNia.GH.Structure
         public override void ClearData()
         {
             for (int i = 0; i < mExistData.Count; i++)
-                pelnoVan.Model.BridgeObject.VehicleFixedLanes.remove(mExistData[i], false);
+                pelnoVan.activeGroup.mData.mFixedLanes.remove(mExistData[i], false);
             mExistData.Clear();
             base.ClearData();
         }

@@ -16,7 +16,7 @@ namespace ZenviNia.GH.Structure
 		/// Adds a layout line to the shared model's bridge object on every solve, and ClearData
 		/// removes it again. That pairing keeps recomputes from piling up duplicate lines.
 		/// </summary>
-		public ggGHCreateBridgeLayout() : base(Properties.Resources.UnderConstructionPrepend + "Create Bridge Layout Line", "Bridge Layout Line", "Create Bridge Layout Line to define location on deck that a Bridge Vehicle load can move along.\nA Bridge Layout Line will create a Moving Load Path which can then be used with other Bridge Vehicle classes (Fixed Lane, Non-Uniform Lane, Transverse Floor Beam).") { }
+		public ggGHCreateBridgeLayout() : base(ggGHConstants.UnderConstructionPrepend + "Create Bridge Layout Line", "Bridge Layout Line", "Create Bridge Layout Line to define location on deck that a Bridge Vehicle load can move along.\nA Bridge Layout Line will create a Moving Load Path which can then be used with other Bridge Vehicle classes (Fixed Lane, Non-Uniform Lane, Transverse Floor Beam).") { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
@@ -50,12 +50,12 @@ namespace ZenviNia.GH.Structure
 			}
 			// Asks the collection for a priority not already in use, starting from 1. That
 			// priority is both the line's key and the handle ClearData uses to remove it.
-			int iPriority = pelnoVan.Model.BridgeObject.BridgeLayoutLines.getUniquePriorityIndex(1);
+			int iPriority = pelnoVan.activeGroup.mData.mLayoutLines.findLowestAvailableID(1);
 			BridgeLayoutLine bll = new BridgeLayoutLine(iPriority, sName, dOffset, pl);
 			// Records the priority before adding the line so that ClearData can undo exactly what
 			// this component added.
 			mExistData.Add(iPriority);
-			pelnoVan.Model.BridgeObject.BridgeLayoutLines.Add(bll);
+			pelnoVan.activeGroup.mData.mLayoutLines.Add(bll);
 			DA.SetData(0, new GH_BridgeLayoutLine(bll));
 		}
         /// <summary>
@@ -65,7 +65,7 @@ namespace ZenviNia.GH.Structure
         public override void ClearData()
         {
             for (int i = 0; i < mExistData.Count; i++)
-                pelnoVan.Model.BridgeObject.BridgeLayoutLines.remove(mExistData[i], false);
+                pelnoVan.activeGroup.mData.mLayoutLines.remove(mExistData[i], false);
 			mExistData.Clear();
 			base.ClearData();
         }
