@@ -27,10 +27,10 @@ namespace ZenviNia
             // The frame ID is the first free ID at or above the requested low ID, which is clamped
             // to at least 1. A duplicate request therefore gets a new ID rather than overwriting
             // an existing frame.
-            int id = activeGroup.mData.frames.getUniqueID((int)Math.Max(1, atts.mLowID));
-            ZenviNia.Structure.SAP.SAPSectLink slink = activeGroup.mData.sections[lineID] as ZenviNia.Structure.SAP.SAPSectLink;
-            ZenviNia.Structure.SAP.SAPSectCable scable = activeGroup.mData.sections[lineID] as ZenviNia.Structure.SAP.SAPSectCable;
-            ZenviNia.Structure.SAP.SAPSectTendon stendon = activeGroup.mData.sections[lineID] as ZenviNia.Structure.SAP.SAPSectTendon;
+            int id = activeGroup.mData.mFrames.findLowestAvailableID((int)Math.Max(1, atts.mLowID));
+            ZenviNia.Structure.SAP.SAPSectLink slink = activeGroup.mData.mSections[lineID] as ZenviNia.Structure.SAP.SAPSectLink;
+            ZenviNia.Structure.SAP.SAPSectCable scable = activeGroup.mData.mSections[lineID] as ZenviNia.Structure.SAP.SAPSectCable;
+            ZenviNia.Structure.SAP.SAPSectTendon stendon = activeGroup.mData.mSections[lineID] as ZenviNia.Structure.SAP.SAPSectTendon;
             bool link = slink != null;
             bool tendon = stendon != null;
             // The section type fixes the element class. Link sections give a SAPLink, tendon
@@ -56,8 +56,8 @@ namespace ZenviNia
                 pointTol = 0.0005 * SolviFen.SolviFen.mScaleToCAD;
             Vector3d offsetStart = Vector3d.Unset;
             Vector3d offsetEnd = Vector3d.Unset;
-            SAPPoint ptStart = null;
-            SAPPoint ptEnd = null;
+            SAPNode ptStart = null;
+            SAPNode ptEnd = null;
             if (loPointID <= 0)
             {
                 if(loPt != Point3d.Unset)
@@ -66,7 +66,7 @@ namespace ZenviNia
                     // units. The snapped node location is then compared in model units, so any gap
                     // becomes a start offset.
                     Point3d ptLoTrue = unitsLength * loPt;
-                    ptStart = (SAPPoint)allocateNode(loPt, null, Plane.Unset, loPointID2, 0, pointTol, true);
+                    ptStart = (SAPNode)allocateNode(loPt, null, Plane.Unset, loPointID2, 0, pointTol, true);
                     loPID = ptStart.mLowID;
                     Point3d ptLap = ptStart.mLocation;
                     if (ptLap.DistanceTo(ptLoTrue) > 0.001)
@@ -75,7 +75,7 @@ namespace ZenviNia
             }
             else
             {
-                ptStart = activeGroup.mData.points[loPID];
+                ptStart = activeGroup.mData.mJoints[loPID];
                 if (ptStart != null)
                     ptStart.mCount++;
             }
@@ -84,7 +84,7 @@ namespace ZenviNia
                 if(hiPt != Point3d.Unset)
                 {
                     Point3d ptHiTrue = unitsLength * hiPt;
-                    ptEnd = (SAPPoint)allocateNode(hiPt, null, Plane.Unset, loPointID2, 0, pointTol, true);
+                    ptEnd = (SAPNode)allocateNode(hiPt, null, Plane.Unset, loPointID2, 0, pointTol, true);
                     hiPID = ptEnd.mLowID;
                     Point3d ptHap = ptEnd.mLocation;
                     if (ptHap.DistanceTo(ptHiTrue) > pointTol)
@@ -93,7 +93,7 @@ namespace ZenviNia
             }
             else
             {
-                ptEnd = activeGroup.mData.points[hiPID];
+                ptEnd = activeGroup.mData.mJoints[hiPID];
                 if (ptEnd != null)
                     ptEnd.mCount++;
             }
@@ -104,7 +104,7 @@ namespace ZenviNia
             if (axis != null)
             {
                 ptLocation = axis.PointAtStart;
-                ptStart = (SAPPoint)allocateNode(ptLocation, null, Plane.Unset, loPointID2, 0, pointTol, true);
+                ptStart = (SAPNode)allocateNode(ptLocation, null, Plane.Unset, loPointID2, 0, pointTol, true);
                 loPID = ptStart.mLowID;
                 Point3d ptLap = ptStart.mLocation;
                 // ptLocation is scaled to model units only after it is passed to allocateNode. The
@@ -114,7 +114,7 @@ namespace ZenviNia
                     offsetStart = ptLocation - ptLap;
 
                 ptLocation = axis.PointAtEnd;
-                ptEnd = (SAPPoint)allocateNode(ptLocation, null, Plane.Unset, loPointID2, 0, pointTol, true);
+                ptEnd = (SAPNode)allocateNode(ptLocation, null, Plane.Unset, loPointID2, 0, pointTol, true);
                 hiPID = ptEnd.mLowID;
                 ptLap = ptEnd.mLocation;
                 ptLocation *= SolviFen.SolviFen.mScaleFromCAD;
@@ -133,7 +133,7 @@ namespace ZenviNia
             // before throwing, so a rejected frame leaves no extra references.
             if (loPID == hiPID)
             {
-                Structure.StructNode n = activeGroup.mData.points[loPID];
+                Structure.StructNode n = activeGroup.mData.mJoints[loPID];
                 string txt = "";
                 if (n != null)
                     txt = n.mLocation.ToString();
@@ -192,13 +192,13 @@ namespace ZenviNia
             // The frame is added to the model before its orientation is set, and its points are
             // assigned just before that. setOrientationLocation may depend on those points and on
             // the model state.
-            activeGroup.mData.addFrame(f);
+            activeGroup.mData.AddFrame(f);
             if (orientationLocation.IsValid)
                 f.setOrientationLocation(orientationLocation * unitsLength, orientationAngle);
             else
                 f.mRotation = orientationAngle;
             f.mCardinal = atts.mCardinal;
-            SAPSect sect = activeGroup.mData.sections[lineID];
+            SAPSect sect = activeGroup.mData.mSections[lineID];
             // A centroid cardinal point is overridden by the section's own insertion point
             // whenever that point is not the centre. The frame then follows the section's
             // placement.
@@ -212,7 +212,7 @@ namespace ZenviNia
         }
         public static IStructBeam duplicateBeam(IStructBeam elem)
         {
-            SAPFrame existing = activeGroup.mData.frames[elem.ID] as SAPFrame;
+            SAPFrame existing = activeGroup.mData.mFrames[elem.ID] as SAPFrame;
             if (existing != null)
                 return new SAPFrame((IStructBeam)existing);
             return new SAPFrame( elem);
@@ -230,7 +230,7 @@ namespace ZenviNia
             // Any failure after the licence check returns null rather than throwing.
             try
             {
-                StructNode nd = (StructNode)activeGroup.mData.points[node.ID];
+                StructNode nd = (StructNode)activeGroup.mData.mJoints[node.ID];
                 Point3d pt = nd.mLocation;
                 // Stored node locations are in model units. The user transform is defined in CAD
                 // space, so the point goes to CAD space, is transformed there, and is brought back
@@ -260,17 +260,17 @@ namespace ZenviNia
             }
             try
             {
-                SAPFrame elem = activeGroup.mData.frames[id];
+                SAPFrame elem = activeGroup.mData.mFrames[id];
                 if (elem == null)
                     return null;
                 // The copy gets the first free frame ID at or above loId. A group ID is assigned
                 // only if it is positive; otherwise the copy keeps the source group.
                 SAPFrame n = new SAPFrame((IStructBeam)elem);
-                n.mLowID = activeGroup.mData.frames.getUniqueID(loId);
+                n.mLowID = activeGroup.mData.mFrames.findLowestAvailableID(loId);
                 if (group > 0)
                     n.mGroupLowID = group;
 
-                StructNode nd = activeGroup.mData.points[n.mPointsLowID[0]];
+                StructNode nd = activeGroup.mData.mJoints[n.mPointsLowID[0]];
                 if (nd == null)
                     return null;
                 Point3d pt = nd.mLocation;
@@ -282,16 +282,16 @@ namespace ZenviNia
                 Point3d ptStart = pt;
                 n.mPointsLowID[0] = TransformNode(nd, loNode, xform, tol).ID;
 
-                nd = activeGroup.mData.points[n.mPointsLowID[1]];
+                nd = activeGroup.mData.mJoints[n.mPointsLowID[1]];
                 if (nd == null)
                     return null;
                 n.mPointsLowID[1] = TransformNode(nd, loNode, xform, tol).ID;
                 // The frame is added after both end nodes are replaced. An orientation node is
                 // copied afterwards, with the same loNode and tolerance.
-                activeGroup.mData.addFrame(n);
+                activeGroup.mData.AddFrame(n);
                 if (n.mOrientNodeID > 0)
                 {
-                    nd = activeGroup.mData.points[n.mOrientNodeID];
+                    nd = activeGroup.mData.mJoints[n.mOrientNodeID];
                     n.mOrientNodeID = TransformNode(nd, loNode, xform, tol).ID;
                 }
                 else
@@ -315,31 +315,31 @@ namespace ZenviNia
         }
         public static System.Guid bakeElement(RhinoDoc rhinoDoc, IStructElement elem)
         {
-            SAPFrame existing = activeGroup.mData.frames[elem.ID];
+            SAPFrame existing = activeGroup.mData.mFrames[elem.ID];
             SAPFrame e = existing;
             if (e == null)
             {
                 e = new SAPFrame(elem);
-                activeGroup.mData.addFrame(e);
+                activeGroup.mData.AddFrame(e);
             }
             // A model must be active before anything is baked, because the analysis layer index is
             // read from the model manager.
             if (!StructureModel.mLayers.initialized)
                 StructureModel.mLayers.SetupLayers(rhinoDoc, activeGroup, true, false);
-            SAPPoint n = activeGroup.mData.points[e.mPointsLowID[0]];
+            SAPNode n = activeGroup.mData.mJoints[e.mPointsLowID[0]];
             // Nodes already baked are skipped, so two frames sharing a node draw it only once.
             if(n != null && !n.baked)
                 bakeNode(rhinoDoc, n);
-            n = activeGroup.mData.points[e.mPointsLowID[1]];
+            n = activeGroup.mData.mJoints[e.mPointsLowID[1]];
             if (n != null && !n.baked)
                 bakeNode(rhinoDoc, n);
             e.bakeMeshesOnly(rhinoDoc, StructureModel.mLayers.centreLineLayer.LayerIndex);
             if (StructureModel.mDocOptions.optDraw3D)
             {
-                if(activeGroup.mData.sections[e.mSectLowID] == null)
+                if(activeGroup.mData.mSections[e.mSectLowID] == null)
                 {
-                    SAPSect sect = new SAPSect((StructPropSec)activeGroup.mData.sections[e.mSectLowID]);
-                    activeGroup.mData.sections.Add(sect);
+                    SAPSect sect = new SAPSect((StructPropSec)activeGroup.mData.mSections[e.mSectLowID]);
+                    activeGroup.mData.mSections.Add(sect);
                 }
                 e.bakeDrawing(rhinoDoc);
             }
@@ -349,13 +349,13 @@ namespace ZenviNia
         {
             try
             {
-                SAPFrame f = activeGroup.mData.frames[id];
+                SAPFrame f = activeGroup.mData.mFrames[id];
                 List<int> points = new List<int>();
                 SAPFrame existing = f;
                 if(existing != null)
                 {
                     points.AddRange(existing.mPointsLowID);
-                    activeGroup.mData.removeFrame(existing, false);
+                    activeGroup.mData.DeleteFrame(existing, false);
                 }
                 // Points are released after the frame is removed. Each end node therefore loses
                 // the frame's reference before its own release is handled.
@@ -389,21 +389,21 @@ namespace ZenviNia
                 Point3d pt = Point3d.Unset;
                 // All new nodes for this line draw IDs from one counter. getNode may advance it
                 // through the ref argument, so the second node gets a later ID.
-                int loNodeID = activeGroup.mData.points.getUniqueID(atts.mLoNodeID);
+                int loNodeID = activeGroup.mData.mJoints.findLowestAvailableID(atts.mLoNodeID);
                 bool found = false;
                 if(nodeIDOne <= 0 && nPt1 != Point3d.Unset)
                 {
                     // The input points are in drawing units and are scaled into model units before
                     // the node lookup.
                     pt = new Point3d(nPt1.X * unitsLength, nPt1.Y * unitsLength, nPt1.Z * unitsLength);
-                    SAPPoint nd = activeGroup.mData.getNode(pt, ref loNodeID, out found);
+                    SAPNode nd = activeGroup.mData.GetOrCreateJoint(pt, ref loNodeID, out found);
                     loPID = nd.mLowID;
                     nd.mCount++;
                 }
                 if (nodeIDTwo <= 0 && nPt2 != Point3d.Unset)
                 {
                     pt = new Point3d(nPt2.X * unitsLength, nPt2.Y * unitsLength, nPt2.Z * unitsLength);
-                    SAPPoint nd = activeGroup.mData.getNode(pt, ref loNodeID, out found);
+                    SAPNode nd = activeGroup.mData.GetOrCreateJoint(pt, ref loNodeID, out found);
                     hiPID = nd.mLowID;
                     nd.mCount++;
                 }
@@ -413,11 +413,11 @@ namespace ZenviNia
                 {
                     Curve dup = cl.DuplicateCurve();
                     dup.Transform(SolviFen.SolviFen.mXformFromCAD);
-                    SAPPoint nd = activeGroup.mData.getNode(dup.PointAtStart, ref loNodeID, out found);
+                    SAPNode nd = activeGroup.mData.GetOrCreateJoint(dup.PointAtStart, ref loNodeID, out found);
                     loPID = nd.mLowID;
                     nd.mCount++;
 
-                    nd = activeGroup.mData.getNode(dup.PointAtEnd, ref loNodeID, out found);
+                    nd = activeGroup.mData.GetOrCreateJoint(dup.PointAtEnd, ref loNodeID, out found);
                     hiPID = nd.mLowID;
                     nd.mCount++;
                 }
@@ -429,14 +429,14 @@ namespace ZenviNia
                 }
                 // A line already joining these two nodes is returned as is. Duplicates are never
                 // added.
-                StructLine existing = activeGroup.mData.points[loPID].lineAtIfExists(hiPID);
+                StructLine existing = activeGroup.mData.mJoints[loPID].FindLine(hiPID);
                 if (existing != null)
                     return existing;
                 // The line ID is the first free ID at or above the requested low ID, which is
                 // clamped to at least 1.
-                existing = new StructLine(activeGroup.mData.lines.getUniqueID(Math.Max(1, atts.mLoID)));
+                existing = new StructLine(activeGroup.mData.mLines.findLowestAvailableID(Math.Max(1, atts.mLoID)));
                 existing.mLoPointIDs = new int[] { loPID, hiPID };
-                activeGroup.mData.addLine(existing);
+                activeGroup.mData.AddLine(existing);
                 return existing;
             }
             catch (Exception ex)
@@ -452,27 +452,27 @@ namespace ZenviNia
         /// <returns>Line copy not added to the model</returns>
         public static IStructLine duplicateLine(IStructLine line)
         {
-            StructLine existing = activeGroup.mData.lines[line.ID] as StructLine;
+            StructLine existing = activeGroup.mData.mLines[line.ID] as StructLine;
             if (existing == null)
                 return new StructLine(line);
             return new StructLine(existing);
         }
         public static System.Guid bakeLine(RhinoDoc rhinoDoc, IStructLine elem)
         {
-            StructLine existing = activeGroup.mData.lines[elem.ID] as StructLine;
+            StructLine existing = activeGroup.mData.mLines[elem.ID] as StructLine;
             StructLine line = existing;
             if (line == null)
             {
                 line = new StructLine( elem);
-                activeGroup.mData.addLine(line);
+                activeGroup.mData.AddLine(line);
             }
             if (!StructureModel.mLayers.initialized)
                 StructureModel.mLayers.SetupLayers(rhinoDoc, activeGroup, true, false);
             line.bakeGeometry(rhinoDoc);
-            SAPPoint n = activeGroup.mData.points[line.mLoPointIDs[0]];
+            SAPNode n = activeGroup.mData.mJoints[line.mLoPointIDs[0]];
             if (n != null)
                 bakeNode(rhinoDoc, n);
-            n = activeGroup.mData.points[line.mLoPointIDs[1]];
+            n = activeGroup.mData.mJoints[line.mLoPointIDs[1]];
             if (n != null)
                 bakeNode(rhinoDoc, n);
             return line.Guid;
@@ -482,7 +482,7 @@ namespace ZenviNia
         {
             try
             {
-                activeGroup.mData.removeLine(id);
+                activeGroup.mData.RemoveLine(id);
             }
             catch (Exception ex)
             {
@@ -495,7 +495,7 @@ namespace ZenviNia
         public static System.Guid bakeArea(RhinoDoc doc, IStructArea area)
         {
             // Only an area already in the model can be baked. An unknown ID returns Guid.Empty.
-            SAPAreaElement a = activeGroup.mData.finiteElements[area.ID] as SAPAreaElement;
+            SAPAreaElement a = activeGroup.mData.mSAPAreas[area.ID] as SAPAreaElement;
             if (a == null)
                 return Guid.Empty;
             if (!StructureModel.mLayers.initialized)
@@ -505,19 +505,19 @@ namespace ZenviNia
         }
         public static void releaseArea(int id)
         {
-            activeGroup.mData.areas.removeIfFound(id, true);
+            activeGroup.mData.mSAPAreas.removeIfFound(id, true);
         }
         #endregion
 
         #region FEs
         public static Guid bakeFE(RhinoDoc rhinoDoc, IStructFiniteElement elem)
         {
-            SAPArea existing = activeGroup.mData.finiteElements[elem.ID];
+            SAPArea existing = activeGroup.mData.mSAPAreas[elem.ID];
             SAPArea fe = existing;
             if (fe == null)
             {
                 fe = new SAPArea(elem);
-                activeGroup.mData.addArea(fe);
+                activeGroup.mData.AddArea(fe);
             }
             if (!StructureModel.mLayers.initialized)
                 StructureModel.mLayers.SetupLayers(rhinoDoc, activeGroup, true, false);
@@ -526,7 +526,7 @@ namespace ZenviNia
             // element's size.
             for (int j = 0; j <= fe.mPointsLowID.GetUpperBound(0); j++)
             {
-                SAPPoint node = activeGroup.mData.points[fe.mPointsLowID[j]];
+                SAPNode node = activeGroup.mData.mJoints[fe.mPointsLowID[j]];
                 bakeNode(rhinoDoc, node);
             }
             // The extruded drawing is made only when the 2D extrusion option is set. The meshes
@@ -538,7 +538,7 @@ namespace ZenviNia
         public static List<SAPArea> MeshGenFE(string prop, Mesh mesh, double tol, out List<StructNode> nodes, bool triangulate)
         {
             Mesh m;
-            Struct2DProp sect = activeGroup.mData.properties2d.establishByName(prop);
+            Struct2DProp sect = activeGroup.mData.mAreaProps.establishByName(prop);
             // The shortcut overload looks up or creates the named 2D property, applies it to every
             // face, and uses default attributes. It discards the reshaped-face mesh.
             StructElem.StructFiniteElemAtts atts = new StructElem.StructFiniteElemAtts(1, "", 1, System.Drawing.Color.Empty, false, 1, null, null, tol, 0);
@@ -582,7 +582,7 @@ namespace ZenviNia
                 Point3f ptThree = mesh.Vertices[i];
                 // A vertex that matches an existing node reuses it, and the node's tag records the
                 // ID that was found. Every vertex adds one use to its node, even if it is shared.
-                SAPPoint nd = activeGroup.mData.getNode(new Point3d(ptThree.X * scale, ptThree.Y * scale, ptThree.Z * scale), ref nextID, tol, out found);
+                SAPNode nd = activeGroup.mData.GetOrCreateJoint(new Point3d(ptThree.X * scale, ptThree.Y * scale, ptThree.Z * scale), ref nextID, tol, out found);
                 if (found)
                     nd.mTag = "Found:" + nd.mLowID.ToString();
                 nd.mCount++;

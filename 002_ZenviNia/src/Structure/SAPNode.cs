@@ -65,9 +65,9 @@ namespace ZenviNia.Structure
             int i = 0;
             int id = 0;
             if (!Int32.TryParse(fields[0].Substring(6), out id))
-                id = model.Components.Nodes.UniqueIdentity(1);
+                id = model.mData.mJoints.findLowestAvailableID(1);
             SAPNode node = null;
-            node = model.Components.Nodes.establishByID(id);
+            node = model.mData.mJoints.establishByID(id);
             node.Name = fields[0].Substring(6);
             Point3d loc = node.Location;
             i = 1;
@@ -87,21 +87,21 @@ namespace ZenviNia.Structure
                 }
                 if (fields[i].StartsWith("X=", true, System.Globalization.CultureInfo.CurrentCulture))
                 {
-                    loc.X = double.Parse(fields[i].Substring(5), valleBex.nfi) * m1;
+                    loc.X = double.Parse(fields[i].Substring(5), valleBex.ni) * m1;
                     i++;
                     if (i > size)
                         break;
                 }
                 if (fields[i].StartsWith("Y=", true, System.Globalization.CultureInfo.CurrentCulture))
                 {
-                    loc.Y = double.Parse(fields[i].Substring(2), valleBex.nfi) * m1;
+                    loc.Y = double.Parse(fields[i].Substring(2), valleBex.ni) * m1;
                     i++;
                     if (i > size)
                         break;
                 }
                 if (fields[i].StartsWith("Z=", true, System.Globalization.CultureInfo.CurrentCulture))
                 {
-                    loc.Z = double.Parse(fields[i].Substring(2), valleBex.nfi) * m1;
+                    loc.Z = double.Parse(fields[i].Substring(2), valleBex.ni) * m1;
                     i++;
                     if (i > size)
                         break;

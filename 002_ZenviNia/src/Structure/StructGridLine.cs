@@ -81,7 +81,7 @@ namespace ZenviNia.Structure
         {
             // Uses the database tolerance for both distance tolerances and one degree as the angle
             // tolerance.
-            IfcGridAxis ret = new IfcGridAxis(Name, IfcBoundedCurve.Convert( db, getCurve(false), new Ifc.IfcRepresentationItem.ConvertCurveOptions(db.Tolerance, db.Tolerance, Math.PI / 180), new List<int>()), true);
+            IfcGridAxis ret = new IfcGridAxis(Name, IfcBoundedCurve.fromCurve( db, getCurve(false), new Ifc.IfcRepresentationItem.ConvertCurveOptions(db.Tolerance, db.Tolerance, Math.PI / 180), new List<int>()), true);
             return ret;
         }
         internal bool WriteObj(RhinoDoc doc)
@@ -254,7 +254,7 @@ namespace ZenviNia.Structure
                 // built on every call, and any other id is looked up in the active model.
                 if (mAxisId == 0)
                     return new StructAxis(0, "GLOBAL", STRUCTAXISTYPE.CART, new Plane(new Point3d(0, 0, mLevel), Vector3d.ZAxis));
-                return ActiveModel.Data.Axes[mAxisId];
+                return ActiveModel.mData.mAxes[mAxisId];
             }
         }
         /// <summary>
@@ -444,7 +444,7 @@ internal class NodeConnectivity
     }
     private bool Build()
     {
-        int lastNode = mModel.Data.Nodes.Last;
+        int lastNode = mModel.mData.mJoints.Last;
         // Sized Last + 1 so a node id is its own index. Slot 0 and the ids of deleted nodes stay
         // null.
         mNodes = new NetworkNode[lastNode + 1];
@@ -452,22 +452,22 @@ internal class NodeConnectivity
         // Finds the lowest id that holds a node. If there are none, mFirstNode stays 1.
         for (int i = 1; i <= lastNode; i++)
         {
-            if (mModel.Data.Nodes[i] != null)
+            if (mModel.mData.mJoints[i] != null)
             {
                 mFirstNode = i;
                 break;
             }
         }
-        for (int i = mFirstNode; i <= mModel.Data.Nodes.Last; i++)
+        for (int i = mFirstNode; i <= mModel.mData.mJoints.Last; i++)
         {
-            ZenviNia.Structure.StructNode node = mModel.Data.Nodes[i];
+            ZenviNia.Structure.StructNode node = mModel.mData.mJoints[i];
             if (node != null)
                 mNodes[i] = new NetworkNode(node.mId, node.Location);
         }
-        int lastElement = mModel.Data.Elements.Last;
+        int lastElement = mModel.mData.mFrames.Last;
         for (int i = 1; i <= lastElement; i++)
         {
-            ZenviNia.Structure.Elements.StructElem element = mModel.Data.Elements[i];
+            ZenviNia.Structure.Elements.StructElem element = mModel.mData.mFrames[i];
             // Dummy elements are skipped unless the connectivity was built with includeDummies.
             if (element == null || element.mIsDummy && !mIncludeDummies)
                 continue;

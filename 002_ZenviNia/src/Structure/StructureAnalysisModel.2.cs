@@ -376,57 +376,57 @@ namespace ZenviNia.Structure
         /// </summary>
         internal void cleanExternalAfterImport()
         {
-            int count = modelData.Sections.Last + 1;
+            int count = mData.mSections.Last + 1;
             for (int i = 1; i < count; i++)
             {
-                SAPSect section = modelData.Sections[i];
+                SAPSect section = mData.mSections[i];
                 StructPropSec prop = section;
                 if (prop != null && prop.Status == StructObj.STATUS.EXTERNAL)
-                    modelData.Sections[prop.Index] = null;
+                    mData.mSections[prop.Index] = null;
             }
-            count = modelData.Props2d.Last + 1;
+            count = mData.mAreaProps.Last + 1;
             for (int i = 1; i < count; i++)
             {
-                Struct2DProp prop = modelData.Props2d[i];
+                Struct2DProp prop = mData.mAreaProps[i];
                 if (prop != null && prop.Status == StructObj.STATUS.EXTERNAL)
-                    modelData.Props2d.Remove(prop.Index, false);
+                    mData.mAreaProps.Remove(prop.Index, false);
             }
-            count = modelData.Frames.Last + 1;
+            count = mData.mFrames.Last + 1;
             for (int i = 1; i < count; i++)
             {
-                SAPFrame frame = modelData.Frames[i];
+                SAPFrame frame = mData.mFrames[i];
                 if (frame != null && frame.Status == StructObj.STATUS.EXTERNAL)
-                    modelData.RemoveFrame(frame, false);
+                    mData.DeleteFrame(frame, false);
             }
-            count = modelData.Areas.Last + 1;
+            count = mData.mSAPAreas.Last + 1;
             for (int i = 1; i < count; i++)
             {
-                SAPArea area = modelData.Areas[i];
+                SAPArea area = mData.mSAPAreas[i];
                 if (area != null && area.Status == StructObj.STATUS.EXTERNAL)
-                    modelData.RemoveArea(area, false);
+                    mData.RemoveArea(area, false);
             }
-            count = modelData.Nodes.Last + 1;
+            count = mData.mJoints.Last + 1;
             for (int i = 1; i < count; i++)
             {
-                StructNode sn = modelData.Nodes[i];
+                StructNode sn = mData.mJoints[i];
                 if (sn != null && sn.Status == StructObj.STATUS.EXTERNAL)
-                    modelData.RemoveNode(sn.Index, false);
+                    mData.RemoveNode(sn.Index, false);
             }
-            count = modelData.LoadCases.Last + 1;
+            count = mData.mLoadCases.Last + 1;
             for (int i = 1; i < count; i++)
             {
-                StructLoadCase slc = modelData.LoadCases[i];
+                StructLoadCase slc = mData.mLoadCases[i];
                 if (slc != null && slc.Status == StructObj.STATUS.EXTERNAL)
-                    modelData.LoadCases.Remove(slc.Index, false);
+                    mData.mLoadCases.Remove(slc.Index, false);
             }
-            count = modelData.AnalysisCases.Last + 1;
+            count = mData.mLoadCases.Last + 1;
             for (int i = 1; i < count; i++)
             {
-                StructAnalysisCase sac = modelData.AnalysisCases[i];
+                StructAnalysisCase sac = mData.mLoadCases[i];
                 if (sac == null)
                     continue;
                 if (sac.Status == StructObj.STATUS.EXTERNAL)
-                    modelData.AnalysisCases.Remove(sac.Index, false);
+                    mData.mLoadCases.Remove(sac.Index, false);
             }
         }
         internal bool connectAPI(LicenseLevel license, bool attach)
@@ -655,7 +655,7 @@ namespace ZenviNia.Structure
                 valleBex.printMessage("Unbalanced Octree");
                 return false;
             }
-            StructNode node = model.modelData.Nodes[tolRequired];
+            StructNode node = model.mData.mJoints[tolRequired];
             int tReq = 0;
             Point3d pt;
             if (node != null)
@@ -738,14 +738,14 @@ namespace ZenviNia.Structure
         {
             int count = 0;
             string[] names = new string[0];
-            int last = modelData.Lists.Last;
+            int last = mData.mLists.Last;
             myETABSObject.SapModel.GroupDef.GetNameList(ref count, ref names);
             // Groups that already exist in the program are not baked again, so existing groups
             // keep their members. Inactive lists are skipped unless BakeAll is set.
             HashSet<string> existing = count == 0 ? new HashSet<string>() : new HashSet<string>(names);
             for (int i = 1; i <= last; i++)
             {
-                StructList list = modelData.Lists[i];
+                StructList list = mData.mLists[i];
                 if (list == null || (list.Status != StructObj.STATUS.ACTIVE && !options.BakeAll))
                     continue;
                 if (!existing.Contains(list.Name))

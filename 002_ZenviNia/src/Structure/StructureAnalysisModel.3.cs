@@ -166,7 +166,7 @@ namespace ZenviNia.Structure
                             Status = status,
                             Type = StructMaterial.MaterialTypes.STEEL
                         };
-                        this.m_Data.Materials.Add(mat);
+                        this.mData.mMaterials.Add(mat);
                     }
                 }
                 catch (Exception exc)
@@ -192,7 +192,7 @@ namespace ZenviNia.Structure
                             Status = status,
                             Type = StructMaterial.MaterialTypes.CONCRETE
                         };
-                        this.m_Data.Materials.Add(mat);
+                        this.mData.mMaterials.Add(mat);
                     }
                     catch (Exception exc)
                     {
@@ -224,7 +224,7 @@ namespace ZenviNia.Structure
                             Status = status,
                             Type = StructMaterial.MaterialTypes.ALUMINIUM
                         };
-                        this.m_Data.Materials.Add(mat);
+                        this.mData.mMaterials.Add(mat);
                     }
                     catch (Exception exc)
                     {
@@ -252,7 +252,7 @@ namespace ZenviNia.Structure
                             Status = status,
                             Type = StructMaterial.MaterialTypes.STEEL
                         };
-                        this.m_Data.Materials.Add(mat);
+                        this.mData.mMaterials.Add(mat);
                     }
                     catch (Exception exc)
                     {
@@ -275,7 +275,7 @@ namespace ZenviNia.Structure
                             Status = status,
                             Type = StructMaterial.MaterialTypes.STEEL
                         };
-                        this.m_Data.Materials.Add(mat);
+                        this.mData.mMaterials.Add(mat);
                     }
                     catch (Exception exc)
                     {
@@ -298,7 +298,7 @@ namespace ZenviNia.Structure
                             Status = status,
                             Type = StructMaterial.MaterialTypes.STEEL
                         };
-                        this.m_Data.Materials.Add(mat);
+                        this.mData.mMaterials.Add(mat);
                     }
                     catch (Exception exc)
                     {
@@ -322,7 +322,7 @@ namespace ZenviNia.Structure
                             Status = status,
                             Type = StructMaterial.MaterialTypes.UNDEF
                         };
-                        this.m_Data.Materials.Add(mat);
+                        this.mData.mMaterials.Add(mat);
                     }
                     catch (Exception exc)
                     {

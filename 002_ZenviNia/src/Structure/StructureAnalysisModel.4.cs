@@ -7,7 +7,7 @@ namespace ZenviNia.Structure
     {
         /// <summary>
         /// Reads every frame section type from the analysis model and adds each one to
-        /// curModel.Sections. Each section has its dimensions multiplied by sf.tip and gets the
+        /// mData.mSections. Each section has its dimensions multiplied by sf.tip and gets the
         /// next display colour. This always returns true. Failures for section-designer sections
         /// are added to errors. Failures in the other blocks are not caught here, so they leave the
         /// method.
@@ -65,7 +65,7 @@ namespace ZenviNia.Structure
                             }
                             // Each colour comes from the previous one, so the order of the blocks
                             // decides which colour each section gets.
-                            colour = curModel.Sections.nextColour(colour);
+                            colour = mData.mSections.nextColour(colour);
                             // The API's integer design type is cast straight to the local enum, so
                             // the enum's numeric values must match the API's.
                             SAP.SAPSectDesignerProp.DesignType designType = (SAP.SAPSectDesignerProp.DesignType)sdDesignType;
@@ -82,11 +82,11 @@ namespace ZenviNia.Structure
                             {
                                 // establishByName returns null when it cannot resolve the name. In
                                 // that case the section keeps its default material index.
-                                StructMaterial mat = curModel.Materials.establishByName(matName);
+                                StructMaterial mat = mData.mMaterials.establishByName(matName);
                                 if (mat != null)
                                     section.mMatIndex = mat.mIndex;
                             }
-                            curModel.Sections.Add(section);
+                            mData.mSections.Add(section);
                         }
                     }
                     catch (Exception e)
@@ -96,7 +96,7 @@ namespace ZenviNia.Structure
                 }
             }
             // The plain frame blocks from here to Cold_L must run before the Auto and Variable
-            // blocks. Those later blocks look up sections by name in curModel.Sections.
+            // blocks. Those later blocks look up sections by name in mData.mSections.
             if (fProps.GetNameList(ref ii, ref names, CSiAPIv1.eFramePropType.I) == 0)
             {
                 for (int i = 0; i < ii; i++)
@@ -104,7 +104,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetISection(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref bottomWidth, ref bottomFlange, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                         if (bottomWidth == width && bottomFlange == flange)
                             section.prop = new Props.StructIProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance, 0);
@@ -114,16 +114,16 @@ namespace ZenviNia.Structure
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
-                            StructMaterial mat = curModel.Materials.establishByName(matName);
+                            StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
-                        curModel.Sections.Add(section);
+                        mData.mSections.Add(section);
                     }
                 }
             }
-            curModel.Materials.purgeUnused();
+            mData.mMaterials.purgeUnused();
             if (fProps.GetNameList(ref ii, ref names, CSiAPIv1.eFramePropType.Channel) == 0)
             {
                 for (int i = 0; i < ii; i++)
@@ -131,7 +131,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetChannel(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                         // The channel profile is given an empty name, unlike the other shapes,
                         // which pass the section name.
@@ -140,12 +140,12 @@ namespace ZenviNia.Structure
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
-                            StructMaterial mat = curModel.Materials.establishByName(matName);
+                            StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
-                        curModel.Sections.Add(section);
+                        mData.mSections.Add(section);
                     }
                 }
             }
@@ -156,7 +156,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetTee(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                         // The tee is built as a tapered tee, with the one web thickness given for
                         // both web arguments.
@@ -165,12 +165,12 @@ namespace ZenviNia.Structure
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
-                            StructMaterial mat = curModel.Materials.establishByName(matName);
+                            StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
-                        curModel.Sections.Add(section);
+                        mData.mSections.Add(section);
                     }
                 }
             }
@@ -181,19 +181,19 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetAngle(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                         section.prop = new Props.StructAngleProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance);
                         section.isTemplate = false; section.description = section.prop.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
-                            StructMaterial mat = curModel.Materials.establishByName(matName);
+                            StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
-                        curModel.Sections.Add(section);
+                        mData.mSections.Add(section);
                     }
                 }
             }
@@ -206,7 +206,7 @@ namespace ZenviNia.Structure
                     // holds the flange thickness.
                     if (fProps.GetDblAngle(name, ref filename, ref matName, ref depth, ref width, ref bottomFlange, ref web, ref gap, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                         // Each angle's leg width is half of the overall width once the gap is
                         // removed. For example, width 200 with gap 10 gives (200 − 10) / 2 = 95
@@ -216,12 +216,12 @@ namespace ZenviNia.Structure
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
-                            StructMaterial mat = curModel.Materials.establishByName(matName);
+                            StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
-                        curModel.Sections.Add(section);
+                        mData.mSections.Add(section);
                     }
                 }
             }
@@ -233,19 +233,19 @@ namespace ZenviNia.Structure
                     // Box sections are read with GetTube and become rectangular hollow sections.
                     if (fProps.GetTube(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                         section.prop = new Props.StructRHSProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance);
                         section.isTemplate = false; section.description = section.prop.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
-                            StructMaterial mat = curModel.Materials.establishByName(matName);
+                            StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
-                        curModel.Sections.Add(section);
+                        mData.mSections.Add(section);
                     }
                 }
             }
@@ -258,19 +258,19 @@ namespace ZenviNia.Structure
                     // thickness.
                     if (fProps.GetPipe(name, ref filename, ref matName, ref depth, ref flange, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                         section.prop = new Props.StructCHSProperties(name, depth * tolerance, flange * tolerance);
                         section.isTemplate = false; section.description = section.prop.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
-                            StructMaterial mat = curModel.Materials.establishByName(matName);
+                            StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
-                        curModel.Sections.Add(section);
+                        mData.mSections.Add(section);
                     }
                 }
             }
@@ -281,19 +281,19 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetRectangle(name, ref filename, ref matName, ref depth, ref width, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                         section.prop = new Props.StructRectProperties(name, depth * tolerance, width * tolerance);
                         section.isTemplate = false; section.description = section.prop.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
-                            StructMaterial mat = curModel.Materials.establishByName(matName);
+                            StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
-                        curModel.Sections.Add(section);
+                        mData.mSections.Add(section);
                     }
                 }
             }
@@ -305,19 +305,19 @@ namespace ZenviNia.Structure
                     // This is the same PropFrame object as fProps, reached through the full path.
                     if (myETABSObject.SapModel.PropFrame.GetCircle(name, ref filename, ref matName, ref depth, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                         section.prop = new Props.StructCircProperties(name, depth * tolerance);
                         section.isTemplate = false; section.description = section.prop.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
-                            StructMaterial mat = curModel.Materials.establishByName(matName);
+                            StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
-                        curModel.Sections.Add(section);
+                        mData.mSections.Add(section);
                     }
                 }
             }
@@ -328,7 +328,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetDblChannel(name, ref filename, ref matName, ref depth, ref width, ref bottomFlange, ref web, ref gap, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                         // As with double angles, each channel's width is (width − gap) / 2. The
                         // two zero arguments are passed as fixed values.
@@ -337,12 +337,12 @@ namespace ZenviNia.Structure
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
-                            StructMaterial mat = curModel.Materials.establishByName(matName);
+                            StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
-                        curModel.Sections.Add(section);
+                        mData.mSections.Add(section);
                     }
                 }
             }
@@ -357,7 +357,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     // The colour advances before the lookup, so a name that no reader accepts
                     // still uses up a colour.
-                    colour = curModel.Sections.nextColour(colour);
+                    colour = mData.mSections.nextColour(colour);
                     // The steel reader is tried first, then aluminium, then cold-formed. The first
                     // one that returns 0 decides which branch runs.
                     if (fProps.GetAutoSelectSteel(name, ref numAuto, ref autoSectionNames, ref startSection, ref notes, ref guid) == 0)
@@ -366,7 +366,7 @@ namespace ZenviNia.Structure
                         // automatic marker, the middle entry of the list is used.
                         if (string.Compare(startSection, "StartSectionAuto", true) == 0)
                             startSection = autoSectionNames[numAuto / 2];
-                        SAP.SAPSect source = curModel.Sections.getByName(startSection);
+                        SAP.SAPSect source = mData.mSections.getByName(startSection);
                         // A missing start section prints a message only. Nothing is added to
                         // errors and no section is created for this name.
                         if (source == null)
@@ -375,7 +375,7 @@ namespace ZenviNia.Structure
                         {
                             // The material comes from the source section's index, not from a name
                             // read from the API.
-                            StructMaterial mat = curModel.Materials[source.mMatIndex];
+                            StructMaterial mat = mData.mMaterials[source.mMatIndex];
                             // The display colour is taken from the source section. The index
                             // colour from nextColour is still used as the first constructor
                             // argument.
@@ -383,7 +383,7 @@ namespace ZenviNia.Structure
                             section.prop = source.prop;
                             section.isTemplate = false; section.description = section.prop.ToString();
                             section.Status = stat;
-                            curModel.Sections.Add(section);
+                            mData.mSections.Add(section);
                             setScaling(myETABSObject.SapModel, section, tolerance);
                         }
                     }
@@ -393,18 +393,18 @@ namespace ZenviNia.Structure
                         // lists.
                         if (string.Compare(startSection, "StartSectionAuto", true) == 0)
                             startSection = autoSectionNames[numAuto / 2];
-                        SAP.SAPSect source = curModel.Sections.getByName(startSection);
+                        SAP.SAPSect source = mData.mSections.getByName(startSection);
                         if (source == null)
                             valleBex.printMessage("Section not found: " + startSection);
                         else
                         {
-                            StructMaterial mat = curModel.Materials[source.mMatIndex];
+                            StructMaterial mat = mData.mMaterials[source.mMatIndex];
                             SAP.SAPSect section = new SAP.SAPSect(colour, name, mat.mName) { Color = source.mColour };
                             section.prop = source.prop;
                             section.isTemplate = false; section.description = section.prop.ToString();
                             section.Status = stat;
                             setScaling(myETABSObject.SapModel, section, tolerance);
-                            curModel.Sections.Add(section);
+                            mData.mSections.Add(section);
                         }
                     }
                     else if (fProps.GetAutoSelectColdFormed(name, ref numAuto, ref autoSectionNames, ref startSection, ref notes, ref guid) == 0)
@@ -413,18 +413,18 @@ namespace ZenviNia.Structure
                         // auto-select lists.
                         if (string.Compare(startSection, "StartSectionAuto", true) == 0)
                             startSection = autoSectionNames[numAuto / 2];
-                        SAP.SAPSect source = curModel.Sections.getByName(startSection);
+                        SAP.SAPSect source = mData.mSections.getByName(startSection);
                         if (source == null)
                             valleBex.printMessage("Section not found: " + startSection);
                         else
                         {
-                            StructMaterial mat = curModel.Materials[source.mMatIndex];
+                            StructMaterial mat = mData.mMaterials[source.mMatIndex];
                             SAP.SAPSect section = new SAP.SAPSect(colour, name, mat.mName) { Color = source.mColour };
                             section.prop = source.prop;
                             section.isTemplate = false; section.description = section.prop.ToString();
                             section.Status = stat;
                             setScaling(myETABSObject.SapModel, section, tolerance);
-                            curModel.Sections.Add(section);
+                            mData.mSections.Add(section);
                         }
                     }
                 }
@@ -436,7 +436,7 @@ namespace ZenviNia.Structure
                 for (int i = 0; i < ii; i++)
                 {
                     name = (string)names.GetValue(i);
-                    colour = curModel.Sections.nextColour(colour);
+                    colour = mData.mSections.nextColour(colour);
                     SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                     // The joist gets a base property with every value set to zero.
                     section.prop = new Props.StructBaseProperties("", 0, 0, 0, 0, 0, 0);
@@ -444,12 +444,12 @@ namespace ZenviNia.Structure
                     section.Status = stat;
                     if (!string.IsNullOrEmpty(matName))
                     {
-                        StructMaterial mat = curModel.Materials.establishByName(matName);
+                        StructMaterial mat = mData.mMaterials.establishByName(matName);
                         if (mat != null)
                             section.mMatIndex = mat.mIndex;
                     }
                     setScaling(myETABSObject.SapModel, section, tolerance);
-                    curModel.Sections.Add(section);
+                    mData.mSections.Add(section);
                 }
             }
             if (fProps.GetNameList(ref ii, ref names, CSiAPIv1.eFramePropType.Cold_C) == 0)
@@ -459,7 +459,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetColdC(name, ref filename, ref matName, ref depth, ref width, ref flange, ref radius, ref lipDepth, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                         // lipDepth is passed before the flange thickness, which is the argument
                         // order the C profile constructor uses.
@@ -468,12 +468,12 @@ namespace ZenviNia.Structure
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
-                            StructMaterial mat = curModel.Materials.establishByName(matName);
+                            StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
-                        curModel.Sections.Add(section);
+                        mData.mSections.Add(section);
                     }
                 }
             }
@@ -484,7 +484,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetColdZ(name, ref filename, ref matName, ref depth, ref width, ref flange, ref radius, ref lipDepth, ref lipAngle, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                         // The one radius read is passed for both radius arguments of the Z
                         // profile.
@@ -493,12 +493,12 @@ namespace ZenviNia.Structure
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
-                            StructMaterial mat = curModel.Materials.establishByName(matName);
+                            StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
-                        curModel.Sections.Add(section);
+                        mData.mSections.Add(section);
                     }
                 }
             }
@@ -510,19 +510,19 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetAngle(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                         section.prop = new Props.StructAngleProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance);
                         section.isTemplate = false; section.description = section.prop.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
-                            StructMaterial mat = curModel.Materials.establishByName(matName);
+                            StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
-                        curModel.Sections.Add(section);
+                        mData.mSections.Add(section);
                     }
                 }
             }
@@ -537,7 +537,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetGeneral(name, ref filename, ref matName, ref t3, ref t2, ref Area, ref AS2, ref AS3, ref Torsion, ref I22, ref I33, ref S22, ref S33, ref Z22, ref Z33, ref R22, ref R33, ref ColorG, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                         // These section properties are passed to the constructor without
                         // multiplying by the tolerance factor.
@@ -546,12 +546,12 @@ namespace ZenviNia.Structure
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
-                            StructMaterial mat = curModel.Materials.establishByName(matName);
+                            StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
                                 section.mMatIndex = mat.mIndex;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
-                        curModel.Sections.Add(section);
+                        mData.mSections.Add(section);
                     }
                 }
             }
@@ -566,7 +566,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetNonPrismatic(name, ref NumItemsG, ref stStart1, ref stEnd1, ref dist, ref autoLink, ref inF33, ref inF22, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = curModel.Sections.nextColour(colour);
+                        colour = mData.mSections.nextColour(colour);
                         List<SAP.SAPSect> start = new List<SAP.SAPSect>(NumItemsG), end = new List<SAP.SAPSect>(NumItemsG);
                         List<bool> autoLinks = new List<bool>(NumItemsG);
                         List<SAP.SapSectNonPrismatic.Variation> inertiaF33 = new List<SAP.SapSectNonPrismatic.Variation>(ii), inertiaF22 = new List<SAP.SapSectNonPrismatic.Variation>(ii);
@@ -574,10 +574,10 @@ namespace ZenviNia.Structure
                         {
                             // A start or end name that is not found stops the loop. Only the
                             // segments before that point are kept.
-                            SAP.SAPSect sectionS = curModel.Sections.getByName(stStart1[j]);
+                            SAP.SAPSect sectionS = mData.mSections.getByName(stStart1[j]);
                             if (sectionS == null) break;
                             else start.Add(sectionS);
-                            sectionS = curModel.Sections.getByName(stEnd1[j]);
+                            sectionS = mData.mSections.getByName(stEnd1[j]);
                             if (sectionS == null) break;
                             else end.Add(sectionS);
                             // Any nonzero API value counts as true.
@@ -592,7 +592,7 @@ namespace ZenviNia.Structure
                         {
                             SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
                             setScaling(myETABSObject.SapModel, section, tolerance);
-                            curModel.Sections.Add(section);
+                            mData.mSections.Add(section);
                         }
                         else
                         {
@@ -601,13 +601,13 @@ namespace ZenviNia.Structure
                             SAP.SapSectNonPrismatic section = new SAP.SapSectNonPrismatic(colour, name, null, start, end, new List<double>(dist), autoLinks, inertiaF33, inertiaF22);
                             section.balanceOffset(Color);
                             setScaling(myETABSObject.SapModel, section, tolerance);
-                            curModel.Sections.Add(section);
+                            mData.mSections.Add(section);
                         }
                     }
                 }
             }
             // This runs once, after all frame sections have been added.
-            curModel.Sections.cleanseColours();
+            mData.mSections.cleanseColours();
             if (myETABSObject.SapModel.PropLink.GetNameList(ref ii, ref names, CSiAPIv1.eLinkPropType.Hook) == 0)
             {
                 for (int i = 0; i < ii; i++)
@@ -619,7 +619,7 @@ namespace ZenviNia.Structure
         }
 
         /// <summary>
-        /// Reads the area sections into curModel.AreaSections. The names listed under type 1 are
+        /// Reads the area sections into mData.mAreaProps. The names listed under type 1 are
         /// read as shells, and those under type 2 as planes. Each failing section records "Area
         /// Section 'name' : message" and reading continues. This always returns true, and thickness
         /// is stored without scaling.
@@ -647,9 +647,9 @@ namespace ZenviNia.Structure
                             System.Drawing.Color c = valleBex.ColorFromRGB(Color);
                             // nextIndex is called separately for each section, so each one gets
                             // its index from the collection as it stands before it is added.
-                            SAP.SAPShell shell = new SAP.SAPShell(curModel.AreaSections.nextIndex(1), name, (SAP.ShellType)shType, includeDrillingDOF, matName, matAngle, thickness, bending, c, null);
+                            SAP.SAPShell shell = new SAP.SAPShell(mData.mAreaProps.nextIndex(1), name, (SAP.ShellType)shType, includeDrillingDOF, matName, matAngle, thickness, bending, c, null);
                             shell.Status = stat;
-                            curModel.AreaSections.Add(shell);
+                            mData.mAreaProps.Add(shell);
                         }
                     }
                     catch (Exception e)
@@ -673,9 +673,9 @@ namespace ZenviNia.Structure
                             SAP.SAPPlane plane = new SAP.SAPPlane(name, (SAP.PlaneType)pType, matName, matAngle, thickness, incompatible, c);
                             // The plane constructor takes no index, so it is set here before the
                             // plane is added.
-                            plane.mIndex = curModel.AreaSections.nextIndex(1);
+                            plane.mIndex = mData.mAreaProps.nextIndex(1);
                             plane.Status = stat;
-                            curModel.AreaSections.Add(plane);
+                            mData.mAreaProps.Add(plane);
                         }
                     }
                     catch (Exception e)
@@ -685,7 +685,7 @@ namespace ZenviNia.Structure
                 }
             }
             // This runs after both shells and planes have been added.
-            curModel.AreaSections.purgeUnused();
+            mData.mAreaProps.purgeUnused();
             return true;
         }
         private bool readSapDecks(ScaleFactors sf, StructObj.STATUS stat)

@@ -58,13 +58,13 @@ namespace ZenviNia.Structure
                                 {
                                     // getByName may return null for a pattern the internal model
                                     // does not hold. The null is added to the list as is.
-                                    ls.Add(Data.LoadPatterns.getByName(tp[j]));
+                                    ls.Add(mData.mLoadPatterns.getByName(tp[j]));
                                     lfs.Add(sfs[j]);
                                 }
                             SAP.SAPLoadCase sap = new SAP.SAPLoadCaseStatic(name, ls, lfs);
-                            sap.ID = Data.LoadCases.getNextId(1);
+                            sap.ID = mData.mLoadCases.getNextId(1);
                             sap.Status = status;
-                            Data.LoadCases.Add(sap);
+                            mData.mLoadCases.Add(sap);
                         }
                         // This starts a new if chain rather than continuing the linear-static one.
                         // That is harmless, because a linear static case matches none of the
@@ -86,7 +86,7 @@ namespace ZenviNia.Structure
                             // The application reports TargetDOF counting from 1 while the internal
                             // DOF enum counts from 0, hence the minus one. Example: TargetDOF 3
                             // maps to the enum member with value 2.
-                            SAP.SAPFullLoadApplicationControl cont = new SAP.SAPFullLoadApplicationControl((IStructNode)Data.Nodes.getByName(Owner), (SAP.SAPFullLoadApplicationControl.DOF)(TargetDOF - 1));
+                            SAP.SAPFullLoadApplicationControl cont = new SAP.SAPFullLoadApplicationControl((IStructNode)mData.mJoints.getByName(Owner), (SAP.SAPFullLoadApplicationControl.DOF)(TargetDOF - 1));
 
 
                             int solMethod = 0;
@@ -128,15 +128,15 @@ namespace ZenviNia.Structure
                             for (int j = 0; j < tp.Length; j++)
                                 if (tp[j] != null)
                                 {
-                                    ls.Add(Data.LoadPatterns.getByName(tp[j]));
+                                    ls.Add(mData.mLoadPatterns.getByName(tp[j]));
                                     lfs.Add(sfs[j]);
                                 }
                             // The initial case is looked up among cases already imported. If it is
                             // missing, or is not a nonlinear case, the new case starts from null.
-                            SAP.SAPLoadCaseNonLinear nl = new SAP.SAPLoadCaseNonLinear(name,  geom, sInitial == null ? null : Data.LoadCases.getByName(sInitial) as SAP.SAPLoadCaseNonLinear, cont, sol, target, hu, ls, lfs);
-                            nl.ID = Data.LoadCases.getNextId(1);
+                            SAP.SAPLoadCaseNonLinear nl = new SAP.SAPLoadCaseNonLinear(name,  geom, sInitial == null ? null : mData.mLoadCases.getByName(sInitial) as SAP.SAPLoadCaseNonLinear, cont, sol, target, hu, ls, lfs);
+                            nl.ID = mData.mLoadCases.getNextId(1);
                             nl.Status = status;
-                            Data.LoadCases.Add(nl);
+                            mData.mLoadCases.Add(nl);
                         }
                         else if (lct == eLoadCaseType.Buckling)
                         {
@@ -154,13 +154,13 @@ namespace ZenviNia.Structure
                             for (int j = 0; j < tp.Length; j++)
                                 if (tp[j] != null)
                                 {
-                                    ls.Add(Data.LoadPatterns.getByName(tp[j]));
+                                    ls.Add(mData.mLoadPatterns.getByName(tp[j]));
                                     lfs.Add(sfs[j]);
                                 }
-                            SAP.SAPLoadCaseBuckling lcb = new SAP.SAPLoadCaseBuckling(name, ls, lfs, number, minStiffness, initial == null ? null : Data.LoadCases.getByName(initial));
-                            lcb.ID = Data.LoadCases.getNextId(1);
+                            SAP.SAPLoadCaseBuckling lcb = new SAP.SAPLoadCaseBuckling(name, ls, lfs, number, minStiffness, initial == null ? null : mData.mLoadCases.getByName(initial));
+                            lcb.ID = mData.mLoadCases.getNextId(1);
                             lcb.Status = status;
-                            Data.LoadCases.Add(lcb);
+                            mData.mLoadCases.Add(lcb);
                         }
                         else if (lct == eLoadCaseType.Modal)
                         {
@@ -200,10 +200,10 @@ namespace ZenviNia.Structure
                                     // path fills from the per-load replaces array.
                                     list.Add(new SAP.SAPModalCaseAppliedLoad(type, direction, id, eigens[j], true, scaleFactors[j]));
                                 }
-                                SAP.SAPLoadCaseModalRitz EL = new SAP.SAPLoadCaseModalRitz(name, nLoadsApplied, nModes, Initial == null ? null : Data.LoadCases.getByName(Initial), list);
-                                EL.ID = Data.LoadCases.getNextId(1);
+                                SAP.SAPLoadCaseModalRitz EL = new SAP.SAPLoadCaseModalRitz(name, nLoadsApplied, nModes, Initial == null ? null : mData.mLoadCases.getByName(Initial), list);
+                                EL.ID = mData.mLoadCases.getNextId(1);
                                 EL.Status = status;
-                                Data.LoadCases.Add(EL);
+                                mData.mLoadCases.Add(EL);
                             }
                             else
                             {
@@ -234,10 +234,10 @@ namespace ZenviNia.Structure
                                 }
                                 // A nonzero eigensAllowed maps to true. Example: 1 gives true, 0
                                 // gives false.
-                                SAP.SAPLoadCaseModalEigen EL = new SAP.SAPLoadCaseModalEigen(name, nLoadsApplied, nModes, eigenshift, cutoffFrequency, 0.005, eigensAllowed == 0 ? false : true, Initial == null ? null : Data.LoadCases.getByName(Initial),  list);
-                                EL.ID = Data.LoadCases.getNextId(1);
+                                SAP.SAPLoadCaseModalEigen EL = new SAP.SAPLoadCaseModalEigen(name, nLoadsApplied, nModes, eigenshift, cutoffFrequency, 0.005, eigensAllowed == 0 ? false : true, Initial == null ? null : mData.mLoadCases.getByName(Initial),  list);
+                                EL.ID = mData.mLoadCases.getNextId(1);
                                 EL.Status = status;
-                                Data.LoadCases.Add(EL);
+                                mData.mLoadCases.Add(EL);
                             }
                         }
                         else if (lct == eLoadCaseType.ResponseSpectrum)
@@ -267,7 +267,7 @@ namespace ZenviNia.Structure
                                 Enum.TryParse(directions[jj], out dir);
                                 // A spectrum function not held in the model gives an empty id
                                 // instead of failing the case.
-                                StructLoads.ResponseSpectra rs = Data.ResponseSpectra.getByName(functions[jj]);
+                                StructLoads.ResponseSpectra rs = mData.mResponseSpectra.getByName(functions[jj]);
                                 string id1 = rs == null ? "" : rs.Name;
                                 loads.Add(new SAP.SAPResponseSpectrumAppliedLoad(id1, scaleFactors[jj], angles[jj], dir));
                             }
@@ -275,11 +275,11 @@ namespace ZenviNia.Structure
                             // The modal case must already have been imported and must be a modal
                             // case. Otherwise the spectrum case gets a null modal case.
                             if (modalCase != null)
-                                modal = Data.LoadCases.getByName(modalCase) as SAP.SAPLoadCaseModal;
+                                modal = mData.mLoadCases.getByName(modalCase) as SAP.SAPLoadCaseModal;
                             SAP.SAPLoadCaseResponseSpectrum rslc = new SAP.SAPLoadCaseResponseSpectrum(name, rscomb, modal, loads, td, dampRatio);
-                            rslc.ID = Data.LoadCases.getNextId(1);
+                            rslc.ID = mData.mLoadCases.getNextId(1);
                             rslc.Status = status;
-                            Data.LoadCases.Add(rslc);
+                            mData.mLoadCases.Add(rslc);
                         }
 
                     }
@@ -308,12 +308,12 @@ namespace ZenviNia.Structure
                     name = (ss.GetValue(i) as string);
                     // The combination is made to exist before any member lookup, so forward
                     // references between combinations resolve.
-                    Data.LoadCombinations.establishByName(name);
+                    mData.mLoadCombinations.establishByName(name);
                 }
                 for (int i = 0; i < count; i++)
                 {
                     name = (ss.GetValue(i) as string);
-                    StructLoads.StructLoadCaseCombination sc = Data.LoadCombinations.getByName(name);
+                    StructLoads.StructLoadCaseCombination sc = mData.mLoadCombinations.getByName(name);
                     // A name that still cannot be found after establishByName is skipped silently.
                     if (sc == null)
                         continue;
@@ -342,7 +342,7 @@ namespace ZenviNia.Structure
                                 // This cast throws if the name resolves to a case that is not a
                                 // SAP load case. No try block surrounds it, so the whole import
                                 // would stop there.
-                                SAP.SAPLoadCase olc = (SAP.SAPLoadCase)Data.LoadCases.getByName(nm);
+                                SAP.SAPLoadCase olc = (SAP.SAPLoadCase)mData.mLoadCases.getByName(nm);
                                 if (olc != null)
                                 {
                                     ls.Add(olc);
@@ -359,7 +359,7 @@ namespace ZenviNia.Structure
                             }
                             else
                             {
-                                StructLoads.StructLoadCaseCombination scb = Data.LoadCombinations.getByName(nm) as StructLoads.StructLoadCaseCombination;
+                                StructLoads.StructLoadCaseCombination scb = mData.mLoadCombinations.getByName(nm) as StructLoads.StructLoadCaseCombination;
                                 if (scb != null)
                                 {
                                     lsc.Add(scb);
@@ -388,7 +388,7 @@ namespace ZenviNia.Structure
                 }
             }
             // Called once after all members are set, with no name.
-            Data.LoadCombinations.establish();
+            mData.mLoadCombinations.establish();
             return true;
         }
         /// <summary>
@@ -419,13 +419,13 @@ namespace ZenviNia.Structure
                 {
                     name = (ss.GetValue(i) as string);
                     SAPLoadPattern orp = getPattern((string)PatName.GetValue(i), dpats);
-                    var an = Data.Nodes.getByName(name);
+                    var an = mData.mJoints.getByName(name);
                     // Forces scale by the force factor and moments by the length factor. If the
                     // node or pattern is not found, the ID access throws, and this method has no
                     // catch.
                     StructLoads.StructLoadNode pl = new StructLoads.StructLoadNode(orp.ID, an.ID, sf.forceScaleFactor * new Rhino.Geometry.Vector3d((double)F1.GetValue(i), (double)F2.GetValue(i), (double)F3.GetValue(i)), sf.lengthScaleFactor * new Rhino.Geometry.Vector3d((double)M1.GetValue(i), (double)M2.GetValue(i), (double)M3.GetValue(i)));
-                    LastLoadId = pl.ID = Data.Loads.getNextId(LastLoadId);
-                    Data.Loads.Add(pl);
+                    LastLoadId = pl.ID = mData.mLoads.getNextId(LastLoadId);
+                    mData.mLoads.Add(pl);
                 }
             }
             //Area Loads
@@ -438,7 +438,7 @@ namespace ZenviNia.Structure
                 {
                     name = (ss.GetValue(i) as string);
                     SAPLoadPattern orp = getPattern((string)PatName.GetValue(i), dpats);
-                    SAP.SAPArea sa = Data.Areas.getByName(name);
+                    SAP.SAPArea sa = mData.mSAPAreas.getByName(name);
                     int dir = (int)Dir.GetValue(i);
                     StructLoads.AxisReference ax = StructLoads.AxisReference.GLOBAL;
                     int d;
@@ -519,8 +519,8 @@ namespace ZenviNia.Structure
                         proj = true;
                     }
                     SAP.SAPLoadAreaUniform pl = new SAP.SAPLoadAreaUniform(sa.ID, orp.ID, fact * (double)F1.GetValue(i) * multiplier, ax, proj,ca);
-                    LastLoadId = pl.ID = Data.Loads.getNextId(LastLoadId);
-                    Data.Loads.Add(pl);
+                    LastLoadId = pl.ID = mData.mLoads.getNextId(LastLoadId);
+                    mData.mLoads.Add(pl);
                 }
             }
             //Frame Loads
@@ -534,7 +534,7 @@ namespace ZenviNia.Structure
                 {
                     name = (ss.GetValue(i) as string);
                     SAPLoadPattern orp = getPattern((string)PatName.GetValue(i), dpats);
-                    SAPFrame sa = Data.Frames.getByName(name);
+                    SAPFrame sa = mData.mFrames.getByName(name);
                     int dir = (int)Dir.GetValue(i);
                     bool proj = false;
                     StructLoads.AxisReference ax = StructLoads.AxisReference.GLOBAL;
@@ -618,8 +618,8 @@ namespace ZenviNia.Structure
                         sl = new StructLoads.StructLoadBeamUDL(sa.ID, orp, ax, proj, direct, fact *vi * mult);
                     else
                         sl = new StructLoads.StructLoadBeamTrap(orp.ID, sa.ID, ax, proj, direct, di * sf.lengthScaleFactor, fact * vi * mult, df * sf.lengthScaleFactor, fact * vf * mult);
-                    LastLoadId = sl.ID = Data.Loads.getNextId(LastLoadId);
-                    Data.Loads.Add(sl);
+                    LastLoadId = sl.ID = mData.mLoads.getNextId(LastLoadId);
+                    mData.mLoads.Add(sl);
                 }
             }
             if (model.FrameObj.GetLoadPoint(StringResources.Get(149749), ref count, ref ss, ref PatName, ref MyType, ref CoordSys, ref Dir, ref RD1, ref D1, ref F1, eItemType.Group) == 0)
@@ -631,7 +631,7 @@ namespace ZenviNia.Structure
                 {
                     name = (ss.GetValue(i) as string);
                     SAPLoadPattern orp = getPattern((string)PatName.GetValue(i), dpats);
-                    SAPFrame sa = Data.Frames.getByName(name);
+                    SAPFrame sa = mData.mFrames.getByName(name);
                     int dir = (int)Dir.GetValue(i);
                     bool proj = false;
                     StructLoads.AxisReference ax = StructLoads.AxisReference.GLOBAL;
@@ -701,8 +701,8 @@ namespace ZenviNia.Structure
                     double dist = (double)D1.GetValue(i), vf = (double)F1.GetValue(i);
 
                     StructLoads.StructLoadBeamPoint bl = new StructLoads.StructLoadBeamPoint(orp.ID, sa.ID, ax, proj, direct, dist * sf.lengthScaleFactor, fact * vf * mult);
-                    LastLoadId = bl.ID = Data.Loads.getNextId(LastLoadId);
-                    Data.Loads.Add(bl);
+                    LastLoadId = bl.ID = mData.mLoads.getNextId(LastLoadId);
+                    mData.mLoads.Add(bl);
                 }
             }
             string[] DirType = new string[0];
@@ -714,7 +714,7 @@ namespace ZenviNia.Structure
                 {
                     name = (ss.GetValue(i) as string);
                     SAPLoadPattern orp = getPattern((string)PatName.GetValue(i), dpats);
-                    SAPFrame sa = Data.Frames.getByName(name);
+                    SAPFrame sa = mData.mFrames.getByName(name);
                     // Temperature values are copied without any scaling.
                     double f1 = (double)F1.GetValue(i);
                     int lt = (int)MyType.GetValue(i);
@@ -735,8 +735,8 @@ namespace ZenviNia.Structure
                     }
                     StructLoads.StructLoadBeamTemp.TYPE v = (StructLoads.StructLoadBeamTemp.TYPE)lf;
                     StructLoads.StructLoadBeamTemp bl = new StructLoads.StructLoadBeamTemp(orp.ID, sa.ID, f1, v);
-                    LastLoadId = bl.ID = Data.Loads.getNextId(LastLoadId);
-                    Data.Loads.Add(bl);
+                    LastLoadId = bl.ID = mData.mLoads.getNextId(LastLoadId);
+                    mData.mLoads.Add(bl);
                 }
             }
             return true;
@@ -749,7 +749,7 @@ namespace ZenviNia.Structure
             SAPLoadPattern orp;
             if (Dict.TryGetValue(a, out orp))
                 return orp;
-            SAPLoadPattern ret = Data.LoadPatterns.getByName(a);
+            SAPLoadPattern ret = mData.mLoadPatterns.getByName(a);
             Dict[a] = ret;
             return ret;
         }

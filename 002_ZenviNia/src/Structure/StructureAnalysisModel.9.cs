@@ -37,10 +37,10 @@ namespace ZenviNia.Structure
                 HashSet<string> existingFrameSections = new HashSet<string>(names);
                 myETABSObject.SapModel.PropArea.GetNameList(ref numNames, ref names);
                 HashSet<string> existingAreaSections = new HashSet<string>(names);
-                int count = mData.sections.Last + 1, numSections = 0;
+                int count = mData.mSections.Last + 1, numSections = 0;
                 for (int i = 1; i < count; i++)
                 {
-                    SAPSect ss = mData.sections[i];
+                    SAPSect ss = mData.mSections[i];
                     if (ss == null || (!o.BakeAll && ss.Status != StructObj.STATUS.ACTIVE))
                         continue;
                     if (ss.StoreoType || ss.Status == StructObj.STATUS.EXTERNAL)
@@ -100,10 +100,10 @@ namespace ZenviNia.Structure
                 if (numSections > 0)
                     o.SummaryBuilder.Append(StringResources.Get(149061) + numSections);
                 numSections = 0;
-                count = mData.AutoWaves.Last + 1;
+                count = mData.mLoadPatterns.Last + 1;
                 for (int i = 1; i < count; ++i)
                 {
-                    WaveLoadPattern p = mData.AutoWaves[i];
+                    WaveLoadPattern p = mData.mLoadPatterns[i];
                     if (p == null)
                         continue;
                     ++numSections;
@@ -113,10 +113,10 @@ namespace ZenviNia.Structure
                     o.SummaryBuilder.Append(StringResources.Get(149039) + numSections);
 
                 numSections = 0;
-                count = mData.sectionAreas.Last + 1;
+                count = mData.mAreaProps.Last + 1;
                 for (int i = 1; i < count; ++i)
                 {
-                    SAPAreaProp s = mData.sectionAreas[i];
+                    SAPAreaProp s = mData.mAreaProps[i];
                     if (s == null || (!o.BakeAll && s.Status != StructObj.STATUS.ACTIVE))
                         continue;
                     string sa = s.ToString();
@@ -138,7 +138,7 @@ namespace ZenviNia.Structure
         }
         void bakeLinkPropData(BakeOptions o, BakeFactory f)
         {
-            int count = mData.linkProps.Last;
+            int count = mData.mLinks.Last;
             int added = 0;
             GridSystemTable linkFactory = new GridSystemTable(myETABSObject.SapModel);
             if (f.existingLinkProps.Contains(linkFactory.objectType))
@@ -149,11 +149,11 @@ namespace ZenviNia.Structure
                 return;
             }
 
-            count = mData.AutoLinkProps.Last;
+            count = mData.mAxes.Last;
             HashSet<string> autoList = new HashSet<string>();
             List<ZenviNia.Structure.SAP.SAPGridAxis> gridAxes = new List<ZenviNia.Structure.SAP.SAPGridAxis>();
             for (int i = 1; i <= count; ++i)
-                if (mData.AutoLinkProps[i] is ZenviNia.Structure.SAP.SAPGridAxis gridLine && (gridLine.Status == StructObj.STATUS.ACTIVE || o.BakeAll))
+                if (mData.mAxes[i] is ZenviNia.Structure.SAP.SAPGridAxis gridLine && (gridLine.Status == StructObj.STATUS.ACTIVE || o.BakeAll))
                 {
                     ++added;
                     string s = gridLine.ToString();
@@ -193,11 +193,11 @@ namespace ZenviNia.Structure
                 gridGeneratorFactory.modifyTableRecords(gridLineFactory.getTableKey(StringResources.Get(149278)), autoList);
                 gridGeneratorFactory.writeTableData(true);
 
-                count = mData.AutoLineLink.Last;
+                count = mData.mGridLines.Last;
                 HashSet<string> generalLines = new HashSet<string>();
                 HashSet<string> generatedLines = new HashSet<string>();
                 for (int i = 1; i <= count; ++i)
-                    if (mData.AutoLineLink[i] is ZenviNia.Structure.SAP.SAPGridLine gridLine)
+                    if (mData.mGridLines[i] is ZenviNia.Structure.SAP.SAPGridLine gridLine)
                     {
                         ++added;
                         string s = gridLine.ToString();
@@ -291,11 +291,11 @@ namespace ZenviNia.Structure
         }
         void bakeJointData(BakeOptions o)
         {
-            int count = mData.nodes.Last + 1;
+            int count = mData.mJoints.Last + 1;
             int added = 0;
             for (int i = 1; i < count; i++)
             {
-                JointData ni = mData.nodes[i];
+                JointData ni = mData.mJoints[i];
                 if (ni == null || (ni.Status != StructObj.STATUS.ACTIVE && !o.BakeAll))
                     continue;
                 ++added;
@@ -308,7 +308,7 @@ namespace ZenviNia.Structure
         }
         void bakeConstraintData(BakeOptions o, BakeFactory f)
         {
-            foreach (SAPConstraint sc in mData.constraints)
+            foreach (SAPConstraint sc in mData.mConstraints)
             {
                 sc?.CreateConstraint(myETABSObject.SapModel);
             }
@@ -317,10 +317,10 @@ namespace ZenviNia.Structure
         {
             BeamSplitPointTable beamSplitPointFactory = new BeamSplitPointTable(myETABSObject.SapModel);
             bool addedSplits = false;
-            int count = 0, numElem = mData.elements.Last + 1;
+            int count = 0, numElem = mData.mFrames.Last + 1;
             for (int i = 1; i < numElem; i++)
             {
-                StructElem e = mData.elements[i];
+                StructElem e = mData.mFrames[i];
                 if (e == null || (!o.BakeAll && e.Status != StructObj.STATUS.ACTIVE))
                     continue;
                 count++;
@@ -342,10 +342,10 @@ namespace ZenviNia.Structure
             if (addedSplits)
                 beamSplitPointFactory.writeTableData(true);
 
-            numElem = mData.SolidElements.Last + 1;
+            numElem = mData.mSolids.Last + 1;
             for (int i = 1; i < numElem; i++)
             {
-                SAPSolid se = mData.SolidElements[i];
+                SAPSolid se = mData.mSolids[i];
                 if (se == null || (!o.BakeAll && se.Status != StructObj.STATUS.ACTIVE))
                     continue;
                 count++;
@@ -355,10 +355,10 @@ namespace ZenviNia.Structure
                 se.CreateElement(myETABSObject.SapModel, o, f);
             }
             List<LayeredShellArea> layerAreas = new List<LayeredShellArea>();
-            int count2 = mData.areas.Last + 1;
+            int count2 = mData.mSAPAreas.Last + 1;
             for (int i = 1; i < count2; i++)
             {
-                SAPArea ea = mData.areas[i];
+                SAPArea ea = mData.mSAPAreas[i];
                 if (ea == null || (!o.BakeAll && ea.Status != StructObj.STATUS.ACTIVE))
                     continue;
                 ++count;
@@ -381,11 +381,11 @@ namespace ZenviNia.Structure
         }
         void bakeStructLineAndAreaData(BakeOptions o)
         {
-            int count = mData.structLines.Last + 1;
+            int count = mData.mLines.Last + 1;
             int added = 0;
             for (int i = 1; i < count; i++)
             {
-                StructLine line = mData.structLines[i];
+                StructLine line = mData.mLines[i];
                 if (line == null || (line.Status != StructObj.STATUS.ACTIVE && !o.BakeAll))
                     continue;
                 ++added;
@@ -397,10 +397,10 @@ namespace ZenviNia.Structure
                 o.SummaryBuilder.Append(StringResources.Get(157050) + added);
 
             added = 0;
-            count = mData.structAreas.Last + 1;
+            count = mData.mAreas.Last + 1;
             for (int i = 1; i < count; i++)
             {
-                StructArea area = mData.structAreas[i];
+                StructArea area = mData.mAreas[i];
                 if (area == null || (area.Status != StructObj.STATUS.ACTIVE && !o.BakeAll))
                     continue;
                 ++added;
@@ -413,11 +413,11 @@ namespace ZenviNia.Structure
         }
         void bakeListData(BakeOptions o)
         {
-            int count = mData.structLists.Last;
+            int count = mData.mLists.Last;
             int added = 0;
             for (int i = 1; i <= count; i++)
             {
-                StructList list = mData.structLists[i];
+                StructList list = mData.mLists[i];
                 if (list == null || (list.Status != StructObj.STATUS.ACTIVE && !o.BakeAll))
                     continue;
                 ++added;
@@ -431,11 +431,11 @@ namespace ZenviNia.Structure
         }
         void bakeSectionCutData(BakeOptions o)
         {
-            int count = mData.sectionCuts.Last;
+            int count = mData.mSectionCuts.Last;
             int added = 0;
             for (int i = 1; i <= count; i++)
             {
-                SAPSectionCut cut = mData.sectionCuts[i];
+                SAPSectionCut cut = mData.mSectionCuts[i];
                 if (cut == null || (cut.Status != StructObj.STATUS.ACTIVE && !o.BakeAll))
                     continue;
                 ++added;
@@ -446,11 +446,11 @@ namespace ZenviNia.Structure
         }
         void bakeResponseSpectrumData(BakeOptions o)
         {
-            int count = mData.ResponseSpectra.Last + 1;
+            int count = mData.mResponseSpectra.Last + 1;
             {
                 for (int i = 1; i < count; i++)
                 {
-                    StructLoads.ResponseSpectra rs = mData.ResponseSpectra[i];
+                    StructLoads.ResponseSpectra rs = mData.mResponseSpectra[i];
                     if (rs == null)
                         continue;
                     SAPResponseSpectrum respSpec = rs as SAPResponseSpectrum;
@@ -480,10 +480,10 @@ namespace ZenviNia.Structure
             foreach (string s in massSourceNames)
                 existingMassSources.Add(s.ToLower());
 
-            count = mData.massSources.Last + 1;
+            count = mData.mMassSources.Last + 1;
             for (int i = 1; i < count; i++)
             {
-                SAPMassSource ms = mData.massSources[i];
+                SAPMassSource ms = mData.mMassSources[i];
                 if (ms == null)
                     continue;
                 try
@@ -510,10 +510,10 @@ namespace ZenviNia.Structure
                 o.SummaryBuilder.Append(StringResources.Get(157405) + added);
 
             List<SAPLoadCase> newLoadCases = new List<SAPLoadCase>();
-            count = mData.loadCases.Last + 1;
+            count = mData.mLoadCases.Last + 1;
             for (int i = 1; i < count; i++)
             {
-                SAPLoadCase lc = mData.loadCases[i];
+                SAPLoadCase lc = mData.mLoadCases[i];
                 if (lc == null)
                     continue;
                 try
@@ -553,11 +553,11 @@ namespace ZenviNia.Structure
             if (added > 0)
                 o.SummaryBuilder.Append(StringResources.Get(157325) + added);
 
-            count = mData.totalCombos.Last + 1;
+            count = mData.mLoadCombinations.Last + 1;
             added = 0;
             for (int i = 1; i < count; i++)
             {
-                ZenviNia.Structure.StructLoads.StructLoadCaseCombination ms = mData.totalCombos[i];
+                ZenviNia.Structure.StructLoads.StructLoadCaseCombination ms = mData.mLoadCombinations[i];
                 if (ms == null) continue;
                 try
                 {

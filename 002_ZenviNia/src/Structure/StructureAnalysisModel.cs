@@ -111,7 +111,7 @@ namespace ZenviNia.Structure
                         // becomes 2.5.
                         Point3d coord = new Point3d(X / scaleT, Y / scaleT, Z / scaleT);
                         Opts.Nodes.Add(iGG, coord);
-                        StructNode n = DatabaseIDs.StructNodes[iGG];
+                        StructNode n = mData.mJoints[iGG];
                         // A point the database does not know yet is queued for adding and is
                         // marked special, so the application does not drop it as an unconnected
                         // point.
@@ -126,7 +126,7 @@ namespace ZenviNia.Structure
                     }
                     else
                     {
-                        StructNode node = DatabaseIDs.StructNodes.getByName(name);
+                        StructNode node = mData.mJoints.getByName(name);
                         if (node != null)
                         {
                             StructNode n = new StructNode(node.ID, node.Pt);
@@ -150,7 +150,7 @@ namespace ZenviNia.Structure
                             iGG = GetGG(name, 7);
                             if (iGG > 0)
                             {
-                                SAPElem beam = DatabaseIDs.StructBeams[iGG];
+                                SAPElem beam = mData.mFrames[iGG];
                                 // A GG frame with no database beam is removed from the model. A
                                 // matched one is only flagged Delete, to be replaced when the
                                 // beams are baked.
@@ -166,7 +166,7 @@ namespace ZenviNia.Structure
                     }
                     else
                     {
-                        SAPElem beam = DatabaseIDs.StructBeams.getByName(name);
+                        SAPElem beam = mData.mFrames.getByName(name);
                         if (beam != null)
                             beam.Delete = true;
                     }
@@ -186,7 +186,7 @@ namespace ZenviNia.Structure
                             iGG = GetGG(name, 7);
                             if (iGG > 0)
                             {
-                                SAPElem beam = DatabaseIDs.StructBeams[iGG];
+                                SAPElem beam = mData.mFrames[iGG];
                                 if (beam == null) { if (myETABSObject.SapModel.LinkObj.Delete(name, StructObj.mItemTypeObjects) != 0) valleBex.printMessage("Error deleting element " + name); }
                                 else
                                 {
@@ -199,7 +199,7 @@ namespace ZenviNia.Structure
                     }
                     else
                     {
-                        SAPElem beam = DatabaseIDs.StructBeams.getByName(name);
+                        SAPElem beam = mData.mFrames.getByName(name);
                         if (beam != null)
                             beam.Delete = true;
                     }
@@ -218,12 +218,12 @@ namespace ZenviNia.Structure
                             // An area number with no database area is deleted. When it is known,
                             // the beam entry under the same number is flagged instead, so area and
                             // beam numbers share one index space.
-                            if (DatabaseIDs.SAPAreas[iGG] == null)
+                            if (mData.mSAPAreas[iGG] == null)
                                 myETABSObject.SapModel.AreaObj.Delete(name, StructObj.mItemTypeObjects);
                             else
                             {
-                                if (DatabaseIDs.StructBeams[iGG] != null)
-                                    DatabaseIDs.StructBeams[iGG].Delete = true;
+                                if (mData.mFrames[iGG] != null)
+                                    mData.mFrames[iGG].Delete = true;
                             }
                         }
                     }
@@ -430,8 +430,8 @@ namespace ZenviNia.Structure
             else
                 return false;
             int i;
-            for (i = 0; i < DatabaseIDs.LoadData.Count; i++)
-                f.WriteLine(DatabaseIDs.LoadData[i]);
+            for (i = 0; i < mData.mLoads.Count; i++)
+                f.WriteLine(mData.mLoads[i]);
             f.Close();
             return true;
         }
@@ -580,10 +580,10 @@ namespace ZenviNia.Structure
             StructureAnalysisModel.BakeFactory Factory = new StructureAnalysisModel.BakeFactory(myETABSObject.SapModel);
             // Database tables are 1-based, and Last is the highest index in use, so that index is
             // included.
-            int last = DatabaseIDs.Sections.Last;
+            int last = mData.mSections.Last;
             for (int i = 1; i <= last; i++)
             {
-                SAPSect section = DatabaseIDs.Sections[i];
+                SAPSect section = mData.mSections[i];
                 if (section != null && section.ToString() != "")
                 {
                     int colour = -1;
@@ -595,10 +595,10 @@ namespace ZenviNia.Structure
                 }
             }
             string coordSystem = myETABSObject.SapModel.GetPresentCoordSystem();
-            last = DatabaseIDs.StructNodes.Last;
+            last = mData.mJoints.Last;
             for (int i = 1; i <= last; i++)
             {
-                StructNode node = DatabaseIDs.StructNodes[i];
+                StructNode node = mData.mJoints[i];
                 if (node != null)
                 {
                     Point3d pt = node.Pt;
@@ -624,18 +624,18 @@ namespace ZenviNia.Structure
                     }
                 }
             }
-            last = DatabaseIDs.StructBeams.Last;
+            last = mData.mFrames.Last;
             for (int i = 1; i <= last; i++)
             {
-                SAPElem beam = DatabaseIDs.StructBeams[i];
+                SAPElem beam = mData.mFrames[i];
                 if (beam != null)
                     beam.Bake(myETABSObject.SapModel, Opts, Factory);
             }
             // Adding one and using < gives the same 1-to-Last range as the loops above.
-            last = DatabaseIDs.SAPAreas.Last + 1;
+            last = mData.mSAPAreas.Last + 1;
             for (int i = 1; i < last; i++)
             {
-                SAPArea area = DatabaseIDs.SAPAreas[i];
+                SAPArea area = mData.mSAPAreas[i];
                 if (area != null)
                     area.Bake(myETABSObject.SapModel, Opts, Factory);
             }

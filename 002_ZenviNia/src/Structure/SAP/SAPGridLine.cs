@@ -30,7 +30,7 @@ namespace ZenviNia.Structure.SAP
         /// <summary>
         /// This indexes GridAxes by mAxisID, so mAxisID must be a valid key there.
         /// </summary>
-        public SAPGridAxis Axis { get { return Model.Components.GridAxes[mAxisID] as SAPGridAxis; } }
+        public SAPGridAxis Axis { get { return Model.mData.mAxes[mAxisID] as SAPGridAxis; } }
         /// <summary>
         /// Rotates a copy of the curve by minus the axis angle about the axis origin, then measures
         /// relative to that origin. This gives coordinates in the axis's own frame.
@@ -104,22 +104,22 @@ namespace ZenviNia.Structure.SAP
                     values["AllBubbleLoc"] = "End";
                     // The bubble size grows with the unit factor. For example, f = 1000 gives
                     // 1500.
-                    values["BubbleSize"] = (1.5 * f).ToString(valleBex.nfi);
+                    values["BubbleSize"] = (1.5 * f).ToString(valleBex.ni);
                 }
                 values[mTableKeyGridId] = mName;
                 if (mGridLineType == GRIDLINETYPE.General)
                 {
                     values["LineType"] = mVisible.ToString();
                     // Every coordinate is multiplied by f, the same factor the ordinate uses.
-                    values["CoordSys1"] = (DimStartX *f).ToString(valleBex.nfi);
-                    values["Coordsys2"] = (DimStartY * f).ToString(valleBex.nfi);
-                    values["X3"] = (DimEndX * f).ToString(valleBex.nfi);
-                    values["Y3"] = (DimEndY * f).ToString(valleBex.nfi);
+                    values["CoordSys1"] = (DimStartX *f).ToString(valleBex.ni);
+                    values["Coordsys2"] = (DimStartY * f).ToString(valleBex.ni);
+                    values["X3"] = (DimEndX * f).ToString(valleBex.ni);
+                    values["Y3"] = (DimEndY * f).ToString(valleBex.ni);
                 }
                 else
                 {
-                    values["GridType"] = mGridLineType.ToString(valleBex.nfi);
-                    values["Ordinate"] = (mOrdinate * f).ToString(valleBex.nfi);
+                    values["GridType"] = mGridLineType.ToString(valleBex.ni);
+                    values["Ordinate"] = (mOrdinate * f).ToString(valleBex.ni);
                 }
                 values["Visible"] = (mGridLineType == GRIDLINETYPE.Y ? "Yes" : "No");
                 values["BubbleLoc"] = "End";
