@@ -195,7 +195,7 @@ namespace ZenviNia.Forms
 namespace ZenviNia.GH
 {
     /// <summary>Utility functions for ZenviNia</summary>
-    public static class ggGHBasic
+    public static partial class ggGHBasic
     {
         internal static string ggSCwarn() { return "33° symbol was not caught in xml!!!"; }
         internal static string ggSCbarCmt() { return "Create a structural bar member. This component uses 'dot' to individually select which modifiers to use. 'Modifiers' not connected to this component will be ignored."; }

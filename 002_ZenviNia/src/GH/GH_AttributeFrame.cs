@@ -9,7 +9,7 @@ namespace ZenviNia.GH
     public abstract class ggGHCompStructureAttributeFrame : ggGHComp
     {
         protected ggGHCompStructureAttributeFrame(string sName, string sAbbreviation, string sDescription)
-              :base(sName, sAbbreviation, sDescription, al.sCATEGORY_NAME, al.sSUBCATEGORY_NAME + @" : Attributes : Frame")
+              :base(sName, sAbbreviation, sDescription, ggGHConstants.Category, ggGHConstants.SubCategory + @" : Attributes : Frame")
         {  }
         protected override Bitmap Icon
         {
@@ -19,7 +19,7 @@ namespace ZenviNia.GH
     public abstract class ggGHCompStructureAttributeFrameAdvanced : ggGHComp
     {
         protected ggGHCompStructureAttributeFrameAdvanced(string sName, string sAbbreviation, string sDescription)
-              : base(sName, sAbbreviation, sDescription, al.sCATEGORY_NAME, al.sSUBCATEGORY_NAME + @" : Attributes : Frame Advanced")
+              : base(sName, sAbbreviation, sDescription, ggGHConstants.Category, ggGHConstants.SubCategory + @" : Attributes : Frame Advanced")
         { }
         protected override Bitmap Icon
         {

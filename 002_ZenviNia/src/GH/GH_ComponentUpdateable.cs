@@ -13,7 +13,7 @@ namespace ZenviNia.GH
     public abstract class ggGHCompStructureModify : GH_Component
     {
         public ggGHCompStructureModify(string sName, string sAbbreviation, string sDescription)
-              : base(sName, sAbbreviation, sDescription, al.sCATEGORY_NAME, al.sSUBCATEGORY_NAME + @" : Modify")
+              : base(sName, sAbbreviation, sDescription, ggGHConstants.Category, ggGHConstants.SubCategory + @" : Modify")
         { }
     }
 
@@ -24,27 +24,27 @@ namespace ZenviNia.GH
     public abstract class ggGHCompStructureElement : ggGuidCompIFC
     {
         public ggGHCompStructureElement(string sName, string sAbbreviation, string sDescription)
-        : base(sName, sAbbreviation, sDescription, al.sCATEGORY_NAME, al.sSUBCATEGORY_NAME + @" : Elements")
+        : base(sName, sAbbreviation, sDescription, ggGHConstants.Category, ggGHConstants.SubCategory + @" : Elements")
         { }
     }
 
     public abstract class ggGHCompReference : ggGuidCompIFC
     {
         public ggGHCompReference(string sName, string sAbbreviation, string sDescription)
-              : base(sName, sAbbreviation, sDescription, al.sCATEGORY_NAME, al.sSUBCATEGORY_NAME + @" : Reference")
+              : base(sName, sAbbreviation, sDescription, ggGHConstants.Category, ggGHConstants.SubCategory + @" : Reference")
         { }
     }
 
     public abstract class ggGHCompStructureDesign : ggGHComp
     {
         public ggGHCompStructureDesign(string sName, string sAbbreviation, string sDescription)
-        : base(sName, sAbbreviation, sDescription, al.sCATEGORY_NAME, al.sSUBCATEGORY_NAME + @" : Design")
+        : base(sName, sAbbreviation, sDescription, ggGHConstants.Category, ggGHConstants.SubCategory + @" : Design")
         { }
     }
     public abstract class ggGHCompProject : ggGHComp
     {
         public ggGHCompProject(string sName, string sAbbreviation, string sDescription)
-              : base(sName, sAbbreviation, sDescription, al.sCATEGORY_NAME, al.sSUBCATEGORY_NAME)
+              : base(sName, sAbbreviation, sDescription, ggGHConstants.Category, ggGHConstants.SubCategory)
         { }
     }
 }

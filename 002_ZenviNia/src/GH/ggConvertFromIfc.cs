@@ -16,7 +16,7 @@ namespace ZenviNia.GH
     {
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.the; } }
 
-        public ggConvertIfcOptions2_OBSOLETE() : base(ModelUtil.sNamePrefix + "Convert from Ifc Options Obsolete", "CFIO-S", "Generate Ifc Options for setting Converting from Ifc to Structural Analysis Model", ModelUtil.sStrucCategory, ModelUtil.sStrucSubCategory)
+        public ggConvertIfcOptions2_OBSOLETE() : base(ggGHConstants.ComponentPrefix + "Convert from Ifc Options Obsolete", "CFIO-S", "Generate Ifc Options for setting Converting from Ifc to Structural Analysis Model", ggGHConstants.Category, ggGHConstants.SubCategory)
         {
 
         }
@@ -322,7 +322,7 @@ namespace ZenviNia.GH
     {
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.the; } }
 
-        public ggConvertIfcFilter() : base(ModelUtil.sNamePrefix + "Convert IFC Filter", "CVF", "Filter for selecting Ifc Objects to convert with some Wild Cards", ModelUtil.sStrucCategory, ModelUtil.sStrucSubCategory)
+        public ggConvertIfcFilter() : base(ggGHConstants.ComponentPrefix + "Convert IFC Filter", "CVF", "Filter for selecting Ifc Objects to convert with some Wild Cards", ggGHConstants.Category, ggGHConstants.SubCategory)
         {
 
         }                
@@ -390,7 +390,7 @@ namespace ZenviNia.GH
         public override Guid ComponentGuid{ get { return new Guid("E6B39008-C0F4-41D3-97BC-D2024E1A9C35"); }}
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.the; } }
 
-        public ggConvertFromIfc() : base(ModelUtil.sNamePrefix + "Convert from Ifc", "CFIS", "Convert from Ifc objects into Structural Analysis Model objects", ModelUtil.sStrucCategory, ModelUtil.sStrucSubCategory)
+        public ggConvertFromIfc() : base(ggGHConstants.ComponentPrefix + "Convert from Ifc", "CFIS", "Convert from Ifc objects into Structural Analysis Model objects", ggGHConstants.Category, ggGHConstants.SubCategory)
         {
             // Hidden turns off preview display for this component.
             Hidden = true;

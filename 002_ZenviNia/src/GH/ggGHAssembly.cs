@@ -37,8 +37,8 @@ namespace ZenviNia.GH {
                 return GH_LoadingInstruction.Proceed;
             secure = true;
             try {
-                Instances.ComponentServer.AddCategoryShortName(GGHAssembly.category, GGHAssembly.abbreviation);
-                Instances.ComponentServer.AddCategorySymbolName(GGHAssembly.category, 'A');
+                Instances.ComponentServer.AddCategoryShortName(ggGHConstants.Category, ggGHConstants.Abbreviation);
+                Instances.ComponentServer.AddCategorySymbolName(ggGHConstants.Category, 'A');
                 GH_DocumentServer documentServer = Instances.DocumentServer;
                 // Document handlers are attached only when a document server exists. Otherwise
                 // setup carries on without watching documents.
@@ -63,7 +63,7 @@ namespace ZenviNia.GH {
                         // An empty or null assembly location yields an empty folder string in the
                         // printed message.
                         string folder = GetType().Assembly.Location == null || string.IsNullOrEmpty(GetType().Assembly.Location) ? "" : System.IO.Path.GetDirectoryName(GetType().Assembly.Location);
-                        string sMessage = "<plug-in not loaded message start>" + GGHAssembly.name + "<plug-in not loaded message end>";
+                        string sMessage = "<plug-in not loaded message start>" + ggGHConstants.AppName + "<plug-in not loaded message end>";
                         valleBex.printMessage(sMessage + "<separator>" + folder);
                         MessageBox.Show(sMessage);
                     }
@@ -72,7 +72,7 @@ namespace ZenviNia.GH {
                 return GH_LoadingInstruction.Proceed;
             }
             catch (Exception e) {
-                MessageBox.Show("<load error message start>" + GGHAssembly.name + "<load error message middle>" + e.Message + "<separator>" + e.StackTrace);
+                MessageBox.Show("<load error message start>" + ggGHConstants.AppName + "<load error message middle>" + e.Message + "<separator>" + e.StackTrace);
             }
             return GH_LoadingInstruction.Abort;
         }
@@ -81,6 +81,6 @@ namespace ZenviNia.GH {
     }
     public class sdrGHBanner : GH_AssemblyInfo {
         public override System.Drawing.Bitmap Icon { get { return Properties.Resources.sgr; } }
-        public override string Description {get { return "<assembly description>"; }} public override string Name {get {return GGHAssembly.name;}} public override string Version {get {return GGHAssembly.version;}} public override string AssemblyVersion {get {return GGHAssembly.version;}} public override string AuthorContact {get {return "<author contact>";}} public override string AuthorName { get { return "<author name>"; } }
+        public override string Description {get { return "<assembly description>"; }} public override string Name {get {return ggGHConstants.AppName;}} public override string Version {get {return ggGHConstants.Version;}} public override string AssemblyVersion {get {return ggGHConstants.Version;}} public override string AuthorContact {get {return "<author contact>";}} public override string AuthorName { get { return "<author name>"; } }
     }
 }

@@ -13,6 +13,6 @@ namespace ZenviNia.GH
     /// subcategory from the structure subcategory plus a suffix.
     /// </summary>
     public abstract class ggGHCompStructureAttributeCurve : ggGHComp {
-        protected ggGHCompStructureAttributeCurve(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, GGHAssembly.category, string.Concat(GGHAssembly.subCategoryStructure, "<sub category suffix>")) { }
+        protected ggGHCompStructureAttributeCurve(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggGHConstants.Category, string.Concat(ggGHConstants.SubCategory, "<sub category suffix>")) { }
     }
 }

@@ -11,7 +11,7 @@ namespace ZenviNia.GH
         // Summary:
         //     Initializes a new instance of the ggGHCompStructureAttributeMaterial class.
         protected ggGHCompStructureAttributeMaterial(string sName, string sAbbreviation, string sDescription)
-              :base(sName, sAbbreviation, sDescription, al.sCATEGORY_NAME, al.sSUBCATEGORY_NAME + @" : Attributes : Material")
+              :base(sName, sAbbreviation, sDescription, ggGHConstants.Category, ggGHConstants.SubCategory + @" : Attributes : Material")
         {  }
     }
 }

@@ -11,7 +11,7 @@ namespace ZenviNia.GH
         // Summary:
         //     Initializes a new instance of the ggGHCompStructureAttributePoint class.
         protected ggGHCompStructureAttributePoint(string sName, string sAbbreviation, string sDescription)
-              :base(sName, sAbbreviation, sDescription, al.sCATEGORY_NAME, al.sSUBCATEGORY_NAME + @" : Attributes : Point")
+              :base(sName, sAbbreviation, sDescription, ggGHConstants.Category, ggGHConstants.SubCategory + @" : Attributes : Point")
         {  }
     }
 }

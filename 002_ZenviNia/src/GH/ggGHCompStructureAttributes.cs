@@ -14,7 +14,7 @@ namespace ZenviNia.GH
         /// Initializes a new instance of the ggGHCompStructureAttributes class.
         /// </summary>
         protected ggGHCompStructureAttributes(string sName, string sAbbreviation, string sDescription)
-              :base(sName, sAbbreviation, sDescription, al.sCATEGORY_NAME, al.sSUBCATEGORY_NAME + @" : Attributes")
+              :base(sName, sAbbreviation, sDescription, ggGHConstants.Category, ggGHConstants.SubCategory + @" : Attributes")
         {  }
     }
 }

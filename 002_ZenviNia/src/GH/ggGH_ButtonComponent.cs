@@ -168,7 +168,7 @@ namespace ZenviNia.GH
         static string _description = "Bakealizes to not one but two common and multi-level analysis formats (CIS/2 and SAF)";
         internal bool menuActivated;
         internal Structure.LicenseLevel MenuSelectLicense;
-        public ggBakeAbstract() : base(GlobalConst.NameShort + " Bake", "Bake", _description, GlobalConst.Category, GlobalConst.SubCategory)
+        public ggBakeAbstract() : base(ggGHConstants.AppName + " Bake", "Bake", _description, ggGHConstants.Category, ggGHConstants.SubCategory)
         { }
         /// <summary>
         /// Reports and consumes a pending menu bake request: it returns true once per click of the
@@ -207,14 +207,14 @@ namespace ZenviNia.GH
             System.Windows.Forms.ToolStripMenuItem baketoIFC = Menu_AppendItem(menu, "Write to Industry Foundation Class (IFC) File");
             Menu_AppendItem(baketoIFC.DropDown, "IFC 4", BakeToIFC4);
             Menu_AppendItem(baketoIFC.DropDown, "IFC 2x3", BakeToIFC2x3);
-            Menu_AppendItem(menu, "Open " + GlobalConst.Remote, OpenMenu_Clicked);
-            Menu_AppendItem(menu, "New " + GlobalConst.Remote + " Model", NewMenu_Clicked);
-            System.Windows.Forms.ToolStripMenuItem selectssi = Menu_AppendItem(menu, GlobalConst.NameShort + " SSI");
-            Menu_AppendItem(selectssi.DropDown, "Select " + GlobalConst.NameShort + " SSI", SelectSSI);
-            Menu_AppendItem(selectssi.DropDown, "Enable " + GlobalConst.NameShort + " SSI", EnableSSI);
-            Menu_AppendItem(selectssi.DropDown, "Disable " + GlobalConst.NameShort + " SSI", DisableSSI);
-            Menu_AppendItem(selectssi.DropDown, "Enable Preview " + GlobalConst.NameShort + " SSI", EnablePreviewSSI);
-            Menu_AppendItem(selectssi.DropDown, "Disable Preview " + GlobalConst.NameShort + " SSI", DisablePreviewSSI);
+            Menu_AppendItem(menu, "Open " + ggGlobal.SAP, OpenMenu_Clicked);
+            Menu_AppendItem(menu, "New " + ggGlobal.SAP + " Model", NewMenu_Clicked);
+            System.Windows.Forms.ToolStripMenuItem selectssi = Menu_AppendItem(menu, ggGHConstants.AppName + " SSI");
+            Menu_AppendItem(selectssi.DropDown, "Select " + ggGHConstants.AppName + " SSI", SelectSSI);
+            Menu_AppendItem(selectssi.DropDown, "Enable " + ggGHConstants.AppName + " SSI", EnableSSI);
+            Menu_AppendItem(selectssi.DropDown, "Disable " + ggGHConstants.AppName + " SSI", DisableSSI);
+            Menu_AppendItem(selectssi.DropDown, "Enable Preview " + ggGHConstants.AppName + " SSI", EnablePreviewSSI);
+            Menu_AppendItem(selectssi.DropDown, "Disable Preview " + ggGHConstants.AppName + " SSI", DisablePreviewSSI);
             Menu_AppendItem(menu, "Minimize Unique IDs", MinimizeUniqueIDs);
         }
         protected void LicenseToggle(object sender, EventArgs e) { pelnoVan.LicenseSuppression = !pelnoVan.LicenseSuppression; }
@@ -272,7 +272,7 @@ namespace ZenviNia.GH
         internal static GH_GGBakeStructure activeComponent = null;
         internal string activeString = "";
         internal bool maintainUniqueIds = true;
-        public GH_GGBakeStructure() : base(new GH_InstanceDescription(GlobalConst.NameShort + " Transfer", GlobalConst.NameShort + "Transfer", "Bake structural model", GlobalConst.Category, GlobalConst.SubCategory)) { }
+        public GH_GGBakeStructure() : base(new GH_InstanceDescription(ggGHConstants.AppName + " Transfer", ggGHConstants.AppName + "Transfer", "Bake structural model", ggGHConstants.Category, ggGHConstants.SubCategory)) { }
         public GH_GGBakeStructure(GH_InstanceDescription description) : base(description) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         /// <summary>
@@ -322,12 +322,12 @@ namespace ZenviNia.GH
             Menu_AppendItem(baketoIFC.DropDown, "IFC 2x3", BakeToIFC2x3);
             Menu_AppendItem(menu, "Open Model", OpenMenu_Clicked);
             Menu_AppendItem(menu, "Create Model", NewMenu_Clicked);
-            System.Windows.Forms.ToolStripMenuItem selectssi = Menu_AppendItem(menu, GlobalConst.NameShort + " SSI");
-            Menu_AppendItem(selectssi.DropDown, "Select " + GlobalConst.NameShort + " SSI", SelectSSI);
-            Menu_AppendItem(selectssi.DropDown, "Enable " + GlobalConst.NameShort + " SSI", EnableSSI);
-            Menu_AppendItem(selectssi.DropDown, "Disable " + GlobalConst.NameShort + " SSI", DisableSSI);
-            Menu_AppendItem(selectssi.DropDown, "Enable Preview " + GlobalConst.NameShort + " SSI", EnablePreviewSSI);
-            Menu_AppendItem(selectssi.DropDown, "Disable Preview " + GlobalConst.NameShort + " SSI", DisablePreviewSSI);
+            System.Windows.Forms.ToolStripMenuItem selectssi = Menu_AppendItem(menu, ggGHConstants.AppName + " SSI");
+            Menu_AppendItem(selectssi.DropDown, "Select " + ggGHConstants.AppName + " SSI", SelectSSI);
+            Menu_AppendItem(selectssi.DropDown, "Enable " + ggGHConstants.AppName + " SSI", EnableSSI);
+            Menu_AppendItem(selectssi.DropDown, "Disable " + ggGHConstants.AppName + " SSI", DisableSSI);
+            Menu_AppendItem(selectssi.DropDown, "Enable Preview " + ggGHConstants.AppName + " SSI", EnablePreviewSSI);
+            Menu_AppendItem(selectssi.DropDown, "Disable Preview " + ggGHConstants.AppName + " SSI", DisablePreviewSSI);
             Menu_AppendItem(menu, "Minimize Unique IDs", MinimizeUniqueIDs);
         }
         /// <summary>

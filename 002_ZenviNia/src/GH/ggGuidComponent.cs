@@ -133,9 +133,9 @@ namespace ZenviNia.GH
             {
                 if (base.Read(reader))
                 {
-                    if (reader.ChunkExists(al.sSUBCATEGORY_NAME))
+                    if (reader.ChunkExists(ggGHConstants.SubCategory))
                     {
-                        GH_IReader chunk = reader.FindChunk(al.sSUBCATEGORY_NAME);
+                        GH_IReader chunk = reader.FindChunk(ggGHConstants.SubCategory);
                         if (chunk.ItemExists(@"guid"))
                         {
                             // Saved as instance id then component ids, joined by underscores; the
@@ -177,7 +177,7 @@ namespace ZenviNia.GH
             }
             if (!String.IsNullOrEmpty(mCMinimizer.mStringGuid))
             {
-                GH_IWriter IO = writer.CreateChunk(al.sSUBCATEGORY_NAME);
+                GH_IWriter IO = writer.CreateChunk(ggGHConstants.SubCategory);
                 // Prefixes the owner's InstanceGuid, which Read checks against its own.
                 IO.SetString(@"guid", InstanceGuid.ToString() + @"_" + mCMinimizer.mStringGuid);
             }

@@ -162,7 +162,7 @@ namespace ZenviNia.GH
     public class ggStreamBakeIfc : ggGHSolveBase
     {
         protected override System.Drawing.Bitmap Icon { get { return ZenviNia.Properties.Resources.the; } }
-        public ggStreamBakeIfc() : base(pelnoVan.NamePrefix + "StreamIFC", "StreamIFC", "Stream IFC data to a file directly, this is useful when there are a large number of objects in order to avoid storing everything internally first.", pelnoVan.PluginName, pelnoVan.StructureSubsection)
+        public ggStreamBakeIfc() : base(ggGHConstants.ComponentPrefix + "StreamIFC", "StreamIFC", "Stream IFC data to a file directly, this is useful when there are a large number of objects in order to avoid storing everything internally first.", ggGHConstants.Category, ggGHConstants.SubCategory)
         {
             Hidden = true;
         }
@@ -229,7 +229,7 @@ namespace ZenviNia.GH
     public class ggConvertIfcOptions : ggGHComp
     {
         protected override System.Drawing.Bitmap Icon { get { return ZenviNia.Properties.Resources.the; } }
-        public ggConvertIfcOptions() : base(pelnoVan.NamePrefix + "GenerateAnalysisOptions", "ANAOPT", "Convert IFC Options for converting from IFC to structural analysis", pelnoVan.PluginName, pelnoVan.StructureSubsection)
+        public ggConvertIfcOptions() : base(ggGHConstants.ComponentPrefix + "GenerateAnalysisOptions", "ANAOPT", "Convert IFC Options for converting from IFC to structural analysis", ggGHConstants.Category, ggGHConstants.SubCategory)
         { }
         public override GH_Exposure Exposure
         {

@@ -16,7 +16,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoCreateArea6_OBSOLETE : ggGHCompStructureElement
     {
-        public fensaNoCreateArea6_OBSOLETE() : base(ggGH.Category + ggGH.SubCatStrA, "obs CreateArea", "Create Area element using SAP2000")
+        public fensaNoCreateArea6_OBSOLETE() : base(ggGHConstants.ComponentPrefix + ggGH.SubCatStrA, "obs CreateArea", "Create Area element using SAP2000")
         { }
         /// <summary>
         /// Hidden components still load in saved definitions but do not show on the toolbar.
@@ -144,7 +144,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoCreateAreaSS_OBSOLETE : ggGHCompStructureElement
     {
-        public fensaNoCreateAreaSS_OBSOLETE() : base(ggGH.Category + ggGH.SubCatStrA, "obs CreateArea", "Create Area element using SAP2000")
+        public fensaNoCreateAreaSS_OBSOLETE() : base(ggGHConstants.ComponentPrefix + ggGH.SubCatStrA, "obs CreateArea", "Create Area element using SAP2000")
         { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden ; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -230,7 +230,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoDecomposeArea : ggGHCompStructureElement
     {
-        public fensaNoDecomposeArea() : base(ggGH.Category + ggGH.SubCatStrA, "Deconstruct Area", "Deconstructs 2d element")
+        public fensaNoDecomposeArea() : base(ggGHConstants.ComponentPrefix + ggGH.SubCatStrA, "Deconstruct Area", "Deconstructs 2d element")
         { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quinary ; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -292,7 +292,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoDecomposeArea_OBSOLETE : ggGHCompStructureElement
     {
-        public fensaNoDecomposeArea_OBSOLETE() : base(ggGH.Category + ggGH.SubCatStrA, "Deconstruct Area", "Deconstructs 2d element")
+        public fensaNoDecomposeArea_OBSOLETE() : base(ggGHConstants.ComponentPrefix + ggGH.SubCatStrA, "Deconstruct Area", "Deconstructs 2d element")
         { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden ; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -347,7 +347,7 @@ namespace ZenviNia.GH.Structure
     }
     public class fensaNoLoadPattern : ggGHComp
     {
-        public fensaNoLoadPattern() : base(ggGH.Category + ggGH.SubCatStrA, "Create Load Pattern", "Create definition for loading", ggGH.Level2, alveLor.Plugin.This.Resources.mSubMenuLoading)
+        public fensaNoLoadPattern() : base(ggGHConstants.ComponentPrefix + ggGH.SubCatStrA, "Create Load Pattern", "Create definition for loading", ggGHConstants.Category, ggGHConstants.SubCategoryLoads)
         { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary ; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -358,7 +358,7 @@ namespace ZenviNia.GH.Structure
             // The default is DEAD. The pick list is built from the enum names, and the chosen
             // integer is cast straight to LOADTYPE.
             pManager.AddIntegerParameter("Load case Type", "LCT", "Type of loadpattern N.B DEAD is a TYPE of 1", GH_ParamAccess.item, (int)SAPLoadPattern.LOADTYPE.DEAD);
-            ggGHBasic.setIntegerDynamicPickList(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, values);
+            ggGHBasic.AddNamedValues(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, values);
 
             // Example: -1 applies the full self-weight acting downward in z. The default of 0 adds
             // no self-weight.

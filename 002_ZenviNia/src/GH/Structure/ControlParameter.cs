@@ -18,7 +18,7 @@ namespace ZenviNia.GH.Structure
         /// Holds the values in place when the menu opens, so Escape can put them back.
         /// </summary>
         protected List<GH_SAPDiaphragmConstraintAxis> m_old_options = new List<GH_SAPDiaphragmConstraintAxis>();
-        public ParamDiaphragmConstraintAxis() : base(new GH_InstanceDescription("SAP Diaphragm axis", "SDA", "SAP Diaphragm axis", ggGHCST.Category, ggGHCST.SubCategory)) { }
+        public ParamDiaphragmConstraintAxis() : base(new GH_InstanceDescription("SAP Diaphragm axis", "SDA", "SAP Diaphragm axis", ggGHConstants.Category, ggGHConstants.SubCategory)) { }
         public override Guid ComponentGuid { get { return new Guid("ce3a91cc-480a-4f62-8b3b-a0f72488334c"); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.thq; } }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
@@ -88,7 +88,7 @@ namespace ZenviNia.GH.Structure
     public class ParamAreaFace : Grasshopper.Kernel.GH_PersistentParam<GH_SAPAreaFace>
     {
         protected List<GH_SAPAreaFace> m_old_options = new List<GH_SAPAreaFace>();
-        public ParamAreaFace() : base(new GH_InstanceDescription("SAP Area Face", "SAF", "SAP Area Face", ggGHCST.Category, ggGHCST.SubCategory)) { }
+        public ParamAreaFace() : base(new GH_InstanceDescription("SAP Area Face", "SAF", "SAP Area Face", ggGHConstants.Category, ggGHConstants.SubCategory)) { }
         public override Guid ComponentGuid { get { return new Guid("84f16acc-eb30-479e-81cb-6697b7176f34"); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.thq; } }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }

@@ -14,7 +14,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggDecomposeFrame_OBSOLETE : ggGHCompStructureElement, ggGHDecomposeComponent
     {
-        public ggDecomposeFrame_OBSOLETE() : base(Properties.Resources.ComponentPrefix + "DecomposeBeam", "DecomposeBeam", "Decomposes the input Structural Frame (Beam or Column) into its constituent parts (Analysis Section,Location Curve,Start & End Nodes, Local Plane, Name and GUID)") { }
+        public ggDecomposeFrame_OBSOLETE() : base(ggGHConstants.ComponentPrefix + "DecomposeBeam", "DecomposeBeam", "Decomposes the input Structural Frame (Beam or Column) into its constituent parts (Analysis Section,Location Curve,Start & End Nodes, Local Plane, Name and GUID)") { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.hidden; } }
         protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
         {
@@ -23,7 +23,7 @@ namespace ZenviNia.GH.Structure
 
         protected override void RegisterOutputParams(Grasshopper.Kernel.GH_Component.GH_OutputParamManager pManager)
         {
-            int k = pManager.AddTextParameter("Analysis Section", "ASect", "Analysis Section Assigned to Beam (" + Properties.Resources.AppName + ")", Grasshopper.Kernel.GH_ParamAccess.item);
+            int k = pManager.AddTextParameter("Analysis Section", "ASect", "Analysis Section Assigned to Beam (" + ggGHConstants.AppName + ")", Grasshopper.Kernel.GH_ParamAccess.item);
             int i = pManager.AddCurveParameter("Location Curve", "Crv", "Curve Location of Beam", Grasshopper.Kernel.GH_ParamAccess.item);
             int u = pManager.AddGenericParameter("Start Node", "Crv", "Start Node", Grasshopper.Kernel.GH_ParamAccess.item);
             pManager.AddGenericParameter("End Node", "EnN", "End Node", Grasshopper.Kernel.GH_ParamAccess.item);
@@ -73,7 +73,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggDecomposeFrameRelease : ggGHCompStructureElement, ggGHDecomposeComponent
     {
-        public ggDecomposeFrameRelease() : base(Properties.Resources.ComponentPrefix + "DecomposeBeamRelease", "DecomposeBeamRelease", "DecomposeBeamRelease") { }
+        public ggDecomposeFrameRelease() : base(ggGHConstants.ComponentPrefix + "DecomposeBeamRelease", "DecomposeBeamRelease", "DecomposeBeamRelease") { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.quarternary; } }
         protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
         {

@@ -20,11 +20,11 @@ namespace ZenviNia.GH.Structure
     public class fensaNoImportData : ggGHButtonComponentSolveBase, ggGHImportModel
     {
         private bool m_bRebase = false;
-        public fensaNoImportData() : base(ggXX.Category+ ggStrings.dhfa, ggStrings.dhfb, ggStrings.dhfc, ggXX.SubCategory2, ggXX.SubCategory1) { }
+        public fensaNoImportData() : base(ggGHConstants.ComponentPrefix+ ggStrings.dhfa, ggStrings.dhfb, ggStrings.dhfc, ggGHConstants.Category, ggGHConstants.SubCategory) { }
         public override GH_Exposure Exposure => GH_Exposure.primary | GH_Exposure.obscure;
         public override string getButtonText()
         {
-            return ggStrings.dhfd + ggXX.LabelVersion;
+            return ggStrings.dhfd + ggGHBasic.LabelVersion;
         }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -171,11 +171,11 @@ namespace ZenviNia.GH.Structure
     public class fensaNoImportDataSS4_OBSOLETE : ggGHButtonComponentSolveBase, ggGHImportModel
     {
         private bool m_bRebase = false;
-        public fensaNoImportDataSS4_OBSOLETE() : base(ggXX.Category + ggStrings.dhkm, ggStrings.dhkn, ggStrings.dhko, ggXX.SubCategory2, ggXX.SubCategory1) { }
+        public fensaNoImportDataSS4_OBSOLETE() : base(ggGHConstants.ComponentPrefix + ggStrings.dhkm, ggStrings.dhkn, ggStrings.dhko, ggGHConstants.Category, ggGHConstants.SubCategory) { }
         public override GH_Exposure Exposure => GH_Exposure.hidden;
         public override string getButtonText()
         {
-            return ggStrings.dhkp + ggXX.LabelVersion;
+            return ggStrings.dhkp + ggGHBasic.LabelVersion;
         }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

@@ -316,7 +316,7 @@ namespace ZenviNia.GH.Structure
 
     public class ggCreateSectionGeneral : ggGHCompStructureAttributeFrame
     {
-        public ggCreateSectionGeneral() : base(ggGHNames.CategoryPrefix + "SI Bridge", "Gen Sec", "Creates General Section Property") { }
+        public ggCreateSectionGeneral() : base(ggGHConstants.ComponentPrefix + "SI Bridge", "Gen Sec", "Creates General Section Property") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
         /// <summary>
         /// Releases every section property this component allocated since the last clear, then
@@ -428,7 +428,7 @@ namespace ZenviNia.GH.Structure
     }
     public class ggCreateFrameSectionDesignerProperty : ggGHCompStructureAttributeFrame
     {
-        public ggCreateFrameSectionDesignerProperty() : base(ggGHNames.CategoryPrefix + "SI Bridge", "SD Sec", "Creates Section Designer Frame Section Property") { }
+        public ggCreateFrameSectionDesignerProperty() : base(ggGHConstants.ComponentPrefix + "SI Bridge", "SD Sec", "Creates Section Designer Frame Section Property") { }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
             pManager.AddGenericParameter("FrameObject", "FO", "SAP2000 FrameObject", GH_ParamAccess.item);
@@ -463,8 +463,8 @@ namespace ZenviNia.GH.Structure
             pManager.AddParameter(param);
             pManager.AddGenericParameter("Material", "Mat", "Material (Optional)", GH_ParamAccess.item);
             string[] asDesignType = Enum.GetNames(typeof(SAPSectDesignerProp.DesignType));
-            pManager.AddIntegerParameter("Design Type", "DgType", "Design Type" + ggGHBasic.getNamesList(asDesignType), GH_ParamAccess.item, 0);
-            ggGHBasic.setEnumAcceptableValues(pManager[3] as Param_Integer, asDesignType);
+            pManager.AddIntegerParameter("Design Type", "DgType", "Design Type" + ggGHBasic.createOptionString(asDesignType), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[3] as Param_Integer, asDesignType);
             pManager.AddGenericParameter("Section Modifiers", "Mod", "Section Modifiers (Optional)", GH_ParamAccess.item);
             // Indices 3 and 4 are design type and modifiers. Inserting an input before them shifts
             // these indices and the GetData calls in SolveInstance.

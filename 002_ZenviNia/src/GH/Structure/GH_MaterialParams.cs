@@ -13,7 +13,7 @@ namespace ZenviNia.GH.Structure
     public class ggMaterialParametersReBar : ggGHCompStructureAttributeMaterial
     {
         public override Grasshopper.Kernel.GH_Exposure Exposure => Grasshopper.Kernel.GH_Exposure.secondary | Grasshopper.Kernel.GH_Exposure.obscure;
-        public ggMaterialParametersReBar() :base(global::al.axb + "Rebar Parameters", "rgMRBar", ""){}
+        public ggMaterialParametersReBar() :base(ggGHConstants.ComponentPrefix + "Rebar Parameters", "rgMRBar", ""){}
 
         protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
         {
@@ -25,13 +25,13 @@ namespace ZenviNia.GH.Structure
             pManager.AddNumberParameter("wt", "wt", "Weight", Grasshopper.Kernel.GH_ParamAccess.item);
 
             string[] sSSType = Enum.GetNames(typeof(SapMaterialParamsRebar.SSType));
-            pManager.AddIntegerParameter("type", "type", "SS Type: Specifies the type of stress-strain curve used to define the prestress steel behavior." + ggGHBasic.sGetOptionList(sSSType), Grasshopper.Kernel.GH_ParamAccess.item, 1);
+            pManager.AddIntegerParameter("type", "type", "SS Type: Specifies the type of stress-strain curve used to define the prestress steel behavior." + ggGHBasic.createOptionString(sSSType), Grasshopper.Kernel.GH_ParamAccess.item, 1);
             // The indices 6 and 7 must match the order of registration above; inserting an input
             // before this point shifts them onto the wrong parameters.
-            ggGHBasic.setIntegerParameterOptions(pManager[6] as Param_Integer, sSSType);
+            ggGHBasic.AddNamedValues(pManager[6] as Param_Integer, sSSType);
             string[] sHYSType = Enum.GetNames(typeof(SapMaterialParamsRebar.HysType));
-            pManager.AddIntegerParameter("hyst", "hyst", "Hysteresis Parameters:" + ggGHBasic.sGetOptionList(sHYSType), Grasshopper.Kernel.GH_ParamAccess.item, 1);
-            ggGHBasic.setIntegerParameterOptions(pManager[7] as Param_Integer, sHYSType);
+            pManager.AddIntegerParameter("hyst", "hyst", "Hysteresis Parameters:" + ggGHBasic.createOptionString(sHYSType), Grasshopper.Kernel.GH_ParamAccess.item, 1);
+            ggGHBasic.AddNamedValues(pManager[7] as Param_Integer, sHYSType);
 
             pManager.AddNumberParameter("esh", "esh", "Strain at Hardening", Grasshopper.Kernel.GH_ParamAccess.item, 0.01);
             pManager.AddNumberParameter("esu", "esu", "Strain at Ultimate", Grasshopper.Kernel.GH_ParamAccess.item, 0.09);
@@ -102,7 +102,7 @@ namespace ZenviNia.GH.Structure
     public class ggMaterialParametersSteel : ggGHCompStructureAttributeMaterial
     {
         public override Grasshopper.Kernel.GH_Exposure Exposure => Grasshopper.Kernel.GH_Exposure.secondary | Grasshopper.Kernel.GH_Exposure.obscure;
-        public ggMaterialParametersSteel() :base(global::al.axb + "Steel Parameters", "rgMSteel", ""){}
+        public ggMaterialParametersSteel() :base(ggGHConstants.ComponentPrefix + "Steel Parameters", "rgMSteel", ""){}
 
         protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
         {
@@ -114,11 +114,11 @@ namespace ZenviNia.GH.Structure
             pManager.AddNumberParameter("wt", "wt", "Weight", Grasshopper.Kernel.GH_ParamAccess.item);
 
             string[] sSSType = Enum.GetNames(typeof(SapMaterialParamsSteel.SSType));
-            pManager.AddIntegerParameter("type", "type", "SS Type: Specifies the type of stress-strain curve used to define the prestress steel behavior." + ggGHBasic.sGetOptionList(sSSType), Grasshopper.Kernel.GH_ParamAccess.item, 1);
-            ggGHBasic.setIntegerParameterOptions(pManager[6] as Param_Integer, sSSType);
+            pManager.AddIntegerParameter("type", "type", "SS Type: Specifies the type of stress-strain curve used to define the prestress steel behavior." + ggGHBasic.createOptionString(sSSType), Grasshopper.Kernel.GH_ParamAccess.item, 1);
+            ggGHBasic.AddNamedValues(pManager[6] as Param_Integer, sSSType);
             string[] sHYSType = Enum.GetNames(typeof(SapMaterialParamsSteel.HysType));
-            pManager.AddIntegerParameter(global::StringResources.Get(109805), global::StringResources.Get(103179), global::StringResources.Get(109821) + ggGHBasic.sGetOptionList(sHYSType), Grasshopper.Kernel.GH_ParamAccess.item, 1);
-            ggGHBasic.setIntegerParameterOptions(pManager[7] as Param_Integer, sHYSType);
+            pManager.AddIntegerParameter(global::StringResources.Get(109805), global::StringResources.Get(103179), global::StringResources.Get(109821) + ggGHBasic.createOptionString(sHYSType), Grasshopper.Kernel.GH_ParamAccess.item, 1);
+            ggGHBasic.AddNamedValues(pManager[7] as Param_Integer, sHYSType);
 
             pManager.AddNumberParameter("esh", "esh", "Strain at Hardening", Grasshopper.Kernel.GH_ParamAccess.item, 0.02);
             pManager.AddNumberParameter(global::StringResources.Get(120890), global::StringResources.Get(120839), global::StringResources.Get(68284), Grasshopper.Kernel.GH_ParamAccess.item, 0.14);
@@ -185,7 +185,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateEIMaterial : ggGHCompStructureAttributeMaterial
     {
         public override Grasshopper.Kernel.GH_Exposure Exposure => Grasshopper.Kernel.GH_Exposure.secondary;
-        public ggCreateEIMaterial() : base(global::al.axb + global::StringResources.Get(25539), global::StringResources.Get(25534), global::StringResources.Get(25524)) { }
+        public ggCreateEIMaterial() : base(ggGHConstants.ComponentPrefix + global::StringResources.Get(25539), global::StringResources.Get(25534), global::StringResources.Get(25524)) { }
         protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
         {
             int iName = pManager.AddTextParameter("Name", "name", "Name", Grasshopper.Kernel.GH_ParamAccess.item);
@@ -259,7 +259,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateEIMaterialSS_OBSOLETE : ggGHCompStructureAttributes
     {
         public override Grasshopper.Kernel.GH_Exposure Exposure => Grasshopper.Kernel.GH_Exposure.hidden;
-        public ggCreateEIMaterialSS_OBSOLETE() : base(global::al.axb + "Create EI Material Steel Sec", global::StringResources.Get(115941), global::StringResources.Get(115963)) { }
+        public ggCreateEIMaterialSS_OBSOLETE() : base(ggGHConstants.ComponentPrefix + "Create EI Material Steel Sec", global::StringResources.Get(115941), global::StringResources.Get(115963)) { }
 
         protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
         {
@@ -336,7 +336,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateSteel_OBSOLETE : ggCreateSAPMaterialBase
     {
         public override Grasshopper.Kernel.GH_Exposure Exposure => Grasshopper.Kernel.GH_Exposure.hidden;
-        public ggCreateSteel_OBSOLETE() : base(global::al.axb + "Create SAP Steel", "iGgXMsteel", "Create SAP Steel Material") { }
+        public ggCreateSteel_OBSOLETE() : base(ggGHConstants.ComponentPrefix + "Create SAP Steel", "iGgXMsteel", "Create SAP Steel Material") { }
         protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
         {
             ParamStructStandardSteel param = new ParamStructStandardSteel();
@@ -359,7 +359,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateRebar_OBSOLETE : ggCreateSAPMaterialBase
     {
         public override Grasshopper.Kernel.GH_Exposure Exposure => Grasshopper.Kernel.GH_Exposure.hidden;
-        public ggCreateRebar_OBSOLETE() : base(global::al.axb + global::StringResources.Get(32545), global::StringResources.Get(32564), global::StringResources.Get(32524)) { }
+        public ggCreateRebar_OBSOLETE() : base(ggGHConstants.ComponentPrefix + global::StringResources.Get(32545), global::StringResources.Get(32564), global::StringResources.Get(32524)) { }
         protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
         {
             ParamStructStandardRebar param = new ParamStructStandardRebar();

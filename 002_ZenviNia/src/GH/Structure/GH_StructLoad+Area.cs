@@ -9,8 +9,8 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggLoadAreaPressure : ggGHComp
     {
-        public ggLoadAreaPressure() : base(Category1SAP+"13. Loads - Assignments¦Structure", 
-            "ggLoadAreaPressure","Apply Uniform Face Pressure",Category2SAP, Category3ggSAP)
+        public ggLoadAreaPressure() : base(ggGHConstants.ComponentPrefix+"13. Loads - Assignments¦Structure", 
+            "ggLoadAreaPressure","Apply Uniform Face Pressure",ggGHConstants.Category, ggGHConstants.SubCategory)
         { }
 
         public override Grasshopper.Kernel.GH_Exposure Exposure
@@ -29,13 +29,13 @@ namespace ZenviNia.GH.Structure
             // The default of 0 is cast straight to AreaFace, so it selects whichever member has
             // value 0, not necessarily the face the description calls 1.
             pManager.AddIntegerParameter("Local Axis", "A", "1 (default) Top, 2 Bottom, 3 Plane 3/ Offset 1, 4 Offset 2, 5 Both", Grasshopper.Kernel.GH_ParamAccess.item, 0);
-            ggGHBasic.assignEnumValueList((string)null, pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             pManager.AddGenericParameter("LoadUnits", "U", "Load multiplication factor", Grasshopper.Kernel.GH_ParamAccess.item);
             names = System.Enum.GetNames(typeof(Units.Stress));
             // The default index 1 and the description both read names[1], so they stay in step
             // only while the Stress enum keeps its order.
-            pManager.AddIntegerParameter("PressureUnit", "pu", "Default " + names[1] + "; Use same units as for area properteis.\n" + ggGHBasic.enumValueList(names), Grasshopper.Kernel.GH_ParamAccess.item, 1);
-            ggGHBasic.assignEnumValueList(null, pManager[5] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter("PressureUnit", "pu", "Default " + names[1] + "; Use same units as for area properteis.\n" + ggGHBasic.createOptionString(names), Grasshopper.Kernel.GH_ParamAccess.item, 1);
+            ggGHBasic.AddNamedValues(pManager[5] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             // Only the joint pattern is optional; with it missing, joint stays empty and the load
             // is applied without one.
             pManager[4].Optional = true;
@@ -135,7 +135,7 @@ namespace ZenviNia.GH.Structure
     /*********************************************/
     public class ggLoad2dFace_OBSOLETE : ggGHComp
     {
-        public ggLoad2dFace_OBSOLETE() : base(Category1SAP+"13. Loads - Assignments¦Structure", "ggLoadUniform","Apply Uniform Area Load",Category2SAP, Category3ggSAP)
+        public ggLoad2dFace_OBSOLETE() : base(ggGHConstants.ComponentPrefix+"13. Loads - Assignments¦Structure", "ggLoadUniform","Apply Uniform Area Load",ggGHConstants.Category, ggGHConstants.SubCategory)
         { }
 
         public override Grasshopper.Kernel.GH_Exposure Exposure
@@ -151,8 +151,8 @@ namespace ZenviNia.GH.Structure
             var names = System.Enum.GetNames(typeof(Units.Stress));
             // The default unit is kN_m2, while the fallback inside SolveInstance is kPa. The
             // default only applies when input 4 is left unconnected.
-            pManager.AddIntegerParameter("Unit", "Stress", "Defaults to kN/M^2\n" + ggGHBasic.enumValueList(names), Grasshopper.Kernel.GH_ParamAccess.item, (int)Units.Stress.kN_m2);
-            ggGHBasic.assignEnumValueList(null, pManager[4] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter("Unit", "Stress", "Defaults to kN/M^2\n" + ggGHBasic.createOptionString(names), Grasshopper.Kernel.GH_ParamAccess.item, (int)Units.Stress.kN_m2);
+            ggGHBasic.AddNamedValues(pManager[4] as Grasshopper.Kernel.Parameters.Param_Integer, names);
         }
         protected override void RegisterOutputParams(Grasshopper.Kernel.GH_Component.GH_OutputParamManager pManager)
         {

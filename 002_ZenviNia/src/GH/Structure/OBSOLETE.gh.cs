@@ -19,7 +19,7 @@ namespace ZenviNia.GH.Structure
         /// Shown as obsolete and hidden from the toolbar; the component GUID must stay fixed so
         /// saved definitions that use it still load.
         /// </summary>
-        public ggMaterialLibrary_OBSOLETE() : base(AssemblyInfo.ghCAD + "OBSOLETE_Library", "MatLib", "Create structural material from CSiBridge library. Note that this cannot be used for materials requiring composition (e.g. Concrete or Rebar).") { }    
+        public ggMaterialLibrary_OBSOLETE() : base(ggGHConstants.ComponentPrefix + "OBSOLETE_Library", "MatLib", "Create structural material from CSiBridge library. Note that this cannot be used for materials requiring composition (e.g. Concrete or Rebar).") { }    
         
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)

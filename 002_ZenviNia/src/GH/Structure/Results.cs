@@ -15,7 +15,7 @@ namespace ZenviNia.GH.Structure
     public class fensaNoResult2dDerivedStress : GH_Component
     {
         public fensaNoResult2dDerivedStress()
-          : base(string.Concat(ModelInfo.NamePrefix, "Shell Stresses"), "RespShellStress", "Get Shell Stress Results", ModelInfo.TabName, string.Concat(ModelInfo.CategoryPrefix, "Results"))
+          : base(string.Concat(ggGHConstants.ComponentPrefix, "Shell Stresses"), "RespShellStress", "Get Shell Stress Results", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategory, "Results"))
         {
         }
 
@@ -97,7 +97,7 @@ namespace ZenviNia.GH.Structure
     public class fensaNoResult2dProjectedStrains : GH_Component
     {
         public fensaNoResult2dProjectedStrains()
-          : base(string.Concat(ModelInfo.NamePrefix, "Shell Projected Strains"), "RespShellStrainProj", "Projected Strains of Shell", ModelInfo.TabName, string.Concat(ModelInfo.CategoryPrefix, "Results"))
+          : base(string.Concat(ggGHConstants.ComponentPrefix, "Shell Projected Strains"), "RespShellStrainProj", "Projected Strains of Shell", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategory, "Results"))
         {
 
         }
@@ -165,7 +165,7 @@ namespace ZenviNia.GH.Structure
     public class fensaNoResult2dDerivedStrains : GH_Component
     {
         public fensaNoResult2dDerivedStrains()
-          : base(string.Concat(ModelInfo.NamePrefix, "Shell Derived Strains"), "RespShellStrain", "Get Shell Strain Results", ModelInfo.TabName, string.Concat(ModelInfo.CategoryPrefix, "Results"))
+          : base(string.Concat(ggGHConstants.ComponentPrefix, "Shell Derived Strains"), "RespShellStrain", "Get Shell Strain Results", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategory, "Results"))
         {
         }
 
@@ -231,7 +231,7 @@ namespace ZenviNia.GH.Structure
     public class fensaNoQueryDatabaseTable : GH_Component
     {
         public fensaNoQueryDatabaseTable()
-          : base(string.Concat(ModelInfo.NamePrefix, "Database Tables Query"), "RESDBT", string.Concat("Create Results Extraction for ", ModelInfo.Suffix, " Database Tables"), ModelInfo.TabName, string.Concat(ModelInfo.CategoryPrefix, "Results Database"))
+          : base(string.Concat(ggGHConstants.ComponentPrefix, "Database Tables Query"), "RESDBT", string.Concat("Create Results Extraction for ", ggGlobal.SAP, " Database Tables"), ggGHConstants.Category, string.Concat(ggGHConstants.SubCategory, "Results Database"))
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
@@ -295,7 +295,7 @@ namespace ZenviNia.GH.Structure
     public class fensaNoQueryDatabaseTable_OBSOLETE : GH_Component
     {
         public fensaNoQueryDatabaseTable_OBSOLETE()
-          : base(string.Concat(ModelInfo.NamePrefix, "Database Tables Query"), "RespDBTable", string.Concat("Create Results Extraction for ", ModelInfo.Suffix, " Database Tables"), ModelInfo.TabName, string.Concat(ModelInfo.CategoryPrefix, "Results Database"))
+          : base(string.Concat(ggGHConstants.ComponentPrefix, "Database Tables Query"), "RespDBTable", string.Concat("Create Results Extraction for ", ggGlobal.SAP, " Database Tables"), ggGHConstants.Category, string.Concat(ggGHConstants.SubCategory, "Results Database"))
         {
         }
         /// <summary>
@@ -350,7 +350,7 @@ namespace ZenviNia.GH.Structure
     public class fensaNoResultDatabaseTableDecompose : GH_Component
     {
         public fensaNoResultDatabaseTableDecompose()
-          : base(string.Concat(ModelInfo.NamePrefix, "Database Tables Split"), "SplitRespSet", "Splits a Database Table ResultSet", ModelInfo.TabName, string.Concat(ModelInfo.CategoryPrefix, "Results Database"))
+          : base(string.Concat(ggGHConstants.ComponentPrefix, "Database Tables Split"), "SplitRespSet", "Splits a Database Table ResultSet", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategory, "Results Database"))
         {
         }
         /// <summary>
@@ -363,7 +363,7 @@ namespace ZenviNia.GH.Structure
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
-            pManager.AddTextParameter("Results", "Raw", "Raw " + ModelInfo.Suffix + " Results", GH_ParamAccess.item);
+            pManager.AddTextParameter("Results", "Raw", "Raw " + ggGlobal.SAP + " Results", GH_ParamAccess.item);
 
             pManager.AddTextParameter("Headings", "Raw", "Column Headings", GH_ParamAccess.list);
             pManager.AddTextParameter("Extracted Results", "SaplingRespSet", "Results Set DBT", GH_ParamAccess.tree);

@@ -9,11 +9,14 @@ namespace ZenviNia.GH.Structure
 {
     public partial class fensaNoLoadCaseMultiStepStatic : ggGHComp
     {
+        private const string CommandName = nameof(fensaNoLoadCaseMultiStepStatic);
+        private const string CommandDescription = nameof(CommandDescription);
+        private const string CommandHelp = nameof(CommandHelp);
         /// <summary>
         /// Grasshopper component that builds a multi-step static load case from per-step pattern
         /// factors and an optional nonlinear initial condition.
         /// </summary>
-        public fensaNoLoadCaseMultiStepStatic() : base(ggGIT.mRootName + CommandName, "LCMS", CommandDescription, ggGIT.mSubTabName, ggGIT.mHelpURL + CommandHelp)
+        public fensaNoLoadCaseMultiStepStatic() : base(ggGHConstants.ComponentPrefix + CommandName, "LCMS", CommandDescription, ggGHConstants.Category, ggGHConstants.SubCategory + CommandHelp)
         { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -73,11 +76,14 @@ namespace ZenviNia.GH.Structure
 
     public partial class fensaNoMultiStepStaticLoadApplied : ggGHComp
     {
+        private const string CommandName = nameof(fensaNoMultiStepStaticLoadApplied);
+        private const string CommandDescription = nameof(CommandDescription);
+        private const string CommandHelp = nameof(CommandHelp);
         /// <summary>
         /// Grasshopper component that builds one pattern-and-factor entry for a multi-step static
         /// load case.
         /// </summary>
-        public fensaNoMultiStepStaticLoadApplied() : base(ggGIT.mRootName + CommandName, "LS", CommandDescription, ggGIT.mSubTabName, ggGIT.mHelpURL + CommandHelp)
+        public fensaNoMultiStepStaticLoadApplied() : base(ggGHConstants.ComponentPrefix + CommandName, "LS", CommandDescription, ggGHConstants.Category, ggGHConstants.SubCategory + CommandHelp)
         { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -88,8 +94,8 @@ namespace ZenviNia.GH.Structure
             pManager.AddIntegerParameter("End Step", "ES", "Ending Step for LoadCase, SAP_Max_NonLinear_Steps is the maximum.  Used with Extrapolation", GH_ParamAccess.item);
             pManager.AddIntegerParameter("Extrapolate Step", "X", "Extrapolate Step", GH_ParamAccess.item, 1);
             string[] exts = Enum.GetNames(typeof(PatternAndFactorMultiStep.Extrapolate));
-            pManager.AddIntegerParameter("Extrapolation", "E", "Option to extrapolate load Pattern\nNone: 0 Interpolate, 1 Extrapolate\nEnd: 0 Extrapolate, 1 Constant\nChoices:" + ggGHBasic.parameterDescription(exts), GH_ParamAccess.item, 0);
-            ggGHBasic.populateEnumStringParameter(pManager[5] as Grasshopper.Kernel.Parameters.Param_Integer, exts);
+            pManager.AddIntegerParameter("Extrapolation", "E", "Option to extrapolate load Pattern\nNone: 0 Interpolate, 1 Extrapolate\nEnd: 0 Extrapolate, 1 Constant\nChoices:" + ggGHBasic.createOptionString(exts), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[5] as Grasshopper.Kernel.Parameters.Param_Integer, exts);
             pManager[2].Optional = pManager[3].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)

@@ -18,7 +18,7 @@ public class fensaNoAnalysisModalRitz : ggGHComp
 
   protected override void RegisterInputParams(GH_InputParamManager pManager)
   {
-    pManager.AddTextParameter("Analysis Name", "AName", "The name of the Analysis definition or " + fensaNo.NL + " an empty string (\"\") to use the default naming convention", GH_ParamAccess.item);
+    pManager.AddTextParameter("Analysis Name", "AName", "The name of the Analysis definition or " + Environment.NewLine + " an empty string (\"\") to use the default naming convention", GH_ParamAccess.item);
     pManager.AddGenericParameter("Base Analysis Case", "BCase", "Base Analysis Case of Type Modal Ritz for Ritz", GH_ParamAccess.item);
     pManager.AddGenericParameter("Applied Loads", "Loads", "Applied Loads", GH_ParamAccess.list);
     pManager.AddIntegerParameter("Number of RITZ vectors", "Ritz", "Specifies a target number of RITZ vectors to be found.", GH_ParamAccess.item, 12);

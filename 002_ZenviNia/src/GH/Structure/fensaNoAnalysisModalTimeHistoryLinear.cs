@@ -20,7 +20,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoAnalysisModalTimeHistoryLinear : ggGHComp
     {
-        public fensaNoAnalysisModalTimeHistoryLinear() : base(SOLVERLOCAL_ + "Modal History CaseX", "MTH", "Define SAP Modal THistory Analysis Case", OBJECTCATEGORY_, SUBCATEGORYPREFIX_ + "Analysis") { }
+        public fensaNoAnalysisModalTimeHistoryLinear() : base(ggGHConstants.ComponentPrefix + "Modal History CaseX", "MTH", "Define SAP Modal THistory Analysis Case", ggGHConstants.Category, ggGHConstants.SubCategory + "Analysis") { }
         public override GH_Exposure Exposure => GH_Exposure.quarternary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -31,7 +31,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddIntegerParameter("Motion Type", "MTy", "Motion Type\n" + String.Join("\n", ts), GH_ParamAccess.item, 0);
             // Index 3 must stay the Motion Type input; the enum names are attached to this
             // parameter by position.
-            ggGHBasic.assignEnums((pManager[3] as Param_Integer), ts);
+            ggGHBasic.AddNamedValues((pManager[3] as Param_Integer), ts);
             pManager.AddGenericParameter("Applied Loading", "ALd", "Applied Loading Parameters", GH_ParamAccess.list);
             pManager.AddIntegerParameter("Num Steps", "NSt", "Number of Steps", GH_ParamAccess.item, 100);
             pManager.AddNumberParameter("Step Size", "dt", "Integration step size (seconds)", GH_ParamAccess.item, 0.1);

@@ -9,6 +9,8 @@ namespace ZenviNia.GH.Structure
 {
     public partial class fensaNoAnalysisNonLinearStaged : ggGHComp
     {
+        private const string CommandName = nameof(fensaNoAnalysisNonLinearStaged);
+        private const string CommandHelp = nameof(CommandHelp);
         /// <summary>
         /// Holds the case most recently built by this component, used as the initial condition when
         /// Use Prior Case is set.
@@ -18,15 +20,15 @@ namespace ZenviNia.GH.Structure
         /// Grasshopper component that builds a nonlinear staged-construction load case from a list
         /// of construction stages.
         /// </summary>
-        public fensaNoAnalysisNonLinearStaged() : base(ggGIT.mRootName + CommandName, "NLSt", "NonLinear Staged Load Cases allow navigation to intemediate load states", ggGIT.mSubTabName, ggGIT.mHelpURL + CommandHelp)
+        public fensaNoAnalysisNonLinearStaged() : base(ggGHConstants.ComponentPrefix + CommandName, "NLSt", "NonLinear Staged Load Cases allow navigation to intemediate load states", ggGHConstants.Category, ggGHConstants.SubCategory + CommandHelp)
         { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             pManager.AddTextParameter("Name", "N", "Load Case Name", GH_ParamAccess.item);
             string[] nls = Enum.GetNames(typeof(ZenviNia.Structure.SAP.SAPGeometricNonLinearity));
-            pManager.AddIntegerParameter("Geometric", "G", "Level of Geometric NonLinearity.\nChoices:" + ggGHBasic.parameterDescription(nls), GH_ParamAccess.item, 2);
-            ggGHBasic.populateEnumStringParameter(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, nls);
+            pManager.AddIntegerParameter("Geometric", "G", "Level of Geometric NonLinearity.\nChoices:" + ggGHBasic.createOptionString(nls), GH_ParamAccess.item, 2);
+            ggGHBasic.AddNamedValues(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, nls);
 
             pManager.AddGenericParameter("Initial Condition", "IC", "Initial Condition", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Use Prior Case", "P", "Initial Condition defaults to prior Load Case when not provided", GH_ParamAccess.item, false);
@@ -34,13 +36,13 @@ namespace ZenviNia.GH.Structure
             pManager.AddGenericParameter("NL Solution Parameters", "NLP", "NonLinear Solution Parameters", GH_ParamAccess.item);
             pManager.AddGenericParameter("Target Force", "TF", "Target Force", GH_ParamAccess.item);
             string[] unloads = Enum.GetNames(typeof(SAPHingeUnloading));
-            pManager.AddIntegerParameter("Hinge Unloading", "H", "Hinge Unloading at start of Load Case.\nChoices:" + ggGHBasic.parameterDescription(unloads), GH_ParamAccess.item, 0);
-            ggGHBasic.populateEnumStringParameter(pManager[6] as Grasshopper.Kernel.Parameters.Param_Integer, unloads);
+            pManager.AddIntegerParameter("Hinge Unloading", "H", "Hinge Unloading at start of Load Case.\nChoices:" + ggGHBasic.createOptionString(unloads), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[6] as Grasshopper.Kernel.Parameters.Param_Integer, unloads);
             pManager.AddGenericParameter("Mass Source", "M", "Mass Source", GH_ParamAccess.item);
             pManager.AddGenericParameter("Load Stage", "LS", "Construction Stage: a series of Load Cases with Staged Construction.", GH_ParamAccess.list);
             string[] rss = Enum.GetNames(typeof(ZenviNia.Structure.SAP.SAPLoadCaseStagedConstruction.ResultsSaved));
-            pManager.AddIntegerParameter("Results Saved", "RS", "Results Saved\nChoices:"+ggGHBasic.parameterDescription(rss), GH_ParamAccess.item, 0);
-            ggGHBasic.populateEnumStringParameter(pManager[9] as Grasshopper.Kernel.Parameters.Param_Integer, rss);
+            pManager.AddIntegerParameter("Results Saved", "RS", "Results Saved\nChoices:"+ggGHBasic.createOptionString(rss), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[9] as Grasshopper.Kernel.Parameters.Param_Integer, rss);
             pManager.AddBooleanParameter("Modal", "M", "Eigenvectors are used to save time when calculating deformations", GH_ParamAccess.item, true);
             pManager[1].Optional = pManager[2].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = true;
         }

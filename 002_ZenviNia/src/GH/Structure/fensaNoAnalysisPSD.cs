@@ -14,7 +14,7 @@ namespace ZenviNia.GH.Structure
         /// Component that builds a PSD load case and registers it so it can be released when the
         /// component's data is cleared.
         /// </summary>
-        public fensaNoAnalysisPSD() : base(ggConstStrings.ProjectTabNameSAP, ggConstStrings.MethodType, ggConstStrings.LoadCasePSD, ggConstStrings.CategoryName, ggConstStrings.SubCategoryName) { }
+        public fensaNoAnalysisPSD() : base(ggConstStrings.ProjectTabNameSAP, ggConstStrings.MethodType, ggConstStrings.LoadCasePSD, ggGHConstants.Category, ggGHConstants.SubCategory) { }
         public override GH_Exposure Exposure => GH_Exposure.quarternary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

@@ -21,7 +21,7 @@ public class fensaNoAnalysisResponseSpectrum : ggGHComp
 
   protected override void RegisterInputParams(GH_InputParamManager pManager)
   {
-    pManager.AddTextParameter("Analysis Name", "AName", "The name of the Analysis definition or " + fensaNo.NL + " an empty string (\"\") to use the default naming convention", GH_ParamAccess.item);
+    pManager.AddTextParameter("Analysis Name", "AName", "The name of the Analysis definition or " + Environment.NewLine + " an empty string (\"\") to use the default naming convention", GH_ParamAccess.item);
     pManager.AddGenericParameter("Base Analysis Case", "BCase", "Base of Response Spectrum Analysis", GH_ParamAccess.item);
     pManager.AddGenericParameter("Response Spectra Applied Loads", "RSLoads", "Response Spectra Applied Loads", GH_ParamAccess.list);
     pManager.AddNumberParameter("Damping Coefficient", "Damping", "Uniform viscous damping coefficient for all modes", GH_ParamAccess.item, 0.1);

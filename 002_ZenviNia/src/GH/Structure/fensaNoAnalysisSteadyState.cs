@@ -12,7 +12,7 @@ namespace ZenviNia.GH.Structure
     public class fensaNoAnalysisSteadyState : ggGHComp
     {
         public fensaNoAnalysisSteadyState()
-          : base(ggConstStrings.ProjectTabNameSAP, ggConstStrings.MethodType, ggConstStrings.LoadCaseSteadyState, ggConstStrings.CategoryName, ggConstStrings.SubCategoryName)
+          : base(ggConstStrings.ProjectTabNameSAP, ggConstStrings.MethodType, ggConstStrings.LoadCaseSteadyState, ggGHConstants.Category, ggGHConstants.SubCategory)
         { }
         public override GH_Exposure Exposure => GH_Exposure.quarternary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)

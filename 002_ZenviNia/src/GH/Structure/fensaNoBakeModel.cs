@@ -25,10 +25,10 @@ namespace ZenviNia.GH.Structure
             string[] indexNames = Enum.GetNames(typeof(StructureAnalysisModel.UNITS));
             // Default index 5 is a position in the UNITS enum names, so reordering that enum
             // changes the default.
-            _ = pManager.AddIntegerParameter("initial_Units", "unit_in", "Initial Model Units" + ggGHBasic.createValueList(indexNames), GH_ParamAccess.item, 5);
+            _ = pManager.AddIntegerParameter("initial_Units", "unit_in", "Initial Model Units" + ggGHBasic.createOptionString(indexNames), GH_ParamAccess.item, 5);
             // Input indices are hard-coded here and in SolveInstance; adding or reordering inputs
             // must update both.
-            ggGHBasic.attachValueList(Params.Input[1] as Param_Integer, indexNames);
+            ggGHBasic.AddNamedValues(Params.Input[1] as Param_Integer, indexNames);
             _ = pManager.AddTextParameter("Local SAP path", "SAP", "Local Path of CSI SAP2000 installation", GH_ParamAccess.item);
             _ = pManager.AddTextParameter("_document_path", "path", "Filepath to which model is saved, file must not be locked (will appear blank if file has been saved)" + Environment.NewLine + "Set to empty string to suppress saving", GH_ParamAccess.item);
             _ = pManager.AddBooleanParameter("_skip_tag", "skip", "Skip Tag update, may improve performance if Attributes are unchanged.", GH_ParamAccess.item, true);
@@ -39,8 +39,8 @@ namespace ZenviNia.GH.Structure
             _ = pManager.AddBooleanParameter("_AttachToInstance", "attach", "Attach to running application instance", GH_ParamAccess.item, false);
 
             string[] indexNames2 = Enum.GetNames(typeof(LicenseLevel));
-            _ = pManager.AddIntegerParameter("BakeWarnings", "warn", "Warnings to control at bake" + ggGHBasic.createValueList(indexNames2), GH_ParamAccess.item, 0);
-            ggGHBasic.attachValueList(Params.Input[10] as Param_Integer, indexNames2);
+            _ = pManager.AddIntegerParameter("BakeWarnings", "warn", "Warnings to control at bake" + ggGHBasic.createOptionString(indexNames2), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(Params.Input[10] as Param_Integer, indexNames2);
 
             // Inputs 2, 3, 6 and 8 may stay unconnected; the rest rely on defaults or wiring.
             Params.Input[2].Optional = Params.Input[3].Optional = Params.Input[6].Optional = Params.Input[8].Optional = true;
@@ -71,7 +71,7 @@ namespace ZenviNia.GH.Structure
 
             if (DA.GetData(2, ref localSAPPath))
             {
-                localSAPPath = ggGHBasic.tidyPath(localSAPPath, OnPingDocument(), ggGH.iTemplateFilter, true);
+                localSAPPath = ggGHBasic.prepareFilePath(localSAPPath, OnPingDocument(), ggGH.iTemplateFilter, true);
                 if (!File.Exists(localSAPPath))
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Invalid local SAP Path: " + localSAPPath);
@@ -82,7 +82,7 @@ namespace ZenviNia.GH.Structure
             }
             // An empty document path is passed through untouched, which turns saving off.
             if (DA.GetData(3, ref documentPath) && !string.IsNullOrEmpty(documentPath))
-                documentPath = ggGHBasic.tidyPath(documentPath, OnPingDocument(), ggGH.iTemplateFilter, true);
+                documentPath = ggGHBasic.prepareFilePath(documentPath, OnPingDocument(), ggGH.iTemplateFilter, true);
 
             _ = DA.GetData(4, ref isM);
             _ = DA.GetData(5, ref skipTag);
@@ -140,7 +140,7 @@ namespace ZenviNia.GH.Structure
                 // When a path was already produced, it is shown in place of the exception text, so
                 // the user still sees where the file went.
                 if (string.IsNullOrEmpty(savedPath))
-                    AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggTKHelper.asGG + e.Message + e.StackTrace);
+                    AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggGHConstants.ComponentPrefix + e.Message + e.StackTrace);
                 else
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, savedPath);
             }

@@ -19,11 +19,11 @@ namespace ZenviNia.GH.Structure
         public override string getButtonText() { return "Bake as h_Lines "; }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager) {
             string[] unitNames = Enum.GetNames(typeof(StructureAnalysisModel.UNITS));
-            pManager.AddIntegerParameter("Units", "U", "Units" + ggGHBasic.cast(unitNames), GH_ParamAccess.item, 5);
+            pManager.AddIntegerParameter("Units", "U", "Units" + ggGHBasic.createOptionString(unitNames), GH_ParamAccess.item, 5);
             // Index 0 is Units here, one lower than in SS4.
-            ggGHBasic.defaultIntegerList(pManager[0] as Param_Integer, unitNames);
+            ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, unitNames);
             pManager.AddTextParameter("Template File", "Template", "File name for unit system template\r\nFull path or if file resident in IN directory (defaults based on units if not supplied)", GH_ParamAccess.item);
-            pManager.AddTextParameter("Model File", "Model", "File name for model file to save\r\nIf empty model not saved\r\nPath relative to IN directory\r\nIf model file self overwritten" + ggGlobalSettings.applicationName + "\r\n" + ggGHBasic.modelFilter(ggGlobalSettings.outPath), GH_ParamAccess.item);
+            pManager.AddTextParameter("Model File", "Model", "File name for model file to save\r\nIf empty model not saved\r\nPath relative to IN directory\r\nIf model file self overwritten" + ggGHConstants.AppName + "\r\n" + ggGHBasic.modelFilter(ggGH.iTemplateFilter), GH_ParamAccess.item);
             pManager.AddBooleanParameter("Save Options", "Save", "Save(True) the options used to bake the model (Optional | Default True)", GH_ParamAccess.item, true);
             pManager.AddBooleanParameter("Save Model", "Save", "Save(True) the baked model\r\n(Optional | Default False if Hpyermesh path used)", GH_ParamAccess.item, false);
             pManager.AddGenericParameter("Options", "Opt", "Options For Model Analysis\r\nSee h_hGG-BakeModelOptions", GH_ParamAccess.item);
@@ -53,7 +53,7 @@ namespace ZenviNia.GH.Structure
             try { units = (StructureAnalysisModel.UNITS)u; } catch (Exception) { }
             pelnoVan.Units = units;
             if (DA.GetData(1, ref template)) {
-                template = ggGHBasic.convertRelativePath(template, OnPingDocument(), ggGlobalSettings.outPath, true);
+                template = ggGHBasic.prepareFilePath(template, OnPingDocument(), ggGH.iTemplateFilter, true);
                 // A missing template is only reported, and the bake continues with an empty
                 // template path.
                 if (!File.Exists(template)) {
@@ -62,7 +62,7 @@ namespace ZenviNia.GH.Structure
                 }
             }
             if (DA.GetData(2, ref model) && !string.IsNullOrEmpty(model))
-                model = ggGHBasic.convertRelativePath(model, OnPingDocument(), ggGlobalSettings.outPath, true);
+                model = ggGHBasic.prepareFilePath(model, OnPingDocument(), ggGH.iTemplateFilter, true);
             // Save Options is read but unused.
             DA.GetData(3, ref saveOptions);
             // Index 4 is Save Model, but it feeds UpdateTag. Index 6 (Options) feeds
@@ -97,7 +97,7 @@ namespace ZenviNia.GH.Structure
                     DA.AbortComponentSolution();
             }
             catch (Exception ex) {
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggModUtil.prefix + ex.Message + ex.StackTrace);
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggGHConstants.ComponentPrefix + ex.Message + ex.StackTrace);
             }
         }
         #region IO

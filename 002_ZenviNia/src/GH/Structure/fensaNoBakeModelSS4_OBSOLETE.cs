@@ -26,20 +26,20 @@ namespace ZenviNia.GH.Structure
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager) {
             pManager.AddBooleanParameter("Update", "Update", "Update if Model or ApplicationInstance is disconnected.", GH_ParamAccess.item, false);
             string[] unitNames = Enum.GetNames(typeof(StructureAnalysisModel.UNITS));
-            pManager.AddIntegerParameter("Units", "U", "Units" + ggGHBasic.cast(unitNames), GH_ParamAccess.item, 5);
+            pManager.AddIntegerParameter("Units", "U", "Units" + ggGHBasic.createOptionString(unitNames), GH_ParamAccess.item, 5);
             // Index 1 is the Units input; this index must follow the registration order above.
-            ggGHBasic.defaultIntegerList(pManager[1] as Param_Integer, unitNames);
+            ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, unitNames);
             pManager.AddTextParameter("Template File", "Template", "File name for unit system template\r\nFull path or if file resident in IN directory (defaults based on units if not supplied)", GH_ParamAccess.item);
-            pManager.AddTextParameter("Model File", "Model", "File name for model file to save\r\nIf empty model not saved\r\nPath relative to IN directory\r\nIf model file self overwritten" + ggGlobalSettings.applicationName + "\r\n" + ggGHBasic.modelFilter(ggGlobalSettings.outPath), GH_ParamAccess.item);
+            pManager.AddTextParameter("Model File", "Model", "File name for model file to save\r\nIf empty model not saved\r\nPath relative to IN directory\r\nIf model file self overwritten" + ggGHConstants.AppName + "\r\n" + ggGHBasic.modelFilter(ggGH.iTemplateFilter), GH_ParamAccess.item);
             pManager.AddBooleanParameter("Save Options", "Save", "Save(True) the options used to bake the model (Optional | Default True)", GH_ParamAccess.item, true);
             pManager.AddBooleanParameter("Save Model", "Save", "Save(True) the baked model\r\n(Optional | Default False if Hypermesh path used)", GH_ParamAccess.item, false);
             pManager.AddGenericParameter("Options", "Opt", "Options For Model Analysis\r\nSee h_hGG-BakeModelOptions", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Run Analysis", "Analyse", "Update current component run analysis in client application after model is baked.", GH_ParamAccess.item, false);
             pManager.AddTextParameter("Application Directory", "App", "App install directory.", GH_ParamAccess.item);
             string[] levelNames = Enum.GetNames(typeof(LicenseLevel));
-            pManager.AddIntegerParameter("License Level", "Level", "License level of application" + ggGHBasic.cast(levelNames), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter("License Level", "Level", "License level of application" + ggGHBasic.createOptionString(levelNames), GH_ParamAccess.item, 0);
             // Index 9 is License Level; moving an input ahead of it breaks this lookup.
-            ggGHBasic.defaultIntegerList(pManager[9] as Param_Integer, levelNames);
+            ggGHBasic.AddNamedValues(pManager[9] as Param_Integer, levelNames);
             // Template, Model, Options and Application Directory may be left unconnected;
             // SolveInstance keeps its empty-string defaults for them.
             pManager[2].Optional = pManager[3].Optional = pManager[6].Optional = pManager[8].Optional = true;
@@ -66,7 +66,7 @@ namespace ZenviNia.GH.Structure
             if (DA.GetData(2, ref template)) {
                 // A template that cannot be found is reported as an error and replaced by an empty
                 // path, and the bake still goes ahead.
-                template = ggGHBasic.convertRelativePath(template, OnPingDocument(), Structure.ggGlobalSettings.outPath, true);
+                template = ggGHBasic.prepareFilePath(template, OnPingDocument(), ggGH.iTemplateFilter, true);
                 if (!File.Exists(template)) {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Template file not found: " + template);
                     template = "";
@@ -74,7 +74,7 @@ namespace ZenviNia.GH.Structure
             }
             // An empty model name is left empty, so no document path is set.
             if (DA.GetData(3, ref model) && !string.IsNullOrEmpty(model))
-                model = ggGHBasic.convertRelativePath(model, OnPingDocument(), Structure.ggGlobalSettings.outPath, true);
+                model = ggGHBasic.prepareFilePath(model, OnPingDocument(), ggGH.iTemplateFilter, true);
             // Save Options is read here but not passed to the bake options.
             DA.GetData(4, ref saveOptions);
             // Input 5 is Save Model; its value goes to the update tag, while input 7 sets
@@ -119,7 +119,7 @@ namespace ZenviNia.GH.Structure
             catch (Exception ex) {
                 // A message from the bake takes priority over the exception text.
                 if (string.IsNullOrEmpty(message))
-                    AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggModUtil.prefix + ex.Message + ex.StackTrace);
+                    AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggGHConstants.ComponentPrefix + ex.Message + ex.StackTrace);
                 else
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, message);
             }

@@ -24,19 +24,19 @@ namespace ZenviNia.GH.Structure
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             ParameterCableType pModel = new ParameterCableType();
-            ggGHBasic.SetValueList(pModel, Enum.GetNames(typeof(SAPCableType)));
+            ggGHBasic.AddNamedValues(pModel, Enum.GetNames(typeof(SAPCableType)));
             // Persistent index 2 sets the default cable type. The force unit below defaults to
             // index 1 in the same way.
             pModel.SetPersistentData(2);
-            pManager.AddParameter(pModel, AuxGH.Type, AuxGH.T, AuxGH.iCableType + ggGHBasic.ListString(Enum.GetNames(typeof(SAPCableType))), GH_ParamAccess.item);//, 0
+            pManager.AddParameter(pModel, AuxGH.Type, AuxGH.T, AuxGH.iCableType + ggGHBasic.createOptionString(Enum.GetNames(typeof(SAPCableType))), GH_ParamAccess.item);//, 0
             pManager.AddNumberParameter(AuxGH.Cable_Length, AuxGH.L, AuxGH.dUndeformedLength, GH_ParamAccess.item, 0); // 1
             pManager.AddIntegerParameter(AuxGH.NumSegments, AuxGH.NoOfSeg, AuxGH.iNoOfSeg, GH_ParamAccess.item, 3); //2
             pManager.AddNumberParameter(AuxGH.CableWeight, AuxGH.dCblWeight, AuxGH.CableWeight, GH_ParamAccess.item, 0); //3
             pManager.AddNumberParameter(AuxGH.AddLoadWeight, AuxGH.dAddLoadWgt, AuxGH.AddLoadWeight, GH_ParamAccess.item, 0); //4
             ParameterForceUnit unit = new ParameterForceUnit();
-            ggGHBasic.SetValueList(unit, Enum.GetNames(typeof(ZenviNia.Units.Force)));
+            ggGHBasic.AddNamedValues(unit, Enum.GetNames(typeof(ZenviNia.Units.Force)));
             unit.SetPersistentData(1);
-            pManager.AddParameter(unit, AuxGH.LoadNoUnits, AuxGH.R, AuxGH.iDist + ggGHBasic.ListString(Enum.GetNames(typeof(ZenviNia.Units.Force))), GH_ParamAccess.item);//5
+            pManager.AddParameter(unit, AuxGH.LoadNoUnits, AuxGH.R, AuxGH.iDist + ggGHBasic.createOptionString(Enum.GetNames(typeof(ZenviNia.Units.Force))), GH_ParamAccess.item);//5
             pManager.AddBooleanParameter(AuxGH.OutputForces, AuxGH.OF, AuxGH.OutputForces, GH_ParamAccess.item, true);//6
             pManager.AddBooleanParameter(AuxGH.OutputGeometry, AuxGH.OD, AuxGH.OutputGeometry, GH_ParamAccess.item, false);//7
             pManager.AddIntegerParameter(AuxGH.LoadNodes, AuxGH.LN, AuxGH.iLdNodes, GH_ParamAccess.item, 1);//8

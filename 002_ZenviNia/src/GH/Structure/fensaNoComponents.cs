@@ -23,7 +23,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoCreateFrameSS_OBSOLETE : ggGHCompStructureElement
     {
-        public fensaNoCreateFrameSS_OBSOLETE() : base(Properties.Resources.ComponentPrefix + "CreateFrameSS", "Frame SS", "Creates a Frame on supplied structural section from CSI-ETABS/SAP into model")
+        public fensaNoCreateFrameSS_OBSOLETE() : base(ggGHConstants.ComponentPrefix + "CreateFrameSS", "Frame SS", "Creates a Frame on supplied structural section from CSI-ETABS/SAP into model")
         { }
 
         public override GH_Exposure Exposure => GH_Exposure.hidden;
@@ -196,7 +196,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoFrameAtts : ggGHCompStructureAttributeFrame 
     {
-        public fensaNoFrameAtts() : base(Properties.Resources.ComponentPrefix + ggCreateFrame.sName + "Attribute", "Frame Attrib", "Structural Attributes for Creating Frame Elements in ETABS/SAP")
+        public fensaNoFrameAtts() : base(ggGHConstants.ComponentPrefix + ggCreateFrame.sName + "Attribute", "Frame Attrib", "Structural Attributes for Creating Frame Elements in ETABS/SAP")
         { }
 
         public override GH_Exposure Exposure => GH_Exposure.quarternary;
@@ -216,10 +216,10 @@ namespace ZenviNia.GH.Structure
             pManager.AddGenericParameter("Release Non Constant", "RNC", "Release Non Constant values", GH_ParamAccess.item);
             pManager.AddGenericParameter("Final Analysis Section", "Sec", "Property Modifier for the Element", GH_ParamAccess.item);
             string[] sa = Enum.GetNames(typeof(SAPElem.DESIGNPROCEDURE));
-            pManager.AddIntegerParameter("Design Procedure", "DP", "Design Procedure" + ggGHBasic.getValueList(sa), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter("Design Procedure", "DP", "Design Procedure" + ggGHBasic.createOptionString(sa), GH_ParamAccess.item, 0);
             // Index 8 must stay the Design Procedure input. Reordering the registrations would
             // attach the value list to the wrong parameter.
-            ggGHBasic.assignValueList(pManager[8] as Param_Integer, sa);
+            ggGHBasic.AddNamedValues(pManager[8] as Param_Integer, sa);
             pManager.AddNumberParameter("Compression Limit", "Cl", "Compression limit", GH_ParamAccess.item);
             pManager.AddNumberParameter("Tension Limit", "Tl", "Tension limit", GH_ParamAccess.item);
             pManager.AddGenericParameter("Line Support", "LS", "Line Support Attributes"+ ggGHBasic.pOptional, GH_ParamAccess.item);
@@ -229,9 +229,9 @@ namespace ZenviNia.GH.Structure
             // kilonewtons otherwise.
             Units.Force force = isActiveRhinoImperial() ? Units.Force.lb : Units.Force.kN;
             sa = Enum.GetNames(typeof(Units.Force));
-            pManager.AddIntegerParameter("Force Units", "FU", "Force units of Auto Design Force Limits" + ggGHBasic.getValueList(sa), GH_ParamAccess.item, (int)force);
+            pManager.AddIntegerParameter("Force Units", "FU", "Force units of Auto Design Force Limits" + ggGHBasic.createOptionString(sa), GH_ParamAccess.item, (int)force);
             // Index 14 must stay the Force Units input for the same reason.
-            ggGHBasic.assignValueList(pManager[14] as Param_Integer, sa);
+            ggGHBasic.AddNamedValues(pManager[14] as Param_Integer, sa);
             pManager.AddIntegerParameter("Automeshing", "AM", "Specify Automeshing of element" + Environment.NewLine + "0 = No Automeshing" + Environment.NewLine + "1 = Automesh at Crossing Points" + Environment.NewLine + "2 = Automesh by Maximum Length", GH_ParamAccess.item, 1);
             pManager.AddIntegerParameter("Rigid Offset", "RO", "Apply a rigid offset/end factor to end of the objects" + Environment.NewLine + "0 = None" + Environment.NewLine + "1 = at Frame Faces" + Environment.NewLine + "2 = at Frame/Joint Intersections", GH_ParamAccess.item, 1);
             pManager.AddNumberParameter("Auto Mesh Length", "AL", "Approximate size of auto-generated mesh areas or frame segments.", GH_ParamAccess.item, 0);
@@ -351,7 +351,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoFrameEndLengthOffsetsAuto: ggGHCompStructureAttributeFrame
     {
-        public fensaNoFrameEndLengthOffsetsAuto() : base(Properties.Resources.ComponentPrefix + "FrameEndLengthOffsA", "FrameEndOffA", "Assign Automatic Frame End Length Offsets in ETABS/SAP")
+        public fensaNoFrameEndLengthOffsetsAuto() : base(ggGHConstants.ComponentPrefix + "FrameEndLengthOffsA", "FrameEndOffA", "Assign Automatic Frame End Length Offsets in ETABS/SAP")
         { }
 
         public override GH_Exposure Exposure => GH_Exposure.quarternary;
@@ -391,7 +391,7 @@ namespace ZenviNia.GH.Structure
     }
     public class fensaNoFrameEndLengthOffsets : ggGHCompStructureAttributeFrame
     {
-        public fensaNoFrameEndLengthOffsets() : base(Properties.Resources.ComponentPrefix + "FrameEndLengthOffs", "FrameEndOff", "Assign Frame End Length Offsets in ETABS/SAP")
+        public fensaNoFrameEndLengthOffsets() : base(ggGHConstants.ComponentPrefix + "FrameEndLengthOffs", "FrameEndOff", "Assign Frame End Length Offsets in ETABS/SAP")
         { }
 
         public override GH_Exposure Exposure => GH_Exposure.quarternary;

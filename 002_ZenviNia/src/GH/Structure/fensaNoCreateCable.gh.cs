@@ -14,7 +14,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoCreatePropCable : ggCreatePropFrame
     {
-        public fensaNoCreatePropCable() : base(AssemblyInfo.ghCAD + "SAP_CreatePropCable", "ypCable", "Create cable section") { }
+        public fensaNoCreatePropCable() : base(ggGHConstants.ComponentPrefix + "SAP_CreatePropCable", "ypCable", "Create cable section") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary | GH_Exposure.obscure; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)

@@ -16,7 +16,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggMaterialParametersConcrete : ggGHCompStructureAttributeMaterial
     {
-        public ggMaterialParametersConcrete() : base(AssemblyInfo.ghCAD + "MatParamsConcrete", "pConcrete", "Create parameters for concrete") { }
+        public ggMaterialParametersConcrete() : base(ggGHConstants.ComponentPrefix + "MatParamsConcrete", "pConcrete", "Create parameters for concrete") { }
 
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary | GH_Exposure.obscure; } }
 
@@ -29,8 +29,8 @@ namespace ZenviNia.GH.Structure
             pManager.AddNumberParameter("fcs Factor", "fcs", "fcs/fc factor. This is a ratio of the expected to the minimum concrete strength. If not provided, expected strengths are equal to specified strengths", GH_ParamAccess.item);
 
             string[] unitnames = System.Enum.GetNames(typeof(fensaNo.SapMaterialParamsConcrete.ConcreteSSType));
-            pManager.AddIntegerParameter("ssType", "ssType", "Stress-strain model type -" + ggGHBasic.getEnumPopupList(unitnames), GH_ParamAccess.item, 2);
-            ggGHBasic.assignEnumDictionaryOptions(pManager[pManager.ParamCount - 1] as Param_Integer, unitnames);
+            pManager.AddIntegerParameter("ssType", "ssType", "Stress-strain model type -" + ggGHBasic.createOptionString(unitnames), GH_ParamAccess.item, 2);
+            ggGHBasic.AddNamedValues(pManager[pManager.ParamCount - 1] as Param_Integer, unitnames);
 
             pManager.AddNumberParameter("StrainAtfc", "StrainAtfc", "Strain at fc for elastic plastic", GH_ParamAccess.item, 0.002219);
             pManager.AddNumberParameter("strainUltimate", "strainUltimate", "", GH_ParamAccess.item, 0.005);

@@ -13,7 +13,7 @@ namespace ZenviNia.GH.Structure
     public class fensaNoCreateTendon : ggGHCompStructureElement
     {
         public fensaNoCreateTendon()
-          : base("gg Structure Tendon " + GH_StructureUtility.mStructModel + ": Create", "Tendon Create", "Create SAP Beam object of type Tendon")
+          : base("gg Structure Tendon " + ggGlobal.SAP + ": Create", "Tendon Create", "Create SAP Beam object of type Tendon")
         {
         }
         public override GH_Exposure Exposure

@@ -15,7 +15,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoCreatePropTendon : ggGHCompStructureAttributeFrame
     {
-        public fensaNoCreatePropTendon() : base(AssemblyInfo.ghCAD + "SAP_CreateTendon", "ypTendon", "Create tendon property") { }
+        public fensaNoCreatePropTendon() : base(ggGHConstants.ComponentPrefix + "SAP_CreateTendon", "ypTendon", "Create tendon property") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary | GH_Exposure.obscure; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)

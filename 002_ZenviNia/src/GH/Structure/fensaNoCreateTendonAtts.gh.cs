@@ -17,7 +17,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoTendonAtts : ggGHCompStructureAttributeFrame
     {
-        public fensaNoTendonAtts() : base(AssemblyInfo.ghCAD + "SAP_TendonAtts", "ypAtts", "Create tendon attributes to limit max stress") { }
+        public fensaNoTendonAtts() : base(ggGHConstants.ComponentPrefix + "SAP_TendonAtts", "ypAtts", "Create tendon attributes to limit max stress") { }
         public override GH_Exposure Exposure
         {
             get { return GH_Exposure.quarternary; }
@@ -34,8 +34,8 @@ namespace ZenviNia.GH.Structure
             string[] unitnames = System.Enum.GetNames(typeof(Units.Force));
             // The default force unit follows the active Rhino document, Kip for imperial and kN
             // otherwise.
-            pManager.AddIntegerParameter("unitsForce", "uF", "Force units - " + ggGHBasic.getEnumPopupList(unitnames), GH_ParamAccess.item, (int)forceUnit);
-            ggGHBasic.assignEnumDictionaryOptions(pManager[pManager.ParamCount - 1] as Param_Integer, unitnames);
+            pManager.AddIntegerParameter("unitsForce", "uF", "Force units - " + ggGHBasic.createOptionString(unitnames), GH_ParamAccess.item, (int)forceUnit);
+            ggGHBasic.AddNamedValues(pManager[pManager.ParamCount - 1] as Param_Integer, unitnames);
             pManager.AddIntegerParameter("Ast", "Ast", "Number strands", GH_ParamAccess.item, 1);
             pManager.AddIntegerParameter("Asd", "Asd", "Number internal strands", GH_ParamAccess.item, 1);
             pManager.AddNumberParameter("A", "A", "Area of individual strand - 0 value will automatically set 0.152", GH_ParamAccess.item, 0.0);

@@ -17,9 +17,9 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoDecomposeModel : ggGHButtonComponentSolveBase, ggGHImportModel
     {
-        public fensaNoDecomposeModel() : base(ggModUtil.prefix + "Decompose", "ggDecompose", "Dis-assembles h_Struct model into geometry and associated properties", ggModUtil.stubGeom, ggModUtil.stubLoad) { }
+        public fensaNoDecomposeModel() : base(ggGHConstants.ComponentPrefix + "Decompose", "ggDecompose", "Dis-assembles h_Struct model into geometry and associated properties", ggGHConstants.Category, ggGHConstants.SubCategory) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary | GH_Exposure.obscure; } }
-        public override string getButtonText() {  return "DisAssemble" + ggGlobalSettings.applicationName; }
+        public override string getButtonText() {  return "DisAssemble" + ggGHConstants.AppName; }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager) {
             pManager.AddGenericParameter("h_StructModel", "Mdl", "ZenviNia structure model", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Refresh", "Refresh", "Refresh nodes and elements independent of upstream updates", GH_ParamAccess.item, false);

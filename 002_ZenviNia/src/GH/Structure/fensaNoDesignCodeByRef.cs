@@ -18,7 +18,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoDesignCodeByRef : ggGHCompReference
     {
-        public fensaNoDesignCodeByRef() : base(ggGlobal.solveAppCategory + "SAP", "SAP Design Code", "Create reference to SAP Design Code")
+        public fensaNoDesignCodeByRef() : base(ggGHConstants.ComponentPrefix + "SAP", "SAP Design Code", "Create reference to SAP Design Code")
         { }
         public override GH_Exposure Exposure
         {
@@ -30,8 +30,8 @@ namespace ZenviNia.GH.Structure
             string[] materials = Enum.GetNames(typeof(SAPDesignCode.Material));
             // Default 0 is the first name in the Material enumeration. The names are also passed
             // to the integer parameter so it can offer them as choices.
-            pManager.AddIntegerParameter("Material", "M", "Material" + ", enumeration of type: " + ggGHBasic.enumString(materials) , GH_ParamAccess.item, 0);
-            ggGHBasic.cacheMaterialLibary(pManager[1] as Param_Integer, materials);
+            pManager.AddIntegerParameter("Material", "M", "Material" + ", enumeration of type: " + ggGHBasic.createOptionString(materials) , GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, materials);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         { pManager.AddGenericParameter("Design Code", "DC", "SAP Design Code in Structure Design Model", GH_ParamAccess.item); }

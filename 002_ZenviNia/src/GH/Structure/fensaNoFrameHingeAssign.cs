@@ -30,7 +30,7 @@ namespace ZenviNia.GH.Structure
         {   
             pManager.AddGenericParameter("Frame Object(s)", "FO", "List of strucural objects that support hinge property", GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(SAPHingeAssign.DISTTYPE));
-            pManager.AddIntegerParameter("Distance Type", "DT", "Distance Type" + ggGHBasic.enumOptions(names), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter("Distance Type", "DT", "Distance Type" + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 0);
             ((pManager[1]) as Param_Integer).SetDefaultEnum(names);
             pManager.AddNumberParameter("Plastic Hinge Length", "PHL", "Plastic Hinge Length, unit: length", GH_ParamAccess.item, 0.1);
         }

@@ -11,7 +11,7 @@ namespace ZenviNia.GH.Structure
     public class fensaNoFreqData : GH_Component
     {
         public fensaNoFreqData()
-          : base(ggConstStrings.ProjectTabNameSAP, ggConstStrings.FrequencyAnalysisData, ggConstStrings.FrequencyAnalysisDataNickName, ggConstStrings.CategoryName, ggConstStrings.SubCategoryName)
+          : base(ggConstStrings.ProjectTabNameSAP, ggConstStrings.FrequencyAnalysisData, ggConstStrings.FrequencyAnalysisDataNickName, ggGHConstants.Category, ggGHConstants.SubCategory)
         { }
         public override GH_Exposure Exposure => GH_Exposure.tertiary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)

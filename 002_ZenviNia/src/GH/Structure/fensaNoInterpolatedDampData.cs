@@ -12,14 +12,14 @@ namespace ZenviNia.GH.Structure
     public class fensaNoInterpolatedDampData : GH_Component
     {
         public fensaNoInterpolatedDampData()
-          : base(ggConstStrings.ProjectTabNameSAP, ggConstStrings.FreqDependentDamping, ggConstStrings.FrequencyAnalysisDataNickName, ggConstStrings.CategoryName, ggConstStrings.SubCategoryName)
+          : base(ggConstStrings.ProjectTabNameSAP, ggConstStrings.FreqDependentDamping, ggConstStrings.FrequencyAnalysisDataNickName, ggGHConstants.Category, ggGHConstants.SubCategory)
         { }
         public override GH_Exposure Exposure => GH_Exposure.tertiary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] opts = Enum.GetNames(typeof(ZenviNia.Structure.SAP.SAPResponseAnalysisInterpolatedData.FREQUENCYUNITS));
-            pManager.AddIntegerParameter(ggConstStrings.FreqUnits, ggConstStrings.type, ggConstStrings.FrequencyUnitsHelp + ggGHBasic.CreateEnumToolTip(opts), GH_ParamAccess.item, 0);
-            ggGHBasic.AddEnumNamedValues(pManager[0] as Param_Integer, opts);
+            pManager.AddIntegerParameter(ggConstStrings.FreqUnits, ggConstStrings.type, ggConstStrings.FrequencyUnitsHelp + ggGHBasic.createOptionString(opts), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, opts);
             pManager.AddNumberParameter(ggConstStrings.FrequencyBaseUnitData, ggConstStrings.FrequencySi, ggConstStrings.FrequencyHelp, GH_ParamAccess.list);
             pManager.AddNumberParameter(ggConstStrings.freqDampingData, ggConstStrings.dampingvalues_nickname, ggConstStrings.curveDampingValuesHelp, GH_ParamAccess.list);
             pManager.AddNumberParameter(ggConstStrings.DampingAngleData, ggConstStrings.angle_nickname, ggConstStrings.dampingAngelsHelp, GH_ParamAccess.list);

@@ -14,15 +14,15 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoLateralBracingPoint : ggGHCompStructureAttributeFrame
     {
-        public fensaNoLateralBracingPoint() : base(ggGHBasic.mNamespace + "SAPLateralBracing", "LB c/w Point", "Generate a set of SAP Lateral Bracing options") { }
+        public fensaNoLateralBracingPoint() : base(ggGHConstants.ComponentPrefix + "SAPLateralBracing", "LB c/w Point", "Generate a set of SAP Lateral Bracing options") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] options = Enum.GetNames(typeof(SAPFrameLateralBracing.BraceLocation));
             // The integer input is tied to the BraceLocation enum names, so its ordering follows
             // the enum declaration.
-            int id = pManager.AddIntegerParameter("BraceLocation", "BL", "Lateral Bracing Type:\n" + ggGHBasic.getEnumString(options), GH_ParamAccess.item, 0);
-            ggGHBasic.setParametersEnum(pManager[0] as Grasshopper.Kernel.Parameters.Param_Integer, options);
+            int id = pManager.AddIntegerParameter("BraceLocation", "BL", "Lateral Bracing Type:\n" + ggGHBasic.createOptionString(options), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[0] as Grasshopper.Kernel.Parameters.Param_Integer, options);
             pManager.AddNumberParameter("Offset", "O", "Offset from Centreline / Shear Centre", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Absolute", "A", "Absolute (true) or relative (false)", GH_ParamAccess.item, false);
         }
@@ -65,13 +65,13 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoLateralBracingUniform : ggGHCompStructureAttributeFrame
     {
-        public fensaNoLateralBracingUniform() : base(ggGHBasic.mNamespace + "SAPLateralBracing", "LB c/w UDL", "Generate a set of SAP Lateral Bracing options") { }
+        public fensaNoLateralBracingUniform() : base(ggGHConstants.ComponentPrefix + "SAPLateralBracing", "LB c/w UDL", "Generate a set of SAP Lateral Bracing options") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] options = Enum.GetNames(typeof(SAPFrameLateralBracing.BraceLocation));
-            int id = pManager.AddIntegerParameter("BraceLocation", "BL", "SAP Lateral Bracing Type:\n" + ggGHBasic.getEnumString(options), GH_ParamAccess.item, 0);
-            ggGHBasic.setParametersEnum(pManager[0] as Grasshopper.Kernel.Parameters.Param_Integer, options);
+            int id = pManager.AddIntegerParameter("BraceLocation", "BL", "SAP Lateral Bracing Type:\n" + ggGHBasic.createOptionString(options), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[0] as Grasshopper.Kernel.Parameters.Param_Integer, options);
             pManager.AddNumberParameter("Overload", "O", "Additional Gravity Load", GH_ParamAccess.item, 0);
             // This input reuses the nickname "O" of the overload input, so only its position
             // identifies it.

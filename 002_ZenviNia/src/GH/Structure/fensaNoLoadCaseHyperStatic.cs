@@ -12,11 +12,14 @@ namespace ZenviNia.GH.Structure
 {
     public partial class fensaNoLoadCaseHyperStatic : ggGHComp
     {
+        private const string CommandName = nameof(fensaNoLoadCaseHyperStatic);
+        private const string CommandDescription = nameof(CommandDescription);
+        private const string CommandHelp = nameof(CommandHelp);
         /// <summary>
         /// Grasshopper component that builds a hyperstatic load case from an existing static load
         /// case.
         /// </summary>
-        public fensaNoLoadCaseHyperStatic() : base(ggGIT.mRootName + CommandName, "LSH", CommandDescription, ggGIT.mSubTabName, ggGIT.mHelpURL + CommandHelp) { }
+        public fensaNoLoadCaseHyperStatic() : base(ggGHConstants.ComponentPrefix + CommandName, "LSH", CommandDescription, ggGHConstants.Category, ggGHConstants.SubCategory + CommandHelp) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

@@ -11,7 +11,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoLoadCaseMoving : ggGHComp
     {
-        public fensaNoLoadCaseMoving() : base("SAP Moving Loads", "SAP Moving", "Creates SAP Moving Loads", CatCSI.ShortName, SubCatSAP.ShortName) { }
+        public fensaNoLoadCaseMoving() : base("SAP Moving Loads", "SAP Moving", "Creates SAP Moving Loads", ggGHConstants.Category, ggGHConstants.SubCategory) { }
         public override GH_Exposure Exposure => GH_Exposure.quarternary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

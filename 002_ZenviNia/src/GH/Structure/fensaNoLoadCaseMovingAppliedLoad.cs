@@ -13,7 +13,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoLoadCaseMovingAppliedLoad : ggGHComp
     {
-        public fensaNoLoadCaseMovingAppliedLoad() : base("SAP Moving Loads Set Up", "SAP Moving Loads", "Creates SAP Moving Vehicle with Paths", CatCSI.ShortName, SubCatSAP.ShortName) { }
+        public fensaNoLoadCaseMovingAppliedLoad() : base("SAP Moving Loads Set Up", "SAP Moving Loads", "Creates SAP Moving Vehicle with Paths", ggGHConstants.Category, ggGHConstants.SubCategory) { }
         public override GH_Exposure Exposure => GH_Exposure.quarternary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

@@ -11,7 +11,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoLoadCaseStatic : ggGHComp
     {
-        public fensaNoLoadCaseStatic() : base("SAP Static Case", "SAP Static", "Create Static Analysis Case with Loading Patterns and Scale Factors", CatCSI.ShortName, SubCatSAP.ShortName) { }
+        public fensaNoLoadCaseStatic() : base("SAP Static Case", "SAP Static", "Create Static Analysis Case with Loading Patterns and Scale Factors", ggGHConstants.Category, ggGHConstants.SubCategory) { }
         public override GH_Exposure Exposure => GH_Exposure.quarternary;
         protected override System.Drawing.Bitmap Icon => Properties.Resources._5e2f9886_e1a3_4357_90df_b72ac5f11e77;
         protected override void RegisterInputParams(GH_InputParamManager pManager)

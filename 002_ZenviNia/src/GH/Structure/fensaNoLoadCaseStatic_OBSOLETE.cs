@@ -14,11 +14,14 @@ namespace ZenviNia.GH.Structure
 {
     public partial class fensaNoLoadCaseStatic_OBSOLETE : ggGHComp
     {
+        private const string CommandName = nameof(fensaNoLoadCaseStatic_OBSOLETE);
+        private const string CommandDescription = nameof(CommandDescription);
+        private const string CommandHelp = nameof(CommandHelp);
         /// <summary>
         /// Hidden legacy component that builds a static load case from parallel lists of patterns
         /// and factors.
         /// </summary>
-        public fensaNoLoadCaseStatic_OBSOLETE() : base(ggGIT.mRootName + CommandName, "LSt", CommandDescription, ggGIT.mSubTabName, ggGIT.mHelpURL + CommandHelp) { }
+        public fensaNoLoadCaseStatic_OBSOLETE() : base(ggGHConstants.ComponentPrefix + CommandName, "LSt", CommandDescription, ggGHConstants.Category, ggGHConstants.SubCategory + CommandHelp) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

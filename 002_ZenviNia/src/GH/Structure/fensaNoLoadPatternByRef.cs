@@ -26,7 +26,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddIntegerParameter("Type", "Type", "Type:\n" + string.Join("\n", names), GH_ParamAccess.item, (int)SAPLoadPattern.LOADTYPE.OTHER);
             // Attaches the enum names as a value list so the integer input can be picked by name;
             // the indices follow enum declaration order.
-            ggGHBasic.assignListToInputParam(pManager.Param(1) as Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager.Param(1) as Param_Integer, names);
             pManager.AddNumberParameter("SF", "Scale", "Self Weight Multiplier", GH_ParamAccess.item, 0);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)

@@ -7,6 +7,7 @@ using ZenviNia.Structure.Props;
 using Rhino.Geometry;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Parameters;
+using static ZenviNia.GH.ggGHBasic;
 
 namespace ZenviNia.GH.Structure
 {
@@ -26,8 +27,8 @@ namespace ZenviNia.GH.Structure
             // The DOF options come from the enum's names, and the integer input is cast straight
             // to that enum, so reordering the enum changes which DOF a saved integer selects.
             string[] dofTypes = System.Enum.GetNames(typeof(SAPHingeNonInteracting.DOFTYPE));
-            pManager.AddIntegerParameter(ggGHBasic.Description_TypedDOFTag, "t", "DOF to define properties for, Options - " + ggGHBasic.stringAutoComplete(dofTypes), GH_ParamAccess.item, 0);
-            ggGHBasic.autoPopulateInputs(pManager.Param(2) as Param_Integer, dofTypes);
+            pManager.AddIntegerParameter(ggGHBasic.Description_TypedDOFTag, "t", "DOF to define properties for, Options - " + ggGHBasic.createOptionString(dofTypes), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager.Param(2) as Param_Integer, dofTypes);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGenericParameter(ggGHBasic.Description_StructProp, ggGHBasic.Description_StructProp, ggGHBasic.Description_StructProp, GH_ParamAccess.item); }
         protected override void SolveInstance(IGH_DataAccess DA)
@@ -162,7 +163,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddNumberParameter("L", "L", "Length of hinge, Or 0 for spring", GH_ParamAccess.item, 1.0);
             pManager.AddBooleanParameter("Length Relative", "R", "If true then length L is as multiplier of length for line through VC", GH_ParamAccess.item, false);
             string[] sa = System.Enum.GetNames(typeof(SAPNonInteractingHingeDeformationControl.HYTERESISTYPE));
-            pManager.AddGenericParameter("Hysteresis", "H", "Options - " + ggGHBasic.stringAutoComplete(sa) + ". ", GH_ParamAccess.item);
+            pManager.AddGenericParameter("Hysteresis", "H", "Options - " + ggGHBasic.createOptionString(sa) + ". ", GH_ParamAccess.item);
             pManager.AddGenericParameter("Scale Params", "S", ggGHObjectType.SAPHingeUserNonInteractingDeformScaleParams.ToDescriptronym() +". Optional parameters allowing scaling of constants given forces and displacements to be in actual value if they give as scale factors of the limits", GH_ParamAccess.item);
             pManager.AddGenericParameter("Acceptance Criteria", "A", ggGHObjectType.SAPHingeUserNonInteractingAcceptCriteria.ToDescriptronym(), GH_ParamAccess.item);
             // Indices 6 to 8 (hysteresis, scale params, acceptance criteria) must match the

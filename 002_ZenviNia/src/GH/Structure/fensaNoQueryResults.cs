@@ -15,7 +15,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoQueryResults : ggGHButtonComponentNonSolve
     {
-        public fensaNoQueryResults() : base(ggGlobal.solveAppCategory + "SAP", "Query Results", "Query Results from previously analysed model using SAP", ggGlobal.app, ggGlobal.owlIndicator + "SAP") { }
+        public fensaNoQueryResults() : base(ggGHConstants.ComponentPrefix + "SAP", "Query Results", "Query Results from previously analysed model using SAP", ggGHConstants.Category, ggGHConstants.SubCategory + "SAP") { }
         public override GH_Exposure Exposure
         {
             get { return GH_Exposure.primary; }

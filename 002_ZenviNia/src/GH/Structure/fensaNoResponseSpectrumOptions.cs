@@ -12,22 +12,22 @@ namespace ZenviNia.GH.Structure
     public class fensaNoResponseSpectrumOptions : GH_Component
     {
         public fensaNoResponseSpectrumOptions()
-          : base(ggConstStrings.ProjectTabNameSAP, ggConstStrings.MethodType, ggConstStrings.ComponentResponseSpectrumOptionsNickName, ggConstStrings.CategoryName, ggConstStrings.SubCategoryName)
+          : base(ggConstStrings.ProjectTabNameSAP, ggConstStrings.MethodType, ggConstStrings.ComponentResponseSpectrumOptionsNickName, ggGHConstants.Category, ggGHConstants.SubCategory)
         { }
         public override GH_Exposure Exposure => GH_Exposure.tertiary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] comb = Enum.GetNames(typeof(SAPResponseSpectrumModalCombOptions.ModalCombType));
-            pManager.AddIntegerParameter(ggConstStrings.sType, ggConstStrings.type, ggConstStrings.messType + ggGHBasic.CreateEnumToolTip(comb), GH_ParamAccess.item, 0);
-            ggGHBasic.AddEnumNamedValues(pManager[0] as Param_Integer, comb);
+            pManager.AddIntegerParameter(ggConstStrings.sType, ggConstStrings.type, ggConstStrings.messType + ggGHBasic.createOptionString(comb), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, comb);
             pManager.AddNumberParameter(ggConstStrings.mess_period_shifting, ggConstStrings.mess_period_shifting, ggConstStrings.period_shifting, GH_ParamAccess.item, 1);
             pManager.AddNumberParameter(ggConstStrings.omega2, ggConstStrings.omega2, ggConstStrings.omega2_help, GH_ParamAccess.item, 0);
             pManager.AddNumberParameter(ggConstStrings.rhoValue, ggConstStrings.rhoValue, ggConstStrings.rhoDescription, GH_ParamAccess.item, 60);
             string[] dircomb = Enum.GetNames(typeof(SAPResponseSpectrumModalCombOptions.DirectionalCombination));
-            pManager.AddIntegerParameter(ggConstStrings.dircombtype, ggConstStrings.type, ggConstStrings.dircombtype_help + ggGHBasic.CreateEnumToolTip(dircomb), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter(ggConstStrings.dircombtype, ggConstStrings.type, ggConstStrings.dircombtype_help + ggGHBasic.createOptionString(dircomb), GH_ParamAccess.item, 0);
             // Index 4 is the directional combination input registered just above; inserting an
             // input earlier shifts this index.
-            ggGHBasic.AddEnumNamedValues(pManager[4] as Param_Integer, dircomb);
+            ggGHBasic.AddNamedValues(pManager[4] as Param_Integer, dircomb);
             pManager.AddNumberParameter(ggConstStrings.gtu_percent, ggConstStrings.description, ggConstStrings.gtu_percent_help, GH_ParamAccess.item, 1);
             // Every input is optional, so an unconnected input falls back to its registered
             // default instead of stopping the solve.

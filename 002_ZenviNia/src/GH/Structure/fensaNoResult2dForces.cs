@@ -27,7 +27,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class fensaNoResultGlobalReactionDecompose : GH_Component
 	{
-		public fensaNoResultGlobalReactionDecompose() : base(ComponentNames.Prefix + "Result Global Reaction Decompose", "RGRD", "Returns Load Case and reaction component of global reaction", ComponentNames.Category, ComponentNames.SubCategory + "Result")
+		public fensaNoResultGlobalReactionDecompose() : base(ggGHConstants.ComponentPrefix + "Result Global Reaction Decompose", "RGRD", "Returns Load Case and reaction component of global reaction", ggGHConstants.Category, ggGHConstants.SubCategory + "Result")
 		{
 		}
 
@@ -82,7 +82,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class fensaNoResult2dOptions : GH_Component
 	{
-		public fensaNoResult2dOptions() : base(ComponentNames.Prefix + "Result 2d Option", "R2O", "Results of derived quanties of 2d elements", ComponentNames.Category, ComponentNames.SubCategory + "Result")
+		public fensaNoResult2dOptions() : base(ggGHConstants.ComponentPrefix + "Result 2d Option", "R2O", "Results of derived quanties of 2d elements", ggGHConstants.Category, ggGHConstants.SubCategory + "Result")
 		{
 		}
 
@@ -126,7 +126,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class fensaNoResult2dProjForces : GH_Component
 	{
-		public fensaNoResult2dProjForces() : base(ComponentNames.Prefix + "Result 2d Plate Forces", "R2PF", "Results of projected forces of 2d elements", ComponentNames.Category, ComponentNames.SubCategory + "Result + Beta")
+		public fensaNoResult2dProjForces() : base(ggGHConstants.ComponentPrefix + "Result 2d Plate Forces", "R2PF", "Results of projected forces of 2d elements", ggGHConstants.Category, ggGHConstants.SubCategory + "Result + Beta")
 		{
 		}
 
@@ -235,7 +235,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class fensaNoResult2dDerivedForces : GH_Component
 	{
-		public fensaNoResult2dDerivedForces() : base(ComponentNames.Prefix + "Result 2d Derived Forces", "R2DF", "Results of derived forces of 2d elements", ComponentNames.Category, ComponentNames.SubCategory + "Result + Beta")
+		public fensaNoResult2dDerivedForces() : base(ggGHConstants.ComponentPrefix + "Result 2d Derived Forces", "R2DF", "Results of derived forces of 2d elements", ggGHConstants.Category, ggGHConstants.SubCategory + "Result + Beta")
 		{
 		}
 
@@ -316,7 +316,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class fensaNoResult2dProjStress : GH_Component
 	{
-		public fensaNoResult2dProjStress() : base(ComponentNames.Prefix + "Result 2d Projected Stress", "R2PS", "Results of projected stress of 2d elements", ComponentNames.Category, ComponentNames.SubCategory + "Result + Beta")
+		public fensaNoResult2dProjStress() : base(ggGHConstants.ComponentPrefix + "Result 2d Projected Stress", "R2PS", "Results of projected stress of 2d elements", ggGHConstants.Category, ggGHConstants.SubCategory + "Result + Beta")
 		{
 		}
 

@@ -19,7 +19,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoSolve : ggGHButtonComponentNonSolve
     {
-        public fensaNoSolve() : base(ggGlobal.solveAppCategory + "SAP", "Solve with SAP", "Solve StructModel with SAP", ggGlobal.app, ggGlobal.owlIndicator + "SAP") { }
+        public fensaNoSolve() : base(ggGHConstants.ComponentPrefix + "SAP", "Solve with SAP", "Solve StructModel with SAP", ggGHConstants.Category, ggGHConstants.SubCategory + "SAP") { }
         public override GH_Exposure Exposure
         {
             get { return GH_Exposure.primary; }
@@ -69,7 +69,7 @@ namespace ZenviNia.GH.Structure
                     // Re-resolves the stored document path against the current Grasshopper
                     // document before solving, so that the path passed to the solver matches this
                     // document.
-                    model.Value.mBakeOptions.DocumentPath = ggGHBasic.docPath(model.Value.mBakeOptions.DocumentPath, OnPingDocument(), ggGlobal.SAP, true);
+                    model.Value.mBakeOptions.DocumentPath = ggGHBasic.prepareFilePath(model.Value.mBakeOptions.DocumentPath, OnPingDocument(), ggGlobal.SAP, true);
                 }
                 else
                 {

@@ -15,7 +15,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoSolverOptions : GH_Component
     {
-        public fensaNoSolverOptions() : base(ggGlobal.solveAppCategory + "SAP", "Solver Options", "Create SAP Solver Options", ggGlobal.app, ggGlobal.owlIndicator + "SAP")
+        public fensaNoSolverOptions() : base(ggGHConstants.ComponentPrefix + "SAP", "Solver Options", "Create SAP Solver Options", ggGHConstants.Category, ggGHConstants.SubCategory + "SAP")
         { }
         public override GH_Exposure Exposure
         {
@@ -26,12 +26,12 @@ namespace ZenviNia.GH.Structure
         {
             string[] natures = Enum.GetNames(typeof(ZenviNia.Structure.SAP.SAPSolverOptions.Nature));
             // Defaults of 0 select the first name of each enumeration.
-            pManager.AddIntegerParameter("Nature", "N", "Nature of Analysis, Enum of type: " + ggGHBasic.enumString(natures), GH_ParamAccess.item, 0);
-            ggGHBasic.cacheMaterialLibary(pManager[0] as Param_Integer, natures);
+            pManager.AddIntegerParameter("Nature", "N", "Nature of Analysis, Enum of type: " + ggGHBasic.createOptionString(natures), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, natures);
 
             string[] processes = Enum.GetNames(typeof(ZenviNia.Structure.SAP.SAPSolverOptions.Process));
-            pManager.AddIntegerParameter("Process", "P", "Solver Option " + "Process" + ", enumeration of type " + ggGHBasic.enumString(processes), GH_ParamAccess.item, 0);
-            ggGHBasic.cacheMaterialLibary(pManager[1] as Param_Integer, processes);
+            pManager.AddIntegerParameter("Process", "P", "Solver Option " + "Process" + ", enumeration of type " + ggGHBasic.createOptionString(processes), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, processes);
 
             pManager.AddIntegerParameter("Max Threads", "T", "Solver Option " + "Max Threads", GH_ParamAccess.item);
             // Indexes 2 to 5 are optional, so each setting below is applied only when its input

@@ -14,7 +14,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class fensaNoSolverOptions2_OBSOLETE : GH_Component
     {
-        public fensaNoSolverOptions2_OBSOLETE() : base(ggGlobal.solveAppCategory + "SAP", "Solver Options", "Create SAP Solver Options", ggGlobal.app, ggGlobal.owlIndicator + "SAP")
+        public fensaNoSolverOptions2_OBSOLETE() : base(ggGHConstants.ComponentPrefix + "SAP", "Solver Options", "Create SAP Solver Options", ggGHConstants.Category, ggGHConstants.SubCategory + "SAP")
         { }
         public override GH_Exposure Exposure
         {
@@ -26,12 +26,12 @@ namespace ZenviNia.GH.Structure
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] natures = Enum.GetNames(typeof(ZenviNia.Structure.SAP.SAPSolverOptions.Nature));
-            pManager.AddIntegerParameter("Nature", "N", "Nature of Analysis, Enum of type: " + ggGHBasic.enumString(natures), GH_ParamAccess.item, 0);
-            ggGHBasic.cacheMaterialLibary(pManager[0] as Param_Integer, natures);
+            pManager.AddIntegerParameter("Nature", "N", "Nature of Analysis, Enum of type: " + ggGHBasic.createOptionString(natures), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, natures);
 
             string[] processes = Enum.GetNames(typeof(ZenviNia.Structure.SAP.SAPSolverOptions.Process));
-            pManager.AddIntegerParameter("Process", "P", "Solver Option " + "Process" + ", enumeration of type " + ggGHBasic.enumString(processes), GH_ParamAccess.item, 0);
-            ggGHBasic.cacheMaterialLibary(pManager[1] as Param_Integer, processes);
+            pManager.AddIntegerParameter("Process", "P", "Solver Option " + "Process" + ", enumeration of type " + ggGHBasic.createOptionString(processes), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, processes);
             // The flag is copied to m32BitSolver. Its description states that it also disables
             // parallel execution in SAP versions before 25.
             pManager.AddBooleanParameter("32 Bit Solver", "32", "32 Bit Solver, also serves to disable parallel execution in pre-25 " +ggGlobal.SAP + "", GH_ParamAccess.item, false);

@@ -9,7 +9,7 @@ namespace ZenviNia.GH.Structure
     public class fensaNoTendonLayoutPoint : ggGHCompStructureElement
     {
         public fensaNoTendonLayoutPoint()
-          : base("gg " + GH_StructureUtility.mStructModel + " Tendon Layout Point", "Create", "Tendon Layout Point specifying optional point id or location, fractonal location of load and nominal force type")
+          : base("gg " + ggGlobal.SAP + " Tendon Layout Point", "Create", "Tendon Layout Point specifying optional point id or location, fractonal location of load and nominal force type")
         {
         }
         public override GH_Exposure Exposure
@@ -20,8 +20,8 @@ namespace ZenviNia.GH.Structure
         {
             pManager.AddPointParameter("Location", "Pt", "Fractional location on tendon or undefined to omit", GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(SAPTendonLayoutPoint.TENDONPOINTTYPE));
-            pManager.AddIntegerParameter("Type", "T", "Type Beam Load" + ggGHBasic.enumDescription(names), GH_ParamAccess.item);
-            ggGHBasic.addNamedValues(pManager[1] as Param_Integer, names);
+            pManager.AddIntegerParameter("Type", "T", "Type Beam Load" + ggGHBasic.createOptionString(names), GH_ParamAccess.item);
+            ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, names);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {

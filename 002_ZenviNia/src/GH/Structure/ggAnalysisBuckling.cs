@@ -17,7 +17,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggAnalysisBuckling : ggGHComp
     {
-        public ggAnalysisBuckling() : base(SOLVERLOCAL_ + "Buckling Case", "BC", "Define SAP Buckling Analysis Case", OBJECTCATEGORY_, SUBCATEGORYPREFIX_ + "Analysis") { }
+        public ggAnalysisBuckling() : base(ggGHConstants.ComponentPrefix + "Buckling Case", "BC", "Define SAP Buckling Analysis Case", ggGHConstants.Category, ggGHConstants.SubCategory + "Analysis") { }
         public override GH_Exposure Exposure => GH_Exposure.quarternary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

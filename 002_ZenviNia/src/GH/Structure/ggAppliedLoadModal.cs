@@ -17,13 +17,13 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggAppliedLoadModal : ggGHComp
     {
-        public ggAppliedLoadModal() : base("Modal Load", "ModalLoad", "Returns a load that acts on a diaphragm.", maingroup, subgroup)
+        public ggAppliedLoadModal() : base("Modal Load", "ModalLoad", "Returns a load that acts on a diaphragm.", ggGHConstants.Category, ggGHConstants.SubCategory)
         { }
         public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] lstDir = Enum.GetNames(typeof(SAPResponseAnalysisAppliedLoad.DIRECTION));
-            int index = pManager.AddIntegerParameter("Direction", "D", "Modal applied load direction: \n" + printValues(lstDir), GH_ParamAccess.item, 0);
+            int index = pManager.AddIntegerParameter("Direction", "D", "Modal applied load direction: \n" + ggGHBasic.createOptionString(lstDir), GH_ParamAccess.item, 0);
             (pManager[index] as Param_Integer).AddNamedValues(lstDir);
 
             pManager.AddGenericParameter("Load Case", "LC", Template.LOADCASE, GH_ParamAccess.item);

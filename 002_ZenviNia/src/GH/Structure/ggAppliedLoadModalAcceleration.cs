@@ -17,13 +17,13 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggAppliedLoadModalAcceleration : ggGHComp
     {
-        public ggAppliedLoadModalAcceleration() : base("Modal Acceleration", "ModalAccel", "Returns a modal acceleration as an applied load.", maingroup, subgroup)
+        public ggAppliedLoadModalAcceleration() : base("Modal Acceleration", "ModalAccel", "Returns a modal acceleration as an applied load.", ggGHConstants.Category, ggGHConstants.SubCategory)
         { }
         public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] lstDir = Enum.GetNames(typeof(SAPResponseAnalysisAppliedLoad.DIRECTION));
-            int index = pManager.AddIntegerParameter("Input Direction", "Direction", "Direction in which the modes are applied: \n" + printValues(lstDir), GH_ParamAccess.item, 0);
+            int index = pManager.AddIntegerParameter("Input Direction", "Direction", "Direction in which the modes are applied: \n" + ggGHBasic.createOptionString(lstDir), GH_ParamAccess.item, 0);
             (pManager[index] as Param_Integer).AddNamedValues(lstDir);
             // This input is not marked optional, although its description says so; index 1 is the
             // diaphragm here.

@@ -16,7 +16,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggAppliedLoadPSD : ggGHComp
     {
-        public ggAppliedLoadPSD() : base("PSD Earthquake", "PSDEarthquake", "Add Earthquake action based on PSD Loading.", maingroup, subgroup) {}
+        public ggAppliedLoadPSD() : base("PSD Earthquake", "PSDEarthquake", "Add Earthquake action based on PSD Loading.", ggGHConstants.Category, ggGHConstants.SubCategory) {}
         public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -24,7 +24,7 @@ namespace ZenviNia.GH.Structure
             int index = pManager.AddGenericParameter("Power Spectral Density Function", "PSD", "PSD Function to be used, check Misc - Response Spectrum", GH_ParamAccess.item);
 
             string[] lstDir = Enum.GetNames(typeof(SAPResponseAnalysisAppliedLoad.DIRECTION));
-            index = pManager.AddIntegerParameter("Direction", "D", "Direction of the applied function:\n" + printValues(lstDir), GH_ParamAccess.item, 0);
+            index = pManager.AddIntegerParameter("Direction", "D", "Direction of the applied function:\n" + ggGHBasic.createOptionString(lstDir), GH_ParamAccess.item, 0);
             (pManager[index] as Param_Integer).AddNamedValues(lstDir);
 
             pManager.AddGenericParameter("Load Case", "LC", Template.LOADCASE, GH_ParamAccess.item);

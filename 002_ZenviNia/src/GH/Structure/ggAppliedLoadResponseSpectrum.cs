@@ -15,7 +15,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggAppliedLoadResponseSpectrum : ggGHComp
     {
-        public ggAppliedLoadResponseSpectrum() : base("Earthquake", "Earthquake", "Add Earthquake action based on Response Spectrum.", maingroup, subgroup) {}
+        public ggAppliedLoadResponseSpectrum() : base("Earthquake", "Earthquake", "Add Earthquake action based on Response Spectrum.", ggGHConstants.Category, ggGHConstants.SubCategory) {}
         public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -23,7 +23,7 @@ namespace ZenviNia.GH.Structure
             int index = pManager.AddGenericParameter("Response Spectrum", "RS", "Response Spectrum to be used, check Misc - Response Spectrum", GH_ParamAccess.item);
 
             string[] lstDir = Enum.GetNames(typeof(SAPResponseAnalysisAppliedLoad.DIRECTION));
-            index = pManager.AddIntegerParameter("Direction", "D", "Direction of the earthquake:\n" + printValues(lstDir), GH_ParamAccess.item, 0);
+            index = pManager.AddIntegerParameter("Direction", "D", "Direction of the earthquake:\n" + ggGHBasic.createOptionString(lstDir), GH_ParamAccess.item, 0);
             (pManager[index] as Param_Integer).AddNamedValues(lstDir);
 
             pManager.AddNumberParameter("Scaling Factor", "SF", "Scaling Factor of the Record", GH_ParamAccess.item, 1);

@@ -6,6 +6,7 @@ using Grasshopper.Kernel.Parameters;
 using ZenviNia.Structure.SAP;
 using ZenviNia.SolviFen;
 using ZenviNia.Structure;
+using static ggGHConstants;
 namespace ZenviNia.GH.Structure
 {
     /// <summary>
@@ -14,13 +15,13 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggAppliedLoadTimeHistory : ggGHComp
     {
-        public ggAppliedLoadTimeHistory() : base(mGroupPrefix + "Modal Time History" + mGroupSuffixloads, ".Load", "Define Applied Load Modal Time History.", ModelComponent.COMPONENTPURPOSE.ANALYSIS, mGroupPrefix + "Response" + mGroupSuffixloads + "\\Applied") { }
+        public ggAppliedLoadTimeHistory() : base(mGroupPrefix + "Modal Time History" + mGroupSuffixloads, ".Load", "Define Applied Load Modal Time History.", ggGHConstants.Category, mGroupPrefix + "Response" + mGroupSuffixloads + "\\Applied") { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
             pManager.AddGenericParameter("Function", "F", "Response function describing modal spectrum", GH_ParamAccess.item);
             string[] funcValues = System.Enum.GetNames(typeof(SAPResponseAnalysisAppliedLoad.DIRECTION));
-            int index = pManager.AddIntegerParameter("Direction", "D", "Global Coordinate" + ggGHBasic.createOptionString(funcValues), GH_ParamAccess.item, 0); ggGHBasic.assignOptions(pManager[index] as Param_Integer, funcValues);
+            int index = pManager.AddIntegerParameter("Direction", "D", "Global Coordinate" + ggGHBasic.createOptionString(funcValues), GH_ParamAccess.item, 0); ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, funcValues);
             pManager.AddGenericParameter("Load case", "LC", "LoadCase to apply to", GH_ParamAccess.item);
             pManager.AddNumberParameter("Scale factor", "S", "Applied loading will be factored by this amount", GH_ParamAccess.item, 1);
             pManager.AddNumberParameter("Arrival time", "t0", "Arrival time", GH_ParamAccess.item, 1);

@@ -17,7 +17,7 @@ namespace ZenviNia.GH.Structure
     public class ggAreaMeshCookieCutLines : ggGHCompStructureAttributes 
     {
         public ggAreaMeshCookieCutLines()
-            : base(Properties.Resources.NamePrefix + MethodBase.GetCurrentMethod().DeclaringType.Name.Substring(2),  tGH.UI("PS_AreaMesh.Name"), tGH.UI("PS_AreaMesh.Description"))
+            : base(ggGHConstants.ComponentPrefix + MethodBase.GetCurrentMethod().DeclaringType.Name.Substring(2),  tGH.UI("PS_AreaMesh.Name"), tGH.UI("PS_AreaMesh.Description"))
         { }
 
         public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }

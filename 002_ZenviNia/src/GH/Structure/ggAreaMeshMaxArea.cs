@@ -21,7 +21,7 @@ namespace ZenviNia.GH.Structure
         /// characters dropped.
         /// </summary>
         public ggAreaMeshMaxArea()
-            : base(Properties.Resources.NamePrefix + MethodBase.GetCurrentMethod().DeclaringType.Name.Substring(2), tGH.UI("PS_AreaMeshMaxArea.Name"), tGH.UI("PS_AreaMeshMaxArea.Description"))
+            : base(ggGHConstants.ComponentPrefix + MethodBase.GetCurrentMethod().DeclaringType.Name.Substring(2), tGH.UI("PS_AreaMeshMaxArea.Name"), tGH.UI("PS_AreaMeshMaxArea.Description"))
         { }
 
         public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }

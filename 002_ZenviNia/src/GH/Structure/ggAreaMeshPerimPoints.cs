@@ -17,7 +17,7 @@ namespace ZenviNia.GH.Structure
     public class ggAreaMeshPerimPoints : ggGHCompStructureAttributes 
     {
         public ggAreaMeshPerimPoints()
-            : base(Properties.Resources.NamePrefix + MethodBase.GetCurrentMethod().DeclaringType.Name.Substring(2), tGH.UI("PS_AreaMeshPerimPoints.Name"), tGH.UI("PS_AreaMeshPerimPoints.Description"))
+            : base(ggGHConstants.ComponentPrefix + MethodBase.GetCurrentMethod().DeclaringType.Name.Substring(2), tGH.UI("PS_AreaMeshPerimPoints.Name"), tGH.UI("PS_AreaMeshPerimPoints.Description"))
         { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -87,7 +87,7 @@ namespace ZenviNia.GH.Structure
     public class ggAreaMeshPerimPoints_OBSOLETE : ggGHCompStructureAttributes
     {
         public ggAreaMeshPerimPoints_OBSOLETE()
-            : base(Properties.Resources.NamePrefix + MethodBase.GetCurrentMethod().DeclaringType.Name.Substring(2), tGH.UI("PS_AreaMeshPerimPoints.Name"), tGH.UI("PS_AreaMeshPerimPoints.Description"))
+            : base(ggGHConstants.ComponentPrefix + MethodBase.GetCurrentMethod().DeclaringType.Name.Substring(2), tGH.UI("PS_AreaMeshPerimPoints.Name"), tGH.UI("PS_AreaMeshPerimPoints.Description"))
         { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)

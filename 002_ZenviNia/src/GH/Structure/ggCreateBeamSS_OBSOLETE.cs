@@ -19,7 +19,7 @@ namespace ZenviNia.GH.Structure
         /// <summary>
         /// The constructor to be used
         /// </summary>
-        public ggCreateBeamSS_OBSOLETE() : base(Properties.Resources.ComponentPrefix + "SSCreateBeam", "SSCreateBeam", "Creates new Beam object from referenced nodes or points") { }
+        public ggCreateBeamSS_OBSOLETE() : base(ggGHConstants.ComponentPrefix + "SSCreateBeam", "SSCreateBeam", "Creates new Beam object from referenced nodes or points") { }
 
         /// <summary>
         /// The exposure determines where the component appears in the Grasshopper ribbon
@@ -56,9 +56,9 @@ namespace ZenviNia.GH.Structure
                 string[] cardinalOptions = Enum.GetNames(typeof(SAPSect.Cardinal));
                 // Default 9 is the value SolveInstance also falls back to; the menu entries come
                 // from the Cardinal enum names, so their order follows the enum.
-                pManager.AddIntegerParameter("Cardinal", "Crd", "How the element is attached to the curve\n" + ggGHBasic.Join(cardinalOptions), Grasshopper.Kernel.GH_ParamAccess.item, 9);
+                pManager.AddIntegerParameter("Cardinal", "Crd", "How the element is attached to the curve\n" + ggGHBasic.createOptionString(cardinalOptions), Grasshopper.Kernel.GH_ParamAccess.item, 9);
                 Param_Integer param = (pManager[5] as Param_Integer);
-                ggGHBasic.AppendEnumMenu(param, cardinalOptions);
+                ggGHBasic.AddNamedValues(param, cardinalOptions);
             }
             pManager.AddGenericParameter(ObsoleteInputPrefix + "Changed Local Axis", "RA", "If Geometry Types (eg Rhino lines) are input then the changed local axis to face the vertical component of the curve (if vertical) or towards global Z but perpendicular to the curve", Grasshopper.Kernel.GH_ParamAccess.item);
             // Only the parameter at index 6 is optional here; the index refers to the registration

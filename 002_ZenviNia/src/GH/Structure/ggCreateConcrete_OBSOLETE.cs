@@ -13,7 +13,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateConcrete_OBSOLETE : ggGHCompStructureAttributes
     {
         public ggCreateConcrete_OBSOLETE()
-          : base(ggTKHelper.asGG + "Create Concrete Material", "M_Conc", "Create concrete material")
+          : base(ggGHConstants.ComponentPrefix + "Create Concrete Material", "M_Conc", "Create concrete material")
         {
 
         }

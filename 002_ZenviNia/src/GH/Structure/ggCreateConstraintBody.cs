@@ -5,6 +5,7 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI;
 using ZenviNia.Structure;
+using static ggGHConstants;
 
 namespace ZenviNia.GH.Structure
 {
@@ -14,7 +15,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggCreateConstraintBody : ggGHCompStructureElement
     {
-        public ggCreateConstraintBody() : base(string.Concat(ggGHCST.NamePrefix, GH_TitleBodyConstraint), GH_NameBodyConstraint, GH_DescriptionBodyConstraint) { }
+        public ggCreateConstraintBody() : base(string.Concat(ggGHConstants.ComponentPrefix, GH_TitleBodyConstraint), GH_NameBodyConstraint, GH_DescriptionBodyConstraint) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.tertiary; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)

@@ -5,6 +5,7 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI;
 using ZenviNia.Structure;
+using static ggGHConstants;
 
 namespace ZenviNia.GH.Structure
 {
@@ -14,7 +15,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggCreateConstraintEqual : ggGHCompStructureElement
     {
-        public ggCreateConstraintEqual() : base(string.Concat(ggGHCST.NamePrefix, GH_TitleConstraintEqual), GH_NameConstraintEqual, GH_DescriptionConstraintEqual) { }
+        public ggCreateConstraintEqual() : base(string.Concat(ggGHConstants.ComponentPrefix, GH_TitleConstraintEqual), GH_NameConstraintEqual, GH_DescriptionConstraintEqual) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.tertiary; } }
         public override Guid ComponentGuid { get { return new Guid(GH_ComponentGUIDConstraintEqual); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.tgu; } }

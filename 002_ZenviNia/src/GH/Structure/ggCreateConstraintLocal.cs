@@ -16,7 +16,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class ggCreateConstraintLocal : ggGHCompStructureElement
 	{
-		public ggCreateConstraintLocal() : base(ggRhinoUtil.mCommandPrefix + "EqualToX", "EqualToX", "LocalEqualTo") { }
+		public ggCreateConstraintLocal() : base(LicenseSettings.commandPrefix + "EqualToX", "EqualToX", "LocalEqualTo") { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.tertiary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{

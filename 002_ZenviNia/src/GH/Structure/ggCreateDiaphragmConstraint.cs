@@ -24,7 +24,7 @@ namespace ZenviNia.GH.Structure
         /// Subcategory the panel. If you use non-existing tab or panel names, 
         /// new tabs/panels will automatically be created.
         /// </summary>
-        public ggCreateDiaphragmConstraint() : base(Properties.Resources.ComponentPrefix + "DiaphragmConstraint", "Diaphragm", "Creates a Jointed Diaphragm constraint, either on Axis or a Plan.")
+        public ggCreateDiaphragmConstraint() : base(ggGHConstants.ComponentPrefix + "DiaphragmConstraint", "Diaphragm", "Creates a Jointed Diaphragm constraint, either on Axis or a Plan.")
         {
         }
         /// <summary>

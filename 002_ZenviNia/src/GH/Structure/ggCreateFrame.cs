@@ -23,7 +23,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateFrame : ggGHCompStructureElement
     {
         public ggCreateFrame()
-          : base(ggResources.id + "Frame", "Frame", "Grasshopper wrapper of frame")
+          : base(ggGHConstants.ComponentPrefix + "Frame", "Frame", "Grasshopper wrapper of frame")
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary; } }
@@ -38,11 +38,11 @@ namespace ZenviNia.GH.Structure
             pManager.AddGenericParameter("Reference or Z Axis", "A", "Beam local z axis, or value is geometric primitive, node or ID defining a direction from start of beam", GH_ParamAccess.item);
             pManager.AddNumberParameter("Rotation", "R", "Rotation angle (degrees) about beam alignment, or g = i x j", GH_ParamAccess.item, 0);
             string[] cardinalHandles = Enum.GetNames(typeof(SAPSect.Cardinal));
-            string cardinalUsage = "Cardinal Value, one of:" + ggGHBasic.toString(cardinalHandles);
+            string cardinalUsage = "Cardinal Value, one of:" + ggGHBasic.createOptionString(cardinalHandles);
             // Defaults to 9, the same value SolveInstance falls back to when input 5 is unset.
             pManager.AddIntegerParameter("Cardinal Point", "C", cardinalUsage, GH_ParamAccess.item, 9);
-            ggGHBasic.SetNames(pManager[5] as Param_Integer, cardinalHandles);
-            pManager.AddTextParameter("Label", "Name", "Beam Name/label (" + ggResources.appName + ")", GH_ParamAccess.item);
+            ggGHBasic.AddNamedValues(pManager[5] as Param_Integer, cardinalHandles);
+            pManager.AddTextParameter("Label", "Name", "Beam Name/label (" + ggGHConstants.AppName + ")", GH_ParamAccess.item);
             pManager.AddGenericParameter(subHandle + "Atts", "R", "Attributes", GH_ParamAccess.item);
             pManager.AddTextParameter("Guid", "G", "Guid", GH_ParamAccess.item);
             // ID (0) and From (1) are required. To (2) is optional here but is still needed

@@ -22,7 +22,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateFrameSS_OBSOLETE : ggGHCompStructureElement
     {
         public ggCreateFrameSS_OBSOLETE()
-          : base(ggResources.id + "FrameSS", "Frame", "Grasshopper wrapper of frame (obsolete)")
+          : base(ggGHConstants.ComponentPrefix + "FrameSS", "Frame", "Grasshopper wrapper of frame (obsolete)")
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
@@ -35,10 +35,10 @@ namespace ZenviNia.GH.Structure
             pManager.AddGenericParameter("Reference or Z Axis", "A", "Beam local z axis, or value is geometric primitive, node or ID defining a direction from start of beam", GH_ParamAccess.item);
             pManager.AddNumberParameter("Rotation", "R", "Rotation angle (degrees) about beam alignment, or g = i x j", GH_ParamAccess.item, 0);
             string[] cardinalHandles = Enum.GetNames(typeof(SAPSect.Cardinal));
-            string cardinalUsage = "Cardinal Value, one of:" + ggGHBasic.toString(cardinalHandles);
+            string cardinalUsage = "Cardinal Value, one of:" + ggGHBasic.createOptionString(cardinalHandles);
             pManager.AddIntegerParameter("Cardinal Point", "C", cardinalUsage, GH_ParamAccess.item, 9);
-            ggGHBasic.SetNames(pManager[5] as Param_Integer, cardinalHandles);
-            pManager.AddTextParameter("Label", "L", "Beam Name/label (" + ggResources.appName + ")", GH_ParamAccess.item);
+            ggGHBasic.AddNamedValues(pManager[5] as Param_Integer, cardinalHandles);
+            pManager.AddTextParameter("Label", "L", "Beam Name/label (" + ggGHConstants.AppName + ")", GH_ParamAccess.item);
             pManager.AddGenericParameter(subHandle + "Atts", "R", "Attributes", GH_ParamAccess.item);
             // Every input except ID (0) and From (1) is optional. To is still needed whenever From
             // is not a curve.

@@ -13,7 +13,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggCreateLinkGapProperty : ggGHCompStructureAttributeCurveLink
     {
-        public ggCreateLinkGapProperty() : base(GHStrings.NamePrefix + StringResources.Get(8936), StringResources.Get(8903), StringResources.Get(8924)) { }
+        public ggCreateLinkGapProperty() : base(ggGHConstants.ComponentPrefix + StringResources.Get(8936), StringResources.Get(8903), StringResources.Get(8924)) { }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
             pManager.AddTextParameter(StringResources.Get(8880), StringResources.Get(8861), StringResources.Get(8863), GH_ParamAccess.item);

@@ -25,7 +25,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateList : ggGHCompStructureElement
     {
         public ggCreateList(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription) { }
-        public ggCreateList() : base(Properties.Resources.NamePrefix + "STList", "STL", "") { }
+        public ggCreateList() : base(ggGHConstants.ComponentPrefix + "STList", "STL", "") { }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGenericParameter("List", "List", "List", GH_ParamAccess.list); }
 
         public override GH_Exposure Exposure => GH_Exposure.septenary;

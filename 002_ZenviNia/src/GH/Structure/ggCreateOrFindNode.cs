@@ -21,7 +21,7 @@ namespace ZenviNia.GH.Structure
         /// Subcategory the panel. If you use non-existing tab or panel names, 
         /// new tabs/panels will automatically be created.
         /// </summary>
-        public ggCreateOrFindNode() : base(Properties.Resources.ComponentPrefix + "CreateOrFind" + NickName, "CreateOrFind" + NickName, "Create or Find Structural Node " + NickName)
+        public ggCreateOrFindNode() : base(ggGHConstants.ComponentPrefix + "CreateOrFind" + NickName, "CreateOrFind" + NickName, "Create or Find Structural Node " + NickName)
         {
         }
         /// <summary>

@@ -19,7 +19,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateOrFindPoint : ggGHCompStructureElement, ggGHFirstSolve
     {
         internal static string ID = "PT";
-        public ggCreateOrFindPoint() : base(Properties.Resources.ComponentPrefix + "Create or find " + ID, "Find " + ID, "ZenviNia " + ID) { }
+        public ggCreateOrFindPoint() : base(ggGHConstants.ComponentPrefix + "Create or find " + ID, "Find " + ID, "ZenviNia " + ID) { }
         public ggCreateOrFindPoint(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription) { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return GH_Exposure.primary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -92,7 +92,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggPointAtts : ggGHCompStructureAttributePoint
     {
-        public ggPointAtts() : base(Properties.Resources.ComponentPrefix + ggCreateOrFindPoint.ID + " Attributes", "Att", "ZenviNia " + ggCreateOrFindPoint.ID + " Attributes") { }
+        public ggPointAtts() : base(ggGHConstants.ComponentPrefix + ggCreateOrFindPoint.ID + " Attributes", "Att", "ZenviNia " + ggCreateOrFindPoint.ID + " Attributes") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.tertiary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -162,7 +162,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggPointAtts_OBSOLETE : ggGHCompStructureAttributePoint
     {
-        public ggPointAtts_OBSOLETE() : base(Properties.Resources.ComponentPrefix + ggCreateOrFindPoint.ID + " Attributes", "Att", "Legacy " + ggCreateOrFindPoint.ID + " Attributes") { }
+        public ggPointAtts_OBSOLETE() : base(ggGHConstants.ComponentPrefix + ggCreateOrFindPoint.ID + " Attributes", "Att", "Legacy " + ggCreateOrFindPoint.ID + " Attributes") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -213,7 +213,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggDeconstructPoint : ggGHCompStructureElement
     {
-        public ggDeconstructPoint() : base(Properties.Resources.ComponentPrefix + "Deconstruct Node", "Node", "ZenviNia Node") { }
+        public ggDeconstructPoint() : base(ggGHConstants.ComponentPrefix + "Deconstruct Node", "Node", "ZenviNia Node") { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return GH_Exposure.primary | GH_Exposure.obscure; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager) { pManager.AddGenericParameter("Node", "PT", "ZenviNia Node(s), if List then attempts to merge into single Node", GH_ParamAccess.item); }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -246,7 +246,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggDeconstructRestraint : ggGHCompStructureElement
     {
-        public ggDeconstructRestraint() : base(Properties.Resources.ComponentPrefix + "Node Restraint Properties", "Restraints", "ZenviNia Node Restraints") { }
+        public ggDeconstructRestraint() : base(ggGHConstants.ComponentPrefix + "Node Restraint Properties", "Restraints", "ZenviNia Node Restraints") { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return GH_Exposure.primary | GH_Exposure.obscure; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager) { pManager.AddGenericParameter("Node Restraint", "Res", "ZenviNia Node Restraint(s)", GH_ParamAccess.item); }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -290,7 +290,7 @@ namespace ZenviNia.GH.Structure
         /// releaseElement. Transformed nodes are recorded in mExistData instead.
         /// </summary>
         private List<int> invalidData = new List<int>();
-        public ggTransformStructure() : base(Properties.Resources.ComponentPrefix + "Transform Structure", "Xform", "Transform Structure") { }
+        public ggTransformStructure() : base(ggGHConstants.ComponentPrefix + "Transform Structure", "Xform", "Transform Structure") { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
         public override void ClearData()
         {

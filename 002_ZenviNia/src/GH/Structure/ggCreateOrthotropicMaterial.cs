@@ -15,7 +15,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateOrthotropicMaterial : ggGHCompStructureAttributeMaterial
     {
         public ggCreateOrthotropicMaterial()
-          : base(ggGHShared.NamePrefix + "Create Orthotropic Struct Material", "Ortho", "Create Orthotropic Struct Material")
+          : base(ggGHConstants.ComponentPrefix + "Create Orthotropic Struct Material", "Ortho", "Create Orthotropic Struct Material")
         { }
         public override GH_Exposure Exposure => GH_Exposure.secondary | GH_Exposure.obscure;
         protected override void RegisterInputParams(GH_InputParamManager pManager)

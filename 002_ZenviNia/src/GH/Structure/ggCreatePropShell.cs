@@ -24,8 +24,8 @@ namespace ZenviNia.GH.Structure
         string[] smodtypes = Enum.GetNames(typeof(ShellType)); ;
         // Type is an index into ShellType; the value list built from the same enum names keeps the
         // integer and the name in step.
-        pManager.AddIntegerParameter("Type", "Type", "Type: " + ggGHBasic.concatinateStrings(smodtypes), GH_ParamAccess.item, 0);
-        ggGHBasic.valuelist(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, smodtypes);
+        pManager.AddIntegerParameter("Type", "Type", "Type: " + ggGHBasic.createOptionString(smodtypes), GH_ParamAccess.item, 0);
+        ggGHBasic.AddNamedValues(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, smodtypes);
         pManager[3].Optional = true;
 
         pManager.AddNumberParameter("Reinforcement [r]", "r", "Steel Ratio for Reinforced Shells", GH_ParamAccess.item, 0);
@@ -154,8 +154,8 @@ namespace ZenviNia.GH.Structure
         pManager.AddNumberParameter("Thickness [t]", "t", "Shell Thickness in Geometric Units", GH_ParamAccess.item);
         pManager.AddGenericParameter("Material [M]", "Material", "SAP Compatible Material Property", GH_ParamAccess.item);
         string[] smodtypes = Enum.GetNames(typeof(ShellType)); ;
-        pManager.AddIntegerParameter("Type", "Type", "Type: " + ggGHBasic.concatinateStrings(smodtypes), GH_ParamAccess.item, 0);
-        ggGHBasic.valuelist(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, smodtypes);
+        pManager.AddIntegerParameter("Type", "Type", "Type: " + ggGHBasic.createOptionString(smodtypes), GH_ParamAccess.item, 0);
+        ggGHBasic.AddNamedValues(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, smodtypes);
         pManager[3].Optional = true;
         pManager.AddNumberParameter("Reinforcement [r]", "r", "Steel Ratio for Reinforced Shells", GH_ParamAccess.item, 0);
         pManager.AddBooleanParameter("Membrane Designed [mem]", "mem", "Membrane Designed: Include or exclude Membrane check in design [default=F]", GH_ParamAccess.item, true);

@@ -18,7 +18,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggCreateSectionPropNonPrismatic : ggGHCompStructureAttributeFrame, ggGHFirstSolve
     {
-        public ggCreateSectionPropNonPrismatic() : base(ggGHBasic.mNamespace + "CreateSection", "NonPrismatic", "Create Non Prismatic Section Property") { }
+        public ggCreateSectionPropNonPrismatic() : base(ggGHConstants.ComponentPrefix + "CreateSection", "NonPrismatic", "Create Non Prismatic Section Property") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary; } }
         public override void ClearData()
         {

@@ -14,7 +14,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggCreateSectionTube : ggGHCompStructureAttributes
     {
-        public ggCreateSectionTube() : base(ggGHBasic.mNamespace + "CreateSection", "Tube", "Create Tube Section Property") { }
+        public ggCreateSectionTube() : base(ggGHConstants.ComponentPrefix + "CreateSection", "Tube", "Create Tube Section Property") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
         /// <summary>
         /// Each solve allocates a new section property, so every ID recorded in mExistData is

@@ -20,19 +20,19 @@ namespace ZenviNia.GH.Structure
       pManager.AddNumberParameter("Thickness [thickness]", "thickness", "Layer Thickness", GH_ParamAccess.item);
       pManager.AddNumberParameter("Offset [offset]", "offset", "Offset from Middle in Geometric Units", GH_ParamAccess.item);
       string[] smodtypes = Enum.GetNames(typeof(e.ShellType));
-      pManager.AddIntegerParameter("Type", "Type", @"Type: " + ggGHBasic.concatinateStrings(smodtypes), GH_ParamAccess.item, 0);
-      ggGHBasic.valuelist(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, smodtypes);
+      pManager.AddIntegerParameter("Type", "Type", @"Type: " + ggGHBasic.createOptionString(smodtypes), GH_ParamAccess.item, 0);
+      ggGHBasic.AddNamedValues(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, smodtypes);
       pManager.AddIntegerParameter("Number of Integration Points", "nip", "Number of Integration Points in the Layer [default=2]", GH_ParamAccess.item, 2);
       pManager.AddGenericParameter("Material", "Material", "Shell Layer Material", GH_ParamAccess.item);
       pManager.AddNumberParameter("Material Angle [angle]", "angle", "Material Orientation: Material Property Direction is the first direction of the layer's in-plane coordinate system rotated about the 3-axis. [default=0] ", GH_ParamAccess.item, 0);
       pManager.AddBooleanParameter("Directional [directional]", "directional", "Directional Layer [default = True]", GH_ParamAccess.item, true);
       smodtypes = Enum.GetNames(typeof(e.MaterialBehaviour));
-      pManager.AddIntegerParameter("S11", "S11", @"S11 Directional Behaviour: " + ggGHBasic.concatinateStrings(smodtypes), GH_ParamAccess.item, 1);
-      ggGHBasic.valuelist(pManager[8] as Grasshopper.Kernel.Parameters.Param_Integer, smodtypes);
-      pManager.AddIntegerParameter("S22", "S22", @"S22 Directional Behaviour: " + ggGHBasic.concatinateStrings(smodtypes), GH_ParamAccess.item, 1);
-      ggGHBasic.valuelist(pManager[9] as Grasshopper.Kernel.Parameters.Param_Integer, smodtypes);
-      pManager.AddIntegerParameter("S12", "S12", @"S12 Shear Directional Behaviour: " + ggGHBasic.concatinateStrings(smodtypes), GH_ParamAccess.item, 1);
-      ggGHBasic.valuelist(pManager[10] as Grasshopper.Kernel.Parameters.Param_Integer, smodtypes);
+      pManager.AddIntegerParameter("S11", "S11", @"S11 Directional Behaviour: " + ggGHBasic.createOptionString(smodtypes), GH_ParamAccess.item, 1);
+      ggGHBasic.AddNamedValues(pManager[8] as Grasshopper.Kernel.Parameters.Param_Integer, smodtypes);
+      pManager.AddIntegerParameter("S22", "S22", @"S22 Directional Behaviour: " + ggGHBasic.createOptionString(smodtypes), GH_ParamAccess.item, 1);
+      ggGHBasic.AddNamedValues(pManager[9] as Grasshopper.Kernel.Parameters.Param_Integer, smodtypes);
+      pManager.AddIntegerParameter("S12", "S12", @"S12 Shear Directional Behaviour: " + ggGHBasic.createOptionString(smodtypes), GH_ParamAccess.item, 1);
+      ggGHBasic.AddNamedValues(pManager[10] as Grasshopper.Kernel.Parameters.Param_Integer, smodtypes);
     }
     protected override void SolveInstance(IGH_DataAccess DA)
     {

@@ -14,7 +14,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggCreateStage : ggGHCompStructureElement
     {
-        public ggCreateStage() : base(Properties.Resources.ComponentPrefix + "Create SAP Stage", "Stage", "Create a stage from model components")
+        public ggCreateStage() : base(ggGHConstants.ComponentPrefix + "Create SAP Stage", "Stage", "Create a stage from model components")
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
@@ -99,7 +99,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggCreateStageOpAdd : ggGHCompStructureElement
     {
-        public ggCreateStageOpAdd() : base(Properties.Resources.ComponentPrefix + "Create Stage Ad Op", "Add", "Create an operation to add an object group to a stage")
+        public ggCreateStageOpAdd() : base(ggGHConstants.ComponentPrefix + "Create Stage Ad Op", "Add", "Create an operation to add an object group to a stage")
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }

@@ -20,7 +20,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateTendonMaterial_OBSOLETE : ggCreateSAPMaterialBase
     {
         public ggCreateTendonMaterial_OBSOLETE()
-          : base(ggTKHelper.asGG + "Create Tendon Material", "M_Ten", "Create tendon material")
+          : base(ggGHConstants.ComponentPrefix + "Create Tendon Material", "M_Ten", "Create tendon material")
         {
 
         }

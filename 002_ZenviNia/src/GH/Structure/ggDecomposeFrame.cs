@@ -18,7 +18,7 @@ namespace ZenviNia.GH.Structure
     public class ggDecomposeFrame : ggGHCompStructureElement, ggGHDecomposeComponent
     {
         public ggDecomposeFrame()
-          : base(ggResources.id + "DecomposeFrame", "Frame", "Grasshopper decomposition of frame")
+          : base(ggGHConstants.ComponentPrefix + "DecomposeFrame", "Frame", "Grasshopper decomposition of frame")
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary; } }
@@ -28,7 +28,7 @@ namespace ZenviNia.GH.Structure
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
-            pManager.AddTextParameter("Class", "C", "Profile Class (" + ggResources.appName + ")", GH_ParamAccess.item);
+            pManager.AddTextParameter("Class", "C", "Profile Class (" + ggGHConstants.AppName + ")", GH_ParamAccess.item);
             pManager.AddCurveParameter("Curve", "C", "Center Line Curve", GH_ParamAccess.item);
             pManager.AddGenericParameter("From", "C", "First end", GH_ParamAccess.item);
             pManager.AddGenericParameter("To", "T", "Second end", GH_ParamAccess.item);

@@ -15,7 +15,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggDecomposeFrameSS_OBSOLETE : ggGHCompStructureElement, ggGHDecomposeComponent
     {
-        public ggDecomposeFrameSS_OBSOLETE() : base(Properties.Resources.ComponentPrefix + "SSDecomposeBeam", "SSDecomposeBeam",
+        public ggDecomposeFrameSS_OBSOLETE() : base(ggGHConstants.ComponentPrefix + "SSDecomposeBeam", "SSDecomposeBeam",
               "Decomposes the input Structural Frame (Beam or Column) into its constituent parts (Prop Section,Location Curve,Start & End Nodes, Local Plane, Name and GUID)")
         { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.hidden; } }
@@ -26,7 +26,7 @@ namespace ZenviNia.GH.Structure
 
         protected override void RegisterOutputParams(Grasshopper.Kernel.GH_Component.GH_OutputParamManager pManager)
         {
-            int k = pManager.AddIntegerParameter("Prop Section", "PropSection", "Propeteries Assigned to Beam (" + Properties.Resources.AppName + ")", Grasshopper.Kernel.GH_ParamAccess.item);
+            int k = pManager.AddIntegerParameter("Prop Section", "PropSection", "Propeteries Assigned to Beam (" + ggGHConstants.AppName + ")", Grasshopper.Kernel.GH_ParamAccess.item);
             int i = pManager.AddCurveParameter("Location Curve", "Crv", "Curve Location of Beam", Grasshopper.Kernel.GH_ParamAccess.item);
             int u = pManager.AddGenericParameter("Start Node", "Crv", "Start Node", Grasshopper.Kernel.GH_ParamAccess.item);
             pManager.AddGenericParameter("End Node", "EnN", "End Node", Grasshopper.Kernel.GH_ParamAccess.item);

@@ -17,14 +17,14 @@ namespace ZenviNia.GH.Structure
     {
         public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }
         public ggDecomposeLoadAreaUniform()
-          : base("fensaNoDecomposeLoadAreaUniform", "LoadAreaUnif", "Decompose : Area Load Uniform", CategoryName.Name(), SubCategoryName.Cat3()) { }
+          : base("fensaNoDecomposeLoadAreaUniform", "LoadAreaUnif", "Decompose : Area Load Uniform", ggGHConstants.Category, ggGHConstants.SubCategoryLoads) { }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
             pManager.AddGenericParameter(ggGH.Load, ggGH.Load, ggGH.Load, GH_ParamAccess.item);
             string[] names = System.Enum.GetNames(typeof(Units.Stress));
             // Default unit follows the active Rhino document: ksf for imperial, kPa otherwise.
-            pManager.AddIntegerParameter(ggGH.Stress_, ggGH.Stress_, "Stress" + ggGHBasic.Descriptions(names), GH_ParamAccess.item, (int)(isActiveRhinoImperial() ? Units.Stress.ksf : Units.Stress.kPa));
-            ggGHBasic.ApplyEnum(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter(ggGH.Stress_, ggGH.Stress_, "Stress" + ggGHBasic.createOptionString(names), GH_ParamAccess.item, (int)(isActiveRhinoImperial() ? Units.Stress.ksf : Units.Stress.kPa));
+            ggGHBasic.AddNamedValues(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {

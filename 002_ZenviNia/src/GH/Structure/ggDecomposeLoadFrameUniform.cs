@@ -20,14 +20,14 @@ namespace ZenviNia.GH.Structure
     {
         public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }
         public ggDecomposeLoadFrameUniform()
-          : base("fensaNoDecomposeLoadBeamUniform", "LoadFrameUnif", "Decompose : Frame Load Uniform", CategoryName.Name(), SubCategoryName.Cat3()) { }
+          : base("fensaNoDecomposeLoadBeamUniform", "LoadFrameUnif", "Decompose : Frame Load Uniform", ggGHConstants.Category, ggGHConstants.SubCategoryLoads) { }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
             pManager.AddGenericParameter(ggGH.Load, ggGH.Load, ggGH.Load, GH_ParamAccess.item);
             string[] names = System.Enum.GetNames(typeof(Units.ForcePerLength));
             // Default unit follows the active Rhino document: kip/in for imperial, N/mm otherwise.
-            pManager.AddIntegerParameter(ggGH.Force_Per_Length, ggGH.UI, "Stress" + ggGHBasic.Descriptions(names), GH_ParamAccess.item, (int)(isActiveRhinoImperial() ? Units.ForcePerLength.kipin : Units.ForcePerLength.N_mm));
-            ggGHBasic.ApplyEnum(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter(ggGH.Force_Per_Length, ggGH.UI, "Stress" + ggGHBasic.createOptionString(names), GH_ParamAccess.item, (int)(isActiveRhinoImperial() ? Units.ForcePerLength.kipin : Units.ForcePerLength.N_mm));
+            ggGHBasic.AddNamedValues(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {

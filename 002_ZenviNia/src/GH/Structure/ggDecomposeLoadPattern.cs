@@ -22,12 +22,13 @@ namespace ZenviNia.GH.Structure
 {
 	public class ggDecomposeLoadPattern : ggGHComp
     {
+        private const string _LoadPattern = "Load Pattern";
         /// <summary>
         /// Name, nickname and description are assembled from shared text pieces. The last argument
         /// places the component in the SAP special items subcategory.
         /// </summary>
         public ggDecomposeLoadPattern()
-            : base(gg.Sap + Scripting._Decompose + @" " + _LoadPattern, Scripting._Decompose + @" " + _LoadPattern, _LoadPattern, ggRhinoPlugIn.Category_SAP, gg.SubAssembly + Scripting.SubAssemlySAP + @"\" + @"Special Items")
+            : base(gg.Sap + Scripting._Decompose + @" " + _LoadPattern, Scripting._Decompose + @" " + _LoadPattern, _LoadPattern, ggGHConstants.Category, gg.SubAssembly + Scripting.SubAssemlySAP + @"\" + @"Special Items")
         { }
 
 		public override GH_Exposure Exposure => GH_Exposure.secondary;
@@ -73,7 +74,7 @@ namespace ZenviNia.GH.Structure
     public class fensaNoLoadPatternMoving : ggGHComp
     {
         public fensaNoLoadPatternMoving()
-            : base(gg.Sap + Scripting._SAP + @" " + Scripting._Define + @" " + Scripting._Load + @" " + Scripting._Pattern + @" " + Scripting._Moving, Scripting._SAP + @" " + Scripting._Define + @" " + Scripting._Load + @" " + Scripting._Pattern + @" " + Scripting._Moving, Scripting._SAP + @" " + Scripting._Pattern + @" " + Scripting._Moving, ggRhinoPlugIn.Category_SAP, gg.SubAssembly + Scripting.SubAssemlySAP + @"\" + Scripting._Define + @"\" + Scripting._Load + @" " + Scripting._Pattern)
+            : base(gg.Sap + Scripting._SAP + @" " + Scripting._Define + @" " + Scripting._Load + @" " + Scripting._Pattern + @" " + Scripting._Moving, Scripting._SAP + @" " + Scripting._Define + @" " + Scripting._Load + @" " + Scripting._Pattern + @" " + Scripting._Moving, Scripting._SAP + @" " + Scripting._Pattern + @" " + Scripting._Moving, ggGHConstants.Category, gg.SubAssembly + Scripting.SubAssemlySAP + @"\" + Scripting._Define + @"\" + Scripting._Load + @" " + Scripting._Pattern)
         { }
 
 		public override GH_Exposure Exposure => GH_Exposure.primary;
@@ -131,7 +132,7 @@ namespace ZenviNia.GH.Structure
     public class ggLoadPatternAutoSeismicNZ1170 : ggGHComp
     {
         public ggLoadPatternAutoSeismicNZ1170()
-            : base(gg.Sap + Scripting._SAP + @" " + Scripting._Load + @" " + Scripting._Pattern + @" Auto " + Scripting._Seismic + @" NZ1170", Scripting._SAP + @" " + Scripting._Load + @" " + Scripting._Pattern + @" Auto " + Scripting._Seismic + @" NZ1170", Scripting._SAP + @" " + Scripting._Load + @" " + Scripting._Pattern + @" Auto " + Scripting._Seismic + @" NZ1170", ggRhinoPlugIn.Category_SAP, gg.SubAssembly + Scripting.SubAssemlySAP + @"\" + Scripting._Define + @"\" + Scripting._Load + @" " + Scripting._Pattern)
+            : base(gg.Sap + Scripting._SAP + @" " + Scripting._Load + @" " + Scripting._Pattern + @" Auto " + Scripting._Seismic + @" NZ1170", Scripting._SAP + @" " + Scripting._Load + @" " + Scripting._Pattern + @" Auto " + Scripting._Seismic + @" NZ1170", Scripting._SAP + @" " + Scripting._Load + @" " + Scripting._Pattern + @" Auto " + Scripting._Seismic + @" NZ1170", ggGHConstants.Category, gg.SubAssembly + Scripting.SubAssemlySAP + @"\" + Scripting._Define + @"\" + Scripting._Load + @" " + Scripting._Pattern)
         { }
 
 		public override GH_Exposure Exposure => GH_Exposure.primary;
@@ -143,13 +144,13 @@ namespace ZenviNia.GH.Structure
             // Integer defaults index the enum in declaration order. Here 0 is the first version
             // name, and at input 3 the default 1 is the second period flag name.
             int wPI = pManager.AddIntegerParameter(@"Version", @"V", @"Version of NZS 1170", GH_ParamAccess.item, 0);
-            ggGHBasic.addNamedValues((pManager[wPI] as Param_Integer), names);
+            ggGHBasic.AddNamedValues((pManager[wPI] as Param_Integer), names);
             names = Enum.GetNames(typeof(SAPLoadPatternAutoSeismicNZ1170.SiteClass));
-            wPI = pManager.AddIntegerParameter(@"Site Soil Class", @"S", @"Site Soil Class" + ggGHBasic.namedValuesDescription(names), GH_ParamAccess.item, 0);
-            ggGHBasic.addNamedValues((pManager[wPI] as Param_Integer), names);
+            wPI = pManager.AddIntegerParameter(@"Site Soil Class", @"S", @"Site Soil Class" + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues((pManager[wPI] as Param_Integer), names);
             names = Enum.GetNames(typeof(SAPLoadPatternAutoSeismicNZ1170.PeriodFlag));
-            wPI = pManager.AddIntegerParameter(@"Period Flag", @"P", @"Period |" + ggGHBasic.namedValuesDescription(names), GH_ParamAccess.item, 1);
-            ggGHBasic.addNamedValues((pManager[wPI] as Param_Integer), names);
+            wPI = pManager.AddIntegerParameter(@"Period Flag", @"P", @"Period |" + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 1);
+            ggGHBasic.AddNamedValues((pManager[wPI] as Param_Integer), names);
             pManager.AddNumberParameter(@"Nt", @"Nt", @"Eccentricity of load perpendicular to savety factor. Deafult 0.1", GH_ParamAccess.item, .1);
             pManager.AddNumberParameter(@"User Period", @"T", @"User defined Period (if code option selected above)", GH_ParamAccess.item);
             pManager.AddNumberParameter(@"Hazard Factor", @"Z", @"Hazard Factor. Default 0.09", GH_ParamAccess.item, 0.09);
@@ -257,7 +258,7 @@ namespace ZenviNia.GH.Structure
     }
     public class fensaNoTargetForceOptions : GH_Component
     {
-        public fensaNoTargetForceOptions() : base(gg.Sap + Scripting._SAP + @" " + Scripting._Target + @" " + Scripting._Force + @" " + Scripting._Options, Scripting._SAP + @" " + Scripting._Target + @" " + Scripting._Force + @" " + Scripting._Options, Scripting._SAP + @" " + Scripting._Target + @" "+ Scripting._Force+ @" " + Scripting._Options, ggRhinoPlugIn.Category_SAP, gg.SubAssembly + Scripting.SubAssemlySAP + @"\" + Scripting._Special + @" Items")
+        public fensaNoTargetForceOptions() : base(gg.Sap + Scripting._SAP + @" " + Scripting._Target + @" " + Scripting._Force + @" " + Scripting._Options, Scripting._SAP + @" " + Scripting._Target + @" " + Scripting._Force + @" " + Scripting._Options, Scripting._SAP + @" " + Scripting._Target + @" "+ Scripting._Force+ @" " + Scripting._Options, ggGHConstants.Category, gg.SubAssembly + Scripting.SubAssemlySAP + @"\" + Scripting._Special + @" Items")
         { }
 
 		public override GH_Exposure Exposure => GH_Exposure.secondary;
@@ -314,7 +315,7 @@ namespace ZenviNia.GH.Structure
     }
     public class fensaNoResultsSavedOptions : GH_Component
     {
-        public fensaNoResultsSavedOptions() : base(gg.Sap + Scripting._SAP + @" " + Scripting._Advanced + @" " + Scripting._Options + @" " + Scripting._Results, Scripting._SAP + @" " + Scripting._Advanced + @" " + Scripting._Options + @" " + Scripting._Results, Scripting._SAP + @" " + Scripting._Advanced + @" " + Scripting._Options + @" " + Scripting._Results, ggRhinoPlugIn.Category_SAP, gg.SubAssembly + Scripting.SubAssemlySAP + @"\" + Scripting._Special + @" Items")
+        public fensaNoResultsSavedOptions() : base(gg.Sap + Scripting._SAP + @" " + Scripting._Advanced + @" " + Scripting._Options + @" " + Scripting._Results, Scripting._SAP + @" " + Scripting._Advanced + @" " + Scripting._Options + @" " + Scripting._Results, Scripting._SAP + @" " + Scripting._Advanced + @" " + Scripting._Options + @" " + Scripting._Results, ggGHConstants.Category, gg.SubAssembly + Scripting.SubAssemlySAP + @"\" + Scripting._Special + @" Items")
         { }
 
 		public override GH_Exposure Exposure => GH_Exposure.secondary;

@@ -13,7 +13,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggBeamReleaseStiffness : ggGHCompStructureAttributeFrame
     {
-        public ggBeamReleaseStiffness() : base(ggGHShared.NamePrefix + ggGHShared.ElementPrefix + "ElementRelease.SpringEnds.gg", "ReleaseSprngs", ggGHShared.ElementPrefix + "Create Structural Beam End Release Stiffness") { }
+        public ggBeamReleaseStiffness() : base(ggGHConstants.ComponentPrefix + ggGHShared.ElementPrefix + "ElementRelease.SpringEnds.gg", "ReleaseSprngs", ggGHShared.ElementPrefix + "Create Structural Beam End Release Stiffness") { }
         public override GH_Exposure Exposure => GH_Exposure.quarternary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -95,7 +95,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggBeamRelease : ggGHCompStructureAttributeFrame
     {
-        public ggBeamRelease() : base(ggGHShared.NamePrefix + ggGHShared.ElementPrefix + "ElementRelease.Fixed.gg", "Release", ggGHShared.ElementPrefix + "Create Structural Beam Fixed End Release") { }
+        public ggBeamRelease() : base(ggGHConstants.ComponentPrefix + ggGHShared.ElementPrefix + "ElementRelease.Fixed.gg", "Release", ggGHShared.ElementPrefix + "Create Structural Beam Fixed End Release") { }
         public override GH_Exposure Exposure => GH_Exposure.quarternary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

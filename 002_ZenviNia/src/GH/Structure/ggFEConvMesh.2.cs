@@ -22,7 +22,7 @@ namespace ZenviNia.GH.Structure
     public class ggFEConvMesh_OBSOLETE : ggGHCompStructureElement
     {
         public ggFEConvMesh_OBSOLETE()
-            : base(ResourceStrings.GENERAL_NAME_PREFIX + "Elem2d Mesh", "Mesh Finite Elements", "Tools to generate meshed finite element. This is obsolete replaced by Evel2dMesh")
+            : base(ggGHConstants.ComponentPrefix + "Elem2d Mesh", "Mesh Finite Elements", "Tools to generate meshed finite element. This is obsolete replaced by Evel2dMesh")
         {
             Hidden = true;
         }
@@ -165,7 +165,7 @@ namespace ZenviNia.GH.Structure
     public class fensaNoCreateArea : ggGHCompStructureElement
     {
         public fensaNoCreateArea()
-          : base(ResourceStrings.GENERAL_NAME_PREFIX + "SAP Area", "Create SAP Area", "Acomponent to create " + ResourceStrings.GENERAL_NAME + " area object in SAP. Use /n to separate multiple structural load definitions (i.e. dead,live to have format dead:1/live:0.5. Legal definitions are '/','!' and ':' which are filtered when created in OpenSees\nThis is obsolete from version 7. Use ggCreateArea")
+          : base(ggGHConstants.ComponentPrefix + "SAP Area", "Create SAP Area", "Acomponent to create " + ggGHConstants.AppName + " area object in SAP. Use /n to separate multiple structural load definitions (i.e. dead,live to have format dead:1/live:0.5. Legal definitions are '/','!' and ':' which are filtered when created in OpenSees\nThis is obsolete from version 7. Use ggCreateArea")
         {
         }
         public override GH_Exposure Exposure => GH_Exposure.quinary;
@@ -175,7 +175,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddGenericParameter("Prop2D", "P", "Single GH_Struct2dProp (ggSection, ggSectionTapered, ggSectionGeneral, ggSectionCatalogue etc.)", GH_ParamAccess.item);
             pManager.AddCurveParameter("Outline", "O", "Outline", GH_ParamAccess.item);
             pManager.AddTextParameter("Name", "N", "Name", GH_ParamAccess.item);
-            pManager.AddVectorParameter("Local Axis2", "LA", ResourceStrings.GENERAL_NAME + " area local axis for SAP only", GH_ParamAccess.item);
+            pManager.AddVectorParameter("Local Axis2", "LA", ggGHConstants.AppName + " area local axis for SAP only", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Edge Constraints", "EC", "SAP Flag for structural edge constraints to improve displacement and stress computations\nDefault: False", GH_ParamAccess.item, false);
             pManager.AddGenericParameter("SAP Area Mesh Options", "MO", "Mesh options built to suit the exact needs of SAP", GH_ParamAccess.item);
             pManager.AddGenericParameter("Shell Springs", "SS", "Link Area Springs", GH_ParamAccess.list);
@@ -188,7 +188,7 @@ namespace ZenviNia.GH.Structure
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
-            pManager.AddGenericParameter(ResourceStrings.GENERAL_NAME, ResourceStrings.GENERAL_NAME, ResourceStrings.GENERAL_NAME + " area", GH_ParamAccess.item);
+            pManager.AddGenericParameter(ggGHConstants.AppName, ggGHConstants.AppName, ggGHConstants.AppName + " area", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Nodes", "N", "Generated Nodes", GH_ParamAccess.list);
         }
 
@@ -316,7 +316,7 @@ namespace ZenviNia.GH.Structure
     public class fensaNoCreateArea7_OBSOLETE : ggGHCompStructureElement
     {
         public fensaNoCreateArea7_OBSOLETE()
-          : base(ResourceStrings.GENERAL_NAME_PREFIX + "SAP Area 7", "Create SAP Area", "Acomponent to create " + ResourceStrings.GENERAL_NAME + " area object in SAP. Use /n to separate multiple structural load definitions (i.e. dead,live to have format dead:1/live:0.5. Legal definitions are '/','!' and ':' which are filtered when created in OpenSees")
+          : base(ggGHConstants.ComponentPrefix + "SAP Area 7", "Create SAP Area", "Acomponent to create " + ggGHConstants.AppName + " area object in SAP. Use /n to separate multiple structural load definitions (i.e. dead,live to have format dead:1/live:0.5. Legal definitions are '/','!' and ':' which are filtered when created in OpenSees")
         {
         }
         public override GH_Exposure Exposure => GH_Exposure.hidden;
@@ -326,7 +326,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddGenericParameter("Prop2D", "P", "Single GH_Struct2dProp (ggSection, ggSectionTapered, ggSectionGeneral, ggSectionCatalogue etc.)", GH_ParamAccess.item);
             pManager.AddCurveParameter("Outline", "O", "Outline", GH_ParamAccess.item);
             pManager.AddTextParameter("Name", "N", "Name", GH_ParamAccess.item);
-            pManager.AddVectorParameter("Local Axis2", "LA", ResourceStrings.GENERAL_NAME + " area local axis for SAP only", GH_ParamAccess.item);
+            pManager.AddVectorParameter("Local Axis2", "LA", ggGHConstants.AppName + " area local axis for SAP only", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Edge Constraints", "EC", "SAP Flag for structural edge constraints to improve displacement and stress computations\nDefault: False", GH_ParamAccess.item, false);
             pManager.AddGenericParameter("SAP Area Mesh Options", "MO", "Mesh options built to suit the exact needs of SAP", GH_ParamAccess.item);
             pManager.AddGenericParameter("Shell Springs", "SS", "Link Area Springs", GH_ParamAccess.list);
@@ -337,7 +337,7 @@ namespace ZenviNia.GH.Structure
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
-            pManager.AddGenericParameter(ResourceStrings.GENERAL_NAME, ResourceStrings.GENERAL_NAME, ResourceStrings.GENERAL_NAME + " area", GH_ParamAccess.item);
+            pManager.AddGenericParameter(ggGHConstants.AppName, ggGHConstants.AppName, ggGHConstants.AppName + " area", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Nodes", "N", "Generated Nodes", GH_ParamAccess.list);
         }
 

@@ -11,7 +11,7 @@ namespace ZenviNia.GH.Structure
     public class ggFEConvMesh : ggGHCompStructureElement
     {
         public ggFEConvMesh()
-          : base("gg Structure FE " + GH_StructureUtility.mStructModel + ": Convert Mesh", "FE Convert Mesh", "Convert Mesh to FE nodes with FE elements")
+          : base("gg Structure FE " + ggGlobal.SAP + ": Convert Mesh", "FE Convert Mesh", "Convert Mesh to FE nodes with FE elements")
         {
             // Hidden only turns off the viewport preview; the component still solves.
             Hidden = true;

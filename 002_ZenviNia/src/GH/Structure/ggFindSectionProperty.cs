@@ -18,7 +18,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggFindSectionProperty : ggGHCompStructureAttributeFrame
     {
-        public ggFindSectionProperty() : base(GgGhExamples.Prefix_Structure + "Section", "FindS", "Find a structural section by its name") { }
+        public ggFindSectionProperty() : base(ggGHConstants.ComponentPrefix + "Section", "FindS", "Find a structural section by its name") { }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGenericParameter("Section", "Sec", "Section", GH_ParamAccess.item); }
         protected override void RegisterInputParams(GH_InputParamManager pManager) { pManager.AddTextParameter("Name", "N", "Filename of section property text (SAP2000) or XML (Etabs)", GH_ParamAccess.item); }
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary; } }

@@ -15,7 +15,7 @@ namespace ZenviNia.GH.Structure
 		/// Produces a standalone lane data value. Nothing is added to the shared model here, so
 		/// unlike the layout line and fixed lane components there is no ClearData override.
 		/// </summary>
-		public ggGHCreateBridgeLaneData() : base(Properties.Resources.UnderConstructionPrepend + "Create Bridge Lane Data", "Bridge Lane Data", "Create Bridge Lane Data to define Tandem Of axle type lines to apply forces along a defined length") { }
+		public ggGHCreateBridgeLaneData() : base(ggGHConstants.UnderConstructionPrepend + "Create Bridge Lane Data", "Bridge Lane Data", "Create Bridge Lane Data to define Tandem Of axle type lines to apply forces along a defined length") { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{

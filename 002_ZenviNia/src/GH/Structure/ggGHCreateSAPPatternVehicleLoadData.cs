@@ -20,7 +20,7 @@ namespace ZenviNia.GH.Structure
         /// Initializes a new instance of the ggGHCreateSAPPatternVehicleLoadData class.
         /// </summary>
         public ggGHCreateSAPPatternVehicleLoadData()
-            : base("Create SAP Pattern Vehicle Load", "CVehDatas", "Create SAP pattern vehicle load data from a pattern vehicle load displacement", pelnoVan.SapCategory, pelnoVan.SubGH_Loads)
+            : base("Create SAP Pattern Vehicle Load", "CVehDatas", "Create SAP pattern vehicle load data from a pattern vehicle load displacement", ggGHConstants.Category, ggGHConstants.SubCategoryLoads)
         { }
         /// <summary>
         /// Exposure places this component in the seventh tab section of its subcategory.

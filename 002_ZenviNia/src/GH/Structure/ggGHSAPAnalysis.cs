@@ -9,8 +9,10 @@ namespace ZenviNia.GH.Structure
 {
     public class fensaNoAnalysisNonLinearStaged2_OBSOLETE : ggGHComp
     {
+        private const string AppName = nameof(fensaNoAnalysisNonLinearStaged2_OBSOLETE);
+        private const string CompLocation = nameof(CompLocation);
         public fensaNoAnalysisNonLinearStaged2_OBSOLETE()
-            : base(AppVersion + ZenviNia.Resources.CN_CAT_STR + AppName, AppName, CompLocation, CAT_STR, ZenviNia.Resources.SUB_ANALYSIS)
+            : base(ggGHConstants.Version + ggGHConstants.Separator + AppName, AppName, CompLocation, ggGHConstants.Category, ggGHConstants.SubCategoryAnalysis)
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
@@ -20,28 +22,28 @@ namespace ZenviNia.GH.Structure
             int iPName = pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item);
 
 
-            int iPGeomNonLin = pManager.AddIntegerParameter("GeometricNonLinearity", "GeometricNonLinearity", "OPTIONS GEOMETRIC NONLINEARITY" + ggGHBasic.ghTable(typeof(SAPGeometricNonLinearity)), GH_ParamAccess.item, (int)SAPGeometricNonLinearity.PDelta);
+            int iPGeomNonLin = pManager.AddIntegerParameter("GeometricNonLinearity", "GeometricNonLinearity", "OPTIONS GEOMETRIC NONLINEARITY" + ggGHBasic.createOptionString(typeof(SAPGeometricNonLinearity)), GH_ParamAccess.item, (int)SAPGeometricNonLinearity.PDelta);
             // Param(1) is the GeometricNonLinearity integer just added. These index-based lookups
             // depend on the registration order above and must be updated if an input is inserted
             // or moved.
-            ggGHBasic.ghTable((pManager.Param(1) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPGeometricNonLinearity));
+            ggGHBasic.AddNamedValues((pManager.Param(1) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPGeometricNonLinearity));
             int iPInitialAnalysis = pManager.AddGenericParameter("InitialAnalysis", "Initial", "Analysis Case of Initial Conditions", GH_ParamAccess.item);
             int iPSequential = pManager.AddGenericParameter("Sequential", "Sequence", "Non Linear solution options" + Environment.NewLine + "If empty SAP program defaults used", GH_ParamAccess.item);
 
             int iPTargetForces = pManager.AddGenericParameter("TargetForces", "Targets", "Target Force options" + Environment.NewLine + "If empty SAP program defaults used", GH_ParamAccess.item);
-            int iPUnloading = pManager.AddIntegerParameter("Unloading", "Unloading", "Hinge Unloading" + ggGHBasic.ghTable(typeof(SAPHingeUnloading)), GH_ParamAccess.item, (int)SAPHingeUnloading.UnloadEntire);
+            int iPUnloading = pManager.AddIntegerParameter("Unloading", "Unloading", "Hinge Unloading" + ggGHBasic.createOptionString(typeof(SAPHingeUnloading)), GH_ParamAccess.item, (int)SAPHingeUnloading.UnloadEntire);
             // Param(5) is the Unloading input. The index must stay in step with the order of
             // registration.
-            ggGHBasic.ghTable((pManager.Param(5) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPHingeUnloading));
+            ggGHBasic.AddNamedValues((pManager.Param(5) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPHingeUnloading));
 
             int iPMass = pManager.AddGenericParameter("Mass", "Mass", "Mass Source", GH_ParamAccess.item);
             int iPStages = pManager.AddGenericParameter("Stages", "Stages", "Construction stage cases to be included in this staged construction analysis case.", GH_ParamAccess.list);
             // Flattening merges every branch of the Stages tree into one list. All stages then go
             // into a single staged-construction case and do not produce one case per branch.
             pManager[7].DataMapping = GH_DataMapping.Flatten;
-            int iPResultsSaved = pManager.AddIntegerParameter("ResultsSaved", "ResultsSaved",SAPLoadCaseStagedConstruction.ResultsSaved.FinalStepOnly.ToAlias() + ggGHBasic.ghTable(typeof(SAPLoadCaseStagedConstruction.ResultsSaved)), GH_ParamAccess.item, (int)SAPLoadCaseStagedConstruction.ResultsSaved.MultipleSteps);
+            int iPResultsSaved = pManager.AddIntegerParameter("ResultsSaved", "ResultsSaved",SAPLoadCaseStagedConstruction.ResultsSaved.FinalStepOnly.ToAlias() + ggGHBasic.createOptionString(typeof(SAPLoadCaseStagedConstruction.ResultsSaved)), GH_ParamAccess.item, (int)SAPLoadCaseStagedConstruction.ResultsSaved.MultipleSteps);
             // Param(8) is the ResultsSaved input.
-            ggGHBasic.ghTable((pManager.Param(8) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPLoadCaseStagedConstruction.ResultsSaved));
+            ggGHBasic.AddNamedValues((pManager.Param(8) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPLoadCaseStagedConstruction.ResultsSaved));
             pManager.AddBooleanParameter("DesignSaved", "DesignSaved", "Save all objects directly associated with the construction cases, and only those objects, for possible automatic design or review output", GH_ParamAccess.item, true);
             
             Grasshopper.Kernel.IGH_Param iInitialAnalysis = pManager[iPInitialAnalysis], iSequential = pManager[iPSequential], iTargetForces = pManager[iPTargetForces];
@@ -138,9 +140,11 @@ namespace ZenviNia.GH.Structure
 
     public class fensaNoAnalysisNonLinear : ggGHComp
     {
+        private const string AppName = nameof(fensaNoAnalysisNonLinear);
+        private const string CompLocation = nameof(CompLocation);
 
         public fensaNoAnalysisNonLinear()
-            : base(AppVersion + ZenviNia.Resources.CN_CAT_STR + AppName, AppName, CompLocation, CAT_STR, ZenviNia.Resources.SUB_ANALYSIS)
+            : base(ggGHConstants.Version + ggGHConstants.Separator + AppName, AppName, CompLocation, ggGHConstants.Category, ggGHConstants.SubCategoryAnalysis)
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary; } }
@@ -153,21 +157,21 @@ namespace ZenviNia.GH.Structure
         {
             int iPName = pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item);
 
-            int iPGeomNonLin = pManager.AddIntegerParameter("GeometricNonLinearity", "GeometricNonLinearity", "OPTIONS GEOMETRIC NONLINEARITY" + ggGHBasic.ghTable(typeof(SAPGeometricNonLinearity)), GH_ParamAccess.item, (int)SAPGeometricNonLinearity.PDelta);
-            ggGHBasic.ghTable((pManager.Param(1) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPGeometricNonLinearity));
+            int iPGeomNonLin = pManager.AddIntegerParameter("GeometricNonLinearity", "GeometricNonLinearity", "OPTIONS GEOMETRIC NONLINEARITY" + ggGHBasic.createOptionString(typeof(SAPGeometricNonLinearity)), GH_ParamAccess.item, (int)SAPGeometricNonLinearity.PDelta);
+            ggGHBasic.AddNamedValues((pManager.Param(1) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPGeometricNonLinearity));
             // The input's name is built from the load-type key and the NonLinear alias. Its index,
             // 2, is what SolveInstance reads as the initial case.
             int iPInitialAnalysis = pManager.AddGenericParameter(SAPLoadCaseNonLinear.strKeyLoadType + "=" + SAPAnalysisCase.AnalysisType.NonLinear.ToAlias(), GH_ggLongNames.IterateLoadCase.iTERATE_StaticNonlinear, "Analysis Case to iterate from", GH_ParamAccess.item);
             int iPIterateDirect = pManager.AddBooleanParameter("Iterate", "Iterate", "Continue iteration (e.g. add more steps) from analysis case supplied", GH_ParamAccess.item, false);
-            int iPSequential = pManager.AddGenericParameter("Sequence", "Sequence", GH_ggLongNames.SEQUENCED_LOAD_CASE_SOLUTION_OPTIONS + NEWLINE + GH_ggLongNames.NONLINEAR_SOLUTION_DEFAULTS, GH_ParamAccess.item);
+            int iPSequential = pManager.AddGenericParameter("Sequence", "Sequence", GH_ggLongNames.SEQUENCED_LOAD_CASE_SOLUTION_OPTIONS + Environment.NewLine + GH_ggLongNames.NONLINEAR_SOLUTION_DEFAULTS, GH_ParamAccess.item);
 
 
-            int iPLoadAppCtrl = pManager.AddGenericParameter("LoadApplication", "LoadApplication", GH_ggLongNames.LoadApplicationControl + NEWLINE + GH_ggLongNames.FULL_LOAD_APP_DEFAULTS, GH_ParamAccess.item);
+            int iPLoadAppCtrl = pManager.AddGenericParameter("LoadApplication", "LoadApplication", GH_ggLongNames.LoadApplicationControl + Environment.NewLine + GH_ggLongNames.FULL_LOAD_APP_DEFAULTS, GH_ParamAccess.item);
             int iPTargetForces = pManager.AddGenericParameter("TargetForces", "Targets", GH_ggLongNames.TARGET_FORCE_OPTS + Environment.NewLine + GH_ggLongNames.NONLINEAR_SOLUTION_DEFAULTS, GH_ParamAccess.item);
-            int iPUnloading = pManager.AddIntegerParameter("Unloading", "Unloading", "Hinge Unloading" + ggGHBasic.ghTable(typeof(SAPHingeUnloading)), GH_ParamAccess.item, (int)SAPHingeUnloading.UnloadEntire);
+            int iPUnloading = pManager.AddIntegerParameter("Unloading", "Unloading", "Hinge Unloading" + ggGHBasic.createOptionString(typeof(SAPHingeUnloading)), GH_ParamAccess.item, (int)SAPHingeUnloading.UnloadEntire);
             // Param(7) is the Unloading input. Its position follows Name, GeometricNonLinearity,
             // the initial case, Iterate, Sequence, LoadApplication and TargetForces.
-            ggGHBasic.ghTable((pManager.Param(7) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPHingeUnloading));
+            ggGHBasic.AddNamedValues((pManager.Param(7) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPHingeUnloading));
 
             int iPMass = pManager.AddGenericParameter("Mass", "Mass", "Mass Source", GH_ParamAccess.item);
             int iPLoadPatterns = pManager.AddGenericParameter("LoadPatterns", "LoadPatterns", "Load Patterns", GH_ParamAccess.list);
@@ -303,8 +307,10 @@ namespace ZenviNia.GH.Structure
     } 
     public class fensaNoAnalysisNonLinear2_OBSOLETE : ggGHComp
     {
+        private const string AppName = nameof(fensaNoAnalysisNonLinear2_OBSOLETE);
+        private const string CompLocation = nameof(CompLocation);
         public fensaNoAnalysisNonLinear2_OBSOLETE()
-            : base(AppVersion + ZenviNia.Resources.CN_CAT_STR + AppName, AppName, CompLocation, CAT_STR, ZenviNia.Resources.SUB_LOADS)
+            : base(ggGHConstants.Version + ggGHConstants.Separator + AppName, AppName, CompLocation, ggGHConstants.Category, ggGHConstants.SubCategoryLoads)
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
@@ -313,23 +319,23 @@ namespace ZenviNia.GH.Structure
         {
             int iPName = pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item);
 
-            int iPGeomNonLin = pManager.AddIntegerParameter("GeometricNonLinearity", "GeometricNonLinearity", "OPTIONS GEOMETRIC NONLINEARITY" + ggGHBasic.ghTable(typeof(SAPGeometricNonLinearity)), GH_ParamAccess.item, (int)SAPGeometricNonLinearity.PDelta);
-            ggGHBasic.ghTable((pManager.Param(1) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPGeometricNonLinearity));
+            int iPGeomNonLin = pManager.AddIntegerParameter("GeometricNonLinearity", "GeometricNonLinearity", "OPTIONS GEOMETRIC NONLINEARITY" + ggGHBasic.createOptionString(typeof(SAPGeometricNonLinearity)), GH_ParamAccess.item, (int)SAPGeometricNonLinearity.PDelta);
+            ggGHBasic.AddNamedValues((pManager.Param(1) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPGeometricNonLinearity));
             int iPInitialAnalysis = pManager.AddGenericParameter("InitialAnalysis", "Initial", "Load Case of Initial Conditions", GH_ParamAccess.item);
-            int iPLoadAppCtrl = pManager.AddGenericParameter("LoadApplication", "LoadApplication", "Gradual load application control" + NEWLINE + "If empty SAP program defaults used", GH_ParamAccess.item);
-            int iPSequential = pManager.AddGenericParameter("Sequential", "Sequential", "Non Linear solution options" + NEWLINE + "If empty SAP program defaults used", GH_ParamAccess.item);
+            int iPLoadAppCtrl = pManager.AddGenericParameter("LoadApplication", "LoadApplication", "Gradual load application control" + Environment.NewLine + "If empty SAP program defaults used", GH_ParamAccess.item);
+            int iPSequential = pManager.AddGenericParameter("Sequential", "Sequential", "Non Linear solution options" + Environment.NewLine + "If empty SAP program defaults used", GH_ParamAccess.item);
 
             int iPTargetForces = pManager.AddGenericParameter("TargetForces", "TargetForces", "Target Force options" + System.Environment.NewLine + "If empty SAP program defaults used", GH_ParamAccess.item);
-            int iPUnloading = pManager.AddIntegerParameter("Unloading", "Unloading", "Hinge Unloading" + ggGHBasic.ghTable(typeof(SAPHingeUnloading)), GH_ParamAccess.item, (int)SAPHingeUnloading.UnloadEntire);
+            int iPUnloading = pManager.AddIntegerParameter("Unloading", "Unloading", "Hinge Unloading" + ggGHBasic.createOptionString(typeof(SAPHingeUnloading)), GH_ParamAccess.item, (int)SAPHingeUnloading.UnloadEntire);
             // Param(6) is the Unloading input in this layout, because LoadApplication precedes
             // Sequential.
-            ggGHBasic.ghTable((pManager.Param(6) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPHingeUnloading));
+            ggGHBasic.AddNamedValues((pManager.Param(6) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPHingeUnloading));
 
             int iPMass = pManager.AddGenericParameter("Mass", "Mass", "Mass Source", GH_ParamAccess.item);
             int iPLoadPatterns = pManager.AddGenericParameter("LoadPatterns", "LoadPatterns", "Load Patterns", GH_ParamAccess.list);
             int iPFactors = pManager.AddNumberParameter("Factors", "Factors", "Factors (non used will default to 1)", GH_ParamAccess.list, 1);
 
-            int iPResults = pManager.AddGenericParameter("ResultsSaved", "ResultsSaved", "Results Saved Options" + NEWLINE + "If empty SAP program defaults used", GH_ParamAccess.item);
+            int iPResults = pManager.AddGenericParameter("ResultsSaved", "ResultsSaved", "Results Saved Options" + Environment.NewLine + "If empty SAP program defaults used", GH_ParamAccess.item);
 
 
             Grasshopper.Kernel.IGH_Param iInitialAnalysis = pManager[iPInitialAnalysis], iSequential = pManager[iPSequential], iLoadAppCtrl = pManager[iPLoadAppCtrl], iTargetForces = pManager[iPTargetForces];

@@ -139,10 +139,10 @@ namespace ZenviNia.GH.Structure
             // integer picks a LoadType member by position.
             string[] names = System.Enum.GetNames(typeof(SAPVehicleLoad.LoadType));
             int iIndex = pManager.AddIntegerParameter("a", "b", "c" +
-                ggGHBasic.enumOptionsDescription(names), GH_ParamAccess.item, 0);
+                ggGHBasic.createOptionString(names), GH_ParamAccess.item, 0);
             // Index 0 here is the type input registered just above.
             Param_Integer param = pManager[0] as Param_Integer;
-            ggGHBasic.addNamedValues(param, names);
+            ggGHBasic.AddNamedValues(param, names);
             pManager.AddNumberParameter("a", "b", "c", GH_ParamAccess.item);
             pManager.AddNumberParameter("a" + "Load", "b", "c", GH_ParamAccess.item);
 

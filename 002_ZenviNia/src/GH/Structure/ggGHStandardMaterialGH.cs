@@ -24,7 +24,7 @@ namespace ZenviNia.GH.Structure
         /// </summary>
         protected List<GH_StdSteel> m_old_options = new List<GH_StdSteel>();
         public ParamStructStandardSteel()
-          : base(new GH_InstanceDescription("std_Steel", "std_Steel", "std_Steel", GH_Structure.CategoryName, GH_Structure.SubCateoryIO))
+          : base(new GH_InstanceDescription("std_Steel", "std_Steel", "std_Steel", ggGHConstants.Category, ggGHConstants.SubCategory))
         {
 
         }
@@ -105,7 +105,7 @@ namespace ZenviNia.GH.Structure
     {
         protected List<GH_StdRebar> m_old_options = new List<GH_StdRebar>();
         public ParamStructStandardRebar()
-          : base(new GH_InstanceDescription("std_Rebar", "std_Rebar", "std_Rebar", GH_Structure.CategoryName, GH_Structure.SubCateoryIO))
+          : base(new GH_InstanceDescription("std_Rebar", "std_Rebar", "std_Rebar", ggGHConstants.Category, ggGHConstants.SubCategory))
         {
 
         }
@@ -175,7 +175,7 @@ namespace ZenviNia.GH.Structure
     {
         protected List<GH_StdTendon> m_old_options = new List<GH_StdTendon>();
         public ParamStructStandardTendon()
-          : base(new GH_InstanceDescription("std_Ten", "std_Ten", "std_Ten", GH_Structure.CategoryName, GH_Structure.SubCateoryIO))
+          : base(new GH_InstanceDescription("std_Ten", "std_Ten", "std_Ten", ggGHConstants.Category, ggGHConstants.SubCategory))
         {
 
         }
@@ -243,7 +243,7 @@ namespace ZenviNia.GH.Structure
     {
         protected List<GH_StdConcrete> m_old_options = new List<GH_StdConcrete>();
         public ParamStructStandardConcrete()
-          : base(new GH_InstanceDescription("std_Conc", "std_Conc", "std_Conc", GH_Structure.CategoryName, GH_Structure.SubCateoryIO))
+          : base(new GH_InstanceDescription("std_Conc", "std_Conc", "std_Conc", ggGHConstants.Category, ggGHConstants.SubCategory))
         {
 
         }

@@ -14,7 +14,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggGenerateColdFormedZ : GH_Component, ggGHFirstSolve
     {
-        public ggGenerateColdFormedZ() : base(ggGHBasic.mNamespace + "GenerateProfile", "ZProfile2", "Generate Z Cold Formed Section Profile", ggGHBasic.mCategory, ggGHBasic.mUtilSubCategory + "4") { }
+        public ggGenerateColdFormedZ() : base(ggGHConstants.ComponentPrefix + "GenerateProfile", "ZProfile2", "Generate Z Cold Formed Section Profile", ggGHConstants.Category, ggGHConstants.SubCategory + "4") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

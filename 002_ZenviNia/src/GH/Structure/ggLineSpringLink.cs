@@ -19,7 +19,7 @@ namespace ZenviNia.GH.Structure
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager) {
             pManager.AddGenericParameter("Link", "Link", "Link to construct new spring property from", GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(CARTAXIS));
-            pManager.AddIntegerParameter("Global Axis", "Axis", "X, Y or Z axis to act as spring " + ggGHBasic.AddToolTip(names), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter("Global Axis", "Axis", "X, Y or Z axis to act as spring " + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 0);
             (pManager[1] as Param_Integer).AddNamedValues(names);
             pManager.AddBooleanParameter("Universal", "u", "Set if all degrees of freedom should have an active spring. E.g. If the X-axis is selected then so will XX, XY and XZ if set to true.", GH_ParamAccess.item, false);
             pManager.AddNumberParameter("Rotational Stiffness Factor", "f", "To specify the rotational stiffness as a factor of the translation stiffness, normally set to 0 to 1 (0 is none)", GH_ParamAccess.item, 0);

@@ -19,10 +19,10 @@ namespace ZenviNia.GH.Structure
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager) {
             pManager.AddNumberParameter("Stiffness", "K", "Spring stiffness", GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(SAPSpring.SIMPLESPRINGTYPE));
-            pManager.AddIntegerParameter("Spring Type", "Type", "Define how the spring act " + ggGHBasic.AddToolTip(names), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter("Spring Type", "Type", "Define how the spring act " + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 0);
             (pManager[1] as Param_Integer).AddNamedValues(names);
             names = Enum.GetNames(typeof(CARTAXIS));
-            pManager.AddIntegerParameter("Global Axis", "Axis", "Define the direction the spring acts in " + ggGHBasic.AddToolTip(names), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter("Global Axis", "Axis", "Define the direction the spring acts in " + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 0);
             (pManager[2] as Param_Integer).AddNamedValues(names);
             pManager.AddBooleanParameter("Universal", "U", "Set if all degrees of freedom should have an active spring. E.g. If the X-axis is selected then so will XX, XY and XZ if set to true.", GH_ParamAccess.item, false);
         }

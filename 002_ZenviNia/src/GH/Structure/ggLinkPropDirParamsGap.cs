@@ -10,7 +10,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggLinkPropDirParamsGap : ggGHCompStructureAttributeCurveLink
     {
-        public ggLinkPropDirParamsGap() : base(GHStrings.NamePrefix + StringResources.Get(14024), StringResources.Get(14035), StringResources.Get(14260)) { }
+        public ggLinkPropDirParamsGap() : base(ggGHConstants.ComponentPrefix + StringResources.Get(14024), StringResources.Get(14035), StringResources.Get(14260)) { }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
             pManager.AddNumberParameter(StringResources.Get(12524), StringResources.Get(12498), StringResources.Get(12501), GH_ParamAccess.item, 0.0);

@@ -29,9 +29,9 @@ namespace ZenviNia.GH.Structure
             // The Type input lists the names of the enum, so the integer entered is taken as an
             // enum value. Kinematic is the value used when no type is given.
             string[] names = Enum.GetNames(typeof(SAP.SAPSectMultiLinearLink.MultiLinearDirParameters.MyType));
-            int o = pManager.AddIntegerParameter("Type", "T", "Type (0 " + ggGHBasic.enumOptions(names), GH_ParamAccess.item, 0);
+            int o = pManager.AddIntegerParameter("Type", "T", "Type (0 " + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 0);
             // Index 5 here must stay the Type input. Adding inputs before it changes the index.
-            ggGHBasic.setEnumValueList(pManager[5] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager[5] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             int p = pManager.AddNumberParameter("YieldPoint", "Yp", "YieldPoint (option)", GH_ParamAccess.item);
             int q = pManager.AddNumberParameter("R1", "R1", "Isotropic hysteretic parameter R1(option)", GH_ParamAccess.item);
             int r = pManager.AddNumberParameter("R2", "R2", "Isotropic hysteretic parameter R2(option)", GH_ParamAccess.item);

@@ -6,7 +6,7 @@ namespace ZenviNia.GH.Structure
     /*********************************************/
     public class ggLoadAreaTemp : ggGHComp
     {
-        public ggLoadAreaTemp() : base(Category1SAP+"13. Loads - Assignments¦Structure", "ggLoadAreaTemp", "Apply Area Thermal Load", Category2SAP, Category3ggSAP)
+        public ggLoadAreaTemp() : base(ggGHConstants.ComponentPrefix+"13. Loads - Assignments¦Structure", "ggLoadAreaTemp", "Apply Area Thermal Load", ggGHConstants.Category, ggGHConstants.SubCategory)
         { }
 
         public override Grasshopper.Kernel.GH_Exposure Exposure

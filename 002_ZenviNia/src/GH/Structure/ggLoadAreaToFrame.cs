@@ -22,7 +22,7 @@ namespace ZenviNia.GH.Structure
     {
         public override GH_Exposure Exposure { get { return GH_Exposure.senary; } }
         public ggLoadAreaToFrame()
-          : base("fensaNoLoadAreaToFrame", "AreaToFrame", "Load Area To Frame", CategoryName.Name(), SubCategoryName.Cat3())
+          : base("fensaNoLoadAreaToFrame", "AreaToFrame", "Load Area To Frame", ggGHConstants.Category, ggGHConstants.SubCategoryLoads)
         {
         }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -34,14 +34,14 @@ namespace ZenviNia.GH.Structure
             pManager.AddNumberParameter(ggGH.Value, ggGH.V, "Unitary load to be applied to outer edges of opening area (default: 0)", GH_ParamAccess.item);
             string[] ads = System.Enum.GetNames(typeof(ZenviNia.Structure.CARTAXIS));
             // The default normal direction is Z.
-            pManager.AddIntegerParameter(ggGH.Vector, ggGH.V, "Direction of Normal for area extrutions" + ggGHBasic.Descriptions(ads), GH_ParamAccess.item, (int)ZenviNia.Structure.CARTAXIS.Z);
-            ggGHBasic.ApplyEnum(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, ads);
+            pManager.AddIntegerParameter(ggGH.Vector, ggGH.V, "Direction of Normal for area extrutions" + ggGHBasic.createOptionString(ads), GH_ParamAccess.item, (int)ZenviNia.Structure.CARTAXIS.Z);
+            ggGHBasic.AddNamedValues(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, ads);
             pManager.AddBooleanParameter(ggGH.AsProjection, ggGH.P, "True for projection, False for using element local axis", GH_ParamAccess.item, true);
             pManager.AddBooleanParameter(ggGH.Mode, ggGH.Model, "True to replace in model", GH_ParamAccess.item, false);
             pManager.AddBooleanParameter(ggGH.Submode, ggGH.Model, "True to add to existing, False to replace existing", GH_ParamAccess.item, false);
             string[] names = System.Enum.GetNames(typeof(Units.Stress));
-            pManager.AddIntegerParameter(ggGH.Stress_, ggGH.Stress_, "Stress" + ggGHBasic.Descriptions(names), GH_ParamAccess.item, (int)(isActiveRhinoImperial() ? Units.Stress.ksf : Units.Stress.kPa));
-            ggGHBasic.ApplyEnum(pManager[7] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter(ggGH.Stress_, ggGH.Stress_, "Stress" + ggGHBasic.createOptionString(names), GH_ParamAccess.item, (int)(isActiveRhinoImperial() ? Units.Stress.ksf : Units.Stress.kPa));
+            ggGHBasic.AddNamedValues(pManager[7] as Grasshopper.Kernel.Parameters.Param_Integer, names);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {

@@ -20,7 +20,7 @@ namespace ZenviNia.GH.Structure
     public class ggLoadAreaUniform : ggGHComp
     {
         public ggLoadAreaUniform()
-            : base(SERIALIZE_PRE + ggGHAENames.LOAD_AREA_UNIFORM, ggGHAENames.LOAD_AREA_UNIFORM_NAME, ggGHAENames.LOAD_AREA_UNIFORM_DESCRIPTION, ggGHVersion.AA, SUBCATEGORY_LOAD + ggGHAENames.LOADS_AREA_UNIFORM)
+            : base(ggGHConstants.ComponentPrefix + ggGHAENames.LOAD_AREA_UNIFORM, ggGHAENames.LOAD_AREA_UNIFORM_NAME, ggGHAENames.LOAD_AREA_UNIFORM_DESCRIPTION, ggGHConstants.Category, ggGHConstants.SubCategoryLoads + ggGHAENames.LOADS_AREA_UNIFORM)
         { }
         /// <summary>
         /// senary places it in the sixth toolbar group.
@@ -34,7 +34,7 @@ namespace ZenviNia.GH.Structure
 
             string[] axes = System.Enum.GetNames(typeof(CARTAXIS));
             // The projection axis defaults to Z and is stored as the CARTAXIS integer value.
-            pManager.AddIntegerParameter(ggGHAENames.PROJECTED_NAME, ggGHAENames.PROJECTED_NICKNAME, ggGHAENames.PROJECTED_DESCRIPTION + ggGHBasic.enumToString(axes), GH_ParamAccess.item, (int)CARTAXIS.Z);
+            pManager.AddIntegerParameter(ggGHAENames.PROJECTED_NAME, ggGHAENames.PROJECTED_NICKNAME, ggGHAENames.PROJECTED_DESCRIPTION + ggGHBasic.createOptionString(axes), GH_ParamAccess.item, (int)CARTAXIS.Z);
             // Index 3 must stay the axis input registered just above.
             ggGHBasic.AddNamedValues(((GH_Component.GH_ParamManager)pManager)[3] as Grasshopper.Kernel.Parameters.Param_Integer, axes);
             pManager.AddBooleanParameter(ggGHAENames.OPENING_NAME, ggGHAENames.OPENING_NICKNAME, ggGHAENames.OPENING_DESCRIPTION, GH_ParamAccess.item, false);

@@ -22,7 +22,7 @@ namespace ZenviNia.GH.Structure
     {
         public override GH_Exposure Exposure { get { return GH_Exposure.senary; } }
         public ggLoadAreaWindPressure()
-          : base("fensaNoLoadAreaWindPressure", "WindPres", "Load Area Wind Pressure", CategoryName.Name(), SubCategoryName.Cat3())
+          : base("fensaNoLoadAreaWindPressure", "WindPres", "Load Area Wind Pressure", ggGHConstants.Category, ggGHConstants.SubCategoryLoads)
         {
         }
         protected override void RegisterInputParams(GH_InputParamManager pManager)

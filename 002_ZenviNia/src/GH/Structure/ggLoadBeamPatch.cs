@@ -18,7 +18,7 @@ namespace ZenviNia.GH.Structure
 {
 	public partial class ggLoadBeamPatch : ggGHComp
 	{
-		public ggLoadBeamPatch() : base(welreLix.NamePrefix + "LoadBeamPatch", "LoadBeamPatch", "LoadBeamPatch", welreLix.Category, welreLix.SubCategory + "Load")	{}
+		public ggLoadBeamPatch() : base(ggGHConstants.ComponentPrefix + "LoadBeamPatch", "LoadBeamPatch", "LoadBeamPatch", ggGHConstants.Category, ggGHConstants.SubCategory + "Load")	{}
 		public override GH_Exposure Exposure{ get { return GH_Exposure.quinary; } }
 		protected override Bitmap Icon { get { return ZenviNia.Properties.Resources.Load_Beam_Patch_16; } }
 		
@@ -42,13 +42,13 @@ namespace ZenviNia.GH.Structure
 			ParameterDirection ap = new ParameterDirection();
 			ap.SetPersistentData(new GH_Direction( DIRECTION.Z ));
 			string[] names = Enum.GetNames(typeof(DIRECTION));
-			ggGHBasic.SetEnums(ap, names);
-			pManager.AddParameter(ap, "Direction", "Dir", "Load direction if bool F (Force) true, otherwise incident to surface if false.\n" + ggGHBasic.SetMenu(names), GH_ParamAccess.item);
+			ggGHBasic.AddNamedValues(ap, names);
+			pManager.AddParameter(ap, "Direction", "Dir", "Load direction if bool F (Force) true, otherwise incident to surface if false.\n" + ggGHBasic.createOptionString(names), GH_ParamAccess.item);
 			pManager.AddBooleanParameter("Projected", "P", "Load value is per unit of Projected Length. Not per horizontal projection, but along plane incident to direction of loading", GH_ParamAccess.item, false);
 			pManager.AddBooleanParameter("Local", "L", "Load Local Axis.  If false then Global axis regardless of Axis parameter", GH_ParamAccess.item, false);
 			ParameterForcePerLength param = new ParameterForcePerLength();
 			param.SetPersistentData(1);
-			ggGHBasic.SetEnums(param, Enum.GetNames(typeof(Units.ForcePerLength)));
+			ggGHBasic.AddNamedValues(param, Enum.GetNames(typeof(Units.ForcePerLength)));
 			pManager.AddParameter(param, "Unit", "U", "Force per unit length", GH_ParamAccess.item);
 		}
 		protected override void RegisterOutputParams(GH_OutputParamManager pManager)

@@ -21,7 +21,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggLoadBeamPoint : ggGHComp
     {
-        public ggLoadBeamPoint() : base("Point load on beam", "PointLoad", "Adds point load to a beam or beams.", maingroup, subgroup) { }
+        public ggLoadBeamPoint() : base("Point load on beam", "PointLoad", "Adds point load to a beam or beams.", ggGHConstants.Category, ggGHConstants.SubCategory) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }
         protected override System.Drawing.Bitmap Icon { get { return ZenviNia.Properties.Resources.GG_beambllf; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -39,7 +39,7 @@ namespace ZenviNia.GH.Structure
             string[] aoadir = Enum.GetNames(typeof(DIRECTION));
             // The integer is cast straight to DIRECTION, so it must match the enum's numeric
             // values, which the named values list in declaration order.
-            index = pManager.AddIntegerParameter("Dir", "D", "Direction of the point load:\n" + printValues(aoadir), GH_ParamAccess.item, 2);
+            index = pManager.AddIntegerParameter("Dir", "D", "Direction of the point load:\n" + ggGHBasic.createOptionString(aoadir), GH_ParamAccess.item, 2);
             (pManager[index] as Param_Integer).AddNamedValues(aoadir);
 
             index = pManager.AddBooleanParameter("Absolute Distance", "#", "Set to True to apply point load at distance x from beam's start or to False to apply at relative distance x/length of beam", GH_ParamAccess.item, false);
@@ -49,7 +49,7 @@ namespace ZenviNia.GH.Structure
             aoadir = Enum.GetNames(typeof(Units.Force));
             // The default 1 is read as a Units.Force value; the enum's first value (0) is the one
             // that skips conversion.
-            index = pManager.AddIntegerParameter("Load Unit", "Unit", "OPTIONAL:In case loads are assigned in another unit, default value is the current Units setting.\n" + printValues(aoadir), GH_ParamAccess.item, 1);
+            index = pManager.AddIntegerParameter("Load Unit", "Unit", "OPTIONAL:In case loads are assigned in another unit, default value is the current Units setting.\n" + ggGHBasic.createOptionString(aoadir), GH_ParamAccess.item, 1);
             (pManager[index] as Param_Integer).AddNamedValues(aoadir);  
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)

@@ -19,7 +19,7 @@ namespace ZenviNia.GH.Structure
 {
 	public partial class ggLoadBeamStrain : ggGHComp
 	{
-		public ggLoadBeamStrain() : base(welreLix.NamePrefix + "LoadBeamStrain", "LoadBeamStrain", "LoadBeamStrain", welreLix.Category, welreLix.SubCategory + "Load")	{}
+		public ggLoadBeamStrain() : base(ggGHConstants.ComponentPrefix + "LoadBeamStrain", "LoadBeamStrain", "LoadBeamStrain", ggGHConstants.Category, ggGHConstants.SubCategory + "Load")	{}
 		public override GH_Exposure Exposure{ get { return GH_Exposure.quinary; } }
 		protected override Bitmap Icon { get { return ZenviNia.Properties.Resources.Load_Beam_Patch_16; } }
 		

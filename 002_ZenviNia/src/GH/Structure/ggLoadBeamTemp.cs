@@ -21,7 +21,7 @@ namespace ZenviNia.GH.Structure
 {
 	public partial class ggLoadBeamTemp : ggGHComp
 	{
-		public ggLoadBeamTemp() : base(welreLix.NamePrefix + "LoadBeamTemp", "LoadBeamTemp", "LoadBeamTemp", welreLix.Category, welreLix.SubCategory + "Load")	{}
+		public ggLoadBeamTemp() : base(ggGHConstants.ComponentPrefix + "LoadBeamTemp", "LoadBeamTemp", "LoadBeamTemp", ggGHConstants.Category, ggGHConstants.SubCategory + "Load")	{}
 		public override GH_Exposure Exposure{ get { return GH_Exposure.quinary; } }
 		protected override Bitmap Icon { get { return ZenviNia.Properties.Resources.Load_Beam_Patch_16; } }
 		
@@ -34,10 +34,10 @@ namespace ZenviNia.GH.Structure
 			// The menu names come from the enum, so an integer input maps to the enum member at
 			// that ordinal.
 			string[] names = Enum.GetNames(typeof(StructLoads.StructLoadBeamTemp.TYPE));
-			pManager.AddIntegerParameter("Type", "Type", "Temperature change value or gradient\n" + ggGHBasic.SetMenu(names), GH_ParamAccess.item, 0);
+			pManager.AddIntegerParameter("Type", "Type", "Temperature change value or gradient\n" + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 0);
 			// pManager[3] is the Type input registered just above; the index must change if inputs
 			// are reordered.
-			ggGHBasic.SetEnums(pManager[3] as Param_Integer, names);
+			ggGHBasic.AddNamedValues(pManager[3] as Param_Integer, names);
 		}
 		protected override void RegisterOutputParams(GH_OutputParamManager pManager)
 		{

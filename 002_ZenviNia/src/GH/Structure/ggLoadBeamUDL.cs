@@ -31,15 +31,15 @@ namespace ZenviNia.GH.Structure
             ParameterDirection pd = new ParameterDirection();
             pd.SetPersistentData(new object[] { new GH_Direction(DIRECTION.Z) });
             string[] uts = Enum.GetNames(typeof(DIRECTION));
-            ggGHBasic.addEnumValueList(pd, uts);
-            pManager.AddParameter(pd, gg.ggl[429], gg.ggl[181], gg.ggl[407] + ggGHBasic.describeEnumValues(uts), GH_ParamAccess.item);
+            ggGHBasic.AddNamedValues(pd, uts);
+            pManager.AddParameter(pd, gg.ggl[429], gg.ggl[181], gg.ggl[407] + ggGHBasic.createOptionString(uts), GH_ParamAccess.item);
             pManager.AddBooleanParameter(gg.ggl[38], gg.ggl[37], gg.ggl[72], GH_ParamAccess.item, false);
             pManager.AddBooleanParameter(gg.ggl[48], gg.ggl[418], gg.ggl[48], GH_ParamAccess.item, false);
             ParameterForcePerLength pu = new ParameterForcePerLength();
             // The default unit follows the active Rhino document: kip per inch when it is
             // imperial, kilonewton per metre otherwise.
             pu.SetPersistentData(new object[] { isActiveRhinoImperial() ? (int)Units.ForcePerLength.KipPerInch : (int)Units.ForcePerLength.KiloNewtonPerMetre });
-            ggGHBasic.addEnumValueList(pu, Enum.GetNames(typeof(Units.ForcePerLength)));
+            ggGHBasic.AddNamedValues(pu, Enum.GetNames(typeof(Units.ForcePerLength)));
             pManager.AddParameter(pu, gg.ggl[256], gg.ggl[408], gg.ggl[408], GH_ParamAccess.item);
         }
 

@@ -27,8 +27,8 @@ namespace ZenviNia.GH.Structure
             global::ZenviNia.GH.Structure.ParamLoadComboType inp0 = new global::ZenviNia.GH.Structure.ParamLoadComboType();
             inp0.SetPersistentData(new object[] { new GH_LoadComboType(StructLoadCaseCombination.Type.LinearAdditive) });
             string[] inp1 = Enum.GetNames(typeof(StructLoadCaseCombination.Type));
-            ggGHBasic.addEnumValueList(inp0, inp1);
-            global::System.Int32 index3 = pManager.AddParameter(inp0, gg.ggl[164], gg.ggl[168], gg.ggl[169] + ggGHBasic.describeEnumValues(inp1), GH_ParamAccess.item);
+            ggGHBasic.AddNamedValues(inp0, inp1);
+            global::System.Int32 index3 = pManager.AddParameter(inp0, gg.ggl[164], gg.ggl[168], gg.ggl[169] + ggGHBasic.createOptionString(inp1), GH_ParamAccess.item);
             global::System.Int32 opt4 = pManager.AddTextParameter(gg.ggl[2], gg.ggl[190], gg.ggl[2], GH_ParamAccess.item, "");
             // Index 2 is the factor list and index 4 the trailing text, so cases without factors
             // and a missing text are both allowed.

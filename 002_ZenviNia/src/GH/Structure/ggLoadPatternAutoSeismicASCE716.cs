@@ -9,7 +9,7 @@ namespace ZenviNia.GH.Structure {
 		/// Registers the component under the shared heading, in the S tab and the A designation.
 		/// </summary>
 		public ggLoadPatternAutoSeismicASCE716()
-			: base(GH_Heading.Comp + ": Auto Seismic ASCE 7-16", "SL-ASCE7-16", "Create Auto Seismic Load Pattern per ASCE 7-16", GH_ModelHeading.S, GH_Designation.A) { }
+			: base(ggGHConstants.ComponentPrefix + ": Auto Seismic ASCE 7-16", "SL-ASCE7-16", "Create Auto Seismic Load Pattern per ASCE 7-16", ggGHConstants.Category, ggGHConstants.SubCategory) { }
 		public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.primary; } }
 		/// <summary>
 		/// The input order fixes the indices that SolveInstance reads by number. Moving or
@@ -24,11 +24,11 @@ namespace ZenviNia.GH.Structure {
             // their "x"/"y" suffixes). Renaming or reordering enum members therefore renames these
             // inputs on the canvas.
             string[] names = System.Enum.GetNames(typeof(ZenviNia.Structure.SAP.SAPLoadPatternAutoSeismicASCE716.CtType));
-            pManager.AddIntegerParameter(names[0], names[0], "CtType" + ggGHBasic.EnumerateTypeNames(names), Grasshopper.Kernel.GH_ParamAccess.item, 0);
-            ggGHBasic.RegisterList(pManager.Param(3) as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter(names[0], names[0], "CtType" + ggGHBasic.createOptionString(names), Grasshopper.Kernel.GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager.Param(3) as Grasshopper.Kernel.Parameters.Param_Integer, names);
             names = System.Enum.GetNames(typeof(ZenviNia.Structure.SAP.SAPLoadPatternAutoSeismicASCE716.PeriodFlag));
-            pManager.AddIntegerParameter(names[1], names[1], "PeriodFlag" + ggGHBasic.EnumerateTypeNames(names), Grasshopper.Kernel.GH_ParamAccess.item, 1);
-            ggGHBasic.RegisterList(pManager.Param(4) as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter(names[1], names[1], "PeriodFlag" + ggGHBasic.createOptionString(names), Grasshopper.Kernel.GH_ParamAccess.item, 1);
+            ggGHBasic.AddNamedValues(pManager.Param(4) as Grasshopper.Kernel.Parameters.Param_Integer, names);
             pManager.AddNumberParameter(names[2], names[2], "Period", Grasshopper.Kernel.GH_ParamAccess.item, 0);
             pManager.AddNumberParameter(names[0] + "x", names[0] + "x", "Additional eccentricity at diaphragm X", Grasshopper.Kernel.GH_ParamAccess.item);
             pManager.AddNumberParameter(names[0] + "y", names[0] + "y", "Additional eccentricity at diaphragm Y", Grasshopper.Kernel.GH_ParamAccess.item);
@@ -40,10 +40,10 @@ namespace ZenviNia.GH.Structure {
             pManager.AddNumberParameter("S1", "S1", "Mapped MCER", Grasshopper.Kernel.GH_ParamAccess.item, 0.869);
             pManager.AddNumberParameter("TL", "TL", "Long-Period Transition Period", Grasshopper.Kernel.GH_ParamAccess.item, 8);
             names = System.Enum.GetNames(typeof(ZenviNia.Structure.SAP.SAPLoadPatternAutoSeismicNBCC2005.SiteClass));
-            pManager.AddIntegerParameter(names[0], names[0], "Site Class" + ggGHBasic.EnumerateTypeNames(names), Grasshopper.Kernel.GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter(names[0], names[0], "Site Class" + ggGHBasic.createOptionString(names), Grasshopper.Kernel.GH_ParamAccess.item, 0);
             // Index 15 must stay the site-class integer input for RegisterList to attach its value
             // list.
-            ggGHBasic.RegisterList(pManager.Param(15) as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager.Param(15) as Grasshopper.Kernel.Parameters.Param_Integer, names);
             pManager.AddNumberParameter("CS_max", "CS_max", "Maximum seismic force scaling factor when Direct Analysis is used", Grasshopper.Kernel.GH_ParamAccess.item, 0.8);
             pManager.AddNumberParameter("CS_min", "CS_min", "Minimum seismic force scaling factor when Direct Analysis is used", Grasshopper.Kernel.GH_ParamAccess.item, 0.9);
             // Only the two eccentricity inputs are optional. Every other input without a default

@@ -10,7 +10,7 @@ namespace ZenviNia.GH.Structure {
 		/// component.
 		/// </summary>
 		public ggLoadPatternAutoSeismicNBCC2005()
-			: base(GH_Heading.Comp + ": Auto Seismic NBCC 2005", "SL-NBCC2005", "Create Auto Seismic Load Pattern for NBCC 2005", GH_ModelHeading.S, GH_Designation.A) { }
+			: base(ggGHConstants.ComponentPrefix + ": Auto Seismic NBCC 2005", "SL-NBCC2005", "Create Auto Seismic Load Pattern for NBCC 2005", ggGHConstants.Category, ggGHConstants.SubCategory) { }
 		public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.primary; } }
 		/// <summary>
 		/// SolveInstance reads these inputs by position, and Param(3), Param(4) and Param(13) rely
@@ -21,13 +21,13 @@ namespace ZenviNia.GH.Structure {
 			pManager.AddBooleanParameter("ExtraCalc", "XC", "Extra Calculation (must follow Cl. 4.1.8.11.2, 4.1.8.11.3, and 4.1.8.11.4", Grasshopper.Kernel.GH_ParamAccess.item, true);
 			pManager.AddNumberParameter("Factor", "F", "Scalar apllied to calulated Base Shear before applying in lateral direction", Grasshopper.Kernel.GH_ParamAccess.item, 0.05);
 			string[] names = System.Enum.GetNames(typeof(ZenviNia.Structure.SAP.SAPLoadPatternAutoSeismicNBCC2005.NBCC2005CtType));
-			pManager.AddIntegerParameter(names[0], names[0], names[0] + ggGHBasic.EnumerateTypeNames(names), Grasshopper.Kernel.GH_ParamAccess.item, 0);
-			ggGHBasic.RegisterList(pManager.Param(3) as Grasshopper.Kernel.Parameters.Param_Integer, names);
+			pManager.AddIntegerParameter(names[0], names[0], names[0] + ggGHBasic.createOptionString(names), Grasshopper.Kernel.GH_ParamAccess.item, 0);
+			ggGHBasic.AddNamedValues(pManager.Param(3) as Grasshopper.Kernel.Parameters.Param_Integer, names);
 			// Here the period-flag input is labelled by names[2], and the period and eccentricity
 			// inputs by names[0]. Changing the PeriodFlag members renames all four.
 			names = System.Enum.GetNames(typeof(ZenviNia.Structure.SAP.SAPLoadPatternAutoSeismicNBCC2005.PeriodFlag));
-			pManager.AddIntegerParameter(names[2], names[2], "PeriodFlag" + ggGHBasic.EnumerateTypeNames(names), Grasshopper.Kernel.GH_ParamAccess.item, 1);
-			ggGHBasic.RegisterList(pManager.Param(4) as Grasshopper.Kernel.Parameters.Param_Integer, names);
+			pManager.AddIntegerParameter(names[2], names[2], "PeriodFlag" + ggGHBasic.createOptionString(names), Grasshopper.Kernel.GH_ParamAccess.item, 1);
+			ggGHBasic.AddNamedValues(pManager.Param(4) as Grasshopper.Kernel.Parameters.Param_Integer, names);
 			pManager.AddNumberParameter(names[0], names[0], "User Defined Fundamental Period", Grasshopper.Kernel.GH_ParamAccess.item, 0);
 			pManager.AddNumberParameter(names[0]+"x", names[0] + "x", "Accidental Eccentricity at Diaphragm in X", Grasshopper.Kernel.GH_ParamAccess.item);
 			pManager.AddNumberParameter(names[0]+"y", names[0] + "y", "Accidental Eccentricity at Diaphragm in Y", Grasshopper.Kernel.GH_ParamAccess.item);
@@ -39,9 +39,9 @@ namespace ZenviNia.GH.Structure {
 			// The site period and velocity names below are built from names[0] of SiteClass, so
 			// they change with that enum too.
 			names = System.Enum.GetNames(typeof(ZenviNia.Structure.SAP.SAPLoadPatternAutoSeismicNBCC2005.SiteClass));
-			pManager.AddIntegerParameter(names[0], names[0], "Site Class" + ggGHBasic.EnumerateTypeNames(names), Grasshopper.Kernel.GH_ParamAccess.item, 0);
+			pManager.AddIntegerParameter(names[0], names[0], "Site Class" + ggGHBasic.createOptionString(names), Grasshopper.Kernel.GH_ParamAccess.item, 0);
 			// Index 13 must stay the site-class integer input for its value list to attach.
-			ggGHBasic.RegisterList(pManager.Param(13) as Grasshopper.Kernel.Parameters.Param_Integer, names);
+			ggGHBasic.AddNamedValues(pManager.Param(13) as Grasshopper.Kernel.Parameters.Param_Integer, names);
             pManager.AddNumberParameter(names[0] + "T", names[0] + "T", "Site Period", Grasshopper.Kernel.GH_ParamAccess.item, 0);
             pManager.AddNumberParameter(names[0] + "V", names[0] + "V", "Site Velocity", Grasshopper.Kernel.GH_ParamAccess.item, 0);
             // The four correction factors default to 1, which leaves forces and moments unchanged

@@ -12,7 +12,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggLoadPatternAutoWindNBCC : ggGHComp
     {
-        public ggLoadPatternAutoWindNBCC() : base("SAP AutoWind NBCC", "SAP NBCC Wind", "Create Wind Load Pattern according to NBCC", CatCSI.ShortName, SubCatSAP.ShortName) { }
+        public ggLoadPatternAutoWindNBCC() : base("SAP AutoWind NBCC", "SAP NBCC Wind", "Create Wind Load Pattern according to NBCC", ggGHConstants.Category, ggGHConstants.SubCategory) { }
         public override GH_Exposure Exposure => GH_Exposure.primary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -20,8 +20,8 @@ namespace ZenviNia.GH.Structure
             string[] names = Enum.GetNames(typeof(SAPLoadPatternAutoWindNBCC.Version));              
             // The version input defaults to 2 and lists the enum names in its description, so the
             // integer a user picks maps by position onto the Version enum.
-            pManager.AddIntegerParameter(Properties.ARemainder.bms, Properties.ARemainder.adh, Properties.ARemainder.bmt + ggGHBasic.ToString(names), GH_ParamAccess.item, 2);
-            ggGHBasic.setNames(pManager[1] as Param_Integer, names);
+            pManager.AddIntegerParameter(Properties.ARemainder.bms, Properties.ARemainder.adh, Properties.ARemainder.bmt + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 2);
+            ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, names);
             pManager.AddBooleanParameter(Properties.ARemainder.adg, Properties.ARemainder.bjq, Properties.ARemainder.ajb, GH_ParamAccess.item, true);
             pManager.AddNumberParameter(Properties.ARemainder.aix, Properties.ARemainder.aiw, Properties.ARemainder.aiy, GH_ParamAccess.item, 0);
             pManager.AddNumberParameter(Properties.ARemainder.aiu, Properties.ARemainder.aiv, Properties.ARemainder.ala, GH_ParamAccess.item, 0);
@@ -30,8 +30,8 @@ namespace ZenviNia.GH.Structure
             names = Enum.GetNames(typeof(SAPLoadPatternAutoWindNBCC.Case));
             // Case input defaults to 4; the integer is cast straight onto the Case enum, so
             // reordering that enum changes what existing definitions mean.
-            pManager.AddIntegerParameter(Properties.ARemainder.bvf, Properties.ARemainder.bvc, Properties.ARemainder.bvd + ggGHBasic.ToString(names), GH_ParamAccess.item, 4);
-            ggGHBasic.setNames(pManager[6] as Param_Integer, names);
+            pManager.AddIntegerParameter(Properties.ARemainder.bvf, Properties.ARemainder.bvc, Properties.ARemainder.bvd + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 4);
+            ggGHBasic.AddNamedValues(pManager[6] as Param_Integer, names);
             pManager.AddNumberParameter(Properties.ARemainder.bve, Properties.ARemainder.bjq, Properties.ARemainder.bvg, GH_ParamAccess.item, 0);
             pManager.AddNumberParameter(Properties.ARemainder.bva, Properties.ARemainder.bjq, Properties.ARemainder.bur, GH_ParamAccess.item, 0);
             pManager.AddNumberParameter(Properties.ARemainder.dbc, Properties.ARemainder.cfc, Properties.ARemainder.aox, GH_ParamAccess.item);
@@ -43,8 +43,8 @@ namespace ZenviNia.GH.Structure
             names = Enum.GetNames(typeof(SAPLoadPatternAutoWindNBCC.TerrainType));
             // Terrain input defaults to 1 and is cast onto TerrainType by position, like the other
             // enum inputs.
-            pManager.AddIntegerParameter(Properties.ARemainder.dby, Properties.ARemainder.cfc, Properties.ARemainder.dbq + ggGHBasic.ToString(names), GH_ParamAccess.item, 1);
-            ggGHBasic.setNames(pManager[15] as Param_Integer, names);
+            pManager.AddIntegerParameter(Properties.ARemainder.dby, Properties.ARemainder.cfc, Properties.ARemainder.dbq + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 1);
+            ggGHBasic.AddNamedValues(pManager[15] as Param_Integer, names);
             pManager.AddNumberParameter(Properties.ARemainder.pt, Properties.ARemainder.aiv, Properties.ARemainder.amj, GH_ParamAccess.item, 1);
 
             pManager.AddNumberParameter(Properties.ARemainder.buv, Properties.ARemainder.brc, Properties.ARemainder.bux, GH_ParamAccess.item, 1);

@@ -11,7 +11,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggLoadPatternAutoWindNBCC2005 : ggGHComp
     {
-        public ggLoadPatternAutoWindNBCC2005() : base("SAP AutoWind NBCC 2005", "SAP NBCC 2005", "Create Wind Load Pattern according to NBCC2005", CatCSI.ShortName, SubCatSAP.ShortName) { }
+        public ggLoadPatternAutoWindNBCC2005() : base("SAP AutoWind NBCC 2005", "SAP NBCC 2005", "Create Wind Load Pattern according to NBCC2005", ggGHConstants.Category, ggGHConstants.SubCategory) { }
         public override GH_Exposure Exposure => GH_Exposure.hidden;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

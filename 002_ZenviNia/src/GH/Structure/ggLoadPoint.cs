@@ -18,7 +18,7 @@ namespace ZenviNia.GH.Structure
     public class ggLoadPoint : ggGHComp
     {
         public ggLoadPoint()
-            : base(SERIALIZE_PRE + ggGHAENames.LOAD_POINT, ggGHAENames.LOAD_POINT_NAME, ggGHAENames.LOAD_POINT_DESCRIPTION, ggGHVersion.AA, SUBCATEGORY_LOAD + ggGHAENames.LOADS_POINT)
+            : base(ggGHConstants.ComponentPrefix + ggGHAENames.LOAD_POINT, ggGHAENames.LOAD_POINT_NAME, ggGHAENames.LOAD_POINT_DESCRIPTION, ggGHConstants.Category, ggGHConstants.SubCategoryLoads + ggGHAENames.LOADS_POINT)
         { }
         /// <summary>
         /// quarternary places the component in the fourth toolbar group of the load subcategory.
@@ -34,7 +34,7 @@ namespace ZenviNia.GH.Structure
             // otherwise, and is stored as the enum's integer value.
             Units.Force force = isActiveRhinoImperial() ? Units.Force.kip : Units.Force.kN;
             string[] names = System.Enum.GetNames(typeof(Units.Force));
-            pManager.AddIntegerParameter(ggGHAENames.UNITFORCE_NAME, ggGHAENames.UNITFORCE_NICKNAME, ggGHAENames.UNITFORCE_DESCRIPTION + ggGHBasic.enumToString(names), GH_ParamAccess.item, (int)force);
+            pManager.AddIntegerParameter(ggGHAENames.UNITFORCE_NAME, ggGHAENames.UNITFORCE_NICKNAME, ggGHAENames.UNITFORCE_DESCRIPTION + ggGHBasic.createOptionString(names), GH_ParamAccess.item, (int)force);
             // Index 4 must stay the unit input registered just above; moving inputs without
             // updating this index attaches the named values to the wrong parameter.
             ggGHBasic.AddNamedValues(((GH_Component.GH_ParamManager)pManager)[4] as Grasshopper.Kernel.Parameters.Param_Integer, names);
@@ -153,7 +153,7 @@ namespace ZenviNia.GH.Structure
     public class ggLoadPoint_OBSOLETE : ggGHComp
     {
         public ggLoadPoint_OBSOLETE()
-            : base(SERIALIZE_PRE + ggGHAENames.LOAD_POINT_OLD, ggGHAENames.LOAD_POINT_OLD_NAME, ggGHAENames.LOAD_POINT_DESCRIPTION, ggGHVersion.AA, SUBCATEGORY_LOAD + ggGHAENames.LOADS_POINT)
+            : base(ggGHConstants.ComponentPrefix + ggGHAENames.LOAD_POINT_OLD, ggGHAENames.LOAD_POINT_OLD_NAME, ggGHAENames.LOAD_POINT_DESCRIPTION, ggGHConstants.Category, ggGHConstants.SubCategoryLoads + ggGHAENames.LOADS_POINT)
         { }
         public override GH_Exposure Exposure => GH_Exposure.hidden;
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
@@ -164,7 +164,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddVectorParameter(ggGHAENames.MOMENT_NAME_OLD, ggGHAENames.MOMENT_NICKNAME_OLD, ggGHAENames.MOMENT_DESCRIPTION_OLD, GH_ParamAccess.item);
             Units.Force force = isActiveRhinoImperial() ? Units.Force.kip : Units.Force.kN;
             String[] names = System.Enum.GetNames(typeof(Units.Force));
-            pManager.AddIntegerParameter(ggGHAENames.UNITFORCE_NAME_OLD, ggGHAENames.UNITFORCE_NICKNAME_OLD, ggGHAENames.UNITFORCE_DESCRIPTION_OLD + ggGHBasic.enumToString(names), GH_ParamAccess.item, (int)force);
+            pManager.AddIntegerParameter(ggGHAENames.UNITFORCE_NAME_OLD, ggGHAENames.UNITFORCE_NICKNAME_OLD, ggGHAENames.UNITFORCE_DESCRIPTION_OLD + ggGHBasic.createOptionString(names), GH_ParamAccess.item, (int)force);
             ggGHBasic.AddNamedValues(((GH_Component.GH_ParamManager)pManager)[4] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             ((GH_Component.GH_ParamManager)pManager)[3].Optional = ((GH_Component.GH_ParamManager)pManager)[2].Optional = true;
         }
@@ -249,7 +249,7 @@ namespace ZenviNia.GH.Structure
     public class ggLoadNodeDisp : ggGHComp
     {
         public ggLoadNodeDisp()
-            : base(SERIALIZE_PRE + "Originating Displacement", "OrginDisplacement", "Obtain displacement to perform originating displacement load", ggGHVersion.AA, SUBCATEGORY_LOAD + "Loads")
+            : base(ggGHConstants.ComponentPrefix + "Originating Displacement", "OrginDisplacement", "Obtain displacement to perform originating displacement load", ggGHConstants.Category, ggGHConstants.SubCategoryLoads + "Loads")
         { }
         public override GH_Exposure Exposure => GH_Exposure.quarternary;
         protected override Bitmap Icon => ZenviNia.Properties.Resources.load_nodal;

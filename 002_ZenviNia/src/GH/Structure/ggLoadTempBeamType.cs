@@ -22,7 +22,7 @@ namespace ZenviNia.GH.Structure
 	public class ggLoadTempBeamType : GH_PersistentParam<GH_LoadTempBeamType>
 	{
 		protected List<GH_LoadTempBeamType> m_old_options = new List<GH_LoadTempBeamType>();
-		public ggLoadTempBeamType() : base(new GH_InstanceDescription("Load Beam Temperature Type", "TBL", "Load Beam Temperature Type", welreLix.Category, welreLix.SubCategory)) { }
+		public ggLoadTempBeamType() : base(new GH_InstanceDescription("Load Beam Temperature Type", "TBL", "Load Beam Temperature Type", ggGHConstants.Category, ggGHConstants.SubCategory)) { }
 
 		public override Guid ComponentGuid { get { return new Guid("{b210ef00-079f-42dd-bce2-b269f2f9a7b3}"); } }
 		protected override System.Drawing.Bitmap Icon { get { return ZenviNia.Properties.Resources.Load_Beam_Thermal_Type_24x24; } }

@@ -9,7 +9,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggMassSource : ggGHComp
     {
-        public ggMassSource() : base(Category1SAP + "12. Materials¦Structure", "ggMassSource", "Assign Mass Source", Category2SAP, Category3ggSAP)
+        public ggMassSource() : base(ggGHConstants.ComponentPrefix + "12. Materials¦Structure", "ggMassSource", "Assign Mass Source", ggGHConstants.Category, ggGHConstants.SubCategory)
         { }
         public override Grasshopper.Kernel.GH_Exposure Exposure
         {

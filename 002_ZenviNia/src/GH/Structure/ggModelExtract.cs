@@ -13,14 +13,14 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggModelExtract : GH_Component
     {
-        public ggModelExtract() : base(string.Concat(ggGHCST.NamePrefix, "Model extract"), ggGHCST.GH_NameModelExtract, ggGHCST.GH_DescriptionModelExtract, ggGHCST.Category, string.Concat(ggGHCST.SubCategory, ggGHCST.GH_Panels.Etabs)) { }
+        public ggModelExtract() : base(string.Concat(ggGHConstants.ComponentPrefix, "Model extract"), ggGHConstants.GH_NameModelExtract, ggGHConstants.GH_DescriptionModelExtract, ggGHConstants.Category, string.Concat(ggGHConstants.SubCategory, ggGHConstants.GH_Panels.Etabs)) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddTextParameter(ggGHCST.GH_NameFile, ggGHCST.GH_NickNameFile, ggGHCST.GH_DescriptionFile, GH_ParamAccess.item);
+            pManager.AddTextParameter(ggGHConstants.GH_NameFile, ggGHConstants.GH_NickNameFile, ggGHConstants.GH_DescriptionFile, GH_ParamAccess.item);
             // This toggle gates extraction and defaults to true; when it is false, or the file is
             // missing, no output is set.
-            pManager.AddBooleanParameter(ggGHCST.GH_NameKeepModelSAP, ggGHCST.GH_NickNameKeepModelSAP, ggGHCST.GH_NameKeepModelSAP, GH_ParamAccess.item, true);
+            pManager.AddBooleanParameter(ggGHConstants.GH_NameKeepModelSAP, ggGHConstants.GH_NickNameKeepModelSAP, ggGHConstants.GH_NameKeepModelSAP, GH_ParamAccess.item, true);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {

@@ -26,7 +26,7 @@ namespace ZenviNia.GH.Structure
         /// Subcategory the panel. If you use non-existing tab or panel names, 
         /// new tabs/panels will automatically be created.
         /// </summary>
-        public ggNodeAtts() : base(Properties.Resources.ComponentPrefix + ggCreateOrFindNode.NickName + "Atts", "NodeAtts", "(Optional) " + ggCreateOrFindNode.NickName + " Attributes")
+        public ggNodeAtts() : base(ggGHConstants.ComponentPrefix + ggCreateOrFindNode.NickName + "Atts", "NodeAtts", "(Optional) " + ggCreateOrFindNode.NickName + " Attributes")
         {
         }
         /// <summary>

@@ -14,7 +14,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggNodeSupport : ggGHCompStructureAttributes
     {
-        public ggNodeSupport() :base(Properties.Resources.ComponentPrefix + "Add Node Support", "Support", "Create Node Support")
+        public ggNodeSupport() :base(ggGHConstants.ComponentPrefix + "Add Node Support", "Support", "Create Node Support")
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.tertiary; } }
@@ -76,7 +76,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggNodeSupportCoupled : ggGHCompStructureAttributes
     {
-        public ggNodeSupportCoupled() :base(Properties.Resources.ComponentPrefix + "Add Coupled Node Support", "CSupport", "Create Coupled Node Support")
+        public ggNodeSupportCoupled() :base(ggGHConstants.ComponentPrefix + "Add Coupled Node Support", "CSupport", "Create Coupled Node Support")
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.tertiary; } }

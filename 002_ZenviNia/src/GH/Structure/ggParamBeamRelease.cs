@@ -21,7 +21,7 @@ namespace ZenviNia.GH.Structure
         /// Snapshot of persistent data taken when the menu opens, used to undo edits on Escape.
         /// </summary>
         protected List<GH_ElemRelease> m_old_options = new List<GH_ElemRelease>();
-        public ggParamBeamRelease() : base(new GH_InstanceDescription("Beam release", "BRel", "Contains a collection of data values for beam end releases", GgGhExamples.Category_Structure, GgGhExamples.SubFolder_StrAn)) { }
+        public ggParamBeamRelease() : base(new GH_InstanceDescription("Beam release", "BRel", "Contains a collection of data values for beam end releases", ggGHConstants.Category, ggGHConstants.SubCategory)) { }
         public override Guid ComponentGuid { get { return new Guid("5E0C8B1A-3F2D-4C6E-9A7B-1D2E3F4A5B6C"); } }
         protected override System.Drawing.Bitmap Icon { get { return GgGhExamples.Icon_BeamRelease; } }
 

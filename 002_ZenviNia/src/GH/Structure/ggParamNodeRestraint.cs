@@ -23,7 +23,7 @@ namespace ZenviNia.GH.Structure
         /// Snapshot of persistent data taken when the menu opens; Escape restores it.
         /// </summary>
         protected List<GH_NodeRestraint> m_old_options = new List<GH_NodeRestraint>();
-        public ggParamNodeRestraint() : base(new GH_InstanceDescription("Node restraint", "Nres", "Contains a collection of data values for node restraints", GgGhExamples.Category_Structure, GgGhExamples.SubFolder_StrAn + " Params")) { }
+        public ggParamNodeRestraint() : base(new GH_InstanceDescription("Node restraint", "Nres", "Contains a collection of data values for node restraints", ggGHConstants.Category, ggGHConstants.SubCategory + " Params")) { }
         public override Guid ComponentGuid { get { return new Guid("69231BC1-F8F8-4861-925B-B195052D874D"); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.thh; } }
 
@@ -98,7 +98,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggNodeRestraint : ggGHCompStructureAttributePoint
     {
-        public ggNodeRestraint() : base(GgGhExamples.Prefix_Structure + ggCreateOrFindPoint.ObsoleteString + "Restraint", "Restraint", "Creates node restraint for nodial degree of freedom in global coordinate system" + ggCreateOrFindPoint.ObsoleteString + "Restraint") { }
+        public ggNodeRestraint() : base(ggGHConstants.ComponentPrefix + ggCreateOrFindPoint.ObsoleteString + "Restraint", "Restraint", "Creates node restraint for nodial degree of freedom in global coordinate system" + ggCreateOrFindPoint.ObsoleteString + "Restraint") { }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGenericParameter("Node restraint", "NR", GgGhExamples.OutputPrefix + "Restraint", GH_ParamAccess.item); }
         public override GH_Exposure Exposure { get { return GH_Exposure.tertiary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)

@@ -78,7 +78,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ParameterMaterialRegion : ParameterFromSet
     {
-        public ParameterMaterialRegion() : base(new GH_InstanceDescription("MatLibRegion", "MatRegion", "MatLibRegion", AssemblyInfo.ghName, AssemblyInfo.ghTab)) { }
+        public ParameterMaterialRegion() : base(new GH_InstanceDescription("MatLibRegion", "MatRegion", "MatLibRegion", ggGHConstants.Category, ggGHConstants.SubCategory)) { }
         public override List<ToolStripMenuItem> getMenu(EventHandler handler)
         {
             return pelnoVan.GenerateMaterialRegions(handler);
@@ -93,7 +93,7 @@ namespace ZenviNia.GH.Structure
     public class ParameterMaterialNames : ParameterFromSet
     {
         private ggMaterialLibrary mComponent;
-        public ParameterMaterialNames(ggMaterialLibrary component) : base(new GH_InstanceDescription("MatLibNames", "MatNames", "MatLibNames", AssemblyInfo.ghName, AssemblyInfo.ghTab))
+        public ParameterMaterialNames(ggMaterialLibrary component) : base(new GH_InstanceDescription("MatLibNames", "MatNames", "MatLibNames", ggGHConstants.Category, ggGHConstants.SubCategory))
         {
             mComponent = component;
         }

@@ -11,7 +11,7 @@ namespace ZenviNia.GH.Structure
     public class ggQueryModalFreq : GH_Component
     {
         public ggQueryModalFreq()
-          : base(welreLix.ComponentPrefix + "Modal Freq Query", "Freq Query", "Query Results for AnalysisCase", welreLix.ComponentCategory, welreLix.SubCategoryResults)
+          : base(ggGHConstants.ComponentPrefix + "Modal Freq Query", "Freq Query", "Query Results for AnalysisCase", ggGHConstants.Category, ggGHConstants.SubCategoryResults)
         { }
         public override GH_Exposure Exposure => GH_Exposure.quinary;
 

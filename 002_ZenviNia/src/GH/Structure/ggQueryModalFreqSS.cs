@@ -12,7 +12,7 @@ namespace ZenviNia.GH.Structure
     public class ggQueryModalFreqSS : GH_Component
     {
         public ggQueryModalFreqSS()
-          : base(welreLix.ComponentPrefix + "Modal Freq Query SS", "Freq Query SS", "Modal Freq Query SS", welreLix.ComponentCategory, welreLix.SubCategoryResults)
+          : base(ggGHConstants.ComponentPrefix + "Modal Freq Query SS", "Freq Query SS", "Modal Freq Query SS", ggGHConstants.Category, ggGHConstants.SubCategoryResults)
         { }
         /// <summary>
         /// Hidden from the toolbar, so it is reached only through search or existing definitions.

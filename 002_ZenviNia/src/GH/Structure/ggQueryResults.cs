@@ -15,7 +15,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class ggQueryNodeDisp : GH_Component
 	{   
-		public ggQueryNodeDisp() : base(utilCSi.softwareResourceName + ".Query[Orwin42].Result Node Displacement", "QueryNodeDisp", "Query Node Displacement", CategoryName.Name(), utilCSi.subCategoryQuery) { }
+		public ggQueryNodeDisp() : base(ggGHConstants.ComponentPrefix + ".Query[Orwin42].Result Node Displacement", "QueryNodeDisp", "Query Node Displacement", ggGHConstants.Category, ggGHConstants.SubCategoryResults) { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
@@ -62,7 +62,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class ggQueryNodeReactF : GH_Component
 	{   
-		public ggQueryNodeReactF() : base(utilCSi.softwareResourceName + ".Query[Orwin42].Result Node Reaction F", "QueryNodeReactF", "Query Node Reaction Forces", CategoryName.Name(), utilCSi.subCategoryQuery) { }
+		public ggQueryNodeReactF() : base(ggGHConstants.ComponentPrefix + ".Query[Orwin42].Result Node Reaction F", "QueryNodeReactF", "Query Node Reaction Forces", ggGHConstants.Category, ggGHConstants.SubCategoryResults) { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
@@ -105,7 +105,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class ggQueryNodeAcceleration : GH_Component
 	{   
-		public ggQueryNodeAcceleration() : base(utilCSi.softwareResourceName + ".Query[Orwin42].Result Node Acceleration", "QueryNodeAcceleration", "Query Node Accelerations", CategoryName.Name(), utilCSi.subCategoryQuery) { }
+		public ggQueryNodeAcceleration() : base(ggGHConstants.ComponentPrefix + ".Query[Orwin42].Result Node Acceleration", "QueryNodeAcceleration", "Query Node Accelerations", ggGHConstants.Category, ggGHConstants.SubCategoryResults) { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
@@ -142,7 +142,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class ggQueryNodeVelocity : GH_Component
 	{
-		public ggQueryNodeVelocity() : base(utilCSi.softwareResourceName + ".Query[Orwin42].Result Node Velocity", "QueryNodeVelocity", "Query Node Velocity", CategoryName.Name(), utilCSi.subCategoryQuery) { }
+		public ggQueryNodeVelocity() : base(ggGHConstants.ComponentPrefix + ".Query[Orwin42].Result Node Velocity", "QueryNodeVelocity", "Query Node Velocity", ggGHConstants.Category, ggGHConstants.SubCategoryResults) { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
@@ -180,7 +180,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class ggQueryGlobalReaction : GH_Component
 	{
-		public ggQueryGlobalReaction() : base(utilCSi.softwareResourceName + ".Query[Orwin42].Result Global Reactions", "QueryGlobalReaction", "Query Global Reactions", CategoryName.Name(), utilCSi.subCategoryQuery) { }
+		public ggQueryGlobalReaction() : base(ggGHConstants.ComponentPrefix + ".Query[Orwin42].Result Global Reactions", "QueryGlobalReaction", "Query Global Reactions", ggGHConstants.Category, ggGHConstants.SubCategoryResults) { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager) { pManager.AddGenericParameter("Load Case/Combo", "LO", "StructLoadCase or StructCombo", GH_ParamAccess.item); }
 		protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGenericParameter("Reactions-Extract", "Reactions", "Reactions Extract", GH_ParamAccess.item); }
@@ -207,7 +207,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class ggQueryNodeReactM : GH_Component
 	{
-		public ggQueryNodeReactM() : base(utilCSi.softwareResourceName + ".Query[Orwin42].Result Node Reaction M", "QueryNodeReactM", "Query Node Reaction Moments", CategoryName.Name(), utilCSi.subCategoryQuery) { }
+		public ggQueryNodeReactM() : base(ggGHConstants.ComponentPrefix + ".Query[Orwin42].Result Node Reaction M", "QueryNodeReactM", "Query Node Reaction Moments", ggGHConstants.Category, ggGHConstants.SubCategoryResults) { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
@@ -250,7 +250,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class ggQuery1dForce : GH_Component
 	{
-		public ggQuery1dForce() : base(utilCSi.softwareResourceName + ".Query[Orwin42].Result 1D-Forces", "Query1dForce", "Query1dForce - Intermediate Results currently not working.", CategoryName.Name(), utilCSi.subCategoryQuery) { }
+		public ggQuery1dForce() : base(ggGHConstants.ComponentPrefix + ".Query[Orwin42].Result 1D-Forces", "Query1dForce", "Query1dForce - Intermediate Results currently not working.", ggGHConstants.Category, ggGHConstants.SubCategoryResults) { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{

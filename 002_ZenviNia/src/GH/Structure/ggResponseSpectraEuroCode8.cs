@@ -6,6 +6,7 @@ using Grasshopper.Kernel.Parameters;
 using ZenviNia.Structure.SAP;
 using ZenviNia.Structure;
 using ZenviNia.SolviFen;
+using static ggGHConstants;
 namespace ZenviNia.GH.Structure
 {
     /// <summary>
@@ -14,7 +15,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggResponseSpectraEuroCode8 : ggGHComp
     {
-        public ggResponseSpectraEuroCode8() : base(mGroupPrefix + "EuroCode 8" + mGroupSuffixloads, ".Spectra", "Define a Response Spectra response function using ESCODE = 101 for EuroCode 8 2004 - Eurocode 8: Design of structures for earthquake resistance.", ModelComponent.COMPONENTPURPOSE.ANALYSIS, mGroupPrefix + "Response") { }
+        public ggResponseSpectraEuroCode8() : base(mGroupPrefix + "EuroCode 8" + mGroupSuffixloads, ".Spectra", "Define a Response Spectra response function using ESCODE = 101 for EuroCode 8 2004 - Eurocode 8: Design of structures for earthquake resistance.", ggGHConstants.Category, mGroupPrefix + "Response") { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
         protected override System.Drawing.Bitmap Icon { get { return ZenviNia.Properties.Resources.thq; } }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
@@ -25,13 +26,13 @@ namespace ZenviNia.GH.Structure
             string[] functionValues = System.Enum.GetNames(typeof(SAPResponseSpectrumEuroCode8.CODE));
             // Each enum input is an integer index into the enum's names, and the option list shown
             // to the user is built from those same names.
-            int index = pManager.AddIntegerParameter("Code Type", "CT", "This value determines the Eurocode that is to be considered as the governing code" + ggGHBasic.createOptionString(functionValues), GH_ParamAccess.item, 0); ggGHBasic.assignOptions(pManager[index] as Param_Integer, functionValues);
+            int index = pManager.AddIntegerParameter("Code Type", "CT", "This value determines the Eurocode that is to be considered as the governing code" + ggGHBasic.createOptionString(functionValues), GH_ParamAccess.item, 0); ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, functionValues);
             functionValues = System.Enum.GetNames(typeof(SAPResponseSpectrumEuroCode8.COUNTRY));
-            index = pManager.AddIntegerParameter("Country", "CT", "This value determines the National Annex to be applied from the National adjustments to EC8 and the corresponding spectrum constants specified therein" + ggGHBasic.createOptionString(functionValues), GH_ParamAccess.item, 0); ggGHBasic.assignOptions(pManager[index] as Param_Integer, functionValues);
+            index = pManager.AddIntegerParameter("Country", "CT", "This value determines the National Annex to be applied from the National adjustments to EC8 and the corresponding spectrum constants specified therein" + ggGHBasic.createOptionString(functionValues), GH_ParamAccess.item, 0); ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, functionValues);
             functionValues = System.Enum.GetNames(typeof(SAPResponseSpectrumEuroCode8.SOIL));
-            index = pManager.AddIntegerParameter("Soil Type", "ST", "Soil Type" + ggGHBasic.createOptionString(functionValues), GH_ParamAccess.item, 0); ggGHBasic.assignOptions(pManager[index] as Param_Integer, functionValues);
+            index = pManager.AddIntegerParameter("Soil Type", "ST", "Soil Type" + ggGHBasic.createOptionString(functionValues), GH_ParamAccess.item, 0); ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, functionValues);
             functionValues = System.Enum.GetNames(typeof(SAPResponseSpectrumEuroCode8.SPECTRUMTYPE));
-            index = pManager.AddIntegerParameter("Spectrum Type", "ST", "Used to consider the seismic surface wave magnitude" + ggGHBasic.createOptionString(functionValues), GH_ParamAccess.item, 0); ggGHBasic.assignOptions(pManager[index] as Param_Integer, functionValues);
+            index = pManager.AddIntegerParameter("Spectrum Type", "ST", "Used to consider the seismic surface wave magnitude" + ggGHBasic.createOptionString(functionValues), GH_ParamAccess.item, 0); ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, functionValues);
             pManager.AddBooleanParameter("Nat. param.", "NP", "True if Input Parameter Values are to be Specified", GH_ParamAccess.item, false);
             pManager.AddNumberParameter("Acceleration", "ag", "Ground Acceleration On Type A Ground, Units Of G", GH_ParamAccess.item, 0.4);
             pManager.AddNumberParameter("Time factor", "S", "Soil Factor To Be Specified", GH_ParamAccess.item, 1.2);

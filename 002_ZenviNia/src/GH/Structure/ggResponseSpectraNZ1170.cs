@@ -6,6 +6,7 @@ using Grasshopper.Kernel.Parameters;
 using ZenviNia.Structure.SAP;
 using ZenviNia.Structure;
 using ZenviNia.SolviFen;
+using static ggGHConstants;
 namespace ZenviNia.GH.Structure
 {
     /// <summary>
@@ -14,16 +15,16 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggResponseSpectraNZ1170 : ggGHComp
     {
-        public ggResponseSpectraNZ1170() : base(mGroupPrefix + "NZS 1170" + mGroupSuffixloads, ".Spectra", "Define a Response Spectra response function using ESCODE = 110 for New Zealand Loading Standard NZS 1170.5:2004 - Structural design actions Part 5: Earthquake actions - New Zealand.", ModelComponent.COMPONENTPURPOSE.ANALYSIS, mGroupPrefix + "Response") { }
+        public ggResponseSpectraNZ1170() : base(mGroupPrefix + "NZS 1170" + mGroupSuffixloads, ".Spectra", "Define a Response Spectra response function using ESCODE = 110 for New Zealand Loading Standard NZS 1170.5:2004 - Structural design actions Part 5: Earthquake actions - New Zealand.", ggGHConstants.Category, mGroupPrefix + "Response") { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
         protected override System.Drawing.Bitmap Icon { get { return ZenviNia.Properties.Resources.thq; } }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
             pManager.AddTextParameter(ResponseFunction.mNameTag, "N", ResponseFunction.mNameDescription, GH_ParamAccess.item);
             string[] functionValues = System.Enum.GetNames(typeof(SAPResponseSpectrumNZ1170.Version));
-            int index = pManager.AddIntegerParameter("Code Type", "CT", "Settings for LoadType" + ggGHBasic.createOptionString(functionValues), GH_ParamAccess.item, 0); ggGHBasic.assignOptions(pManager[index] as Param_Integer, functionValues);
+            int index = pManager.AddIntegerParameter("Code Type", "CT", "Settings for LoadType" + ggGHBasic.createOptionString(functionValues), GH_ParamAccess.item, 0); ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, functionValues);
             functionValues = System.Enum.GetNames(typeof(SAPResponseSpectrumNZ1170.SOIL));
-            index = pManager.AddIntegerParameter("Soil", "ST", "Soil Type" + ggGHBasic.createOptionString(functionValues), GH_ParamAccess.item, 2); ggGHBasic.assignOptions(pManager[index] as Param_Integer, functionValues);
+            index = pManager.AddIntegerParameter("Soil", "ST", "Soil Type" + ggGHBasic.createOptionString(functionValues), GH_ParamAccess.item, 2); ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, functionValues);
             pManager.AddNumberParameter("Probability", "mu", "Probability (such that 0<Mu<=1.0)", GH_ParamAccess.item, 0.05);
             pManager.AddNumberParameter("Acceleration", "z", "Seismic-Zone Factor", GH_ParamAccess.item, 0.4);
             pManager.AddNumberParameter("R Coefficient", "R", "R Coefficient", GH_ParamAccess.item, 1.3);
@@ -31,7 +32,7 @@ namespace ZenviNia.GH.Structure
             // its constructor assigned.
             pManager.AddNumberParameter("D", "D", "Near-Fault Factor", GH_ParamAccess.item, 20); pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = true;
             functionValues = System.Enum.GetNames(typeof(SAPResponseSpectrumNZ1170.SPECTRUMTYPE));
-            index = pManager.AddIntegerParameter("Spectrum Type", "ST", "Spectrum Type" + ggGHBasic.createOptionString(functionValues), GH_ParamAccess.item, 0); ggGHBasic.assignOptions(pManager[index] as Param_Integer, functionValues);
+            index = pManager.AddIntegerParameter("Spectrum Type", "ST", "Spectrum Type" + ggGHBasic.createOptionString(functionValues), GH_ParamAccess.item, 0); ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, functionValues);
             // Spectrum type (index 7) is optional, so an unconnected input leaves the index at 0.
             pManager[7].Optional = true;
         }

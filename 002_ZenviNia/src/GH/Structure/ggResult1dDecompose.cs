@@ -41,7 +41,7 @@ namespace ZenviNia.GH.Structure
         /// The display name is the class name minus its first five characters plus a fixed suffix,
         /// so renaming the class changes the name shown on the canvas.
         /// </summary>
-        public ggResult1dDecompose( ) : base(nameof(ggResult1dDecompose).Substring(5)+" 0" + ".19711", nameof(ggResult1dDecompose).Substring(5), "Decomposes a list of 1d Element results into their components ID, Case, Component and Result value", ggUtil.LIB, ggUtil.comp_res)
+        public ggResult1dDecompose( ) : base(nameof(ggResult1dDecompose).Substring(5)+" 0" + ".19711", nameof(ggResult1dDecompose).Substring(5), "Decomposes a list of 1d Element results into their components ID, Case, Component and Result value", ggGHConstants.Category, ggGHConstants.SubCategoryResults)
         { }
         public override GH_Exposure Exposure => GH_Exposure.septenary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)

@@ -17,7 +17,7 @@ namespace ZenviNia.GH.Structure
 	public class ggResult1dForcesDecompose : GH_Component
 	{
 		public ggResult1dForcesDecompose()
-			: base("Decompose ResultSet1dForces", "ResultFM1d", "Decompose ResultSet1dForces", GH_Headers.main, GH_Headers.results )
+			: base("Decompose ResultSet1dForces", "ResultFM1d", "Decompose ResultSet1dForces", ggGHConstants.Category, ggGHConstants.SubCategoryResults )
 		{ }
 		public override GH_Exposure Exposure
 		{

@@ -18,7 +18,7 @@ namespace ZenviNia.GH.Structure
 	public class ggResult1dForcesDecompose_OBSOLETE : GH_Component
 	{
 		public ggResult1dForcesDecompose_OBSOLETE()
-			: base("Decompose (Obsolete) ResultSet1dForces", "(Obsolete)ResultFM1d", "Decompose ResultSet1dForces - Obsolete replace by ResultFM1d", GH_Headers.main, GH_Headers.results )
+			: base("Decompose (Obsolete) ResultSet1dForces", "(Obsolete)ResultFM1d", "Decompose ResultSet1dForces - Obsolete replace by ResultFM1d", ggGHConstants.Category, ggGHConstants.SubCategoryResults )
 		{ }
 		public override GH_Exposure Exposure
 		{

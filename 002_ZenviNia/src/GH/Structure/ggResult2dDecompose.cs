@@ -40,7 +40,7 @@ namespace ZenviNia.GH.Structure
         /// Unlike the 1d version, the display name has no suffix and is just the class name minus
         /// its first five characters.
         /// </summary>
-        public ggResult2dDecompose( ) : base(nameof(ggResult2dDecompose).Substring(5), nameof(ggResult2dDecompose).Substring(5), "Decomposes a list of 2d Element results into their components ID, Case, Component and Result value", ggUtil.LIB, ggUtil.comp_res)
+        public ggResult2dDecompose( ) : base(nameof(ggResult2dDecompose).Substring(5), nameof(ggResult2dDecompose).Substring(5), "Decomposes a list of 2d Element results into their components ID, Case, Component and Result value", ggGHConstants.Category, ggGHConstants.SubCategoryResults)
         { }
         public override GH_Exposure Exposure => GH_Exposure.septenary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)

@@ -37,7 +37,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggResult2dPrincipalDecompose : GH_Component
     {
-        public ggResult2dPrincipalDecompose( ) : base(nameof(ggResult2dPrincipalDecompose).Substring(5), nameof(ggResult2dPrincipalDecompose).Substring(5), "Decomposes a list of 2d Principal Stress results into their components", ggUtil.LIB, ggUtil.comp_res)
+        public ggResult2dPrincipalDecompose( ) : base(nameof(ggResult2dPrincipalDecompose).Substring(5), nameof(ggResult2dPrincipalDecompose).Substring(5), "Decomposes a list of 2d Principal Stress results into their components", ggGHConstants.Category, ggGHConstants.SubCategoryResults)
         { }
         public override GH_Exposure Exposure => GH_Exposure.septenary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)

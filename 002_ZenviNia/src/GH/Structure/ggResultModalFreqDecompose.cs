@@ -14,7 +14,7 @@ namespace ZenviNia.GH.Structure
     public class ggResultModalFreqDecompose : GH_Component
     {
         public ggResultModalFreqDecompose()
-          : base(welreLix.ComponentPrefix + "Decompose Modal Results"," Decompose Modal Results", "Decompose Modal Results", welreLix.ComponentCategory, welreLix.SubCategoryResults)
+          : base(ggGHConstants.ComponentPrefix + "Decompose Modal Results"," Decompose Modal Results", "Decompose Modal Results", ggGHConstants.Category, ggGHConstants.SubCategoryResults)
         { }
         /// <summary>
         /// Places the component in the seventh exposure group of the results subcategory.

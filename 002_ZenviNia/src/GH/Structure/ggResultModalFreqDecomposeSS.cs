@@ -13,7 +13,7 @@ namespace ZenviNia.GH.Structure
     public class ggResultModalFreqDecomposeSS : GH_Component
     {
         public ggResultModalFreqDecomposeSS()
-          : base(welreLix.ComponentPrefix + "Decompose Modal Results SS", "Decompose Modal Results SS", "Decompose Modal Results SS", welreLix.ComponentCategory, welreLix.SubCategoryResults)
+          : base(ggGHConstants.ComponentPrefix + "Decompose Modal Results SS", "Decompose Modal Results SS", "Decompose Modal Results SS", ggGHConstants.Category, ggGHConstants.SubCategoryResults)
         { }
         /// <summary>
         /// Hidden from the toolbar, so it is reached only through search or existing definitions.

@@ -19,7 +19,7 @@ namespace ZenviNia.GH.Structure
 {
     public class fensaNoLoadTendonForce : ggGHComp
     {
-        public fensaNoLoadTendonForce() : base(string.Concat(al.axb, StringResources.Get(79069)), StringResources.Get(79039), StringResources.Get(78912), al.awl, string.Concat(al.axc, StringResources.Get(78868)))
+        public fensaNoLoadTendonForce() : base(string.Concat(ggGHConstants.ComponentPrefix, StringResources.Get(79069)), StringResources.Get(79039), StringResources.Get(78912), ggGHConstants.Category, string.Concat(ggGHConstants.SubCategory, StringResources.Get(78868)))
         {
             
         }
@@ -29,12 +29,12 @@ namespace ZenviNia.GH.Structure
             pManager.AddGenericParameter(StringResources.Get(79329), StringResources.Get(79357), StringResources.Get(79359), GH_ParamAccess.item);
             pManager.AddGenericParameter(StringResources.Get(79308), StringResources.Get(79324), StringResources.Get(79326), GH_ParamAccess.item);
             string[] strJackPositions = System.Enum.GetNames(typeof(SAPLoadTendonForce.SAPJACKPOSITION));
-            pManager.AddIntegerParameter(StringResources.Get(79281), StringResources.Get(79242), string.Concat(StringResources.Get(79244), ggGHBasic.wordList(strJackPositions)), GH_ParamAccess.item, 0);
-            ggGHBasic.SetIntegerSliderRange(pManager[2] as Param_Integer, strJackPositions);
+            pManager.AddIntegerParameter(StringResources.Get(79281), StringResources.Get(79242), string.Concat(StringResources.Get(79244), ggGHBasic.createOptionString(strJackPositions)), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[2] as Param_Integer, strJackPositions);
             pManager.AddNumberParameter(StringResources.Get(79251), StringResources.Get(79526), StringResources.Get(79544), GH_ParamAccess.item);
             strJackPositions = System.Enum.GetNames(typeof(SAPLoadTendonForce.SAPTENDONLOADTYPE));
-            pManager.AddIntegerParameter(StringResources.Get(79509), StringResources.Get(79471), string.Concat(StringResources.Get(79457), ggGHBasic.wordList(strJackPositions)), GH_ParamAccess.item, 0);
-            ggGHBasic.SetIntegerSliderRange(pManager[4] as Param_Integer, strJackPositions);
+            pManager.AddIntegerParameter(StringResources.Get(79509), StringResources.Get(79471), string.Concat(StringResources.Get(79457), ggGHBasic.createOptionString(strJackPositions)), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[4] as Param_Integer, strJackPositions);
 
             // The default force unit follows the active document's unit system.
             Units.Force fUnit = isActiveRhinoImperial() ? Units.Force.lbf : Units.Force.kN;
@@ -56,8 +56,8 @@ namespace ZenviNia.GH.Structure
             strJackPositions = System.Enum.GetNames(typeof(Units.Force));
             // The slider defaults to the same unit that was used to build the pressure defaults
             // above, so they stay consistent.
-            pManager.AddIntegerParameter(StringResources.Get(77932), StringResources.Get(77927), string.Concat(StringResources.Get(77945), ggGHBasic.wordList(strJackPositions)), GH_ParamAccess.item, (int)fUnit);
-            ggGHBasic.SetIntegerSliderRange(pManager[12] as Param_Integer, strJackPositions);
+            pManager.AddIntegerParameter(StringResources.Get(77932), StringResources.Get(77927), string.Concat(StringResources.Get(77945), ggGHBasic.createOptionString(strJackPositions)), GH_ParamAccess.item, (int)fUnit);
+            ggGHBasic.AddNamedValues(pManager[12] as Param_Integer, strJackPositions);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
@@ -206,7 +206,7 @@ namespace ZenviNia.GH.Structure
     }
     public class ggLoadTargetForce : ggGHComp
     {
-        public ggLoadTargetForce() : base(string.Concat(al.axb, StringResources.Get(67503)), StringResources.Get(67428), StringResources.Get(67449), al.awl, string.Concat(al.axc, StringResources.Get(65790)))
+        public ggLoadTargetForce() : base(string.Concat(ggGHConstants.ComponentPrefix, StringResources.Get(67503)), StringResources.Get(67428), StringResources.Get(67449), ggGHConstants.Category, string.Concat(ggGHConstants.SubCategory, StringResources.Get(65790)))
         {
             
         }
@@ -221,7 +221,7 @@ namespace ZenviNia.GH.Structure
             // The force unit defaults to enum value 1. This differs from the kN fallback used in
             // SolveInstance when no unit is read.
             pForceType.SetPersistentData(1);
-            ggGHBasic.SetIntegerSliderRange(pForceType, System.Enum.GetNames(typeof(Units.Force)));
+            ggGHBasic.AddNamedValues(pForceType, System.Enum.GetNames(typeof(Units.Force)));
             pManager.AddParameter(pForceType, StringResources.Get(65975), StringResources.Get(65922), StringResources.Get(65913), GH_ParamAccess.item);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
@@ -319,7 +319,7 @@ namespace ZenviNia.GH.Structure
     }
     public class ggJointPattern : ggGHComp
     {
-        public ggJointPattern() : base(string.Concat(al.axb, StringResources.Get(82059)), StringResources.Get(96513), StringResources.Get(96518), al.awl, string.Concat(al.axc, StringResources.Get(97003)))
+        public ggJointPattern() : base(string.Concat(ggGHConstants.ComponentPrefix, StringResources.Get(82059)), StringResources.Get(96513), StringResources.Get(96518), ggGHConstants.Category, string.Concat(ggGHConstants.SubCategory, StringResources.Get(97003)))
         {
             
         }
@@ -375,7 +375,7 @@ namespace ZenviNia.GH.Structure
     }
     public class ggLoadJointPatternByXYZ : ggGHComp
     {
-        public ggLoadJointPatternByXYZ() : base(string.Concat(al.axb, StringResources.Get(65907)), StringResources.Get(65881), StringResources.Get(65853), al.awl, string.Concat(al.axc, StringResources.Get(65817)))
+        public ggLoadJointPatternByXYZ() : base(string.Concat(ggGHConstants.ComponentPrefix, StringResources.Get(65907)), StringResources.Get(65881), StringResources.Get(65853), ggGHConstants.Category, string.Concat(ggGHConstants.SubCategory, StringResources.Get(65817)))
         {
             
         }
@@ -389,8 +389,8 @@ namespace ZenviNia.GH.Structure
             pManager.AddNumberParameter(StringResources.Get(66082), StringResources.Get(66082), StringResources.Get(66084), GH_ParamAccess.item, 0);
             pManager.AddNumberParameter(StringResources.Get(66075), StringResources.Get(66075), StringResources.Get(66077), GH_ParamAccess.item, 0);
             string[] s = System.Enum.GetNames(typeof(ZenviNia.Structure.SAP.JointPatternByXYZ.Restriction));
-            pManager.AddIntegerParameter(StringResources.Get(66548), StringResources.Get(66496), string.Concat(StringResources.Get(66498), ggGHBasic.wordList(s)), GH_ParamAccess.item, 0);
-            ggGHBasic.SetIntegerSliderRange(pManager[6] as Param_Integer, s);
+            pManager.AddIntegerParameter(StringResources.Get(66548), StringResources.Get(66496), string.Concat(StringResources.Get(66498), ggGHBasic.createOptionString(s)), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[6] as Param_Integer, s);
             // Input 0 is optional. When no list is given, the default name read in SolveInstance
             // is used.
             pManager[0].Optional = true;

@@ -14,7 +14,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggSAPTHDampingOverrides : GH_Component
     {
-        public ggSAPTHDampingOverrides() : base(SOLVERLOCAL_ + "THist Modal Damping OverridesX", "MTDO", "Define SAP Linear TimeHistory Modal Damping Overrides", OBJECTCATEGORY_, SUBCATEGORYPREFIX_ + "Loading") { }
+        public ggSAPTHDampingOverrides() : base(ggGHConstants.ComponentPrefix + "THist Modal Damping OverridesX", "MTDO", "Define SAP Linear TimeHistory Modal Damping Overrides", ggGHConstants.Category, ggGHConstants.SubCategory + "Loading") { }
         public override GH_Exposure Exposure => GH_Exposure.tertiary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

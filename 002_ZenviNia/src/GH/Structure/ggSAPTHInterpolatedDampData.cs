@@ -15,7 +15,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggSAPTHInterpolatedDampData : GH_Component
     {
-        public ggSAPTHInterpolatedDampData() : base( SOLVERLOCAL_+ "THist Interpolated Damping DataX", "ITDD", "Define SAP Linear TimeHistory Interpolted Damping Data", OBJECTCATEGORY_, SUBCATEGORYPREFIX_ + "Loading") { }
+        public ggSAPTHInterpolatedDampData() : base( ggGHConstants.ComponentPrefix+ "THist Interpolated Damping DataX", "ITDD", "Define SAP Linear TimeHistory Interpolted Damping Data", ggGHConstants.Category, ggGHConstants.SubCategory + "Loading") { }
         public override GH_Exposure Exposure => GH_Exposure.tertiary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -23,7 +23,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddIntegerParameter("Type", "T", "Type\n" + String.Join("\n", ts), GH_ParamAccess.item,0);
             // Index 0 must stay the Type input for the enum names to be attached to the right
             // parameter.
-            ggGHBasic.assignEnums((pManager[0] as Param_Integer), ts);
+            ggGHBasic.AddNamedValues((pManager[0] as Param_Integer), ts);
             pManager.AddNumberParameter("Rate", "R", "Rate", GH_ParamAccess.list);
             pManager.AddNumberParameter("Damping", "D", "Damping Ratio", GH_ParamAccess.list);
             pManager[1].Optional = pManager[2].Optional= true;

@@ -14,7 +14,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggSAPTHProportionalDampData : GH_Component
     {
-        public ggSAPTHProportionalDampData() : base( SOLVERLOCAL_ +"THist Proportional Damping DataX", "PTDD", "Define SAP Linear TimeHistory Proportional Damping Data", OBJECTCATEGORY_, SUBCATEGORYPREFIX_ + "Loading") { }
+        public ggSAPTHProportionalDampData() : base( ggGHConstants.ComponentPrefix +"THist Proportional Damping DataX", "PTDD", "Define SAP Linear TimeHistory Proportional Damping Data", ggGHConstants.Category, ggGHConstants.SubCategory + "Loading") { }
         public override GH_Exposure Exposure => GH_Exposure.tertiary;
         /// <summary>
         /// None of these inputs is marked optional, so any left unconnected falls back to its
@@ -25,7 +25,7 @@ namespace ZenviNia.GH.Structure
             string[] ts = Enum.GetNames(typeof(SAPTimeHistoryDampProportional.PROPORTIONALDAMPTYPE));
             // Index 0 must stay the Type input for the enum names to be attached.
             pManager.AddIntegerParameter("Type", "IT", "Type\n" + String.Join("\n", ts), GH_ParamAccess.item,0);
-            ggGHBasic.assignEnums((pManager[0] as Param_Integer), ts);
+            ggGHBasic.AddNamedValues((pManager[0] as Param_Integer), ts);
             pManager.AddNumberParameter("Ratio", "RI", "Ratio", GH_ParamAccess.item, 0.0);
             pManager.AddNumberParameter("Target Period1", "TP1", "Target Period1", GH_ParamAccess.item,0.0);
             pManager.AddNumberParameter("Target Factor1", "TF1", "Target Factor1", GH_ParamAccess.item, 1.0);

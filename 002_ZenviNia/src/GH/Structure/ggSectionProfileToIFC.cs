@@ -16,7 +16,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggSectionProfileToIFC : ggGHCompStructureAttributeFrame
     {
-        public ggSectionProfileToIFC() : base(GgGhExamples.Prefix_Structure + "Section IFC", "SecIFC", "Obtain JSON string for IFC") { }
+        public ggSectionProfileToIFC() : base(ggGHConstants.ComponentPrefix + "Section IFC", "SecIFC", "Obtain JSON string for IFC") { }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

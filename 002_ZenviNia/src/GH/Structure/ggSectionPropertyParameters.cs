@@ -28,7 +28,7 @@ namespace ZenviNia.GH.Structure
         /// Subcategory the panel. If you use non-existing tab or panel names, 
         /// new tabs/panels will automatically be created.
         /// </summary>
-        public ggSectionPropertyParameters() : base(Properties.Resources.ComponentPrefix + "SectionPropertyParameters", "SectParam", "Creates")
+        public ggSectionPropertyParameters() : base(ggGHConstants.ComponentPrefix + "SectionPropertyParameters", "SectParam", "Creates")
         {
         }
         /// <summary>

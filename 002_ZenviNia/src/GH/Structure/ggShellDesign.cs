@@ -16,7 +16,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggShellDesign : ggGHCompStructureAttributes
     {
-        public ggShellDesign() : base(GgGhExamples.Prefix_Structure + "Shell design", "ShellDesign", "Shell design parameters") { }
+        public ggShellDesign() : base(ggGHConstants.ComponentPrefix + "Shell design", "ShellDesign", "Shell design parameters") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
@@ -24,8 +24,8 @@ namespace ZenviNia.GH.Structure
             // Combo entries come from the enum names, so integer input n selects the enum member
             // declared at position n.
             string[] opt = Enum.GetNames(typeof(ShellDesign.LayoutOptions));
-            pManager.AddIntegerParameter("Layout option", "Lo", "Layout option" + GgGhExamples.CreateOptionString(opt), GH_ParamAccess.item, 0);
-            GgGhExamples.Register_ComboOptions(pManager[1] as Param_Integer, opt);
+            pManager.AddIntegerParameter("Layout option", "Lo", "Layout option" + ggGHBasic.createOptionString(opt), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, opt);
             pManager.AddNumberParameter("Area of reinforcement top", "RTop", "Area of reinforcement near top", GH_ParamAccess.item);
             pManager.AddNumberParameter("Area of reinforcement bottom", "RBottom", "Area of reinforcement near bottom", GH_ParamAccess.item);
             pManager.AddNumberParameter("Distance of center of reinforcement from top", "DTop", "Distance of center of reinforcement from top", GH_ParamAccess.item);

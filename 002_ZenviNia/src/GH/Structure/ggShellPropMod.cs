@@ -11,7 +11,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggShellPropMod : ggGHCompStructureAttributes
     {
-        public ggShellPropMod() : base(GgGhExamples.Prefix_Structure + "Property Modifier", "ShModifier", "Create SAP shell property modifier") { }
+        public ggShellPropMod() : base(ggGHConstants.ComponentPrefix + "Property Modifier", "ShModifier", "Create SAP shell property modifier") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {

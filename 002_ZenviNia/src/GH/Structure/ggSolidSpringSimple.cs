@@ -20,7 +20,7 @@ namespace ZenviNia.GH.Structure
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager) {
             pManager.AddNumberParameter("Stiffness", "K", "Spring stiffness", GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(SAPSpring.SIMPLESPRINGTYPE));
-            pManager.AddIntegerParameter("Spring Type", "Type", "Define how the spring act " + ggGHBasic.AddToolTip(names), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter("Spring Type", "Type", "Define how the spring act " + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 0);
             (pManager[1] as Param_Integer).AddNamedValues(names);
             // Direction codes are 1, 2 and 3 for local axes, 11, 22 and 33 for global directions,
             // and 4, 5 and 6 for rotations. Any other integer is passed on unchecked.

@@ -20,7 +20,7 @@ namespace ZenviNia.GH.Structure
 	{
 
 		private string name = "";
-		public ggGroupOptions() : base(ggRhinoUtil.mCommandPrefix + "GroupOptions", "GroupOptions", "GroupOptions") { }
+		public ggGroupOptions() : base(LicenseSettings.commandPrefix + "GroupOptions", "GroupOptions", "GroupOptions") { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
@@ -84,7 +84,7 @@ namespace ZenviNia.GH.Structure
 	{
 		protected int mSuffix = -1;
 
-		public ggDecomposeGroup() : base(ggRhinoUtil.mCommandPrefix + "DecomposeGroup", "DecomposeGroup", "Decompose Group", ggRhinoUtil.mCommandGroup, ggRhinoUtil.mSubGroupAPI) { }
+		public ggDecomposeGroup() : base(LicenseSettings.commandPrefix + "DecomposeGroup", "DecomposeGroup", "Decompose Group", ggGHConstants.Category, ggGHConstants.SubCategory) { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{

@@ -18,7 +18,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class ggCreateStageOpLoad : ggGHCompStructureElement
 	{
-		public ggCreateStageOpLoad() : base(ggRhinoUtil.mCommandPrefix + "StageLoad", "StageLoad", "StageLoad") { }
+		public ggCreateStageOpLoad() : base(LicenseSettings.commandPrefix + "StageLoad", "StageLoad", "StageLoad") { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
@@ -99,7 +99,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class ggCreateStageOpRemove : ggGHCompStructureElement
 	{
-		public ggCreateStageOpRemove() : base(ggRhinoUtil.mCommandPrefix + "StageRemove", "StageRemove", "StageRemove") { }
+		public ggCreateStageOpRemove() : base(LicenseSettings.commandPrefix + "StageRemove", "StageRemove", "StageRemove") { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
@@ -138,7 +138,7 @@ namespace ZenviNia.GH.Structure
 	/// </summary>
 	public class ggCreateStageOpChangeFrameProp : ggGHCompStructureElement
 	{
-		public ggCreateStageOpChangeFrameProp() : base(ggRhinoUtil.mCommandPrefix + "StageFrameProp", "StageFrameProp", "StageFrameProp") { }
+		public ggCreateStageOpChangeFrameProp() : base(LicenseSettings.commandPrefix + "StageFrameProp", "StageFrameProp", "StageFrameProp") { }
 		public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{

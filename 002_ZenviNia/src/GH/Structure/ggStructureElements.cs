@@ -28,7 +28,7 @@ namespace ZenviNia.GH.Structure
     /// Name, nickname and description come from the cs/_cs string tables, so the labels are not
     /// visible here.
     /// </summary>
-    public ggCreateSectionCut() : base(_cs._67 + cs._w, cs._u, cs._jj) { }
+    public ggCreateSectionCut() : base(ggGHConstants.ComponentPrefix + cs._w, cs._u, cs._jj) { }
     public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
     protected override void RegisterInputParams(GH_InputParamManager pManager)
     {
@@ -38,7 +38,7 @@ namespace ZenviNia.GH.Structure
       string[] names = Enum.GetNames(typeof(SAPSectionCutType));
       // Input 4 takes the integer index of a SAPSectionCutType. Its description lists the enum
       // names, and its items are tagged with those names.
-      pManager.AddIntegerParameter(cs._x7, cs._x3, cs._x5 + ggGHBasic.toList(names), GH_ParamAccess.item, 0); ggGHBasic.addItemsPostfixes(pManager.Param(4) as Param_Integer, names);
+      pManager.AddIntegerParameter(cs._x7, cs._x3, cs._x5 + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 0); ggGHBasic.AddNamedValues(pManager.Param(4) as Param_Integer, names);
       pManager.AddIntegerParameter(cs._x9, cs._x1, cs._x8, GH_ParamAccess.item, 1);
       pManager.AddBooleanParameter(cs._x6, cs._x0, cs._yb, GH_ParamAccess.item, true);
       pManager.AddAngleParameter(cs._ya, cs._x9, cs._x8, GH_ParamAccess.item);
@@ -169,7 +169,7 @@ namespace ZenviNia.GH.Structure
   /// </summary>
   public class ggCreateSectionCut_OBSOLETE : ggGHCompStructureElement
   {
-    public ggCreateSectionCut_OBSOLETE() : base(_cs._67 + cs._o5, cs._pc, cs._o8) { }
+    public ggCreateSectionCut_OBSOLETE() : base(ggGHConstants.ComponentPrefix + cs._o5, cs._pc, cs._o8) { }
     public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
     protected override void RegisterInputParams(GH_InputParamManager pManager)
     {
@@ -177,8 +177,8 @@ namespace ZenviNia.GH.Structure
       int position = pManager.AddGenericParameter(cs._n7, cs._nw, cs._nx, GH_ParamAccess.item);
       pManager.AddVectorParameter(cs._py, cs._pw, cs._px, GH_ParamAccess.item);
       string[] names = Enum.GetNames(typeof(SAPSectionCutType));
-      pManager.AddIntegerParameter(cs._nh, cs._ni, cs._nj + ggGHBasic.toList(names), GH_ParamAccess.item, 0);
-      ggGHBasic.addItemsPostfixes(pManager.Param(4) as Param_Integer, names);
+      pManager.AddIntegerParameter(cs._nh, cs._ni, cs._nj + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 0);
+      ggGHBasic.AddNamedValues(pManager.Param(4) as Param_Integer, names);
       pManager.AddGenericParameter(cs._nt, cs._nf, cs._ng + ggGHBasic.TWIN + cs._og, GH_ParamAccess.item);
       pManager.Param(2).Optional = pManager.Param(3).Optional = pManager.Param(5).Optional = true;
     }
@@ -266,7 +266,7 @@ namespace ZenviNia.GH.Structure
   /// </summary>
   public class ggCreatePropFrame : ggGHCompStructureAttributeFrame, ggGHFirstSolve
   {
-    public ggCreatePropFrame() : base(_cs._67 + cs._pa, cs._pd, cs._ox) { }
+    public ggCreatePropFrame() : base(ggGHConstants.ComponentPrefix + cs._pa, cs._pd, cs._ox) { }
     protected override void RegisterOutputParams(GH_OutputParamManager pManager)
     { pManager.AddGenericParameter(cs._p8, cs._p6, cs._ph, GH_ParamAccess.item); }
 
@@ -387,7 +387,7 @@ namespace ZenviNia.GH.Structure
   /// </summary>
   public class ggGenerateColdFormedC : ggGHCompStructureAttributeFrame, ggGHFirstSolve
   {
-    public ggGenerateColdFormedC() : base(_cs._67 + _cs._47, _cs._48, _cs._4) { }
+    public ggGenerateColdFormedC() : base(ggGHConstants.ComponentPrefix + _cs._47, _cs._48, _cs._4) { }
     public override GH_Exposure Exposure { get { return GH_Exposure.quarternary; } }
     protected override void RegisterInputParams(GH_InputParamManager pManager)
     {

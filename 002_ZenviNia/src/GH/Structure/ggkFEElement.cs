@@ -35,7 +35,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggCreateFE : ggGHCompStructureElement
     {
-        public ggCreateFE() : base(Properties.Resources.NamePrefix + "STFiniteElem", "STFE", "Finite Element") { }
+        public ggCreateFE() : base(ggGHConstants.ComponentPrefix + "STFiniteElem", "STFE", "Finite Element") { }
         public override GH_Exposure Exposure => GH_Exposure.quinary;
         /// <summary>
         /// Frees the elements recorded by SolveInstance so a recompute starts with none allocated.
@@ -175,7 +175,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggFEGenOptions : ggGHCompStructureAttributes
     {
-        public ggFEGenOptions() : base(Properties.Resources.NamePrefix + "Gen2dOptions", "Gen2dOptions", "2D Generation Options") { Hidden = true; }
+        public ggFEGenOptions() : base(ggGHConstants.ComponentPrefix + "Gen2dOptions", "Gen2dOptions", "2D Generation Options") { Hidden = true; }
         public override GH_Exposure Exposure => GH_Exposure.hidden;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -204,7 +204,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggFEMeshBrep : ggGHCompStructureElement
     {
-        public ggFEMeshBrep() : base(Properties.Resources.NamePrefix + "FEMeshBrep", "FEMsh", "Mesh Brep") { Hidden = true; }
+        public ggFEMeshBrep() : base(ggGHConstants.ComponentPrefix + "FEMeshBrep", "FEMsh", "Mesh Brep") { Hidden = true; }
         public override GH_Exposure Exposure => GH_Exposure.quinary;
         public override void ClearData()
         {
@@ -285,7 +285,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggElementOrientation : ggGHCompStructureAttributes
     {
-        public ggElementOrientation() : base(Properties.Resources.NamePrefix + "STElementOrientation", "Orientation", "Element Orientation") { }
+        public ggElementOrientation() : base(ggGHConstants.ComponentPrefix + "STElementOrientation", "Orientation", "Element Orientation") { }
         public override GH_Exposure Exposure => GH_Exposure.hidden;
         protected override void RegisterInputParams(GH_InputParamManager pManager) { pManager.AddGenericParameter("Elements", "Elements", "Elements", GH_ParamAccess.list); }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.Register_PlaneParam("Orientations", "Orientations", "Orientations"); }

@@ -25,7 +25,7 @@ namespace ZenviNia.GH.Structure
         /// Subcategory the panel. If you use non-existing tab or panel names, 
         /// new tabs/panels will automatically be created.
         /// </summary>
-        public ssiAreaMeshGeneralDivide() : base(Properties.Resources.ComponentPrefix + "AreaMeshGeneralDivide", "MeshDivide", "General Area Mesh Division Options")
+        public ssiAreaMeshGeneralDivide() : base(ggGHConstants.ComponentPrefix + "AreaMeshGeneralDivide", "MeshDivide", "General Area Mesh Division Options")
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }

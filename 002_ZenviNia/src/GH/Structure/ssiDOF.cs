@@ -21,7 +21,7 @@ namespace ZenviNia.GH.Structure
         /// A snapshot of the persistent data taken when the menu opens, so Escape can put it back.
         /// </summary>
         protected List<GH_DOF> m_old_options = new List<GH_DOF>();
-        public ssiDOF() : base(new GH_InstanceDescription(tGH.UI("PS_ssiDOF.Name"), tGH.UI("PS_ssiFullLoadApplicationControl.Nickname"), tGH.UI("PS_ssiDOF.Name"), Properties.Resources.Category, Properties.Resources.SubCategoryPrefix + MethodBase.GetCurrentMethod().DeclaringType.Name.Substring(2))) { }
+        public ssiDOF() : base(new GH_InstanceDescription(tGH.UI("PS_ssiDOF.Name"), tGH.UI("PS_ssiFullLoadApplicationControl.Nickname"), tGH.UI("PS_ssiDOF.Name"), ggGHConstants.Category, ggGHConstants.SubCategory + MethodBase.GetCurrentMethod().DeclaringType.Name.Substring(2))) { }
         public override Guid ComponentGuid { get { return new Guid("{F9635822-42F9-44CA-85BE-BC3BF505C4FD}"); } }
         protected override System.Drawing.Bitmap Icon { get { return ZenviNia.Properties.Resources.thh; } }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }

@@ -21,7 +21,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ssiDisplacementLoadApplicationControl : GH_Component
     {
-        public ssiDisplacementLoadApplicationControl() : base(Properties.Resources.NamePrefix + MethodBase.GetCurrentMethod().DeclaringType.Name.Substring(2), tGH.UI("PS_ssiDisplacementLoadApplicationControl.Nickname"),tGH.UI("PS_ssiDisplacementLoadApplicationControl.Name"), Properties.Resources.Category, Properties.Resources.SubCategoryPrefix + tGH.UI("PS_SSI.SubCategory")) { }
+        public ssiDisplacementLoadApplicationControl() : base(ggGHConstants.ComponentPrefix + MethodBase.GetCurrentMethod().DeclaringType.Name.Substring(2), tGH.UI("PS_ssiDisplacementLoadApplicationControl.Nickname"),tGH.UI("PS_ssiDisplacementLoadApplicationControl.Name"), ggGHConstants.Category, ggGHConstants.SubCategory + tGH.UI("PS_SSI.SubCategory")) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)

@@ -20,7 +20,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ssiFullLoadApplicationControl : GH_Component
     {
-        public ssiFullLoadApplicationControl() : base(Properties.Resources.NamePrefix + MethodBase.GetCurrentMethod().DeclaringType.Name.Substring(2), tGH.UI("PS_ssiFullLoadApplicationControl.Nickname"),tGH.UI("PS_ssiFullLoadApplicationControl.Name"), Properties.Resources.Category, Properties.Resources.SubCategoryPrefix + tGH.UI("PS_SSI.SubCategory")) { }
+        public ssiFullLoadApplicationControl() : base(ggGHConstants.ComponentPrefix + MethodBase.GetCurrentMethod().DeclaringType.Name.Substring(2), tGH.UI("PS_ssiFullLoadApplicationControl.Nickname"),tGH.UI("PS_ssiFullLoadApplicationControl.Name"), ggGHConstants.Category, ggGHConstants.SubCategory + tGH.UI("PS_SSI.SubCategory")) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
