@@ -251,7 +251,6 @@ namespace Rhino.Geometry
             foreach (List<int> hr in holeRings.OrderByDescending(h => h.Max(i => all[i].X)))
             {
                 int hi = hr.OrderByDescending(i => all[i].X).First();
-                List<int> edges = ring.Concat(holeRings.SelectMany(x => x)).ToList();
                 int best = -1;
                 double bestD = double.MaxValue;
                 foreach (int ri in ring.Distinct())

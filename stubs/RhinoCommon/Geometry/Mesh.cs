@@ -231,10 +231,55 @@ namespace Rhino.Geometry
             {
                 Plane pl = f.Plane;
                 Mesh m = FromLoops(pl, f.LoopPolygon(f.OuterLoop), f.Holes().ToList());
+                if (meshingParameters != null && meshingParameters.MaximumEdgeLength > 0) m = m.Subdivided(meshingParameters.MaximumEdgeLength);
                 if (f.OrientationIsReversed) m.Flip(true, true, true);
                 if (m.m_f.Count > 0) r.Add(m);
             }
             return r.ToArray();
+        }
+
+        /// <summary>Each face cut into n by n pieces, n chosen so that no edge is longer than the given length; shared edges get the same points.</summary>
+        internal Mesh Subdivided(double maximumEdgeLength)
+        {
+            double longest = 0;
+            foreach (MeshFace f in m_f)
+            {
+                int[] c = f.Corners;
+                for (int k = 0; k < c.Length; k++) longest = Math.Max(longest, m_v[c[k]].DistanceTo(m_v[c[(k + 1) % c.Length]]));
+            }
+            int n = (int)Math.Min(200, Math.Ceiling(longest / maximumEdgeLength - 1e-9));
+            if (n <= 1) return this;
+            Mesh r = new Mesh();
+            Dictionary<string, int> index = new Dictionary<string, int>();
+            double q = 1e-9 * Math.Max(1, longest);
+            Func<Point3d, int> vertex = p =>
+            {
+                string key = Math.Round(p.X / q) + "," + Math.Round(p.Y / q) + "," + Math.Round(p.Z / q);
+                int i;
+                if (!index.TryGetValue(key, out i)) { i = r.m_v.Count; r.m_v.Add(p); index[key] = i; }
+                return i;
+            };
+            foreach (MeshFace f in m_f)
+            {
+                Point3d a = m_v[f.A], b = m_v[f.B], c = m_v[f.C], d = m_v[f.D];
+                if (f.IsQuad)
+                {
+                    Func<int, int, int> at = (i, j) => vertex(new Point3d((1 - j / (double)n) * (new Vector3d(a) + i / (double)n * (b - a)) + j / (double)n * (new Vector3d(d) + i / (double)n * (c - d))));
+                    for (int i = 0; i < n; i++)
+                        for (int j = 0; j < n; j++) r.m_f.Add(new MeshFace(at(i, j), at(i + 1, j), at(i + 1, j + 1), at(i, j + 1)));
+                }
+                else
+                {
+                    Func<int, int, int> at = (i, j) => vertex(a + i / (double)n * (b - a) + j / (double)n * (c - a));
+                    for (int i = 0; i < n; i++)
+                        for (int j = 0; i + j < n; j++)
+                        {
+                            r.m_f.Add(new MeshFace(at(i, j), at(i + 1, j), at(i, j + 1)));
+                            if (i + j + 1 < n) r.m_f.Add(new MeshFace(at(i + 1, j), at(i + 1, j + 1), at(i, j + 1)));
+                        }
+                }
+            }
+            return r;
         }
 
         internal static Mesh FromLoops(Plane plane, List<Point3d> outer, List<List<Point3d>> holes)

@@ -261,9 +261,9 @@ namespace Rhino.Geometry
         public bool GlobalShapeBlending { get; set; }
         public int MiterType { get; set; }
         public double SweepTolerance { get; set; }
-        Vector3d m_up = Vector3d.Unset;
 
-        public bool SetRoadlikeUpDirection(Vector3d up) { m_up = up; return up.IsValid; }
+        /// <summary>The rail is straight here, so the shapes keep their orientation whatever the up direction.</summary>
+        public bool SetRoadlikeUpDirection(Vector3d up) { return up.IsValid; }
 
         /// <summary>Sweeps along a straight rail only: one shape is carried to the rail's end, several are lofted.</summary>
         public Brep[] PerformSweep(Curve rail, Curve crossSection) { return PerformSweep(rail, new[] { crossSection }); }
