@@ -369,7 +369,7 @@ namespace ZenviNia
             string sname = string.IsNullOrEmpty(name) && profile != null ? profile.Name : name;
             if (string.IsNullOrEmpty(sname))
                 sname = profile == null ? "PROF" + mSections.findLowestAvailableID(1).ToString() : "PROF" + profile.StepId.ToString();
-            StructBaseProperties sbp = profile == null? StructBaseProperties.Parse(name) : StructBaseProperties.eiz(profile);
+            StructBaseProperties sbp = profile == null? StructBaseProperties.Parse(name) : StructBaseProperties.GetBaseProperties(profile);
 
             StructMaterial sm = null;
             if (material == null)

@@ -49,7 +49,7 @@ namespace ZenviNia.DSTV
         /// </summary>
         internal static Cross_Section Create(DatabaseDSTV db, Structure.Props.StructPropSec pSec)
         {
-            switch (pSec.Dimensions)
+            switch (pSec.StructProperty)
             {
                 case Structure.Props.StructIProperties ip:
                     return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.I, mC1 = ip.h, mC2 = ip.b, mW2 = ip.tf, mW1 = ip.tw, mRS = ip.r };
@@ -58,14 +58,14 @@ namespace ZenviNia.DSTV
                     // emj = 260 give IVT = 20.
                     return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.I, mC1 = ip2.h, mC2 = ip2.b, mW2 = ip2.tf, mW1 = ip2.tw, mRS = ip2.r, mER = ip2.emi, mIVT = (ip2.h - ip2.emj) / 2 };
                 case Structure.Props.StructAngleProperties aS:
-                    return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.L, mC1 = aS.h, mC2 = aS.b, mW1 = aS.tw, mRS = aS.ejl, mER = aS.ejm };
+                    return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.L, mC1 = aS.h, mC2 = aS.b, mW1 = aS.tw, mRS = aS.mFilletRadius, mER = aS.mEdgeRadius };
                 case Structure.Props.StructChannelProperties cP:
-                    return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.U, mC1 = cP.h, mC2 = cP.b, mW1 = cP.tw, mW2 = cP.tf, mRS = cP.ejf};
+                    return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.U, mC1 = cP.h, mC2 = cP.b, mW1 = cP.tw, mW2 = cP.tf, mRS = cP.mRootRadius};
                 case Structure.Props.StructCProperties cP:
                     // This writes into the caller's dimension object, so the side effect outlives
-                    // this call, even though ejk is not used in the section built here.
-                    cP.ejk = 15;
-                    return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.C, mC1 = cP.h, mC2 = cP.b, mW1 = cP.tw, mRS = cP.ejf};
+                    // this call, even though mGirth is not used in the section built here.
+                    cP.mGirth = 15;
+                    return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.C, mC1 = cP.h, mC2 = cP.b, mW1 = cP.tw, mRS = cP.mRootRadius};
                 case Structure.Props.StructCHSProperties chs:
                     // For a circular hollow section, the wall thickness t is stored in C2, not in
                     // a W slot.
@@ -75,7 +75,7 @@ namespace ZenviNia.DSTV
             }
             // Dimensions is dereferenced here, so a section without dimensions throws. The switch
             // above does not guard against null.
-            return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.SO, mC1 = pSec.Dimensions.mh, mC2 = pSec.Dimensions.mb };
+            return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.SO, mC1 = pSec.StructProperty.mh, mC2 = pSec.StructProperty.mb };
 
         }
 

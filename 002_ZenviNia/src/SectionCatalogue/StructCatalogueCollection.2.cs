@@ -81,7 +81,7 @@ public partial class StructCatalogueCollection
                                            // when eiz gives no properties; the file then counts as
                                            // a typed library and the raw profile scan is skipped.
                                            flag = true;
-                                           ZenviNia.Structure.Props.StructBaseProperties steelProperties = ZenviNia.Structure.Props.StructBaseProperties.eiz(materialProfile.Profile);
+                                           ZenviNia.Structure.Props.StructBaseProperties steelProperties = ZenviNia.Structure.Props.StructBaseProperties.GetBaseProperties(materialProfile.Profile);
                                            if (steelProperties != null)
                                            {
                                                steelProperties.mIsCatalogue = true;
@@ -97,7 +97,7 @@ public partial class StructCatalogueCollection
                                if (materialProfile != null)
                                {
                                    flag = true;
-                                   ZenviNia.Structure.Props.StructBaseProperties steelProperties = ZenviNia.Structure.Props.StructBaseProperties.eiz(materialProfile.Profile);
+                                   ZenviNia.Structure.Props.StructBaseProperties steelProperties = ZenviNia.Structure.Props.StructBaseProperties.GetBaseProperties(materialProfile.Profile);
                                    if (steelProperties != null)
                                    {
                                        // Types without nesting all go into one collection named
@@ -157,7 +157,7 @@ public partial class StructCatalogueCollection
                        profileCollection = new StructPropCollection(key2, "");
                        region.profileList[key2] = profileCollection;
                    }
-                   ZenviNia.Structure.Props.StructBaseProperties steelProperties = ZenviNia.Structure.Props.StructBaseProperties.eiz(definition);
+                   ZenviNia.Structure.Props.StructBaseProperties steelProperties = ZenviNia.Structure.Props.StructBaseProperties.GetBaseProperties(definition);
                    if (steelProperties != null)
                    {
                        steelProperties.mIsCatalogue = true;

@@ -12,12 +12,12 @@ namespace ZenviNia.Structure
         public class StructTapTeeProperties : StructBasePropertiesTypPerim
         {
             internal double mWebThickTop, mWebThickBot;
-            internal override bool deleteFrameSectGeo(cSapModel model, string sname, string filename, int n, string k1, string k2, StructureAnalysisModel.BakeOptions bo, StructureAnalysisModel.BakeFactory bf)
+            internal override bool getProperty(cSapModel model, string sname, string filename, int n, string k1, string k2, StructureAnalysisModel.BakeOptions bo, StructureAnalysisModel.BakeFactory bf)
             {
-                double scale = bo.deh;
+                double scale = bo.factor;
                 return model.PropFrame.SetTee(sname, filename, h * scale, b * scale, tf * scale, tw * scale, n, k1, k2) == 0;
             }
-            internal override bool deleteFrameSectShape(cSapModel model, string sname, string matProp, string filename, string groupName, int color, double t3, double t2, double tf, double tw)
+            internal override bool SetConcrete(cSapModel model, string sname, string matProp, string filename, string groupName, int color, double t3, double t2, double tf, double tw)
             {
                 int ret = model.PropFrame.SDShape.SetTee(sname, ref matProp, filename, groupName, t3 * tw, t2 * tw, tf, color, h * tw, b * tw, this.tf * tw, this.tw * tw);
                 return ret == 0;
@@ -26,9 +26,9 @@ namespace ZenviNia.Structure
             {
                 mWebThickTop = p.mWebThickTop;
                 mWebThickBot = p.mWebThickBot;
-                // The flange thickness is copied from p.tf into emc, which is the field the other
+                // The flange thickness is copied from p.tf into mTF, which is the field the other
                 // constructors set with the flange value.
-                emc = p.tf;
+                mTF = p.tf;
             }
             public StructTapTeeProperties(string name, double depth, double width, double webThickTop, double webThickBot, double flangeThick) : base(name)
             {
@@ -36,7 +36,7 @@ namespace ZenviNia.Structure
                 mb = width;
                 mWebThickTop = webThickTop;
                 mWebThickBot = webThickBot;
-                emc = flangeThick;
+                mTF = flangeThick;
             }
             public StructTapTeeProperties(string name, double[] dims) : base(name)
             {
@@ -46,7 +46,7 @@ namespace ZenviNia.Structure
                 // The catalogue row has one web thickness, so top and bottom are equal and the
                 // section is not tapered. dims[5] is not read.
                 mWebThickBot = mWebThickTop = dims[3];
-                emc = dims[4];
+                mTF = dims[4];
                 A = dims[6];
                 Iyy = dims[7];
                 Welyy = dims[8];
@@ -70,14 +70,14 @@ namespace ZenviNia.Structure
                 // and flange thicknesses are kept from this section and are not blended.
                 double newD = mh + (ni.mh - mh) * scale;
                 double newB = mb + (ni.mb - mb) * scale;
-                return new StructTapTeeProperties("", newD, newB, mWebThickTop, mWebThickBot, emc);
+                return new StructTapTeeProperties("", newD, newB, mWebThickTop, mWebThickBot, mTF);
             }
             /// <summary>
             /// Only depth and width are scaled here. Thicknesses keep their absolute size, unlike
             /// scale() below, which scales every dimension.
             /// </summary>
-            public override StructBaseProperties extrapSect2d(double scale) { return new StructTapTeeProperties("", mh * scale, mb * scale, mWebThickTop, mWebThickBot, emc); }
-            public override StructBaseProperties scale(double scale) { return new StructTapTeeProperties("", mh * scale, mb * scale, mWebThickTop * scale, mWebThickBot * scale, emc * scale); }
+            public override StructBaseProperties extrapSect2d(double scale) { return new StructTapTeeProperties("", mh * scale, mb * scale, mWebThickTop, mWebThickBot, mTF); }
+            public override StructBaseProperties scale(double scale) { return new StructTapTeeProperties("", mh * scale, mb * scale, mWebThickTop * scale, mWebThickBot * scale, mTF * scale); }
             protected override void genGeomXSectWorker(bool forceSecCentroid, double tol)
             {
                 List<Point3d> points = new List<Point3d>();
@@ -97,7 +97,7 @@ namespace ZenviNia.Structure
                 List<Curve> cu = new List<Curve>() { new PolylineCurve(points) };
                 mGeom = calcXSectFromCurve(cu, null, forceSecCentroid, tol);
             }
-            internal override bool getExtremesXsect(double tol, ref Mesh extMesh, ref Mesh mesh, ref Mesh inner, ref Mesh simple)
+            internal override bool wireframeMesh(double tol, ref Mesh extMesh, ref Mesh mesh, ref Mesh inner, ref Mesh simple)
             {
                 List<Point3d> pts = new List<Point3d>(8);
                 // Outline of a tee in the Y–Z plane: flange on top at Z = h/2 and web down to Z =
@@ -137,7 +137,7 @@ namespace ZenviNia.Structure
                 return (symW ? "Tap Tee D=" : "Tap Tee D-Tapered=") + mh.ToString(ni) + " B=" + mb.ToString(ni)
                         + " Wt-Top=" + mWebThickTop.ToString(ni) + (symW ? "" : " Wt-Bot=" + mWebThickBot.ToString(ni)) + " T=" + tf.ToString(ni);
             }
-            internal override IfcProfileDef parseWorker(DatabaseIfc db, string desc, double scale, List<int> styleIDs)
+            internal override IfcProfileDef GenerateIfc(DatabaseIfc db, string desc, double scale, List<int> styleIDs)
             {
                 // An IFC T-shape profile has a single web thickness. Only a web that is
                 // effectively untapered (difference under 1e-5) is exported. Any tapered web
@@ -145,7 +145,7 @@ namespace ZenviNia.Structure
                 double difR = Math.Abs(mWebThickTop - mWebThickBot), tol = 0.00001;
                 if (difR < tol)
                 {
-                    IfcTShapeProfileDef td = new IfcTShapeProfileDef(db, desc, mh * scale, mb * scale, mWebThickBot * scale, emc * scale);
+                    IfcTShapeProfileDef td = new IfcTShapeProfileDef(db, desc, mh * scale, mb * scale, mWebThickBot * scale, mTF * scale);
                     styleIDs.Add(td.StepId);
                     return td;
                 }
@@ -178,7 +178,7 @@ namespace ZenviNia.Structure
                     mName += ",(" + Math.Round(pt.X, 3).ToString(valleBex.ni) + "," + Math.Round(pt.Y, 3).ToString(valleBex.ni) + ")";
                 }
             }
-            internal override bool deleteFrameSectShape(cSapModel model, string sname, string matProp, string filename, string groupName, int color, double t3, double t2, double tf, double tw)
+            internal override bool SetConcrete(cSapModel model, string sname, string matProp, string filename, string groupName, int color, double t3, double t2, double tf, double tw)
             {
                 int n = mPerim.Count;
                 // A closed polyline repeats its first point, so that copy is dropped from the
@@ -251,7 +251,7 @@ namespace ZenviNia.Structure
                 else if (mName.Split(new Char[] { ';' }).Length > 1)
                     ParseGenerateISectionString(tol);
             }
-            internal override bool getExtremesXsect(double tol, ref Mesh extMesh, ref Mesh mesh, ref Mesh inner, ref Mesh simple)
+            internal override bool wireframeMesh(double tol, ref Mesh extMesh, ref Mesh mesh, ref Mesh inner, ref Mesh simple)
             {
                 List<int> faces = new List<int>(), edges = new List<int>();
                 List<Point3d> pts = new List<Point3d>();
@@ -309,7 +309,7 @@ namespace ZenviNia.Structure
                 // is used rather than tol.
                 mGeom = calcXSectFromCurve(crvs, null, false, 0.005);
             }
-            internal override IfcProfileDef parseWorker(DatabaseIfc db, string desc, double scale, List<int> styleIDs)
+            internal override IfcProfileDef GenerateIfc(DatabaseIfc db, string desc, double scale, List<int> styleIDs)
             {
                 string[] vals = mName.Split(new Char[] { ';' });
                 if (vals.Length < 4)

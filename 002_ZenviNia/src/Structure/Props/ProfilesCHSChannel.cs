@@ -8,18 +8,18 @@ namespace ZenviNia.Structure.Props
   {
     internal double eje;
 
-    internal override string __nac604c3ff41ee254e6d5d064() {
+    internal override string GetCatalogueFile() {
       // The invariant culture keeps the decimal point fixed regardless of the machine's locale.
       return "CHS" + d.ToString(valleBex.ni) + "X" + t.ToString(valleBex.ni);
     }
-    internal override bool __n3750e03a0135a49769112a84(CSiAPIv1.cSapModel Model, string Name, string MatProp, int Color, string Notes,
+    internal override bool getProperty(CSiAPIv1.cSapModel Model, string Name, string MatProp, int Color, string Notes,
                                                        string GUID, StructureAnalysisModel.BakeOptions MO, StructureAnalysisModel.BakeFactory SBF) {
-      double f = MO.deh;
-      // This succeeds only when the API returns 0. MO.deh converts the model's lengths into the
+      double f = MO.factor;
+      // This succeeds only when the API returns 0. MO.factor converts the model's lengths into the
       // analysis program's units.
       return (Model.PropFrame.SetPipe(Name, MatProp, d * f, t * f, Color, Notes, GUID) == 0);
     }
-    internal override bool __n258cf5fc0db750e348b7ab62(CSiAPIv1.cSapModel Model, string Name, string MatProp, string pattern, string PieceName, int Color, double R1, double R2, double R3, double scale) {
+    internal override bool SetConcrete(CSiAPIv1.cSapModel Model, string Name, string MatProp, string pattern, string PieceName, int Color, double R1, double R2, double R3, double scale) {
       int n = Model.PropFrame.SDShape.SetPipe(Name, ref MatProp, pattern, PieceName, R1 * scale, R2 * scale, Color, d * scale, t * scale);
       return (n == 0);
     }
@@ -29,12 +29,12 @@ namespace ZenviNia.Structure.Props
     }
     public override void computeAttributes() {
       if (this.A == 0)
-        this.A = Math.PI * (Math.Pow(ejb, 2) - Math.Pow(ejb - 2 * eje, 2)) / 4;
+        this.A = Math.PI * (Math.Pow(mDiameter, 2) - Math.Pow(mDiameter - 2 * eje, 2)) / 4;
       // A tube is symmetric, so both bending inertias share one value. If either one is zero, both
       // are overwritten.
-      if (Iyy == 0 || Izz == 0) Iyy = Izz = Math.PI * (Math.Pow(ejb, 4) - Math.Pow(ejb - 2 * eje, 4)) / 64;
-      // This is the thin-wall torsion constant, using the mean diameter ejb − eje.
-      if (It == 0) It = Math.PI * Math.Pow(ejb - eje, 3) * eje / 4;
+      if (Iyy == 0 || Izz == 0) Iyy = Izz = Math.PI * (Math.Pow(mDiameter, 4) - Math.Pow(mDiameter - 2 * eje, 4)) / 64;
+      // This is the thin-wall torsion constant, using the mean diameter mDiameter − eje.
+      if (It == 0) It = Math.PI * Math.Pow(mDiameter - eje, 3) * eje / 4;
       // The shear areas default to half the gross area in both directions when either is missing.
       if (Asy == 0 || Asz == 0) Asy = Asz = 0.5 * A;
     }
@@ -65,7 +65,7 @@ namespace ZenviNia.Structure.Props
     /// </summary>
     public StructCHSProperties(string name, double[] dims):base() {
       mName = name;
-      ejb = dims[0];
+      mDiameter = dims[0];
       eje = dims[1];
       A = dims[2];
       Iyy = dims[3];
@@ -76,22 +76,22 @@ namespace ZenviNia.Structure.Props
         StructCHSProperties tmp = (StructCHSProperties)sect2;
         // Only the diameter is interpolated toward the second section; the wall thickness stays
         // the same.
-        return new StructCHSProperties("", ejb + (tmp.ejb - ejb) * scale, eje);
+        return new StructCHSProperties("", mDiameter + (tmp.mDiameter - mDiameter) * scale, eje);
     }
     public override StructBaseProperties extrapSect2d(double scale) {
-      return new StructCHSProperties("", ejb * scale, eje);
+      return new StructCHSProperties("", mDiameter * scale, eje);
     }
     public override StructBaseProperties scale(double scale) {
-      return new StructCHSProperties("", ejb * scale, eje * scale);
+      return new StructCHSProperties("", mDiameter * scale, eje * scale);
     }
     protected override void genGeomXSectWorker(bool forceSecCentroid, double tol) {
       // The circle passes through three points in the YZ plane: both ends of the horizontal
       // diameter and the top. Its centre is therefore the origin.
-      Rhino.Geometry.ArcCurve circle = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Circle(new Rhino.Geometry.Point3d(0, -ejb / 2, 0), new Rhino.Geometry.Point3d(0, ejb / 2, 0), new Rhino.Geometry.Point3d(0, 0, ejb / 2)));
+      Rhino.Geometry.ArcCurve circle = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Circle(new Rhino.Geometry.Point3d(0, -mDiameter / 2, 0), new Rhino.Geometry.Point3d(0, mDiameter / 2, 0), new Rhino.Geometry.Point3d(0, 0, mDiameter / 2)));
       // The bore is only modelled when the thickness is positive and simple profiles are turned
       // off. Otherwise a solid disc is used.
       if (eje > 0 && !StructureModel.mDocOptions.optSimpleProfiles) {
-        Rhino.Geometry.Curve circle2 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Circle(new Rhino.Geometry.Point3d(0, -ejb / 2 + eje, 0), new Rhino.Geometry.Point3d(0, ejb / 2 - eje, 0), new Rhino.Geometry.Point3d(0, 0, ejb / 2 - eje)));
+        Rhino.Geometry.Curve circle2 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Circle(new Rhino.Geometry.Point3d(0, -mDiameter / 2 + eje, 0), new Rhino.Geometry.Point3d(0, mDiameter / 2 - eje, 0), new Rhino.Geometry.Point3d(0, 0, mDiameter / 2 - eje)));
         List<Rhino.Geometry.Curve> l1 = new List<Rhino.Geometry.Curve>(new Rhino.Geometry.Curve[] { circle, circle2 });
         mGeom = calcXSectFromCurve(l1, null, forceSecCentroid, tol);
       } else {
@@ -99,11 +99,11 @@ namespace ZenviNia.Structure.Props
         mGeom = calcXSectFromCurve(l1, null, forceSecCentroid, tol);
       }
     }
-    internal override bool __n50a0f223bb57b1cd177bbcc7(double secPlaneZ, ref Rhino.Geometry.Mesh massMesh, ref Rhino.Geometry.Mesh areaMesh,
+    internal override bool wireframeMesh(double secPlaneZ, ref Rhino.Geometry.Mesh massMesh, ref Rhino.Geometry.Mesh areaMesh,
                                                        ref Rhino.Geometry.Mesh massMeshNoHoles, ref Rhino.Geometry.Mesh areaMeshNoHoles) {
       List<Rhino.Geometry.Point3d> verts = new List<Rhino.Geometry.Point3d>(4);
       // h2 places the diagonal vertices of the octagon at 45°. With a radius of 0.1, h2 ≈ 0.0707.
-      double hx = ejb / 2, h2 = hx * Math.Cos(Math.PI / 4);
+      double hx = mDiameter / 2, h2 = hx * Math.Cos(Math.PI / 4);
       verts.Add(new Rhino.Geometry.Point3d(0, 0, hx));
       verts.Add(new Rhino.Geometry.Point3d(0, h2, h2));
       verts.Add(new Rhino.Geometry.Point3d(0, hx, 0));
@@ -152,9 +152,9 @@ namespace ZenviNia.Structure.Props
     }
 
     public override String ToString() {
-      return mIsCatalogue ? mName : ("CHS D== " + ejb.ToString(valleBex.ni) + ", t == " + eje.ToString(valleBex.ni));
+      return mIsCatalogue ? mName : ("CHS D== " + mDiameter.ToString(valleBex.ni) + ", t == " + eje.ToString(valleBex.ni));
     }
-    internal override ZenviNia.Ifc.IfcProfileDef __na6e6d93557fd8f8dac766a7b(ZenviNia.Ifc.DatabaseIfc model, string name, double scale, List<int> steptype) {
+    internal override ZenviNia.Ifc.IfcProfileDef GenerateIfc(ZenviNia.Ifc.DatabaseIfc model, string name, double scale, List<int> steptype) {
       // IFC takes a radius, so half the diameter is used here.
       var prof = new ZenviNia.Ifc.IfcCircleHollowProfileDef(model, name, d / 2 * scale, t * scale);
       steptype.Add(prof.StepId);
@@ -164,36 +164,36 @@ namespace ZenviNia.Structure.Props
 
   public class StructChannelProperties : StructBasePropertiesTypPerim
   {
-    internal double ejf, ejg, ejh, eji;
+    internal double mRootRadius, mToeRadius, ejh, eji;
 
-    internal override string __nac604c3ff41ee254e6d5d064() {
+    internal override string GetCatalogueFile() {
       return "CHANNEL" + h.ToString(valleBex.ni) + "X" + b.ToString(valleBex.ni) + "X" + tf.ToString(valleBex.ni) + "X" + tw.ToString(valleBex.ni);
     }
-    internal override bool __n3750e03a0135a49769112a84(CSiAPIv1.cSapModel Model, string Name, string MatProp, int Color, string Notes,
+    internal override bool getProperty(CSiAPIv1.cSapModel Model, string Name, string MatProp, int Color, string Notes,
                                                        string GUID, StructureAnalysisModel.BakeOptions MO, StructureAnalysisModel.BakeFactory SBF) {
-      double f = MO.deh;
+      double f = MO.factor;
       return (Model.PropFrame.SetChannel(Name, MatProp, h * f, b * f, tf * f, tw * f, Color, Notes, GUID) == 0);
     }
-    internal override bool __n258cf5fc0db750e348b7ab62(CSiAPIv1.cSapModel Model, string Name, string MatProp, string pattern, string PieceName, int Color, double R1, double R2, double R3, double scale) {
+    internal override bool SetConcrete(CSiAPIv1.cSapModel Model, string Name, string MatProp, string pattern, string PieceName, int Color, double R1, double R2, double R3, double scale) {
       int n = Model.PropFrame.SDShape.SetChannel(Name, ref MatProp, pattern, PieceName, R1 * scale, R2 * scale, R3, Color, h * scale, b * scale, tf * scale, tw * scale);
       return (n == 0);
     }
-    public double r { get { return ejf; } }
-    public double er { get { return ejg; } }
+    public double r { get { return mRootRadius; } }
+    public double er { get { return mToeRadius; } }
     public StructChannelProperties() : base("") { }
     public StructChannelProperties(string name, double depth, double width, double webThick, double flangeThick)
       : base(name) {
       mh = depth;
       mb = width;
-      emb = webThick;
-      emc = flangeThick;
+      mTW = webThick;
+      mTF = flangeThick;
     }
     internal StructChannelProperties(StructChannelProperties inp) : base(inp) {
-      emb = inp.tw; emc = inp.tf; ejf = inp.ejf; ejg = inp.ejg;
+      mTW = inp.tw; mTF = inp.tf; mRootRadius = inp.mRootRadius; mToeRadius = inp.mToeRadius;
     }
     public StructChannelProperties(string name, double depth, double width, double webThick, double flangeThick, double rootRadius, double toeRadius)
       : this(name, depth, width, webThick, flangeThick) {
-      ejf = rootRadius; ejg = toeRadius;
+      mRootRadius = rootRadius; mToeRadius = toeRadius;
     }
     public StructChannelProperties(string name, double depth, double width, double webThick, double flangeThick, double rootRadius, double toeRadius, double flangeAngle)
       : this(name, depth, width, webThick, flangeThick, rootRadius, toeRadius) {
@@ -205,14 +205,14 @@ namespace ZenviNia.Structure.Props
       string[] dims = name.Substring(2, name.Length - 2).Split('X');
       mh = double.Parse(dims[0], valleBex.ni) / 1000;
       mb = double.Parse(dims[1], valleBex.ni) / 1000;
-      emb = double.Parse(dims[2], valleBex.ni) / 1000;
-      emc = double.Parse(dims[3], valleBex.ni) / 1000;
+      mTW = double.Parse(dims[2], valleBex.ni) / 1000;
+      mTF = double.Parse(dims[3], valleBex.ni) / 1000;
     }
     internal StructChannelProperties(string name, double[] dims) : base(name) {
       // dims needs six entries. If it has more than six, entries 6 and 7 are both read, so it must
       // have at least eight.
-      mh = dims[0]; mb = dims[1]; emb = dims[2]; emc = dims[3]; ejf = dims[4];
-      ejg = dims[5]; if (dims.Length > 6) {
+      mh = dims[0]; mb = dims[1]; mTW = dims[2]; mTF = dims[3]; mRootRadius = dims[4];
+      mToeRadius = dims[5]; if (dims.Length > 6) {
         ejh = dims[6];
         eji = dims[7];
       }
@@ -240,7 +240,7 @@ namespace ZenviNia.Structure.Props
       Rhino.Geometry.Curve pl;
       // A flange angle of zero means parallel flanges.
       if (ejh == 0) {
-        if (fillets == false || (ejg == 0 && ejf == 0))
+        if (fillets == false || (mToeRadius == 0 && mRootRadius == 0))
           pl = new Rhino.Geometry.PolylineCurve(new List<Rhino.Geometry.Point3d>() { new Rhino.Geometry.Point3d(0, b / 2, h / 2),
            new Rhino.Geometry.Point3d(0, -b / 2, h / 2), new Rhino.Geometry.Point3d(0, -b / 2, -h / 2), new Rhino.Geometry.Point3d(0, b / 2, -h / 2),
            new Rhino.Geometry.Point3d(0, b / 2, -h / 2 + tf), new Rhino.Geometry.Point3d(0, -b / 2 + tw, -h / 2 + tf), new Rhino.Geometry.Point3d(0, -b / 2 + tw, h / 2 - tf),
@@ -252,26 +252,26 @@ namespace ZenviNia.Structure.Props
           tmppl.Append(new Rhino.Geometry.Line(p2, p1 = new Rhino.Geometry.Point3d(0, -b / 2, -h / 2)));
           tmppl.Append(new Rhino.Geometry.Line(p1, p2 = new Rhino.Geometry.Point3d(0, b / 2, -h / 2)));
           // A zero toe radius gives a square flange tip.
-          if (ejg == 0) tmppl.Append(new Rhino.Geometry.Line(p2, p2 = new Rhino.Geometry.Point3d(0, b / 2, -h / 2 + tf)));
+          if (mToeRadius == 0) tmppl.Append(new Rhino.Geometry.Line(p2, p2 = new Rhino.Geometry.Point3d(0, b / 2, -h / 2 + tf)));
           else {
-            tmppl.Append(new Rhino.Geometry.Line(p2, p1 = new Rhino.Geometry.Point3d(0, b / 2, -h / 2 + tf - ejg)));
-            tmppl.Append(new Rhino.Geometry.Arc(p1, Rhino.Geometry.Vector3d.ZAxis, p2 = new Rhino.Geometry.Point3d(0, b / 2 - ejg, -h / 2 + tf)));
+            tmppl.Append(new Rhino.Geometry.Line(p2, p1 = new Rhino.Geometry.Point3d(0, b / 2, -h / 2 + tf - mToeRadius)));
+            tmppl.Append(new Rhino.Geometry.Arc(p1, Rhino.Geometry.Vector3d.ZAxis, p2 = new Rhino.Geometry.Point3d(0, b / 2 - mToeRadius, -h / 2 + tf)));
           }
-          if (ejf == 0) {
+          if (mRootRadius == 0) {
             tmppl.Append(new Rhino.Geometry.Line(p2, p1 = new Rhino.Geometry.Point3d(0, -b / 2 + tw, -h / 2 + tf)));
             tmppl.Append(new Rhino.Geometry.Line(p1, p2 = new Rhino.Geometry.Point3d(0, -b / 2 + tw, h / 2 - tf)));
           } else {
-            tmppl.Append(new Rhino.Geometry.Line(p2, p1 = new Rhino.Geometry.Point3d(0, -b / 2 + tw + ejf, -h / 2 + tf)));
-            tmppl.Append(new Rhino.Geometry.Arc(p1, new Rhino.Geometry.Vector3d(0, -1, 0), p2 = new Rhino.Geometry.Point3d(0, -b / 2 + tw, -h / 2 + tf + ejf)));
+            tmppl.Append(new Rhino.Geometry.Line(p2, p1 = new Rhino.Geometry.Point3d(0, -b / 2 + tw + mRootRadius, -h / 2 + tf)));
+            tmppl.Append(new Rhino.Geometry.Arc(p1, new Rhino.Geometry.Vector3d(0, -1, 0), p2 = new Rhino.Geometry.Point3d(0, -b / 2 + tw, -h / 2 + tf + mRootRadius)));
             // The straight web face runs from the lower root fillet to its mirror image at -Z, so
             // the top fillet starts at the same offset from the flange.
             tmppl.Append(new Rhino.Geometry.Line(p2, p1 = new Rhino.Geometry.Point3d(0, p2.Y, -p2.Z)));
-            tmppl.Append(new Rhino.Geometry.Arc(p1, Rhino.Geometry.Vector3d.ZAxis, p2 = new Rhino.Geometry.Point3d(0, -b / 2 + tw + ejf, h / 2 - tf)));
+            tmppl.Append(new Rhino.Geometry.Arc(p1, Rhino.Geometry.Vector3d.ZAxis, p2 = new Rhino.Geometry.Point3d(0, -b / 2 + tw + mRootRadius, h / 2 - tf)));
           }
-          if (ejg == 0) tmppl.Append(new Rhino.Geometry.Line(p2, p2 = (new Rhino.Geometry.Point3d(0, b / 2, h / 2 - tf))));
+          if (mToeRadius == 0) tmppl.Append(new Rhino.Geometry.Line(p2, p2 = (new Rhino.Geometry.Point3d(0, b / 2, h / 2 - tf))));
           else {
-            tmppl.Append(new Rhino.Geometry.Line(p2, p1 = new Rhino.Geometry.Point3d(0, b / 2 - ejg, h / 2 - tf)));
-            tmppl.Append(new Rhino.Geometry.Arc(p1, Rhino.Geometry.Vector3d.YAxis, p2 = new Rhino.Geometry.Point3d(0, b / 2, h / 2 - tf + ejg)));
+            tmppl.Append(new Rhino.Geometry.Line(p2, p1 = new Rhino.Geometry.Point3d(0, b / 2 - mToeRadius, h / 2 - tf)));
+            tmppl.Append(new Rhino.Geometry.Arc(p1, Rhino.Geometry.Vector3d.YAxis, p2 = new Rhino.Geometry.Point3d(0, b / 2, h / 2 - tf + mToeRadius)));
           }
           tmppl.Append(new Rhino.Geometry.Line(p2, new Rhino.Geometry.Point3d(0, b / 2, h / 2)));
           pl = tmppl;
@@ -280,8 +280,8 @@ namespace ZenviNia.Structure.Props
         // When the plain outline is requested, both fillet radii are zeroed for the sloped-flange
         // build and put back further down. Any early exit added between here and the restore would
         // leave the section without its radii.
-        double hold = ejg, hold2 = ejf;
-        if (fillets == false) { ejg = 0; ejf = 0; }
+        double hold = mToeRadius, hold2 = mRootRadius;
+        if (fillets == false) { mToeRadius = 0; mRootRadius = 0; }
         Rhino.Geometry.Point3d pt;
         Rhino.Geometry.PolyCurve tmppl = new Rhino.Geometry.PolyCurve();
         tmppl.Append(new Rhino.Geometry.Line(new Rhino.Geometry.Point3d(0, -b / 2, -h / 2), pt = new Rhino.Geometry.Point3d(0, b / 2, -h / 2)));
@@ -296,11 +296,11 @@ namespace ZenviNia.Structure.Props
         // This builds only the lower half of the outline, flange toe to web, then mirrors it. If
         // the toe fillet points cannot be found, only the bottom edge and the two closing lines
         // below are appended.
-        if (Rhino.Geometry.Curve.GetFilletPoints(l1, pl2, ejg, l1.Domain.Min, pl2.Domain.Min, out t1, out t2, out pln)) {
+        if (Rhino.Geometry.Curve.GetFilletPoints(l1, pl2, mToeRadius, l1.Domain.Min, pl2.Domain.Min, out t1, out t2, out pln)) {
           Rhino.Geometry.Line l = new Rhino.Geometry.Line(pt, l1.PointAt(t1)); tmppl.Append(l);
           Rhino.Geometry.Arc arc = new Rhino.Geometry.Arc(l1.PointAt(t1), Rhino.Geometry.Vector3d.ZAxis, pt = pl2.PointAt(t2)); tmppl.Append(arc);
           Rhino.Geometry.Curve pl3 = new Rhino.Geometry.LineCurve(new Rhino.Geometry.Point3d(0, -b / 2 + tw, -h / 2), new Rhino.Geometry.Point3d(0, -b / 2 + tw, h / 2));
-          double t3, t4;Rhino.Geometry.Curve.GetFilletPoints(pl3, pl2, ejf, pl3.Domain.Mid, pl2.Domain.Mid, out t3, out t4, out pln);
+          double t3, t4;Rhino.Geometry.Curve.GetFilletPoints(pl3, pl2, mRootRadius, pl3.Domain.Mid, pl2.Domain.Mid, out t3, out t4, out pln);
           Rhino.Geometry.Line l2 = new Rhino.Geometry.Line(pt, pl2.PointAt(t4));
           Rhino.Geometry.Point3d pp = pl3.PointAt(t3);
           tmppl.Append(l2);
@@ -322,14 +322,14 @@ namespace ZenviNia.Structure.Props
         }
         // This restores the root and toe radii cleared above. It must run on every path out of the
         // sloped-flange branch.
-        ejf = hold2; ejg = hold;
+        mRootRadius = hold2; mToeRadius = hold;
         tmppl.Append(new Rhino.Geometry.Line(new Rhino.Geometry.Point3d(0, b / 2, h / 2), pt = new Rhino.Geometry.Point3d(0, -b / 2, h / 2)));
         tmppl.Append(new Rhino.Geometry.Line(pt, new Rhino.Geometry.Point3d(0, -b / 2, -h / 2)));
         pl = tmppl;
       }
       return pl;
     }
-    internal override bool __n50a0f223bb57b1cd177bbcc7(double secPlaneZ, ref Rhino.Geometry.Mesh massMesh, ref Rhino.Geometry.Mesh areaMesh,
+    internal override bool wireframeMesh(double secPlaneZ, ref Rhino.Geometry.Mesh massMesh, ref Rhino.Geometry.Mesh areaMesh,
                                                        ref Rhino.Geometry.Mesh massMeshNoHoles, ref Rhino.Geometry.Mesh areaMeshNoHoles) {
       // hwy is the distance from the centre to the inner web face, and htz is the distance to the
       // inner flange faces.
@@ -360,11 +360,11 @@ namespace ZenviNia.Structure.Props
     public override String ToString() {
       return mIsCatalogue ? mName : "C == " + h.ToString(valleBex.ni) + "X" + b.ToString(valleBex.ni) + "X" + tw.ToString(valleBex.ni) + "X" +  tf.ToString(valleBex.ni);
     }
-    internal override ZenviNia.Ifc.IfcProfileDef __na6e6d93557fd8f8dac766a7b(ZenviNia.Ifc.DatabaseIfc model, string name, double scale, List<int> steptype) {
+    internal override ZenviNia.Ifc.IfcProfileDef GenerateIfc(ZenviNia.Ifc.DatabaseIfc model, string name, double scale, List<int> steptype) {
       var prof = new ZenviNia.Ifc.IfcUShapeProfileDef(model, name, h * scale, b * scale, tw * scale, tf * scale);
-      // IFC's fillet radius is the root radius ejf, and its edge radius is the toe radius ejg.
-      prof.FilletRadius = ejf * scale;
-      prof.EdgeRadius = ejg * scale;
+      // IFC's fillet radius is the root radius mRootRadius, and its edge radius is the toe radius mToeRadius.
+      prof.FilletRadius = mRootRadius * scale;
+      prof.EdgeRadius = mToeRadius * scale;
       steptype.Add(prof.StepId);
       return prof;
     }

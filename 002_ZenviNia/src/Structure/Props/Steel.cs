@@ -9,31 +9,31 @@ namespace ZenviNia.Structure.Props
 		internal double mWidthTop, mWidthBottom, mFlangeThickBottom, mFlangeThickTop;
 		internal double mRootRadius = double.NaN;
 		/// <summary>
-		/// The web thickness is copied into emb from p.tw, which is read on the source object.
+		/// The web thickness is copied into mTW from p.tw, which is read on the source object.
 		/// </summary>
-		public StructAsymmetricIProperties(StructAsymmetricIProperties p) : base(p) { mWidthTop = p.mWidthTop; mWidthBottom = p.mWidthBottom; emb = p.tw; mFlangeThickBottom = p.mFlangeThickBottom; mFlangeThickTop = p.mFlangeThickTop; mRootRadius = p.mRootRadius; }
+		public StructAsymmetricIProperties(StructAsymmetricIProperties p) : base(p) { mWidthTop = p.mWidthTop; mWidthBottom = p.mWidthBottom; mTW = p.tw; mFlangeThickBottom = p.mFlangeThickBottom; mFlangeThickTop = p.mFlangeThickTop; mRootRadius = p.mRootRadius; }
 		public StructAsymmetricIProperties(string name, double depth, double widthTop, double widthBot, double webThick, double FlangeThickTop, double FlangeThickBot)
 			: base(name)
 		{
-			// Web thickness is stored in emb, and the code reads it back through tw.
-			mh = depth;mWidthTop = widthTop;mWidthBottom = widthBot;emb = webThick;mFlangeThickTop = FlangeThickTop;mFlangeThickBottom = FlangeThickBot;
+			// Web thickness is stored in mTW, and the code reads it back through tw.
+			mh = depth;mWidthTop = widthTop;mWidthBottom = widthBot;mTW = webThick;mFlangeThickTop = FlangeThickTop;mFlangeThickBottom = FlangeThickBot;
 		}
 
-		internal override string __nac604c3ff41ee254e6d5d064()
+		internal override string GetCatalogueFile()
 		{
 			// Key built with the invariant-style format valleBex.ni, so the text does not depend on
 			// the current culture.
 			return "h" + mh.ToString(valleBex.ni) + ";wfT" + mWidthTop.ToString(valleBex.ni) + ";tfT" + mFlangeThickTop.ToString(valleBex.ni) +
 				";tw" + tw.ToString(valleBex.ni) +";wfB" + mWidthBottom.ToString(valleBex.ni) +";tfB" + mFlangeThickBottom.ToString(valleBex.ni);
 		}
-		internal override bool __n3750e03a0135a49769112a84(CSiAPIv1.cSapModel cSapModel, string s0, string s1, int secMat, string concCol, string color, StructureAnalysisModel.BakeOptions scale, StructureAnalysisModel.BakeFactory f)
+		internal override bool getProperty(CSiAPIv1.cSapModel cSapModel, string s0, string s1, int secMat, string concCol, string color, StructureAnalysisModel.BakeOptions scale, StructureAnalysisModel.BakeFactory f)
 		{
-			double sc = scale.deh;
-			// Lengths are multiplied by scale.deh; every value is a length, so each one is scaled.
+			double sc = scale.factor;
+			// Lengths are multiplied by scale.factor; every value is a length, so each one is scaled.
 			// A zero return from the API counts as success.
 			return cSapModel.PropFrame.SetISection(s0, s1, mh*sc, mWidthTop* sc, mFlangeThickTop* sc, tw* sc, mWidthBottom* sc, mFlangeThickBottom* sc, secMat, concCol, color) == 0;
 		}
-		internal override bool __n258cf5fc0db750e348b7ab62(CSiAPIv1.cSapModel cSapModel, string nm, string matProp, string fileName, string id, int secMat, double xo, double yo, double ar, double scale)
+		internal override bool SetConcrete(CSiAPIv1.cSapModel cSapModel, string nm, string matProp, string fileName, string id, int secMat, double xo, double yo, double ar, double scale)
 		{
 			// The insertion offsets xo and yo and all lengths are scaled; the angle ar is passed
 			// through unscaled.
@@ -54,7 +54,7 @@ namespace ZenviNia.Structure.Props
 			mGeom = calcXSectFromCurve(crvs, null, forceSecCentroid, tol);
 		}
 
-		internal override bool __n50a0f223bb57b1cd177bbcc7(double yLoc, ref Mesh mesh, ref Mesh meshOpening, ref Mesh meshMesh, ref Mesh meshOpeningMesh)
+		internal override bool wireframeMesh(double yLoc, ref Mesh mesh, ref Mesh meshOpening, ref Mesh meshMesh, ref Mesh meshOpeningMesh)
 		{
 			List<Point3d> pts = new List<Point3d>(12);
 			pts.Add(new Point3d(0, -mWidthTop / 2, mh / 2));
@@ -118,7 +118,7 @@ namespace ZenviNia.Structure.Props
 		{
 			return new StructAsymmetricIProperties("", mh * scale, mWidthTop * scale, mWidthBottom * scale, tw * scale, mFlangeThickTop * scale, mFlangeThickBottom * scale);
 		}
-		internal override ZenviNia.Ifc.IfcProfileDef __na6e6d93557fd8f8dac766a7b(ZenviNia.Ifc.DatabaseIfc m, string s, double lengthToM, List<int> ids)
+		internal override ZenviNia.Ifc.IfcProfileDef GenerateIfc(ZenviNia.Ifc.DatabaseIfc m, string s, double lengthToM, List<int> ids)
 		{
 			// With no database the tolerance falls back to 0.00001 in model units, so the
 			// comparison below still works.
@@ -149,14 +149,14 @@ namespace ZenviNia.Structure.Props
 			mLipAngle = ligAngleDegrees;
 		}
 		internal double mLipDepth, mLipAngle;
-		internal override bool __n3750e03a0135a49769112a84(CSiAPIv1.cSapModel cSapModel, string s0, string s1, int secMat, string concCol, string color, StructureAnalysisModel.BakeOptions scale, StructureAnalysisModel.BakeFactory f)
+		internal override bool getProperty(CSiAPIv1.cSapModel cSapModel, string s0, string s1, int secMat, string concCol, string color, StructureAnalysisModel.BakeOptions scale, StructureAnalysisModel.BakeFactory f)
 		{
-			double sc = scale.deh;
+			double sc = scale.factor;
 			// The lip angle stays in degrees and is not scaled; only lengths are multiplied by
-			// scale.deh.
+			// scale.factor.
 			return cSapModel.PropFrame.SetColdZ(s0, s1, h * sc, b * sc, tw * sc, emy * sc, mLipDepth*sc, mLipAngle, secMat, concCol, color) == 0;
 		}
-		internal override bool __n258cf5fc0db750e348b7ab62(CSiAPIv1.cSapModel cSapModel, string nm, string matProp, string fileName, string id, int secMat, double xo, double yo, double ar, double scale)
+		internal override bool SetConcrete(CSiAPIv1.cSapModel cSapModel, string nm, string matProp, string fileName, string id, int secMat, double xo, double yo, double ar, double scale)
 		{
 			// Always reports failure for this shape.
 			return false;
@@ -169,28 +169,28 @@ namespace ZenviNia.Structure.Props
 			: base(name)
 		{
 			mh = depth; mWidthTop = widthTop;mWidthBottom = widthBot; mWebThickTop = webThickTop;mWebThickBottom = webThickBot;
-			// emb is set only when the top and bottom web thicknesses agree within 0.00001;
+			// mTW is set only when the top and bottom web thicknesses agree within 0.00001;
 			// otherwise it keeps whatever the base left there.
 			if (Math.Abs(webThickTop - webThickBot) < 0.00001)
-				emb = mWebThickTop;
+				mTW = mWebThickTop;
 			mFlangeThickTop = FlangeThickTop;mFlangeThickBottom = FlangeThickBot;
 		}
 		internal double mWidthTop, mWidthBottom, mWebThickTop, mWebThickBottom, mFlangeThickBottom, mFlangeThickTop;
-		internal override string __nac604c3ff41ee254e6d5d064()
+		internal override string GetCatalogueFile()
 		{
 			// The key includes only the top web thickness; two sections that differ only in bottom
 			// web thickness produce the same key.
 			return "h" + h.ToString(valleBex.ni) + ";wtT" + mWidthTop.ToString(valleBex.ni) + ";tfT" + mFlangeThickTop.ToString(valleBex.ni) +
 				";twT" + mWebThickTop.ToString(valleBex.ni) + ";wtB" + mWidthBottom.ToString(valleBex.ni) + ";tfB" + mFlangeThickBottom.ToString(valleBex.ni);
 		}
-		internal override bool __n3750e03a0135a49769112a84(CSiAPIv1.cSapModel cSapModel, string s0, string s1, int secMat, string concCol, string color, StructureAnalysisModel.BakeOptions scale, StructureAnalysisModel.BakeFactory f)
+		internal override bool getProperty(CSiAPIv1.cSapModel cSapModel, string s0, string s1, int secMat, string concCol, string color, StructureAnalysisModel.BakeOptions scale, StructureAnalysisModel.BakeFactory f)
 		{
-			double sc = scale.deh;
+			double sc = scale.factor;
 			// The analysis I-section takes one web thickness, so the bottom web thickness is sent
 			// and the taper of the web is dropped.
 			return cSapModel.PropFrame.SetISection(s0, s1, h*sc, mWidthTop* sc, mFlangeThickTop* sc, mWebThickBottom* sc, mWidthBottom* sc, mFlangeThickBottom* sc, secMat, concCol, color) == 0;
 		}
-		internal override bool __n258cf5fc0db750e348b7ab62(CSiAPIv1.cSapModel cSapModel, string nm, string matProp, string fileName, string id, int secMat, double xo, double yo, double ar, double scale)
+		internal override bool SetConcrete(CSiAPIv1.cSapModel cSapModel, string nm, string matProp, string fileName, string id, int secMat, double xo, double yo, double ar, double scale)
 		{
 			int ret = cSapModel.PropFrame.SDShape.SetISection(nm, ref matProp, fileName, id, xo * scale, yo * scale, ar, secMat, h * scale, mWidthTop * scale, mFlangeThickTop * scale, mWebThickBottom * scale, mWidthBottom * scale, mFlangeThickBottom * scale);
 			return ret == 0;
@@ -222,7 +222,7 @@ namespace ZenviNia.Structure.Props
 			List<Curve> crvs = new List<Curve>() { pc };
 			mGeom = calcXSectFromCurve(crvs, null, forceSecCentroid, tol);
 		}
-		internal override bool __n50a0f223bb57b1cd177bbcc7(double yLoc, ref Mesh mesh, ref Mesh meshOpening, ref Mesh meshMesh, ref Mesh meshOpeningMesh)
+		internal override bool wireframeMesh(double yLoc, ref Mesh mesh, ref Mesh meshOpening, ref Mesh meshMesh, ref Mesh meshOpeningMesh)
 		{
 			List<Point3d> pts = new List<Point3d>(12);
 			pts.Add(new Point3d(0, -mWidthTop / 2, mh / 2));
@@ -255,7 +255,7 @@ namespace ZenviNia.Structure.Props
 			// The bottom web thickness and its separator appear only for a tapered web.
 			return (sym ? "I:" : "S:") + mh.ToString(valleBex.ni) + "x" + mWidthTop.ToString(valleBex.ni) + "x" + mWidthBottom.ToString(valleBex.ni) + "x" + mWebThickTop.ToString(valleBex.ni) + "x" + (sym ? "" : mWebThickBottom.ToString(valleBex.ni) + "x") + mFlangeThickTop.ToString(valleBex.ni) + "x" + mFlangeThickBottom.ToString(valleBex.ni);
 		}
-		internal override ZenviNia.Ifc.IfcProfileDef __na6e6d93557fd8f8dac766a7b(ZenviNia.Ifc.DatabaseIfc m, string s, double lengthToM, List<int> ids)
+		internal override ZenviNia.Ifc.IfcProfileDef GenerateIfc(ZenviNia.Ifc.DatabaseIfc m, string s, double lengthToM, List<int> ids)
 		{
 			double tol = m == null ? 0.00001 : m.Tolerance;
 			bool symWeb = Math.Abs(mWebThickBottom - mWebThickTop) < tol;

@@ -16,32 +16,32 @@ namespace ZenviNia.Structure.Props
     /// </summary>
     public class StructAngleProperties : StructBasePropertiesTypPerim
     {
-        internal double ejl = 0, ejm = 0;
-        public double r { get { return ejl; } }
-        public double er { get { return ejm; } }
-        internal override string __nac604c3ff41ee254e6d5d064()
+        internal double mFilletRadius = 0, mEdgeRadius = 0;
+        public double r { get { return mFilletRadius; } }
+        public double er { get { return mEdgeRadius; } }
+        internal override string GetCatalogueFile()
         {
             return "Angle   h=" + h.ToString(valleBex.ni) + "\tb=" + b.ToString(valleBex.ni) + "\tt_f=" + tf.ToString(valleBex.ni) + "\tt_w=" + tw.ToString(valleBex.ni);
         }
-        internal override bool __n3750e03a0135a49769112a84(CSiAPIv1.cSapModel sapModel, string name, string material, int color, string notes, string guid, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
+        internal override bool getProperty(CSiAPIv1.cSapModel sapModel, string name, string material, int color, string notes, string guid, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
         {
-            double scale = options.deh;
+            double scale = options.factor;
             return sapModel.PropFrame.SetAngle(name, material, h * scale, b * scale, tf * scale, tw * scale, color, notes, guid) == 0;
         }
-        internal override bool __n258cf5fc0db750e348b7ab62(CSiAPIv1.cSapModel sapModel, string name, string shapeName, string material, string sectionProp, int color, double xCenter, double yCenter, double rotation, double scale)
+        internal override bool SetConcrete(CSiAPIv1.cSapModel sapModel, string name, string shapeName, string material, string sectionProp, int color, double xCenter, double yCenter, double rotation, double scale)
         {
             return sapModel.PropFrame.SDShape.SetAngle(name, ref shapeName, material, sectionProp, xCenter * scale, yCenter * scale, rotation, color, h * scale, b * scale, tf * scale, tw * scale) == 0;
         }
 
         public StructAngleProperties() : base("") { }
-        public StructAngleProperties(string name, double depth, double width, double webThick, double flangeThick, double rr, double redge) : base(name) { mh = depth; mb = width; emb = webThick; emc = flangeThick; ejl = rr; ejm = redge; }
-        public StructAngleProperties(string name, double depth, double width, double webThick, double flangeThick) : base(name) { mh = depth; mb = width; emb = webThick; emc = flangeThick; }
-        public StructAngleProperties(StructAngleProperties p) : base(p) { emb = p.tw; emc = p.tf; ejl = p.ejl; ejm = p.ejm; }
+        public StructAngleProperties(string name, double depth, double width, double webThick, double flangeThick, double rr, double redge) : base(name) { mh = depth; mb = width; mTW = webThick; mTF = flangeThick; mFilletRadius = rr; mEdgeRadius = redge; }
+        public StructAngleProperties(string name, double depth, double width, double webThick, double flangeThick) : base(name) { mh = depth; mb = width; mTW = webThick; mTF = flangeThick; }
+        public StructAngleProperties(StructAngleProperties p) : base(p) { mTW = p.tw; mTF = p.tf; mFilletRadius = p.mFilletRadius; mEdgeRadius = p.mEdgeRadius; }
         /// <summary>
         /// dims must hold at least six values in the order depth, width, web thickness, flange
         /// thickness, root radius, edge radius.
         /// </summary>
-        public StructAngleProperties(string name, double[] dims) : base(name) { mh = dims[0]; mb = dims[1]; emb = dims[2]; emc = dims[3]; ejl = dims[4]; ejm = dims[5]; }
+        public StructAngleProperties(string name, double[] dims) : base(name) { mh = dims[0]; mb = dims[1]; mTW = dims[2]; mTF = dims[3]; mFilletRadius = dims[4]; mEdgeRadius = dims[5]; }
         public StructAngleProperties(string def) : base("")
         {
             mName = def;
@@ -51,8 +51,8 @@ namespace ZenviNia.Structure.Props
             // 0.08 x 0.008.
             string[] strs = def.Substring(2, def.Length - 2).Split('x');
             mh = mb = double.Parse(strs[0], valleBex.niDOT) / 1000;
-            emb = double.Parse(strs[2], valleBex.niDOT) / 1000;
-            emc = emb;
+            mTW = double.Parse(strs[2], valleBex.niDOT) / 1000;
+            mTF = mTW;
         }
         /// <summary>
         /// Interpolates the outer dimensions linearly between this section and sect2 (scale 0 gives
@@ -76,8 +76,8 @@ namespace ZenviNia.Structure.Props
             PolyCurve crv = new PolyCurve();
             // A NaN radius is treated as zero so the outline collapses to sharp corners instead of
             // producing NaN points.
-            double r = double.IsNaN(ejl) ? 0 : ejl;
-            double rad = double.IsNaN(ejm) ? 0 : ejm;
+            double r = double.IsNaN(mFilletRadius) ? 0 : mFilletRadius;
+            double rad = double.IsNaN(mEdgeRadius) ? 0 : mEdgeRadius;
             Point3d p, p1, p2; Arc arc;
 
             if (fillet)
@@ -141,7 +141,7 @@ namespace ZenviNia.Structure.Props
             Curve crv = getCurve(true), crvInt = getCurve(false);
              mGeom=calcXSectFromCurve(new List<Curve>() { crv }, new List<Curve>() { crvInt }, forceSecCentroid, tol);
         }
-        internal override bool __n50a0f223bb57b1cd177bbcc7(double scale, ref Mesh fillMesh, ref Mesh outlineMesh, ref Mesh fillMeshCopy, ref Mesh outlineMeshCopy)
+        internal override bool wireframeMesh(double scale, ref Mesh fillMesh, ref Mesh outlineMesh, ref Mesh fillMeshCopy, ref Mesh outlineMeshCopy)
         {
             List<Point3d> vertices = new List<Point3d>(6);
             vertices.Add(new Point3d(0, -mb / 2 + tw, mh / 2));
@@ -176,12 +176,12 @@ namespace ZenviNia.Structure.Props
                 return "2L" + mh.ToString(valleBex.ni) + "x" + mb.ToString(valleBex.ni) + "x" + tw.ToString(valleBex.ni) + "x" + tf.ToString(valleBex.ni);
         }
 
-        internal override Ifc.IfcProfileDef __na6e6d93557fd8f8dac766a7b(Ifc.DatabaseIfc db, string name, double scale, List<int> stepIds)
+        internal override Ifc.IfcProfileDef GenerateIfc(Ifc.DatabaseIfc db, string name, double scale, List<int> stepIds)
         {
             Ifc.IfcLShapeProfileDef angle = new Ifc.IfcLShapeProfileDef(db, name, (mh) * scale, mb * scale, tw * scale);
             // The profile takes a single thickness, so only tw is exported and tf is dropped.
-            angle.FilletRadius = (ejl) * scale;
-            angle.EdgeRadius = (ejm) * scale;
+            angle.FilletRadius = (mFilletRadius) * scale;
+            angle.EdgeRadius = (mEdgeRadius) * scale;
             stepIds.Add(angle.StepId);
             return angle;
         }
@@ -193,14 +193,14 @@ namespace ZenviNia.Structure.Props
     public class StructAngleDoubleProperties : StructAngleProperties
     {
         internal double ejn = 0;
-        internal override bool __n3750e03a0135a49769112a84(CSiAPIv1.cSapModel sapModel, string name, string material, int color, string notes, string guid, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
+        internal override bool getProperty(CSiAPIv1.cSapModel sapModel, string name, string material, int color, string notes, string guid, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
         {
-            double scale = options.deh;
+            double scale = options.factor;
             // The gap is passed to the frame property without the unit scale, unlike the other
             // dimensions.
             return sapModel.PropFrame.SetDblAngle(name, material, h * scale, b * scale, tf * scale, tw * scale, ejn, color, notes, guid) == 0;
         }
-        internal override bool __n258cf5fc0db750e348b7ab62(CSiAPIv1.cSapModel sapModel, string name, string shapeName, string material, string sectionProp, int color, double xCenter, double yCenter, double rotation, double scale)
+        internal override bool SetConcrete(CSiAPIv1.cSapModel sapModel, string name, string shapeName, string material, string sectionProp, int color, double xCenter, double yCenter, double rotation, double scale)
         {
 
             // For the section-designer shape the gap is scaled with the other dimensions. The
@@ -214,7 +214,7 @@ namespace ZenviNia.Structure.Props
         /// <summary>
         /// dims must hold at least seven values; index 6 is the gap.
         /// </summary>
-        public StructAngleDoubleProperties(string name, double[] dims) { mName = name; mh = dims[0]; mb = dims[1]; emb = dims[2]; emc = dims[3]; ejl = dims[4]; ejm = dims[5]; ejn = dims[6]; }
+        public StructAngleDoubleProperties(string name, double[] dims) { mName = name; mh = dims[0]; mb = dims[1]; mTW = dims[2]; mTF = dims[3]; mFilletRadius = dims[4]; mEdgeRadius = dims[5]; ejn = dims[6]; }
         public override StructBaseProperties extrapSect2d(StructBaseProperties sect2, double scale) { StructAngleDoubleProperties sect2d = (StructAngleDoubleProperties)sect2; return new StructAngleDoubleProperties("", (mh + (sect2d.mh - mh) * scale), (mb + (sect2d.mb - mb) * scale), tw, tf, ejn); }
         public override StructBaseProperties extrapSect2d(double scale) { return new StructAngleDoubleProperties("", mh * scale, mb * scale, tw, tf, ejn); }
         public override StructBaseProperties scale(double scale) { return new StructAngleDoubleProperties("", mh * scale, mb * scale, tw * scale, tf * scale, ejn * scale); }
@@ -250,7 +250,7 @@ namespace ZenviNia.Structure.Props
             }
             mGeom=calcXSectFromCurve(crvs, new List<Curve>() { crv, crv1 }, forceSecCentroid, tol);
         }
-        internal override bool __n50a0f223bb57b1cd177bbcc7(double scale, ref Mesh fillMesh, ref Mesh outlineMesh, ref Mesh fillMeshCopy, ref Mesh outlineMeshCopy)
+        internal override bool wireframeMesh(double scale, ref Mesh fillMesh, ref Mesh outlineMesh, ref Mesh fillMeshCopy, ref Mesh outlineMeshCopy)
         {
             List<Point3d> vertices = new List<Point3d>(8);
             // Sharp display outline of the pair as one T-like shape spanning -mb to mb with no
@@ -285,7 +285,7 @@ namespace ZenviNia.Structure.Props
             else
                 return "2L" + mh.ToString(valleBex.ni) + "x" + mb.ToString(valleBex.ni) + "x" + tw.ToString(valleBex.ni) + "x" + tf.ToString(valleBex.ni);
         }
-        internal override Ifc.IfcProfileDef __na6e6d93557fd8f8dac766a7b(Ifc.DatabaseIfc db, string name, double scale, List<int> stepIds)
+        internal override Ifc.IfcProfileDef GenerateIfc(Ifc.DatabaseIfc db, string name, double scale, List<int> stepIds)
         {
             // The first angle is placed at -(ejn + mb)/2 and turned to face -X, so the mirror of
             // it lands on the other side of the gap.
@@ -296,7 +296,7 @@ namespace ZenviNia.Structure.Props
             Ifc.IfcParameterizedProfileDef comp1 = null;
             // Takes the single-angle profile, which still carries only tw as thickness and both
             // radii.
-            comp1 = base.__na6e6d93557fd8f8dac766a7b(db, "Single", scale, stepIds) as Ifc.IfcParameterizedProfileDef;
+            comp1 = base.GenerateIfc(db, "Single", scale, stepIds) as Ifc.IfcParameterizedProfileDef;
             comp1.Position = placement;
             stepIds.Add(location.StepId);
             stepIds.Add(refD.StepId);

@@ -37,7 +37,7 @@ namespace ZenviNia.Structure.Props
 
     internal virtual bool getProperty(CSiAPIv1.cSapModel model, string label, string catalog, int color, string notes, string guid, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
     {
-      double multiplier = options.LengthScale;
+      double multiplier = options.factor;
       double multiplier2 = multiplier * multiplier;
       // Each property is scaled by the power of its length dimension. Lengths and radii of
       // gyration take m, areas take m², section moduli take m³, and inertias and the torsion

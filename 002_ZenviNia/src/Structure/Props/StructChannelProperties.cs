@@ -9,9 +9,9 @@ namespace ZenviNia.Structure.Props
     {
         internal double mSpacing;
 
-        internal override string csiSectionName()
+        internal override string GetCatalogueFile()
         {
-            return "" + H.ToString(valleBex.ni) + "" + B.ToString(valleBex.ni) + "" + TF.ToString(valleBex.ni) + "" + TW.ToString(valleBex.ni);
+            return "" + h.ToString(valleBex.ni) + "" + b.ToString(valleBex.ni) + "" + tf.ToString(valleBex.ni) + "" + tw.ToString(valleBex.ni);
         }
 
         public StructChannelDoubleProperties()
@@ -24,18 +24,18 @@ namespace ZenviNia.Structure.Props
         public StructChannelDoubleProperties(string name, double depth, double width, double webThick, double flangeThick, double rootRadius, double toeRadius, double spacing)
             : base(name, depth, width, webThick, flangeThick, rootRadius, toeRadius) 
         { mSpacing = spacing; }
-        internal override bool setProps(CSiAPIv1.cSapModel sapModel, string designSection, string matProp, int noCover, string concRebar, string rebarMat, Props.StructureAnalysisModel.BakeOptions o, Props.StructureAnalysisModel.BakeFactory f)
+        internal override bool getProperty(CSiAPIv1.cSapModel sapModel, string designSection, string matProp, int noCover, string concRebar, string rebarMat, StructureAnalysisModel.BakeOptions o, StructureAnalysisModel.BakeFactory f)
         {
-            double scale = o.scale;
+            double scale = o.factor;
             // The API signals success with a return code of 0. All dimensions are multiplied by
             // the bake scale, including the spacing.
-            return (sapModel.PropFrame.SetDblChannel(designSection, matProp, H * scale, B * scale, TF * scale, TW * scale, mSpacing * scale, noCover, concRebar, rebarMat) == 0);
+            return (sapModel.PropFrame.SetDblChannel(designSection, matProp, h * scale, b * scale, tf * scale, tw * scale, mSpacing * scale, noCover, concRebar, rebarMat) == 0);
         }
         /// <summary>
         /// Stud mesh adjustment is not applied to this section type, and the method always reports
         /// false.
         /// </summary>
-        internal override bool adjustStudMesh(CSiAPIv1.cSapModel sapModel, string csi, string version, string name, string section, int cover, double spacingStart, double spacingEnd, double barForSpacing_start, double barForSpacing_end)
+        internal override bool SetConcrete(CSiAPIv1.cSapModel sapModel, string csi, string version, string name, string section, int cover, double spacingStart, double spacingEnd, double barForSpacing_start, double barForSpacing_end)
         {
             return false;
         }
@@ -47,8 +47,8 @@ namespace ZenviNia.Structure.Props
         public StructChannelDoubleProperties(string name, double[] dims)
         {
             mName = name;
-            mH = dims[0];
-            mB = dims[1];
+            mh = dims[0];
+            mb = dims[1];
             mTW = dims[2];
             mTF = dims[3];
             mRootRadius = dims[4];
@@ -62,24 +62,24 @@ namespace ZenviNia.Structure.Props
             // The factor interpolates linearly between this section and sect2: 0 gives this
             // section and 1 gives sect2. Only depth and width vary, and thicknesses, radii and
             // spacing are kept from this section.
-            double depth = mH + (s2.mH - mH) * scale;
-            double width = mB + (s2.mB - mB) * scale;
-            return new StructChannelDoubleProperties("", depth, width, TW, TF, mRootRadius, mToeRadius, mSpacing);
+            double depth = mh + (s2.mh - mh) * scale;
+            double width = mb + (s2.mb - mb) * scale;
+            return new StructChannelDoubleProperties("", depth, width, tw, tf, mRootRadius, mToeRadius, mSpacing);
         }
         /// <summary>
         /// Only depth and width are scaled, so thicknesses, radii and spacing keep their absolute
         /// values.
         /// </summary>
         public override StructBaseProperties extrapSect2d(double scale)
-        { return new StructChannelDoubleProperties("", mH * scale, mB * scale, TW, TF, mRootRadius, mToeRadius, mSpacing); }
+        { return new StructChannelDoubleProperties("", mh * scale, mb * scale, tw, tf, mRootRadius, mToeRadius, mSpacing); }
         public override StructBaseProperties scale(double scale)
-        { return new StructChannelDoubleProperties("", mH * scale, mB * scale, TW * scale, TF * scale, mRootRadius * scale, mToeRadius * scale, mSpacing * scale); }
+        { return new StructChannelDoubleProperties("", mh * scale, mb * scale, tw * scale, tf * scale, mRootRadius * scale, mToeRadius * scale, mSpacing * scale); }
         protected override void genGeomXSectWorker(bool forceSecCentroid, double tol)
         {
             Curve c = getCurve(true);
             // The first shift by half the flange width moves one channel to the positive Y side.
             // The copy mirrored in the world ZX plane then lands at -Y, back to back with it.
-            c.Transform(Transform.Translation(new Vector3d(0, mB / 2, 0)));
+            c.Transform(Transform.Translation(new Vector3d(0, mb / 2, 0)));
             Curve c0 = c.DuplicateCurve();
             c0.Transform(Transform.Mirror(Plane.WorldZX));
             // A zero spacing leaves the two webs touching. Otherwise each channel moves outward by
@@ -94,7 +94,7 @@ namespace ZenviNia.Structure.Props
             // The unfilleted outline is built with the same shift, mirror and spacing as the
             // filleted one, so both curve sets describe the same placement.
             c = getCurve(false);
-            c.Transform(Transform.Translation(new Vector3d(0, mB / 2, 0)));
+            c.Transform(Transform.Translation(new Vector3d(0, mb / 2, 0)));
             c0 = c.DuplicateCurve();
             c0.Transform(Transform.Mirror(Plane.WorldZX));
             if (mSpacing != 0)
@@ -109,18 +109,18 @@ namespace ZenviNia.Structure.Props
         {
             if (mIsCatalogue)
                 return mName;
-            return "C" + mH.ToString(valleBex.ni) + '×' + mB.ToString(valleBex.ni) + '×' + TW.ToString(valleBex.ni) + '×' + TF.ToString(valleBex.ni);
+            return "C" + mh.ToString(valleBex.ni) + '×' + mb.ToString(valleBex.ni) + '×' + tw.ToString(valleBex.ni) + '×' + tf.ToString(valleBex.ni);
         }
-        internal override IfcProfileDef getIfcProfile(DatabaseIfc m, string profileName, double scale, List<int> lstOtherRef)
+        internal override IfcProfileDef GenerateIfc(DatabaseIfc m, string profileName, double scale, List<int> lstOtherRef)
         {
             // The first channel is placed so its web back sits at half the gap from the composite
             // centre, and the mirrored copy fills the other side. For example, B = 100 and spacing
             // = 10 at scale 1 give x = 55.
-            IfcCartesianPoint pt = new IfcCartesianPoint(m, (mSpacing + mB) * scale / 2, 0);
+            IfcCartesianPoint pt = new IfcCartesianPoint(m, (mSpacing + mb) * scale / 2, 0);
             lstOtherRef.Add(pt.StepId);
             IfcAxis2Placement2D ax2 = new IfcAxis2Placement2D(pt);
             lstOtherRef.Add(ax2.StepId);
-            IfcUShapeProfileDef u = new IfcUShapeProfileDef(m, "", mH * scale, mB * scale, TW * scale, TF * scale);
+            IfcUShapeProfileDef u = new IfcUShapeProfileDef(m, "", mh * scale, mb * scale, tw * scale, tf * scale);
             u.FilletRadius = mRootRadius * scale;
             u.EdgeRadius = mToeRadius * scale;
             u.Position = ax2;
@@ -141,14 +141,14 @@ namespace ZenviNia.Structure.Props
     public class StructCProperties : StructChannelProperties
     {
         internal double mGirth;
-        internal override bool setProps(CSiAPIv1.cSapModel sapModel, string designSection, string matProp, int noCover, string concRebar, string rebarMat, Props.StructureAnalysisModel.BakeOptions o, Props.StructureAnalysisModel.BakeFactory f)
+        internal override bool getProperty(CSiAPIv1.cSapModel sapModel, string designSection, string matProp, int noCover, string concRebar, string rebarMat, StructureAnalysisModel.BakeOptions o, StructureAnalysisModel.BakeFactory f)
         {
-            double scale = o.scale;
-            // The cold-formed section takes a single thickness, so TW is passed and TF is not
+            double scale = o.factor;
+            // The cold-formed section takes a single thickness, so tw is passed and tf is not
             // sent.
-            return (sapModel.PropFrame.SetColdC(designSection, matProp, H * scale, B * scale,  TW * scale, mRootRadius * scale, mGirth * scale, noCover, concRebar, rebarMat) == 0);
+            return (sapModel.PropFrame.SetColdC(designSection, matProp, h * scale, b * scale,  tw * scale, mRootRadius * scale, mGirth * scale, noCover, concRebar, rebarMat) == 0);
         }
-        internal override bool adjustStudMesh(CSiAPIv1.cSapModel sapModel, string csi, string version, string name, string section, int cover, double spacingStart, double spacingEnd, double barForSpacing_start, double barForSpacing_end)
+        internal override bool SetConcrete(CSiAPIv1.cSapModel sapModel, string csi, string version, string name, string section, int cover, double spacingStart, double spacingEnd, double barForSpacing_start, double barForSpacing_end)
         {
             return false;
         }
@@ -164,8 +164,8 @@ namespace ZenviNia.Structure.Props
         public StructCProperties(string name, double depth, double width, double girth, double thick, double  rootRadius)
             : base(name, depth, width, thick, thick)
         {
-            mH = depth;
-            mB = width;
+            mh = depth;
+            mb = width;
             mGirth = girth;
             // A NaN root radius keeps the radius set by the base constructor.
             if (!double.IsNaN(rootRadius))
@@ -176,19 +176,19 @@ namespace ZenviNia.Structure.Props
             // sect2 must also be a StructCProperties, otherwise the cast throws. Girth and
             // thickness are taken from this section unchanged.
             StructCProperties s2 = (StructCProperties)sect2;
-            double depth = mH + (s2.mH - mH) * scale;
-            double width = mB + (s2.mB - mB) * scale;
+            double depth = mh + (s2.mh - mh) * scale;
+            double width = mb + (s2.mb - mb) * scale;
             return new StructCProperties("", depth, width, mGirth, mTW, mRootRadius);
         }
         public override StructBaseProperties extrapSect2d(double scale)
         {
             // Girth and thickness scale here together with depth and width, but the root radius
             // stays as it is.
-            return new StructCProperties("", mH * scale, mB * scale, mGirth * scale, mTW * scale, mRootRadius);
+            return new StructCProperties("", mh * scale, mb * scale, mGirth * scale, mTW * scale, mRootRadius);
         }
         public override StructBaseProperties scale(double scale)
         {
-            return new StructCProperties("", mH * scale, mB * scale, mGirth * scale, mTW * scale, mRootRadius);
+            return new StructCProperties("", mh * scale, mb * scale, mGirth * scale, mTW * scale, mRootRadius);
         }
         protected override Curve getCurve(bool fillets)
         {
@@ -200,7 +200,7 @@ namespace ZenviNia.Structure.Props
             // back, a is the lip tip and a0 is the inner face of the flanges. For example, H =
             // 200, B = 75, girth = 20 and t = 2 give h = 100, b = 37.5, b1 = 35.5, a = 80 and a0 =
             // 98.
-            double h = mH / 2, b = mB / 2, b1 = b - mTW, a = mH / 2 - mGirth, a0 = mH / 2 - mTW;
+            double h = mh / 2, b = mb / 2, b1 = b - mTW, a = mh / 2 - mGirth, a0 = mh / 2 - mTW;
             Curve c;
             if (mRootRadius > 0 && fillets)
             {
@@ -211,7 +211,7 @@ namespace ZenviNia.Structure.Props
                 // corner by the radius times this factor. This keeps the three-point arcs tangent
                 // to the straight segments.
                 double limit = 1 - StructConstants.ArcMidFactor;
-                double cornerXOut = b - rInOut * limit, cornerZOut = mH / 2 - rInOut * limit;
+                double cornerXOut = b - rInOut * limit, cornerZOut = mh / 2 - rInOut * limit;
                 double cornerXIn = b1 - mRootRadius * limit, cornerZIn = a0 - mRootRadius * limit;
                 double xOut = b - rInOut, zOut = h - rInOut, xIn = b1 - mRootRadius, zIn = a0 - mRootRadius;
                 PolyCurve pc = new PolyCurve();
@@ -240,9 +240,9 @@ namespace ZenviNia.Structure.Props
             else
             {
                 Polyline p = new Polyline();
-                p.Add(new Point3d(0, -b, -mH / 2));
-                p.Add(new Point3d(0, -b, mH / 2));
-                p.Add(new Point3d(0, b, mH / 2));
+                p.Add(new Point3d(0, -b, -mh / 2));
+                p.Add(new Point3d(0, -b, mh / 2));
+                p.Add(new Point3d(0, b, mh / 2));
                 p.Add(new Point3d(0, b, a));
                 p.Add(new Point3d(0, b1, a));
                 p.Add(new Point3d(0, b1, a0));
@@ -251,9 +251,9 @@ namespace ZenviNia.Structure.Props
                 p.Add(new Point3d(0, b1, -a0));
                 p.Add(new Point3d(0, b1, -a));
                 p.Add(new Point3d(0, b, -a));
-                p.Add(new Point3d(0, b, -mH / 2));
+                p.Add(new Point3d(0, b, -mh / 2));
                 // The first point is repeated here so the polyline is closed.
-                p.Add(new Point3d(0, -b, -mH / 2));
+                p.Add(new Point3d(0, -b, -mh / 2));
                 c = new PolylineCurve(p);
             }
             return c;
@@ -264,11 +264,11 @@ namespace ZenviNia.Structure.Props
             List<Curve> crvsClosed = new List<Curve>(new Curve[] { getCurve(false) });
             mGeom = calcXSectFromCurve(crvsOpen, crvsClosed, forceSecCentroid, tol);
         }
-        internal override IfcProfileDef getIfcProfile(DatabaseIfc m, string profileName, double scale, List<int> lstOtherRef)
+        internal override IfcProfileDef GenerateIfc(DatabaseIfc m, string profileName, double scale, List<int> lstOtherRef)
         {
             // The IFC C profile carries the lip length as its girth, and only the internal fillet
             // radius is exported.
-            IfcCShapeProfileDef u = new IfcCShapeProfileDef(m, profileName, mH * scale, mB * scale, mTW * scale, mGirth * scale);
+            IfcCShapeProfileDef u = new IfcCShapeProfileDef(m, profileName, mh * scale, mb * scale, mTW * scale, mGirth * scale);
             u.InternalFilletRadius = mRootRadius * scale;
             lstOtherRef.Add(u.StepId);
             return u;

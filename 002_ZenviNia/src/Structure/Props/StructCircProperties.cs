@@ -21,21 +21,21 @@ namespace ZenviNia.Structure.Props
                 return mDiameter;
             }
         }
-        internal override string __nac604c3ff41ee254e6d5d064()
+        internal override string GetCatalogueFile()
         {
             return "Circular Hollow D" + d.ToString(valleBex.ni);
         }
-        internal override bool __n3750e03a0135a49769112a84(CSiAPIv1.cSapModel m,
+        internal override bool getProperty(CSiAPIv1.cSapModel m,
             string outName, string material, int col, string t, string modifiers,
             StructureAnalysisModel.BakeOptions opt, StructureAnalysisModel.BakeFactory fac)
         {
-            double d = opt.deh;
+            double d = opt.factor;
             // The local d holds the bake factor and hides the property d, so this.d is needed to
             // read the diameter.
             return m.PropFrame.SetCircle(outName, material, this.d * d, col, t, modifiers) == 0;
         }
 
-        internal override bool __n258cf5fc0db750e348b7ab62(CSiAPIv1.cSapModel m,
+        internal override bool SetConcrete(CSiAPIv1.cSapModel m,
             string outName, string fileName, string material, string integrationType,
             int col, double colX, double colY, double scaleFactor, double dimFactor)
         {
@@ -84,7 +84,7 @@ namespace ZenviNia.Structure.Props
             return new StructCircProperties("", mDiameter * scale);
         }
 
-        internal override bool __n42a0be5f7b8fe531de3052a9(StructBaseProperties sect2, double tol)
+        internal override bool matches(StructBaseProperties sect2, double tol)
         {
             StructCircProperties sta = sect2 as StructCircProperties;
             if (sta != null)
@@ -93,7 +93,7 @@ namespace ZenviNia.Structure.Props
                 {
                     // When the diameters match within tol, the final answer is left to the base
                     // comparison instead of returning true.
-                    return base.__n42a0be5f7b8fe531de3052a9(sect2, tol);
+                    return base.matches(sect2, tol);
                 }
             }
             return false;
@@ -109,7 +109,7 @@ namespace ZenviNia.Structure.Props
             mGeom = calcXSectFromCurve(crv, null, forceSecCentroid, tol);
         }
         internal override bool 
-            __n50a0f223bb57b1cd177bbcc7(double minEdge, ref Mesh YZ, ref Mesh XY, ref Mesh edgeYZ, ref Mesh edgeXY)
+            wireframeMesh(double minEdge, ref Mesh YZ, ref Mesh XY, ref Mesh edgeYZ, ref Mesh edgeXY)
         {
             List<Point3d> pts = new List<Point3d>(4);
             double r = mDiameter / 2;
@@ -143,7 +143,7 @@ namespace ZenviNia.Structure.Props
             return (mIsCatalogue ? mName : "Circular Hollow: d=" + mDiameter.ToString(valleBex.ni));
         }
 
-        internal override IfcProfileDef __na6e6d93557fd8f8dac766a7b
+        internal override IfcProfileDef GenerateIfc
             (DatabaseIfc model, string name, double factor, List<int> accessories)
         {
                 IfcCircleProfileDef ipcd = new IfcCircleProfileDef(model, name, d / 2 * factor);

@@ -12,21 +12,21 @@ namespace ZenviNia.Structure.Props
     /// </summary>
     public class StructIProperties : StructBasePropertiesTypPerim
     {
-        internal override string __nac604c3ff41ee254e6d5d064()
+        internal override string GetCatalogueFile()
         {
             return StringResources.Get(180877) + h.ToString(valleBex.ni) + StringResources.Get(180785) + b.ToString(valleBex.ni) + StringResources.Get(180745) + tf.ToString(valleBex.ni) + StringResources.Get(180736) + tw.ToString(valleBex.ni) + StringResources.Get(180743) + b.ToString(valleBex.ni) + StringResources.Get(181224) + tf.ToString(valleBex.ni);
         }
 
-        internal override bool __n3750e03a0135a49769112a84(cSapModel model, string nm, string mat, int col, string note, string guid, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
+        internal override bool getProperty(cSapModel model, string nm, string mat, int col, string note, string guid, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
         {
-            double scale = options.deh;
+            double scale = options.factor;
             // The section is sent as symmetric, with the same width b and flange thickness tf for
-            // the top and bottom flanges. Every dimension is multiplied by options.deh. The API
+            // the top and bottom flanges. Every dimension is multiplied by options.factor. The API
             // returns 0 on success, so any other code gives false.
             return model.PropFrame.SetISection(nm, mat, h * scale, this.b * scale, tf * scale, tw * scale, this.b * scale, tf * scale, col, note, guid) == 0;
         }
 
-        internal override bool __n258cf5fc0db750e348b7ab62(cSapModel model, string name, string mat, string shape, string guid, int col, double di, double ro, double le, double wi)
+        internal override bool SetConcrete(cSapModel model, string name, string mat, string shape, string guid, int col, double di, double ro, double le, double wi)
         {
             // A return value of 0 means success. Every dimension and the two position values di
             // and ro are multiplied by wi; le is passed unscaled.
@@ -59,28 +59,28 @@ namespace ZenviNia.Structure.Props
             double ATrib = A;
             // Each attribute is computed only when it is still zero, so values loaded from a
             // catalogue (dims longer than 6) are kept. A is two flanges plus the web between them
-            // plus four root fillets of r²(1 − π/4) each. Example: mh=300, mb=150, emb=7, emc=10,
+            // plus four root fillets of r²(1 − π/4) each. Example: mh=300, mb=150, mTW=7, mTF=10,
             // r=0 gives 2·150·10 + 7·280 = 4960.
             if (ATrib == 0)
-                A = 2 * mb * emc + emb * (mh - 2 * emc) + 4 * (Math.Pow(r, 2) * (1 - 0.25 * Math.PI));
+                A = 2 * mb * mTF + mTW * (mh - 2 * mTF) + 4 * (Math.Pow(r, 2) * (1 - 0.25 * Math.PI));
             if (Iyy == 0)
-                Iyy = (mb * Math.Pow(mh, 3) - (mb - emb) * Math.Pow(mh - 2 * emc, 3)) / 12;
+                Iyy = (mb * Math.Pow(mh, 3) - (mb - mTW) * Math.Pow(mh - 2 * mTF, 3)) / 12;
             if (Izz == 0)
-                Izz = (2 * emc * Math.Pow(mb, 3) + (mh - 2 * emc) * Math.Pow(emb, 3)) / 12;
+                Izz = (2 * mTF * Math.Pow(mb, 3) + (mh - 2 * mTF) * Math.Pow(mTW, 3)) / 12;
             if (It == 0)
-                It = (2 * mb * Math.Pow(emc, 3) + (mh - emc) * Math.Pow(emb, 3)) / 3;
+                It = (2 * mb * Math.Pow(mTF, 3) + (mh - mTF) * Math.Pow(mTW, 3)) / 3;
             if (Asz == 0)
-                Asz = 0.8616666666666667 * emb * (mh - emc);
+                Asz = 0.8616666666666667 * mTW * (mh - mTF);
             if (Asy == 0)
-                Asy = 5 / 6.0 * emc * 2 * mb;
+                Asy = 5 / 6.0 * mTF * 2 * mb;
         }
 
         public StructIProperties(string name, double depth, double width, double webThick, double FlangeThick, double rootRadius) : base(name)
         {
             mh = depth;
             mb = width;
-            emb = webThick;
-            emc = FlangeThick;
+            mTW = webThick;
+            mTF = FlangeThick;
             mRootRadius = rootRadius;
         }
 
@@ -89,8 +89,8 @@ namespace ZenviNia.Structure.Props
             weight = dims[0];
             mh = dims[1];
             mb = dims[2];
-            emb = dims[3];
-            emc = dims[4];
+            mTW = dims[3];
+            mTF = dims[4];
             mRootRadius = dims[5];
             // Index 0 is weight and indices 1 to 5 are geometry, so an array shorter than 6
             // throws. A longer array must hold at least 19 entries, or reading dims[18] throws.
@@ -121,19 +121,19 @@ namespace ZenviNia.Structure.Props
             // StructIProperties.
             double newdepth = mh + (section2.mh - mh) * scale;
             double newwidth = mb + (section2.mb - mb) * scale;
-             return new StructIProperties("", newdepth , newwidth, emb, emc, mRootRadius);
+             return new StructIProperties("", newdepth , newwidth, mTW, mTF, mRootRadius);
         }
 
         public override StructBaseProperties extrapSect2d(double scale)
         {
             // Only depth and width are scaled here. Use scale() to scale every dimension,
             // including the root radius.
-            return new StructIProperties("", mh * scale, mb * scale, emb, emc, mRootRadius);
+            return new StructIProperties("", mh * scale, mb * scale, mTW, mTF, mRootRadius);
         }
 
         public override StructBaseProperties scale(double scale)
         {
-            return new StructIProperties("", mh * scale, mb * scale, emb * scale, emc * scale, mRootRadius * scale);
+            return new StructIProperties("", mh * scale, mb * scale, mTW * scale, mTF * scale, mRootRadius * scale);
         }
 
         internal override ji __nd22ac7780c3e6822dc147a2d()
@@ -141,8 +141,8 @@ namespace ZenviNia.Structure.Props
             ji a = new ji();
             a.emd = mh / 2;
             a.eme = -mh / 2;
-            // The extra entries are the inner faces of the two flanges, at ±(mh/2 − emc).
-            a.emf = new double[] { mh / 2 - emc, -mh / 2 + emc };
+            // The extra entries are the inner faces of the two flanges, at ±(mh/2 − mTF).
+            a.emf = new double[] { mh / 2 - mTF, -mh / 2 + mTF };
             return a;
         }
 
@@ -151,8 +151,8 @@ namespace ZenviNia.Structure.Props
             ji a = new ji();
             a.emd = mb / 2;
             a.eme = -mb / 2;
-            // The extra entries are the two faces of the web, at ±emb/2.
-            a.emf = new double[] { emb / 2, -emb / 2 };
+            // The extra entries are the two faces of the web, at ±mTW/2.
+            a.emf = new double[] { mTW / 2, -mTW / 2 };
             return a;
         }
 
@@ -164,8 +164,8 @@ namespace ZenviNia.Structure.Props
             // The profile lies in the plane x = 0, with y across the width and z along the depth,
             // centred on the origin. The outline starts at the right web face above the bottom
             // fillet and runs around the section in one closed loop.
-            Rhino.Geometry.Point3d st =new Rhino.Geometry.Point3d(0, emb / 2, -mh / 2 + emc + rR);
-            Rhino.Geometry.Point3d end = new Rhino.Geometry.Point3d(0, emb / 2, mh / 2 - emc - rR);
+            Rhino.Geometry.Point3d st =new Rhino.Geometry.Point3d(0, mTW / 2, -mh / 2 + mTF + rR);
+            Rhino.Geometry.Point3d end = new Rhino.Geometry.Point3d(0, mTW / 2, mh / 2 - mTF - rR);
             Rhino.Geometry.LineCurve l1 = new Rhino.Geometry.LineCurve(st, end);
             pl.Append(l1);
             Rhino.Geometry.Point3d tmp;
@@ -173,94 +173,94 @@ namespace ZenviNia.Structure.Props
             {
                 // 0.7071068 ≈ cos 45°, so this point is the middle of the quarter-circle fillet.
                 // It is needed because Arc is built here from three points.
-                Rhino.Geometry.Point3d mid = new Rhino.Geometry.Point3d(0, emb / 2 + rR * 0.7071068, mh / 2 - emc - rR * 0.7071068);
-                tmp = new Rhino.Geometry.Point3d(0, emb / 2 + rR, mh / 2 - emc);
+                Rhino.Geometry.Point3d mid = new Rhino.Geometry.Point3d(0, mTW / 2 + rR * 0.7071068, mh / 2 - mTF - rR * 0.7071068);
+                tmp = new Rhino.Geometry.Point3d(0, mTW / 2 + rR, mh / 2 - mTF);
                 Rhino.Geometry.ArcCurve c1 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Arc(end, mid, tmp));
                 pl.Append(c1);
             }
             else
                 tmp = end;
-            end = new Rhino.Geometry.Point3d(0, mb / 2, mh / 2 - emc);
+            end = new Rhino.Geometry.Point3d(0, mb / 2, mh / 2 - mTF);
             pl.Append(new Rhino.Geometry.LineCurve(tmp, end));
             tmp = new Rhino.Geometry.Point3d(0, mb / 2, mh / 2);
             pl.Append(new Rhino.Geometry.LineCurve(end, tmp));
             pl.Append(new Rhino.Geometry.LineCurve(tmp, new Rhino.Geometry.Point3d(0, -mb / 2, mh / 2)));//line4
-            end = new Rhino.Geometry.Point3d(0, -mb / 2, mh / 2 - emc);
+            end = new Rhino.Geometry.Point3d(0, -mb / 2, mh / 2 - mTF);
             pl.Append(new Rhino.Geometry.LineCurve(new Rhino.Geometry.Point3d(0, -mb / 2, mh / 2), end));//line5
-            tmp = new Rhino.Geometry.Point3d(0,-emb/2-rR,mh/2-emc);
+            tmp = new Rhino.Geometry.Point3d(0,-mTW/2-rR,mh/2-mTF);
             pl.Append(new Rhino.Geometry.LineCurve(end, tmp));//line6
             if (rR > 0)
             {
-                end = new Rhino.Geometry.Point3d(0, -emb / 2 - rR*0.7071068 , mh / 2 - emc - rR * 0.7071068);
-                Rhino.Geometry.ArcCurve c1 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Arc(tmp, end, new Rhino.Geometry.Point3d(0, -emb / 2, mh / 2 - emc - rR)));
+                end = new Rhino.Geometry.Point3d(0, -mTW / 2 - rR*0.7071068 , mh / 2 - mTF - rR * 0.7071068);
+                Rhino.Geometry.ArcCurve c1 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Arc(tmp, end, new Rhino.Geometry.Point3d(0, -mTW / 2, mh / 2 - mTF - rR)));
                 pl.Append(c1);
             }
             else
                 end = tmp;
-            tmp = new Rhino.Geometry.Point3d(0, -emb / 2, -mh / 2 + emc + rR);
+            tmp = new Rhino.Geometry.Point3d(0, -mTW / 2, -mh / 2 + mTF + rR);
             pl.Append(new Rhino.Geometry.LineCurve(end, tmp));//line7
 
             if (rR > 0)
             {
-                end = new Rhino.Geometry.Point3d(0, -emb / 2 - rR * 0.7071068, -mh / 2 + emc + rR * 0.7071068);
-                Rhino.Geometry.ArcCurve c1 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Arc(tmp, end, new Rhino.Geometry.Point3d(0, -emb / 2 - rR, -mh / 2 + emc)));
+                end = new Rhino.Geometry.Point3d(0, -mTW / 2 - rR * 0.7071068, -mh / 2 + mTF + rR * 0.7071068);
+                Rhino.Geometry.ArcCurve c1 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Arc(tmp, end, new Rhino.Geometry.Point3d(0, -mTW / 2 - rR, -mh / 2 + mTF)));
                 pl.Append(c1);
             }
             else
                 end = tmp;
-            tmp = new Rhino.Geometry.Point3d(0, -mb / 2, -mh / 2 + emc);
+            tmp = new Rhino.Geometry.Point3d(0, -mb / 2, -mh / 2 + mTF);
             pl.Append(new Rhino.Geometry.LineCurve(end, tmp));
             end = new Rhino.Geometry.Point3d(0, -mb / 2, -mh / 2);
             pl.Append(new Rhino.Geometry.LineCurve(tmp, end));
 
             tmp = new Rhino.Geometry.Point3d(0, mb / 2, -mh / 2);
             pl.Append(new Rhino.Geometry.LineCurve(end, tmp));//line11
-            end = new Rhino.Geometry.Point3d(0, mb / 2, -mh / 2 + emc);
+            end = new Rhino.Geometry.Point3d(0, mb / 2, -mh / 2 + mTF);
             pl.Append(new Rhino.Geometry.LineCurve(tmp, end));//line12
 
-            tmp = new Rhino.Geometry.Point3d(0, emb / 2 + rR, -mh / 2 + emc);
+            tmp = new Rhino.Geometry.Point3d(0, mTW / 2 + rR, -mh / 2 + mTF);
             pl.Append(new Rhino.Geometry.LineCurve(end, tmp));
             if (rR > 0)
             {
-                Rhino.Geometry.Point3d mid = new Rhino.Geometry.Point3d(0, emb / 2 + rR * 0.7071068, -mh / 2 + emc + rR* 0.7071068);
-                Rhino.Geometry.ArcCurve c1 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Arc(tmp, mid, new Rhino.Geometry.Point3d(0, emb / 2, -mh / 2 + emc + rR)));
+                Rhino.Geometry.Point3d mid = new Rhino.Geometry.Point3d(0, mTW / 2 + rR * 0.7071068, -mh / 2 + mTF + rR* 0.7071068);
+                Rhino.Geometry.ArcCurve c1 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Arc(tmp, mid, new Rhino.Geometry.Point3d(0, mTW / 2, -mh / 2 + mTF + rR)));
                 pl.Append(c1);
             }
             // cvs1 is the exact outline with arcs. cvs2 is a polyline in which each fillet is
             // replaced by a single chord. Both go to calcXSectFromCurve.
             List<Rhino.Geometry.Curve> cvs1 = new List<Rhino.Geometry.Curve>() { pl };
             Rhino.Geometry.Polyline outer = new Rhino.Geometry.Polyline();
-            outer.Add(new Rhino.Geometry.Point3d(0, emb / 2, -mh / 2 + emc + rR));
-            outer.Add(new Rhino.Geometry.Point3d(0, emb / 2, mh / 2 - emc - rR));
+            outer.Add(new Rhino.Geometry.Point3d(0, mTW / 2, -mh / 2 + mTF + rR));
+            outer.Add(new Rhino.Geometry.Point3d(0, mTW / 2, mh / 2 - mTF - rR));
             if (rR > 0)
-                outer.Add(new Rhino.Geometry.Point3d(0, emb / 2 + rR, mh / 2 - emc));
-            outer.Add(new Rhino.Geometry.Point3d(0, mb / 2, mh / 2 - emc));
+                outer.Add(new Rhino.Geometry.Point3d(0, mTW / 2 + rR, mh / 2 - mTF));
+            outer.Add(new Rhino.Geometry.Point3d(0, mb / 2, mh / 2 - mTF));
             outer.Add(new Rhino.Geometry.Point3d(0, mb / 2, mh / 2));
             outer.Add(new Rhino.Geometry.Point3d(0, -mb / 2, mh / 2));
-            outer.Add(new Rhino.Geometry.Point3d(0, -mb / 2, mh / 2 - emc));
-            outer.Add(new Rhino.Geometry.Point3d(0, -emb / 2 - rR, mh / 2 - emc));
+            outer.Add(new Rhino.Geometry.Point3d(0, -mb / 2, mh / 2 - mTF));
+            outer.Add(new Rhino.Geometry.Point3d(0, -mTW / 2 - rR, mh / 2 - mTF));
             if (rR > 0)
-                outer.Add(new Rhino.Geometry.Point3d(0, -emb / 2, mh / 2 - emc - rR));
-            outer.Add(new Rhino.Geometry.Point3d(0, -emb / 2, -mh / 2 + emc + rR));
+                outer.Add(new Rhino.Geometry.Point3d(0, -mTW / 2, mh / 2 - mTF - rR));
+            outer.Add(new Rhino.Geometry.Point3d(0, -mTW / 2, -mh / 2 + mTF + rR));
             if(rR>0)
-                outer.Add(new Rhino.Geometry.Point3d(0, -emb / 2 - rR, -mh / 2 + emc));
-            outer.Add(new Rhino.Geometry.Point3d(0, -mb / 2, -mh / 2 + emc));
+                outer.Add(new Rhino.Geometry.Point3d(0, -mTW / 2 - rR, -mh / 2 + mTF));
+            outer.Add(new Rhino.Geometry.Point3d(0, -mb / 2, -mh / 2 + mTF));
             outer.Add(new Rhino.Geometry.Point3d(0, -mb / 2, -mh / 2));
             outer.Add(new Rhino.Geometry.Point3d(0, mb / 2, -mh / 2));
-            outer.Add(new Rhino.Geometry.Point3d(0, mb / 2, -mh / 2 + emc));
-            outer.Add(new Rhino.Geometry.Point3d(0, emb / 2 + rR, -mh / 2 + emc));
+            outer.Add(new Rhino.Geometry.Point3d(0, mb / 2, -mh / 2 + mTF));
+            outer.Add(new Rhino.Geometry.Point3d(0, mTW / 2 + rR, -mh / 2 + mTF));
             if (rR > 0)
-                outer.Add(new Rhino.Geometry.Point3d(0, emb / 2, -mh / 2 + emc + rR));
+                outer.Add(new Rhino.Geometry.Point3d(0, mTW / 2, -mh / 2 + mTF + rR));
             List<Rhino.Geometry.Curve> cvs2 = new List<Rhino.Geometry.Curve>() { new Rhino.Geometry.PolylineCurve(outer) };
             mGeom = calcXSectFromCurve(cvs1, cvs2, forceSecCentroid, tol);
         }
 
-        internal override bool __n50a0f223bb57b1cd177bbcc7(double scale, ref Rhino.Geometry.Mesh filletSolid, ref Rhino.Geometry.Mesh filletOutline, ref Rhino.Geometry.Mesh solid, ref Rhino.Geometry.Mesh outline)
+        internal override bool wireframeMesh(double scale, ref Rhino.Geometry.Mesh filletSolid, ref Rhino.Geometry.Mesh filletOutline, ref Rhino.Geometry.Mesh solid, ref Rhino.Geometry.Mesh outline)
         {
             double inH = mh;
             double ouH = mb;
-            double webT = emb;
-            double flgT = emc;
+            double webT = mTW;
+            double flgT = mTF;
             double outHe = inH / 2;
             double outWe = ouH / 2;
             double webTe = webT / 2;
@@ -295,7 +295,7 @@ namespace ZenviNia.Structure.Props
             if (eR != 0)
             {
                 double t1 = webT / 2 + eR;
-                double t2 = mh / 2 - emc - eR;
+                double t2 = mh / 2 - mTF - eR;
                 pts = new List<Rhino.Geometry.Point3d>(16);
                 pts.Add(new Rhino.Geometry.Point3d(0, -outWe, outHe));
                 pts.Add(new Rhino.Geometry.Point3d(0, outWe, outHe));
@@ -343,13 +343,13 @@ namespace ZenviNia.Structure.Props
             if (mIsCatalogue)
                 return mName;
             else
-                return StringResources.Get(181236) + mh.ToString(valleBex.ni) + StringResources.Get(181198) + mb.ToString(valleBex.ni) + StringResources.Get(181198) + emb.ToString(valleBex.ni) + StringResources.Get(181198) + emc.ToString(valleBex.ni);
+                return StringResources.Get(181236) + mh.ToString(valleBex.ni) + StringResources.Get(181198) + mb.ToString(valleBex.ni) + StringResources.Get(181198) + mTW.ToString(valleBex.ni) + StringResources.Get(181198) + mTF.ToString(valleBex.ni);
         }
 
-        internal override IfcProfileDef __na6e6d93557fd8f8dac766a7b(DatabaseIfc db, string name, double scale, List<int> ids)
+        internal override IfcProfileDef GenerateIfc(DatabaseIfc db, string name, double scale, List<int> ids)
         {
-            IfcIShapeProfileDef s = new IfcIShapeProfileDef(db, name, mb * scale, mh * scale, emb * scale, emc * scale);
-            // The new profile's StepId is added to ids before eja runs.
+            IfcIShapeProfileDef s = new IfcIShapeProfileDef(db, name, mb * scale, mh * scale, mTW * scale, mTF * scale);
+            // The new profile's StepId is added to ids before doSecProps runs.
             ids.Add(s.StepId);
             // Radii of 1e-6 or less are left unset rather than written as tiny values. er always
             // returns 0, so FlangeEdgeRadius is never set.
@@ -357,7 +357,7 @@ namespace ZenviNia.Structure.Props
                 s.FilletRadius = r * scale;
             if (er > 1e-6)
                 s.FlangeEdgeRadius = er * scale;
-            return eja(s, scale, ids);
+            return doSecProps(s, scale, ids);
         }
     }
 }

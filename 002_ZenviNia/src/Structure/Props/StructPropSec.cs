@@ -133,7 +133,7 @@ namespace ZenviNia.Structure.Props {
                     return null;
                 // The profile is built into a fresh IFC4 database at scale 1, kept apart from any
                 // export database.
-                return mStructProperty.__na6e6d93557fd8f8dac766a7b(new Ifc.DatabaseIfc(false, Ifc.ModelView.Ifc4NotAssigned), mName, 1, new List<int>());
+                return mStructProperty.GenerateIfc(new Ifc.DatabaseIfc(false, Ifc.ModelView.Ifc4NotAssigned), mName, 1, new List<int>());
             }
         }
 
@@ -515,7 +515,7 @@ namespace ZenviNia.Structure.Props {
             if (tempSAP != null)
                 temp = tempSAP.gev(database, name, 1 / database.ScaleSI, new List<int>());
             if (temp == null)
-                temp = mStructProperty == null ? null : mStructProperty.__na6e6d93557fd8f8dac766a7b(database, name, 1 / database.ScaleSI, new List<int>());
+                temp = mStructProperty == null ? null : mStructProperty.GenerateIfc(database, name, 1 / database.ScaleSI, new List<int>());
             // IFC2x3 does not get a placeholder profile, so its material profile may have no
             // profile at all.
             if (temp == null && database.mRelease != Ifc.ReleaseVersion.IFC2x3)
@@ -720,7 +720,7 @@ namespace ZenviNia.Structure.Props {
                 return true;
             }
             if (a is StructCProperties scp) {
-                mStructProperty = new StructCProperties(nom, scp.h * scale, scp.b * scale, scp.ejk * scale, scp.tw * scale, scp.r * scale);
+                mStructProperty = new StructCProperties(nom, scp.h * scale, scp.b * scale, scp.mGirth * scale, scp.tw * scale, scp.r * scale);
                 mDef = mStructProperty.ToString();
                 return true;
             }
@@ -740,12 +740,12 @@ namespace ZenviNia.Structure.Props {
                 return true;
             }
             if (a is StructTapIProperties q) {
-                mStructProperty = new StructTapIProperties(q.Title, q.mh, q.ejx, q.ejy, q.ejz, q.eka, q.ekc, q.ekb);
+                mStructProperty = new StructTapIProperties(q.Title, q.mh, q.mWidthTop, q.mWidthBottom, q.mWebThickTop, q.mWebThickBottom, q.mFlangeThickTop, q.mFlangeThickBottom);
                 mDef = mStructProperty.ToString();
                 return true;
             }
             else if (a is StructTapTeeProperties r) {
-                mStructProperty = new StructTapTeeProperties(nom, r.mh, r.mb, r.ekg, r.ekh, r.emc);
+                mStructProperty = new StructTapTeeProperties(nom, r.mh, r.mb, r.mWebThickTop, r.mWebThickBot, r.mTF);
                 mDef = mStructProperty.ToString();
                 return true;
             }

@@ -13,22 +13,22 @@ namespace ZenviNia.Structure.Props
 {
     public class StructRectProperties : StructBasePropertiesTyp 
     {
-        internal override string __nac604c3ff41ee254e6d5d064()
+        internal override string GetCatalogueFile()
         {
             return "Rectangle: h=" + h.ToString(valleBex.ni) + ", b=" + b.ToString(valleBex.ni);
         }
 
-        internal override bool __n3750e03a0135a49769112a84(CSiAPIv1.cSapModel m,
+        internal override bool getProperty(CSiAPIv1.cSapModel m,
             string outName, string material, int col, string t, string modifiers,
             StructureAnalysisModel.BakeOptions opt, StructureAnalysisModel.BakeFactory fac)
         {
-            double d = opt.deh;
+            double d = opt.factor;
             // Both dimensions are scaled by the bake option deh. A nonzero return code from the
             // analysis API is reported as failure.
             return m.PropFrame.SetRectangle(outName, material, h * d, b * d, col, t, modifiers) == 0;
         }
 
-        internal override bool __n258cf5fc0db750e348b7ab62(CSiAPIv1.cSapModel m,
+        internal override bool SetConcrete(CSiAPIv1.cSapModel m,
             string outName, string fileName, string material,string integrationType,
             int col, double colX, double colY, double scaleFactor, double dimFactor)
         {
@@ -103,7 +103,7 @@ namespace ZenviNia.Structure.Props
         }
 
         internal override bool 
-            __n50a0f223bb57b1cd177bbcc7(double minEdge, ref Mesh YZ, ref Mesh XY, ref Mesh edgeYZ, ref Mesh edgeXY)
+            wireframeMesh(double minEdge, ref Mesh YZ, ref Mesh XY, ref Mesh edgeYZ, ref Mesh edgeXY)
         {
             List<Point3d> pts = new List<Point3d>(4);
             pts.Add(new Point3d(0, -mb / 2, mh / 2));
@@ -131,14 +131,14 @@ namespace ZenviNia.Structure.Props
         }
 
         internal override IfcProfileDef 
-        __na6e6d93557fd8f8dac766a7b(DatabaseIfc model, string name, double factor, List<int> accessories)
+        GenerateIfc(DatabaseIfc model, string name, double factor, List<int> accessories)
         {
                 // The IFC profile takes width mb before depth mh, which is the reverse of the
                 // order used by the analysis calls.
                 return new IfcRectangleProfileDef(model, name, mb * factor, mh * factor);
         }
       
-        internal override bool __n42a0be5f7b8fe531de3052a9(StructBaseProperties other, double tol)
+        internal override bool matches(StructBaseProperties other, double tol)
         {
             StructRectProperties sta = other as StructRectProperties;
             if(sta != null)

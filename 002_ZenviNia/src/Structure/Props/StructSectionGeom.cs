@@ -236,7 +236,7 @@ namespace ZenviNia.Structure.Props
         /// Each rectangle is exported as its own positioned profile, and the profiles are combined.
         /// Null profiles are dropped, and if none remain the base export is used.
         /// </summary>
-        internal override IfcProfileDef genIfcProfile(DatabaseIfc db, string name, double scale, List<int> entities)
+        internal override IfcProfileDef GenerateIfc(DatabaseIfc db, string name, double scale, List<int> entities)
         {
             List<IfcProfileDef> ipds = new List<IfcProfileDef>();
             foreach (StructGeomPolyRect spr in frameRects)
@@ -249,10 +249,10 @@ namespace ZenviNia.Structure.Props
             {
                 IfcCompositeProfileDef result = new IfcCompositeProfileDef(name, ipds);
                 entities.Add(result.StepId);
-                setTags(result, scale, entities);
+                doSecProps(result, scale, entities);
                 return result;
             }
-            return base.genIfcProfile(db, name, scale, entities);
+            return base.GenerateIfc(db, name, scale, entities);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace ZenviNia.Structure.Props
         /// Only the first curve feeds the display meshes, and all four outputs are copies of one
         /// mesh.
         /// </summary>
-        internal override bool genMeshes(double tol, ref Mesh mesh, ref Mesh mesht, ref Mesh meshb, ref Mesh meshc)
+        internal override bool wireframeMesh(double tol, ref Mesh mesh, ref Mesh mesht, ref Mesh meshb, ref Mesh meshc)
         {
             Polyline pl = ZenviNia.SolviFen.SolviFen.joinCurvesQuadSharpCorners(ena[0], 0.001, 0.001, 0.08726646259971647) ;
             List<int> faceList = new List<int>() ;
@@ -65,7 +65,7 @@ namespace ZenviNia.Structure.Props
         {
             mGeom = calcXSectFromCurve(ena, null, forceSecCentroid, tol);
         }
-        internal override IfcProfileDef genIfcProfile(DatabaseIfc db, string name, double scale, List<int> entities)
+        internal override IfcProfileDef GenerateIfc(DatabaseIfc db, string name, double scale, List<int> entities)
         {
             // With no curves there is nothing to export, so null is returned.
             if (ena.Count <= 0)
@@ -84,7 +84,7 @@ namespace ZenviNia.Structure.Props
             }
             c.Transform(tr);
             IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(db.Tolerance, db.Tolerance, Math.PI / 180) { AllowCompositeCurve = true, AllowIndexedPolyCurve = true };
-            IfcBoundedCurve profile = IfcBoundedCurve.ConvertCurve(db, c, options, entities);
+            IfcBoundedCurve profile = IfcBoundedCurve.fromCurve(db, c, options, entities);
             if (ena.Count == 1)
             {
                 IfcProfileDef xx = null;
@@ -104,7 +104,7 @@ namespace ZenviNia.Structure.Props
                 Curve subCurve = ena[i].DuplicateCurve();
                 subCurve.Scale(scale);
                 subCurve.Transform(tr);
-                voids.Add(IfcBoundedCurve.ConvertCurve(db, subCurve, options, entities));
+                voids.Add(IfcBoundedCurve.fromCurve(db, subCurve, options, entities));
             }
             IfcArbitraryProfileDefWithVoids pd = new IfcArbitraryProfileDefWithVoids(name, profile, voids);
             entities.Add(pd.StepId);

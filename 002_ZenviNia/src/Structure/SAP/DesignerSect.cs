@@ -78,14 +78,14 @@ namespace ZenviNia.Structure.SAP
                         done = model.PropFrame.ImportProp(shape.mName, properties, shape.gec, section, col, shape.geb, shape.Guid == Guid.Empty ? "" : shape.Guid.ToString()) == 0;
 
                         // A failure here is only reported and does not stop the bake.
-                        if (!shape.enr.__n258cf5fc0db750e348b7ab62(model, mName, shape.mName, properties, shape.mName, col, shape.gem * factor, 
+                        if (!shape.enr.SetConcrete(model, mName, shape.mName, properties, shape.mName, col, shape.gem * factor, 
                             shape.gen * factor, shape.geo, factor))
                             valleBex.printMessage("Function createProp1218: could not create Designer Section " + mID.ToString() + ": " + enz + " from import");
                     }
                     if (!done)
                     {
                         // A shape with no properties object fails the whole section.
-                        if (shape.enr == null || !shape.enr.__n258cf5fc0db750e348b7ab62(model, mName, section, properties, "",
+                        if (shape.enr == null || !shape.enr.SetConcrete(model, mName, section, properties, "",
                             col, shape.gem, shape.gen, shape.geo, factor))
                         {
                             valleBex.printMessage("Function createProp1218: could not create Designer Section " + mID.ToString() + ": " + mName + (string.IsNullOrEmpty(enz) ? "" : " because " + enz) + " of property ");
