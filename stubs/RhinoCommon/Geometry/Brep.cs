@@ -474,6 +474,8 @@ namespace Rhino.Geometry
         internal override IEnumerable<double> Kinks(int order) { return Inner.Kinks(order); }
         internal override List<Point3d> ShapePoints() { return Inner.ShapePoints(); }
         internal override double ClosestNat(Point3d p) { return Inner.ClosestNat(p); }
+        internal override double LengthNat(double s0, double s1) { return Inner.LengthNat(s0, s1); }
+        internal override double NatAtLength(double length) { return Inner.NatAtLength(length); }
         internal override Curve Copy() { Curve c = Inner.Copy(); CopyDomainTo(c); return c; }
         internal override void ReverseNatural() { throw new InvalidOperationException("A brep's edges and trims cannot be reversed in place."); }
         internal override Curve SubCurve(double s0, double s1) { return Inner.SubCurve(s0, s1); }

@@ -279,6 +279,19 @@ namespace Rhino.Geometry
             }
         }
         internal override List<Point3d> ShapePoints() { return m_segs.SelectMany(c => c.ShapePoints()).ToList(); }
+
+        internal override double LengthNat(double s0, double s1)
+        {
+            double[] c = Starts();
+            double l = 0;
+            for (int i = 0; i < m_segs.Count; i++)
+            {
+                double a = Math.Max(s0, c[i]), b = Math.Min(s1, c[i + 1]);
+                Curve seg = m_segs[i];
+                if (b > a) l += seg.LengthNat(seg.S(seg.Domain.T0 + a - c[i]), seg.S(seg.Domain.T0 + b - c[i]));
+            }
+            return l;
+        }
         internal override Curve Copy() { PolyCurve p = new PolyCurve(); foreach (Curve c in m_segs) p.m_segs.Add(c.Copy()); CopyDomainTo(p); return p; }
         internal override void ReverseNatural() { foreach (Curve c in m_segs) c.Reverse(); m_segs.Reverse(); }
         internal override Curve SubCurve(double s0, double s1)
