@@ -192,7 +192,7 @@ namespace ZenviNia.Structure.SAP
                                     Curve[] cpa3 = Curve.JoinCurves(crvs, tol);
                                     if (cpa3 != null && cpa3.Length == 1)
                                     {
-                                        IfcBoundedCurve ibc = IfcBoundedCurve.hll(_DB, cpa3[0], options, styles);
+                                        IfcBoundedCurve ibc = IfcBoundedCurve.fromCurve(_DB, cpa3[0], options, styles);
                                         int count1 = profiles.Count + 1;
                                         IfcArbitraryClosedProfileDef item = new IfcArbitraryClosedProfileDef("Profile" + count1.ToString(), ibc, styles);
                                         profiles.Add(item);
@@ -236,7 +236,7 @@ namespace ZenviNia.Structure.SAP
                             {
                                 if (c.TryGetPolyline(out Polyline pl))
                                 {
-                                    IfcBoundedCurve ibc = IfcBoundedCurve.hlk(_DB, c, options);
+                                    IfcBoundedCurve ibc = IfcBoundedCurve.fromCurve(_DB, c, options);
                                     bool done = false;
                                     foreach (Tuple<Curve, List<IfcBoundedCurve>> li in lists)
                                     {
