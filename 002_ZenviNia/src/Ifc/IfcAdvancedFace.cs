@@ -57,7 +57,7 @@ namespace ZenviNia.Ifc
           if (circ.IsValid)
           {
             location = new Rhino.Geometry.Plane(circ.Plane.Origin, location.XAxis, location.YAxis);
-            return new IfcCircleProfileDef(DatabaseIfc, "", circ.Radius);
+            return new IfcCircleProfileDef(Database, "", circ.Radius);
           }
         }
       }
@@ -80,7 +80,7 @@ namespace ZenviNia.Ifc
               if(p.Origin.DistanceTo(location.Origin) < tol)
               {
                 if(p.Normal.IsParallelTo(location.Normal, angleTol) != 0)
-                  return new IfcCircleHollowProfileDef(DatabaseIfc, "", ((IfcCircle)edge).Radius, ((IfcCircle)edge).Radius - (edgeOther as IfcCircle).Radius);
+                  return new IfcCircleHollowProfileDef(Database, "", ((IfcCircle)edge).Radius, ((IfcCircle)edge).Radius - (edgeOther as IfcCircle).Radius);
               }
             }
           }
@@ -94,7 +94,7 @@ namespace ZenviNia.Ifc
       outer.Transform(rot);
       IfcRepresentationItem.ConvertCurveOptions b = new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol);
       if (bounds.Count == 1)
-        return IfcProfileDef.Construct(DatabaseIfc, "", outer, b, new List<int>());
+        return IfcProfileDef.Construct(Database, "", outer, b, new List<int>());
       List<IfcCurve> voids = new List<IfcCurve>();
       foreach (IfcFaceBound b2 in bounds.Skip(1))
       {
@@ -103,9 +103,9 @@ namespace ZenviNia.Ifc
         if (crv == null)
           return null;
         crv.Transform(rot);
-        voids.Add(IfcCurve.Construct(DatabaseIfc, crv, b, new List<int>()));
+        voids.Add(IfcCurve.fromCurve(Database, crv, b, new List<int>()));
       }
-      return new IfcArbitraryProfileDefWithVoids("", IfcBoundedCurve.ConvertRhinoCommonCurve(DatabaseIfc, outer), voids);
+      return new IfcArbitraryProfileDefWithVoids("", IfcBoundedCurve.fromCurve(Database, outer), voids);
     }
 
     /// <summary>
@@ -373,7 +373,7 @@ namespace ZenviNia.Ifc
                             // The axis is expressed in the profile plane's local coordinates.
                             li1.Transform(Rhino.Geometry.Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, p));
 
-                            return new IfcSurfaceOfRevolution(new IfcCircleProfileDef(DatabaseIfc, "", c1.Radius), p, new IfcAxis1Placement(DatabaseIfc, li1.From, li1.To - li1.From, new List<int>()), new List<int>());
+                            return new IfcSurfaceOfRevolution(new IfcCircleProfileDef(Database, "", c1.Radius), p, new IfcAxis1Placement(Database, li1.From, li1.To - li1.From, new List<int>()), new List<int>());
                           }
                         }
                       }

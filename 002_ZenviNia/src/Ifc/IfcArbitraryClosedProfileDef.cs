@@ -154,7 +154,7 @@ namespace ZenviNia.Ifc
       /// The 2D vertices are lifted to z = 0 and converted with the database tolerance and a
       /// one-degree angle tolerance.
       /// </summary>
-      public IfcArbitraryClosedProfileDef(DatabaseIfc db, string name, List<Point2d> vertex) : this(name, IfcBoundedCurve.construct(db, new PolylineCurve(vertex.ConvertAll(x => new Point3d(x.X, x.Y, 0))), new IfcRepresentationItem.ConvertCurveOptions(db.Tolerance, db.Tolerance, Math.PI / 180) { MaxDistance = true }, new List<int>())) { }
+      public IfcArbitraryClosedProfileDef(DatabaseIfc db, string name, List<Point2d> vertex) : this(name, IfcBoundedCurve.fromCurve(db, new PolylineCurve(vertex.ConvertAll(x => new Point3d(x.X, x.Y, 0))), new IfcRepresentationItem.ConvertCurveOptions(db.Tolerance, db.Tolerance, Math.PI / 180) { MaxDistance = true }, new List<int>())) { }
       internal override BoundingBox GetBoundingBox(Transform transform, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
       {
          var rv = OuterCurve.GetBoundingBox(options.Precise, options.Tolerance);
@@ -231,7 +231,7 @@ namespace ZenviNia.Ifc
             Curve crv = crvs[0];
             if (crv is PolyCurve pc)
                crv = pc.simplify(false, tol, options.AngleTolerance, options.MaxArcRadius, true);
-            var obc = IfcBoundedCurve.construct(db, crv, options1, genData);
+            var obc = IfcBoundedCurve.fromCurve(db, crv, options1, genData);
             IfcArbitraryClosedProfileDef p = new IfcArbitraryClosedProfileDef(name, obc);
             genData.Add(p.StepId);
             return p;
@@ -258,7 +258,7 @@ namespace ZenviNia.Ifc
                }
             }
             crv = crvs[idxOuter];
-            IfcBoundedCurve outer = IfcBoundedCurve.construct(db, crv, options1, genData);
+            IfcBoundedCurve outer = IfcBoundedCurve.fromCurve(db, crv, options1, genData);
             List<IfcCurve> inner = new List<IfcCurve>(crvs.Length - 1);
             for (int i = 0; i < crvs.Length; i++)
             {
@@ -270,7 +270,7 @@ namespace ZenviNia.Ifc
                // skipped as a void.
                if (crv.TryGetPolyline(out pl) && pl.Count == 3)
                   continue;
-               inner.Add(IfcCurve.construct(db, crv, options1, genData));
+               inner.Add(IfcCurve.fromCurve(db, crv, options1, genData));
             }
             // If every inner loop was skipped, a plain profile is returned instead of one with
             // voids.

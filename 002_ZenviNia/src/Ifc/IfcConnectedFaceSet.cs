@@ -1489,7 +1489,7 @@ namespace ZenviNia.Ifc
         {
             if(cache != null)
             {
-                List<GeometryBase> cachedData = cache.getCachedData(this);
+                List<GeometryBase> cachedData = cache.GetGeometry(this);
                 if (cachedData != null)
                 {
                     Brep cachedBrep = cachedData.First() as Brep;
@@ -1513,7 +1513,7 @@ namespace ZenviNia.Ifc
             if (resultBrep != null && resultBrep.IsValid)
             {
                 if(cache != null)
-                    cache.addCachedData(this, new List<GeometryBase>() { resultBrep }) ;
+                    cache.SetGeometry(this, new List<GeometryBase>() { resultBrep }) ;
                 // The cache holds the brep itself, while a duplicate is returned. A cache hit
                 // above returns the cached instance without duplicating it.
                 return resultBrep.DuplicateBrep();
@@ -1530,7 +1530,7 @@ namespace ZenviNia.Ifc
             if (resultBrep == null)
                 return null;
             if (cache != null)
-                cache.addCachedData(this, new List<GeometryBase>() { resultBrep });
+                cache.SetGeometry(this, new List<GeometryBase>() { resultBrep });
             return resultBrep.DuplicateBrep();
         }
         private Brep getBrepInner(GeometryGenerateOptions options, bool simplify, IfcProduct.GeometryCache cache)

@@ -48,7 +48,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The attribute order here must match the order read in Parse.
 		/// </summary>
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + mEdgeGeometry.StepId.ToString() + "," + ParserSTEP.BoolToString(mSameSense); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mEdgeGeometry.StepId.ToString() + "," + ParserSTEP.BoolToString(mSameSense); }
 		internal override void parse(string str, ref int nStart, ReleaseVersion release, int nLength, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.parse(str, ref nStart, release, nLength, dictionary);
@@ -388,7 +388,7 @@ namespace ZenviNia.Ifc
 			}
 			IfcVertexPoint start = db[startNode.Item] as IfcVertexPoint;
 			IfcVertexPoint end = db[endNode.Item] as IfcVertexPoint;
-			IfcBoundedCurve boundedCurve = IfcBoundedCurve.Create(db, curve, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol), pointTree, new List<int>());
+			IfcBoundedCurve boundedCurve = IfcBoundedCurve.fromCurve(db, curve, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol), pointTree, new List<int>());
 			if (boundedCurve == null)
 				return null;
 			return new IfcEdgeCurve(start, end, boundedCurve, sameSense);
@@ -422,7 +422,7 @@ namespace ZenviNia.Ifc
 			}
 			else if (!ez.btv(c, dDevTol, dTol, dAngleTol, out arc))
 			{
-				EdgeGeometry = ZenviNia.Ifc.IfcBoundedCurve.Create(Database, c, options, genData);
+				EdgeGeometry = ZenviNia.Ifc.IfcBoundedCurve.fromCurve(Database, c, options, genData);
 				genData.Add(mEdgeGeometry.StepId);
 			}
 			else

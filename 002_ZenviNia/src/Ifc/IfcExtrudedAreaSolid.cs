@@ -27,16 +27,16 @@ namespace ZenviNia.Ifc
 		
 		internal IfcExtrudedAreaSolid() : base() { }
 		internal IfcExtrudedAreaSolid(DatabaseIfc db, IfcExtrudedAreaSolid s, DuplicateOptions op) : base(db, s, op) { ExtrudedDirection = db.Factory.Duplicate(s.ExtrudedDirection,op) as IfcDirection ; mDepth = s.mDepth ; }
-        public IfcExtrudedAreaSolid(IfcProfileDef prof, double depth) : base(prof) { ExtrudedDirection = Model.Factory.ZAxis ; mDepth = depth ; }
+        public IfcExtrudedAreaSolid(IfcProfileDef prof, double depth) : base(prof) { ExtrudedDirection = Database.Factory.ZAxis ; mDepth = depth ; }
 		public IfcExtrudedAreaSolid(IfcProfileDef prof, IfcDirection dir, double depth) : base(prof) { mExtrudedDirection = dir ; mDepth = depth ; }
-		public IfcExtrudedAreaSolid(IfcProfileDef prof, IfcAxis2Placement3D position, double depth) : base(prof, position) { ExtrudedDirection = Model.Factory.ZAxis ; mDepth = depth ; }
+		public IfcExtrudedAreaSolid(IfcProfileDef prof, IfcAxis2Placement3D position, double depth) : base(prof, position) { ExtrudedDirection = Database.Factory.ZAxis ; mDepth = depth ; }
 		public IfcExtrudedAreaSolid(IfcProfileDef prof, IfcAxis2Placement3D position, IfcDirection dir, double depth) : base(prof, position) { if(dir != null) mExtrudedDirection = dir ; mDepth = depth ; }
 
         internal override void parseJObject(JObject obj)	{
 			base.parseJObject(obj) ;
 			JObject jobj = obj[nameof(ExtrudedDirection)] as JObject ;
 			if(jobj != null)
-				ExtrudedDirection = Model.ParseJsonObject<IfcDirection>(jobj) ;
+				ExtrudedDirection = Database.ParseJsonObject<IfcDirection>(jobj) ;
 			mDepth = extractDouble(obj[nameof(Depth)]) ;
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)	{
@@ -47,7 +47,7 @@ namespace ZenviNia.Ifc
         /// <summary>
         /// Direction then depth, the same order parse reads them.
         /// </summary>
-        protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "IFCEXTRUDEDAREASOLID(" + mExtrudedDirection.StepId.ToString() + ","+formatLength(mDepth) ; }
+        protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mExtrudedDirection.StepId.ToString() + ","+formatLength(mDepth) ; }
 
         internal override void parse(string str, ref int pos, ReleaseVersion release, int ind, ConcurrentDictionary<int, BaseClassIfc> dictEntities)  {
 			base.parse(str, ref pos, release, ind, dictEntities) ;
@@ -60,7 +60,7 @@ namespace ZenviNia.Ifc
 			{
 				string name = node.Name ;
 				if(string.Compare(name, nameof(ExtrudedDirection), true) == 0)
-					ExtrudedDirection = Model.ParseXml<IfcDirection>(node as XmlElement) ;
+					ExtrudedDirection = Database.ParseXml<IfcDirection>(node as XmlElement) ;
 				else if(string.Compare(name, nameof(Depth), true) == 0)
 					mDepth = Double.Parse(node.InnerText) ;
 			}
@@ -79,7 +79,7 @@ namespace ZenviNia.Ifc
 		{
 			IfcExtrudedAreaSolid other = a as IfcExtrudedAreaSolid ;
 			// Depth is compared against the model tolerance; direction and base use tol.
-			if(other == null || Math.Abs(mDepth-other.mDepth) > Model.Tolerance )
+			if(other == null || Math.Abs(mDepth-other.mDepth) > Database.Tolerance )
 				return false ;
 			if(!(ExtrudedDirection.isDuplicate(other.ExtrudedDirection,tol)))
 				return false ;
@@ -100,7 +100,7 @@ namespace ZenviNia.Ifc
         {
             if(added != null)
 				added.Add(StepId) ;
-            ExtrudedDirection = Model.Factory.ZAxis;
+            ExtrudedDirection = Database.Factory.ZAxis;
             mDepth = depth;
         }
 
@@ -263,7 +263,7 @@ namespace ZenviNia.Ifc
 				}
                 else
 				{
-					IfcBoundedCurve bc = IfcBoundedCurve.ConvertCurve(a, f, new IfcRepresentationItem.ConvertCurveOptions(e, e, Math.PI/ 180) { SnapX = true, SnapY = true}, ints) ;
+					IfcBoundedCurve bc = IfcBoundedCurve.fromCurve(a, f, new IfcRepresentationItem.ConvertCurveOptions(e, e, Math.PI/ 180) { SnapX = true, SnapY = true}, ints) ;
 					if(bc == null)
 						return null ;
 					prof = new IfcArbitraryClosedProfileDef(d, bc ) ;
@@ -321,7 +321,7 @@ namespace ZenviNia.Ifc
 			Rhino.Geometry.Curve crv = curves[ind].DuplicateCurve() ;
 			crv.Transform(tr);
 			IfcRepresentationItem.ConvertCurveOptions cco = new IfcRepresentationItem.ConvertCurveOptions(e, e, Math.PI / 180) { SnapX = true, SnapY = true };
-			IfcBoundedCurve bc = IfcBoundedCurve.ConvertCurve(a, crv, cco, ints) ;
+			IfcBoundedCurve bc = IfcBoundedCurve.fromCurve(a, crv, cco, ints) ;
 			List<IfcCurve> voids = new List<IfcCurve>(curves.Length-1) ;
 			for(int i=0; i<curves.Length; ++i)
 			{
@@ -329,7 +329,7 @@ namespace ZenviNia.Ifc
 				{
 					crv = curves[i].DuplicateCurve();
 					crv.Transform(tr);
-					voids.Add(IfcBoundedCurve.ConvertCurve(a, crv, cco, ints)) ;
+					voids.Add(IfcBoundedCurve.fromCurve(a, crv, cco, ints)) ;
 				}
 			}
 			IfcArbitraryProfileDefWithVoids voided = new IfcArbitraryProfileDefWithVoids(string.IsNullOrEmpty(name) ? "" : name, bc, voids) ;
@@ -363,7 +363,7 @@ namespace ZenviNia.Ifc
 		
         public override Rhino.Geometry.BoundingBox GetBoundingBox(bool accurate, double tol)
         {
-            IfcRepresentationItem.GeometryGenerateOptions go = new IfcRepresentationItem.GeometryGenerateOptions(Model);
+            IfcRepresentationItem.GeometryGenerateOptions go = new IfcRepresentationItem.GeometryGenerateOptions(Database);
 			go.Precise = accurate ;
             Rhino.Geometry.Transform t = getObjectLocation();
 			Rhino.Geometry.BoundingBox b = SweptArea.GetBoundingBox(t,go, null) ;
@@ -577,14 +577,14 @@ namespace ZenviNia.Ifc
 					}
 					if (nominated == null)
 					{
-						IfcBoundedCurve bc = IfcBoundedCurve.ConvertCurve(a, crvs[0], cco, ints);
+						IfcBoundedCurve bc = IfcBoundedCurve.fromCurve(a, crvs[0], cco, ints);
 						if (bc == null)
 							return null;
 						List<IfcCurve> voids = new List<IfcCurve>();
 						// Voids are taken from index 1 up to ProfileCount, after the outer curve
 						// at 0.
 						for (int i = 1; i < extr.ProfileCount; ++i)
-							voids.Add(IfcCurve.ConvertToCurve(a, crvs[i], cco, ints));
+							voids.Add(IfcCurve.fromCurve(a, crvs[i], cco, ints));
 						nominated = new IfcArbitraryProfileDefWithVoids("", bc, voids, ints);
 					}
 				}

@@ -404,7 +404,7 @@ namespace ZenviNia.Ifc
             {
                 Curve c = Curve(new GeometryGenerateOptions(factorSI, db.Tolerance, db.ToleranceAngleRadians), null);
                 if (c != null)
-                    return IfcBoundedCurve.Convert(db, c, new ConvertCurveOptions(factorSI, db.Tolerance, db.ToleranceAngleRadians), new List<int>());
+                    return IfcBoundedCurve.fromCurve(db, c, new ConvertCurveOptions(factorSI, db.Tolerance, db.ToleranceAngleRadians), new List<int>());
             }
             return null;
         }

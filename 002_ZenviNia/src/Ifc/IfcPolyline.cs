@@ -27,10 +27,10 @@ namespace ZenviNia.Ifc
 		private LIST<IfcCartesianPoint> mPoints = new LIST<IfcCartesianPoint>();
 		internal IfcPolyline() : base() { }
 		internal IfcPolyline(DatabaseIfc db, IfcPolyline p, DuplicateOptions options) : base(db,p,options) { Points.AddRange(p.Points.ConvertAll(x => db.Factory.Duplicate(x,options))); }
-		public IfcPolyline(IfcCartesianPoint start, IfcCartesianPoint end) : base(start.db) { mPoints.Add(start); mPoints.Add(end); }
+		public IfcPolyline(IfcCartesianPoint start, IfcCartesianPoint end) : base(start.Database) { mPoints.Add(start); mPoints.Add(end); }
 		/// <summary>Ifc Constructor accepting points</summary>
 		/// <param name="pts">Ifc Points</param>
-		public IfcPolyline(IEnumerable<IfcCartesianPoint> pts) : base(pts.First().db) { Points.AddRange(pts); }
+		public IfcPolyline(IEnumerable<IfcCartesianPoint> pts) : base(pts.First().Database) { Points.AddRange(pts); }
 		public IfcPolyline(DatabaseIfc db, IEnumerable<Tuple<double, double>> points) : base(db) { Points.AddRange(points.Select(pt => new IfcCartesianPoint(db, pt.Item1, pt.Item2))); }
 		public IfcPolyline(DatabaseIfc db, List< Tuple<double, double, double> > points) : base(db)
 			{ Points.AddRange(points.ConvertAll(x => new IfcCartesianPoint(db, x.Item1, x.Item2, x.Item3))); }
@@ -39,7 +39,7 @@ namespace ZenviNia.Ifc
 		{
 			base.parseJObject(jObj);
 			// Replaces the whole list rather than appending to it.
-			Points = new LIST<IfcCartesianPoint>(db.extractJArray<IfcCartesianPoint>(jObj["Points"] as JArray));
+			Points = new LIST<IfcCartesianPoint>(Database.extractJArray<IfcCartesianPoint>(jObj["Points"] as JArray));
 		}
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
@@ -48,7 +48,7 @@ namespace ZenviNia.Ifc
 			createArray(obj, "Points", Points, this, options);
 		}
 
-		protected override string BuildStringSTEP(ReleaseVersion release) { return "IFCPOLYLINE((" + string.Join(",", Points.ConvertAll(x => "#" + x.StepId)) + "))"; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "(" + string.Join(",", Points.ConvertAll(x => "#" + x.StepId)) + ")"; }
 		internal override void parse(string strLine, ref int ipos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dLines) 
 		{  
 			// The outer parentheses of the list are stripped, and each link is looked up in
@@ -64,7 +64,7 @@ namespace ZenviNia.Ifc
 				{
 					foreach (XmlNode xnChild in xn.ChildNodes)
 					{
-						IfcCartesianPoint p = db.ParseXml<IfcCartesianPoint>(xnChild as XmlElement);
+						IfcCartesianPoint p = Database.ParseXml<IfcCartesianPoint>(xnChild as XmlElement);
 						if (p != null)
 							Points.Add(p);
 					}
@@ -74,7 +74,7 @@ namespace ZenviNia.Ifc
 		internal override void SetXML(XmlElement xElement, BaseClassIfc host, Dictionary<string, XmlElement> uniqueElements)
 		{
 			base.SetXML(xElement, host, uniqueElements);
-			XmlElement points = xElement.OwnerDocument.CreateElement("Points", db.mXmlNamespace);
+			XmlElement points = xElement.OwnerDocument.CreateElement("Points", Database.mXmlNamespace);
 			xElement.AppendChild(points);
 			foreach (IfcCartesianPoint pt in Points)
 				points.AppendChild(pt.GetXML(xElement.OwnerDocument, "", this, uniqueElements));
@@ -143,13 +143,13 @@ namespace ZenviNia.Ifc
 				}
 				if(coordinates.Count > 0)
 				{
-					IfcIndexedPolyCurve result = new IfcIndexedPolyCurve(new IfcCartesianPointList2D(db, coordinates));
+					IfcIndexedPolyCurve result = new IfcIndexedPolyCurve(new IfcCartesianPointList2D(Database, coordinates));
 					ReplaceDatabase(result);
 					return result;
 				}
 				else
 				{
-					IfcIndexedPolyCurve result = new IfcIndexedPolyCurve(new IfcCartesianPointList3D(db, mPoints.ToList().ConvertAll<Tuple<double, double, double>>(x => x.Tuple())));
+					IfcIndexedPolyCurve result = new IfcIndexedPolyCurve(new IfcCartesianPointList3D(Database, mPoints.ToList().ConvertAll<Tuple<double, double, double>>(x => x.Tuple())));
 					ReplaceDatabase(result);
 					return result;
 				}
@@ -160,7 +160,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The StepId of this curve goes into lines before those of its points.
 		/// </summary>
-		internal IfcPolyline(IfcCartesianPoint start, IfcCartesianPoint end, List<int> lines) : base(start.db)
+		internal IfcPolyline(IfcCartesianPoint start, IfcCartesianPoint end, List<int> lines) : base(start.Database)
 		{ 
 			lines.Add(StepId);
 			mPoints.Add(start); mPoints.Add(end);
@@ -215,7 +215,7 @@ namespace ZenviNia.Ifc
 				foreach (IfcCartesianPoint pt in Points)
 				{
 					// Points within db.Tolerance of the origin are never disposed with this curve.
-					if (pt != null && pt.Location.DistanceTo(Point3d.Origin) > db.Tolerance && pt.Location.DistanceTo(Point3d.Origin) > db.Tolerance)
+					if (pt != null && pt.Location.DistanceTo(Point3d.Origin) > Database.Tolerance && pt.Location.DistanceTo(Point3d.Origin) > Database.Tolerance)
 						pt.Dispose(children);
 				}
 			}
@@ -227,7 +227,7 @@ namespace ZenviNia.Ifc
 		/// db.Tolerance of each other, the last is replaced by the first. Needs at least one point.
 		/// </summary>
 		internal void adjust() { IfcCartesianPoint ptStart = mPoints[0], ptEnd = mPoints[mPoints.Count-1]; 
-			if(ptStart != ptEnd && Points[0].Location.DistanceTo(Points[Points.Count - 1].Location) < db.Tolerance)
+			if(ptStart != ptEnd && Points[0].Location.DistanceTo(Points[Points.Count - 1].Location) < Database.Tolerance)
 				mPoints[mPoints.Count - 1] = mPoints[0];
 		}
 
@@ -246,7 +246,7 @@ namespace ZenviNia.Ifc
 			for (int i = 1; i < points.Count; i++)
 			{
 				Point3d pt = points[i].Location;
-				if (curPoint.DistanceTo(pt) > db.Tolerance)
+				if (curPoint.DistanceTo(pt) > Database.Tolerance)
 				{
 					curPoint = pt;
 					result.Add(curPoint);
@@ -462,7 +462,7 @@ namespace ZenviNia.Ifc
 
 		internal override void hone()
 		{
-			hone(db.Tolerance);
+			hone(Database.Tolerance);
 			base.hone();
 		}
 		/// <summary>
@@ -650,7 +650,7 @@ namespace ZenviNia.Ifc
 						p = (int)Math.Floor(t + tol2);
 					}
 				}
-				points.InsertRange(p + 1, prepend.ConvertAll(x => is2d ? new IfcCartesianPoint(db, x.X, x.Y) : new IfcCartesianPoint(db, x.X, x.Y, x.Z)));
+				points.InsertRange(p + 1, prepend.ConvertAll(x => is2d ? new IfcCartesianPoint(Database, x.X, x.Y) : new IfcCartesianPoint(Database, x.X, x.Y, x.Z)));
 				Points = new LIST<IfcCartesianPoint>(points);
 				mine = getPolyline();
 			}
@@ -760,7 +760,7 @@ namespace ZenviNia.Ifc
 							p = (int)Math.Floor(t + tol2);
 						}
 					}
-					points.InsertRange(p + 1, prepend.ConvertAll(x => is2d ? new IfcCartesianPoint(db, x.X, x.Y) : new IfcCartesianPoint(db, x.X, x.Y, x.Z)));
+					points.InsertRange(p + 1, prepend.ConvertAll(x => is2d ? new IfcCartesianPoint(Database, x.X, x.Y) : new IfcCartesianPoint(Database, x.X, x.Y, x.Z)));
 					Points = new LIST<IfcCartesianPoint>(points);
 					mine = getPolyline();
 				}

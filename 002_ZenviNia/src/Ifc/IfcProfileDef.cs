@@ -685,7 +685,7 @@ namespace ZenviNia.Ifc
 				boundedCurve = IfcPolyline.ConvertPolyline(db, polyline, true, new ZenviNia.Geometry.NodeOctree(deviationTol), tol, genData);
 			}
 			else
-				boundedCurve = IfcBoundedCurve.ConvertBounded(db, prepared, convertOptions, genData);
+				boundedCurve = IfcBoundedCurve.fromCurve(db, prepared, convertOptions, genData);
 			if (boundedCurve == null)
 				return null;
 			IfcProfileDef profile = null;
@@ -790,14 +790,14 @@ namespace ZenviNia.Ifc
 				}
 				// The name is not used here either, and the profile's step id is recorded after
 				// all its curve entities.
-				IfcArbitraryProfileDefWithVoids profileWithVoids = new IfcArbitraryProfileDefWithVoids("", IfcBoundedCurve.ConvertBounded(db, outer, convertOptions, genData), voids.ConvertAll(x => IfcCurve.Convert(db, x, convertOptions, genData)));
+				IfcArbitraryProfileDefWithVoids profileWithVoids = new IfcArbitraryProfileDefWithVoids("", IfcBoundedCurve.fromCurve(db, outer, convertOptions, genData), voids.ConvertAll(x => IfcCurve.fromCurve(db, x, convertOptions, genData)));
 				if (genData != null)
 					genData.Add(profileWithVoids.StepId);
 				return new List<IfcProfileDef>() { profileWithVoids };
 			}
 			// When the curves are not nested, each becomes its own closed profile, and the given
 			// name is not used.
-			return sortedCurves.ConvertAll(x => (IfcProfileDef)new IfcArbitraryClosedProfileDef("", IfcBoundedCurve.ConvertBounded(db, x, convertOptions, genData)));
+			return sortedCurves.ConvertAll(x => (IfcProfileDef)new IfcArbitraryClosedProfileDef("", IfcBoundedCurve.fromCurve(db, x, convertOptions, genData)));
 		}
 
 		/// <summary>

@@ -38,7 +38,7 @@ namespace ZenviNia.Ifc
         protected override string BuildStringSTEP(ReleaseVersion release)
         {
             // Attribute order is spine, profile list, position list, and must match parse.
-            return "(" + SpineCurve.StepId.ToString() + ",(" + string.Join(",", CrossSections.ConvertAll(x=> "#"+x.StepId.ToString())) + "),(" + string.Join(",", mCrossSectionPositions.ConvertAll(x => "#" + x.StepId.ToString())) + ")";
+            return "#" + SpineCurve.StepId.ToString() + ",(" + string.Join(",", CrossSections.ConvertAll(x=> "#"+x.StepId.ToString())) + "),(" + string.Join(",", mCrossSectionPositions.ConvertAll(x => "#" + x.StepId.ToString())) + ")";
         }
 
         internal override void parse(string str, ref int pos, ReleaseVersion schema, int stepLineNumber, ConcurrentDictionary<int, BaseClassIfc> dictionary)

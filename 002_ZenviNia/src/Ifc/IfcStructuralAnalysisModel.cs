@@ -555,7 +555,7 @@ namespace ZenviNia.Ifc
 			{
 				// A curve that is not straight gets an explicit edge curve, converted with an
 				// angle tolerance of one degree in radians.
-				IfcEdgeCurve edge = new IfcEdgeCurve(start.Vertex, end.Vertex, IfcBoundedCurve.ConvertCurve(mDatabase, curve, new IfcRepresentationItem.ConvertCurveOptions(mDatabase.Tolerance, mDatabase.Tolerance, 0.017453292519943295), created), true);
+				IfcEdgeCurve edge = new IfcEdgeCurve(start.Vertex, end.Vertex, IfcBoundedCurve.fromCurve(mDatabase, curve, new IfcRepresentationItem.ConvertCurveOptions(mDatabase.Tolerance, mDatabase.Tolerance, 0.017453292519943295), created), true);
 				created.Add(edge.StepId);
 				member = new IfcStructuralCurveMember(this, edge, start, startAttributes, end, endAttributes, profile, orientation, memberId, created) { PredefinedType = parameters.PredefinedType };
 			}

@@ -132,7 +132,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return "#" + mBasisCurve.StepId.ToString() + "," + mTrim1.ToString() + "," + mTrim2.ToString() + "," + STEP.ParserSTEP.BoolToString(mSenseAgreement) + ",." + 
-				mMasterRepresentation.ToString() + ".);";
+				mMasterRepresentation.ToString() + ".";
 		}
 		/// <summary>
 		/// Fields are read in the order they are written, and each read advances pos.

@@ -14,7 +14,7 @@ namespace ZenviNia.Ifc
     /// Values are checked against the database release, or against IFC4X3 when the entity has no
     /// database.
     /// </summary>
-    public IfcAirTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = this.validPredefinedType<IfcAirTerminalTypeEnum>(value, DatabaseIfc == null ? ReleaseVersion.IFC4X3 : DatabaseIfc.Release); } }
+    public IfcAirTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = this.validPredefinedType<IfcAirTerminalTypeEnum>(value, Database == null ? ReleaseVersion.IFC4X3 : Database.Release); } }
 
     internal IfcAirTerminal() : base() { }
     /// <summary>
@@ -82,7 +82,7 @@ namespace ZenviNia.Ifc
   public class IfcAirTerminalBox : IfcFlowController
   {
     private IfcAirTerminalBoxTypeEnum mPredefinedType = IfcAirTerminalBoxTypeEnum.NOTDEFINED;
-    public IfcAirTerminalBoxTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = this.validPredefinedType<IfcAirTerminalBoxTypeEnum>(value, DatabaseIfc == null ? ReleaseVersion.IFC4X3 : DatabaseIfc.Release); } }
+    public IfcAirTerminalBoxTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = this.validPredefinedType<IfcAirTerminalBoxTypeEnum>(value, Database == null ? ReleaseVersion.IFC4X3 : Database.Release); } }
 
     internal IfcAirTerminalBox() : base() { }
     internal IfcAirTerminalBox(DatabaseIfc db, IfcAirTerminalBox i, DuplicateOptions options) : base(db, i, options) { PredefinedType = i.PredefinedType; }
@@ -110,7 +110,7 @@ namespace ZenviNia.Ifc
   public class IfcAirTerminalBoxType : IfcFlowControllerType
   {
     private IfcAirTerminalBoxTypeEnum mPredefinedType = IfcAirTerminalBoxTypeEnum.NOTDEFINED;
-    public IfcAirTerminalBoxTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = this.validPredefinedType<IfcAirTerminalBoxTypeEnum>(value, DatabaseIfc == null ? ReleaseVersion.IFC4X3 : DatabaseIfc.Release); } }
+    public IfcAirTerminalBoxTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = this.validPredefinedType<IfcAirTerminalBoxTypeEnum>(value, Database == null ? ReleaseVersion.IFC4X3 : Database.Release); } }
 
     internal IfcAirTerminalBoxType() : base() { }
     internal IfcAirTerminalBoxType(DatabaseIfc db, IfcAirTerminalBoxType i, DuplicateOptions options) : base(db, i, options) { PredefinedType = i.mPredefinedType; }

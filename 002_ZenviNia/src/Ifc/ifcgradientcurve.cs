@@ -59,10 +59,10 @@ namespace ZenviNia.Ifc
             base.parseJObject(obj);
             JObject obase = obj["BaseCurve"] as JObject;
             if (obase != null)
-                BaseCurve = db.ParseJsonObject<IfcBoundedCurve>(obase);
+                BaseCurve = Database.ParseJsonObject<IfcBoundedCurve>(obase);
             JObject oend = obj["EndPoint"] as JObject;
             if (oend != null)
-                EndPoint = db.ParseJsonObject<IfcPlacement>(oend);
+                EndPoint = Database.ParseJsonObject<IfcPlacement>(oend);
         }
         protected override string BuildStringSTEP(ReleaseVersion release)
         {
@@ -101,9 +101,9 @@ namespace ZenviNia.Ifc
                 string name = node.Name;
                 // Element names are matched case-insensitively.
                 if (string.Compare(name, "BaseCurve", true) == 0)
-                    BaseCurve = db.ParseXml<IfcBoundedCurve>(node as XmlElement);
+                    BaseCurve = Database.ParseXml<IfcBoundedCurve>(node as XmlElement);
                 else if (string.Compare(name, "EndPoint", true) == 0)
-                    EndPoint = db.ParseXml<IfcPlacement>(node as XmlElement);
+                    EndPoint = Database.ParseXml<IfcPlacement>(node as XmlElement);
             }
         }
 
@@ -159,12 +159,12 @@ namespace ZenviNia.Ifc
                 }
                 Curve ci = null;
                 if (cache != null)
-                    ci = cache.TryGetValue(seg);
+                    ci = cache.checkCache(seg);
                 if (ci == null)
                 {
                     ci = seg.generateSegmentCurve(settings, cache);
                     if (cache != null)
-                        cache.setValue(seg, ci);
+                        cache.addCache(seg, ci);
                 }
                 if (ci == null || !ci.IsValid)
                     return Plane.Unset;

@@ -20,7 +20,12 @@ namespace ZenviNia.Ifc
 
 		/// <summary>The IFC form of a curve: lines and polylines as a polyline (or indexed poly curve), arcs as a trimmed circle,
 		/// poly curves as a composite curve and anything else as a B-spline. added receives the step ids of the entities made.</summary>
-		internal static IfcBoundedCurve fromCurve(DatabaseIfc db, Curve curve, IfcRepresentationItem.ConvertCurveOptions options, List<int> added)
+		internal static IfcBoundedCurve fromCurve(DatabaseIfc db, Curve curve, IfcRepresentationItem.ConvertCurveOptions options = null, List<int> added = null)
+		{
+			return fromCurve(db, curve, options, null, added);
+		}
+		/// <summary>As above; a polyline's points are taken from (and added to) pointTree, which finds the points within tolerance already made.</summary>
+		internal static IfcBoundedCurve fromCurve(DatabaseIfc db, Curve curve, IfcRepresentationItem.ConvertCurveOptions options, ZenviNia.Geometry.NodeOctree pointTree, List<int> added)
 		{
 			if (curve == null)
 				return null;
@@ -33,7 +38,15 @@ namespace ZenviNia.Ifc
 			}
 			Polyline polyline;
 			if (curve.TryGetPolyline(out polyline))
+			{
+				if (pointTree != null)
+				{
+					BoundingBox bb = polyline.BoundingBox;
+					bool is2D = Math.Abs(bb.Min.Z) < tol && Math.Abs(bb.Max.Z) < tol;
+					return IfcPolyline.constructPolyline(db, polyline, is2D, pointTree, tol, added);
+				}
 				return IfcCurve.fromPolyline(db, polyline, tol, added);
+			}
 			Arc arc;
 			if (curve.TryGetArc(out arc, options == null ? tol : options.DeviationTolerance))
 			{
