@@ -246,4 +246,24 @@ namespace ZenviNia.GH
             return false;
         }
     }
+
+    /// <summary>
+    /// Marks a component that reads a model in; the staged solution computes these first.
+    /// </summary>
+    public interface ggGHImportModel { }
+
+    /// <summary>
+    /// Marks a component that computes before the others in the staged solution.
+    /// </summary>
+    public interface ggGHFirstSolve { }
+
+    /// <summary>
+    /// Marks a component that computes in its own stage of the staged solution.
+    /// </summary>
+    public interface ggGHStaged { }
+
+    /// <summary>
+    /// Marks a component that takes a model object apart; the staged solution leaves it out.
+    /// </summary>
+    public interface ggGHDecomposeComponent { }
 }

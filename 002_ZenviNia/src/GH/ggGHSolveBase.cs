@@ -35,6 +35,18 @@ namespace ZenviNia.GH
         public ggGHSolveBase(string sName, string sAbbreviation, string sDescription, string sCategory, string sSubCategory)
           : base(sName, sAbbreviation, sDescription, sCategory, sSubCategory)
         { }
+        /// <summary>
+        /// A root is a solve component none of whose inputs is fed by another component of this
+        /// family, so the staged solution can start from it.
+        /// </summary>
+        internal bool IsRoot()
+        {
+            foreach (IGH_Param input in Params.Input)
+                foreach (IGH_Param source in input.Sources)
+                    if (source.Owner is ggGHComp)
+                        return false;
+            return true;
+        }
         #region File I/O
         /// <summary>
         /// Clear all copies of data stored locally in this component

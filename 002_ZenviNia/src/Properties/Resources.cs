@@ -8,7 +8,7 @@ namespace ZenviNia.Properties
 {
     [GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
     [DebuggerNonUserCode]
-    internal class Resources
+    internal partial class Resources
     {
         private static System.Resources.ResourceManager resourceMan;
 

@@ -36,6 +36,15 @@ namespace welreLix
             lastConvertMode = 0;
         }        
 
+        public override Guid ComponentGuid { get { return new Guid("227adb57-39fe-4dc9-932d-1b929ca0bbd5"); } }
+
+        /// <summary>
+        /// No fixed inputs or outputs: the mode chosen from the menu sets them.
+        /// </summary>
+        protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager) { }
+
+        protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager) { }
+
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             // In mode 0 the menu for the radio selection is shown and nothing else runs. An

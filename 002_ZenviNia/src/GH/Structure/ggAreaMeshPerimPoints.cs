@@ -77,7 +77,7 @@ namespace ZenviNia.GH.Structure
         {
             return base.Write(writer);
         }
-        public override Guid ComponentGuid { get { return new Guid("{dew98f56-9bbb-4e9a-a439-aae276d45578}"); } }
+        public override Guid ComponentGuid { get { return new Guid("{dea98f56-9bbb-4e9a-a439-aae276d45578}"); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.ecc; } }
     }
     /// <summary>

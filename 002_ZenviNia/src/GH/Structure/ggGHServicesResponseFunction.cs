@@ -84,7 +84,7 @@ namespace ZenviNia.GH.Structure
             mExistData.Clear();
             base.ClearData();
         }
-        public override Guid ComponentGuid { get { return new Guid("F254B751-80AD-4C-B378-0A66275C807F"); } }
+        public override Guid ComponentGuid { get { return new Guid("F254B751-80AD-4C00-B378-0A66275C807F"); } }
     }
     public class fensaNoFunctionPSDUser : ggGHComp
     {
