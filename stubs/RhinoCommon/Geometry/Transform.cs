@@ -140,6 +140,33 @@ namespace Rhino.Geometry
             return to0 * from1;
         }
 
+        /// <summary>Inverse by Gauss-Jordan elimination with partial pivoting; false when the matrix is singular.</summary>
+        public bool TryGetInverse(out Transform inverse)
+        {
+            inverse = Unset;
+            double[,] m = new double[4, 8];
+            for (int i = 0; i < 4; i++) { for (int j = 0; j < 4; j++) m[i, j] = this[i, j]; m[i, 4 + i] = 1; }
+            for (int col = 0; col < 4; col++)
+            {
+                int pivot = col;
+                for (int r = col + 1; r < 4; r++) if (Math.Abs(m[r, col]) > Math.Abs(m[pivot, col])) pivot = r;
+                if (Math.Abs(m[pivot, col]) <= 1e-300) return false;
+                for (int j = 0; j < 8; j++) { double t = m[col, j]; m[col, j] = m[pivot, j]; m[pivot, j] = t; }
+                double p = m[col, col];
+                for (int j = 0; j < 8; j++) m[col, j] /= p;
+                for (int r = 0; r < 4; r++)
+                {
+                    if (r == col || m[r, col] == 0) continue;
+                    double f = m[r, col];
+                    for (int j = 0; j < 8; j++) m[r, j] -= f * m[col, j];
+                }
+            }
+            Transform inv = new Transform();
+            for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) inv[i, j] = m[i, 4 + j];
+            inverse = inv;
+            return true;
+        }
+
         public static Transform operator *(Transform a, Transform b)
         {
             Transform r = new Transform();
