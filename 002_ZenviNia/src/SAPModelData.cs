@@ -441,9 +441,9 @@ namespace ZenviNia
         /// </summary>
         internal bool AddSolid(SAPSolid solidelem)
         {
-            for (int i = 0; i < solidelem.efk.Length; i++)
+            for (int i = 0; i < solidelem.mNodes.Length; i++)
             {
-                SAPNode vert = mJoints[solidelem.efk[i]];
+                SAPNode vert = mJoints[solidelem.mNodes[i]];
                 if (vert != null)
                     vert.AddLoadId(solidelem.mID);
             }
@@ -451,9 +451,9 @@ namespace ZenviNia
         }
         internal bool AddArea(SAPArea areaElem)
         {
-            for (int i = 0; i <= areaElem.efk.GetUpperBound(0); ++i)
+            for (int i = 0; i <= areaElem.mNodes.GetUpperBound(0); ++i)
             {
-                SAPNode v = mJoints[areaElem.efk[i]];
+                SAPNode v = mJoints[areaElem.mNodes[i]];
                 if (v != null)
                     v.AddOtherLoadId(areaElem.mID);
             }
@@ -477,22 +477,22 @@ namespace ZenviNia
         }
         /// <summary>
         /// Besides its end joints, a frame is recorded once in the reference list of the joint
-        /// named by efj, when that id is positive. Duplicates are avoided with the Contains check.
+        /// named by mOrientNode, when that id is positive. Duplicates are avoided with the Contains check.
         /// </summary>
         internal bool AddFrame(SAPFrame elem)
         {
             if (elem == null)
                 return false;
-            if (elem.efk != null)
+            if (elem.mNodes != null)
             {
-                for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
+                for (int i = 0; i <= elem.mNodes.GetUpperBound(0); ++i)
                 {
-                    SAPNode v = mJoints[elem.efk[i]];
+                    SAPNode v = mJoints[elem.mNodes[i]];
                     if (v != null)
                         v.AddFrameId(elem.mID);
                 }
             }
-            int inA = elem.efj;
+            int inA = elem.mOrientNode;
             if (inA > 0)
             {
                 SAPNode v = mJoints[inA];
@@ -759,9 +759,9 @@ namespace ZenviNia
         /// </summary>
         internal bool RemoveSolid(SAPSolid elem, bool both)
         {
-            for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
+            for (int i = 0; i <= elem.mNodes.GetUpperBound(0); ++i)
             {
-                SAPNode node = mJoints[elem.efk[i]];
+                SAPNode node = mJoints[elem.mNodes[i]];
                 if (node != null)
                     node.RemoveLoadId(elem.mID);
             }
@@ -771,9 +771,9 @@ namespace ZenviNia
         }
         internal bool RemoveArea(SAPArea elem, bool both)
         {
-            for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
+            for (int i = 0; i <= elem.mNodes.GetUpperBound(0); ++i)
             {
-                SAPNode node = mJoints[elem.efk[i]];
+                SAPNode node = mJoints[elem.mNodes[i]];
                 if (node != null)
                     node.RemoveOtherLoadId(elem.mID);
             }
@@ -789,21 +789,21 @@ namespace ZenviNia
         }
         /// <summary>
         /// Unlike RemoveArea, this also drops the area from the reference list of the joint named
-        /// by efj.
+        /// by mOrientNode.
         /// </summary>
         private void DetachArea(SAPArea elem, bool both)
         {
             if (elem == null)
                 return;
-            for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
+            for (int i = 0; i <= elem.mNodes.GetUpperBound(0); ++i)
             {
-                SAPNode node = mJoints[elem.efk[i]];
+                SAPNode node = mJoints[elem.mNodes[i]];
                 if (node != null)
                     node.RemoveOtherLoadId(elem.mID);
             }
-            if (elem.efj > 0)
+            if (elem.mOrientNode > 0)
             {
-                SAPNode node = mJoints[elem.efj];
+                SAPNode node = mJoints[elem.mOrientNode];
                 if (node != null)
                     node.mElementIds.Remove(elem.mID);
             }
@@ -824,22 +824,22 @@ namespace ZenviNia
         }
 
         /// <summary>
-        /// Frames are detached from their end joints, and from the efj joint when that id is
+        /// Frames are detached from their end joints, and from the mOrientNode joint when that id is
         /// positive.
         /// </summary>
         private void DetachElement(StructElem elem, bool both)
         {
             if (elem == null)
                 return;
-            for (int i = 0; i <= elem.efk.GetUpperBound(0); ++i)
+            for (int i = 0; i <= elem.mNodes.GetUpperBound(0); ++i)
             {
-                SAPNode node = mJoints[elem.efk[i]];
+                SAPNode node = mJoints[elem.mNodes[i]];
                 if (node != null)
                     node.RemoveFrameId(elem.mID);
             }
-            if (elem.efj > 0)
+            if (elem.mOrientNode > 0)
             {
-                SAPNode node = mJoints[elem.efj];
+                SAPNode node = mJoints[elem.mOrientNode];
                 if (node != null)
                     node.mElementIds.Remove(elem.mID);
             }
@@ -871,10 +871,10 @@ namespace ZenviNia
             for (int i = 1; i <= mFrames.Last; ++i)
             {
                 StructElem elem = mFrames[i];
-                if (elem == null || !elem.ecm() || elem.mID == profID)
+                if (elem == null || !elem.IsCurve() || elem.mID == profID)
                     continue;
-                Curve crv = elem.tiy;
-                if (elem.efk[0] == nodeoid)
+                Curve crv = elem.curveLoc;
+                if (elem.mNodes[0] == nodeoid)
                 {
                     Point3d srt = crv.PointAtStart;
                     // The position is checked with the model-wide node tolerance, not mTolerance,
@@ -906,7 +906,7 @@ namespace ZenviNia
 
                     }
                 }
-                if (elem.efk[1] != nodeoid)
+                if (elem.mNodes[1] != nodeoid)
                     continue;
                 Point3d end = crv.PointAtEnd;
                 if (!(end.DistanceTo(p1) < StructureModel.mDocOptions.dNodeTol))

@@ -171,17 +171,17 @@ namespace ZenviNia  {
         #endregion StructProp3d
       #region StructElement3d
         /// <summary>
-        /// Removes a solid and then each entry of drj whose id was listed in the solid's efk.
+        /// Removes a solid and then each entry of drj whose id was listed in the solid's mNodes.
         /// Exceptions are printed and swallowed.
         /// </summary>
         public static void releaseSolid(int id) {
             try {
                 ZenviNia.Structure.SAP.SAPSolid sah = activeGroup.mData.mSolids[id];
-                // The efk ids are copied into a separate list before dtz is called, so the loop
+                // The mNodes ids are copied into a separate list before dtz is called, so the loop
                 // below uses the ids as they stood before removal.
                 List<int> oid = new List<int>();
                 if(sah != null) {
-                    oid.AddRange(sah.efk);
+                    oid.AddRange(sah.mNodes);
                     activeGroup.mData.RemoveSolid(sah, false);
                     for(int h = 0; h < oid.Count; h++) {
                         Structure.SAPNode wz = activeGroup.mData.mJoints[oid[h]];

@@ -236,7 +236,7 @@ namespace ZenviNia
             var place = new SAPArea(activeGroup.mData.mSAPAreas.findLowestAvailableID(), (prop == null ? 0 : prop.mID), nids.ToArray(), meshOptions);
             place.Model = activeGroup;
             if (direction.IsValid)
-                place.ecx(direction, 0);
+                place.setOrientation(direction, 0);
             activeGroup.mData.AddArea(place);
 
             // When czi is set, the name is always the prefix from tdd(59648) plus the id, with the

@@ -174,9 +174,9 @@ namespace ZenviNia.Structure
                 el = net.mData.mFrames[i];
                 if (el == null)
                     continue;
-                for (int j = 0; j <= el.efk.GetUpperBound(0); j++)
+                for (int j = 0; j <= el.mNodes.GetUpperBound(0); j++)
                 {
-                    int nodei = el.efk[j];
+                    int nodei = el.mNodes[j];
                     // A frame that references a node number above the last node or a missing node
                     // is reported and skipped. Counting goes on for the other ends.
                     if (nodei > ni)
@@ -222,11 +222,11 @@ namespace ZenviNia.Structure
                 if (el == null || !el.isVisible())
                     continue;
                 netEmpty.mData.AddFrame(el);
-                int ei = el.efk.GetUpperBound(0);
+                int ei = el.mNodes.GetUpperBound(0);
 
                 for (int j = 0; j <= ei; j++)
                 {
-                    int ni2 = el.efk[j];
+                    int ni2 = el.mNodes[j];
                     if (netEmpty.mData.mJoints[ni2] == null)
                         netEmpty.mData.AddJoint(elm.mData.mJoints[ni2]);
                 }
@@ -259,22 +259,22 @@ namespace ZenviNia.Structure
                     if (!string.IsNullOrEmpty(val))
                     {
                         SAPFrame el = SAPFrame.Parse(val, elm);
-                        if (el != null && el.ecm())
+                        if (el != null && el.IsCurve())
                         {
                             el.Guid = rhinoObject.Id;
                             n.mData.AddFrame(el);
                             Curve crv = rhinoObject.Geometry as Curve;
-                            // The first two entries of efk are taken as the start and end nodes. A
+                            // The first two entries of mNodes are taken as the start and end nodes. A
                             // node already added is kept, so the first curve sharing that node
                             // sets its location.
-                            int n2 = el.efk[0];
+                            int n2 = el.mNodes[0];
                             if (n.mData.mJoints[n2] == null)
                             {
                                 Point3d location = crv.PointAtStart;
                                 SAPNode lh = new SAPNode(n2, location);
                                 n.mData.AddJoint(lh);
                             }
-                            n2 = el.efk[1];
+                            n2 = el.mNodes[1];
                             if (n.mData.mJoints[n2] == null)
                             {
                                 Point3d location = crv.PointAtEnd;
@@ -517,7 +517,7 @@ namespace ZenviNia.Structure
             {
                 double num = 0;
                 Elements.StructElem el = new Elements.StructElem(0, -1, -2, -3);
-                el.tiz = b3;
+                el.RotationAngleInternal = b3;
                 if (lx.IsLinear(tol))
                 {
                     InstanceDefinition block = doc.InstanceDefinitions.Find(name, false);
@@ -536,7 +536,7 @@ namespace ZenviNia.Structure
                     }
                     num = lx.GetLength();
                     Transform xscale = Transform.Scale(Plane.WorldXY, num, 1, 1);
-                    Transform t = Transform.ChangeBasis(el.edb(lx.PointAtStart, lx.PointAtEnd, pt1), Plane.WorldXY);
+                    Transform t = Transform.ChangeBasis(el.generateElemPlane(lx.PointAtStart, lx.PointAtEnd, pt1), Plane.WorldXY);
                     return doc.Objects.AddInstanceObject(block.Index, t * xscale);
                 }
             }

@@ -136,17 +136,17 @@ namespace ZenviNia.Structure
         public override string ToString() { return mName; }
         ///<summary> Exports material to IFC </summary> 
 
-        internal ZenviNia.Ifc.IfcMaterial ToIfc(ZenviNia.Ifc.DatabaseIfc db, StructureModel.ia bakeContext)
+        internal ZenviNia.Ifc.IfcMaterial ToIfc(ZenviNia.Ifc.DatabaseIfc db, StructureModel.IfcLookup bakeContext)
         {
             // Materials are cached by their exported name, so two materials with the same name
             // share one IFC material.
             String name = Model.mFirstMap.GetName(mName);
             ZenviNia.Ifc.IfcMaterial mat = null;
-            if (!bakeContext.dqn.TryGetValue(name, out mat))
+            if (!bakeContext.mMaterials.TryGetValue(name, out mat))
             {
                 mat = new ZenviNia.Ifc.IfcMaterial(db, name) { Description = mDescription, Category = mMaterialType.ToString() };
                 mat.SetMechanical(0, mE, mG, mPoisson, mThermalCoefficient, mDensity, new List<int>()); 
-                bakeContext.dqn[name] = mat;
+                bakeContext.mMaterials[name] = mat;
             }
             return mat;
         }

@@ -330,7 +330,7 @@ namespace ZenviNia.Structure
                     continue;
                 if(z is SAPTendon)
                     continue;
-                if(z.ecs(zz))
+                if(z.hasNode(zz))
                     return z;
             }
             return null;

@@ -408,18 +408,18 @@ namespace ZenviNia.Structure
                                     // unless dummy nodes are drawn anyway.
                                     if (frame.mDummy && !StructureModel.mDocOptions.optDrawDummyNodes)
                                     {
-                                        for (int i = 0, num1 = frame.efk.GetUpperBound(0); i <= num1; i++)
+                                        for (int i = 0, num1 = frame.mNodes.GetUpperBound(0); i <= num1; i++)
                                         {
-                                            int iPoint = frame.efk[i];
+                                            int iPoint = frame.mNodes[i];
                                             if (iPoint <= count && iPoint >= 0)
                                                 dummyNode[iPoint] = true;
                                         }
                                     }
                                     else
                                     {
-                                        for (int i = 0, num1 = frame.efk.GetUpperBound(0); i <= num1; i++)
+                                        for (int i = 0, num1 = frame.mNodes.GetUpperBound(0); i <= num1; i++)
                                         {
-                                            int iPoint = frame.efk[i];
+                                            int iPoint = frame.mNodes[i];
                                             if (iPoint <= count && iPoint >= 0)
                                                 addNode[iPoint] = true;
                                         }
@@ -504,7 +504,7 @@ namespace ZenviNia.Structure
                         {
                             StructElem se = mData.mFrames[i];
                             if (se != null)
-                                se.dnt(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
+                                se.drawAnalytical(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
                         }
                         if (StructureModel.mDocOptions.optDraw2DCL)
                         {
@@ -513,7 +513,7 @@ namespace ZenviNia.Structure
                             {
                                 SAPArea sa = mData.mSAPAreas[i];
                                 if (sa != null)
-                                    sa.dnt(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
+                                    sa.drawAnalytical(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
                             }
                         }
                     }
@@ -524,7 +524,7 @@ namespace ZenviNia.Structure
                             StructElem se = mData.mFrames[i];
                             if (se != null)
                             {
-                                se.dnt(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
+                                se.drawAnalytical(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
                                 if (++draws > maxDraws)
                                     return false;
                             }
@@ -537,7 +537,7 @@ namespace ZenviNia.Structure
                                 SAPArea sa = mData.mSAPAreas[i];
                                 if (sa != null)
                                 {
-                                    sa.dnt(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
+                                    sa.drawAnalytical(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
                                     // The area loops check the counter but never increase it, so
                                     // areas stop only when frames already went past the limit.
                                     if (draws > maxDraws)
@@ -556,11 +556,11 @@ namespace ZenviNia.Structure
                             StructElem se = mData.mFrames[i];
                             if (se != null)
                             {
-                                StructPropSec sp = mData.mSections[se.efi];
+                                StructPropSec sp = mData.mSections[se.propID];
                                 int layer = 0;
                                 if (sp != null)
                                     layer = sp.get3DLayer(doc);
-                                se.dnt(doc, layer);
+                                se.drawAnalytical(doc, layer);
                             }
                         }
                         if (StructureModel.mDocOptions.optDraw2DCL)
@@ -570,7 +570,7 @@ namespace ZenviNia.Structure
                             {
                                 SAPArea sa = mData.mSAPAreas[i];
                                 if (sa != null)
-                                    sa.dnt(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
+                                    sa.drawAnalytical(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
                             }
                         }
                     }
@@ -581,11 +581,11 @@ namespace ZenviNia.Structure
                             StructElem se = mData.mFrames[i];
                             if (se != null)
                             {
-                                StructPropSec sp = mData.mSections[se.efi];
+                                StructPropSec sp = mData.mSections[se.propID];
                                 int layer = 0;
                                 if (sp != null)
                                     layer = sp.get3DLayer(doc);
-                                se.dnt(doc, layer);
+                                se.drawAnalytical(doc, layer);
                                 if (++draws > maxDraws)
                                     return false;
                             }
@@ -598,7 +598,7 @@ namespace ZenviNia.Structure
                                 SAPArea sa = mData.mSAPAreas[i];
                                 if (sa != null)
                                 {
-                                    sa.dnt(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
+                                    sa.drawAnalytical(doc, StructureModel.mLayers.centreLineLayer.LayerIndex);
                                     if (draws > maxDraws)
                                         return false;
                                 }
@@ -683,7 +683,7 @@ namespace ZenviNia.Structure
                 {
                     sl.dke(doc);
                     if (StructureModel.mDocOptions.optDraw3D && StructureModel.mDocOptions.optExtrudeArea)
-                        sl.dke3d(doc);
+                        sl.CreateElem(doc);
                     break;
                 }
             }
@@ -703,12 +703,12 @@ namespace ZenviNia.Structure
                     {
                         if (sf != null)
                         {
-                            if(sf.ecn())
+                            if(sf.IsArea())
                             {
                                 if (StructureModel.mDocOptions.optExtrude2d)
-                                    sf.dke3d(doc);
+                                    sf.CreateElem(doc);
                             }
-                            else i = sf.dke3d(doc);
+                            else i = sf.CreateElem(doc);
                         }
                         break;
                     }
@@ -722,7 +722,7 @@ namespace ZenviNia.Structure
                     {
                         SAPArea sa = mData.mSAPAreas[i];
                         if (sa != null)
-                            sa.dke3d(doc);
+                            sa.CreateElem(doc);
                     }
                 }
             }
@@ -775,11 +775,11 @@ namespace ZenviNia.Structure
                 for (int i = 1; i < count; i++)
                 {
                     StructElem sf = mData.mFrames[i];
-                    if (sf == null || !sf.ecm() || sf.mID == excludeInt) continue;
-                    if (sf.efk[0] == index)
+                    if (sf == null || !sf.IsCurve() || sf.mID == excludeInt) continue;
+                    if (sf.mNodes[0] == index)
                     {
-                        Curve c = sf.tiy;
-                        // Transform changes the curve returned by tiy in place before the distance
+                        Curve c = sf.curveLoc;
+                        // Transform changes the curve returned by curveLoc in place before the distance
                         // test.
                         c.Transform(SolviFen.SolviFen.mXformToCAD);
                         if (c.PointAtEnd.DistanceTo(point) < mDocOptions.dNodeTol)
@@ -808,9 +808,9 @@ namespace ZenviNia.Structure
                             }
                         }
                     }
-                    if (sf.efk[1] == index)
+                    if (sf.mNodes[1] == index)
                     {
-                        Curve c = sf.tiy;
+                        Curve c = sf.curveLoc;
                         c.Transform(SolviFen.SolviFen.mXformToCAD);
                         if (c.PointAtEnd.DistanceTo(point) < mDocOptions.dNodeTol)
                         {

@@ -227,7 +227,7 @@ namespace ZenviNia.Structure
         {
             mFirstMap = GetUnitMapping(opt.BoundaryConditionsModifier, true);
             mSecondMap = GetUnitMapping(opt.MemberReleaseStartModifier, true);
-            ia perm = new ia();
+            IfcLookup perm = new IfcLookup();
             ZenviNia.Ifc.ModelView mView = mw;
             // The structural analysis model needs an unassigned view, so the coordination view
             // becomes Ifc2x3NotAssigned and any other view with enum value below 5 becomes
@@ -349,32 +349,32 @@ namespace ZenviNia.Structure
                 ZenviNia.Structure.Elements.StructElem sf = mData.mFrames[i];
                 if (sf != null)
                 {
-                    // The cached references eck and ecj are cleared so each export builds fresh
+                    // The cached references mIfcElement and mIfcMember are cleared so each export builds fresh
                     // IFC objects.
-                    sf.eck = null;
-                    sf.ecj = null;
+                    sf.mIfcElement = null;
+                    sf.mIfcMember = null;
                     if (opt.GenerateStructureAnalysis)
-                        sf.__nb15e3d43d3494d1ce469f8e0(sam, opt, perm);
-                    // Elements with tiw set stay in the analysis model but are not placed in the
+                        sf.convertIfcAnalytic(sam, opt, perm);
+                    // Elements with suppressRepresentation set stay in the analysis model but are not placed in the
                     // building.
-                    if (!sf.tiw)
+                    if (!sf.suppressRepresentation)
                         retainedItems.Add(sf);
                 }
             }
             for (int index = 0; index < retainedItems.Count; index++)
-                retainedItems[index].eea(building, opt, perm, actions);
+                retainedItems[index].convertIfcElement(building, opt, perm, actions);
             Last = mData.mSAPAreas.Last + 1;
             for (int i = 1; i < Last; ++i)
             {
                 ZenviNia.Structure.SAP.SAPArea sa = mData.mSAPAreas[i];
                 if (sa != null)
                 {
-                    sa.eck = null;
-                    sa.ecj = null;
+                    sa.mIfcElement = null;
+                    sa.mIfcMember = null;
                     // Areas are always sent to the analysis routine, even when sam is null because
                     // analysis output is off.
-                    sa.__nb15e3d43d3494d1ce469f8e0(sam, opt, perm);
-                    sa.eea(building, opt, perm, actions);
+                    sa.convertIfcAnalytic(sam, opt, perm);
+                    sa.convertIfcElement(building, opt, perm, actions);
                 }
             }
 
@@ -398,10 +398,10 @@ namespace ZenviNia.Structure
                     ZenviNia.Ifc.IfcSlabType slabType = null;
                     // Slab types are cached in perm by property ID, so each property gets one type
                     // with one material layer of its thickness.
-                    if (!perm.dqq.TryGetValue(sap2d.ID, out slabType) && slabType == null)
+                    if (!perm.mSlabTypes.TryGetValue(sap2d.ID, out slabType) && slabType == null)
                     {
                         slabType = new ZenviNia.Ifc.IfcSlabType(sap2d.Name, new ZenviNia.Ifc.IfcMaterialLayerSet(new ZenviNia.Ifc.IfcMaterialLayer(ifcMaterial, sap2d.mThickness, ""), sap2d.Name), ZenviNia.Ifc.IfcSlabTypeEnum.FLOOR);
-                        perm.dqq[sap2d.ID] = slabType;
+                        perm.mSlabTypes[sap2d.ID] = slabType;
                     }
                     ZenviNia.Ifc.IfcMaterialLayerSet ifcLayerSet = slabType.jau();
                     // The face set is optimized against a node octree over its bounding box before
@@ -505,7 +505,7 @@ namespace ZenviNia.Structure
                 if (split && start.FindLine(end.mID) != null) continue;
                 // Frame numbers rise only for frames actually created.
                 ZenviNia.Structure.SAP.SAPFrame f = ZenviNia.Structure.SAP.SAPFrame.fqn(nodeInd++);
-                f.efk = new int[] { start.mID, end.mID };
+                f.mNodes = new int[] { start.mID, end.mID };
                 f.mAxisCurve = c;
                 mData.AddFrame(f);
             }

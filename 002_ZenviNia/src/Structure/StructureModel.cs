@@ -157,7 +157,7 @@ namespace ZenviNia.Structure
             for (int w = 0; w <= v; w++)
             {
                 ZenviNia.Structure.SAP.SAPFrame frame = mData.mFrames[w];
-                if (frame != null && frame.ecm() && groups.Contains(frame.efi) && !frameIds.Contains(frame.mID))
+                if (frame != null && frame.IsCurve() && groups.Contains(frame.propID) && !frameIds.Contains(frame.mID))
                     frameIds.Add(frame.mID);
             }
             // The count is captured before the loop, so ids added from a range below are not
@@ -181,7 +181,7 @@ namespace ZenviNia.Structure
                             // The old Guid is kept before the redraw call, because the old object
                             // is deleted only when that call reports success.
                             System.Guid oldGuid = frame.Guid;
-                            if (frame.__nd569f65ac7be64108c26cf33(doc, frameLayer))
+                            if (frame.drawAnalytical(doc, frameLayer))
                                 doc.Objects.Delete(oldGuid, true);
                         }
                         Rhino.DocObjects.RhinoObject rhinoObject = doc.Objects.Find(frame.Guid);
@@ -220,7 +220,7 @@ namespace ZenviNia.Structure
                         if (mDocOptions.optDrawCL)
                         {
                             System.Guid oldGuid = area.Guid;
-                            if (area.__nd569f65ac7be64108c26cf33(doc, areaLayer))
+                            if (area.drawAnalytical(doc, areaLayer))
                                 doc.Objects.Delete(oldGuid, true);
                         }
                     }
@@ -279,7 +279,7 @@ namespace ZenviNia.Structure
                     if (element != null)
                     {
                         if (frameIds.Contains(ar))
-                            element.__n63af4b98098c7671d356ce63(doc);
+                            element.CreateElem(doc);
                     }
                 }
                 // Area extrusion runs only when 3D drawing is also enabled.
@@ -290,7 +290,7 @@ namespace ZenviNia.Structure
                     {
                         ZenviNia.Structure.SAP.SAPArea area = mData.mSAPAreas[areaIds[at]];
                         if (area != null)
-                            area.__n63af4b98098c7671d356ce63(doc);
+                            area.CreateElem(doc);
                     }
                 }
             }

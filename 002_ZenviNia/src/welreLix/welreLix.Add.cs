@@ -121,7 +121,7 @@ namespace ZenviNia.welreLix
                     {
                         n = new SAPNode(mNextNode++, locPT);
                         mModel.mData.AddJoint(n);
-                        n.__nffdd50dda2e596e1a951fe52(doc);
+                        n.bimBake(doc);
                         str += n.ToString() + ",";
                     }
                 }
@@ -138,7 +138,7 @@ namespace ZenviNia.welreLix
                 {
                     lastNode = new SAPNode(mNextNode++, pt);
                     mModel.mData.AddJoint(lastNode);
-                    lastNode.__nffdd50dda2e596e1a951fe52(doc);
+                    lastNode.bimBake(doc);
                     str += lastNode.ToString() + ",";
                 }
                 for (int j = 0; j < nCrv; j++)
@@ -203,7 +203,7 @@ namespace ZenviNia.welreLix
                 {
                     lastNode = new SAPNode(mNextNode++, pt);
                     mModel.mData.AddJoint(lastNode);
-                    lastNode.__nffdd50dda2e596e1a951fe52(doc);
+                    lastNode.bimBake(doc);
                     str += lastNode.ToString() + ",";
                 }
                 int prop = defaultProp, group = defaultGroup, ang = 0;
@@ -216,10 +216,10 @@ namespace ZenviNia.welreLix
                     SAPFrame od = SAPFrame.Parse(s, mModel);
                     if (od != null)
                     {
-                        prop = od.efi;
+                        prop = od.propID;
                         group = od.mGroupID;
-                        rangle = od.tiz;
-                        ang = od.efj;
+                        rangle = od.RotationAngleInternal;
+                        ang = od.mOrientNode;
                     }
                 }
                 while (k1 < dbl.Count)
@@ -230,7 +230,7 @@ namespace ZenviNia.welreLix
                     {
                         newNode = new SAPNode(mNextNode++, pt);
                         mModel.mData.AddJoint(newNode);
-                        newNode.__nffdd50dda2e596e1a951fe52(doc);
+                        newNode.bimBake(doc);
                         str += newNode.ToString() + ",";
                     }
                     // A frame is added only between two different nodes. Split points that resolve
@@ -247,7 +247,7 @@ namespace ZenviNia.welreLix
                         od.OrientNode = ang;
                         od.RotationAngle = rangle;
                         mModel.mData.AddFrame(od);
-                        od.__nd569f65ac7be64108c26cf33(doc, layNodes);
+                        od.drawAnalytical(doc, layNodes);
                         str += od.ToString() + ",";
                     }
                     lastNode = newNode;
@@ -264,7 +264,7 @@ namespace ZenviNia.welreLix
                     {
                         newNode = new SAPNode(mNextNode++, pt);
                         mModel.mData.AddJoint(newNode);
-                        newNode.__nffdd50dda2e596e1a951fe52(doc);
+                        newNode.bimBake(doc);
                         str += newNode.ToString() + ",";
                     }
                     if (lastNode.mID != newNode.mID)
@@ -276,8 +276,8 @@ namespace ZenviNia.welreLix
                             RotationAngle = rangle
                         };
                         mModel.mData.AddFrame(od);
-                        od.__nd569f65ac7be64108c26cf33(doc, layNodes);
-                        od.__n63af4b98098c7671d356ce63(doc);
+                        od.drawAnalytical(doc, layNodes);
+                        od.CreateElem(doc);
                         str += od.ToString() + ",";
                     }
                 }

@@ -2220,7 +2220,7 @@ namespace ZenviNia.Structure.Elements
 			mIfcMember.Description = mName;
 			mIfcMember.Name = mName;
 		}
-		internal IfcBuiltElement convertIfcElement(IfcProduct host, StructureAnalysisModel.ConvertToIfcOptions options, StructureModel.IfcCache cache, List<IfcStructuralSurfaceMember.StoreyFaces> storeys)
+		internal IfcBuiltElement convertIfcElement(IfcProduct host, StructureAnalysisModel.ConvertToIfcOptions options, StructureModel.IfcLookup cache, List<IfcStructuralSurfaceMember.StoreyFaces> storeys)
 		{
 			if (mIfcElement != null)
 				return mIfcElement;
@@ -2437,7 +2437,7 @@ namespace ZenviNia.Structure.Elements
 		{
 			return null;
 		}
-		internal virtual IfcStructuralMember convertIfcAnalytic(IfcStructuralAnalysisModel model, StructureAnalysisModel.ConvertToIfcOptions options, StructureModel.IfcCache cache)
+		internal virtual IfcStructuralMember convertIfcAnalytic(IfcStructuralAnalysisModel model, StructureAnalysisModel.ConvertToIfcOptions options, StructureModel.IfcLookup cache)
 		{
 			if (mDummy && options.IgnoreDummyElements)
 				return null;
@@ -2532,7 +2532,7 @@ namespace ZenviNia.Structure.Elements
 			setIfcAnalytic();
 			return member;
 		}
-		internal IfcStructuralSurfaceMember convertSurfaceAnalytic(IfcStructuralAnalysisModel model, List<IfcVertexPoint> vertices, StructureModel.IfcCache cache)
+		internal IfcStructuralSurfaceMember convertSurfaceAnalytic(IfcStructuralAnalysisModel model, List<IfcVertexPoint> vertices, StructureModel.IfcLookup cache)
 		{
 			List<int> tags = new List<int>();
 			StructMaterial material = null;
@@ -2568,7 +2568,7 @@ namespace ZenviNia.Structure.Elements
 			setIfcAnalytic();
 			return member;
 		}
-		internal IfcBuiltElement convertSurfaceMember(IfcProduct host, IfcStructuralSurfaceMember surfaceMember, StructureModel.IfcCache cache, List<IfcStructuralSurfaceMember.StoreyFaces> storeys)
+		internal IfcBuiltElement convertSurfaceMember(IfcProduct host, IfcStructuralSurfaceMember surfaceMember, StructureModel.IfcLookup cache, List<IfcStructuralSurfaceMember.StoreyFaces> storeys)
 		{
 			// Property ids below 1 mean no property; nothing is exported.
 			if (mPropID < 1)

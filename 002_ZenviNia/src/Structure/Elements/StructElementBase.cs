@@ -29,10 +29,10 @@ namespace ZenviNia.Structure.Elements
         /// <summary>
         /// Id of StructGroup used by this member
         /// </summary>
-        public new int GroupID { get => groupID;set { groupID = value; } }
+        public new int GroupID { get => mGroupID;set { mGroupID = value; } }
 
         /// <summary>
-        /// propID and groupID are read and written directly by the property accessors, so setting
+        /// propID and mGroupID are read and written directly by the property accessors, so setting
         /// them directly gives the same result.
         /// </summary>
         internal int propID;
@@ -55,6 +55,7 @@ namespace ZenviNia.Structure.Elements
         /// setter fills both ends with new releases before overwriting the one being set.
         /// </summary>
         internal StructElementRelease[] mReleases;
+        internal Rhino.Geometry.Vector3d[] mOffsets;
 		/// <summary>
 		/// Constructor - empty
 		/// </summary>

@@ -462,21 +462,21 @@ namespace ZenviNia.Structure.Props {
                 Mesh = true;
             mDescription = s;
         }
-        internal Ifc.IfcMaterialProfileSet getMaterialProfileSet(Ifc.DatabaseIfc database, StructureAnalysisModel model, Ifc.IfcMaterial material, StructureModel.ia a) {
+        internal Ifc.IfcMaterialProfileSet getMaterialProfileSet(Ifc.DatabaseIfc database, StructureAnalysisModel model, Ifc.IfcMaterial material, StructureModel.IfcLookup a) {
             // Profile sets are cached per section number in the export context, so each section is
             // written once per file and the colour style is attached only on first creation.
-            if (!a.dqo.TryGetValue(mID, out Ifc.IfcMaterialProfileSet sts)) {
+            if (!a.mMaterialProfileSets.TryGetValue(mID, out Ifc.IfcMaterialProfileSet sts)) {
                 Ifc.IfcMaterialProfileSet mps = createMaterialProfileSet(database, model, material, a);
-                a.dqo[mID] = mps;
+                a.mMaterialProfileSets[mID] = mps;
                 if (Color != System.Drawing.Color.Empty) {
                     Ifc.IfcSurfaceStyle ss = new Ifc.IfcSurfaceStyle(new Ifc.IfcSurfaceStyleShading(new Ifc.IfcColourRgb(database, Color)));
                     try {
                         // Releases older than IFC4 need the surface style wrapped in a
                         // presentation style assignment; IFC4 and later take the style directly.
                         if (database.Release < ReleaseVersion.IFC4)
-                            a.dqv[mID] = new Ifc.IfcPresentationStyleAssignment(ss);
+                            a.mStyleAssignments[mID] = new Ifc.IfcPresentationStyleAssignment(ss);
                         else
-                            a.dqv[mID] = ss;
+                            a.mStyleAssignments[mID] = ss;
                     }
                     catch (System.Exception) { }
                 }
@@ -484,7 +484,7 @@ namespace ZenviNia.Structure.Props {
             }
             return sts;
         }
-        internal virtual Ifc.IfcMaterialProfileSet createMaterialProfileSet(Ifc.DatabaseIfc database, StructureAnalysisModel model, Ifc.IfcMaterial material, StructureModel.ia a) {
+        internal virtual Ifc.IfcMaterialProfileSet createMaterialProfileSet(Ifc.DatabaseIfc database, StructureAnalysisModel model, Ifc.IfcMaterial material, StructureModel.IfcLookup a) {
             Ifc.IfcMaterialProfile temp = getMaterialProfile(database, model, material, a);
             if (temp == null)
                 return null;
@@ -493,10 +493,10 @@ namespace ZenviNia.Structure.Props {
             return ret;
         }
 
-        internal Ifc.IfcMaterialProfile getMaterialProfile(Ifc.DatabaseIfc database, StructureAnalysisModel model, Ifc.IfcMaterial material, StructureModel.ia a) {
+        internal Ifc.IfcMaterialProfile getMaterialProfile(Ifc.DatabaseIfc database, StructureAnalysisModel model, Ifc.IfcMaterial material, StructureModel.IfcLookup a) {
             // Material profiles are cached by section number as well; later calls return the
             // cached one even if the material argument differs.
-            if (a.dqp.TryGetValue(mID, out Ifc.IfcMaterialProfile mp))
+            if (a.mMaterialProfiles.TryGetValue(mID, out Ifc.IfcMaterialProfile mp))
                 return mp;
             if (!mSectionInitialized) {
                 initSection(false);
@@ -532,7 +532,7 @@ namespace ZenviNia.Structure.Props {
                 if (mStructProperty.Asy > 0) pmt.ShearAreaY = mStructProperty.Asy; if (mStructProperty.Asz > 0) pmt.ShearAreaZ = mStructProperty.Asz;
             }
             Ifc.IfcMaterialProfile matTemp = new Ifc.IfcMaterialProfile(database) { Name = mName, Description = desc, Material = mat, Profile = temp };
-            a.dqp[mID] = matTemp;
+            a.mMaterialProfiles[mID] = matTemp;
             return matTemp;
         }
         protected override string genName(int prefixLength) { return base.genName(prefixLength) + StringResources.Get(187024) + Def; }
@@ -952,9 +952,9 @@ namespace ZenviNia.Structure.Props {
         }
         internal static Brep sweep(GeomXsect prof, Curve curve, Point3d origin, double beta, double angTol, Ifc.IfcCardinalPointReference ip, bool isExplicit, bool fillets) {
             if (prof == null) return null;
-            StructElem temp = new StructElem(); temp.tiz = beta;
+            StructElem temp = new StructElem(); temp.RotationAngleInternal = beta;
             if (curve == null) return null;
-            Plane plane = temp.eda(curve.Domain.Min, origin, curve);
+            Plane plane = temp.planeAt(curve.Domain.Min, origin, curve);
             // A straight path is built by scaling the unit-length section solid along X to the
             // curve length, not by sweeping; any other path is swept one section curve at a time.
             if (curve.IsLinear(angTol)) {

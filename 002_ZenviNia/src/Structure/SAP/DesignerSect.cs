@@ -361,7 +361,7 @@ namespace ZenviNia.Structure.SAP
         /// Only a single-segment taper is exported as a start profile and a tapered end.
         /// Multi-segment tapers return null.
         /// </summary>
-        internal override IfcMaterialProfileSet __n131650c50f7f051204527ec2(DatabaseIfc _DB, StructureAnalysisModel model, IfcMaterial material, StructureModel.ia factory)
+        internal override IfcMaterialProfileSet __n131650c50f7f051204527ec2(DatabaseIfc _DB, StructureAnalysisModel model, IfcMaterial material, StructureModel.IfcLookup factory)
         {
             int numCurves = mStartSections.Length;
             if (numCurves == 1)

@@ -45,18 +45,18 @@ namespace ZenviNia.Structure.SAP
 		internal List<EdgeCurve> mEdgeCurves = null;
 		internal SAPArea(IStructFiniteElement basis) : base(basis)
 		{
-			ebz = StructElem.ELEMTYPE.AREA;
+			mType = StructElem.ELEMTYPE.AREA;
 		}
 		public SAPArea()
 		{
-			ebz = StructElem.ELEMTYPE.AREA;
+			mType = StructElem.ELEMTYPE.AREA;
 			// The parameterless form assumes a quadrilateral.
-			efk = new int[4];
+			mNodes = new int[4];
 		}
 		internal SAPArea(int id, int p, int[] conn) : base(id, p, conn)
 		{
-			ebz = StructElem.ELEMTYPE.AREA;
-			this.eca = conn.Length;
+			mType = StructElem.ELEMTYPE.AREA;
+			this.mNumNodes = conn.Length;
 		}
 		internal static SAPArea Parse(string strDef, StructureAnalysisModel mb, double scale)
 		{
@@ -90,7 +90,7 @@ namespace ZenviNia.Structure.SAP
 					int numP = int.Parse(values[i].Substring(10));
 					// This resizes the connectivity array. A count below four makes the POINTn
 					// assignments that follow go out of range.
-					retValue.efk = new int[numP];
+					retValue.mNodes = new int[numP];
 					i++;
 					if (i > count)
 						break;
@@ -99,28 +99,28 @@ namespace ZenviNia.Structure.SAP
 				// 0.
 				if (values[i].StartsWith("POINT3", true, System.Globalization.CultureInfo.CurrentCulture))
 				{
-					retValue.efk[0] = int.Parse(values[i].Substring(7));
+					retValue.mNodes[0] = int.Parse(values[i].Substring(7));
 					i++;
 					if (i > count)
 						break;
 				}
 				if (values[i].StartsWith("POINT2", true, System.Globalization.CultureInfo.CurrentCulture))
 				{
-					retValue.efk[1] = int.Parse(values[i].Substring(7));
+					retValue.mNodes[1] = int.Parse(values[i].Substring(7));
 					i++;
 					if (i > count)
 						break;
 				}
 				if (values[i].StartsWith("POINT1", true, System.Globalization.CultureInfo.CurrentCulture))
 				{
-					retValue.efk[2] = int.Parse(values[i].Substring(7));
+					retValue.mNodes[2] = int.Parse(values[i].Substring(7));
 					i++;
 					if (i > count)
 						break;
 				}
 				if (values[i].StartsWith("POINT0", true, System.Globalization.CultureInfo.CurrentCulture))
 				{
-					retValue.efk[3] = int.Parse(values[i].Substring(7));
+					retValue.mNodes[3] = int.Parse(values[i].Substring(7));
 					i++;
 					if (i > count)
 						break;
@@ -133,10 +133,10 @@ namespace ZenviNia.Structure.SAP
 		{
 			// With four nodes this gives "Area 7 NumPoints 4 Point1 a Point2 b ...", numbered from
 			// 1.
-			int numP = this.efk.GetUpperBound(0) + 1;
+			int numP = this.mNodes.GetUpperBound(0) + 1;
 			string retValue = "Area " + mID.ToString() + " NumPoints " + numP.ToString();
 			for (int i = 1; i <= numP; i++)
-				retValue += " Point" + i.ToString() + " " + this.efk[i - 1].ToString();
+				retValue += " Point" + i.ToString() + " " + this.mNodes[i - 1].ToString();
 			return retValue;
 		}
 		/// <summary>
@@ -144,19 +144,19 @@ namespace ZenviNia.Structure.SAP
 		/// area. It then sets orientation, the opening flag, offsets, springs, modifiers and the
 		/// edge constraint.
 		/// </summary>
-		internal override bool __nab4a78e7d170a1d5a43d304d(CSiAPIv1.cSapModel itsModel, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
+		internal override bool bakeToSAP(CSiAPIv1.cSapModel itsModel, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
 		{
 			double meters = options.deh, scaleOtherUnits = options.dei;
 			CSiAPIv1.cAreaObj sapAreaObj = itsModel.AreaObj;
 
 			// An index of zero or below has no property. The placeholder "AWAIT" is used for it.
-			Struct2DProp spProp = efi > 0 ? ((StructObj)this).Model.mData.mAreaProps[efi] : null;
+			Struct2DProp spProp = propID > 0 ? ((StructObj)this).Model.mData.mAreaProps[propID] : null;
 			string sapShell = spProp == null ? "AWAIT" : spProp.Name;
-			int numP = this.efk.Length;
+			int numP = this.mNodes.Length;
 			string[] saNames = new string[numP];
 			for (int i = 0; i < numP; i++)
 			{
-				StructNode a = ((StructObj)this).Model.mData.mJoints[this.efk[i]];
+				StructNode a = ((StructObj)this).Model.mData.mJoints[this.mNodes[i]];
 				saNames.SetValue(a.Name, i);
 			}
 			int res = 0;
@@ -181,7 +181,7 @@ namespace ZenviNia.Structure.SAP
 			double[] axisAngle = new double[] { plane.XAxis.X, plane.XAxis.Y, plane.XAxis.Z };
 			// A negative property index marks the area as an opening. The axes call that follows
 			// replaces res, so a failure here is not checked.
-			if (efi < 0)//Set as Openning
+			if (propID < 0)//Set as Openning
 				res = sapAreaObj.SetOpening(mName, true, StructObj.mItemTypeObjects);
 			res = sapAreaObj.SetLocalAxesAdvanced(mName, true, 31, 3, ETABSConstants.AREA_LOCAL_AXIS_FROM_GLOBAL_VECTOR, ref axisOption, ref axisVector, ref axisAngle, StructObj.mItemTypeObjects);
 			if (JointOffsets != null && JointOffsets.Count > 0)
@@ -238,27 +238,27 @@ namespace ZenviNia.Structure.SAP
 			}
 			return true;
 		}
-		public int NodeC { get { return this.efk[2]; } }
+		public int NodeC { get { return this.mNodes[2]; } }
 		/// <summary>
 		/// A triangle has no fourth node, so this returns 0.
 		/// </summary>
-		public int NodeD { get { return this.efk.Length > 3 ? this.efk[3] : 0; } }
+		public int NodeD { get { return this.mNodes.Length > 3 ? this.mNodes[3] : 0; } }
 		public PolyCurve Perimeter()
 		{
 			PolyCurve pc = new PolyCurve();
 			StructureArrayAdvanced<SAPNode> lp = ((StructObj)this).Model.mData.mJoints;
-			Point3d end0 = lp[this.efk[0]].ModelPoint;
+			Point3d end0 = lp[this.mNodes[0]].ModelPoint;
 			Point3d start = end0;
 			// Each edge curve i runs from node i to node i+1, and the last one wraps back to node
 			// 0.
 			if(mEdgeCurves != null && mEdgeCurves.Count > 0)
 			{
 				Point3d next;
-				int n = efk.Length;
+				int n = mNodes.Length;
 				for (int i = 0; i < mEdgeCurves.Count; i++)
 				{
 					int iindex = (i + 1 >= n) ? 0 : (i + 1);
-					int end = efk[iindex];
+					int end = mNodes[iindex];
 					next = lp[end].ModelPoint;
 					EdgeCurve ls = mEdgeCurves[i];
 					if(ls == null || ls.mCurveType != EdgeCurve.EdgeCurveType.Arc)						
@@ -273,7 +273,7 @@ namespace ZenviNia.Structure.SAP
 			}
 			else
 			{
-				foreach(int index in efk.Skip(1))
+				foreach(int index in mNodes.Skip(1))
 				{
 					Point3d next = lp[index].ModelPoint;
 					pc.Append(new Line(start, next));
@@ -298,18 +298,18 @@ namespace ZenviNia.Structure.SAP
 		}
 		public List<int> Nodes()
 		{
-			return this.efk.ToList();
+			return this.mNodes.ToList();
 		}
 
-		internal override IfcStructuralMember __nb15e3d43d3494d1ce469f8e0(IfcStructuralAnalysisModel model, StructureAnalysisModel.ConvertToIfcOptions options, StructureModel.ia context)
+		internal override IfcStructuralMember convertIfcAnalytic(IfcStructuralAnalysisModel model, StructureAnalysisModel.ConvertToIfcOptions options, StructureModel.IfcLookup context)
 		{
 			List<IfcVertexPoint> vertices = new List<IfcVertexPoint>();
-			foreach (int n in efk)
+			foreach (int n in mNodes)
 			{
 				SAPNode lp = ((StructObj)(this)).Model.mData.mJoints[n];
 				vertices.Add(lp.mIfcConnection.Vertex);
 			}
-			return eeb(model, vertices, context);
+			return convertSurfaceAnalytic(model, vertices, context);
 		}
 
 		public string AnalysisSection { get { return realAnalysisSection; } }
@@ -324,14 +324,14 @@ namespace ZenviNia.Structure.SAP
 		{
 			get
 			{
-				int id = efi;
+				int id = propID;
 				if(id == s_cachedSectionId)
 					return s_cachedSectionName;
-				SAPAreaProp asec = ((StructObj)this).Model.mData.mAreaProps[efi];
+				SAPAreaProp asec = ((StructObj)this).Model.mData.mAreaProps[propID];
 				if (asec != null)
 				{
 					s_cachedSectionName = asec.Name;
-					s_cachedSectionId = efi;
+					s_cachedSectionId = propID;
 					return asec.Name;
 				}
 				return "";
@@ -430,16 +430,16 @@ namespace ZenviNia.Structure.SAP
 	public class SAPSolid : SAPElem
 	{
 		public SAPSolidSpring mSolidSpring = null;
-		public SAPSolid() { efk = new int[8]; }
+		public SAPSolid() { mNodes = new int[8]; }
 		internal SAPSolid(int id, int p, int[] conn) : base(id, p, conn) { }
-		internal override bool __nab4a78e7d170a1d5a43d304d(CSiAPIv1.cSapModel itsModel, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
+		internal override bool bakeToSAP(CSiAPIv1.cSapModel itsModel, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
 		{
 			double meters = options.deh, scaleOtherUnits = options.dei;
 			string name = genName();
 
 			// When no property is found, the placeholder uses "AWAIT_" plus the index.
-			string sapSolid = "AWAIT_" + efi.ToString();
-			ll propSolid = ((StructObj)this).Model.mData.mLinks[efi];
+			string sapSolid = "AWAIT_" + propID.ToString();
+			ll propSolid = ((StructObj)this).Model.mData.mLinks[propID];
 			if (propSolid != null)
 				sapSolid = propSolid.Name;
 
@@ -450,7 +450,7 @@ namespace ZenviNia.Structure.SAP
 			bool DOF = false;
 			for (int i = 0; i < 8; i++)
 			{
-				SAPNode node = ((StructObj)this).Model.mData.mJoints[this.efk[i]];
+				SAPNode node = ((StructObj)this).Model.mData.mJoints[this.mNodes[i]];
 				// Each missing joint is created before the solid refers to it by name.
 				if (itsModel.PointObj.GetSpecialPoint(node.Name, ref DOF) != 0)
 					node.addToModel(itsModel, null, null, meters, scaleOtherUnits);

@@ -40,16 +40,16 @@ namespace ZenviNia.Structure.SAP
         /// The sub id is always -1 for cables.
         /// </summary>
         internal SAPCableFrame(int name, int joint1, int joint2, SAPCableType type, int segs, double val, double wt, double load, bool deform, bool match) : base(name, -1, joint1, joint2) { mCableType = type; mValue = val; mWeight = wt; mLoad = load; mDeform = deform; mMatch = match; mNumSegs = segs; }
-        internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory uid)
+        internal override bool bakeToSAP(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory uid)
         {
             double len = options.deh, mass = options.dei;
             string name = Name;
             // A missing section yields a name built from a prefix and the section id rather than
             // failing.
-            string propName = Model.mData.mSections[efi] is StructPropSec sect ? sect.Name : StringResources.Get(189423) + efi.ToString();
+            string propName = Model.mData.mSections[propID] is StructPropSec sect ? sect.Name : StringResources.Get(189423) + propID.ToString();
 
-            var pointA = Model.mData.mJoints[efk[0]];
-            var pointB = Model.mData.mJoints[efk[1]];
+            var pointA = Model.mData.mJoints[mNodes[0]];
+            var pointB = Model.mData.mJoints[mNodes[1]];
             bool restrained = true;
             if (model.PointObj.GetSpecialPoint(pointA.Name, ref restrained) != 0)
                 pointA.addToModel(model, null, null, len, mass);

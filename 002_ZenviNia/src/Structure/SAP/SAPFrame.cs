@@ -39,16 +39,16 @@ namespace ZenviNia.Structure.SAP
         internal static SAPFrame CreateDefault(int name) { return new SAPFrame(name, -1, -2, -3); }
         private void UpdateOrientation()
         {
-            // Runs only while efj is positive, converting it into an equivalent rotation angle.
-            for (int j = 0; j < efj; ++j)
+            // Runs only while mOrientNode is positive, converting it into an equivalent rotation angle.
+            for (int j = 0; j < mOrientNode; ++j)
             {
-                SAPFrame f = new SAPFrame(0, 0, NodeA, NodeB), frame = new SAPFrame(0, 0, NodeA, NodeB) { efj = efj };
+                SAPFrame f = new SAPFrame(0, 0, NodeA, NodeB), frame = new SAPFrame(0, 0, NodeA, NodeB) { mOrientNode = mOrientNode };
                 Plane pl = f.OrientationPlane(), newPl = frame.OrientationPlane();
                 // Accumulates in degrees the angle between the local Y axes of the two
-                // orientations, folding efj into tiz; efj is then cleared so the loop body runs at
+                // orientations, folding mOrientNode into RotationAngleInternal; mOrientNode is then cleared so the loop body runs at
                 // most once.
-                tiz += valleBex.RADIANS_TO_DEGREES * Geometry.BasicOpenNurbs.calcAngleBetweenVectors(newPl.XAxis, pl.YAxis, newPl.YAxis);
-                efj = 0;
+                RotationAngleInternal += valleBex.RADIANS_TO_DEGREES * Geometry.BasicOpenNurbs.calcAngleBetweenVectors(newPl.XAxis, pl.YAxis, newPl.YAxis);
+                mOrientNode = 0;
             }
         }
         internal static SAPFrame Parse(string strDef, StructureAnalysisModel sm) { return Parse(hv.dje(strDef, ' '), sm); }
@@ -93,7 +93,7 @@ namespace ZenviNia.Structure.SAP
                     if (p == null)
                         p = sm.mData.mJoints.establishByName(str);
                     if (p != null)
-                        frame.efk[0] = p.mID;
+                        frame.mNodes[0] = p.mID;
                     ind++;
                     if (ind >= length)
                         break;
@@ -111,7 +111,7 @@ namespace ZenviNia.Structure.SAP
                     if (p == null)
                         p = sm.mData.mJoints.establishByName(str);
                     if (p != null)
-                        frame.efk[1] = p.mID;
+                        frame.mNodes[1] = p.mID;
                     ind++;
                     if (ind >= length)
                         break;
@@ -123,13 +123,13 @@ namespace ZenviNia.Structure.SAP
                     // of members with the same section skips the name search; the cache is not
                     // thread-local.
                     if (string.Compare(strSec, sLastSectionName, true) == 0)
-                        frame.efi = sLastSectionId;
+                        frame.propID = sLastSectionId;
                     else
                     {
                         StructPropSec sect = sm.mData.mSections.getByName(strSec);
                         if (sect != null)
                         {
-                            frame.efi = sect.mID;
+                            frame.propID = sect.mID;
                             sLastSectionId = sect.mID;
                             sLastSectionName = sect.Name;
                         }
@@ -141,7 +141,7 @@ namespace ZenviNia.Structure.SAP
                         break;
                 }
                 if (props[ind].StartsWith(StringResources.Get(189740), true, System.Globalization.CultureInfo.CurrentCulture))
-                    frame.tiz = double.Parse(props[ind].Substring(6), valleBex.ni);
+                    frame.RotationAngleInternal = double.Parse(props[ind].Substring(6), valleBex.ni);
                 ind++;
             }
             return frame;
@@ -149,32 +149,32 @@ namespace ZenviNia.Structure.SAP
 
         public override string ToString()
         {
-            string conn = StringResources.Get(189757) + mID.ToString() + StringResources.Get(189751) + efk[0].ToString() + StringResources.Get(189698) + efk[1].ToString() + StringResources.Get(189725) + (mCurvePoint.IsValid ? StringResources.Get(190183) : StringResources.Get(190180)) + StringResources.Get(190203) + tiz.ToString(valleBex.niDOT);
-            if (efi > 0)
+            string conn = StringResources.Get(189757) + mID.ToString() + StringResources.Get(189751) + mNodes[0].ToString() + StringResources.Get(189698) + mNodes[1].ToString() + StringResources.Get(189725) + (mCurvePoint.IsValid ? StringResources.Get(190183) : StringResources.Get(190180)) + StringResources.Get(190203) + RotationAngleInternal.ToString(valleBex.niDOT);
+            if (propID > 0)
             {
-                if (efi == sLastSectionId)
+                if (propID == sLastSectionId)
                     conn += StringResources.Get(190197) + sLastSectionName;
                 else
                 {
-                    StructPropSec sect = Model.mData.mSections[efi];
+                    StructPropSec sect = Model.mData.mSections[propID];
                     if (sect != null)
                     {
                         conn += StringResources.Get(190197) + sect.Name.Replace(StringResources.Get(190146), StringResources.Get(190174));
                         sLastSectionName = sect.Name.Replace(StringResources.Get(190146), StringResources.Get(190174));
-                        sLastSectionId = efi;
+                        sLastSectionId = propID;
                     }
                 }
             }
             conn += StringResources.Get(190160) + mName;
             return conn;
         }
-        internal string ConnectivityString() { return StringResources.Get(190121) + mID.ToString() + StringResources.Get(190115) + efk[0].ToString() + StringResources.Get(190142) + efk[1].ToString() + StringResources.Get(190083); }
-        internal string LocalAxesString() { return (tiz == 0 ? "" : StringResources.Get(190098) + mID.ToString() + StringResources.Get(190060) + tiz.ToString(valleBex.ni)); }
+        internal string ConnectivityString() { return StringResources.Get(190121) + mID.ToString() + StringResources.Get(190115) + mNodes[0].ToString() + StringResources.Get(190142) + mNodes[1].ToString() + StringResources.Get(190083); }
+        internal string LocalAxesString() { return (RotationAngleInternal == 0 ? "" : StringResources.Get(190098) + mID.ToString() + StringResources.Get(190060) + RotationAngleInternal.ToString(valleBex.ni)); }
 
         internal string SectionAssignString()
         {
             string result = null;
-            if (efi > 0)
+            if (propID > 0)
             {
                 result = StringResources.Get(190054) + mID.ToString();
                 string sAnalysisSectName = AnalysisSectionName();
@@ -187,15 +187,15 @@ namespace ZenviNia.Structure.SAP
         }
         internal string AnalysisSectionName()
         {
-            if (efi == sLastSectionId)
+            if (propID == sLastSectionId)
                 return sLastSectionName;
             else
             {
-                SAPSect sect = Model.mData.mSections[efi];
+                SAPSect sect = Model.mData.mSections[propID];
                 if (sect != null)
                 {
                     sLastSectionName = sect.Name;
-                    sLastSectionId = efi;
+                    sLastSectionId = propID;
                     return sect.Name;
                 }
                 else
@@ -216,15 +216,15 @@ namespace ZenviNia.Structure.SAP
 
             return true;
         }
-        internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory uid)
+        internal override bool bakeToSAP(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory uid)
         {
             cFrameObj frame = model.FrameObj;
             double len = options.deh, mass = options.dei;
             string name = Name, pointNameA = "", pointNameB = "";
-            StructPropSec sect = Model.mData.mSections[efi];
+            StructPropSec sect = Model.mData.mSections[propID];
             string propName = sect == null ? StringResources.Get(190033) : sect.Name;
 
-            SAPNode pointA = Model.mData.mJoints[efk[0]], pointB = Model.mData.mJoints[efk[1]];
+            SAPNode pointA = Model.mData.mJoints[mNodes[0]], pointB = Model.mData.mJoints[mNodes[1]];
             bool restrained = true;
             // End points not yet in the application are created before the frame so the frame can
             // reference them by name.
@@ -267,7 +267,7 @@ namespace ZenviNia.Structure.SAP
                 frame.SetAutoMesh(name, false, false, false, 0, 0, StructObj.mItemTypeObjects);
             else
                 frame.SetAutoMesh(name, true, mAutoMesh.atP, mAutoMesh.atL, Math.Max(0, mAutoMesh.maxSegs), Math.Max(0, mAutoMesh.numSegs), StructObj.mItemTypeObjects);
-            Vector3d lclAxs = tiv;
+            Vector3d lclAxs = unityVec;
             if (lclAxs.IsValid)
             {
                 int[] Num = new int[2];
@@ -275,11 +275,11 @@ namespace ZenviNia.Structure.SAP
                 double[] v3 = new double[] { lclAxs.X, lclAxs.Y, lclAxs.Z };
                 frame.SetLocalAxesAdvanced(name, true, 12, 3, StringResources.Get(190408), ref Num, ref Str, ref v3, StructObj.mItemTypeObjects);
             }
-            else if (tiz != 0)
-                frame.SetLocalAxes(name, tiz, StructObj.mItemTypeObjects);
-            if (efo != null)
+            else if (RotationAngleInternal != 0)
+                frame.SetLocalAxes(name, RotationAngleInternal, StructObj.mItemTypeObjects);
+            if (mReleases != null)
             {
-                StructElementRelease releaseA = efo[0], releaseB = efo[1];
+                StructElementRelease releaseA = mReleases[0], releaseB = mReleases[1];
                 bool[] pValue = new bool[6], vValue = new bool[6], p = new bool[] { releaseA.x, releaseA.y, releaseA.z, releaseA.xx, releaseA.yy, releaseA.zz }, v = new bool[] { releaseB.x, releaseB.y, releaseB.z, releaseB.xx, releaseB.yy, releaseB.zz };
                 double[] svalue = new double[6], evalue = new double[6];
                 // Releases are written only when reading them back succeeds and they differ from
@@ -311,10 +311,10 @@ namespace ZenviNia.Structure.SAP
                 frame.SetTCLimits(Name, setMin, mCompressionLimit * mass, setMax, mTensionLimit * mass, StructObj.mItemTypeObjects);
 
             double[] cardOffs = new double[] { 0, 0, 0 }, cardOffe = new double[] { 0, 0, 0 };
-            if (efn != null)
+            if (mOffsets != null)
             {
-                if (efn[0].Length > 0) cardOffs = new double[] { efn[0].X * len, efn[0].Y * len, efn[0].Z * len };
-                if (efn[1].Length > 0) cardOffe = new double[] { efn[1].X * len, efn[1].Y * len, efn[1].Z * len };
+                if (mOffsets[0].Length > 0) cardOffs = new double[] { mOffsets[0].X * len, mOffsets[0].Y * len, mOffsets[0].Z * len };
+                if (mOffsets[1].Length > 0) cardOffe = new double[] { mOffsets[1].X * len, mOffsets[1].Y * len, mOffsets[1].Z * len };
             }
             // End offsets are sent only when automatic offsets are off, with lengths scaled by the
             // length factor.
@@ -439,14 +439,14 @@ namespace ZenviNia.Structure.SAP
             }
             return true;
         }
-        internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory uid)
+        internal override bool bakeToSAP(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory uid)
         {
             cLinkObj linkObj = model.LinkObj;
             double len = options.deh, mass = options.dei;
             string name = Name;
-            string propName = (Model.mData.mSections[efi] is StructPropSec temp2 ? temp2.Name : StringResources.Get(189079));
+            string propName = (Model.mData.mSections[propID] is StructPropSec temp2 ? temp2.Name : StringResources.Get(189079));
 
-            SAPNode pointA = Model.mData.mJoints[efk[0]], pointB = Model.mData.mJoints[efk[1]];
+            SAPNode pointA = Model.mData.mJoints[mNodes[0]], pointB = Model.mData.mJoints[mNodes[1]];
 
             bool restrained = true;
             if (model.PointObj.GetSpecialPoint(pointA.Name, ref restrained) != 0)
@@ -466,7 +466,7 @@ namespace ZenviNia.Structure.SAP
                 return false;
             }
             Name = name;
-            Vector3d lclAxs = tiv;
+            Vector3d lclAxs = unityVec;
 
             if (!freed && lclAxs.IsValid)
             {
@@ -475,8 +475,8 @@ namespace ZenviNia.Structure.SAP
                 double[] v3 = new double[] { lclAxs.X, lclAxs.Y, lclAxs.Z };
                 linkObj.SetLocalAxesAdvanced(name, true, 3, StringResources.Get(188994), ref Num, ref Str2, ref v3, 12, 3, StringResources.Get(188994), ref Num, ref Str2, ref v3, StructObj.mItemTypeObjects);
             }
-            else if (Math.Abs(tiz) > 0.001)
-                linkObj.SetLocalAxes(name, tiz, StructObj.mItemTypeObjects);
+            else if (Math.Abs(RotationAngleInternal) > 0.001)
+                linkObj.SetLocalAxes(name, RotationAngleInternal, StructObj.mItemTypeObjects);
             if (Guid != Guid.Empty)
                 linkObj.SetGUID(name, Guid.ToString());
             return true;
@@ -484,8 +484,8 @@ namespace ZenviNia.Structure.SAP
         /// <summary>
         /// Returns the element id regardless of the document.
         /// </summary>
-        internal override int __n63af4b98098c7671d356ce63(RhinoDoc d) { return mID; }
-        public override string ToString() { string conn = StringResources.Get(189017) + mID.ToString() + StringResources.Get(188972) + efk[0].ToString() + StringResources.Get(188967) + efk[1].ToString() + StringResources.Get(188937) + tiz.ToString(valleBex.ni); if (Model.mData.mSections[efi] is StructPropSec sect) { conn += StringResources.Get(188953) + sect.Name.Replace(StringResources.Get(188950), StringResources.Get(189416)); } return conn; }
-        internal override IfcStructuralCurveMemberTypeEnum __nb50c70715eb4c08cb9cacfe3(ref string predefType) { predefType = StringResources.Get(189418); return IfcStructuralCurveMemberTypeEnum.USERDEFINED; }
+        internal override int CreateElem(RhinoDoc d) { return mID; }
+        public override string ToString() { string conn = StringResources.Get(189017) + mID.ToString() + StringResources.Get(188972) + mNodes[0].ToString() + StringResources.Get(188967) + mNodes[1].ToString() + StringResources.Get(188937) + RotationAngleInternal.ToString(valleBex.ni); if (Model.mData.mSections[propID] is StructPropSec sect) { conn += StringResources.Get(188953) + sect.Name.Replace(StringResources.Get(188950), StringResources.Get(189416)); } return conn; }
+        internal override IfcStructuralCurveMemberTypeEnum curveMemberType(ref string predefType) { predefType = StringResources.Get(189418); return IfcStructuralCurveMemberTypeEnum.USERDEFINED; }
     }
 }

@@ -32,19 +32,19 @@ namespace ZenviNia.Structure.SAP
 		/// already have one. It then applies local axes, GUID, discretization, the loaded group and
 		/// the layout, and always returns true.
 		/// </summary>
-		internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel itsModel, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
+		internal override bool bakeToSAP(cSapModel itsModel, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
 		{
 			double scaleForNz = options.deh;
 			double scaleForOtherUnits = options.dei;
 			string name = Name;
 			// When no property is found, the name falls back to "Unnamed_" plus the property
 			// index.
-			StructPropSec frmProp = ((StructObj)this).Model.mData.mSections[efi];
-			string sapFrmName = "Unnamed_" + efi.ToString();
+			StructPropSec frmProp = ((StructObj)this).Model.mData.mSections[propID];
+			string sapFrmName = "Unnamed_" + propID.ToString();
 			if (frmProp != null)//should be always true as all elements should be given a property.  Just in case.
 				sapFrmName = frmProp.Name;
-			SAPNode point1 = ((StructObj)this).Model.mData.mJoints[efk[0]];
-			SAPNode point2 = ((StructObj)this).Model.mData.mJoints[efk[1]];
+			SAPNode point1 = ((StructObj)this).Model.mData.mJoints[mNodes[0]];
+			SAPNode point2 = ((StructObj)this).Model.mData.mJoints[mNodes[1]];
 			bool DOF = true;
 			//if a joint doesn't already exist there, create it.
 			if (itsModel.PointObj.GetSpecialPoint(point1.Name, ref DOF) != 0)
@@ -55,8 +55,8 @@ namespace ZenviNia.Structure.SAP
 			// The object must exist before the Set calls below, because they address it by name.
 			itsModel.TendonObj.AddByPoint(point1.Name, point2.Name, ref mName, sapFrmName, name);
 			// A zero angle is the default orientation, so the call is skipped.
-			if(tiz != 0)
-				itsModel.TendonObj.SetLocalAxes(name, tiz, StructObj.mItemTypeObjects);
+			if(RotationAngleInternal != 0)
+				itsModel.TendonObj.SetLocalAxes(name, RotationAngleInternal, StructObj.mItemTypeObjects);
 			if (Guid != System.Guid.Empty)
 				itsModel.TendonObj.SetGUID(name, Guid.ToString());
 			// Zero or a negative value leaves the program's own discretization in place.
