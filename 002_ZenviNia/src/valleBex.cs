@@ -28,6 +28,10 @@ namespace ZenviNia
         // each gives its own name.
         public static readonly string ika = nameof(ika), ikb = nameof(ikb), ike = nameof(ike), ikf = nameof(ikf), ikg = nameof(ikg), ikh = nameof(ikh), ikj = nameof(ikj), ikk = nameof(ikk);
         public static readonly string ikl = nameof(ikl), ikm = nameof(ikm), ikn = nameof(ikn), iko = nameof(iko), iku = nameof(iku), jh = nameof(jh), kha = nameof(kha);
+        // Records are split on tabs (see split), and a backslash there ends the line, so names
+        // written into a record have both replaced.
+        public static readonly string Delimiter = "\t", cls = "\\", DelimiterReplacement = "_";
+        public static readonly char[] csComma = new char[] { ',' }, csUnderscore = new char[] { '_' };
         public static void warningsOLE(bool enable) { Rhino.Runtime.HostUtils.DisplayOleAlerts(enable); }
         public static string ASCII(string s) { return Encoding.ASCII.GetString(Encoding.ASCII.GetBytes(s)); }
         public static NumberFormatInfo setDot() { NumberFormatInfo info = ni; ni = niDOT; return info; }
@@ -51,6 +55,15 @@ namespace ZenviNia
             if (String.IsNullOrEmpty(text))
                 return;
             System.Windows.Forms.Clipboard.SetText(text);
+        }
+
+        public static bool TryParse(string text, ref int value)
+        {
+            int v;
+            if (!int.TryParse(text, NumberStyles.Integer, ni, out v))
+                return false;
+            value = v;
+            return true;
         }
 
         public static void printMessage(string msg)

@@ -138,7 +138,7 @@ namespace ZenviNia.Ifc
                 if (issues.Count == 0)
                     return true;
                 foreach (string s in issues)
-                    gg.valleBex.printMessage(s);
+                    valleBex.printMessage(s);
             }
             catch { }
             return false;
@@ -577,7 +577,7 @@ namespace ZenviNia.Ifc
                     if (brep != null)
                     {
                         if (repair || !brep.IsValid)
-                            gg.valleBex.printMessage("Error repairing Brep for " + ToString());
+                            valleBex.printMessage("Error repairing Brep for " + ToString());
                         return brep;
                     }
                 }

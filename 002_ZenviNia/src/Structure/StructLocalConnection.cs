@@ -44,9 +44,9 @@ namespace ZenviNia.Structure
                 if (string.Compare(fields[0].Substring(2), "LOCALCONNECT_REP", true) == 0)
                 {
                     // Field order is type, start id, connect id, distance, owner history. Distance
-                    // is parsed with valleBex.en so the decimal separator does not follow the
+                    // is parsed with valleBex.niDOT so the decimal separator does not follow the
                     // machine culture. A malformed field throws.
-                    return new StructLocalConnection((TiedIntefaceType)Enum.Parse(typeof(TiedIntefaceType), fields[1]), fields[2], fields[3], Double.Parse(fields[4], valleBex.en), int.Parse(fields[5]));
+                    return new StructLocalConnection((TiedIntefaceType)Enum.Parse(typeof(TiedIntefaceType), fields[1]), fields[2], fields[3], Double.Parse(fields[4], valleBex.niDOT), int.Parse(fields[5]));
                 }
             }
             return null;

@@ -16,7 +16,7 @@ namespace AlveLor {
     internal class NodeHashTree {
         internal double mTolerance;
         protected NodeHashOctree mRoot;
-        internal ModelClasses.IModelEditor mModel;
+        internal welreLix.ModelClasses.IModelEditor mModel;
         internal NodeHashOctree mCurrentBox;
         /// <summary>
         /// Half-width of the first root box, which is built centered on the first point added: a
@@ -32,7 +32,7 @@ namespace AlveLor {
         /// The default tolerance is 1e-3, shrunk to the active document's absolute tolerance scaled
         /// by SolviFen.mScaleFromCAD when that product is smaller. It is never larger than 1e-3.
         /// </summary>
-        public NodeHashTree(ModelClasses.IModelEditor modEd, bool extBool) {
+        public NodeHashTree(welreLix.ModelClasses.IModelEditor modEd, bool extBool) {
             mTolerance = 1e-3;
             RhinoDoc doc = RhinoDoc.ActiveDoc;
             if (doc != null)
@@ -41,7 +41,7 @@ namespace AlveLor {
             boolEXT = extBool;
 
         }
-        public NodeHashTree(ModelClasses.IModelEditor modEd, bool extBool, double tol)
+        public NodeHashTree(welreLix.ModelClasses.IModelEditor modEd, bool extBool, double tol)
             : this(modEd, extBool) {
             mTolerance = tol;
         }
@@ -67,7 +67,7 @@ namespace AlveLor {
         /// doubled toward the point, repeatedly, until it contains it.
         /// </summary>
         internal void addPoint(StructNode n, double tol) {
-            double x = n.point.X, y = n.point.Y, z = n.point.Z;
+            double x = n.Point.X, y = n.Point.Y, z = n.Point.Z;
             if (mRoot == null) {
                 double d = mHashTolerance;
                 mRoot = new NodeHashOctree(x - d, x + d, y - d, y + d, z - d, z + d, this);
@@ -174,7 +174,7 @@ namespace AlveLor {
         /// since it was added, nothing is removed.
         /// </summary>
         internal void getNode(StructNode n) {
-            Point3d p = n.point;
+            Point3d p = n.Point;
             foreach (Point3d pt in new Point3d[] { p }) {
                 double x = pt.X, y = pt.Y, z = pt.Z;
 
@@ -348,7 +348,7 @@ namespace AlveLor {
                 // A null entry in the model's node list is skipped rather than matched.
                 if (pt == null)
                     continue;
-                Point3d nodepoint = pt.point;
+                Point3d nodepoint = pt.Point;
                 double distsqx = x - nodepoint.X;
                 distsqx *= distsqx;
                 if (distsqx >= sqTol)
@@ -456,7 +456,7 @@ namespace AlveLor {
                         pt = mindexes.mModel.mntNodes[index];
                     // Here model entries are dereferenced without a null check, unlike in
                     // closestPointIndex.
-                    if (allCoincident && pt.point.DistanceTo(point) > tol)
+                    if (allCoincident && pt.Point.DistanceTo(point) > tol)
                         allCoincident = false;
                     nodes.Add(pt);
                 }
@@ -601,7 +601,7 @@ namespace AlveLor {
                 List<StructNode> pointsdownLeftDownRear = new List<StructNode>();
 
                 for (int i = 0; i < plNodes.Count; i++) {
-                    Rhino.Geometry.Point3d p = plNodes[i].point;
+                    Rhino.Geometry.Point3d p = plNodes[i].Point;
                     double x = p.X, y = p.Y, z = p.Z;
                     // Points within tol above a mid-plane are sent to the lower child, which
                     // widens the rule nodeaddPoint uses. The list names in the upper-Z half do not

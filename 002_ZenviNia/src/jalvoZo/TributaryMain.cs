@@ -109,7 +109,7 @@ namespace jalvoZo
                 go0.GeometryFilter = ObjectType.Curve;
                 go0.Get();
                 // Without a successful pick, _LimitCurve keeps its previous value.
-                if (go0.CommandResult() == Result.Success)
+                if (go0.CommandResult() == Rhino.Commands.Result.Success)
                     _LimitCurve = go0.Object(0).Curve();
             }
             List<Int32> ids = new List<Int32>();
@@ -272,14 +272,14 @@ namespace jalvoZo
         {
             String msg = "";
             Node first = n._Connected[0]._Node;
-            Int32 index = first.getIndex(n.ID);
+            Int32 index = first.getConnectionIndex(n.ID);
             Int32 count = 1;
             Node next = first._Connected[index]._Node;
             Node prev = first;
             while (next._Connected.Count > 1 && count <= _MaxBranchLevel)
             {
                 count++;
-                index = next.getIndex(prev.ID);
+                index = next.getConnectionIndex(prev.ID);
                 prev = next;
                 next = next._Connected[index]._Node;
             }
@@ -582,7 +582,7 @@ namespace jalvoZo
                     l.Add(indices[n.ID]);
                     while (n0.ID != n.ID)
                     {
-                        Int32 nt0 = n0.getIndex(aNPrev.ID);
+                        Int32 nt0 = n0.getConnectionIndex(aNPrev.ID);
                         n0._States[nt0] = ConnectionState.Processed;
                         l.Add(indices[n0.ID]);
                         aNs.Add(n0.Position);
@@ -869,7 +869,7 @@ namespace jalvoZo
                     curves.Add(crv);
                     while (n1.ID != n.ID)
                     {
-                        Int32 cs = n1.getIndex(n0.ID);
+                        Int32 cs = n1.getConnectionIndex(n0.ID);
                         n1._States[cs] = ConnectionState.Processed;
                         crv = _M._SAP._Frames[n1._Connected[cs]._IDBay].Curve;
                         curves.Add(crv);
@@ -918,7 +918,7 @@ namespace jalvoZo
                     pc.Append(crv);
                     while (n1.ID != n.ID)
                     {
-                        Int32 cs = n1.getIndex(n0.ID);
+                        Int32 cs = n1.getConnectionIndex(n0.ID);
                         n1._States[cs] = ConnectionState.Processed;
                         crv = _M._SAP._Frames[n1._Connected[cs]._IDBay].Curve.DuplicateCurve();
                         if (crv.PointAtStart.DistanceTo(n1.Position) > crv.PointAtEnd.DistanceTo(n1.Position))
@@ -978,7 +978,7 @@ namespace jalvoZo
                 curves.Add(crv);
                 while (n1.ID != n.ID)
                 {
-                    Int32 cs = n1.getIndex(n0.ID);
+                    Int32 cs = n1.getConnectionIndex(n0.ID);
                     nodes.Add(n1);
                     // Records the connection that follows cs around n1, wrapping to 0 after the
                     // last one. That is where the adjacent loop starts.
@@ -1045,7 +1045,7 @@ namespace jalvoZo
             {
                 while (n1.ID != n.ID)
                 {
-                    Int32 cs = n1.getIndex(n0.ID);
+                    Int32 cs = n1.getConnectionIndex(n0.ID);
                     nodes.Add(n1);
                     if (cs == n1._Connected.Count - 1)
                         indices.Add(0);
@@ -1362,7 +1362,7 @@ namespace jalvoZo
                     {
                         if (pcnt < lcs.Count)
                             lcID = lcs[pcnt].ID;
-                        Double val = defs[pcnt].getLoadAtPoint(pp, nodeMergeTol);
+                        Double val = defs[pcnt].getPressureAt(pp, nodeMergeTol);
                         // Definitions whose value at the node is below 1e-9 in magnitude add no
                         // load.
                         if (Math.Abs(val) < 10e-10)
@@ -1421,7 +1421,7 @@ namespace jalvoZo
                     Int32 count = 1;
                     while (n1.ID != n.ID)
                     {
-                        Int32 cs = n1.getIndex(n0.ID);
+                        Int32 cs = n1.getConnectionIndex(n0.ID);
                         n1._States[cs] = ConnectionState.Processed;
                         bay = _M._SAP._Frames[n1._Connected[cs]._IDBay];
                         flip = (bay.NodeA != n1.ID);

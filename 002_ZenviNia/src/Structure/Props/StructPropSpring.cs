@@ -391,10 +391,10 @@ namespace ZenviNia.Structure.Props
                 // An 11-field record places the seven values at fields 4 to 10; otherwise they sit
                 // at fields 5 to 11, and at least 12 fields are required.
                 if (arrText.Count == 11) // Older Mass output
-                    return new StructPropMass(int.Parse(arrText[1]), arrText[2], Color.Empty, type, double.Parse(arrText[4], valleBex.nfi), double.Parse(arrText[5], valleBex.nfi),
-                    double.Parse(arrText[6], valleBex.nfi), double.Parse(arrText[7], valleBex.nfi), double.Parse(arrText[8], valleBex.nfi), double.Parse(arrText[9], valleBex.nfi), double.Parse(arrText[10], valleBex.nfi));
-                return new StructPropMass(int.Parse(arrText[1]), arrText[2], Color.Empty, type, double.Parse(arrText[5], valleBex.nfi), double.Parse(arrText[6], valleBex.nfi),
-                    double.Parse(arrText[7], valleBex.nfi), double.Parse(arrText[8], valleBex.nfi), double.Parse(arrText[9], valleBex.nfi), double.Parse(arrText[10], valleBex.nfi), double.Parse(arrText[11], valleBex.nfi));
+                    return new StructPropMass(int.Parse(arrText[1]), arrText[2], Color.Empty, type, double.Parse(arrText[4], valleBex.ni), double.Parse(arrText[5], valleBex.ni),
+                    double.Parse(arrText[6], valleBex.ni), double.Parse(arrText[7], valleBex.ni), double.Parse(arrText[8], valleBex.ni), double.Parse(arrText[9], valleBex.ni), double.Parse(arrText[10], valleBex.ni));
+                return new StructPropMass(int.Parse(arrText[1]), arrText[2], Color.Empty, type, double.Parse(arrText[5], valleBex.ni), double.Parse(arrText[6], valleBex.ni),
+                    double.Parse(arrText[7], valleBex.ni), double.Parse(arrText[8], valleBex.ni), double.Parse(arrText[9], valleBex.ni), double.Parse(arrText[10], valleBex.ni), double.Parse(arrText[11], valleBex.ni));
             }
             return null;
         }

@@ -1,5 +1,5 @@
 using CSiAPIv1;
-using valleBex;
+using static ZenviNia.valleBex;
 using welreLix;
 using Grasshopper;
 using Grasshopper.GUI.Gradient;
@@ -109,7 +109,7 @@ namespace ZenviNia.Structure.SAP
         /// <summary>
         /// Adds one row per stored load, in list order. factor scales the forces only. FzTop and
         /// both force locations are also multiplied by unitLength, so FzTop is scaled by both
-        /// values. Numbers are written as strings through nfi so the decimal format does not depend
+        /// values. Numbers are written as strings through ni so the decimal format does not depend
         /// on the current culture. An empty load list adds nothing and still returns true.
         /// </summary>
         internal bool appendTable(DataTable table, double unitLength, double factor)
@@ -120,11 +120,11 @@ namespace ZenviNia.Structure.SAP
                 row["LoadPat"] = Name;
                 // The Story column is filled from the diaphragm name of each load.
                 row["Story"] = load.mDiaphragm;
-                row["Fx"] = (factor * load.mFx).ToString(nfi);
-                row["Fy"] = (factor * load.mFy).ToString(nfi);
-                row["FzTop"] = (factor * load.mFz * unitLength).ToString(nfi);
-                row["ForceLocX"] = (load.mXPos * unitLength).ToString(nfi);
-                row["ForceLocY"] = (load.mYPos * unitLength).ToString(nfi);
+                row["Fx"] = (factor * load.mFx).ToString(ni);
+                row["Fy"] = (factor * load.mFy).ToString(ni);
+                row["FzTop"] = (factor * load.mFz * unitLength).ToString(ni);
+                row["ForceLocX"] = (load.mXPos * unitLength).ToString(ni);
+                row["ForceLocY"] = (load.mYPos * unitLength).ToString(ni);
             }
             return true;
         }

@@ -64,14 +64,14 @@ namespace ZenviNia.Structure.SAP
             values["Type"] = mGeneral ? "General" : "Cartesian";
             // Converts radians to degrees. For example, π/2 becomes 90.
             double scaledAngle = DimAngle * (180.0 / Math.PI);
-            values["XCoord"] = paxis.X.ToString(valleBex.nfi);
-            values["YCoord"] = paxis.Y.ToString(valleBex.nfi);
-            values["RZ"] = scaledAngle.ToString(valleBex.nfi);
+            values["XCoord"] = paxis.X.ToString(valleBex.ni);
+            values["YCoord"] = paxis.Y.ToString(valleBex.ni);
+            values["RZ"] = scaledAngle.ToString(valleBex.ni);
             values["UserStory"] = mUserStory;
             if (mUpperStory != null)
                values["StoryTop"] = mUpperStory.mName;
             values["StoryBase"] = lower;
-            values["BubbleSize"] = (1.25 * f).ToString(valleBex.nfi);
+            values["BubbleSize"] = (1.25 * f).ToString(valleBex.ni);
             values[StructTable.key_componentModel] = "GridAssigns";
          }
          return true;

@@ -7,7 +7,7 @@ using ZenviNia.Structure.StructLoads;
 using CSiAPIv1;
 using ZenviNia.Structure.CSIBridge;
 using ZenviNia.Ifc;
-using static valleBex;
+using static ZenviNia.valleBex;
 
 namespace ZenviNia.Structure.SAP
 {
