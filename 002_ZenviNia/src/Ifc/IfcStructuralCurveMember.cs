@@ -86,7 +86,7 @@ namespace ZenviNia.Ifc
             // The type is written as a STEP enumeration wrapped in dots. Before IFC4 the record
             // ends after the type with no axis field. From IFC4 on, the axis StepId is read
             // without a null check, so Axis must be set.
-            return base.BuildStringSTEP(release) + "." + mPredefinedType.ToString() + (release < ReleaseVersion.IFC4 ? "." : ".," + mAxis.StepId.ToString());
+            return base.BuildStringSTEP(release) + ",." + mPredefinedType.ToString() + (release < ReleaseVersion.IFC4 ? "." : ".,#" + mAxis.StepId.ToString());
         }
         internal override void parse(string s, ref int pos, ReleaseVersion release, int strt, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
