@@ -463,11 +463,11 @@ namespace ZenviNia
         {
             if (elem == null)
                 return false;
-            if (elem.dly != null)
+            if (elem.mNodes != null)
             {
-                for (int i = 0; i <= elem.dly.GetUpperBound(0); ++i)
+                for (int i = 0; i <= elem.mNodes.GetUpperBound(0); ++i)
                 {
-                    SAPNode v = mJoints[elem.dly[i]];
+                    SAPNode v = mJoints[elem.mNodes[i]];
                     if (v != null)
                         v.AddLine(elem);
                 }
@@ -647,8 +647,8 @@ namespace ZenviNia
             if (elem == null)
                 return;
             List<int> nodeids = new List<int>();
-            if (elem.dly != null)
-                nodeids.AddRange(elem.dly);
+            if (elem.mNodes != null)
+                nodeids.AddRange(elem.mNodes);
             RemoveLine(elem, false);
             for (int i = 0; i < nodeids.Count; i++)
             {
@@ -666,11 +666,11 @@ namespace ZenviNia
         /// </summary>
         internal bool RemoveLine(StructLine elem, bool both)
         {
-            if (elem.dly != null)
+            if (elem.mNodes != null)
             {
-                for (int i = 0; i <= elem.dly.GetUpperBound(0); ++i)
+                for (int i = 0; i <= elem.mNodes.GetUpperBound(0); ++i)
                 {
-                    SAPNode v = mJoints[elem.dly[i]];
+                    SAPNode v = mJoints[elem.mNodes[i]];
                     if (v != null)
                         v.RemoveLine(elem);
                 }
@@ -688,11 +688,11 @@ namespace ZenviNia
             for (; i > 0; --i)
             {
                 StructLine elem = mLines[i];
-                if (elem == null || elem.dlx != type)
+                if (elem == null || elem.lineType != type)
                     continue;
                 // Slot 2 of the line's node list carries the custom value. A match requires it to
                 // be equal, while the two end nodes may appear in either order.
-                if (elem.dly[2] == custom && ((elem.dly[0] == node1 && elem.dly[1] == node2) || (elem.dly[0] == node2 && elem.dly[1] == node1)))
+                if (elem.mNodes[2] == custom && ((elem.mNodes[0] == node1 && elem.mNodes[1] == node2) || (elem.mNodes[0] == node2 && elem.mNodes[1] == node1)))
                     break;
             }
             if (i < 1)
@@ -702,19 +702,19 @@ namespace ZenviNia
 
 
         /// <summary>
-        /// A grid plane with dxz equal to 0 is stored but gets no named construction plane. With a
+        /// A grid plane with mAxisId equal to 0 is stored but gets no named construction plane. With a
         /// document open, a named construction plane is added at the origin scaled to CAD units,
         /// keeping the same axis directions.
         /// </summary>
         internal bool AddGridPlane(StructGridPlane sg)
         {
             bool b = mGridPlanes.Add(sg);
-            if (sg.dxz == 0)
+            if (sg.mAxisId == 0)
                 return true; // grid plane is not to transfer to SAP2000 so dont bother
             StructAxis ax = sg.Axis;
             if (ax == null)
                 return true;
-            Plane rp = ax.dxh;
+            Plane rp = ax.mPlane;
             RhinoDoc doc = RhinoDoc.ActiveDoc;
             if (doc != null)
                 doc.NamedConstructionPlanes.Add(sg.mName, new Plane(rp.Origin * SolviFen.SolviFen.mScaleToCAD, rp.XAxis, rp.YAxis));

@@ -435,7 +435,7 @@ namespace ZenviNia
                 // The line ID is the first free ID at or above the requested low ID, which is
                 // clamped to at least 1.
                 existing = new StructLine(activeGroup.mData.mLines.findLowestAvailableID(Math.Max(1, atts.mLoID)));
-                existing.mLoPointIDs = new int[] { loPID, hiPID };
+                existing.mNodes = new int[] { loPID, hiPID };
                 activeGroup.mData.AddLine(existing);
                 return existing;
             }
@@ -469,10 +469,10 @@ namespace ZenviNia
             if (!StructureModel.mLayers.initialized)
                 StructureModel.mLayers.SetupLayers(rhinoDoc, activeGroup, true, false);
             line.bakeGeometry(rhinoDoc);
-            SAPNode n = activeGroup.mData.mJoints[line.mLoPointIDs[0]];
+            SAPNode n = activeGroup.mData.mJoints[line.mNodes[0]];
             if (n != null)
                 bakeNode(rhinoDoc, n);
-            n = activeGroup.mData.mJoints[line.mLoPointIDs[1]];
+            n = activeGroup.mData.mJoints[line.mNodes[1]];
             if (n != null)
                 bakeNode(rhinoDoc, n);
             return line.Guid;

@@ -139,7 +139,7 @@ namespace ZenviNia.Structure
         internal StructPolyLine(int id, string label, Polyline points)
             : base()
         {
-            mId = id;
+            mID = id;
             mLabel = label;
             mPoints = new Polyline();
             for (int i = 0; i < points.Count; i++)
@@ -151,7 +151,7 @@ namespace ZenviNia.Structure
         internal StructPolyLine(int id, string label, Polyline points, int index, Color colour, SEGMENTTYPE type)
             : base()
         {
-            mId = id;
+            mID = id;
             mLabel = label;
             mIndex = index;
             mType = type;
@@ -254,7 +254,7 @@ namespace ZenviNia.Structure
                 // built on every call, and any other id is looked up in the active model.
                 if (mAxisId == 0)
                     return new StructAxis(0, "GLOBAL", STRUCTAXISTYPE.CART, new Plane(new Point3d(0, 0, mLevel), Vector3d.ZAxis));
-                return ActiveModel.mData.mAxes[mAxisId];
+                return pelnoVan.activeGroup.mData.mAxes[mAxisId];
             }
         }
         /// <summary>
@@ -308,7 +308,7 @@ namespace ZenviNia.Structure
         internal StructGridPlane(int id, string name, int axisId, double level)
             : base()
         {
-            mId = id;
+            mID = id;
             mName = name;
             mAxisId = axisId;
             mLevel = level;
@@ -418,7 +418,7 @@ namespace ZenviNia.Structure
         internal StructGridSurface(int id, string name, int axisId)
             : base()
         {
-            mId = id;
+            mID = id;
             mName = name;
             mAxisId = axisId;
         }
@@ -462,7 +462,7 @@ internal class NodeConnectivity
         {
             ZenviNia.Structure.StructNode node = mModel.mData.mJoints[i];
             if (node != null)
-                mNodes[i] = new NetworkNode(node.mId, node.Location);
+                mNodes[i] = new NetworkNode(node.mID, node.Location);
         }
         int lastElement = mModel.mData.mFrames.Last;
         for (int i = 1; i <= lastElement; i++)
@@ -474,7 +474,7 @@ internal class NodeConnectivity
             // Node arrays are indexed by node id, so each id in mNodeIds must be within 0..Last.
             NetworkNode first = mNodes[element.mNodeIds[0]];
             NetworkNode second = mNodes[element.mNodeIds[1]];
-            Link(first, second, element.mId);
+            Link(first, second, element.mID);
             // Two-node elements get one link. Three-node elements get a closed triangle. Four-node
             // elements get the closed perimeter 1-2, 2-3, 3-4, 4-1 with no diagonals. Nodes past
             // the fourth are ignored.
@@ -482,15 +482,15 @@ internal class NodeConnectivity
             if (count <= 2)
                 continue;
             NetworkNode third = mNodes[element.mNodeIds[2]];
-            Link(second, third, element.mId);
+            Link(second, third, element.mID);
             if (count > 3)
             {
                 NetworkNode fourth = mNodes[element.mNodeIds[3]];
-                Link(third, fourth, element.mId);
-                Link(first, fourth, element.mId);
+                Link(third, fourth, element.mID);
+                Link(first, fourth, element.mID);
             }
             else
-                Link(first, third, element.mId);
+                Link(first, third, element.mID);
         }
         return true;
     }
@@ -503,7 +503,7 @@ internal class NodeConnectivity
         if (length > 0)
         {
             to.Connect(from, elementId);
-            mEdges.Add(new Edge(length, from.mId, to.mId));
+            mEdges.Add(new Edge(length, from.mID, to.mID));
         }
     }
 

@@ -130,23 +130,23 @@ namespace ZenviNia.Structure
             {
                 if (mNodes[0] > 0)
                 {
-                    StructNode node = mModel.mStructure.mStructNodes[mNodes[0]];
+                    StructNode node = Model.mData.mJoints[mNodes[0]];
                     if (node == null)
                         return null;
-                    a = node.ucoord;
+                    a = node.ModelPoint;
                 }
                 if (mNodes[1] > 0)
                 {
-                    StructNode node = mModel.mStructure.mStructNodes[mNodes[1]];
+                    StructNode node = Model.mData.mJoints[mNodes[1]];
                     if (node == null)
                         return null;
-                    b = node.ucoord;
+                    b = node.ModelPoint;
                 }
                 // The third node is read only when the array has at least three entries.
                 if (mNodes.GetUpperBound(0) > 1)
                 {
                     if(mNodes[2] > 0)
-                        c = mModel.mStructure.mStructNodes[mNodes[2]].ucoord;
+                        c = Model.mData.mJoints[mNodes[2]].ModelPoint;
                 }
             }
             if (lineType == LINETYPE.LINE)

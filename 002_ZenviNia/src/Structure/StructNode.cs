@@ -253,7 +253,7 @@ namespace ZenviNia.Structure
             foreach (StructLine e in mLines)
                 if (e != null)
                 {
-                    if (e.dmn(id))
+                    if (e.containsNode(id))
                         return e;
                 }
             return null;

@@ -620,7 +620,7 @@ namespace ZenviNia.Structure
                 StructLine sl = mData.mLines[i];
                 while (sl != null)
                 {
-                    sl.dmm(doc);
+                    sl.delete(doc);
                     break;
                 }
             }
@@ -635,7 +635,7 @@ namespace ZenviNia.Structure
                 StructPolyLine sl = mData.mPolyLines[i];
                 while (sl != null)
                 {
-                    sl.dxw(doc, StructureModel.mLayers.loadLayer.LayerIndex);
+                    sl.WriteObj(doc, StructureModel.mLayers.loadLayer.LayerIndex);
                     break;
                 }
             }
@@ -650,7 +650,7 @@ namespace ZenviNia.Structure
                 StructGridLine sgl = mData.mGridLines[i];
                 if (sgl != null)
                 {
-                    sgl.dxp(doc);
+                    sgl.WriteObj(doc);
                     Curve crv = sgl.getCurve(true);
                     if (crv != null)
                     {

@@ -255,7 +255,7 @@ namespace ZenviNia.Structure
                 StructGridLine sgl = mData.mGridLines[i];
                 if (sgl == null)
                     continue;
-                ZenviNia.Ifc.IfcGridAxis iga = sgl.dxo(db);
+                ZenviNia.Ifc.IfcGridAxis iga = sgl.GetIfc(db);
                 if (iga == null)
                     continue;
                 // A grid line whose name holds any digit goes to the X axes, any other to Y; for

@@ -245,19 +245,19 @@ namespace ZenviNia.Structure
                             // every redrawn line is appended so the caller sees them.
                             if (lineIds.Contains(an))
                             {
-                                line.dmm(doc);
+                                line.delete(doc);
                                 lineIds.Add(an);
                             }
                             else
                             {
-                                if (line.dly != null)
+                                if (line.mNodes != null)
                                 {
-                                    int lineNodeCount = line.dly.Length;
+                                    int lineNodeCount = line.mNodes.Length;
                                     for (int aq = 0; aq < lineNodeCount; aq++)
                                     {
-                                        if (nodeIds.Contains(line.dly[aq]))
+                                        if (nodeIds.Contains(line.mNodes[aq]))
                                         {
-                                            line.dmm(doc);
+                                            line.delete(doc);
                                             lineIds.Add(an);
                                         }
 

@@ -202,13 +202,13 @@ namespace ZenviNia.Structure.SAP
 					double[] localOneDir = new double[] { 1, 0, 0 };
 					// Face numbers are 1-based, and the sign is reversed for the opposite side.
 					// For example, gdf 2 with gdg true gives -3.
-					int faceDirGlobal1 = ((int)spring.gdf + 1) * (spring.gdg ? -1 : 1);
-					int directionLocal = (int)spring.gdo + 1;
+					int faceDirGlobal1 = ((int)spring.mNegativeDirection + 1) * (spring.mAngle ? -1 : 1);
+					int directionLocal = (int)spring.mSpringLocalOneType + 1;
 					// When gdk is set, the stiffness is scaled by length³ times the other-unit
 					// factor. For example, a length factor of 0.001 and another factor of 1 give
 					// 1e-9.
-					double springk1 = spring.gde * (spring.gdk ? meters * meters * meters * scaleOtherUnits : 1.0);
-					m = sapAreaObj.SetSpring(mName, (int)spring.gdb, springk1, (int)spring.gdc + 1, spring.gdd, spring.gdp, directionLocal, faceDirGlobal1, spring.gdq, ref localOneDir, spring.gdh, false, spring.gdi, StructObj.mItemTypeObjects);
+					double springk1 = spring.mAxis * (spring.mReplace ? meters * meters * meters * scaleOtherUnits : 1.0);
+					m = sapAreaObj.SetSpring(mName, (int)spring.mSimpleSpringType, springk1, (int)spring.mSpringType + 1, spring.mStiffness, spring.mFace, directionLocal, faceDirGlobal1, spring.mOutward, ref localOneDir, spring.mSiScale, false, spring.mLinkName, StructObj.mItemTypeObjects);
 				}
 				// Only the result of the last spring is checked.
 				if (m != 0)
@@ -467,8 +467,8 @@ namespace ZenviNia.Structure.SAP
 			{
 				SAPSolidSpring spring = mSolidSpring;
 				double[] vector = new double[] { 1, 0, 0 };
-				itsModel.SolidObj.SetSpring(Name, (int)spring.gdb, spring.gde * (spring.gdk ? meters * meters * meters * scaleOtherUnits : 1), (int)spring.gdc + 1, spring.gdd, spring.gds,
-					(int)spring.gdr + 1, (((int)spring.gdf + 1) * (spring.gdg ? -1 : 1)), spring.gdt, ref vector, spring.gdh, spring.gdj, spring.gdi, StructObj.mItemTypeObjects);
+				itsModel.SolidObj.SetSpring(Name, (int)spring.mSimpleSpringType, spring.mAxis * (spring.mReplace ? meters * meters * meters * scaleOtherUnits : 1), (int)spring.mSpringType + 1, spring.mStiffness, spring.mFace,
+					(int)spring.mSpringLocalOneType + 1, (((int)spring.mNegativeDirection + 1) * (spring.mAngle ? -1 : 1)), spring.mOutward, ref vector, spring.mSiScale, spring.mLinearname, spring.mLinkName, StructObj.mItemTypeObjects);
 			}
 			return true;
 		}

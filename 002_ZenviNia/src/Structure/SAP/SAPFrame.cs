@@ -352,8 +352,8 @@ namespace ZenviNia.Structure.SAP
                 double[] vec = new double[] { 1, 0, 0 };
                 // Stiffness is scaled by length squared times mass only when the flag asks for it;
                 // a set direction flag negates the one-based direction value.
-                int func = frame.SetSpring(name, (int)lspring.gdb, lspring.gde * (lspring.gdk ? len*len*mass : 1), (int)lspring.gdc + 1, lspring.gdd, (int)lspring.gdl + 1, (((int)lspring.gdf + 1) * (lspring.gdg ? -1 : 1)),
-                        lspring.gdn, ref vec, lspring.gdh, lspring.gdj, lspring.gdi, StructObj.mItemTypeObjects);
+                int func = frame.SetSpring(name, (int)lspring.mSimpleSpringType, lspring.mAxis * (lspring.mReplace ? len*len*mass : 1), (int)lspring.mSpringType + 1, lspring.mStiffness, (int)lspring.mSpringLocalOneType + 1, (((int)lspring.mNegativeDirection + 1) * (lspring.mAngle ? -1 : 1)),
+                        lspring.mJ1J2side, ref vec, lspring.mSiScale, lspring.mLinearname, lspring.mLinkName, StructObj.mItemTypeObjects);
                 if (func != 0)
                     valleBex.printMessage( StringResources.Get(190328) + Name);
             }
@@ -366,8 +366,8 @@ namespace ZenviNia.Structure.SAP
                 frame.SetOutputStations(name, double.IsNaN(mFrameStations.MaxSpacing) ? 2 : 1, double.IsNaN(mFrameStations.MaxSpacing) ? 0.5 : mFrameStations.MaxSpacing * len, mFrameStations.MinStations, !mFrameStations.IntersectionsWithOtherElements, !mFrameStations.ConcentratedLoadLocations, StructObj.mItemTypeObjects);
             foreach (SAPFrameLateralBracing bracing in mLateralBracing)
             {
-                int braceType = bracing.gdu ? 2 : 1, lType = 1 + (int)bracing.gdv;
-                bool bL1Rat = bracing.gdw;
+                int braceType = bracing.mUniformBracing ? 2 : 1, lType = 1 + (int)bracing.mLocation;
+                bool bL1Rat = bracing.mRelativeDistance;
                 // Distances given as ratios are used as is; absolute distances are scaled by the
                 // length factor.
                 double lenA = bracing.mDistance1 * (bL1Rat ? 1 : len), lenB = bracing.mDistance2 * (bL1Rat ? 1 : len);
