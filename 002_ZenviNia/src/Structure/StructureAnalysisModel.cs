@@ -13,7 +13,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Rhino;
-using valleBex = ZenviNia.Ifc.valleBex;
+using valleBex = ZenviNia.valleBex;
 
 namespace ZenviNia.Structure
 {

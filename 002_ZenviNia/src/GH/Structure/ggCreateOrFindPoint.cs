@@ -40,7 +40,7 @@ namespace ZenviNia.GH.Structure
         /// Each node allocated in earlier solves is released before the list and the base data are
         /// cleared. Without this, nodes from older solutions would stay held.
         /// </summary>
-        public override void ClearData() { foreach (int id in mExistData) ZenviNia.SolviFen.pelnoVan.releaseNode(id); mExistData.Clear(); base.ClearData(); }
+        public override void ClearData() { foreach (int id in mExistData) ZenviNia.pelnoVan.releaseNode(id); mExistData.Clear(); base.ClearData(); }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             GH_Point geoPoint = null;
@@ -75,7 +75,7 @@ namespace ZenviNia.GH.Structure
                     }
                     // The node is allocated or reused within the given tolerance. Its ID is
                     // recorded so that ClearData can release it before the next solve.
-                    GH_Node node = new GH_Node(ZenviNia.SolviFen.pelnoVan.allocateNode(geoPoint.Value, atts, pln, lowID, merge, tol, true));
+                    GH_Node node = new GH_Node(ZenviNia.pelnoVan.allocateNode(geoPoint.Value, atts, pln, lowID, merge, tol, true));
                     mExistData.Add(node.Value.ID);
                     DA.SetData(0, node);
                 }
@@ -338,7 +338,7 @@ namespace ZenviNia.GH.Structure
                     {
                         // The beam is transformed by its ID. A null result means there is nothing
                         // to output or release.
-                        IStructBeam beam = ZenviNia.SolviFen.pelnoVan.TransformBeam(ghBeam.Value.ID, lowID, merge, 0, ghTransform.Value, tol);
+                        IStructBeam beam = ZenviNia.pelnoVan.TransformBeam(ghBeam.Value.ID, lowID, merge, 0, ghTransform.Value, tol);
                         if (beam != null)
                         {
                             DA.SetData(0, new GH_Beam(beam));
@@ -352,7 +352,7 @@ namespace ZenviNia.GH.Structure
                         {
                             // The node is transformed with the merge option and tolerance only,
                             // without using the low ID input.
-                            StructNode node = ZenviNia.SolviFen.pelnoVan.TransformNode(ghNode.Value, merge, ghTransform.Value, tol);
+                            StructNode node = ZenviNia.pelnoVan.TransformNode(ghNode.Value, merge, ghTransform.Value, tol);
                             DA.SetData(0, new GH_Node(node));
                             mExistData.Add(node.ID);
                         }

@@ -4,7 +4,7 @@ using System.Linq;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Elements;
 using RhinoMatrix = Rhino.Geometry.Transform;
-using valleBex = ZenviNia.Structure.valleBex;
+using valleBex = ZenviNia.valleBex;
 using ZenviNia.Structure.StructLists;
 using ZenviNia.Structure.Loads;
 using Rhino.Geometry;
