@@ -1,6 +1,5 @@
 using Grasshopper.Kernel;
 using ZenviNia.Structure;
-using static ZenviNia.Utilities;
 using System;
 using ZenviNia.Structure.SAP;
 using Rhino.Geometry;

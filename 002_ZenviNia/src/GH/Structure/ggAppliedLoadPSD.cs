@@ -3,7 +3,6 @@ using Grasshopper.Kernel;
 using ZenviNia.SolviFen;
 using ZenviNia.Structure.SAP;
 using static Grasshopper.Kernel.GH_ParamAccess;
-using static ZenviNia.Utilities;
 using ZenviNia.Structure;
 using Grasshopper.Kernel.Parameters;
 using Rhino;

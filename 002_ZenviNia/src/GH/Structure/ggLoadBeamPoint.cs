@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using Grasshopper.Kernel;
 using ZenviNia.Structure;
-using static ZenviNia.Utilities;
 using Grasshopper.Kernel.Types;
 using System.Windows.Forms;
 using static Grasshopper.Kernel.GH_ParamAccess;
