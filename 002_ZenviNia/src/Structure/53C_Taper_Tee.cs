@@ -117,11 +117,11 @@ namespace ZenviNia.Structure
                 // The edges close the ring from point 7 back to point 0, so no repeated closing
                 // point is stored, unlike the outline built in genGeomXSectWorker.
                 List<int> edges = new List<int>(new int[] { 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 0 });
-                Mesh m = GeomXsect.els(new StructSectMesh(pts, faces, edges), 1);
+                Mesh m = GeomXsect.genMesh(new StructSectMesh(pts, faces, edges), 1);
                 extMesh = m;
                 // Built from the same points and edges but with no faces, so this is the
                 // outline-only counterpart of extMesh.
-                Mesh m1 = GeomXsect.els(new StructSectMesh(pts, new List<int>(), edges), 1);
+                Mesh m1 = GeomXsect.genMesh(new StructSectMesh(pts, new List<int>(), edges), 1);
                 mesh = m1;
                 inner = extMesh.DuplicateMesh();
                 simple = mesh.DuplicateMesh();
@@ -269,8 +269,8 @@ namespace ZenviNia.Structure
                 pts.Add(mPerim[last]);
                 edges.Add(last);
                 edges.Add(0);
-                extMesh = GeomXsect.els(new StructSectMesh(pts, faces, edges), 1);
-                mesh = GeomXsect.els(new StructSectMesh(pts, new List<int>(), edges), 1);
+                extMesh = GeomXsect.genMesh(new StructSectMesh(pts, faces, edges), 1);
+                mesh = GeomXsect.genMesh(new StructSectMesh(pts, new List<int>(), edges), 1);
                 simple = mesh.DuplicateMesh();
                 inner = extMesh.DuplicateMesh();
                 return true;
@@ -347,7 +347,7 @@ namespace ZenviNia.Structure
                     BoundingBox bb = pl.BoundingBox;
                     // Every loop is moved by the centre of the outer loop's bounding box, so voids
                     // keep their position relative to the outer boundary.
-                    Transform move = Transform.Translation(-bb.Center.X, -bb.Center.Y, 0);
+                    Transform move = Rhino.Geometry.Transform.Translation(-bb.Center.X, -bb.Center.Y, 0);
                     List<IfcPolyline> polylines = new List<IfcPolyline>();
                     foreach (Polyline poly in lst)
                     {

@@ -117,7 +117,7 @@ namespace ZenviNia.Structure.Props
       StructBaseProperties.StructSectMesh smesh = new StructBaseProperties.StructSectMesh(verts, new List<int>(), bounds);
       // The area mesh has no faces of its own, only the outer octagon boundary, so it is solid
       // without a bore.
-      areaMesh = GeomXsect.els(smesh, 1);
+      areaMesh = GeomXsect.genMesh(smesh, 1);
       areaMeshNoHoles = areaMesh.DuplicateMesh();
       verts.Clear();
       verts.Add(new Rhino.Geometry.Point3d(0, 0, hx));
@@ -146,7 +146,7 @@ namespace ZenviNia.Structure.Props
       // There are two closed loops: outer indices 0–7 and inner indices 8–15.
       bounds = new List<int>(new int[] { 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 0, 8, 9, 9, 10, 10, 11, 11, 12, 12, 13, 13, 14, 14, 15, 15, 8 });
       smesh = new StructBaseProperties.StructSectMesh(verts, indexPolys, bounds);
-      massMesh = GeomXsect.els(smesh, 1);
+      massMesh = GeomXsect.genMesh(smesh, 1);
       massMeshNoHoles = massMesh.DuplicateMesh();
       return true;
     }
@@ -348,10 +348,10 @@ namespace ZenviNia.Structure.Props
       List<int> indexPolys = new List<int>(new int[] { 0, 1, 6, 7, 1, 2, 5, 6, 2, 3, 4, 5 });
       List<int> bounds = new List<int>(new int[] { 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 0 });
       StructBaseProperties.StructSectMesh smesh = new StructBaseProperties.StructSectMesh(verts, indexPolys, bounds);
-      massMesh = GeomXsect.els(smesh, 1);
+      massMesh = GeomXsect.genMesh(smesh, 1);
       // The area mesh reuses the same outline with no faces, so only the boundary defines it.
       smesh = new StructBaseProperties.StructSectMesh(verts, new List<int>(), bounds);
-      areaMesh = GeomXsect.els(smesh, 1);
+      areaMesh = GeomXsect.genMesh(smesh, 1);
       areaMeshNoHoles = areaMesh.DuplicateMesh();
       massMeshNoHoles = massMesh.DuplicateMesh();
       return true;

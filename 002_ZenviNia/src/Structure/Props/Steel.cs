@@ -8,6 +8,7 @@ namespace ZenviNia.Structure.Props
 	{
 		internal double mWidthTop, mWidthBottom, mFlangeThickBottom, mFlangeThickTop;
 		internal double mRootRadius = double.NaN;
+		internal double mBottomFlangeEdgeRadius = double.NaN;
 		/// <summary>
 		/// The web thickness is copied into mTW from p.tw, which is read on the source object.
 		/// </summary>
@@ -77,9 +78,9 @@ namespace ZenviNia.Structure.Props
 			// genGeomXSectWorker repeats point 0 as a 13th point to close the polyline; this list
 			// must not.
 			List<int> edges = new List<int>() { 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 8, 8, 9, 9, 10, 10, 11, 11, 0 };
-			mesh = GeomXsect.els(new StructBaseProperties.StructSectMesh(pts, faces, edges), 1);
+			mesh = GeomXsect.genMesh(new StructBaseProperties.StructSectMesh(pts, faces, edges), 1);
 			// Same points and edges but an empty face list, so this mesh carries only the outline.
-			meshOpening = GeomXsect.els(new StructBaseProperties.StructSectMesh(pts, new List<int>(), edges), 1);
+			meshOpening = GeomXsect.genMesh(new StructBaseProperties.StructSectMesh(pts, new List<int>(), edges), 1);
 			meshMesh = mesh.DuplicateMesh();
 			meshOpeningMesh = meshOpening.DuplicateMesh();
 			return true;
@@ -239,8 +240,8 @@ namespace ZenviNia.Structure.Props
 			pts.Add(new Point3d(0, -mWidthTop / 2, mh / 2 - mFlangeThickTop));
 			List<int> faces = new List<int>() { 0, 1, 2, 11, 10, 3, 4, 9, 8, 5, 6, 7 };
 			List<int> edges = new List<int>() { 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 8, 8, 9, 9, 10, 10, 11, 11, 0 };
-			mesh = GeomXsect.els(new StructBaseProperties.StructSectMesh(pts, faces, edges), 1);
-			meshOpening = GeomXsect.els(new StructBaseProperties.StructSectMesh(pts, new List<int>(), edges), 1);
+			mesh = GeomXsect.genMesh(new StructBaseProperties.StructSectMesh(pts, faces, edges), 1);
+			meshOpening = GeomXsect.genMesh(new StructBaseProperties.StructSectMesh(pts, new List<int>(), edges), 1);
 			meshMesh = mesh.DuplicateMesh();
 			meshOpeningMesh = meshOpening.DuplicateMesh();
 			return true;

@@ -157,11 +157,11 @@ namespace ZenviNia.Structure.Props
             List<int> segments = new List<int>() { 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 0 };
 
             StructSectMesh secr = new StructSectMesh(vertices, outer, segments);
-            Mesh m = GeomXsect.els(secr, scale);
+            Mesh m = GeomXsect.genMesh(secr, scale);
             fillMesh = m;
             // An empty fill list gives a mesh of the outline only.
             secr = new StructSectMesh(vertices, new List<int>(), segments);
-            Mesh mi = GeomXsect.els(secr, scale);
+            Mesh mi = GeomXsect.genMesh(secr, scale);
             outlineMesh = mi;
             outlineMeshCopy = outlineMesh.DuplicateMesh();
             fillMeshCopy = fillMesh.DuplicateMesh();
@@ -223,30 +223,30 @@ namespace ZenviNia.Structure.Props
             Curve crv = getCurve(true);
             // Mirroring in WorldXY flips Z so the horizontal leg sits on top, and the shift by
             // mb/2 puts the back of the web on Y = 0.
-            crv.Transform(Transform.Mirror(Plane.WorldXY));
-            crv.Transform(Transform.Translation(new Vector3d(0, mb / 2, 0)));
+            crv.Transform(Rhino.Geometry.Transform.Mirror(Plane.WorldXY));
+            crv.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, mb / 2, 0)));
             Curve crv1 = crv.DuplicateCurve();
             // The copy mirrored in WorldZX flips Y to form the second angle back to back.
-            crv1.Transform(Transform.Mirror(Plane.WorldZX));
+            crv1.Transform(Rhino.Geometry.Transform.Mirror(Plane.WorldZX));
             // The two angles are pushed apart by half the gap each, so a gap of 0.01 puts the web
             // backs at +0.005 and -0.005.
             if (ejn != 0)
             {
-                crv.Transform(Transform.Translation(new Vector3d(0, ejn / 2, 0)));
-                crv1.Transform(Transform.Translation(new Vector3d(0, -ejn / 2, 0)));
+                crv.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, ejn / 2, 0)));
+                crv1.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, -ejn / 2, 0)));
             }
             List<Curve> crvs = new List<Curve>() { crv, crv1 };
             // The sharp outlines need the same transforms as the filleted ones so both lists
             // describe the same pair.
             crv = getCurve(false);
-            crv.Transform(Transform.Mirror(Plane.WorldXY));
-            crv.Transform(Transform.Translation(new Vector3d(0, mb / 2, 0)));
+            crv.Transform(Rhino.Geometry.Transform.Mirror(Plane.WorldXY));
+            crv.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, mb / 2, 0)));
             crv1 = crv.DuplicateCurve();
-            crv1.Transform(Transform.Mirror(Plane.WorldZX));
+            crv1.Transform(Rhino.Geometry.Transform.Mirror(Plane.WorldZX));
             if (ejn != 0)
             {
-                crv.Transform(Transform.Translation(new Vector3d(0, ejn / 2, 0)));
-                crv1.Transform(Transform.Translation(new Vector3d(0, -ejn / 2, 0)));
+                crv.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, ejn / 2, 0)));
+                crv1.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, -ejn / 2, 0)));
             }
             mGeom=calcXSectFromCurve(crvs, new List<Curve>() { crv, crv1 }, forceSecCentroid, tol);
         }
@@ -270,10 +270,10 @@ namespace ZenviNia.Structure.Props
             List<int> segments = new List<int>() { 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 0 };
 
             StructSectMesh secr = new StructSectMesh(vertices, outer, segments);
-            Mesh m = GeomXsect.els(secr, scale);
+            Mesh m = GeomXsect.genMesh(secr, scale);
             fillMesh = m;
             secr = new StructSectMesh(vertices, new List<int>(), segments);
-            outlineMesh = GeomXsect.els(secr, scale);
+            outlineMesh = GeomXsect.genMesh(secr, scale);
             outlineMeshCopy = outlineMesh.DuplicateMesh();
             fillMeshCopy = fillMesh.DuplicateMesh();
             return true;

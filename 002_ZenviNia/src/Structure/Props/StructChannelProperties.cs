@@ -79,28 +79,28 @@ namespace ZenviNia.Structure.Props
             Curve c = getCurve(true);
             // The first shift by half the flange width moves one channel to the positive Y side.
             // The copy mirrored in the world ZX plane then lands at -Y, back to back with it.
-            c.Transform(Transform.Translation(new Vector3d(0, mb / 2, 0)));
+            c.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, mb / 2, 0)));
             Curve c0 = c.DuplicateCurve();
-            c0.Transform(Transform.Mirror(Plane.WorldZX));
+            c0.Transform(Rhino.Geometry.Transform.Mirror(Plane.WorldZX));
             // A zero spacing leaves the two webs touching. Otherwise each channel moves outward by
             // half the gap, so the pair stays symmetric about Y = 0.
             if (mSpacing != 0)
             {
-                c.Transform(Transform.Translation(new Vector3d(0, mSpacing / 2, 0)));
-                c0.Transform(Transform.Translation(new Vector3d(0, -mSpacing / 2, 0)));
+                c.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, mSpacing / 2, 0)));
+                c0.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, -mSpacing / 2, 0)));
             }
             List<Curve> crvsOpen = new List<Curve>(new Curve[] { c, c0 });
 
             // The unfilleted outline is built with the same shift, mirror and spacing as the
             // filleted one, so both curve sets describe the same placement.
             c = getCurve(false);
-            c.Transform(Transform.Translation(new Vector3d(0, mb / 2, 0)));
+            c.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, mb / 2, 0)));
             c0 = c.DuplicateCurve();
-            c0.Transform(Transform.Mirror(Plane.WorldZX));
+            c0.Transform(Rhino.Geometry.Transform.Mirror(Plane.WorldZX));
             if (mSpacing != 0)
             {
-                c.Transform(Transform.Translation(new Vector3d(0, mSpacing / 2, 0)));
-                c0.Transform(Transform.Translation(new Vector3d(0, -mSpacing / 2, 0)));
+                c.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, mSpacing / 2, 0)));
+                c0.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, -mSpacing / 2, 0)));
             }
             List<Curve> crvsClosed = new List<Curve>(new Curve[] { c, c0 });
             mGeom = calcXSectFromCurve(crvsOpen, crvsClosed, forceSecCentroid, tol);

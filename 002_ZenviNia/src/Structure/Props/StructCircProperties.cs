@@ -129,10 +129,10 @@ namespace ZenviNia.Structure.Props
             List<int> ips = new List<int>(new int[] { 0, 1, 7, 7, 7, 1, 2, 6, 6, 2, 3, 5, 5, 3, 4, 4 });
             List<int> edges = new List<int>(new int[] { 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7,0 });
             StructSectMesh sm = new StructSectMesh(pts, ips, edges);
-            Mesh mesh = GeomXsect.els(sm, minEdge);
+            Mesh mesh = GeomXsect.genMesh(sm, minEdge);
             YZ = mesh;
             sm = new StructSectMesh(pts, new List<int>(), edges);
-            XY = GeomXsect.els(sm, minEdge);
+            XY = GeomXsect.genMesh(sm, minEdge);
             edgeYZ = YZ.DuplicateMesh();
             edgeXY = XY.DuplicateMesh();
             return true;

@@ -285,10 +285,10 @@ namespace ZenviNia.Structure.Props
             // Consecutive index pairs form the outline edges, and 11-0 closes the loop.
             List<int> edgs = new List<int>(new int[] { 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 8, 8, 9, 9, 10, 10, 11, 11, 0 });
             StructSectMesh sect = new StructSectMesh(pts, tris, edgs);
-            solid = GeomXsect.els(sect, scale);
+            solid = GeomXsect.genMesh(sect, scale);
             // An empty face list makes a mesh that has only the outline edges.
             sect = new StructSectMesh(pts, new List<int>(), edgs);
-            outline = GeomXsect.els(sect, scale);
+            outline = GeomXsect.genMesh(sect, scale);
             double eR = double.IsNaN(mRootRadius) ? 0 : mRootRadius;
             // With a root radius, each web-to-flange corner is cut by a chord from (±t1, ±inHe) to
             // (±webTe, ±t2). This gives 16 points instead of 12.
@@ -318,9 +318,9 @@ namespace ZenviNia.Structure.Props
                 tris = new List<int>(new int[] { 0, 1, 2, 15, 14, 3, 4, 13, 13, 4, 5, 12, 12, 5, 6, 11, 10, 7, 8, 9 });
                 edgs = new List<int>(new int[] { 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 8, 8, 9, 9, 10, 10, 11, 11, 12, 12, 13, 13, 14, 14, 15, 15, 0 });
                 sect = new StructSectMesh(pts, tris, edgs);
-                filletSolid = GeomXsect.els(sect, scale);
+                filletSolid = GeomXsect.genMesh(sect, scale);
                 sect = new StructSectMesh(pts, new List<int>(), edgs);
-                filletOutline = GeomXsect.els(sect, scale);
+                filletOutline = GeomXsect.genMesh(sect, scale);
             }
             else
             {

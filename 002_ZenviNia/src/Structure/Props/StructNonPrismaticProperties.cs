@@ -24,7 +24,7 @@ namespace ZenviNia.Structure.Props
 		/// </summary>
 		protected override void genGeomXSectWorker(bool forceSecCentroid, double tol)
 		{
-			Transform xform = Transform.Translation(new Vector3d(1, 0, 0));
+			Transform xform = Rhino.Geometry.Transform.Translation(new Vector3d(1, 0, 0));
 			// Both end sections and their geometry are needed. Otherwise mGeom is left as it was.
 			if (mStart == null || mEnd == null)
 				return;

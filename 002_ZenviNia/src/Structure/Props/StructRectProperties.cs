@@ -113,12 +113,12 @@ namespace ZenviNia.Structure.Props
             List<int> ips = new List<int>(new int[] { 0, 1, 2, 3 });
             List<int> edges = new List<int>(new int[] { 0, 1, 1, 2, 2, 3, 3, 0 });
             StructSectMesh sm = new StructSectMesh(pts, ips, edges);
-            Mesh mesh = GeomXsect.els(sm, minEdge);
+            Mesh mesh = GeomXsect.genMesh(sm, minEdge);
             YZ = mesh;
             // An empty interior index list gives only the outline for XY, while YZ above is filled
             // from ips.
             sm = new StructSectMesh(pts, new List<int>(), edges);
-            Mesh lines = GeomXsect.els(sm, minEdge);
+            Mesh lines = GeomXsect.genMesh(sm, minEdge);
             XY = lines;
             edgeYZ = YZ.DuplicateMesh();
             edgeXY = XY.DuplicateMesh();

@@ -148,7 +148,7 @@ namespace ZenviNia.Structure.Props
             {
                 Vector3d v = new Vector3d(0, rect.P2.X - rect.P1.X, rect.P2.Y - rect.P1.Y);
                 double length = rect.P1.DistanceTo(rect.P2);
-                tr = Transform.ChangeBasis(new Plane(new Point3d(0, rect.P1.X, rect.P1.Y), v, Vector3d.CrossProduct(v, Vector3d.XAxis)), Plane.WorldYZ);
+                tr = Rhino.Geometry.Transform.ChangeBasis(new Plane(new Point3d(0, rect.P1.X, rect.P1.Y), v, Vector3d.CrossProduct(v, Vector3d.XAxis)), Plane.WorldYZ);
                 List<Point3d> pts = new List<Point3d>() { new Point3d(0, 0, -rect.Depth / 2), new Point3d(0, 0, rect.Depth / 2), new Point3d(0, length, rect.Depth / 2), new Point3d(0, length, -rect.Depth / 2), new Point3d(0, 0, -rect.Depth / 2) };
                 Brep[] bs = Brep.CreatePlanarBreps(new CurveList(new Curve[] { new PolylineCurve(pts) }), tol);
                 // A strip whose planar Brep cannot be built is skipped rather than failing the

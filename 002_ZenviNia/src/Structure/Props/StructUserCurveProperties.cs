@@ -72,7 +72,7 @@ namespace ZenviNia.Structure.Props
                 return null ;
             Curve c = ena[0].DuplicateCurve() ;
             Plane p = Plane.Unset ;
-            Transform tr = Transform.Identity;
+            Transform tr = Rhino.Geometry.Transform.Identity;
             c.Scale(scale);
             if (c.TryGetPlane(out p, db.Tolerance))
             {
@@ -80,7 +80,7 @@ namespace ZenviNia.Structure.Props
                 // frame into XY, where profile coordinates are read. A non-planar curve keeps the
                 // identity transform.
                 if (p.ZAxis.IsParallelTo(Vector3d.ZAxis, db.ToleranceAngleRadians) == 0)
-                    tr = Transform.ChangeBasis(Plane.WorldXY, Plane.WorldYZ);
+                    tr = Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, Plane.WorldYZ);
             }
             c.Transform(tr);
             IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(db.Tolerance, db.Tolerance, Math.PI / 180) { AllowCompositeCurve = true, AllowIndexedPolyCurve = true };
