@@ -125,7 +125,7 @@ namespace ZenviNia.DSTV
                 foreach (int j in nrel0)
                 {
                     IfcStructuralCurveMember i = _mems[j];
-                    if (Math.Abs(ei - i.GetLine(localTol).Length) < minLenForSTEPToUse)
+                    if (Math.Abs(ei - i.getAxis(localTol).Length) < minLenForSTEPToUse)
                         new IfcStructuralLinearAction(lc, _mems[j], lf, global, false);
                     else
                         list.Add(_mems[j]);

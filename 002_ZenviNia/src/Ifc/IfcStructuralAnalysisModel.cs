@@ -1240,7 +1240,7 @@ namespace ZenviNia.Ifc
 				IfcSweptAreaSolid solid = null;
 				List<IfcBooleanOperand> operands = new List<IfcBooleanOperand>();
 				Plane plane = Plane.WorldXY;
-				element.ExtractSweptSolid(ref plane, ref solid, operands);
+				element.extractCurveSweptAreaSolid(ref plane, ref solid, operands);
 				IfcExtrudedAreaSolid extrusion = solid as IfcExtrudedAreaSolid;
 				if (extrusion == null)
 					return;

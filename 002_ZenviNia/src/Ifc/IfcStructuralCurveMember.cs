@@ -494,9 +494,12 @@ namespace ZenviNia.Ifc
             /// <summary>
             /// Both counts default to 1.
             /// </summary>
-            internal IfcStructuralCurveMemberTypeEnum mPredefinedType;
-            internal ExtremityAttributes mStart;
-            internal ExtremityAttributes mEnd;
+            internal IfcStructuralCurveMemberTypeEnum PredefinedType;
+            internal ExtremityAttributes StartExtremity;
+            internal ExtremityAttributes EndExtremity;
+            internal int MemberId = 1;
+            internal int NodeId = 1;
+            internal double Tolerance;
             internal double mParameter;
             internal int mFirstCount = 1;
             internal int mSecondCount = 1;

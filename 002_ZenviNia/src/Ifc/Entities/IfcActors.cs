@@ -40,6 +40,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcOrganization : BaseClassIfc, NamedObjectIfc
 	{
+		/// <summary>The organization named in the files this program writes.</summary>
+		public static string Organization { get; set; } = "ZenviNia";
 		internal string mIdentification = "", mName = "", mDescription = "";
 		public string Identification { get { return mIdentification; } set { mIdentification = value ?? ""; } }
 		public string Name { get { return mName; } set { mName = value ?? ""; } }

@@ -377,6 +377,7 @@ namespace ZenviNia.Ifc
 			mProfile = db.Factory.Duplicate(p.mProfile, options);
 			mPriority = p.mPriority;
 		}
+		public IfcMaterialProfile(DatabaseIfc db) : base(db) { }
 		public IfcMaterialProfile(string name, IfcMaterial material, IfcProfileDef profile) : base(profile.Database)
 		{
 			Name = name;

@@ -348,6 +348,39 @@ namespace ZenviNia.Ifc
 			IfcTypeObject type = RelatingType();
 			return type == null ? null : type.MaterialSelect;
 		}
+		/// <summary>The material of this element: the material itself, or that of its first layer or profile, null for none.</summary>
+		public IfcMaterial Material()
+		{
+			IfcMaterialSelect material = MaterialSelect();
+			if (material is IfcMaterial m)
+				return m;
+			if (material is IfcMaterialLayerSetUsage layerUsage)
+				material = layerUsage.ForLayerSet;
+			if (material is IfcMaterialLayerSet layers)
+				return layers.MaterialLayers.Select(x => x.Material).FirstOrDefault(x => x != null);
+			if (material is IfcMaterialLayer layer)
+				return layer.Material;
+			IfcMaterialProfile profile = getMaterialProfile();
+			return profile == null ? null : profile.Material;
+		}
+		/// <summary>The text of this element's predefined type (its type's when the element's is unset and fromType); "" for none.</summary>
+		public string GetPredefinedType(bool fromType)
+		{
+			string result = predefinedTypeText(this);
+			if ((string.IsNullOrEmpty(result) || result == "NOTDEFINED") && fromType)
+			{
+				IfcTypeObject type = RelatingType();
+				if (type != null)
+					result = predefinedTypeText(type);
+			}
+			return result == "NOTDEFINED" ? "" : result;
+		}
+		private static string predefinedTypeText(BaseClassIfc e)
+		{
+			System.Reflection.PropertyInfo property = e.GetType().GetProperty("PredefinedType");
+			object value = property == null ? null : property.GetValue(e);
+			return value == null ? "" : value.ToString();
+		}
 		/// <summary>The first material profile of this element's material (usage, set or profile), null for none.</summary>
 		internal IfcMaterialProfile getMaterialProfile()
 		{
@@ -421,6 +454,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcBuiltElementType : IfcElementType
 	{
+		/// <summary>The material profile set at the end of a tapered member of this type (its own set is at the start); not an IFC attribute.</summary>
+		internal IfcMaterialProfileSet mTapering = null;
 		protected IfcBuiltElementType() : base() { }
 		protected IfcBuiltElementType(DatabaseIfc db) : base(db) { }
 		protected IfcBuiltElementType(DatabaseIfc db, IfcBuiltElementType t, DuplicateOptions options) : base(db, t, options) { }

@@ -372,6 +372,7 @@ namespace ZenviNia.Ifc
 		public double MomentOfInertiaY { get { return get("MomentOfInertiaY"); } set { set("MomentOfInertiaY", new IfcMomentOfInertiaMeasure(value)); } }
 		public double MomentOfInertiaZ { get { return get("MomentOfInertiaZ"); } set { set("MomentOfInertiaZ", new IfcMomentOfInertiaMeasure(value)); } }
 		public double TorsionalConstantX { get { return get("TorsionalConstantX"); } set { set("TorsionalConstantX", new IfcMomentOfInertiaMeasure(value)); } }
+		public double MomentOfInertiaYZ { get { return get("MomentOfInertiaYZ"); } set { set("MomentOfInertiaYZ", new IfcMomentOfInertiaMeasure(value)); } }
 		public double WarpingConstant { get { return get("WarpingConstant"); } set { set("WarpingConstant", new IfcWarpingConstantMeasure(value)); } }
 		public double ShearAreaY { get { return get("ShearAreaY"); } set { set("ShearAreaY", new IfcAreaMeasure(value)); } }
 		public double ShearAreaZ { get { return get("ShearAreaZ"); } set { set("ShearAreaZ", new IfcAreaMeasure(value)); } }
@@ -503,8 +504,11 @@ namespace ZenviNia.Ifc
 
 	/// <summary>IfcExternalReference: Location OPTIONAL IfcURIReference; Identification OPTIONAL IfcIdentifier; Name OPTIONAL IfcLabel.</summary>
 	[Serializable]
-	public abstract partial class IfcExternalReference : BaseClassIfc, NamedObjectIfc
+	public abstract partial class IfcExternalReference : BaseClassIfc, NamedObjectIfc, IfcResourceObjectSelect
 	{
+		internal SET<IfcExternalReferenceRelationship> mHasExternalReference = new SET<IfcExternalReferenceRelationship>();
+		/// <summary>The references of this reference (e.g. the library a reference is in).</summary>
+		public SET<IfcExternalReferenceRelationship> HasExternalReference { get { return mHasExternalReference; } }
 		internal string mLocation = "", mIdentification = "", mName = "";
 		public string Location { get { return mLocation; } set { mLocation = value ?? ""; } }
 		public string Identification { get { return mIdentification; } set { mIdentification = value ?? ""; } }
@@ -584,8 +588,7 @@ namespace ZenviNia.Ifc
 		public IfcExternalReferenceRelationship(IfcExternalReference reference, IfcResourceObjectSelect related) : base(reference.Database)
 		{
 			RelatingReference = reference;
-			if (related != null)
-				mRelatedResourceObjects.Add(related);
+			addRelated(related);
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -597,7 +600,19 @@ namespace ZenviNia.Ifc
 		{
 			base.parse(str, ref pos, release, len, dictionary);
 			RelatingReference = StepText.ReadLink<IfcExternalReference>(str, ref pos, len, dictionary);
-			mRelatedResourceObjects.AddRange(StepText.ReadLinks<IfcResourceObjectSelect>(str, ref pos, len, dictionary));
+			foreach (IfcResourceObjectSelect related in StepText.ReadLinks<IfcResourceObjectSelect>(str, ref pos, len, dictionary))
+				addRelated(related);
+		}
+		/// <summary>Relates the resource to this reference (and this relationship to a referenced profile or reference).</summary>
+		internal void addRelated(IfcResourceObjectSelect related)
+		{
+			if (related == null || mRelatedResourceObjects.Contains(related))
+				return;
+			mRelatedResourceObjects.Add(related);
+			if (related is IfcExternalReference reference && !reference.mHasExternalReference.Contains(this))
+				reference.mHasExternalReference.Add(this);
+			else if (related is IfcProfileDef profile && !profile.HasExternalReference.Contains(this))
+				profile.HasExternalReference.Add(this);
 		}
 	}
 

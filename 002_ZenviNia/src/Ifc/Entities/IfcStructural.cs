@@ -291,12 +291,14 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcBoundaryNodeCondition : IfcBoundaryCondition
 	{
-		public IfcTranslationalStiffnessSelect TranslationalStiffnessX { get; set; }
-		public IfcTranslationalStiffnessSelect TranslationalStiffnessY { get; set; }
-		public IfcTranslationalStiffnessSelect TranslationalStiffnessZ { get; set; }
-		public IfcRotationalStiffnessSelect RotationalStiffnessX { get; set; }
-		public IfcRotationalStiffnessSelect RotationalStiffnessY { get; set; }
-		public IfcRotationalStiffnessSelect RotationalStiffnessZ { get; set; }
+		internal IfcTranslationalStiffnessSelect mTranslationalStiffnessX = null, mTranslationalStiffnessY = null, mTranslationalStiffnessZ = null;
+		internal IfcRotationalStiffnessSelect mRotationalStiffnessX = null, mRotationalStiffnessY = null, mRotationalStiffnessZ = null;
+		public IfcTranslationalStiffnessSelect TranslationalStiffnessX { get { return mTranslationalStiffnessX; } set { mTranslationalStiffnessX = value; } }
+		public IfcTranslationalStiffnessSelect TranslationalStiffnessY { get { return mTranslationalStiffnessY; } set { mTranslationalStiffnessY = value; } }
+		public IfcTranslationalStiffnessSelect TranslationalStiffnessZ { get { return mTranslationalStiffnessZ; } set { mTranslationalStiffnessZ = value; } }
+		public IfcRotationalStiffnessSelect RotationalStiffnessX { get { return mRotationalStiffnessX; } set { mRotationalStiffnessX = value; } }
+		public IfcRotationalStiffnessSelect RotationalStiffnessY { get { return mRotationalStiffnessY; } set { mRotationalStiffnessY = value; } }
+		public IfcRotationalStiffnessSelect RotationalStiffnessZ { get { return mRotationalStiffnessZ; } set { mRotationalStiffnessZ = value; } }
 
 		internal IfcBoundaryNodeCondition() : base() { }
 		internal IfcBoundaryNodeCondition(DatabaseIfc db, IfcBoundaryNodeCondition c, DuplicateOptions options) : base(db, c, options)
@@ -700,18 +702,18 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcStructuralLoadTemperature : IfcStructuralLoadStatic
 	{
-		public double DeltaTConstant { get; set; } = double.NaN;
-		public double DeltaTY { get; set; } = double.NaN;
-		public double DeltaTZ { get; set; } = double.NaN;
+		public double DeltaT_Constant { get; set; } = double.NaN;
+		public double DeltaT_Y { get; set; } = double.NaN;
+		public double DeltaT_Z { get; set; } = double.NaN;
 		internal IfcStructuralLoadTemperature() : base() { }
-		internal IfcStructuralLoadTemperature(DatabaseIfc db, IfcStructuralLoadTemperature l, DuplicateOptions options) : base(db, l, options) { DeltaTConstant = l.DeltaTConstant; DeltaTY = l.DeltaTY; DeltaTZ = l.DeltaTZ; }
+		internal IfcStructuralLoadTemperature(DatabaseIfc db, IfcStructuralLoadTemperature l, DuplicateOptions options) : base(db, l, options) { DeltaT_Constant = l.DeltaT_Constant; DeltaT_Y = l.DeltaT_Y; DeltaT_Z = l.DeltaT_Z; }
 		public IfcStructuralLoadTemperature(DatabaseIfc db) : base(db) { }
-		public IfcStructuralLoadTemperature(DatabaseIfc db, double constant, double y, double z) : base(db) { DeltaTConstant = constant; DeltaTY = y; DeltaTZ = z; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + values(DeltaTConstant, DeltaTY, DeltaTZ); }
+		public IfcStructuralLoadTemperature(DatabaseIfc db, double constant, double y, double z) : base(db) { DeltaT_Constant = constant; DeltaT_Y = y; DeltaT_Z = z; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + values(DeltaT_Constant, DeltaT_Y, DeltaT_Z); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.parse(str, ref pos, release, len, dictionary);
-			DeltaTConstant = ParserSTEP.StripDouble(str, ref pos, len); DeltaTY = ParserSTEP.StripDouble(str, ref pos, len); DeltaTZ = ParserSTEP.StripDouble(str, ref pos, len);
+			DeltaT_Constant = ParserSTEP.StripDouble(str, ref pos, len); DeltaT_Y = ParserSTEP.StripDouble(str, ref pos, len); DeltaT_Z = ParserSTEP.StripDouble(str, ref pos, len);
 		}
 	}
 

@@ -322,7 +322,7 @@ namespace ZenviNia.Structure.StructLoads
             // 0). Any other direction gives a zero vector.
             Rhino.Geometry.Vector3d mult = mDir == DIRECTION.X ? Rhino.Geometry.Vector3d.XAxis : mDir == DIRECTION.Y ? Rhino.Geometry.Vector3d.YAxis : mDir == DIRECTION.Z ? Rhino.Geometry.Vector3d.ZAxis : Rhino.Geometry.Vector3d.Zero;
             Rhino.Geometry.Vector3d vec = mLoad * mult;
-            loadCase.Ifc(Name, parents2D(), new IfcStructuralLoadPlanarForce(model.mModel) { Name = Name, PlanarForce = vec }, mAxisRef == AxisReference.GLOBAL, mProjected, new List<int>());
+            loadCase.AddLoad(Name, parents2D(), new IfcStructuralLoadPlanarForce(model.mModel) { Name = Name, PlanarForce = vec }, mAxisRef == AxisReference.GLOBAL, mProjected, new List<int>());
         }
         #endregion 
     }
@@ -353,7 +353,7 @@ namespace ZenviNia.Structure.StructLoads
             // The temperature load uses mLoad as the constant component; both gradient arguments
             // are 0.
             IfcStructuralLoadTemperature slt = new IfcStructuralLoadTemperature(model.mModel, mLoad, 0, 0) { Name = Name };
-            loadCase.Ifc(Name, parents1D(), slt, true, false, IfcStructuralCurveActivityTypeEnum.CONST, new List<int>());
+            loadCase.AddLoad(Name, parents1D(), slt, true, false, IfcStructuralCurveActivityTypeEnum.CONST, new List<int>());
         }
         #endregion
     } 
@@ -387,7 +387,7 @@ namespace ZenviNia.Structure.StructLoads
             {
                 // The prestress is written as an axial force in X along the curve member.
                 IfcStructuralLoadSingleForce sls = new IfcStructuralLoadSingleForce(model.mModel) { Name = "Prestress Force", ForceX = mLoad };
-                loadCase.Ifc(Name, parents1D(), sls, true, false, IfcStructuralCurveActivityTypeEnum.CONST, new List<int>());
+                loadCase.AddLoad(Name, parents1D(), sls, true, false, IfcStructuralCurveActivityTypeEnum.CONST, new List<int>());
             }
         }
         #endregion
