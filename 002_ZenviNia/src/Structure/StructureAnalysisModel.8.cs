@@ -337,9 +337,9 @@ namespace ZenviNia.Structure
             // There is one slab collector per storey, in elevation order. With no storeys, a
             // single "PRIMARY" storey at elevation 0 is made so that members still have a place to
             // go.
-            List<ZenviNia.Ifc.IfcStructuralSurfaceMember.aij> actions = storeys.ConvertAll(x => new ZenviNia.Ifc.IfcStructuralSurfaceMember.aij(x));
+            List<ZenviNia.Ifc.IfcStructuralSurfaceMember.StoreyFaces> actions = storeys.ConvertAll(x => new ZenviNia.Ifc.IfcStructuralSurfaceMember.StoreyFaces(x));
             if (storeys.Count == 0)
-                actions.Add(new ZenviNia.Ifc.IfcStructuralSurfaceMember.aij(new ZenviNia.Ifc.IfcBuildingStorey(building, "PRIMARY", 0)));
+                actions.Add(new ZenviNia.Ifc.IfcStructuralSurfaceMember.StoreyFaces(new ZenviNia.Ifc.IfcBuildingStorey(building, "PRIMARY", 0)));
 
             Last = mData.mFrames.Last + 1;
             List<ZenviNia.Structure.Elements.StructElem> retainedItems = new List<ZenviNia.Structure.Elements.StructElem>();
@@ -378,14 +378,14 @@ namespace ZenviNia.Structure
                 }
             }
 
-            foreach (ZenviNia.Ifc.IfcStructuralSurfaceMember.aij action in actions)
+            foreach (ZenviNia.Ifc.IfcStructuralSurfaceMember.StoreyFaces action in actions)
             {
-                ZenviNia.Ifc.IfcSpatialElement spatialElement = action.lhm;
+                ZenviNia.Ifc.IfcSpatialElement spatialElement = action.Storey;
                 // With exactly one storey, slabs are attached to the building rather than the
                 // storey.
                 if (storeys.Count == 1)
                     spatialElement = building;
-                foreach (KeyValuePair<int, ZenviNia.Ifc.IfcConnectedFaceSet> kvp in action.lho)
+                foreach (KeyValuePair<int, ZenviNia.Ifc.IfcConnectedFaceSet> kvp in action.FaceSets)
                 {
                     // The key is the area property index, which selects the property and its
                     // material.
