@@ -449,7 +449,7 @@ namespace ZenviNia.Ifc
 			if (cartesianPoint == null)
 				cartesianPoint = new IfcCartesianPoint(Database, location);
 			// The new id is the next free id at or above the requested one.
-			int pointId = mPoints.NextId(id);
+			int pointId = mPoints.findLowestAvailableID(id);
 			IfcStructuralPointConnection connection = new IfcStructuralPointConnection(this, new IfcVertexPoint(cartesianPoint), pointId, new List<int>()) { AppliedCondition = condition };
 			mPoints.Add(connection);
 			created.Add(connection.StepId);
@@ -548,7 +548,7 @@ namespace ZenviNia.Ifc
 			if (endOffset.Length > mDatabase.Tolerance * 2)
 				endAttributes.Eccentricity = new Tuple<double, double, double>(endOffset.X, endOffset.Y, endOffset.Z);
 			IfcStructuralCurveMember member = null;
-			int memberId = mCurveMembers.NextId(parameters.MemberId);
+			int memberId = mCurveMembers.findLowestAvailableID(parameters.MemberId);
 			if (curve.IsLinear(mDatabase.Tolerance))
 				member = new IfcStructuralCurveMember(this, start, startAttributes, end, endAttributes, profile, orientation, memberId, created) { PredefinedType = parameters.PredefinedType };
 			else
