@@ -279,7 +279,7 @@ namespace ZenviNia.Ifc
 					if (curveMember != null)
 					{
 						// The id advances only when a member was written.
-						if (curveMember.ToStructure(structure, ref memberId, this))
+						if (curveMember.setSAP(structure, ref memberId, this))
 							memberId = structure.Lists.Members.NextId(memberId);
 					}
 					else
