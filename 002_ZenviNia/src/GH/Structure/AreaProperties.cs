@@ -108,7 +108,7 @@ namespace ZenviNia.GH.Structure
                     // allocateArea gave it.
                     if (DA.GetData(4, ref generateEC))
                         area.mGenerateEdgeConstraint = generateEC;
-                    DA.SetData(0, new GH_SAPArea(area));
+                    DA.SetData(0, new GH_SAPAreaGoo(area));
                     List<GH_StructNode> ghNodes = NodesAdded.ConvertAll(x => new GH_StructNode(x));
                     DA.SetDataList(1, ghNodes);
                     // Every successful solve records the new area ID, so ClearData can release it
@@ -199,7 +199,7 @@ namespace ZenviNia.GH.Structure
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Error in creating area");
                     return;
                 }
-                DA.SetData(0, new GH_SAPArea(area));
+                DA.SetData(0, new GH_SAPAreaGoo(area));
                 List<GH_StructNode> ghNodes = new List<GH_StructNode>(NodesAdded.Count) ;
                 for (int i = 0 ; i < NodesAdded.Count ; i++)
                     ghNodes.Add(new GH_StructNode(NodesAdded[i]));
@@ -250,9 +250,9 @@ namespace ZenviNia.GH.Structure
             IGH_Goo obj = null;
             if (DA.GetData(0, ref obj))
             {
-                // The input may arrive either as a GH_SAPArea or as a generic GH_SAP wrapping an
+                // The input may arrive either as a GH_SAPAreaGoo or as a generic GH_SAP wrapping an
                 // area. Both forms are unwrapped, and anything else gives a warning.
-                GH_SAPArea gh = obj as GH_SAPArea ;
+                GH_SAPAreaGoo gh = obj as GH_SAPAreaGoo ;
                 GH_SAP ge = obj as GH_SAP ;
                 SAPArea area = null;
                 if (gh != null)
@@ -312,7 +312,7 @@ namespace ZenviNia.GH.Structure
             Grasshopper.Kernel.Types.IGH_Goo gh1 = null;
             if (DA.GetData(0, ref gh1))
             {
-                GH_SAPArea gha = gh1 as GH_SAPArea;
+                GH_SAPAreaGoo gha = gh1 as GH_SAPAreaGoo;
                 GH_SAP gh = gh1 as GH_SAP ;
                 SAPArea area = null;
                 if (gha != null)

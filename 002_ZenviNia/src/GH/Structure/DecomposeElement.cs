@@ -33,20 +33,20 @@ namespace ZenviNia.GH.Structure
 
         }
         /// <summary>
-        /// Writes nothing when input 0 cannot be read as a GH_Beam, so every output stays empty for
+        /// Writes nothing when input 0 cannot be read as a GH_StructBeam, so every output stays empty for
         /// that item.
         /// </summary>
         protected override void SolveInstance(Grasshopper.Kernel.IGH_DataAccess DA)
         {
-            GH_Beam elemGH = null; IStructBeam beam = null;
-            if (DA.GetData<GH_Beam>(0, ref elemGH))
+            GH_StructBeam elemGH = null; IStructBeam beam = null;
+            if (DA.GetData<GH_StructBeam>(0, ref elemGH))
             {
                 beam = elemGH.Value;
                 DA.SetData(0, beam.AnalysisSection);
                 Rhino.Geometry.Curve crv = beam.Curve;
                 DA.SetData(1, new GH_Curve(beam.Curve));
-                DA.SetData(2, new GH_Node(pelnoVan.RetrieveNode(beam.NodeA)));
-                DA.SetData(3, new GH_Node(pelnoVan.RetrieveNode(beam.NodeB)));
+                DA.SetData(2, new GH_StructNode(pelnoVan.RetrieveNode(beam.NodeA)));
+                DA.SetData(3, new GH_StructNode(pelnoVan.RetrieveNode(beam.NodeB)));
                 // The local X axis follows the curve tangent at its start, while Z comes from the
                 // beam's orientation plane; both are unitized before use.
                 Vector3d zaxis = beam.OrientationPlane().ZAxis, xaxis = crv.TangentAtStart;

@@ -112,7 +112,7 @@ namespace ZenviNia.GH.Structure
                 // set here, and 12 is never set either.
                 DA.SetDataList(1, lstNodes.ConvertAll(new Converter<StructNode, GH_StructNode>(c => new GH_StructNode(c))));
                 DA.SetDataList(2, lstBeams.ConvertAll(new Converter<IStructBeam, GH_StructBeam>(x => new GH_StructBeam(x))));
-                DA.SetDataList(3, lstAreas.ConvertAll(new Converter<SAPArea, GH_SAPArea>(x => new GH_SAPArea(x))));
+                DA.SetDataList(3, lstAreas.ConvertAll(new Converter<SAPArea, GH_SAPAreaGoo>(x => new GH_SAPAreaGoo(x))));
                 DA.SetDataList(4, lstMaterials.ConvertAll(new Converter<StructMaterial, GH_StructMaterial>(x => new GH_StructMaterial(x))));
                 DA.SetDataList(5, lstPropSteels.ConvertAll(new Converter<StructPropSec, GH_StructPropSec>(x => new GH_StructPropSec(x))));
                 DA.SetDataList(6, lst2DProps.ConvertAll(new Converter<Struct2DProp, GH_Struct2dProp>(x => new GH_Struct2dProp(x))));
@@ -236,7 +236,7 @@ namespace ZenviNia.GH.Structure
 
                 DA.SetDataList(1, lstNodes.ConvertAll(new Converter<StructNode, GH_StructNode>(c => new GH_StructNode(c))));
                 DA.SetDataList(2, lstBeams.ConvertAll(new Converter<IStructBeam, GH_StructBeam>(x => new GH_StructBeam(x))));
-                DA.SetDataList(3, lstAreas.ConvertAll(new Converter<SAPArea, GH_SAPArea>(x => new GH_SAPArea(x))));
+                DA.SetDataList(3, lstAreas.ConvertAll(new Converter<SAPArea, GH_SAPAreaGoo>(x => new GH_SAPAreaGoo(x))));
                 DA.SetDataList(4, lstMaterials.ConvertAll(new Converter<StructMaterial, GH_StructMaterial>(x => new GH_StructMaterial(x))));
                 DA.SetDataList(5, lstPropSteels.ConvertAll(new Converter<StructPropSec, GH_StructPropSec>(x => new GH_StructPropSec(x))));
                 DA.SetDataList(6, lst2DProps.ConvertAll(new Converter<Struct2DProp, GH_Struct2dProp>(x => new GH_Struct2dProp(x))));

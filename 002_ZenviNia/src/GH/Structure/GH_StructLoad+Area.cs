@@ -99,9 +99,9 @@ namespace ZenviNia.GH.Structure
                                 DA.SetDataList(0, list);
                                 return;
                             }
-                            if (target is GH_SAPArea)
+                            if (target is GH_SAPAreaGoo)
                             {
-                                ZenviNia.Structure.StructLoads.StructLoad load = pelnoVan.allocateLoad2dFace((target as GH_SAPArea).Value, lc.Value, local, factor * sfVal, joint);
+                                ZenviNia.Structure.StructLoads.StructLoad load = pelnoVan.allocateLoad2dFace((target as GH_SAPAreaGoo).Value, lc.Value, local, factor * sfVal, joint);
                                 mExistData.Add(load.ID);
                                 DA.SetDataList(0, new List<GH_StructLoad> { new GH_StructLoad(load) });
                                 return;

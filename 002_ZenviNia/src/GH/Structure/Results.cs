@@ -47,7 +47,7 @@ namespace ZenviNia.GH.Structure
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            List<GH_Area> areas = new List<GH_Area>();
+            List<GH_SAPAreaGoo> areas = new List<GH_SAPAreaGoo>();
             if (DA.GetDataList(0, areas))
             {
                 List<GH_LoadAggregate> loadCases = new List<GH_LoadAggregate>();
@@ -124,7 +124,7 @@ namespace ZenviNia.GH.Structure
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            List<GH_Area> areas = new List<GH_Area>();
+            List<GH_SAPAreaGoo> areas = new List<GH_SAPAreaGoo>();
             if (DA.GetDataList(0, areas))
             {
                 List<GH_LoadAggregate> loadCases = new List<GH_LoadAggregate>();
@@ -191,7 +191,7 @@ namespace ZenviNia.GH.Structure
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            List<GH_Area> areas = new List<GH_Area>();
+            List<GH_SAPAreaGoo> areas = new List<GH_SAPAreaGoo>();
             if (DA.GetDataList(0, areas))
             {
                 List<GH_LoadAggregate> loadCases = new List<GH_LoadAggregate>();

@@ -76,8 +76,8 @@ namespace ZenviNia.GH.Structure
             {
                 if (gh is GH_Integer)
                     n0 = (gh as GH_Integer).Value;
-                else if (gh is IGH_StructureNode)
-                    n0 = (gh as IGH_StructureNode).Value.ID;
+                else if (gh is GH_StructNode)
+                    n0 = (gh as GH_StructNode).Value.ID;
                 else
                 {
                     if (!GH_Convert.ToPoint3d(gh, ref pt, GH_Conversion.Both))
@@ -95,8 +95,8 @@ namespace ZenviNia.GH.Structure
 
                 if (gh is GH_Integer)
                     n1 = (gh as GH_Integer).Value;
-                else if (gh is IGH_StructureNode)
-                    n1 = (gh as IGH_StructureNode).Value.ID;
+                else if (gh is GH_StructNode)
+                    n1 = (gh as GH_StructNode).Value.ID;
                 else
                 {
                     if (!GH_Convert.ToPoint3d(gh, ref pt, GH_Conversion.Both))
@@ -140,8 +140,8 @@ namespace ZenviNia.GH.Structure
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Unable to perform closed point calculation to Orientation reference geometry");
                 }
-                else if(gh is IGH_StructureNode)
-                    n_Ref = (gh as IGH_StructureNode).Value.ID;
+                else if(gh is GH_StructNode)
+                    n_Ref = (gh as GH_StructNode).Value.ID;
                 else 
                 {
                     Vector3d vec = Vector3d.XAxis;
@@ -174,7 +174,7 @@ namespace ZenviNia.GH.Structure
             // stamped each time.
             a.Value.mGlobalID = getGuid();
 
-            GH_StructureBeam e = new GH_StructureBeam(pelnoVan.allocateBeam(a.Value, level, n0, n1, p0, p1, crv, n_Ref, p_Ref, angle));
+            GH_StructBeam e = new GH_StructBeam(pelnoVan.allocateBeam(a.Value, level, n0, n1, p0, p1, crv, n_Ref, p_Ref, angle));
             // An invalid beam produces no output and is not recorded, so ClearData never releases
             // it.
             if (!e.IsValid)

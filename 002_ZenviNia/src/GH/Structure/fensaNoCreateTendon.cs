@@ -54,8 +54,8 @@ namespace ZenviNia.GH.Structure
             {
                 if (ji is GH_Integer)
                     start = (ji as GH_Integer).Value;
-                else if (ji is GH_Struct0d)
-                    start = (ji as GH_Struct0d).Value.ID;
+                else if (ji is GH_StructNode)
+                    start = (ji as GH_StructNode).Value.ID;
                 else if (GH_Convert.ToPoint3d(ji, ref converted, GH_Conversion.Both))
                     pt = converted;
                 else
@@ -69,8 +69,8 @@ namespace ZenviNia.GH.Structure
                     return;
                 if (JJ is GH_Integer)
                     end = (JJ as GH_Integer).Value;
-                else if (JJ is GH_Struct0d)
-                    end = (JJ as GH_Struct0d).Value.ID;
+                else if (JJ is GH_StructNode)
+                    end = (JJ as GH_StructNode).Value.ID;
                 else if (GH_Convert.ToPoint3d(JJ, ref converted, GH_Conversion.Both))
                     final = converted;
                 else
@@ -148,7 +148,7 @@ namespace ZenviNia.GH.Structure
             SAPTendonAtts aa = new SAPTendonAtts(ghAtts.Value);
             aa.mGlobalID = getGuid();
 
-            GH_Struct1dElement x = new GH_Struct1dElement(pelnoVan.allocateTendon(layoutPts, aa, sec.Value.ID, start, end, pt, final, c, reference, offsetPt, factor));
+            GH_StructBeam x = new GH_StructBeam(pelnoVan.allocateTendon(layoutPts, aa, sec.Value.ID, start, end, pt, final, c, reference, offsetPt, factor));
             if (!x.IsValid)
                 return;
 

@@ -74,8 +74,8 @@ namespace ZenviNia.GH.Structure
                 DA.SetData(0, model);
                 // Nodes go to the "RhinoGeometry" output (index 1).
                 DA.SetDataList(1, nodes.ConvertAll(x => new GH_StructNode(x)));
-                DA.SetDataList(2, beams.ConvertAll(x => new GH_Element1d(x)));
-                DA.SetDataList(3, plates.ConvertAll(x => new GH_Element2d(x)));
+                DA.SetDataList(2, beams.ConvertAll(x => new GH_StructBeam(x)));
+                DA.SetDataList(3, plates.ConvertAll(x => new GH_SAPAreaGoo(x)));
                 DA.SetDataList(4, materials.ConvertAll(x => new GH_StructMaterial(x)));
                 DA.SetDataList(5, Sec.ConvertAll(x => new GH_PropSec(x)));
                 DA.SetDataList(6, prop2D.ConvertAll(x => new GH_Struct2dProp(x)));

@@ -188,7 +188,7 @@ namespace ZenviNia.GH.Structure
 
 		protected override void SolveInstance(IGH_DataAccess DA)
 		{
-			List<GH_SAPArea> input = new List<GH_SAPArea>();
+			List<GH_SAPAreaGoo> input = new List<GH_SAPAreaGoo>();
 			if (DA.GetDataList(0, input))
 			{
 				List<GH_LoadAggregate> cases = new List<GH_LoadAggregate>();
@@ -211,7 +211,7 @@ namespace ZenviNia.GH.Structure
 					c.options = new GH_Results2dOptions();
 					DA.GetData(10, ref c.options);
 					// OfType drops null entries, so an empty slot in the area list adds no ID.
-					c.areas = input.OfType<GH_SAPArea>().Select(x => x.Value.ID).ToList();
+					c.areas = input.OfType<GH_SAPAreaGoo>().Select(x => x.Value.ID).ToList();
 					// Gives one extract per load case, in the order the cases arrived. Every case
 					// uses the same area IDs and flags.
 					List<GH_ResultsExtract> res = cases.ConvertAll(c.query);
@@ -274,7 +274,7 @@ namespace ZenviNia.GH.Structure
 
 		protected override void SolveInstance(IGH_DataAccess DA)
 		{
-			List<GH_SAPArea> input = new List<GH_SAPArea>();
+			List<GH_SAPAreaGoo> input = new List<GH_SAPAreaGoo>();
 			if (DA.GetDataList(0, input))
 			{
 				List<GH_LoadAggregate> cases = new List<GH_LoadAggregate>();
@@ -352,7 +352,7 @@ namespace ZenviNia.GH.Structure
 
 		protected override void SolveInstance(IGH_DataAccess DA)
 		{
-			List<GH_SAPArea> input = new List<GH_SAPArea>();
+			List<GH_SAPAreaGoo> input = new List<GH_SAPAreaGoo>();
 			if (DA.GetDataList(0, input))
 			{
 				List<GH_LoadAggregate> cases = new List<GH_LoadAggregate>();

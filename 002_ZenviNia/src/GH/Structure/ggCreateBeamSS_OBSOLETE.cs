@@ -99,7 +99,7 @@ namespace ZenviNia.GH.Structure
                 if (node1Goo is GH_Integer ghInt) subIDA = (ghInt as GH_Integer).Value;
                 else
                 {
-                    if (node1Goo is GH_Node ggNa)
+                    if (node1Goo is GH_StructNode ggNa)
                         subIDA = ggNa.Value.ID;
                     else
                     {
@@ -120,7 +120,7 @@ namespace ZenviNia.GH.Structure
                     if (endGoo is GH_Integer ghInt) subIDB = (ghInt as GH_Integer).Value;
                     else
                     {
-                        if (endGoo is GH_Node ggNb)
+                        if (endGoo is GH_StructNode ggNb)
                             subIDB = ggNb.Value.ID;
                         else
                         {
@@ -163,7 +163,7 @@ namespace ZenviNia.GH.Structure
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "No point on Brep or Surface is closer to 'End Node' than 'Start Node'");
                 }
-                else if (node2Goo is GH_Node ggNb)
+                else if (node2Goo is GH_StructNode ggNb)
                     subIDRot = ggNb.Value.ID;
                 else
                 {
@@ -204,7 +204,7 @@ namespace ZenviNia.GH.Structure
             // default-constructed attributes.
             DA.GetData(6, ref prop);
 
-            GH_Beam output = new GH_Beam(pelnoVan.allocateBeam(new StructElem.StructCurveElemAtts(prop.Value) { mGlobalID = getGuid(), mCardinal = cardinal }, mark, subIDA, subIDB, p1, p2, crv, subIDRot, vecRot, rotate));
+            GH_StructBeam output = new GH_StructBeam(pelnoVan.allocateBeam(new StructElem.StructCurveElemAtts(prop.Value) { mGlobalID = getGuid(), mCardinal = cardinal }, mark, subIDA, subIDB, p1, p2, crv, subIDRot, vecRot, rotate));
             // Only a valid beam is output and recorded, so ClearData releases only ids that were
             // actually added to mExistData.
             if (output.IsValid)

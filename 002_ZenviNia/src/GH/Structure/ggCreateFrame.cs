@@ -22,6 +22,10 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggCreateFrame : ggGHCompStructureElement
     {
+        internal static string sName = "Frame";
+        internal static string sNickname = "Frame";
+        internal static string bhu = nameof(bhu);
+        internal static string sHashID = nameof(sHashID);
         public ggCreateFrame()
           : base(ggGHConstants.ComponentPrefix + "Frame", "Frame", "Grasshopper wrapper of frame")
         {
@@ -86,8 +90,8 @@ namespace ZenviNia.GH.Structure
                 {
                     if (gFrom is GH_Integer)
                         fromID = (gFrom as GH_Integer).Value;
-                    else if (gFrom is ggGHStructNode)
-                        fromID = (gFrom as ggGHStructNode).Value.ID;
+                    else if (gFrom is GH_StructNode)
+                        fromID = (gFrom as GH_StructNode).Value.ID;
                     else
                     {
                         // From input that is not a curve, integer, node or point ends the solve
@@ -106,8 +110,8 @@ namespace ZenviNia.GH.Structure
                     {
                         if (gTo is GH_Integer)
                             toID = (gTo as GH_Integer).Value;
-                        else if (gTo is ggGHStructNode)
-                            toID = (gTo as ggGHStructNode).Value.ID;
+                        else if (gTo is GH_StructNode)
+                            toID = (gTo as GH_StructNode).Value.ID;
                         else
                         {
                             if (!GH_Convert.ToPoint3d(gTo, ref p, GH_Conversion.Both))
@@ -154,9 +158,9 @@ namespace ZenviNia.GH.Structure
                         else
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Unable to locate up point");
                     }
-                    else if (gUp is ggGHStructNode)
+                    else if (gUp is GH_StructNode)
                     {
-                        upID = ((gUp as ggGHStructNode).Value as IStructObj).ID;
+                        upID = ((gUp as GH_StructNode).Value as IStructObj).ID;
                     }
                     else
                     {
@@ -203,7 +207,7 @@ namespace ZenviNia.GH.Structure
                 {
                     // An exception from allocation or wrapping becomes an error message on the
                     // component. Only a valid frame is output and recorded in mExistData.
-                    ggGHBeam frm = new ggGHBeam(pelnoVan.allocateBeam(atts, existingID, fromID, toID, pt, other, curve, upID, upPoint, rotAngle));
+                    GH_StructBeam frm = new GH_StructBeam(pelnoVan.allocateBeam(atts, existingID, fromID, toID, pt, other, curve, upID, upPoint, rotAngle));
                     if (frm.IsValid)
                     {
                         DA.SetData(0, frm);

@@ -79,8 +79,8 @@ namespace ZenviNia.GH.Structure
             {
                 if (gFrom is GH_Integer)
                     fromID = (gFrom as GH_Integer).Value;
-                else if (gFrom is ggGHStructNode)
-                    fromID = (gFrom as ggGHStructNode).Value.ID;
+                else if (gFrom is GH_StructNode)
+                    fromID = (gFrom as GH_StructNode).Value.ID;
                 else
                 {
                     if (!GH_Convert.ToPoint3d(gFrom, ref p, GH_Conversion.Both))
@@ -97,8 +97,8 @@ namespace ZenviNia.GH.Structure
                 {
                     if (gTo is GH_Integer)
                         toID = (gTo as GH_Integer).Value;
-                    else if (gTo is ggGHStructNode)
-                        toID = (gTo as ggGHStructNode).Value.ID;
+                    else if (gTo is GH_StructNode)
+                        toID = (gTo as GH_StructNode).Value.ID;
                     else
                     {
                         if (!GH_Convert.ToPoint3d(gTo, ref p, GH_Conversion.Both))
@@ -142,9 +142,9 @@ namespace ZenviNia.GH.Structure
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Unable to locate up point");
                 }
-                else if (gUp is ggGHStructNode)
+                else if (gUp is GH_StructNode)
                 {
-                    upID = ((gUp as ggGHStructNode).Value as IStructObj).ID;
+                    upID = ((gUp as GH_StructNode).Value as IStructObj).ID;
                 }
                 else
                 {
@@ -180,7 +180,7 @@ namespace ZenviNia.GH.Structure
             atts.mGlobalID = getGuid();
             try
             {
-                ggGHBeam frm = new ggGHBeam(pelnoVan.allocateBeam(atts, existingID, fromID, toID, pt, other, curve, upID, upPoint, rotAngle));
+                GH_StructBeam frm = new GH_StructBeam(pelnoVan.allocateBeam(atts, existingID, fromID, toID, pt, other, curve, upID, upPoint, rotAngle));
                 if (frm.IsValid)
                 {
                     DA.SetData(0, frm);

@@ -66,25 +66,25 @@ namespace ZenviNia.GH.Structure
                     // Areas and finite elements share one ID set; beams are added only when valid,
                     // while nodes, areas and FEs are added unchecked. Any other item type is
                     // silently ignored.
-                    if (val is ggNode)
+                    if (val is GH_StructNode)
                     {
-                        mNodes.Add((val as ggNode).Value.ID);
+                        mNodes.Add((val as GH_StructNode).Value.ID);
                         // Only node IDs are recorded here, so an error report lists nodes but not
                         // beams or elements.
-                        sEID += (val as ggNode).Value.ID.ToString() + " ";
+                        sEID += (val as GH_StructNode).Value.ID.ToString() + " ";
                     }
-                    else if (val is ggBeam)
+                    else if (val is GH_StructBeam)
                     {
-                        if ((val as ggBeam).IsValid)
-                            mBeams.Add((val as ggBeam).Value.ID);
+                        if ((val as GH_StructBeam).IsValid)
+                            mBeams.Add((val as GH_StructBeam).Value.ID);
                     }
-                    else if (val is ggArea)
+                    else if (val is GH_SAPAreaGoo)
                     {
-                        mFiniteElems.Add((val as ggArea).Value.ID);
+                        mFiniteElems.Add((val as GH_SAPAreaGoo).Value.ID);
                     }
-                    else if (val is ggFE)
+                    else if (val is GH_StructFiniteElement)
                     {
-                        mFiniteElems.Add((val as ggFE).Value.ID);
+                        mFiniteElems.Add((val as GH_StructFiniteElement).Value.ID);
                     }
                 }
                 // If no options are wired the default GH_GroupOptions value is passed on to

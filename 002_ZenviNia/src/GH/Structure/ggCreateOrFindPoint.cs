@@ -19,6 +19,7 @@ namespace ZenviNia.GH.Structure
     public class ggCreateOrFindPoint : ggGHCompStructureElement, ggGHFirstSolve
     {
         internal static string ID = "PT";
+        internal static string ObsoleteString = nameof(ObsoleteString);
         public ggCreateOrFindPoint() : base(ggGHConstants.ComponentPrefix + "Create or find " + ID, "Find " + ID, "ZenviNia " + ID) { }
         public ggCreateOrFindPoint(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription) { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return GH_Exposure.primary; } }
@@ -75,7 +76,7 @@ namespace ZenviNia.GH.Structure
                     }
                     // The node is allocated or reused within the given tolerance. Its ID is
                     // recorded so that ClearData can release it before the next solve.
-                    GH_Node node = new GH_Node(ZenviNia.pelnoVan.allocateNode(geoPoint.Value, atts, pln, lowID, merge, tol, true));
+                    GH_StructNode node = new GH_StructNode(ZenviNia.pelnoVan.allocateNode(geoPoint.Value, atts, pln, lowID, merge, tol, true));
                     mExistData.Add(node.Value.ID);
                     DA.SetData(0, node);
                 }
@@ -223,7 +224,7 @@ namespace ZenviNia.GH.Structure
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            GH_Node ggNode = null;
+            GH_StructNode ggNode = null;
             try
             {
                 if (DA.GetData(0, ref ggNode))
@@ -331,9 +332,9 @@ namespace ZenviNia.GH.Structure
                 IGH_GeometricGoo ghBase = null;
                 if (DA.GetData(1, ref ghBase))
                 {
-                    // A beam is tested first. Any other input that is not a GH_Node is ignored and
+                    // A beam is tested first. Any other input that is not a GH_StructNode is ignored and
                     // gives no output.
-                    GH_Beam ghBeam = ghBase as GH_Beam;
+                    GH_StructBeam ghBeam = ghBase as GH_StructBeam;
                     if (ghBeam != null)
                     {
                         // The beam is transformed by its ID. A null result means there is nothing
@@ -341,19 +342,19 @@ namespace ZenviNia.GH.Structure
                         IStructBeam beam = ZenviNia.pelnoVan.TransformBeam(ghBeam.Value.ID, lowID, merge, 0, ghTransform.Value, tol);
                         if (beam != null)
                         {
-                            DA.SetData(0, new GH_Beam(beam));
+                            DA.SetData(0, new GH_StructBeam(beam));
                             invalidData.Add(beam.ID);
                         }
                     }
                     else
                     {
-                        GH_Node ghNode = ghBase as GH_Node;
+                        GH_StructNode ghNode = ghBase as GH_StructNode;
                         if (ghNode != null)
                         {
                             // The node is transformed with the merge option and tolerance only,
                             // without using the low ID input.
                             StructNode node = ZenviNia.pelnoVan.TransformNode(ghNode.Value, merge, ghTransform.Value, tol);
-                            DA.SetData(0, new GH_Node(node));
+                            DA.SetData(0, new GH_StructNode(node));
                             mExistData.Add(node.ID);
                         }
                     }

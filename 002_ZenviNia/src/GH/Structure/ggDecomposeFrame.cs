@@ -40,7 +40,7 @@ namespace ZenviNia.GH.Structure
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            ggGHBeam beam = null;
+            GH_StructBeam beam = null;
             if (DA.GetData(0, ref beam))
             {
                 // The as cast gives null for a beam that is not an SAPFrame, and the following
@@ -50,8 +50,8 @@ namespace ZenviNia.GH.Structure
 
                 Curve crv = frame.Curve;
                 DA.SetData(1, new GH_Curve(frame.Curve));
-                DA.SetData(2, new ggGHStructNode(frame.PointA()));
-                DA.SetData(3, new ggGHStructNode(frame.PointB()));
+                DA.SetData(2, new GH_StructNode(frame.PointA()));
+                DA.SetData(3, new GH_StructNode(frame.PointB()));
                 // The orientation plane's Z axis is taken as the local axis that, crossed with the
                 // start tangent, gives the section plane's second axis.
                 Vector3d y = frame.OrientationPlane().ZAxis;

@@ -36,15 +36,15 @@ namespace ZenviNia.GH.Structure
         }
         protected override void SolveInstance(Grasshopper.Kernel.IGH_DataAccess DA)
         {
-            GH_Beam elemGH = null; IStructBeam beam = null;
-            if(DA.GetData<GH_Beam>(0, ref elemGH))
+            GH_StructBeam elemGH = null; IStructBeam beam = null;
+            if(DA.GetData<GH_StructBeam>(0, ref elemGH))
             {
                 beam = elemGH.Value;
                 DA.SetData(0, new GH_Integer(beam.PropID));
                 Curve crv = beam.Curve;
                 DA.SetData(1, new GH_Curve(beam.Curve));
-                DA.SetData(2, new GH_Node(pelnoVan.RetrieveNode(beam.NodeA)));
-                DA.SetData(3, new GH_Node(pelnoVan.RetrieveNode(beam.NodeB)));
+                DA.SetData(2, new GH_StructNode(pelnoVan.RetrieveNode(beam.NodeA)));
+                DA.SetData(3, new GH_StructNode(pelnoVan.RetrieveNode(beam.NodeB)));
                 // The plane is built the same way as in the other decompose component: X is the
                 // unitized start tangent, Z comes from the orientation plane, and Y is Z cross X.
                 Vector3d zaxis = beam.OrientationPlane().ZAxis, xaxis = crv.TangentAtStart;

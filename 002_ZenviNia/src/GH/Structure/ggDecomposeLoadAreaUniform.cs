@@ -62,7 +62,7 @@ namespace ZenviNia.GH.Structure
                 // If the applied element is not a SAPArea, the list gets a null entry.
                 areas.Add(pelnoVan.FE(ld.mAppliedTo) as SAPArea);
                 DA.SetData(0, new GH_LoadCase(ld.getLoadCase() as SAPLoadPattern));
-                DA.SetDataList(1, new List<ggArea>(areas.ConvertAll(x => new ggArea(x))));
+                DA.SetDataList(1, new List<GH_SAPAreaGoo>(areas.ConvertAll(x => new GH_SAPAreaGoo(x))));
                 DA.SetData(2, ld.getLoad(UnitsFactor));
                 DA.SetData(3, new GH_Direction(ld.mDir));
                 DA.SetData(4, new GH_AxisReference(ld.mAxisRef));

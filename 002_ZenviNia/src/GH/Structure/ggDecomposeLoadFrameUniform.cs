@@ -61,7 +61,7 @@ namespace ZenviNia.GH.Structure
                 DA.SetData(0, new GH_LoadCase(ld.getLoadCase() as SAPLoadPattern));
                 // The element is cast to IStructBeam; a non-beam element becomes null inside the
                 // reference.
-                DA.SetData(1, new ggElementCurveReference(ld.Element() as IStructBeam));
+                DA.SetData(1, new GH_StructBeam(ld.Element() as IStructBeam));
                 DA.SetData(2, ld.getLoad(UnitsFactor));
                 DA.SetData(3, new GH_Direction(ld.mDir));
                 DA.SetData(4, new GH_AxisReference(ld.mAxisRef));

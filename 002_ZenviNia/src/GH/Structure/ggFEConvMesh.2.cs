@@ -120,7 +120,7 @@ namespace ZenviNia.GH.Structure
                     // local axes are given.
                     var fea = new StructElem.StructFiniteElemAtts(grid.mDescription, "", outA, Color.Empty, false, grid.mBeamIndexMinDistance, (StructElementRelease[])null, (Vector3d[])null, tol, 0);
                     List<SAPArea> fes = pelnoVan.MeshGenFE(mats, mesh, fea, out Nodes, grid.mSingleFE, target, maxSzs, null, out msh);
-                    List<ggFE> l = new List<ggFE>(fes.Count);
+                    List<GH_StructFiniteElement> l = new List<GH_StructFiniteElement>(fes.Count);
                     for(int i=0; i < fes.Count; i++)
                     {
                         IStructFiniteElement se = fes[i];
@@ -129,14 +129,14 @@ namespace ZenviNia.GH.Structure
                             // Only non-null elements are registered for release and wrapped for
                             // output, so null entries are dropped from the list.
                             mExistData.Add(se.ID);
-                            l.Add(new ggFE(se));
+                            l.Add(new GH_StructFiniteElement(se));
                         }
                     }
                     DA.SetDataList(0, l);
 
-                    List<ggNode> l2 = new List<ggNode>(Nodes.Count);
+                    List<GH_StructNode> l2 = new List<GH_StructNode>(Nodes.Count);
                     for (int i = 0; i < Nodes.Count; ++i)
-                        l2.Add(new ggNode(Nodes[i]));
+                        l2.Add(new GH_StructNode(Nodes[i]));
                     DA.SetDataList(1, l2);
                     // The mesh output is only set when mesh generation produced one.
                     if (msh != null)
@@ -273,8 +273,8 @@ namespace ZenviNia.GH.Structure
             if (DA.GetData(4, ref eConst))
                 area.mGenerateEdgeConstraint = eConst;
 
-            DA.SetData(0, new ggArea(area));
-            List<ggNode> gnds = nds.ConvertAll(x => new ggNode(x));
+            DA.SetData(0, new GH_SAPAreaGoo(area));
+            List<GH_StructNode> gnds = nds.ConvertAll(x => new GH_StructNode(x));
             DA.SetDataList(1, gnds);
             // The ID is recorded only after all outputs are set. An area rejected earlier, because
             // allocation returned null, is never registered here.
@@ -399,8 +399,8 @@ namespace ZenviNia.GH.Structure
             if (DA.GetData(4, ref eConst))
                 area.mGenerateEdgeConstraint = eConst;
 
-            DA.SetData(0, new ggArea(area));
-            List<ggNode> gnds = nds.ConvertAll(x => new ggNode(x));
+            DA.SetData(0, new GH_SAPAreaGoo(area));
+            List<GH_StructNode> gnds = nds.ConvertAll(x => new GH_StructNode(x));
             DA.SetDataList(1, gnds);
             mExistData.Add(area.ID);
         }

@@ -91,7 +91,7 @@ namespace ZenviNia.GH.Structure
             // Empty vector and number lists and null are passed for the unused options; startNodes
             // and m1 are filled by the call.
             List<SAPArea> areas = pelnoVan.MeshGenFE(ids, mesh, atts, out startNodes, bMeshCurves, new List<Vector3d>(), new List<double>(), null, out m1);
-            List<GH_Struct2dElement> rectOut = new List<GH_Struct2dElement>(areas.Count);
+            List<GH_SAPAreaGoo> rectOut = new List<GH_SAPAreaGoo>(areas.Count);
             SAPShell.PROP_SHELL_MOD prop = null;
             GH_ShellPropMod ghProp = null;
             if (DA.GetData(3, ref ghProp))
@@ -110,13 +110,13 @@ namespace ZenviNia.GH.Structure
                     area.mGenerateEdgeConstraint = bLinesForConstraint;
                 if (prop != null)
                     area.mModifier = prop;
-                rectOut.Add(new GH_Struct2dElement(area));
+                rectOut.Add(new GH_SAPAreaGoo(area));
             }
             // Output 0 carries the areas, output 1 the start nodes, despite the parameter names.
             DA.SetDataList(0, rectOut);
-            List<GH_Struct0d> noderef = new List<GH_Struct0d>(startNodes.Count);
+            List<GH_StructNode> noderef = new List<GH_StructNode>(startNodes.Count);
             for (int a = 0; a < startNodes.Count; a++)
-                noderef.Add(new GH_Struct0d(startNodes[a]));
+                noderef.Add(new GH_StructNode(startNodes[a]));
             DA.SetDataList(1, noderef);
             if (m1 != null)
                 DA.SetData(2, new Grasshopper.Kernel.Types.GH_Mesh(m1));

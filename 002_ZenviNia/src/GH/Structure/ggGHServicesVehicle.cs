@@ -34,7 +34,7 @@ namespace ZenviNia.GH.Structure
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             {
-                GH_StructuralItem elem = null;
+                GH_StructObj elem = null;
                 // Without an element the warning below is raised; with an element but no offset
                 // the method returns quietly with no output.
                 if (DA.GetData(0, ref elem))
@@ -43,7 +43,7 @@ namespace ZenviNia.GH.Structure
                     if (DA.GetData(1, ref offset))
                     {
                         // Only the element's ID is stored in the segment, not the element itself.
-                        SAPMovingLoadPathSegment seg = new SAPMovingLoadPathSegment(((GH_StructuralItem)elem).Value.ID, offset);
+                        SAPMovingLoadPathSegment seg = new SAPMovingLoadPathSegment(((GH_StructObj)elem).Value.ID, offset);
                 DA.SetData(0, new GH_MovingLoadPathSegment(seg));
                     }
                     return;

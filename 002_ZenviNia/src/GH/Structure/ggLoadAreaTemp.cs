@@ -45,9 +45,9 @@ namespace ZenviNia.GH.Structure
                         DA.GetData(3, ref gradient);
                         // Only one load is returned here, but the output is a list parameter, so
                         // downstream still receives a one-item list.
-                        if (target is GH_SAPArea)
+                        if (target is GH_SAPAreaGoo)
                         {
-                            ZenviNia.Structure.StructLoads.StructLoad load = pelnoVan.allocateLoadAreaThermal((target as GH_SAPArea).Value, lc.Value, gradient, temp.Value);
+                            ZenviNia.Structure.StructLoads.StructLoad load = pelnoVan.allocateLoadAreaThermal((target as GH_SAPAreaGoo).Value, lc.Value, gradient, temp.Value);
                             mExistData.Add(load.ID);
                             DA.SetData(0, new GH_StructLoad(load));
                             return;

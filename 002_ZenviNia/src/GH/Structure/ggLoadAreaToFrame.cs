@@ -110,7 +110,7 @@ namespace ZenviNia.GH.Structure
                         List<GH_StructLoad> ghSLs = null;
                         // For single inputs the element reference is tested before the area. This
                         // is the reverse of the wind pressure component.
-                        ggElementReference ghfe = obj as ggElementReference;
+                        GH_StructFiniteElement ghfe = obj as GH_StructFiniteElement;
                         if (ghfe != null)
                         {
                             sl = pelnoVan.allocateLoadAreaToFrame(ghfe.Value, lc.Value as StructLoadCase, axR, asProj, combine, cAx, UnitsFactor * Load);
@@ -122,7 +122,7 @@ namespace ZenviNia.GH.Structure
                         }
                         else
                         {
-                            ggArea ghArea = obj as ggArea;
+                            GH_SAPAreaGoo ghArea = obj as GH_SAPAreaGoo;
                             if (ghArea != null)
                             {
                                 sl = pelnoVan.allocateLoadAreaToFrame(ghArea.Value, lc.Value as StructLoadCase, axR, asProj, combine, cAx, UnitsFactor * Load);

@@ -90,11 +90,11 @@ namespace ZenviNia.GH.Structure
                             DA.SetDataList(0, ahs);
                             return;
                         }
-                        else if (go is GH_StructArea)
+                        else if (go is GH_SAPAreaGoo)
                         {
                             // A single area yields exactly one load, so the output list has
                             // capacity 1.
-                            StructLoad lla = pelnoVan.allocateLoadAreaUniform((IStructFiniteElement)((GH_StructArea)go).Value, loadcase.Value, bGlobal2, bOpening, axis, factor * force);
+                            StructLoad lla = pelnoVan.allocateLoadAreaUniform((IStructFiniteElement)((GH_SAPAreaGoo)go).Value, loadcase.Value, bGlobal2, bOpening, axis, factor * force);
                             List<GH_StructLoad> ahs = new List<GH_StructLoad>(1);
                             ahs.Add(new GH_StructLoad(lla));
                             mExistData.Add(lla.ID);

@@ -74,7 +74,7 @@ namespace ZenviNia.GH.Structure
                     {
                         StructLoad sl = null;
                         List<GH_StructLoad> ghSLs = null;
-                        ggArea ghArea = obj as ggArea;
+                        GH_SAPAreaGoo ghArea = obj as GH_SAPAreaGoo;
                         if (ghArea != null)
                         {
                             sl = pelnoVan.allocateLoadWindPressure(ghArea.Value, lc.Value as StructLoadCase, add, WindPressure);
@@ -86,7 +86,7 @@ namespace ZenviNia.GH.Structure
                         }
                         else
                         {
-                            ggElementReference ghfe = obj as ggElementReference;
+                            GH_StructFiniteElement ghfe = obj as GH_StructFiniteElement;
                             if (ghfe != null)
                             {
                                 sl = pelnoVan.allocateLoadWindPressure(ghfe.Value, lc.Value as StructLoadCase, add, WindPressure);

@@ -123,9 +123,9 @@ namespace ZenviNia.GH.Structure
 					return;
 				}
 			}
-			if (iel is GH_Beam)
+			if (iel is GH_StructBeam)
 			{
-				GH_Beam goo_beam = iel as GH_Beam;
+				GH_StructBeam goo_beam = iel as GH_StructBeam;
 				if (goo_beam.IsValid)
 				{
 					StructLoads.StructLoad loadBP = pelnoVan.allocateLoadBeamPatch(goo_beam.Value, (StructLoads.StructLoadCase)gh_lc.Value, l ? StructLoads.AxisReference.LOCAL : StructLoads.AxisReference.GLOBAL, dir, ds <= 0 ? ds : scale * ds, factor * x, x2 <= 0 ? x2 : scale * x2, factor * value, p);

@@ -74,9 +74,9 @@ namespace ZenviNia.GH.Structure
 					return;
 				}
 			}
-			if (iel is GH_Beam)
+			if (iel is GH_StructBeam)
 			{
-				GH_Beam goo_beam = iel as GH_Beam;
+				GH_StructBeam goo_beam = iel as GH_StructBeam;
 				if (goo_beam.IsValid)
 				{
 					StructLoads.StructLoad loadBP = pelnoVan.allocateLoadBeamStrain(goo_beam.Value, (StructLoads.StructLoadCase)gh_lc.Value, gh_num.Value);

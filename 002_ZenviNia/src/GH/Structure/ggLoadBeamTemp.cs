@@ -84,9 +84,9 @@ namespace ZenviNia.GH.Structure
 					return;
 				}
 			}
-			else if (iel is GH_Beam)
+			else if (iel is GH_StructBeam)
 			{
-				GH_Beam goo_beam = iel as GH_Beam;
+				GH_StructBeam goo_beam = iel as GH_StructBeam;
 				if (goo_beam.IsValid)
 				{
 					StructLoads.StructLoad loadBP = pelnoVan.allocateLoadBeamThermal(goo_beam.Value, (StructLoads.StructLoadCase)gh_lc.Value, type, value);

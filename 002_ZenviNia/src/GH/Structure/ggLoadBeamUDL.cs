@@ -114,9 +114,9 @@ namespace ZenviNia.GH.Structure
                     return;
                 }
             }
-            if (host is GH_StructuralBeam && ((GH_StructuralBeam)host).IsValid)
+            if (host is GH_StructBeam && ((GH_StructBeam)host).IsValid)
             {
-                StructLoad ldqcu = pelnoVan.allocateLoadBeamUDL(((GH_StructuralBeam)host).Value, (ZenviNia.Structure.StructLoads.StructLoadCase)lc.Value, cs ? AxisReference.Local : AxisReference.Global, dir, p * val, ecc, "");
+                StructLoad ldqcu = pelnoVan.allocateLoadBeamUDL(((GH_StructBeam)host).Value, (ZenviNia.Structure.StructLoads.StructLoadCase)lc.Value, cs ? AxisReference.Local : AxisReference.Global, dir, p * val, ecc, "");
                 mExistData.Add(ldqcu.ID);
                 DA.SetDataList(0, new List<GH_StructLoad>() { new GH_StructLoad(ldqcu) });
                 return;

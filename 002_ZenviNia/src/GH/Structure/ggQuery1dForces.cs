@@ -31,9 +31,9 @@ namespace ZenviNia.GH.Structure
       pManager.AddGenericParameter("analysis results for the elements", "Results", "analysis results for the elements", GH_ParamAccess.item);
     }
         protected override void SolveInstance( IGH_DataAccess DA ) {
-            List<GH_Structure1d> structure1dGoos = new List<GH_Structure1d>();
+            List<GH_StructBeam> structure1dGoos = new List<GH_StructBeam>();
             // Elements and load aggregates must both be read, otherwise the output is left empty.
-            if (DA.GetDataList<GH_Structure1d>(0, structure1dGoos)) {
+            if (DA.GetDataList<GH_StructBeam>(0, structure1dGoos)) {
                 List<GH_LoadAggregate> loadaggregates = new List<GH_LoadAggregate>();
                 if(DA.GetDataList<GH_LoadAggregate>(1, loadaggregates)) {
                     bool internalResults = false;

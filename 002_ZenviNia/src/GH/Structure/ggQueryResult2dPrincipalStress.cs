@@ -55,8 +55,8 @@ namespace ZenviNia.GH.Structure
       pManager.AddGenericParameter("analysis results for the specified Element2ds", "Results", "analysis results for the specified Element2ds", GH_ParamAccess.item);
     }
         protected override void SolveInstance( IGH_DataAccess DA ) {
-            List<GH_Area> areaGoos = new List<GH_Area>();
-            if (DA.GetDataList<GH_Area>(0, areaGoos)) {
+            List<GH_SAPAreaGoo> areaGoos = new List<GH_SAPAreaGoo>();
+            if (DA.GetDataList<GH_SAPAreaGoo>(0, areaGoos)) {
                 List<GH_LoadAggregate> loadaggregates = new List<GH_LoadAggregate>();
                 bool b = DA.GetDataList<GH_LoadAggregate>(1, loadaggregates);
                 if (b) {

@@ -163,9 +163,9 @@ namespace ZenviNia.GH.Structure
                         return;
                     }
                 }
-                if (source is GH_BeamGeometry && (source as GH_BeamGeometry).IsValid)
+                if (source is GH_StructBeam && (source as GH_StructBeam).IsValid)
                 {
-                    ZenviNia.Structure.StructLoads.StructLoad load = pelnoVan.allocateLoadTendonForce((source as GH_BeamGeometry).Value, lc.Value, jackEnd, loadType, dLength * (loadType == SAPLoadTendonForce.SAPTENDONLOADTYPE.STRESS ? dFactorLtoN : 1 / dFactorToSI), atts, true);
+                    ZenviNia.Structure.StructLoads.StructLoad load = pelnoVan.allocateLoadTendonForce((source as GH_StructBeam).Value, lc.Value, jackEnd, loadType, dLength * (loadType == SAPLoadTendonForce.SAPTENDONLOADTYPE.STRESS ? dFactorLtoN : 1 / dFactorToSI), atts, true);
                     GH_StructLoad str = new GH_StructLoad(load);
                     mExistData.Add(load.ID);
                     DA.SetData(0, str);
@@ -280,9 +280,9 @@ namespace ZenviNia.GH.Structure
                         return;
                     }
                 }
-                if (source is GH_BeamGeometry && (source as GH_BeamGeometry).IsValid)
+                if (source is GH_StructBeam && (source as GH_StructBeam).IsValid)
                 {
-                    ZenviNia.Structure.StructLoads.StructLoad load = pelnoVan.allocateLoadBeamTargetForce((source as GH_BeamGeometry).Value, lc.Value, dLoad / dFactorToSI, dRatio);
+                    ZenviNia.Structure.StructLoads.StructLoad load = pelnoVan.allocateLoadBeamTargetForce((source as GH_StructBeam).Value, lc.Value, dLoad / dFactorToSI, dRatio);
                     GH_StructLoad str = new GH_StructLoad(load);
                     mExistData.Add(load.ID);
                     DA.SetData(0, str);

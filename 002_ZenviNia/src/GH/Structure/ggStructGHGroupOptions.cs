@@ -119,7 +119,7 @@ namespace ZenviNia.GH.Structure
 					sl.GetObjects(nodes, frames, elements);
 				DA.SetDataList(1, nodes.Select((a) => new GH_StructNode(a)));
 				DA.SetDataList(2, frames.Select((a) => new GH_StructBeam(a)));
-				DA.SetDataList(3, elements.Select((a) => new GH_StructElement(a)));
+				DA.SetDataList(3, elements.Select((a) => new GH_StructFiniteElement(a)));
 			}
 		}
 		public override bool Write(GH_IO.Serialization.GH_IWriter writer)

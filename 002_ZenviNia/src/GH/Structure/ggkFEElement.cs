@@ -97,8 +97,8 @@ namespace ZenviNia.GH.Structure
             if (!DA.GetData(i++, ref n1)) { return; }
             else if (n1 is GH_Integer)
                 nID1 = (n1 as GH_Integer).Value;
-            else if (n1 is ggNode)
-                nID1 = (n1 as ggNode).Value.ID;
+            else if (n1 is GH_StructNode)
+                nID1 = (n1 as GH_StructNode).Value.ID;
             else if (!GH_Convert.ToPoint3d(n1, ref p, GH_Conversion.Both))
                 return;
             else
@@ -107,8 +107,8 @@ namespace ZenviNia.GH.Structure
             if (!DA.GetData(i++, ref n2)) { return; }
             else if (n2 is GH_Integer)
                 nID2 = (n2 as GH_Integer).Value;
-            else if (n2 is ggNode)
-                nID2 = (n2 as ggNode).Value.ID;
+            else if (n2 is GH_StructNode)
+                nID2 = (n2 as GH_StructNode).Value.ID;
             else if (!GH_Convert.ToPoint3d_Primary(n2, ref p) && !GH_Convert.ToPoint3d_Secondary(n2, ref p))
                 return;
             else
@@ -117,8 +117,8 @@ namespace ZenviNia.GH.Structure
             if (!DA.GetData(i++, ref n3)) { return; }
             else if (n3 is GH_Integer)
                 nID3 = (n3 as GH_Integer).Value;
-            else if (n3 is ggNode)
-                nID3 = (n3 as ggNode).Value.ID;
+            else if (n3 is GH_StructNode)
+                nID3 = (n3 as GH_StructNode).Value.ID;
             else if (!GH_Convert.ToPoint3d_Primary(n3, ref p) && !GH_Convert.ToPoint3d_Secondary(n3, ref p))
                 return;
             else
@@ -130,8 +130,8 @@ namespace ZenviNia.GH.Structure
             {
                 if (n4 is GH_Integer)
                     nID4 = (n4 as GH_Integer).Value;
-                else if (n4 is ggNode)
-                    nID4 = (n4 as ggNode).Value.ID;
+                else if (n4 is GH_StructNode)
+                    nID4 = (n4 as GH_StructNode).Value.ID;
                 else if (!GH_Convert.ToPoint3d_Primary(n4, ref p) && !GH_Convert.ToPoint3d_Secondary(n4, ref p))
                     return;
                 else
@@ -152,13 +152,13 @@ namespace ZenviNia.GH.Structure
             SAPArea fe = pelnoVan.allocateFE(name, nID1, nID2, nID3, nID4, p1, p2, p3, p4, null, offsetG.Value, ref area, att, true);
             if (fe != null)
             {
-                List<ggArea> areas = new List<ggArea>();
-                areas.Add(new ggArea(fe));
+                List<GH_SAPAreaGoo> areas = new List<GH_SAPAreaGoo>();
+                areas.Add(new GH_SAPAreaGoo(fe));
                 mExistData.Add(fe.ID);
                 // Two elements go out as a list; a single one is set as one item.
                 if(area!=null)
                 {
-                    areas.Add(new ggArea(area));
+                    areas.Add(new GH_SAPAreaGoo(area));
                     mExistData.Add(area.ID);
                     DA.SetDataList(0, areas);
                 }
@@ -261,18 +261,18 @@ namespace ZenviNia.GH.Structure
 
                 StructFiniteElemAtts sa = new StructFiniteElemAtts(opt.mBrepRelative, "", nDOF, Color.Empty, false, opt.mRestraint, null, null, brepPlanarTol, 0);
                 List<SAPArea> areas = pelnoVan.MeshFacetedBrep(att.Value.ID, brep, sa, controlPts, length, out mNodes, true);
-                List<ggFE> fes = new List<ggFE>(areas.Count);
+                List<GH_StructFiniteElement> fes = new List<GH_StructFiniteElement>(areas.Count);
                 // Null entries from the mesher are skipped so they are neither tracked nor output.
                 foreach (SAPArea a in areas)
                 {
                     if (a != null)
                     {
                         mExistData.Add(a.ID);
-                        fes.Add(new ggFE(a));
+                        fes.Add(new GH_StructFiniteElement(a));
                     }
                 }
                 DA.SetDataList(0, fes);
-                List<ggNode> nodes = mNodes.ConvertAll(n => new ggNode(n)).ToList();
+                List<GH_StructNode> nodes = mNodes.ConvertAll(n => new GH_StructNode(n)).ToList();
                 DA.SetDataList(1, nodes);
             }
         }
@@ -291,7 +291,7 @@ namespace ZenviNia.GH.Structure
         protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.Register_PlaneParam("Orientations", "Orientations", "Orientations"); }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            List < ggFE > elems = new List < ggFE >();
+            List < GH_StructFiniteElement > elems = new List < GH_StructFiniteElement >();
             // Nothing is output when the Elements input has no data.
             if (!DA.GetDataList(0, elems)) return;
 
