@@ -201,14 +201,14 @@ namespace ZenviNia.Structure.SAP
 				{
 					double[] localOneDir = new double[] { 1, 0, 0 };
 					// Face numbers are 1-based, and the sign is reversed for the opposite side.
-					// For example, gdf 2 with gdg true gives -3.
-					int faceDirGlobal1 = ((int)spring.mNegativeDirection + 1) * (spring.mAngle ? -1 : 1);
+					// For example, mAxis 2 with mNegativeDirection true gives -3.
+					int faceDirGlobal1 = ((int)spring.mAxis + 1) * (spring.mNegativeDirection ? -1 : 1);
 					int directionLocal = (int)spring.mSpringLocalOneType + 1;
-					// When gdk is set, the stiffness is scaled by length³ times the other-unit
+					// When mSiScale is set, the stiffness is scaled by length³ times the other-unit
 					// factor. For example, a length factor of 0.001 and another factor of 1 give
 					// 1e-9.
-					double springk1 = spring.mAxis * (spring.mReplace ? meters * meters * meters * scaleOtherUnits : 1.0);
-					m = sapAreaObj.SetSpring(mName, (int)spring.mSimpleSpringType, springk1, (int)spring.mSpringType + 1, spring.mStiffness, spring.mFace, directionLocal, faceDirGlobal1, spring.mOutward, ref localOneDir, spring.mSiScale, false, spring.mLinkName, StructObj.mItemTypeObjects);
+					double springk1 = spring.mStiffness * (spring.mSiScale ? meters * meters * meters * scaleOtherUnits : 1.0);
+					m = sapAreaObj.SetSpring(mName, (int)spring.mSpringType, springk1, (int)spring.mSimpleSpringType + 1, spring.mLinkName, spring.mFace, directionLocal, faceDirGlobal1, spring.mOutward, ref localOneDir, spring.mAngle, false, spring.mLinearname, StructObj.mItemTypeObjects);
 				}
 				// Only the result of the last spring is checked.
 				if (m != 0)
@@ -467,8 +467,8 @@ namespace ZenviNia.Structure.SAP
 			{
 				SAPSolidSpring spring = mSolidSpring;
 				double[] vector = new double[] { 1, 0, 0 };
-				itsModel.SolidObj.SetSpring(Name, (int)spring.mSimpleSpringType, spring.mAxis * (spring.mReplace ? meters * meters * meters * scaleOtherUnits : 1), (int)spring.mSpringType + 1, spring.mStiffness, spring.mFace,
-					(int)spring.mSpringLocalOneType + 1, (((int)spring.mNegativeDirection + 1) * (spring.mAngle ? -1 : 1)), spring.mOutward, ref vector, spring.mSiScale, spring.mLinearname, spring.mLinkName, StructObj.mItemTypeObjects);
+				itsModel.SolidObj.SetSpring(Name, (int)spring.mSpringType, spring.mStiffness * (spring.mSiScale ? meters * meters * meters * scaleOtherUnits : 1), (int)spring.mSimpleSpringType + 1, spring.mLinkName, spring.mFace,
+					(int)spring.mSpringLocalOneType + 1, (((int)spring.mAxis + 1) * (spring.mNegativeDirection ? -1 : 1)), spring.mOutward, ref vector, spring.mAngle, spring.mReplace, spring.mLinearname, StructObj.mItemTypeObjects);
 			}
 			return true;
 		}

@@ -352,8 +352,8 @@ namespace ZenviNia.Structure.SAP
                 double[] vec = new double[] { 1, 0, 0 };
                 // Stiffness is scaled by length squared times mass only when the flag asks for it;
                 // a set direction flag negates the one-based direction value.
-                int func = frame.SetSpring(name, (int)lspring.mSimpleSpringType, lspring.mAxis * (lspring.mReplace ? len*len*mass : 1), (int)lspring.mSpringType + 1, lspring.mStiffness, (int)lspring.mSpringLocalOneType + 1, (((int)lspring.mNegativeDirection + 1) * (lspring.mAngle ? -1 : 1)),
-                        lspring.mJ1J2side, ref vec, lspring.mSiScale, lspring.mLinearname, lspring.mLinkName, StructObj.mItemTypeObjects);
+                int func = frame.SetSpring(name, (int)lspring.mSpringType, lspring.mStiffness * (lspring.mSiScale ? len*len*mass : 1), (int)lspring.mSimpleSpringType + 1, lspring.mLinkName, (int)lspring.mSpringLocalOneType + 1, (((int)lspring.mAxis + 1) * (lspring.mNegativeDirection ? -1 : 1)),
+                        lspring.mZPosition, ref vec, lspring.mAngle, lspring.mReplace, lspring.mLinearname, StructObj.mItemTypeObjects);
                 if (func != 0)
                     valleBex.printMessage( StringResources.Get(190328) + Name);
             }
