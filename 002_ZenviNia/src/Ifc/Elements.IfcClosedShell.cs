@@ -73,7 +73,7 @@ namespace ZenviNia.Ifc
          // candidate lists but still count in cfsFaces.Count.
          foreach (IfcFace face in cfsFaces)
          {
-            Polyline pl0 = face.getBounds()[0].Bound.Polyline(tol);
+            Polyline pl0 = face.OrderedBounds()[0].Bound.Polyline(tol);
             if (pl0 == null)
                continue;
             Plane plane = pl0.getPlane(tol);
@@ -214,7 +214,7 @@ namespace ZenviNia.Ifc
             double angle = options.AngleTolerance, tol = options.Tolerance;
             foreach (IfcFace ff in cfsFaces)
             {
-               List<IfcFaceBound> bounds = ff.getBounds();
+               List<IfcFaceBound> bounds = ff.OrderedBounds();
                if (bounds.Count != 1)
                {
                   extr = getExtrusionGeneral(cfsFaces, options);
@@ -474,7 +474,7 @@ namespace ZenviNia.Ifc
          double tol = options.Tolerance;
          foreach (IfcFace face in cfsFaces)
          {
-            List<IfcFaceBound> bounds = face.getBounds();
+            List<IfcFaceBound> bounds = face.OrderedBounds();
             if (bounds.Count > 2)
             {
                return null;
@@ -610,7 +610,7 @@ namespace ZenviNia.Ifc
          NodeOctree ot = new NodeOctree(tol);
          foreach (IfcFace ff in cfsFaces)
          {
-            List<IfcFaceBound> bounds = ff.getBounds();
+            List<IfcFaceBound> bounds = ff.OrderedBounds();
             if (bounds.Count == 1)
             {
                Polyline cl = bounds[0].Bound.Polyline(tol);

@@ -33,11 +33,11 @@ namespace ZenviNia.Ifc
     /// </summary>
     internal IfcProfileDef IfcProfileDefSingleLoop(ref Rhino.Geometry.Plane location)
     {
-      double tol = DatabaseIfc.Tolerance;
-      double angleTol = DatabaseIfc.ToleranceAngleRadians;
+      double tol = Database.Tolerance;
+      double angleTol = Database.ToleranceAngleRadians;
       if (!location.IsValid)
         return null;
-      List<IfcFaceBound> bounds = getBounds();
+      List<IfcFaceBound> bounds = OrderedBounds();
       // The face must have at least one bound, or indexing the list throws. The first bound is
       // expected to be an IfcEdgeLoop.
       IfcFaceBound bound = bounds[0];
@@ -98,7 +98,7 @@ namespace ZenviNia.Ifc
       List<IfcCurve> voids = new List<IfcCurve>();
       foreach (IfcFaceBound b2 in bounds.Skip(1))
       {
-        Rhino.Geometry.Curve crv = b2.Bound.Curve(tol);
+        Rhino.Geometry.Curve crv = b2.Bound.getCurve(tol);
         // If any inner loop cannot produce a curve, the whole profile is abandoned.
         if (crv == null)
           return null;
@@ -118,7 +118,7 @@ namespace ZenviNia.Ifc
       IfcSurface surface = FaceSurface;
       if (surface is null)
         return false;
-      List<IfcFaceBound> bounds = getBounds();
+      List<IfcFaceBound> bounds = OrderedBounds();
       Rhino.Geometry.BoundingBox bbox = Rhino.Geometry.BoundingBox.Empty; 
       // The union of all bound boxes is the extent used to reconstruct the surface, so the surface
       // covers every loop.
@@ -133,7 +133,7 @@ namespace ZenviNia.Ifc
         Rhino.Geometry.Polyline pLine = l.Polyline(options.DeviationTolerance);
         if(pLine is null)
         {
-          Rhino.Geometry.Curve ca = l.Curve(options.DeviationTolerance);
+          Rhino.Geometry.Curve ca = l.getCurve(options.DeviationTolerance);
           if(ca is not null)
             pLine = Misc.Polyline(ca, options.DeviationTolerance, options.DeviationTolerance, options.AngleTolerance);
         }
@@ -151,7 +151,7 @@ namespace ZenviNia.Ifc
       Rhino.Geometry.BrepFace face = b.Faces.Add(b.AddSurface(s));
       // A face with SameSense false has its orientation reversed relative to its surface.
       face.OrientationIsReversed = !SameSense;
-      List<IfcFaceBound> faceBounds = getBounds();
+      List<IfcFaceBound> faceBounds = OrderedBounds();
       IfcFaceBound bounding = faceBounds[0];
       // The outer loop is added before any inner loop. Any bound that is not an edge loop fails
       // the whole face.
@@ -223,7 +223,7 @@ namespace ZenviNia.Ifc
           {
             IfcEdgeCurve ec = (IfcEdgeCurve)oe.EdgeElement;
             Rhino.Geometry.Arc a = Rhino.Geometry.Arc.Unset;
-            if (ec.arc(ec.EdgeStart.Location, ec.EdgeEnd.Location, out a, tolerance))
+            if (ec.Arc(ec.EdgeStart.Location, ec.EdgeEnd.Location, out a, tolerance))
             {
               Rhino.Geometry.Plane p = a.Plane;
               // An arc is rejected when its centre is off the axis by more than tolerance and its
@@ -245,7 +245,7 @@ namespace ZenviNia.Ifc
           {
             IfcEdgeCurve ec = (IfcEdgeCurve)oe.EdgeElement;
             Rhino.Geometry.Arc a = Rhino.Geometry.Arc.Unset;
-            if (ec.arc(ec.EdgeStart.Location, ec.EdgeEnd.Location, out a, tolerance))
+            if (ec.Arc(ec.EdgeStart.Location, ec.EdgeEnd.Location, out a, tolerance))
             {
               Rhino.Geometry.Plane p = a.Plane;
               pt = ln.ClosestPoint(p.Origin, false);
@@ -297,8 +297,8 @@ namespace ZenviNia.Ifc
               IfcEdgeCurve e2 = l2.EdgeList[0].EdgeElement as IfcEdgeCurve;
               if (e1 != null && e2 != null)
               {
-                Rhino.Geometry.Circle c1 = e1.getCircle(length);
-                Rhino.Geometry.Circle c2 = e2.getCircle(length);
+                Rhino.Geometry.Circle c1 = e1.Circle(length);
+                Rhino.Geometry.Circle c2 = e2.Circle(length);
                 if (c1.IsValid && c2.IsValid)
                 {
                   ZenviNia.STEP.LIST<ZenviNia.STEP.LIST<IfcCartesianPoint>> pts = bs.ControlPointsList;

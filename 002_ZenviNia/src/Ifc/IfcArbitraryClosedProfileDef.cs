@@ -56,7 +56,7 @@ namespace ZenviNia.Ifc
          foreach (XmlNode node in element.ChildNodes)
          {
             if (string.Compare(node.Name, "OuterCurve") == 0)
-               OuterCurve = Database.ReadXmlClass<IfcBoundedCurve>(node as XmlElement);
+               OuterCurve = Database.ParseXml<IfcBoundedCurve>(node as XmlElement);
          }
       }
       internal override void SetXML(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> dictionary)
@@ -93,7 +93,7 @@ namespace ZenviNia.Ifc
       }
       internal override Curve getCurve(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
       {
-         Curve crv = OuterCurve.getCurve(options, cache);
+         Curve crv = OuterCurve.Curve(options, cache);
          // An open curve is closed by repeating its first point only when it converts to a
          // polyline. Other open curves are returned open.
          if (crv.IsClosed == false)
@@ -119,14 +119,14 @@ namespace ZenviNia.Ifc
             {
                if (OuterCurve is IfcCompositeCurve composite)
                {
-                  PolyCurve cmp = composite.getPolyCurve(options, cache);
+                  PolyCurve cmp = composite.basicGeometry(options, cache);
                   pl.Add(cmp.PointAtStart);
                   for (int c = 0; c < cmp.SegmentCount; c++)
                      pl.Add(cmp.SegmentCurve(c).PointAtEnd);
                   return pl;
                }
             }
-            Curve crv = OuterCurve.getCurve(options, cache);
+            Curve crv = OuterCurve.Curve(options, cache);
             if (crv == null)
                return null;
             // A curve that cannot be expressed as a polyline yields null.
@@ -295,7 +295,7 @@ namespace ZenviNia.Ifc
       internal bool improve(double tol, double angTol)
       {
          if (OuterCurve is IfcPolyline ip)
-            ip.RemoveColinear();
+            ip.hone();
          else if (OuterCurve is IfcCompositeCurve composite)
          {
             List<IfcCompositeCurveSegment> segments = new List<IfcCompositeCurveSegment>(composite.Segments.OfType<IfcCompositeCurveSegment>());
@@ -305,7 +305,7 @@ namespace ZenviNia.Ifc
             {
                IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(tol, tol, angTol);
                IfcProduct.GeometryCache cache = new IfcProduct.GeometryCache();
-               var curves = segments.ConvertAll(x => x.getCurve(options, cache));
+               var curves = segments.ConvertAll(x => x.generateCurve(options, cache));
                PolyCurve npc = new PolyCurve();
                bool bo = false;
                // Starting from the end of the last curve makes the first segment's start be
@@ -320,11 +320,11 @@ namespace ZenviNia.Ifc
                   var segment = segments[i];
                   if (segment.ParentCurve is IfcPolyline pl)
                   {
-                     int count = pl.PointCount();
-                     pl.RemovePoints(tol);
-                     if (pl.PointCount() != count)
+                     int count = pl.lineCount();
+                     pl.hone(tol);
+                     if (pl.lineCount() != count)
                         bo = true;
-                     crv = curves[i] = pl.getCurve(options, cache);
+                     crv = curves[i] = pl.Curve(options, cache);
                      if (i > 0)
                      {
                         var points = pl.Points.ToList();
@@ -356,7 +356,7 @@ namespace ZenviNia.Ifc
                         {
                            pl.Points.Clear();
                            pl.Points.AddRange(points);
-                           crv = pl.getCurve(options, cache);
+                           crv = pl.Curve(options, cache);
                            bo = true;
                         }
                      }
@@ -374,7 +374,7 @@ namespace ZenviNia.Ifc
                {
                   NodeOctree octree = new NodeOctree(tol);
                   composite.Segments.Clear();
-                  composite.setSegments(npc, new IfcRepresentationItem.ConvertCurveOptions(Database), octree, new List<int>());
+                  composite.handleBreps(npc, new IfcRepresentationItem.ConvertCurveOptions(Database), octree, new List<int>());
                   return true;
                }
             }

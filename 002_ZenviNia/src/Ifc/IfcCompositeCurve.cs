@@ -17,7 +17,7 @@ namespace ZenviNia.Ifc
     /// Composite curve held as an ordered list of segments plus a self-intersection flag. Segment
     /// order is significant for congruence, geometry building and writing.
     /// </summary>
-    public class IfcCompositeCurve : IfcBoundedCurve
+    public partial class IfcCompositeCurve : IfcBoundedCurve
     {
         #region Attributes
 
@@ -38,12 +38,12 @@ namespace ZenviNia.Ifc
         {
             mSegments.AddRange(caCurve.Segments.Select(x => db.Factory.Duplicate(x, options) as IfcSegment));
             mSelfIntersect = caCurve.mSelfIntersect;
-            IfcLinearElement le = findInAttributeReverse<IfcLinearElement>();
+            IfcLinearElement le = FindHost<IfcLinearElement>();
             if (le != null)
                 db.Factory.Duplicate(le, new DuplicateOptions(options) { DuplicateHost = true });
             else
             {
-                IfcPositioningElement pe = caCurve.findInAttributeReverse<IfcPositioningElement>();
+                IfcPositioningElement pe = caCurve.FindHost<IfcPositioningElement>();
                 if (pe != null)
                     db.Factory.Duplicate(pe, new DuplicateOptions(options) { DuplicateHost = true });
             }
@@ -110,7 +110,7 @@ namespace ZenviNia.Ifc
             XmlElement xmlCurve = xmlParent.OwnerDocument.CreateElement(StringResources.Get(146352), Database.mXmlNamespace);
             xmlParent.AppendChild(xmlCurve);
             foreach (IfcSegment seg in Segments)
-                xmlCurve.AppendChild(seg.CreateXML(xmlParent.OwnerDocument, "", this, dictionary));
+                xmlCurve.AppendChild(seg.GetXML(xmlParent.OwnerDocument, "", this, dictionary));
             setAttribute(xmlParent, StringResources.Get(146321), mSelfIntersect.ToString().ToLower());
         }
 
@@ -136,17 +136,17 @@ namespace ZenviNia.Ifc
             return base.isDuplicate(other, tol);
         }
 
-        internal override IfcRepresentationItem updateCoincident(IfcRoot.SimplificationOptions options)
+        internal override IfcRepresentationItem convertForRelease(IfcRoot.ReleaseConversionOptions options)
         {
             // Before IFC4 the composite is kept and only its segments are simplified.
             if (options.Release < ReleaseVersion.IFC4)
             {
-                Segments.ToList().ForEach(x => x.updateCoincident(options));
+                Segments.ToList().ForEach(x => x.convertForRelease(options));
                 return this;
             }
 
-            double tol = options.GeneralOptions.Tolerance;
-            Curve curve = getCurve(options.GeneralOptions, options.GeometryCache);
+            double tol = options.Settings.Tolerance;
+            Curve curve = Curve(options.Settings, options.GeometryCache);
             if (curve == null)
                 return this;
             PolyCurve pc = curve as PolyCurve;
@@ -197,14 +197,14 @@ namespace ZenviNia.Ifc
                 // flag share one instance.
                 string key = shared.BuildStringSTEP(db.Release);
                 IfcCompositeCurve poly;
-                if (options.DuplicationCache.Curves.TryGetValue(key, out poly))
+                if (options.CommonGeometryCache.CompositeCurves.TryGetValue(key, out poly))
                 {
                     // The fresh duplicate is dropped from the database and the cached curve is
                     // returned in its place.
                     db[shared.StepId] = null;
                     return poly;
                 }
-                options.DuplicationCache.Curves[key] = shared;
+                options.CommonGeometryCache.CompositeCurves[key] = shared;
                 return shared;
             }
             return null;
@@ -439,7 +439,7 @@ namespace ZenviNia.Ifc
         /// Length equals the sum of segment domain widths; null segments count zero. Domains [0,2]
         /// and [1,4] give [0,5].
         /// </summary>
-        internal override Interval curveDomain()
+        internal override Interval parameterInterval()
         {
             double max = 0;
             for (int i = 0; i < mSegments.Count; ++i)
@@ -447,7 +447,7 @@ namespace ZenviNia.Ifc
                 IfcSegment seg = mSegments[i];
                 if (seg != null)
                 {
-                    Interval l = seg.curveDomain();
+                    Interval l = seg.parameterInterval();
                     max += l.Max - l.Min;
                 }
             }

@@ -122,14 +122,14 @@ namespace ZenviNia.Ifc
             }
             return base.isDuplicate(obj, tol);
         }
-        internal override IfcRepresentationItem ToSolidModel(IfcRoot.UnitConvertOptions options)
+        internal override IfcRepresentationItem convertForRelease(IfcRoot.ReleaseConversionOptions options)
         {
             IfcLogicalEnum isClosed = IfcLogicalEnum.UNKNOWN;
             if (this is IfcClosedShell)
                 isClosed = IfcLogicalEnum.TRUE;
             else if (this is IfcOpenShell)
                 isClosed = IfcLogicalEnum.FALSE;
-            IfcTessellatedFaceSet tessellatedFaceSet = IfcRepresentationItem.createTessellatedFaceSet(mDatabase, CfsFaces, isClosed, mDatabase.Tolerance);
+            IfcTessellatedFaceSet tessellatedFaceSet = IfcRepresentationItem.makeTriFaceSet(mDatabase, CfsFaces, isClosed, mDatabase.Tolerance);
             if (tessellatedFaceSet != null)
             {
                 ReplaceDatabase(tessellatedFaceSet);
@@ -150,14 +150,14 @@ namespace ZenviNia.Ifc
                     return null;
                 if (LayerAssignment != null)
                     return null;
-                IfcConnectedFaceSet fs = db.Factory.duplicate(this, options) as IfcConnectedFaceSet;
+                IfcConnectedFaceSet fs = db.Factory.DuplicateWorker(this, options) as IfcConnectedFaceSet;
                 string key = string.Join(";", fs.mCfsFaces.Select(x => x.StepId));
-                if(options.Factory.mFaceSets.TryGetValue(key, out IfcConnectedFaceSet other))
+                if(options.CommonGeometryCache.FaceSets.TryGetValue(key, out IfcConnectedFaceSet other))
                 {
                     db[fs.StepId] = null ;
                     return other; 
                 }
-                options.Factory.mFaceSets[key] = fs;
+                options.CommonGeometryCache.FaceSets[key] = fs;
                 return fs ;
             }
             return null;
@@ -1168,7 +1168,7 @@ namespace ZenviNia.Ifc
             double tol = mDatabase.Tolerance;
             foreach (IfcFace face in CfsFaces)
             {
-                foreach (Point3d pt in face.getPoints(tol))
+                foreach (Point3d pt in face.Points(tol))
                 {
                     if (ocTree.findPoint(pt) == null)
                     {
@@ -1185,7 +1185,7 @@ namespace ZenviNia.Ifc
         /// </summary>
         internal override List<IfcRepresentationItem> OptimizeWorker(GeometryOptimizeOptions options)
         {
-            Mesh mesh = generateMesh(new MeshingParameters() { Tolerance = options.DeviationTolerance });
+            Mesh mesh = TessellateBRep(new MeshingParameters() { Tolerance = options.DeviationTolerance });
             if (mOriginalBrep == null)
             {
                 mOriginalBrep = new TopologyModel(this);
@@ -1209,8 +1209,8 @@ namespace ZenviNia.Ifc
             {
                 if (face == null)
                     continue;
-                face.optimize(options, ocTree);
-                IfcPolyLoop polyLoop = face.orderedBounds()[0].Bound as IfcPolyLoop;
+                face.Optimize(options, ocTree);
+                IfcPolyLoop polyLoop = face.OrderedBounds()[0].Bound as IfcPolyLoop;
                 // Faces whose first ordered bound is a poly loop with fewer than three points are
                 // dropped.
                 if (polyLoop == null || polyLoop.Polygon.Count >= 3)
@@ -1305,7 +1305,7 @@ namespace ZenviNia.Ifc
                 NodeOctree loopTree = new NodeOctree(tol);
                 foreach (IfcFace face in facesWithHoles)
                 {
-                    List<IfcFaceBound> bounds = face.orderedBounds();
+                    List<IfcFaceBound> bounds = face.OrderedBounds();
                     List<IfcFaceBound> newBounds = new List<IfcFaceBound>();
                     List<IfcPolyLoop> loops = IfcPolyLoop.convertPolyline(mDatabase, bounds[0].Bound.Polyline(tol), loopTree, tol, null);
                     if (loops.Count != 1)
@@ -1356,7 +1356,7 @@ namespace ZenviNia.Ifc
         public void setMesh(ref Mesh mesh, double tol, NodeOctree ocTree)
         {
             foreach (IfcFace face in CfsFaces)
-                face.mesh(mesh, tol, ocTree);
+                face.AddPlanarToMesh(mesh, tol, ocTree);
         }
 
         internal List<List<Curve>> getEdgeCurves(double tol)
@@ -1379,7 +1379,7 @@ namespace ZenviNia.Ifc
             double tol = options.Tolerance ;
             NodeOctree ocTree = new NodeOctree(tol);
             foreach (IfcFace face in CfsFaces)
-                face.mesh(m, tol, ocTree);
+                face.AddPlanarToMesh(m, tol, ocTree);
             if (m.Faces.Count == 0)
                 return null;
             Mesh m2 = m.DuplicateMesh() ;
@@ -1538,7 +1538,7 @@ namespace ZenviNia.Ifc
             List<Brep> breps = new List<Brep>(mCfsFaces.Count);
             foreach(IfcFace face in CfsFaces.ToList())
             {
-                Brep b = face.getBrep(options, cache);
+                Brep b = face.getBrepWorker(options, cache);
                 if (b != null)
                     breps.Add(b);
             }

@@ -56,7 +56,7 @@ namespace ZenviNia.Ifc
 			IfcBoundedCurve bc = this as IfcBoundedCurve;
 			if (bc != null)
 			{
-				IfcProduct p = bc.getProject<IfcProduct>();
+				IfcProduct p = bc.FindHost<IfcProduct>();
 				IfcLinearElement le = p as IfcLinearElement;
 				if (le != null)
 				{

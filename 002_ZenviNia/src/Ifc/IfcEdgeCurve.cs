@@ -10,7 +10,7 @@ using Rhino.Geometry;
 namespace ZenviNia.Ifc
 {
 	[Serializable]
-	public class IfcEdgeCurve : IfcEdge, IfcCurveOrEdgeCurve
+	public partial class IfcEdgeCurve : IfcEdge, IfcCurveOrEdgeCurve
 	{
 		internal IfcCurve mEdgeGeometry;
 		internal bool mSameSense;
@@ -120,7 +120,7 @@ namespace ZenviNia.Ifc
 				Point3d p0 = EdgeStart.Location, p1 = EdgeEnd.Location;
 				if (Arc(p0, p1, out arc, Database.Tolerance))
 					return arc.TangentAt(arc.AngleDomain.Min);
-				return this.Curve(loc).TangentAtStart;
+				return this.getCurve(loc).TangentAtStart;
 			}
 		}
 		/// <summary>
@@ -136,7 +136,7 @@ namespace ZenviNia.Ifc
 				Point3d p0 = EdgeStart.Location, p1 = EdgeEnd.Location;
 				if (Arc(p0, p1, out arc, Database.Tolerance))
 					return arc.TangentAt(arc.AngleDomain.Max);
-				return this.Curve(loc).TangentAtStart;
+				return this.getCurve(loc).TangentAtStart;
 			}
 		}
 		/// <summary>
@@ -295,7 +295,7 @@ namespace ZenviNia.Ifc
 				nurbs.Reverse();
 			return pc.Append(nurbs.DuplicateCurve());
 		}
-		internal override Curve Curve(double tol)
+		internal override Curve getCurve(double tol)
 		{
 			Curve c = null;
 			if (EdgeStart is IfcVertexPoint s && EdgeEnd is IfcVertexPoint e)
@@ -338,7 +338,7 @@ namespace ZenviNia.Ifc
 		/// Uses the vertex locations when both exist. Returns Line.Unset for curves that are not
 		/// straight.
 		/// </summary>
-		internal override Line Line(double tol)
+		internal override Line getAxis(double tol)
 		{
 			Line l = EdgeStart is IfcVertexPoint v1 && EdgeEnd is IfcVertexPoint v2 ? new Line(v1.Location, v2.Location) : Rhino.Geometry.Line.Unset;
 			if (EdgeGeometry is IfcLine c1)

@@ -14,7 +14,7 @@ using ZenviNia.STEP ;
 namespace ZenviNia.Ifc
 {
 	[Serializable]
-	public class IfcExtrudedAreaSolid : IfcSweptAreaSolid
+	public partial class IfcExtrudedAreaSolid : IfcSweptAreaSolid
 	{
 		private IfcDirection mExtrudedDirection ;
 		private double mDepth ;
@@ -282,7 +282,7 @@ namespace ZenviNia.Ifc
                 return null;
             ints.Add(prof.StepId);
             vec.Unitize() ;
-            IfcDirection dir = IfcDirection.CreateDirection(a, vec, ints) ;
+            IfcDirection dir = IfcDirection.FromVector(a, vec, ints) ;
             if (position == null)
                 return new IfcExtrudedAreaSolid(prof, g, dir, c.Length, ints);
             IfcExtrudedAreaSolid extrud = new IfcExtrudedAreaSolid(prof, position, dir, c.Length) ;

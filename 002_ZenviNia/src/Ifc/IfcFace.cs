@@ -12,7 +12,7 @@ using Triangulation = ZenviNia.Ifc.IfcTessellatedFaceSet.Triangulation;
 namespace ZenviNia.Ifc
 {
     [Serializable]
-    public class IfcFace : IfcTopologicalRepresentationItem
+    public partial class IfcFace : IfcTopologicalRepresentationItem
     {
         private SET<IfcFaceBound> mBounds = new SET<IfcFaceBound>();
         private SET<IfcTextureMap> mHasTextureMaps = new SET<IfcTextureMap>();
@@ -117,7 +117,7 @@ namespace ZenviNia.Ifc
         internal override void parseJObject(JObject obj)
         {
             base.parseJObject(obj);
-            Bounds.AddRange(mDatabase.ParseJArray<IfcFaceBound>(obj[StringResources.Get(158423)] as JArray));
+            Bounds.AddRange(mDatabase.extractJArray<IfcFaceBound>(obj[StringResources.Get(158423)] as JArray));
         }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
@@ -233,14 +233,14 @@ namespace ZenviNia.Ifc
             // joined by the separator. The same bounds in another order give another key.
             string key = string.Join(StringResources.Get(162394), face.mBounds.Select(x => x.StepId));
             IfcFace existing;
-            if (options.mCommonGeometryCache.mFaces.TryGetValue(key, out existing))
+            if (options.CommonGeometryCache.Faces.TryGetValue(key, out existing))
             {
                 // A face matching a cached one drops its own new entry from the database and hands
                 // back the cached face instead.
                 db[face.StepId] = null;
                 return existing;
             }
-            options.mCommonGeometryCache.mFaces[key] = face;
+            options.CommonGeometryCache.Faces[key] = face;
             return face;
         }
 
@@ -653,7 +653,7 @@ namespace ZenviNia.Ifc
                 return false;
             if (mBounds.Count <= 1)
                 return Bounds.First().Bound.AddToMesh(mesh, octree, tol);
-            List<Curve> curves = OrderedBounds().ConvertAll(x => x.Bound.GenerateCurve(tol));
+            List<Curve> curves = OrderedBounds().ConvertAll(x => x.Bound.getCurve(tol));
             Plane plane = Plane.Unset;
             if (!curves[0].TryGetPlane(out plane, tol))
                 return false;
@@ -719,7 +719,7 @@ namespace ZenviNia.Ifc
             double deviation = options.DeviationTolerance;
             foreach (IfcFaceBound bound in bounds)
             {
-                Curve curve = bound.Bound.GenerateCurve(tol);
+                Curve curve = bound.Bound.getCurve(tol);
                 if (curve == null)
                     return null;
                 Polyline polyline = null;
@@ -775,7 +775,7 @@ namespace ZenviNia.Ifc
             // Iterates the unordered bounds. If several are outer bounds, the last one wins.
             foreach (IfcFaceBound bound in mBounds)
             {
-                Curve curve = bound.Bound.GenerateCurve(tol);
+                Curve curve = bound.Bound.getCurve(tol);
                 if (bound is IfcFaceOuterBound)
                     outer = curve;
                 else if (curve != null)

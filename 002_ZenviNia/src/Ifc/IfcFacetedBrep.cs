@@ -24,12 +24,12 @@ namespace ZenviNia.Ifc
         /// Surface conversion is offered only for releases newer than IFC4; at or below IFC4 this
         /// returns null so the caller keeps the faceted brep.
         /// </summary>
-        internal override IfcRepresentationItem convertItemToSurface(IfcRoot.ConversionOptions options)
+        internal override IfcRepresentationItem convertForRelease(IfcRoot.ReleaseConversionOptions options)
         {
             if (options.Release <= ReleaseVersion.IFC4)
                 return null;
             IfcConnectedFaceSet cfs = Outer;
-            IfcTessellatedFaceSet mesh = IfcRepresentationItem.convertCfsFaces(Database, cfs.CfsFaces, IfcLogicalEnum.TRUE, options.Settings.MeshOptions);
+            IfcTessellatedFaceSet mesh = IfcRepresentationItem.makeTriFaceSet(Database, cfs.CfsFaces, IfcLogicalEnum.TRUE, options.Settings.Tolerance);
             if (mesh != null)
             {
                 // The tessellated set is built from this item's faces, so it is moved into this
@@ -43,7 +43,7 @@ namespace ZenviNia.Ifc
         internal bool isFaceTriangles()
         {
             foreach (IfcFace ff in mOuter.mCfsFaces)
-                if (!ff.isTriangle())
+                if (!ff.IsTriangle())
                     return false;
             return true;
         }
@@ -69,7 +69,7 @@ namespace ZenviNia.Ifc
                 Dictionary<string, int> dict = new Dictionary<string, int>();
                 foreach (IfcFace ff in mOuter.mCfsFaces)
                 {
-                    List<IfcFaceBound> bounds = ff.getBounds();
+                    List<IfcFaceBound> bounds = ff.OrderedBounds();
                     IfcFaceBound b = bounds.First();
                     IfcPolyLoop p = b.Bound as IfcPolyLoop;
                     List<IfcCartesianPoint> pts = null;
@@ -177,7 +177,7 @@ namespace ZenviNia.Ifc
                 List<SmallFace> smallFaces = new List<SmallFace>();
                 foreach (IfcFace mOuterFace in faces)
                 {
-                    List<IfcFaceBound> bounds = mOuterFace.getBounds();
+                    List<IfcFaceBound> bounds = mOuterFace.OrderedBounds();
                     if (bounds.Count < 1) { repair = true; continue; }
                     IfcPolyLoop pl = bounds[0].Bound as IfcPolyLoop;
                     if (pl == null) { repair = true; continue; }
@@ -610,7 +610,7 @@ namespace ZenviNia.Ifc
             List<OuterPlaneSet> outerPlaneList = new List<OuterPlaneSet>();
             foreach (IfcFace face in faces)
             {
-                List<IfcFaceBound> faceBounds = face.getBounds();
+                List<IfcFaceBound> faceBounds = face.OrderedBounds();
                 if (faceBounds.Count == 0)
                     continue;
                 foreach (IfcFaceBound bound in faceBounds)
@@ -864,7 +864,7 @@ namespace ZenviNia.Ifc
             // above a positive limit; a limit of zero or less never sends it down this path.
             if (options.ConnectedFaceSetsAsMesh || (options.MaxFacesFacetedAsBrep > 0 && cs.CfsFaces.Count > options.MaxFacesFacetedAsBrep))
             {
-                Rhino.Geometry.Mesh mm = Outer.convert(options);
+                Rhino.Geometry.Mesh mm = Outer.makeMeshFromFaces(Outer.CfsFaces, options);
                 if (mm != null && mm.IsValid)
                 {
                     // Normals are unified so the faces of the mesh point the same way.
@@ -883,9 +883,9 @@ namespace ZenviNia.Ifc
         {
             return meshFaces(Outer.CfsFaces, options);
         }
-        internal override bool isIdentical(double tolerance)
+        internal override bool areBoundingBoxEdgesSmallerThanInstance(double tolerance)
         {
-            return mOuter.isIdentical(tolerance);
+            return mOuter.areBoundingBoxEdgesSmallerThanInstance(tolerance);
         }
         /// <summary>
         /// Only each face's first bound is used, since holes lie inside it; faces with no bounds
@@ -896,7 +896,7 @@ namespace ZenviNia.Ifc
             BoundingBox bbox = BoundingBox.Empty;
             foreach (IfcFace ff in Outer.CfsFaces)
             {
-                List<IfcFaceBound> bounds = ff.getBounds();
+                List<IfcFaceBound> bounds = ff.OrderedBounds();
                 if (bounds.Count > 0)
                     bbox.Union(bounds[0].GetBoundingBox(false, tol));
             }
@@ -907,7 +907,7 @@ namespace ZenviNia.Ifc
             BoundingBox bbox = BoundingBox.Empty;
             foreach (IfcFace ff in Outer.CfsFaces)
             {
-                List<IfcFaceBound> bounds = ff.getBounds();
+                List<IfcFaceBound> bounds = ff.OrderedBounds();
                 // Unlike the overload above, a face with no bounds throws here.
                 bbox.Union(bounds[0].GetBoundingBox(plane, false, tol));
             }
@@ -923,7 +923,7 @@ namespace ZenviNia.Ifc
             List<IfcCartesianPoint> points = new List<IfcCartesianPoint>();
             foreach (IfcFace face in Outer.CfsFaces)
             {
-                foreach (IfcPolyLoop loop in face.getBounds().Select(x => x.Bound).OfType<IfcLoop>())
+                foreach (IfcPolyLoop loop in face.OrderedBounds().Select(x => x.Bound).OfType<IfcLoop>())
                 {
                     foreach (IfcCartesianPoint point in loop.Polygon)
                     {
@@ -941,7 +941,7 @@ namespace ZenviNia.Ifc
         {
             // The optimiser prefers remeshing the shell at the deviation tolerance; face merging
             // and the face set optimiser are used only when that yields no items.
-            Rhino.Geometry.Mesh mesh = Outer.toMesh(new MeshingParameters() { Tolerance = options.DeviationTolerance });
+            Rhino.Geometry.Mesh mesh = Outer.TessellateBRep(new MeshingParameters() { Tolerance = options.DeviationTolerance });
             if (mesh != null && mesh.IsValid)
             {
                 IEnumerable<IfcGeometricRepresentationItem> ieSheets = IfcSolidModel.convertMeshToItems(Database, mesh, new IfcRepresentationItem.GeometryToIfcOptions(options.DeviationTolerance, Database), new List<int>());
@@ -970,7 +970,7 @@ namespace ZenviNia.Ifc
             // A copy is looped over because faces are removed from the shell during the loop.
             foreach (IfcFace face in closedShell.CfsFaces.ToList())
             {
-                List<IfcFaceBound> bounds = face.getBounds();
+                List<IfcFaceBound> bounds = face.OrderedBounds();
                 if (bounds.Count < 1)
                 {
                     closedShell.CfsFaces.Remove(face);
@@ -1232,7 +1232,7 @@ namespace ZenviNia.Ifc
             {
                 mFace = f;
                 // Any bound that is not a poly loop becomes null here and throws further on.
-                List<IfcPolyLoop> polyLoops = f.getBounds().ConvertAll(x => x.Bound as IfcPolyLoop);
+                List<IfcPolyLoop> polyLoops = f.OrderedBounds().ConvertAll(x => x.Bound as IfcPolyLoop);
                 mPolyLoop = polyLoops[0];
                 mPolyline = mPolyLoop.Polyline(tol);
                 mPolylineCurve = new PolylineCurve(mPolyline);

@@ -380,9 +380,9 @@ namespace ZenviNia.Ifc
             }
             return base.isDuplicate(entity, tol);
         }
-        internal override IfcRepresentationItem ReplaceUnitDependents(IfcRoot.AllowReplacements ar)
+        internal override IfcRepresentationItem convertForRelease(IfcRoot.ReleaseConversionOptions ar)
         {
-            IfcRepresentationItem irI = base.ReplaceUnitDependents(ar);
+            IfcRepresentationItem irI = base.convertForRelease(ar);
             // Releases before IFC4 get a bounded curve generated from this one, which is handed to
             // ReplaceDatabase.
             if (ar.Release < ReleaseVersion.IFC4)

@@ -20,7 +20,7 @@ namespace ZenviNia.Ifc
 	/// <summary>Ifc4 Class <B>IfcPolyline</B>, defining values: IfcCartesianPoint [2:?] .</summary>
 	/// <remarks><para>Formal Propositions:</para><list><item>CorrectNumberOfPoints : SIZEOF(SELF\IfcPolyline.Points) >= 2</item><item>SamePoint : NOT(SIZEOF(SELF\IfcPolyline.Points) = 2) OR (Points[1] :&lt;&gt;: Points[2])</item></list><para>HTML Link: <a href="https://standards.buildingsmart.org/IFC/RELEASE/IFC4_2/HTML/lexical/IfcPolyline.htm">https://standards.buildingsmart.org/IFC/RELEASE/IFC4_2/HTML/lexical/IfcPolyline.htm</a></para></remarks>
 	[Serializable]
-	public class IfcPolyline : IfcBoundedCurve
+	public partial class IfcPolyline : IfcBoundedCurve
 	{
 		public LIST<IfcCartesianPoint> Points { get { return mPoints; } set { mPoints = value; } }
 
@@ -124,9 +124,9 @@ namespace ZenviNia.Ifc
 		/// one 3D point turns the whole chain into a 3D point list; a 2D point with a single
 		/// coordinate gets Y = 0.
 		/// </summary>
-		internal override IfcRepresentationItem changeSchema(IfcRoot.ChangeSchemaOptions rdp)
+		internal override IfcRepresentationItem convertForRelease(IfcRoot.ReleaseConversionOptions rdp)
 		{
-			if (rdp.databaseVersion <= ReleaseVersion.IFC2x3)
+			if (rdp.Release <= ReleaseVersion.IFC2x3)
 				return this;
 			if (mPoints.Count > 2)
 			{

@@ -280,7 +280,7 @@ namespace ZenviNia.Ifc
 			if (parameterized == null)
 				return;
 			IfcAxis2Placement2D position = parameterized.Position;
-			if (options.TargetRelease < ReleaseVersion.IFC4)
+			if (options.Release < ReleaseVersion.IFC4)
 			{
 				if (position == null)
 					parameterized.Position = mDatabase.Factory.Origin2dPlace;
@@ -311,12 +311,12 @@ namespace ZenviNia.Ifc
 			IfcProfileDef duplicate = db.Factory.DuplicateWorker(this, options) as IfcProfileDef;
 			string step = duplicate.BuildStringSTEP(db.Release);
 			IfcProfileDef existing;
-			if (options.Cache.Profiles.TryGetValue(step, out existing))
+			if (options.CommonGeometryCache.Profiles.TryGetValue(step, out existing))
 			{
 				db[duplicate.StepId] = null;
 				return existing;
 			}
-			options.Cache.Profiles[step] = duplicate;
+			options.CommonGeometryCache.Profiles[step] = duplicate;
 			return duplicate;
 		}
 
@@ -332,12 +332,12 @@ namespace ZenviNia.Ifc
 			{
 				IfcArbitraryProfileDefWithVoids withVoids = arbitraryClosed as IfcArbitraryProfileDefWithVoids;
 				if (withVoids != null)
-					return withVoids.InnerCurves.LastOrDefault().LastStepId();
-				return arbitraryClosed.OuterCurve.LastStepId();
+					return withVoids.InnerCurves.LastOrDefault().GetCoreStepId();
+				return arbitraryClosed.OuterCurve.GetCoreStepId();
 			}
 			IfcArbitraryOpenProfileDef arbitraryOpen = this as IfcArbitraryOpenProfileDef;
 			if (arbitraryOpen != null)
-				return arbitraryOpen.Curve.LastStepId();
+				return arbitraryOpen.Curve.GetCoreStepId();
 			IfcCompositeProfileDef composite = this as IfcCompositeProfileDef;
 			if (composite != null)
 			{
@@ -682,7 +682,7 @@ namespace ZenviNia.Ifc
 						return rectangleProfile;
 					}
 				}
-				boundedCurve = IfcPolyline.ConvertPolyline(db, polyline, true, new ZenviNia.Geometry.NodeOctree(deviationTol), tol, genData);
+				boundedCurve = IfcPolyline.constructPolyline(db, polyline, true, new ZenviNia.Geometry.NodeOctree(deviationTol), tol, genData);
 			}
 			else
 				boundedCurve = IfcBoundedCurve.fromCurve(db, prepared, convertOptions, genData);

@@ -84,11 +84,11 @@ namespace ZenviNia.Ifc
             base.parseJObject(a);
             // Layer assignments are stored on the layer side, so each parsed layer gets this item
             // added to its AssignedItems. A missing array yields no instances.
-            foreach (IfcPresentationLayerAssignment i in getInstances<IfcPresentationLayerAssignment>(a["LayerAssignment"] as JArray))
+            foreach (IfcPresentationLayerAssignment i in Database.extractJArray<IfcPresentationLayerAssignment>(a["LayerAssignment"] as JArray))
                 i.AssignedItems.Add(this);
             JObject styled = a["StyledByItem"] as JObject;
             if (styled != null)
-                StyledByItem = ParseJsonObject<IfcStyledItem>(styled);
+                StyledByItem = Database.ParseJsonObject<IfcStyledItem>(styled);
         }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
@@ -110,7 +110,7 @@ namespace ZenviNia.Ifc
                 {
                     foreach (XmlNode i in x.ChildNodes)
                     {
-                        IfcPresentationLayerAssignment j = getXMLEntity<IfcPresentationLayerAssignment>(i as XmlElement);
+                        IfcPresentationLayerAssignment j = Database.ParseXml<IfcPresentationLayerAssignment>(i as XmlElement);
                         // Elements that fail to resolve are skipped, and the item keeps no link
                         // for them.
                         if (j != null)
@@ -121,7 +121,7 @@ namespace ZenviNia.Ifc
                 {
                     foreach (XmlNode i in x.ChildNodes)
                     {
-                        IfcStyledItem j = getXMLEntity<IfcStyledItem>(i as XmlElement);
+                        IfcStyledItem j = Database.ParseXml<IfcStyledItem>(i as XmlElement);
                         // Assigning Item sets the inverse link on this item. If several style
                         // children are present, the last one wins.
                         if (j != null)
@@ -149,7 +149,7 @@ namespace ZenviNia.Ifc
         /// <summary>
         /// By default the item is its own core. Wrapping subclasses may return the item they wrap.
         /// </summary>
-        internal virtual IfcRepresentationItem GetCoreModel(IfcRoot.ShapeModel item) { return this; }
+        internal virtual IfcRepresentationItem GetCoreModel(IfcShapeModel item) { return this; }
         internal virtual int GetCoreStepId() { return StepId; }
         /// <summary>
         /// An item is worth exporting only if Optimize produces a replacement. Note that Optimize
@@ -203,7 +203,7 @@ namespace ZenviNia.Ifc
                             // An invalid cylinder means the face is not cylindrical within
                             // DeviationTolerance. In that case the faceted and worker paths below
                             // are tried instead.
-                            Cylinder cyl = af.GetCylinder(box, options.DeviationTolerance);
+                            Cylinder cyl = af.getRhinoCylinder(box, options.DeviationTolerance);
                             if (cyl.IsValid)
                             {
                                 // The extrusion starts at the cylinder's lower end, which is the
@@ -301,7 +301,7 @@ namespace ZenviNia.Ifc
             {
                 // The first sorted bound is taken as the outer loop, and the remaining bounds are
                 // voids.
-                List<IfcFaceBound> loops = jb.GetSortedBounds();
+                List<IfcFaceBound> loops = jb.OrderedBounds();
                 List<int> indices = new List<int>();
                 IfcPolyLoop j = loops[0].Bound as IfcPolyLoop;
                 if (j == null)
@@ -483,7 +483,7 @@ namespace ZenviNia.Ifc
                 spatialTree = new NodeOctree(tolerance) { minNodeSize = -1 };
             Dictionary<int, int> vertexCentroidMap = new Dictionary<int, int>();
             foreach (IfcFace f in faces)
-                f.AppendToMesh(mesh, options, skipSpatialTree, vertexCentroidMap, spatialTree);
+                f.AddToMesh(mesh, options, skipSpatialTree, vertexCentroidMap, spatialTree);
             adjustMesh(mesh, options);
             return mesh;
         }
@@ -733,7 +733,7 @@ namespace ZenviNia.Ifc
                 // Arcs are rebuilt from the transformed circle, so that trim parameters and sense
                 // stay consistent with the new basis curve. The temporary curve is disposed after
                 // its basis and parameters are copied.
-                if (tr.IsArc(out arc, Database.Tolerance))
+                if (tr.lus(out arc, Database.Tolerance))
                 {
                     newarc = new Arc(new Circle(arc.Plane, arc.Radius), arc.AngleDomain);
                     newarc.Transform(ct.cartesianTransform);
@@ -1145,10 +1145,10 @@ namespace ZenviNia.Ifc
                 // the point is still recorded as handled.
                 if (pp.DistanceTo(point.Location) > point.Database.Tolerance)
                 {
-                    if (point.isPoint2D)
-                        point.Coords = new Point2d(pp.X, pp.Y);
+                    if (point.is2D)
+                        point.Location2d = new Point2d(pp.X, pp.Y);
                     else
-                        point.Coordinates = pp;
+                        point.Location3d = pp;
                 }
                 mPointMap[point.StepId] = point;
             }

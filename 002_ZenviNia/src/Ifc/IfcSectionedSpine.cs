@@ -72,7 +72,7 @@ namespace ZenviNia.Ifc
             LIST<IfcAxis2Placement3D> crossPositions = CrossSectionPositions;
             for (int i = 0; i < cross.Count; i++)
             {
-                Curve curve = cross[i].getCurve(gen, cache);
+                Curve curve = cross[i].generateCurve(gen, cache);
                 curve.Transform(crossPositions[i].Transform());
                 curve.Transform(t);
                 ret.Add(curve);
@@ -87,13 +87,13 @@ namespace ZenviNia.Ifc
             Brep result = null;
             LIST<IfcProfileDef> crossSections = CrossSections;
             LIST<IfcAxis2Placement3D> crossSectionPositions = CrossSectionPositions;
-            Curve ic = SpineCurve.getCurve(opt, cache);
+            Curve ic = SpineCurve.Curve(opt, cache);
             // With exactly two profiles on a non-linear spine, a join along the spine is tried
             // first. A null or invalid result falls through to the plain loft below.
             if (crossSections.Count == 2 && !ic.IsLinear(tolerance))
             {
-                Curve c0 = crossSections[0].getCurve(opt, cache);
-                Curve c1 = crossSections[1].getCurve(opt, cache);
+                Curve c0 = crossSections[0].generateCurve(opt, cache);
+                Curve c1 = crossSections[1].generateCurve(opt, cache);
                 c0.Transform(crossSectionPositions[0].Transform());
                 c1.Transform(crossSectionPositions[1].Transform());
                 Brep res = SolviFen.SolviFen.sweepProfiles(ic, new List<Curve>() { c0, c1 }, crossSections[0].mProfileType == IfcProfileTypeEnum.AREA, Vector3d.Unset, Database.Tolerance, Database.ToleranceAngleRadians);
@@ -109,7 +109,7 @@ namespace ZenviNia.Ifc
                 if (i == 0)
                     closedProfile = prof.mProfileType == IfcProfileTypeEnum.AREA;
                 IfcAxis2Placement3D place = crossSectionPositions[i];
-                Curve orig = prof.getCurve(opt, cache);
+                Curve orig = prof.generateCurve(opt, cache);
                 // Profiles that yield no curve are skipped. Fewer than two usable curves gives no
                 // solid.
                 if (orig != null)

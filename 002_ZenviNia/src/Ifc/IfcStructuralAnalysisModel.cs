@@ -1244,7 +1244,7 @@ namespace ZenviNia.Ifc
 				IfcExtrudedAreaSolid extrusion = solid as IfcExtrudedAreaSolid;
 				if (extrusion == null)
 					return;
-				Line axis = extrusion.ExtrusionLine();
+				Line axis = extrusion.getLine();
 				Transform placement = element.PlacementTransform();
 				axis.Transform(placement);
 				axis.Transform(transform);

@@ -7,7 +7,7 @@ using valleBex = ZenviNia.Ifc.ggUtils;
 namespace ZenviNia.Ifc
 {
 	[Serializable]
-	public class IfcTrimmedCurve : IfcBoundedCurve
+	public partial class IfcTrimmedCurve : IfcBoundedCurve
 	{
 		private IfcCurve mBasisCurve = null;
 		internal IfcTrimmingSelect mTrim1;

@@ -144,7 +144,7 @@ namespace ZenviNia.Ifc
             IfcCurve c = bc as IfcCurve;
             if (c != null)
             {
-                Plane p = c.positionAt(distAlong, out location, out tangent, settings, cache);
+                Plane p = c.Curve(distAlong, out location, out tangent, settings, cache);
                 if (!p.IsValid)
                     return Plane.Unset;
                 IfcCurveSegment seg = Segments.First() as IfcCurveSegment;
@@ -162,7 +162,7 @@ namespace ZenviNia.Ifc
                     ci = cache.checkCache(seg);
                 if (ci == null)
                 {
-                    ci = seg.generateSegmentCurve(settings, cache);
+                    ci = seg.generateCurve(settings, cache);
                     if (cache != null)
                         cache.addCache(seg, ci);
                 }
@@ -235,7 +235,7 @@ namespace ZenviNia.Ifc
                 IfcCompositeCurve cc = gradCurve.BaseCurve as IfcCompositeCurve;
                 if (cc == null)
                     return null;
-                List<Curve> crvsh = cc.Segments.ConvertAll(x => x.generateSegmentCurve(settings, cache));
+                List<Curve> crvsh = cc.Segments.ConvertAll(x => x.generateCurve(settings, cache));
                 segs.AddRange(cc.Segments);
                 // A trailing segment that yields no curve is dropped, so Last() below returns a
                 // real curve.
@@ -243,7 +243,7 @@ namespace ZenviNia.Ifc
                     crvsh.RemoveAt(crvsh.Count - 1);
                 foreach (Curve h in crvsh)
                     horizontal.Add(h);
-                vertical = gradCurve.Segments.ConvertAll(x => x.generateSegmentCurve(settings, cache));
+                vertical = gradCurve.Segments.ConvertAll(x => x.generateCurve(settings, cache));
                 if (vertical.Last() == null)
                     vertical.RemoveAt(vertical.Count - 1);
                 if (!double.IsNaN(start_dist))
@@ -515,7 +515,7 @@ namespace ZenviNia.Ifc
                 double minZ = double.MaxValue, maxZ = double.MinValue;
                 foreach (IfcCurveSegment d in Segments)
                 {
-                    Point3d p = d.Placement.LocationPoint;
+                    Point3d p = d.Placement.Location.Location;
                     double z = p.Y;
                     minZ = Math.Min(z, minZ);
                     maxZ = Math.Max(z, maxZ);

@@ -7,7 +7,7 @@ using Rhino.Geometry;
 namespace ZenviNia.Ifc
 {
 	/// <summary>Options of copying entities from one model into another.</summary>
-	public class DuplicateOptions
+	public partial class DuplicateOptions
 	{
 		/// <summary>Length tolerance of comparing geometry.</summary>
 		public double DeviationTolerance { get; set; } = 1e-5;
@@ -33,7 +33,7 @@ namespace ZenviNia.Ifc
 			CommonGeometryCache = options.CommonGeometryCache;
 		}
 
-		internal class GeometryCache
+		internal partial class GeometryCache
 		{
 			internal Dictionary<string, IfcPolyline> Polylines = new Dictionary<string, IfcPolyline>();
 			internal Dictionary<string, IfcProfileDef> Profiles = new Dictionary<string, IfcProfileDef>();

@@ -81,17 +81,6 @@ namespace ZenviNia.Ifc
 		}
 		public IfcEdge(IfcVertex start, IfcVertex end) : base(start.Database) { EdgeStart = start; EdgeEnd = end; }
 
-		/// <summary>The unit direction from start to end at loc (a straight edge's is the same everywhere).</summary>
-		internal virtual Vector3d Tangent(Point3d loc)
-		{
-			Vector3d v = EdgeEnd.Location - EdgeStart.Location;
-			v.Unitize();
-			return v;
-		}
-		/// <summary>The edge's curve (a straight edge: the line from start to end).</summary>
-		internal virtual Curve getCurve(double tol) { return new LineCurve(EdgeStart.Location, EdgeEnd.Location); }
-		/// <summary>The edge's axis: its line from start to end.</summary>
-		internal virtual Line getAxis(double tol) { return new Line(EdgeStart.Location, EdgeEnd.Location); }
 		public override BoundingBox GetBoundingBox(bool accurate, double tol) { return new BoundingBox(new Point3d[] { EdgeStart.Location, EdgeEnd.Location }); }
 
 		protected override string BuildStringSTEP(ReleaseVersion release) { return ParserSTEP.ObjToLinkString(mEdgeStart) + "," + ParserSTEP.ObjToLinkString(mEdgeEnd); }
@@ -147,7 +136,19 @@ namespace ZenviNia.Ifc
 		internal bool mOrientation = true;
 		/// <summary>The loop this edge is in.</summary>
 		internal IfcEdgeLoop mOfLoop = null;
-		public IfcEdge EdgeElement { get { return mEdgeElement; } set { mEdgeElement = value; setVertices(); } }
+		public IfcEdge EdgeElement
+		{
+			get { return mEdgeElement; }
+			set
+			{
+				if (mEdgeElement != null)
+					mEdgeElement.mOfEdges.Remove(this);
+				mEdgeElement = value;
+				if (value != null && !value.mOfEdges.Contains(this))
+					value.mOfEdges.Add(this);
+				setVertices();
+			}
+		}
 		public bool Orientation { get { return mOrientation; } set { mOrientation = value; setVertices(); } }
 
 		internal IfcOrientedEdge() : base() { }
@@ -166,9 +167,10 @@ namespace ZenviNia.Ifc
 		{
 			ParserSTEP.StripField(str, ref pos, len);
 			ParserSTEP.StripField(str, ref pos, len);
-			mEdgeElement = dictionary[ParserSTEP.StripLink(str, ref pos, len)] as IfcEdge;
+			mOrientation = true;
+			IfcEdge edge = dictionary[ParserSTEP.StripLink(str, ref pos, len)] as IfcEdge;
 			mOrientation = ParserSTEP.StripBool(str, ref pos, len);
-			setVertices();
+			EdgeElement = edge;
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -201,7 +203,7 @@ namespace ZenviNia.Ifc
 		/// <summary>The loop's points in order, closed (the first repeated at the end).</summary>
 		internal abstract Polyline Polyline(double tol);
 		/// <summary>The loop as a closed curve.</summary>
-		internal virtual Curve Curve(double tol)
+		internal virtual Curve getCurve(double tol)
 		{
 			Polyline pl = Polyline(tol);
 			return pl == null ? null : new PolylineCurve(pl);

@@ -2584,7 +2584,7 @@ namespace ZenviNia.Structure.Elements
 			List<IfcFace> faces = surfaceMember.Representation.Extract<IfcFace>();
 			if (faces.Count == 0)
 				return null;
-			Curve boundary = faces[0].OuterBound.Bound.toCurve(tol);
+			Curve boundary = faces[0].OuterBound.Bound.getCurve(tol);
 			Plane plane = Plane.Unset;
 			if (!boundary.TryGetPlane(out plane, 0.001 * host.Database.ScaleSI))
 				return null;
