@@ -271,7 +271,7 @@ namespace ZenviNia.Ifc
 					sm.BuildingStories.Add(new BuildingStory(id++, story.Name, story.mElevation * story.Database.ScaleSI));
 			}
 			if(sam != null)
-				sam.extractStructureAnalysis(sm, scale, options);
+				sam.toStructureModel(sm, scale, options);
 		}
 
 		internal void relocateGeometry()

@@ -73,6 +73,19 @@ namespace ZenviNia.Ifc
 			genData?.Add(placement.StepId);
 			return placement;
 		}
+		/// <summary>Keeps this product where it is when the placement parent it is relative to moves by the inverse of trans:
+		/// its relative placement is moved by trans (once per placement, recorded in done).</summary>
+		internal void translate(Transform trans, IfcLocalPlacement parent, double tol, double angleTol, Dictionary<int, Transform> done)
+		{
+			IfcLocalPlacement placement = mObjectPlacement as IfcLocalPlacement;
+			if (placement == null || placement.PlacementRelTo != parent || done.ContainsKey(placement.StepId) || placement.RelativePlacement == null)
+				return;
+			done[placement.StepId] = trans;
+			Plane plane = placement.RelativePlacement.Plane();
+			plane.Transform(trans);
+			if (plane.Origin.DistanceTo(placement.RelativePlacement.Plane().Origin) > tol)
+				placement.RelativePlacement = new IfcAxis2Placement3D(mDatabase, plane);
+		}
 		/// <summary>The world transform of this product's placement (identity without one).</summary>
 		public Transform PlacementTransform() { return mObjectPlacement == null ? Rhino.Geometry.Transform.Identity : mObjectPlacement.Transform(); }
 		/// <summary>The products contained in or aggregated under this one, all levels down.</summary>

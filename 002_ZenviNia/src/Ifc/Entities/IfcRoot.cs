@@ -386,6 +386,17 @@ namespace ZenviNia.Ifc
 				mUnitsInContext = new IfcUnitAssignment(db).SetUnits(length);
 		}
 
+		/// <summary>The products aggregated under this context, all levels down.</summary>
+		public List<IfcProduct> getChildElements()
+		{
+			List<IfcProduct> result = new List<IfcProduct>();
+			foreach (IfcProduct product in mIsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>())
+			{
+				result.Add(product);
+				result.AddRange(product.getChildElements());
+			}
+			return result;
+		}
 		/// <summary>The types (and other definitions) this context declares.</summary>
 		public List<IfcDefinitionSelect> DeclaredTypes() { return mDeclares.SelectMany(x => x.RelatedDefinitions).ToList(); }
 		public void AddDeclared(IfcDefinitionSelect definition)
