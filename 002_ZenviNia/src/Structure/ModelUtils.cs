@@ -92,24 +92,24 @@ namespace ZenviNia.Structure
             }
             if (cLine.Count > 0)
             {
-                cs = (cs + StringResources.Get(177004)) + SAPFrame.fpw + StringResources.Get(177004);
+                cs = (cs + StringResources.Get(177004)) + SAPFrame.mNoModify + StringResources.Get(177004);
                 for (int i = 0; i < cLine.Count; i++)
                 {
                     SAPFrame el = cLine[i];
                     // One pass over the frames fills three outputs. The frame rows go straight
                     // out. The assignment rows and the other rows are gathered and appended after
                     // all frames.
-                    cs = cs + el.fqq() + StringResources.Get(177004);
-                    string asg = el.fqr();
+                    cs = cs + el.ConnectivityString() + StringResources.Get(177004);
+                    string asg = el.SectionAssignString();
                     if (asg != null && asg != "")
                         as_ = as_ + asg + StringResources.Get(177004);
-                    mkc = mkc + el.fqs() + StringResources.Get(177004);
+                    mkc = mkc + el.LocalAxesString() + StringResources.Get(177004);
                 }
             }
             if (as_ != "")
-                cs = (cs + StringResources.Get(177004)) + SAPFrame.fpy + StringResources.Get(177004) + as_;
+                cs = (cs + StringResources.Get(177004)) + SAPFrame.mMiddle + StringResources.Get(177004) + as_;
             if (mkc != "")
-                cs = (cs + StringResources.Get(177004)) + SAPFrame.fpx + StringResources.Get(177004) + mkc;
+                cs = (cs + StringResources.Get(177004)) + SAPFrame.mCenter + StringResources.Get(177004) + mkc;
             if (areas.Count > 0)
             {
                 cs = (cs + StringResources.Get(177004)) + SAPArea.fri + StringResources.Get(177004);

@@ -529,7 +529,7 @@ namespace ZenviNia.Structure
                     return null;
                 if (SAPNode.parseFields(this, tokens) != null)
                     return null;
-                ZenviNia.Structure.SAP.SAPFrame frame = ZenviNia.Structure.SAP.SAPFrame.fqp(tokens, this);
+                ZenviNia.Structure.SAP.SAPFrame frame = ZenviNia.Structure.SAP.SAPFrame.Parse(tokens, this);
                 if (frame != null)
                     return frame;
                 return null;
@@ -555,9 +555,9 @@ namespace ZenviNia.Structure
                     List<string> tokens = hv.djd(line);
                     if (tokens.Count < 1 || SAPNode.parseFields(this, tokens) != null)
                         continue;
-                    if (ZenviNia.Structure.SAP.SAPFrame.fqp(tokens, this) != null)
+                    if (ZenviNia.Structure.SAP.SAPFrame.Parse(tokens, this) != null)
                         continue;
-                    if (ZenviNia.Structure.SAP.SAPArea.frl(tokens, this, 1) != null)
+                    if (ZenviNia.Structure.SAP.SAPArea.Parse(tokens, this, 1) != null)
                         continue;
                     if (ZenviNia.Structure.SAP.SAPSect.gei(this, tokens) != null)
                         continue;

@@ -140,7 +140,7 @@ namespace ZenviNia.Structure.SAP
 			return retValue;
 		}
 		/// <summary>
-		/// Adds the area, or when fpp is set, changes the connectivity and property of an existing
+		/// Adds the area, or when mExisting is set, changes the connectivity and property of an existing
 		/// area. It then sets orientation, the opening flag, offsets, springs, modifiers and the
 		/// edge constraint.
 		/// </summary>
@@ -160,7 +160,7 @@ namespace ZenviNia.Structure.SAP
 				saNames.SetValue(a.Name, i);
 			}
 			int res = 0;
-			if (fpp)
+			if (mExisting)
 			{
 				itsModel.EditArea.ChangeConnectivity(Name, saNames.Length, ref saNames);
 				res = itsModel.AreaObj.SetProperty(Name, sapShell, StructObj.mItemTypeObjects);
@@ -231,7 +231,7 @@ namespace ZenviNia.Structure.SAP
 			{
 				// When the area is being updated, a failed group assignment still counts as
 				// success.
-				if (fpp)
+				if (mExisting)
 					return true;
 				valleBex.printMessage("Area set Group Assign failed (Group: " + sapGroupCreated + ") on element: " + mName);
 				return false;

@@ -69,7 +69,7 @@ namespace ZenviNia.Structure.SAP
         internal override bool AssignGroup(cSapModel model, string name)
         {
             int func = model.CableObj.SetGroupAssign(Name, name, false, StructObj.mItemTypeObjects);
-            if (func != 0 && !fpp)
+            if (func != 0 && !mExisting)
             {
                 valleBex.printMessage(StringResources.Get(189395) + name + StringResources.Get(189349) + Name);
                 return false;

@@ -5,8 +5,9 @@ namespace ZenviNia.Structure.SAP
 {
     public class SAPElem : Elements.StructElem
     {
-        public enum DESIGNPROCEDURE { Default, No_Design}
+        public enum DESIGNPROCEDURE { Default, No_Design, NONE }
         internal bool mNoDesign = false;
+        internal bool mExisting = false;
         public SAPElem() { }
         internal SAPElem(Elements.IStructElement def) : base(def) { }
         internal SAPElem(int tb, int typ, int[] nodes) : base(tb, typ, nodes) { }

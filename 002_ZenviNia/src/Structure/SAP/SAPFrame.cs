@@ -208,7 +208,7 @@ namespace ZenviNia.Structure.SAP
             // A failed group assignment is an error only for new elements; for elements being
             // updated it is ignored and treated as success.
             int func = model.FrameObj.SetGroupAssign(Name, name, false, StructObj.mItemTypeObjects);
-            if (func != 0 && !fpp)
+            if (func != 0 && !mExisting)
             {
                 valleBex.printMessage(StringResources.Get(190016) + name + StringResources.Get(190047) + Name);
                 return false;
@@ -236,7 +236,7 @@ namespace ZenviNia.Structure.SAP
             // An element already present in the application is updated in place: renamed,
             // reconnected if its end points changed, and given the section; otherwise it is added
             // by its two points.
-            if (fpp)
+            if (mExisting)
             {
                 if (!string.IsNullOrEmpty(mReference))
                     frame.ChangeName(mReference, Name);
@@ -359,7 +359,7 @@ namespace ZenviNia.Structure.SAP
             }
             if (mDesignProcedure != DESIGNPROCEDURE.NONE)
             {
-                int ind = fpo[(int)mDesignProcedure];
+                int ind = iElemKey[(int)mDesignProcedure];
                 frame.SetDesignProcedure(name, ind, StructObj.mItemTypeObjects);
             }
             if (mFrameStations != null)
@@ -381,7 +381,7 @@ namespace ZenviNia.Structure.SAP
             }
             return true;
         }
-        internal override IfcCardinalPointReference tix { get { return SAPSect.ged(mCardinal); } }
+        internal override IfcCardinalPointReference cardinalPoint { get { return SAPSect.ged(mCardinal); } }
         internal override void setAtts(StructElem.StructCurveElemAtts atts)
         {
             base.setAtts(atts);
@@ -432,7 +432,7 @@ namespace ZenviNia.Structure.SAP
         internal override bool AssignGroup(cSapModel model, string name)
         {
             int func = model.LinkObj.SetGroupAssign(Name, name, false, StructObj.mItemTypeObjects);
-            if (func != 0 && !fpp)
+            if (func != 0 && !mExisting)
             {
                 valleBex.printMessage(StringResources.Get(189110) + name + StringResources.Get(189075) + Name);
                 return false;
