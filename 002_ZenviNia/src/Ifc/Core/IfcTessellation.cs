@@ -120,6 +120,7 @@ namespace ZenviNia.Ifc
 					mCoordIndex.Add(new Tuple<int, int, int>(i[0], i[1], i[2]));
 				}
 			}
+			ParserSTEP.StripField(str, ref pos, len);
 		}
 	}
 
