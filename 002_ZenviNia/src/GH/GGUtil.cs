@@ -55,6 +55,10 @@ namespace ZenviNia.GH
     /// </summary>
     public abstract class ggGHButtonComponentSolveBase : ggGHSolveBase
     {
+        /// <summary>
+        /// Set when a component's toggle input, rather than its button, asked for the action.
+        /// </summary>
+        internal bool mToggleActivated;
         public abstract string getButtonText();
         public virtual string getButtonTextTwo()
         {

@@ -167,7 +167,7 @@ namespace ZenviNia.GH
         internal static ggBakeAbstract activeComponent = null;
         static string _description = "Bakealizes to not one but two common and multi-level analysis formats (CIS/2 and SAF)";
         internal bool menuActivated;
-        internal Structure.LicenseLevel MenuSelectLicense;
+        internal ZenviNia.Structure.LicenseLevel MenuSelectLicense;
         public ggBakeAbstract() : base(ggGHConstants.AppName + " Bake", "Bake", _description, ggGHConstants.Category, ggGHConstants.SubCategory)
         { }
         /// <summary>

@@ -161,6 +161,10 @@ namespace ZenviNia.GH
     /// </summary>
     public class ggStreamBakeIfc : ggGHSolveBase
     {
+        /// <summary>
+        /// Set once an export to file has been asked for.
+        /// </summary>
+        internal bool mExportRequested;
         protected override System.Drawing.Bitmap Icon { get { return ZenviNia.Properties.Resources.the; } }
         public ggStreamBakeIfc() : base(ggGHConstants.ComponentPrefix + "StreamIFC", "StreamIFC", "Stream IFC data to a file directly, this is useful when there are a large number of objects in order to avoid storing everything internally first.", ggGHConstants.Category, ggGHConstants.SubCategory)
         {

@@ -250,10 +250,10 @@ namespace ZenviNia.GH.Structure
             IGH_Goo obj = null;
             if (DA.GetData(0, ref obj))
             {
-                // The input may arrive either as a GH_SAPAreaGoo or as a generic GH_SAP wrapping an
+                // The input may arrive either as a GH_SAPAreaGoo or as a generic GH_StructObj wrapping an
                 // area. Both forms are unwrapped, and anything else gives a warning.
                 GH_SAPAreaGoo gh = obj as GH_SAPAreaGoo ;
-                GH_SAP ge = obj as GH_SAP ;
+                GH_StructObj ge = obj as GH_StructObj ;
                 SAPArea area = null;
                 if (gh != null)
                     area = gh.Value ;
@@ -313,7 +313,7 @@ namespace ZenviNia.GH.Structure
             if (DA.GetData(0, ref gh1))
             {
                 GH_SAPAreaGoo gha = gh1 as GH_SAPAreaGoo;
-                GH_SAP gh = gh1 as GH_SAP ;
+                GH_StructObj gh = gh1 as GH_StructObj ;
                 SAPArea area = null;
                 if (gha != null)
                     area = gha.Value;

@@ -367,7 +367,7 @@ namespace ZenviNia.GH.Structure
             // lets an unconnected name still reach the allocation.
             if (DA.GetData(0, ref gstr))
             {
-                GH_StructPropertyModifierSec cats = new GH_StructPropertyModifierSec(new ZenviNia.Structure.Props.StructPropSec.Parameters());
+                GH_StructPropSecParameters cats = new GH_StructPropSecParameters(new ZenviNia.Structure.Props.StructPropSec.Parameters());
                 // The modifiers start as default Parameters and are replaced only when input 16
                 // supplies one, so leaving it empty means default modifiers.
                 DA.GetData(16, ref cats);
@@ -419,7 +419,7 @@ namespace ZenviNia.GH.Structure
                     // allocated here and not added to mExistData would never be released by this
                     // component.
                     mExistData.Add(sps.ID);
-                    DA.SetData(0, new ggStructPropertySec(sps));
+                    DA.SetData(0, new GH_StructPropSec(sps));
                 }
             }
         }
@@ -475,7 +475,7 @@ namespace ZenviNia.GH.Structure
         {
             try
             {
-                List<GH_SDShape> lshapes = new List<GH_SDShape>();
+                List<GH_SectDesignerShape> lshapes = new List<GH_SectDesignerShape>();
                 // Nothing is produced unless a shape list can be read.
                 if (DA.GetDataList(0, lshapes))
                 {
@@ -501,7 +501,7 @@ namespace ZenviNia.GH.Structure
                             return;
                         }
                     }
-                    GH_StructPropertyModifierSec cats = new GH_StructPropertyModifierSec(new ZenviNia.Structure.Props.StructPropSec.Parameters());
+                    GH_StructPropSecParameters cats = new GH_StructPropSecParameters(new ZenviNia.Structure.Props.StructPropSec.Parameters());
                     int intCat = 0;
                     // The design type defaults to 0 when unconnected. Its accepted values follow
                     // the order of the DesignType enum names, so reordering that enum changes what
@@ -517,7 +517,7 @@ namespace ZenviNia.GH.Structure
                         sps = pelnoVan.allocateSDSection(lshp, FriendlyName, strMaterial, intCat, cats.Value);
                     if (sps != null)
                     {
-                        ggStructPropertySec gsd = new ggStructPropertySec(sps);
+                        GH_StructPropSec gsd = new GH_StructPropSec(sps);
                         mExistData.Add(sps.ID);
                         DA.SetData(0, gsd);
                     }

@@ -99,7 +99,7 @@ namespace ZenviNia.GH.Structure
             int bakeLicLev = 0;
             if (DA.GetData(10, ref bakeLicLev))
             {
-                try { _LicenseLevel = bkOptions.LicenseLevel = (LicenseLevel)bakeLicLev; } catch { }
+                try { MenuSelectLicense = bkOptions.LicenseLevel = (LicenseLevel)bakeLicLev; } catch { }
             }
 
 

@@ -78,7 +78,7 @@ namespace ZenviNia.GH.Structure
             bool run = false;
             // Index 8 is Activate. True forces a bake on this solution and sets analyse.
             if (DA.GetData(8, ref run) && run)
-                analyse = true;
+                mAnalysis = true;
             try {
                 if (ButtonActivate() || MenuActivate() || run) {
                     // The message is scoped inside try, so the catch reports only the exception
@@ -91,7 +91,7 @@ namespace ZenviNia.GH.Structure
                     if(success)
                         DA.SetData(1, new GH_StructModel(new StructModelContainer(true, options)));
                     // Clears analyse after a bake that was not triggered by Activate.
-                    analyse = run;
+                    mAnalysis = run;
                 }
                 else
                     DA.AbortComponentSolution();
@@ -103,7 +103,7 @@ namespace ZenviNia.GH.Structure
         #region IO
         public override bool Read(GH_IO.Serialization.GH_IReader reader) {
             // Registers this instance as the active bake object before the base class reads.
-            ggBakeAbstract.activeObject = this;
+            ggBakeAbstract.activeComponent = this;
             bool bl = false;
             ggGHSettingsDocObject ggSet = ggGHSettingsDocObject.EnsureSettings(this);
             // Older files may lack BakeClipboard. The document setting then keeps its current

@@ -94,7 +94,7 @@ namespace ZenviNia.GH.Structure
             bool run = false;
             // Input 0 is the Update input. Only a connected true sets analyse.
             if (DA.GetData(0, ref run) && run)
-                analyse = true;
+                mAnalysis = true;
             string message = "";
             try {
                 // The bake runs only when the button, the menu or Update requests it. Otherwise
@@ -111,7 +111,7 @@ namespace ZenviNia.GH.Structure
                     if (success) 
                         DA.SetData(1, new GH_StructModel(new StructModelContainer(true, options)));
                     // Resetting analyse to run clears it after a button or menu bake.
-                    analyse = run;
+                    mAnalysis = run;
                 }
                 else
                     DA.AbortComponentSolution();

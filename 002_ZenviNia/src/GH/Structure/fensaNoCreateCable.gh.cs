@@ -57,7 +57,7 @@ namespace ZenviNia.GH.Structure
                 // multiplies by its square; for a scale of 0.001, an area of 100 becomes 0.1 here
                 // but 0.0001 there.
                 StructPropSec prop = pelnoVan.allocatePropertyCable(ghname.Value, gharea.Value * SolviFen.SolviFen.mScaleFromCAD, ghmat.Value, spring[0].Value, spring[1].Value, spring[2].Value, ghcol.Value, ghnotes.Value);
-                GH_SteelCableSection res = new GH_SteelCableSection(prop);
+                GH_StructPropSec res = new GH_StructPropSec(prop);
                 DA.SetData(0, res);
                 // The allocated property ID is recorded so it can be released when the component's
                 // data is cleared.

@@ -52,7 +52,7 @@ namespace ZenviNia.GH.Structure
                 // Area is a squared length, so the CAD scale is applied twice; with a scale of
                 // 0.001, 150 becomes 0.00015.
                 StructPropSec prop = pelnoVan.allocatePropertyTendon(name, area * scale * scale, ghmat.Value, sod, ghcol.Value, notes);
-                GH_TendonSection res = new GH_TendonSection(prop);
+                GH_StructPropSec res = new GH_StructPropSec(prop);
                 DA.SetData(0, res);
                 mExistData.Add(prop.ID);
             }

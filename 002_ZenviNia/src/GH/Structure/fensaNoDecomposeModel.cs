@@ -46,7 +46,7 @@ namespace ZenviNia.GH.Structure
             // Only a connected true Refresh sets analyse. False or unconnected has no effect.
             if (DA.GetData(1, ref obj))
                 if (obj)
-                    analyse = true;
+                    mAnalysis = true;
             // Extraction runs only on a button press or Refresh. Otherwise all outputs stay empty.
             if (ButtonActivate() || obj) {
                 // A missing model stops the solve before any extraction.

@@ -52,7 +52,7 @@ namespace ZenviNia.GH.Structure
                     // and does not override the model material.
                     prop.Material = "";
                     mExistData.Add(prop.ID);
-                    DA.SetData(0, new fensaNoFrameProp(prop));
+                    DA.SetData(0, new GH_StructPropSec(prop));
                 }
             }
         }
@@ -120,7 +120,7 @@ namespace ZenviNia.GH.Structure
                     mExistData.Add(prop.ID);
                     // The link is wrapped in the frame property goo type, so downstream components
                     // receive it as a frame property.
-                    DA.SetData(0, new fensaNoFrameProp(prop));
+                    DA.SetData(0, new GH_StructPropSec(prop));
                 }
             }
         }
@@ -186,7 +186,7 @@ namespace ZenviNia.GH.Structure
                 if (prop != null)
                 {
                     mExistData.Add(prop.ID);
-                    DA.SetData(0, new fensaNoFrameProp(prop));
+                    DA.SetData(0, new GH_StructPropSec(prop));
                 }
             }
         }

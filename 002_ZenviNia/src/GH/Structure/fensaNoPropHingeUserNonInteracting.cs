@@ -81,7 +81,7 @@ namespace ZenviNia.GH.Structure
                 // The ID is kept so that ClearData on the next solution can release this property.
                 // Without it, properties from earlier solutions would stay allocated.
                 mExistData.Add(s.ID);
-                DA.SetData(0, new ghSectionProperty(s));
+                DA.SetData(0, new GH_StructPropSec(s));
             }
         }
         public override void ClearData()

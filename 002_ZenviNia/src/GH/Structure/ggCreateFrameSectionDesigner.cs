@@ -100,7 +100,7 @@ namespace ZenviNia.GH.Structure
           if (sectd != null)
           {
             SAP.SAPSectDesignerShape so = new SAP.SAPSectDesignerShape(sectd, offset2 * scale, offset3 * scale, rotation);
-            DA.SetData(0, new GH_SectionProps(so));
+            DA.SetData(0, new GH_SectDesignerShape(so));
             // Recorded so ClearData releases the property before the next solve. Without this,
             // every recompute would leave a section property allocated.
             mExistData.Add(so.ID);
@@ -114,7 +114,7 @@ namespace ZenviNia.GH.Structure
           if (sectd != null)
           {
             SAP.SAPSectDesignerShape so = new SAP.SAPSectDesignerShape(sectd, offset2 * scale, offset3 * scale, rotation);
-            DA.SetData(0, new GH_SectionProps(so));
+            DA.SetData(0, new GH_SectDesignerShape(so));
             mExistData.Add(so.ID);
           }
           else if ((gshape as GH_String) != null)
@@ -125,7 +125,7 @@ namespace ZenviNia.GH.Structure
             if (sectd != null)
             {
               SAP.SAPSectDesignerShape so = new SAP.SAPSectDesignerShape(sectd, offset2 * scale, offset3 * scale, rotation);
-              DA.SetData(0, new GH_SectionProps(so));
+              DA.SetData(0, new GH_SectDesignerShape(so));
               mExistData.Add(so.ID);
             }
             else
@@ -248,7 +248,7 @@ namespace ZenviNia.GH.Structure
         {
           // The name is set again after allocation so the shape carries the input name.
           sectd.Name = name;
-          GH_SectionProps igh = new GH_SectionProps(new SAP.SAPSectDesignerShape(sectd, 0, 0, 0));
+          GH_SectDesignerShape igh = new GH_SectDesignerShape(new SAP.SAPSectDesignerShape(sectd, 0, 0, 0));
           DA.SetData(0, igh);
         }
       }
@@ -326,7 +326,7 @@ namespace ZenviNia.GH.Structure
       // the constructor's value is left unchanged.
       if (DA.GetData(3, ref tim))
         mParameters.mNotionalSize = tim.Value;
-      GH_FramePropParameters p = new GH_FramePropParameters(mParameters);
+      GH_StructPropSecParameters p = new GH_StructPropSecParameters(mParameters);
       DA.SetData(0, p);
     }
     public override Guid ComponentGuid => new Guid("D6B0B218-510C-4649-AED6-2FA5687AC9BC");
@@ -386,7 +386,7 @@ namespace ZenviNia.GH.Structure
       }
       catch (Exception)
       { }
-      GH_FramePropParameters p = new GH_FramePropParameters(new StructPropSec.Parameters(section, name, guid, adensity, col.Value, cardinal, elementAtts));
+      GH_StructPropSecParameters p = new GH_StructPropSecParameters(new StructPropSec.Parameters(section, name, guid, adensity, col.Value, cardinal, elementAtts));
       DA.SetData(0, p);
     }
     public override Guid ComponentGuid => new Guid("7EDCBA34-E0B2-4144-8BCF-BC83E29B3952");

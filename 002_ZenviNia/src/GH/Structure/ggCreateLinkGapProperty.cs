@@ -154,7 +154,7 @@ namespace ZenviNia.GH.Structure
                                                                      rotation * modifier, kui_sm * modifier, cx, cy, cz, cxx, gu * modifier, gv * modifier * modifier, description);
                 if (st != null)
                 {
-                    var gh = new ggGHStructStructProp(st);
+                    var gh = new GH_StructPropSec(st);
                     // The new property's ID is recorded in this component's existing-data list
                     // before the output is set.
                     mExistData.Add(st.ID);

@@ -219,7 +219,7 @@ namespace ZenviNia.GH.Structure
                     // data. Otherwise the allocated property keeps its own options.
                     if (DA.GetData(16, ref ggso))
                         pl.mStiffnessOptions = ggso.Value;
-                    GH_SAPSectMultiLinearLink ps = new GH_SAPSectMultiLinearLink(pl);
+                    GH_StructPropSec ps = new GH_StructPropSec(pl);
                     // The property ID is recorded in mExistData for this component.
                     mExistData.Add(pl.ID);
                     DA.SetData(0, ps);

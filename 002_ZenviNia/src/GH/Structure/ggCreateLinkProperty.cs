@@ -9,7 +9,7 @@ namespace ZenviNia.GH.Structure
 {
     /// <summary>
     /// Creates a link property from end release codes, end spring stiffnesses, mass factors and a
-    /// scale factor text. It outputs the property wrapped as GH_CurveLink.
+    /// scale factor text. It outputs the property wrapped as GH_StructPropSec.
     /// </summary>
     public class ggCreateLinkProperty : ggGHCompStructureAttributeCurveLink
     {
@@ -80,7 +80,7 @@ namespace ZenviNia.GH.Structure
             // allocation. kyi, kyj, kxi and kxj are passed as entered.
             ZenviNia.Structure.Props.StructPropSec ls = pelnoVan.allocatePropertyLink(name, release, fixity, stiffnesses, damping, kzi * scale, kzj * scale, kyi, kyj, kxi, kxj, mi*scale, mj* scale * scale, desc);
             if (ls != null) {
-                GH_CurveLink gh = new GH_CurveLink(ls);
+                GH_StructPropSec gh = new GH_StructPropSec(ls);
                 // The new property ID is recorded in mExistData.
                 mExistData.Add(ls.ID);
                 DA.SetData(0, gh);

@@ -48,9 +48,9 @@ namespace ZenviNia.GH.Structure
             GH_String gName = new GH_String("");
             if (!DA.GetData(0, ref gName)) 
                 return;
-            GH_SectModifier mod = new GH_SectModifier(new StructPropSec.Parameters());
+            GH_StructPropSecParameters mod = new GH_StructPropSecParameters(new StructPropSec.Parameters());
             DA.GetData(1, ref mod);
-            List<GH_TaperedPropSec> start = new List<GH_TaperedPropSec>(), end = new List<GH_TaperedPropSec>();
+            List<GH_StructPropSec> start = new List<GH_StructPropSec>(), end = new List<GH_StructPropSec>();
             if (!DA.GetDataList(2, start) || !DA.GetDataList(3, end))
                     return;
             // Start and end lists must be non-empty and of equal length, because each index
@@ -111,7 +111,7 @@ namespace ZenviNia.GH.Structure
                 return;
 
             mExistData.Add(prop.ID);
-            DA.SetData(0, new GH_TaperedPropSec(prop));
+            DA.SetData(0, new GH_StructPropSec(prop));
         }
         public override Guid ComponentGuid { get { return new Guid("08cf7c85-0978-421b-b022-8bc9d4c34713"); } }
 

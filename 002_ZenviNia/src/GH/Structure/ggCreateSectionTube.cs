@@ -52,7 +52,7 @@ namespace ZenviNia.GH.Structure
             if (!DA.GetData(0, ref name)) return;
             GH_StructMaterial mat = null;
             if (!DA.GetData(1, ref mat)) return;
-            GH_SectModifier mod = new GH_SectModifier(new StructPropSec.Parameters());
+            GH_StructPropSecParameters mod = new GH_StructPropSecParameters(new StructPropSec.Parameters());
             DA.GetData(7, ref mod);
             double od = 0, ir=0, mitres = 0, scale = SolviFen.SolviFen.mScaleFromCAD;
             if (!DA.GetData(2, ref od) || !DA.GetData(4, ref ir))
@@ -71,7 +71,7 @@ namespace ZenviNia.GH.Structure
             if (prop == null)
                 return;
             mExistData.Add(prop.ID);
-            DA.SetData(0, new GH_TaperedPropSec(prop));
+            DA.SetData(0, new GH_StructPropSec(prop));
         }
         public override Guid ComponentGuid { get { return new Guid("d0e39e5d-c47a-4e1f-887c-dee50c86b2fd"); } }
 

@@ -35,7 +35,7 @@ namespace ZenviNia.GH.Structure
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, filename + " unable to find");
                 return;
             }
-            DA.SetData(0, new ggStructPropSec(prop));
+            DA.SetData(0, new GH_StructPropSec(prop));
         }
         public override Guid ComponentGuid { get { return new Guid("87c293a4-0639-49bd-aab0-9c90510bf2e6"); } }
 

@@ -27,7 +27,7 @@ namespace ZenviNia.GH.Structure
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager) { pManager.AddGenericParameter("Support", "Support", "Support", GH_ParamAccess.item); }
         protected override void SolveInstance(IGH_DataAccess DA){
-            GH_CurveLink link = null;
+            GH_StructPropSec link = null;
             if (DA.GetData(0, ref link)){
                 // Only SAPSectLink values can seed a spring. Any other link value gives an error
                 // and no output.

@@ -13,7 +13,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggQuery1dForces : GH_Component
     {
-        public ggQuery1dForces() : base(nameof(ggQuery1dForces).Substring(5) + " 0" + ".19711", nameof(ggAnalysisResult) + " For 1d", "Queries the slurry of analysis results in sap to determine forces for 1d elements", ggGHConstants.Category, nameof(ggQuery1dForces).Substring(5))
+        public ggQuery1dForces() : base(nameof(ggQuery1dForces).Substring(5) + " 0" + ".19711", nameof(GH_ResultsExtract) + " For 1d", "Queries the slurry of analysis results in sap to determine forces for 1d elements", ggGHConstants.Category, nameof(ggQuery1dForces).Substring(5))
         {   }
         public override GH_Exposure Exposure => GH_Exposure.quinary;
         protected override void RegisterInputParams( GH_InputParamManager pManager ) {

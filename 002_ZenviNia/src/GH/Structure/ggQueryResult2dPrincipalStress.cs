@@ -37,7 +37,7 @@ namespace ZenviNia.GH.Structure
     /// </summary>
     public class ggQueryResult2dPrincipalStress : GH_Component
     {
-        public ggQueryResult2dPrincipalStress() : base(nameof(ggQueryResult2dPrincipalStress).Substring(5)+ " 0" + ".13797", nameof(ggAnalysisResult) + " For 2d", "Queries the slurry of analysis results in sap to determine 2d Element Principal Stress Results", ggGHConstants.Category, nameof(ggQueryResult2dPrincipalStress).Substring(5))
+        public ggQueryResult2dPrincipalStress() : base(nameof(ggQueryResult2dPrincipalStress).Substring(5)+ " 0" + ".13797", nameof(GH_ResultsExtract) + " For 2d", "Queries the slurry of analysis results in sap to determine 2d Element Principal Stress Results", ggGHConstants.Category, nameof(ggQueryResult2dPrincipalStress).Substring(5))
         {   }
         public override GH_Exposure Exposure => GH_Exposure.senary;
         protected override void RegisterInputParams( GH_InputParamManager pManager ) {

@@ -98,7 +98,7 @@ namespace ZenviNia.GH.Structure
             { }
             // def and atts stay null when their optional inputs are missing and are passed on as
             // null.
-            GH_SectionPropertyParameters gP = new GH_SectionPropertyParameters(new StructPropSec.Parameters(def, mat, id, length, gC.Value, cardinal, atts));
+            GH_StructPropSecParameters gP = new GH_StructPropSecParameters(new StructPropSec.Parameters(def, mat, id, length, gC.Value, cardinal, atts));
             DA.SetData(0, gP);
         }
 

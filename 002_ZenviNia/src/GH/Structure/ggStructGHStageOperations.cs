@@ -163,8 +163,8 @@ namespace ZenviNia.GH.Structure
 				groupName = group.Value.Name;
 				if(!string.IsNullOrEmpty(groupName))
 				{
-					GH_FrameProperty secProp = new GH_FrameProperty();
-					if (DA.GetData<GH_FrameProperty>(1, ref secProp))
+					GH_StructPropSec secProp = new GH_StructPropSec();
+					if (DA.GetData<GH_StructPropSec>(1, ref secProp))
 					{
 						double age = 0;
 						// A connected age selects Change_Section_Properties_and_Age; without it,

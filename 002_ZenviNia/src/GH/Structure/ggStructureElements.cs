@@ -328,7 +328,7 @@ namespace ZenviNia.GH.Structure
           }
 
           // Default section parameters are used when input 3 gives no value.
-          GH_SectionParams nip = new GH_SectionParams(new StructPropSec.Parameters());
+          GH_StructPropSecParameters nip = new GH_StructPropSecParameters(new StructPropSec.Parameters());
           DA.GetData(3, ref nip);
           DA.GetData(4, ref id);
 
@@ -341,7 +341,7 @@ namespace ZenviNia.GH.Structure
             StructPropSec sp = pelnoVan.allocateSection(profile, secName, mat, id, nip.Value);
             if (sp != null)
             {
-              ggStructSec ebge = new ggStructSec(sp);
+              GH_StructPropSec ebge = new GH_StructPropSec(sp);
               mExistData.Add(sp.ID);
               DA.SetData(0, ebge);
             }
@@ -352,7 +352,7 @@ namespace ZenviNia.GH.Structure
           StructPropSec spp = pelnoVan.allocateSection(a.ToString(), secName, mat, id, nip.Value);
           if (spp != null)
           {
-            ggStructSec ebge = new ggStructSec(spp);
+            GH_StructPropSec ebge = new GH_StructPropSec(spp);
             mExistData.Add(spp.ID);
             DA.SetData(0, ebge);
             return;
@@ -364,7 +364,7 @@ namespace ZenviNia.GH.Structure
             spp = pelnoVan.allocateSection(input.Value, secName, new SapMaterial(0, material, 0, 0, 0, 0, 0, 0), id, nip.Value);
             if (spp != null)
             {
-              ggStructSec ebge = new ggStructSec(spp);
+              GH_StructPropSec ebge = new GH_StructPropSec(spp);
               mExistData.Add(spp.ID);
               DA.SetData(0, ebge);
               return;
