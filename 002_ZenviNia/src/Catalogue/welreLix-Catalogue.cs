@@ -13,6 +13,13 @@ namespace ZenviNia.Catalogue
 		string getName();
 	}
 
+	/// <summary>
+	/// An item a catalogue collection holds (a library section or material).
+	/// </summary>
+	public interface ICatalogueCollectionItem
+	{
+	}
+
 	public interface IExternalRegionCollection
 	{
 		/// <summary>

@@ -49,7 +49,7 @@ namespace ZenviNia.Ifc
 						}
 						if (!string.IsNullOrEmpty(name))
 						{
-							ZenviNia.Structure.Props.StructBaseProperties prov = ZenviNia.Structure.StructureModel.mCatalogue.entryFromString(name);
+							ZenviNia.Structure.Props.StructBaseProperties prov = ZenviNia.Structure.StructureModel.mCatalogue.FindSection(name);
 							if (prov == null)
 								valleBex.printMessage("Could not find catalogue entry for property " + name);
 							else

@@ -23,7 +23,7 @@ public partial class StructCatalogueCollection
    }
 
    /// <summary>
-   /// Reads every library file and then every drawing file in the folder into cnh. Regions with the
+   /// Reads every library file and then every drawing file in the folder into mCollection. Regions with the
    /// same title are replaced, so the last file read wins and drawing files overwrite library files
    /// of the same title.
    /// </summary>
@@ -55,7 +55,7 @@ public partial class StructCatalogueCollection
                    // The region is keyed by the library name, not the file name, so two files with
                    // the same library name replace each other.
                    region = new StructRegCollection(library.Name);
-                   this.cnh[region.mStrTitle] = region;
+                   this.mCollection[region.mStrTitle] = region;
                    foreach (ZenviNia.Ifc.IfcRelDeclares declare in library.Declares)
                    {
                        foreach (ZenviNia.Ifc.IfcElementType relatedDefinition1 in declare.RelatedDefinitions.OfType<ZenviNia.Ifc.IfcElementType>())
@@ -146,10 +146,10 @@ public partial class StructCatalogueCollection
                    }
                    // Regions created here are reused by later profiles and later files with the
                    // same reference name.
-                   if (!this.cnh.TryGetValue(str2, out region))
+                   if (!this.mCollection.TryGetValue(str2, out region))
                    {
                        region = new StructRegCollection(str2);
-                       this.cnh[str2] = region;
+                       this.mCollection[str2] = region;
                    }
                    StructPropCollection profileCollection = region.cny(key2);
                    if (profileCollection == null)
@@ -265,7 +265,7 @@ public partial class StructCatalogueCollection
            // An empty drawing produces no region, so a drawing with no objects leaves no empty
            // menu entry.
            if (region.profileList.Count > 0)
-               this.cnh[region.mStrTitle] = region;
+               this.mCollection[region.mStrTitle] = region;
        }
        // True only means the folder exists; files that fail to parse are skipped without notice.
        return true;
@@ -279,10 +279,10 @@ public partial class StructCatalogueCollection
        // empty title returns null without loading.
        string key = regionTitle.Replace(global::StringResources.Get(371740), global::StringResources.Get(371742));
        // The catalogue is filled on first use.
-       if (this.cnh == null)
+       if (this.mCollection == null)
            this.fillCatalogueCollection();
        StructRegCollection structRegCollection = null;
-       return !this.cnh.TryGetValue(key, out structRegCollection) ? null : structRegCollection;
+       return !this.mCollection.TryGetValue(key, out structRegCollection) ? null : structRegCollection;
    }
 
     /// <summary>
@@ -295,12 +295,12 @@ public partial class StructCatalogueCollection
         List<ZenviNia.Structure.Props.StructBaseProperties> structBasePropertiesList = new List<ZenviNia.Structure.Props.StructBaseProperties>();
         if (string.IsNullOrEmpty(regionTitle))
         {
-            foreach (StructRegCollection structRegCollection in this.cnh.Values)
+            foreach (StructRegCollection structRegCollection in this.mCollection.Values)
                 structBasePropertiesList.AddRange(structRegCollection.cnz(regex));
         }
         else
         {
-            if (!this.cnh.TryGetValue(regionTitle, out StructRegCollection structRegCollection))
+            if (!this.mCollection.TryGetValue(regionTitle, out StructRegCollection structRegCollection))
                 throw new Exception(global::StringResources.Get(371728) + regionTitle);
             structBasePropertiesList.AddRange(structRegCollection.cnz(regex));
         }
@@ -423,7 +423,7 @@ public partial class StructCatalogueCollection
         if (steelType == global::StringResources.Get(372075))
             steelType = global::StringResources.Get(372065);
         string sectionName1 = sectionName.Replace(global::StringResources.Get(372119), global::StringResources.Get(372073));
-        if (this.cnh == null)
+        if (this.mCollection == null)
             this.fillCatalogueCollection();
         if (steelType == global::StringResources.Get(372071))
         {
@@ -439,7 +439,7 @@ public partial class StructCatalogueCollection
                     steelType = global::StringResources.Get(372065);
             }
         }
-        foreach (StructRegCollection structRegCollection in this.cnh.Values)
+        foreach (StructRegCollection structRegCollection in this.mCollection.Values)
         {
             ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = structRegCollection.coa(steelType, sectionName1);
             if (structBaseProperties != null)
@@ -482,7 +482,7 @@ public partial class StructCatalogueCollection
                 lower = lower.Substring(0, lower.Length - 4) + global::StringResources.Get(372028);
             else if (lower.EndsWith(global::StringResources.Get(372462)))
                 lower = lower.Substring(0, lower.Length - 4) + global::StringResources.Get(372022);
-            foreach (StructRegCollection structRegCollection in this.cnh.Values)
+            foreach (StructRegCollection structRegCollection in this.mCollection.Values)
             {
                 // Catalogue keys are compared in upper case after the lower-case rewriting.
                 ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = structRegCollection.coa(steelType, lower.ToUpper());
@@ -527,11 +527,11 @@ public partial class StructCatalogueCollection
    {
        if (region == ZenviNia.SectionCatalogue.StructCatalogueCollection.Region.None || iSteelPpts == null)
            return "";
-       if (this.cnh == null)
+       if (this.mCollection == null)
            this.fillCatalogueCollection();
        if (region == ZenviNia.SectionCatalogue.StructCatalogueCollection.Region.All)
        {
-           foreach (StructRegCollection structRegCollection in this.cnh.Values)
+           foreach (StructRegCollection structRegCollection in this.mCollection.Values)
            {
                string s = structRegCollection.cob(iSteelPpts, dTol);
                if (s != "")
@@ -543,7 +543,7 @@ public partial class StructCatalogueCollection
        // titles must stay in step.
        string key = region.ToString().Replace(global::StringResources.Get(372350), global::StringResources.Get(372336));
        StructRegCollection structRegCollection1 = null;
-       if (!this.cnh.TryGetValue(key, out structRegCollection1))
+       if (!this.mCollection.TryGetValue(key, out structRegCollection1))
            return "";
        string str = structRegCollection1.cob(iSteelPpts, dTol);
        if (str != "")
@@ -554,15 +554,15 @@ public partial class StructCatalogueCollection
    internal void AddRegionMenuItems(ToolStripMenuItem cb, EventHandler handler)
    {
        List<ToolStripMenuItem> toolStripMenuItemList = new List<ToolStripMenuItem>();
-       // Menu items and exports read tij, not cnh, which the loader fills.
-       foreach (StructRegCollection region in tij.Values.ToList())
+       // Menu items and exports read Collection, which fills the catalogue on first use.
+       foreach (StructRegCollection region in Collection.Values.ToList())
            toolStripMenuItemList.Add(region.coc(handler));
        cb.DropDownItems.AddRange(toolStripMenuItemList.ToArray());
    }
 
    internal void ExportToIfc(string directory)
    {
-       foreach (StructRegCollection collection in tij.Values)
+       foreach (StructRegCollection collection in Collection.Values)
        {
            ZenviNia.Ifc.DatabaseIfc database = new ZenviNia.Ifc.DatabaseIfc(false, ZenviNia.Ifc.ModelView.Ifc4NotAssigned);
            // One title is written in inches and every other region in millimetres; the 25.4 factor

@@ -5,6 +5,11 @@ namespace ZenviNia.SectionCatalogue{
     private System.Collections.Generic.SortedDictionary<string, StructRegCollection> mCollection;
 		internal void Initialise(){}
     /// <summary>
+    /// Starts an empty catalogue and loads the catalogue folder into it; a missing folder leaves it
+    /// empty.
+    /// </summary>
+    internal void fillCatalogueCollection(){mCollection = new System.Collections.Generic.SortedDictionary<string, StructRegCollection>(); LoadCatalogueDirectory(null);}
+    /// <summary>
     /// Filled lazily on first read, so callers never see null; later reads reuse the same
     /// dictionary until something clears it.
     /// </summary>

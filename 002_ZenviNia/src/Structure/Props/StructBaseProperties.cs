@@ -18,6 +18,7 @@ using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using ZenviNia.Ifc;
 using ZenviNia.SectionCatalogue;
+using ZenviNia.Structure.StructSections;
 
 namespace ZenviNia.Structure.Props
 {
@@ -154,12 +155,12 @@ namespace ZenviNia.Structure.Props
           // used instead. It is scaled in the same way.
           if (ans == null)
           {
-            ans = StructureModel.mCatalogue.FindByName(pd.Name);
+            ans = StructureModel.mCatalogue.FindSection(pd.Name);
             if (ans == null)
               return null;
             ans = ans.scale(SolviFen.SolviFen.mScaleFromCAD);
           }
-          else if (StructureModel.mCatalogue.FindByName(pd.Name) != null)
+          else if (StructureModel.mCatalogue.FindSection(pd.Name) != null)
             ans.mIsCatalogue = true;
           ans.Title = pd.Name;
           return ans;
@@ -182,13 +183,13 @@ namespace ZenviNia.Structure.Props
             // properties, and the entry is returned without the CAD scaling.
             if (ans == null)
             {
-              ans = StructureModel.mCatalogue.FindByName(pd.Name);
+              ans = StructureModel.mCatalogue.FindSection(pd.Name);
               if (ans == null)
                 return null;
             }
             else
             {
-              StructBaseProperties ans2 = StructureModel.mCatalogue.FindByName(pd.Name);
+              StructBaseProperties ans2 = StructureModel.mCatalogue.FindSection(pd.Name);
               if (ans2 != null)
                 ans = ans2;
             }
@@ -214,7 +215,7 @@ namespace ZenviNia.Structure.Props
       if (parts.Length == 1)
       {
         // A catalogue name takes precedence over every dimension pattern.
-        StructBaseProperties StructBaseProperties = StructureModel.mCatalogue.FindByName(s);
+        StructBaseProperties StructBaseProperties = StructureModel.mCatalogue.FindSection(s);
         if (StructBaseProperties != null)
           return StructBaseProperties;
 
@@ -595,14 +596,14 @@ namespace ZenviNia.Structure.Props
       {
         // parts[1] is the catalogue group and parts[2] the name. If the group search finds
         // nothing, the name alone is parsed.
-        StructBaseProperties ans = StructureModel.mCatalogue.FindByGroup(parts[1], parts[2]);
+        StructBaseProperties ans = StructureModel.mCatalogue.GetCatalogueSection(parts[1], parts[2]);
         if (ans != null)
           return ans;
         else
           return Parse(parts[2]);
       }
 
-      StructBaseProperties sp = StructureModel.mCatalogue.FindByName(s);
+      StructBaseProperties sp = StructureModel.mCatalogue.FindSection(s);
       if (sp != null)
         return sp;
       // Fallbacks for the '|' form: first without ".0", then without "TUB". Each one recurses only
@@ -730,7 +731,7 @@ namespace ZenviNia.Structure.Props
               g.Transform(Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, plane));
               BoundingBox bb = g.GetBoundingBox(true);
               StructIProperties isp = new StructIProperties("", bb.Max.Y - bb.Min.Y, bb.Max.X - bb.Min.X, 0.005, 0.005, 0);
-              string s = StructureModel.mCatalogue.FindMatch(isp, tol, region);
+              string s = StructureModel.mCatalogue.FindMatchingSection(isp, tol, region);
               if (!string.IsNullOrEmpty(s))
               {
                 sp = isp;
