@@ -109,7 +109,7 @@ namespace ZenviNia.Ifc
       protected override Polyline Polyline(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
       {
          if (OuterCurve is IfcPolyline ip)
-            return ip.GetPolyline();
+            return ip.getPolyline();
          else
          {
             Polyline pl = new Polyline();

@@ -362,7 +362,7 @@ namespace ZenviNia.Ifc
 				return null;
 			double tol = Database.Tolerance;
 
-			Plane pln = ObjectPlacement.JediHammer();
+			Plane pln = ObjectPlacement.PlacementPlane();
 			heights.ConvertAll<Plane>(delegate(double d) { return new Plane(new Point3d(0, 0, d - pln.OriginZ), Vector3d.XAxis, Vector3d.YAxis); });
 			BoundingBox bb = b.GetBoundingBox(false);
 			bb.Inflate(bb.Diagonal.Length / 10);

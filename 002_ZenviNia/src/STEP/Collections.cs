@@ -48,6 +48,14 @@ namespace ZenviNia.STEP
 			foreach (T t in items.ToList())
 				Add(t);
 		}
+		/// <summary>Adds item when it is not in the collection yet; true when added.</summary>
+		public bool AddItem(T item)
+		{
+			if (Contains(item))
+				return false;
+			Add(item);
+			return true;
+		}
 		public List<TOutput> ConvertAll<TOutput>(Converter<T, TOutput> converter) { return Items.Select(x => converter(x)).ToList(); }
 		public T Find(Predicate<T> match) { foreach (T t in Items) if (match(t)) return t; return default(T); }
 		public int RemoveAll(Predicate<T> match)

@@ -407,7 +407,7 @@ namespace ZenviNia.Structure
                     // The face set is optimized against a node octree over its bounding box before
                     // faces are turned into breps.
                     ZenviNia.Geometry.NodeOctree ot = new ZenviNia.Geometry.NodeOctree(mData.mTolerance, kvp.Value.GetBoundingBox(false));
-                    kvp.Value.hvr(new ZenviNia.Ifc.IfcRepresentationItem.GeometryOptimizeOptions(mData.mTolerance, db.Tolerance, db.ToleranceAngleRadians), ot);
+                    kvp.Value.optimizeFaces(new ZenviNia.Ifc.IfcRepresentationItem.GeometryOptimizeOptions(mData.mTolerance, db.Tolerance, db.ToleranceAngleRadians), ot);
 
                     foreach (ZenviNia.Ifc.IfcFace face in kvp.Value.CfsFaces)
                     {

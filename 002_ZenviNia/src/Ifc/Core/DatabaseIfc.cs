@@ -34,6 +34,9 @@ namespace ZenviNia.Ifc
 		/// <summary>Radians per model angle unit.</summary>
 		public double ScaleAngle() { return Factory.Options.AngleUnitsInRadians ? 1 : Math.PI / 180; }
 		public string Authorization { get; set; } = "";
+		private static int mLastID = 0;
+		/// <summary>A number of this model, different for each model made in the session.</summary>
+		internal readonly int mID = System.Threading.Interlocked.Increment(ref mLastID);
 		private bool mDisposed = false;
 		internal bool IsDisposed() { return mDisposed; }
 

@@ -435,3 +435,60 @@ namespace ZenviNia.Ifc
 		}
 	}
 }
+
+namespace ZenviNia.Ifc
+{
+	public partial class BaseClassIfc
+	{
+		/// <summary>Tidies the entity after its model was rearranged (the kinds that keep derived data override it).</summary>
+		internal virtual void cleanup() { }
+	}
+
+	public partial class IfcCompositeCurve
+	{
+		/// <summary>The composite keeps no generated geometry of its own (the geometry cache is the caller's), so there is nothing to reset.</summary>
+		internal void ResetCache() { }
+	}
+
+	public partial class IfcProductDefinitionShape
+	{
+		/// <summary>Replaces each item that Optimize simplifies by its simpler items.</summary>
+		internal void optimiseGeometry(IfcRepresentationItem.GeometryOptimizeOptions options)
+		{
+			foreach (IfcShapeModel rep in mRepresentations)
+			{
+				foreach (IfcRepresentationItem item in rep.Items.ToList())
+				{
+					List<IfcRepresentationItem> optimized = item.Optimize(options);
+					if (optimized == null || optimized.Count == 0)
+						continue;
+					rep.Items.Remove(item);
+					rep.Items.AddRange(optimized);
+				}
+			}
+		}
+		/// <summary>The breps of the items of the body representations, joined into one (null when there is none).</summary>
+		internal Brep getBrepBasedOnItems(IfcRepresentationItem.GeometryOptions options, IfcProduct.GeometryCache cache)
+		{
+			IfcRepresentationItem.GeometryGenerateOptions generate = new IfcRepresentationItem.GeometryGenerateOptions(options, true);
+			List<Brep> breps = new List<Brep>();
+			foreach (IfcShapeModel rep in mRepresentations)
+			{
+				if (rep is IfcTopologyRepresentation)
+					continue;
+				foreach (IfcRepresentationItem item in rep.Items)
+				{
+					Brep b = item.getBrepWorker(generate, cache);
+					if (b != null)
+						breps.Add(b);
+				}
+			}
+			if (breps.Count == 0)
+				return null;
+			if (breps.Count == 1)
+				return breps[0];
+			Brep[] joined = Brep.JoinBreps(breps, generate.Tolerance);
+			return joined != null && joined.Length > 0 ? joined[0] : null;
+		}
+	}
+}

@@ -13,6 +13,7 @@ namespace ZenviNia.Ifc
 	{
 		/// <summary>The placement's coordinate system.</summary>
 		Plane Plane();
+		Transform Transform();
 		bool IsXYPlane(double tol);
 	}
 

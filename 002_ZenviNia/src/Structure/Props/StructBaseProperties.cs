@@ -1093,7 +1093,7 @@ namespace ZenviNia.Structure.Props
         if (sp != null)
           return sp;
         IfcCurve c = acp.OuterCurve;
-        Rhino.Geometry.Curve crv = c.DrawCurve(new IfcRepresentationItem.GeometryGenerateOptions(c.Database), null);
+        Rhino.Geometry.Curve crv = c.Curve(new IfcRepresentationItem.GeometryGenerateOptions(c.Database), null);
         if (crv == null)
         {
           valleBex.printMessage("Failed to create profile def for " + name + " in original units");
@@ -1109,7 +1109,7 @@ namespace ZenviNia.Structure.Props
       IfcArbitraryOpenProfileDef aop = ip as IfcArbitraryOpenProfileDef;
       if (aop != null)
       {
-        Curve crv = aop.Curve.DrawCurve(new IfcRepresentationItem.GeometryGenerateOptions(aop.Curve.Database), null);
+        Curve crv = aop.Curve.Curve(new IfcRepresentationItem.GeometryGenerateOptions(aop.Curve.Database), null);
         if (crv == null)
         {
           valleBex.printMessage("Failed to create profile def for " + name + " in original units");
