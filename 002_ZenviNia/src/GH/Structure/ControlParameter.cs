@@ -29,9 +29,9 @@ namespace ZenviNia.GH.Structure
             // The control shows the stored axis only when there is exactly one value; with none or
             // several it falls back to AUTO.
             if (PersistentData.DataCount == 1)
-                uiAxis.Axis = PersistentData.get_FirstItem(true).Value;
+                uiAxis.SetValue(PersistentData.get_FirstItem(true).Value);
             else
-                uiAxis.Axis = SAPConstraintAxis.AXIS.AUTO;
+                uiAxis.SetValue(SAPConstraintAxis.AXIS.AUTO);
             // Take a fresh snapshot each time the menu opens, so Escape restores the data as it
             // was at that moment.
             m_old_options = new List<GH_SAPDiaphragmConstraintAxis>();
@@ -63,7 +63,7 @@ namespace ZenviNia.GH.Structure
                     {
                         this.PersistentData.Clear();
                         ZenviNia.Forms.SAPDiaphragmConstraintAxisUI uiAxis = ((ZenviNia.Forms.SAPDiaphragmConstraintAxisUI)sender.Control);
-                        this.PersistentData.Append(new GH_SAPDiaphragmConstraintAxis(uiAxis.Axis));
+                        this.PersistentData.Append(new GH_SAPDiaphragmConstraintAxis(uiAxis.GetValue()));
                         this.ExpireSolution(true);
                     }
                     return;
@@ -99,9 +99,9 @@ namespace ZenviNia.GH.Structure
             // The stored face is shown only when there is exactly one value; otherwise the control
             // starts at Top.
             if (PersistentData.DataCount == 1)
-                uiFace.Face = PersistentData.get_FirstItem(true).Value;
+                uiFace.SetValue(PersistentData.get_FirstItem(true).Value);
             else
-                uiFace.Face = AreaFace.Top;
+                uiFace.SetValue(AreaFace.Top);
             // Snapshot taken when the menu opens and cleared when it closes, so it is used only
             // for the Escape restore.
             m_old_options = new List<GH_SAPAreaFace>();
@@ -127,7 +127,7 @@ namespace ZenviNia.GH.Structure
                 case Keys.Return:
                     {
                         this.PersistentData.Clear();
-                        AreaFace face = ((ZenviNia.Forms.FaceAreaUI)sender.Control).Face;
+                        AreaFace face = ((ZenviNia.Forms.FaceAreaUI)sender.Control).GetValue();
                         this.PersistentData.Append(new GH_SAPAreaFace(face));
                         this.ExpireSolution(true);
                     }

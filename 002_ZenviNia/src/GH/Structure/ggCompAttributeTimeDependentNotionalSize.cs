@@ -166,10 +166,10 @@ namespace ZenviNia.GH.Structure
             // it shows STEEL.
             if (this.PersistentData.DataCount == 1)
             {
-                ui.SetVal(this.PersistentData.get_FirstItem(true).Value);
+                ui.SetValue(this.PersistentData.get_FirstItem(true).Value);
             }
             else
-                ui.SetVal(SAPAutoSelect.Type.STEEL);
+                ui.SetValue(SAPAutoSelect.Type.STEEL);
             // Snapshot of the current values, so Escape can restore them after live edits in the
             // menu.
             m_old_options = new List<GH_SAPAutoSelectType>();
@@ -209,7 +209,7 @@ namespace ZenviNia.GH.Structure
                 // Enter replaces all stored values with the single value taken from the control.
                 case Keys.Enter:
                     this.PersistentData.Clear();
-                    this.PersistentData.Append(new GH_SAPAutoSelectType(((SAPAutoSelectTypeUI)sender.Control).GetVal()));
+                    this.PersistentData.Append(new GH_SAPAutoSelectType(((SAPAutoSelectTypeUI)sender.Control).GetValue()));
                     this.ExpireSolution(true);
                     break;
             }

@@ -38,9 +38,9 @@ namespace ZenviNia.GH.Structure
             // With exactly one stored value the control opens on it; with zero or several it falls
             // back to ASTM A36.
             if (PersistentData.DataCount == 1)
-                c.initialize(PersistentData.get_FirstItem(true).Value);
+                c.SetValue(PersistentData.get_FirstItem(true).Value);
             else
-                c.initialize(SapMaterialStdSteel.ASTM_A36);
+                c.SetValue(SapMaterialStdSteel.ASTM_A36);
 
             // A fresh list is built each time the menu opens, so a snapshot from an earlier menu
             // never leaks into this one.
@@ -81,7 +81,7 @@ namespace ZenviNia.GH.Structure
                     // Clearing first keeps the parameter to a single value, whatever count it held
                     // before.
                     PersistentData.Clear();
-                    PersistentData.Append(new GH_StdSteel(((StructureStandardSteelUI)sender.Control).selected()));
+                    PersistentData.Append(new GH_StdSteel(((StructureStandardSteelUI)sender.Control).GetValue()));
                     // Expiring recomputes downstream components straight away with the new value.
                     ExpireSolution(true);
                     break;
@@ -118,9 +118,9 @@ namespace ZenviNia.GH.Structure
             StructureStandardRebarUI c = new StructureStandardRebarUI();
             // One stored value seeds the control; any other count uses the default grade.
             if (PersistentData.DataCount == 1)
-                c.initialize(PersistentData.get_FirstItem(true).Value);
+                c.SetValue(PersistentData.get_FirstItem(true).Value);
             else
-                c.initialize(SapMaterialStdRebar.ASTM_A615Gr40);
+                c.SetValue(SapMaterialStdRebar.ASTM_A615Gr40);
 
             // Snapshot taken on each menu open, for the Escape restore below.
             m_old_options = new List<GH_StdRebar>();
@@ -153,7 +153,7 @@ namespace ZenviNia.GH.Structure
             {
                 case Keys.Enter:
                     PersistentData.Clear();
-                    PersistentData.Append(new GH_StdRebar(((StructureStandardRebarUI)sender.Control).selected()));
+                    PersistentData.Append(new GH_StdRebar(((StructureStandardRebarUI)sender.Control).GetValue()));
                     ExpireSolution(true);
                     break;
                 case Keys.Cancel:
@@ -187,9 +187,9 @@ namespace ZenviNia.GH.Structure
             ToolStripMenuItem tsi = new ToolStripMenuItem("std_Ten_Ten");
             StructureStandardTendonUI c = new StructureStandardTendonUI();
             if (PersistentData.DataCount == 1)
-                c.initialize(PersistentData.get_FirstItem(true).Value);
+                c.SetValue(PersistentData.get_FirstItem(true).Value);
             else
-                c.initialize(SapMaterialStdTendon.ASTM_A416Gr250);
+                c.SetValue(SapMaterialStdTendon.ASTM_A416Gr250);
 
             m_old_options = new List<GH_StdTendon>();
             foreach (GH_StdTendon gr in PersistentData)
@@ -222,7 +222,7 @@ namespace ZenviNia.GH.Structure
                 case Keys.Enter:
                     // Enter replaces all stored data with the single selection from the control.
                     PersistentData.Clear();
-                    PersistentData.Append(new GH_StdTendon(((StructureStandardTendonUI)sender.Control).selected()));
+                    PersistentData.Append(new GH_StdTendon(((StructureStandardTendonUI)sender.Control).GetValue()));
                     ExpireSolution(true);
                     break;
                 case Keys.Cancel:
@@ -256,9 +256,9 @@ namespace ZenviNia.GH.Structure
             StructureStandardConcreteUI c = new StructureStandardConcreteUI();
             // One stored value seeds the control; zero or several fall back to the default class.
             if (PersistentData.DataCount == 1)
-                c.initialize(PersistentData.get_FirstItem(true).Value);
+                c.SetValue(PersistentData.get_FirstItem(true).Value);
             else
-                c.initialize(SapMaterialStdConcrete.EN_C35_NORMALWEIGHT);
+                c.SetValue(SapMaterialStdConcrete.EN_C35_NORMALWEIGHT);
 
             m_old_options = new List<GH_StdConcrete>();
             foreach (GH_StdConcrete gr in PersistentData)
@@ -288,7 +288,7 @@ namespace ZenviNia.GH.Structure
                 case Keys.Enter:
                     // Enter leaves exactly one concrete value, taken from the control's selection.
                     PersistentData.Clear();
-                    PersistentData.Append(new GH_StdConcrete(((StructureStandardConcreteUI)sender.Control).selected()));
+                    PersistentData.Append(new GH_StdConcrete(((StructureStandardConcreteUI)sender.Control).GetValue()));
                     ExpireSolution(true);
                     break;
                 case Keys.Cancel:

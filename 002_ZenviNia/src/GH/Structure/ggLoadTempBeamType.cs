@@ -36,9 +36,9 @@ namespace ZenviNia.GH.Structure
 			ToolStripMenuItem item = new ToolStripMenuItem("Load Beam Temperature Type");
 			var options = new Forms.LoadTempBeamTypeUI();
 			if (PersistentData.DataCount == 1)
-				options.BeamLoadType = PersistentData.get_FirstItem(true).Value;
+				options.SetValue(PersistentData.get_FirstItem(true).Value);
 			else
-				options.BeamLoadType = StructLoads.StructLoadBeamTemp.TYPE.TEMP;
+				options.SetValue(StructLoads.StructLoadBeamTemp.TYPE.TEMP);
 
 			// A snapshot of the stored data is taken so that Escape or Cancel can restore it after
 			// the menu is used.
@@ -80,7 +80,7 @@ namespace ZenviNia.GH.Structure
 				// recomputes.
 				case Keys.Enter:
 					PersistentData.Clear();
-					PersistentData.Append(new GH_LoadTempBeamType(((Forms.LoadTempBeamTypeUI)sender.Control).BeamLoadType));
+					PersistentData.Append(new GH_LoadTempBeamType(((Forms.LoadTempBeamTypeUI)sender.Control).GetValue()));
 					ExpireSolution(true);
 					return;
 				// Other keys return before the restore below, so they leave the stored data as it

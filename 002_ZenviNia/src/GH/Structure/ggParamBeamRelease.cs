@@ -34,9 +34,9 @@ namespace ZenviNia.GH.Structure
             // The editor is seeded from the stored release only when exactly one exists; otherwise
             // a default release is used.
             if (PersistentData.DataCount == 1)
-                ui.SyncUIControls(PersistentData.get_FirstItem(true));
+                ui.SetRelease(PersistentData.get_FirstItem(true));
             else
-                ui.SyncUIControls(new GH_ElemRelease());
+                ui.SetRelease(new GH_ElemRelease());
 
             // Duplicates keep the snapshot independent of later edits to the stored items.
             m_old_options = new List<GH_ElemRelease>();
@@ -72,7 +72,7 @@ namespace ZenviNia.GH.Structure
                 case Keys.Enter:
                     // Enter replaces all stored releases with the single one built in the editor.
                     PersistentData.Clear();
-                    PersistentData.Append(((BeamReleaseUI)(sender.Control)).newElemRelease());
+                    PersistentData.Append(((BeamReleaseUI)(sender.Control)).GetRelease());
                     ExpireSolution(true);
                     break;
                 case Keys.Cancel:

@@ -38,9 +38,9 @@ namespace ZenviNia.GH.Structure
             ToolStripMenuItem itemSingle = new ToolStripMenuItem("Set one restraint");
             NodeRestraintUI ui = new NodeRestraintUI();
             if (PersistentDataCount == 1)
-                ui.SyncUIControls(PersistentData.get_FirstItem(true));
+                ui.Set(PersistentData.get_FirstItem(true));
             else
-                ui.SyncUIControls(new GH_NodeRestraint());
+                ui.Set(new GH_NodeRestraint());
 
             // Copies are stored rather than references, so edits made while the menu is open
             // cannot alter the snapshot.
@@ -78,7 +78,7 @@ namespace ZenviNia.GH.Structure
                 case Keys.Enter:
                     // Enter replaces every stored value with the single restraint from the editor.
                     PersistentData.Clear();
-                    PersistentData.Append(((NodeRestraintUI)(sender.Control)).newNodeRestraint());
+                    PersistentData.Append(((NodeRestraintUI)(sender.Control)).Value());
                     ExpireSolution(true);
                     break;
                 case Keys.Cancel:

@@ -35,9 +35,9 @@ namespace ZenviNia.GH.Structure
             // The current value is shown in the control only when there is exactly one item; for
             // none or several, U1 is shown.
             if (count == current)
-                ui.setDOF(this.PersistentData.get_FirstItem(true).Value);
+                ui.SetValue(this.PersistentData.get_FirstItem(true).Value);
             else
-                ui.setDOF(ZenviNia.Structure.SAP.SAPFullLoadApplicationControl.DOF.U1);
+                ui.SetValue(ZenviNia.Structure.SAP.SAPFullLoadApplicationControl.DOF.U1);
 
             // A fresh list each time the menu opens, so a snapshot from an earlier menu is never
             // restored.
@@ -79,7 +79,7 @@ namespace ZenviNia.GH.Structure
                 case Keys.Enter:
                     this.PersistentData.Clear();
                     // Enter replaces all persistent data with the one value from the control.
-                    this.PersistentData.Append(new GH_DOF(((Forms.DOFUI)sender.Control).getDOF()));
+                    this.PersistentData.Append(new GH_DOF(((Forms.DOFUI)sender.Control).GetValue()));
                     this.ExpireSolution(true);
                     return;
                 case Keys.Cancel:
