@@ -13,14 +13,14 @@ namespace ZenviNia.Structure
         internal int mAreaID;
         internal bool mTopSurface = true;
         internal LoadAreaAmbientT(int loadPatternID, int objID, double value, bool isTop) : base(objID, loadPatternID, value) { mAreaID = objID; mTopSurface = isTop; }
-        internal override bool setToSAP(cSapModel sapModel, double lengthFactor, double forceFactor)
+        internal override bool create(cSapModel sapModel, double lengthFactor, double forceFactor)
         {
-            SAP.SAPArea area = mParent.mModel.mAreas[mAreaID];
+            SAP.SAPArea area = Model.mData.mSAPAreas[mAreaID];
             if (area == null)
                 return false;
             // Code 3 applies the temperature to the top surface and 1 to the whole area. The
             // return code is ignored.
-            sapModel.AreaObj.SetLoadTemperature(area.mName, mParent.mModel.mLoadPatterns[mLoadCase].mName, mTopSurface ? 3 : 1, mValue, "", false, StructObj.mItemTypeObjects);
+            sapModel.AreaObj.SetLoadTemperature(area.mName, Model.mData.mLoadPatterns[_CaseId].mName, mTopSurface ? 3 : 1, mLoad, "", false, StructObj.mItemTypeObjects);
             return true;
         }
     }
@@ -31,16 +31,16 @@ namespace ZenviNia.Structure.SAP
     { 
         internal SAPLoadAreaUniform(int objID, int loadPatternID, double value, ZenviNia.Structure.StructLoads.AxisReference axisref, bool proj, CARTAXIS dir) : base(objID, loadPatternID, axisref, proj, dir, value) 
         {  } 
-        internal override bool setToSAP(CSiAPIv1.cSapModel sapModel, double lengthFactor, double forceFactor)
+        internal override bool create(CSiAPIv1.cSapModel sapModel, double lengthFactor, double forceFactor)
         {
-            SAPArea area = mParent.mModel.mAreas[mAppliedTo];
+            SAPArea area = Model.mData.mSAPAreas[mAppliedTo];
             if (area == null)
                 return false;
             // Load is per area, so the force factor is divided by the length factor squared: 2
             // kN/m² with forceFactor 1000 and lengthFactor 1000 gives 0.002.
-            double factor = mValue * forceFactor / lengthFactor / lengthFactor;
+            double factor = mLoad * forceFactor / lengthFactor / lengthFactor;
             int dir = 0;
-            string cst = mParent.mModel.mLoadPatterns[mLoadCase].mName;
+            string cst = Model.mData.mLoadPatterns[_CaseId].mName;
             string scmt = "SELF";
             // Direction codes: 1 to 3 are the local axes, 4 to 6 are global X, Y and Z, and 7 to 9
             // are the projected global directions. Any direction that is not X or Y falls to the
@@ -57,25 +57,25 @@ namespace ZenviNia.Structure.SAP
             return true;
         }
         /// <summary>
-        /// Writes the same load to the exchange model. The raw mValue is used, without unit
+        /// Writes the same load to the exchange model. The raw mLoad is used, without unit
         /// factors, on only the matching planar component. Nothing is written if the area has no
         /// structural surface member.
         /// </summary>
-        internal override void addToIfc(IfcStructuralAnalysisModel analysisModel, IfcStructuralLoadCase loadCase)
+        internal override void Ifc(IfcStructuralAnalysisModel analysisModel, IfcStructuralLoadCase loadCase)
         {
-            SAPArea area = mParent.mModel.mAreas[mAppliedTo];
+            SAPArea area = Model.mData.mSAPAreas[mAppliedTo];
             if (area == null)
                 return;
-            IfcStructuralSurfaceMember member = area.mIfcElement as IfcStructuralSurfaceMember;
+            IfcStructuralSurfaceMember member = area.mIfcMember as IfcStructuralSurfaceMember;
             if (member == null)
                 return;
             IfcStructuralLoadPlanarForce planarForce = new IfcStructuralLoadPlanarForce(analysisModel.mDatabase) { Name = mName };
             if (mDir == DIRECTION.X)
-                planarForce.PlanarForceX = mValue;
+                planarForce.PlanarForceX = mLoad;
             else if (mDir == DIRECTION.Y)
-                planarForce.PlanarForceY = mValue;
+                planarForce.PlanarForceY = mLoad;
             else if (mDir == DIRECTION.Z)
-                planarForce.PlanarForceZ = mValue;
+                planarForce.PlanarForceZ = mLoad;
             // The global flag is the inverse of a local reference.
             loadCase.AddLoad(mName, new List<IfcStructuralSurfaceMember>() { member }, planarForce, mAxisRef != StructLoads.AxisReference.LOCAL, mProjected, new List<int>());
         }
@@ -113,7 +113,7 @@ namespace ZenviNia.Structure.SAP
     {
         public int mLoadSet;
         public SAPUniformLoadSetAssign(int loadSet, int areaElem) { mLoadSet = loadSet;  mAppliedTo = areaElem; }
-        internal override void addToIfc(IfcStructuralAnalysisModel analysisModel, IfcStructuralLoadCase loadCase)
+        internal override void Ifc(IfcStructuralAnalysisModel analysisModel, IfcStructuralLoadCase loadCase)
         {
         }
     }
@@ -129,14 +129,14 @@ namespace ZenviNia.Structure
         internal bool mTransformLoadSystem = true;
         internal LoadAreaUniformToFrame(int objID, int loadPatternID, double value, bool transformLoadSystem, ZenviNia.Structure.StructLoads.AxisReference axisref, bool proj, CARTAXIS dir) : base(objID, loadPatternID, axisref, proj, dir, value)
         {  mTransformLoadSystem = transformLoadSystem; }
-        internal override bool setToSAP(cSapModel sapModel, double lengthFactor, double forceFactor)
+        internal override bool create(cSapModel sapModel, double lengthFactor, double forceFactor)
         {
-            SAP.SAPArea area = mParent.mModel.mAreas[mAppliedTo];
+            SAP.SAPArea area = Model.mData.mSAPAreas[mAppliedTo];
             if (area == null)
                 return false;
-            double factor = mValue * forceFactor / lengthFactor / lengthFactor;
+            double factor = mLoad * forceFactor / lengthFactor / lengthFactor;
             int dir = 0;
-            string cst = mParent.mModel.mLoadPatterns[mLoadCase].mName;
+            string cst = Model.mData.mLoadPatterns[_CaseId].mName;
             string scmt = "SELF";
             if (mAxisRef == AxisReference.LOCAL)
             {

@@ -15,13 +15,13 @@ namespace ZenviNia.Structure
         /// construction.
         /// </summary>
         internal LoadCableForce(int objID, SAP.SAPLoadPattern pattern, double forceI, double forceJ) { mCableLink = objID;  mSAPLoadPattern = pattern; mForceI = forceI;  mForceJ = forceJ; mSAPLoadPattern = pattern; }
-        internal override bool setToSAP(cSapModel sapModel, double lengthFactor, double forceFactor)
+        internal override bool create(cSapModel sapModel, double lengthFactor, double forceFactor)
         {
             try
             {
                 // The forces are passed by ref and may be overwritten by the call. Success is a
                 // return code of 0. The forces are not scaled by forceFactor.
-                return (sapModel.CableObj.SetLoadTargetForce(mParent.mModel.mLineObjects[mCableLink].Name, mSAPLoadPattern.Name, ref mForceI, ref mForceJ, eItemType.Objects) == 0);
+                return (sapModel.CableObj.SetLoadTargetForce(Model.mData.mFrames[mCableLink].Name, mSAPLoadPattern.Name, ref mForceI, ref mForceJ, eItemType.Objects) == 0);
             }
             catch (Exception e)
             { valleBex.printMessage(e.Message); }
@@ -61,14 +61,14 @@ namespace ZenviNia.Structure.SAP
         {
             mTendonID = tendonID;
             mSAPLoadPattern = pattern;
-            mValue = value;
+            mLoad = value;
             mJackPosition = pos; mTendonLoadType = loadType;
             mCurvatureCoeff = atts.mCurvatureCoeff;  mWobbleCoeff = atts.mWobbleCoeff;
             mLossAnchorage = atts.mLossAnchorage;           mLossShortening = atts.mLossShortening;
             mLossCreep = atts.mLossCreep;   mLossShrinkage = atts.mLossShrinkage;      mLossSteelRelax = atts.mLossSteelRelax;
             mGetPrestressLossData = getPrestressLossData;
         }
-        internal override bool setToSAP(CSiAPIv1.cSapModel sapModel, double lengthFactor, double forceFactor)
+        internal override bool create(CSiAPIv1.cSapModel sapModel, double lengthFactor, double forceFactor)
         {
             // A force value is scaled by forceFactor alone. A stress value is force per area, so
             // it is also divided by lengthFactor squared: with forceFactor 1000 and lengthFactor
@@ -79,7 +79,7 @@ namespace ZenviNia.Structure.SAP
             // The shortening, creep, shrinkage and relaxation losses are treated as stresses and
             // always use the area scaling, whatever the load type.
             double mul2 = forceFactor / (lengthFactor * lengthFactor);
-            return !Convert.ToBoolean(sapModel.TendonObj.SetLoadForceStress(mParent.mModel.mLineObjects[mTendonID].Name, mSAPLoadPattern.Name, (int)mJackPosition + 1, (int)mTendonLoadType, mValue * mul, mCurvatureCoeff, mWobbleCoeff * 1.0 / lengthFactor, mLossAnchorage * lengthFactor, mLossShortening * mul2, mLossCreep * mul2, mLossShrinkage * mul2, mLossSteelRelax * mul2, mGetPrestressLossData, StructObj.mItemTypeObjects));
+            return !Convert.ToBoolean(sapModel.TendonObj.SetLoadForceStress(Model.mData.mFrames[mTendonID].Name, mSAPLoadPattern.Name, (int)mJackPosition + 1, (int)mTendonLoadType, mLoad * mul, mCurvatureCoeff, mWobbleCoeff * 1.0 / lengthFactor, mLossAnchorage * lengthFactor, mLossShortening * mul2, mLossCreep * mul2, mLossShrinkage * mul2, mLossSteelRelax * mul2, mGetPrestressLossData, StructObj.mItemTypeObjects));
         }
     }
 }

@@ -365,7 +365,7 @@ namespace ZenviNia.Structure
                                 // existing instead of being created twice.
                                 loadPatternNames.Add(st.Name.ToLower());
                                 // Pattern values are scaled by options.factor when written.
-                                st.__nab4a78e7d170a1d5a43d304d(myETABSObject.SapModel, options.factor);
+                                st.initialize(myETABSObject.SapModel, options.factor);
                             }
                         }
                     }
@@ -414,7 +414,7 @@ namespace ZenviNia.Structure
                             options.messages.Append(name + StringResources.Get(157605));
                         // Loads are scaled by both the length factor and the load factor. A failed
                         // write is reported and is not counted.
-                        if (sl.__nab4a78e7d170a1d5a43d304d(myETABSObject.SapModel, options.factor, options.factorLoads))
+                        if (sl.create(myETABSObject.SapModel, options.factor, options.factorLoads))
                             sapCount++;
                         else
                             valleBex.printMessage(StringResources.Get(155858) + sl.ToString());
@@ -769,7 +769,7 @@ namespace ZenviNia.Structure
                 string Myname = StringResources.Get(176904);
                 // Maps the axis, projection and direction onto the API's load type, direction code
                 // and coordinate system, replacing the placeholders set above.
-                ZenviNia.Structure.StructLoads.StructLoadDist.fde(mAxis, mProjected, mDirection, out mydir, out Myname, out eMyType);
+                ZenviNia.Structure.StructLoads.StructLoadDist.IdentifyDirection(mAxis, mProjected, mDirection, out mydir, out Myname, out eMyType);
                 eItemType it = mIsGroup ? eItemType.Group : eItemType.Objects;
                 // A negative position is passed as its absolute value without scaling; a positive
                 // one is multiplied by factor. Loads are multiplied by loadFactor and divided by
@@ -799,7 +799,7 @@ namespace ZenviNia.Structure
             {
                 int eMyType = 1, mydir = 1;
                 string Myname = StringResources.Get(172385);
-                ZenviNia.Structure.StructLoads.StructLoadDist.fde(mAxis, mProjected, mDirection, out mydir, out Myname, out eMyType);
+                ZenviNia.Structure.StructLoads.StructLoadDist.IdentifyDirection(mAxis, mProjected, mDirection, out mydir, out Myname, out eMyType);
                 eItemType it = mIsGroup ? eItemType.Group : eItemType.Objects;
                 // Same rules as the distributed load: a negative start is used as its absolute
                 // value, a positive one is multiplied by factor, and the load is multiplied by

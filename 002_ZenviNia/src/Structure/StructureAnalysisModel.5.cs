@@ -11,7 +11,6 @@ using System.Drawing;
 using ZenviNia.Structure.Elements;
 using System.Xml.Serialization;
 using CSiAPIv1;
-using ZenviNia.Structure.Loads;
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
 using Grasshopper.Kernel;
@@ -519,7 +518,7 @@ namespace ZenviNia.Structure
                         p.Status = status;
                         // The Id becomes the next free index from 1 and replaces the loop index j
                         // that was passed to the constructor.
-                        p.Id = G.Spectra.getAvailableIndex(1);
+                        p.ID = G.Spectra.getAvailableIndex(1);
                         G.Spectra.Add(p);
                     }
                 }
@@ -541,7 +540,7 @@ namespace ZenviNia.Structure
                     myETABSObject.SapModel.LoadPatterns.GetLoadType(name, ref lt);
                     double sw = 0;
                     myETABSObject.SapModel.LoadPatterns.GetSelfWTMultiplier(name, ref sw);
-                    SAPLoadPattern.LOADTYPE type = SAPLoadPattern.convert(lt);
+                    SAPLoadPattern.LOADTYPE type = SAPLoadPattern.LOADTYPEFromSAP(lt);
                     // Each pattern takes the next free index from 1 at the time it is added.
                     SAPLoadPattern pattern = new SAPLoadPattern(G.LoadPatterns.getAvailableIndex(1), name, type, sw)
                     {

@@ -434,7 +434,7 @@ namespace ZenviNia.Structure
                 {
                     ZenviNia.Structure.SAP.SAPLoadPattern sa = mData.mLoadPatterns[i];
                     if (sa != null)
-                        sa.fet(sam);
+                        sa.Ifc(sam);
                 }
                 Last = mData.mLoads.Last + 1;
                 for (int i = 1; i < Last; ++i)
@@ -443,18 +443,18 @@ namespace ZenviNia.Structure
                     if (sl != null)
                     {
                         // Uniform load set assignments are added without a load case; every other
-                        // load needs the pattern at index ffi to have a case fen.
+                        // load needs the pattern at index CaseId to have a case mIfcLoadCase.
                         if(sl is ZenviNia.Structure.SAP.SAPUniformLoadSetAssign)
-                            sl.__nc52c5cb159fd21bc7eede5ba(sam, null);
+                            sl.Ifc(sam, null);
                         else
                         {
                             // A bad pattern index or a failed load is ignored, so the rest of the
                             // loads still export.
                             try
                             {
-                                ZenviNia.Structure.StructLoads.StructLoadCase slc = mData.mLoadPatterns[sl.ffi];
-                                if(slc != null && slc.fen != null)
-                                    sl.__nc52c5cb159fd21bc7eede5ba(sam, slc.fen);
+                                ZenviNia.Structure.StructLoads.StructLoadCase slc = mData.mLoadPatterns[sl.CaseId];
+                                if(slc != null && slc.mIfcLoadCase != null)
+                                    sl.Ifc(sam, slc.mIfcLoadCase);
                             }
                             catch (Exception) { }
                         }
@@ -465,7 +465,7 @@ namespace ZenviNia.Structure
                 {
                     ZenviNia.Structure.StructLoads.StructLoadCaseCombination lc = mData.mLoadCombinations[i];
                     if (lc != null)
-                        lc.ffa(sam, new List<int>());
+                        lc.Ifc(sam, new List<int>());
                 }
                 Last = mData.mLists.Last + 1;
                 for (int i = 1; i < Last; ++i)

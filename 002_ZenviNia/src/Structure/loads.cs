@@ -29,9 +29,9 @@ namespace ZenviNia.Structure
             {
                 mPosition = position;
             }
-            internal override bool Create(cSapModel model, double lengthFactor, double cFactor)
+            internal override bool create(cSapModel model, double lengthFactor, double cFactor)
             {
-                SAPFrame f = assemblyMain.Elements[mAppliedTo];
+                SAPFrame f = Model.mData.mFrames[mAppliedTo];
                 if (f == null)
                     return false;
                 int iDir = 1;
@@ -65,11 +65,11 @@ namespace ZenviNia.Structure
                     }
                 }
                 int retVal = 0;
-                if (f is SAPCable)
+                if (f is SAPCableFrame)
                     valleBex.printMessage("Load not supported for strain load cases");
                 else
-                    retVal = model.FrameObj.SetLoadPoint(f.tag, assemblyMain.Load[mLoadCase].tag, (mDir == DIRECTION.X || mDir == DIRECTION.Y || mDir == DIRECTION.Z) ? 1 : 2
-                        , iDir, mPosition < 0 ? -mPosition : mPosition * lengthFactor, mMagnitude * cFactor, path2, (mPosition < 0 ? true : false), false, StructObj.mItemTypeObjects);
+                    retVal = model.FrameObj.SetLoadPoint(f.Name, Model.mData.mLoadPatterns[_CaseId].Name, (mDir == DIRECTION.X || mDir == DIRECTION.Y || mDir == DIRECTION.Z) ? 1 : 2
+                        , iDir, mPosition < 0 ? -mPosition : mPosition * lengthFactor, mLoad * cFactor, path2, (mPosition < 0 ? true : false), false, StructObj.mItemTypeObjects);
                 // For cables no API call is made and retVal stays 0, so the method still reports
                 // success.
                 return retVal == 0;
@@ -95,7 +95,7 @@ namespace ZenviNia.Structure
                 return null;
             }
 
-            internal override void CreateIfc(IfcStructuralAnalysisModel m, IfcStructuralLoadCase lc)
+            internal override void Ifc(IfcStructuralAnalysisModel m, IfcStructuralLoadCase lc)
             {
                 List<int> elements = new List<int>() { mAppliedTo };
                 bool bGlobal = true;
@@ -105,36 +105,36 @@ namespace ZenviNia.Structure
                 {
                     bGlobal = false;
                     if (mDir == DIRECTION.X)
-                        force = new Vector3d(mMagnitude, 0, 0);
+                        force = new Vector3d(mLoad, 0, 0);
                     else if (mDir == DIRECTION.Y)
-                        force = new Vector3d(0, 0, mMagnitude);
+                        force = new Vector3d(0, 0, mLoad);
                     else if (mDir == DIRECTION.Z)
-                        force = new Vector3d(0, -mMagnitude, 0);
+                        force = new Vector3d(0, -mLoad, 0);
                     if (mDir == DIRECTION.XX)
-                        moment = new Vector3d(mMagnitude, 0, 0);
+                        moment = new Vector3d(mLoad, 0, 0);
                     else if (mDir == DIRECTION.YY)
-                        moment = new Vector3d(0, 0, mMagnitude);
+                        moment = new Vector3d(0, 0, mLoad);
                     else if (mDir == DIRECTION.ZZ)
-                        moment = new Vector3d(0, -mMagnitude, 0);
+                        moment = new Vector3d(0, -mLoad, 0);
                 }
                 else
                 {
                     if (mDir == DIRECTION.X)
-                        force = new Vector3d(mMagnitude, 0, 0);
+                        force = new Vector3d(mLoad, 0, 0);
                     else if (mDir == DIRECTION.Y)
-                        force = new Vector3d(0, mMagnitude, 0);
+                        force = new Vector3d(0, mLoad, 0);
                     else if (mDir == DIRECTION.Z)
-                        force = new Vector3d(0, 0, mMagnitude);
+                        force = new Vector3d(0, 0, mLoad);
                     if (mDir == DIRECTION.XX)
-                        moment = new Vector3d(mMagnitude, 0, 0);
+                        moment = new Vector3d(mLoad, 0, 0);
                     else if (mDir == DIRECTION.YY)
-                        moment = new Vector3d(0, mMagnitude, 0);
+                        moment = new Vector3d(0, mLoad, 0);
                     else if (mDir == DIRECTION.ZZ)
-                        moment = new Vector3d(0, 0, mMagnitude);
+                        moment = new Vector3d(0, 0, mLoad);
                 }
                 // Only the single vector matching mDir is non-zero. The other one is passed as
                 // zero.
-                IfcStructuralLoadSingleForce load = new IfcStructuralLoadSingleForce(m.model) { Name = "PointLoad" + mLoadCase.ToString() + "_" + tag, Force = force, Moment = moment };
+                IfcStructuralLoadSingleForce load = new IfcStructuralLoadSingleForce(m.Database) { Name = "PointLoad" + _CaseId.ToString() + "_" + Name, Force = force, Moment = moment };
                 double position = mPosition;
                 IfcStructuralLoadConfiguration configuration = null;
                 // An absolute position builds one shared configuration. A relative one is built
@@ -145,15 +145,15 @@ namespace ZenviNia.Structure
                 foreach (int id in elements)
                 {
                     IfcStructuralLoadConfiguration config = configuration;
-                    StructElem elem = assemblyMain.Elements[id];
-                    IfcStructuralCurveMember member = elem.mIfcObject as IfcStructuralCurveMember;
+                    StructElem elem = Model.mData.mFrames[id];
+                    IfcStructuralCurveMember member = elem.mIfcMember as IfcStructuralCurveMember;
                     // Elements whose IFC object is not a curve member get no action.
                     if (member == null)
                         continue;
                     if (mPosition < 0)
                     {
                         // For example, a position of -0.5 on a 6-long member puts the load at 3.
-                        position = elem.GetLine().Length * -mPosition;
+                        position = elem.lineOfElem().Length * -mPosition;
                         config = new IfcStructuralLoadConfiguration(load, position);
                     }
                     actions.Add(new IfcStructuralCurveAction(lc, member, config, bGlobal, false, IfcStructuralCurveActivityTypeEnum.DISCRETE));
@@ -182,19 +182,19 @@ namespace ZenviNia.Structure
             {
                 mType = type;
             }
-            internal override bool Create(cSapModel model, double lengthFactor, double cFactor)
+            internal override bool create(cSapModel model, double lengthFactor, double cFactor)
             {
-                SAPFrame f = assemblyMain.Elements[mAppliedTo];
+                SAPFrame f = Model.mData.mFrames[mAppliedTo];
                 if (f == null)
                     return false;
-                string path3 = assemblyMain.Load[mLoadCase].tag;
+                string path3 = Model.mData.mLoadPatterns[_CaseId].Name;
                 int retVal = 0;
                 // A cable takes only a uniform temperature. Gradient types on a cable fall through
                 // to the frame call.
-                if (f is SAPCable && mType == TYPE.TEMP)
-                    retVal = model.CableObj.SetLoadTemperature(f.tag, path3, mMagnitude, "", false, StructObj.mItemTypeObjects);
+                if (f is SAPCableFrame && mType == TYPE.TEMP)
+                    retVal = model.CableObj.SetLoadTemperature(f.Name, path3, mLoad, "", false, StructObj.mItemTypeObjects);
                 else
-                    retVal = model.FrameObj.SetLoadTemperature(f.tag, path3, (1 + (int)mType), mMagnitude, "", false, StructObj.mItemTypeObjects);
+                    retVal = model.FrameObj.SetLoadTemperature(f.Name, path3, (1 + (int)mType), mLoad, "", false, StructObj.mItemTypeObjects);
                 return retVal == 0;
             }
             internal static StructLoadBeamTemp Parse(string str, StructureModel.ScaleFactors scale)
@@ -205,32 +205,32 @@ namespace ZenviNia.Structure
             {
                 if(list != null)
                 {
-                    TextUtil.Clean(list[0]);
+                    TextParsing.StripQuotes(list[0]);
                 }
                 return null;
             }
 
-            internal override void CreateIfc(IfcStructuralAnalysisModel m, IfcStructuralLoadCase lc)
+            internal override void Ifc(IfcStructuralAnalysisModel m, IfcStructuralLoadCase lc)
             {
                 IfcStructuralLoadTemperature t = null;
-                t = new IfcStructuralLoadTemperature(m.model);
-                t.Name = tag;
+                t = new IfcStructuralLoadTemperature(m.Database);
+                t.Name = Name;
                 // GRAD2 maps to the IFC Z gradient and GRAD3 to the Y gradient, matching the local
                 // axis swap used for forces.
                 switch (mType)
                 {
                     case TYPE.TEMP:
-                        t.DeltaT_Constant = mMagnitude;
+                        t.DeltaT_Constant = mLoad;
                         break;
                     case TYPE.GRAD2:
-                        t.DeltaT_Z = mMagnitude;
+                        t.DeltaT_Z = mLoad;
                         break;
                     case TYPE.GRAD3:
-                        t.DeltaT_Y = mMagnitude;
+                        t.DeltaT_Y = mLoad;
                         break;
                 }
                 if (t != null)
-                    lc.AddLoad(tag, GetSource(), t, true, false, IfcStructuralCurveActivityTypeEnum.CONST, new List<int>());
+                    lc.AddLoad(Name, parents1D(), t, true, false, IfcStructuralCurveActivityTypeEnum.CONST, new List<int>());
 
             }
 
@@ -244,12 +244,12 @@ namespace ZenviNia.Structure
             /// <summary>
             /// The single udl value is the uniform intensity at both ends.
             /// </summary>
-            internal StructLoadBeamUDL(int iID, StructLoadCase lc, AxisReference displacementDefinedBy, bool projected, DIRECTION magnitudeDirection, double udl) : base(iID, lc.id, displacementDefinedBy, projected, magnitudeDirection, udl) { }
+            internal StructLoadBeamUDL(int iID, StructLoadCase lc, AxisReference displacementDefinedBy, bool projected, DIRECTION magnitudeDirection, double udl) : base(iID, lc.ID, displacementDefinedBy, projected, magnitudeDirection, udl) { }
 
             public SAPFrame Element()
             {
 
-                return assemblyMain.Elements[mAppliedTo];
+                return Model.mData.mFrames[mAppliedTo];
             }
             public StructLoadBeamUDL()
             {
@@ -261,13 +261,13 @@ namespace ZenviNia.Structure
 
                 if (list != null)
                 {
-                    string.Compare(TextUtil.Clean(list[0]), "mLt", true);
+                    string.Compare(TextParsing.StripQuotes(list[0]), "mLt", true);
                 }
                 return null;
             }
            
 
-            internal override void CreateIfc(IfcStructuralAnalysisModel m, IfcStructuralLoadCase lc)
+            internal override void Ifc(IfcStructuralAnalysisModel m, IfcStructuralLoadCase lc)
             {
                 // Local and global axes are mapped as in the point load: in local axes Y becomes
                 // IFC Z and Z becomes negated IFC Y.
@@ -279,27 +279,27 @@ namespace ZenviNia.Structure
                     {
                         if (mDir == DIRECTION.X)
                         {
-                            force = new Vector3d(mMagnitude, 0, 0);
+                            force = new Vector3d(mLoad, 0, 0);
                         }
                         else if (mDir == DIRECTION.Y)
                         {
-                            force = new Vector3d(0, 0, mMagnitude);
+                            force = new Vector3d(0, 0, mLoad);
                         }
                         else if (mDir == DIRECTION.Z)
                         {
-                            force = new Vector3d(0, -mMagnitude, 0);
+                            force = new Vector3d(0, -mLoad, 0);
                         }
                         if (mDir == DIRECTION.XX)
                         {
-                            moment = new Vector3d(mMagnitude, 0, 0);
+                            moment = new Vector3d(mLoad, 0, 0);
                         }
                         else if (mDir == DIRECTION.YY)
                         {
-                            moment = new Vector3d(0, 0, mMagnitude);
+                            moment = new Vector3d(0, 0, mLoad);
                         }
                         else if (mDir == DIRECTION.ZZ)
                         {
-                            moment = new Vector3d(0, -mMagnitude, 0);
+                            moment = new Vector3d(0, -mLoad, 0);
                         }
 
                      
@@ -310,43 +310,43 @@ namespace ZenviNia.Structure
                 {
                     if (mDir == DIRECTION.X)
                     {
-                        force = new Vector3d(mMagnitude, 0, 0);
+                        force = new Vector3d(mLoad, 0, 0);
                     }
                     else if (mDir == DIRECTION.Y)
                     {
-                        force = new Vector3d(0, mMagnitude, 0);
+                        force = new Vector3d(0, mLoad, 0);
                     }
                     else if (mDir == DIRECTION.Z)
                     {
-                        force = new Vector3d(0, 0, mMagnitude);
+                        force = new Vector3d(0, 0, mLoad);
                     }
                     if (mDir == DIRECTION.XX)
                     {
-                        moment = new Vector3d(mMagnitude, 0, 0);
+                        moment = new Vector3d(mLoad, 0, 0);
                     }
                     else if (mDir == DIRECTION.YY)
                     {
-                        moment = new Vector3d(0, mMagnitude, 0);
+                        moment = new Vector3d(0, mLoad, 0);
                     }
                     else if (mDir == DIRECTION.ZZ)
                     {
-                        moment = new Vector3d(0, 0, mMagnitude);
+                        moment = new Vector3d(0, 0, mLoad);
                     }
                 }
-                IfcStructuralLoadLinearForce load = new IfcStructuralLoadLinearForce(m.model) { Name = tag };
+                IfcStructuralLoadLinearForce load = new IfcStructuralLoadLinearForce(m.Database) { Name = Name };
                 if(!force.IsZero)
                     load.LinearForce = force;
                 if(!moment.IsZero)
                     load.LinearMoment = moment;
                
 
-                // The load is added without any element ids. The source from GetSource decides the
+                // The load is added without any element ids. The source from parents1D decides the
                 // target.
-                lc.AddLoad(tag, GetSource(), load, bGlobal, mProjected, new List<int>());
+                lc.AddLoad(Name, parents1D(), load, bGlobal, mProjected, new List<int>());
             }
-            internal override bool Create(cSapModel model, double lengthFactor, double cFactor)
+            internal override bool create(cSapModel model, double lengthFactor, double cFactor)
             {
-                SAPFrame f = assemblyMain.Elements[mAppliedTo];
+                SAPFrame f = Model.mData.mFrames[mAppliedTo];
                 if (f == null)
                     return false;
 
@@ -354,13 +354,13 @@ namespace ZenviNia.Structure
                 int val = 0, iDir = 1;
                 string path2 = "GLOBAL";
                 IdentifyDirection(out iDir, out path2, out val);
-                if (f is SAPCable)
+                if (f is SAPCableFrame)
                 {
                     // A cable takes a force per length over its whole length, with no positions.
-                    retVal = model.CableObj.SetLoadDistributed(f.tag, assemblyMain.Load[mLoadCase].tag, 1, iDir, (mMagnitude * cFactor / lengthFactor), path2, false, StructObj.mItemTypeObjects);
+                    retVal = model.CableObj.SetLoadDistributed(f.Name, Model.mData.mLoadPatterns[_CaseId].Name, 1, iDir, (mLoad * cFactor / lengthFactor), path2, false, StructObj.mItemTypeObjects);
                 }
                 else
-                    retVal = model.FrameObj.SetLoadDistributed(f.tag, assemblyMain.Load[mLoadCase].tag, val, iDir,0,1, (mMagnitude * cFactor / lengthFactor), (mMagnitude * cFactor / lengthFactor), path2, true, false, StructObj.mItemTypeObjects);
+                    retVal = model.FrameObj.SetLoadDistributed(f.Name, Model.mData.mLoadPatterns[_CaseId].Name, val, iDir,0,1, (mLoad * cFactor / lengthFactor), (mLoad * cFactor / lengthFactor), path2, true, false, StructObj.mItemTypeObjects);
 
                 return retVal == 0;
             }
@@ -377,28 +377,28 @@ namespace ZenviNia.Structure
             {
                 mDir = direction;
             }
-            internal override bool Create(cSapModel model, double lengthFactor, double cFactor)
+            internal override bool create(cSapModel model, double lengthFactor, double cFactor)
             {
-                SAPFrame f = assemblyMain.Elements[mAppliedTo];
+                SAPFrame f = Model.mData.mFrames[mAppliedTo];
                 if (f == null)
                     return false;
                 // The return codes are not checked, so true is returned even if the API rejects
                 // the strain.
-                if (f is SAPCable)
-                    model.CableObj.SetLoadStrain(f.tag, assemblyMain.Load[mLoadCase].tag, mMagnitude, false, "", StructObj.mItemTypeObjects);
+                if (f is SAPCableFrame)
+                    model.CableObj.SetLoadStrain(f.Name, Model.mData.mLoadPatterns[_CaseId].Name, mLoad, false, "", StructObj.mItemTypeObjects);
                 else
-                    model.FrameObj.SetLoadStrain(f.tag, assemblyMain.Load[mLoadCase].tag, 1 + (int)mDir, mMagnitude, false, "", StructObj.mItemTypeObjects);
+                    model.FrameObj.SetLoadStrain(f.Name, Model.mData.mLoadPatterns[_CaseId].Name, 1 + (int)mDir, mLoad, false, "", StructObj.mItemTypeObjects);
                 return true;
             }
 
-            internal override void CreateIfc(IfcStructuralAnalysisModel m, IfcStructuralLoadCase lc)
+            internal override void Ifc(IfcStructuralAnalysisModel m, IfcStructuralLoadCase lc)
             {
                 // A near-zero strain writes nothing to IFC.
-                if (Math.Abs(mMagnitude) > 1e-8)
+                if (Math.Abs(mLoad) > 1e-8)
                 {
                     // Strain is written as a displacement along X only, whatever mDir is.
-                    IfcStructuralLoadSingleDisplacement load = new IfcStructuralLoadSingleDisplacement(m.model) { Name = "StrainLoad", Displacement = new Vector3d(mMagnitude, 0, 0) };
-                    lc.AddLoad(tag, GetSource(), load, true, false, IfcStructuralCurveActivityTypeEnum.CONST, new List<int>());
+                    IfcStructuralLoadSingleDisplacement load = new IfcStructuralLoadSingleDisplacement(m.Database) { Name = "StrainLoad", Displacement = new Vector3d(mLoad, 0, 0) };
+                    lc.AddLoad(Name, parents1D(), load, true, false, IfcStructuralCurveActivityTypeEnum.CONST, new List<int>());
                 }
             }
         }

@@ -5,7 +5,6 @@ using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using ZenviNia.Structure.Design;
 using ZenviNia.Structure.Results;
-using ZenviNia.Structure.Loading;
 using ZenviNia.Structure.SAP;
 using ZenviNia.Structure;
 using ZenviNia.Ifc;

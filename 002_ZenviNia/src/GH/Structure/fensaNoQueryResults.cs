@@ -4,7 +4,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using ZenviNia.Structure.Results;
 using ZenviNia.Structure.SAP;
-using ZenviNia.Structure.Loading;
 using ZenviNia.Ifc;
 
 namespace ZenviNia.GH.Structure

@@ -9,7 +9,6 @@ using Rhino.Geometry;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Results;
 using ZenviNia.Structure.SAP;
-using ZenviNia.Structure.Loading;
 
 namespace ZenviNia.GH.Structure
 {

@@ -4,7 +4,6 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using ZenviNia.Structure;
-using ZenviNia.Structure.Loading;
 using ZenviNia.Structure.SAP;
 
 namespace ZenviNia.GH.Structure

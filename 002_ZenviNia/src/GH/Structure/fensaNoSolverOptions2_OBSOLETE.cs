@@ -3,7 +3,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using ZenviNia.Structure;
-using ZenviNia.Structure.Loading;
 using ZenviNia.Structure.SAP;
 
 namespace ZenviNia.GH.Structure

@@ -296,7 +296,7 @@ namespace ZenviNia.GH.Structure
         public override string TypeName => "GH_ResultsExtract";
     }
 
-    public class GH_ResultsStore : GH_GG_Goo<Structure.StructLoads.Result>
+    public class GH_ResultsStore : GH_GG_Goo<ZenviNia.Structure.StructLoads.Result>
     {
         public GH_ResultsStore() : base(new ZenviNia.Structure.StructLoads.Result()) { }
         public GH_ResultsStore(ZenviNia.Structure.StructLoads.Result a) : base(a) { }

@@ -31,9 +31,9 @@ namespace ZenviNia.Structure.Extension
         /// <summary>
         /// Creates a trapezoidal distributed beam load
         /// </summary>
-        internal override bool Create(cSapModel model, double lengthFactor, double cFactor)
+        internal override bool create(cSapModel model, double lengthFactor, double cFactor)
         {
-            SAPFrame f = assemblyMain.Elements[mAppliedTo];
+            SAPFrame f = Model.mData.mFrames[mAppliedTo];
             if (f == null)
                 return false;
 
@@ -50,18 +50,18 @@ namespace ZenviNia.Structure.Extension
 
             // Cables are reported and skipped, but true is still returned, so a caller never
             // counts this as a failure.
-            if (f is SAPCable)
+            if (f is SAPCableFrame)
             {
                 valleBex.printMessage("Bridge Cable Beam Distributed Load not supported");
                 return true;
             }
-            string path3 = assemblyMain.Load[mLoadCase].tag;
+            string path3 = Model.mData.mLoadPatterns[_CaseId].Name;
 
             // Relative positions are passed as positive fractions and left unscaled. Absolute
             // positions are multiplied by lengthFactor. The intensities are force per length, so
             // they take cFactor and are divided by lengthFactor. For example, 10 with cFactor 1000
             // and lengthFactor 1000 gives 10.
-            model.FrameObj.SetLoadDistributed(f.tag, path3, val, iDir, mSnoW1 < 0 ? -mSnoW1 : mSnoW1 * lengthFactor, mSnoW2 < 0 ? -mSnoW2 : mSnoW2 * lengthFactor, mMagnitude * cFactor / lengthFactor, mCeLLanneL * cFactor / lengthFactor, path2, bLoadIsUpInThief, false, StructObj.mItemTypeObjects);
+            model.FrameObj.SetLoadDistributed(f.Name, path3, val, iDir, mSnoW1 < 0 ? -mSnoW1 : mSnoW1 * lengthFactor, mSnoW2 < 0 ? -mSnoW2 : mSnoW2 * lengthFactor, mLoad * cFactor / lengthFactor, mCeLLanneL * cFactor / lengthFactor, path2, bLoadIsUpInThief, false, StructObj.mItemTypeObjects);
           
             return true;
         }
@@ -71,7 +71,7 @@ namespace ZenviNia.Structure.Extension
             return base.ToString() + ", " + mSnoW1.ToString() + ", " + mSnoW2.ToString();
         }
 
-        internal override void CreateIfc(IfcStructuralAnalysisModel m, IfcStructuralLoadCase lc)
+        internal override void Ifc(IfcStructuralAnalysisModel m, IfcStructuralLoadCase lc)
         {
             List<int> elements = new List<int>() { mAppliedTo };
             bool bGlobal = true;
@@ -87,32 +87,32 @@ namespace ZenviNia.Structure.Extension
                 bGlobal = false;
                 if (mDir == DIRECTION.X)
                 {
-                    startForce = new Vector3d(mMagnitude, 0, 0);
+                    startForce = new Vector3d(mLoad, 0, 0);
                     endForce = new Vector3d(mCeLLanneL, 0, 0);
                 }
                 else if (mDir == DIRECTION.Y)
                 {
-                    startForce = new Vector3d(0, 0, mMagnitude);
+                    startForce = new Vector3d(0, 0, mLoad);
                     endForce = new Vector3d(0, 0, mCeLLanneL);
                 }
                 else if (mDir == DIRECTION.Z)
                 {
-                    startForce = new Vector3d(0, -mMagnitude, 0);
+                    startForce = new Vector3d(0, -mLoad, 0);
                     endForce = new Vector3d(0, -mCeLLanneL, 0);
                 }
                 if (mDir == DIRECTION.XX)
                 {
-                    startMoment = new Vector3d(mMagnitude, 0, 0);
+                    startMoment = new Vector3d(mLoad, 0, 0);
                     endMoment = new Vector3d(mCeLLanneL, 0, 0);
                 }
                 else if (mDir == DIRECTION.YY)
                 {
-                    startMoment = new Vector3d(0, 0, mMagnitude);
+                    startMoment = new Vector3d(0, 0, mLoad);
                     endMoment = new Vector3d(0, 0, mCeLLanneL);
                 }
                 else if (mDir == DIRECTION.ZZ)
                 {
-                    startMoment = new Vector3d(0, -mMagnitude, 0);
+                    startMoment = new Vector3d(0, -mLoad, 0);
                     endMoment = new Vector3d(0, -mCeLLanneL, 0);
                 }
             }
@@ -120,36 +120,36 @@ namespace ZenviNia.Structure.Extension
             {
                 if (mDir == DIRECTION.X)
                 {
-                    startForce = new Vector3d(mMagnitude, 0, 0);
+                    startForce = new Vector3d(mLoad, 0, 0);
                     endForce = new Vector3d(mCeLLanneL, 0, 0);
                 }
                 else if (mDir == DIRECTION.Y)
                 {
-                    startForce = new Vector3d(0, mMagnitude, 0);
+                    startForce = new Vector3d(0, mLoad, 0);
                     endForce = new Vector3d(0, mCeLLanneL, 0);
                 }
                 else if (mDir == DIRECTION.Z)
                 {
-                    startForce = new Vector3d(0, 0, mMagnitude);
+                    startForce = new Vector3d(0, 0, mLoad);
                     endForce = new Vector3d(0, 0, mCeLLanneL);
                 }
                 if (mDir == DIRECTION.XX)
                 {
-                    startMoment = new Vector3d(mMagnitude, 0, 0);
+                    startMoment = new Vector3d(mLoad, 0, 0);
                     endMoment = new Vector3d(mCeLLanneL, 0, 0);
                 }
                 else if (mDir == DIRECTION.YY)
                 {
-                    startMoment = new Vector3d(0, mMagnitude, 0);
+                    startMoment = new Vector3d(0, mLoad, 0);
                     endMoment = new Vector3d(0, mCeLLanneL, 0);
                 }
                 else if (mDir == DIRECTION.ZZ)
                 {
-                    startMoment = new Vector3d(0, 0, mMagnitude);
+                    startMoment = new Vector3d(0, 0, mLoad);
                     endMoment = new Vector3d(0, 0, mCeLLanneL);
                 }
             }
-            IfcStructuralLoadLinearForce startLoad = new IfcStructuralLoadLinearForce(m.model) { Name = "Load" + mLoadCase.ToString() + "_" + tag };
+            IfcStructuralLoadLinearForce startLoad = new IfcStructuralLoadLinearForce(m.Database) { Name = "Load" + _CaseId.ToString() + "_" + Name };
             IfcStructuralLoadLinearForce endLoad = null;
             // Zero vectors are left unset, so the IFC load carries only the components that are
             // actually used.
@@ -163,7 +163,7 @@ namespace ZenviNia.Structure.Extension
                 endLoad = startLoad;
             else
             {
-                endLoad = new IfcStructuralLoadLinearForce(m.model) { Name = "Load" + mLoadCase.ToString() + "_" + tag };
+                endLoad = new IfcStructuralLoadLinearForce(m.Database) { Name = "Load" + _CaseId.ToString() + "_" + Name };
                 if (!endForce.IsZero)
                     endLoad.LinearForce = endForce;
                 if (!endMoment.IsZero)
@@ -178,17 +178,17 @@ namespace ZenviNia.Structure.Extension
             foreach (int id in elements)
             {
                 IfcStructuralLoadConfiguration config = configuration;
-                StructElem elem = assemblyMain.Elements[id];
+                StructElem elem = Model.mData.mFrames[id];
                 // A negative fraction is turned into a distance using that element's line length.
                 // For example, -0.25 on a 8-long member gives 2.
                 if (mSnoW1 < 0 || mSnoW2 < 0)
                 {
-                    double length = elem.GetLine().Length;
+                    double length = elem.lineOfElem().Length;
                     config = new IfcStructuralLoadConfiguration(startLoad, -mSnoW1 * length, endLoad, -mSnoW2 * length);
                 }
                 // An element whose IFC object is not a curve member passes null as the member
                 // here.
-                actions.Add(new IfcStructuralCurveAction(lc, elem.mIfcObject as IfcStructuralCurveMember, config, bGlobal, bProjected, IfcStructuralCurveActivityTypeEnum.LINEAR));
+                actions.Add(new IfcStructuralCurveAction(lc, elem.mIfcMember as IfcStructuralCurveMember, config, bGlobal, bProjected, IfcStructuralCurveActivityTypeEnum.LINEAR));
             }
         }
     }

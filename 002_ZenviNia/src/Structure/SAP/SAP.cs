@@ -40,7 +40,7 @@ namespace ZenviNia.Structure.SAP
         /// shifted by one (Horizontal becomes 1, soil A becomes 1, soil E becomes 5). Reordering
         /// either enum changes which code is sent.
         /// </summary>
-        internal override bool makeGhost(cSapModel model, double unitLength)
+        internal override bool initialize(cSapModel model, double unitLength)
         { return Convert.ToBoolean(model.Func.FuncRS.SetNZS11702004_1(Name, (int)(mSpectrumType + 1), (int)(mGroundType + 1), mZ, mR, mD, false, 0, mDampRatio)); }
     }
 
@@ -49,22 +49,22 @@ namespace ZenviNia.Structure.SAP
         public SAPFunctionSteadyStateUserDefined(int id, string name, List<double> frequencies, List<double> values) : base(id, name, frequencies, values) { }
         /// <summary>
         /// The same convention holds for the PSD and time-history functions below: the lists go out
-        /// as arrays, the count is taken from fte, and a zero return means success.
+        /// as arrays, the count is taken from mItems, and a zero return means success.
         /// </summary>
-        internal override bool makeGhost(cSapModel model, double unitLength)
-        { double[] delF1 = fte.ToArray(), delF2 = ftf.ToArray(); return !Convert.ToBoolean(model.Func.FuncSS.SetUser(Name, fte.Count, ref delF1, ref delF2)); }
+        internal override bool initialize(cSapModel model, double unitLength)
+        { double[] delF1 = mItems.ToArray(), delF2 = mValues.ToArray(); return !Convert.ToBoolean(model.Func.FuncSS.SetUser(Name, mItems.Count, ref delF1, ref delF2)); }
     }
     public class SAPFunctionPSDUserDefined : SAPFunctionUserDefined
     {
         public SAPFunctionPSDUserDefined(int id, string name, List<double> frequencies, List<double> values) : base(id, name, frequencies, values) { }
-        internal override bool makeGhost(cSapModel model, double unitLength)
-        { double[] delF1 = fte.ToArray(), delF2 = ftf.ToArray(); return !Convert.ToBoolean(model.Func.FuncPSD.SetUser(Name, fte.Count, ref delF1, ref delF2)); }
+        internal override bool initialize(cSapModel model, double unitLength)
+        { double[] delF1 = mItems.ToArray(), delF2 = mValues.ToArray(); return !Convert.ToBoolean(model.Func.FuncPSD.SetUser(Name, mItems.Count, ref delF1, ref delF2)); }
     }
     public class SAPFunctionTimeHistoryUserDefined : SAPFunctionUserDefined
     {
         public SAPFunctionTimeHistoryUserDefined(int id, string name, List<double> time, List<double> values) : base(id, name, time, values) { }
-        internal override bool makeGhost(cSapModel model, double unitLength)
-        { double[] delF1 = fte.ToArray(), delF2 = ftf.ToArray(); return !Convert.ToBoolean(model.Func.FuncTH.SetUser(Name, fte.Count, ref delF1, ref delF2)); }
+        internal override bool initialize(cSapModel model, double unitLength)
+        { double[] delF1 = mItems.ToArray(), delF2 = mValues.ToArray(); return !Convert.ToBoolean(model.Func.FuncTH.SetUser(Name, mItems.Count, ref delF1, ref delF2)); }
     }
 
     public class SAPLoadPatternAutoSeismicUser : SAPLoadPattern
@@ -181,11 +181,11 @@ namespace ZenviNia.Structure.SAP
             mBaseShearCoeff = baseShearCoeff; mBuildingHeightExp = buildHeighExp;
             mEccOverwrites = eccOverwrites;
         }
-        internal override bool makeGhost(cSapModel model, double unitLength)
+        internal override bool initialize(cSapModel model, double unitLength)
         {
             // Only the base pattern is defined here; none of the user-coefficient settings are
             // sent by this method.
-            base.makeGhost(model, unitLength);
+            base.initialize(model, unitLength);
             return true;
         }
     }
@@ -241,7 +241,7 @@ namespace ZenviNia.Structure.SAP
         /// Returns false without calling the base method, so this pattern is never sent to the
         /// model.
         /// </summary>
-        internal override bool makeGhost(cSapModel model, double unitLength)
+        internal override bool initialize(cSapModel model, double unitLength)
         {
             return false;
         }
@@ -288,9 +288,9 @@ namespace ZenviNia.Structure.SAP
             mSite = site; mFa = Fa; mFv = Fv; mI = I; mMv = Mv; mRd = Rd; mRo = Ro;
         }
 
-        internal override bool makeGhost(cSapModel model, double unitLength)
+        internal override bool initialize(cSapModel model, double unitLength)
         {
-            base.makeGhost(model, unitLength);
+            base.initialize(model, unitLength);
             // Direction is sent as 1 for global X and 2 otherwise. Period type and site class are
             // shifted to one-based codes, so Code becomes 1 and site class A becomes 1. The
             // structure type is passed zero-based with no shift, so SteelMomentFrame goes out as
@@ -354,9 +354,9 @@ namespace ZenviNia.Structure.SAP
 
 
         public SAPLoadPatternAutoWindASCE7(int id, string name) : base(id, name, LOADTYPE.WIND, 0) { }
-        internal override bool makeGhost(cSapModel model, double unitLength)
+        internal override bool initialize(cSapModel model, double unitLength)
         {
-            base.makeGhost(model, unitLength);
+            base.initialize(model, unitLength);
             double bottomZ = Math.Abs(BottomZ);
             // Both limits are taken as absolute values, so a nonzero height above or below the
             // origin sets this flag. When both limits are zero the flag stays false.

@@ -6,7 +6,6 @@ using ZenviNia.Structure.Elements;
 using RhinoMatrix = Rhino.Geometry.Transform;
 using valleBex = ZenviNia.valleBex;
 using ZenviNia.Structure.StructLists;
-using ZenviNia.Structure.Loads;
 using Rhino.Geometry;
 using ZenviNia.Structure.Props;
 using Rhino.Geometry.Intersect;

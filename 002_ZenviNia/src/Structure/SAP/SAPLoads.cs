@@ -12,7 +12,7 @@ using Rhino.Display;
 namespace ZenviNia.Structure.SAP
 {
     /// <summary>
-    /// Code-based automatic wind pattern for the NBCC versions; setToSAP picks the matching program
+    /// Code-based automatic wind pattern for the NBCC versions; initialize picks the matching program
     /// call from mVersion. Elevations are scaled by lengthFactor, while pressures and factors are
     /// passed through unchanged.
     /// </summary>
@@ -80,9 +80,9 @@ namespace ZenviNia.Structure.SAP
         {
             mVersion = version;
         }
-        internal override bool setToSAP(CSiAPIv1.cSapModel sapModel, double lengthFactor)
+        internal override bool initialize(CSiAPIv1.cSapModel sapModel, double lengthFactor)
         {
-            base.setToSAP(sapModel, lengthFactor);
+            base.initialize(sapModel, lengthFactor);
             // Any nonzero TopZ or BottomZ switches the program to the user-supplied elevation
             // range; with both at zero it finds the range itself and the two values are ignored.
             bool userZ = Math.Abs(BottomZ) > 0 || Math.Abs(TopZ) > 0;
@@ -134,9 +134,9 @@ namespace ZenviNia.Structure.SAP
             mPeriodFlag = period;
             mSiteClass = siteclass;
         }
-        internal override bool setToSAP(CSiAPIv1.cSapModel sapModel, double lengthFactor)
+        internal override bool initialize(CSiAPIv1.cSapModel sapModel, double lengthFactor)
         {
-            base.setToSAP(sapModel, lengthFactor);
+            base.initialize(sapModel, lengthFactor);
             // Period flag and site class are shifted by one to the program's one-based codes, so
             // Approximate becomes 1 and site class A becomes 1. The program returns 0 on success,
             // so this returns true only when the call fails.
@@ -178,9 +178,9 @@ namespace ZenviNia.Structure.SAP
             mPeriodFlag = period;
             mSiteClass = siteclass;
         }
-        internal override bool setToSAP(CSiAPIv1.cSapModel sapModel, double lengthFactor)
+        internal override bool initialize(CSiAPIv1.cSapModel sapModel, double lengthFactor)
         {
-            base.setToSAP(sapModel, lengthFactor);
+            base.initialize(sapModel, lengthFactor);
             // The trailing false and 0 are sent as fixed values and do not come from any field.
             return Convert.ToBoolean(sapModel.LoadPatterns.AutoSeismic.SetNZS11702004_1(mName, mXDir ? 1 : 2, mEccentricity, 1 + (int)mPeriodFlag, mUserT, mUserZ, mTopZ * lengthFactor, mBottomZ * lengthFactor, 1 + (int)mSiteClass, mZ, mR, mDistance, mSp, mDuctilityFactor, false, 0));
         }
@@ -226,9 +226,9 @@ namespace ZenviNia.Structure.SAP
             mPeriodFlag = period;
             mSoilProfileType = soilProfile;
         }
-        internal override bool setToSAP(CSiAPIv1.cSapModel sapModel, double lengthFactor)
+        internal override bool initialize(CSiAPIv1.cSapModel sapModel, double lengthFactor)
         {
-            base.setToSAP(sapModel, lengthFactor);
+            base.initialize(sapModel, lengthFactor);
             // The soil profile and source type are one-based in the program, so SA becomes 1 and
             // source A becomes 1.
             return Convert.ToBoolean(sapModel.LoadPatterns.AutoSeismic.SetUBC97(mName, mXDir ? 1 : 2, mEccentricity, 1 + (int)mPeriodFlag, mCT, mUserT, mUserZ, mTopZ * lengthFactor, mBottomZ * lengthFactor, mSeismicCoeffFlagPerCode ? 1 : 2, 1 + (int)mSoilProfileType, mSeismicZoneFactor, mCa, mCv, mNearSourceFlagPerCode ? 1 : 2, 1 + (int)mSourceType, mDistanceToSource, mNa, mNv, mImportance, mR));

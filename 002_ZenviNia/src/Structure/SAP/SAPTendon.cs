@@ -2,7 +2,6 @@ using CSiAPIv1;
 using Grasshopper.Kernel.Parameters.Hints;
 using ZenviNia.Structure.Elements;
 using ZenviNia.Structure.Props;
-using ZenviNia.Structure.Loads;
 using ZenviNia.Ifc;
 using Grasshopper.Kernel;
 using System;

@@ -18,9 +18,9 @@ namespace ZenviNia.Structure.SAP
     public override string ToString()
     {
       string appl = "";
-      SAPArea a = StructSapModel.Areas[mAppliedTo]; 
+      SAPArea a = Model.mData.mSAPAreas[mAppliedTo]; 
       if (a != null)
-        appl = !string.IsNullOrEmpty(a.Name) ? a.Name : a.Id.ToString();
+        appl = !string.IsNullOrEmpty(a.Name) ? a.Name : a.ID.ToString();
       string sf = "Bot";
       if (mAppliedToSAP == AreaFace.Bottom)
         sf = "Bottom";
@@ -32,19 +32,19 @@ namespace ZenviNia.Structure.SAP
         sf = "Bottom";   
       else if (mAppliedToSAP == AreaFace.Three)
         sf = "Joint";   
-      return "Applied To-" + appl.Replace(".e0", "") + ": Face " + StructSapModel.LoadPatterns[mPattern].Name.Replace(".e0", "") + "-" + sf + " : Load " + mLoadFactor.ToString(valleBex.niDOT) + "(deg)";
+      return "Applied To-" + appl.Replace(".e0", "") + ": Face " + Model.mData.mLoadPatterns[_CaseId].Name.Replace(".e0", "") + "-" + sf + " : Load " + mLoad.ToString(valleBex.niDOT) + "(deg)";
     }
-    internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel sm, double scale, double scaleload)
+    internal override bool create(cSapModel sm, double scale, double scaleload)
     {
-      SAPArea area = StructSapModel.Areas[mAppliedTo];
+      SAPArea area = Model.mData.mSAPAreas[mAppliedTo];
       if (area == null)
         return false;
       // Load per unit area scales with load units over length squared; e.g. factor 2, scaleload
       // 1000, scale 10 gives 2*1000/10/10 = 20.
-      double val = (mLoadFactor * scaleload) / scale / scale;
+      double val = (mLoad * scaleload) / scale / scale;
       // The face code sent is the AreaFace value minus 2, so the enum order must stay aligned with
       // the program's face numbering.
-      sm.AreaObj.SetLoadSurfacePressure(area.Name, StructSapModel.LoadPatterns[mPattern].Name, (int)mAppliedToSAP - 2, val, m_LoadPattern, false, ZenviNia.Structure.StructObj.mItemTypeObjects);
+      sm.AreaObj.SetLoadSurfacePressure(area.Name, Model.mData.mLoadPatterns[_CaseId].Name, (int)mAppliedToSAP - 2, val, m_LoadPattern, false, ZenviNia.Structure.StructObj.mItemTypeObjects);
       return true;
     }   
   }

@@ -29,17 +29,17 @@ namespace ZenviNia.Structure.SAP
     /// <param name="scale">Unit scaling factor</param>
     /// <param name="scaleload">Load unit scaling factor</param>
     /// <returns>True for success</returns>
-    internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel sm, double scale, double scaleload)
+    internal override bool create(cSapModel sm, double scale, double scaleload)
     {
-      SAPArea area = StructSapModel.Areas[mAppliedTo];
+      SAPArea area = Model.mData.mSAPAreas[mAppliedTo];
       if (area == null)
         return false;
       // Same per-area conversion as surface pressure: factor times load scale, divided by the
       // length scale twice.
-      double val = (mLoadFactor * scaleload) / scale / scale;
+      double val = (mLoad * scaleload) / scale / scale;
       // Direction flag is 1 when mNormal is true and 2 otherwise; the load goes to the pattern
       // named by mPattern.
-      sm.AreaObj.SetLoadWindPressure(area.Name, StructSapModel.LoadPatterns[mPattern].Name, mNormal ? 1 : 2, val, ZenviNia.Structure.StructObj.mItemTypeObjects);
+      sm.AreaObj.SetLoadWindPressure(area.Name, Model.mData.mLoadPatterns[_CaseId].Name, mNormal ? 1 : 2, val, ZenviNia.Structure.StructObj.mItemTypeObjects);
       return true;
     }   
   }

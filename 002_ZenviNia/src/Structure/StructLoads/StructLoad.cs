@@ -4,7 +4,6 @@ using System.Linq;
 using ZenviNia.Structure.StructLoads;
 using ZenviNia.Ifc;
 using ZenviNia.Structure.SAP;
-using TagGet = global::FieldTag;
 namespace ZenviNia.Structure.StructLoads
 {
     /// <summary>
@@ -104,11 +103,11 @@ namespace ZenviNia.Structure.StructLoads
         {
             // The load case's integer Id is written into the IFC Description, so the IFC case can
             // be traced back to this case.
-            mIfcLoadCase = new IfcStructuralLoadCase(model, Name) { Guid = Guid, Description = Id.ToString() };
+            mIfcLoadCase = new IfcStructuralLoadCase(model, Name) { Guid = Guid, Description = ID.ToString() };
             // SAP load patterns set their own predefined action type and source; only other cases
             // derive both from mType.
             if (this is SAPLoadPattern)
-                ((SAPLoadPattern)this).setPredefined(mIfcLoadCase);
+                ((SAPLoadPattern)this).assignToCase(mIfcLoadCase);
             else
             {
                 mIfcLoadCase.ActionType = toActionEnum(mType);
@@ -125,10 +124,10 @@ namespace ZenviNia.Structure.StructLoads
         /// </summary>
         public List<StructLoad> getLoads(List<string> types) {
             List<StructLoad> lst = new List<StructLoad>();
-            foreach (StructLoad sl in ModelStore.Active.mStructLoads)
+            foreach (StructLoad sl in Model.mData.mLoads)
             {
                 StructLoad load = sl as StructLoad;
-                if (load == null || Id != load.CaseId)
+                if (load == null || ID != load.CaseId)
                     continue;
                 types.Add(sl.GetType().ToString().Split('.').Last());
                 lst.Add(sl);
@@ -172,12 +171,12 @@ namespace ZenviNia.Structure.StructLoads
                             factor = factorsCases[icase];
                         if (Math.Abs(factor) < ifactorTol)
                             continue;
-                        mCases.Add(cases[icase].Id);
+                        mCases.Add(cases[icase].ID);
                         mFactorsCases.Add(factor);
                     }
                 }
                 else
-                    mCases = cases.ConvertAll(x => x.Id);
+                    mCases = cases.ConvertAll(x => x.ID);
             }
             if(combos != null && combos.Count > 0)
             {
@@ -190,12 +189,12 @@ namespace ZenviNia.Structure.StructLoads
                             factor = factorsCombo[icase];
                         if (Math.Abs(factor) < ifactorTol)
                             continue;
-                        mCombos.Add(combos[icase].Id);
+                        mCombos.Add(combos[icase].ID);
                         mFactorsCombos.Add(factor);
                     }
                 }
                 else
-                    mCombos = combos.ConvertAll(x => x.Id);
+                    mCombos = combos.ConvertAll(x => x.ID);
             }           
         }
         private IfcStructuralLoadGroup mIfcLoadGroup;
@@ -209,7 +208,7 @@ namespace ZenviNia.Structure.StructLoads
             CSiAPIv1.eCNameType myType = CSiAPIv1.eCNameType.LoadCase;
             for (int icase = 0; icase < mCases.Count; icase++)
             {
-                StructAnalysisCase o2 = ModelStore.Active.mAnalysisCases[mCases[icase]];
+                StructAnalysisCase o2 = Model.mData.mLoadCases[mCases[icase]];
                 // Past the end of the factor list the factor is 1, which matches the case where no
                 // factors were stored.
                 model.RespCombo.SetCaseList(Name, ref myType, o2.Name, icase < mFactorsCases.Count ? mFactorsCases[icase] : 1);
@@ -219,7 +218,7 @@ namespace ZenviNia.Structure.StructLoads
             myType = CSiAPIv1.eCNameType.LoadCombo;
             for (int icase = 0; icase < mCombos.Count; icase++)
             {
-                StructLoadCaseCombination o2 = ModelStore.Active.mLoadCombinations[mCombos[icase]];
+                StructLoadCaseCombination o2 = Model.mData.mLoadCombinations[mCombos[icase]];
                 model.RespCombo.SetCaseList(Name, ref myType, o2.Name, icase < mFactorsCombos.Count ? mFactorsCombos[icase] : 1);
             }
             if (!string.IsNullOrEmpty(mNote))
@@ -228,11 +227,11 @@ namespace ZenviNia.Structure.StructLoads
         }
         public List<SAPLoadCase> Cases()
         {
-            return mCases.ConvertAll(x => ModelStore.Active.mAnalysisCases[x]);
+            return mCases.ConvertAll(x => Model.mData.mLoadCases[x]);
         }
         public List<StructLoadCaseCombination> Combos()
         {
-            return mCombos.ConvertAll(x => ModelStore.Active.mLoadCombinations[x]);
+            return mCombos.ConvertAll(x => Model.mData.mLoadCombinations[x]);
         }
         public override string ToString() { return Name; }
         internal void Ifc(IfcStructuralAnalysisModel model, List<int> entities)
@@ -264,7 +263,7 @@ namespace ZenviNia.Structure.StructLoads
             _CaseId = sl._CaseId;
             mLoad = sl.mLoad;
         }
-        public StructLoadCase getLoadCase() { return ModelStore.Active.mLoadCases[_CaseId]; }
+        public StructLoadCase getLoadCase() { return Model.mData.mLoadPatterns[_CaseId]; }
         public double getLoad(double scaleFactor) { return mLoad * scaleFactor; }
         public List<int> getIDs() { return new List<int>() {  mAppliedTo }; }
         /// <summary>
@@ -286,7 +285,7 @@ namespace ZenviNia.Structure.StructLoads
             List<IfcStructuralPointConnection> lst = new List<IfcStructuralPointConnection>(ids.Count);
             foreach (int id in ids)
             {
-                StructNode nt = ModelStore.Active.mNodes[id];
+                StructNode nt = Model.mData.mJoints[id];
                 if (nt != null)
                     lst.Add(nt.mIfcConnection);
             }
@@ -298,12 +297,12 @@ namespace ZenviNia.Structure.StructLoads
         /// </summary>
         internal List<IfcStructuralCurveMember> parents1D() 
         {
-            StructObj st = ModelStore.Active.mMembers1D[mAppliedTo];
+            Elements.StructElem st = Model.mData.mFrames[mAppliedTo];
             return new List<IfcStructuralCurveMember>() { st.mIfcMember as IfcStructuralCurveMember };
         }
         internal List<IfcStructuralSurfaceMember> parents2D()
         {
-            StructObj st = ModelStore.Active.mMembers2D[mAppliedTo];
+            Elements.StructElem st = Model.mData.mSAPAreas[mAppliedTo];
             return new List<IfcStructuralSurfaceMember>() { st.mIfcMember as IfcStructuralSurfaceMember };
         }
         #endregion
@@ -311,6 +310,7 @@ namespace ZenviNia.Structure.StructLoads
     public class StructLoad2DFace : StructLoadDist
     {
         internal StructLoad2DFace() { }
+        internal StructLoad2DFace(int objID, int caseID, AxisReference axisref, bool projected, CARTAXIS dir, double load) : base(objID, caseID, axisref, projected, (DIRECTION)dir, load) { }
         internal static StructLoad2DFace Parse(List<string> fields, StructureModel.ScaleFactors scale)
         {
             return null;
@@ -322,7 +322,7 @@ namespace ZenviNia.Structure.StructLoads
             // 0). Any other direction gives a zero vector.
             Rhino.Geometry.Vector3d mult = mDir == DIRECTION.X ? Rhino.Geometry.Vector3d.XAxis : mDir == DIRECTION.Y ? Rhino.Geometry.Vector3d.YAxis : mDir == DIRECTION.Z ? Rhino.Geometry.Vector3d.ZAxis : Rhino.Geometry.Vector3d.Zero;
             Rhino.Geometry.Vector3d vec = mLoad * mult;
-            loadCase.AddLoad(Name, parents2D(), new IfcStructuralLoadPlanarForce(model.mModel) { Name = Name, PlanarForce = vec }, mAxisRef == AxisReference.GLOBAL, mProjected, new List<int>());
+            loadCase.AddLoad(Name, parents2D(), new IfcStructuralLoadPlanarForce(model.Database) { Name = Name, PlanarForce = vec }, mAxisRef == AxisReference.GLOBAL, mProjected, new List<int>());
         }
         #endregion 
     }
@@ -352,7 +352,7 @@ namespace ZenviNia.Structure.StructLoads
         {
             // The temperature load uses mLoad as the constant component; both gradient arguments
             // are 0.
-            IfcStructuralLoadTemperature slt = new IfcStructuralLoadTemperature(model.mModel, mLoad, 0, 0) { Name = Name };
+            IfcStructuralLoadTemperature slt = new IfcStructuralLoadTemperature(model.Database, mLoad, 0, 0) { Name = Name };
             loadCase.AddLoad(Name, parents1D(), slt, true, false, IfcStructuralCurveActivityTypeEnum.CONST, new List<int>());
         }
         #endregion
@@ -386,7 +386,7 @@ namespace ZenviNia.Structure.StructLoads
             if (absLoad > 1e-8)
             {
                 // The prestress is written as an axial force in X along the curve member.
-                IfcStructuralLoadSingleForce sls = new IfcStructuralLoadSingleForce(model.mModel) { Name = "Prestress Force", ForceX = mLoad };
+                IfcStructuralLoadSingleForce sls = new IfcStructuralLoadSingleForce(model.Database) { Name = "Prestress Force", ForceX = mLoad };
                 loadCase.AddLoad(Name, parents1D(), sls, true, false, IfcStructuralCurveActivityTypeEnum.CONST, new List<int>());
             }
         }
@@ -405,7 +405,7 @@ namespace ZenviNia.Structure.StructLoads
         {
             if (fields == null)
                 return null;
-            TagGet.GetKeyword(fields[0]);
+            TextParsing.FirstWord(fields[0]);
             return null;
         }
     }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZenviNia.Ifc;
-using TagGet = global::FieldTag;
 namespace ZenviNia.Structure.StructLoads
 {
     /// <summary>
@@ -21,7 +20,7 @@ namespace ZenviNia.Structure.StructLoads
             // A null field list gives null.
             if (fields == null)
                 return null;
-            TagGet.GetKeyword(fields[0]);
+            TextParsing.FirstWord(fields[0]);
             return null;
         }
     }

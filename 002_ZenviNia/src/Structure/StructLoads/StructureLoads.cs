@@ -24,23 +24,23 @@ namespace ZenviNia.Structure.StructLoads
 		internal StructLoadNode(int caseID, int node, Vector3d load, Vector3d moment) : this(node, caseID, 0, load, moment) { }
 		public override string ToString()
 		{
-			// parent.mNodes is indexed by mAppliedTo, and a null entry gives an empty name. The
+			// Model.mData.mJoints is indexed by mAppliedTo, and a null entry gives an empty name. The
 			// load case lookup has no such null check.
-			StructNode node = parent.mNodes[mAppliedTo];
+			StructNode node = Model.mData.mJoints[mAppliedTo];
 			string nodeName = node != null ? node.mName : "";
 			// The delimiter is removed from names so it cannot split the line.
-			return "StructLoadNode\t" + nodeName.Replace(valleBex.Delimiter, "") + valleBex.iku + parent.mLoadCases[mCase].mName.Replace(valleBex.Delimiter, "") + valleBex.iku + mLoad.X.ToString(valleBex.niDOT) + valleBex.iku + mLoad.Y.ToString(valleBex.niDOT) + valleBex.iku + mLoad.Z.ToString(valleBex.niDOT) + valleBex.iku + mMoment.X.ToString(valleBex.niDOT) + valleBex.iku + mMoment.Y.ToString(valleBex.niDOT) + valleBex.iku + mMoment.Z.ToString(valleBex.niDOT);
+			return "StructLoadNode\t" + nodeName.Replace(valleBex.Delimiter, "") + valleBex.iku + Model.mData.mLoadPatterns[_CaseId].mName.Replace(valleBex.Delimiter, "") + valleBex.iku + mLoad.X.ToString(valleBex.niDOT) + valleBex.iku + mLoad.Y.ToString(valleBex.niDOT) + valleBex.iku + mLoad.Z.ToString(valleBex.niDOT) + valleBex.iku + mMoment.X.ToString(valleBex.niDOT) + valleBex.iku + mMoment.Y.ToString(valleBex.niDOT) + valleBex.iku + mMoment.Z.ToString(valleBex.niDOT);
 		}
-		internal override bool Write(cSapModel m, double massConverter, double forceConverter)
+		internal override bool create(cSapModel m, double massConverter, double forceConverter)
 		{
-			StructNode sn = parent.mNodes[mAppliedTo];
+			StructNode sn = Model.mData.mJoints[mAppliedTo];
 			if (sn == null)
 				return false;
 			// Forces are scaled by forceConverter and moments by forceConverter times
 			// massConverter, so moments carry both force and length scaling.
 			double[] values = new double[6] { (mLoad.IsValid ? mLoad : Vector3d.Zero).X * forceConverter, (mLoad.IsValid ? mLoad : Vector3d.Zero).Y * forceConverter, (mLoad.IsValid ? mLoad : Vector3d.Zero).Z * forceConverter,
 												(mMoment.IsValid ? mMoment : Vector3d.Zero).X * forceConverter * massConverter, (mMoment.IsValid ? mMoment : Vector3d.Zero).Y * forceConverter * massConverter, (mMoment.IsValid ? mMoment : Vector3d.Zero).Z * forceConverter * massConverter};
-			string loadCase = parent.mLoadCases[mCase].mName;
+			string loadCase = Model.mData.mLoadPatterns[_CaseId].mName;
 			// mGlobal selects the coordinate system name passed to the analysis program. It
 			// defaults to true.
 			string cs = mGlobal ? "GLOBAL" : "LOCAL";
@@ -50,10 +50,10 @@ namespace ZenviNia.Structure.StructLoads
 
 			return true;
 		}
-		internal override void Write(ZenviNia.Ifc.IfcStructuralAnalysisModel sm, IfcStructuralLoadCase loadcase)
+		internal override void Ifc(ZenviNia.Ifc.IfcStructuralAnalysisModel sm, IfcStructuralLoadCase loadcase)
 		{
-			IfcStructuralLoadSingleForce structload = new IfcStructuralLoadSingleForce(sm.mDatabase) { Name = "Load: " + mCase.ToString() + "-" + mName, Force = mLoad, Moment = mMoment };
-			loadcase.AddLoad(mName, getDescription(), structload, true, new List<int>());
+			IfcStructuralLoadSingleForce structload = new IfcStructuralLoadSingleForce(sm.mDatabase) { Name = "Load: " + _CaseId.ToString() + "-" + mName, Force = mLoad, Moment = mMoment };
+			loadcase.AddLoad(mName, parents(), structload, true, false, new List<int>());
 		}
 		protected StructLoadNode(int node, int caseID) : base(node, caseID, 0.0) { }
 		internal static StructLoadNode Parse(string str, StructureModel.ScaleFactors scale)
@@ -73,27 +73,27 @@ namespace ZenviNia.Structure.StructLoads
 		/// An invalid input vector leaves the field at its default, Vector3d.Zero.
 		/// </summary>
 		public StructLoadNodeDisp(int node, int caseID, Vector3d disp, Vector3d rotation) : base(node, caseID, 0.0) { if (disp.IsValid) mDisplacement = disp; if (rotation.IsValid) mRotation = rotation; }
-		internal override bool Write(cSapModel m, double massConverter, double forceConverter)
+		internal override bool create(cSapModel m, double massConverter, double forceConverter)
 		{
-			StructNode sn = parent.mNodes[mAppliedTo];
+			StructNode sn = Model.mData.mJoints[mAppliedTo];
 			if (sn == null)
 				return false;
-			string loadCase = parent.mLoadCases[mCase].mName;
+			string loadCase = Model.mData.mLoadPatterns[_CaseId].mName;
 			// Translations are scaled by massConverter and rotations pass through unscaled.
 			double[] values = new double[6] { mDisplacement.X * massConverter, mDisplacement.Y * massConverter, mDisplacement.Z * massConverter, mRotation.X, mRotation.Y, mRotation.Z };
 			m.PointObj.SetLoadDispl(sn.mName, loadCase, ref values, false, "GLOBAL", eItemType.Objects);
 			return true;
 		}
-		internal override void Write(ZenviNia.Ifc.IfcStructuralAnalysisModel sm, IfcStructuralLoadCase loadcase)
+		internal override void Ifc(ZenviNia.Ifc.IfcStructuralAnalysisModel sm, IfcStructuralLoadCase loadcase)
 		{
-			IfcStructuralLoadSingleDisplacement structload = new IfcStructuralLoadSingleDisplacement(sm.mDatabase) { Name = "Displacement: " + mCase.ToString() + "-" + mName, Displacement = mDisplacement, RotationalDisplacement = mRotation };
-			loadcase.AddDisplacement(mName, getDescription(), structload, true, new List<int>());
+			IfcStructuralLoadSingleDisplacement structload = new IfcStructuralLoadSingleDisplacement(sm.mDatabase) { Name = "Displacement: " + _CaseId.ToString() + "-" + mName, Displacement = mDisplacement, RotationalDisplacement = mRotation };
+			loadcase.AddLoad(mName, parents(), structload, true, false, new List<int>());
 		}
 		public override string ToString()
 		{
-			StructNode node = parent.mNodes[mAppliedTo];
+			StructNode node = Model.mData.mJoints[mAppliedTo];
 			string nodeName = node != null ? node.mName : "";
-			return "StructLoadNodeDisp\t" + nodeName.Replace(valleBex.Delimiter, "") + valleBex.ikj + parent.mLoadCases[mCase].mName.Replace(valleBex.Delimiter, "") + valleBex.ikj + mDisplacement.X.ToString(valleBex.niDOT) + valleBex.ikj + mDisplacement.Y.ToString(valleBex.niDOT) + valleBex.ikj + mDisplacement.Z.ToString(valleBex.niDOT) + valleBex.ikj + mRotation.X.ToString(valleBex.niDOT) + valleBex.ikj + mRotation.Y.ToString(valleBex.niDOT) + valleBex.ikj + mRotation.Z.ToString(valleBex.niDOT);
+			return "StructLoadNodeDisp\t" + nodeName.Replace(valleBex.Delimiter, "") + valleBex.ikj + Model.mData.mLoadPatterns[_CaseId].mName.Replace(valleBex.Delimiter, "") + valleBex.ikj + mDisplacement.X.ToString(valleBex.niDOT) + valleBex.ikj + mDisplacement.Y.ToString(valleBex.niDOT) + valleBex.ikj + mDisplacement.Z.ToString(valleBex.niDOT) + valleBex.ikj + mRotation.X.ToString(valleBex.niDOT) + valleBex.ikj + mRotation.Y.ToString(valleBex.niDOT) + valleBex.ikj + mRotation.Z.ToString(valleBex.niDOT);
 		}
 	}
 	#endregion
@@ -169,7 +169,7 @@ namespace ZenviNia.Structure.StructLoads
 		}
 
 		public StructLoadDist() { }
-		protected StructLoadDist(StructLoadDist ld) : base(ld) { mDirection = ld.mDirection; mDir = ld.mDir; mAxisRef = ld.mAxisRef; mProjected = ld.mProjected; }
+		protected StructLoadDist(StructLoadDist ld) : base(ld) { mAxis = ld.mAxis; mDir = ld.mDir; mAxisRef = ld.mAxisRef; mProjected = ld.mProjected; }
 		/// <summary>
 		/// The sign of axis chooses the reference: negative means LOCAL, positive means AXIS, and
 		/// zero means GLOBAL.
@@ -200,7 +200,7 @@ namespace ZenviNia.Structure.StructLoads
 		public Structure.StructAxis StructAxis()
 		{
 			if (mAxisRef == AxisReference.LOCAL)
-				return Model.mAxes[mAxis];
+				return Model.mData.mAxes[mAxis];
 			return new StructAxis(0, "GLOBAL", STRUCTAXISTYPE.CART, Plane.WorldXY);
 		}
 
