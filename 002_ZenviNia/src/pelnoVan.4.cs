@@ -170,7 +170,7 @@ namespace ZenviNia
         public static bool query(List<Results.ResultsExtract> extractResults, List<List<object>> results, bool attachToInstance, ref string log)
         {
             // Results come back in the analysis model's space and are moved into CAD space below.
-            activeGroup.queryResults(mCheckedLevel, attachToInstance, extractResults, results, ref log);
+            activeGroup.extractResults(mCheckedLevel, attachToInstance, extractResults, results, ref log);
             // Only geometry and principal-stress location lists are transformed. Other result
             // types are returned unchanged.
             foreach (object obj in results)

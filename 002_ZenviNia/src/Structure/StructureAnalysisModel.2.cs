@@ -105,14 +105,14 @@ namespace ZenviNia.Structure
                 {
                     Results.ResultsExtract2dPrincipalStress r2dP = r as Results.ResultsExtract2dPrincipalStress;
                     if (r2dP != null)
-                        results.Add(new List<Object> { r2dP.getResults(myETABSObject.SapModel) });
+                        results.Add(new List<Object> { r2dP.extractResults(myETABSObject.SapModel) });
                     else
                     {
                         Results.ResultsExtract2d r2d = r as Results.ResultsExtract2d;
                         if (r2d != null)
-                            results.Add(r2d.getResultList(myETABSObject.SapModel, force, length));
+                            results.Add(r2d.ExtractResults(myETABSObject.SapModel, force, length));
                         else
-                            results.Add(new List<Object>() { r.getResults(myETABSObject.SapModel, force, length) });
+                            results.Add(new List<Object>() { r.extractResults(myETABSObject.SapModel, force, length) });
                     }
                 }
             }

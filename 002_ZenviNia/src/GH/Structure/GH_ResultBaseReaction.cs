@@ -1,4 +1,5 @@
 using ZenviNia.Structure;
+using Results = ZenviNia.Structure.Results;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 

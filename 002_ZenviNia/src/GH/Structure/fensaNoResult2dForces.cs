@@ -10,7 +10,6 @@ using Grasshopper.GUI.Gradient;
 using GHIO = GH_IO.Serialization;
 using ZenviNia.Structure;
 using Rhino.Geometry.Collections;
-using ZenviNia.GH.Structure.Goo;
 using CSiAPIv1;
 
 using ZenviNia.Structure.SAP;

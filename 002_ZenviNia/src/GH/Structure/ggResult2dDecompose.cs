@@ -14,7 +14,6 @@ using Grasshopper.GUI;
 using Colour = System.Drawing.Color;
 using System.Windows.Forms;
 using ZenviNia.Structure;
-using ZenviNia.Structure.StandardTypes;
 
 using Grasshopper;
 using Grasshopper.GUI.Canvas;

@@ -20,17 +20,17 @@ namespace ZenviNia.Structure.Results
             List<Object> rval = new List<object>();
             return rval;
         }       
-        internal override Object getResults(cSapModel sapModel, string lengthUnit, string forceUnit)
+        internal override Object extractResults(cSapModel sapModel, string lengthUnit, string forceUnit)
         {
             // Clearing the output selection first makes sure only the case or combination chosen
             // below contributes to the results.
             int added = sapModel.Results.Setup.DeselectAllCasesAndCombosForOutput();
             StructLoadAggregate load = null;
-            // mbCombo decides whether miLoadCase indexes the combinations or the load cases. The
+            // mIsCombo decides whether mResultCase indexes the combinations or the load cases. The
             // same id can mean different things in the two tables.
-            if (mbCombo)
+            if (mIsCombo)
             {
-                load = mStructure.mDatabase.mLoadCombinations[miLoadCase];
+                load = mModel.mData.mLoadCombinations[mResultCase];
                 if (load == null)
                     return null;
                 if (sapModel.Results.Setup.SetComboSelectedForOutput(load.mName, true) != 0)
@@ -41,7 +41,7 @@ namespace ZenviNia.Structure.Results
             }
             else
             {
-                load = mStructure.mDatabase.mLoadCases[miLoadCase];
+                load = mModel.mData.mLoadCases[mResultCase];
                 if (load == null)
                     return null;
                 if (sapModel.Results.Setup.SetCaseSelectedForOutput(load.mName, true) != 0)
@@ -75,9 +75,9 @@ namespace ZenviNia.Structure.Results
             // largest and the smallest vector with it, so later comparisons start from a real
             // result rather than the zero default. Because the loop increments i after setting
             // hasResult, the second loop picks up at the next node without re-querying this one.
-            for (; !hasResult && i < base.miResults.Count; ++i)
+            for (; !hasResult && i < base.ids.Count; ++i)
             {
-                StructNode node = mStructure.mDatabase.mNodes[base.miResults[i]];
+                StructNode node = mModel.mData.mJoints[base.ids[i]];
                 // Each call fills the ref arrays and sets ret to the number of rows returned. Only
                 // the first row is read, so any further steps or rows for the node are ignored.
                 if (sapModel.Results.JointVel(node.mName, eItemTypeElm.Element, ref ret, ref name, ref cOutputCase, ref cCaseType, ref stepType, ref stepNum, ref u, ref u2, ref u3, ref ur, ref ur2, ref ur3) == 0)
@@ -92,7 +92,7 @@ namespace ZenviNia.Structure.Results
                         _val2 = _val3;
                         // ids and vels are appended together, so index k in both refers to the
                         // same node. Nodes without results appear in neither list.
-                        ids.Add(base.miResults[i]);
+                        ids.Add(base.ids[i]);
                         vels.Add(_val3);
                         hasResult = true;
                     }
@@ -103,9 +103,9 @@ namespace ZenviNia.Structure.Results
             // This loop continues from where the seeding pass stopped and only widens the
             // extremes. Magnitudes are compared, so for velocities (3,4,0) and (0,0,6) the maximum
             // is the second one, with length 6 against 5.
-            for (; i < base.miResults.Count; ++i)
+            for (; i < base.ids.Count; ++i)
             {
-                StructNode node = mStructure.mDatabase.mNodes[base.miResults[i]];
+                StructNode node = mModel.mData.mJoints[base.ids[i]];
                 // Nodes whose query fails or returns no rows are silently skipped here, which
                 // keeps ids and vels the same length.
                 if (sapModel.Results.JointVel(node.mName, eItemTypeElm.ObjectElm, ref ret, ref name, ref cOutputCase, ref cCaseType, ref stepType, ref stepNum, ref u, ref u2, ref u3, ref ur, ref ur2, ref ur3) != 0 || ret <= 0)
@@ -115,7 +115,7 @@ namespace ZenviNia.Structure.Results
                     _val = _val3;
                 if (_val3.Length < _val2.Length)
                     _val2 = _val3;
-                ids.Add(base.miResults[i]);
+                ids.Add(base.ids[i]);
                 vels.Add(_val3);
             }
             // If no node produced a result, both lists are empty and the extremes stay at the zero
@@ -129,15 +129,15 @@ namespace ZenviNia.Structure.Results
         { }
         public ResultsExtractModalFreq(SAP.SAPLoadCase resultcase)
         {
-            base.miLoadCase = resultcase.id;
-            base.mStructure = resultcase.mModel;
+            base.mResultCase = resultcase.ID;
+            base.mModel = resultcase.Model;
         }
 
-        internal override Object getResults(cSapModel sapModel, string lengthUnit, string forceUnit)
+        internal override Object extractResults(cSapModel sapModel, string lengthUnit, string forceUnit)
         {
             // Output selection is reset before the modal tables are read.
             int added = sapModel.Results.Setup.DeselectAllCasesAndCombosForOutput();
-            SAP.SAPLoadCase loadCase = mStructure.mDatabase.mLoadCases[base.miLoadCase];
+            SAP.SAPLoadCase loadCase = mModel.mData.mLoadCases[base.mResultCase];
             if (loadCase == null)
                 return null;
             int ret = 0;
@@ -233,9 +233,9 @@ namespace ZenviNia.Structure.Results
                     string nodename = elementNames[i];
                     // Element names are matched against node names. Rows with no matching node are
                     // dropped, so a mode's point list can be shorter than its row count.
-                    StructNode no = mStructure.mDatabase.mNodes.getByName(nodename);
+                    StructNode no = mModel.mData.mJoints.getByName(nodename);
                     if (no != null)
-                        pnts.Add(no.mLocation + new Vector3d(Ux[i], Uy[i], Uz[i]));
+                        pnts.Add(no.ModelPoint + new Vector3d(Ux[i], Uy[i], Uz[i]));
                 }
                 // The last group has no following step change to close it, so it is added after
                 // the loop.

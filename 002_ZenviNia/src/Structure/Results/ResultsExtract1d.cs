@@ -5,6 +5,16 @@ using ZenviNia.Structure.SAP;
 namespace ZenviNia.Structure.Results
 {
 	/// <summary>
+	/// Base of the frame result queries: the queried frames and the options the results are
+	/// reported with.
+	/// </summary>
+	public abstract class ResultsExtract1d : ResultsExtract
+	{
+		internal Results1DOption _options;
+		public ResultsExtract1d() { }
+		public ResultsExtract1d(List<int> elements, int resultcase, Results1DOption opt, bool combo, StructureAnalysisModel mb) : base(elements, resultcase, combo, mb) { _options = opt; }
+	}
+	/// <summary>
 	/// Reads forces and moments for the listed section cuts under one case, and gives either a
 	/// plain set or a max/min envelope.
 	/// </summary>
@@ -16,38 +26,38 @@ namespace ZenviNia.Structure.Results
 		/// Cuts that are missing or return no rows are dropped, so mTagsValid, cutNames and
 		/// cutTypes stay aligned with the value lists.
 		/// </summary>
-		internal override object __n31f3e944208936b5ff53cfaf(CSiAPIv1.cSapModel s, string unit, string ident)
+		internal override object extractResults(CSiAPIv1.cSapModel s, string unit, string ident)
 		{
 			string caseName = "";
-			ewy(s, ref caseName);
+			setCaseSelectedReturnFalse(s, ref caseName);
 			List<int> mTagsValid = new List<int>();
 			List<string> cutNames = new List<string>(), cutTypes = new List<string>();
 			List<double> f1 = new List<double>(), f2 = new List<double>(), f3 = new List<double>(), f1Min = new List<double>(), f2Min = new List<double>(), f3Min = new List<double>();
 			List<double> m1 = new List<double>(), m2 = new List<double>(), m3 = new List<double>(), m1Min = new List<double>(), m2Min = new List<double>(), m3Min = new List<double>();
 			List<double> f1Max = new List<double>(), f2Max = new List<double>(), f3Max = new List<double>(), m1Max = new List<double>(), m2Max = new List<double>(), m3Max = new List<double>();
-			foreach (int id in ewq)
+			foreach (int id in ids)
 			{
-				SAPSectionCut sectionCut = eww.mData.mSectionCuts[id];
+				SAPSectionCut sectionCut = mModel.mData.mSectionCuts[id];
 				if (sectionCut == null)
 					continue;
 				int i, NumberItems = 1;
-				// LoadCase is seeded with the case name, but the result still depends on what ewy
-				// selected for output.
+				// LoadCase is seeded with the case name, but the result still depends on what
+				// setCaseSelectedReturnFalse selected for output.
 				string[] LoadCase = new string[] { caseName }, SCut = new string[0], StepType = new string[0]; double[] StepNum = new double[0], F1 = new double[0], F2 = new double[0], F3 = new double[0], M1 = new double[0], M2 = new double[0], M3 = new double[0];
 				// Deselecting every cut first makes sure each call returns rows for only the
 				// current cut.
 				i = s.Results.Setup.SelectAllSectionCutsForOutput(false);
 				i = s.Results.Setup.SetSectionCutSelectedForOutput(sectionCut.mName, true);
-				// A gbv value of 0 uses analysis-type results; any other value uses design-type
+				// An mType value of 0 uses analysis-type results; any other value uses design-type
 				// results.
-				if ((int)sectionCut.gbv == 0)
+				if ((int)sectionCut.mType == 0)
 					i = s.Results.SectionCutAnalysis(ref NumberItems, ref SCut, ref LoadCase, ref StepType, ref StepNum, ref F1, ref F2, ref F3, ref M1, ref M2, ref M3);
 				else
 					i = s.Results.SectionCutDesign(ref NumberItems, ref SCut, ref LoadCase, ref StepType, ref StepNum, ref F1, ref F2, ref F3, ref M1, ref M2, ref M3);
 				if (i == 0 && NumberItems > 0)
 				{
 					mTagsValid.Add(id);
-					cutTypes.Add(sectionCut.gbv.ToString());
+					cutTypes.Add(sectionCut.mType.ToString());
 					cutNames.Add(sectionCut.mName);
 					string stepType = StepType[0];
 					// Two rows with a max or min step type form an envelope. The first row's step

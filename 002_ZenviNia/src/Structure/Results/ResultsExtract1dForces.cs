@@ -25,7 +25,7 @@ namespace ZenviNia.Structure.Results
         internal override object extractResults(cSapModel model, string comboName, string ext)
         {
             string unit1 = getPresentUnits();
-            setForcesType(model, ref unit1);
+            setCaseSelectedReturnFalse(model, ref unit1);
             // The arrays start at size one; the results call passes them by ref and gives back
             // arrays sized to the stations it found.
             int numberResults = 1;
@@ -54,8 +54,8 @@ namespace ZenviNia.Structure.Results
             List<List<string>> Types = new List<List<string>>();
             for (int i = 0; i < ids.Count; i++)
             {
-                SAPFrame fr = _sm.SapData.Frames[ids[i]];
-                if (0 == model.Results.FrameForce(fr.SAPName, eItemTypeElm.ObjectElm, ref numberResults, ref obj, ref objSta, ref elm, ref elmSta, ref loadcase, ref stepType, ref stepNum, ref p, ref v2, ref v3, ref t, ref m2, ref m3))
+                SAPFrame fr = mModel.mData.mFrames[ids[i]];
+                if (0 == model.Results.FrameForce(fr.Name, eItemTypeElm.ObjectElm, ref numberResults, ref obj, ref objSta, ref elm, ref elmSta, ref loadcase, ref stepType, ref stepNum, ref p, ref v2, ref v3, ref t, ref m2, ref m3))
                 {
                     IDs.Add(fr.ID);
                     if (numberResults > 1)
@@ -95,7 +95,7 @@ namespace ZenviNia.Structure.Results
                         if (_options.mIntermediate)
                         {
                             stations = new List<double>(numberResults);
-                            stations.Add(fr.Nodes[0]);
+                            stations.Add(fr.mNodes[0]);
                             for (int j = 1; j < numberResults - 1; j++)
                             {
                                 if (steps.Contains(j))
@@ -104,13 +104,13 @@ namespace ZenviNia.Structure.Results
                                     // the end node and the new block starts from the start node,
                                     // so that one position is put in place of the station at index
                                     // j.
-                                    stations[stations.Count - 1] = fr.Nodes[1];
-                                    stations.Add(fr.Nodes[0]);
+                                    stations[stations.Count - 1] = fr.mNodes[1];
+                                    stations.Add(fr.mNodes[0]);
                                 }
                                 else
                                     stations.Add(objSta[j]);
                             }
-                            stations.Add(fr.Nodes[1]);
+                            stations.Add(fr.mNodes[1]);
                             // Values are copied whole here, so they have one entry per returned
                             // station, while stations is built to match that count.
                             ax = p.Select(x => fixAxial(x)).ToList();
@@ -134,8 +134,8 @@ namespace ZenviNia.Structure.Results
                                 types = new List<string>();
                                 foreach (int k in steps)
                                 {
-                                    stations.Add(fr.Nodes[0]);
-                                    stations.Add(fr.Nodes[1]);
+                                    stations.Add(fr.mNodes[0]);
+                                    stations.Add(fr.mNodes[1]);
                                     int m = k - 1;
                                     string s = stepType[lastStep];
                                     types.Add(s);
@@ -160,8 +160,8 @@ namespace ZenviNia.Structure.Results
                                 // A single block gives one start/end pair; both entries get the
                                 // one step type found, or "" when none was returned.
                                 stations = new List<double>(2);
-                                stations.Add(fr.Nodes[0]);
-                                stations.Add(fr.Nodes[1]);
+                                stations.Add(fr.mNodes[0]);
+                                stations.Add(fr.mNodes[1]);
                                 int m = numberResults - 1;
                                 types = new List<string>() { type, type };
                                 ax.Add(p[0]);
@@ -189,7 +189,7 @@ namespace ZenviNia.Structure.Results
                     }
                 }
                 else
-                    valleBex.printMessage("Unable to get results of frame #" + fr.SAPName);
+                    valleBex.printMessage("Unable to get results of frame #" + fr.Name);
             }
 
             return new ResultSet1dElementForces(IDs, unit1, "results frame forces", comboName + ", Member: " + ext, positions, axial, majorShear, minorShear, torsion, majorMoment, minorMoment) { mStepTypes = Types };

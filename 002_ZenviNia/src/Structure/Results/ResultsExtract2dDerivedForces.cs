@@ -35,7 +35,7 @@ namespace ZenviNia.Structure.Results
             mResultsMmin = mmin;
             mResultsMvmax = mvmax;
         }
-        internal override object getElementResults(cSapModel model, string unit, string step)
+        internal override object extractResults(cSapModel model, string unit, string step)
         {
             return null;
         }
@@ -44,78 +44,78 @@ namespace ZenviNia.Structure.Results
         /// Returns one set per enabled flag, in the order force Max, force Min, force VM, then the
         /// three moment sets. Disabled sets are left out of the list.
         /// </summary>
-        internal override List<object> getElementResultsMultiple(cSapModel model, string unit, string step)
+        internal override List<object> ExtractResults(cSapModel model, string unit, string step)
         {
             List<object> results = new List<object>();
             List<Rhino.Geometry.Point3d> pts = new List<Rhino.Geometry.Point3d>();
             string combo = "";
-            currentComboName(model, ref combo);
+            setCaseSelectedReturnFalse(model, ref combo);
 
             ResultSet2dElements rs1 = null;
             if (mResultsFmax)
             {
                 // Force sets are labelled with step alone. Moment sets get step followed by unit.
-                rs1 = new ResultSet2dElements(mElements, combo, "Derived Force Max", step);
+                rs1 = new ResultSet2dElements(ids, combo, "Derived Force Max", step);
                 results.Add(rs1);
             }
             ResultSet2dElements rs2 = null;
             if (mResultsFmin)
             {
-                rs2 = new ResultSet2dElements(mElements, combo, "Derived Force Min", step);
+                rs2 = new ResultSet2dElements(ids, combo, "Derived Force Min", step);
                 results.Add(rs2);
             }
             ResultSet2dElements rs3 = null;
             if (mResultsFVM)
             {
-                rs3 = new ResultSet2dElements(mElements, combo, "Derived Force VM", step);
+                rs3 = new ResultSet2dElements(ids, combo, "Derived Force VM", step);
                 results.Add(rs3);
             }
             ResultSet2dElements rsm1 = null;
             if (mResultsMmax)
             {
-                rsm1 = new ResultSet2dElements(mElements, combo, "Derived Force M11", step + unit);
+                rsm1 = new ResultSet2dElements(ids, combo, "Derived Force M11", step + unit);
                 results.Add(rsm1);
             }
             ResultSet2dElements rsm2 = null;
             if (mResultsMmin)
             {
-                rsm2 = new ResultSet2dElements(mElements, combo, "Derived Force M22", step + unit);
+                rsm2 = new ResultSet2dElements(ids, combo, "Derived Force M22", step + unit);
                 results.Add(rsm2);
             }
             ResultSet2dElements rsm3 = null;
             if (mResultsMvmax)
             {
-                rsm3 = new ResultSet2dElements(mElements, combo, "Derived Force VM", step + unit);
+                rsm3 = new ResultSet2dElements(ids, combo, "Derived Force VM", step + unit);
                 results.Add(rsm3);
             }
             
             // Areas without an element or without results add nothing, so set entries follow only
             // the areas that returned values.
-            foreach (int en in mElements)
+            foreach (int en in ids)
             {
-                ZenviNia.Structure.SAP.SAPArea area = mModel.structure.areas[en];
+                ZenviNia.Structure.SAP.SAPArea area = mModel.mData.mSAPAreas[en];
                 if (area == null)
                 {
                     valleBex.printMessage("No area element for area: " + en);
                     continue;
                 }
-                AreaForceResults vals = AreaForceResults.GetSectionForceValues(model, mModel, area, combo);
+                ResultsExtractAreaForce vals = ResultsExtractAreaForce.Extract(model, mModel, area, combo);
                 if (vals == null)
                 {
                     continue;
                 }
-                int sts = vals.f11.Count;
+                int sts = vals.mF11.Count;
                 // Subsequent lookups use the combination name carried by the results.
-                combo = vals.comboName;
-                List<int> nums = area.nodes.ToList<int>();
+                combo = vals.mResultCase;
+                List<int> nums = area.Nodes().ToList<int>();
                 // Each block reads one list from the same results object. Node ids and values are
                 // added together, so each set's mResults and mNodes always have equal length.
                 if (mResultsFmax)
                 {
-                    List<double> yy = vals.f1Max;
-                    // Averaging stores magnitudes, so -0.8 becomes 0.8 before it is added and
-                    // compared.
-                    if (mOption.average)
+                    List<double> yy = vals.mFMax;
+                    // The absolute option stores magnitudes, so -0.8 becomes 0.8 before it is
+                    // added and compared.
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rs1.mResults.Add(yy);
                     rs1.mNodes.Add(nums);
@@ -126,8 +126,8 @@ namespace ZenviNia.Structure.Results
                 }
                 if (mResultsFmin)
                 {
-                    List<double> yy = vals.f2Max;
-                    if (mOption.average)
+                    List<double> yy = vals.mFMin;
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rs2.mResults.Add(yy);
                     rs2.mNodes.Add(nums);
@@ -136,8 +136,8 @@ namespace ZenviNia.Structure.Results
                 }
                 if (mResultsFVM)
                 {
-                    List<double> yy = vals.f1v2Max;
-                    if (mOption.average)
+                    List<double> yy = vals.mFVM;
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rs3.mResults.Add(yy);
                     rs3.mNodes.Add(nums);
@@ -146,8 +146,8 @@ namespace ZenviNia.Structure.Results
                 }
                 if (mResultsMmax)
                 {
-                    List<double> yy = vals.m1Max;
-                    if (mOption.average)
+                    List<double> yy = vals.mMMax;
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rsm1.mResults.Add(yy);
                     rsm1.mNodes.Add(nums);
@@ -156,8 +156,8 @@ namespace ZenviNia.Structure.Results
                 }
                 if (mResultsMmin)
                 {
-                    List<double> yy = vals.m2Max;
-                    if (mOption.average)
+                    List<double> yy = vals.mMMin;
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rsm2.mResults.Add(yy);
                     rsm2.mNodes.Add(nums);
@@ -166,8 +166,8 @@ namespace ZenviNia.Structure.Results
                 }
                 if (mResultsMvmax)
                 {
-                    List<double> yy = vals.m3Max;
-                    if (mOption.average)
+                    List<double> yy = vals.mVMax;
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rsm3.mResults.Add(yy);
                     rsm3.mNodes.Add(nums);

@@ -29,11 +29,11 @@ namespace ZenviNia.Structure.Results
         /// <summary>
         /// This extractor only yields vector results, so the scalar path always returns null.
         /// </summary>
-        internal override object getResult(CSiAPIv1.cSapModel model, string sDir, string sDescrip)
+        internal override object extractResults(CSiAPIv1.cSapModel model, string sDir, string sDescrip)
         {
             return null;
         }
-        internal override List<object> getVectorResult(cSapModel model, string sDir, string sDescrip)
+        internal override List<object> ExtractResults(cSapModel model, string sDir, string sDescrip)
         {
             List<object> objs = new List<object>();
             List<Point3d> pts = new List<Point3d>();
@@ -44,56 +44,56 @@ namespace ZenviNia.Structure.Results
             ResultSet2dElements E11 = null, E22 = null, G12 = null, vonMises = null;
             if (m_Max)
             {
-                E11 = new ResultSet2dElements(m_ids, sUnits, sVem + "E-max", sPer);
+                E11 = new ResultSet2dElements(ids, sUnits, sVem + "E-max", sPer);
                 objs.Add(E11);
             }
             if (m_Min)
             {
-                E22 = new ResultSet2dElements(m_ids, sUnits, sVem + "E-min", sPer);
+                E22 = new ResultSet2dElements(ids, sUnits, sVem + "E-min", sPer);
                 objs.Add(E22);
             }
             if (m_shear)
             {
                 // The shear set reuses the "E-max" label, so shear and maximum sets can look alike
                 // by description.
-                G12 = new ResultSet2dElements(m_ids, sUnits, sVem + "E-max", sPer);
+                G12 = new ResultSet2dElements(ids, sUnits, sVem + "E-max", sPer);
                 objs.Add(G12);
             }
             if (m_vonMises)
             {
-                vonMises = new ResultSet2dElements(m_ids, sUnits, sVem + "E-vonMises", sPer);
+                vonMises = new ResultSet2dElements(ids, sUnits, sVem + "E-vonMises", sPer);
                 objs.Add(vonMises);
             }
             // Each shell appends one list of values and one list of node ids, so mResults and
             // mNodes stay index-aligned across shells; skipped shells add to neither.
-            foreach (int id in m_ids)
+            foreach (int id in ids)
             {
-                SAPArea area = m_Model.mSAPModel.Areas[id];
+                SAPArea area = mModel.mData.mSAPAreas[id];
                 if(area==null)
                 {
                     valleBex.printMessage("Result2DElementShell - area is null: " + id);
                     continue;
                 }
                 // A null extraction adds nothing for that shell, though the set was already built
-                // with every id in m_ids.
-                ShellStrainResults pj = ShellStrainResults.Extract(model, m_Model, area, sUnits);
+                // with every id in ids.
+                ResultsExtractAreaStrain pj = ResultsExtractAreaStrain.Extract(model, mModel, area, sUnits);
                 if (pj != null)
                 {
-                    int iCount = pj.mE11Points.Count;
+                    int iCount = pj.mE11Top.Count;
                     // Units are overwritten per shell; only later shells and the return value see
                     // them, since the sets already hold the earlier string.
-                    sUnits = pj.mUnits;
-                    List<int> ptids = area.NodeIds.ToList();
+                    sUnits = pj.mResultCase;
+                    List<int> ptids = area.Nodes().ToList();
                     if (m_Max)
                     {
                         List<double> vals = new List<double>();
-                        // PointResults selects the per-node lists; otherwise the per-element lists
+                        // mTopSurface selects the top face lists; otherwise the bottom face lists
                         // are used.
-                        if (m_opt.PointResults)
-                            vals = pj.mEMaxPoints;
+                        if (mOption.mTopSurface)
+                            vals = pj.mEMaxTop;
                         else
-                            vals = pj.mEMax;
-                        if (m_opt.AbsoluteValues)
+                            vals = pj.mEMaxBot;
+                        if (mOption.mAbsoluteXYZ)
                             vals = vals.ConvertAll(Math.Abs);
 
                         E11.mResults.Add(vals);
@@ -106,11 +106,11 @@ namespace ZenviNia.Structure.Results
                     if (m_Min)
                     {
                         List<double> vals = new List<double>();
-                        if (m_opt.PointResults)
-                            vals = pj.mEMinPoints;
+                        if (mOption.mTopSurface)
+                            vals = pj.mEMinTop;
                         else
-                            vals = pj.mEMin;
-                        if (m_opt.AbsoluteValues)
+                            vals = pj.mEMinBot;
+                        if (mOption.mAbsoluteXYZ)
                             vals = vals.ConvertAll(Math.Abs);
 
                         E22.mResults.Add(vals);
@@ -121,11 +121,11 @@ namespace ZenviNia.Structure.Results
                     if (m_vonMises)
                     {
                         List<double> vals = new List<double>();
-                        if (m_opt.PointResults)
-                            vals = pj.mVonMisesPoints;
+                        if (mOption.mTopSurface)
+                            vals = pj.mEVMTop;
                         else
-                            vals = pj.mVonMises;
-                        if (m_opt.AbsoluteValues)
+                            vals = pj.mEVMBot;
+                        if (mOption.mAbsoluteXYZ)
                             vals = vals.ConvertAll(Math.Abs);
 
                         vonMises.mResults.Add(vals);
@@ -133,13 +133,13 @@ namespace ZenviNia.Structure.Results
                         vonMises.mMax = Math.Max(vonMises.mMax, vals.Max());
                         vonMises.mMin = Math.Min(vonMises.mMin, vals.Min());
                     }
-                    // Shear has no per-node variant, so PointResults does not change it.
+                    // Shear has no top or bottom variant, so mTopSurface does not change it.
                     if (m_shear)
                     {
-                        // Without AbsoluteValues this is the extractor's own list, not a copy, so
+                        // Without mAbsoluteXYZ this is the extractor's own list, not a copy, so
                         // later changes to the result set reach it.
-                        List<double> vals = pj.mGMax;
-                        if (m_opt.AbsoluteValues)
+                        List<double> vals = pj.mGMaxAvg;
+                        if (mOption.mAbsoluteXYZ)
                             vals = vals.ConvertAll(Math.Abs);
                         G12.mResults.Add(vals);
                         G12.mNodes.Add(ptids);

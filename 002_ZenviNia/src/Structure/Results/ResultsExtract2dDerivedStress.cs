@@ -31,7 +31,7 @@ namespace ZenviNia.Structure.Results
             mResultsShear = shear;
             mResults3D = vonMises;
         }
-        internal override object getElementResults(cSapModel model, string unit, string step)
+        internal override object extractResults(cSapModel model, string unit, string step)
         {
             return null;
         }
@@ -42,74 +42,74 @@ namespace ZenviNia.Structure.Results
         /// them in that order. For each area it appends the node ids and the values in the same
         /// step, so mResults[i] always pairs with mNodes[i].
         /// </summary>
-        internal override List<object> getElementResultsMultiple(cSapModel model, string unit, string step)
+        internal override List<object> ExtractResults(cSapModel model, string unit, string step)
         {
             List<object> results = new List<object>();
             List<Rhino.Geometry.Point3d> pts = new List<Rhino.Geometry.Point3d>();
 
-            // combo starts empty and is filled by currentComboName before any set is labelled.
+            // combo starts empty and is filled by setCaseSelectedReturnFalse before any set is labelled.
             // Each set keeps the name as it stood when it was created.
             string combo = "";
-            currentComboName(model, ref combo);
+            setCaseSelectedReturnFalse(model, ref combo);
 
             ResultSet2dElements rsxx = null;
             if (mResultsMax)
             {
-                rsxx = new ResultSet2dElements(mElements, combo, "Derived Stress Max", step + " (" + unit + ")");
+                rsxx = new ResultSet2dElements(ids, combo, "Derived Stress Max", step + " (" + unit + ")");
                 results.Add(rsxx);
             }
             ResultSet2dElements rsyy = null;
             if (mResultsMin)
             {
-                rsyy = new ResultSet2dElements(mElements, combo, "Derived Stress Min", step + " (" + unit + ")");
+                rsyy = new ResultSet2dElements(ids, combo, "Derived Stress Min", step + " (" + unit + ")");
                 results.Add(rsyy);
             }
             ResultSet2dElements rs3d = null;
             if (mResults3D)
             {
-                rs3d = new ResultSet2dElements(mElements, combo, "Derived Stress 3D", step + " (" + unit + ")");
+                rs3d = new ResultSet2dElements(ids, combo, "Derived Stress 3D", step + " (" + unit + ")");
                 results.Add(rs3d);
             }
             ResultSet2dElements rsxy = null;
             if (mResultsShear)
             {
-                rsxy = new ResultSet2dElements(mElements, combo, "Derived Stress Shear", step + " (" + unit + ")");
+                rsxy = new ResultSet2dElements(ids, combo, "Derived Stress Shear", step + " (" + unit + ")");
                 results.Add(rsxy);
             }
 
             // Areas with no element or no results are reported and skipped. The sets then hold
-            // fewer entries than mElements, and entry i need not match mElements[i].
-            foreach (int en in mElements)
+            // fewer entries than ids, and entry i need not match ids[i].
+            foreach (int en in ids)
             {
-                ZenviNia.Structure.SAP.SAPArea area = mModel.structure.areas[en];
+                ZenviNia.Structure.SAP.SAPArea area = mModel.mData.mSAPAreas[en];
                 if (area == null)
                 {
                     valleBex.printMessage("No area results for area: " + en + " in combination: " + combo);
                     continue;
                 }
-                AreaStressResults vals = AreaStressResults.GetSectionForceValues(model, mModel, area, combo);
+                ResultsExtractAreaStress vals = ResultsExtractAreaStress.Extract(model, mModel, area, combo);
                 if (vals == null)
                 {
-                    valleBex.printMessage("No area results for area: " + area.name + " in combination: " + combo);
+                    valleBex.printMessage("No area results for area: " + area.Name + " in combination: " + combo);
                     continue;
                 }
-                int sts = vals.projMaj.Count;
+                int sts = vals.mS11Top.Count;
                 // From here on, later areas and messages use the name reported with the results.
                 // Sets created above keep the earlier name.
-                combo = vals.comboName;
-                List<int> nums = area.nodes.ToList();
+                combo = vals.mResultCase;
+                List<int> nums = area.Nodes().ToList();
                 if (mResultsMax)
                 {
                     List<double> yy = new List<double>();
-                    // With localAxes the local-axis list is used; otherwise the principal list is
+                    // With mTopSurface the top face list is used; otherwise the bottom face list is
                     // used.
-                    if (mOption.localAxes)
-                        yy = vals.stressMin;
+                    if (mOption.mTopSurface)
+                        yy = vals.mSMinTop;
                     else
-                        yy = vals.stressPMin;
-                    // The average option turns every value into its magnitude, so -3.5 and 3.5
+                        yy = vals.mSMinBot;
+                    // The absolute option turns every value into its magnitude, so -3.5 and 3.5
                     // both become 3.5. The set's max and min are then taken over magnitudes.
-                    if (mOption.average)
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rsxx.mResults.Add(yy);
                     rsxx.mNodes.Add(nums);
@@ -121,11 +121,11 @@ namespace ZenviNia.Structure.Results
                 if (mResultsMin)
                 {
                     List<double> yy = new List<double>();
-                    if (mOption.localAxes)
-                        yy = vals.stressMax;
+                    if (mOption.mTopSurface)
+                        yy = vals.mSMaxTop;
                     else
-                        yy = vals.stressPMax;
-                    if (mOption.average)
+                        yy = vals.mSMaxBot;
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rsyy.mResults.Add(yy);
                     rsyy.mNodes.Add(nums);
@@ -135,11 +135,11 @@ namespace ZenviNia.Structure.Results
                 if (mResults3D)
                 {
                     List<double> yy = new List<double>();
-                    if (mOption.localAxes)
-                        yy = vals.stressVM;
+                    if (mOption.mTopSurface)
+                        yy = vals.mSVMTop;
                     else
-                        yy = vals.stressInPlaneVM;
-                    if (mOption.average)
+                        yy = vals.mSVMBot;
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rs3d.mResults.Add(yy);
                     rs3d.mNodes.Add(nums);
@@ -149,10 +149,10 @@ namespace ZenviNia.Structure.Results
                 // Shear is the last block, so skipping it here ends the work for this area.
                 if (!mResultsShear)
                     continue;
-                List<double> zz = vals.stressInPlaneShear;
+                List<double> zz = vals.mSMaxAvg;
                 rsxy.mResults.Add(zz);
                 rsxy.mNodes.Add(nums);
-                if (mOption.average)
+                if (mOption.mAbsoluteXYZ)
                     zz = zz.ConvertAll(new Converter<double, double>(Math.Abs));
                 rsxy.mMax = Math.Max(rsxy.mMax, zz.Max());
                 rsxy.mMin = Math.Min(rsxy.mMin, zz.Min());

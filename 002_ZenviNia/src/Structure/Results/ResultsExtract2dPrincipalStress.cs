@@ -15,11 +15,15 @@ namespace ZenviNia.Structure.Results
     public class ResultsExtract2dPrincipalStress : ResultsExtract2d
     {
         public ResultsExtract2dPrincipalStress() : base() { }
-        public ResultsExtract2dPrincipalStress(List<int> elements, int resultcase, Results2DOption opt, bool combo, StructureAnalysisModel mb) : base(elements, resultcase, opt, combo, mb) { options = opt; }
+        public ResultsExtract2dPrincipalStress(List<int> elements, int resultcase, Results2DOption opt, bool combo, StructureAnalysisModel mb) : base(elements, resultcase, opt, combo, mb) { mOption = opt; }
         /// <summary>
         /// Returns null; results come from the overload taking only the model.
         /// </summary>
         internal override object extractResults(cSapModel model, string comboName, string ext)
+        {
+            return null;
+        }
+        internal override List<object> ExtractResults(cSapModel model, string loc, string ident)
         {
             return null;
         }
@@ -34,17 +38,17 @@ namespace ZenviNia.Structure.Results
             List<double> majorTensionValues = new List<double>(), majorCompressionValues = new List<double>();
             string unit = "";
             string unit1 = "";
-            setResultsType(model, ref unit1);
+            setCaseSelectedReturnFalse(model, ref unit1);
             foreach (int id in ids)
             {
-                SAPArea prim = _sm.SapData.Areas[id];
-                AreaResults j = AreaResults.getPrimaryResult(model, _sm, prim, unit1);
+                SAPArea prim = mModel.mData.mSAPAreas[id];
+                ResultsExtractAreaStress j = ResultsExtractAreaStress.Extract(model, mModel, prim, unit1);
                 if (j == null)
                 {
-                    valleBex.printMessage("Unable to get results of primary #" + prim.SAPName);
+                    valleBex.printMessage("Unable to get results of primary #" + prim.Name);
                     continue;
                 }
-                unit = j.Units;
+                unit = j.mResultCase;
                 // The origin is added before the angle count is checked, so a shell with another
                 // count of angles adds an origin but no stresses, and the lists fall out of step.
                 Plane pl = prim.OrientationPlane();
@@ -52,13 +56,13 @@ namespace ZenviNia.Structure.Results
                 Vector3d baseAxisX = pl.XAxis, baseAxisY = pl.YAxis;
                 baseAxisX.Unitize();
                 baseAxisY.Unitize();
-                List<double> angle = j.Angle, sMax = j.SMax, sMin = j.SMin;
+                List<double> angle = j.mSAngleTop, sMax = j.mSMaxTop, sMin = j.mSMinTop;
                 // The bottom face values are used when the top surface option is off.
-                if (!options.mTopSurface)
+                if (!mOption.mTopSurface)
                 {
-                    angle = j.BottomAngle;
-                    sMax = j.BottomSMax;
-                    sMin = j.BottomSMin;
+                    angle = j.mSAngleBot;
+                    sMax = j.mSMaxBot;
+                    sMin = j.mSMinBot;
                 }
                 // Four or three values are corner points of a quad or triangle; the mean angle
                 // (degrees to radians) turns both axes about the plane normal. Angles 10, 20, 30,
@@ -71,7 +75,7 @@ namespace ZenviNia.Structure.Results
                     // In absolute mode the larger averaged magnitude is put in the tension lists,
                     // along X if it came from SMax, else along Y. Note the absolute value is taken
                     // after averaging: SMax of 4 and -6 gives 1, not 5.
-                    if (options.mAbsoluteXYZ)
+                    if (mOption.mAbsoluteXYZ)
                     {
                         double valOne = System.Math.Abs(sMax[0] + sMax[1] + sMax[2] + sMax[3]) / 4d;
                         double valTwo = System.Math.Abs(sMin[0] + sMin[1] + sMin[2] + sMin[3]) / 4d;
@@ -107,7 +111,7 @@ namespace ZenviNia.Structure.Results
                     double ang = (angle[0] + angle[1] + angle[2]) / 3d * valleBex.DEGREES_TO_RADIANS;
                     baseAxisX.Rotate(ang, pl.ZAxis);
                     baseAxisY.Rotate(ang, pl.ZAxis);
-                    if (options.mAbsoluteXYZ)
+                    if (mOption.mAbsoluteXYZ)
                     {
                         double valOne = System.Math.Abs(sMax[0] + sMax[1] + sMax[2]) / 3d;
                         double valTwo = System.Math.Abs(sMin[0] + sMin[1] + sMin[2]) / 3d;
@@ -141,7 +145,7 @@ namespace ZenviNia.Structure.Results
                     double ang = angle[0] * valleBex.DEGREES_TO_RADIANS;
                     baseAxisX.Rotate(ang, pl.ZAxis);
                     baseAxisY.Rotate(ang, pl.ZAxis);
-                    if (options.mAbsoluteXYZ)
+                    if (mOption.mAbsoluteXYZ)
                     {
                         double valOne = System.Math.Abs(sMax[0]);
                         double valTwo = System.Math.Abs(sMin[0]);

@@ -42,7 +42,7 @@ namespace ZenviNia.Structure.Results
             mResultsVmin = v23;
         }
         
-        internal override object getElementResults(cSapModel model, string unit, string step)
+        internal override object extractResults(cSapModel model, string unit, string step)
         {
             return null;
         }
@@ -52,96 +52,96 @@ namespace ZenviNia.Structure.Results
         /// Callers that index the list must know which flags were set, because disabled sets are
         /// left out rather than returned as null.
         /// </summary>
-        internal override List<object> getElementResultsMultiple(cSapModel model, string unit, string step)
+        internal override List<object> ExtractResults(cSapModel model, string unit, string step)
         {
             List<object> results = new List<object>();
             List<Rhino.Geometry.Point3d> pts = new List<Rhino.Geometry.Point3d>();
 
             // The combination name is fetched once and stamped on every set as it is created.
             string combo = "";
-            currentComboName(model, ref combo);
+            setCaseSelectedReturnFalse(model, ref combo);
 
             ResultSet2dElements rs11 = null;
             if (mResults11)
             {
                 // Forces and shears are labelled with unit alone. Moments get unit followed by
                 // step, for example "kN" and "m" giving "kNm".
-                rs11 = new ResultSet2dElements(mElements, combo, "Internal Force F11", unit);
+                rs11 = new ResultSet2dElements(ids, combo, "Internal Force F11", unit);
                 results.Add(rs11);
             }
             ResultSet2dElements rs22 = null;
             if (mResults22)
             {
-                rs22 = new ResultSet2dElements(mElements, combo, "Internal Force F22", unit);
+                rs22 = new ResultSet2dElements(ids, combo, "Internal Force F22", unit);
                 results.Add(rs22);
             }
             ResultSet2dElements rs12 = null;
             if (mResults12)
             {
-                rs12 = new ResultSet2dElements(mElements, combo, "Internal Force F12", unit);
+                rs12 = new ResultSet2dElements(ids, combo, "Internal Force F12", unit);
                 results.Add(rs12);
             }
             ResultSet2dElements rsm11 = null;
             if (mResultsMmax)
             {
-                rsm11 = new ResultSet2dElements(mElements, combo, "Internal Force M11", unit + step);
+                rsm11 = new ResultSet2dElements(ids, combo, "Internal Force M11", unit + step);
                 results.Add(rsm11);
             }
             ResultSet2dElements rsm22 = null;
             if (mResultsMmin)
             {
-                rsm22 = new ResultSet2dElements(mElements, combo, "Internal Force M22", unit + step);
+                rsm22 = new ResultSet2dElements(ids, combo, "Internal Force M22", unit + step);
                 results.Add(rsm22);
             }
             ResultSet2dElements rsm12 = null;
             if (mResultsMvmax)
             {
-                rsm12 = new ResultSet2dElements(mElements, combo, "Internal Force M12", unit + step);
+                rsm12 = new ResultSet2dElements(ids, combo, "Internal Force M12", unit + step);
                 results.Add(rsm12);
             }
             ResultSet2dElements rs13 = null;
             if(mResultsVmax)
             {
-                rs13 = new ResultSet2dElements(mElements, combo, "Internal Force V13", unit);
+                rs13 = new ResultSet2dElements(ids, combo, "Internal Force V13", unit);
                 results.Add(rs13);
             }
             ResultSet2dElements rs23 = null;
             if(mResultsVmin)
             {
-                rs23 = new ResultSet2dElements(mElements, combo, "Internal Force V23", unit);
+                rs23 = new ResultSet2dElements(ids, combo, "Internal Force V23", unit);
                 results.Add(rs23);
             }
 
             // A missing area is reported and skipped. An area without results is skipped silently.
             // In both cases no entry is added to any set.
-            foreach (int en in mElements)
+            foreach (int en in ids)
             {
-                ZenviNia.Structure.SAP.SAPArea area = mModel.structure.areas[en];
+                ZenviNia.Structure.SAP.SAPArea area = mModel.mData.mSAPAreas[en];
                 if (area == null)
                 {
                     valleBex.printMessage("No area element for area: " + en);
                     continue;
                 }
                 
-                AreaForceResults vals = AreaForceResults.GetSectionForceValues(model, mModel, area, combo);
+                ResultsExtractAreaForce vals = ResultsExtractAreaForce.Extract(model, mModel, area, combo);
                 if (vals == null)
                 {
                     continue;
                 }
                 
-                int sts = vals.f11.Count;
+                int sts = vals.mF11.Count;
                 // Later lookups use the name reported with the results. Sets created above keep
                 // the earlier name.
-                combo = vals.comboName;
+                combo = vals.mResultCase;
                 // One node list is shared by every set for this area, so each set records the same
                 // node order for it.
-                List<int> nums = area.nodes.ToList<int>();
+                List<int> nums = area.Nodes().ToList<int>();
                 if (mResults11)
                 {
-                    List<double> yy = vals.f11;
-                    // Averaging replaces values by their magnitudes, so a value of -12 is stored
-                    // and compared as 12.
-                    if (mOption.average)
+                    List<double> yy = vals.mF11;
+                    // The absolute option replaces values by their magnitudes, so a value of -12
+                    // is stored and compared as 12.
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rs11.mResults.Add(yy);
                     rs11.mNodes.Add(nums);
@@ -152,8 +152,8 @@ namespace ZenviNia.Structure.Results
                 }
                 if (mResults22)
                 {
-                    List<double> yy = vals.f22;
-                    if (mOption.average)
+                    List<double> yy = vals.mF22;
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rs22.mResults.Add(yy);
                     rs22.mNodes.Add(nums);
@@ -162,8 +162,8 @@ namespace ZenviNia.Structure.Results
                 }
                 if (mResults12)
                 {
-                    List<double> yy = vals.f12;
-                    if (mOption.average)
+                    List<double> yy = vals.mF12;
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rs12.mResults.Add(yy);
                     rs12.mNodes.Add(nums);
@@ -172,8 +172,8 @@ namespace ZenviNia.Structure.Results
                 }
                 if (mResultsMmax)
                 {
-                    List<double> yy = vals.m11;
-                    if (mOption.average)
+                    List<double> yy = vals.mM11;
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rsm11.mResults.Add(yy);
                     rsm11.mNodes.Add(nums);
@@ -182,8 +182,8 @@ namespace ZenviNia.Structure.Results
                 }
                 if (mResultsMmin)
                 {
-                    List<double> yy = vals.m22;
-                    if (mOption.average)
+                    List<double> yy = vals.mM22;
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rsm22.mResults.Add(yy);
                     rsm22.mNodes.Add(nums);
@@ -192,8 +192,8 @@ namespace ZenviNia.Structure.Results
                 }
                 if (mResultsMvmax)
                 {
-                    List<double> yy = vals.m12;
-                    if (mOption.average)
+                    List<double> yy = vals.mM12;
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rsm12.mResults.Add(yy);
                     rsm12.mNodes.Add(nums);
@@ -202,8 +202,8 @@ namespace ZenviNia.Structure.Results
                 }
                 if (mResultsVmax)
                 {
-                    List<double> yy = vals.v13;
-                    if (mOption.average)
+                    List<double> yy = vals.mV13;
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rs13.mResults.Add(yy);
                     rs13.mNodes.Add(nums);
@@ -212,8 +212,8 @@ namespace ZenviNia.Structure.Results
                 }
                 if (mResultsVmin)
                 {
-                    List<double> yy = vals.v23;
-                    if (mOption.average)
+                    List<double> yy = vals.mV23;
+                    if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rs23.mResults.Add(yy);
                     rs23.mNodes.Add(nums);

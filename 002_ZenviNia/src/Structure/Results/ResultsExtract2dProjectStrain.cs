@@ -30,11 +30,11 @@ namespace ZenviNia.Structure.Results
         /// <summary>
         /// Only vector results exist here; the scalar path always returns null.
         /// </summary>
-        internal override object getResult(CSiAPIv1.cSapModel model, string sDir, string sDescrip)
+        internal override object extractResults(CSiAPIv1.cSapModel model, string sDir, string sDescrip)
         {
             return null;
         }
-        internal override List<object> getVectorResult(cSapModel model, string sDir, string sDescrip)
+        internal override List<object> ExtractResults(cSapModel model, string sDir, string sDescrip)
         {
             List<object> objs = new List<object>();
             List<Point3d> pts = new List<Point3d>();
@@ -45,56 +45,56 @@ namespace ZenviNia.Structure.Results
             ResultSet2dElements E11 = null, E22 = null, G12 = null, V13 = null, V23 = null;
             if (m_11)
             {
-                E11 = new ResultSet2dElements(m_ids, sUnits, sVpe11, sPer);
+                E11 = new ResultSet2dElements(ids, sUnits, sVpe11, sPer);
                 objs.Add(E11);
             }
             if (m_22)
             {
-                E22 = new ResultSet2dElements(m_ids, sUnits, sVpe22 , sPer);
+                E22 = new ResultSet2dElements(ids, sUnits, sVpe22 , sPer);
                 objs.Add(E22);
             }
             if (m_12)
             {
-                G12 = new ResultSet2dElements(m_ids, sUnits, sVpe12, sPer);
+                G12 = new ResultSet2dElements(ids, sUnits, sVpe12, sPer);
                 objs.Add(G12);
             }
             if (m_13)
             {
-                V13 = new ResultSet2dElements(m_ids, sUnits, sVpe13, sPer);
+                V13 = new ResultSet2dElements(ids, sUnits, sVpe13, sPer);
                 objs.Add(V13);
             }
             if(m_23)
             {
-                V23 = new ResultSet2dElements(m_ids, sUnits, sVpe23, sPer);
+                V23 = new ResultSet2dElements(ids, sUnits, sVpe23, sPer);
                 objs.Add(V23);
             }
             // Shell ids with no area entry are logged and skipped, leaving no entry in mResults or
-            // mNodes, so those lists can be shorter than m_ids.
-            foreach (int id in m_ids)
+            // mNodes, so those lists can be shorter than ids.
+            foreach (int id in ids)
             {
-                ZenviNia.Structure.SAP.SAPArea area = m_Model.mSAPModel.Areas[id];
+                ZenviNia.Structure.SAP.SAPArea area = mModel.mData.mSAPAreas[id];
                 if (area == null)
                 {
                     valleBex.printMessage("Result2DElementShell - area is null: " + id);
                     continue;
                 }
-                ShellStrainResults pj = ShellStrainResults.Extract(model, m_Model, area, sUnits);
+                ResultsExtractAreaStrain pj = ResultsExtractAreaStrain.Extract(model, mModel, area, sUnits);
                 if (pj != null)
                 {
                     // iCount is not read afterwards.
-                    int iCount = pj.mE11Points.Count;
-                    sUnits = pj.mUnits;
-                    List<int> ptids = area.NodeIds.ToList();
+                    int iCount = pj.mE11Top.Count;
+                    sUnits = pj.mResultCase;
+                    List<int> ptids = area.Nodes().ToList();
                     if (m_11)
                     {
                         List<double> vals = new List<double>();
-                        // PointResults picks the per-node strain lists; otherwise per-element
+                        // mTopSurface picks the top face strain lists; otherwise the bottom face
                         // values are taken.
-                        if (m_opt.PointResults)
-                            vals = pj.mE11Points;
+                        if (mOption.mTopSurface)
+                            vals = pj.mE11Top;
                         else
-                            vals = pj.mE11;
-                        if (m_opt.AbsoluteValues)
+                            vals = pj.mE11Bot;
+                        if (mOption.mAbsoluteXYZ)
                             vals = vals.ConvertAll(Math.Abs);
 
                         E11.mResults.Add(vals);
@@ -107,11 +107,11 @@ namespace ZenviNia.Structure.Results
                     if (m_22)
                     {
                         List<double> vals = new List<double>();
-                        if (m_opt.PointResults)
-                            vals = pj.mE22Points;
+                        if (mOption.mTopSurface)
+                            vals = pj.mE22Top;
                         else
-                            vals = pj.mE22;
-                        if (m_opt.AbsoluteValues)
+                            vals = pj.mE22Bot;
+                        if (mOption.mAbsoluteXYZ)
                             vals = vals.ConvertAll(Math.Abs);
 
                         E22.mResults.Add(vals);
@@ -122,11 +122,11 @@ namespace ZenviNia.Structure.Results
                     if (m_12)
                     {
                         List<double> vals = new List<double>();
-                        if (m_opt.PointResults)
-                            vals = pj.mG12Points;
+                        if (mOption.mTopSurface)
+                            vals = pj.mG12Top;
                         else
-                            vals = pj.mG12;
-                        if (m_opt.AbsoluteValues)
+                            vals = pj.mG12Bot;
+                        if (mOption.mAbsoluteXYZ)
                             vals = vals.ConvertAll(Math.Abs);
 
                         G12.mResults.Add(vals);
@@ -134,13 +134,13 @@ namespace ZenviNia.Structure.Results
                         G12.mMax = Math.Max(G12.mMax, vals.Max());
                         G12.mMin = Math.Min(G12.mMin, vals.Min());
                     }
-                    // The 13 and 23 shears only have element-level lists, so PointResults has no
+                    // The 13 and 23 shears only have averaged lists, so mTopSurface has no
                     // effect on them.
                     if (m_13)
                     {
-                        // Without AbsoluteValues the extractor's list itself is stored in the set.
-                        List<double> vals = pj.mG13;
-                        if (m_opt.AbsoluteValues)
+                        // Without mAbsoluteXYZ the extractor's list itself is stored in the set.
+                        List<double> vals = pj.mG13Avg;
+                        if (mOption.mAbsoluteXYZ)
                             vals = vals.ConvertAll(Math.Abs);
                         V13.mResults.Add(vals);
                         V13.mNodes.Add(ptids);
@@ -150,8 +150,8 @@ namespace ZenviNia.Structure.Results
                     }
                     if (m_23)
                     {
-                        List<double> vals = pj.mG23;
-                        if (m_opt.AbsoluteValues)
+                        List<double> vals = pj.mG23Avg;
+                        if (mOption.mAbsoluteXYZ)
                             vals = vals.ConvertAll(Math.Abs);
                         V23.mResults.Add(vals);
                         V23.mNodes.Add(ptids);

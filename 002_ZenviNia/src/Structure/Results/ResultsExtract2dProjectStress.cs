@@ -32,11 +32,11 @@ namespace ZenviNia.Structure.Results
         /// The returned list holds the sets in order s11, s22, s12, s13, s23, leaving out those not
         /// chosen, so callers must know which flags were set to read it.
         /// </summary>
-        internal override List<object> extractResults2(cSapModel model, string comboName, string ext)
+        internal override List<object> ExtractResults(cSapModel model, string comboName, string ext)
         {
             List<object> ret = new List<object>();
             string unit1 = "";
-            setResultsType(model, ref unit1);
+            setCaseSelectedReturnFalse(model, ref unit1);
             ResultSet2dElements rTDir1 = null, rTDir2 = null, rIN12 = null, rT13 = null, rT23 = null;
             if (s11)
             {
@@ -66,7 +66,7 @@ namespace ZenviNia.Structure.Results
 
             foreach (int id in ids)
             {
-                SAPArea sap = _sm.SapData.Areas[id];
+                SAPArea sap = mModel.mData.mSAPAreas[id];
                 if (sap == null)
                 {
                     valleBex.printMessage("Unable to get results of primary #" + id);
@@ -74,18 +74,18 @@ namespace ZenviNia.Structure.Results
                 }
                 // Shells that return no results are skipped without a message, so the rows in each
                 // set may be fewer than ids.
-                AreaResults j = AreaResults.getPrimaryResult(model, _sm, sap, mUnits);
+                ResultsExtractAreaStress j = ResultsExtractAreaStress.Extract(model, mModel, sap, unit1);
                 if (j == null)
                     continue;
-                List<int> nodes = sap.Nodes.ToList();
+                List<int> nodes = sap.Nodes().ToList();
                 if (s11)
                 {
                     List<double> result = new List<double>();
-                    if (options.mTopSurface)
-                        result = j.s11;
+                    if (mOption.mTopSurface)
+                        result = j.mS11Top;
                     else
-                        result = j.BottomS11;
-                    if (options.mAbsoluteXYZ)
+                        result = j.mS11Bot;
+                    if (mOption.mAbsoluteXYZ)
                         result = result.ConvertAll(new Converter<double, double>(a => System.Math.Abs(a)));
                     rTDir1.mResults.Add(result);
                     rTDir1.mNodes.Add(nodes);
@@ -97,11 +97,11 @@ namespace ZenviNia.Structure.Results
                 if (s22)
                 {
                     List<double> result = new List<double>();
-                    if (options.mTopSurface)
-                        result = j.s22;
+                    if (mOption.mTopSurface)
+                        result = j.mS22Top;
                     else
-                        result = j.BottomS22;
-                    if (options.mAbsoluteXYZ)
+                        result = j.mS22Bot;
+                    if (mOption.mAbsoluteXYZ)
                         result = result.ConvertAll(new Converter<double, double>(a => System.Math.Abs(a)));
                     rTDir2.mResults.Add(result);
                     rTDir2.mNodes.Add(nodes);
@@ -111,11 +111,11 @@ namespace ZenviNia.Structure.Results
                 if (s12)
                 {
                     List<double> result = new List<double>();
-                    if (options.mTopSurface)
-                        result = j.s12;
+                    if (mOption.mTopSurface)
+                        result = j.mS12Top;
                     else
-                        result = j.BottomS12;
-                    if (options.mAbsoluteXYZ)
+                        result = j.mS12Bot;
+                    if (mOption.mAbsoluteXYZ)
                         result = result.ConvertAll(new Converter<double, double>(a => System.Math.Abs(a)));
                     rIN12.mResults.Add(result);
                     rIN12.mNodes.Add(nodes);
@@ -126,8 +126,8 @@ namespace ZenviNia.Structure.Results
                 {
                     // Transverse shears have no top or bottom choice; the surface option does not
                     // apply.
-                    List<double> result = j.Shear13;
-                    if (options.mAbsoluteXYZ)
+                    List<double> result = j.mS13Avg;
+                    if (mOption.mAbsoluteXYZ)
                         result = result.ConvertAll(new Converter<double, double>(a => System.Math.Abs(a)));
                     rT13.mResults.Add(result);
                     rT13.mNodes.Add(nodes);
@@ -136,8 +136,8 @@ namespace ZenviNia.Structure.Results
                 }
                 if (s23)
                 {
-                    List<double> result = j.Shear23;
-                    if (options.mAbsoluteXYZ)
+                    List<double> result = j.mS23Avg;
+                    if (mOption.mAbsoluteXYZ)
                         result = result.ConvertAll(new Converter<double, double>(a => System.Math.Abs(a)));
                     rT23.mResults.Add(result);
                     rT23.mNodes.Add(nodes);

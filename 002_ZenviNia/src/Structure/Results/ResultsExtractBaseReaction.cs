@@ -12,7 +12,7 @@ namespace ZenviNia.Structure.Results
     public class ResultsExtractBaseReaction : ResultsExtract
     {
         public ResultsExtractBaseReaction(string resultcase, bool combo, StructureAnalysisModel mb) : base(new List<int>(), resultcase, combo, mb) { }
-        internal override object getResult(CSiAPIv1.cSapModel model, string sDir, string sDescrip)
+        internal override object extractResults(CSiAPIv1.cSapModel model, string sDir, string sDescrip)
         {
             // All output selections are cleared first so only the case chosen next feeds
             // BaseReact; the return status is not checked.

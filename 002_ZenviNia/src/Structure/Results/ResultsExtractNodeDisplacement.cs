@@ -26,23 +26,23 @@ namespace ZenviNia.Structure.Results
             StructLoadAggregate c = null;
             if (mIsCombo)
             {
-                c = _sm.SapData.Combinations[mResultCase];
+                c = mModel.mData.mLoadCombinations[mResultCase];
                 if (c == null)
                     return null;
-                if (model.Results.Setup.SetComboSelectedForOutput(c.SAPName) != 0)
+                if (model.Results.Setup.SetComboSelectedForOutput(c.Name) != 0)
                 {
-                    valleBex.printMessage("Unable to select Load Combination " + c.SAPName);
+                    valleBex.printMessage("Unable to select Load Combination " + c.Name);
                     return null;
                 }
             }
             else
             {
-                c = _sm.SapData.LoadCases[mResultCase];
+                c = mModel.mData.mLoadCases[mResultCase];
                 if (c == null)
                     return null;
-                if (model.Results.Setup.SetCaseSelectedForOutput(c.SAPName) != 0)
+                if (model.Results.Setup.SetCaseSelectedForOutput(c.Name) != 0)
                 {
-                    valleBex.printMessage("Unable to select Load Case " + c.SAPName);
+                    valleBex.printMessage("Unable to select Load Case " + c.Name);
                     return null;
                 }
                 // For modal cases only the first mode shape is set for output.
@@ -73,11 +73,11 @@ namespace ZenviNia.Structure.Results
             for (; !assigned && i < ids.Count; i++)
             {
                 int n = ids[i];
-                StructNode nd = _sm.SapData.Joints[n];
+                StructNode nd = mModel.mData.mJoints[n];
                 // This first query passes Element, while the later loop passes ObjectElm.
-                if (0 != model.Results.JointDispl(nd.SAPName, eItemTypeElm.Element, ref common, ref obj, ref elm, ref loadcase, ref stepType, ref stepNum, ref u1, ref u2, ref u3, ref r1, ref r2, ref r3))
+                if (0 != model.Results.JointDispl(nd.Name, eItemTypeElm.Element, ref common, ref obj, ref elm, ref loadcase, ref stepType, ref stepNum, ref u1, ref u2, ref u3, ref r1, ref r2, ref r3))
                 {
-                    valleBex.printMessage("Unable to get results of assignedNode #" + nd.SAPName);
+                    valleBex.printMessage("Unable to get results of assignedNode #" + nd.Name);
                     continue;
                 }
                 // Only the first returned row is read, even when more steps come back.
@@ -95,8 +95,8 @@ namespace ZenviNia.Structure.Results
             for (; i < ids.Count; i++)
             {
                 int n = ids[i];
-                StructNode nd = _sm.SapData.Joints[n];
-                if (0 != model.Results.JointDispl(nd.SAPName, eItemTypeElm.ObjectElm, ref common, ref obj, ref elm, ref loadcase, ref stepType, ref stepNum, ref u1, ref u2, ref u3, ref r1, ref r2, ref r3))
+                StructNode nd = mModel.mData.mJoints[n];
+                if (0 != model.Results.JointDispl(nd.Name, eItemTypeElm.ObjectElm, ref common, ref obj, ref elm, ref loadcase, ref stepType, ref stepNum, ref u1, ref u2, ref u3, ref r1, ref r2, ref r3))
                     continue;
                 if (common > 0)
                 {
@@ -110,7 +110,7 @@ namespace ZenviNia.Structure.Results
                     vectors.Add(v);
                 }
             }
-            return new ResultSetNode(IDs, c.SAPName, "Maximum Displacement", "Minimum Displacement", vectors, Maxx, Minn);
+            return new ResultSetNode(IDs, c.Name, "Maximum Displacement", "Minimum Displacement", vectors, Maxx, Minn);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace ZenviNia.Structure.Results
             List<object> res = new List<object>();
             return res;
         }
-        internal override object getResult(CSiAPIv1.cSapModel model, string sDir, string sDescrip)
+        internal override object extractResults(CSiAPIv1.cSapModel model, string sDir, string sDescrip)
         {
             // Clears every output selection so only the case picked next contributes reactions.
             bool bret = model.Results.Setup.DeselectAllCasesAndCombosForOutput() == 0;
@@ -44,9 +44,9 @@ namespace ZenviNia.Structure.Results
             int i = 0;
             // The first loop runs until one node yields a reaction, seeding max and min with it,
             // so a default zero vector never wins the minimum comparison.
-            for (; !rec && i < m_ids.Count; i++)
+            for (; !rec && i < ids.Count; i++)
             {
-                StructNode node = m_Model.mSAPModel.Nodes[m_ids[i]];
+                StructNode node = mModel.mData.mJoints[ids[i]];
                 // The seeding loop queries by Element while the later loop queries by ObjectElm,
                 // so the same node name may be read differently in each loop.
                 if (0 == model.Results.JointReact(node.Name, CSiAPIv1.eItemTypeElm.Element, ref len, ref names, ref elements, ref loadcase, ref stepType, ref stepNum, ref fx, ref fy, ref fz, ref mx, ref my, ref mz))
@@ -58,7 +58,7 @@ namespace ZenviNia.Structure.Results
                         vec = new Vector3d((double)fx.GetValue(0), (double)fy.GetValue(0), (double)fz.GetValue(0));
                         max = vec;
                         min = vec;
-                        ptids.Add(m_ids[i]);
+                        ptids.Add(ids[i]);
                         vals.Add(vec);
                         // Setting rec stops the first loop after its increment, so i already
                         // points at the next node.
@@ -68,9 +68,9 @@ namespace ZenviNia.Structure.Results
                 else
                     valleBex.printMessage("Result reaction failed for group: " + node.Name);
             }
-            for (; i < m_ids.Count; i++)
+            for (; i < ids.Count; i++)
             {
-                StructNode node = m_Model.mSAPModel.Nodes[m_ids[i]];
+                StructNode node = mModel.mData.mJoints[ids[i]];
                 if (0 == model.Results.JointReact(node.Name, CSiAPIv1.eItemTypeElm.ObjectElm, ref len, ref names, ref elements, ref loadcase, ref stepType, ref stepNum, ref fx, ref fy, ref fz, ref mx, ref my, ref mz))
                 {
                     if (len > 0)
@@ -82,7 +82,7 @@ namespace ZenviNia.Structure.Results
                             max = vec;
                         if (vec.Length < min.Length)
                             min = vec;
-                        ptids.Add(m_ids[i]);
+                        ptids.Add(ids[i]);
                         vals.Add(vec);
                     }
                 }
@@ -103,7 +103,7 @@ namespace ZenviNia.Structure.Results
             List<object> res = new List<object>();
             return res;
         }
-        internal override object getResult(CSiAPIv1.cSapModel model, string sDir, string sDescrip)
+        internal override object extractResults(CSiAPIv1.cSapModel model, string sDir, string sDescrip)
         {
             bool bret = model.Results.Setup.DeselectAllCasesAndCombosForOutput() == 0;
             string caseName = "";
@@ -128,9 +128,9 @@ namespace ZenviNia.Structure.Results
             bool rec = false;
 
             int i = 0;
-            for(; !rec && i < m_ids.Count; i++)
+            for(; !rec && i < ids.Count; i++)
             {
-                StructNode node = m_Model.mSAPModel.Nodes[m_ids[i]];
+                StructNode node = mModel.mData.mJoints[ids[i]];
                 if (0 == model.Results.JointReact(node.Name, CSiAPIv1.eItemTypeElm.Element, ref len, ref names, ref elements, ref loadcase, ref stepType, ref stepNum, ref fx, ref fy, ref fz, ref mx, ref my, ref mz))
                 {
                     if (len > 0)
@@ -138,7 +138,7 @@ namespace ZenviNia.Structure.Results
                         vec = new Vector3d((double)mx.GetValue(0), (double)my.GetValue(0), (double)mz.GetValue(0));
                         max = vec;
                         min = vec;
-                        ptids.Add(m_ids[i]);
+                        ptids.Add(ids[i]);
                         vals.Add(vec);
                         rec = true;
                     }
@@ -146,9 +146,9 @@ namespace ZenviNia.Structure.Results
                 else
                     valleBex.printMessage("Result reaction failed for group: " + node.Name);
             }
-            for (; i < m_ids.Count; i++)
+            for (; i < ids.Count; i++)
             {
-                StructNode node = m_Model.mSAPModel.Nodes[m_ids[i]]; 
+                StructNode node = mModel.mData.mJoints[ids[i]]; 
                 // The status and row count are both checked in one condition, so failures are
                 // skipped without a message.
                 if (0 == model.Results.JointReact(node.Name, CSiAPIv1.eItemTypeElm.ObjectElm, ref len, ref names, ref elements, ref loadcase, ref stepType, ref stepNum, ref fx, ref fy, ref fz, ref mx, ref my, ref mz) && len > 0)
@@ -158,7 +158,7 @@ namespace ZenviNia.Structure.Results
                         max = vec;
                     if (vec.Length < min.Length)
                         min = vec;
-                    ptids.Add(m_ids[i]);
+                    ptids.Add(ids[i]);
                     vals.Add(vec);
                 }
             }
@@ -178,15 +178,15 @@ namespace ZenviNia.Structure.Results
             List<object> res = new List<object>();
             return res;
         }
-        internal override object getResult(CSiAPIv1.cSapModel model, string sDir, string sDescrip)
+        internal override object extractResults(CSiAPIv1.cSapModel model, string sDir, string sDescrip)
         {
             bool bret = model.Results.Setup.DeselectAllCasesAndCombosForOutput() == 0;
             StructLoadAggregate sl = null;
-            // m_combo picks whether m_hash is looked up among combinations or among load cases; an
-            // unknown key or a failed selection returns null.
-            if (m_combo)
+            // mIsCombo picks whether mResultCase is looked up among combinations or among load
+            // cases; an unknown key or a failed selection returns null.
+            if (mIsCombo)
             {
-                sl = m_Model.mSAPModel.LoadCombinations[m_hash];
+                sl = mModel.mData.mLoadCombinations[mResultCase];
                 if (sl == null)
                     return null;
                 if (0 != model.Results.Setup.SetComboSelectedForOutput(sl.Name, true))
@@ -197,7 +197,7 @@ namespace ZenviNia.Structure.Results
             }
             else
             {
-                sl = m_Model.mSAPModel.LoadCases[m_hash];
+                sl = mModel.mData.mLoadCases[mResultCase];
                 if (sl == null)
                     return null;
                 if (0 != model.Results.Setup.SetCaseSelectedForOutput(sl.Name, true))
@@ -228,9 +228,9 @@ namespace ZenviNia.Structure.Results
             int i = 0;
             // Seeds max and min from the first node that returns an acceleration, so later length
             // comparisons start from a real value.
-            for (; !rec && i < m_ids.Count; i++)
+            for (; !rec && i < ids.Count; i++)
             {
-                StructNode node = m_Model.mSAPModel.Nodes[m_ids[i]];
+                StructNode node = mModel.mData.mJoints[ids[i]];
                 if (0 == model.Results.JointAcc(node.Name, CSiAPIv1.eItemTypeElm.Element, ref len, ref names, ref elements, ref loadcase, ref stepType, ref stepNum, ref fx, ref fy, ref fz, ref mx, ref my, ref mz))
                 {
                     if (len > 0)
@@ -240,7 +240,7 @@ namespace ZenviNia.Structure.Results
                         vec = new Vector3d((double)fx.GetValue(0), (double)fy.GetValue(0), (double)fz.GetValue(0));
                         max = vec;
                         min = vec;
-                        ptids.Add(m_ids[i]);
+                        ptids.Add(ids[i]);
                         vals.Add(vec);
                         rec = true;
                     }
@@ -248,9 +248,9 @@ namespace ZenviNia.Structure.Results
                 else
                     valleBex.printMessage("Failed to get acceleration for group: " + node.Name);
             }
-            for (; i < m_ids.Count; i++)
+            for (; i < ids.Count; i++)
             {
-                StructNode node = m_Model.mSAPModel.Nodes[m_ids[i]];
+                StructNode node = mModel.mData.mJoints[ids[i]];
                 if (0 == model.Results.JointAcc(node.Name, CSiAPIv1.eItemTypeElm.ObjectElm, ref len, ref names, ref elements, ref loadcase, ref stepType, ref stepNum, ref fx, ref fy, ref fz, ref mx, ref my, ref mz) && len > 0)
                 {
                     vec = new Vector3d((double)fx.GetValue(0), (double)fy.GetValue(0), (double)fz.GetValue(0));
@@ -258,7 +258,7 @@ namespace ZenviNia.Structure.Results
                         max = vec;
                     if (vec.Length < min.Length)
                         min = vec;
-                    ptids.Add(m_ids[i]);
+                    ptids.Add(ids[i]);
                     vals.Add(vec);
                 }
             }

@@ -58,7 +58,7 @@ namespace ZenviNia.Structure.Results
             List<List<string>> warningsummaries = new List<List<string>>(); // elms[elm],[j]
             List<int> sectionids = new List<int>();
             List<string> designsections = new List<string>();
-            for (int i = 0; i < mIds.Count; i++)
+            for (int i = 0; i < ids.Count; i++)
             {
                 // Called on every pass and its return value is ignored, so it does not stop frames
                 // without concrete design results.
@@ -66,7 +66,7 @@ namespace ZenviNia.Structure.Results
 #pragma warning disable CS0618
                 // A frame id missing from the bridge's frame dictionary throws here and stops the
                 // whole extraction.
-                ZenviNia.Structure.SAP.SAPFrame sf = mModel.mSAPBridge.mFrames[mIds[i]];
+                ZenviNia.Structure.SAP.SAPFrame sf = mModel.mData.mFrames[ids[i]];
                 // On success the ref arrays hold one entry per design station along the frame;
                 // ToList copies them so the next frame's call cannot overwrite stored data.
                 if (m.DesignConcrete.GetSummaryResultsColumn(sf.mName, ref NumberResults, ref Obj, ref MyOption, ref ObjSta, ref PMMCombo, ref PMMArea, ref PMMRatio, ref VMajorCombo, ref AVMajor, ref VMinorCombo, ref AVMinor, ref ErrorSummary, ref WarningSummary) == 0)
@@ -75,7 +75,7 @@ namespace ZenviNia.Structure.Results
                     // Ids, option, station lists and the design section are appended together only
                     // when results exist, keeping every list aligned by index; frames without
                     // results are skipped, not padded.
-                    sectionids.Add(mIds[i]);
+                    sectionids.Add(ids[i]);
                     // Only the first station's option is kept, so every station of a frame is
                     // assumed to share the same check or design option.
                     myOptions.Add(MyOption[0]);
@@ -224,11 +224,11 @@ namespace ZenviNia.Structure.Results
             List<List<string>> warningsummaries = new List<List<string>>(); // elms[elm],[j]
             List<int> sectionids = new List<int>();
             List<string> designsections = new List<string>();
-            for (int i = 0; i < mIds.Count; i++)
+            for (int i = 0; i < ids.Count; i++)
             {
                 m.DesignConcrete.GetResultsAvailable();
 #pragma warning disable CS0618
-                ZenviNia.Structure.SAP.SAPFrame sf = mModel.mSAPBridge.mFrames[mIds[i]];
+                ZenviNia.Structure.SAP.SAPFrame sf = mModel.mData.mFrames[ids[i]];
                 // The API resizes the ref arrays to NumberResults entries per frame, so each
                 // ToList below copies every station, not just the first.
                 if (m.DesignConcrete.GetSummaryResultsBeam(sf.mName, ref NumberResults, ref Obj, ref ObjSta, ref TopCombo, ref Top, ref BotCombo, ref Bot, ref VmajorCombo, ref VMajor, ref TLCombo, ref TLArea, ref TTCombo, ref TTArea, ref ErrorSummary, ref WarningSummary) == 0)
@@ -236,7 +236,7 @@ namespace ZenviNia.Structure.Results
                 {
                     // Ids and all per-station lists are appended together only on success, so
                     // index i refers to the same frame in every list.
-                    sectionids.Add(mIds[i]);
+                    sectionids.Add(ids[i]);
                     locations.Add(ObjSta.ToList());
                     topCombos.Add(TopCombo.ToList());
                     topAreas.Add(Top.ToList());
@@ -355,17 +355,17 @@ namespace ZenviNia.Structure.Results
             double max = double.MinValue;
             double min = double.MaxValue;
             SAPResultsSetColdFormedUtilisationSummary res = new SAPResultsSetColdFormedUtilisationSummary();
-            for (int i = 0; i < mIds.Count; i++)
+            for (int i = 0; i < ids.Count; i++)
             {
 #pragma warning disable CS0618
-                ZenviNia.Structure.SAP.SAPFrame sf = mModel.mSAPBridge.mFrames[mIds[i]];
+                ZenviNia.Structure.SAP.SAPFrame sf = mModel.mData.mFrames[ids[i]];
                 // A non-zero return means no cold-formed results for this frame; it is logged and
                 // left out of every list.
                 if (m.DesignColdFormed.GetSummaryResults(sf.mName, ref NumberResults, ref Name, ref MyRatio, ref RatioType, ref Location, ref Combo, ref ErrorSummary, ref WarningSummary) == 0)
 #pragma warning restore CS0618
                 {
                     string secName = "";
-                    res.mIDs.Add(mIds[i]);
+                    res.mIDs.Add(ids[i]);
                     // Only the first entry of each returned array is kept, so a frame with several
                     // stations contributes one location, ratio and combo.
                     res.mLocation.Add(Location[0]);
@@ -425,16 +425,16 @@ namespace ZenviNia.Structure.Results
             // never lowers min and an empty run reports min = 1000, max = 0.
             double max = 0;
             double min = 1000;
-            for (int i = 0; i < mIds.Count; i++)
+            for (int i = 0; i < ids.Count; i++)
             {
 #pragma warning disable CS0618
-                ZenviNia.Structure.SAP.SAPFrame sf = mModel.mSAPBridge.mFrames[mIds[i]];
+                ZenviNia.Structure.SAP.SAPFrame sf = mModel.mData.mFrames[ids[i]];
                 // A non-zero return means no steel design results for this frame; it is logged and
                 // left out of every list.
                 if (m.DesignSteel.GetSummaryResults(sf.mName, ref NumberResults, ref Name, ref MyRatio, ref RatioType, ref Location, ref Combo, ref ErrorSummary, ref WarningSummary) == 0)
                 {
                     string secName = "";
-                    res.mIDs.Add(mIds[i]);
+                    res.mIDs.Add(ids[i]);
                     res.mLocation.Add(Location[0]);
                     double rat = MyRatio[0];
                     res.mRatio.Add(rat);
@@ -494,14 +494,14 @@ namespace ZenviNia.Structure.Results
 
         internal override object extractResults(cSapModel m, string l, string a)
         {
-            DatabaseTable dt = new DatabaseTable(m, mTableKey, mTableKey);
-            dt.setGroup = mGroupName;
+            welreLix.DisplayTable dt = new welreLix.DisplayTable(m, mTableKey, mTableKey);
+            dt.GroupName = mGroupName;
             // Clears any earlier case and combo selection so that only the cases passed to
-            // getTable appear in the output.
+            // ReadCases appear in the output.
             m.Results.Setup.DeselectAllCasesAndCombosForOutput();
             // mResultsAreCombos is never assigned in this class, so it keeps its default of false
             // unless set elsewhere.
-            dt.getTable(new List<string>() { "" }, mResultCases, mCaseCombos, mResultsAreCombos);
+            dt.ReadCases(new List<string>() { "" }, mResultCases, mCaseCombos, mResultsAreCombos);
             List<SAPDatabaseTableResultRow> rows = new List<SAPDatabaseTableResultRow>();
             foreach (RowClass row in dt.Rows)
             {
