@@ -8,7 +8,7 @@ using Grasshopper.Kernel.Types;
 using GH_IO.Serialization;
 using Rhino.Geometry;
 using System.Linq;
-using al = ZenviNia.GH.Properties.Resources;
+using al = ZenviNia.Properties.Resources;
 using SAP = ZenviNia.Structure.SAP;
 using Design = ZenviNia.Structure.Design;
 
