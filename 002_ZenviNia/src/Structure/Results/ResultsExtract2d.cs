@@ -53,8 +53,8 @@ namespace ZenviNia.Structure.Results
 			}
 
 			/// <summary>
-			/// Returns null when the API call reports a non-zero status, so callers must check for
-			/// null before reading any list.
+			/// Returns null when the API call reports a non-zero status or no rows, so callers must
+			/// check for null before reading any list, and a list they read is never empty.
 			/// </summary>
 			internal static ResultsExtractAreaStress Extract(CSiAPIv1.cSapModel s, StructureAnalysisModel i, SAPArea j, string resultcase)
 			{
@@ -66,7 +66,7 @@ namespace ZenviNia.Structure.Results
 				// Results are requested by element name (j.mName) with Element item type, so only
 				// that single element's rows come back, for whatever cases are currently selected
 				// for output.
-				if (s.Results.AreaStressShell(j.mName, CSiAPIv1.eItemTypeElm.Element, ref NumberResults, ref Obj, ref Elm, ref PointElm, ref LoadCase, ref StepType, ref StepNum, ref S11Top, ref S22Top, ref S12Top, ref SMaxTop, ref SMinTop, ref SAngleTop, ref SVMTop, ref S11Bot, ref S22Bot, ref S12Bot, ref SMaxBot, ref SMinBot, ref SAngleBot, ref SVMBot, ref S13Avg, ref S23Avg, ref SMaxAvg, ref SAngleAvg) != 0)
+				if (s.Results.AreaStressShell(j.mName, CSiAPIv1.eItemTypeElm.Element, ref NumberResults, ref Obj, ref Elm, ref PointElm, ref LoadCase, ref StepType, ref StepNum, ref S11Top, ref S22Top, ref S12Top, ref SMaxTop, ref SMinTop, ref SAngleTop, ref SVMTop, ref S11Bot, ref S22Bot, ref S12Bot, ref SMaxBot, ref SMinBot, ref SAngleBot, ref SVMBot, ref S13Avg, ref S23Avg, ref SMaxAvg, ref SAngleAvg) != 0 || NumberResults <= 0)
 					return null;
 				// The arrays are copied into new lists, so the returned object does not share
 				// storage with the API buffers.
@@ -87,15 +87,15 @@ namespace ZenviNia.Structure.Results
 				mEVMTop = eVMTop; mEVMBot = eVMBot; mG13Avg = g13Avg; mG23Avg = g23Avg; mGMaxAvg = gMaxAvg; mGAngleAvg = gAngleAvg;
 			}
 			/// <summary>
-			/// Same calling pattern as the stress extract: non-zero status gives null, otherwise
-			/// each array is copied into a list.
+			/// Same calling pattern as the stress extract: non-zero status or no rows gives null,
+			/// otherwise each array is copied into a list.
 			/// </summary>
 			internal static ResultsExtractAreaStrain Extract(CSiAPIv1.cSapModel s, StructureAnalysisModel i, SAPArea j, string resultcase)
 			{
 				int NumberResults = 1;
 				string[] Obj = new string[1], Elm = new string[1], PointElm = new string[1], LoadCase = new string[1], StepType = new string[1];
 				double[] StepNum = new double[1], E11Top = new double[1], E22Top = new double[1], G12Top = new double[1], EMaxTop = new double[1], EMinTop = new double[1], EAngleTop = new double[1], EVMTop = new double[1], E11Bot = new double[1], E22Bot = new double[1], G12Bot = new double[1], EMaxBot = new double[1], EMinBot = new double[1], EAngleBot = new double[1], EVMBot = new double[1], G13Avg = new double[1], G23Avg = new double[1], GMaxAvg = new double[1], GAngleAvg = new double[1];
-				if (s.Results.AreaStrainShell(j.mName, CSiAPIv1.eItemTypeElm.Element, ref NumberResults, ref Obj, ref Elm, ref PointElm, ref LoadCase, ref StepType, ref StepNum, ref E11Top, ref E22Top, ref G12Top, ref EMaxTop, ref EMinTop, ref EAngleTop, ref EVMTop, ref E11Bot, ref E22Bot, ref G12Bot, ref EMaxBot, ref EMinBot, ref EAngleBot, ref EVMBot, ref G13Avg, ref G23Avg, ref GMaxAvg, ref GAngleAvg) != 0)
+				if (s.Results.AreaStrainShell(j.mName, CSiAPIv1.eItemTypeElm.Element, ref NumberResults, ref Obj, ref Elm, ref PointElm, ref LoadCase, ref StepType, ref StepNum, ref E11Top, ref E22Top, ref G12Top, ref EMaxTop, ref EMinTop, ref EAngleTop, ref EVMTop, ref E11Bot, ref E22Bot, ref G12Bot, ref EMaxBot, ref EMinBot, ref EAngleBot, ref EVMBot, ref G13Avg, ref G23Avg, ref GMaxAvg, ref GAngleAvg) != 0 || NumberResults <= 0)
 					return null;
 				return new ResultsExtractAreaStrain(resultcase, new List<double>(E11Top), new List<double>(E22Top), new List<double>(G12Top), new List<double>(E11Bot), new List<double>(E22Bot), new List<double>(G12Bot), new List<double>(EMaxTop), new List<double>(EMinTop), new List<double>(EMaxBot), new List<double>(EMinBot), new List<double>(EAngleTop), new List<double>(EAngleBot), new List<double>(EVMTop), new List<double>(EVMBot), new List<double>(G13Avg), new List<double>(G23Avg), new List<double>(GMaxAvg), new List<double>(GAngleAvg));
 			}
@@ -121,7 +121,7 @@ namespace ZenviNia.Structure.Results
 				int NumberResults = 1;
 				string[] Obj = new string[1], Elm = new string[1], PointElm = new string[1], LoadCase = new string[1], StepType = new string[1];
 				double[] StepNum = new double[1], F11 = new double[1], F22 = new double[1], F12 = new double[1], FMax = new double[1], FMin = new double[1], FAngle = new double[1], FVM = new double[1], M11 = new double[1], M22 = new double[1], M12 = new double[1], MMax = new double[1], MMin = new double[1], MAngle = new double[1], V13 = new double[1], V23 = new double[1], VMax = new double[1], VAngle = new double[1];
-				if (s.Results.AreaForceShell(j.mName, CSiAPIv1.eItemTypeElm.Element, ref NumberResults, ref Obj, ref Elm, ref PointElm, ref LoadCase, ref StepType, ref StepNum, ref F11, ref F22, ref F12, ref FMax, ref FMin, ref FAngle, ref FVM, ref M11, ref M22, ref M12, ref MMax, ref MMin, ref MAngle, ref V13, ref V23, ref VMax, ref VAngle) != 0)
+				if (s.Results.AreaForceShell(j.mName, CSiAPIv1.eItemTypeElm.Element, ref NumberResults, ref Obj, ref Elm, ref PointElm, ref LoadCase, ref StepType, ref StepNum, ref F11, ref F22, ref F12, ref FMax, ref FMin, ref FAngle, ref FVM, ref M11, ref M22, ref M12, ref MMax, ref MMin, ref MAngle, ref V13, ref V23, ref VMax, ref VAngle) != 0 || NumberResults <= 0)
 					return null;
 				return new ResultsExtractAreaForce(resultcase, new List<double>(F11), new List<double>(F22), new List<double>(F12), new List<double>(FMax), new List<double>(FMin), new List<double>(FAngle), new List<double>(FVM), new List<double>(M11), new List<double>(M22), new List<double>(M12), new List<double>(MMax), new List<double>(MMin), new List<double>(MAngle), new List<double>(V13), new List<double>(V23), new List<double>(VMax), new List<double>(VAngle));
 			}
