@@ -54,7 +54,7 @@ namespace ZenviNia
             // already solved.
             foreach (Results.ResultsExtract re in extractResults)
             {
-                int i = re.mComboResult;
+                int i = re.mResultCase;
                 if (i <= 0 || momitTheseIndices.Contains(i))
                     continue;
                 momitTheseIndices.Add(i);

@@ -494,7 +494,7 @@ namespace ZenviNia.Structure.Results
 
         internal override object extractResults(cSapModel m, string l, string a)
         {
-            welreLix.DisplayTable dt = new welreLix.DisplayTable(m, mTableKey, mTableKey);
+            global::welreLix.DisplayTable dt = new global::welreLix.DisplayTable(m, mTableKey, mTableKey);
             dt.GroupName = mGroupName;
             // Clears any earlier case and combo selection so that only the cases passed to
             // ReadCases appear in the output.
