@@ -170,7 +170,7 @@ namespace ZenviNia
         {
             licenseLevelCheckDesign();
             SAPSectionCut place = new SAPSectionCut(0, name, group, quadCut, localaxis);
-            place.gbv = type;
+            place.mType = type;
             // A non-positive id, or an id that already has an entry in dsm, is replaced with one
             // from dgc(), so an existing section cut is never overwritten.
             if (place.mID <= 0 || activeGroup.mData.mSectionCuts[place.ID] != null)
@@ -178,7 +178,7 @@ namespace ZenviNia
             // An unset direction vector is not valid, so callers can pass Vector3d.Unset to keep
             // the default orientation.
             if(direction.IsValid)
-                place.gcj(direction, 0);
+                place.applyAngle(direction, 0);
             activeGroup.mData.mSectionCuts.Add(place);
             return place;
         }

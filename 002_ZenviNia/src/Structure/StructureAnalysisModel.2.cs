@@ -412,12 +412,12 @@ namespace ZenviNia.Structure
                 if (sn != null && sn.Status == StructObj.STATUS.EXTERNAL)
                     mData.RemoveNode(sn.Index, false);
             }
-            count = mData.mLoadCases.Last + 1;
+            count = mData.mLoadPatterns.Last + 1;
             for (int i = 1; i < count; i++)
             {
-                StructLoadCase slc = mData.mLoadCases[i];
+                StructLoadCase slc = mData.mLoadPatterns[i];
                 if (slc != null && slc.Status == StructObj.STATUS.EXTERNAL)
-                    mData.mLoadCases.Remove(slc.Index, false);
+                    mData.mLoadPatterns.lockable_physdeleteByID(slc.ID, false);
             }
             count = mData.mLoadCases.Last + 1;
             for (int i = 1; i < count; i++)
@@ -426,7 +426,7 @@ namespace ZenviNia.Structure
                 if (sac == null)
                     continue;
                 if (sac.Status == StructObj.STATUS.EXTERNAL)
-                    mData.mLoadCases.Remove(sac.Index, false);
+                    mData.mLoadCases.lockable_physdeleteByID(sac.ID, false);
             }
         }
         internal bool connectAPI(LicenseLevel license, bool attach)

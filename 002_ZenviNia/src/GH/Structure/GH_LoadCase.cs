@@ -1,6 +1,7 @@
 using System.Reflection;
 
 using ZenviNia.Structure;
+using SAP = ZenviNia.Structure.SAP;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 

@@ -79,9 +79,9 @@ namespace ZenviNia.GH.Structure
                 switch (dirindex)
                 {
 
-                    case (int)SAPResponseAnalysisAppliedLoad.DIRECTION.X:
-                    case (int)SAPResponseAnalysisAppliedLoad.DIRECTION.Y:
-                    case (int)SAPResponseAnalysisAppliedLoad.DIRECTION.Z:
+                    case (int)SAPResponseAnalysisAppliedLoad.DIRECTION.U1:
+                    case (int)SAPResponseAnalysisAppliedLoad.DIRECTION.U2:
+                    case (int)SAPResponseAnalysisAppliedLoad.DIRECTION.U3:
                         // The model length scale applies only to translational acceleration; a
                         // load-case-driven PSD keeps its factor unscaled.
                         if (string.IsNullOrEmpty(lcString))

@@ -60,9 +60,9 @@ namespace ZenviNia.GH.Structure
                 double scale = SolviFen.SolviFen.mScaleFromCAD;
                 switch (dirindex)
                 {
-                    case (int)SAPResponseAnalysisAppliedLoad.DIRECTION.X:
-                    case (int)SAPResponseAnalysisAppliedLoad.DIRECTION.Y:
-                    case (int)SAPResponseAnalysisAppliedLoad.DIRECTION.Z:
+                    case (int)SAPResponseAnalysisAppliedLoad.DIRECTION.U1:
+                    case (int)SAPResponseAnalysisAppliedLoad.DIRECTION.U2:
+                    case (int)SAPResponseAnalysisAppliedLoad.DIRECTION.U3:
                         Factor *= scale;
                         break;
                 }

@@ -47,8 +47,8 @@ namespace ZenviNia.Structure.Results
             List<object> results = new List<object>();
             List<Rhino.Geometry.Point3d> pts = new List<Rhino.Geometry.Point3d>();
 
-            // combo starts empty and is filled by setCaseSelectedReturnFalse before any set is labelled.
-            // Each set keeps the name as it stood when it was created.
+            // combo starts empty and is filled by setCaseSelectedReturnFalse before any set is
+            // labelled. Each set keeps the name as it stood when it was created.
             string combo = "";
             setCaseSelectedReturnFalse(model, ref combo);
 

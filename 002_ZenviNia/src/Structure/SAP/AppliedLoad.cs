@@ -10,7 +10,7 @@ namespace ZenviNia.Structure.SAP
 	/// </summary>
 	public class SAPResponseAnalysisAppliedLoad
 	{
-		public enum DIRECTION { U1 = 0, U2 = 1, U3 = 2, R1 = 3, R2 = 4, R3 = 5 };
+		public enum DIRECTION { U1 = 0, U2 = 1, U3 = 2, R1 = 3, R2 = 4, R3 = 5, All = 6 };
 		public enum SAPAPPLIEDLOADTYPE { Load = 0, Accel = 1, Link = 2 };
 		public string mFunction = "";
 		public string mCoordsytem = GlobalNames.Global;
@@ -128,5 +128,12 @@ namespace ZenviNia.Structure.SAP
 		{
 			return (mLoadType == SAPAPPLIEDLOADTYPE.Accel ? SAPResponseAnalysisAppliedLoad.SwitchAxisNotation(mDirection) : (mLoadType == SAPAPPLIEDLOADTYPE.Load ? mLoadPattern : (mLoadType == SAPAPPLIEDLOADTYPE.Link ? "Link" : "")));
 		}
+	}
+	/// <summary>
+	/// Names the application gives its built-in coordinate systems.
+	/// </summary>
+	internal static class GlobalNames
+	{
+		internal const string Global = "Global";
 	}
 }

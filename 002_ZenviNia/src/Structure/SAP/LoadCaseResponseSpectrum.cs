@@ -30,7 +30,7 @@ namespace ZenviNia.Structure.SAP
 		{
 			return "Response Spectrum Definition:" + Name.Replace("LOCAL/", "") + "Set";
 		}
-		internal override bool Write(cSapModel model, double unitsScale)
+		internal override bool construct(cSapModel model, double unitsScale)
 		{
 			cCaseResponseSpectrum RS = model.LoadCases.ResponseSpectrum;
 			RS.SetCase(Name);

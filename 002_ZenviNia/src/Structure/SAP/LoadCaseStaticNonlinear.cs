@@ -53,12 +53,12 @@ namespace ZenviNia.Structure.SAP
 			string stuff = (sc == null ? "NonLinear" : "StagedConstruction");
 			return "Static Definition:" + Name.Replace("LOCAL/","") + "Set " + stuff + " Initial:" + (mInitialCase == null ? "Zero" : mInitialCase.Name);
 		}
-		internal override bool Write(cSapModel model, double unitsScale)
+		internal override bool construct(cSapModel model, double unitsScale)
 		{
 			model.LoadCases.StaticNonlinear.SetCase(Name);
 			// The outer loop runs at most once because of the break, so loads are only sent when
 			// the list is not empty.
-			int size = mLoads.Count;
+			int size = mPatternAndFactors.Count;
 			int n;
 			for (n = 0; n < size; n++)
 			{
@@ -67,10 +67,10 @@ namespace ZenviNia.Structure.SAP
 				double[] lstLoadSFs = new double[size];
 				for (int i = 0; i < size; i++)
 				{
-					PatternAndFactor pattern = mLoads[i];
+					PatternAndFactor pattern = mPatternAndFactors[i];
 					// Looks patterns up by reference in the current database; a reference missing
 					// there fails here.
-					SAPLoadPattern loadPattern = SAPDatabase.Current.LoadPatterns[pattern.mReference];
+					SAPLoadPattern loadPattern = Model.mData.mLoadPatterns[pattern.mPatternIndex];
 					lstLoadTypes[i] = loadPattern.Name;
 					lstLoadNames[i] = SAPModel.CASE_DISPLACEMENT;
 					lstLoadSFs[i] = pattern.mFactor;
@@ -86,11 +86,11 @@ namespace ZenviNia.Structure.SAP
 			if(mInitialCase != null)
 				model.LoadCases.StaticNonlinear.SetInitialCase(Name, mInitialCase.Name);
 			if(mLoadApplication != null)
-				mLoadApplication.Write(model, Name);
+				mLoadApplication.ApplyLoadApplication(model, Name);
 			if(mSolutionOptions != null)
-				mSolutionOptions.Write(model, Name, false);
+				mSolutionOptions.ApplySolControlParameters(model, Name, false);
 			if(mTargetForceOptions != null)
-				mTargetForceOptions.Write(model, Name, false);
+				mTargetForceOptions.ApplyTargetForceParameters(model, Name, false);
 			if (mResultsSaved != null)
 				model.LoadCases.StaticNonlinear.SetResultsSaved(Name, mResultsSaved.mSaveMultiple, mResultsSaved.mMinSavedStates, mResultsSaved.mMaxSavedStates, mResultsSaved.mPositiveOnly);
 			// The hinge unloading enum is zero-based while the application expects codes from 1.
@@ -126,7 +126,7 @@ namespace ZenviNia.Structure.SAP
 			mStages = stages;
 			mResults = resultsaved;
 		}
-		internal override bool Write(cSapModel model, double unitsScale)
+		internal override bool construct(cSapModel model, double unitsScale)
 		{
 			model.LoadCases.StaticNonlinearStaged.SetCase(Name);
 			if (mMassSource != null)
@@ -137,9 +137,9 @@ namespace ZenviNia.Structure.SAP
 			if(mInitialCase != null)
 				model.LoadCases.StaticNonlinearStaged.SetInitialCase(Name, mInitialCase.Name);
 			if (mSolutionOptions != null)
-				mSolutionOptions.Write(model, Name, true);
+				mSolutionOptions.ApplySolControlParameters(model, Name, true);
 			if (mTargetForceOptions != null)
-				mTargetForceOptions.Write(model, Name, true);
+				mTargetForceOptions.ApplyTargetForceParameters(model, Name, true);
 			model.LoadCases.StaticNonlinearStaged.SetHingeUnloading(Name, (int)mUnloading + 1);
 			// The two 1 values are passed as the minimum and maximum saved states.
 			model.LoadCases.StaticNonlinearStaged.SetResultsSaved(Name, (int)mResults, 1, 1);
@@ -153,7 +153,7 @@ namespace ZenviNia.Structure.SAP
 			{
 				SAPStage stage = mStages[i];
 				durations[i] = stage.mDuration;
-				delayDistributions[i] = stage.mGenerateLoadAssumingHingesAreUnyielded;
+				delayDistributions[i] = stage.mOutput;
 				names[i] = stage.Name;
 				comments[i] = stage.mComment;
 			}
@@ -165,5 +165,12 @@ namespace ZenviNia.Structure.SAP
 				mStages[i].updateCOM(model, Name, i + 1);
 			return true;
 		}
+	}
+	/// <summary>
+	/// Load type names the application takes in a case's load list.
+	/// </summary>
+	internal static class SAPModel
+	{
+		internal const string CASE_DISPLACEMENT = "Load";
 	}
 }

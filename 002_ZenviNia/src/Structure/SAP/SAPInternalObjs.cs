@@ -143,7 +143,7 @@ namespace ZenviNia.Structure.SAP
                     }
                     result = new Plane(centre, xDir, yDir);
                 }
-                else if (Math.Cos(BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.XAxis, zDir)) > systemModel.mNormalTolerance)
+                else if (Math.Cos(BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.XAxis, zDir)) > Model.mCosAngleTolerance)
                 {
                     // zDir × Z, then y × zDir, gives a right-handed frame whose x lies in the
                     // plane that contains the normal and global Z.
@@ -255,7 +255,7 @@ namespace ZenviNia.Structure.SAP
             }
             // Analysis cuts get their axes from explicit Z and X vectors. Design cuts instead take
             // an angle and an optional result location.
-            if (mType == SAPSectionCutType.Analysis)
+            if (mType == SAPSectionCutType.ANALYSIS)
             {
                 Plane lcs = Orientation;
                 if (lcs.IsValid)

@@ -23,24 +23,24 @@ namespace ZenviNia.Structure.SAP
 		/// The case is created first so later calls have a case name to attach modes, initial state
 		/// and loads to.
 		/// </summary>
-		internal override bool Write(cSapModel model, double unitsScale)
+		internal override bool construct(cSapModel model, double unitsScale)
 		{
 			model.LoadCases.ModalRitz.SetCase(Name);
-			model.LoadCases.ModalRitz.SetNumberModes(Name, mMaximumModes, mMinimumModes);
-			SAPLoadCase initial = mInitialCase as SAPLoadCase;
+			model.LoadCases.ModalRitz.SetNumberModes(Name, mMaxModes, mMinModes);
+			SAPLoadCase initial = mInitial as SAPLoadCase;
 			if (initial != null)
-				model.LoadCases.ModalRitz.SetInitialCase(Name, ((SAPLoadCase)mInitialCase).Name);
+				model.LoadCases.ModalRitz.SetInitialCase(Name, ((SAPLoadCase)mInitial).Name);
 			// With no loads, SetLoads is skipped and the case keeps whatever load list the
 			// application gives it by default.
-			if (mLoads.Count > 0)
+			if (mAppliedLoads.Count > 0)
 			{
 				// The four arrays are built from the same list in the same order, so index i
 				// describes the same load in each.
-				string[] strings = mLoads.Select(x => x.mLoadType.ToString()).ToArray();
-				string[] names = mLoads.Select(x => x.getLoadTypeName()).ToArray();
-				int[] maxCycles = mLoads.Select(x => x.mMaximumCycles).ToArray();
-				double[] ratios = mLoads.Select(x => x.mDynamicParRatio).ToArray();
-				model.LoadCases.ModalRitz.SetLoads(Name, mLoads.Count(), ref strings, ref names, ref maxCycles, ref ratios); 
+				string[] strings = mAppliedLoads.Select(x => x.mLoadType.ToString()).ToArray();
+				string[] names = mAppliedLoads.Select(x => x.getLoadTypeName()).ToArray();
+				int[] maxCycles = mAppliedLoads.Select(x => x.mMaximumCycles).ToArray();
+				double[] ratios = mAppliedLoads.Select(x => x.mDynamicParRatio).ToArray();
+				model.LoadCases.ModalRitz.SetLoads(Name, mAppliedLoads.Count(), ref strings, ref names, ref maxCycles, ref ratios); 
 			}
 			return true;
 		}

@@ -24,7 +24,7 @@ namespace ZenviNia.Structure.SAP
 
         /// <summary>
         /// The lists are stored by reference, so later changes to the caller's lists are picked up
-        /// by ApplyToModel.
+        /// by construct.
         /// </summary>
         public SAPLoadCaseModalTimeHistoryLinear(string name, double dampingConstant, string modalCase, MOTIONTYPE motionType, int numberTimesteps, double outputTimeStepSize, SAPTimeHistoryDampOverrides dampOverrides, SAPTimeHistoryInterpolatedData interpolatedData, SAPTimeHistoryDampProportional dampProportional, List<SAPResponseAnalysisAppliedLoad> appliedLoads) : base(name)
         {
@@ -39,7 +39,7 @@ namespace ZenviNia.Structure.SAP
             this.mAppliedLoads = appliedLoads;
         }
 
-        internal override bool ApplyToModel(CSiAPIv1.cSapModel sapModel, double accelerationScale)
+        internal override bool construct(CSiAPIv1.cSapModel sapModel, double accelerationScale)
         {
             // The case must be created first, because every later call addresses it by Name.
             sapModel.LoadCases.ModHistLinear.SetCase(Name);

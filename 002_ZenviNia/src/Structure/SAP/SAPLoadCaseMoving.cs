@@ -46,7 +46,7 @@ namespace ZenviNia.Structure.SAP
 		{
 			return "Moving Load Definition:" + Name.Replace("LOCAL/", "") + "Set";
 		}
-		internal override bool Write(cSapModel model, double unitsScale)
+		internal override bool construct(cSapModel model, double unitsScale)
 		{
 			cCaseMovingLoad m = model.LoadCases.Moving;
 			m.SetCase(Name);

@@ -369,7 +369,7 @@ namespace ZenviNia.Structure.SAP
         /// no damping is set. Only the result of SetLoads decides the return value; the results of
         /// the earlier calls are ignored.
         /// </summary>
-        internal override bool __nab4a78e7d170a1d5a43d304d(CSiAPIv1.cSapModel sapModel, double accelScale)
+        internal override bool construct(CSiAPIv1.cSapModel sapModel, double accelScale)
         {
             sapModel.LoadCases.PSD.SetCase(base.Name);
             SAPResponseAnalysisInterpolatedData interpolatedDamping = this.mDamping as SAPResponseAnalysisInterpolatedData;
@@ -460,7 +460,7 @@ namespace ZenviNia.Structure.SAP
         /// uses the SteadyState interface, so a change to either method usually has to be made in
         /// both.
         /// </summary>
-        internal override bool __nab4a78e7d170a1d5a43d304d(CSiAPIv1.cSapModel sapModel, double accelScale)
+        internal override bool construct(CSiAPIv1.cSapModel sapModel, double accelScale)
         {
             sapModel.LoadCases.SteadyState.SetCase(base.Name);
             SAPResponseAnalysisInterpolatedData interpolatedDamping = this.mDamping as SAPResponseAnalysisInterpolatedData;

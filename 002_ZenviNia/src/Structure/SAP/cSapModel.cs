@@ -9,7 +9,7 @@ using System.Xml.Serialization;
 namespace ZenviNia.Structure.SAP
 {
     /// <summary>
-    /// mPatternIndex is a position in StructSAPObject.loadPatterns rather than a name; -1 marks it
+    /// mPatternIndex is a position in Model.mData.mLoadPatterns rather than a name; -1 marks it
     /// as unset and is not a valid index.
     /// </summary>
     public class PatternAndFactor
@@ -36,12 +36,12 @@ namespace ZenviNia.Structure.SAP
             if (factors == null)
             {
                 for (int i=0; i< patterns.Count;i++)
-                    mPatternAndFactors.Add(new PatternAndFactor(patterns[i].mIndex, 1));
+                    mPatternAndFactors.Add(new PatternAndFactor(patterns[i].ID, 1));
             }
             else
             {
                 for (int i=0; i< patterns.Count;i++)
-                    mPatternAndFactors.Add(new PatternAndFactor(patterns[i].mIndex, i < factors.Count ? factors[i] : 1));
+                    mPatternAndFactors.Add(new PatternAndFactor(patterns[i].ID, i < factors.Count ? factors[i] : 1));
             }
         }
         /// <summary>
@@ -81,7 +81,7 @@ namespace ZenviNia.Structure.SAP
                         PatternAndFactor mpaf = mPatternAndFactors[i];
                         // Throws when the pattern index is unset or out of range; the catch below
                         // reports the problem and returns false.
-                        SAPLoadPattern lp = StructSAPObject.loadPatterns[mpaf.mPatternIndex];
+                        SAPLoadPattern lp = Model.mData.mLoadPatterns[mpaf.mPatternIndex];
                         LNAME[i] = lp.Name;
                         LTYPE[i] = StringResources.Get(64098);
                         SF[i] = mpaf.mFactor;
@@ -131,7 +131,7 @@ namespace ZenviNia.Structure.SAP
                         // The cast requires every entry to be a PatternAndFactorMultiStep; a plain
                         // PatternAndFactor throws and the case reports failure.
                         PatternAndFactorMultiStep mpaf = (PatternAndFactorMultiStep)mPatternAndFactors[i];
-                        SAPLoadPattern lp = StructSAPObject.loadPatterns[mpaf.mPatternIndex];
+                        SAPLoadPattern lp = Model.mData.mLoadPatterns[mpaf.mPatternIndex];
                         LNAME[i] = lp.Name;
                         LTYPE[i] = StringResources.Get(64110);
                         SF[i] = mpaf.mFactor;
@@ -186,7 +186,7 @@ namespace ZenviNia.Structure.SAP
             for (int i = 0; i < PatternCount; i++)
             {
                 PatternAndFactor mpaf = mPatternAndFactors[i];
-                SAPLoadPattern lp = StructSAPObject.loadPatterns[mpaf.mPatternIndex];
+                SAPLoadPattern lp = Model.mData.mLoadPatterns[mpaf.mPatternIndex];
                 LNAME[i] = lp.Name;
                 LTYPE[i] = StringResources.Get(64039);
                 SF[i] = mpaf.mFactor;
@@ -256,7 +256,7 @@ namespace ZenviNia.Structure.SAP
             // on the case.
             if (mAppliedLoads.Count > 0)
             {
-                string[] LTYPE = mAppliedLoads.Select(x => x.mLoadType.ToString()).ToArray(), LLNAMES = mAppliedLoads.Select(x => x.GetLoadName()).ToArray();
+                string[] LTYPE = mAppliedLoads.Select(x => x.mLoadType.ToString()).ToArray(), LLNAMES = mAppliedLoads.Select(x => x.getLoadTypeName()).ToArray();
                 bool[] SC = mAppliedLoads.Select(x => x.mStaticCorrection).ToArray();
                 double[] SF = mAppliedLoads.Select(x => x.mDynamicParRatio).ToArray();
                 model.LoadCases.ModalEigen.SetLoads(Name, mAppliedLoads.Count, ref LTYPE, ref LLNAMES, ref SF, ref SC);
