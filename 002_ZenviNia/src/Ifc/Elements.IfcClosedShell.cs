@@ -135,7 +135,7 @@ namespace ZenviNia.Ifc
                               throw new Exception(Constants.NOT_EXPECTED_GEOMETRY_EXCEPTION);
                            clips.Add(plk);
                         }
-                        IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid(IfcProfileDef.create(db, "", new PolylineCurve(pl0), cco, new List<int>()), new IfcAxis2Placement3D(db, plane0, new List<int>()), Math.Abs(pt.Z));
+                        IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid(IfcProfileDef.ConvertCurve(db, "", new PolylineCurve(pl0), cco, new List<int>()), new IfcAxis2Placement3D(db, plane0, new List<int>()), Math.Abs(pt.Z));
                         brep = eas;
                         // With no slanted faces the plain extrusion is the result.
                         if (clips.Count <= 0)
@@ -442,7 +442,7 @@ namespace ZenviNia.Ifc
          l0:
             if (cfsFaces.Count < 150)// if too many faces (in general is a non-extrusion brep, because too many sampling points
             {
-               brep = getBreps(options, cache);
+               brep = getBrepWorker(options, cache);
                if (brep != null)
                {
                   brep.Transform(trans); brep.Scale(scale);

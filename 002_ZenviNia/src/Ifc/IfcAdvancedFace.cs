@@ -87,14 +87,14 @@ namespace ZenviNia.Ifc
         }
       }
 
-      Rhino.Geometry.Curve outer = bound.Bound.Curve(tol);
+      Rhino.Geometry.Curve outer = bound.Bound.getCurve(tol);
       // Maps the curves into location's own coordinates so the profile lies in its XY plane. The
       // same transform is applied to every void so all loops share one frame.
       Rhino.Geometry.Transform rot = Rhino.Geometry.Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, location);
       outer.Transform(rot);
       IfcRepresentationItem.ConvertCurveOptions b = new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol);
       if (bounds.Count == 1)
-        return IfcProfileDef.Construct(Database, "", outer, b, new List<int>());
+        return IfcProfileDef.ConvertCurve(Database, "", outer, b, new List<int>());
       List<IfcCurve> voids = new List<IfcCurve>();
       foreach (IfcFaceBound b2 in bounds.Skip(1))
       {

@@ -152,8 +152,8 @@ namespace ZenviNia.Ifc
             PolyCurve pc = curve as PolyCurve;
             IfcIndexedPolyCurve polyCurve = null;
             if (pc != null)
-                polyCurve = IfcIndexedPolyCurve.Create(Database, pc,
-                    new ConvertCurveOptions(tol, tol, Math.PI / 180) { Curve3d = containsCurve3ds() },
+                polyCurve = IfcIndexedPolyCurve.Convert(Database, pc,
+                    new ConvertCurveOptions(tol, tol, Math.PI / 180) { XYSpaceOnly = !containsCurve3ds() },
                     new List<int>());
             else
             {
@@ -428,7 +428,7 @@ namespace ZenviNia.Ifc
                 if (pc != null && pc.SegmentCount < lineCount())
                 {
                     NodeOctree octree = new NodeOctree(length);
-                    handleBreps(pc, new ConvertCurveOptions(length, length, angle) { Curve3d = containsCurve3ds() }, octree, new List<int>());
+                    handleBreps(pc, new ConvertCurveOptions(length, length, angle) { XYSpaceOnly = !containsCurve3ds() }, octree, new List<int>());
                     return true;
                 }
 

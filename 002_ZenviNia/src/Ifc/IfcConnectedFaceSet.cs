@@ -249,7 +249,7 @@ namespace ZenviNia.Ifc
                     // The far end of the edge as traversed becomes the reference point, so each
                     // following curve is oriented to start where this one finished.
                     pt2 = start ? c.PointAtEnd : c.PointAtStart ;
-                    IfcOrientedEdge e = new IfcOrientedEdge(IfcEdgeCurve.createFromCurve(model, c, ocTree, start, tol, gto2.AngleTolerance, ocTreeC), true) ;
+                    IfcOrientedEdge e = new IfcOrientedEdge(IfcEdgeCurve.Create(model, c, ocTree, start, tol, gto2.AngleTolerance, ocTreeC), true) ;
                     edges.Add(e); 
                 }
 
@@ -453,7 +453,7 @@ namespace ZenviNia.Ifc
         }
         internal Mesh getTriangulatedMesh(GeometryGenerateOptions options)
         {
-            return facesToMesh(CfsFaces, options);
+            return makeMeshFromFaces(CfsFaces, options);
         }
         /// <summary>
         /// Builds a vertex/edge/face topology from a brep. Returns null for a solid with a single

@@ -332,7 +332,7 @@ namespace ZenviNia.Ifc
             if (crv.TryGetCircle(out Rhino.Geometry.Circle circle, options.DeviationTolerance))
             {
                 IfcAxis2Placement placement = null;
-                if (options.Is2D)
+                if (options.XYSpaceOnly)
                     placement = new IfcAxis2Placement2D(db, new Rhino.Geometry.Point2d(circle.Plane.OriginX, circle.Plane.OriginY), added);
                 else
                     placement = new IfcAxis2Placement3D(db, circle.Plane, added);

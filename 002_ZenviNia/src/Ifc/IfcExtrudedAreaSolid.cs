@@ -473,7 +473,7 @@ namespace ZenviNia.Ifc
 			
 			if(go.NominatedProfile != null)
 			{
-				Plane f = go.NominatedProfile.getObjectPosition(new List<Curve>() { crvs[0] }) ;
+				Plane f = go.NominatedProfile.orientationPlane(new List<Curve>() { crvs[0] }) ;
 				if(f.IsValid)
 				{
 					nominated = go.NominatedProfile ;
@@ -553,7 +553,7 @@ namespace ZenviNia.Ifc
 							crv0 = new PolylineCurve(cls);
 						}
 					}
-					nominated = IfcProfileDef.ConvertProfile(a, "", crv0, cco, ints);
+					nominated = IfcProfileDef.ConvertCurve(a, "", crv0, cco, ints);
 				}
 				else
 				{

@@ -873,7 +873,7 @@ namespace ZenviNia.Ifc
                 }
                 // If the shell's own mesh conversion fails, toMesh is tried; if that also gives
                 // nothing, the brep path runs as usual.
-                Rhino.Geometry.Mesh m = toMesh(new MeshingParameters() { Tolerance = options.Tolerance });
+                Rhino.Geometry.Mesh m = TessellateBRep(new MeshingParameters() { Tolerance = options.Tolerance });
                 if (m != null)
                     return m;
             }
@@ -881,7 +881,7 @@ namespace ZenviNia.Ifc
         }
         protected override Rhino.Geometry.Mesh getMeshWorker(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         {
-            return meshFaces(Outer.CfsFaces, options);
+            return makeMeshFromFaces(Outer.CfsFaces, options);
         }
         internal override bool areBoundingBoxEdgesSmallerThanInstance(double tolerance)
         {

@@ -601,7 +601,7 @@ namespace ZenviNia.Ifc
             IfcCartesianPointList pts = null;
             // Closure here uses the database tolerance rather than the tolerance in options.
             bool closed = pcNew.PointAtStart.DistanceTo(pcNew.PointAtEnd) < db.Tolerance;
-            if (options.fixed2d)
+            if (options.XYSpaceOnly)
             {
                 Point3d pt = pcNew.PointAtStart;
                 Point2d pt2d = new Point2d(pt.X, pt.Y);

@@ -637,7 +637,7 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal static IfcProfileDef ConvertCurve(DatabaseIfc db, string name, Curve curve, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData)
 		{
-			IfcRepresentationItem.ConvertCurveOptions convertOptions = new IfcRepresentationItem.ConvertCurveOptions((IfcRepresentationItem.GeometryOptions)options) { Planar = true, TwoDimensional = true };
+			IfcRepresentationItem.ConvertCurveOptions convertOptions = new IfcRepresentationItem.ConvertCurveOptions((IfcRepresentationItem.GeometryOptions)options) { Planar = true, XYSpaceOnly = true };
 			double tol = convertOptions.Tolerance;
 			double angleTol = convertOptions.AngleTolerance;
 			double deviationTol = convertOptions.DeviationTolerance;
@@ -707,7 +707,7 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal static List<IfcProfileDef> ConvertCurves(DatabaseIfc db, string name, List<Curve> curves, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData)
 		{
-			IfcRepresentationItem.ConvertCurveOptions convertOptions = new IfcRepresentationItem.ConvertCurveOptions((IfcRepresentationItem.GeometryOptions)options) { TwoDimensional = true, Planar = true };
+			IfcRepresentationItem.ConvertCurveOptions convertOptions = new IfcRepresentationItem.ConvertCurveOptions((IfcRepresentationItem.GeometryOptions)options) { XYSpaceOnly = true, Planar = true };
 			if (curves == null || curves.Count == 0)
 				return null;
 			if (curves.Count == 1)

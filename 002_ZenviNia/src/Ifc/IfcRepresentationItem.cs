@@ -863,7 +863,7 @@ namespace ZenviNia.Ifc
             public GeometryOptimizeOptions(GeometryOptions options) : base(options) { }
             internal override GeometryOptions Clone() { return new GeometryOptimizeOptions(this); }
         }
-        public class ConvertCurveOptions : GeometryOptions
+        public partial class ConvertCurveOptions : GeometryOptions
         {
             internal bool SplineAsPolyline { get; set; } = false;
             internal bool XYSpaceOnly { get; set; } = false;

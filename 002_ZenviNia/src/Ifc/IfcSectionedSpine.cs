@@ -130,7 +130,7 @@ namespace ZenviNia.Ifc
             {
                 if (result == null)
                     return null;
-                GGInterface.valleBex.printMessage(log);
+                valleBex.printMessage(log);
             }
             result = result.DuplicateBrep();
             if (closedProfile)

@@ -30,7 +30,21 @@ namespace ZenviNia.Ifc
 			if (curve == null)
 				return null;
 			double tol = options == null ? db.Tolerance : options.Tolerance;
-			if (curve is PolyCurve polyCurve)
+			if (options != null && (options.SnapX || options.SnapY))
+			{
+				curve = curve.DuplicateCurve();
+				Polyline snapped;
+				if (curve.TryGetPolyline(out snapped))
+				{
+					for (int i = 0; i < snapped.Count; i++)
+					{
+						Point3d p = snapped[i];
+						snapped[i] = new Point3d(options.SnapX && Math.Abs(p.X) < tol ? 0 : p.X, options.SnapY && Math.Abs(p.Y) < tol ? 0 : p.Y, p.Z);
+					}
+					curve = new PolylineCurve(snapped);
+				}
+			}
+			if (curve is PolyCurve polyCurve && (options == null || options.AllowCompositeCurve))
 			{
 				IfcCompositeCurve composite = new IfcCompositeCurve(db, polyCurve, options ?? new IfcRepresentationItem.ConvertCurveOptions(db));
 				added?.Add(composite.StepId);
@@ -44,6 +58,12 @@ namespace ZenviNia.Ifc
 					BoundingBox bb = polyline.BoundingBox;
 					bool is2D = Math.Abs(bb.Min.Z) < tol && Math.Abs(bb.Max.Z) < tol;
 					return IfcPolyline.constructPolyline(db, polyline, is2D, pointTree, tol, added);
+				}
+				if (options != null && !options.AllowIndexedPolyCurve)
+				{
+					IfcPolyline result = new IfcPolyline(polyline.Select(x => new IfcCartesianPoint(db, x, added)));
+					added?.Add(result.StepId);
+					return result;
 				}
 				return IfcCurve.fromPolyline(db, polyline, tol, added);
 			}

@@ -492,3 +492,116 @@ namespace ZenviNia.Ifc
 		}
 	}
 }
+
+namespace ZenviNia.Ifc
+{
+	public partial class IfcRepresentationItem
+	{
+		public partial class ConvertCurveOptions
+		{
+			/// <summary>The curve lies in a plane.</summary>
+			internal bool Planar { get; set; } = false;
+			/// <summary>Coordinates within tolerance of zero are written as zero (X, Y).</summary>
+			internal bool SnapX { get; set; } = false;
+			internal bool SnapY { get; set; } = false;
+			/// <summary>Whether converted curves are checked against the length tolerance and the deviation tolerance.</summary>
+			internal bool ToleranceCheck { get; set; } = true;
+			internal bool DeviationCheck { get; set; } = true;
+			/// <summary>Whether distances are kept within the deviation tolerance.</summary>
+			internal bool MaxDistance { get; set; } = false;
+			/// <summary>Whether a curve of several segments may become a composite curve, or an indexed poly curve.</summary>
+			internal bool AllowCompositeCurve { get; set; } = true;
+			internal bool AllowIndexedPolyCurve { get; set; } = true;
+			internal bool tlx { get; set; } = false;
+		}
+	}
+}
+
+namespace ZenviNia.Ifc
+{
+	public partial class IfcFaceBound
+	{
+		/// <summary>Tidies a poly loop bound: its points are replaced by the points of octree within tolerance (points not found are added to it),
+		/// repeated points and points on the straight run between their neighbours are dropped. True when the loop changed.</summary>
+		internal bool Optimize(IfcRepresentationItem.GeometryOptimizeOptions options, ZenviNia.Geometry.NodeOctree octree)
+		{
+			if (!(mBound is IfcPolyLoop loop))
+				return false;
+			double tol = options.Tolerance;
+			List<IfcCartesianPoint> points = new List<IfcCartesianPoint>();
+			foreach (IfcCartesianPoint p in loop.Polygon)
+			{
+				IfcCartesianPoint point = p;
+				if (octree != null)
+				{
+					ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = octree.findPoint(p.Location);
+					if (node == null)
+						octree.addPoint(p.StepId, p.Location);
+					else if (node.Item != p.StepId && mDatabase[node.Item] is IfcCartesianPoint shared)
+						point = shared;
+				}
+				if (points.Count == 0 || points[points.Count - 1] != point)
+					points.Add(point);
+			}
+			while (points.Count > 1 && points[0] == points[points.Count - 1])
+				points.RemoveAt(points.Count - 1);
+			for (int i = 0; points.Count > 3 && i < points.Count;)
+			{
+				Point3d a = points[(i + points.Count - 1) % points.Count].Location, b = points[i].Location, c = points[(i + 1) % points.Count].Location;
+				Line line = new Line(a, c);
+				if (b.DistanceTo(line.ClosestPoint(b, true)) < tol)
+					points.RemoveAt(i);
+				else
+					i++;
+			}
+			if (points.Count == loop.Polygon.Count && points.SequenceEqual(loop.Polygon))
+				return false;
+			loop.Polygon.Clear();
+			loop.Polygon.AddRange(points);
+			return true;
+		}
+	}
+
+	public partial class IfcEdgeLoop
+	{
+		/// <summary>Adds the loop's edges to brep loop of surface: vertices by their point's step id (dVertices), edges by the edge's step id (edges),
+		/// a trim for each edge with its curve pulled back onto the surface. False when a curve or its pull-back can't be made.</summary>
+		internal bool AddLoop(Brep brep, BrepLoop loop, Surface surface, Dictionary<int, BrepVertex> dVertices, Dictionary<int, Tuple<BrepEdge, Curve>> edges, double tol)
+		{
+			foreach (IfcOrientedEdge oriented in mEdgeList)
+			{
+				IfcEdge edge = oriented.EdgeElement;
+				if (edge == null)
+					return false;
+				if (!edges.TryGetValue(edge.StepId, out Tuple<BrepEdge, Curve> brepEdge))
+				{
+					Curve curve = edge.getCurve(tol);
+					if (curve == null)
+						return false;
+					BrepVertex start = brepVertex(brep, edge.EdgeStart, dVertices, tol), end = brepVertex(brep, edge.EdgeEnd, dVertices, tol);
+					int curveIndex = brep.AddEdgeCurve(curve);
+					BrepEdge added = brep.Edges.Add(start.VertexIndex, end.VertexIndex, curveIndex, tol);
+					edges[edge.StepId] = brepEdge = new Tuple<BrepEdge, Curve>(added, curve);
+				}
+				Curve edgeCurve = brepEdge.Item2.DuplicateCurve();
+				if (!oriented.Orientation)
+					edgeCurve.Reverse();
+				Curve curve2d = surface.Pullback(edgeCurve, tol);
+				if (curve2d == null)
+					return false;
+				int trimCurve = brep.AddTrimCurve(curve2d);
+				BrepTrim trim = brep.Trims.Add(brepEdge.Item1, !oriented.Orientation, loop, trimCurve);
+				trim.TrimType = BrepTrimType.Mated;
+				trim.SetTolerances(tol, tol);
+			}
+			return true;
+		}
+		private static BrepVertex brepVertex(Brep brep, IfcVertex vertex, Dictionary<int, BrepVertex> vertices, double tol)
+		{
+			int key = vertex is IfcVertexPoint vp && vp.VertexGeometry != null ? vp.VertexGeometry.StepId : vertex.StepId;
+			if (!vertices.TryGetValue(key, out BrepVertex result))
+				vertices[key] = result = brep.Vertices.Add(vertex.Location, tol);
+			return result;
+		}
+	}
+}

@@ -21,8 +21,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcIndexedPolygonalFace : IfcTessellatedItem
 	{
-		internal LIST<int> mCoordIndex = new LIST<int>();
-		public LIST<int> CoordIndex { get { return mCoordIndex; } }
+		internal List<int> mCoordIndex = new List<int>();
+		public List<int> CoordIndex { get { return mCoordIndex; } }
 
 		internal IfcIndexedPolygonalFace() : base() { }
 		internal IfcIndexedPolygonalFace(DatabaseIfc db, IfcIndexedPolygonalFace f, DuplicateOptions options) : base(db, f, options) { mCoordIndex.AddRange(f.mCoordIndex); }
@@ -87,7 +87,7 @@ namespace ZenviNia.Ifc
 			mCoordIndex.AddRange(s.mCoordIndex);
 			mClosed = s.mClosed;
 		}
-		public IfcTriangulatedFaceSet(IfcCartesianPointList3D coordinates, IEnumerable<Tuple<int, int, int>> coordIndex) : base(coordinates) { mCoordIndex.AddRange(coordIndex); }
+		public IfcTriangulatedFaceSet(IfcCartesianPointList coordinates, IEnumerable<Tuple<int, int, int>> coordIndex) : base(coordinates) { mCoordIndex.AddRange(coordIndex); }
 
 		private static string triples(IEnumerable<Tuple<int, int, int>> t) { return "(" + string.Join(",", t.Select(x => "(" + x.Item1 + "," + x.Item2 + "," + x.Item3 + ")")) + ")"; }
 		protected override string BuildStringSTEP(ReleaseVersion release)
@@ -137,7 +137,7 @@ namespace ZenviNia.Ifc
 			mClosed = s.mClosed;
 			mFaces.AddRange(s.mFaces.ConvertAll(x => db.Factory.Duplicate(x, options)));
 		}
-		public IfcPolygonalFaceSet(IfcCartesianPointList3D coordinates, IEnumerable<IfcIndexedPolygonalFace> faces) : base(coordinates) { mFaces.AddRange(faces); }
+		public IfcPolygonalFaceSet(IfcCartesianPointList coordinates, IEnumerable<IfcIndexedPolygonalFace> faces) : base(coordinates) { mFaces.AddRange(faces); }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

@@ -80,7 +80,7 @@ namespace ZenviNia.Ifc
 	public static class JsonIFCExtensions
 	{
 		/// <summary>The value of a JSON token, also when it is wrapped as {"value": ...}.</summary>
-		public static T GetValue<T>(JToken token)
+		public static T GetValue<T>(this JToken token)
 		{
 			if (token == null)
 				return default(T);
