@@ -446,7 +446,7 @@ namespace ZenviNia.Ifc
                if (brep != null)
                {
                   brep.Transform(trans); brep.Scale(scale);
-                  extr = IfcExtrudedAreaSolid.createFromBrep(brep, tol, false, options.DeviationTolerance);
+                  extr = IfcExtrudedAreaSolid.extrusionFromBrep(brep, tol, false, options.DeviationTolerance);
                   if (extr != null)
                      return extr;
                }

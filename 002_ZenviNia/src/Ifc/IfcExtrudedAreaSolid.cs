@@ -137,7 +137,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The bottom argument becomes the depth, with a Z direction created for the solid.
 		/// </summary>
-		internal IfcExtrudedAreaSolid(IfcProfileDef prf, Plane pln, double bottom, List<int> ints) : this(prf,pln,IfcDirection.FromVector(prf.Model, Vector3d.ZAxis ,ints),bottom,ints) {}
+		internal IfcExtrudedAreaSolid(IfcProfileDef prf, Plane pln, double bottom, List<int> ints) : this(prf,pln,IfcDirection.FromVector(prf.Database, Vector3d.ZAxis ,ints),bottom,ints) {}
 		internal IfcExtrudedAreaSolid(IfcProfileDef prf, Plane pln, IfcDirection dir, double bottom, List<int> ints) : base(prf,pln,ints)
 		{mExtrudedDirection=dir; mDepth=bottom;}	
 

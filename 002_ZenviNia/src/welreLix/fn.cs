@@ -379,42 +379,42 @@ namespace welreLix
         /// </summary>
         internal static Mesh bzl(BrepFace face, List<Point3d> points, ZenviNia.Geometry.NodeOctree nodeOctree, fo options)
         {
-            var context = new gq();
+            var context = new TopologyModel();
             int faceIndex = 1;
             double surfaceCurvature = 0;
-            var outerVertices = new List<gg>();
+            var outerVertices = new List<TopologyVertex>();
             Plane plane = Plane.Unset;
-            var nature = IfcTessellatedFaceSet.aje.ajg.Nature.General;
-            var lstEdges = new List<List<gh>>();
-            var edgeMap = new Dictionary<int, List<gi>>();
-            var vertices = new Dictionary<int, gg>();
+            var nature = IfcTessellatedFaceSet.Triangulator.Vertex.Nature.General;
+            var lstEdges = new List<List<TopologyOrientedEdge>>();
+            var edgeMap = new Dictionary<int, List<TopologyEdge>>();
+            var vertices = new Dictionary<int, TopologyVertex>();
             foreach (BrepVertex vertex in face.Brep.Vertices)
-                vertices[vertex.VertexIndex] = new gg(vertex.VertexIndex, vertex.Location);
+                vertices[vertex.VertexIndex] = new TopologyVertex(vertex.VertexIndex, vertex.Location);
             int nextIndex = vertices.Count + 1;
-            var edgeKeys = new Dictionary<string, gi>();
+            var edgeKeys = new Dictionary<string, TopologyEdge>();
             var db = new DatabaseIfc();
             db.Tolerance = options.bzy;
             var ifcOptions = new IfcRepresentationItem.GeometryToIfcOptions(options.bzu, db);
-            var outerLoop = IfcConnectedFaceSet.hvg(face, face.OuterLoop, context, ifcOptions, faceIndex, nodeOctree, edgeMap, vertices, edgeKeys, lstEdges, ref surfaceCurvature, ref outerVertices, ref nextIndex, ref plane, ref nature);
+            var outerLoop = IfcConnectedFaceSet.getLoopPoints(face, face.OuterLoop, context, ifcOptions, faceIndex, nodeOctree, edgeMap, vertices, edgeKeys, lstEdges, ref surfaceCurvature, ref outerVertices, ref nextIndex, ref plane, ref nature);
             face.DuplicateFace(true);
             if (outerLoop.Count < 3)
                 return null;
-            var innerLoops = new List<IfcRepresentationItem.afo>();
+            var innerLoops = new List<PointLoop>();
             if (face.Loops.Count > 1)
             {
                 foreach (BrepLoop loop in face.Loops)
                 {
                     if (loop.LoopType != BrepLoopType.Outer)
                     {
-                        var loopVertices = new List<gg>();
-                        var innerLoop = IfcConnectedFaceSet.hvg(face, loop, context, ifcOptions, faceIndex, nodeOctree, edgeMap, vertices, edgeKeys, lstEdges, ref surfaceCurvature, ref loopVertices, ref nextIndex, ref plane, ref nature);
+                        var loopVertices = new List<TopologyVertex>();
+                        var innerLoop = IfcConnectedFaceSet.getLoopPoints(face, loop, context, ifcOptions, faceIndex, nodeOctree, edgeMap, vertices, edgeKeys, lstEdges, ref surfaceCurvature, ref loopVertices, ref nextIndex, ref plane, ref nature);
                         innerLoops.Add(innerLoop);
                     }
                 }
             }
-            var faceSet = new IfcTessellatedFaceSet.aje();
+            var faceSet = new IfcTessellatedFaceSet.Triangulator();
             var facePlane = Plane.Unset;
-            return IfcConnectedFaceSet.hvj(face, outerLoop, innerLoops, points, plane, ref faceSet, ref facePlane, ifcOptions, nature);
+            return IfcConnectedFaceSet.triangulateLoop(face, outerLoop, innerLoops, points, plane, ref faceSet, ref facePlane, ifcOptions, nature);
         }
         /// <summary>
         /// Tessellates the loops in the plane's 2D space, maps the result back, and appends it to
