@@ -114,4 +114,14 @@ namespace ZenviNia.GH
         internal const string SAPHingeUserNonInteractingDeformScaleParams = nameof(SAPHingeUserNonInteractingDeformScaleParams);
         internal const string SAPHingeUserNonInteractingDeformationPoints = nameof(SAPHingeUserNonInteractingDeformationPoints);
     }
+
+    /// <summary>
+    /// Name and description of the response function components' name input. Their text is not
+    /// part of the source: each gives its own name.
+    /// </summary>
+    internal static class ResponseFunction
+    {
+        internal const string mNameTag = nameof(mNameTag);
+        internal const string mNameDescription = nameof(mNameDescription);
+    }
 }

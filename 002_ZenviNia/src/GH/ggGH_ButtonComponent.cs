@@ -272,6 +272,13 @@ namespace ZenviNia.GH
         internal static GH_GGBakeStructure activeComponent = null;
         internal string activeString = "";
         internal bool maintainUniqueIds = true;
+        /// <summary>
+        /// Double-clicking the switch turns keeping the ids unique on or off.
+        /// </summary>
+        internal void SwitchBaked()
+        {
+            maintainUniqueIds = !maintainUniqueIds;
+        }
         public GH_GGBakeStructure() : base(new GH_InstanceDescription(ggGHConstants.AppName + " Transfer", ggGHConstants.AppName + "Transfer", "Bake structural model", ggGHConstants.Category, ggGHConstants.SubCategory)) { }
         public GH_GGBakeStructure(GH_InstanceDescription description) : base(description) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
@@ -304,7 +311,7 @@ namespace ZenviNia.GH
 
             ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
             System.Windows.Forms.ToolStripMenuItem unitsMenu = Menu_AppendItem(menu, "Model Units");
-            System.Windows.Forms.EventHandler unitsHandler = new EventHandler(UpdateUnits);
+            EventHandler unitsHandler = new EventHandler(UpdateUnits);
             // The menu index is the Units enum value minus one, so this tick only matches if the
             // enum's values start at 1 and follow declaration order; for example, a value of 3
             // ticks the third name.
@@ -365,7 +372,7 @@ namespace ZenviNia.GH
         protected void BakeToIFC4(object sender, EventArgs e) { pelnoVan.ExportToIFC(Ifc.ModelView.Ifc4DesignTransfer, "", new Structure.StructureAnalysisModel.ConvertToIfcOptions()); }
         protected void BakeToIFC2x3(object sender, EventArgs e) { pelnoVan.ExportToIFC(Ifc.ModelView.Ifc2x3Coordination, "", new Structure.StructureAnalysisModel.ConvertToIfcOptions()); }
         protected void OpenMenu_Clicked(object sender, EventArgs e) { pelnoVan.remoteOpen("", false); }
-        protected void NewMenu_Clicked(object sender, EventArgs e) { pelnoVan.comNew(Structure.LicenseLevel.NOTDEFINED, false); }
+        protected void NewMenu_Clicked(object sender, EventArgs e) { pelnoVan.comNew(ZenviNia.Structure.LicenseLevel.NOTDEFINED, false); }
         /// <summary>
         /// Settings saved with the document override current ones; any key that is absent leaves
         /// its setting as it was.

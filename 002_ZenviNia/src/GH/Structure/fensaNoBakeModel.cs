@@ -110,7 +110,7 @@ namespace ZenviNia.GH.Structure
             // Input 0 triggers a bake just like the button or menu, and latches _Bake for this
             // solve.
             if (DA.GetData(0, ref bake) && bake)
-                _Bake = true;
+                mAnalysis = true;
 
             string savedPath = "";
             try
@@ -130,7 +130,7 @@ namespace ZenviNia.GH.Structure
                     DA.SetData(0, succeeded);
                     if (succeeded)
                         DA.SetData(1, new GH_StructModel(new StructModelContainer(true, bkOptions)));
-                    _Bake = bake;
+                    mAnalysis = bake;
                 }
                 else
                     DA.AbortComponentSolution();

@@ -88,7 +88,7 @@ namespace ZenviNia.GH.Structure
             // The level is stored both on the options and on the component. A failed cast leaves
             // both at their previous values.
             if (DA.GetData(9, ref lvl))
-                try { options.LicenseLevel = LicenseLevel = (LicenseLevel)lvl; } catch { }
+                try { options.LicenseLevel = MenuSelectLicense = (LicenseLevel)lvl; } catch { }
             DA.GetData(8, ref appDir);
             pelnoVan.ApplicationPath = appDir;
             bool run = false;

@@ -48,7 +48,7 @@ namespace ZenviNia.GH.Structure
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            GH_Property prop = null;
+            GH_StructProp prop = null;
             // Without a property the solve produces nothing. The value is later cast to
             // StructPropSec, so other property types will throw.
             if (DA.GetData(0, ref prop))

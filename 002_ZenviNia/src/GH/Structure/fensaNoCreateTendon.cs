@@ -43,7 +43,7 @@ namespace ZenviNia.GH.Structure
             int start = -1, end = -2, reference = -3;
             Curve c = null;
             Point3d pt = Point3d.Unset, final = Point3d.Unset, offsetPt = Point3d.Unset;
-            GH_Struct1dProp sec = null;
+            GH_StructPropSec sec = null;
             if (!DA.GetData(0, ref sec))
                 return;
             Point3d converted = new Point3d();

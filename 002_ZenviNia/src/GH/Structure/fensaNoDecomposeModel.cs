@@ -77,7 +77,7 @@ namespace ZenviNia.GH.Structure
                 DA.SetDataList(2, beams.ConvertAll(x => new GH_StructBeam(x)));
                 DA.SetDataList(3, plates.ConvertAll(x => new GH_SAPAreaGoo(x)));
                 DA.SetDataList(4, materials.ConvertAll(x => new GH_StructMaterial(x)));
-                DA.SetDataList(5, Sec.ConvertAll(x => new GH_PropSec(x)));
+                DA.SetDataList(5, Sec.ConvertAll(x => new GH_StructPropSec(x)));
                 DA.SetDataList(6, prop2D.ConvertAll(x => new GH_Struct2dProp(x)));
                 DA.SetDataList(7, LPs.ConvertAll(x => new GH_LoadCase(x)));
                 // Analysis cases go to index 8 and combinations to index 9.

@@ -31,7 +31,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddGenericParameter("Frame Object(s)", "FO", "List of strucural objects that support hinge property", GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(SAPHingeAssign.DISTTYPE));
             pManager.AddIntegerParameter("Distance Type", "DT", "Distance Type" + ggGHBasic.createOptionString(names), GH_ParamAccess.item, 0);
-            ((pManager[1]) as Param_Integer).SetDefaultEnum(names);
+            ggGHBasic.AddNamedValues((pManager[1]) as Param_Integer, names);
             pManager.AddNumberParameter("Plastic Hinge Length", "PHL", "Plastic Hinge Length, unit: length", GH_ParamAccess.item, 0.1);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGenericParameter("HingeAssign", "HA", "HingeAssignment", GH_ParamAccess.item); }

@@ -101,7 +101,7 @@ namespace ZenviNia.GH.Structure
         {
             // Keys are listed for the region currently held by the owning library component, so
             // the menu follows the region chosen there.
-            return pelnoVan.GenerateMaterialKeys(mComponent.mRegion, handler);
+            return pelnoVan.GenerateMaterialKeys(mComponent.mLibraryValue, handler);
         }
         public override Guid ComponentGuid { get { return new Guid("A44EE037-1D96-43A3-8C72-5F4D02870E43"); } }
     }
