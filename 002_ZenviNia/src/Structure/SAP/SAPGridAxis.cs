@@ -21,7 +21,7 @@ namespace ZenviNia.Structure.SAP
       /// </summary>
       public string mUserStory{get { if (mUpperStory != null && mLowerStory != null) return ""; return "FREESTORY";}}
       public SAPGridAxis() : base() { }
-      public SAPGridAxis(int id, string name, StructAxis.STRUCTAXISTYPE type, Plane plane, BuildingStory upstory, BuildingStory lowstory) : base(id, name, type, plane)
+      public SAPGridAxis(int id, string name, STRUCTAXISTYPE type, Plane plane, BuildingStory upstory, BuildingStory lowstory) : base(id, name, type, plane)
       {
          mUpperStory = upstory;
          mLowerStory = lowstory;

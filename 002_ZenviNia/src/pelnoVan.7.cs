@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+
+using Rhino.Geometry;
+
+using ZenviNia.Structure;
+using ZenviNia.Structure.Props;
+using ZenviNia.Structure.SAP;
+using ZenviNia.Structure.StructLists;
+using ZenviNia.Structure.StructLoads;
+
+namespace ZenviNia
+{
+    public partial class pelnoVan
+    {
+#region Analysis Case
+        /// <summary>
+        /// Stores the case under the lowest free id at or above its own, so the caller's case and
+        /// the stored one are the same object.
+        /// </summary>
+        public static void allocateAnalysisCase(SAPLoadCase lc)
+        {
+            licenseLevelCheckDesign();
+            lc.mID = activeGroup.mData.mLoadCases.findLowestAvailableID(Math.Max(lc.mID, 1));
+            activeGroup.mData.mLoadCases.Add(lc);
+        }
+        public static void releaseAnalysisCase(int id)
+        {
+            activeGroup.mData.mLoadCases.lockable_physdeleteByID(id);
+        }
+#endregion
+#region Load Pattern
+        /// <summary>
+        /// Load patterns are the load cases the loads refer to by id.
+        /// </summary>
+        public static void allocateLoadCase(SAPLoadPattern lp)
+        {
+            licenseLevelCheckDesign();
+            lp.mID = activeGroup.mData.mLoadPatterns.findLowestAvailableID(Math.Max(lp.mID, 1));
+            activeGroup.mData.mLoadPatterns.Add(lp);
+        }
+        public static void releaseLoadCase(int id)
+        {
+            activeGroup.mData.mLoadPatterns.lockable_physdeleteByID(id);
+        }
+        /// <summary>
+        /// Removes every load whose id is listed. Ids with no load are skipped.
+        /// </summary>
+        public static void clearLoads(List<int> ids)
+        {
+            foreach (int id in ids)
+                activeGroup.mData.mLoads.lockable_physdeleteByID(id);
+        }
+#endregion
+#region Case Combination
+        public static StructLoadCaseCombination allocateCaseCombination(int loID, string name, StructLoadCaseCombination.Type type, List<StructAnalysisCase> cases, List<double> factorsCases, List<StructLoadCaseCombination> combos, List<double> factorsCombos, string note)
+        {
+            licenseLevelCheckDesign();
+            int id = activeGroup.mData.mLoadCombinations.findLowestAvailableID(Math.Max(loID, 1));
+            StructLoadCaseCombination combo = new StructLoadCaseCombination(id, name, type, cases, factorsCases, combos, factorsCombos, note);
+            activeGroup.mData.mLoadCombinations.Add(combo);
+            return combo;
+        }
+        public static void releaseCaseCombination(int id)
+        {
+            activeGroup.mData.mLoadCombinations.lockable_physdeleteByID(id);
+        }
+#endregion
+#region List
+        /// <summary>
+        /// A null options value keeps the list's default options.
+        /// </summary>
+        public static StructList allocateList(int loID, string name, List<int> nodes, List<int> frames, List<int> areas, SAPListOptions options, Color colour)
+        {
+            licenseLevelCheckDesign();
+            int id = activeGroup.mData.mLists.findLowestAvailableID(Math.Max(loID, 1));
+            StructList list = new StructList(id, name, nodes, frames, areas) { Color = colour };
+            if (options != null)
+                list.mOptions = options;
+            activeGroup.mData.mLists.Add(list);
+            return list;
+        }
+        public static void releaseList(int id)
+        {
+            activeGroup.mData.mLists.lockable_physdeleteByID(id);
+        }
+#endregion
+#region Stage
+        public static void allocateStage(SAPStage stage)
+        {
+            licenseLevelCheckDesign();
+            stage.mID = activeGroup.mData.mStages.findLowestAvailableID(Math.Max(stage.mID, 1));
+            activeGroup.mData.mStages.Add(stage);
+        }
+        public static void releaseStage(int id)
+        {
+            activeGroup.mData.mStages.lockable_physdeleteByID(id);
+        }
+#endregion
+#region Axis
+        /// <summary>
+        /// An invalid plane gives null and nothing is stored.
+        /// </summary>
+        public static IStructAxis allocateAxis(int loID, string name, Plane plane, STRUCTAXISTYPE type)
+        {
+            licenseLevelCheckDesign();
+            if (!plane.IsValid)
+                return null;
+            StructAxis axis = new StructAxis(activeGroup.mData.mAxes.findLowestAvailableID(Math.Max(loID, 1)), name, type, plane);
+            activeGroup.mData.mAxes.Add(axis);
+            return axis;
+        }
+#endregion
+#region FE
+        /// <summary>
+        /// Removes the element and then each of its nodes that nothing else uses, as releaseSolid
+        /// does for solids.
+        /// </summary>
+        public static void releaseFE(int id)
+        {
+            SAPArea fe = activeGroup.mData.mSAPAreas[id];
+            if (fe == null)
+                return;
+            List<int> nodes = new List<int>(fe.mNodes);
+            activeGroup.mData.DeleteArea(fe, false);
+            foreach (int n in nodes)
+            {
+                SAPNode node = activeGroup.mData.mJoints[n];
+                if (node != null)
+                    activeGroup.mData.RemoveJointIfUnused(node);
+            }
+        }
+#endregion
+#region Section Property
+        static T addSection<T>(T section) where T : SAPSect
+        {
+            activeGroup.mData.mSections.Add(section);
+            return section;
+        }
+        /// <summary>
+        /// A section held by name in the analysis program; it is marked EXTERNAL.
+        /// </summary>
+        public static SAPSect allocateReferenceSection(string name)
+        {
+            licenseLevelCheckDesign();
+            return addSection(new SAPSect(activeGroup.mData.mSections.findLowestAvailableID(1), name) { Status = StructObj.STATUS.EXTERNAL });
+        }
+        public static SAPSectLink allocateReferenceLink(string name)
+        {
+            licenseLevelCheckDesign();
+            return addSection(new SAPSectLink(activeGroup.mData.mSections.findLowestAvailableID(1), name) { Status = StructObj.STATUS.EXTERNAL });
+        }
+        public static StructPropSec allocationPropertyHingeByRef(string name)
+        {
+            licenseLevelCheckDesign();
+            return addSection(new SAPHingeUser(activeGroup.mData.mSections.findLowestAvailableID(1), name) { Status = StructObj.STATUS.EXTERNAL });
+        }
+        public static StructPropSec allocationPropertyHingeUserNonIterating(string name, SAPNonInteractingHingeControl control, SAPHingeNonInteracting.DOFTYPE type)
+        {
+            licenseLevelCheckDesign();
+            return addSection(new SAPHingeNonInteracting(activeGroup.mData.mSections.findLowestAvailableID(1), name, control, type));
+        }
+        /// <summary>
+        /// The value passed as the diameter is a length, so callers scale it once.
+        /// </summary>
+        public static StructPropSec allocatePropertyCable(string name, double diameter, StructMaterial material, double areaModifier, double massModifier, double weightModifier, Color colour, string notes)
+        {
+            licenseLevelCheckDesign();
+            return addSection(new SAPSectCable(activeGroup.mData.mSections.findLowestAvailableID(1), name, diameter, material, areaModifier, massModifier, weightModifier, colour, notes));
+        }
+        public static StructPropSec allocatePropertyTendon(string name, double area, StructMaterial material, bool tendonAsLoads, Color colour, string notes)
+        {
+            licenseLevelCheckDesign();
+            return addSection(new SAPSectTendon(activeGroup.mData.mSections.findLowestAvailableID(1), name, area, material, tendonAsLoads, colour, notes));
+        }
+        public static StructPropSec allocatePropertyLink(string name, bool[] dof, bool[] fixity, double[] ke, double[] ce, double dj2, double dj3, double mass, double rotation1Inertia, double rotation2Inertia, double rotation3Inertia, double springLength, double springArea, string notes)
+        {
+            licenseLevelCheckDesign();
+            return addSection(new SAPSectLinearLink(activeGroup.mData.mSections.findLowestAvailableID(1), name, dof, fixity, ke, ce, dj2, dj3, mass, rotation1Inertia, rotation2Inertia, rotation3Inertia, springLength, springArea, notes));
+        }
+        public static StructPropSec allocatePropertyGapLink(string name, bool[] dof, bool[] fixity, bool[] nonLinear, double[] ke, double[] ce, double[] k, double[] openings, double dj2, double dj3, double mass, double rotation1Inertia, double rotation2Inertia, double rotation3Inertia, double springLength, double springArea, string notes)
+        {
+            licenseLevelCheckDesign();
+            return addSection(new SAPSectGapLink(activeGroup.mData.mSections.findLowestAvailableID(1), name, dof, fixity, nonLinear, ke, ce, k, openings, dj2, dj3, mass, rotation1Inertia, rotation2Inertia, rotation3Inertia, springLength, springArea, notes));
+        }
+        /// <summary>
+        /// dofs and definitions are parallel lists: each definition goes to the direction number,
+        /// 1 to 6, at the same position.
+        /// </summary>
+        public static SAPSectMultiLinearLink allocatePropertyMultiLinearLink(string name, bool[] dof, bool[] fixity, bool[] nonLinear, double[] ke, double[] ce, bool isPlastic, List<int> dofs, List<SAPSectMultiLinearLink.MultiLinearDirParameters> definitions, double dj2, double dj3, double mass, double rotation1Inertia, double rotation2Inertia, double rotation3Inertia, double springLength, double springArea, string notes)
+        {
+            licenseLevelCheckDesign();
+            SAPSectMultiLinearLink link = new SAPSectMultiLinearLink(activeGroup.mData.mSections.findLowestAvailableID(1), name, dof, fixity, nonLinear, ke, ce, isPlastic, dj2, dj3, mass, rotation1Inertia, rotation2Inertia, rotation3Inertia, springLength, springArea, notes);
+            link.SetForceDeformationDefs(dofs, definitions);
+            return addSection(link);
+        }
+        /// <summary>
+        /// The values follow the general section's order: depth, width, area, the two shear areas,
+        /// torsion constant, the two inertias, the two elastic and the two plastic moduli and the
+        /// two radii of gyration.
+        /// </summary>
+        public static StructPropSec allocateGeneralSection(string name, StructMaterial material, double depth, double width, double area, double shearAreaY, double shearAreaZ, double torsion, double inertiaY, double inertiaZ, double elasticModulusY, double elasticModulusZ, double plasticModulusY, double plasticModulusZ, double radiusY, double radiusZ, StructPropSec.Parameters parameters)
+        {
+            licenseLevelCheckDesign();
+            SAPSect section = new SAPSect(activeGroup.mData.mSections.findLowestAvailableID(1), name, material, parameters);
+            section.setProperties(new StructBaseProperties(depth, width, area, shearAreaY, shearAreaZ, torsion, inertiaY, inertiaZ, elasticModulusY, elasticModulusZ, plasticModulusY, plasticModulusZ, radiusY, radiusZ), name, 1);
+            return addSection(section);
+        }
+        /// <summary>
+        /// A null profile gives null. An empty name takes the profile's title.
+        /// </summary>
+        public static StructPropSec allocateSection(StructBaseProperties profile, string name, StructMaterial material, int loID, StructPropSec.Parameters parameters)
+        {
+            licenseLevelCheckDesign();
+            if (profile == null)
+                return null;
+            if (string.IsNullOrEmpty(name))
+                name = profile.Title;
+            SAPSect section = new SAPSect(activeGroup.mData.mSections.findLowestAvailableID(Math.Max(loID, 1)), name, material, parameters);
+            section.setProperties(profile, name, 1);
+            return addSection(section);
+        }
+        /// <summary>
+        /// The shape is read from its name, for example a catalogue designation; a name that is not
+        /// recognised gives null.
+        /// </summary>
+        public static StructPropSec allocateSection(string shape, string name, StructMaterial material, int loID, StructPropSec.Parameters parameters)
+        {
+            licenseLevelCheckDesign();
+            return allocateSection(StructBaseProperties.Parse(shape), name, material, loID, parameters);
+        }
+        /// <summary>
+        /// A shape for the section designer; the level is kept as the section's description.
+        /// </summary>
+        public static SAPSect allocateSDShape(StructBaseProperties shape, string name, StructMaterial material, string level)
+        {
+            licenseLevelCheckDesign();
+            if (shape == null)
+                return null;
+            SAPSect section = new SAPSect(activeGroup.mData.mSections.findLowestAvailableID(1), name, material) { Description = level };
+            section.setProperties(shape, name, 1);
+            return addSection(section);
+        }
+        public static SAPSect allocateSDShape(string shape, string name, StructMaterial material, string level)
+        {
+            licenseLevelCheckDesign();
+            return allocateSDShape(StructBaseProperties.Parse(shape), name, material, level);
+        }
+        public static StructPropSec allocateTaperedSection(string name, List<SAPSect> start, List<SAPSect> end, List<double> locations, List<bool> isLength, List<SapSectNonPrismatic.Variation> startVariations, List<SapSectNonPrismatic.Variation> endVariations, StructPropSec.Parameters parameters)
+        {
+            licenseLevelCheckDesign();
+            if (start.Count == 0 || end.Count == 0)
+                return null;
+            return addSection(new SapSectNonPrismatic(activeGroup.mData.mSections.findLowestAvailableID(1), name, parameters, start, end, locations, isLength, startVariations, endVariations));
+        }
+        /// <summary>
+        /// Exceptions are printed and swallowed, as for the other property releases.
+        /// </summary>
+        public static void releaseSectionProperty(int id)
+        {
+            try
+            {
+                SAPSect section = activeGroup.mData.mSections[id];
+                if (section != null)
+                    activeGroup.mData.mSections[id] = new SAPSect(id) { Dummy = true };
+            }
+            catch (Exception ex)
+            {
+                valleBex.printMessage("release Section " + id.ToString() + " Exception: " + ex.Message + "\r" + ex.StackTrace);
+            }
+        }
+#endregion
+    }
+}
