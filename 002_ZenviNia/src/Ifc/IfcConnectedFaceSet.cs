@@ -67,7 +67,7 @@ namespace ZenviNia.Ifc
         {
             if (mCfsFaces.Count == 0)
                 return "";
-            return "(" + String.Join("", CfsFaces.ConvertAll(x => "#" + x.StepId.ToString())) + ")";
+            return "(" + String.Join(",", CfsFaces.ConvertAll(x => "#" + x.StepId.ToString())) + ")";
         }
         internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {

@@ -134,7 +134,7 @@ namespace ZenviNia.Ifc
         // flag is written as "$" except for IFC4X3, where the logical value itself is written.
         return "#" + mPoints.StepId.ToString() +
                             (mSegments.Count == 0 ? ",$" : ",(" + string.Join(",", mSegments) + ")") +
-                            (mSelfIntersect == IfcLogicalEnum.UNKNOWN && release != ReleaseVersion.IFC4X3 ? ",$" : ParserIfc.LogicalToString(mSelfIntersect));
+                            (mSelfIntersect == IfcLogicalEnum.UNKNOWN && release != ReleaseVersion.IFC4X3 ? ",$" : "," + ParserIfc.LogicalToString(mSelfIntersect));
       }
         internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
