@@ -140,7 +140,7 @@ namespace ZenviNia.GH.Structure
           double angle = 0;
           if (DA.GetData(7, ref angle))
             sc.AngleDesign = bep ? angle : Rhino.RhinoMath.ToDegrees(angle);
-          DA.SetData(0, new ggSectionCut(sc));
+          DA.SetData(0, new GH_SectionCut(sc));
           // The ID is recorded only after a successful allocation, so ClearData releases only cuts
           // that exist.
           mExistData.Add(sc.ID);
@@ -243,7 +243,7 @@ namespace ZenviNia.GH.Structure
             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, cs._mv);
             return;
           }
-          DA.SetData(0, new ggSectionCut(sc));
+          DA.SetData(0, new GH_SectionCut(sc));
           mExistData.Add(sc.ID);
         }
       }
