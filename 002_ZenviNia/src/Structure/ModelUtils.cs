@@ -321,7 +321,7 @@ namespace ZenviNia.Structure
 
         /// <summary>
         /// Writes node rows as text. They go either to a file chosen by the user, or back into the
-        /// file that hv.djj reads, with the rows placed after a marker line. The text is also put
+        /// file that TextParsing.ReadLinesFromUserFile reads, with the rows placed after a marker line. The text is also put
         /// on the clipboard. Returns 0, 1 when the file cannot be read, or the command result when
         /// cancelled.
         /// </summary>
@@ -353,7 +353,7 @@ namespace ZenviNia.Structure
             if (NoTransform)
             {
                 s = "";
-                lines = hv.djj(LicenseSettings.modelFileFilter, out matfilename);
+                lines = TextParsing.ReadLinesFromUserFile(LicenseSettings.modelFileFilter, out matfilename);
                 if (lines == null)
                     return 1;
                 n = lines.Count;

@@ -136,7 +136,7 @@ namespace ZenviNia.Structure
         {
             // Restores the object from the same string that GetObjectData writes, so subclasses
             // must parse in initFromFields whatever their ToString writes.
-            initFromFields(hv.djd(info.GetString(UserStringKeys.mKey)));
+            initFromFields(TextParsing.SplitWords(info.GetString(UserStringKeys.mKey)));
         }
         [SecurityPermissionAttribute(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]
         /// <summary>
@@ -155,7 +155,7 @@ namespace ZenviNia.Structure
         /// <returns>Fields, or null if there are none</returns>
         public static List<string> getFields(string strDef)
         {
-            List<string> fields = hv.djd(strDef);
+            List<string> fields = TextParsing.SplitWords(strDef);
             // An empty field list gives null, so callers test for null only.
             if (fields.Count < 1)
                 return null;

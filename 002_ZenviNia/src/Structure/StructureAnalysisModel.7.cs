@@ -13,7 +13,6 @@ using cE = ZenviNia.Structure.SCIA.cEnum;
 using Rhino.Commands;
 using ZenviNia.Structure.Props;
 using ZenviNia.Structure.Elements;
-using Extensions = global::hv;
 using Commands = Rhino.Commands;
 
 namespace ZenviNia.Structure
@@ -112,7 +111,7 @@ namespace ZenviNia.Structure
                 string str = allLines[i].Trim();
                 if (string.IsNullOrEmpty(str))
                     continue;
-                List<string> pItems = Extensions.djd(str);
+                List<string> pItems = TextParsing.SplitWords(str);
                 // Every parsed line needs at least one item. A units line needs four, because
                 // items 1 to 3 give force, length and temperature.
                 if (string.Compare(pItems[0], StringResources.Get(149886), true) == 0)
@@ -138,7 +137,7 @@ namespace ZenviNia.Structure
                     StructMaterialElasticIso sm = null;
                     while (!string.IsNullOrEmpty(str.Trim()))
                     {
-                        pItems = Extensions.djd(str);
+                        pItems = TextParsing.SplitWords(str);
                         if (string.Compare(pItems[0], StringResources.Get(149803), true) == 0)
                         {
 
@@ -192,7 +191,7 @@ namespace ZenviNia.Structure
                     str = allLines[++i].Trim();
                     while (!string.IsNullOrEmpty(str.Trim()))
                     {
-                        pItems = Extensions.djd(str);
+                        pItems = TextParsing.SplitWords(str);
                         if (string.Compare(pItems[0], StringResources.Get(150117), true) == 0)
                         {
                             string name = pItems[1];
@@ -217,7 +216,7 @@ namespace ZenviNia.Structure
                     str = allLines[++i].Trim();
                     while (!string.IsNullOrEmpty(str.Trim()))
                     {
-                        pItems = Extensions.djd(str);
+                        pItems = TextParsing.SplitWords(str);
                         // sc is reset on every row, so the "same name" test below always passes
                         // and each matching row adds a new case.
                         SAPLoadCase sc = null;

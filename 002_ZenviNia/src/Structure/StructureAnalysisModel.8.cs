@@ -524,7 +524,7 @@ namespace ZenviNia.Structure
         {
             if (line != "")
             {
-                List<string> tokens = hv.djd(line);
+                List<string> tokens = TextParsing.SplitWords(line);
                 if (tokens.Count < 1)
                     return null;
                 if (SAPNode.parseFields(this, tokens) != null)
@@ -550,9 +550,9 @@ namespace ZenviNia.Structure
                     string line = fileText[k];
                     if (line == "")
                         continue;
-                    if (hv.djh(line))
+                    if (TextParsing.IsSkipLine(line))
                         continue;
-                    List<string> tokens = hv.djd(line);
+                    List<string> tokens = TextParsing.SplitWords(line);
                     if (tokens.Count < 1 || SAPNode.parseFields(this, tokens) != null)
                         continue;
                     if (ZenviNia.Structure.SAP.SAPFrame.Parse(tokens, this) != null)

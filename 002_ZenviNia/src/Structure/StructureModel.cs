@@ -39,7 +39,7 @@ namespace ZenviNia.Structure
         internal static StructMaterialElasticOrtho parse(List<string> arr)
         {
             if (arr != null)
-                global::hv.diw(arr[0]);
+                TextParsing.TrimAtMarker(arr[0]);
             return null;
         }
     }

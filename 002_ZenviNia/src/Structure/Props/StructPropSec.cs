@@ -257,7 +257,7 @@ namespace ZenviNia.Structure.Props {
         /// <param name="info">Serialization to serialize data to,.</param>
         /// <param name="context">Context of serialization.</param>
         public StructPropSec(SerializationInfo info, StreamingContext context) {
-            initFromFields(hv.djd(info.GetString(UserStringKeys.mKey)));
+            initFromFields(TextParsing.SplitWords(info.GetString(UserStringKeys.mKey)));
         }
         /// <summary>For Object Serialization support.</summary>
         /// <param name="info">Serialization to serialize data to,.</param>
@@ -370,7 +370,7 @@ namespace ZenviNia.Structure.Props {
         internal static StructPropSec Parse(String str) { return parseFields(str.Split(StringResources.Get(186579).ToCharArray()).ToList()); }
         internal static StructPropSec parseFields(List<String> a) {
             if (a == null) return null;
-            string keyword = hv.diw(a[0]);
+            string keyword = TextParsing.TrimAtMarker(a[0]);
             if (string.Compare(keyword, StringResources.Get(186472), true) == 0 || string.Compare(keyword, StringResources.Get(186465), true) == 0 || string.Compare(keyword, StringResources.Get(186490), true) == 0) {
                 StructPropSec sec = new StructPropSec(); sec.initFromFields(a);
                 return sec;
@@ -395,7 +395,7 @@ namespace ZenviNia.Structure.Props {
             int start = 1;
             int len = arrText.Count;
             if (len < 1) return;
-            string str = hv.diw(arrText[0]);
+            string str = TextParsing.TrimAtMarker(arrText[0]);
             if (string.Compare(str, StringResources.Get(186447), true) != 0) {
                 if (string.Compare(str, StringResources.Get(186462), true) == 0) {
                     mID = int.Parse(arrText[start++]);
@@ -427,7 +427,7 @@ namespace ZenviNia.Structure.Props {
                     catch (System.Exception) { }
 
                 }
-                else if (string.Compare(hv.diw(arrText[0]), StringResources.Get(186422), true) == 0) {
+                else if (string.Compare(TextParsing.TrimAtMarker(arrText[0]), StringResources.Get(186422), true) == 0) {
                     mID = int.Parse(arrText[start++]);
                     mName = arrText[start++];
                     // In this layout the material field is resolved to a material name before it
@@ -448,7 +448,7 @@ namespace ZenviNia.Structure.Props {
                     }
                 }
             }
-            string s = hv.djo(arrText[0]), ips = hv.djp(s, StringResources.Get(186756));
+            string s = TextParsing.TextAfterMarker(arrText[0]), ips = TextParsing.GetTagValue(s, StringResources.Get(186756));
             try {
                 if (!string.IsNullOrEmpty(ips)) {
                     // An unknown insert-point token leaves the current value as it was.
@@ -456,9 +456,9 @@ namespace ZenviNia.Structure.Props {
                 }
             }
             catch (Exception) { }
-            if (hv.djp(s, StringResources.Get(186739)) != null)
+            if (TextParsing.GetTagValue(s, StringResources.Get(186739)) != null)
                 mCap = false;
-            if (hv.djp(s, StringResources.Get(186688)) != null)
+            if (TextParsing.GetTagValue(s, StringResources.Get(186688)) != null)
                 Mesh = true;
             mDescription = s;
         }

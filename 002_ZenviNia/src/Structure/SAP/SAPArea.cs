@@ -59,7 +59,7 @@ namespace ZenviNia.Structure.SAP
 		}
 		internal static SAPArea Parse(string strDef, StructureAnalysisModel mb, double scale)
 		{
-			List<string> values = hv.djd(strDef);
+			List<string> values = TextParsing.SplitWords(strDef);
 			return Parse(values, mb, scale);
 		}
 		/// <summary>

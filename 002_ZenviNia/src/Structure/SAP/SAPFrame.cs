@@ -51,7 +51,7 @@ namespace ZenviNia.Structure.SAP
                 mOrientNode = 0;
             }
         }
-        internal static SAPFrame Parse(string strDef, StructureAnalysisModel sm) { return Parse(hv.dje(strDef, ' '), sm); }
+        internal static SAPFrame Parse(string strDef, StructureAnalysisModel sm) { return Parse(TextParsing.SplitFields(strDef, ' '), sm); }
         internal static SAPFrame Parse(List<string> props, StructureAnalysisModel sm)
         {
             int num = props.Count, length = props.Count, ind = 1;
