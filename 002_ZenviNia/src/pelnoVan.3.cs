@@ -240,7 +240,7 @@ namespace ZenviNia  {
         /// </summary>
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoad2dFace(ZenviNia.Structure.Elements.IStructFiniteElement area, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.SAP.AreaFace face, double val, string jointPattern) {
             int id = activeGroup.mData.mLoads.findLowestAvailableID(1);
-            ZenviNia.Structure.StructLoads.StructLoad load = new lf(area.ID, lc.mID, val, face, jointPattern);
+            ZenviNia.Structure.StructLoads.StructLoad load = new ZenviNia.Structure.SAP.Sap2DAreaLoad(area.ID, lc.mID, val, face, jointPattern);
             load.mID = id;
             activeGroup.mData.mLoads.Add(load);
             id = activeGroup.mData.mLoads.findLowestAvailableID(id);
@@ -254,7 +254,7 @@ namespace ZenviNia  {
             List<ZenviNia.Structure.StructLoads.StructLoad> lis = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             int id = 1;
             foreach (int ii in elems.mAreaIds) {
-                ZenviNia.Structure.StructLoads.StructLoad load = new lf(ii, lc.mID, val, face, jointPattern);
+                ZenviNia.Structure.StructLoads.StructLoad load = new ZenviNia.Structure.SAP.Sap2DAreaLoad(ii, lc.mID, val, face, jointPattern);
                 id = activeGroup.mData.mLoads.findLowestAvailableID(id);
                 load.mID = id;
                 lis.Add(load);
@@ -345,7 +345,7 @@ namespace ZenviNia  {
             List<ZenviNia.Structure.StructLoads.StructLoad> loads = new List<ZenviNia.Structure.StructLoads.StructLoad>();
             List<int> beamIdS = elems.mFrameIds;
             for (int ii = 0; ii < beamIdS.Count; ii++) {
-                kd load = new kd(lc.mID, beamIdS[ii], axis, projected, dir, pos1, load1, pos2, load2);
+                ZenviNia.Structure.Extension.GGBridgetrax load = new ZenviNia.Structure.Extension.GGBridgetrax(lc.mID, beamIdS[ii], axis, projected, dir, pos1, load1, pos2, load2);
                 id = activeGroup.mData.mLoads.findLowestAvailableID(id);
                 load.mID = id;
                 activeGroup.mData.mLoads.Add(load);
@@ -356,7 +356,7 @@ namespace ZenviNia  {
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoadBeamPatch(ZenviNia.Structure.Elements.IStructBeam elem, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double pos1, double load1, double pos2, double load2, bool projected) {
             licenseLevelCheckDesign();
             int id = activeGroup.mData.mLoads.findLowestAvailableID(1);
-            kd load = new kd(lc.mID, elem.ID, axis, projected, dir, pos1, load1, pos2, load2);
+            ZenviNia.Structure.Extension.GGBridgetrax load = new ZenviNia.Structure.Extension.GGBridgetrax(lc.mID, elem.ID, axis, projected, dir, pos1, load1, pos2, load2);
             load.mID = id;
             activeGroup.mData.mLoads.Add(load);
             return load;
@@ -433,7 +433,7 @@ namespace ZenviNia  {
             int id = 1;
             foreach (int ii in elems.mAreaIds) {
                 // The gradient flag is passed straight through to each area load.
-                la temp = new la(lc.mID, ii, load, gradient);
+                ZenviNia.Structure.LoadAreaAmbientT temp = new ZenviNia.Structure.LoadAreaAmbientT(lc.mID, ii, load, gradient);
                 id = activeGroup.mData.mLoads.findLowestAvailableID(id);
                 temp.mID = id;
                 activeGroup.mData.mLoads.Add(temp);
@@ -453,7 +453,7 @@ namespace ZenviNia  {
                     genericLicenseCheck();
                 throw new Exception(StringResources.Get(53979) + LicenseSettings.licenseOptionsString);
             }
-            ZenviNia.Structure.StructLoads.StructLoad temp = new la(lc.mID, area.ID, load, gradient);
+            ZenviNia.Structure.StructLoads.StructLoad temp = new ZenviNia.Structure.LoadAreaAmbientT(lc.mID, area.ID, load, gradient);
             temp.mID = activeGroup.mData.mLoads.findLowestAvailableID(1);
             activeGroup.mData.mLoads.Add(temp);
             return temp;

@@ -29,7 +29,7 @@ namespace ZenviNia
             // combinations using {2, 3} and {3, 5}, only 3 and 5 get added.
             List<int> momitTheseIndices = options.mLoadCases.ConvertAll(x => x.ID);
             foreach (StructLoads.StructLoadCaseCombination combination in inputs.DeflectionCombinations)
-                foreach (int i in combination.mCaseIDs)
+                foreach (int i in combination.mCases)
                 {
                     // IDs of zero or below are skipped and never looked up in the load case
                     // register.
@@ -43,7 +43,7 @@ namespace ZenviNia
             // Strength combinations go through the same dedupe set, so a case shared with a
             // deflection combination is not added twice.
             foreach (StructLoads.StructLoadCaseCombination combination in inputs.StrengthCombinations)
-                foreach (int i in combination.mCaseIDs)
+                foreach (int i in combination.mCases)
                 {
                     if (i <= 0 || momitTheseIndices.Contains(i))
                         continue;

@@ -462,7 +462,7 @@ namespace ZenviNia
             }
 
             int id = activeGroup.mData.mLoads.findLowestAvailableID();
-            StructLoad place = new SAPLoadAreaToFrame(area.ID, lc.mID, val, twoWay, axisRef, projected, axis);
+            StructLoad place = new LoadAreaUniformToFrame(area.ID, lc.mID, val, twoWay, axisRef, projected, axis);
             place.mID = id;
             activeGroup.mData.mLoads.Add(place);
             id = activeGroup.mData.mLoads.findLowestAvailableID(id);
@@ -481,7 +481,7 @@ namespace ZenviNia
             int id = activeGroup.mData.mLoads.findLowestAvailableID();
             foreach (int areaID in elems.mAreaIds)
             {
-                StructLoad place = new SAPLoadAreaToFrame(areaID, lc.mID, val, twoWay, axisRef, projected, axis);
+                StructLoad place = new LoadAreaUniformToFrame(areaID, lc.mID, val, twoWay, axisRef, projected, axis);
                 place.mID = id;
                 ret.Add(place);
                 activeGroup.mData.mLoads.Add(place);
@@ -496,7 +496,7 @@ namespace ZenviNia
             // These wind helpers do not run the licence check or licenseLevelCheckDesign() that the
             // other load helpers do.
             int id = activeGroup.mData.mLoads.findLowestAvailableID();
-            StructLoad place = new SAPLoadWindPressure(area.ID, lc.mID, Cp, windward);
+            StructLoad place = new SapAreaUniformGradientPressureLoad(area.ID, lc.mID, Cp, windward);
             place.mID = id;
             activeGroup.mData.mLoads.Add(place);
             id = activeGroup.mData.mLoads.findLowestAvailableID(id);
@@ -508,7 +508,7 @@ namespace ZenviNia
             int id = activeGroup.mData.mLoads.findLowestAvailableID();
             foreach (int areaID in elems.mAreaIds)
             {
-                StructLoad place = new SAPLoadWindPressure(areaID, lc.mID, Cp, windward);
+                StructLoad place = new SapAreaUniformGradientPressureLoad(areaID, lc.mID, Cp, windward);
                 place.mID = id;
                 ret.Add(place);
                 activeGroup.mData.mLoads.Add(place);

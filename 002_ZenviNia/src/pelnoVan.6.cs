@@ -85,8 +85,8 @@ namespace ZenviNia
 				        // Every element gets its own number from dgc(1), in the same order as the
 				        // frame ids.
 				        int num = pelnoVan.activeGroup.mData.mLoads.findLowestAvailableID(1);
-				        kz beamTargetForce;
-				        (beamTargetForce = new kz(index, lc, targetForce, relativedistance)).mID = num;
+				        Structure.LoadCableForce beamTargetForce;
+				        (beamTargetForce = new Structure.LoadCableForce(index, lc, targetForce, relativedistance)).mID = num;
 				        pelnoVan.activeGroup.mData.mLoads.Add((Structure.StructLoads.StructLoad)beamTargetForce);
 				        structLoadList.Add((Structure.StructLoads.StructLoad)beamTargetForce);
 			        }
@@ -113,7 +113,7 @@ namespace ZenviNia
         {
             licenseLevelCheckDesign();
             int num = pelnoVan.activeGroup.mData.mLoads.findLowestAvailableID(1);
-            kz beamTargetForce = new kz(elem.ID, lc, targetForce, relativedistance);
+            Structure.LoadCableForce beamTargetForce = new Structure.LoadCableForce(elem.ID, lc, targetForce, relativedistance);
             (beamTargetForce).mID = num;
             pelnoVan.activeGroup.mData.mLoads.Add((Structure.StructLoads.StructLoad)beamTargetForce);
             return (Structure.StructLoads.StructLoad)beamTargetForce;

@@ -468,8 +468,8 @@ namespace ZenviNia.Structure
         {
             importResponseSpectra(sc, status);
             importLoadPatterns(sc, status);
-            importLoadCases(sc, status);
-            importLoadCombinations(sc, status);
+            readLoadCases(sc, status);
+            readLoadCombos(sc, status);
             return true;
         }
         bool importResponseSpectra(ScaleFactors sc, StructObj.STATUS status)

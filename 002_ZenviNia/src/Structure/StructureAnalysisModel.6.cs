@@ -62,7 +62,7 @@ namespace ZenviNia.Structure
                                     lfs.Add(sfs[j]);
                                 }
                             SAP.SAPLoadCase sap = new SAP.SAPLoadCaseStatic(name, ls, lfs);
-                            sap.ID = mData.mLoadCases.getNextId(1);
+                            sap.ID = mData.mLoadCases.findLowestAvailableID(1);
                             sap.Status = status;
                             mData.mLoadCases.Add(sap);
                         }
@@ -134,7 +134,7 @@ namespace ZenviNia.Structure
                             // The initial case is looked up among cases already imported. If it is
                             // missing, or is not a nonlinear case, the new case starts from null.
                             SAP.SAPLoadCaseNonLinear nl = new SAP.SAPLoadCaseNonLinear(name,  geom, sInitial == null ? null : mData.mLoadCases.getByName(sInitial) as SAP.SAPLoadCaseNonLinear, cont, sol, target, hu, ls, lfs);
-                            nl.ID = mData.mLoadCases.getNextId(1);
+                            nl.ID = mData.mLoadCases.findLowestAvailableID(1);
                             nl.Status = status;
                             mData.mLoadCases.Add(nl);
                         }
@@ -158,7 +158,7 @@ namespace ZenviNia.Structure
                                     lfs.Add(sfs[j]);
                                 }
                             SAP.SAPLoadCaseBuckling lcb = new SAP.SAPLoadCaseBuckling(name, ls, lfs, number, minStiffness, initial == null ? null : mData.mLoadCases.getByName(initial));
-                            lcb.ID = mData.mLoadCases.getNextId(1);
+                            lcb.ID = mData.mLoadCases.findLowestAvailableID(1);
                             lcb.Status = status;
                             mData.mLoadCases.Add(lcb);
                         }
@@ -201,7 +201,7 @@ namespace ZenviNia.Structure
                                     list.Add(new SAP.SAPModalCaseAppliedLoad(type, direction, id, eigens[j], true, scaleFactors[j]));
                                 }
                                 SAP.SAPLoadCaseModalRitz EL = new SAP.SAPLoadCaseModalRitz(name, nLoadsApplied, nModes, Initial == null ? null : mData.mLoadCases.getByName(Initial), list);
-                                EL.ID = mData.mLoadCases.getNextId(1);
+                                EL.ID = mData.mLoadCases.findLowestAvailableID(1);
                                 EL.Status = status;
                                 mData.mLoadCases.Add(EL);
                             }
@@ -235,7 +235,7 @@ namespace ZenviNia.Structure
                                 // A nonzero eigensAllowed maps to true. Example: 1 gives true, 0
                                 // gives false.
                                 SAP.SAPLoadCaseModalEigen EL = new SAP.SAPLoadCaseModalEigen(name, nLoadsApplied, nModes, eigenshift, cutoffFrequency, 0.005, eigensAllowed == 0 ? false : true, Initial == null ? null : mData.mLoadCases.getByName(Initial),  list);
-                                EL.ID = mData.mLoadCases.getNextId(1);
+                                EL.ID = mData.mLoadCases.findLowestAvailableID(1);
                                 EL.Status = status;
                                 mData.mLoadCases.Add(EL);
                             }
@@ -277,7 +277,7 @@ namespace ZenviNia.Structure
                             if (modalCase != null)
                                 modal = mData.mLoadCases.getByName(modalCase) as SAP.SAPLoadCaseModal;
                             SAP.SAPLoadCaseResponseSpectrum rslc = new SAP.SAPLoadCaseResponseSpectrum(name, rscomb, modal, loads, td, dampRatio);
-                            rslc.ID = mData.mLoadCases.getNextId(1);
+                            rslc.ID = mData.mLoadCases.findLowestAvailableID(1);
                             rslc.Status = status;
                             mData.mLoadCases.Add(rslc);
                         }
@@ -375,20 +375,20 @@ namespace ZenviNia.Structure
             
                         // Members are stored by ID, so every referenced case and combination must
                         // already have its final ID at this point.
-                        sc.Cases = ls.ConvertAll<int>(x => x.ID );
+                        sc.mCases = ls.ConvertAll<int>(x => x.ID );
                         sc.mFactorsCases = lfs;
-                        sc.lccs = lsc.ConvertAll<int>(x => x.ID );
+                        sc.mCombos = lsc.ConvertAll<int>(x => x.ID );
                         sc.mFactorsCombos = lsf;
                         // The application's combination type code is cast straight to the internal
                         // enum, which assumes both use the same numbering.
-                        sc.LcType = (StructLoads.StructLoadCaseCombination.Type)type;
-                        sc.Note = note;
+                        sc.mType = (StructLoads.StructLoadCaseCombination.Type)type;
+                        sc.mNote = note;
                         sc.Status = status;
                     }
                 }
             }
             // Called once after all members are set, with no name.
-            mData.mLoadCombinations.establish();
+            mData.mLoadCombinations.createIndex();
             return true;
         }
         /// <summary>
@@ -424,7 +424,7 @@ namespace ZenviNia.Structure
                     // node or pattern is not found, the ID access throws, and this method has no
                     // catch.
                     StructLoads.StructLoadNode pl = new StructLoads.StructLoadNode(orp.ID, an.ID, sf.forceScaleFactor * new Rhino.Geometry.Vector3d((double)F1.GetValue(i), (double)F2.GetValue(i), (double)F3.GetValue(i)), sf.lengthScaleFactor * new Rhino.Geometry.Vector3d((double)M1.GetValue(i), (double)M2.GetValue(i), (double)M3.GetValue(i)));
-                    LastLoadId = pl.ID = mData.mLoads.getNextId(LastLoadId);
+                    LastLoadId = pl.ID = mData.mLoads.findLowestAvailableID(LastLoadId);
                     mData.mLoads.Add(pl);
                 }
             }
@@ -519,7 +519,7 @@ namespace ZenviNia.Structure
                         proj = true;
                     }
                     SAP.SAPLoadAreaUniform pl = new SAP.SAPLoadAreaUniform(sa.ID, orp.ID, fact * (double)F1.GetValue(i) * multiplier, ax, proj,ca);
-                    LastLoadId = pl.ID = mData.mLoads.getNextId(LastLoadId);
+                    LastLoadId = pl.ID = mData.mLoads.findLowestAvailableID(LastLoadId);
                     mData.mLoads.Add(pl);
                 }
             }
@@ -617,8 +617,8 @@ namespace ZenviNia.Structure
                     if (rdi < Math.Pow(10, -9) && Math.Abs(rdf - 1) < Math.Pow(10, -9) && Math.Abs(vi - vf) < Math.Pow(10, -5))
                         sl = new StructLoads.StructLoadBeamUDL(sa.ID, orp, ax, proj, direct, fact *vi * mult);
                     else
-                        sl = new StructLoads.StructLoadBeamTrap(orp.ID, sa.ID, ax, proj, direct, di * sf.lengthScaleFactor, fact * vi * mult, df * sf.lengthScaleFactor, fact * vf * mult);
-                    LastLoadId = sl.ID = mData.mLoads.getNextId(LastLoadId);
+                        sl = new Extension.GGBridgetrax(orp.ID, sa.ID, ax, proj, direct, di * sf.lengthScaleFactor, fact * vi * mult, df * sf.lengthScaleFactor, fact * vf * mult);
+                    LastLoadId = sl.ID = mData.mLoads.findLowestAvailableID(LastLoadId);
                     mData.mLoads.Add(sl);
                 }
             }
@@ -701,7 +701,7 @@ namespace ZenviNia.Structure
                     double dist = (double)D1.GetValue(i), vf = (double)F1.GetValue(i);
 
                     StructLoads.StructLoadBeamPoint bl = new StructLoads.StructLoadBeamPoint(orp.ID, sa.ID, ax, proj, direct, dist * sf.lengthScaleFactor, fact * vf * mult);
-                    LastLoadId = bl.ID = mData.mLoads.getNextId(LastLoadId);
+                    LastLoadId = bl.ID = mData.mLoads.findLowestAvailableID(LastLoadId);
                     mData.mLoads.Add(bl);
                 }
             }
@@ -724,18 +724,18 @@ namespace ZenviNia.Structure
                     switch (lt)
                     {
                         case 1:
-                            lf = (int)StructLoads.StructLoadBeamTemp.TYPE.AVG;
+                            lf = (int)StructLoads.StructLoadBeamTemp.TYPE.TEMP;
                             break;
                         case 2:
-                            lf = (int)StructLoads.StructLoadBeamTemp.TYPE.GRAD;
+                            lf = (int)StructLoads.StructLoadBeamTemp.TYPE.GRAD2;
                             break;
                         default:
-                            lf = (int)StructLoads.StructLoadBeamTemp.TYPE.AXIAL;
+                            lf = (int)StructLoads.StructLoadBeamTemp.TYPE.GRAD3;
                             break;
                     }
                     StructLoads.StructLoadBeamTemp.TYPE v = (StructLoads.StructLoadBeamTemp.TYPE)lf;
                     StructLoads.StructLoadBeamTemp bl = new StructLoads.StructLoadBeamTemp(orp.ID, sa.ID, f1, v);
-                    LastLoadId = bl.ID = mData.mLoads.getNextId(LastLoadId);
+                    LastLoadId = bl.ID = mData.mLoads.findLowestAvailableID(LastLoadId);
                     mData.mLoads.Add(bl);
                 }
             }

@@ -262,7 +262,7 @@ namespace ZenviNia.Structure
                                                         scaleFactor = scale;
                                                     j += 2;
                                                 }
-                                                sc.fkh.Add(new PatternAndFactor(sp.ID, scaleFactor));
+                                                sc.mPatternAndFactors.Add(new PatternAndFactor(sp.ID, scaleFactor));
                                             }
                                         }
                                     }

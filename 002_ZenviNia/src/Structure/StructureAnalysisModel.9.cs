@@ -460,7 +460,7 @@ namespace ZenviNia.Structure
                         if (o.StringBuilder != null)
                             o.StringBuilder.Append(s + StringResources.Get(157421));
 
-                        respSpec.CreateResponseSpectrumCurve(myETABSObject.SapModel, o.HealOption);
+                        respSpec.initialize(myETABSObject.SapModel, o.HealOption);
                     }
                 }
             }
@@ -497,7 +497,7 @@ namespace ZenviNia.Structure
                     if (!existingMassSources.Contains(ms.Name.ToLower()))
                     {
                         existingMassSources.Add(ms.Name.ToLower());
-                        ms.AddMassSource(myETABSObject.SapModel);
+                        ms.initialize(myETABSObject.SapModel);
                         ++added;
                     }
                 }
@@ -543,7 +543,7 @@ namespace ZenviNia.Structure
             {
                 try
                 {
-                    ms.CreateLoadCase(myETABSObject.SapModel, o.HealOption);
+                    ms.construct(myETABSObject.SapModel, o.HealOption);
                 }
                 catch (Exception ex)
                 {
@@ -568,7 +568,7 @@ namespace ZenviNia.Structure
                         continue;
                     if (o.StringBuilder != null)
                         o.StringBuilder.Append(s + StringResources.Get(157421));
-                    ms.AddLoadCaseCombination(myETABSObject.SapModel);
+                    ms.create(myETABSObject.SapModel);
                     ++added;
                 }
                 catch (Exception ex)
