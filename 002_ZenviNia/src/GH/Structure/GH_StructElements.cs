@@ -8,10 +8,55 @@ using ZenviNia.Structure.Elements;
 namespace ZenviNia.GH.Structure
 {
     /// <summary>
-    /// A node of the structure model as the components pass it between them. It casts to its point
-    /// and to its ID.
+    /// An object of the structure model as the components pass it between them. It casts to its
+    /// geometry and to its ID; geometry components do not move it, so transforms and morphs give
+    /// nothing.
     /// </summary>
-    public class GH_StructNode : GH_GeometricGoo<StructNode>
+    public abstract class GH_StructGeometryGoo<T> : GH_GeometricGoo<T> where T : class, IStructObj
+    {
+        protected GH_StructGeometryGoo() { }
+        protected GH_StructGeometryGoo(T value) : base(value) { }
+
+        /// <summary>
+        /// Casts to the object's own geometry; false when the target is not one of its forms.
+        /// </summary>
+        protected abstract bool CastGeometry<Q>(out Q target);
+
+        public override BoundingBox Boundingbox
+        {
+            get { return GetBoundingBox(Rhino.Geometry.Transform.Identity); }
+        }
+        public override IGH_GeometricGoo Transform(Transform xform) { return null; }
+        public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return null; }
+        public override bool CastTo<Q>(out Q target)
+        {
+            if (IsValid)
+            {
+                if (CastGeometry(out target))
+                    return true;
+                if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_gh_int))
+                {
+                    target = (Q)(object)new GH_Integer(Value.ID);
+                    return true;
+                }
+                if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_int32))
+                {
+                    target = (Q)(object)Value.ID;
+                    return true;
+                }
+            }
+            return base.CastTo(out target);
+        }
+        public override string ToString()
+        {
+            return IsValid ? Value.ToString() : TypeName;
+        }
+    }
+
+    /// <summary>
+    /// A node of the structure model; it casts to its point.
+    /// </summary>
+    public class GH_StructNode : GH_StructGeometryGoo<StructNode>
     {
         public GH_StructNode() { }
         public GH_StructNode(StructNode node) : base(node) { }
@@ -25,10 +70,6 @@ namespace ZenviNia.GH.Structure
             get { return Value; }
         }
 
-        public override BoundingBox Boundingbox
-        {
-            get { return IsValid ? new BoundingBox(Value.Point, Value.Point) : BoundingBox.Empty; }
-        }
         public override BoundingBox GetBoundingBox(Transform xform)
         {
             if (!IsValid)
@@ -38,37 +79,16 @@ namespace ZenviNia.GH.Structure
             return new BoundingBox(pt, pt);
         }
         public override IGH_GeometricGoo DuplicateGeometry() { return new GH_StructNode(this); }
-        /// <summary>
-        /// A model node is not moved by geometry components: transforms and morphs give nothing.
-        /// </summary>
-        public override IGH_GeometricGoo Transform(Transform xform) { return null; }
-        public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return null; }
-        public override bool CastTo<Q>(out Q target)
+        protected override bool CastGeometry<Q>(out Q target)
         {
-            if (IsValid)
-            {
-                if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_gh_point))
-                {
-                    target = (Q)(object)new GH_Point(Value.Point);
-                    return true;
-                }
-                if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_rc_point3d))
-                {
-                    target = (Q)(object)Value.Point;
-                    return true;
-                }
-                if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_gh_int))
-                {
-                    target = (Q)(object)new GH_Integer(Value.ID);
-                    return true;
-                }
-                if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_int32))
-                {
-                    target = (Q)(object)Value.ID;
-                    return true;
-                }
-            }
-            return base.CastTo(out target);
+            target = default(Q);
+            if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_gh_point))
+                target = (Q)(object)new GH_Point(Value.Point);
+            else if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_rc_point3d))
+                target = (Q)(object)Value.Point;
+            else
+                return false;
+            return true;
         }
         public override string TypeName
         {
@@ -78,26 +98,17 @@ namespace ZenviNia.GH.Structure
         {
             get { return "Node of the structure model"; }
         }
-        public override string ToString()
-        {
-            return IsValid ? Value.ToString() : "Node";
-        }
     }
 
     /// <summary>
-    /// A beam, frame, cable or tendon of the structure model as the components pass it between
-    /// them. It casts to its curve and to its ID.
+    /// A beam, frame, cable or tendon of the structure model; it casts to its curve.
     /// </summary>
-    public class GH_StructBeam : GH_GeometricGoo<IStructBeam>
+    public class GH_StructBeam : GH_StructGeometryGoo<IStructBeam>
     {
         public GH_StructBeam() { }
         public GH_StructBeam(IStructBeam beam) : base(beam) { }
         public GH_StructBeam(GH_StructBeam other) : base(other.Value) { }
 
-        public override BoundingBox Boundingbox
-        {
-            get { return IsValid && Value.Curve != null ? Value.Curve.GetBoundingBox(true) : BoundingBox.Empty; }
-        }
         public override BoundingBox GetBoundingBox(Transform xform)
         {
             if (!IsValid || Value.Curve == null)
@@ -107,34 +118,18 @@ namespace ZenviNia.GH.Structure
             return crv.GetBoundingBox(true);
         }
         public override IGH_GeometricGoo DuplicateGeometry() { return new GH_StructBeam(this); }
-        public override IGH_GeometricGoo Transform(Transform xform) { return null; }
-        public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return null; }
-        public override bool CastTo<Q>(out Q target)
+        protected override bool CastGeometry<Q>(out Q target)
         {
-            if (IsValid)
-            {
-                if (Value.Curve != null && typeof(Q).IsAssignableFrom(GH_TypeLib.t_gh_curve))
-                {
-                    target = (Q)(object)new GH_Curve(Value.Curve);
-                    return true;
-                }
-                if (Value.Curve != null && typeof(Q).IsAssignableFrom(GH_TypeLib.t_rc_curve))
-                {
-                    target = (Q)(object)Value.Curve;
-                    return true;
-                }
-                if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_gh_int))
-                {
-                    target = (Q)(object)new GH_Integer(Value.ID);
-                    return true;
-                }
-                if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_int32))
-                {
-                    target = (Q)(object)Value.ID;
-                    return true;
-                }
-            }
-            return base.CastTo(out target);
+            target = default(Q);
+            if (Value.Curve == null)
+                return false;
+            if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_gh_curve))
+                target = (Q)(object)new GH_Curve(Value.Curve);
+            else if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_rc_curve))
+                target = (Q)(object)Value.Curve;
+            else
+                return false;
+            return true;
         }
         public override string TypeName
         {
@@ -144,26 +139,17 @@ namespace ZenviNia.GH.Structure
         {
             get { return "Beam element of the structure model"; }
         }
-        public override string ToString()
-        {
-            return IsValid ? Value.ToString() : "Beam";
-        }
     }
 
     /// <summary>
-    /// A finite element of the structure model (a shell or plate) as the components pass it
-    /// between them. It casts to its face mesh and to its ID.
+    /// A finite element of the structure model (a shell or plate); it casts to its face mesh.
     /// </summary>
-    public class GH_StructFiniteElement : GH_GeometricGoo<IStructFiniteElement>
+    public class GH_StructFiniteElement : GH_StructGeometryGoo<IStructFiniteElement>
     {
         public GH_StructFiniteElement() { }
         public GH_StructFiniteElement(IStructFiniteElement element) : base(element) { }
         public GH_StructFiniteElement(GH_StructFiniteElement other) : base(other.Value) { }
 
-        public override BoundingBox Boundingbox
-        {
-            get { return IsValid && Value.Face != null ? Value.Face.GetBoundingBox(true) : BoundingBox.Empty; }
-        }
         public override BoundingBox GetBoundingBox(Transform xform)
         {
             if (!IsValid || Value.Face == null)
@@ -173,34 +159,18 @@ namespace ZenviNia.GH.Structure
             return face.GetBoundingBox(true);
         }
         public override IGH_GeometricGoo DuplicateGeometry() { return new GH_StructFiniteElement(this); }
-        public override IGH_GeometricGoo Transform(Transform xform) { return null; }
-        public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return null; }
-        public override bool CastTo<Q>(out Q target)
+        protected override bool CastGeometry<Q>(out Q target)
         {
-            if (IsValid)
-            {
-                if (Value.Face != null && typeof(Q).IsAssignableFrom(GH_TypeLib.t_gh_mesh))
-                {
-                    target = (Q)(object)new GH_Mesh(Value.Face);
-                    return true;
-                }
-                if (Value.Face != null && typeof(Q).IsAssignableFrom(GH_TypeLib.t_rc_mesh))
-                {
-                    target = (Q)(object)Value.Face;
-                    return true;
-                }
-                if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_gh_int))
-                {
-                    target = (Q)(object)new GH_Integer(Value.ID);
-                    return true;
-                }
-                if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_int32))
-                {
-                    target = (Q)(object)Value.ID;
-                    return true;
-                }
-            }
-            return base.CastTo(out target);
+            target = default(Q);
+            if (Value.Face == null)
+                return false;
+            if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_gh_mesh))
+                target = (Q)(object)new GH_Mesh(Value.Face);
+            else if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_rc_mesh))
+                target = (Q)(object)Value.Face;
+            else
+                return false;
+            return true;
         }
         public override string TypeName
         {
@@ -209,10 +179,6 @@ namespace ZenviNia.GH.Structure
         public override string TypeDescription
         {
             get { return "Finite element of the structure model"; }
-        }
-        public override string ToString()
-        {
-            return IsValid ? Value.ToString() : "Finite Element";
         }
     }
 }
