@@ -1,7 +1,9 @@
 using CSiAPIv1;
+using ZenviNia.Structure.SAP.LibrarySection;
 using ZenviNia;
 using ZenviNia.Structure.SAP;
 using ZenviNia.Structure.SAP.DatabaseTables;
+using ZenviNia.Structure.CSIBridge;
 using Rhino.Geometry;
 using System;
 using System.Collections.Generic;
@@ -19,7 +21,7 @@ namespace welreLix
         private bool mHasForceControl, mHasDeformationControl;
         internal HingeDeformationControlTable mDeformationControl;
         internal HingeDeformationPointsTable mDeformationPoints;
-        internal mq mDeformationDetails;
+        internal CSBridgeDeformationControlsNonInteracting mDeformationDetails;
         internal HingeForceControlTable mForceControl;
 
         public NonlinearTables(cSapModel sapModel, double lengthFactor, double forceFactor)
@@ -27,7 +29,7 @@ namespace welreLix
             mDeformationControl = new HingeDeformationControlTable(sapModel);
             mForceControl = new HingeForceControlTable(sapModel);
             mDeformationPoints = new HingeDeformationPointsTable(sapModel);
-            mDeformationDetails = new mq(sapModel);
+            mDeformationDetails = new CSBridgeDeformationControlsNonInteracting(sapModel);
             mLengthFactor = lengthFactor;
             mForceFactor = forceFactor;
         }
@@ -65,7 +67,7 @@ namespace welreLix
                 mDeformationDetails.WriteTable(false);
             }
             if (mHasForceControl || mHasDeformationControl)
-                ret = EditableTable.ApplyEditedTables(mDeformationControl.gjw);
+                ret = EditableTable.ApplyEditedTables(mDeformationControl.mSAPModelDelegate);
             if (ret)
                 EditableTable.ApplyEditedTables(sapModel);
             return ret;
@@ -81,7 +83,7 @@ namespace welreLix
             {
                 mDeformationControl.AddHinge(hinge, mLengthFactor);
                 mDeformationPoints.AddHinge(hinge, EditableTable.Direction.Positive);
-                mDeformationDetails.gmp(hinge, EditableTable.Direction.Positive);
+                mDeformationDetails.push(hinge, EditableTable.Direction.Positive);
 
                 mHasDeformationControl = true;
             }
@@ -109,9 +111,9 @@ namespace welreLix
             bool update = true;
             EnsureRead(update);
             // The new row is inserted at the current count, which puts it at the end.
-            int rowIndex = gjy.Count;
+            int rowIndex = mSecProps.Count;
             SAPNonInteractingHingeForceControl hc = hinge.mHingeControl as SAPNonInteractingHingeForceControl;
-            lp row = InsertRecord(rowIndex);
+            SAPLibrarySectionProp row = InsertRecord(rowIndex);
             string[] record = new string[] { hinge.mName, hinge.mDOFType.ToString().Replace('_', ' '), SAPTableUtils.GetYesNo(hc.mIsSymetric), SAPTableUtils.GetYesNo(hc.mLoseCapacityAtMax),  hc.mUserSpecifiedForce? StringResources.Get(192950) : StringResources.Get(192944),
                 hc.mUserSpecifiedForce ? "" : hc.mPositive.ToString(), hc.mUserSpecifiedForce ? "" : hc.mNegative.ToString(),
                 hc.mUserSpecifiedForce && hinge.IsForceHinge() ? (hc.mPositive * forceFactor).ToString() : "", hc.mUserSpecifiedForce && hinge.IsForceHinge() && hc.mIsSymetric ? (hc.mNegative * forceFactor).ToString() : "",
@@ -134,11 +136,11 @@ namespace welreLix
         {
             EnsureRead(true);
             HashSet<string> keysExisting = new HashSet<string>();
-            lq dc = gkd(StringResources.Get(132067));
-            foreach (lp record in gjy)
+            SAPLibrarySectionField dc = findFieldData(StringResources.Get(132067));
+            foreach (SAPLibrarySectionProp record in mSecProps)
             {
                 string val;
-                if (record.gki(StringResources.Get(132067), out val))
+                if (record.tryGetValue(StringResources.Get(132067), out val))
                 {
                     if (string.Compare(val, hinge.mName, false) == 0)
                         continue;
@@ -156,7 +158,7 @@ namespace welreLix
             bool sh = type == SAPNonInteractingHingeDeformationControl.FDTYPE.Stress_Strain;
             bool mr = type == SAPNonInteractingHingeDeformationControl.FDTYPE.Moment_Rot;
 
-            lp r = AddRecord();
+            SAPLibrarySectionProp r = AddRecord();
             r[StringResources.Get(132030)] = hinge.mName;
             r[StringResources.Get(138263)] = hinge.mDOFType.ToString().Replace('_', ' ');
             r[StringResources.Get(138721)] = SAPTableUtils.GetYesNo(hc.mIsSymetric);
@@ -229,7 +231,7 @@ namespace welreLix
             SAPNonInteractingHingeDeformationControl control = hinge.mHingeControl as SAPNonInteractingHingeDeformationControl;
             foreach (KeyValuePair<string, Point2d> ps in control.gjh)
             {
-                lp per = AddRecord();
+                SAPLibrarySectionProp per = AddRecord();
                 per[StringResources.Get(192784)] = hinge.mName;
                 per[StringResources.Get(193258)] = ps.Key;
                 per[StringResources.Get(193250)] = ps.Value.X.ToString(valleBex.ni);

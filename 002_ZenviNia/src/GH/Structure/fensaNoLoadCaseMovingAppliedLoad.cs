@@ -48,7 +48,7 @@ namespace ZenviNia.GH.Structure
             DA.GetData(4, ref modifiedPersistent);
             // This applied load is not allocated or tracked by ID, so this component has no
             // ClearData override to release it.
-            SAPLoadCaseMoving.SAPMovingLoadApplied movingLoad = new SAPLoadCaseMoving.SAPMovingLoadApplied(Vehicle.Value, loadPaths.ConvertAll(a => a.Value), factor, modifierAxle, modifiedPersistent);
+            SAPLoadCaseMoving.SAPMovingLoadApplied movingLoad = new SAPLoadCaseMoving.SAPMovingLoadApplied(Vehicle.Value, loadPaths.ConvertAll<SAPMovingLoadPath>(a => a.Value), factor, modifierAxle, modifiedPersistent);
             DA.SetData(0, new GH_MovingLoadCaseAppliedLoad(movingLoad));
         }
         public override Guid ComponentGuid => new Guid(Properties.ARemainder.cif);

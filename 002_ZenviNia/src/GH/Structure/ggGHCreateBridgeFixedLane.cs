@@ -87,7 +87,7 @@ namespace ZenviNia.GH.Structure
         public override void ClearData()
         {
             for (int i = 0; i < mExistData.Count; i++)
-                pelnoVan.activeGroup.mData.mFixedLanes.remove(mExistData[i], false);
+                pelnoVan.activeGroup.mData.mFixedLanes.lockable_physdeleteByID(mExistData[i], false);
             mExistData.Clear();
             base.ClearData();
         }

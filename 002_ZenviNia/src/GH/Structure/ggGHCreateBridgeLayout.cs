@@ -65,7 +65,7 @@ namespace ZenviNia.GH.Structure
         public override void ClearData()
         {
             for (int i = 0; i < mExistData.Count; i++)
-                pelnoVan.activeGroup.mData.mLayoutLines.remove(mExistData[i], false);
+                pelnoVan.activeGroup.mData.mLayoutLines.lockable_physdeleteByID(mExistData[i], false);
 			mExistData.Clear();
 			base.ClearData();
         }

@@ -2,17 +2,18 @@ using System;
 using System.Collections.Generic;
 using CSiAPIv1;
 using ZenviNia.Structure.SAP;
+using welreLix;
 
 namespace ZenviNia.Structure.CSIBridge
 {
-	class CSBridgeDeformationControlsNonInteracting : CSBridgeCollection
+	class CSBridgeDeformationControlsNonInteracting : EditableTable
 	{
 		public CSBridgeDeformationControlsNonInteracting(cSapModel oModel) : base(oModel, "NonInteractingHingeDeformationControls")
 		{
 		}
-		public void push(SAPHingeNonInteracting o, CSBridgeCollection.PushOptions options)
+		public void push(SAPHingeNonInteracting o, EditableTable.Direction options)
 		{
-			pre(true);
+			EnsureRead(true);
 			// The "as" cast gives null when mHingeControl is some other control type, and the
 			// first field read below then throws.
 			SAPNonInteractingHingeDeformationControl ap = o.mHingeControl as SAPNonInteractingHingeDeformationControl;
@@ -41,8 +42,8 @@ namespace ZenviNia.Structure.CSIBridge
 						limitNeg = ap.mIsSymetric ? (limitPos * -1) : ap.mCollapsePreventionNeg;
 						break;
 				}
-				TableRow dRow = newRow();
-				dRow[SAPHinge.csHINGEPROPERTYNAME] = o.Label;
+				RowClass dRow = AddRecord();
+				dRow[SAPHinge.csHINGEPROPERTYNAME] = o.Name;
 				dRow[SAPNonInteractingHingeDeformationControl.csNIHINGELIMITTYPE] = limits1[i];
 				// These limits are formatted with valleBex.ni, while the load and vehicle tables
 				// use valleBex.niDOT. The number format is chosen per table.
@@ -51,29 +52,29 @@ namespace ZenviNia.Structure.CSIBridge
 			}
 		}
 	}
-	class CSBridgeDeformationControlsAxial : CSBridgeCollection
+	class CSBridgeDeformationControlsAxial : EditableTable
 	{
 		public CSBridgeDeformationControlsAxial(cSapModel oModel) : base(oModel, "AxialHingeDeformationControls")
 		{
-			mFieldNames = new string[] { "", "", "", "", "", "", "", "", "", "", "" };
+			FieldKeys = new string[] { "", "", "", "", "", "", "", "", "", "", "" };
 		}
 	}
-	class CSBridgeDeformationControlsMoment : CSBridgeCollection
+	class CSBridgeDeformationControlsMoment : EditableTable
 	{
 		public CSBridgeDeformationControlsMoment(cSapModel oModel) : base(oModel, "MomentHingeDeformationControls")
 		{
 		}
 	}
-	class CSBridgePoints : CSBridgeCollection
+	class CSBridgePoints : EditableTable
 	{
 		public CSBridgePoints(cSapModel oModel) : base(oModel, "SelPoints")
 		{
 		}
 		public void push(BridgeLayoutLine o)
 		{
-			pre(true);
-			TableRow dRow = newRow();
-			dRow[SAPPoint.csLABEL] = o.Label;
+			EnsureRead(true);
+			RowClass dRow = AddRecord();
+			dRow[SAPPoint.csLABEL] = o.Name;
 			dRow[SAPPoint.csBRIDGEOBJECTTYPE] = "Point Object";
 			// Coordinates use ToString() with no format provider, so the decimal separator follows
 			// the current culture of the thread.
@@ -82,17 +83,17 @@ namespace ZenviNia.Structure.CSIBridge
 			dRow[SAPPoint.csZ] = o.crva.Z.ToString();
 		}
 	}
-	class CSBridgeEntries : CSBridgeCollection
+	class CSBridgeEntries : EditableTable
 	{
 		public CSBridgeEntries(cSapModel oModel) : base(oModel, "")
 		{
 		}
 		public void push(List<BridgeTableEntry> lst)
 		{
-			pre(true);
+			EnsureRead(true);
 			foreach (BridgeTableEntry o in lst)
 			{
-				TableRow dRow = newRow();
+				RowClass dRow = AddRecord();
 				dRow[""] = o.Label;
 				dRow[""] = o.Reference;
 				dRow[""] = o.Value.ToString();
@@ -102,28 +103,28 @@ namespace ZenviNia.Structure.CSIBridge
 			}
 		}
 	}
-	class CSBridgeMovingLoadPatterns : CSBridgeCollection
+	class CSBridgeMovingLoadPatterns : EditableTable
 	{
 		public CSBridgeMovingLoadPatterns(cSapModel oModel) : base(oModel, "")
 		{
 		}
 		public void push(List<SAPLoadPatternMoving> lst)
 		{
-			// No pre() call comes before these rows, unlike the collections that start with
-			// pre(true).
+			// No EnsureRead() call comes before these rows, unlike the collections that start with
+			// EnsureRead(true).
 			foreach (SAPLoadPatternMoving o in lst)
 				push(o);
 		}
 		private void push(SAPLoadPatternMoving o)
 		{
-			TableRow dRow = newRow();
-			dRow[""] = o.Label;
+			RowClass dRow = AddRecord();
+			dRow[""] = o.Name;
 			dRow[""] = "";
 			dRow[""] = "";
 			dRow[""] = "";
 		}
 	}
-	class CSBridgeBridgeMotionTrains : CSBridgeCollection
+	class CSBridgeBridgeMotionTrains : EditableTable
 	{
 		public CSBridgeBridgeMotionTrains(cSapModel oModel) : base(oModel, "BridgeMotionTrains")
 		{
@@ -135,14 +136,14 @@ namespace ZenviNia.Structure.CSIBridge
 		}
 		private void push(SAPLoadPatternMoving o)
 		{
-			TableRow dRow = newRow();
-			dRow[SAPLoad.csLOADPATTERN] = o.Label;
+			RowClass dRow = AddRecord();
+			dRow[SAPLoad.csLOADPATTERN] = o.Name;
 			dRow[SAPLoad.csTRAINTYPE] = SAPLoadPatternMoving.csNORMALLOADVEHICLE;
 			dRow[SAPLoad.csLONGITUDINALLOADDIRIECTIONFACTOR] = o.LongitudinalFactor.ToString(valleBex.niDOT);
 			dRow[SAPLoad.csTRANSVERSELOADDIRIECTIONFACTOR] = o.TransverseFactor.ToString(valleBex.niDOT);
 		}
 	}
-	class CSBridgeMovingLoadAssignments : CSBridgeCollection
+	class CSBridgeMovingLoadAssignments : EditableTable
 	{
 		public CSBridgeMovingLoadAssignments(cSapModel oModel) : base(oModel, "")
 		{
@@ -154,16 +155,16 @@ namespace ZenviNia.Structure.CSIBridge
 		}
 		private void push(SAPLoadPatternMoving o)
 		{
-			foreach (SAPLoadPatternMoving.MovingLoadVehicleData vd in o.mVehicleData)
+			foreach (SAPLoadPatternMoving.MovingLoadVehicleData vd in o.mloadData)
 			{
-				TableRow dRow = newRow();
-				dRow[""] = o.Label;
-				dRow[""] = vd.Vehicle.Label;
-				dRow[""] = vd.Lane.Label;
-				dRow[""] = vd.StartTime.ToString(valleBex.niDOT);
-				dRow[""] = vd.StartPosition.ToString(valleBex.niDOT);
-				dRow[""] = vd.Forward ? "" : "";
-				dRow[""] = vd.Speed.ToString(valleBex.niDOT);
+				RowClass dRow = AddRecord();
+				dRow[""] = o.Name;
+				dRow[""] = vd.mvehicle.Name;
+				dRow[""] = vd.mlane.Name;
+				dRow[""] = vd.mstartTime.ToString(valleBex.niDOT);
+				dRow[""] = vd.mstartDistance.ToString(valleBex.niDOT);
+				dRow[""] = vd.mforwardDirection ? "" : "";
+				dRow[""] = vd.mspeed.ToString(valleBex.niDOT);
 				dRow[""] = "";
 				dRow[""] = vd.Duration.ToString(valleBex.niDOT);
 				dRow[""] = vd.mLongitSF.ToString(valleBex.niDOT);
@@ -172,7 +173,7 @@ namespace ZenviNia.Structure.CSIBridge
 			}
 		}
 	}
-	class CSBridgeVehicles : CSBridgeCollection
+	class CSBridgeVehicles : EditableTable
 	{
 		public CSBridgeVehicles(cSapModel oModel) : base(oModel, "")
 		{
@@ -184,15 +185,15 @@ namespace ZenviNia.Structure.CSIBridge
 		}
 		private void push(SAPVehicle o)
 		{
-			TableRow dRow = newRow();
-			dRow[""] = o.Label;
+			RowClass dRow = AddRecord();
+			dRow[""] = o.Name;
 			// The load count written here must match the number of rows that CSBridgeVehicleLoads
 			// writes for the same vehicle, one row per entry in Loads.
 			dRow[""] = o.Loads.Count.ToString();
 			dRow[""] = o.StayInLane ? "" : "";
 		}
 	}
-	class CSBridgeVehicleLoads : CSBridgeCollection
+	class CSBridgeVehicleLoads : EditableTable
 	{
 		public CSBridgeVehicleLoads(cSapModel oModel) : base(oModel, "")
 		{
@@ -206,9 +207,9 @@ namespace ZenviNia.Structure.CSIBridge
 		{
 			foreach (SAPVehicleLoad load in o.Loads)
 			{
-				TableRow dRow = newRow();
-				dRow[""] = o.Label;
-				if (load.VehicleLoadType == SAPVehicleLoad.LoadType.Fixed)
+				RowClass dRow = AddRecord();
+				dRow[""] = o.Name;
+				if (load.VehicleLoadType == SAPVehicleLoad.LoadType.FixedLength)
 				{
 					dRow[""] = "";
 					dRow[""] = load.MinDistance.ToString(valleBex.niDOT);
@@ -249,14 +250,14 @@ namespace ZenviNia.Structure.CSIBridge
 			}
 		}
 	}
-	class CSBridgeGirderLanes : CSBridgeCollection
+	class CSBridgeGirderLanes : EditableTable
 	{
 		public CSBridgeGirderLanes(cSapModel oModel) : base(oModel, "FixedLanes")
 		{
 		}
 		public void push(BridgeFixedLane o, double dimFactor)
 		{
-			pre(true);
+			EnsureRead(true);
 			// Only the first lane data of a fixed lane gets the initial division and the lane-wide
 			// settings: grid locations, bearing widths and temperature gradient. Later rows
 			// continue the same lane with the end distance and division only.
@@ -273,8 +274,8 @@ namespace ZenviNia.Structure.CSIBridge
 		/// </summary>
 		private void push(BridgeFixedLane bl, BridgeLaneData o, double dimFactor, bool getInitial)
 		{
-			TableRow dRow = newRow();
-			dRow[BridgeLayoutLine.csLABEL] = bl.Label;
+			RowClass dRow = AddRecord();
+			dRow[BridgeLayoutLine.csLABEL] = bl.Name;
 			dRow[BridgeLaneData.csLANENAME] = o.mLaneName;
 			dRow[BridgeLaneData.csMOTIONLOADSET] = o.mMotionLoadSet.Name;
 			dRow[BridgeLaneData.csDISTANCE1] = o.StartDist.ToString();

@@ -95,6 +95,9 @@ namespace ZenviNia.Structure.SAP
 	/// </summary>
 	public class SAPNonInteractingHingeDeformationControl : SAPNonInteractingHingeControl
 	{
+		internal const string csNIHINGELIMITTYPE = "LimitType";
+		internal const string csNIHINGERELDEFORMATIONLIMIT1 = "RelDeformationLimit1";
+		internal const string csNIHINGERELDEFORMATIONLIMIT2 = "RelDeformationLimit2";
 		public enum HYTERESISTYPE { Isotropic, Kinematic, Takeda }
 		public class SAPDisplacementControlParams
 		{

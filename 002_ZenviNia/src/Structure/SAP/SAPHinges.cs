@@ -10,6 +10,7 @@ namespace ZenviNia.Structure.SAP
 	/// </summary>
 	public abstract class SAPHinge : SAPSect
 	{
+		internal const string csHINGEPROPERTYNAME = "HingeProperty";
 		public enum ASSIGNTYPE { Auto, User_Defined}
 		public ASSIGNTYPE mAssignType = ASSIGNTYPE.User_Defined;
 

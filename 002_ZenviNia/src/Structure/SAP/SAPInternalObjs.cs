@@ -11,7 +11,7 @@ namespace ZenviNia.Structure.SAP
 {
     public class SAPVehicleLoad
     {
-        public enum LoadType { FixedLength, Leading, Trailing, VariableLength }
+        public enum LoadType { FixedLength, Leading, Trailing, VariableLength, unknown }
         LoadType vehicleLoadType;
         public LoadType VehicleLoadType
         {

@@ -251,8 +251,11 @@ namespace ZenviNia.Structure.SAP
         /// Duration and the spacing at which discrete loads are applied. They are stored here and
         /// not used within this class.
         /// </summary>
+        internal const string csNORMALLOADVEHICLE = "Normal Load Vehicle";
         internal double mduration, mdiscrete;
         internal List<MovingLoadVehicleData> mloadData = new List<MovingLoadVehicleData>();
+        public double LongitudinalFactor { get; set; } = 1;
+        public double TransverseFactor { get; set; } = 1;
         public SAPLoadPatternMoving(int caseID, string name, double duration, double discreteLoadEvery, IEnumerable<MovingLoadVehicleData> loadData) : base(caseID, name, SAPLoadPattern.LOADTYPE.MOVE, 0) {
             mduration = duration;
             mdiscrete = discreteLoadEvery;
@@ -272,6 +275,7 @@ namespace ZenviNia.Structure.SAP
             public double mLongitSF { get; set; }
             public double mTransvSF { get; set; }
             public double mCentrifSF { get; set; }
+            public double Duration { get; set; }
             internal bool mforwardDirection=true;
             public MovingLoadVehicleData() { }
             public MovingLoadVehicleData(SAPVehicle vehicle, BridgeFixedLane lane, double startDistance, double startTime, bool forwardDirection, double speed, double verticalSF) {
