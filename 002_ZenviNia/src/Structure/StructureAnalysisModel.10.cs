@@ -9,6 +9,7 @@ using ZenviNia.Structure.Design;
 using ZenviNia.Structure.SAP;
 using ZenviNia.Geometry;
 using ZenviNia.Structure.StructLoads;
+using ZenviNia.Structure.CSIBridge;
 namespace ZenviNia.Structure
 {
 
@@ -250,7 +251,7 @@ namespace ZenviNia.Structure
             /// </summary>
             public BakeFactory(cSapModel model)
             {
-                version = StructureAnalysisModel.czv(model, out versionName);
+                version = StructureAnalysisModel.getCSIVersion(model, out versionName);
                 existingNames = new HashSet<string>();
                 if (version < 23)
                     return;
@@ -302,19 +303,19 @@ namespace ZenviNia.Structure
                     if (sv != null)
                         veh.Add(sv);
                 }
-                // If the factory found this table among the model's existing names, gkw runs on it
-                // before the vehicles are written. When the model version is below 23, that name
-                // set is empty and the step never runs.
-                nf moving = new nf(myETABSObject.SapModel);
-                if (factory.existingNames.Contains(moving.gju))
-                    moving.gkw();
-                moving.gmy(veh);
-                moving.gli(true);
-                ng offset = new ng(myETABSObject.SapModel);
-                if (factory.existingNames.Contains(offset.gju))
-                    offset.gkw();
-                offset.gna(veh);
-                offset.gli(true);
+                // If the factory found this table among the model's existing names, LoadTable runs
+                // on it before the vehicles are written. When the model version is below 23, that
+                // name set is empty and the step never runs.
+                CSBridgeVehicles moving = new CSBridgeVehicles(myETABSObject.SapModel);
+                if (factory.existingNames.Contains(moving.mSheetName))
+                    moving.LoadTable();
+                moving.push(veh);
+                moving.WriteTable(true);
+                CSBridgeVehicleLoads offset = new CSBridgeVehicleLoads(myETABSObject.SapModel);
+                if (factory.existingNames.Contains(offset.mSheetName))
+                    offset.LoadTable();
+                offset.push(veh);
+                offset.WriteTable(true);
             }
             System.Collections.Generic.List<SAPLoadPatternMoving> movings = new System.Collections.Generic.List<SAPLoadPatternMoving>();
             foreach (SAPLoadPattern st in mData.mLoadPatterns)
@@ -374,22 +375,22 @@ namespace ZenviNia.Structure
 
             if (movings.Count > 0)
             {
-                // Each of the three tables has gkw run on it before it is filled from the same
-                // moving patterns. Only the last one is finished with gli(true), after the other
-                // two with gli(false).
-                nb axles = new nb(myETABSObject.SapModel);
-                axles.gkw();
-                axles.gms(movings);
-                nd areaLoads = new nd(myETABSObject.SapModel);
-                areaLoads.gkw();
-                areaLoads.gmu(movings);
-                ne ll = new ne(myETABSObject.SapModel);
-                ll.gkw();
-                ll.gmw(movings);
+                // Each of the three tables has LoadTable run on it before it is filled from the
+                // same moving patterns. Only the last one is finished with WriteTable(true), after
+                // the other two with WriteTable(false).
+                CSBridgeMovingLoadPatterns axles = new CSBridgeMovingLoadPatterns(myETABSObject.SapModel);
+                axles.LoadTable();
+                axles.push(movings);
+                CSBridgeBridgeMotionTrains areaLoads = new CSBridgeBridgeMotionTrains(myETABSObject.SapModel);
+                areaLoads.LoadTable();
+                areaLoads.push(movings);
+                CSBridgeMovingLoadAssignments ll = new CSBridgeMovingLoadAssignments(myETABSObject.SapModel);
+                ll.LoadTable();
+                ll.push(movings);
 
-                axles.gli(false);
-                areaLoads.gli(false);
-                ll.gli(true);
+                axles.WriteTable(false);
+                areaLoads.WriteTable(false);
+                ll.WriteTable(true);
             }
             // sapCount is reset here so the same counter can be reused for the structural loads
             // below.

@@ -576,17 +576,17 @@ namespace ZenviNia.Structure
                 mm.modify(myETABSObject.SapModel, lengthFactor, loadFactor, ref sectionMessage);
             if (setHinge.Count > 0)
             {
-                SetHingeProperties sah = new SetHingeProperties(myETABSObject.SapModel, lengthFactor, loadFactor);
+                global::welreLix.NonlinearTables sah = new global::welreLix.NonlinearTables(myETABSObject.SapModel, lengthFactor, loadFactor);
                 foreach (SetHinge sh in setHinge)
-                    sah.assign(sh.hinge);
-                sah.apply(myETABSObject.SapModel);
+                    sah.AddHinge(sh.hinge);
+                sah.Apply(myETABSObject.SapModel);
             }
             if (assignHinge.Count > 0)
             {
-                AssignHinges ah = new AssignHinges(myETABSObject.SapModel);
+                global::welreLix.FrameHingeAssignments ah = new global::welreLix.FrameHingeAssignments(myETABSObject.SapModel);
                 foreach (AssignHinge hh in assignHinge)
-                    ah.assign(hh.frame, new List<SAPHingeAssign> { hh.hingeAssign }, lengthFactor);
-                ah.end(true);
+                    ah.AddHinges(hh.frame, new List<SAPHingeAssign> { hh.hingeAssign }, lengthFactor);
+                ah.WriteTable(true);
             }
             myETABSObject.SapModel.View.RefreshWindow(0);
         }

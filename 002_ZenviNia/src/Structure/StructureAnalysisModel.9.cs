@@ -30,7 +30,7 @@ namespace ZenviNia.Structure
                 List<SAPHingeDefinitionFiberDeformation> ihinges = new List<SAPHingeDefinitionFiberDeformation>();
                 List<SAPSectMultiLinearLink> multiLinearLinks = new List<SAPSectMultiLinearLink>();
                 int numNames = 0;
-                FrameHingeTable hingeFactory = new FrameHingeTable(myETABSObject.SapModel, o.HealOption, o.DbgAction);
+                global::welreLix.NonlinearTables hingeFactory = new global::welreLix.NonlinearTables(myETABSObject.SapModel, o.HealOption, o.DbgAction);
                 List<string> rigidZonesOverColumns = new List<string>();
                 string[] names = new string[0];
                 myETABSObject.SapModel.PropFrame.GetNameList(ref numNames, ref names);
@@ -75,7 +75,7 @@ namespace ZenviNia.Structure
                                             ihinges.Add(h as SAPHingeDefinitionFiberDeformation);
                                     }
                                     else
-                                        hingeFactory.addFrameHingeDefinition(h);
+                                        hingeFactory.AddHinge(h);
                                 }
                                 else
                                 {
@@ -227,66 +227,66 @@ namespace ZenviNia.Structure
                 if (added > 0)
                     o.SummaryBuilder.Append(StringResources.Get(153911) + added);
             }
-            count = mData.mBridgeLayoutLines.Last;
+            count = mData.mLayoutLines.Last;
             if (count > 0)
             {
                 HashSet<string> bridgeAutoLists = new HashSet<string>();
                 List<ZenviNia.Structure.CSIBridge.BridgeLayoutLine> layoutLines = new List<ZenviNia.Structure.CSIBridge.BridgeLayoutLine>();
                 for (int i = 1; i <= count; ++i)
                 {
-                    ZenviNia.Structure.CSIBridge.BridgeLayoutLine layoutLine = mData.mBridgeLayoutLines[i];
+                    ZenviNia.Structure.CSIBridge.BridgeLayoutLine layoutLine = mData.mLayoutLines[i];
                     if (layoutLine == null)
                         continue;
                     layoutLines.Add(layoutLine);
                     bridgeAutoLists.Add(layoutLine.mName);
                 }
 
-                BridgeLayoutLineTable bridgeLayoutFactory = new BridgeLayoutLineTable(myETABSObject.SapModel);
-                if (f.existingLinkProps.Contains(bridgeLayoutFactory.objectType))
-                    bridgeLayoutFactory.addTableColumns();
+                CSBridgePoints bridgeLayoutFactory = new CSBridgePoints(myETABSObject.SapModel);
+                if (f.existingNames.Contains(bridgeLayoutFactory.mSheetName))
+                    bridgeLayoutFactory.LoadTable();
 
-                bridgeLayoutFactory.modifyTableRecords(bridgeLayoutFactory.getTableKey(StringResources.Get(154353)), bridgeAutoLists);
-                List<BridgeLayoutGuidedData> bridgeLayoutGuidedData = new List<BridgeLayoutGuidedData>();
+                bridgeLayoutFactory.KeepRecords(bridgeLayoutFactory.findFieldData(StringResources.Get(154353)), bridgeAutoLists);
+                List<BridgeTableEntry> bridgeLayoutGuidedData = new List<BridgeTableEntry>();
                 foreach (ZenviNia.Structure.CSIBridge.BridgeLayoutLine layoutLine in layoutLines)
                 {
-                    bridgeLayoutFactory.addRecord(layoutLine);
+                    bridgeLayoutFactory.push(layoutLine);
                     bridgeLayoutGuidedData.AddRange(layoutLine.GuidedData);
                 }
-                bridgeLayoutFactory.writeTableData(true);
+                bridgeLayoutFactory.WriteTable(true);
 
-                BridgeLayoutGuidedDataTable spanLayoutuidedDataFactory = new BridgeLayoutGuidedDataTable(myETABSObject.SapModel);
-                if (f.existingLinkProps.Contains(spanLayoutuidedDataFactory.objectType))
+                CSBridgeEntries spanLayoutuidedDataFactory = new CSBridgeEntries(myETABSObject.SapModel);
+                if (f.existingNames.Contains(spanLayoutuidedDataFactory.mSheetName))
                 {
-                    spanLayoutuidedDataFactory.addTableColumns();
-                    spanLayoutuidedDataFactory.replaceTableRecords(bridgeLayoutFactory.getTableKey(StringResources.Get(154353)), bridgeAutoLists);
-                    spanLayoutuidedDataFactory.addRecords(bridgeLayoutGuidedData);
-                    spanLayoutuidedDataFactory.writeTableData(true);
+                    spanLayoutuidedDataFactory.LoadTable();
+                    spanLayoutuidedDataFactory.RemoveRecords(bridgeLayoutFactory.findFieldData(StringResources.Get(154353)), bridgeAutoLists);
+                    spanLayoutuidedDataFactory.push(bridgeLayoutGuidedData);
+                    spanLayoutuidedDataFactory.WriteTable(true);
                 }
             }
 
-            count = mData.mBridgeFixedLanes.Last;
+            count = mData.mFixedLanes.Last;
             if (count > 0)
             {
                 HashSet<string> bridgeAutoLists = new HashSet<string>();
                 List<ZenviNia.Structure.CSIBridge.BridgeFixedLane> fixedLanes = new List<ZenviNia.Structure.CSIBridge.BridgeFixedLane>();
                 for (int i = 1; i <= count; ++i)
                 {
-                    ZenviNia.Structure.CSIBridge.BridgeFixedLane fixedLane = mData.mBridgeFixedLanes[i];
+                    ZenviNia.Structure.CSIBridge.BridgeFixedLane fixedLane = mData.mFixedLanes[i];
                     if (fixedLane == null)
                         continue;
                     fixedLanes.Add(fixedLane);
                     bridgeAutoLists.Add(fixedLane.mName);
                 }
 
-                BridgeFixedLaneTable bridgeLayoutFactory = new BridgeFixedLaneTable(myETABSObject.SapModel);
-                if (f.existingLinkProps.Contains(bridgeLayoutFactory.objectType))
-                    bridgeLayoutFactory.addTableColumns();
+                CSBridgeGirderLanes bridgeLayoutFactory = new CSBridgeGirderLanes(myETABSObject.SapModel);
+                if (f.existingNames.Contains(bridgeLayoutFactory.mSheetName))
+                    bridgeLayoutFactory.LoadTable();
 
-                bridgeLayoutFactory.modifyTableRecords(bridgeLayoutFactory.getTableKey(StringResources.Get(154272)), bridgeAutoLists);
+                bridgeLayoutFactory.KeepRecords(bridgeLayoutFactory.findFieldData(StringResources.Get(154272)), bridgeAutoLists);
                 foreach (ZenviNia.Structure.CSIBridge.BridgeFixedLane fixedLane in fixedLanes)
-                    bridgeLayoutFactory.addRecord(fixedLane, o.HealOption);
+                    bridgeLayoutFactory.push(fixedLane, o.factor);
 
-                bridgeLayoutFactory.writeTableData(true);
+                bridgeLayoutFactory.WriteTable(true);
             }
         }
         void bakeJointData(BakeOptions o)
