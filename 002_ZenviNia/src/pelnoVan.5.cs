@@ -333,20 +333,20 @@ namespace ZenviNia
 #region Data API
         public static void comRemove()
         {
-            activeGroup.cleanExternalAfterImport();
+            activeGroup.daq();
         }
         public static void comExtract(string path)
         {
             List<string> lst = new List<string>();
-            activeGroup.loadResults(path, true, lst);
+            activeGroup.dap(path, true, lst);
         }
         public static void comNew(LicenseLevel licenseLevel, bool attachToInstance)
         {
-            // The licence level is stored before updateAnalysisModel runs, so it is kept even if it reports an
+            // The licence level is stored before dam runs, so it is kept even if dam reports an
             // error. Errors are printed, not thrown.
             mCheckedLevel = licenseLevel;
             string errorMessage = "";
-            activeGroup.updateAnalysisModel(licenseLevel, false, attachToInstance, ref errorMessage);
+            activeGroup.dam(licenseLevel, false, attachToInstance, ref errorMessage);
             if (!string.IsNullOrEmpty(errorMessage))
                 valleBex.printMessage(errorMessage);
         }

@@ -576,17 +576,17 @@ namespace ZenviNia.Structure
                 mm.modify(myETABSObject.SapModel, lengthFactor, loadFactor, ref sectionMessage);
             if (setHinge.Count > 0)
             {
-                global::welreLix.NonlinearTables sah = new global::welreLix.NonlinearTables(myETABSObject.SapModel, lengthFactor, loadFactor);
+                SetHingeProperties sah = new SetHingeProperties(myETABSObject.SapModel, lengthFactor, loadFactor);
                 foreach (SetHinge sh in setHinge)
-                    sah.AddHinge(sh.hinge);
-                sah.Apply(myETABSObject.SapModel);
+                    sah.assign(sh.hinge);
+                sah.apply(myETABSObject.SapModel);
             }
             if (assignHinge.Count > 0)
             {
-                global::welreLix.FrameHingeAssignments ah = new global::welreLix.FrameHingeAssignments(myETABSObject.SapModel);
+                AssignHinges ah = new AssignHinges(myETABSObject.SapModel);
                 foreach (AssignHinge hh in assignHinge)
-                    ah.AddHinges(hh.frame, new List<SAPHingeAssign> { hh.hingeAssign }, lengthFactor);
-                ah.WriteTable(true);
+                    ah.assign(hh.frame, new List<SAPHingeAssign> { hh.hingeAssign }, lengthFactor);
+                ah.end(true);
             }
             myETABSObject.SapModel.View.RefreshWindow(0);
         }

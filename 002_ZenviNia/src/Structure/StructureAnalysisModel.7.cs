@@ -97,10 +97,10 @@ namespace ZenviNia.Structure
             eLength unitLength = eLength.mm;
             eTemperature unitTemperature = eTemperature.C;
             // The defaults are kN, mm and C until a units line in the file changes them.
-            StructureModel.ScaleFactors sf = ScaleFactors(unitForce, unitLength, unitTemperature);
+            StructureModel.ScaleFactors sf = daa(unitForce, unitLength, unitTemperature);
             double scale;
-            double scaleMass = 1 / sf.Factor1;
-            double scaleForce = 1 / sf.Factor3;
+            double scaleMass = 1 / sf.tip;
+            double scaleForce = 1 / sf.tir;
             // The acceleration factor divides by 9.8061 and three times by the mass factor, so
             // material values read with this key get the force-to-mass scaling with gravity
             // divided out.
@@ -123,9 +123,9 @@ namespace ZenviNia.Structure
                     Enum.TryParse(pItems[3], out unitTemperature);
                     // Scale factors are recomputed at once, so only rows after this line use the
                     // new units.
-                    sf = ScaleFactors(unitForce, unitLength, unitTemperature);
-                    scaleMass = 1 / sf.Factor1;
-                    scaleForce = 1 / sf.Factor3;
+                    sf = daa(unitForce, unitLength, unitTemperature);
+                    scaleMass = 1 / sf.tip;
+                    scaleForce = 1 / sf.tir;
                     scaleAcceleration = scaleForce / 9.8061 / scaleMass / scaleMass / scaleMass;
                 }
                 else if (str.ToUpper().StartsWith(StringResources.Get(149827)))
@@ -295,7 +295,7 @@ namespace ZenviNia.Structure
             // mCosAngleTolerance is the cosine of 1 degree, so it can be compared directly with dot products of
             // unit vectors.
             mCosAngleTolerance = Math.Cos(Math.PI / 180 * 1);
-            CleanModel();
+            czr();
             StructureModel.mDocOptions = new StructDocOptions();
         }
         /// <summary>

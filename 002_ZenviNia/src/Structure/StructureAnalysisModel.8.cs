@@ -26,7 +26,7 @@ namespace ZenviNia.Structure
         /// per group, in this order: nodes, frame sections, area sections, frames, areas, lists,
         /// load patterns, load cases and combinations.
         /// </summary>
-        internal List<List<string>> Decompose(List<StructNode> structNodes, List<ZenviNia.Structure.Elements.IStructBeam> frames, List<ZenviNia.Structure.SAP.SAPArea> areas, List<StructMaterial> materials, List<ZenviNia.Structure.Props.StructPropSec> frameSections, List<ZenviNia.Structure.Props.Struct2DProp> areaSections, List<ZenviNia.Structure.StructLists.StructList> lists, List<ZenviNia.Structure.SAP.SAPLoadPattern> loadPatterns, List<ZenviNia.Structure.SAP.SAPLoadCase> loadCases, List<ZenviNia.Structure.StructLoads.StructLoadCaseCombination> loadCombinations)
+        internal List<List<string>> dcw(List<StructNode> structNodes, List<ZenviNia.Structure.Elements.IStructBeam> frames, List<ZenviNia.Structure.SAP.SAPArea> areas, List<StructMaterial> materials, List<ZenviNia.Structure.Props.StructPropSec> frameSections, List<ZenviNia.Structure.Props.Struct2DProp> areaSections, List<ZenviNia.Structure.StructLists.StructList> lists, List<ZenviNia.Structure.SAP.SAPLoadPattern> loadPatterns, List<ZenviNia.Structure.SAP.SAPLoadCase> loadCases, List<ZenviNia.Structure.StructLoads.StructLoadCaseCombination> loadCombinations)
         {
             // The model collections are indexed from 1 up to and including Last, and empty slots
             // hold null, so each loop starts at 1 and skips nulls.
@@ -223,7 +223,7 @@ namespace ZenviNia.Structure
         /// Builds an IFC database from the model: grids, storeys, materials and, when requested,
         /// the structural analysis model, slabs and loads.
         /// </summary>
-        internal ZenviNia.Ifc.DatabaseIfc convertToIfc(ZenviNia.Ifc.ModelView mw, ConvertToIfcOptions opt)
+        internal ZenviNia.Ifc.DatabaseIfc dda(ZenviNia.Ifc.ModelView mw, ConvertToIfcOptions opt)
         {
             mFirstMap = GetUnitMapping(opt.BoundaryConditionsModifier, true);
             mSecondMap = GetUnitMapping(opt.MemberReleaseStartModifier, true);
@@ -573,13 +573,13 @@ namespace ZenviNia.Structure
         }
         internal string ddf()
         {
-            return GetSettingString(rbl.strProgramKeyPath);
+            return czw(rbl.strProgramKeyPath);
         }
         /// <summary>
         /// Sends the model to the analysis program. It returns false when validation, creating the
         /// model or a step fails.
         /// </summary>
-        internal bool bakeVirtual(BakeOptions opt, ref string remark)
+        internal bool ddg(BakeOptions opt, ref string remark)
         {
             valleBex.warningsOLE(false);
             BakeOptions btOpt = new BakeOptions(opt);
@@ -602,26 +602,26 @@ namespace ZenviNia.Structure
             try
             {
                 bool newModel = true;
-                BakeFactory sapJSON = CreateBakeFactory(btOpt, ref newModel, ref remark);
+                BakeFactory sapJSON = czp(btOpt, ref newModel, ref remark);
                 if (sapJSON == null)
                     return false;
                 // The steps below fill the opened model in order; ddh sends materials before
                 // sections and members that use them.
-                SetUpModel(btOpt, sapJSON, newModel, ref remark);
+                czq(btOpt, sapJSON, newModel, ref remark);
 
-                bakeGroups(btOpt);
+                dbe(btOpt);
                 ddh(btOpt, sapJSON);
-                bakeSectionDataWriteCSV(btOpt, sapJSON);
-                bakeLinkPropData(btOpt, sapJSON);
-                bakeJointData(btOpt);
-                bakeFrameData(btOpt, sapJSON);
-                bakeStructLineAndAreaData(btOpt);
-                bakeGridLineData(btOpt, sapJSON);
-                bakeConstraintData(btOpt, sapJSON);
+                ddi(btOpt, sapJSON);
+                ddj(btOpt, sapJSON);
+                ddk(btOpt);
+                ddm(btOpt, sapJSON);
+                ddo(btOpt);
+                ddn(btOpt, sapJSON);
+                ddl(btOpt, sapJSON);
 
-                bakeSectionCutData(btOpt);
-                BakeLoadPatterns(btOpt, sapJSON);
-                bakeResponseSpectrumData(btOpt);
+                ddq(btOpt);
+                dds(btOpt, sapJSON);
+                ddr(btOpt);
 
                 int lastKey = 0;
                 // When writing into an existing file, restraints and special-point flags are
@@ -655,21 +655,21 @@ namespace ZenviNia.Structure
                     }
                 }
                 // The optional text log is copied to the clipboard after saving.
-                if (btOpt.messages != null)
-                    btOpt.messages.Append(getSetting());
+                if (btOpt.dee != null)
+                    btOpt.dee.Append(czx());
                 myETABSObject.SapModel.View.RefreshView(0, false);
                 if(!string.IsNullOrEmpty(opt.DocumentPath))
                     myETABSObject.SapModel.File.Save(opt.DocumentPath);
                 valleBex.warningsOLE(true);
-                if (btOpt.messages != null)
-                    Clipboard.SetText(btOpt.messages.ToString());
+                if (btOpt.dee != null)
+                    Clipboard.SetText(btOpt.dee.ToString());
                 // The summary starts with "; ", which is cut off; for example "; Materials:3"
                 // prints "Materials:3".
-                valleBex.printMessage(btOpt.errorLog.ToString().Substring(2));
+                valleBex.printMessage(btOpt.deg.ToString().Substring(2));
             }
             catch (Exception e)
             {
-                string msg = btOpt.errorLog.ToString();
+                string msg = btOpt.deg.ToString();
                 // The summary is printed only when it holds more than its leading two characters.
                 if (!string.IsNullOrEmpty(msg) && msg.Length > 2)
                     valleBex.printMessage(msg.Substring(2));
@@ -727,11 +727,11 @@ namespace ZenviNia.Structure
                         continue;
                     ++actCount;
                     // The log line gets the fixed suffix ";235;345;0" after the material text.
-                    opt.messages?.Append(line + ";235;345;0\r\n");
+                    opt.dee?.Append(line + ";235;345;0\r\n");
 
-                    mat.__nab4a78e7d170a1d5a43d304d(myETABSObject.SapModel, opt.factor, opt.factorLoads, model);
+                    mat.__nab4a78e7d170a1d5a43d304d(myETABSObject.SapModel, opt.deh, opt.dei, model);
                 }
-                opt.errorLog.Append("; Materials:" + actCount.ToString());
+                opt.deg.Append("; Materials:" + actCount.ToString());
             }
             catch (Exception e) { valleBex.printMessage("Failure in Written Properties:" + e.Message); }
         }

@@ -1,12 +1,11 @@
 using CSiAPIv1;
-using ZenviNia.Structure.SAP.LibrarySection;
 using Rhino.Geometry;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace welreLix
 {
-    internal class DisplayTable : SAPLibrarySection
+    internal class DisplayTable : ln
     {
         internal string CaseName;
         internal string GroupName = "";
@@ -48,7 +47,7 @@ namespace welreLix
             List<string> loadpatterns = new List<string>();
             List<string> loadCases = new List<string>();
             int nPatterns;
-            List<SAPLibrarySectionField> records;
+            List<lq> records;
             for (int i = 0; i < rgCS.Count; i++)
             {
                 if (isCS[i])
@@ -61,20 +60,20 @@ namespace welreLix
                 // A one-item array holding an empty string is what gets passed here to clear the
                 // selection for a category with nothing chosen.
                 string[] PatternName = new string[] { "" };
-                ret = mSAPModelDelegate.DatabaseTables.SetLoadPatternsSelectedForDisplay(ref PatternName);
+                ret = gjw.DatabaseTables.SetLoadPatternsSelectedForDisplay(ref PatternName);
                 string[] CaseName = loadpatterns.Count > 0 ? loadpatterns.ToArray() : new string[] { "" };
-                ret = mSAPModelDelegate.DatabaseTables.SetLoadCasesSelectedForDisplay(ref CaseName);
+                ret = gjw.DatabaseTables.SetLoadCasesSelectedForDisplay(ref CaseName);
                 string[] ComboName = loadCases.Count > 0 ? loadCases.ToArray() : new string[] { "" };
-                ret = mSAPModelDelegate.DatabaseTables.SetLoadCombinationsSelectedForDisplay(ref ComboName);
+                ret = gjw.DatabaseTables.SetLoadCombinationsSelectedForDisplay(ref ComboName);
             }
 
             int NumberRecords = 0;
-            ret = mSAPModelDelegate.DatabaseTables.GetTableForDisplayArray(mSheetName, ref Load, GroupName, ref mIndex, ref FieldsKeysIncluded, ref NumberRecords, ref TableData);
+            ret = gjw.DatabaseTables.GetTableForDisplayArray(gju, ref Load, GroupName, ref gjv, ref FieldsKeysIncluded, ref NumberRecords, ref TableData);
 
-            getSectionFields();
+            gkb();
 
             nPatterns = FieldsKeysIncluded.Length;
-            records = new List<SAPLibrarySectionField>();
+            records = new List<lq>();
             for (int i = 0; i < nPatterns; i++)
             {
                 string k = FieldsKeysIncluded[i];
@@ -84,7 +83,7 @@ namespace welreLix
                 {
                     // Matches each returned column to a known field without regard to case.
                     // Columns with no match stay null, and their values are skipped.
-                    SAPLibrarySectionField ro = mReturnContext.Where(o => string.Compare(o.mKey, k, true) == 0).FirstOrDefault();
+                    lq ro = gjx.Where(o => string.Compare(o.gkl, k, true) == 0).FirstOrDefault();
                     records.Add(ro);
                 }
             }
@@ -94,7 +93,7 @@ namespace welreLix
                 for (int i = 0; i < NumberRecords; i++)
                 {
                     bool skipCaseRecord = false;
-                    SAPLibrarySectionProp rw = new SAPLibrarySectionProp(this);
+                    lp rw = new lp(this);
                     int rowIndex = i * nPatterns;
                     for (int j = 0; j < nPatterns; j++)
                     {
@@ -107,15 +106,15 @@ namespace welreLix
                             if (skipCaseRecord)
                                 break;
                         }
-                        SAPLibrarySectionField ro = records[j];
+                        lq ro = records[j];
                         if (ro != null)
                         {
                             string value = TableData[index];
-                            rw[ro.mKey] = value;
+                            rw[ro.gkl] = value;
                         }
                     }
                     if(!skipCaseRecord)
-                        mSecProps.Add(rw);
+                        gjy.Add(rw);
                 }
             }
         }

@@ -1,11 +1,10 @@
 using CSiAPIv1;
-using ZenviNia.Structure.SAP.LibrarySection;
 using System;
 using System.Collections.Generic;
 
 namespace welreLix
 {
-    internal class EditableTable : SAPLibrarySection
+    internal class EditableTable : ln
     {
         private bool mLoaded;
         internal string[] FieldKeys = new string[0];
@@ -42,12 +41,12 @@ namespace welreLix
             string[] descriptions = new string[0];
             string[] units = new string[0];
             bool[] importable = new bool[0];
-            int fieldsResult = mSAPModelDelegate.DatabaseTables.GetAllFieldsInTable(mSheetName, ref mIndex, ref numberFields, ref fieldKeys, ref fieldNames, ref descriptions, ref units, ref importable);
+            int fieldsResult = gjw.DatabaseTables.GetAllFieldsInTable(gju, ref gjv, ref numberFields, ref fieldKeys, ref fieldNames, ref descriptions, ref units, ref importable);
             int numberRecords = 0;
             // The data comes back flat, row after row, each row as long as fieldsIncluded. For
             // example, 3 fields and 2 records give 6 values, and the second record starts at index
             // 3.
-            int result = mSAPModelDelegate.DatabaseTables.GetTableForEditingArray(mSheetName, GroupName, ref mIndex, ref fieldsIncluded, ref numberRecords, ref tableData);
+            int result = gjw.DatabaseTables.GetTableForEditingArray(gju, GroupName, ref gjv, ref fieldsIncluded, ref numberRecords, ref tableData);
             // An empty key in the returned list is treated as a failed read, so the code falls
             // back to the field definitions alone.
             foreach (string key in fieldsIncluded)
@@ -62,11 +61,11 @@ namespace welreLix
             {
                 numberFields = fieldsIncluded.Length;
                 for (int i = 0; i < fieldsIncluded.Length; i++)
-                    mReturnContext.Add(new SAPLibrarySectionField("", fieldsIncluded[i], descriptions[i], units[i], importable[i], i));
+                    gjx.Add(new lq("", fieldsIncluded[i], descriptions[i], units[i], importable[i], i));
                 for (int r = 0; r < numberRecords; r++)
                 {
-                    SAPLibrarySectionProp record = new SAPLibrarySectionProp(this);
-                    mSecProps.Add(record);
+                    lp record = new lp(this);
+                    gjy.Add(record);
                     int rowIndex = r * fieldsIncluded.Length;
                     for (int j = 0; j < numberFields; j++)
                     {
@@ -86,7 +85,7 @@ namespace welreLix
             {
                 string key = fieldKeys[i];
                 if (!string.IsNullOrEmpty(key))
-                    mReturnContext.Add(new SAPLibrarySectionField("", key, descriptions[i], units[i], importable[i], i));
+                    gjx.Add(new lq("", key, descriptions[i], units[i], importable[i], i));
             }
             mLoaded = true;
         }
@@ -117,39 +116,39 @@ namespace welreLix
         /// Uses a case-sensitive match on the value, and returns the first record whose field
         /// equals it, or null.
         /// </summary>
-        public SAPLibrarySectionProp FindRecord(string key, string value)
+        public lp FindRecord(string key, string value)
         {
-            foreach (SAPLibrarySectionProp record in mSecProps)
+            foreach (lp record in gjy)
             {
                 string existing;
-                if (record.tryGetValue(key, out existing) && string.Compare(value, existing, false) == 0)
+                if (record.gki(key, out existing) && string.Compare(value, existing, false) == 0)
                     return record;
             }
             return null;
         }
 
-        public SAPLibrarySectionProp GetOrAddRecord(string key, string value)
+        public lp GetOrAddRecord(string key, string value)
         {
-            SAPLibrarySectionProp record = FindRecord(key, value);
+            lp record = FindRecord(key, value);
             if (record != null)
                 return record;
-            record = new SAPLibrarySectionProp(this);
-            mSecProps.Add(record);
+            record = new lp(this);
+            gjy.Add(record);
             record[key] = value;
             return record;
         }
 
-        internal SAPLibrarySectionProp InsertRecord(int index)
+        internal lp InsertRecord(int index)
         {
-            SAPLibrarySectionProp record = new SAPLibrarySectionProp(this);
-            mSecProps.Insert(index, record);
+            lp record = new lp(this);
+            gjy.Insert(index, record);
             return record;
         }
 
-        internal SAPLibrarySectionProp AddRecord()
+        internal lp AddRecord()
         {
-            SAPLibrarySectionProp record = new SAPLibrarySectionProp(this);
-            mSecProps.Add(record);
+            lp record = new lp(this);
+            gjy.Add(record);
             return record;
         }
 
@@ -157,15 +156,15 @@ namespace welreLix
         /// Removes every record whose field value is not in keys. Records that lack the field are
         /// kept. The loop runs backwards so removals do not shift the indexes still to be visited.
         /// </summary>
-        internal void KeepRecords(SAPLibrarySectionField field, HashSet<string> keys)
+        internal void KeepRecords(lq field, HashSet<string> keys)
         {
             if (field == null)
                 return;
-            for (int i = mSecProps.Count - 1; i >= 0; i--)
+            for (int i = gjy.Count - 1; i >= 0; i--)
             {
                 string value;
-                if (mSecProps[i].tryGetValue(field.mKey, out value) && !keys.Contains(value))
-                    mSecProps.RemoveAt(i);
+                if (gjy[i].gki(field.gkl, out value) && !keys.Contains(value))
+                    gjy.RemoveAt(i);
             }
         }
 
@@ -173,28 +172,28 @@ namespace welreLix
         /// Removes the records whose field value is in keys. Records that lack the field are kept.
         /// A null field does nothing.
         /// </summary>
-        internal void RemoveRecords(SAPLibrarySectionField field, HashSet<string> keys)
+        internal void RemoveRecords(lq field, HashSet<string> keys)
         {
             if (field == null)
                 return;
-            for (int i = mSecProps.Count - 1; i >= 0; i--)
+            for (int i = gjy.Count - 1; i >= 0; i--)
             {
                 string value;
-                if (mSecProps[i].tryGetValue(field.mKey, out value) && keys.Contains(value))
-                    mSecProps.RemoveAt(i);
+                if (gjy[i].gki(field.gkl, out value) && keys.Contains(value))
+                    gjy.RemoveAt(i);
             }
         }
 
         internal void ClearRecords()
         {
-            int count = mSecProps.Count;
+            int count = gjy.Count;
             for (int i = 0; i < count; i++)
                 RemoveRecord(0);
         }
 
         internal void RemoveRecord(int index)
         {
-            mSecProps.RemoveAt(index);
+            gjy.RemoveAt(index);
         }
 
         internal bool WriteTable()
@@ -210,30 +209,30 @@ namespace welreLix
         /// </summary>
         internal bool WriteTable(bool apply)
         {
-            if (mSecProps.Count == 0)
+            if (gjy.Count == 0)
                 return false;
-            List<string> fields = mReturnContext.ConvertAll(o => o.mKey);
+            List<string> fields = gjx.ConvertAll(o => o.gkl);
             if (fields.Count == 0)
                 return false;
             List<string> values = new List<string>();
-            foreach (SAPLibrarySectionProp record in mSecProps)
+            foreach (lp record in gjy)
             {
                 foreach (string field in fields)
                 {
                     string value;
-                    if (record.tryGetValue(field, out value))
+                    if (record.gki(field, out value))
                         values.Add(value);
                     else
                         values.Add("");
                 }
             }
-            int tableVersion = mIndex;
+            int tableVersion = gjv;
             string[] data = values.ToArray();
             string[] fieldKeys = fields.ToArray();
-            mSAPModelDelegate.DatabaseTables.SetTableForEditingArray(mSheetName, ref tableVersion, ref fieldKeys, mSecProps.Count, ref data);
+            gjw.DatabaseTables.SetTableForEditingArray(gju, ref tableVersion, ref fieldKeys, gjy.Count, ref data);
             // Edits stay pending in the model until ApplyEditedTables is called.
             if (apply)
-                ApplyEditedTables(mSAPModelDelegate);
+                ApplyEditedTables(gjw);
             return true;
         }
 

@@ -1,5 +1,4 @@
 using CSiAPIv1;
-using ZenviNia.Structure.SAP.LibrarySection;
 using ZenviNia;
 using ZenviNia.Structure.SAP;
 using System.Collections.Generic;
@@ -20,7 +19,7 @@ namespace welreLix
             EnsureRead(true);
             foreach (SAPHingeDefinitionFiber hd in hds)
             {
-                SAPLibrarySectionProp record = AddRecord();
+                lp record = AddRecord();
                 record[StringResources.Get(194492)] = hd.Name;
                 record[StringResources.Get(194486)] = hd.HingeData.Count == 0 ? StringResources.Get(194459) : StringResources.Get(194446);
                 record[StringResources.Get(194408)] = hd.IsRelativeLength ? StringResources.Get(194428) : StringResources.Get(194403);

@@ -1,5 +1,4 @@
 using CSiAPIv1;
-using ZenviNia.Structure.SAP.LibrarySection;
 using ZenviNia.Structure.SAP;
 using System.Collections.Generic;
 
@@ -16,7 +15,7 @@ namespace welreLix
             EnsureRead(true);
             foreach (SAPHingeDefinitionFiberDeformation hd in rgG)
             {
-                SAPLibrarySectionProp record = AddRecord();
+                lp record = AddRecord();
                 record[StringResources.Get(193803)] = hd.Name;
                 record[StringResources.Get(193821)] = hd.DOFTypeString();
                 record[StringResources.Get(194302)] = hd.Behaviour;

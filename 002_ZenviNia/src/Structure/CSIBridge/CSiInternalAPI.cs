@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CSiAPIv1;
 using ZenviNia.Structure.SAP;
+using ZenviNia.Structure.SAP.LibrarySection;
 using welreLix;
 
 namespace ZenviNia.Structure.CSIBridge
@@ -42,7 +43,7 @@ namespace ZenviNia.Structure.CSIBridge
 						limitNeg = ap.mIsSymetric ? (limitPos * -1) : ap.mCollapsePreventionNeg;
 						break;
 				}
-				RowClass dRow = AddRecord();
+				SAPLibrarySectionProp dRow = AddRecord();
 				dRow[SAPHinge.csHINGEPROPERTYNAME] = o.Name;
 				dRow[SAPNonInteractingHingeDeformationControl.csNIHINGELIMITTYPE] = limits1[i];
 				// These limits are formatted with valleBex.ni, while the load and vehicle tables
@@ -73,7 +74,7 @@ namespace ZenviNia.Structure.CSIBridge
 		public void push(BridgeLayoutLine o)
 		{
 			EnsureRead(true);
-			RowClass dRow = AddRecord();
+			SAPLibrarySectionProp dRow = AddRecord();
 			dRow[SAPPoint.csLABEL] = o.Name;
 			dRow[SAPPoint.csBRIDGEOBJECTTYPE] = "Point Object";
 			// Coordinates use ToString() with no format provider, so the decimal separator follows
@@ -93,7 +94,7 @@ namespace ZenviNia.Structure.CSIBridge
 			EnsureRead(true);
 			foreach (BridgeTableEntry o in lst)
 			{
-				RowClass dRow = AddRecord();
+				SAPLibrarySectionProp dRow = AddRecord();
 				dRow[""] = o.Label;
 				dRow[""] = o.Reference;
 				dRow[""] = o.Value.ToString();
@@ -117,7 +118,7 @@ namespace ZenviNia.Structure.CSIBridge
 		}
 		private void push(SAPLoadPatternMoving o)
 		{
-			RowClass dRow = AddRecord();
+			SAPLibrarySectionProp dRow = AddRecord();
 			dRow[""] = o.Name;
 			dRow[""] = "";
 			dRow[""] = "";
@@ -136,7 +137,7 @@ namespace ZenviNia.Structure.CSIBridge
 		}
 		private void push(SAPLoadPatternMoving o)
 		{
-			RowClass dRow = AddRecord();
+			SAPLibrarySectionProp dRow = AddRecord();
 			dRow[SAPLoad.csLOADPATTERN] = o.Name;
 			dRow[SAPLoad.csTRAINTYPE] = SAPLoadPatternMoving.csNORMALLOADVEHICLE;
 			dRow[SAPLoad.csLONGITUDINALLOADDIRIECTIONFACTOR] = o.LongitudinalFactor.ToString(valleBex.niDOT);
@@ -157,7 +158,7 @@ namespace ZenviNia.Structure.CSIBridge
 		{
 			foreach (SAPLoadPatternMoving.MovingLoadVehicleData vd in o.mloadData)
 			{
-				RowClass dRow = AddRecord();
+				SAPLibrarySectionProp dRow = AddRecord();
 				dRow[""] = o.Name;
 				dRow[""] = vd.mvehicle.Name;
 				dRow[""] = vd.mlane.Name;
@@ -185,7 +186,7 @@ namespace ZenviNia.Structure.CSIBridge
 		}
 		private void push(SAPVehicle o)
 		{
-			RowClass dRow = AddRecord();
+			SAPLibrarySectionProp dRow = AddRecord();
 			dRow[""] = o.Name;
 			// The load count written here must match the number of rows that CSBridgeVehicleLoads
 			// writes for the same vehicle, one row per entry in Loads.
@@ -207,7 +208,7 @@ namespace ZenviNia.Structure.CSIBridge
 		{
 			foreach (SAPVehicleLoad load in o.Loads)
 			{
-				RowClass dRow = AddRecord();
+				SAPLibrarySectionProp dRow = AddRecord();
 				dRow[""] = o.Name;
 				if (load.VehicleLoadType == SAPVehicleLoad.LoadType.FixedLength)
 				{
@@ -274,7 +275,7 @@ namespace ZenviNia.Structure.CSIBridge
 		/// </summary>
 		private void push(BridgeFixedLane bl, BridgeLaneData o, double dimFactor, bool getInitial)
 		{
-			RowClass dRow = AddRecord();
+			SAPLibrarySectionProp dRow = AddRecord();
 			dRow[BridgeLayoutLine.csLABEL] = bl.Name;
 			dRow[BridgeLaneData.csLANENAME] = o.mLaneName;
 			dRow[BridgeLaneData.csMOTIONLOADSET] = o.mMotionLoadSet.Name;

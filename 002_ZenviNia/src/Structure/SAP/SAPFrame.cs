@@ -219,7 +219,7 @@ namespace ZenviNia.Structure.SAP
         internal override bool bakeToSAP(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory uid)
         {
             cFrameObj frame = model.FrameObj;
-            double len = options.factor, mass = options.factorLoads;
+            double len = options.deh, mass = options.dei;
             string name = Name, pointNameA = "", pointNameB = "";
             StructPropSec sect = Model.mData.mSections[propID];
             string propName = sect == null ? StringResources.Get(190033) : sect.Name;
@@ -442,7 +442,7 @@ namespace ZenviNia.Structure.SAP
         internal override bool bakeToSAP(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory uid)
         {
             cLinkObj linkObj = model.LinkObj;
-            double len = options.factor, mass = options.factorLoads;
+            double len = options.deh, mass = options.dei;
             string name = Name;
             string propName = (Model.mData.mSections[propID] is StructPropSec temp2 ? temp2.Name : StringResources.Get(189079));
 

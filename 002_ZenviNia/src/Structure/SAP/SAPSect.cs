@@ -108,14 +108,10 @@ namespace ZenviNia.Structure.SAP
         internal static string QUESTION = "[ Not Set ]", INCOMPLETE = "[ Incomplete ]";
         /// <summary>
         /// When mStrDefinition is not empty, convert imports the section from it instead of
-        /// building it from mStructProperty; mOrigName is the name it is imported under before it is
+        /// building it from mProperties; mOrigName is the name it is imported under before it is
         /// renamed to Name.
         /// </summary>
         internal string mOrigName = "", mNote = "", mStrDefinition = "";
-        /// <summary>
-        /// What is known of the section's state in the analysis program; QUESTION until it is set.
-        /// </summary>
-        internal string mBakeStatus = "";
         public SAPDesignConcreteElementAtts mConcreteDesignAtts;
         public bool mIncAutomaticRigidZoneOverCol;
         internal TimeDependentNotionalSize mNotionalSize = null;
@@ -123,9 +119,9 @@ namespace ZenviNia.Structure.SAP
         /// A section without an id starts with the "not set" material marker, while the id-only
         /// constructor marks it incomplete.
         /// </summary>
-        public SAPSect() : base() { mStrMaterial = QUESTION; mBakeStatus = QUESTION; }
-        internal SAPSect(int id) : base(id) { mStrMaterial = INCOMPLETE; mBakeStatus = QUESTION; }
-        internal SAPSect(int id, string name) : base(id, name) { mStrMaterial = QUESTION; mBakeStatus = QUESTION; }
+        public SAPSect() : base() { mStrMaterial = SAPMaterial.QUESTION; mBakeStatus = QUESTION; }
+        internal SAPSect(int id) : base(id) { mStrMaterial = SAPMaterial.INCOMPLETE; mBakeStatus = QUESTION; }
+        internal SAPSect(int id, string name) : base(id, name) { mStrMaterial = SAPMaterial.QUESTION; mBakeStatus = QUESTION; }
         internal SAPSect(int id, string name, StructMaterial material) : base(id, name, (material == null ? "" : material.Name)) { mBakeStatus = QUESTION; if (material != null) mMatIndex = material.ID; }
         internal SAPSect(int id, string name, string strMat) : base(id, name, strMat) { mBakeStatus = QUESTION; }
         internal SAPSect(int id, string name, StructMaterial material, StructPropSec.Parameters parameters) : base(id, name, material, parameters)
@@ -136,8 +132,8 @@ namespace ZenviNia.Structure.SAP
             {
                 // CENTROID is stored as DEFAULT, so the insertion point stays unset, not explicit,
                 // when parameters ask for the centroid.
-                IP = (parameters.mCardinal == Cardinal.CENTROID ) ? IfcCardinalPointReference.DEFAULT : convert(parameters.mCardinal);
-                mNote = parameters.mNotes;
+                IP = (parameters.mCentroid == Cardinal.CENTROID ) ? IfcCardinalPointReference.DEFAULT : convert(parameters.mCentroid);
+                mNote = parameters.mNote;
                 Guid = parameters.mGuid;
                 mConcreteDesignAtts = parameters.mConcreteDesignAtts;
                 mIncAutomaticRigidZoneOverCol = parameters.mIncAutomaticRigidZoneOverCol;
@@ -147,14 +143,14 @@ namespace ZenviNia.Structure.SAP
         internal SAPSect(StructPropSec prop) : base(prop) { mBakeStatus = QUESTION; }
         internal bool scale(double factor)
         {
-            if(mStructProperty == null)
+            if(mProperties == null)
                 return false;
-            mStructProperty.scale(factor);
+            mProperties.scale(factor);
             return true;
         }
         private void clearPropType()
         {
-            mDef = "";
+            mPropType = "";
         }
         /// <summary>
         /// Splits the definition on semicolons and parses the resulting words.
@@ -162,7 +158,7 @@ namespace ZenviNia.Structure.SAP
         internal static SAPSect Parse(StructureAnalysisModel mb, string strDef)
         {
 
-            return Parse(mb, TextParsing.SplitFields(strDef, ';'));
+            return Parse(mb, strDef.semiColonDelimit());
         }
         /// <summary>
         /// Returns null unless the first word is a FRAMESECTION= header. A section with a matching
@@ -183,11 +179,11 @@ namespace ZenviNia.Structure.SAP
             // Every dimension read below is multiplied by this factor to convert it to model
             // units.
             double factor = mb.ProjectInfo.mImperialFactor;
-            section =  mb.mData.mSections.getByName(name);
+            section =  mb.Properties.Sections.getByName(name);
             if (section == null)
             {
-                section = new SAPSect(Math.Max(mb.mData.mSections.Last, 0) + 1);
-                mb.mData.mSections.Add(section);
+                section = new SAPSect(Math.Max(mb.Properties.Sections.Last, 0) + 1);
+                mb.Properties.Sections.Add(section);
                 section.Name = name;
             }
             int count = words.Count;
@@ -226,8 +222,8 @@ namespace ZenviNia.Structure.SAP
                         if (tft == 0) tft = tweb;
                         if (bft == 0) bft = bfb;
                         // tfb is passed twice; bft and tft fill the remaining arguments.
-                        section.mStructProperty = new StructTapIProperties(name, depth, bfb, bft, tfb, tfb, tweb, tft);
-                        section.mParseDef = false;
+                        section.mProperties = new StructTapIProperties(name, depth, bfb, bft, tfb, tfb, tweb, tft);
+                        section.mPropertiesSet = false;
                         section.initSection(false);
                         return section;
                     }
@@ -249,10 +245,10 @@ namespace ZenviNia.Structure.SAP
                         // With either wall thickness missing, the box is treated as a solid
                         // rectangle of depth by width.
                         if(t1==0 || t2==0)
-                            section.mStructProperty = new StructRectProperties(name, depth, width);
+                            section.mProperties = new StructRectProperties(name, depth, width);
                         else
-                            section.mStructProperty = new StructRHSProperties(name, depth, width, t1, t2);
-                        section.mParseDef = false;
+                            section.mProperties = new StructRHSProperties(name, depth, width, t1, t2);
+                        section.mPropertiesSet = false;
                         section.initSection(false);
                         return section;
                     }
@@ -265,8 +261,8 @@ namespace ZenviNia.Structure.SAP
                             if (words[i].StartsWith("t3=", true, CultureInfo.CurrentCulture))
                                 diameter = double.Parse(words[i].Substring(3)) * factor;
                         }
-                        section.mStructProperty = new StructCircProperties(name, diameter);
-                        section.mParseDef = false;
+                        section.mProperties = new StructCircProperties(name, diameter);
+                        section.mPropertiesSet = false;
                         section.initSection(false);
                         return section;
                     }
@@ -282,8 +278,8 @@ namespace ZenviNia.Structure.SAP
                                 t2 = double.Parse(words[i].Substring(3)) * factor;
                         }
                         // A missing tf leaves the wall thickness at 0.
-                        section.mStructProperty = new StructCHSProperties(name, diameter, t2);
-                        section.mParseDef = false;
+                        section.mProperties = new StructCHSProperties(name, diameter, t2);
+                        section.mPropertiesSet = false;
                         section.initSection(false);
                         return section;
                     }
@@ -302,8 +298,8 @@ namespace ZenviNia.Structure.SAP
                             else if (words[i].StartsWith("tf=", true, CultureInfo.CurrentCulture))
                                 tflange = double.Parse(words[i].Substring(3)) * factor;
                         }
-                        section.mStructProperty = new StructChannelProperties(name, depth, width, tflange, tweb);
-                        section.mParseDef = false;
+                        section.mProperties = new StructChannelProperties(name, depth, width, tflange, tweb);
+                        section.mPropertiesSet = false;
                         section.initSection(false);
                         return section;
                     }
@@ -322,8 +318,8 @@ namespace ZenviNia.Structure.SAP
                             else if (words[i].StartsWith("tf=", true, CultureInfo.CurrentCulture))
                                 tflange = double.Parse(words[i].Substring(3)) * factor;
                         }
-                        section.mStructProperty = new StructAngleProperties(name, depth, width, tflange, tweb);
-                        section.mParseDef = false;
+                        section.mProperties = new StructAngleProperties(name, depth, width, tflange, tweb);
+                        section.mPropertiesSet = false;
                         section.initSection(false);
                         return section;
                     }
@@ -338,8 +334,8 @@ namespace ZenviNia.Structure.SAP
         public override void initSection(bool genGeometry)
         {
             base.initSection(genGeometry);
-            if (mStructProperty != null && !(mStructProperty is StructNonPrismaticProperties) && mStructProperty is StructAngleProperties a && !(a is StructAngleDoubleProperties))
-                mStructProperty.Transform(Transform.Mirror(Plane.WorldZX));
+            if (mProperties != null && !(mProperties is StructNonPrismaticProperties) && mProperties is StructAngleProperties a && !(a is StructAngleDoubleProperties))
+                mProperties.Transform(Transform.Mirror(Plane.WorldZX));
         }
         public override string ToString()
         {
@@ -348,21 +344,21 @@ namespace ZenviNia.Structure.SAP
             string str = "," + Name + ",";
             if (Status != STATUS.COMPLETE && mStrMaterial != "")
                 str += " Material: " +  mStrMaterial;
-            if (mStructProperty != null)
-                str += mStructProperty.ToString();
+            if (mProperties != null)
+                str += mProperties.ToString();
             return str;
         }
         /// <summary>
         /// Tries the import route first; if the import fails it falls back to building from
-        /// mStructProperty. Returns false and prints a message when neither route can define the
+        /// mProperties. Returns false and prints a message when neither route can define the
         /// section.
         /// </summary>
         internal virtual bool convert(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory bakeLoc)
         {
             int color = -1;
             // -1 is passed when no colour is set.
-            if (!mColor.IsEmpty)
-                color = valleBex.ToRGB(mColor);
+            if (!mColour.IsEmpty)
+                color = valleBex.ToRGB(mColour);
             string mat = Material;
             if (!string.IsNullOrEmpty(mStrDefinition))
             {
@@ -396,12 +392,12 @@ namespace ZenviNia.Structure.SAP
                     return true;
                 }
             }
-            if (mStructProperty == null)
+            if (mProperties == null)
             {
                 valleBex.printMessage("Insufficient information to define section " + mID.ToString() + ":" + Name);
                 return false;
             }
-            else if (mStructProperty.getProperty(model, Name, Material, color, mNote, Guid == Guid.Empty ? "" : Guid.ToString(), options,bakeLoc))
+            else if (mProperties.convert(model, Name, Material, color, mNote, Guid == Guid.Empty ? "" : Guid.ToString(), options,bakeLoc))
             {
                 present(model, options.mNotionalFactor, options.mLengthFactor);
                 return true;
@@ -430,10 +426,10 @@ namespace ZenviNia.Structure.SAP
                 if (mConcreteDesignAtts is SAPDesignConcreteBeamAtts beamAtts)
                     iRet = model.PropFrame.SetRebarBeam(Name, beamAtts.mRebarMatLong, beamAtts.mRebarMatConfine, beamAtts.mCover * len, beamAtts.mCover * len, beamAtts.mAreaTopLeft * len * len, beamAtts.mAreaTopRight * len * len, beamAtts.mAreaBotLeft * len * len, beamAtts.mAreaBotRight * len * len);
                 else if (mConcreteDesignAtts is SAPDesignConcreteColumnAtts colAtts)
-                    iRet = model.PropFrame.SetRebarColumn(Name, colAtts.mRebarMatLong, colAtts.mRebarMatConfine, (mStructProperty is StructCircProperties ? 2 : 1), (int)colAtts.mConfineType + 1, colAtts.mCover * len, colAtts.mIncludeCover, colAtts.mNumberCSpacerAlongLengthEdge, colAtts.mNumberCBarsAlongLengthEdge, colAtts.mNumberCBarsAlongDepthEdge, colAtts.mNumberCBarsAlongWidthEdge, colAtts.mBarAreaCorner * len, colAtts.mBarAreaLengthEdge, colAtts.mBarAreaDepthEdge, colAtts.mBarAreaWidthEdge);
+                    iRet = model.PropFrame.SetRebarColumn(Name, colAtts.mRebarMatLong, colAtts.mRebarMatConfine, (mProperties is StructCircProperties ? 2 : 1), (int)colAtts.mConfineType + 1, colAtts.mCover * len, colAtts.mIncludeCover, colAtts.mNumberCSpacerAlongLengthEdge, colAtts.mNumberCBarsAlongLengthEdge, colAtts.mNumberCBarsAlongDepthEdge, colAtts.mNumberCBarsAlongWidthEdge, colAtts.mBarAreaCorner * len, colAtts.mBarAreaLengthEdge, colAtts.mBarAreaDepthEdge, colAtts.mBarAreaWidthEdge);
                 if (iRet != 0)
                 {
-                    valleBex.printMessage("Unable to Assign Reinforcement Atts to Section " + mID.ToString() + ":" + mDef + "\nDo I have permission to design and do all these strengths have > 0 value for strength");
+                    valleBex.printMessage("Unable to Assign Reinforcement Atts to Section " + mID.ToString() + ":" + mPropType + "\nDo I have permission to design and do all these strengths have > 0 value for strength");
                     return false;
                 }
             }

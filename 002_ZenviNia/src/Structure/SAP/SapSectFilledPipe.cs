@@ -18,11 +18,11 @@ namespace ZenviNia.Structure.SAP
         #region Constructors
         internal SapSectFilledPipe(int id, string name, StructPropSec.Parameters parameters, double diameter, double t, StructMaterial material, StructMaterial infillMaterial) : base(id, name, material, parameters)
         {
-            mParseDef = false;
+            eny = false;
             mDiameter = diameter;
             mThickness = t;
             mInfillMaterialId = infillMaterial.mID;
-            mStructProperty = new StructCircProperties(name, diameter);
+            enr = new StructCircProperties(name, diameter);
         }
         #endregion
     }
