@@ -184,7 +184,7 @@ namespace ZenviNia
 	        List<string> messages = new List<string>();
 	        // All messages are printed before the result is checked, so a failed read still
 	        // reports why.
-	        bool working = GMmodel.dbf("", new ImportOptions() { ImportForConversion = true, AttachToInstance=true }, messages);
+	        bool working = GMmodel.readModel("", new ImportOptions() { ImportForConversion = true, AttachToInstance=true }, messages);
 	        foreach (string msg in messages) {
 		        valleBex.printMessage(msg);
 	        }
@@ -197,7 +197,7 @@ namespace ZenviNia
 		        return false;
 
 	        StructureAnalysisModel.ConvertToIfcOptions ifcOptions = new StructureAnalysisModel.ConvertToIfcOptions();
-	        return GMmodel.dda(ZenviNia.Ifc.ModelView.Ifc4DesignTransfer, ifcOptions).WriteFile(saveFileName);
+	        return GMmodel.convertToIfc(ZenviNia.Ifc.ModelView.Ifc4DesignTransfer, ifcOptions).WriteFile(saveFileName);
         }
 
         /// <summary>
@@ -260,7 +260,7 @@ namespace ZenviNia
 
 	        StructureAnalysisModel.BakeOptions bOptions= new StructureAnalysisModel.BakeOptions();
 	        string message = "";
-	        GMmodel.ddg(bOptions, ref message);
+	        GMmodel.bakeVirtual(bOptions, ref message);
 	        // Any message from baking counts as failure, even if some objects were baked.
 	        if (!string.IsNullOrEmpty(message)) {
 		        valleBex.printMessage(message);

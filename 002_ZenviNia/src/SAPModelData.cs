@@ -398,7 +398,7 @@ namespace ZenviNia
             SAPSect section = new SAPSect(mSections.findLowestAvailableID(1), sname, sm, new StructPropSec.Parameters());
             section.mMatIndex = sm.mID;
             section.enr = sbp;
-            section.eny = false;
+            section.mParseDef = false;
             if (profile != null)
             {
                 // Only a property set named Structural_Section_Properties, matched ignoring case,

@@ -42,13 +42,13 @@ namespace ZenviNia
                 f = new SAPTendon(id, -1, -2, -3);
             else
                 f = new SAPFrame(id, -1, -2, -3);
-            f.Guid = atts.mGlobalID;
+            f.Guid = atts.mGlobalId;
             int loPID = loPointID;
             int hiPID = hiPointID;
             int orientID = orientNodeID;
             Point3d ptLocation = Point3d.Unset;
             int loPointID2 = (int)Math.Max(1, atts.mLowID);
-            double pointTol = atts.coincidentTolerance;
+            double pointTol = atts.coincTol;
             // A tolerance between zero and one millionth counts as unset and is replaced by 0.0005
             // drawing units scaled to the CAD model. For example, with mScaleToCAD of 1000 the
             // tolerance becomes 0.5. A negative tolerance is kept as given.
@@ -67,8 +67,8 @@ namespace ZenviNia
                     // becomes a start offset.
                     Point3d ptLoTrue = unitsLength * loPt;
                     ptStart = (SAPNode)allocateNode(loPt, null, Plane.Unset, loPointID2, 0, pointTol, true);
-                    loPID = ptStart.mLowID;
-                    Point3d ptLap = ptStart.mLocation;
+                    loPID = ptStart.mID;
+                    Point3d ptLap = ptStart.ModelPoint;
                     if (ptLap.DistanceTo(ptLoTrue) > 0.001)
                         offsetStart = ptLoTrue - ptLap;
                 }
@@ -77,7 +77,7 @@ namespace ZenviNia
             {
                 ptStart = activeGroup.mData.mJoints[loPID];
                 if (ptStart != null)
-                    ptStart.mCount++;
+                    ptStart.mIndex++;
             }
             if (hiPointID <= 0)
             {
@@ -85,8 +85,8 @@ namespace ZenviNia
                 {
                     Point3d ptHiTrue = unitsLength * hiPt;
                     ptEnd = (SAPNode)allocateNode(hiPt, null, Plane.Unset, loPointID2, 0, pointTol, true);
-                    hiPID = ptEnd.mLowID;
-                    Point3d ptHap = ptEnd.mLocation;
+                    hiPID = ptEnd.mID;
+                    Point3d ptHap = ptEnd.ModelPoint;
                     if (ptHap.DistanceTo(ptHiTrue) > pointTol)
                         offsetEnd = ptHiTrue - ptHap;
                 }
@@ -95,7 +95,7 @@ namespace ZenviNia
             {
                 ptEnd = activeGroup.mData.mJoints[hiPID];
                 if (ptEnd != null)
-                    ptEnd.mCount++;
+                    ptEnd.mIndex++;
             }
             if (orientNodeID <= 0)
                 orientID = 0;
@@ -105,8 +105,8 @@ namespace ZenviNia
             {
                 ptLocation = axis.PointAtStart;
                 ptStart = (SAPNode)allocateNode(ptLocation, null, Plane.Unset, loPointID2, 0, pointTol, true);
-                loPID = ptStart.mLowID;
-                Point3d ptLap = ptStart.mLocation;
+                loPID = ptStart.mID;
+                Point3d ptLap = ptStart.ModelPoint;
                 // ptLocation is scaled to model units only after it is passed to allocateNode. The
                 // allocation uses drawing units and the offset test uses model units.
                 ptLocation *= SolviFen.SolviFen.mScaleFromCAD;
@@ -115,18 +115,18 @@ namespace ZenviNia
 
                 ptLocation = axis.PointAtEnd;
                 ptEnd = (SAPNode)allocateNode(ptLocation, null, Plane.Unset, loPointID2, 0, pointTol, true);
-                hiPID = ptEnd.mLowID;
-                ptLap = ptEnd.mLocation;
+                hiPID = ptEnd.mID;
+                ptLap = ptEnd.ModelPoint;
                 ptLocation *= SolviFen.SolviFen.mScaleFromCAD;
                 if (ptLap.DistanceTo(ptLocation) > pointTol)
                     offsetEnd = ptLocation - ptLap;
 
                 // A curved axis is stored as a three-point arc through its start, its mid-length
                 // point and its end, all in model units. Straight axes keep no axis curve.
-                if (!axis.IsLinear(activeGroup.tolerance))
+                if (!axis.IsLinear(activeGroup.mTolerance))
                 {
-                    f.mMid = axis.PointAtNormalizedLength(0.5) * SolviFen.SolviFen.mScaleFromCAD;
-                    f.mAxisCurve = new ArcCurve(new Arc(axis.PointAtStart * SolviFen.SolviFen.mScaleFromCAD, f.mMid, axis.PointAtEnd * SolviFen.SolviFen.mScaleFromCAD));
+                    f.mCurvePoint = axis.PointAtNormalizedLength(0.5) * SolviFen.SolviFen.mScaleFromCAD;
+                    f.mAxisCurve = new ArcCurve(new Arc(axis.PointAtStart * SolviFen.SolviFen.mScaleFromCAD, f.mCurvePoint, axis.PointAtEnd * SolviFen.SolviFen.mScaleFromCAD));
                 }
             }
             // Both ends snapped to the same node. The use counts taken above are handed back
@@ -136,9 +136,9 @@ namespace ZenviNia
                 Structure.StructNode n = activeGroup.mData.mJoints[loPID];
                 string txt = "";
                 if (n != null)
-                    txt = n.mLocation.ToString();
-                ptStart.mCount--;
-                ptEnd.mCount--;
+                    txt = n.ModelPoint.ToString();
+                ptStart.mIndex--;
+                ptEnd.mIndex--;
                 throw new Exception("Cant create beam with both points " + loPID.ToString() + " at near location: " + txt);
             }
             // Tendons may share end nodes with other members. For any other type, an existing
@@ -146,22 +146,22 @@ namespace ZenviNia
             // just taken are released again.
             if (!tendon)
             {
-                SAPFrame existing = ptStart.frameWith(ptEnd.mLowID);
+                SAPFrame existing = ptStart.FindFrame(ptEnd.mID);
                 if (existing != null)
                 {
-                    ptStart.mCount--;
-                    ptEnd.mCount--;
+                    ptStart.mIndex--;
+                    ptEnd.mIndex--;
                     return existing;
                 }
             }
-            f.mSectLowID = lineID;
-            f.mOrientNodeID = orientID;
+            f.propID = lineID;
+            f.mOrientNode = orientID;
             // Each offset is applied only if it is valid and longer than the model tolerance. A
             // missing side is filled with Vector3d.Zero. If offsets already exist, the new offset
             // is added to the old one, and an invalid old entry counts as zero.
-            if (offsetStart.IsValid && offsetStart.Length > activeGroup.tolerance)
+            if (offsetStart.IsValid && offsetStart.Length > activeGroup.mTolerance)
             {
-                if (offsetEnd.IsValid && offsetEnd.Length > activeGroup.tolerance)
+                if (offsetEnd.IsValid && offsetEnd.Length > activeGroup.mTolerance)
                 {
                     if (f.mOffsets == null)
                         f.mOffsets = new Vector3d[] { offsetStart, offsetEnd };
@@ -179,7 +179,7 @@ namespace ZenviNia
                         f.mOffsets[0] = offsetStart + (f.mOffsets[0].IsValid ? f.mOffsets[0] : Vector3d.Zero);
                 }
             }
-            else if (offsetEnd.IsValid && offsetEnd.Length > activeGroup.tolerance)
+            else if (offsetEnd.IsValid && offsetEnd.Length > activeGroup.mTolerance)
             {
                 if (f.mOffsets == null)
                     f.mOffsets = new Vector3d[] { Vector3d.Zero, offsetEnd };
@@ -187,7 +187,7 @@ namespace ZenviNia
                     f.mOffsets[1] = offsetEnd + (f.mOffsets[1].IsValid ? f.mOffsets[1] : Vector3d.Zero);
             }
 
-            f.mPointsLowID = new int[] { loPID, hiPID };
+            f.mNodes = new int[] { loPID, hiPID };
 
             // The frame is added to the model before its orientation is set, and its points are
             // assigned just before that. setOrientationLocation may depend on those points and on
@@ -196,7 +196,7 @@ namespace ZenviNia
             if (orientationLocation.IsValid)
                 f.setOrientationLocation(orientationLocation * unitsLength, orientationAngle);
             else
-                f.mRotation = orientationAngle;
+                f.RotationAngleInternal = orientationAngle;
             f.mCardinal = atts.mCardinal;
             SAPSect sect = activeGroup.mData.mSections[lineID];
             // A centroid cardinal point is overridden by the section's own insertion point
@@ -206,7 +206,7 @@ namespace ZenviNia
                 f.mCardinal = SAPSect.cornerLocatorToCardinal(sect.IP);
             f.mCompressionLimit = atts.CompressionLimit;
             f.mTensionLimit = atts.TensionLimit;
-            f.mHinge = atts.mHingeAssignments;
+            f.mHinges = atts.mHingeAssignments;
             f.setAtts(atts);
             return f;
         }
@@ -231,14 +231,14 @@ namespace ZenviNia
             try
             {
                 StructNode nd = (StructNode)activeGroup.mData.mJoints[node.ID];
-                Point3d pt = nd.mLocation;
+                Point3d pt = nd.ModelPoint;
                 // Stored node locations are in model units. The user transform is defined in CAD
                 // space, so the point goes to CAD space, is transformed there, and is brought back
                 // again.
                 pt.Transform(SolviFen.SolviFen.mXformToCAD);
                 pt.Transform(xform);
                 pt.Transform(SolviFen.SolviFen.mXformFromCAD);
-                StructNodeAttributes atts = new StructNodeAttributes(nd.mGlobalID, nd.mName, nd.mDescription, nd.mTag, nd.mGroupID, loNode);
+                StructNodeAttributes atts = new StructNodeAttributes(nd.mGlobalId, nd.mName, nd.mDescription, nd.mTag, nd.mGroupID, loNode);
                 // The copy keeps the source node's identity attributes but is allocated from
                 // loNode. It may snap onto an existing node within tol.
                 return allocateNode(pt, atts, loNode, tol, false);
@@ -266,33 +266,33 @@ namespace ZenviNia
                 // The copy gets the first free frame ID at or above loId. A group ID is assigned
                 // only if it is positive; otherwise the copy keeps the source group.
                 SAPFrame n = new SAPFrame((IStructBeam)elem);
-                n.mLowID = activeGroup.mData.mFrames.findLowestAvailableID(loId);
+                n.mID = activeGroup.mData.mFrames.findLowestAvailableID(loId);
                 if (group > 0)
-                    n.mGroupLowID = group;
+                    n.mGroupID = group;
 
-                StructNode nd = activeGroup.mData.mJoints[n.mPointsLowID[0]];
+                StructNode nd = activeGroup.mData.mJoints[n.mNodes[0]];
                 if (nd == null)
                     return null;
-                Point3d pt = nd.mLocation;
+                Point3d pt = nd.ModelPoint;
                 pt.Transform(SolviFen.SolviFen.mXformToCAD);
                 pt.Transform(xform);
                 pt.Transform(SolviFen.SolviFen.mXformFromCAD);
                 // The transformed start point is kept in model units. It is the base for the
                 // orientation vector when the frame has no orientation node.
                 Point3d ptStart = pt;
-                n.mPointsLowID[0] = TransformNode(nd, loNode, xform, tol).ID;
+                n.mNodes[0] = TransformNode(nd, loNode, xform, tol).ID;
 
-                nd = activeGroup.mData.mJoints[n.mPointsLowID[1]];
+                nd = activeGroup.mData.mJoints[n.mNodes[1]];
                 if (nd == null)
                     return null;
-                n.mPointsLowID[1] = TransformNode(nd, loNode, xform, tol).ID;
+                n.mNodes[1] = TransformNode(nd, loNode, xform, tol).ID;
                 // The frame is added after both end nodes are replaced. An orientation node is
                 // copied afterwards, with the same loNode and tolerance.
                 activeGroup.mData.AddFrame(n);
-                if (n.mOrientNodeID > 0)
+                if (n.mOrientNode > 0)
                 {
-                    nd = activeGroup.mData.mJoints[n.mOrientNodeID];
-                    n.mOrientNodeID = TransformNode(nd, loNode, xform, tol).ID;
+                    nd = activeGroup.mData.mJoints[n.mOrientNode];
+                    n.mOrientNode = TransformNode(nd, loNode, xform, tol).ID;
                 }
                 else
                 {
@@ -304,7 +304,7 @@ namespace ZenviNia
                     pt2.Transform(xform);
                     pt2 = SolviFen.SolviFen.mScaleFromCAD * pt2;
                     Vector3d v2 = pt2 - ptStart;
-                    n.setOrientationVector(v2, 0);
+                    n.setOrientation(v2, 0);
                 }
                 return n;
             }
@@ -326,22 +326,22 @@ namespace ZenviNia
             // read from the model manager.
             if (!StructureModel.mLayers.initialized)
                 StructureModel.mLayers.SetupLayers(rhinoDoc, activeGroup, true, false);
-            SAPNode n = activeGroup.mData.mJoints[e.mPointsLowID[0]];
+            SAPNode n = activeGroup.mData.mJoints[e.mNodes[0]];
             // Nodes already baked are skipped, so two frames sharing a node draw it only once.
-            if(n != null && !n.baked)
+            if(n != null && !n.mBaked)
                 bakeNode(rhinoDoc, n);
-            n = activeGroup.mData.mJoints[e.mPointsLowID[1]];
-            if (n != null && !n.baked)
+            n = activeGroup.mData.mJoints[e.mNodes[1]];
+            if (n != null && !n.mBaked)
                 bakeNode(rhinoDoc, n);
-            e.bakeMeshesOnly(rhinoDoc, StructureModel.mLayers.centreLineLayer.LayerIndex);
+            e.drawAnalytical(rhinoDoc, StructureModel.mLayers.centreLineLayer.LayerIndex);
             if (StructureModel.mDocOptions.optDraw3D)
             {
-                if(activeGroup.mData.mSections[e.mSectLowID] == null)
+                if(activeGroup.mData.mSections[e.propID] == null)
                 {
-                    SAPSect sect = new SAPSect((StructPropSec)activeGroup.mData.mSections[e.mSectLowID]);
+                    SAPSect sect = new SAPSect((StructPropSec)activeGroup.mData.mSections[e.propID]);
                     activeGroup.mData.mSections.Add(sect);
                 }
-                e.bakeDrawing(rhinoDoc);
+                e.CreateElem(rhinoDoc);
             }
             return e.Guid;
         }
@@ -354,7 +354,7 @@ namespace ZenviNia
                 SAPFrame existing = f;
                 if(existing != null)
                 {
-                    points.AddRange(existing.mPointsLowID);
+                    points.AddRange(existing.mNodes);
                     activeGroup.mData.DeleteFrame(existing, false);
                 }
                 // Points are released after the frame is removed. Each end node therefore loses
@@ -397,15 +397,15 @@ namespace ZenviNia
                     // the node lookup.
                     pt = new Point3d(nPt1.X * unitsLength, nPt1.Y * unitsLength, nPt1.Z * unitsLength);
                     SAPNode nd = activeGroup.mData.GetOrCreateJoint(pt, ref loNodeID, out found);
-                    loPID = nd.mLowID;
-                    nd.mCount++;
+                    loPID = nd.mID;
+                    nd.mIndex++;
                 }
                 if (nodeIDTwo <= 0 && nPt2 != Point3d.Unset)
                 {
                     pt = new Point3d(nPt2.X * unitsLength, nPt2.Y * unitsLength, nPt2.Z * unitsLength);
                     SAPNode nd = activeGroup.mData.GetOrCreateJoint(pt, ref loNodeID, out found);
-                    hiPID = nd.mLowID;
-                    nd.mCount++;
+                    hiPID = nd.mID;
+                    nd.mIndex++;
                 }
                 // A curve overrides the node IDs and points given above. It is duplicated before
                 // being moved into model space, so the caller's curve is left unchanged.
@@ -414,12 +414,12 @@ namespace ZenviNia
                     Curve dup = cl.DuplicateCurve();
                     dup.Transform(SolviFen.SolviFen.mXformFromCAD);
                     SAPNode nd = activeGroup.mData.GetOrCreateJoint(dup.PointAtStart, ref loNodeID, out found);
-                    loPID = nd.mLowID;
-                    nd.mCount++;
+                    loPID = nd.mID;
+                    nd.mIndex++;
 
                     nd = activeGroup.mData.GetOrCreateJoint(dup.PointAtEnd, ref loNodeID, out found);
-                    hiPID = nd.mLowID;
-                    nd.mCount++;
+                    hiPID = nd.mID;
+                    nd.mIndex++;
                 }
                 if (loPID == hiPID && prevID == 0)
                     return null;
@@ -468,7 +468,7 @@ namespace ZenviNia
             }
             if (!StructureModel.mLayers.initialized)
                 StructureModel.mLayers.SetupLayers(rhinoDoc, activeGroup, true, false);
-            line.bakeGeometry(rhinoDoc);
+            line.delete(rhinoDoc);
             SAPNode n = activeGroup.mData.mJoints[line.mNodes[0]];
             if (n != null)
                 bakeNode(rhinoDoc, n);
@@ -495,17 +495,17 @@ namespace ZenviNia
         public static System.Guid bakeArea(RhinoDoc doc, IStructArea area)
         {
             // Only an area already in the model can be baked. An unknown ID returns Guid.Empty.
-            SAPAreaElement a = activeGroup.mData.mSAPAreas[area.ID] as SAPAreaElement;
+            SAPArea a = activeGroup.mData.mSAPAreas[area.ID] as SAPArea;
             if (a == null)
                 return Guid.Empty;
             if (!StructureModel.mLayers.initialized)
                 StructureModel.mLayers.SetupLayers(doc, activeGroup, true, false);
-            a.bakeDrawing(doc);
+            a.CreateElem(doc);
             return a.Guid;
         }
         public static void releaseArea(int id)
         {
-            activeGroup.mData.mSAPAreas.removeIfFound(id, true);
+            activeGroup.mData.mSAPAreas.lockable_physdeleteByID(id, true);
         }
         #endregion
 
@@ -521,18 +521,18 @@ namespace ZenviNia
             }
             if (!StructureModel.mLayers.initialized)
                 StructureModel.mLayers.SetupLayers(rhinoDoc, activeGroup, true, false);
-            fe.bakeMeshesOnly(rhinoDoc, StructureModel.mLayers.centreLineLayer.LayerIndex);
+            fe.drawAnalytical(rhinoDoc, StructureModel.mLayers.centreLineLayer.LayerIndex);
             // GetUpperBound makes the loop cover every corner node, three or four, whatever the
             // element's size.
-            for (int j = 0; j <= fe.mPointsLowID.GetUpperBound(0); j++)
+            for (int j = 0; j <= fe.mNodes.GetUpperBound(0); j++)
             {
-                SAPNode node = activeGroup.mData.mJoints[fe.mPointsLowID[j]];
+                SAPNode node = activeGroup.mData.mJoints[fe.mNodes[j]];
                 bakeNode(rhinoDoc, node);
             }
             // The extruded drawing is made only when the 2D extrusion option is set. The meshes
             // are always baked.
             if(StructureModel.mDocOptions.optExtrude2d)
-                fe.bakeDrawing(rhinoDoc);
+                fe.CreateElem(rhinoDoc);
             return fe.Guid;
         }
         public static List<SAPArea> MeshGenFE(string prop, Mesh mesh, double tol, out List<StructNode> nodes, bool triangulate)
@@ -542,7 +542,7 @@ namespace ZenviNia
             // The shortcut overload looks up or creates the named 2D property, applies it to every
             // face, and uses default attributes. It discards the reshaped-face mesh.
             StructElem.StructFiniteElemAtts atts = new StructElem.StructFiniteElemAtts(1, "", 1, System.Drawing.Color.Empty, false, 1, null, null, tol, 0);
-            return MeshGenFE(new List<int>(new int[] { sect.mLowID }), mesh, atts, out nodes, triangulate, null, null, null, out m);
+            return MeshGenFE(new List<int>(new int[] { sect.mID }), mesh, atts, out nodes, triangulate, null, null, null, out m);
         }
         public static List<SAPArea> MeshGenFE(List<int> propIDs, Mesh mesh, ZenviNia.Structure.Elements.StructElem.StructFiniteElemAtts atts, out List<StructNode> nodes, bool triangulate, List<Vector3d> orientations, List<double> rotAngles, IStructNode orientNode, out Mesh reshapedFaces)
         {
@@ -584,8 +584,8 @@ namespace ZenviNia
                 // ID that was found. Every vertex adds one use to its node, even if it is shared.
                 SAPNode nd = activeGroup.mData.GetOrCreateJoint(new Point3d(ptThree.X * scale, ptThree.Y * scale, ptThree.Z * scale), ref nextID, tol, out found);
                 if (found)
-                    nd.mTag = "Found:" + nd.mLowID.ToString();
-                nd.mCount++;
+                    nd.mTag = "Found:" + nd.mID.ToString();
+                nd.mIndex++;
                 nodes.Add(nd);
                 ptIDs[i] = nd.ID;
             }

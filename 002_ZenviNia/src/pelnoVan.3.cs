@@ -493,17 +493,17 @@ namespace ZenviNia  {
         #endregion LoadBeamThermal
         #endregion StructLoads
         /// <summary>
-        /// Reads and writes the model units held in activeGroup.czf.
+        /// Reads and writes the model units held in activeGroup.mUnits.
         /// </summary>
         public static ZenviNia.Structure.StructureAnalysisModel.UNITS Units {
-            get { return activeGroup.czf; }
-            // The setter stores the value in both defaultSet and activeGroup.czf, so the two hold the same value
+            get { return activeGroup.mUnits; }
+            // The setter stores the value in both defaultSet and activeGroup.mUnits, so the two hold the same value
             // after each assignment.
-            set { defaultSet = activeGroup.czf = value; }
+            set { defaultSet = activeGroup.mUnits = value; }
         }
         public static bool UpdateTag {
-            get { return activeGroup.czi; }
-            set { activeGroup.czi = value; }
+            get { return activeGroup.SaveExtraInformation; }
+            set { activeGroup.SaveExtraInformation = value; }
         }
         /// <summary>
         /// Write-only property. The path is stored in activeGroup.czk and cannot be read back through this

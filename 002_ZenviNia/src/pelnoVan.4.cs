@@ -27,7 +27,7 @@ namespace ZenviNia
             // Seeds the set of case IDs already in the solve list so a case named in several
             // places is added only once. For example, with cases 1 and 2 already present and
             // combinations using {2, 3} and {3, 5}, only 3 and 5 get added.
-            List<int> momitTheseIndices = options.mLoadCases.ConvertAll(x => x.ID);
+            List<int> momitTheseIndices = options.loadCases.ConvertAll(x => x.ID);
             foreach (StructLoads.StructLoadCaseCombination combination in inputs.DeflectionCombinations)
                 foreach (int i in combination.mCases)
                 {
@@ -38,7 +38,7 @@ namespace ZenviNia
                     momitTheseIndices.Add(i);
                     // The solve list grows here, so the caller's SolveOptions ends up holding
                     // every case that the design combinations need.
-                    options.mLoadCases.Add(activeGroup.mData.mLoadCases[i]);
+                    options.loadCases.Add(activeGroup.mData.mLoadCases[i]);
                 }
             // Strength combinations go through the same dedupe set, so a case shared with a
             // deflection combination is not added twice.
@@ -48,7 +48,7 @@ namespace ZenviNia
                     if (i <= 0 || momitTheseIndices.Contains(i))
                         continue;
                     momitTheseIndices.Add(i);
-                    options.mLoadCases.Add(activeGroup.mData.mLoadCases[i]);
+                    options.loadCases.Add(activeGroup.mData.mLoadCases[i]);
                 }
             // A result request's combo case is also added, so the later query finds that case
             // already solved.
@@ -58,9 +58,9 @@ namespace ZenviNia
                 if (i <= 0 || momitTheseIndices.Contains(i))
                     continue;
                 momitTheseIndices.Add(i);
-                options.mLoadCases.Add(activeGroup.mData.mLoadCases[i]);
+                options.loadCases.Add(activeGroup.mData.mLoadCases[i]);
             }
-            CSiAPIv1.cSapModel SapModel = StructureAnalysisModel.mContainingInstances.SapModel;
+            CSiAPIv1.cSapModel SapModel = StructureAnalysisModel.myETABSObject.SapModel;
             // Design inputs are pushed to the model before any solve, so they are in place when
             // the design step runs.
             design.setInputs(SapModel, inputs);
@@ -79,7 +79,7 @@ namespace ZenviNia
                 // Reuse requires every case in the solve list to be available. A single missing
                 // name forces a full solve.
                 solveFirst = false;
-                foreach (SAP.SAPLoadCase lc in options.mLoadCases)
+                foreach (SAP.SAPLoadCase lc in options.loadCases)
                     if (!available.Contains(lc.Name))
                     {
                         solveFirst = true; break;
@@ -94,7 +94,7 @@ namespace ZenviNia
                 query(extractResults, results, attachToInstance, ref log);
             // Design-result extraction runs only when design reports success. On failure, resultsD
             // is left untouched.
-            bool designed = activeGroup.design(design, inputs);
+            bool designed = activeGroup.setDesignOptions(design, inputs);
             if (designed && extractResultsD?.Count > 0)
                 query(extractResultsD, resultsD, attachToInstance, ref log);
             return designed;
@@ -102,16 +102,16 @@ namespace ZenviNia
 
         public static bool modifyModel(List<ModifyModel> modifications, string savefileName, bool save, ref string log)
         {
-            activeGroup.modify(modifications, ref log);
+            activeGroup.updateAnalysisModel(modifications, ref log);
             if (save)
-                activeGroup.save(savefileName);
+                activeGroup.SaveModel(savefileName);
             return true;
         }
         public static bool modifyDesignModel(List<ModifyModel> modifications, string savefileName, bool save, ref string log)
         {
-            activeGroup.modifyDesignModel(modifications, ref log);
+            activeGroup.updateDesignModel(modifications, ref log);
             if (save)
-                activeGroup.save(savefileName);
+                activeGroup.SaveModel(savefileName);
             return true;
         }
         public static bool modifyBake(List<ModifyModel> modifications, string templateFileName, string solveFileName, bool save, bool attachToInstance, ref string log)
@@ -119,31 +119,31 @@ namespace ZenviNia
             // Without a target file name, nothing is saved, whatever the caller passed.
             if (string.IsNullOrEmpty(solveFileName))
                 save = false;
-            activeGroup.enableInstanceProperties();
+            activeGroup.openAPI();
             if (!System.IO.File.Exists(templateFileName))
                 return false;
             // The template is read first, then the modifications are applied to it, and then it is
             // saved. This order means the saved file holds the modified template.
-            activeGroup.readModel(mCheckedLevel, attachToInstance, templateFileName);
-            activeGroup.modify(modifications, ref log);
+            activeGroup.openModel(mCheckedLevel, attachToInstance, templateFileName);
+            activeGroup.updateAnalysisModel(modifications, ref log);
             if (save)
-                activeGroup.save(solveFileName);
+                activeGroup.SaveModel(solveFileName);
             // Instance properties are turned off again on the success path only. The early return
             // for a missing template comes after they are enabled.
-            activeGroup.disableInstanceProperties();
+            activeGroup.showAPI();
             return true;
         }
         public static bool modifySolve(List<ModifyModel> modifications, string templateFileName, string solveFileName, SolveOptions options, List<Results.ResultsExtract> extractResults, List<List<object>> results, bool attachToInstance, ref string log)
         {
             // Saving the solved model depends only on whether a file name was given.
             bool save = !string.IsNullOrEmpty(solveFileName);
-            activeGroup.enableInstanceProperties();
-            activeGroup.readModel(mCheckedLevel, attachToInstance, templateFileName);
-            activeGroup.modify(modifications, ref log);
-            activeGroup.solve(solveFileName, save, options, ref log);
+            activeGroup.openAPI();
+            activeGroup.openModel(mCheckedLevel, attachToInstance, templateFileName);
+            activeGroup.updateAnalysisModel(modifications, ref log);
+            activeGroup.BakeModel(solveFileName, save, options, ref log);
             if (extractResults != null && extractResults.Count > 0)
                 query(extractResults, results, attachToInstance, ref log);
-            activeGroup.disableInstanceProperties();
+            activeGroup.showAPI();
             return true;
         }
         public static bool solve(StructureAnalysisModel.BakeOptions bakeOptions, bool bake, List<ModifyModel> modifications, SolveOptions options, List<Results.ResultsExtract> extractResults, List<List<object>> results, ref string log)
@@ -151,7 +151,7 @@ namespace ZenviNia
             string bakeError = "";
             // A bake error is reported but does not stop the solve.
             if (bake)
-                activeGroup.bake(bakeOptions, ref bakeError);
+                activeGroup.bakeVirtual(bakeOptions, ref bakeError);
             if (!string.IsNullOrEmpty(bakeError))
                 valleBex.printMessage(bakeError);
             // The solve is always attached to the instance. The caller's AttachToInstance flag
@@ -160,11 +160,11 @@ namespace ZenviNia
             // Modifications are applied after the bake and before the solve, so the solve sees
             // them.
             if (modifications != null && modifications.Count > 0)
-                activeGroup.modify(modifications, ref log);
-            activeGroup.solve(bakeOptions.DocumentPath, attachToInstance, options, ref log);
+                activeGroup.updateAnalysisModel(modifications, ref log);
+            activeGroup.BakeModel(bakeOptions.DocumentPath, attachToInstance, options, ref log);
             if (extractResults != null && extractResults.Count > 0)
                 query(extractResults, results, bakeOptions.AttachToInstance, ref log);
-            activeGroup.disableInstanceProperties();
+            activeGroup.showAPI();
             return true;
         }
         public static bool query(List<Results.ResultsExtract> extractResults, List<List<object>> results, bool attachToInstance, ref string log)
@@ -200,7 +200,7 @@ namespace ZenviNia
                 return false;
             // Design outcomes are sorted into the failed, notChecked and designed lists supplied
             // by the caller.
-            activeGroup.applyDesignResults(designTasks, failed, notChecked, designed);
+            activeGroup.DesignModel(designTasks, failed, notChecked, designed);
             // The query output goes into a throwaway list, so the caller's results list is not
             // filled by this call.
             query(extractResults, new List<List<object>>(), bakeOptions.AttachToInstance, ref log);
@@ -337,7 +337,7 @@ namespace ZenviNia
                     Point3d ptPos1c = new Point3d(nPt1.X, nPt1.Y, nPt1.Z) * factor;
                     newNode1 = allocateNode(nPt1, null, Plane.Unset, lowestAvailableNodeID, 0, coincNodeTol, true);
                     NodeOne = newNode1.ID;
-                    Point3d pos1check = newNode1.mPoint;
+                    Point3d pos1check = newNode1.ModelPoint;
                     if (pos1check.DistanceTo(ptPos1c) > coincNodeTol)
                         _ = ptPos1c - pos1check;
                 }
@@ -355,7 +355,7 @@ namespace ZenviNia
                     Point3d ptPos2c = new Point3d(nPt2.X * factor, nPt2.Y * factor, nPt2.Z * factor);
                     newNode2 = allocateNode(nPt2, null, Plane.Unset, lowestAvailableNodeID, 0, coincNodeTol, true);
                     NodeTwo = newNode2.ID;
-                    Point3d pos2check = newNode2.mPoint;
+                    Point3d pos2check = newNode2.ModelPoint;
                     if (pos2check.DistanceTo(ptPos2c) > coincNodeTol)
                         _ = ptPos2c - pos2check;
                 }
@@ -373,7 +373,7 @@ namespace ZenviNia
                 StructNode sN = activeGroup.mData.mJoints[NodeOne];
                 string pos1String = "";
                 if (sN != null)
-                    pos1String = sN.mPoint.ToString();
+                    pos1String = sN.ModelPoint.ToString();
                 if (newNode1 != null)
                     newNode1.mIndex--;
                 if (newNode2 != null)
@@ -418,7 +418,7 @@ namespace ZenviNia
                     Point3d ptPos1c = new Point3d(nPt1.X, nPt1.Y, nPt1.Z) * factor;
                     newNode1 = allocateNode(nPt1, null, Plane.Unset, lowestAvailableNodeID, 0, coincNodeTol, true);
                     NodeOne = newNode1.ID;
-                    Point3d pos1check = newNode1.mPoint;
+                    Point3d pos1check = newNode1.ModelPoint;
                     if (pos1check.DistanceTo(ptPos1c) > coincNodeTol)
                         _ = ptPos1c - pos1check;
                 }
@@ -436,7 +436,7 @@ namespace ZenviNia
                     Point3d ptPos2c = new Point3d(nPt2.X * factor, nPt2.Y * factor, nPt2.Z * factor);
                     newNode2 = allocateNode(nPt2, null, Plane.Unset, lowestAvailableNodeID, 0, coincNodeTol, true);
                     NodeTwo = newNode2.ID;
-                    Point3d pos2check = newNode2.mPoint;
+                    Point3d pos2check = newNode2.ModelPoint;
                     if (pos2check.DistanceTo(ptPos2c) > coincNodeTol)
                         _ = ptPos2c - pos2check;
                 }
@@ -455,13 +455,13 @@ namespace ZenviNia
                 // Unlike the point branch, the curve end points are passed without scaling.
                 newNode1 = allocateNode(sp, null, Plane.Unset, lowestAvailableNodeID, 0, coincNodeTol, true);
                 NodeOne = newNode1.ID;
-                Point3d pos1check = newNode1.mPoint;
+                Point3d pos1check = newNode1.ModelPoint;
                 if (pos1check.DistanceTo(sp) > coincNodeTol)
                     _ = sp - pos1check;
                 sp = cl.PointAtEnd;
                 newNode2 = allocateNode(sp, null, Plane.Unset, lowestAvailableNodeID, 0, coincNodeTol, true);
                 NodeTwo = newNode2.ID;
-                pos1check = newNode2.mPoint;
+                pos1check = newNode2.ModelPoint;
                 if (pos1check.DistanceTo(sp) > coincNodeTol)
                     _ = sp - pos1check;
             }
@@ -472,7 +472,7 @@ namespace ZenviNia
                 StructNode sN = activeGroup.mData.mJoints[NodeOne];
                 string pos1String = "";
                 if (sN != null)
-                    pos1String = sN.mPoint.ToString();
+                    pos1String = sN.ModelPoint.ToString();
                 if (newNode1 != null)
                     newNode1.mIndex--;
                 if (newNode2 != null)
@@ -481,7 +481,7 @@ namespace ZenviNia
             }
             int id = activeGroup.mData.mFrames.findLowestAvailableID(Math.Max(1, loELemID));
             string name = "Cable " + id.ToString();
-            SAPCable cab = new SAPCable(id, NodeOne, NodeTwo, cableType, numSegs, addWeight, projLoad, shapeVal, useDeform, asFrame) { Name = name };
+            SAPCableFrame cab = new SAPCableFrame(id, NodeOne, NodeTwo, cableType, numSegs, addWeight, projLoad, shapeVal, useDeform, asFrame) { Name = name };
             // The property ID is set after construction because the constructor does not take it.
             cab.mPropertyID = prop.ID;
             cab.mNodes = new int[] { NodeOne, NodeTwo };

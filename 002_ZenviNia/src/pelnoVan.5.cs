@@ -26,6 +26,7 @@ using static ZenviNia.Structure.SAP.JointPatternByXYZ;
 using ZenviNia.Structure.Elements;
 using static ZenviNia.Structure.StructLoads.StructLoad;
 using ZenviNia.Structure.StructLoads;
+using StructLists = ZenviNia.Structure.StructLists;
 using Licensing;
 using static ZenviNia.Structure.Elements.StructElem;
 using static ZenviNia.Structure.Props.StructPropSec;
@@ -239,11 +240,11 @@ namespace ZenviNia
                 place.setOrientation(direction, 0);
             activeGroup.mData.AddArea(place);
 
-            // When czi is set, the name is always the prefix from tdd(59648) plus the id, with the
-            // given name appended after a separator if there is one. The inner 'activeGroup.czi ?' test is
+            // When SaveExtraInformation is set, the name is always the prefix from tdd(59648) plus the id, with the
+            // given name appended after a separator if there is one. The inner 'activeGroup.SaveExtraInformation ?' test is
             // always true on this branch.
-            if (activeGroup.czi)
-                place.mName = (activeGroup.czi ? StringResources.Get(59648) : "") + place.mID.ToString() + (string.IsNullOrEmpty(name) ? "" : StringResources.Get(59654) + name);
+            if (activeGroup.SaveExtraInformation)
+                place.mName = (activeGroup.SaveExtraInformation ? StringResources.Get(59648) : "") + place.mID.ToString() + (string.IsNullOrEmpty(name) ? "" : StringResources.Get(59654) + name);
             else if(string.IsNullOrEmpty(name))
                 place.mName = place.mID.ToString();
             else
@@ -333,20 +334,20 @@ namespace ZenviNia
 #region Data API
         public static void comRemove()
         {
-            activeGroup.daq();
+            activeGroup.cleanExternalAfterImport();
         }
         public static void comExtract(string path)
         {
             List<string> lst = new List<string>();
-            activeGroup.dap(path, true, lst);
+            activeGroup.loadResults(path, true, lst);
         }
         public static void comNew(LicenseLevel licenseLevel, bool attachToInstance)
         {
-            // The licence level is stored before dam runs, so it is kept even if dam reports an
+            // The licence level is stored before updateAnalysisModel runs, so it is kept even if it reports an
             // error. Errors are printed, not thrown.
             mCheckedLevel = licenseLevel;
             string errorMessage = "";
-            activeGroup.dam(licenseLevel, false, attachToInstance, ref errorMessage);
+            activeGroup.updateAnalysisModel(licenseLevel, false, attachToInstance, ref errorMessage);
             if (!string.IsNullOrEmpty(errorMessage))
                 valleBex.printMessage(errorMessage);
         }
@@ -553,16 +554,16 @@ namespace ZenviNia
                 if (p != null && string.Compare(p.mName, name, true) == 0)
                     throw new Exception(StringResources.Get(60333) + i.ToString() + StringResources.Get(60291) + name);
             }
-            // The id for the new section comes from dgp with the parameter value epi, not from the
+            // The id for the new section comes from dgp with the parameter value mNumber, not from the
             // 'Last + 1' used for the name scan.
-            id = activeGroup.mData.mSections.findLowestAvailableID(prms.epi);
+            id = activeGroup.mData.mSections.findLowestAvailableID(prms.mNumber);
             SAPSectDesignerProp place = null;
             // With no shapes, nothing is added and null is returned. The name check above still
             // runs and can still throw.
             if (shapes.Count > 0)
             {
                 place = new SAPSectDesignerProp(id, name, material, (SAPSectDesignerProp.DesignType)designtype, prms, shapes);
-                place.eoh.esr = false;
+                place.mSectionOptions.mDraw = false;
                 activeGroup.mData.mSections.Add(place);
             }
             return place;

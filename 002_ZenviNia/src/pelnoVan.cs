@@ -58,15 +58,15 @@ namespace ZenviNia {
     /// </summary>
     public static void changeDatabase(UInt64 id) {
       for(int i = 0 ; i < groups.Count ; ++i ) {
-        if ( groups[i].ID == id ) {
+        if ( groups[i].mModelId == id ) {
           activeGroup = groups[i] ;
           return;
         }
       }
       activeGroup = new StructureAnalysisModel() ;
       activeGroup.IsVirtual = true ;
-      activeGroup.Units = defaultSet ;
-      activeGroup.ID = id ;
+      activeGroup.mUnits = defaultSet ;
+      activeGroup.mModelId = id ;
       groups.Add( activeGroup ) ;
     }
     /// <summary>
@@ -76,8 +76,8 @@ namespace ZenviNia {
     public static void closeDatabase(UInt64 id) {
       var doc = Rhino.RhinoDoc.ActiveDoc;
       for(int i = 0 ; i < groups.Count ; ++i ) {
-        if ( groups[i].ID == id ) {
-          groups[i].unHook(doc, false );
+        if ( groups[i].mModelId == id ) {
+          groups[i].dch(doc, false );
           groups.RemoveAt(i) ;
           return ;
         }
@@ -117,7 +117,7 @@ namespace ZenviNia {
     public static List<Plane> getOrientations(List<int> elements) {
       List<Plane> list = new List<Plane>(elements.Count) ;
       for (int i=0 ; i < elements.Count ; ++i ) {
-        var el = activeGroup.model.StructuralFrameObj[elements[i]] ;
+        var el = activeGroup.mData.mFrames[elements[i]] ;
         var elem = el as StructElem ;
         Plane pl = Plane.Unset ;
         if (elem != null )
@@ -143,19 +143,19 @@ namespace ZenviNia {
       if (string.Compare(System.IO.Path.GetExtension(filePath), ".$2k", true) == 0 )
         model.open2kFile( filePath );
       else
-        model.open( StructObj.STATUS.ACTIVE, filePath, new ImportOptions(), errorMessages );
+        model.ImportSap( StructObj.STATUS.ACTIVE, filePath, new ImportOptions(), errorMessages );
       model.Decompose( nodes, linElems, finElems, mats, sps, aps, lists, patterns, tasks, combinations );
     }
     public static void extractModelCOM(List<StructNode> nodes, List<IStructBeam> linElems, List<SAPArea> finElems, List<StructMaterial> mats
       , List<StructPropSec> sps, List<Struct2DProp> aps, List<StructList> lists, List<SAPLoadPattern> patterns, List<SAPLoadCase> tasks, List<StructLoadCaseCombination> combinations, List<string> errorMessages) {
       licenseLevelCheckDesign() ;
       StructureAnalysisModel model = new StructureAnalysisModel() ;
-      model.openSAP2000( StructObj.STATUS.ACTIVE, new ImportOptions(), errorMessages ) ;
+      model.SapModel_Setup( StructObj.STATUS.ACTIVE, new ImportOptions(), errorMessages ) ;
 
       model.Decompose( nodes, linElems, finElems, mats, sps, aps, lists, patterns, tasks, combinations ) ;
     }
     public static StructNode RetrieveNode(int index) {
-      return activeGroup.model.StructuralPointObj[index] ;
+      return activeGroup.mData.mJoints[index] ;
     }
     public static DatabaseIfc ExportToIFC(ModelView modelView) {
       licenseLevelCheckDesign() ;
@@ -184,7 +184,7 @@ namespace ZenviNia {
       // groups.
       ImportOptions importOptions = new ImportOptions() { ImportForConversion = true } ;
 
-      model.open( StructObj.STATUS.ACTIVE, sourceFile, importOptions, errorMessages ) ;
+      model.ImportSap( StructObj.STATUS.ACTIVE, sourceFile, importOptions, errorMessages ) ;
       var db = model.convertToIfc( modelView, options);
       if (string.IsNullOrEmpty(outputPath))
         outputPath = UtilityIFC.SeekSavePath();
@@ -204,7 +204,7 @@ namespace ZenviNia {
       // into a new model that is not added to groups.
       StructureAnalysisModel model = append ? activeGroup : new StructureAnalysisModel() ;
       // Set before extraction so the geometry read from IFC is scaled by 0.001.
-      model.model.ScaleFactor = 0.001 ;
+      model.mUnitScale = 0.001 ;
       IfcProject project = db.Context as IfcProject ;
       if (project == null) {
         log = "Project not found in Ifc file" ;
@@ -227,7 +227,7 @@ namespace ZenviNia {
       StructureAnalysisModel model = independent ? new StructureAnalysisModel() : new StructureAnalysisModel( activeGroup ) ;
       // A scale factor of 0.001 is applied before extraction, so the geometry read from IFC is
       // scaled by it.
-      model.model.ScaleFactor = 0.001 ;
+      model.mUnitScale = 0.001 ;
       IfcProject project = db.Context as IfcProject ;
       if (project == null) {
         log = "Project not found in Ifc file" ;
@@ -255,7 +255,7 @@ namespace ZenviNia {
       bakeOptions.DocumentPath = savePath ;
       bakeOptions.TemplatePath = templatePath ;
       if (bConvert)
-        model.Units = StructureAnalysisModel.UNITS.kip_ft_F ;
+        model.mUnits = StructureAnalysisModel.UNITS.kip_ft_F ;
       return model.bakeVirtual(bakeOptions, ref errorMessage) ;
     }
     /// <summary>
@@ -267,7 +267,7 @@ namespace ZenviNia {
       try { 
         bool bRet = activeGroup.bakeVirtual(options, ref errorMessage) ;
         if (options.SaveModelOnBake)
-          activeGroup.saveDocument(options.DocumentPath) ;
+          activeGroup.SaveModel(options.DocumentPath) ;
         return bRet;
       } catch(Exception e) {
         valleBex.printMessage("Bake: virtual model error: " + e.Message) ;
@@ -275,26 +275,26 @@ namespace ZenviNia {
       return false ;
     }
     public static void deleteRhinoStructureElement(RhinoDoc doc, Guid uuid) {
-      activeGroup.model.removeRhinoStructureElement(doc, uuid) ;
+      activeGroup.mData.DeleteRhinoObject(doc, uuid) ;
     }
     public static void releaseNode(int id) {
       releaseNode(activeGroup, id) ;
     }
     public static void releaseNode(StructureAnalysisModel model, int id) {
       try {
-        var obj = model.model.StructuralPointObj[id] ;
+        var obj = model.mData.mJoints[id] ;
         if (obj != null)
-          model.model.release(obj) ;
+          model.mData.RemoveJointIfUnused(obj) ;
       } catch(Exception e) {
         valleBex.printMessage("Unable to release node: " + id.ToString() + " : " + e.Message + " : " + e.StackTrace) ;
       }
     }
 
     public static IStructNode duplicateNode(IStructNode node) {
-      var obj = activeGroup.model.StructuralPointObj[node.ID] ;
+      var obj = activeGroup.mData.mJoints[node.ID] ;
       if (obj == null)
-        return new StructNodeSAP(node) ;
-      return new StructNodeSAP(obj);
+        return new SAPNode(node) ;
+      return new SAPNode(obj);
     }
     /// <summary>
     /// Connects the session to the active group first if it is not connected. A node not yet in the
@@ -304,34 +304,34 @@ namespace ZenviNia {
     public static Guid bakeNode(RhinoDoc rhinoDoc, IStructNode node) {
       if (!StructureModel.mLayers.initialized)
         StructureModel.mLayers.SetupLayers(rhinoDoc, activeGroup, true, false) ;
-      var obj = activeGroup.model.StructuralPointObj[node.ID] ;
+      var obj = activeGroup.mData.mJoints[node.ID] ;
       if (obj == null) {
-        obj = new StructNodeSAP(node) ;
-        activeGroup.model.addNode(obj) ;
+        obj = new SAPNode(node) ;
+        activeGroup.mData.AddJoint(obj) ;
       }
       obj.Point = node.Point ;
-      obj.bakeRhino(rhinoDoc) ;
+      obj.bimBake(rhinoDoc) ;
       return obj.Guid ;
     }
     public static IStructNode Node(int index) {
-      return activeGroup.model.StructuralPointObj[index] ;
+      return activeGroup.mData.mJoints[index] ;
     }
     public static void releaseConstraint(List<int> ids) {
       try {
         foreach (int id in ids)
-          activeGroup.model.StructConstraintObj.remove(id, false);
+          activeGroup.mData.mConstraints.lockable_physdeleteByID(id, false);
       } catch (Exception e) {
         valleBex.printMessage("Unable to release constraint: " + e.Message + ": " + e.StackTrace) ;
       }
     }
     public static void releaseConstraint(int id) {
       try {
-        activeGroup.model.StructConstraintObj.remove(id, false);
+        activeGroup.mData.mConstraints.lockable_physdeleteByID(id, false);
       } catch (Exception e) {
         valleBex.printMessage("Unable to release constraint: " + id.ToString() + ": " + e.Message + ": " + e.StackTrace) ;
       }
     }
-    public static IStructFiniteElement FE(int index) { return activeGroup.model.StructuralAreaObj[index] ; }
+    public static IStructFiniteElement FE(int index) { return activeGroup.mData.mSAPAreas[index] ; }
     public static StructNode allocateNode(Point3d pt, StructNodeAttributes atts, int loID, double tol, bool scaleToSI) {
       return allocateNode(pt, atts, Plane.Unset, loID, 0, tol, scaleToSI) ;
     }
@@ -354,16 +354,16 @@ namespace ZenviNia {
       else if (Math.Abs(tol) > 0.000001)
         mapTol = tol * (scaleToSI ? SolviFen.SolviFen.mScaleFromCAD : 1) ;
 
-      var pObject = model.model.RetreiveStructuralObject(ip, ref id, mapTol, out bUnique );
+      var pObject = model.mData.GetOrCreateJoint(ip, ref id, mapTol, out bUnique );
 
-      // The result is cast with 'as', so a lookup that does not return a StructNodeSAP gives null
+      // The result is cast with 'as', so a lookup that does not return a SAPNode gives null
       // and the next line throws.
-      StructNodeSAP pointObject = pObject as StructNodeSAP ;
+      SAPNode pointObject = pObject as SAPNode ;
       // Ordinate is incremented on every allocation, so reusing a node found within the tolerance
       // raises it again.
-      pointObject.Ordinate++ ;
+      pointObject.mIndex++ ;
       if (atts != null)
-        pointObject.atts( atts ) ;
+        pointObject.ApplyAttributes( atts ) ;
       // With extra information on, the name always carries the "#id" prefix. Otherwise the
       // attribute name is used as given, unless another node already holds that name; in that case
       // the id is prefixed to keep names apart.
@@ -371,7 +371,7 @@ namespace ZenviNia {
         pointObject.Name = "#" + pointObject.ID.ToString() + (atts != null && !string.IsNullOrEmpty(atts.Name) ? ": " + atts.Name : "");
       else {
         if (atts != null && !string.IsNullOrEmpty(atts.Name)) {
-          var n = model.model.StructuralPointObj.getByName(atts.Name) ;
+          var n = model.mData.mJoints.getByName(atts.Name) ;
           if (n != null && n != pointObject)
             pointObject.Name = pointObject.ID.ToString() + ": " + atts.Name ;
           else
@@ -380,20 +380,20 @@ namespace ZenviNia {
           pointObject.Name = pointObject.ID.ToString();
       }
       if (localAxis.IsValid)
-        pointObject.LocalAxis = localAxis ;
-      pointObject.__merge = merge ;
+        pointObject.mLocalPlane = localAxis ;
+      pointObject.mMergeNumber = merge ;
       // A negative tolerance is the only case that sets acquire.
-      pointObject.acquire = (tol < 0) ;
+      pointObject.mAutoMesh = (tol < 0) ;
       return pointObject;
     }
     public static void releasePoint(int id) {
       try {
-        var node = activeGroup.model.StructuralNodeObj[id] ;
+        var node = activeGroup.mData.mNodes[id] ;
         if (node != null ) {
           // A point is released only when no elements or constraints still refer to it. Errors are
           // logged, not thrown.
-          if (node.ElementIDs.Count == 0 && node.ConstraintObjectIDs.Count == 0) {
-            activeGroup.model.releasePoint(node, false) ;
+          if (node.mElementIds.Count == 0 && node.ConstraintObjectIDs.Count == 0) {
+            activeGroup.mData.RemoveNode(node, false) ;
           }
         }
       } catch (Exception e) {
@@ -403,28 +403,28 @@ namespace ZenviNia {
     private static void releasePoint(StructNode node) {
       try {
         var nd = node as StructNode ;
-        if (nd != null && nd.ElementIDs.Count == 0 && nd.ConstraintObjectIDs.Count == 0)
-          activeGroup.model.releasePoint(nd, false);
+        if (nd != null && nd.mElementIds.Count == 0 && nd.ConstraintObjectIDs.Count == 0)
+          activeGroup.mData.RemoveNode(nd, false);
       } catch (Exception e) {
         valleBex.printMessage("Unable to releasePoint: " + (node == null ? "null" : node.ID.ToString()) + " : " + e.Message + " : " + e.StackTrace) ;
       }
     }
     public static IStructNode duplicatePoint(IStructNode node) {
-      var obj = activeGroup.model.StructuralNodeObj[node.ID] ;
+      var obj = activeGroup.mData.mNodes[node.ID] ;
       if (obj == null)
         return new StructNode(node) ;
       return new StructNode(obj);
     }
     public static Guid bakePoint(RhinoDoc rhinoDoc, IStructNode node) {
-      var obj = activeGroup.model.StructuralNodeObj[node.ID] ;
+      var obj = activeGroup.mData.mNodes[node.ID] ;
       if (obj == null) {
         obj = new StructNode(node) ;
-        activeGroup.model.addPoint(obj) ;
+        activeGroup.mData.AddNode(obj) ;
       }
       obj.Point = node.Point;
       if (!StructureModel.mLayers.initialized)
         StructureModel.mLayers.SetupLayers(rhinoDoc, activeGroup, true, false) ;
-      obj.bakeRhino(rhinoDoc) ;
+      obj.bimBake(rhinoDoc) ;
       return obj.Guid ;
     }
     /// <summary>
@@ -440,12 +440,12 @@ namespace ZenviNia {
       ip.Transform(SolviFen.SolviFen.mXformFromCAD) ;
       int id = Math.Max(1, loID) ;
       bool bUnique = false ;
-      var pObject = activeGroup.model.RetreiveStructuralNode(ip, ref id, tol, out bUnique ) ;
-      pObject.atts(atts) ;
+      var pObject = activeGroup.mData.GetOrCreateNode(ip, ref id, tol, out bUnique ) ;
+      pObject.ApplyAttributes(atts) ;
       return pObject;
     }
     public static SAPFrame allocateBeam(StructElem.StructCurveElemAtts atts, int prop, int nodeIDOne, int nodeIDTwo, Point3d nPt1, Point3d nPt2, Curve cl, int nodeIDOrient, Point3d ptOrient, double angle) {
-      return allocateFrame(atts, prop, nodeIDOne, nodeIDTwo, nPt1, nPt2, cl, nodeIDOrient, ptOrient, angle);
+      return allocateSAPFrame(atts, prop, nodeIDOne, nodeIDTwo, nPt1, nPt2, cl, nodeIDOrient, ptOrient, angle);
     }
   }
 }

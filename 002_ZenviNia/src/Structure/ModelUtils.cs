@@ -26,7 +26,7 @@ namespace ZenviNia.Structure
         /// <summary>
         /// Writes the model as text. A header comes first. Then come nodes, frames, frame
         /// assignments, a second frame block, areas and sections, each under its own heading. Last
-        /// comes the closing part from czx. A block and its heading are left out when the block is
+        /// comes the closing part from getSetting. A block and its heading are left out when the block is
         /// empty.
         /// </summary>
         internal static string ModelToText(StructureAnalysisModel m)
@@ -118,7 +118,7 @@ namespace ZenviNia.Structure
             }
             if (sects != "")
                 cs = (((cs + StringResources.Get(177004)) + SAPSect.gea + StringResources.Get(177004)) + sects);
-            cs += m.czx();
+            cs += m.getSetting();
             return cs;
         }
 
@@ -375,9 +375,9 @@ namespace ZenviNia.Structure
                         break;
                     }
                     // Each line before the marker is checked for a scale. A positive value becomes
-                    // a uniform scale t. For example, czz returning 1000 gives t = 0.001. The last
+                    // a uniform scale t. For example, ReadLengthUnits returning 1000 gives t = 0.001. The last
                     // positive line wins.
-                    double r2 = 1 / myMod.czz(lines[i]);
+                    double r2 = 1 / myMod.ReadLengthUnits(lines[i]);
 
                     if (r2 > 0)
                         t = Transform.Scale(Plane.WorldXY, r2, r2, r2);
@@ -477,7 +477,7 @@ namespace ZenviNia.Structure
                 }
             }
             valleBex.ni = NumberFormatInfo.CurrentInfo;
-            s = s + myMod.czx();
+            s = s + myMod.getSetting();
             valleBex.ni = (NumberFormatInfo)ir.NumberFormat.Clone();
             if (!NoTransform)
             {

@@ -251,7 +251,7 @@ namespace ZenviNia.Structure
             /// </summary>
             public BakeFactory(cSapModel model)
             {
-                version = StructureAnalysisModel.czv(model, out versionName);
+                version = StructureAnalysisModel.getCSIVersion(model, out versionName);
                 existingNames = new HashSet<string>();
                 if (version < 23)
                     return;

@@ -30,12 +30,12 @@ namespace ZenviNia.Structure
                 launchAPI(license, "", noGUIWindow, ref message);
             }
             double loadFactor = 1, lengthFactor = 1;
-            setFactors(czf, out lengthFactor, out loadFactor);
+            setFactors(mUnits, out lengthFactor, out loadFactor);
             // Force keeps the literal "Force" for N_cm_C and N_mm_C and for any unmatched units,
             // and length keeps "Meter" where no case sets it. These strings are passed unchanged
             // to each extractor's getResults.
             string force = "Force", length = "Meter";
-            switch (czf)
+            switch (mUnits)
             {
                 case UNITS.kgf_cm_C:
                     force = "KgF";
@@ -125,7 +125,7 @@ namespace ZenviNia.Structure
             {
                 // The model's UNITS value is cast directly to eUnits here, with no +1 shift as in
                 // setFactors.
-                eUnits un = (eUnits)czf;
+                eUnits un = (eUnits)mUnits;
                 string filePath = modelFilePath();
                 launchAPI(license, filePath, noGUIWindow, ref failMessage);
                 if (myETABSObject == null)
@@ -472,8 +472,8 @@ namespace ZenviNia.Structure
                 return false;
             }
             // Database units the UNITS enum cannot parse fall back to kN_m_C.
-            if (!Enum.TryParse<UNITS>(myETABSObject.SapModel.GetDatabaseUnits().ToString(), out czf))
-                czf = UNITS.kN_m_C;
+            if (!Enum.TryParse<UNITS>(myETABSObject.SapModel.GetDatabaseUnits().ToString(), out mUnits))
+                mUnits = UNITS.kN_m_C;
             valleBex.printMessage(path + " opened in " + AppName + ".");
             valleBex.warningsOLE(true);
             return true;
@@ -544,7 +544,7 @@ namespace ZenviNia.Structure
         }
         internal void updateAnalysisModel(List<ModifyModel> modify, ref string sectionMessage)
         {
-            UNITS au = czf;
+            UNITS au = mUnits;
             double lengthFactor = 1, loadFactor = 1;
             setFactors(au, out lengthFactor, out loadFactor);
             // The lock must be cleared before edits are applied. It is not restored afterwards, so
@@ -576,17 +576,17 @@ namespace ZenviNia.Structure
                 mm.modify(myETABSObject.SapModel, lengthFactor, loadFactor, ref sectionMessage);
             if (setHinge.Count > 0)
             {
-                SetHingeProperties sah = new SetHingeProperties(myETABSObject.SapModel, lengthFactor, loadFactor);
+                global::welreLix.NonlinearTables sah = new global::welreLix.NonlinearTables(myETABSObject.SapModel, lengthFactor, loadFactor);
                 foreach (SetHinge sh in setHinge)
-                    sah.assign(sh.hinge);
-                sah.apply(myETABSObject.SapModel);
+                    sah.AddHinge(sh.hinge);
+                sah.Apply(myETABSObject.SapModel);
             }
             if (assignHinge.Count > 0)
             {
-                AssignHinges ah = new AssignHinges(myETABSObject.SapModel);
+                global::welreLix.FrameHingeAssignments ah = new global::welreLix.FrameHingeAssignments(myETABSObject.SapModel);
                 foreach (AssignHinge hh in assignHinge)
-                    ah.assign(hh.frame, new List<SAPHingeAssign> { hh.hingeAssign }, lengthFactor);
-                ah.end(true);
+                    ah.AddHinges(hh.frame, new List<SAPHingeAssign> { hh.hingeAssign }, lengthFactor);
+                ah.WriteTable(true);
             }
             myETABSObject.SapModel.View.RefreshWindow(0);
         }
@@ -595,7 +595,7 @@ namespace ZenviNia.Structure
         {
             bool bDesignSteel = false;
             bool bDesignConcrete = false;
-            UNITS au = czf;
+            UNITS au = mUnits;
             double lengthFactor = 1, loadFactor = 1;
             setFactors(au, out lengthFactor, out loadFactor);
             // The lock state is read but ignored here, and the model is not unlocked.

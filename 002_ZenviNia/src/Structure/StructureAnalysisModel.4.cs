@@ -73,10 +73,10 @@ namespace ZenviNia.Structure
                             SAP.SAPSectDesignerProp section = new SAP.SAPSectDesignerProp(colour, name, null, designType, parameters, shapes);
                             // Color holds the colour the API returned for this section. The shape
                             // calls above can overwrite it.
-                            section.balanceOffset(Color);
-                            section.isTemplate = false;
-                            if (section.prop != null)
-                                section.description = section.prop.ToString();
+                            section.setColorFromRGB(Color);
+                            section.mParseDef = false;
+                            if (section.mStructProperty != null)
+                                section.Description = section.mStructProperty.ToString();
                             section.Status = stat;
                             if (!string.IsNullOrEmpty(matName))
                             {
@@ -84,7 +84,7 @@ namespace ZenviNia.Structure
                                 // that case the section keeps its default material index.
                                 StructMaterial mat = mData.mMaterials.establishByName(matName);
                                 if (mat != null)
-                                    section.mMatIndex = mat.mIndex;
+                                    section.mMatIndex = mat.mID;
                             }
                             mData.mSections.Add(section);
                         }
@@ -105,18 +105,18 @@ namespace ZenviNia.Structure
                     if (fProps.GetISection(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref bottomWidth, ref bottomFlange, ref Color, ref notes, ref guid) == 0)
                     {
                         colour = mData.mSections.nextColour(colour);
-                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
+                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         if (bottomWidth == width && bottomFlange == flange)
-                            section.prop = new Props.StructIProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance, 0);
+                            section.mStructProperty = new Props.StructIProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance, 0);
                         else
-                            section.prop = new Props.StructTapIProperties(name, depth * tolerance, width * tolerance, bottomWidth * tolerance, web * tolerance, web * tolerance, flange * tolerance, bottomFlange * tolerance);
-                        section.isTemplate = false; section.description = section.prop.ToString();
+                            section.mStructProperty = new Props.StructTapIProperties(name, depth * tolerance, width * tolerance, bottomWidth * tolerance, web * tolerance, web * tolerance, flange * tolerance, bottomFlange * tolerance);
+                        section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
                             StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
-                                section.mMatIndex = mat.mIndex;
+                                section.mMatIndex = mat.mID;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
@@ -132,17 +132,17 @@ namespace ZenviNia.Structure
                     if (fProps.GetChannel(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
                         colour = mData.mSections.nextColour(colour);
-                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
+                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         // The channel profile is given an empty name, unlike the other shapes,
                         // which pass the section name.
-                        section.prop = new Props.StructChannelProperties("", depth * tolerance, width * tolerance, web * tolerance, flange * tolerance);
-                        section.isTemplate = false; section.description = section.prop.ToString();
+                        section.mStructProperty = new Props.StructChannelProperties("", depth * tolerance, width * tolerance, web * tolerance, flange * tolerance);
+                        section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
                             StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
-                                section.mMatIndex = mat.mIndex;
+                                section.mMatIndex = mat.mID;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
@@ -157,17 +157,17 @@ namespace ZenviNia.Structure
                     if (fProps.GetTee(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
                         colour = mData.mSections.nextColour(colour);
-                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
+                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         // The tee is built as a tapered tee, with the one web thickness given for
                         // both web arguments.
-                        section.prop = new Props.StructTapTeeProperties(name, depth * tolerance, width * tolerance, web * tolerance, web * tolerance, flange * tolerance);
-                        section.isTemplate = false; section.description = section.prop.ToString();
+                        section.mStructProperty = new Props.StructTapTeeProperties(name, depth * tolerance, width * tolerance, web * tolerance, web * tolerance, flange * tolerance);
+                        section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
                             StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
-                                section.mMatIndex = mat.mIndex;
+                                section.mMatIndex = mat.mID;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
@@ -182,15 +182,15 @@ namespace ZenviNia.Structure
                     if (fProps.GetAngle(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
                         colour = mData.mSections.nextColour(colour);
-                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
-                        section.prop = new Props.StructAngleProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance);
-                        section.isTemplate = false; section.description = section.prop.ToString();
+                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
+                        section.mStructProperty = new Props.StructAngleProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance);
+                        section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
                             StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
-                                section.mMatIndex = mat.mIndex;
+                                section.mMatIndex = mat.mID;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
@@ -207,18 +207,18 @@ namespace ZenviNia.Structure
                     if (fProps.GetDblAngle(name, ref filename, ref matName, ref depth, ref width, ref bottomFlange, ref web, ref gap, ref Color, ref notes, ref guid) == 0)
                     {
                         colour = mData.mSections.nextColour(colour);
-                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
+                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         // Each angle's leg width is half of the overall width once the gap is
                         // removed. For example, width 200 with gap 10 gives (200 − 10) / 2 = 95
                         // per angle, before scaling.
-                        section.prop = new Props.StructAngleDoubleProperties(name, depth * tolerance, (width - gap) / 2 * tolerance, web * tolerance, bottomFlange * tolerance, gap * tolerance);
-                        section.isTemplate = false; section.description = section.prop.ToString();
+                        section.mStructProperty = new Props.StructAngleDoubleProperties(name, depth * tolerance, (width - gap) / 2 * tolerance, web * tolerance, bottomFlange * tolerance, gap * tolerance);
+                        section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
                             StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
-                                section.mMatIndex = mat.mIndex;
+                                section.mMatIndex = mat.mID;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
@@ -234,15 +234,15 @@ namespace ZenviNia.Structure
                     if (fProps.GetTube(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
                         colour = mData.mSections.nextColour(colour);
-                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
-                        section.prop = new Props.StructRHSProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance);
-                        section.isTemplate = false; section.description = section.prop.ToString();
+                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
+                        section.mStructProperty = new Props.StructRHSProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance);
+                        section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
                             StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
-                                section.mMatIndex = mat.mIndex;
+                                section.mMatIndex = mat.mID;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
@@ -259,15 +259,15 @@ namespace ZenviNia.Structure
                     if (fProps.GetPipe(name, ref filename, ref matName, ref depth, ref flange, ref Color, ref notes, ref guid) == 0)
                     {
                         colour = mData.mSections.nextColour(colour);
-                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
-                        section.prop = new Props.StructCHSProperties(name, depth * tolerance, flange * tolerance);
-                        section.isTemplate = false; section.description = section.prop.ToString();
+                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
+                        section.mStructProperty = new Props.StructCHSProperties(name, depth * tolerance, flange * tolerance);
+                        section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
                             StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
-                                section.mMatIndex = mat.mIndex;
+                                section.mMatIndex = mat.mID;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
@@ -282,15 +282,15 @@ namespace ZenviNia.Structure
                     if (fProps.GetRectangle(name, ref filename, ref matName, ref depth, ref width, ref Color, ref notes, ref guid) == 0)
                     {
                         colour = mData.mSections.nextColour(colour);
-                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
-                        section.prop = new Props.StructRectProperties(name, depth * tolerance, width * tolerance);
-                        section.isTemplate = false; section.description = section.prop.ToString();
+                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
+                        section.mStructProperty = new Props.StructRectProperties(name, depth * tolerance, width * tolerance);
+                        section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
                             StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
-                                section.mMatIndex = mat.mIndex;
+                                section.mMatIndex = mat.mID;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
@@ -306,15 +306,15 @@ namespace ZenviNia.Structure
                     if (myETABSObject.SapModel.PropFrame.GetCircle(name, ref filename, ref matName, ref depth, ref Color, ref notes, ref guid) == 0)
                     {
                         colour = mData.mSections.nextColour(colour);
-                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
-                        section.prop = new Props.StructCircProperties(name, depth * tolerance);
-                        section.isTemplate = false; section.description = section.prop.ToString();
+                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
+                        section.mStructProperty = new Props.StructCircProperties(name, depth * tolerance);
+                        section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
                             StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
-                                section.mMatIndex = mat.mIndex;
+                                section.mMatIndex = mat.mID;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
@@ -329,17 +329,17 @@ namespace ZenviNia.Structure
                     if (fProps.GetDblChannel(name, ref filename, ref matName, ref depth, ref width, ref bottomFlange, ref web, ref gap, ref Color, ref notes, ref guid) == 0)
                     {
                         colour = mData.mSections.nextColour(colour);
-                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
+                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         // As with double angles, each channel's width is (width − gap) / 2. The
                         // two zero arguments are passed as fixed values.
-                        section.prop = new Props.StructChannelDoubleProperties(name, depth * tolerance, (width - gap) / 2 * tolerance, web * tolerance, bottomFlange * tolerance, 0, 0, gap * tolerance);
-                        section.isTemplate = false; section.description = section.prop.ToString();
+                        section.mStructProperty = new Props.StructChannelDoubleProperties(name, depth * tolerance, (width - gap) / 2 * tolerance, web * tolerance, bottomFlange * tolerance, 0, 0, gap * tolerance);
+                        section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
                             StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
-                                section.mMatIndex = mat.mIndex;
+                                section.mMatIndex = mat.mID;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
@@ -380,8 +380,8 @@ namespace ZenviNia.Structure
                             // colour from nextColour is still used as the first constructor
                             // argument.
                             SAP.SAPSect section = new SAP.SAPSect(colour, name, mat.mName) { Color = source.mColour };
-                            section.prop = source.prop;
-                            section.isTemplate = false; section.description = section.prop.ToString();
+                            section.mStructProperty = source.prop;
+                            section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                             section.Status = stat;
                             mData.mSections.Add(section);
                             setScaling(myETABSObject.SapModel, section, tolerance);
@@ -400,8 +400,8 @@ namespace ZenviNia.Structure
                         {
                             StructMaterial mat = mData.mMaterials[source.mMatIndex];
                             SAP.SAPSect section = new SAP.SAPSect(colour, name, mat.mName) { Color = source.mColour };
-                            section.prop = source.prop;
-                            section.isTemplate = false; section.description = section.prop.ToString();
+                            section.mStructProperty = source.prop;
+                            section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                             section.Status = stat;
                             setScaling(myETABSObject.SapModel, section, tolerance);
                             mData.mSections.Add(section);
@@ -420,8 +420,8 @@ namespace ZenviNia.Structure
                         {
                             StructMaterial mat = mData.mMaterials[source.mMatIndex];
                             SAP.SAPSect section = new SAP.SAPSect(colour, name, mat.mName) { Color = source.mColour };
-                            section.prop = source.prop;
-                            section.isTemplate = false; section.description = section.prop.ToString();
+                            section.mStructProperty = source.prop;
+                            section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                             section.Status = stat;
                             setScaling(myETABSObject.SapModel, section, tolerance);
                             mData.mSections.Add(section);
@@ -437,16 +437,16 @@ namespace ZenviNia.Structure
                 {
                     name = (string)names.GetValue(i);
                     colour = mData.mSections.nextColour(colour);
-                    SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
+                    SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                     // The joist gets a base property with every value set to zero.
-                    section.prop = new Props.StructBaseProperties("", 0, 0, 0, 0, 0, 0);
-                    section.isTemplate = false; section.description = section.prop.ToString();
+                    section.mStructProperty = new Props.StructBaseProperties("", 0, 0, 0, 0, 0, 0);
+                    section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                     section.Status = stat;
                     if (!string.IsNullOrEmpty(matName))
                     {
                         StructMaterial mat = mData.mMaterials.establishByName(matName);
                         if (mat != null)
-                            section.mMatIndex = mat.mIndex;
+                            section.mMatIndex = mat.mID;
                     }
                     setScaling(myETABSObject.SapModel, section, tolerance);
                     mData.mSections.Add(section);
@@ -460,17 +460,17 @@ namespace ZenviNia.Structure
                     if (fProps.GetColdC(name, ref filename, ref matName, ref depth, ref width, ref flange, ref radius, ref lipDepth, ref Color, ref notes, ref guid) == 0)
                     {
                         colour = mData.mSections.nextColour(colour);
-                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
+                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         // lipDepth is passed before the flange thickness, which is the argument
                         // order the C profile constructor uses.
-                        section.prop = new Props.StructCProperties(name, depth * tolerance, width * tolerance, lipDepth * tolerance, flange * tolerance, radius * tolerance);
-                        section.isTemplate = false; section.description = section.prop.ToString();
+                        section.mStructProperty = new Props.StructCProperties(name, depth * tolerance, width * tolerance, lipDepth * tolerance, flange * tolerance, radius * tolerance);
+                        section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
                             StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
-                                section.mMatIndex = mat.mIndex;
+                                section.mMatIndex = mat.mID;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
@@ -485,17 +485,17 @@ namespace ZenviNia.Structure
                     if (fProps.GetColdZ(name, ref filename, ref matName, ref depth, ref width, ref flange, ref radius, ref lipDepth, ref lipAngle, ref Color, ref notes, ref guid) == 0)
                     {
                         colour = mData.mSections.nextColour(colour);
-                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
+                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         // The one radius read is passed for both radius arguments of the Z
                         // profile.
-                        section.prop = new Props.StructZProperties(name, depth * tolerance, width * tolerance, lipDepth * tolerance, flange * tolerance, radius * tolerance, radius * tolerance);
-                        section.isTemplate = false; section.description = section.prop.ToString();
+                        section.mStructProperty = new Props.StructZProperties(name, depth * tolerance, width * tolerance, lipDepth * tolerance, flange * tolerance, radius * tolerance, radius * tolerance);
+                        section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
                             StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
-                                section.mMatIndex = mat.mIndex;
+                                section.mMatIndex = mat.mID;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
@@ -511,15 +511,15 @@ namespace ZenviNia.Structure
                     if (fProps.GetAngle(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
                         colour = mData.mSections.nextColour(colour);
-                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
-                        section.prop = new Props.StructAngleProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance);
-                        section.isTemplate = false; section.description = section.prop.ToString();
+                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
+                        section.mStructProperty = new Props.StructAngleProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance);
+                        section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
                             StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
-                                section.mMatIndex = mat.mIndex;
+                                section.mMatIndex = mat.mID;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
@@ -538,17 +538,17 @@ namespace ZenviNia.Structure
                     if (fProps.GetGeneral(name, ref filename, ref matName, ref t3, ref t2, ref Area, ref AS2, ref AS3, ref Torsion, ref I22, ref I33, ref S22, ref S33, ref Z22, ref Z33, ref R22, ref R33, ref ColorG, ref notes, ref guid) == 0)
                     {
                         colour = mData.mSections.nextColour(colour);
-                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
+                        SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         // These section properties are passed to the constructor without
                         // multiplying by the tolerance factor.
-                        section.prop = new Props.StructBaseProperties(name, Area, I33, I22, Torsion, AS2, AS3);
-                        section.isTemplate = false; section.description = section.prop.ToString();
+                        section.mStructProperty = new Props.StructBaseProperties(name, Area, I33, I22, Torsion, AS2, AS3);
+                        section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                         section.Status = stat;
                         if (!string.IsNullOrEmpty(matName))
                         {
                             StructMaterial mat = mData.mMaterials.establishByName(matName);
                             if (mat != null)
-                                section.mMatIndex = mat.mIndex;
+                                section.mMatIndex = mat.mID;
                         }
                         setScaling(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
@@ -590,7 +590,7 @@ namespace ZenviNia.Structure
                         // before its end, a plain section is added under the same name instead.
                         if (start.Count == 0 || end.Count != start.Count)
                         {
-                            SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.balanceOffset(Color);
+                            SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                             setScaling(myETABSObject.SapModel, section, tolerance);
                             mData.mSections.Add(section);
                         }
@@ -599,7 +599,7 @@ namespace ZenviNia.Structure
                             // The full distance array is copied into the list, even when fewer
                             // segments were kept.
                             SAP.SapSectNonPrismatic section = new SAP.SapSectNonPrismatic(colour, name, null, start, end, new List<double>(dist), autoLinks, inertiaF33, inertiaF22);
-                            section.balanceOffset(Color);
+                            section.setColorFromRGB(Color);
                             setScaling(myETABSObject.SapModel, section, tolerance);
                             mData.mSections.Add(section);
                         }

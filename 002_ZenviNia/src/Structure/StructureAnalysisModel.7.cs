@@ -97,10 +97,10 @@ namespace ZenviNia.Structure
             eLength unitLength = eLength.mm;
             eTemperature unitTemperature = eTemperature.C;
             // The defaults are kN, mm and C until a units line in the file changes them.
-            StructureModel.ScaleFactors sf = daa(unitForce, unitLength, unitTemperature);
+            StructureModel.ScaleFactors sf = ScaleFactors(unitForce, unitLength, unitTemperature);
             double scale;
-            double scaleMass = 1 / sf.tip;
-            double scaleForce = 1 / sf.tir;
+            double scaleMass = 1 / sf.Factor1;
+            double scaleForce = 1 / sf.Factor3;
             // The acceleration factor divides by 9.8061 and three times by the mass factor, so
             // material values read with this key get the force-to-mass scaling with gravity
             // divided out.
@@ -123,9 +123,9 @@ namespace ZenviNia.Structure
                     Enum.TryParse(pItems[3], out unitTemperature);
                     // Scale factors are recomputed at once, so only rows after this line use the
                     // new units.
-                    sf = daa(unitForce, unitLength, unitTemperature);
-                    scaleMass = 1 / sf.tip;
-                    scaleForce = 1 / sf.tir;
+                    sf = ScaleFactors(unitForce, unitLength, unitTemperature);
+                    scaleMass = 1 / sf.Factor1;
+                    scaleForce = 1 / sf.Factor3;
                     scaleAcceleration = scaleForce / 9.8061 / scaleMass / scaleMass / scaleMass;
                 }
                 else if (str.ToUpper().StartsWith(StringResources.Get(149827)))
@@ -158,28 +158,28 @@ namespace ZenviNia.Structure
                             {
                                 if (string.Compare(pItems[j], StringResources.Get(149796), true) == 0)
                                 {
-                                    // If the value does not parse, TryParse leaves sm.doq at its
+                                    // If the value does not parse, TryParse leaves sm.mMaterialType at its
                                     // enum default.
-                                    Enum.TryParse(pItems[j + 1], true, out sm.doq);
+                                    Enum.TryParse(pItems[j + 1], true, out sm.mMaterialType);
                                 }
                                 else if (string.Compare(pItems[j], StringResources.Get(149817), true) == 0)
                                 {
                                     if (double.TryParse(pItems[j + 1], out scale))
-                                        sm.doj = scale * scaleAcceleration;
+                                        sm.mDensity = scale * scaleAcceleration;
                                 }
                                 else if (string.Compare(pItems[j], StringResources.Get(150241), true) == 0)
                                 {
                                     if (double.TryParse(pItems[j + 1], out scale))
-                                        sm.dog = scale * scaleForce / scaleMass / scaleMass;
+                                        sm.mE = scale * scaleForce / scaleMass / scaleMass;
                                 }
                                 else if (string.Compare(pItems[j], StringResources.Get(150245), true) == 0)
                                 {
                                     // These two values are read without any unit scaling.
-                                    double.TryParse(pItems[j + 1], out sm.doh);
+                                    double.TryParse(pItems[j + 1], out sm.mPoisson);
                                 }
                                 else if (string.Compare(pItems[j], StringResources.Get(150148), true) == 0)
                                 {
-                                    double.TryParse(pItems[j + 1], out sm.dok);
+                                    double.TryParse(pItems[j + 1], out sm.mThermalCoefficient);
                                 }
                             }
                         }
@@ -279,11 +279,11 @@ namespace ZenviNia.Structure
         /// active document it is 0.001.
         /// </summary>
         internal StructureAnalysisModel() : this((RhinoDoc.ActiveDoc != null ? RhinoDoc.ActiveDoc.ModelAbsoluteTolerance * SolviFen.SolviFen.mScaleFromCAD : 0.001)){ }
-        internal UNITS czf = UNITS.kN_m_C;
-        internal bool czi = true;
+        internal UNITS mUnits = UNITS.kN_m_C;
+        internal bool SaveExtraInformation = true;
         internal double czj = 5.0e-3;
         internal string czk = "";
-        internal ModelInformation czl = new ModelInformation();
+        internal ModelInformation Info = new ModelInformation();
          internal bool czm = true;
         internal int czo = 1;
         internal StructureAnalysisModel(double tolerance) : base(tolerance)
@@ -295,7 +295,7 @@ namespace ZenviNia.Structure
             // mCosAngleTolerance is the cosine of 1 degree, so it can be compared directly with dot products of
             // unit vectors.
             mCosAngleTolerance = Math.Cos(Math.PI / 180 * 1);
-            czr();
+            CleanModel();
             StructureModel.mDocOptions = new StructDocOptions();
         }
         /// <summary>

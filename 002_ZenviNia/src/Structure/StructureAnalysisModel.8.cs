@@ -26,7 +26,7 @@ namespace ZenviNia.Structure
         /// per group, in this order: nodes, frame sections, area sections, frames, areas, lists,
         /// load patterns, load cases and combinations.
         /// </summary>
-        internal List<List<string>> dcw(List<StructNode> structNodes, List<ZenviNia.Structure.Elements.IStructBeam> frames, List<ZenviNia.Structure.SAP.SAPArea> areas, List<StructMaterial> materials, List<ZenviNia.Structure.Props.StructPropSec> frameSections, List<ZenviNia.Structure.Props.Struct2DProp> areaSections, List<ZenviNia.Structure.StructLists.StructList> lists, List<ZenviNia.Structure.SAP.SAPLoadPattern> loadPatterns, List<ZenviNia.Structure.SAP.SAPLoadCase> loadCases, List<ZenviNia.Structure.StructLoads.StructLoadCaseCombination> loadCombinations)
+        internal List<List<string>> Decompose(List<StructNode> structNodes, List<ZenviNia.Structure.Elements.IStructBeam> frames, List<ZenviNia.Structure.SAP.SAPArea> areas, List<StructMaterial> materials, List<ZenviNia.Structure.Props.StructPropSec> frameSections, List<ZenviNia.Structure.Props.Struct2DProp> areaSections, List<ZenviNia.Structure.StructLists.StructList> lists, List<ZenviNia.Structure.SAP.SAPLoadPattern> loadPatterns, List<ZenviNia.Structure.SAP.SAPLoadCase> loadCases, List<ZenviNia.Structure.StructLoads.StructLoadCaseCombination> loadCombinations)
         {
             // The model collections are indexed from 1 up to and including Last, and empty slots
             // hold null, so each loop starts at 1 and skips nulls.
@@ -223,7 +223,7 @@ namespace ZenviNia.Structure
         /// Builds an IFC database from the model: grids, storeys, materials and, when requested,
         /// the structural analysis model, slabs and loads.
         /// </summary>
-        internal ZenviNia.Ifc.DatabaseIfc dda(ZenviNia.Ifc.ModelView mw, ConvertToIfcOptions opt)
+        internal ZenviNia.Ifc.DatabaseIfc convertToIfc(ZenviNia.Ifc.ModelView mw, ConvertToIfcOptions opt)
         {
             mFirstMap = GetUnitMapping(opt.BoundaryConditionsModifier, true);
             mSecondMap = GetUnitMapping(opt.MemberReleaseStartModifier, true);
@@ -243,7 +243,7 @@ namespace ZenviNia.Structure
             db.Factory.Options.GenerateOwnerHistory = false;
             string fileName = "";
             string title = "Default", name = "SAP Model", desc = "Exported by SAP20.";
-            if (czl != null && !string.IsNullOrEmpty(czl.Title)) { title = czl.Title; name = czl.Title; }
+            if (Info != null && !string.IsNullOrEmpty(Info.Title)) { title = Info.Title; name = Info.Title; }
 
             ZenviNia.Ifc.IfcBuilding building = new ZenviNia.Ifc.IfcBuilding(db, name) { Description = desc };
             ZenviNia.Ifc.IfcProject project = new ZenviNia.Ifc.IfcProject(building, title, ZenviNia.Ifc.IfcUnitAssignment.Length.Metre);
@@ -318,7 +318,7 @@ namespace ZenviNia.Structure
             {
                 StructMaterial sm = mData.mMaterials[i];
                 if (sm != null)
-                    sm.dou(db, perm);
+                    sm.ToIfc(db, perm);
             }
             ZenviNia.Ifc.IfcStructuralAnalysisModel sam = null;
             if (opt.GenerateStructureAnalysis)
@@ -394,7 +394,7 @@ namespace ZenviNia.Structure
                     // Faces whose property or material cannot be found produce no slab.
                     if (material == null) continue;
 
-                    ZenviNia.Ifc.IfcMaterial ifcMaterial = material.dou(db, perm);
+                    ZenviNia.Ifc.IfcMaterial ifcMaterial = material.ToIfc(db, perm);
                     ZenviNia.Ifc.IfcSlabType slabType = null;
                     // Slab types are cached in perm by property ID, so each property gets one type
                     // with one material layer of its thickness.
@@ -559,7 +559,7 @@ namespace ZenviNia.Structure
                         continue;
                     if (ZenviNia.Structure.SAP.SAPArea.Parse(tokens, this, 1) != null)
                         continue;
-                    if (ZenviNia.Structure.SAP.SAPSect.gei(this, tokens) != null)
+                    if (ZenviNia.Structure.SAP.SAPSect.Parse(this, tokens) != null)
                         continue;
                     StructMaterial mat = StructMaterial.parseFields(tokens);
                     if (mat != null)
@@ -573,13 +573,13 @@ namespace ZenviNia.Structure
         }
         internal string ddf()
         {
-            return czw(rbl.strProgramKeyPath);
+            return GetSettingString(rbl.strProgramKeyPath);
         }
         /// <summary>
         /// Sends the model to the analysis program. It returns false when validation, creating the
         /// model or a step fails.
         /// </summary>
-        internal bool ddg(BakeOptions opt, ref string remark)
+        internal bool bakeVirtual(BakeOptions opt, ref string remark)
         {
             valleBex.warningsOLE(false);
             BakeOptions btOpt = new BakeOptions(opt);
@@ -602,26 +602,26 @@ namespace ZenviNia.Structure
             try
             {
                 bool newModel = true;
-                BakeFactory sapJSON = czp(btOpt, ref newModel, ref remark);
+                BakeFactory sapJSON = CreateBakeFactory(btOpt, ref newModel, ref remark);
                 if (sapJSON == null)
                     return false;
                 // The steps below fill the opened model in order; ddh sends materials before
                 // sections and members that use them.
-                czq(btOpt, sapJSON, newModel, ref remark);
+                SetUpModel(btOpt, sapJSON, newModel, ref remark);
 
-                dbe(btOpt);
+                bakeGroups(btOpt);
                 ddh(btOpt, sapJSON);
-                ddi(btOpt, sapJSON);
-                ddj(btOpt, sapJSON);
-                ddk(btOpt);
-                ddm(btOpt, sapJSON);
-                ddo(btOpt);
-                ddn(btOpt, sapJSON);
-                ddl(btOpt, sapJSON);
+                bakeSectionDataWriteCSV(btOpt, sapJSON);
+                bakeLinkPropData(btOpt, sapJSON);
+                bakeJointData(btOpt);
+                bakeFrameData(btOpt, sapJSON);
+                bakeStructLineAndAreaData(btOpt);
+                bakeGridLineData(btOpt, sapJSON);
+                bakeConstraintData(btOpt, sapJSON);
 
-                ddq(btOpt);
-                dds(btOpt, sapJSON);
-                ddr(btOpt);
+                bakeSectionCutData(btOpt);
+                BakeLoadPatterns(btOpt, sapJSON);
+                bakeResponseSpectrumData(btOpt);
 
                 int lastKey = 0;
                 // When writing into an existing file, restraints and special-point flags are
@@ -655,21 +655,21 @@ namespace ZenviNia.Structure
                     }
                 }
                 // The optional text log is copied to the clipboard after saving.
-                if (btOpt.dee != null)
-                    btOpt.dee.Append(czx());
+                if (btOpt.messages != null)
+                    btOpt.messages.Append(getSetting());
                 myETABSObject.SapModel.View.RefreshView(0, false);
                 if(!string.IsNullOrEmpty(opt.DocumentPath))
                     myETABSObject.SapModel.File.Save(opt.DocumentPath);
                 valleBex.warningsOLE(true);
-                if (btOpt.dee != null)
-                    Clipboard.SetText(btOpt.dee.ToString());
+                if (btOpt.messages != null)
+                    Clipboard.SetText(btOpt.messages.ToString());
                 // The summary starts with "; ", which is cut off; for example "; Materials:3"
                 // prints "Materials:3".
-                valleBex.printMessage(btOpt.deg.ToString().Substring(2));
+                valleBex.printMessage(btOpt.errorLog.ToString().Substring(2));
             }
             catch (Exception e)
             {
-                string msg = btOpt.deg.ToString();
+                string msg = btOpt.errorLog.ToString();
                 // The summary is printed only when it holds more than its leading two characters.
                 if (!string.IsNullOrEmpty(msg) && msg.Length > 2)
                     valleBex.printMessage(msg.Substring(2));
@@ -727,11 +727,11 @@ namespace ZenviNia.Structure
                         continue;
                     ++actCount;
                     // The log line gets the fixed suffix ";235;345;0" after the material text.
-                    opt.dee?.Append(line + ";235;345;0\r\n");
+                    opt.messages?.Append(line + ";235;345;0\r\n");
 
-                    mat.__nab4a78e7d170a1d5a43d304d(myETABSObject.SapModel, opt.deh, opt.dei, model);
+                    mat.BakeToSap(myETABSObject.SapModel, opt.factor, opt.factorLoads, model);
                 }
-                opt.deg.Append("; Materials:" + actCount.ToString());
+                opt.errorLog.Append("; Materials:" + actCount.ToString());
             }
             catch (Exception e) { valleBex.printMessage("Failure in Written Properties:" + e.Message); }
         }

@@ -30,7 +30,7 @@ namespace ZenviNia.Structure
                 List<SAPHingeDefinitionFiberDeformation> ihinges = new List<SAPHingeDefinitionFiberDeformation>();
                 List<SAPSectMultiLinearLink> multiLinearLinks = new List<SAPSectMultiLinearLink>();
                 int numNames = 0;
-                FrameHingeTable hingeFactory = new FrameHingeTable(myETABSObject.SapModel, o.HealOption, o.DbgAction);
+                global::welreLix.NonlinearTables hingeFactory = new global::welreLix.NonlinearTables(myETABSObject.SapModel, o.HealOption, o.DbgAction);
                 List<string> rigidZonesOverColumns = new List<string>();
                 string[] names = new string[0];
                 myETABSObject.SapModel.PropFrame.GetNameList(ref numNames, ref names);
@@ -75,7 +75,7 @@ namespace ZenviNia.Structure
                                             ihinges.Add(h as SAPHingeDefinitionFiberDeformation);
                                     }
                                     else
-                                        hingeFactory.addFrameHingeDefinition(h);
+                                        hingeFactory.AddHinge(h);
                                 }
                                 else
                                 {

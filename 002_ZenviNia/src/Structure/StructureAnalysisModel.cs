@@ -38,7 +38,7 @@ namespace ZenviNia.Structure
             StartApplication = false;
             if (myETABSObject == null)
             {
-                StartCSiInstance(Opts.LicenseLevel, false, Opts.AttachToInstance, ref warningString);
+                updateAnalysisModel(Opts.LicenseLevel, false, Opts.AttachToInstance, ref warningString);
                 StartApplication = true;
             }
             if (myETABSObject == null)
@@ -57,14 +57,14 @@ namespace ZenviNia.Structure
                 {
                     // If the template opens, setup stops here and none of the object matching
                     // below runs for that model.
-                    if (OpenFile(path))
+                    if (openFile(path))
                         return;
                 }
                 else
                 {
-                    // The unit enum is taken as czf plus one. The numeric order of czf's values
+                    // The unit enum is taken as mUnits plus one. The numeric order of mUnits's values
                     // must stay aligned with eUnits, or every model gets the wrong units.
-                    eUnits unit = (eUnits)((int)czf + 1);
+                    eUnits unit = (eUnits)((int)mUnits + 1);
                     if (Opts.NewFile || StartApplication)
                     {
                         myETABSObject.SapModel.InitializeNewModel(unit);
@@ -82,9 +82,9 @@ namespace ZenviNia.Structure
             double scaleT = 1, scaleF = 1;
             // The scale factors must be computed with the same offset unit as the one set on a new
             // model, or the coordinates read back below are scaled wrongly.
-            GetScaleFactors((eUnits)((int)czf + 1), out scaleT, out scaleF);
-            Opts.ScaleLength = scaleT;
-            Opts.ScaleForce = scaleF;
+            setFactors((eUnits)((int)mUnits + 1), out scaleT, out scaleF);
+            Opts.factor = scaleT;
+            Opts.factorLoads = scaleF;
 
             int number = 0;
             int iGG = 0;
@@ -97,11 +97,11 @@ namespace ZenviNia.Structure
                 for (int i = 0; i < number; i++)
                 {
                     string name = (string)ObjectNames.GetValue(i);
-                    // When czi is set, objects are matched by the integer parsed from their name.
+                    // When SaveExtraInformation is set, objects are matched by the integer parsed from their name.
                     // Otherwise they are matched by their full name against the database.
-                    if (czi)
+                    if (SaveExtraInformation)
                     {
-                        iGG = GetGG(name, 5);
+                        iGG = getIntegerFromName(name, 5);
                         // A point whose name gives no positive number is left untouched in the
                         // model.
                         if (iGG <= 0) continue;
@@ -110,7 +110,7 @@ namespace ZenviNia.Structure
                         // back to design-tool units. Example: with scaleT = 1000 (mm), 2500
                         // becomes 2.5.
                         Point3d coord = new Point3d(X / scaleT, Y / scaleT, Z / scaleT);
-                        Opts.Nodes.Add(iGG, coord);
+                        Opts.nodeTree.addPoint(iGG, coord);
                         StructNode n = mData.mJoints[iGG];
                         // A point the database does not know yet is queued for adding and is
                         // marked special, so the application does not drop it as an unconnected
@@ -118,19 +118,19 @@ namespace ZenviNia.Structure
                         if (n == null)
                         {
                             StructNode node = new StructNode(iGG, coord); node.mName = name;
-                            Opts.NodesToAdd.Add(node);
+                            Opts.BoundaryNodes.Add(node);
                             myETABSObject.SapModel.PointObj.SetSpecialPoint(name, false, StructObj.mItemTypeObjects);
                         }
                         else if (n.mName != name)
-                            n.NumericTag = name;
+                            n.mReference = name;
                     }
                     else
                     {
                         StructNode node = mData.mJoints.getByName(name);
                         if (node != null)
                         {
-                            StructNode n = new StructNode(node.ID, node.Pt);
-                            Opts.NodesToAdd.Add(n);
+                            StructNode n = new StructNode(node.ID, node.ModelPoint);
+                            Opts.BoundaryNodes.Add(n);
                             myETABSObject.SapModel.PointObj.SetSpecialPoint(name, false, StructObj.mItemTypeObjects);
                         }
                     }
@@ -141,13 +141,13 @@ namespace ZenviNia.Structure
                 for (int i = 0; i < number; i++)
                 {
                     string name = (string)ObjectNames.GetValue(i);
-                    if (czi)
+                    if (SaveExtraInformation)
                     {
                         // Only frames with a GG prefix (any case) are considered, so frames the
                         // user drew by hand survive.
                         if (name.StartsWith("GG", true, System.Globalization.CultureInfo.CurrentCulture))
                         {
-                            iGG = GetGG(name, 7);
+                            iGG = getIntegerFromName(name, 7);
                             if (iGG > 0)
                             {
                                 SAPElem beam = mData.mFrames[iGG];
@@ -157,9 +157,9 @@ namespace ZenviNia.Structure
                                 if (beam == null) { if (myETABSObject.SapModel.FrameObj.Delete(name, StructObj.mItemTypeObjects) != 0) valleBex.printMessage("Error deleting element " + name); }
                                 else
                                 {
-                                    beam.Delete = true;
+                                    beam.mExisting = true;
                                     if (beam.mName != name)
-                                        beam.NumericTag = name;
+                                        beam.mReference = name;
                                 }
                             }
                         }
@@ -168,7 +168,7 @@ namespace ZenviNia.Structure
                     {
                         SAPElem beam = mData.mFrames.getByName(name);
                         if (beam != null)
-                            beam.Delete = true;
+                            beam.mExisting = true;
                     }
                 }
             }
@@ -177,22 +177,22 @@ namespace ZenviNia.Structure
                 for (int i = 0; i < number; i++)
                 {
                     string name = (string)ObjectNames.GetValue(i);
-                    if (czi)
+                    if (SaveExtraInformation)
                     {
                         if (name.StartsWith("GG", true, System.Globalization.CultureInfo.CurrentCulture))
                         {
                             // Link objects share the beam table with frames, so their numbers must
                             // not clash with frame numbers.
-                            iGG = GetGG(name, 7);
+                            iGG = getIntegerFromName(name, 7);
                             if (iGG > 0)
                             {
                                 SAPElem beam = mData.mFrames[iGG];
                                 if (beam == null) { if (myETABSObject.SapModel.LinkObj.Delete(name, StructObj.mItemTypeObjects) != 0) valleBex.printMessage("Error deleting element " + name); }
                                 else
                                 {
-                                    beam.Delete = true;
+                                    beam.mExisting = true;
                                     if (beam.mName != name)
-                                        beam.NumericTag = name;
+                                        beam.mReference = name;
                                 }
                             }
                         }
@@ -201,7 +201,7 @@ namespace ZenviNia.Structure
                     {
                         SAPElem beam = mData.mFrames.getByName(name);
                         if (beam != null)
-                            beam.Delete = true;
+                            beam.mExisting = true;
                     }
                 }
             }
@@ -212,7 +212,7 @@ namespace ZenviNia.Structure
                     string name = (string)ObjectNames.GetValue(i);
                     if (name.StartsWith("GG", true, System.Globalization.CultureInfo.CurrentCulture))
                     {
-                        iGG = GetGG(name, 5);
+                        iGG = getIntegerFromName(name, 5);
                         if (iGG > 0)
                         {
                             // An area number with no database area is deleted. When it is known,
@@ -223,7 +223,7 @@ namespace ZenviNia.Structure
                             else
                             {
                                 if (mData.mFrames[iGG] != null)
-                                    mData.mFrames[iGG].Delete = true;
+                                    mData.mFrames[iGG].mExisting = true;
                             }
                         }
                     }
@@ -242,7 +242,7 @@ namespace ZenviNia.Structure
                     string name = (string)ObjectNames.GetValue(i);
                     if (name.StartsWith("GG", true, System.Globalization.CultureInfo.CurrentCulture))
                     {
-                        iGG = GetGG(name, 7);
+                        iGG = getIntegerFromName(name, 7);
                         if (iGG > 0)
                             myETABSObject.SapModel.CableObj.Delete(name, StructObj.mItemTypeObjects);
                     }
@@ -451,7 +451,7 @@ namespace ZenviNia.Structure
 
                 // The unit token is taken from the second field after splitting on space and
                 // colon. The text "Units: [X]" with a single token throws an index error here.
-                DatabaseIDs.UnitScale = scale = Units.getXformUnitToSI(parts[1]);
+                mUnitScale = scale = Units.getXformUnitToSI(parts[1]);
             }
             return scale;
         }
@@ -463,23 +463,23 @@ namespace ZenviNia.Structure
         {
             StructureModel.ScaleFactors s = new StructureModel.ScaleFactors();
             if (Force == eForce.kip)
-                s.Force = 0.00022480894387;
+                s.Factor3 = 0.00022480894387;
             else if (Force == eForce.kN)
-                s.Force = 0.001;
+                s.Factor3 = 0.001;
             else if (Force == eForce.lb)
-                s.Force = 0.22480894387;
+                s.Factor3 = 0.22480894387;
             else if (Force == eForce.tonf)
-                s.Force = 0.001;
+                s.Factor3 = 0.001;
             if (Length == eLength.cm)
-                s.Length = 100;
+                s.Factor1 = 100;
             else if (Length == eLength.ft)
-                s.Length = 3.28084;
+                s.Factor1 = 3.28084;
             else if (Length == eLength.inch)
-                s.Length = 39.3708;
+                s.Factor1 = 39.3708;
             else if (Length == eLength.micron)
-                s.Length = 1000000;
+                s.Factor1 = 1000000;
             else if (Length == eLength.mm)
-                s.Length = 1000;
+                s.Factor1 = 1000;
             return s;
         }
         /// <summary>
@@ -489,36 +489,36 @@ namespace ZenviNia.Structure
         internal static StructureModel.ScaleFactors ScaleFactors(eUnits i)
         {
             if (i == eUnits.kgf_cm_C)
-                return new StructureModel.ScaleFactors() { Length = 100 };
+                return new StructureModel.ScaleFactors() { Factor1 = 100 };
             if (i == eUnits.kgf_mm_C)
-                return new StructureModel.ScaleFactors() { Length = 1000 };
+                return new StructureModel.ScaleFactors() { Factor1 = 1000 };
             if (i == eUnits.kip_ft_F)
-                return new StructureModel.ScaleFactors() { Force = 0.00022480894387, Length = 3.28084 };
+                return new StructureModel.ScaleFactors() { Factor3 = 0.00022480894387, Factor1 = 3.28084 };
             if (i == eUnits.kip_in_F)
-                return new StructureModel.ScaleFactors() { Force = 0.00022480894387, Length = 39.3708 };
+                return new StructureModel.ScaleFactors() { Factor3 = 0.00022480894387, Factor1 = 39.3708 };
             if (i == eUnits.kN_cm_C)
-                return new StructureModel.ScaleFactors() { Force = 0.001, Length = 100 };
+                return new StructureModel.ScaleFactors() { Factor3 = 0.001, Factor1 = 100 };
             if (i == eUnits.kN_mm_C)
-                return new StructureModel.ScaleFactors() { Force = 0.001, Length = 1000 };
+                return new StructureModel.ScaleFactors() { Factor3 = 0.001, Factor1 = 1000 };
             if (i == eUnits.kN_m_C)
-                return new StructureModel.ScaleFactors() { Force = 0.001 };
+                return new StructureModel.ScaleFactors() { Factor3 = 0.001 };
             if (i == eUnits.lb_ft_F)
-                return new StructureModel.ScaleFactors() { Force = 0.22480894387, Length = 3.28084 };
+                return new StructureModel.ScaleFactors() { Factor3 = 0.22480894387, Factor1 = 3.28084 };
             if (i == eUnits.lb_in_F)
-                return new StructureModel.ScaleFactors() { Force = 0.22480894387, Length = 39.3708 };
+                return new StructureModel.ScaleFactors() { Factor3 = 0.22480894387, Factor1 = 39.3708 };
             if (i == eUnits.N_cm_C)
-                return new StructureModel.ScaleFactors() { Length = 100 };
+                return new StructureModel.ScaleFactors() { Factor1 = 100 };
             if (i == eUnits.N_mm_C)
-                return new StructureModel.ScaleFactors() { Length = 1000 };
+                return new StructureModel.ScaleFactors() { Factor1 = 1000 };
             if (i == eUnits.Ton_cm_C)
-                return new StructureModel.ScaleFactors() { Length = 100 };
+                return new StructureModel.ScaleFactors() { Factor1 = 100 };
             if (i == eUnits.Ton_mm_C)
-                return new StructureModel.ScaleFactors() { Length = 1000 };
+                return new StructureModel.ScaleFactors() { Factor1 = 1000 };
             return new StructureModel.ScaleFactors();
         }
         private void GetSectProps(CSiAPIv1.cSapModel SapModel, SAPSect section, double LengthFactor)
         {
-            if (section.ProjectedSection == null) return;
+            if (section.StructProperty == null) return;
             double area = 0, asy = 0, asz = 0, torsion = 0, izz = 0, iyy = 0;
             double s22 = 0, s33 = 0, z22 = 0, z33 = 0, r22 = 0, r33 = 0;
             if (myETABSObject.SapModel.PropFrame.GetSectProps(section.Name, ref area, ref asy, ref asz, ref torsion, ref izz, ref iyy, ref s22, ref s33, ref z22, ref z33, ref r22, ref r33) != 0)
@@ -529,14 +529,14 @@ namespace ZenviNia.Structure
             // second moments by its fourth power. Example: for a model in mm the factor is 0.001,
             // so area scales by 1e-6 and inertia by 1e-12.
             double scale = LengthFactor * LengthFactor, scale2 = scale * scale;
-            section.ProjectedSection.A = scale * area;
+            section.StructProperty.A = scale * area;
             // The shear areas are swapped on purpose: the API's asy is written to Asz and its asz
             // to Asy, matching the differing local-axis naming.
-            section.ProjectedSection.Asz = scale * asy;
-            section.ProjectedSection.Asy = scale * asz;
-            section.ProjectedSection.It = torsion * scale2;
-            section.ProjectedSection.Iyy = iyy * scale2;
-            section.ProjectedSection.Izz = izz * scale2;
+            section.StructProperty.Asz = scale * asy;
+            section.StructProperty.Asy = scale * asz;
+            section.StructProperty.It = torsion * scale2;
+            section.StructProperty.Iyy = iyy * scale2;
+            section.StructProperty.Izz = izz * scale2;
         }
 
         private bool foundCSi(LicenseLevel LogLevel, string modelLoc, bool attachToInstance, ref string warningString)
@@ -545,18 +545,18 @@ namespace ZenviNia.Structure
             // the instance is dropped and started once more before giving up.
             cOAPI oAPIVal = myETABSObject;
             if (oAPIVal == null)
-                StartCSiInstance(LogLevel, false, attachToInstance, ref warningString);
+                updateAnalysisModel(LogLevel, false, attachToInstance, ref warningString);
             try
             {
-                return OpenModel(LogLevel, attachToInstance, modelLoc);
+                return importModel(LogLevel, attachToInstance, modelLoc);
             }
             catch { }
             try
             {
                 myETABSObject = null;
-                StartCSiInstance(LogLevel, false, attachToInstance, ref warningString);
+                updateAnalysisModel(LogLevel, false, attachToInstance, ref warningString);
                 if (myETABSObject != null)
-                    return OpenModel(LogLevel, attachToInstance, modelLoc);
+                    return importModel(LogLevel, attachToInstance, modelLoc);
             }
             catch { }
             return false;
@@ -567,7 +567,7 @@ namespace ZenviNia.Structure
             if (myETABSObject == null)
             {
                 string warningString = "";
-                StartCSiInstance(Level, true, false, ref warningString);
+                updateAnalysisModel(Level, true, false, ref warningString);
                 if (!string.IsNullOrEmpty(warningString))
                     valleBex.printMessage(warningString);
             }
@@ -575,8 +575,8 @@ namespace ZenviNia.Structure
             // throws.
             StructureModel.ScaleFactors factors = ScaleFactors(myETABSObject.SapModel.GetPresentUnits());
             StructureAnalysisModel.BakeOptions Opts = new StructureAnalysisModel.BakeOptions(this, true, false, false, false);
-            double scale = Opts.ScaleLength = factors.Length;
-            Opts.ScaleForce = factors.Force;
+            double scale = Opts.factor = factors.Factor1;
+            Opts.factorLoads = factors.Factor3;
             StructureAnalysisModel.BakeFactory Factory = new StructureAnalysisModel.BakeFactory(myETABSObject.SapModel);
             // Database tables are 1-based, and Last is the highest index in use, so that index is
             // included.
@@ -587,11 +587,11 @@ namespace ZenviNia.Structure
                 if (section != null && section.ToString() != "")
                 {
                     int colour = -1;
-                    if (!section.Colour.IsEmpty)
-                        colour = valleBex.ToRGB(section.Colour);
+                    if (!section.Color.IsEmpty)
+                        colour = valleBex.ToRGB(section.Color);
                     string guid = section.Guid == Guid.Empty ? "" : section.Guid.ToString();
                     // Sections are baked first, because beams and areas refer to them by name.
-                    section.ProjectedSection.Bake(myETABSObject.SapModel, section.mName, section.Material, colour, section.Notes, guid, Opts, Factory);
+                    section.StructProperty.getProperty(myETABSObject.SapModel, section.mName, section.Material, colour, section.Description, guid, Opts, Factory);
                 }
             }
             string coordSystem = myETABSObject.SapModel.GetPresentCoordSystem();
@@ -601,7 +601,7 @@ namespace ZenviNia.Structure
                 StructNode node = mData.mJoints[i];
                 if (node != null)
                 {
-                    Point3d pt = node.Pt;
+                    Point3d pt = node.ModelPoint;
                     string name = node.mName;
                     double x = 0, y = 0, z = 0;
                     // A node that already exists in the model is moved. Otherwise it is added
@@ -629,7 +629,7 @@ namespace ZenviNia.Structure
             {
                 SAPElem beam = mData.mFrames[i];
                 if (beam != null)
-                    beam.Bake(myETABSObject.SapModel, Opts, Factory);
+                    beam.bakeToSAP(myETABSObject.SapModel, Opts, Factory);
             }
             // Adding one and using < gives the same 1-to-Last range as the loops above.
             last = mData.mSAPAreas.Last + 1;
@@ -637,7 +637,7 @@ namespace ZenviNia.Structure
             {
                 SAPArea area = mData.mSAPAreas[i];
                 if (area != null)
-                    area.Bake(myETABSObject.SapModel, Opts, Factory);
+                    area.bakeToSAP(myETABSObject.SapModel, Opts, Factory);
             }
             valleBex.warningsOLE(true);
             myETABSObject.SapModel.View.RefreshView(0, false);
@@ -645,11 +645,11 @@ namespace ZenviNia.Structure
         internal bool DesignModel(List<StructDesign> designs, List<string> results, List<string> messages, List<IStructBeam> beams)
         {
             double scaleLength = 1, scaleForce = 1;
-            GetScaleFactors(czf, out scaleLength, out scaleForce);
+            setFactors(mUnits, out scaleLength, out scaleForce);
             for (int i = 0; i < designs.Count; i++)
             {
                 if (designs[i] != null)
-                    designs[i].Design(myETABSObject.SapModel, scaleLength, results, messages, beams);
+                    designs[i].set(myETABSObject.SapModel, scaleLength, results, messages, beams);
             }
             return true;
         }
@@ -705,15 +705,15 @@ namespace ZenviNia.Structure
                 sapModel.File.Save(modelLoc);
             }
             double version = getCSIVersion(sapModel, out detailedModelVersion);
-            SAPSolverOptions SolverOpts = Opts.SolverOptions;
+            SAPSolverOptions SolverOpts = Opts.solverOptions;
             // Below version 23 the older solver call is used. From 23 on, SetSolverOption_3 takes
             // the parallel-run and response-file settings.
             if (version < 23)
-                myETABSObject.SapModel.Analyze.SetSolverOption_1((int)SolverOpts.analysisMethod, (int)SolverOpts.solverType, SolverOpts.m32BitSolver, SolverOpts.memoryUsageLimited);
+                myETABSObject.SapModel.Analyze.SetSolverOption_1((int)SolverOpts.mSolverNature, (int)SolverOpts.mSolverProcess, SolverOpts.m32BitSolver, SolverOpts.memoryUsageLimited);
             else
-                myETABSObject.SapModel.Analyze.SetSolverOption_3((int)SolverOpts.analysisMethod, (int)SolverOpts.solverType, SolverOpts.NumberParallelRuns, SolverOpts.MaximumSizeResponseFile, SolverOpts.NumberParallelRuns, SolverOpts.memoryUsageLimited);
+                myETABSObject.SapModel.Analyze.SetSolverOption_3((int)SolverOpts.mSolverNature, (int)SolverOpts.mSolverProcess, SolverOpts.NumberParallelRuns, SolverOpts.MaximumSizeResponseFile, SolverOpts.NumberParallelRuns, SolverOpts.memoryUsageLimited);
 
-            StructNodeRestraint DOF = Opts.Restraint;
+            StructNodeRestraint DOF = Opts.globalRestraint;
             if (DOF != null)
             {
                 if (DOF.X || DOF.Y || DOF.Z || DOF.XX || DOF.YY || DOF.ZZ)
@@ -725,7 +725,7 @@ namespace ZenviNia.Structure
                     myETABSObject.SapModel.Analyze.SetActiveDOF(ref structDOFs);
                 }
             }
-            ApplyLoadCombinations(Opts.LoadCombinations, Opts.ClearPreexistingResults);
+            ApplyLoadCombinations(Opts.loadCases, Opts.defaultCases);
             if (myETABSObject.SapModel.Analyze.RunAnalysis() == 0)
             {
                 valleBex.printMessage("Successfully ran model, verify analysis results are stored correctly");

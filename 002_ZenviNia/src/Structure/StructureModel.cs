@@ -57,7 +57,7 @@ namespace ZenviNia.Structure
         /// <summary>
         /// Constructor from parameters
         /// </summary>
-        public StructMaterialFabric(int id, string Name, double Ex, double Ey, double ν, double G, bool compression) { mID = id; mName = Name; mEx = Ex; mEy = Ey; doh = ν; doi = G; mCompression = compression; }
+        public StructMaterialFabric(int id, string Name, double Ex, double Ey, double ν, double G, bool compression) { mID = id; mName = Name; mEx = Ex; mEy = Ey; mPoisson = ν; mG = G; mCompression = compression; }
     }
     /// <summary>
     /// Class representing a structural model

@@ -1,11 +1,12 @@
 using CSiAPIv1;
+using ZenviNia.Structure.SAP.LibrarySection;
 using Rhino.Geometry;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace welreLix
 {
-    internal class DisplayTable : ln
+    internal class DisplayTable : SAPLibrarySection
     {
         internal string CaseName;
         internal string GroupName = "";
@@ -47,7 +48,7 @@ namespace welreLix
             List<string> loadpatterns = new List<string>();
             List<string> loadCases = new List<string>();
             int nPatterns;
-            List<lq> records;
+            List<SAPLibrarySectionField> records;
             for (int i = 0; i < rgCS.Count; i++)
             {
                 if (isCS[i])
@@ -60,20 +61,20 @@ namespace welreLix
                 // A one-item array holding an empty string is what gets passed here to clear the
                 // selection for a category with nothing chosen.
                 string[] PatternName = new string[] { "" };
-                ret = gjw.DatabaseTables.SetLoadPatternsSelectedForDisplay(ref PatternName);
+                ret = mSAPModelDelegate.DatabaseTables.SetLoadPatternsSelectedForDisplay(ref PatternName);
                 string[] CaseName = loadpatterns.Count > 0 ? loadpatterns.ToArray() : new string[] { "" };
-                ret = gjw.DatabaseTables.SetLoadCasesSelectedForDisplay(ref CaseName);
+                ret = mSAPModelDelegate.DatabaseTables.SetLoadCasesSelectedForDisplay(ref CaseName);
                 string[] ComboName = loadCases.Count > 0 ? loadCases.ToArray() : new string[] { "" };
-                ret = gjw.DatabaseTables.SetLoadCombinationsSelectedForDisplay(ref ComboName);
+                ret = mSAPModelDelegate.DatabaseTables.SetLoadCombinationsSelectedForDisplay(ref ComboName);
             }
 
             int NumberRecords = 0;
-            ret = gjw.DatabaseTables.GetTableForDisplayArray(gju, ref Load, GroupName, ref gjv, ref FieldsKeysIncluded, ref NumberRecords, ref TableData);
+            ret = mSAPModelDelegate.DatabaseTables.GetTableForDisplayArray(mSheetName, ref Load, GroupName, ref mIndex, ref FieldsKeysIncluded, ref NumberRecords, ref TableData);
 
-            gkb();
+            getSectionFields();
 
             nPatterns = FieldsKeysIncluded.Length;
-            records = new List<lq>();
+            records = new List<SAPLibrarySectionField>();
             for (int i = 0; i < nPatterns; i++)
             {
                 string k = FieldsKeysIncluded[i];
@@ -83,7 +84,7 @@ namespace welreLix
                 {
                     // Matches each returned column to a known field without regard to case.
                     // Columns with no match stay null, and their values are skipped.
-                    lq ro = gjx.Where(o => string.Compare(o.gkl, k, true) == 0).FirstOrDefault();
+                    SAPLibrarySectionField ro = mReturnContext.Where(o => string.Compare(o.mKey, k, true) == 0).FirstOrDefault();
                     records.Add(ro);
                 }
             }
@@ -93,7 +94,7 @@ namespace welreLix
                 for (int i = 0; i < NumberRecords; i++)
                 {
                     bool skipCaseRecord = false;
-                    lp rw = new lp(this);
+                    SAPLibrarySectionProp rw = new SAPLibrarySectionProp(this);
                     int rowIndex = i * nPatterns;
                     for (int j = 0; j < nPatterns; j++)
                     {
@@ -106,15 +107,15 @@ namespace welreLix
                             if (skipCaseRecord)
                                 break;
                         }
-                        lq ro = records[j];
+                        SAPLibrarySectionField ro = records[j];
                         if (ro != null)
                         {
                             string value = TableData[index];
-                            rw[ro.gkl] = value;
+                            rw[ro.mKey] = value;
                         }
                     }
                     if(!skipCaseRecord)
-                        gjy.Add(rw);
+                        mSecProps.Add(rw);
                 }
             }
         }

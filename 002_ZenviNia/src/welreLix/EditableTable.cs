@@ -1,10 +1,11 @@
 using CSiAPIv1;
+using ZenviNia.Structure.SAP.LibrarySection;
 using System;
 using System.Collections.Generic;
 
 namespace welreLix
 {
-    internal class EditableTable : ln
+    internal class EditableTable : SAPLibrarySection
     {
         private bool mLoaded;
         internal string[] FieldKeys = new string[0];
@@ -41,12 +42,12 @@ namespace welreLix
             string[] descriptions = new string[0];
             string[] units = new string[0];
             bool[] importable = new bool[0];
-            int fieldsResult = gjw.DatabaseTables.GetAllFieldsInTable(gju, ref gjv, ref numberFields, ref fieldKeys, ref fieldNames, ref descriptions, ref units, ref importable);
+            int fieldsResult = mSAPModelDelegate.DatabaseTables.GetAllFieldsInTable(mSheetName, ref mIndex, ref numberFields, ref fieldKeys, ref fieldNames, ref descriptions, ref units, ref importable);
             int numberRecords = 0;
             // The data comes back flat, row after row, each row as long as fieldsIncluded. For
             // example, 3 fields and 2 records give 6 values, and the second record starts at index
             // 3.
-            int result = gjw.DatabaseTables.GetTableForEditingArray(gju, GroupName, ref gjv, ref fieldsIncluded, ref numberRecords, ref tableData);
+            int result = mSAPModelDelegate.DatabaseTables.GetTableForEditingArray(mSheetName, GroupName, ref mIndex, ref fieldsIncluded, ref numberRecords, ref tableData);
             // An empty key in the returned list is treated as a failed read, so the code falls
             // back to the field definitions alone.
             foreach (string key in fieldsIncluded)
@@ -61,11 +62,11 @@ namespace welreLix
             {
                 numberFields = fieldsIncluded.Length;
                 for (int i = 0; i < fieldsIncluded.Length; i++)
-                    gjx.Add(new lq("", fieldsIncluded[i], descriptions[i], units[i], importable[i], i));
+                    mReturnContext.Add(new SAPLibrarySectionField("", fieldsIncluded[i], descriptions[i], units[i], importable[i], i));
                 for (int r = 0; r < numberRecords; r++)
                 {
-                    lp record = new lp(this);
-                    gjy.Add(record);
+                    SAPLibrarySectionProp record = new SAPLibrarySectionProp(this);
+                    mSecProps.Add(record);
                     int rowIndex = r * fieldsIncluded.Length;
                     for (int j = 0; j < numberFields; j++)
                     {
@@ -85,7 +86,7 @@ namespace welreLix
             {
                 string key = fieldKeys[i];
                 if (!string.IsNullOrEmpty(key))
-                    gjx.Add(new lq("", key, descriptions[i], units[i], importable[i], i));
+                    mReturnContext.Add(new SAPLibrarySectionField("", key, descriptions[i], units[i], importable[i], i));
             }
             mLoaded = true;
         }
@@ -116,39 +117,39 @@ namespace welreLix
         /// Uses a case-sensitive match on the value, and returns the first record whose field
         /// equals it, or null.
         /// </summary>
-        public lp FindRecord(string key, string value)
+        public SAPLibrarySectionProp FindRecord(string key, string value)
         {
-            foreach (lp record in gjy)
+            foreach (SAPLibrarySectionProp record in mSecProps)
             {
                 string existing;
-                if (record.gki(key, out existing) && string.Compare(value, existing, false) == 0)
+                if (record.tryGetValue(key, out existing) && string.Compare(value, existing, false) == 0)
                     return record;
             }
             return null;
         }
 
-        public lp GetOrAddRecord(string key, string value)
+        public SAPLibrarySectionProp GetOrAddRecord(string key, string value)
         {
-            lp record = FindRecord(key, value);
+            SAPLibrarySectionProp record = FindRecord(key, value);
             if (record != null)
                 return record;
-            record = new lp(this);
-            gjy.Add(record);
+            record = new SAPLibrarySectionProp(this);
+            mSecProps.Add(record);
             record[key] = value;
             return record;
         }
 
-        internal lp InsertRecord(int index)
+        internal SAPLibrarySectionProp InsertRecord(int index)
         {
-            lp record = new lp(this);
-            gjy.Insert(index, record);
+            SAPLibrarySectionProp record = new SAPLibrarySectionProp(this);
+            mSecProps.Insert(index, record);
             return record;
         }
 
-        internal lp AddRecord()
+        internal SAPLibrarySectionProp AddRecord()
         {
-            lp record = new lp(this);
-            gjy.Add(record);
+            SAPLibrarySectionProp record = new SAPLibrarySectionProp(this);
+            mSecProps.Add(record);
             return record;
         }
 
@@ -156,15 +157,15 @@ namespace welreLix
         /// Removes every record whose field value is not in keys. Records that lack the field are
         /// kept. The loop runs backwards so removals do not shift the indexes still to be visited.
         /// </summary>
-        internal void KeepRecords(lq field, HashSet<string> keys)
+        internal void KeepRecords(SAPLibrarySectionField field, HashSet<string> keys)
         {
             if (field == null)
                 return;
-            for (int i = gjy.Count - 1; i >= 0; i--)
+            for (int i = mSecProps.Count - 1; i >= 0; i--)
             {
                 string value;
-                if (gjy[i].gki(field.gkl, out value) && !keys.Contains(value))
-                    gjy.RemoveAt(i);
+                if (mSecProps[i].tryGetValue(field.mKey, out value) && !keys.Contains(value))
+                    mSecProps.RemoveAt(i);
             }
         }
 
@@ -172,28 +173,28 @@ namespace welreLix
         /// Removes the records whose field value is in keys. Records that lack the field are kept.
         /// A null field does nothing.
         /// </summary>
-        internal void RemoveRecords(lq field, HashSet<string> keys)
+        internal void RemoveRecords(SAPLibrarySectionField field, HashSet<string> keys)
         {
             if (field == null)
                 return;
-            for (int i = gjy.Count - 1; i >= 0; i--)
+            for (int i = mSecProps.Count - 1; i >= 0; i--)
             {
                 string value;
-                if (gjy[i].gki(field.gkl, out value) && keys.Contains(value))
-                    gjy.RemoveAt(i);
+                if (mSecProps[i].tryGetValue(field.mKey, out value) && keys.Contains(value))
+                    mSecProps.RemoveAt(i);
             }
         }
 
         internal void ClearRecords()
         {
-            int count = gjy.Count;
+            int count = mSecProps.Count;
             for (int i = 0; i < count; i++)
                 RemoveRecord(0);
         }
 
         internal void RemoveRecord(int index)
         {
-            gjy.RemoveAt(index);
+            mSecProps.RemoveAt(index);
         }
 
         internal bool WriteTable()
@@ -209,30 +210,30 @@ namespace welreLix
         /// </summary>
         internal bool WriteTable(bool apply)
         {
-            if (gjy.Count == 0)
+            if (mSecProps.Count == 0)
                 return false;
-            List<string> fields = gjx.ConvertAll(o => o.gkl);
+            List<string> fields = mReturnContext.ConvertAll(o => o.mKey);
             if (fields.Count == 0)
                 return false;
             List<string> values = new List<string>();
-            foreach (lp record in gjy)
+            foreach (SAPLibrarySectionProp record in mSecProps)
             {
                 foreach (string field in fields)
                 {
                     string value;
-                    if (record.gki(field, out value))
+                    if (record.tryGetValue(field, out value))
                         values.Add(value);
                     else
                         values.Add("");
                 }
             }
-            int tableVersion = gjv;
+            int tableVersion = mIndex;
             string[] data = values.ToArray();
             string[] fieldKeys = fields.ToArray();
-            gjw.DatabaseTables.SetTableForEditingArray(gju, ref tableVersion, ref fieldKeys, gjy.Count, ref data);
+            mSAPModelDelegate.DatabaseTables.SetTableForEditingArray(mSheetName, ref tableVersion, ref fieldKeys, mSecProps.Count, ref data);
             // Edits stay pending in the model until ApplyEditedTables is called.
             if (apply)
-                ApplyEditedTables(gjw);
+                ApplyEditedTables(mSAPModelDelegate);
             return true;
         }
 

@@ -1,4 +1,5 @@
 using CSiAPIv1;
+using ZenviNia.Structure.SAP.LibrarySection;
 using ZenviNia;
 using ZenviNia.Structure.SAP;
 using System.Collections.Generic;
@@ -24,7 +25,7 @@ namespace welreLix
                     int idx = 1;
                     foreach (SAPFiberHingeData data in hd.HingeData)
                     {
-                        lp record = AddRecord();
+                        SAPLibrarySectionProp record = AddRecord();
                         record[StringResources.Get(194362)] = hd.Name;
                         record[StringResources.Get(194356)] = idx.ToString();
                         idx++;

@@ -1,4 +1,5 @@
 using CSiAPIv1;
+using ZenviNia.Structure.SAP.LibrarySection;
 using ZenviNia;
 using ZenviNia.Structure.SAP;
 using System.Collections.Generic;
@@ -19,7 +20,7 @@ namespace welreLix
             EnsureRead(true);
             foreach (SAPHingeDefinitionFiber hd in hds)
             {
-                lp record = AddRecord();
+                SAPLibrarySectionProp record = AddRecord();
                 record[StringResources.Get(194492)] = hd.Name;
                 record[StringResources.Get(194486)] = hd.HingeData.Count == 0 ? StringResources.Get(194459) : StringResources.Get(194446);
                 record[StringResources.Get(194408)] = hd.IsRelativeLength ? StringResources.Get(194428) : StringResources.Get(194403);

@@ -1,4 +1,5 @@
 using CSiAPIv1;
+using ZenviNia.Structure.SAP.LibrarySection;
 using ZenviNia;
 using ZenviNia.Structure.SAP;
 using System.Collections.Generic;
@@ -24,7 +25,7 @@ namespace welreLix
             int i = 0;
             foreach (SAPHingeAssign hinge in ha)
             {
-                lp record = AddRecord();
+                SAPLibrarySectionProp record = AddRecord();
                 record[StringResources.Get(194071)] = frame.mName;
                 record[StringResources.Get(194541)] = hinge.mHingeProp.mName.ToString();
                 record[StringResources.Get(194552)] = frame.ID.ToString() + StringResources.Get(194545) + i.ToString();

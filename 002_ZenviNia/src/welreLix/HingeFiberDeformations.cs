@@ -1,4 +1,5 @@
 using CSiAPIv1;
+using ZenviNia.Structure.SAP.LibrarySection;
 using ZenviNia.Structure.SAP;
 using System.Collections.Generic;
 
@@ -15,7 +16,7 @@ namespace welreLix
             EnsureRead(true);
             foreach (SAPHingeDefinitionFiberDeformation hd in rgG)
             {
-                lp record = AddRecord();
+                SAPLibrarySectionProp record = AddRecord();
                 record[StringResources.Get(193803)] = hd.Name;
                 record[StringResources.Get(193821)] = hd.DOFTypeString();
                 record[StringResources.Get(194302)] = hd.Behaviour;

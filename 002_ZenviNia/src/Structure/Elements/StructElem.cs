@@ -1463,7 +1463,7 @@ namespace ZenviNia.Structure.Elements
 			}
 			if (!IsCurve())
 				return mID;
-			if (!prop.mDrawOptions.mDraw)
+			if (!prop.mSectionOptions.mDraw)
 				return mID;
 			c = curveLoc;
 			if (c == null)
@@ -1476,9 +1476,9 @@ namespace ZenviNia.Structure.Elements
 			else if (prop.getProfile() != null)
 			{
 				int last = master.dRhinoStructModel.mDicFrameElems.Last;
-				if (!prop.mDrawOptions.mNoMerge)
+				if (!prop.mSectionOptions.mNoMerge)
 				{
-					if (prop.mDrawOptions.mMergeCurved && !StructureModel.mDocOptions.optDrawMeshElements && canMergeCurved(this))
+					if (prop.mSectionOptions.mMergeCurved && !StructureModel.mDocOptions.optDrawMeshElements && canMergeCurved(this))
 					{
 						next = master.dRhinoStructModel.mDicFrameElems[++END_ID];
 						// Following ids are merged while they join. Each absorbed member's own
@@ -1489,9 +1489,9 @@ namespace ZenviNia.Structure.Elements
 							next = master.dRhinoStructModel.mDicFrameElems[++END_ID];
 						}
 						next.deleteRepresentation(doc);
-						if (prop.mDrawOptions.mMiterStart)
+						if (prop.mSectionOptions.mMiterStart)
 							startMiter = miterPlane(true, tol);
-						if (master.dRhinoStructModel.mDicProps[master.dRhinoStructModel.mDicFrameElems[END_ID].mPropID].mDrawOptions.mMiterEnd)
+						if (master.dRhinoStructModel.mDicProps[master.dRhinoStructModel.mDicFrameElems[END_ID].mPropID].mSectionOptions.mMiterEnd)
 							endMiter = master.dRhinoStructModel.mDicFrameElems[END_ID].miterPlane(false, tol);
 						drawMergedCurved(doc, END_ID, startMiter, endMiter);
 						drawn = true;
@@ -1518,9 +1518,9 @@ namespace ZenviNia.Structure.Elements
 								length += v.GetLength();
 							}
 							next.deleteRepresentation(doc);
-							if (prop.mDrawOptions.mMiterStart)
+							if (prop.mSectionOptions.mMiterStart)
 								startMiter = miterPlane(true, tol);
-							if (master.dRhinoStructModel.mDicProps[master.dRhinoStructModel.mDicFrameElems[END_ID].mPropID].mDrawOptions.mMiterEnd)
+							if (master.dRhinoStructModel.mDicProps[master.dRhinoStructModel.mDicFrameElems[END_ID].mPropID].mSectionOptions.mMiterEnd)
 								endMiter = miterPlane(false, tol);
 							drawMergedStraight(doc, END_ID, startMiter, endMiter);
 							drawn = true;
@@ -1564,7 +1564,7 @@ namespace ZenviNia.Structure.Elements
 			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
 			if (prop == null)
 				return false;
-			SectionDrawOptions options = prop.mDrawOptions;
+			SectionDrawOptions options = prop.mSectionOptions;
 			ObjectAttributes attr = setAttributes(doc, mID);
 			attr.LayerIndex = prop.get3DLayer(doc);
 			RhinoObject rhObj;
@@ -1616,9 +1616,9 @@ namespace ZenviNia.Structure.Elements
 			}
 			MiterPlane startMiter = null;
 			MiterPlane endMiter = null;
-			if (prop.mDrawOptions.mMiterStart)
+			if (prop.mSectionOptions.mMiterStart)
 				startMiter = miterPlane(true, tol);
-			if (prop.mDrawOptions.mMiterEnd)
+			if (prop.mSectionOptions.mMiterEnd)
 				endMiter = miterPlane(false, tol);
 			mGuid = addExtrusion(doc, length, startMiter, endMiter, attr, cardinalPoint);
 			if (doc.Objects.Find(mGuid) == null)
@@ -1670,9 +1670,9 @@ namespace ZenviNia.Structure.Elements
 			Curve profile;
 			StructPropSec otherProp;
 			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
-			double extendStart = prop.mDrawOptions.mExtendStart;
+			double extendStart = prop.mSectionOptions.mExtendStart;
 			if (startMiter != null)
-				extendStart += Math.Max(prop.mBaseSection.getWidth(), prop.mBaseSection.getDepth()) / Math.Atan(startMiter.mAngle);
+				extendStart += Math.Max(prop.mStructProperty.getWidth(), prop.mStructProperty.getDepth()) / Math.Atan(startMiter.mAngle);
 			Curve path = spine.DuplicateCurve();
 			Curve extended = path.Extend(CurveEnd.Start, extendStart, CurveExtensionStyle.Smooth);
 			if (extended != null)
@@ -1687,14 +1687,14 @@ namespace ZenviNia.Structure.Elements
 			nextMid = master.dRhinoStructModel.mDicFrameElems[mID + 1].curveLoc.PointAt(0.5);
 			double distance = pathStart.DistanceTo(nextMid);
 			StructBaseProperties otherSection;
-			StructBaseProperties thisSection = prop.mBaseSection;
+			StructBaseProperties thisSection = prop.mStructProperty;
 			elem = master.dRhinoStructModel.mDicFrameElems[mID + 1];
 			if (elem.mPropID == prop.mID)
 				profile = prop.getProfile();
 			else
 			{
 				otherProp = master.dRhinoStructModel.mDicProps[elem.mPropID];
-				otherSection = otherProp.mBaseSection;
+				otherSection = otherProp.mStructProperty;
 				// The ratio is the distance from the extended path start to the next member's
 				// midpoint, divided by the span between the two members' midpoints. With a span of
 				// 2 and a distance of 3 (the start extension adds length), the ratio is 1.5.
@@ -1741,9 +1741,9 @@ namespace ZenviNia.Structure.Elements
 			}
 			StructElem last = master.dRhinoStructModel.mDicFrameElems[endID];
 			prop = master.dRhinoStructModel.mDicProps[last.mPropID];
-			double extendEnd = prop.mDrawOptions.mExtendEnd;
+			double extendEnd = prop.mSectionOptions.mExtendEnd;
 			if (endMiter != null)
-				extendEnd += prop.mBaseSection.getWidth() / Math.Atan(endMiter.mAngle);
+				extendEnd += prop.mStructProperty.getWidth() / Math.Atan(endMiter.mAngle);
 			extended = path.Extend(CurveEnd.End, extendEnd, CurveExtensionStyle.Smooth);
 			if (extended != null)
 				path = extended;
@@ -1764,7 +1764,7 @@ namespace ZenviNia.Structure.Elements
 			Point3d beforeMid = before.curveLoc.PointAt(0.5);
 			span = nextMid.DistanceTo(beforeMid);
 			distance = pathEnd.DistanceTo(beforeMid);
-			thisSection = prop.mBaseSection;
+			thisSection = prop.mStructProperty;
 			otherProp = master.dRhinoStructModel.mDicProps[before.mPropID];
 			if (prop.mID == otherProp.mID)
 				profile = prop.getProfile().DuplicateCurve();
@@ -1774,7 +1774,7 @@ namespace ZenviNia.Structure.Elements
 				// is the path end's distance from the previous member's midpoint over the span
 				// between the two midpoints. With a span of 4 and a distance of 3, the ratio is
 				// 0.75.
-				otherSection = otherProp.mBaseSection;
+				otherSection = otherProp.mStructProperty;
 				profile = SectionTools.interpolate(thisSection, otherSection, distance / span, false, tol).getOuterProfileCurveSI(prop.IP, true);
 			}
 			if (last.mSectTransform.IsValid)
@@ -1840,8 +1840,8 @@ namespace ZenviNia.Structure.Elements
 			Transform tr = mat4x4(1);
 			if (!tr.IsValid)
 				return null;
-			profiles.Add(prop.mBaseSection.extrapSect2d(prop.mDrawOptions.mTaperRatio).getOuterProfileCurveSI(prop.IP, true));
-			profiles.Add(prop.mBaseSection.extrapSect2d(1 / prop.mDrawOptions.mTaperRatio).getOuterProfileCurveSI(prop.IP, true));
+			profiles.Add(prop.mStructProperty.extrapSect2d(prop.mSectionOptions.mTaperRatio).getOuterProfileCurveSI(prop.IP, true));
+			profiles.Add(prop.mStructProperty.extrapSect2d(1 / prop.mSectionOptions.mTaperRatio).getOuterProfileCurveSI(prop.IP, true));
 			profiles[0].Transform(tr);
 			Transform shift = Transform.Translation(new Vector3d(curveLoc.GetLength(), 0, 0));
 			profiles[1].Transform(tr * shift);
@@ -1853,8 +1853,8 @@ namespace ZenviNia.Structure.Elements
 		internal System.Guid addExtrusion(RhinoDoc doc, double length, MiterPlane startMiter, MiterPlane endMiter, ObjectAttributes attr, IfcCardinalPointReference cardinal)
 		{
 			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
-			double extendStart = prop.mDrawOptions.mExtendStart * SolviFen.SolviFen.mScaleToCAD;
-			double extendEnd = prop.mDrawOptions.mExtendEnd * SolviFen.SolviFen.mScaleToCAD;
+			double extendStart = prop.mSectionOptions.mExtendStart * SolviFen.SolviFen.mScaleToCAD;
+			double extendEnd = prop.mSectionOptions.mExtendEnd * SolviFen.SolviFen.mScaleToCAD;
 			List<Curve> profiles = prop.profileCurves(cardinal);
 			if (profiles == null)
 				return System.Guid.Empty;
@@ -1894,12 +1894,12 @@ namespace ZenviNia.Structure.Elements
 		internal Brep extrusionBrep(double length, MiterPlane startMiter, MiterPlane endMiter, bool accurate, double tol)
 		{
 			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
-			double extendStart = prop.mDrawOptions.mExtendStart * SolviFen.SolviFen.mScaleToCAD;
-			double extendEnd = prop.mDrawOptions.mExtendEnd * SolviFen.SolviFen.mScaleToCAD;
+			double extendStart = prop.mSectionOptions.mExtendStart * SolviFen.SolviFen.mScaleToCAD;
+			double extendEnd = prop.mSectionOptions.mExtendEnd * SolviFen.SolviFen.mScaleToCAD;
 			if (startMiter != null)
-				extendStart += prop.mBaseSection.getWidth() / Math.Atan(startMiter.mAngle) * SolviFen.SolviFen.mScaleToCAD;
+				extendStart += prop.mStructProperty.getWidth() / Math.Atan(startMiter.mAngle) * SolviFen.SolviFen.mScaleToCAD;
 			if (endMiter != null)
-				extendEnd += prop.mBaseSection.getWidth() / Math.Atan(endMiter.mAngle) * SolviFen.SolviFen.mScaleToCAD;
+				extendEnd += prop.mStructProperty.getWidth() / Math.Atan(endMiter.mAngle) * SolviFen.SolviFen.mScaleToCAD;
 			// Unit-length brep stretched along X to the full CAD length plus both extensions, then
 			// shifted back by the start extension. With length 2 m at scale 1000 and extensions of
 			// 50 and 30, X spans -50 to 2030.
@@ -1977,11 +1977,11 @@ namespace ZenviNia.Structure.Elements
 				return false;
 			if (prop.getProfile() == null)
 				return false;
-			if (prop.mDrawOptions.mNoMerge)
+			if (prop.mSectionOptions.mNoMerge)
 				return false;
-			if (prop.mDrawOptions.mTapered)
+			if (prop.mSectionOptions.mTapered)
 				return false;
-			if (!prop.mDrawOptions.mMergeCurved)
+			if (!prop.mSectionOptions.mMergeCurved)
 				return false;
 			if (elem.mNodeIDs[1] != next.mNodeIDs[0])
 				return false;
@@ -2019,7 +2019,7 @@ namespace ZenviNia.Structure.Elements
 				return false;
 			if (prop.getProfile() == null)
 				return false;
-			if (prop.mDrawOptions.mNoMerge)
+			if (prop.mSectionOptions.mNoMerge)
 				return false;
 			if (elem.mSectTransform != next.mSectTransform)
 				return false;
@@ -2237,7 +2237,7 @@ namespace ZenviNia.Structure.Elements
 				}
 				if (!prop.mInitialised)
 					prop.initSection(true);
-				if (prop.mIsExplicit && prop.mBaseSection == null)
+				if (prop.mIsExplicit && prop.mStructProperty == null)
 					return null;
 				Line line = lineOfElem();
 				Plane plane = OrientationPlane();
@@ -2268,7 +2268,7 @@ namespace ZenviNia.Structure.Elements
 				{
 					StructMaterial structMaterial = master.dRhinoStructModel.mDicMaterials[mMaterialID];
 					if (structMaterial != null)
-						material = structMaterial.getIfcMaterial(db, cache);
+						material = structMaterial.ToIfc(db, cache);
 				}
 				IfcMaterialProfileSet profileSet = prop.getMaterialProfileSet(db, master, material, cache);
 				if (!profileSet.PrimaryMaterialProfile().Profile.GetType().IsSubclassOf(typeof(IfcProfileDef)))
@@ -2387,7 +2387,7 @@ namespace ZenviNia.Structure.Elements
 						{
 							slabType = new IfcSlabType(db, prop2D.Name, IfcSlabTypeEnum.FLOOR);
 							StructMaterial structMaterial = master.dRhinoStructModel.mDicMaterials[prop2D.mMatIndex];
-							IfcMaterial material = structMaterial == null ? null : structMaterial.getIfcMaterial(db, cache);
+							IfcMaterial material = structMaterial == null ? null : structMaterial.ToIfc(db, cache);
 							IfcMaterialLayer layer = material == null ? new IfcMaterialLayer(db, prop2D.mThickness, prop2D.Name) : new IfcMaterialLayer(material, prop2D.mThickness, prop2D.Name);
 							slabType.MaterialSelect = new IfcMaterialLayerSet(layer, prop2D.Name);
 							cache.SlabTypes[prop2D.mID] = slabType;
@@ -2406,7 +2406,7 @@ namespace ZenviNia.Structure.Elements
 						{
 							wallType = new IfcWallType(db, prop2D.Name, IfcWallTypeEnum.STANDARD);
 							StructMaterial structMaterial = master.dRhinoStructModel.mDicMaterials[prop2D.mMatIndex];
-							IfcMaterial material = structMaterial == null ? null : structMaterial.getIfcMaterial(db, cache);
+							IfcMaterial material = structMaterial == null ? null : structMaterial.ToIfc(db, cache);
 							IfcMaterialLayer layer = material == null ? new IfcMaterialLayer(db, prop2D.mThickness, prop2D.Name) : new IfcMaterialLayer(material, prop2D.mThickness, prop2D.Name);
 							wallType.MaterialSelect = new IfcMaterialLayerSet(layer, prop2D.Name);
 							cache.WallTypes[prop2D.mID] = wallType;
@@ -2486,7 +2486,7 @@ namespace ZenviNia.Structure.Elements
 			{
 				StructMaterial structMaterial = master.dRhinoStructModel.mDicMaterials[mMaterialID];
 				if (structMaterial != null)
-					material = structMaterial.getIfcMaterial(db, cache);
+					material = structMaterial.ToIfc(db, cache);
 			}
 			IfcMaterialProfileSet profileSet = null;
 			if (prop != null)
@@ -2562,7 +2562,7 @@ namespace ZenviNia.Structure.Elements
 			}
 			IfcMaterial ifcMaterial = null;
 			if (material != null)
-				ifcMaterial = material.getIfcMaterial(model.Database, cache);
+				ifcMaterial = material.ToIfc(model.Database, cache);
 			IfcStructuralSurfaceMember member = new IfcStructuralSurfaceMember(model, face, IfcStructuralSurfaceMemberTypeEnum.SHELL, thickness, ifcMaterial, mID, tags) { Guid = Guid };
 			mIfcMember = member;
 			setIfcAnalytic();

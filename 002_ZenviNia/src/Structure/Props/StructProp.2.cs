@@ -12,6 +12,7 @@ namespace ZenviNia.Structure.Props
     [Serializable]
     public class Section : StructPropSec
     {
+        internal int mSectType;
         protected override void initFromFields(List<string> arrText)
         {
             // The record's leading field must equal "ZZZ", ignoring case, before that same field
@@ -53,7 +54,7 @@ namespace ZenviNia.Structure.Props
             mThickness = thick;
             if(prms != null)
             {
-                mColour = prms.mColour; mGlobalAxis = prms.mGlobalAxis; mType = prms.mType; mMass = prms.mMass;
+                mColor = prms.mColour; mGlobalAxis = prms.mGlobalAxis; mType = prms.mType; mMass = prms.mMass;
                 mBending = prms.mBending; mBendPercent = prms.mBendPercent; mInplane = prms.mInplane; mInplanePercent = prms.mInplanePercent;
                 // mLoid and mMaterialType in Parameters are not copied across.
                 mShear = prms.mShear; mShearPercent = prms.mShearPercent; mVolume = prms.mVolume; mVolumePercent = prms.mVolumePercent;
@@ -62,7 +63,7 @@ namespace ZenviNia.Structure.Props
         public Struct2DProp(int id, string name, Color col, bool global, StructMaterial? material, PROP2DTYPE type, double thick, double mass,
               double bending, bool bendPercent, double inplane, bool inplanePercent) : base(id, name, material)
         {
-            mColour = col; mGlobalAxis = global; mType = type; mThickness = thick; mMass = mass; 
+            mColor = col; mGlobalAxis = global; mType = type; mThickness = thick; mMass = mass; 
             mBending = bending; mBendPercent = bendPercent; mInplane = inplane; mInplanePercent = inplanePercent;
         }
         /// <summary>
@@ -120,17 +121,17 @@ namespace ZenviNia.Structure.Props
                 // Digit count used for padded layer names, from the highest material id with a
                 // floor of 1. Example: a last id of 250 gives floor(log10 250) = 2, and an empty
                 // range gives 0.
-                int ddigit = (int)Math.Floor(Math.Log10(Math.Max(MaterialsById.Ids.Range.Last, 1)));
+                int ddigit = (int)Math.Floor(Math.Log10(Math.Max(Model.mData.mMaterials.Last, 1)));
                 // The layer is created under the settings' root layer when absent, using this
                 // prop's colour.
-                mInd3DLayer = ZenviNia.SolviFen.SolviFen.findLayer(doc, genName(ddigit), StructureModel.mLayers.rootLayer, true, mColour).LayerIndex;
+                mInd3DLayer = ZenviNia.SolviFen.SolviFen.findLayer(doc, genName(ddigit), StructureModel.mLayers.rootLayer, true, mColor).LayerIndex;
             }
             return mInd3DLayer;
         }
-        internal IfcMaterialLayer? getMaterialLayer(DatabaseIfc db, StructureModel.UnitValues uv)
+        internal IfcMaterialLayer? getMaterialLayer(DatabaseIfc db, StructureModel.IfcLookup uv)
         {
             // Without a resolvable material no layer is produced, and callers get null.
-            IfcMaterial? material = getIfcMaterial(db, MaterialsById, uv);
+            IfcMaterial? material = genMaterial(db, Model, uv);
             // The layer thickness is taken directly from mThickness, in this prop's own units.
             return material == null ? null : new IfcMaterialLayer(material, mThickness, "");
         }

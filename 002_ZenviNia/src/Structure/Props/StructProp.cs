@@ -8,6 +8,7 @@ using GH_IO.Serialization;
 using Rhino.Display;
 using Grasshopper.Kernel.Attributes;
 using CSiAPIv1;
+using ZenviNia.Ifc;
  
 namespace ZenviNia.Structure.Props
 {
@@ -28,9 +29,9 @@ namespace ZenviNia.Structure.Props
 			// stored name.
 			if (mMatIndex > 0)
 			{
-				StructMaterial m = StructResourceModel.Instance.Materials[mMatIndex];
-				if (m != null && !string.IsNullOrEmpty(m.mStrName)) 
-					return m.mStrName;
+				StructMaterial m = Model == null ? null : Model.mData.mMaterials[mMatIndex];
+				if (m != null && !string.IsNullOrEmpty(m.mName)) 
+					return m.mName;
 			} 
 			return ret;
 		}
@@ -45,7 +46,7 @@ namespace ZenviNia.Structure.Props
 			// the shared lookup.
 			mStrMaterial = p.Material;
 			mID = p.ID;
-			mStrName = p.Name;
+			mName = p.Name;
 			Guid = p.Guid;
 			mMatIndex = p.mMatIndex; 
 		}
@@ -66,7 +67,7 @@ namespace ZenviNia.Structure.Props
 			if (sm != null)
 			{
 				mMatIndex = sm.mID;
-				mStrMaterial = sm.mStrName;
+				mStrMaterial = sm.mName;
 			}
 		}
 
@@ -84,15 +85,15 @@ namespace ZenviNia.Structure.Props
 			// floor(log10 42) = 1, so two zeros are added, giving "0042_" plus the name.
 			for (int i = 0; i < prefixLength - Math.Floor(Math.Log10(mID)); i++)
 				stringName += "0";  
-			return stringName + mID.ToString() + "_" + mStrName;
+			return stringName + mID.ToString() + "_" + mName;
 		}
 
-		internal IfcMaterial genMaterial(DatabaseIfc db, StructureAnalysisModel mdl, StructureModel.CreationMode mode)
+		internal IfcMaterial genMaterial(DatabaseIfc db, StructureAnalysisModel mdl, StructureModel.IfcLookup mode)
 		{
 			IfcMaterial ret = null;
 			// The lookup happens for any index, including 0, and a null material gives a null
 			// result.
-			StructMaterial m = StructResourceModel.Instance.Materials[mMatIndex];
+			StructMaterial m = mdl == null ? null : mdl.mData.mMaterials[mMatIndex];
 			if (m != null)
 				ret = m.genMaterial(db, mode);
 			return ret;

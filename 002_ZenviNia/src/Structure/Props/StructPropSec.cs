@@ -142,7 +142,7 @@ namespace ZenviNia.Structure.Props {
         internal bool mParseDef = true;
         internal string mDef = "";
         protected ACCEPT mPrincipal = ACCEPT.NO;
-        internal jo mSectionOptions = new jo();
+        internal SectionDrawOptions mSectionOptions = new SectionDrawOptions();
 
         /// <summary>Copy constructor.</summary>
         /// <param name="sps">Source section.</param>
@@ -313,44 +313,44 @@ namespace ZenviNia.Structure.Props {
                 li = str.IndexOf(StringResources.Get(187911), StringComparison.InvariantCultureIgnoreCase);
                 if (li >= 0) {
                     int index = 0;
-                    mSectionOptions.esn = valleBex.extractInitialNumber(str.Substring(li + 5), ref index);
+                    mSectionOptions.mExtendStart = valleBex.extractInitialNumber(str.Substring(li + 5), ref index);
                 }
                 li = str.IndexOf(StringResources.Get(187933), StringComparison.InvariantCultureIgnoreCase);
                 if (li >= 0) {
                     int index = 0;
-                    mSectionOptions.eso = valleBex.extractInitialNumber(str.Substring(li + 5), ref index);
+                    mSectionOptions.mExtendEnd = valleBex.extractInitialNumber(str.Substring(li + 5), ref index);
                 }
                 if (str.IndexOf(StringResources.Get(187923), StringComparison.InvariantCultureIgnoreCase) >= 0)
-                    mSectionOptions.esi = true;
+                    mSectionOptions.mMergeCurved = true;
                 if (str.IndexOf(StringResources.Get(188392), StringComparison.InvariantCultureIgnoreCase) >= 0)
-                    mSectionOptions.esh = true;
+                    mSectionOptions.mNoMerge = true;
                 li = str.IndexOf(StringResources.Get(188398), StringComparison.InvariantCultureIgnoreCase);
                 if (li >= 0)
-                    mSectionOptions.esj = true;
+                    mSectionOptions.mMiterStart = true;
                 li = str.IndexOf(StringResources.Get(188388), StringComparison.InvariantCultureIgnoreCase);
                 if (li >= 0)
-                    mSectionOptions.esk = true;
+                    mSectionOptions.mMiterEnd = true;
                 li = str.IndexOf(StringResources.Get(188410), StringComparison.InvariantCultureIgnoreCase);
                 // This keyword sets the same option as the earlier one but negated, and because it
                 // is checked later it wins when both appear.
                 if (li >= 0) {
                     int index = 0;
-                    mSectionOptions.esn = -1 * valleBex.extractInitialNumber(str.Substring(li + 5), ref index);
+                    mSectionOptions.mExtendStart = -1 * valleBex.extractInitialNumber(str.Substring(li + 5), ref index);
                 }
                 li = str.IndexOf(StringResources.Get(188400), StringComparison.InvariantCultureIgnoreCase);
                 if (li >= 0) {
                     int index = 0;
-                    mSectionOptions.eso = -1 * valleBex.extractInitialNumber(str.Substring(li + 5), ref index);
+                    mSectionOptions.mExtendEnd = -1 * valleBex.extractInitialNumber(str.Substring(li + 5), ref index);
                 }
                 li = str.IndexOf(StringResources.Get(188406), StringComparison.InvariantCultureIgnoreCase);
                 if (li >= 0) {
                     int index = 0;
-                    mSectionOptions.esp = valleBex.extractInitialNumber(str.Substring(li + 4), ref index);
+                    mSectionOptions.mTaperRatio = valleBex.extractInitialNumber(str.Substring(li + 4), ref index);
                 }
                 if (str.IndexOf(StringResources.Get(188363), StringComparison.InvariantCultureIgnoreCase) >= 0)
-                    mSectionOptions.esq = true;
+                    mSectionOptions.mTapered = true;
                 if (str.IndexOf(StringResources.Get(188352), StringComparison.InvariantCultureIgnoreCase) >= 0)
-                    mSectionOptions.esr = false;
+                    mSectionOptions.mDraw = false;
                 if (str.IndexOf(StringResources.Get(188357), StringComparison.InvariantCultureIgnoreCase) >= 0)
                     mCap = false;
             }
@@ -432,7 +432,7 @@ namespace ZenviNia.Structure.Props {
                     mName = arrText[start++];
                     // In this layout the material field is resolved to a material name before it
                     // is stored.
-                    mStrMaterial = StructMaterial.dos(arrText[start++]).mName;
+                    mStrMaterial = StructMaterial.FromKey(arrText[start++]).mName;
                     mDef = arrText[start++];
                     mType = (TYPE)Enum.Parse(typeof(TYPE), arrText[start++]);
                     mCost = double.Parse(arrText[start++], valleBex.ni);
@@ -503,7 +503,7 @@ namespace ZenviNia.Structure.Props {
             }
             Ifc.IfcMaterial mat = material;
             if (mat == null)
-                mat = enq(database, model, a);
+                mat = genMaterial(database, model, a);
             string desc = "" + mID, name = mStructProperty == null || string.IsNullOrEmpty(mStructProperty.Title) ? mName : mStructProperty.Title;
             // The name is passed through the model's name map and replaced whenever the result
             // differs by more than letter case.
@@ -513,7 +513,7 @@ namespace ZenviNia.Structure.Props {
             Ifc.IfcProfileDef temp = null;
             SAPSectDesignerProp tempSAP = this as SAPSectDesignerProp;
             if (tempSAP != null)
-                temp = tempSAP.gev(database, name, 1 / database.ScaleSI, new List<int>());
+                temp = tempSAP.createIfcProfile(database, name, 1 / database.ScaleSI, new List<int>());
             if (temp == null)
                 temp = mStructProperty == null ? null : mStructProperty.GenerateIfc(database, name, 1 / database.ScaleSI, new List<int>());
             // IFC2x3 does not get a placeholder profile, so its material profile may have no
@@ -625,7 +625,7 @@ namespace ZenviNia.Structure.Props {
             RhinoObject ro;
             // An option value of exactly 1 means a straight block made from the mesh or brep; any
             // other value lofts between two scaled outlines.
-            if (mSectionOptions.esp == 1) {
+            if (mSectionOptions.mTaperRatio == 1) {
                 if (Mesh) {
                     Mesh temp = mStructProperty.getMesh(mInsertPoint, mCap, Fillets);
                     Guid id = doc.Objects.AddMesh(temp);
@@ -642,8 +642,8 @@ namespace ZenviNia.Structure.Props {
                 // The start outline is scaled by the option value and the end outline by its
                 // inverse, so for a value of 2 the ends are 2x and 0.5x across a unit length along
                 // X.
-                curves[0] = mStructProperty.extrapSect2d(mSectionOptions.esp).getOuterProfileCurveSI(mInsertPoint, Fillets);
-                curves[1] = mStructProperty.extrapSect2d(1 / mSectionOptions.esp).getOuterProfileCurveSI(mInsertPoint, Fillets);
+                curves[0] = mStructProperty.extrapSect2d(mSectionOptions.mTaperRatio).getOuterProfileCurveSI(mInsertPoint, Fillets);
+                curves[1] = mStructProperty.extrapSect2d(1 / mSectionOptions.mTaperRatio).getOuterProfileCurveSI(mInsertPoint, Fillets);
                 if (curves[0] == null || curves[1] == null) return null;
                 // The end outline is moved one unit along X so the loft has unit length, ready to
                 // be scaled to member length when placed.
@@ -1037,7 +1037,7 @@ namespace ZenviNia.Structure.Props {
         }
         public static Ifc.IfcCardinalPointReference convert(InsertPoint ip) {
             if (ip == InsertPoint.CENTROID) return Ifc.IfcCardinalPointReference.CENTROID;
-            if (ip == InsertPoint.Default) return Ifc.IfcCardinalPointReference.DEFAULT;
+            if (ip == InsertPoint.DEFAULT) return Ifc.IfcCardinalPointReference.DEFAULT;
             if (ip == InsertPoint.MID) return Ifc.IfcCardinalPointReference.MID;
             if (ip == InsertPoint.MIDLEFT) return Ifc.IfcCardinalPointReference.MIDLEFT;
             if (ip == InsertPoint.MIDRIGHT) return Ifc.IfcCardinalPointReference.MIDRIGHT;

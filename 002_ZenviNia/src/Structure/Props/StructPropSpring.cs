@@ -219,7 +219,7 @@ namespace ZenviNia.Structure.Props
         /// <param name="damping">Damping</param>
         public StructPropSpring(int id, string name, Color col, int axis, TYPE type, double stiff, double damping) : base(id, name)
         {
-            mColour = col;
+            mColor = col;
             // Only the X stiffness receives the single stiffness value; the other five stay at 0.
             mAxis = axis; mType = type; mStiffX = stiff; mDamping = damping;
         }
@@ -237,7 +237,7 @@ namespace ZenviNia.Structure.Props
         /// <param name="damping">Damping</param>
         public StructPropSpring(int id, string name, Color col, int axis, TYPE type, double posLockUp, double negLockUp, double stiff, double damping) : base(id, name)
         {
-            mColour = col;
+            mColor = col;
             // The lockup distances are stored as given; no check is made that they are positive.
             mAxis = axis; mType = type; mPosLockUp = posLockUp; mNegLockUp = negLockUp; mStiffX = stiff; mDamping = damping;
         }
@@ -266,7 +266,7 @@ namespace ZenviNia.Structure.Props
             double stiff_y, int curve_y, double stiff_z, int curve_z, double stiff_xx, int curve_xx, double stiff_yy, int curve_yy,
             double stiff_zz, int curve_zz, double damping) : base(id, name)
         {
-            mColour = col;
+            mColor = col;
             mAxis = axis; mType = type; mCurveTypeX = curve_x; mStiffX = stiff_x; mCurveTypeY = curve_y; mStiffY = stiff_y;
             mCurveTypeZ = curve_z; mStiffZ = stiff_z; mCurveTypeXX = curve_xx; mStiffXX = stiff_xx; mCurveTypeYY = curve_yy;
             mStiffYY = stiff_yy; mCurveTypeZZ = curve_zz; mStiffZZ = stiff_zz; mDamping = damping;
@@ -290,7 +290,7 @@ namespace ZenviNia.Structure.Props
         public StructPropSpring(int id, string name, Color col, int axis, bool translation, int curve_x, double stiff_x,
             int curve_y, double stiff_y, int curve_z, double stiff_z, double damping) : base(id, name)
         {
-            mColour = col;
+            mColor = col;
             // A translational spring fills the X, Y and Z slots, and a rotational one fills XX, YY
             // and ZZ. The other triple stays zero, as do its curve ids.
             mAxis = axis; mType = translation ? TYPE.TRAN : TYPE.ROTN;
@@ -317,7 +317,7 @@ namespace ZenviNia.Structure.Props
         /// <param name="damping">Damping</param>
         public StructPropSpring(int id, string name, Color col, int axis, StructSpringMatrix matrix, double damping) : base(id, name)
         {
-            mColour = col;
+            mColor = col;
             mAxis = axis;
             // Only the matrix id is kept, so the matrix must be registered under that id to be
             // found again.
@@ -364,14 +364,14 @@ namespace ZenviNia.Structure.Props
         internal StructPropMass(int id, string name, Color col, int type, double m, double mxx, double myy, double mzz, double a, double ixx, double iyy )
             : base(id, name)
         {
-            mColour = col; mIType = type;
+            mColor = col; mIType = type;
             mMass = m; mMassXX = mxx; mMassYY = myy; mMassZZ = mzz;
             // The parameters a, ixx and iyy are stored in order into mIPXX, mIPXY and mIPXZ.
             mIPXX = a; mIPXY = ixx; mIPXZ = iyy;
         }
         internal StructPropMass(int i, string name, double mass, Color col) : base(i, name)
         {
-            mColour = col;
+            mColor = col;
             mMass = mass;
         }
 

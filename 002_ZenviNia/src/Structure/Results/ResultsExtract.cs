@@ -81,7 +81,7 @@ namespace ZenviNia.Structure.Results
 
         internal string getPresentUnits()
         {
-            return mModel.czf.ToString();
+            return mModel.mUnits.ToString();
         }
     }
 }

@@ -503,24 +503,24 @@ namespace ZenviNia.Structure.Results
             // unless set elsewhere.
             dt.ReadCases(new List<string>() { "" }, mResultCases, mCaseCombos, mResultsAreCombos);
             List<SAPDatabaseTableResultRow> rows = new List<SAPDatabaseTableResultRow>();
-            foreach (RowClass row in dt.Rows)
+            foreach (global::ZenviNia.Structure.SAP.LibrarySection.SAPLibrarySectionProp row in dt.mSecProps)
             {
                 SAPDatabaseTableResultRow r = new SAPDatabaseTableResultRow();
                 rows.Add(r);
                 List<string> res = new List<string>();
-                foreach (ColClass field in dt.Columns)
+                foreach (global::ZenviNia.Structure.SAP.LibrarySection.SAPLibrarySectionField field in dt.mReturnContext)
                 {
                     // A field the row has no value for is left out of that row's dictionary, so
                     // rows can hold different key sets.
-                    if (row.value(field.key, out string val))
-                        r.mDictionary[field.key] = val;
+                    if (row.tryGetValue(field.mKey, out string val))
+                        r.mDictionary[field.mKey] = val;
                 }
             }
             // An empty table gives null rather than an empty result, so callers must check for
             // null.
             if (rows.Count <= 0)
                 return null;
-            SAPDatabaseTableResult result = new SAPDatabaseTableResult(dt.mName);
+            SAPDatabaseTableResult result = new SAPDatabaseTableResult(dt.mFileName);
             result.mRows.AddRange(rows);
             return result;
 

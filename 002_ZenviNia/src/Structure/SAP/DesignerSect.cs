@@ -37,26 +37,26 @@ namespace ZenviNia.Structure.SAP
         {
             mDesignType = designtype;
             mShapes = shapes;
-            enw = true;
+            mIsExplicit = true;
         } 
         #endregion
         /// <summary>
         /// Writes the section, then each shape into it. Returns false as soon as a shape can
         /// neither be imported nor created, so a partial section can be left in the model.
         /// </summary>
-        internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, BakeOptions options, BakeFactory factory)
+        internal override bool convert(cSapModel model, BakeOptions options, BakeFactory factory)
         {
             // One-element loop over the scale factor, so the body runs exactly once and returns
             // from inside. The trailing false is reached only if the loop does not run.
-            foreach (double scaling in new double[1] { options.deh })
+            foreach (double scaling in new double[1] { options.factor })
             {
                 double factor = scaling;
-                int col = mColor.IsEmpty ? -1 : valleBex.ToRGB(new Color?(mColor));
+                int col = mColor.IsEmpty ? -1 : valleBex.ToRGB(mColor);
                 string properties = Material;
                 string property = Material;
                 // The section must exist before shapes are added to it. An empty Guid is sent as
                 // an empty string, not as the all-zero text.
-                model.PropFrame.SetSDSection(mName, properties, (int)mDesignType, col, geb, Guid == Guid.Empty ? "" : Guid.ToString());
+                model.PropFrame.SetSDSection(mName, properties, (int)mDesignType, col, mNote, Guid == Guid.Empty ? "" : Guid.ToString());
                 foreach (SAPSectDesignerShape shape in mShapes)
                 {
                     bool done = false;
@@ -71,29 +71,29 @@ namespace ZenviNia.Structure.SAP
                     // Shapes with a library reference are imported first. Their offsets are scaled
                     // here, while the fallback call below passes the raw offsets together with the
                     // factor.
-                    if (!string.IsNullOrEmpty(shape.gec))
+                    if (!string.IsNullOrEmpty(shape.mStrDefinition))
                     {
                         // Only a zero return from ImportProp counts as success. If it fails, the
                         // shape is built again from its own properties below.
-                        done = model.PropFrame.ImportProp(shape.mName, properties, shape.gec, section, col, shape.geb, shape.Guid == Guid.Empty ? "" : shape.Guid.ToString()) == 0;
+                        done = model.PropFrame.ImportProp(shape.mName, properties, shape.mStrDefinition, section, col, shape.mNote, shape.Guid == Guid.Empty ? "" : shape.Guid.ToString()) == 0;
 
                         // A failure here is only reported and does not stop the bake.
-                        if (!shape.enr.SetConcrete(model, mName, shape.mName, properties, shape.mName, col, shape.gem * factor, 
-                            shape.gen * factor, shape.geo, factor))
-                            valleBex.printMessage("Function createProp1218: could not create Designer Section " + mID.ToString() + ": " + enz + " from import");
+                        if (!shape.mStructProperty.SetConcrete(model, mName, shape.mName, properties, shape.mName, col, shape.mXcentre * factor, 
+                            shape.mYcentre * factor, shape.mTheta, factor))
+                            valleBex.printMessage("Function createProp1218: could not create Designer Section " + mID.ToString() + ": " + mDef + " from import");
                     }
                     if (!done)
                     {
                         // A shape with no properties object fails the whole section.
-                        if (shape.enr == null || !shape.enr.SetConcrete(model, mName, section, properties, "",
-                            col, shape.gem, shape.gen, shape.geo, factor))
+                        if (shape.mStructProperty == null || !shape.mStructProperty.SetConcrete(model, mName, section, properties, "",
+                            col, shape.mXcentre, shape.mYcentre, shape.mTheta, factor))
                         {
-                            valleBex.printMessage("Function createProp1218: could not create Designer Section " + mID.ToString() + ": " + mName + (string.IsNullOrEmpty(enz) ? "" : " because " + enz) + " of property ");
+                            valleBex.printMessage("Function createProp1218: could not create Designer Section " + mID.ToString() + ": " + mName + (string.IsNullOrEmpty(mDef) ? "" : " because " + mDef) + " of property ");
                             return false;
                         }
                     }
                 }
-                base.gej(model, factor, options.dei);
+                base.present(model, factor, options.factorLoads);
                 return true;
             }
             return false;
@@ -137,20 +137,20 @@ namespace ZenviNia.Structure.SAP
                     List<OffsetGroup> dict = new List<OffsetGroup>();
                     foreach (SAPSectDesignerShapePlate plate in plates)
                     {
-                        Line line = plate.ger(factor);
+                        Line line = plate.getLine(factor);
                         bool found = false;
                         foreach (OffsetGroup tfl in dict)
                         {
                             // Offsets closer than the database tolerance count as equal. A plate
                             // matching several groups is added to each of them.
-                            if (Math.Abs(plate.gep - tfl.mOffset) < tol)
+                            if (Math.Abs(plate.mThickness - tfl.mOffset) < tol)
                             {
                                 tfl.mLines.Add(line);
                                 found = true;
                             }
                         }
                         if (!found)
-                            dict.Add(new OffsetGroup(line, plate.gep));
+                            dict.Add(new OffsetGroup(line, plate.mThickness));
                     }
                     foreach (OffsetGroup tfl in dict)
                     {
@@ -207,15 +207,15 @@ namespace ZenviNia.Structure.SAP
                     List<Curve> boundaries = new List<Curve>();
                     foreach (SAPSectDesignerShape shape in mShapes)
                     {
-                        StructRectProperties pr = shape.enr as StructRectProperties;
+                        StructRectProperties pr = shape.mStructProperty as StructRectProperties;
                         if (pr != null)
                         {
                             Vector3d dirX = Vector3d.XAxis;
                             // Rotation is in degrees about Z. The rectangle is centred on the
                             // scaled shape position with full width b and height h.
-                            dirX.Rotate(shape.geo * valleBex.DEGREES_TO_RADIANS, Vector3d.ZAxis);
+                            dirX.Rotate(shape.mTheta * valleBex.DEGREES_TO_RADIANS, Vector3d.ZAxis);
                             Vector3d dirY = Vector3d.CrossProduct(Vector3d.ZAxis, dirX);
-                            Point3d origin = new Point3d(shape.gem * factor, shape.gen * factor, 0);
+                            Point3d origin = new Point3d(shape.mXcentre * factor, shape.mYcentre * factor, 0);
                             Plane plane = new Plane(origin, dirX, dirY);
                             double w = pr.b * factor * 0.5;
                             double h = pr.h * factor * 0.5;
@@ -329,15 +329,15 @@ namespace ZenviNia.Structure.SAP
             // stored as 1.
             mStartVariations = startVar.ConvertAll(x => (int)x + 1).ToArray();
             mEndVariations = endVar.ConvertAll(x => (int)x + 1).ToArray();
-            eny = false;
-            enr = new StructNonPrismaticProperties(startPropsIds[0].enr, endPropsIds[endPropsIds.Count - 1].enr); 
+            mParseDef = false;
+            mStructProperty = new StructNonPrismaticProperties(startPropsIds[0].mStructProperty, endPropsIds[endPropsIds.Count - 1].mStructProperty); 
         }
         #endregion
-        internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, BakeOptions options, BakeFactory factory)
+        internal override bool convert(cSapModel model, BakeOptions options, BakeFactory factory)
         {
-            foreach (double scaling in new double[1] { options.deh })
+            foreach (double scaling in new double[1] { options.factor })
             {
-                int col = mColor.IsEmpty ? -1 : valleBex.ToRGB(new Color?(mColor));
+                int col = mColor.IsEmpty ? -1 : valleBex.ToRGB(mColor);
                 // Segment length type: 1 for a length value, 2 otherwise.
                 int[] isType = mStartIsLength.Select(x=> x ? 1 : 2).ToArray();
                 List<double> raw = new List<double>();
@@ -352,8 +352,8 @@ namespace ZenviNia.Structure.SAP
                 }
                 double[] locs = raw.ToArray();
                 if (model.PropFrame.SetNonPrismatic(mName, mStartSections.Length, ref mStartSections, ref mEndSections, ref locs, ref isType,
-                     ref mStartVariations, ref mEndVariations, col, geb, Guid == Guid.Empty ? "" : Guid.ToString()) == 0)
-                    return gej(model, scaling, options.dei);
+                     ref mStartVariations, ref mEndVariations, col, mNote, Guid == Guid.Empty ? "" : Guid.ToString()) == 0)
+                    return present(model, scaling, options.factorLoads);
             }
             return false;
         }
@@ -361,7 +361,7 @@ namespace ZenviNia.Structure.SAP
         /// Only a single-segment taper is exported as a start profile and a tapered end.
         /// Multi-segment tapers return null.
         /// </summary>
-        internal override IfcMaterialProfileSet __n131650c50f7f051204527ec2(DatabaseIfc _DB, StructureAnalysisModel model, IfcMaterial material, StructureModel.IfcLookup factory)
+        internal override IfcMaterialProfileSet createMaterialProfileSet(DatabaseIfc _DB, StructureAnalysisModel model, IfcMaterial material, StructureModel.IfcLookup factory)
         {
             int numCurves = mStartSections.Length;
             if (numCurves == 1)
@@ -370,13 +370,13 @@ namespace ZenviNia.Structure.SAP
                 SAPSect endPropId = Model.mData.mSections.getByName(mEndSections[0]);
 
                 List<IfcMaterialProfile> items = new List<IfcMaterialProfile>(2);
-                IfcMaterialProfile mat1 = startPropId.eop(_DB, model, material, factory);
+                IfcMaterialProfile mat1 = startPropId.getMaterialProfile(_DB, model, material, factory);
                 // A profile that already belongs to a set is copied, so it is not shared between
                 // two sets.
                 if (mat1.ToMaterialProfileSet != null)
                     mat1 = new IfcMaterialProfile(mat1.Name, mat1.Material, mat1.Profile);
                 items.Add(mat1);
-                IfcMaterialProfile mat2 = endPropId.eop(_DB, model, material, factory);
+                IfcMaterialProfile mat2 = endPropId.getMaterialProfile(_DB, model, material, factory);
                 if (mat2.ToMaterialProfileSet != null)
                     mat2 = new IfcMaterialProfile(mat2.Name, mat2.Material, mat2.Profile);
                 return new IfcMaterialProfileSet(mName, items) { mTaperEnd = new IfcMaterialProfileSet(mat2.Name, mat2) };

@@ -145,7 +145,7 @@ namespace ZenviNia.Structure.SAP
 		/// </summary>
 		internal override bool bakeToSAP(CSiAPIv1.cSapModel itsModel, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
 		{
-			double meters = options.deh, scaleOtherUnits = options.dei;
+			double meters = options.factor, scaleOtherUnits = options.factorLoads;
 			CSiAPIv1.cAreaObj sapAreaObj = itsModel.AreaObj;
 
 			// An index of zero or below has no property. The placeholder "AWAIT" is used for it.
@@ -433,7 +433,7 @@ namespace ZenviNia.Structure.SAP
 		internal SAPSolid(int id, int p, int[] conn) : base(id, p, conn) { }
 		internal override bool bakeToSAP(CSiAPIv1.cSapModel itsModel, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
 		{
-			double meters = options.deh, scaleOtherUnits = options.dei;
+			double meters = options.factor, scaleOtherUnits = options.factorLoads;
 			string name = genName();
 
 			// When no property is found, the placeholder uses "AWAIT_" plus the index.

@@ -30,7 +30,7 @@ namespace ZenviNia.Structure.SAP
 		}
 
 		public override string ToString() { return caption + " " + mSectionIds.Count.ToString() + " candidates. " + mInitialCaption; }
-		internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
+		internal override bool convert(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
 		{
 			string[] names = new string[mSectionIds.Count];
 			for (int i = 0; i < mSectionIds.Count; ++i)

@@ -42,7 +42,7 @@ namespace ZenviNia.Structure.SAP
         internal SAPCableFrame(int name, int joint1, int joint2, SAPCableType type, int segs, double val, double wt, double load, bool deform, bool match) : base(name, -1, joint1, joint2) { mCableType = type; mValue = val; mWeight = wt; mLoad = load; mDeform = deform; mMatch = match; mNumSegs = segs; }
         internal override bool bakeToSAP(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory uid)
         {
-            double len = options.deh, mass = options.dei;
+            double len = options.factor, mass = options.factorLoads;
             string name = Name;
             // A missing section yields a name built from a prefix and the section id rather than
             // failing.

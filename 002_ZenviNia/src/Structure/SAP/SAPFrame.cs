@@ -219,7 +219,7 @@ namespace ZenviNia.Structure.SAP
         internal override bool bakeToSAP(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory uid)
         {
             cFrameObj frame = model.FrameObj;
-            double len = options.deh, mass = options.dei;
+            double len = options.factor, mass = options.factorLoads;
             string name = Name, pointNameA = "", pointNameB = "";
             StructPropSec sect = Model.mData.mSections[propID];
             string propName = sect == null ? StringResources.Get(190033) : sect.Name;
@@ -325,7 +325,7 @@ namespace ZenviNia.Structure.SAP
             // A section's own insertion point overrides the frame's cardinal point; the
             // application numbers points from 1, hence ip + 1.
             if (sect != null && ((int)sect.IP != 0))
-                ip = (int)SAPSect.gee(sect.IP);
+                ip = (int)SAPSect.convert(sect.IP);
             try
             {
                 frame.SetInsertionPoint(name, (ip + 1), false, mTransformFrameStiff, ref cardOffs, ref cardOffe, StringResources.Get(190408), StructObj.mItemTypeObjects);
@@ -381,7 +381,7 @@ namespace ZenviNia.Structure.SAP
             }
             return true;
         }
-        internal override IfcCardinalPointReference cardinalPoint { get { return SAPSect.ged(mCardinal); } }
+        internal override IfcCardinalPointReference cardinalPoint { get { return SAPSect.convert(mCardinal); } }
         internal override void setAtts(StructElem.StructCurveElemAtts atts)
         {
             base.setAtts(atts);
@@ -442,7 +442,7 @@ namespace ZenviNia.Structure.SAP
         internal override bool bakeToSAP(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory uid)
         {
             cLinkObj linkObj = model.LinkObj;
-            double len = options.deh, mass = options.dei;
+            double len = options.factor, mass = options.factorLoads;
             string name = Name;
             string propName = (Model.mData.mSections[propID] is StructPropSec temp2 ? temp2.Name : StringResources.Get(189079));
 

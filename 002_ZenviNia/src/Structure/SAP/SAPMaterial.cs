@@ -68,20 +68,20 @@ namespace ZenviNia.Structure.SAP
     /// <param name="scale">Unit scaling factor</param>
     /// <param name="scaleload">Load unit scaling factor</param>
     /// <returns>True for success</returns>
-    internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel sm, double scale, double scaleload, StructureAnalysisModel.BakeFactory factory)
+    internal override bool BakeToSap(cSapModel sm, double scale, double scaleload, StructureAnalysisModel.BakeFactory factory)
     {
       // -1 is passed when no colour is set.
       int color = -1;
       if (!mColor.IsEmpty)
         color = valleBex.ToRGB(mColor);
       // The material must be created first, since every later call looks it up by this Name.
-      int ret = sm.PropMaterial.SetMaterial(this.Name, mSAPMaterialType, color, mManufacturer, "");
+      int ret = sm.PropMaterial.SetMaterial(this.Name, mSAPMaterialType, color, mDescription, "");
       // Modulus is a stress, so it is scaled by load units over length squared, as in the pressure
       // loads.
-      ret = sm.PropMaterial.SetMPIsotropic(this.Name, mE * scaleload / scale / scale, mNu, mThermalCoeff, 0);
+      ret = sm.PropMaterial.SetMPIsotropic(this.Name, mE * scaleload / scale / scale, mPoisson, mThermalCoefficient, 0);
       // Weight per volume is density times 9.805, scaled over length cubed; e.g. density 2 with
       // both scales 1 gives 19.61.
-      ret = sm.PropMaterial.SetWeightAndMass(this.Name, 1, mRho * 9.805 * scaleload / scale / scale / scale, 0);
+      ret = sm.PropMaterial.SetWeightAndMass(this.Name, 1, mDensity * 9.805 * scaleload / scale / scale / scale, 0);
       ret = sm.PropMaterial.SetDamping(this.Name, DampingRatio, 0, 0, 0, 0, 0);
 
       // Only one parameter block applies: concrete, then rebar, then steel, each replacing the

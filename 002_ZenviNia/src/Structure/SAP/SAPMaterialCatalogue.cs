@@ -35,7 +35,7 @@ namespace ZenviNia.Structure.SAP
     {
       m_Region = region; Name = name; m_Standard = standard; this.mSAPMaterialType = type; m_Grade = grade;
     }
-    internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel sm, double scale, double scaleload, StructureAnalysisModel.BakeFactory factory)
+    internal override bool BakeToSap(cSapModel sm, double scale, double scaleload, StructureAnalysisModel.BakeFactory factory)
     {
       // Name is passed by ref, so the program may rename it; success is a return code of 0.
       return (sm.PropMaterial.AddMaterial(ref Name, mSAPMaterialType, m_Region, m_Standard, m_Grade, "") == 0);

@@ -370,22 +370,22 @@ namespace ZenviNia.Structure.SAP
     /// <summary>
     /// Bakes an orthotropic material as a NoDesign material with orthotropic properties.
     /// </summary>
-    internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel sm, double scale, double scaleload, StructureAnalysisModel.BakeFactory factory)
+    internal override bool BakeToSap(cSapModel sm, double scale, double scaleload, StructureAnalysisModel.BakeFactory factory)
     {
       int color = -1;
       if (!mColor.IsEmpty)
         color = valleBex.ToRGB(mColor);
-      int ret = sm.PropMaterial.SetMaterial(this.Name, eMatType.NoDesign, color, mManufacturer, "");
+      int ret = sm.PropMaterial.SetMaterial(this.Name, eMatType.NoDesign, color, mDescription, "");
       // Moduli are stresses and get load units over length squared; Poisson ratios and thermal
       // coefficients stay unscaled.
-      double[] e = new double[3] { mE * scaleload / scale / scale, mEx * scaleload / scale / scale, mEy * scaleload / scale / scale };
-      double[] n = new double[3] { mNu, mNuYZ, mNuZX };
-      double[] a = new double[3] { mThermalCoeff, mThermalCoeffYZ, mThermalCoeffZX };
-      double[] g = new double[3] { mG * scaleload / scale / scale, mGYZ * scaleload / scale / scale, mGZX * scaleload / scale / scale };
+      double[] e = new double[3] { mE * scaleload / scale / scale, mEy * scaleload / scale / scale, mEz * scaleload / scale / scale };
+      double[] n = new double[3] { mPoisson, mPoissonYZ, mPoissonZX };
+      double[] a = new double[3] { mThermalCoefficient, mAlphaY, mAlphaZ };
+      double[] g = new double[3] { mG * scaleload / scale / scale, mGyz * scaleload / scale / scale, mGzx * scaleload / scale / scale };
       ret = sm.PropMaterial.SetMPOrthotropic(this.Name, ref e, ref n, ref a, ref g, 0);
       // Uses option 2 with only the load scale applied, unlike the isotropic case, which uses
       // option 1 and length cubed.
-      ret = sm.PropMaterial.SetWeightAndMass(this.Name, 2, mRho * scaleload, 0);
+      ret = sm.PropMaterial.SetWeightAndMass(this.Name, 2, mDensity * scaleload, 0);
       return true;
     }
   }

@@ -23,17 +23,17 @@ namespace ZenviNia.Structure.SAP
         /// Returns true without writing anything when a steel material with this name already
         /// exists, so an existing material's properties are never overwritten.
         /// </summary>
-        internal override bool assignToModel(CSiAPIv1.cSapModel model, double m1, double m2, StructureAnalysisModel.BakeFactory factory)
+        internal override bool BakeToSap(CSiAPIv1.cSapModel model, double m1, double m2, StructureAnalysisModel.BakeFactory factory)
         {
             double fy = 0, fu = 0, effyfactor = 0, effyfu = 0, strainAtHardening = 0, strainAtMaxStress = 0, strainAtRupture = 0, finalSlope = 0;
             int uniaxial = 0, biaxial = 0;
             if (model.PropMaterial.GetOSteel_1(Name, ref fy, ref fu, ref effyfactor, ref effyfu, ref uniaxial, ref biaxial, ref strainAtHardening, ref strainAtMaxStress, ref strainAtRupture, ref finalSlope, 0) == 0)
                 return true;
-            int color = valleBex.ToRGB(MaterialColour);
-            model.PropMaterial.SetMaterial(Name, CSiAPIv1.eMatType.Steel, color, Notes, "");
+            int color = valleBex.ToRGB(mColor);
+            model.PropMaterial.SetMaterial(Name, CSiAPIv1.eMatType.Steel, color, mDescription, "");
             // The first value is scaled by m2 / m1 / m1, for example m1 = 1000 and m2 = 1 divide
             // it by 1,000,000.
-            model.PropMaterial.SetMPIsotropic(Name, mX * m2 / m1 / m1, mYM, Alpha, 0);
+            model.PropMaterial.SetMPIsotropic(Name, mE * m2 / m1 / m1, mPoisson, mThermalCoefficient, 0);
             // The 2 selects the mass-per-volume form, so mDensity is passed as a mass density, not
             // a weight.
             model.PropMaterial.SetWeightAndMass(Name, 2, mDensity, 0);

@@ -26,7 +26,7 @@ namespace ZenviNia.Structure.SAP
 		{
 			Name = name;
 			mPlaneType = type;
-			mMatIndex = material.mIndex;
+			mMatIndex = material.mID;
 			mMatAngle = matAngle;
 			mThickness = thickness;
 			mIncompatible = incompatible;

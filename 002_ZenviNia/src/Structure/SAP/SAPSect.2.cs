@@ -20,31 +20,31 @@ namespace ZenviNia.Structure.SAP
         #region Constructors
         public SAPSectCable(int id, string name, double diam, StructMaterial material, double areaMod, double massMod, double weightMod, Color col, string notes) : base(id, name, material)
         {
-            enz = diam.ToString();
+            mDef = diam.ToString();
             mColor = col;
             mDiameter = diam;
-            geb = notes;
+            mNote = notes;
             mAreaModifier = areaMod;
             mMassModifier = massMod;
             mWeightModifier = weightMod;
-            epb(new StructCircProperties(name, diam), name, 1);
+            setProperties(new StructCircProperties(name, diam), name, 1);
         }
         #endregion
         public override void initSection(bool genGeometry)
         {
             base.initSection(genGeometry);
             // Rebuilt from the stored diameter, since the properties object is not kept.
-            enr = new StructCircProperties(mName, mDiameter);
+            mStructProperty = new StructCircProperties(mName, mDiameter);
         }
-        internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, BakeOptions options, BakeFactory factory)
+        internal override bool convert(cSapModel model, BakeOptions options, BakeFactory factory)
         {
-            foreach (double scaling in new double[1] { options.deh })
+            foreach (double scaling in new double[1] { options.factor })
             {
-                int col = mColor.IsEmpty ? -1 : valleBex.ToRGB(new Color?(mColor));
+                int col = mColor.IsEmpty ? -1 : valleBex.ToRGB(mColor);
                 // Area uses the scaled diameter, so a diameter of 20 at scale 0.001 gives about
                 // 3.14e-4.
                 double area = Math.PI * Math.Pow(mDiameter * scaling, 2) / 4;
-                if(model.PropCable.SetProp(mName, Material, area, col,  geb, "") != 0)
+                if(model.PropCable.SetProp(mName, Material, area, col,  mNote, "") != 0)
                 {
                     valleBex.printMessage("Failed to create cable: " + mName);
                     return false;
@@ -78,28 +78,28 @@ namespace ZenviNia.Structure.SAP
         /// </summary>
         public SAPSectTendon(int id, string name, double area, StructMaterial material, bool tendonAsLoads, Color col, string notes): base(id,name, material)
         {
-            enz = area.ToString();
+            mDef = area.ToString();
             mColor = col;
             mArea = area;
-            geb = notes;
+            mNote = notes;
             mDiameter = Math.Sqrt(area / Math.PI)*2;
             mTendonAsLoads = tendonAsLoads;
-            epb(new StructCircProperties(name, mDiameter) { A = area}, name, 1); 
+            setProperties(new StructCircProperties(name, mDiameter) { A = area}, name, 1); 
         }
         #endregion
         public override void initSection(bool genGeometry)
         {
             base.initSection(genGeometry);
-            enr = new StructCircProperties(mName, mDiameter) { A = mArea};
+            mStructProperty = new StructCircProperties(mName, mDiameter) { A = mArea};
         }
-        internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, BakeOptions options, BakeFactory factory)
+        internal override bool convert(cSapModel model, BakeOptions options, BakeFactory factory)
         {
-            foreach (double scaling in new double[1] { options.deh })
+            foreach (double scaling in new double[1] { options.factor })
             {
-                int col = mColor.IsEmpty ? -1 : valleBex.ToRGB(new Color?(mColor));
+                int col = mColor.IsEmpty ? -1 : valleBex.ToRGB(mColor);
                 // The model option is 1 for loads and 2 for elements, which does not match the
                 // enum values 0 and 1.
-                if (model.PropTendon.SetProp(mName, Material, mTendonAsLoads ? 1 : 2, mArea, col, geb, "") != 0)
+                if (model.PropTendon.SetProp(mName, Material, mTendonAsLoads ? 1 : 2, mArea, col, mNote, "") != 0)
                 {
                     valleBex.printMessage("Failed to create tendon: " + mName);
                     return false;

@@ -108,10 +108,14 @@ namespace ZenviNia.Structure.SAP
         internal static string QUESTION = "[ Not Set ]", INCOMPLETE = "[ Incomplete ]";
         /// <summary>
         /// When mStrDefinition is not empty, convert imports the section from it instead of
-        /// building it from mProperties; mOrigName is the name it is imported under before it is
+        /// building it from mStructProperty; mOrigName is the name it is imported under before it is
         /// renamed to Name.
         /// </summary>
         internal string mOrigName = "", mNote = "", mStrDefinition = "";
+        /// <summary>
+        /// What is known of the section's state in the analysis program; QUESTION until it is set.
+        /// </summary>
+        internal string mBakeStatus = "";
         public SAPDesignConcreteElementAtts mConcreteDesignAtts;
         public bool mIncAutomaticRigidZoneOverCol;
         internal TimeDependentNotionalSize mNotionalSize = null;
@@ -119,9 +123,9 @@ namespace ZenviNia.Structure.SAP
         /// A section without an id starts with the "not set" material marker, while the id-only
         /// constructor marks it incomplete.
         /// </summary>
-        public SAPSect() : base() { mStrMaterial = SAPMaterial.QUESTION; mBakeStatus = QUESTION; }
-        internal SAPSect(int id) : base(id) { mStrMaterial = SAPMaterial.INCOMPLETE; mBakeStatus = QUESTION; }
-        internal SAPSect(int id, string name) : base(id, name) { mStrMaterial = SAPMaterial.QUESTION; mBakeStatus = QUESTION; }
+        public SAPSect() : base() { mStrMaterial = QUESTION; mBakeStatus = QUESTION; }
+        internal SAPSect(int id) : base(id) { mStrMaterial = INCOMPLETE; mBakeStatus = QUESTION; }
+        internal SAPSect(int id, string name) : base(id, name) { mStrMaterial = QUESTION; mBakeStatus = QUESTION; }
         internal SAPSect(int id, string name, StructMaterial material) : base(id, name, (material == null ? "" : material.Name)) { mBakeStatus = QUESTION; if (material != null) mMatIndex = material.ID; }
         internal SAPSect(int id, string name, string strMat) : base(id, name, strMat) { mBakeStatus = QUESTION; }
         internal SAPSect(int id, string name, StructMaterial material, StructPropSec.Parameters parameters) : base(id, name, material, parameters)
@@ -132,8 +136,8 @@ namespace ZenviNia.Structure.SAP
             {
                 // CENTROID is stored as DEFAULT, so the insertion point stays unset, not explicit,
                 // when parameters ask for the centroid.
-                IP = (parameters.mCentroid == Cardinal.CENTROID ) ? IfcCardinalPointReference.DEFAULT : convert(parameters.mCentroid);
-                mNote = parameters.mNote;
+                IP = (parameters.mCardinal == Cardinal.CENTROID ) ? IfcCardinalPointReference.DEFAULT : convert(parameters.mCardinal);
+                mNote = parameters.mNotes;
                 Guid = parameters.mGuid;
                 mConcreteDesignAtts = parameters.mConcreteDesignAtts;
                 mIncAutomaticRigidZoneOverCol = parameters.mIncAutomaticRigidZoneOverCol;
@@ -143,14 +147,14 @@ namespace ZenviNia.Structure.SAP
         internal SAPSect(StructPropSec prop) : base(prop) { mBakeStatus = QUESTION; }
         internal bool scale(double factor)
         {
-            if(mProperties == null)
+            if(mStructProperty == null)
                 return false;
-            mProperties.scale(factor);
+            mStructProperty.scale(factor);
             return true;
         }
         private void clearPropType()
         {
-            mPropType = "";
+            mDef = "";
         }
         /// <summary>
         /// Splits the definition on semicolons and parses the resulting words.
@@ -158,7 +162,7 @@ namespace ZenviNia.Structure.SAP
         internal static SAPSect Parse(StructureAnalysisModel mb, string strDef)
         {
 
-            return Parse(mb, strDef.semiColonDelimit());
+            return Parse(mb, TextParsing.SplitFields(strDef, ';'));
         }
         /// <summary>
         /// Returns null unless the first word is a FRAMESECTION= header. A section with a matching
@@ -179,11 +183,11 @@ namespace ZenviNia.Structure.SAP
             // Every dimension read below is multiplied by this factor to convert it to model
             // units.
             double factor = mb.ProjectInfo.mImperialFactor;
-            section =  mb.Properties.Sections.getByName(name);
+            section =  mb.mData.mSections.getByName(name);
             if (section == null)
             {
-                section = new SAPSect(Math.Max(mb.Properties.Sections.Last, 0) + 1);
-                mb.Properties.Sections.Add(section);
+                section = new SAPSect(Math.Max(mb.mData.mSections.Last, 0) + 1);
+                mb.mData.mSections.Add(section);
                 section.Name = name;
             }
             int count = words.Count;
@@ -222,8 +226,8 @@ namespace ZenviNia.Structure.SAP
                         if (tft == 0) tft = tweb;
                         if (bft == 0) bft = bfb;
                         // tfb is passed twice; bft and tft fill the remaining arguments.
-                        section.mProperties = new StructTapIProperties(name, depth, bfb, bft, tfb, tfb, tweb, tft);
-                        section.mPropertiesSet = false;
+                        section.mStructProperty = new StructTapIProperties(name, depth, bfb, bft, tfb, tfb, tweb, tft);
+                        section.mParseDef = false;
                         section.initSection(false);
                         return section;
                     }
@@ -245,10 +249,10 @@ namespace ZenviNia.Structure.SAP
                         // With either wall thickness missing, the box is treated as a solid
                         // rectangle of depth by width.
                         if(t1==0 || t2==0)
-                            section.mProperties = new StructRectProperties(name, depth, width);
+                            section.mStructProperty = new StructRectProperties(name, depth, width);
                         else
-                            section.mProperties = new StructRHSProperties(name, depth, width, t1, t2);
-                        section.mPropertiesSet = false;
+                            section.mStructProperty = new StructRHSProperties(name, depth, width, t1, t2);
+                        section.mParseDef = false;
                         section.initSection(false);
                         return section;
                     }
@@ -261,8 +265,8 @@ namespace ZenviNia.Structure.SAP
                             if (words[i].StartsWith("t3=", true, CultureInfo.CurrentCulture))
                                 diameter = double.Parse(words[i].Substring(3)) * factor;
                         }
-                        section.mProperties = new StructCircProperties(name, diameter);
-                        section.mPropertiesSet = false;
+                        section.mStructProperty = new StructCircProperties(name, diameter);
+                        section.mParseDef = false;
                         section.initSection(false);
                         return section;
                     }
@@ -278,8 +282,8 @@ namespace ZenviNia.Structure.SAP
                                 t2 = double.Parse(words[i].Substring(3)) * factor;
                         }
                         // A missing tf leaves the wall thickness at 0.
-                        section.mProperties = new StructCHSProperties(name, diameter, t2);
-                        section.mPropertiesSet = false;
+                        section.mStructProperty = new StructCHSProperties(name, diameter, t2);
+                        section.mParseDef = false;
                         section.initSection(false);
                         return section;
                     }
@@ -298,8 +302,8 @@ namespace ZenviNia.Structure.SAP
                             else if (words[i].StartsWith("tf=", true, CultureInfo.CurrentCulture))
                                 tflange = double.Parse(words[i].Substring(3)) * factor;
                         }
-                        section.mProperties = new StructChannelProperties(name, depth, width, tflange, tweb);
-                        section.mPropertiesSet = false;
+                        section.mStructProperty = new StructChannelProperties(name, depth, width, tflange, tweb);
+                        section.mParseDef = false;
                         section.initSection(false);
                         return section;
                     }
@@ -318,8 +322,8 @@ namespace ZenviNia.Structure.SAP
                             else if (words[i].StartsWith("tf=", true, CultureInfo.CurrentCulture))
                                 tflange = double.Parse(words[i].Substring(3)) * factor;
                         }
-                        section.mProperties = new StructAngleProperties(name, depth, width, tflange, tweb);
-                        section.mPropertiesSet = false;
+                        section.mStructProperty = new StructAngleProperties(name, depth, width, tflange, tweb);
+                        section.mParseDef = false;
                         section.initSection(false);
                         return section;
                     }
@@ -334,8 +338,8 @@ namespace ZenviNia.Structure.SAP
         public override void initSection(bool genGeometry)
         {
             base.initSection(genGeometry);
-            if (mProperties != null && !(mProperties is StructNonPrismaticProperties) && mProperties is StructAngleProperties a && !(a is StructAngleDoubleProperties))
-                mProperties.Transform(Transform.Mirror(Plane.WorldZX));
+            if (mStructProperty != null && !(mStructProperty is StructNonPrismaticProperties) && mStructProperty is StructAngleProperties a && !(a is StructAngleDoubleProperties))
+                mStructProperty.Transform(Transform.Mirror(Plane.WorldZX));
         }
         public override string ToString()
         {
@@ -344,21 +348,21 @@ namespace ZenviNia.Structure.SAP
             string str = "," + Name + ",";
             if (Status != STATUS.COMPLETE && mStrMaterial != "")
                 str += " Material: " +  mStrMaterial;
-            if (mProperties != null)
-                str += mProperties.ToString();
+            if (mStructProperty != null)
+                str += mStructProperty.ToString();
             return str;
         }
         /// <summary>
         /// Tries the import route first; if the import fails it falls back to building from
-        /// mProperties. Returns false and prints a message when neither route can define the
+        /// mStructProperty. Returns false and prints a message when neither route can define the
         /// section.
         /// </summary>
         internal virtual bool convert(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory bakeLoc)
         {
             int color = -1;
             // -1 is passed when no colour is set.
-            if (!mColour.IsEmpty)
-                color = valleBex.ToRGB(mColour);
+            if (!mColor.IsEmpty)
+                color = valleBex.ToRGB(mColor);
             string mat = Material;
             if (!string.IsNullOrEmpty(mStrDefinition))
             {
@@ -392,12 +396,12 @@ namespace ZenviNia.Structure.SAP
                     return true;
                 }
             }
-            if (mProperties == null)
+            if (mStructProperty == null)
             {
                 valleBex.printMessage("Insufficient information to define section " + mID.ToString() + ":" + Name);
                 return false;
             }
-            else if (mProperties.convert(model, Name, Material, color, mNote, Guid == Guid.Empty ? "" : Guid.ToString(), options,bakeLoc))
+            else if (mStructProperty.getProperty(model, Name, Material, color, mNote, Guid == Guid.Empty ? "" : Guid.ToString(), options,bakeLoc))
             {
                 present(model, options.mNotionalFactor, options.mLengthFactor);
                 return true;
@@ -426,10 +430,10 @@ namespace ZenviNia.Structure.SAP
                 if (mConcreteDesignAtts is SAPDesignConcreteBeamAtts beamAtts)
                     iRet = model.PropFrame.SetRebarBeam(Name, beamAtts.mRebarMatLong, beamAtts.mRebarMatConfine, beamAtts.mCover * len, beamAtts.mCover * len, beamAtts.mAreaTopLeft * len * len, beamAtts.mAreaTopRight * len * len, beamAtts.mAreaBotLeft * len * len, beamAtts.mAreaBotRight * len * len);
                 else if (mConcreteDesignAtts is SAPDesignConcreteColumnAtts colAtts)
-                    iRet = model.PropFrame.SetRebarColumn(Name, colAtts.mRebarMatLong, colAtts.mRebarMatConfine, (mProperties is StructCircProperties ? 2 : 1), (int)colAtts.mConfineType + 1, colAtts.mCover * len, colAtts.mIncludeCover, colAtts.mNumberCSpacerAlongLengthEdge, colAtts.mNumberCBarsAlongLengthEdge, colAtts.mNumberCBarsAlongDepthEdge, colAtts.mNumberCBarsAlongWidthEdge, colAtts.mBarAreaCorner * len, colAtts.mBarAreaLengthEdge, colAtts.mBarAreaDepthEdge, colAtts.mBarAreaWidthEdge);
+                    iRet = model.PropFrame.SetRebarColumn(Name, colAtts.mRebarMatLong, colAtts.mRebarMatConfine, (mStructProperty is StructCircProperties ? 2 : 1), (int)colAtts.mConfineType + 1, colAtts.mCover * len, colAtts.mIncludeCover, colAtts.mNumberCSpacerAlongLengthEdge, colAtts.mNumberCBarsAlongLengthEdge, colAtts.mNumberCBarsAlongDepthEdge, colAtts.mNumberCBarsAlongWidthEdge, colAtts.mBarAreaCorner * len, colAtts.mBarAreaLengthEdge, colAtts.mBarAreaDepthEdge, colAtts.mBarAreaWidthEdge);
                 if (iRet != 0)
                 {
-                    valleBex.printMessage("Unable to Assign Reinforcement Atts to Section " + mID.ToString() + ":" + mPropType + "\nDo I have permission to design and do all these strengths have > 0 value for strength");
+                    valleBex.printMessage("Unable to Assign Reinforcement Atts to Section " + mID.ToString() + ":" + mDef + "\nDo I have permission to design and do all these strengths have > 0 value for strength");
                     return false;
                 }
             }

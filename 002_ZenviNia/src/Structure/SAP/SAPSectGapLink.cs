@@ -12,13 +12,13 @@ namespace ZenviNia.Structure.SAP
 			mGapStiffness = K;
 			mGapOpening = Dis;
 		}
-		internal override bool BakeSAP(CSiAPIv1.cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
+		internal override bool convert(CSiAPIv1.cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
 		{
-			double lengthFactor = options.LengthFactor;
+			double lengthFactor = options.factor;
 			// The gap is created first, then the base bake runs. Only the base bake's result
 			// decides success; the SetGap return code is not checked.
 			model.PropLink.SetGap(Name, ref mDOF, ref mFixity, ref mNonLinear, ref mKe, ref mCe, ref mGapStiffness, ref mGapOpening, mDJ2 * lengthFactor, mDJ3 * lengthFactor, mNotes, "");
-			if (!base.BakeSAP(model, options, factory))
+			if (!base.convert(model, options, factory))
 			{
 				valleBex.printMessage("*Failed to create link: " + Name);
 				return false;

@@ -19,9 +19,9 @@ namespace ZenviNia.Structure.SAP
 			mDJ2 = dj2;
 			mDJ3 = dj3;
 		}
-		internal override bool BakeSAP(CSiAPIv1.cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
+		internal override bool convert(CSiAPIv1.cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
 		{
-			double lengthFactor = options.LengthFactor;
+			double lengthFactor = options.factor;
 			// Only the offsets dj2 and dj3 are scaled by the length factor; stiffness and damping
 			// pass through unchanged. A nonzero return means the program rejected the link.
 			if (model.PropLink.SetLinear(Name, ref mDOF, ref mFixity, ref mKe, ref mCe, mDJ2 * lengthFactor, mDJ3 * lengthFactor, mKeCoupled, mCeCoupled, mNotes, Guid == Guid.Empty ? "" : Guid.ToString()) != 0)

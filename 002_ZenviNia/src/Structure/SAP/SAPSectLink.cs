@@ -107,13 +107,13 @@ namespace ZenviNia.Structure.SAP
             mRotation3Inertia = rot3MLL;
             mSpringLength = springLength;
             mSpringArea = springArea;
-            geb = notes;
+            mNote = notes;
         }
         public SAPSectLink(int id, string name, bool[] dof, bool[] fixity, string notes) : base(id, name, "")
         {
             mDOF = dof;
             mFixity = fixity;
-            geb = notes;
+            mNote = notes;
         }
         #endregion
 
@@ -124,9 +124,9 @@ namespace ZenviNia.Structure.SAP
         /// Weight and mass are written only when a mass or an inertia is positive, and the weight
         /// is always sent as zero.
         /// </summary>
-        internal override bool __nab4a78e7d170a1d5a43d304d(cSapModel model, BakeOptions options, BakeFactory factory)
+        internal override bool convert(cSapModel model, BakeOptions options, BakeFactory factory)
         {
-            foreach (double scaling in new double[1] { options.deh })
+            foreach (double scaling in new double[1] { options.factor })
             {
                 if (mMass > 0 || mRotation1Inertia > 0 || mRotation2Inertia > 0 || mRotation3Inertia > 0)
                     model.PropLink.SetWeightAndMass(mName, 0, mMass, mRotation1Inertia, mRotation2Inertia, mRotation3Inertia);

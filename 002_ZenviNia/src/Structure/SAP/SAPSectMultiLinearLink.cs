@@ -23,9 +23,9 @@ namespace ZenviNia.Structure.SAP
 			for (int i = 0; i < DOFs.Count; i++)
 				mForceDeformationDefinitions[DOFs[i] - 1] = prms[i];
 		}
-		internal override bool BakeSAP(CSiAPIv1.cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
+		internal override bool convert(CSiAPIv1.cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
 		{
-			double lengthFactor = options.LengthFactor;
+			double lengthFactor = options.factor;
 			int iret = -1;
 			// Plastic and elastic links share one argument list; only the API call differs.
 			if (mIsPlastic)

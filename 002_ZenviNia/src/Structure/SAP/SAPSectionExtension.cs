@@ -83,7 +83,7 @@ namespace ZenviNia.Structure.SAP
             mXcentre = xCentre;
             mYcentre = yCentre;
             mTheta = rotation;
-            mColour = section.mColour;
+            mColor = section.mColor;
         }
     }
     public class SAPSectDesignerShapePlate : SAPSectDesignerShape

@@ -37,7 +37,7 @@ namespace ZenviNia.Structure.SAP
 			Name = name;
 			mShellType = type;
 			mDrillDOF = drillDOF;
-			mMatIndex = material.mIndex;
+			mMatIndex = material.mID;
 			mMatAngle = matAngle;
 			mThickness = thickness;
 			mBendingThickness = bendThick;

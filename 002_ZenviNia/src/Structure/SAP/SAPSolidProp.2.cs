@@ -26,7 +26,7 @@ namespace ZenviNia.Structure.SAP
 		internal SAPSolidProp(string name, StructMaterial material, double matAngle, double bendingMod, double bendFix, bool incompatible, System.Drawing.Color col)
 		{
 			Name = name;
-			mMatIndex = material.mIndex;
+			mMatIndex = material.mID;
 			mMatAngle = matAngle;
 			mBendingMod = bendingMod;
 			mBendFix = bendFix;

@@ -33,8 +33,8 @@ namespace ZenviNia.Structure.SAP
 		/// </summary>
 		internal override bool bakeToSAP(cSapModel itsModel, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
 		{
-			double scaleForNz = options.deh;
-			double scaleForOtherUnits = options.dei;
+			double scaleForNz = options.factor;
+			double scaleForOtherUnits = options.factorLoads;
 			string name = Name;
 			// When no property is found, the name falls back to "Unnamed_" plus the property
 			// index.

@@ -18,11 +18,11 @@ namespace ZenviNia.Structure.SAP
         #region Constructors
         internal SapSectFilledPipe(int id, string name, StructPropSec.Parameters parameters, double diameter, double t, StructMaterial material, StructMaterial infillMaterial) : base(id, name, material, parameters)
         {
-            eny = false;
+            mParseDef = false;
             mDiameter = diameter;
             mThickness = t;
             mInfillMaterialId = infillMaterial.mID;
-            enr = new StructCircProperties(name, diameter);
+            mStructProperty = new StructCircProperties(name, diameter);
         }
         #endregion
     }

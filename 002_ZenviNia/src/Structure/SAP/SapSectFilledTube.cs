@@ -22,14 +22,14 @@ namespace ZenviNia.Structure.SAP
         #region Constructors
         internal SapSectFilledTube(int id, string name, StructPropSec.Parameters parameters, double width, double height, double t, double tf, double tw, StructMaterial material, StructMaterial infillMaterial) : base(id, name, material, parameters)
         {
-            eny = false;
+            mParseDef = false;
             mWidth = width;
             mHeight = height;
             mThickness = t;
             mFlangeThickness = tf;
             mWebThickness = tw;
             mInfillMaterialId = infillMaterial.mID;
-            enr = new StructRectProperties(name,height,width);
+            mStructProperty = new StructRectProperties(name,height,width);
         } 
         #endregion
     }
