@@ -269,7 +269,7 @@ namespace ZenviNia.Ifc
                 {
                     IfcVertexPoint vp = new IfcVertexPoint(model, point) ;
                     vertexPoints.Add(vp) ;
-                    ocTree.insert(vp.StepId, point) ;
+                    ocTree.addPoint(vp.StepId, point) ;
                 }
             }
             
@@ -291,7 +291,7 @@ namespace ZenviNia.Ifc
                     {
                         IfcVertexPoint vp = new IfcVertexPoint(model, pc.PointAtStart);
                         vertexPoints.Add(vp);
-                        node = ocTree.insert(vp.StepId, pc.PointAtStart);
+                        node = ocTree.addPoint(vp.StepId, pc.PointAtStart);
                     }
                     IfcVertexPoint vp1 = model[node.Item] as IfcVertexPoint;
                     for (int i = 0; i < pc.SegmentCount; i++)
@@ -302,7 +302,7 @@ namespace ZenviNia.Ifc
                         {
                             IfcVertexPoint vp = new IfcVertexPoint(model, sc.PointAtEnd);
                             vertexPoints.Add(vp);
-                            node = ocTree.insert(vp.StepId, sc.PointAtEnd);
+                            node = ocTree.addPoint(vp.StepId, sc.PointAtEnd);
                         }
                         IfcVertexPoint vp2 = model[node.Item] as IfcVertexPoint;
                         // Every segment edge is given the whole curve c, not the segment sc,
@@ -321,7 +321,7 @@ namespace ZenviNia.Ifc
                     {
                         vp1 = new IfcVertexPoint(model, c.PointAtStart);
                         vertexPoints.Add(vp1);
-                        node = ocTree.insert(vp1.StepId, c.PointAtStart);
+                        node = ocTree.addPoint(vp1.StepId, c.PointAtStart);
                     }
                     else
                         vp1 = model[node.Item] as IfcVertexPoint;
@@ -330,7 +330,7 @@ namespace ZenviNia.Ifc
                     {
                         vp2 = new IfcVertexPoint(model, c.PointAtEnd);
                         vertexPoints.Add(vp2);
-                        node = ocTree.insert(vp2.StepId, c.PointAtEnd);
+                        node = ocTree.addPoint(vp2.StepId, c.PointAtEnd);
                     }
                     else
                         vp2 = model[node.Item] as IfcVertexPoint;
@@ -350,12 +350,12 @@ namespace ZenviNia.Ifc
                     if (ptStart == null)
                     {
                         IfcVertexPoint vp = new IfcVertexPoint(model, c.PointAtStart);
-                        ptStart = ocTree.insert(vp.StepId, c.PointAtStart);
+                        ptStart = ocTree.addPoint(vp.StepId, c.PointAtStart);
                     }
                     if (ptEnd == null)
                     {
                         IfcVertexPoint vp = new IfcVertexPoint(model, c.PointAtEnd);
-                        ptEnd = ocTree.insert(vp.StepId, c.PointAtEnd);
+                        ptEnd = ocTree.addPoint(vp.StepId, c.PointAtEnd);
                     }
 
                     IfcVertexPoint vp1 = model[ptStart.Item] as IfcVertexPoint;
@@ -492,7 +492,7 @@ namespace ZenviNia.Ifc
                         TopologyVertex vertex = new TopologyVertex(brepVertex.VertexIndex, brepVertex.Location);
                         model.Vertices[brepVertex.VertexIndex] = vertex;
                         vertices[brepVertex.VertexIndex] = vertex;
-                        ocTree.insert(brepVertex.VertexIndex, brepVertex.Location);
+                        ocTree.addPoint(brepVertex.VertexIndex, brepVertex.Location);
                     }
                 }
                 Dictionary<int, BrepFace> failedFaces = new Dictionary<int, BrepFace>();
@@ -1172,7 +1172,7 @@ namespace ZenviNia.Ifc
                 {
                     if (ocTree.findPoint(pt) == null)
                     {
-                        ocTree.insert(points.Count, pt);
+                        ocTree.addPoint(points.Count, pt);
                         points.Add(pt);
                     }
                 }
@@ -1247,7 +1247,7 @@ namespace ZenviNia.Ifc
                 TreeNode<int, PointLocation> node = pointTree.findPoint(polyline[0]);
                 if (node == null)
                 {
-                    node = pointTree.insert(nextIndex++, polyline[0]);
+                    node = pointTree.addPoint(nextIndex++, polyline[0]);
                     points.Add(polyline[0]);
                 }
                 indices.Add(node.Item);
@@ -1256,7 +1256,7 @@ namespace ZenviNia.Ifc
                     TreeNode<int, PointLocation> next = pointTree.findPoint(polyline[j]);
                     if (next == null)
                     {
-                        next = pointTree.insert(nextIndex++, polyline[j]);
+                        next = pointTree.addPoint(nextIndex++, polyline[j]);
                         points.Add(polyline[j]);
                     }
                     indices.Add(next.Item);
@@ -1584,7 +1584,7 @@ namespace ZenviNia.Ifc
             for (int j = 0; j < vertices.Length; j++)
             {
                 vpts.Add(new IfcCartesianPoint(model, vertices[j], highestStepId));
-                ocTree.insert(j, vertices[j]);
+                ocTree.addPoint(j, vertices[j]);
             }
 
             int nf = b.Faces.Count;
