@@ -27,7 +27,7 @@ namespace ZenviNia
         internal static double[] dVolumeFactor = new double[] { 1, 1000000, 1000000000, 1.30795062, 35.3146667, 61023.7441, 1000, 264.172052 };
         internal static double[] dMassFactor = new double[] { 1, 0.001, 0.000001, 1000, 2.20462262185, 0.000984207, 0.0685401 };
         internal static double[] dTemperatureFactor = new double[] { 1, 1, 0.55555, 1 };
-        internal static double[] dStressFactor = new double[] { 1, 0.001, 0.000001, 0.000000001, 1, 0.000001, 1.4503773800721813e-07, 0.00014503773800721815, 0.020884417972831127, 1.4503773800721813e-07, 1 };
+        internal static double[] dStressFactor = new double[] { 1, 0.001, 0.000001, 0.000000001, 1, 0.000001, 1.4503773800721813e-07, 0.00014503773800721815, 0.020884417972831127, 1.4503773800721813e-07, 1, 2.0884417972831127e-05 };
         internal static double[] dForcePerLengthFactor = new double[] { 1, 1000, 175.13, 14.59389, 175130, 14594 };
         internal Force force;
         internal Length lengthLarge;
@@ -196,7 +196,7 @@ namespace ZenviNia
         public enum Mass { kg, t, kt, g, lb, ton, slug }
         public enum Moment { Nm, Nmm, kNm, lbfFt, lbfIn, kipIn, user }
         public enum MomentPerLength { NmPERm, NmmPERmm, kNmPERm, lbfFtPerFt, lbfInPerIn, kipInPerIn, user }
-        public enum Stress { Pa, kPa, MPa, GPa, Nm2, Nmm2, kipin2, PSI, PSF, ksi, user }
+        public enum Stress { Pa, kPa, MPa, GPa, Nm2, Nmm2, kipin2, PSI, PSF, ksi, user, ksf }
         public enum Temperature { K, C, F, user }
         public enum Time { s, ms, min, h, d, user }
         public enum Volume { m3, cm3, mm3, yd3, ft3, inch3, litre, USgallon }

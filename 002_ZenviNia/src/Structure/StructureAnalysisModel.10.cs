@@ -280,10 +280,10 @@ namespace ZenviNia.Structure
             // Joint patterns already defined in the model are not written again.
             foreach (JointPattern jp in mData.mJointPatterns)
                 if (jp != null && !jointPatternNames.Contains(jp.Name))
-                    jp.gak(myETABSObject.SapModel);
+                    jp.addToModel(myETABSObject.SapModel);
             foreach (JointPatternByXYZ jp in mData.mJointPatternsByXYZ)
                 if (jp != null)
-                    jp.gat(myETABSObject.SapModel);
+                    jp.addToModel(myETABSObject.SapModel);
 
             names = new string[0];
             myETABSObject.SapModel.LoadPatterns.GetNameList(ref count, ref names);

@@ -149,9 +149,9 @@ namespace ZenviNia.GH.Structure
             pManager.AddNumberParameter("Load Value", "Val", "Load Value", Grasshopper.Kernel.GH_ParamAccess.item);
             pManager.AddGeometryParameter("Direction", "Dir", "Load Direction", Grasshopper.Kernel.GH_ParamAccess.item);
             var names = System.Enum.GetNames(typeof(Units.Stress));
-            // The default unit is kN_m2, while the fallback inside SolveInstance is kPa. The
-            // default only applies when input 4 is left unconnected.
-            pManager.AddIntegerParameter("Unit", "Stress", "Defaults to kN/M^2\n" + ggGHBasic.createOptionString(names), Grasshopper.Kernel.GH_ParamAccess.item, (int)Units.Stress.kN_m2);
+            // The default unit is kPa (kN/m^2), the same unit as the fallback inside
+            // SolveInstance. The default only applies when input 4 is left unconnected.
+            pManager.AddIntegerParameter("Unit", "Stress", "Defaults to kN/M^2\n" + ggGHBasic.createOptionString(names), Grasshopper.Kernel.GH_ParamAccess.item, (int)Units.Stress.kPa);
             ggGHBasic.AddNamedValues(pManager[4] as Grasshopper.Kernel.Parameters.Param_Integer, names);
         }
         protected override void RegisterOutputParams(Grasshopper.Kernel.GH_Component.GH_OutputParamManager pManager)

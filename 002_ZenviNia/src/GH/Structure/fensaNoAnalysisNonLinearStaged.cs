@@ -55,7 +55,7 @@ namespace ZenviNia.GH.Structure
             string name = "";
             if (!DA.GetData(0, ref name))
                 return;
-            SAPGeometricNonLinearity geom = SAPGeometricNonLinearity.Full;
+            SAPGeometricNonLinearity geom = SAPGeometricNonLinearity.PDeltaLargeDisp;
             int i = 0;
             // The geometric input has a default of 2, so it normally yields a value; if it yields
             // none the solve ends without output.

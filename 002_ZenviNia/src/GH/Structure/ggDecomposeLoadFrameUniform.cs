@@ -26,7 +26,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddGenericParameter(ggGH.Load, ggGH.Load, ggGH.Load, GH_ParamAccess.item);
             string[] names = System.Enum.GetNames(typeof(Units.ForcePerLength));
             // Default unit follows the active Rhino document: kip/in for imperial, N/mm otherwise.
-            pManager.AddIntegerParameter(ggGH.Force_Per_Length, ggGH.UI, "Stress" + ggGHBasic.createOptionString(names), GH_ParamAccess.item, (int)(isActiveRhinoImperial() ? Units.ForcePerLength.kipin : Units.ForcePerLength.N_mm));
+            pManager.AddIntegerParameter(ggGH.Force_Per_Length, ggGH.UI, "Stress" + ggGHBasic.createOptionString(names), GH_ParamAccess.item, (int)(isActiveRhinoImperial() ? Units.ForcePerLength.KipPerInch : Units.ForcePerLength.KiloNewtonPerMetre));
             ggGHBasic.AddNamedValues(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
@@ -51,7 +51,7 @@ namespace ZenviNia.GH.Structure
                 try
                 {
                     Units.ForcePerLength unit = (Units.ForcePerLength)unitsInt;
-                    if (unit != Units.ForcePerLength.N_mm)
+                    if (unit != Units.ForcePerLength.KiloNewtonPerMetre)
                         UnitsFactor = 1/Units.getForcePerLengthUnitFactor(unit);
                 }
                 catch (Exception) { }

@@ -41,7 +41,7 @@ namespace ZenviNia.GH.Structure
             // Flattening merges every branch of the Stages tree into one list. All stages then go
             // into a single staged-construction case and do not produce one case per branch.
             pManager[7].DataMapping = GH_DataMapping.Flatten;
-            int iPResultsSaved = pManager.AddIntegerParameter("ResultsSaved", "ResultsSaved",SAPLoadCaseStagedConstruction.ResultsSaved.FinalStepOnly.ToAlias() + ggGHBasic.createOptionString(typeof(SAPLoadCaseStagedConstruction.ResultsSaved)), GH_ParamAccess.item, (int)SAPLoadCaseStagedConstruction.ResultsSaved.MultipleSteps);
+            int iPResultsSaved = pManager.AddIntegerParameter("ResultsSaved", "ResultsSaved",SAPLoadCaseStagedConstruction.ResultsSaved.End_of_final_stage.ToAlias() + ggGHBasic.createOptionString(typeof(SAPLoadCaseStagedConstruction.ResultsSaved)), GH_ParamAccess.item, (int)SAPLoadCaseStagedConstruction.ResultsSaved.End_of_each_stage);
             // Param(8) is the ResultsSaved input.
             ggGHBasic.AddNamedValues((pManager.Param(8) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPLoadCaseStagedConstruction.ResultsSaved));
             pManager.AddBooleanParameter("DesignSaved", "DesignSaved", "Save all objects directly associated with the construction cases, and only those objects, for possible automatic design or review output", GH_ParamAccess.item, true);
@@ -161,7 +161,7 @@ namespace ZenviNia.GH.Structure
             ggGHBasic.AddNamedValues((pManager.Param(1) as Grasshopper.Kernel.Parameters.Param_Integer), typeof(SAPGeometricNonLinearity));
             // The input's name is built from the load-type key and the NonLinear alias. Its index,
             // 2, is what SolveInstance reads as the initial case.
-            int iPInitialAnalysis = pManager.AddGenericParameter(SAPLoadCaseNonLinear.strKeyLoadType + "=" + SAPAnalysisCase.AnalysisType.NonLinear.ToAlias(), GH_ggLongNames.IterateLoadCase.iTERATE_StaticNonlinear, "Analysis Case to iterate from", GH_ParamAccess.item);
+            int iPInitialAnalysis = pManager.AddGenericParameter(SAPLoadCaseNonLinear.strKeyLoadType + "=" + SAPLoadCase.AnalysisType.NonLinear.ToAlias(), GH_ggLongNames.IterateLoadCase.iTERATE_StaticNonlinear, "Analysis Case to iterate from", GH_ParamAccess.item);
             int iPIterateDirect = pManager.AddBooleanParameter("Iterate", "Iterate", "Continue iteration (e.g. add more steps) from analysis case supplied", GH_ParamAccess.item, false);
             int iPSequential = pManager.AddGenericParameter("Sequence", "Sequence", GH_ggLongNames.SEQUENCED_LOAD_CASE_SOLUTION_OPTIONS + Environment.NewLine + GH_ggLongNames.NONLINEAR_SOLUTION_DEFAULTS, GH_ParamAccess.item);
 

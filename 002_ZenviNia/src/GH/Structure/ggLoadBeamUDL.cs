@@ -101,7 +101,7 @@ namespace ZenviNia.GH.Structure
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, gg.kge[39] + str.Name + gg.kge[359]);
                         return;
                     }
-                    List<StructLoad> bmqcu = pelnoVan.allocateLoadBeamUDL(str, (ZenviNia.Structure.StructLoads.StructLoadCase)lc.Value, cs ? AxisReference.Local : AxisReference.Global, dir, p * val, ecc);
+                    List<StructLoad> bmqcu = pelnoVan.allocateLoadBeamUDL(str, (ZenviNia.Structure.StructLoads.StructLoadCase)lc.Value, cs ? AxisReference.LOCAL : AxisReference.GLOBAL, dir, p * val, ecc);
                     List<GH_StructLoad> bmuqcu = new List<GH_StructLoad>(bmqcu.Count);
                     for (int i = 0; i < bmqcu.Count; i++)
                     {
@@ -116,7 +116,7 @@ namespace ZenviNia.GH.Structure
             }
             if (host is GH_StructBeam && ((GH_StructBeam)host).IsValid)
             {
-                StructLoad ldqcu = pelnoVan.allocateLoadBeamUDL(((GH_StructBeam)host).Value, (ZenviNia.Structure.StructLoads.StructLoadCase)lc.Value, cs ? AxisReference.Local : AxisReference.Global, dir, p * val, ecc, "");
+                StructLoad ldqcu = pelnoVan.allocateLoadBeamUDL(((GH_StructBeam)host).Value, (ZenviNia.Structure.StructLoads.StructLoadCase)lc.Value, cs ? AxisReference.LOCAL : AxisReference.GLOBAL, dir, p * val, ecc, "");
                 mExistData.Add(ldqcu.ID);
                 DA.SetDataList(0, new List<GH_StructLoad>() { new GH_StructLoad(ldqcu) });
                 return;

@@ -13,6 +13,7 @@ namespace ZenviNia.Structure.SAP
 	/// </summary>
 	public class SAPLoadCaseNonLinear : SAPLoadCase
 	{
+		internal const string strKeyLoadType = "LoadType", strKeyResultsSaved = "ResultsSaved";
 		internal SAPGeometricNonLinearity mGeometricNonLinearity = SAPGeometricNonLinearity.PDeltaLargeDisp;
 		internal SAPLoadCaseNonLinear mInitialCase;
 		internal SAPFullLoadApplicationControl mLoadApplication;

@@ -30,7 +30,7 @@ namespace ZenviNia.Structure.SAP
             mSolverNature = n;
             mSolverProcess = p;
             if (stiffCase != null)
-                mStiffnessCase = stiffCase.LabelName;
+                mStiffnessCase = stiffCase.Name;
         }
 
         public override string ToString()

@@ -20,6 +20,7 @@ namespace ZenviNia.Structure.SAP
     }
     public abstract class SAPLoadCase : StructAnalysisCase
     {
+        public enum AnalysisType { NonLinear }
         internal List<PatternAndFactor> mPatternAndFactors = new List<PatternAndFactor>();
         string mInitial = "";
         public string InitialCase { get { return mInitial; } set { mInitial = value; } }
