@@ -255,7 +255,7 @@ namespace ZenviNia.Structure
                 existingNames = new HashSet<string>();
                 if (version < 23)
                     return;
-                ln.gka(model, version, out existingNames);
+                global::ZenviNia.Structure.SAP.LibrarySection.SAPLibrarySection.getTableKeys(model, version, out existingNames);
             }
             internal HashSet<string> existingNames;
         }
