@@ -112,11 +112,11 @@ namespace ZenviNia.Structure.SAP
         /// values. Numbers are written as strings through ni so the decimal format does not depend
         /// on the current culture. An empty load list adds nothing and still returns true.
         /// </summary>
-        internal bool appendTable(DataTable table, double unitLength, double factor)
+        internal bool appendTable(EditableTable table, double unitLength, double factor)
         {
             foreach (SAPAutoWindUserLoad load in mLoads)
             {
-                DataRow row = table.newRow();
+                LibrarySection.SAPLibrarySectionProp row = table.AddRecord();
                 row["LoadPat"] = Name;
                 // The Story column is filled from the diaphragm name of each load.
                 row["Story"] = load.mDiaphragm;
