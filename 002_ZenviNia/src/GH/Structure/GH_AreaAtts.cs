@@ -1,5 +1,5 @@
 using ZenviNia.Structure;
-using ZenviNia.Structure.StructArea;
+using static ZenviNia.Structure.StructArea;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;

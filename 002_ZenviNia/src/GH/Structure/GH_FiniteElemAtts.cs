@@ -8,7 +8,7 @@ using Rhino.Collections;
 using GH_IO;
 using GH_IO.Serialization;
 using ZenviNia.Structure;
-using ZenviNia.Structure.Elements.StructElem;
+using static ZenviNia.Structure.Elements.StructElem;
 
 namespace ZenviNia.GH.Structure
 {

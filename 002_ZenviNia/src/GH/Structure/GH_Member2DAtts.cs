@@ -8,7 +8,7 @@ using Rhino.Collections;
 using GH_IO;
 using GH_IO.Serialization;
 using ZenviNia.Structure;
-using ZenviNia.Structure.Elements.StructMember2d;
+using static ZenviNia.Structure.Elements.StructMember2d;
 
 namespace ZenviNia.GH.Structure
 {

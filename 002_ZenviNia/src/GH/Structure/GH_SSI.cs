@@ -9,7 +9,7 @@ using GH_IO;
 using GH_IO.Serialization;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Props;
-using ZenviNia.Structure.Elements.StructMember1d;
+using static ZenviNia.Structure.Elements.StructMember1d;
 using ZenviNia.Structure.SAP;
 
 namespace ZenviNia.GH.Structure
