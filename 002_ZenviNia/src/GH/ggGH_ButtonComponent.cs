@@ -241,8 +241,8 @@ namespace ZenviNia.GH
         /// Both IFC entries pass an empty string and default conversion options; the two differ
         /// only in model view.
         /// </summary>
-        protected void BakeToIFC4(object sender, EventArgs e) { pelnoVan.ExportToIFC(Ifc.ModelView.Ifc4DesignTransfer, "", new Structure.StructureAnalysisModel.ConvertToIfcOptions()); }
-        protected void BakeToIFC2x3(object sender, EventArgs e) { pelnoVan.ExportToIFC(Ifc.ModelView.Ifc2x3Coordination, "", new Structure.StructureAnalysisModel.ConvertToIfcOptions()); }
+        protected void BakeToIFC4(object sender, EventArgs e) { pelnoVan.ExportToIFC(Ifc.ModelView.Ifc4DesignTransfer, "", new ZenviNia.Structure.StructureAnalysisModel.ConvertToIfcOptions()); }
+        protected void BakeToIFC2x3(object sender, EventArgs e) { pelnoVan.ExportToIFC(Ifc.ModelView.Ifc2x3Coordination, "", new ZenviNia.Structure.StructureAnalysisModel.ConvertToIfcOptions()); }
         protected void OpenMenu_Clicked(object sender, EventArgs e) { pelnoVan.remoteOpen("", false); }
         protected void NewMenu_Clicked(object sender, EventArgs e) { pelnoVan.comNew(MenuSelectLicense, false); }
         /// <summary>
@@ -316,7 +316,7 @@ namespace ZenviNia.GH
             // enum's values start at 1 and follow declaration order; for example, a value of 3
             // ticks the third name.
             int selUnits = (int)pelnoVan.Units - 1;
-            string[] items = Enum.GetNames(typeof(Structure.StructureAnalysisModel.UNITS));
+            string[] items = Enum.GetNames(typeof(ZenviNia.Structure.StructureAnalysisModel.UNITS));
             for (int i = 0; i < items.Length; i++)
                 Menu_AppendItem(unitsMenu.DropDown, items[i], unitsHandler, true, selUnits == i);
             Menu_AppendItem(menu, "New Model", NewModelToggle, true, settings.BakeOptions.NewFile);
@@ -346,7 +346,7 @@ namespace ZenviNia.GH
             System.Windows.Forms.ToolStripMenuItem item = sender as System.Windows.Forms.ToolStripMenuItem;
             try
             {
-                pelnoVan.Units = (Structure.StructureAnalysisModel.UNITS)Enum.Parse(typeof(Structure.StructureAnalysisModel.UNITS), item.Text);
+                pelnoVan.Units = (ZenviNia.Structure.StructureAnalysisModel.UNITS)Enum.Parse(typeof(ZenviNia.Structure.StructureAnalysisModel.UNITS), item.Text);
             }
             catch (Exception ) { }
         }
@@ -369,8 +369,8 @@ namespace ZenviNia.GH
         protected void DisablePreviewSSI(object sender, EventArgs e) { ggGHComp.previewStatusSSI(OnPingDocument(), true); }
         protected void EnablePreviewSSI(object sender, EventArgs e) { ggGHComp.previewStatusSSI(OnPingDocument(), false); }
         protected void MinimizeUniqueIDs(object sender, EventArgs e) { ggGuidComp.MinimizeUniqueIds(OnPingDocument()); }
-        protected void BakeToIFC4(object sender, EventArgs e) { pelnoVan.ExportToIFC(Ifc.ModelView.Ifc4DesignTransfer, "", new Structure.StructureAnalysisModel.ConvertToIfcOptions()); }
-        protected void BakeToIFC2x3(object sender, EventArgs e) { pelnoVan.ExportToIFC(Ifc.ModelView.Ifc2x3Coordination, "", new Structure.StructureAnalysisModel.ConvertToIfcOptions()); }
+        protected void BakeToIFC4(object sender, EventArgs e) { pelnoVan.ExportToIFC(Ifc.ModelView.Ifc4DesignTransfer, "", new ZenviNia.Structure.StructureAnalysisModel.ConvertToIfcOptions()); }
+        protected void BakeToIFC2x3(object sender, EventArgs e) { pelnoVan.ExportToIFC(Ifc.ModelView.Ifc2x3Coordination, "", new ZenviNia.Structure.StructureAnalysisModel.ConvertToIfcOptions()); }
         protected void OpenMenu_Clicked(object sender, EventArgs e) { pelnoVan.remoteOpen("", false); }
         protected void NewMenu_Clicked(object sender, EventArgs e) { pelnoVan.comNew(ZenviNia.Structure.LicenseLevel.NOTDEFINED, false); }
         /// <summary>
@@ -395,19 +395,19 @@ namespace ZenviNia.GH
             // Rhino document.
             if (reader.TryGetString("Units", ref s))
             {
-                try { pelnoVan.Units = (Structure.StructureAnalysisModel.UNITS)Enum.Parse(typeof(Structure.StructureAnalysisModel.UNITS), s); }
+                try { pelnoVan.Units = (ZenviNia.Structure.StructureAnalysisModel.UNITS)Enum.Parse(typeof(ZenviNia.Structure.StructureAnalysisModel.UNITS), s); }
                 catch { }
             }
             else if (RhinoDoc.ActiveDoc != null) switch (RhinoDoc.ActiveDoc.ModelUnitSystem)
                 {
                     case Rhino.UnitSystem.Inches:
-                        pelnoVan.Units = Structure.StructureAnalysisModel.UNITS.kip_in_F;
+                        pelnoVan.Units = ZenviNia.Structure.StructureAnalysisModel.UNITS.kip_in_F;
                         break;
                     case Rhino.UnitSystem.Feet:
-                        pelnoVan.Units = Structure.StructureAnalysisModel.UNITS.kip_ft_F;
+                        pelnoVan.Units = ZenviNia.Structure.StructureAnalysisModel.UNITS.kip_ft_F;
                         break;
                     case Rhino.UnitSystem.Millimeters:
-                        pelnoVan.Units = Structure.StructureAnalysisModel.UNITS.kN_mm_C;
+                        pelnoVan.Units = ZenviNia.Structure.StructureAnalysisModel.UNITS.kN_mm_C;
                         break;
                 }
             return base.Read(reader);

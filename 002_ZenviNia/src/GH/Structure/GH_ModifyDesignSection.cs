@@ -1,5 +1,6 @@
 using Grasshopper.Kernel.Types;
 using ZenviNia.Structure;
+using Design = ZenviNia.Structure.Design;
 
 namespace ZenviNia.GH.Structure
 {

@@ -1,4 +1,5 @@
 using ZenviNia.Structure;
+using SAP = ZenviNia.Structure.SAP;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 

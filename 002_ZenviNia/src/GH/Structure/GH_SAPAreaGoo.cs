@@ -12,6 +12,7 @@ using Rhino.Geometry;
 using ZenviNia.Structure;
 using ZenviNia.SolviFen;
 using ZenviNia.Structure.StructLoads;
+using SAP = ZenviNia.Structure.SAP;
 
 namespace ZenviNia.GH.Structure
 {

@@ -13,6 +13,7 @@ using GGRH = ZenviNia.SolviFen.SolviFen;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Elements;
 using ZenviNia.Structure.SAP;
+using SAP = ZenviNia.Structure.SAP;
 
 namespace ZenviNia.GH.Structure
 {
@@ -227,7 +228,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddGenericParameter("Hinge Assignments", "HA", "Hinge Assignments to Element" + ggGHBasic.pOptional, GH_ParamAccess.list);
             // The default force unit follows the active Rhino unit system: pounds for imperial,
             // kilonewtons otherwise.
-            Units.Force force = isActiveRhinoImperial() ? Units.Force.lb : Units.Force.kN;
+            Units.Force force = isActiveRhinoImperial() ? Units.Force.lbf : Units.Force.kN;
             sa = Enum.GetNames(typeof(Units.Force));
             pManager.AddIntegerParameter("Force Units", "FU", "Force units of Auto Design Force Limits" + ggGHBasic.createOptionString(sa), GH_ParamAccess.item, (int)force);
             // Index 14 must stay the Force Units input for the same reason.

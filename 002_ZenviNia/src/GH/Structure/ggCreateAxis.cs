@@ -28,7 +28,7 @@ namespace ZenviNia.GH.Structure
         public override void ClearData()
         {
             for (int i = 0; i < mExistData.Count; i++)
-                ZenviNia.GH.Structure.pelnoVan.releaseAxis(mExistData[i]);
+                ZenviNia.pelnoVan.releaseAxis(mExistData[i]);
             mExistData.Clear();
             base.ClearData();
         }

@@ -5,6 +5,7 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI;
 using ZenviNia.Structure;
+using StructLists = ZenviNia.Structure.StructLists;
 using static ggGHConstants;
 
 namespace ZenviNia.GH.Structure

@@ -73,7 +73,7 @@ namespace ZenviNia.GH.Structure
                 return;
             DA.GetData(1, ref oMaxSize);
             GH_List p = null;
-            IStructList pts = null;
+            StructList pts = null;
             // The `as` check keeps pts null for list values that are not a StructList.
             if (DA.GetData(2, ref p) && p.Value as StructList != null)
                 pts = p.Value as StructList;
