@@ -157,7 +157,7 @@ namespace ZenviNia.GH
         /// </summary>
         public static void enableSSI(GH_Document doc, bool enable)
         {
-            ggGHAssemblyPriority.Instance.mLoading.mEnableSSI = enable;
+            ggGHAssembly.Instance.documentWatcher.SequencingEnabled = enable;
             List<GH_Component> lComponents = new List<GH_Component>();
             if (enable)
             {

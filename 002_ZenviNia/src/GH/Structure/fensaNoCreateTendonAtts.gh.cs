@@ -30,7 +30,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddNumberParameter("Length", "L", "Length (normally internal tendon length)", GH_ParamAccess.item);
             pManager.AddNumberParameter("FinalForce", "Ff", "Final effective force either side", GH_ParamAccess.item);
             pManager.AddNumberParameter("MaxForce", "Fm", "Maximum force (per end) - this can be 0 or left empty and set in grid after export", GH_ParamAccess.item);
-            Units.Force forceUnit = isActiveRhinoImperial() ? Units.Force.Kip : Units.Force.kN;
+            Units.Force forceUnit = isActiveRhinoImperial() ? Units.Force.kip : Units.Force.kN;
             string[] unitnames = System.Enum.GetNames(typeof(Units.Force));
             // The default force unit follows the active Rhino document, Kip for imperial and kN
             // otherwise.

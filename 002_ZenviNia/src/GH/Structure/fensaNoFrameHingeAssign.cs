@@ -56,7 +56,7 @@ namespace ZenviNia.GH.Structure
                     // Only an absolute distance carries a length unit and is scaled from CAD
                     // units; any other type passes through unscaled. For example, 0.1 with a scale
                     // of 1000 becomes 100.
-                    if (objs.mDistType == SAPHingeAssign.DISTTYPE.DistAbsolute)
+                    if (objs.mDistType != SAPHingeAssign.DISTTYPE.RelDist)
                         objs.mDistance = dist * dScale;
                     else
                         objs.mDistance = dist;

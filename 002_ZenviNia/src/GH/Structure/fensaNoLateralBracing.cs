@@ -35,7 +35,7 @@ namespace ZenviNia.GH.Structure
             int value = 0;
             if (!DA.GetData(0, ref value))
                 return;
-            SAPFrameLateralBracing.BraceLocation location = SAPFrameLateralBracing.BraceLocation.Top;
+            SAPFrameLateralBracing.BraceLocation location = SAPFrameLateralBracing.BraceLocation.TOP;
             // A cast from int to enum does not throw, so out-of-range integers reach the bracing
             // object unchanged and the Top default is only used when the cast is skipped.
             try { location = (SAPFrameLateralBracing.BraceLocation)value; } catch { };
@@ -87,7 +87,7 @@ namespace ZenviNia.GH.Structure
             int v = 0;
             if (!DA.GetData(0, ref v))
                 return;
-            SAPFrameLateralBracing.BraceLocation location = SAPFrameLateralBracing.BraceLocation.Top;
+            SAPFrameLateralBracing.BraceLocation location = SAPFrameLateralBracing.BraceLocation.TOP;
             try { location = (SAPFrameLateralBracing.BraceLocation)v; } catch { };
             double W = 0, o = 0;
             bool absolute = false;

@@ -117,7 +117,7 @@ namespace ZenviNia.GH.Structure
                     DA.GetData(3, ref material);
                     List<StructPropSec> props = new List<StructPropSec>();
                     for (int i = 0; i < pps.Count; i++)
-                        props.Add(pps[i].Value);
+                        props.Add(pps[i].Value as StructPropSec);
 
                     GH_SAPAutoSelectType type = new GH_SAPAutoSelectType();
                     // The component message shows the type only when one is read; otherwise the
