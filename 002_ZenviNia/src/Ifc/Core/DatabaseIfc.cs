@@ -20,6 +20,8 @@ namespace ZenviNia.Ifc
 		internal const string DefaultXmlNamespace = "http://www.buildingsmart-tech.org/ifcXML/IFC4/final";
 		/// <summary>The class name filter of the element types the IFC conversion looks for.</summary>
 		internal static string mElementType = "IfcElement";
+		/// <summary>The class name filter of the building storeys.</summary>
+		internal static string mStorey_Type = "IfcBuildingStorey";
 
 		internal ReleaseVersion mRelease = ReleaseVersion.IFC4;
 		public ReleaseVersion Release { get { return mRelease; } set { mRelease = value; } }
