@@ -21,6 +21,37 @@ namespace welreLix
     public partial class welreLixGH : GH_Component
     {
         /// <summary>
+        /// The keys of the reply JSON: the index rows, the returned values and the get result.
+        /// </summary>
+        internal static class globalObject
+        {
+            internal static class term
+            {
+                internal const string idx = "idx", value = "value", getValue = "getValue";
+            }
+        }
+        internal CSiAPIv1.cSapModel mSapModel = null;
+        internal Rhino.RhinoDoc document = null;
+        internal int BridgeMode = 0, lastConvertMode = 0, rhMode = 0, printMode = 0, pathDepth = 0;
+        internal string typeWithIORadio = "", typeWithIO = "", cmd_s = "", strInput2 = "";
+        internal List<string> strIn = new List<string>();
+        internal GH_Structure<GH_String> strTree = null;
+        internal List<Point3d> ggPoints = new List<Point3d>();
+        internal List<Line> ggLines = new List<Line>();
+        internal List<Curve> ggCurves = new List<Curve>();
+        internal List<JObject> inletsJson = new List<JObject>();
+        internal JObject receivedJson = null, sendingJson = null, lastReturnJson = null;
+        /// <summary>
+        /// The output values: one text in print mode 0 with a string header, otherwise an array
+        /// whose items are texts, numbers or lists, as printMode says.
+        /// </summary>
+        internal dynamic strOut = null;
+        internal dynamic runResults = null;
+        internal object[] strItem = null;
+        internal object[][] strBranch = null;
+        internal GH_Path listIdxLast = new GH_Path(0);
+
+        /// <summary>
         /// BridgeMode 0 makes the component show a method menu only, and lastConvertMode starts at
         /// 0.
         /// </summary>

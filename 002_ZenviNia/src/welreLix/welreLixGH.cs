@@ -142,6 +142,22 @@ namespace welreLix
             }
             iParent.Add(_iParent);
         }
+
+        /// <summary>
+        /// One branch per list, on path {i} for list i; an empty list still gives its branch.
+        /// </summary>
+        private Grasshopper.DataTree<T> toTree<T>(List<List<T>> lists)
+        {
+            Grasshopper.DataTree<T> tree = new Grasshopper.DataTree<T>();
+            for (int i = 0; i < lists.Count; i++)
+            {
+                GH_Path path = new GH_Path(i);
+                tree.EnsurePath(path);
+                foreach (T item in lists[i])
+                    tree.Add(item, path);
+            }
+            return tree;
+        }
         #endregion
     }
 }

@@ -12,6 +12,7 @@ namespace Grasshopper.Kernel.Data
         public GH_Path() { m_indices = new int[] { 0 }; }
         public GH_Path(params int[] indices) { m_indices = indices == null || indices.Length == 0 ? new int[] { 0 } : (int[])indices.Clone(); }
         public GH_Path(GH_Path other) { m_indices = (int[])other.m_indices.Clone(); }
+        public GH_Path(string path) : this() { FromString(path); }
 
         public GH_Path AppendElement(int element)
         {
