@@ -42,7 +42,7 @@ namespace ZenviNia
                 f = new SAPTendon(id, -1, -2, -3);
             else
                 f = new SAPFrame(id, -1, -2, -3);
-            f.Guid = atts.mGlobalId;
+            f.Guid = atts.mGlobalID;
             int loPID = loPointID;
             int hiPID = hiPointID;
             int orientID = orientNodeID;
@@ -194,7 +194,7 @@ namespace ZenviNia
             // the model state.
             activeGroup.mData.AddFrame(f);
             if (orientationLocation.IsValid)
-                f.setOrientationLocation(orientationLocation * unitsLength, orientationAngle);
+                f.offset(orientationLocation * unitsLength, orientationAngle);
             else
                 f.RotationAngleInternal = orientationAngle;
             f.mCardinal = atts.mCardinal;
@@ -238,7 +238,7 @@ namespace ZenviNia
                 pt.Transform(SolviFen.SolviFen.mXformToCAD);
                 pt.Transform(xform);
                 pt.Transform(SolviFen.SolviFen.mXformFromCAD);
-                StructNodeAttributes atts = new StructNodeAttributes(nd.mGlobalId, nd.mName, nd.mDescription, nd.mTag, nd.mGroupID, loNode);
+                StructNodeAttributes atts = new StructNodeAttributes(nd.mColor, nd.mRestraint, nd.mSupport, nd.mName, nd.mConstraintAxis, loNode);
                 // The copy keeps the source node's identity attributes but is allocated from
                 // loNode. It may snap onto an existing node within tol.
                 return allocateNode(pt, atts, loNode, tol, false);
@@ -482,7 +482,7 @@ namespace ZenviNia
         {
             try
             {
-                activeGroup.mData.RemoveLine(id);
+                activeGroup.mData.DeleteLine(id);
             }
             catch (Exception ex)
             {

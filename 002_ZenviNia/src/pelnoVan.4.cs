@@ -63,7 +63,7 @@ namespace ZenviNia
             CSiAPIv1.cSapModel SapModel = StructureAnalysisModel.myETABSObject.SapModel;
             // Design inputs are pushed to the model before any solve, so they are in place when
             // the design step runs.
-            design.setInputs(SapModel, inputs);
+            design.initialize(SapModel, inputs);
             bool solveFirst = true;
             int NumberResults = 0;
             string[] caseName = new string[] { };
@@ -267,7 +267,7 @@ namespace ZenviNia
             StructureAnalysisModel model = new StructureAnalysisModel();
             // The model is read only for conversion. On failure the log is printed and null is
             // returned.
-            if (!model.readFile(filepath, new ImportOptions() { ImportForConversion = true }, log))
+            if (!model.readModel(filepath, new ImportOptions() { ImportForConversion = true }, log))
             {
                 foreach (string sLog in log)
                     valleBex.printMessage(sLog);
@@ -392,7 +392,7 @@ namespace ZenviNia
         {
             // Layout points and tendon attributes are applied only when the allocated element is
             // an SAPTendon. Otherwise the result is null.
-            SAPTendon bm = allocateTendonWithAttributes(atts, prop, nodeIDOne, nodeIDTwo, nPt1, nPt2, cl, nodeIDOrient, ptOrient, ang) as SAPTendon;
+            SAPTendon bm = allocateSAPFrame(atts, prop, nodeIDOne, nodeIDTwo, nPt1, nPt2, cl, nodeIDOrient, ptOrient, ang) as SAPTendon;
             if(bm != null)
             {
                 bm.mLayoutPoints = layoutPoints;
@@ -483,7 +483,7 @@ namespace ZenviNia
             string name = "Cable " + id.ToString();
             SAPCableFrame cab = new SAPCableFrame(id, NodeOne, NodeTwo, cableType, numSegs, addWeight, projLoad, shapeVal, useDeform, asFrame) { Name = name };
             // The property ID is set after construction because the constructor does not take it.
-            cab.mPropertyID = prop.ID;
+            cab.propID = prop.ID;
             cab.mNodes = new int[] { NodeOne, NodeTwo };
             activeGroup.mData.AddFrame(cab);
             return cab;

@@ -103,7 +103,7 @@ namespace ZenviNia
         }
 
 
-        public static SAPConstraintDiaphragm allocateConstraint(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool semiRigid, bool replace)
+        public static SAPConstraintDiaphragm allocateConstraint(string name, StructLists.StructList group, SAPConstraintAxis.AXIS axis, IStructAxis coordSys, bool semiRigid, bool replace = true)
         {
             if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
@@ -115,12 +115,12 @@ namespace ZenviNia
             int id = activeGroup.mData.mConstraints.findLowestAvailableID();
             // The semi-rigid flag is not a constructor argument, so it is set through the
             // initializer before the id is assigned.
-            SAPConstraintDiaphragm place = new SAPConstraintDiaphragm(name, group, axis, coordSys, replace) { gcz = semiRigid };
+            SAPConstraintDiaphragm place = new SAPConstraintDiaphragm(name, group, axis, coordSys, replace) { mCheckStoreyLevels = semiRigid };
             place.mID = id;
             activeGroup.mData.mConstraints.Add(place);
             return place;
         }
-        public static SAPConstraintPlate allocateConstraintPlate(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
+        public static SAPConstraintPlate allocateConstraintPlate(string name, StructLists.StructList group, SAPConstraintAxis.AXIS axis, IStructAxis coordSys, bool replace)
         {
             if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
@@ -135,7 +135,7 @@ namespace ZenviNia
             activeGroup.mData.mConstraints.Add(place);
             return place;
         }
-        public static StructConstraint allocateConstraintBeam(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
+        public static StructConstraint allocateConstraintBeam(string name, StructLists.StructList group, SAPConstraintAxis.AXIS axis, IStructAxis coordSys, bool replace)
         {
             if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
@@ -150,7 +150,7 @@ namespace ZenviNia
             activeGroup.mData.mConstraints.Add(place);
             return place;
         }
-        public static StructConstraint allocateConstraintRod(string name, StructLists.StructList group, AXIS axis, IStructAxis coordSys, bool replace)
+        public static StructConstraint allocateConstraintRod(string name, StructLists.StructList group, SAPConstraintAxis.AXIS axis, IStructAxis coordSys, bool replace)
         {
             if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
             {
@@ -234,7 +234,7 @@ namespace ZenviNia
             // stay in the model and are still returned through 'nodes'.
             if (nids.Count < 3)
                 return null;
-            var place = new SAPArea(activeGroup.mData.mSAPAreas.findLowestAvailableID(), (prop == null ? 0 : prop.mID), nids.ToArray(), meshOptions);
+            var place = new SAPAreaMeshed(activeGroup.mData.mSAPAreas.findLowestAvailableID(), (prop == null ? 0 : prop.mID), nids.ToArray(), meshOptions);
             place.Model = activeGroup;
             if (direction.IsValid)
                 place.setOrientation(direction, 0);

@@ -5,6 +5,7 @@ using System.Drawing;
 using Rhino.Geometry;
 
 using ZenviNia.Structure;
+using ZenviNia.Structure.Elements;
 using ZenviNia.Structure.Props;
 using ZenviNia.Structure.SAP;
 using ZenviNia.Structure.StructLists;
@@ -16,14 +17,20 @@ namespace ZenviNia
     {
 #region Analysis Case
         /// <summary>
-        /// Stores the case under the lowest free id at or above its own, so the caller's case and
-        /// the stored one are the same object.
+        /// Gives the object the lowest free id at or above its own and stores it.
+        /// </summary>
+        static void store<T>(StructureArray<T> register, T item) where T : class, IStructObj, IDisposable
+        {
+            item.ID = register.findLowestAvailableID(Math.Max(item.ID, 1));
+            register.Add(item);
+        }
+        /// <summary>
+        /// The caller's case and the stored one are the same object.
         /// </summary>
         public static void allocateAnalysisCase(SAPLoadCase lc)
         {
             licenseLevelCheckDesign();
-            lc.mID = activeGroup.mData.mLoadCases.findLowestAvailableID(Math.Max(lc.mID, 1));
-            activeGroup.mData.mLoadCases.Add(lc);
+            store(activeGroup.mData.mLoadCases, lc);
         }
         public static void releaseAnalysisCase(int id)
         {
@@ -37,8 +44,7 @@ namespace ZenviNia
         public static void allocateLoadCase(SAPLoadPattern lp)
         {
             licenseLevelCheckDesign();
-            lp.mID = activeGroup.mData.mLoadPatterns.findLowestAvailableID(Math.Max(lp.mID, 1));
-            activeGroup.mData.mLoadPatterns.Add(lp);
+            store(activeGroup.mData.mLoadPatterns, lp);
         }
         public static void releaseLoadCase(int id)
         {
@@ -90,8 +96,7 @@ namespace ZenviNia
         public static void allocateStage(SAPStage stage)
         {
             licenseLevelCheckDesign();
-            stage.mID = activeGroup.mData.mStages.findLowestAvailableID(Math.Max(stage.mID, 1));
-            activeGroup.mData.mStages.Add(stage);
+            store(activeGroup.mData.mStages, stage);
         }
         public static void releaseStage(int id)
         {
@@ -113,6 +118,64 @@ namespace ZenviNia
         }
 #endregion
 #region FE
+        /// <summary>
+        /// Each corner is an existing node when its id is positive, otherwise a node found or made
+        /// at its point (drawing units). A fourth corner with neither gives a triangle. With
+        /// triangulate, a quadrilateral whose fourth corner is off the plane of the first three is
+        /// split; the second triangle comes back in triAdditional.
+        /// </summary>
+        public static SAPArea allocateFE(int prop, int nodeIDOne, int nodeIDTwo, int nodeIDThree, int nodeIDFour
+            , Point3d pt1, Point3d pt2, Point3d pt3, Point3d pt4, IStructNode orientNode, Vector3d orientation, double orientAngle, ref SAPArea triAdditional, StructElem.StructFiniteElemAtts atts, bool triangulate)
+        {
+            licenseLevelCheckDesign();
+            if (atts == null)
+                atts = new StructElem.StructFiniteElemAtts();
+            int[] ids = new int[] { nodeIDOne, nodeIDTwo, nodeIDThree, nodeIDFour };
+            Point3d[] pts = new Point3d[] { pt1, pt2, pt3, pt4 };
+            List<int> corners = new List<int>(4);
+            for (int i = 0; i < 4; i++)
+            {
+                if (ids[i] > 0)
+                    corners.Add(ids[i]);
+                else if (pts[i].IsValid)
+                    corners.Add(allocateNode(pts[i], null, Plane.Unset, Math.Max(1, atts.mLowNodeID), 0, atts.mCoincTol, true).ID);
+                else if (i < 3)
+                    return null;
+            }
+            if (corners.Count == 4 && (corners[3] == corners[0] || corners[3] == corners[2]))
+                corners.RemoveAt(3);
+            if (corners.Count == 4 && triangulate)
+            {
+                SAPNode a = activeGroup.mData.mJoints[corners[0]], b = activeGroup.mData.mJoints[corners[1]], c = activeGroup.mData.mJoints[corners[2]], d = activeGroup.mData.mJoints[corners[3]];
+                if (a != null && b != null && c != null && d != null)
+                {
+                    Plane plane = new Plane(a.ModelPoint, b.ModelPoint, c.ModelPoint);
+                    if (plane.IsValid && Math.Abs(plane.DistanceTo(d.ModelPoint)) > activeGroup.mTolerance)
+                    {
+                        triAdditional = newFE(prop, new int[] { corners[0], corners[2], corners[3] }, orientNode, orientation, orientAngle, atts);
+                        corners.RemoveAt(3);
+                    }
+                }
+            }
+            return newFE(prop, corners.ToArray(), orientNode, orientation, orientAngle, atts);
+        }
+        static SAPArea newFE(int prop, int[] corners, IStructNode orientNode, Vector3d orientation, double orientAngle, StructElem.StructFiniteElemAtts atts)
+        {
+            SAPArea fe = new SAPArea(activeGroup.mData.mSAPAreas.findLowestAvailableID(Math.Max(1, atts.mLowID)), prop, corners) { Model = activeGroup };
+            atts.applyTo(fe);
+            fe.mDummy = atts.mDummy;
+            fe.mGroupID = atts.mGroup;
+            if (orientation.IsValid)
+                fe.setOrientation(orientation, orientAngle);
+            else
+            {
+                if (orientNode != null)
+                    fe.mOrientNode = orientNode.ID;
+                fe.RotationAngleInternal = orientAngle;
+            }
+            activeGroup.mData.AddArea(fe);
+            return fe;
+        }
         /// <summary>
         /// Removes the element and then each of its nodes that nothing else uses, as releaseSolid
         /// does for solids.

@@ -17,13 +17,6 @@ using ZenviNia.Structure.StructLists;
 using ZenviNia.Structure.StructLoads;
 using ZenviNia.Ifc;
 using sc = ZenviNia.Structure.StructNodeAttributes ;
-using sb = ZenviNia.Structure.StructBraceAttributes ;
-using sf = ZenviNia.Structure.StructFloorAttributes ;
-using sm = ZenviNia.Structure.StructMembraneAttributes ;
-using sw = ZenviNia.Structure.StructWallAttributes ;
-using ss = ZenviNia.Structure.StructSpringAttributes ;
-using sba = ZenviNia.Structure.StructBeamAttributes ; 
-using sca = ZenviNia.Structure.StructColumnAttributes ;
 using ZenviNia.Structure.SAP;
 using CSiAPIv1;
 using Grasshopper.Kernel.Types;
@@ -68,6 +61,15 @@ namespace ZenviNia {
       activeGroup.mUnits = defaultSet ;
       activeGroup.mModelId = id ;
       groups.Add( activeGroup ) ;
+    }
+    /// <summary>
+    /// Sets up the group list and, when no group is active yet, makes group 0 active.
+    /// </summary>
+    private static void initStructs() {
+      if (groups == null)
+        groups = new List<StructureAnalysisModel>() ;
+      if (activeGroup == null)
+        changeDatabase(0) ;
     }
     /// <summary>
     /// Unhooks the group from the active Rhino document before removing it. Ids not in groups are
@@ -137,11 +139,11 @@ namespace ZenviNia {
       // only to fill the output lists and is then dropped.
       StructureAnalysisModel model = append ? activeGroup : new StructureAnalysisModel() ;
       if (!string.IsNullOrEmpty(appPath))
-        model.AppPath = appPath ;
+        model.czk = appPath ;
       // The extension check ignores case. A ".$2k" file is read by open2kFile and takes no import
       // options, so no errors are added to errorMessages for it.
       if (string.Compare(System.IO.Path.GetExtension(filePath), ".$2k", true) == 0 )
-        model.open2kFile( filePath );
+        model.dcg( filePath );
       else
         model.ImportSap( StructObj.STATUS.ACTIVE, filePath, new ImportOptions(), errorMessages );
       model.Decompose( nodes, linElems, finElems, mats, sps, aps, lists, patterns, tasks, combinations );
@@ -332,7 +334,7 @@ namespace ZenviNia {
       }
     }
     public static IStructFiniteElement FE(int index) { return activeGroup.mData.mSAPAreas[index] ; }
-    public static StructNode allocateNode(Point3d pt, StructNodeAttributes atts, int loID, double tol, bool scaleToSI) {
+    public static StructNode allocateNode(Point3d pt, StructNodeAttributes atts, int loID, double tol, bool scaleToSI = false) {
       return allocateNode(pt, atts, Plane.Unset, loID, 0, tol, scaleToSI) ;
     }
     public static StructNode allocateNode(Point3d pt, StructNodeAttributes atts, Plane localAxis, int loID, int merge, double tol, bool scaleToSI) {
@@ -392,7 +394,7 @@ namespace ZenviNia {
         if (node != null ) {
           // A point is released only when no elements or constraints still refer to it. Errors are
           // logged, not thrown.
-          if (node.mElementIds.Count == 0 && node.ConstraintObjectIDs.Count == 0) {
+          if (node.mElementIds.Count == 0 && node.mConstraintIds.Count == 0) {
             activeGroup.mData.RemoveNode(node, false) ;
           }
         }
@@ -403,7 +405,7 @@ namespace ZenviNia {
     private static void releasePoint(StructNode node) {
       try {
         var nd = node as StructNode ;
-        if (nd != null && nd.mElementIds.Count == 0 && nd.ConstraintObjectIDs.Count == 0)
+        if (nd != null && nd.mElementIds.Count == 0 && nd.mConstraintIds.Count == 0)
           activeGroup.mData.RemoveNode(nd, false);
       } catch (Exception e) {
         valleBex.printMessage("Unable to releasePoint: " + (node == null ? "null" : node.ID.ToString()) + " : " + e.Message + " : " + e.StackTrace) ;

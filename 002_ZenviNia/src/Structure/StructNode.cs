@@ -28,10 +28,12 @@ namespace ZenviNia.Structure
         internal List<int> mLoadIds = new List<int>();
         internal List<int> mOtherLoadIds = new List<int>();
         internal List<int> mElementIds = new List<int>();
+        internal List<int> mConstraintIds = new List<int>();
         internal int mIndex;
         internal bool mBaked;
         internal Plane mLocalPlane = Plane.Unset;
         internal IfcStructuralPointConnection mIfcConnection = null;
+        internal string mTag = "";
         internal StructNode(IStructNode node) : base(node) { Point = node.Point; }
         /// <summary>
         /// Point is in drawing units and ModelPoint in model units; the getter scales by

@@ -366,7 +366,7 @@ namespace ZenviNia.Structure
         internal void loadResults(string s, bool attach, List<string> errors)
         {
             if (importModel(LicenseLevel.NOTDEFINED, attach, s))
-                readModel(StructObj.STATUS.EXTERNAL, s, new ImportOptions() { AttachToInstance = attach }, errors);
+                ImportSap(StructObj.STATUS.EXTERNAL, s, new ImportOptions() { AttachToInstance = attach }, errors);
         }
         /// <summary>
         /// Items marked EXTERNAL by an import are removed in order: sections, 2d properties,
@@ -754,7 +754,7 @@ namespace ZenviNia.Structure
         }
         internal bool readModel(string filePath, ImportOptions options, List<string> errors)
         {
-            return readModel(StructObj.STATUS.ACTIVE, filePath, options, errors);
+            return ImportSap(StructObj.STATUS.ACTIVE, filePath, options, errors);
         }
     }
 }

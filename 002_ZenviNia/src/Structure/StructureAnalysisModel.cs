@@ -20,6 +20,8 @@ namespace ZenviNia.Structure
     public partial class StructureAnalysisModel : StructureModel
     {
         internal bool IsValid = false;
+        internal bool IsVirtual = false;
+        internal string AppPath = "";
         internal static string filepath;
         internal static string saveAs = ".edb", csvFilter = "csv files (*.csv)|*.csv";
         internal static string NewFile, SolverOptions, CombinationMethod, detailedModelVersion;

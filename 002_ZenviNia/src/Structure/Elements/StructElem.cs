@@ -206,7 +206,7 @@ namespace ZenviNia.Structure.Elements
 			mGroup = int.Parse(fields[pos++]);
 			mMaterialID = int.Parse(fields[pos++]);
 			mOrientationNodeID = int.Parse(fields[pos++]);
-			mRotationAngle = double.Parse(fields[pos++]);
+			RotationAngleInternal = double.Parse(fields[pos++]);
 			count = int.Parse(fields[pos++]);
 			if (count > 0)
 			{
@@ -355,7 +355,7 @@ namespace ZenviNia.Structure.Elements
 				mName = (master.mPrefixNames ? (isLink ? "SSect: " : (isCable ? "Section: " : "")) : "") + mID.ToString();
 				return;
 			}
-			mColor = e.mCol;
+			mColor = e.mColor;
 			mGroup = e.mGroup;
 
 			if (master.mPrefixNames)
@@ -427,7 +427,7 @@ namespace ZenviNia.Structure.Elements
 			// The orientation node, rotation and unity are cleared first so basePlane is the
 			// default plane. Only then is unity set to the target vector.
 			mOrientationNodeID = 0;
-			mRotationAngle = 0;
+			RotationAngleInternal = 0;
 			unity = Vector3d.Unset;
 			Plane basePlane = OrientationPlane();
 			Curve line = curveLoc;
@@ -443,8 +443,8 @@ namespace ZenviNia.Structure.Elements
 			// measured about the new Y axis, in degrees.
 			double angA = ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(p.XAxis, basePlane.YAxis, p.YAxis) * 180 / Math.PI;
 			RotationAngle = 0;
-			mRotationAngle = angA + (double.IsNaN(rotAngle) ? 0 : rotAngle);
-			return mRotationAngle;
+			RotationAngleInternal = angA + (double.IsNaN(rotAngle) ? 0 : rotAngle);
+			return RotationAngleInternal;
 		}
 		internal Point3d getMidPoint()
 		{
@@ -479,7 +479,7 @@ namespace ZenviNia.Structure.Elements
 		}
 		internal bool setOrientation(Vector3d orientation, double rotation)
 		{
-			mRotationAngle = rotation;
+			RotationAngleInternal = rotation;
 			if (!orientation.IsValid)
 				return true;
 			Plane plane = OrientationPlane();
@@ -489,7 +489,7 @@ namespace ZenviNia.Structure.Elements
 			{
 				// For areas the rotation is the angle from the plane's Z axis to the target,
 				// measured about the X axis, in degrees, plus the extra rotation.
-				mRotationAngle = ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(plane.ZAxis, plane.XAxis, v) * 180 / Math.PI + rotation;
+				RotationAngleInternal = ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(plane.ZAxis, plane.XAxis, v) * 180 / Math.PI + rotation;
 				return true;
 			}
 			if (IsCurve())
@@ -662,9 +662,9 @@ namespace ZenviNia.Structure.Elements
 				Vector3d xx = Vector3d.CrossProduct(ortho, Vector3d.ZAxis);
 				xx.Unitize();
 				Vector3d yy = Vector3d.CrossProduct(xx, ortho);
-				if (Math.Abs(mRotationAngle) > 1e-6)
+				if (Math.Abs(RotationAngleInternal) > 1e-6)
 				{
-					Transform trans = Transform.Rotation(mRotationAngle * Math.PI / 180, Vector3d.ZAxis, Point3d.Origin);
+					Transform trans = Transform.Rotation(RotationAngleInternal * Math.PI / 180, Vector3d.ZAxis, Point3d.Origin);
 					yy.Transform(trans);
 					xx.Transform(trans);
 				}
@@ -675,9 +675,9 @@ namespace ZenviNia.Structure.Elements
 				Vector3d xx = Vector3d.CrossProduct(ortho, Vector3d.XAxis);
 				xx.Unitize();
 				Vector3d yy = Vector3d.CrossProduct(xx, ortho);
-				if (Math.Abs(mRotationAngle) > 1e-6)
+				if (Math.Abs(RotationAngleInternal) > 1e-6)
 				{
-					Transform trans = Transform.Rotation(mRotationAngle * Math.PI / 180, Vector3d.ZAxis, Point3d.Origin);
+					Transform trans = Transform.Rotation(RotationAngleInternal * Math.PI / 180, Vector3d.ZAxis, Point3d.Origin);
 					yy.Transform(trans);
 					xx.Transform(trans);
 				}
@@ -692,7 +692,7 @@ namespace ZenviNia.Structure.Elements
 		}
 		internal Plane generateElemPlane(Point3d start, Point3d end, Point3d pt)
 		{
-			return OrientationTools.generateElemPlane(start, end, pt, unity, mRotationAngle,
+			return OrientationTools.generateElemPlane(start, end, pt, unity, RotationAngleInternal,
 				mVerticalDirection, mDefaultDirectionWhenVertical, mOrientionAxisWhenVertical,
 				mDefaultDirectionWhenNonVertical, mOrientationAxisWhenNonVertical, cosTol);
 		}
@@ -768,9 +768,9 @@ namespace ZenviNia.Structure.Elements
 					Vector3d xx = pB - pA;
 					xx.Unitize();
 					Vector3d yy = Vector3d.CrossProduct(ortho, xx);
-					if (Math.Abs(mRotationAngle) > 1e-6)
+					if (Math.Abs(RotationAngleInternal) > 1e-6)
 					{
-						Transform trans = Transform.Rotation(mRotationAngle * Math.PI / 180, ortho, Point3d.Origin);
+						Transform trans = Transform.Rotation(RotationAngleInternal * Math.PI / 180, ortho, Point3d.Origin);
 						xx.Transform(trans);
 						yy.Transform(trans);
 					}
@@ -783,9 +783,9 @@ namespace ZenviNia.Structure.Elements
 					Vector3d xx = Vector3d.CrossProduct(ortho, Vector3d.ZAxis);
 					xx.Unitize();
 					Vector3d yy = Vector3d.CrossProduct(xx, ortho);
-					if (Math.Abs(mRotationAngle) > 1e-6)
+					if (Math.Abs(RotationAngleInternal) > 1e-6)
 					{
-						Transform trans = Transform.Rotation(mRotationAngle * Math.PI / 180, ortho, Point3d.Origin);
+						Transform trans = Transform.Rotation(RotationAngleInternal * Math.PI / 180, ortho, Point3d.Origin);
 						yy.Transform(trans);
 						xx.Transform(trans);
 					}
@@ -796,9 +796,9 @@ namespace ZenviNia.Structure.Elements
 					Vector3d xx = Vector3d.CrossProduct(ortho, Vector3d.XAxis);
 					xx.Unitize();
 					Vector3d yy = Vector3d.CrossProduct(xx, ortho);
-					if (Math.Abs(mRotationAngle) > 1e-6)
+					if (Math.Abs(RotationAngleInternal) > 1e-6)
 					{
-						Transform trans = Transform.Rotation(mRotationAngle * Math.PI / 180, ortho, Point3d.Origin);
+						Transform trans = Transform.Rotation(RotationAngleInternal * Math.PI / 180, ortho, Point3d.Origin);
 						yy.Transform(trans);
 						xx.Transform(trans);
 					}
@@ -902,7 +902,7 @@ namespace ZenviNia.Structure.Elements
 			Curve cl = curveLoc;
 			if (cl == null)
 				return null;
-			Curve c = ss.getSection(cl, p.Origin + p.ZAxis, mRotationAngle);
+			Curve c = ss.getSection(cl, p.Origin + p.ZAxis, RotationAngleInternal);
 			if (c != null)
 				c.Transform(SolviFen.SolviFen.mXformToCAD);
 			return c;
@@ -979,7 +979,7 @@ namespace ZenviNia.Structure.Elements
 					bool fillets = ss.Fillets;
 					ss.mCap = false;
 					ss.Fillets = false;
-					GeometryBase g = ss.getSolid(c, p.Origin + p.ZAxis, mRotationAngle, tol, false, cardinalPoint);
+					GeometryBase g = ss.getSolid(c, p.Origin + p.ZAxis, RotationAngleInternal, tol, false, cardinalPoint);
 					ss.Cap = cap;
 					ss.Fillets = fillets;
 					if (g == null)
@@ -1556,7 +1556,7 @@ namespace ZenviNia.Structure.Elements
 			if (prop == null)
 				return null;
 			Plane p = OrientationPlane();
-			return prop.getSweptBrep(cl, p.Origin + p.ZAxis, mRotationAngle, tol);
+			return prop.getSweptBrep(cl, p.Origin + p.ZAxis, RotationAngleInternal, tol);
 		}
 		private bool drawElement(RhinoDoc doc, Curve curve, double tol)
 		{
@@ -1573,7 +1573,7 @@ namespace ZenviNia.Structure.Elements
 			{
 				Plane plane = OrientationPlane();
 				Point3d pt = plane.Origin + plane.ZAxis;
-				GeometryBase g = prop.getSolid(curve, pt, mRotationAngle, tol, StructureModel.mDocOptions.optSimpleProfiles, cardinalPoint);
+				GeometryBase g = prop.getSolid(curve, pt, RotationAngleInternal, tol, StructureModel.mDocOptions.optSimpleProfiles, cardinalPoint);
 				if (g == null)
 					return false;
 				g.Transform(SolviFen.SolviFen.mXformToCAD);
@@ -1712,14 +1712,14 @@ namespace ZenviNia.Structure.Elements
 			profile.Transform(tr);
 			profiles.Add(profile);
 			Point3d previous = master.dRhinoStructModel.mDicNodes[mNodeIDs[0]].mLoc;
-			double rotation = mRotationAngle;
+			double rotation = RotationAngleInternal;
 			// One profile per merged member, placed at the path point closest to that member's
-			// chord midpoint. mRotationAngle is overwritten per member so planeAt uses that
+			// chord midpoint. RotationAngleInternal is overwritten per member so planeAt uses that
 			// member's roll. It is restored after the end profile.
 			for (id = mID; id <= endID; id++)
 			{
 				elem = master.dRhinoStructModel.mDicFrameElems[id];
-				mRotationAngle = elem.mRotationAngle;
+				RotationAngleInternal = elem.RotationAngleInternal;
 				Point3d end = master.dRhinoStructModel.mDicNodes[elem.mNodeIDs[1]].mLoc;
 				if (elem.mOffsets != null)
 					end += elem.mOffsets[1];
@@ -1751,12 +1751,12 @@ namespace ZenviNia.Structure.Elements
 			orientNode = master.dRhinoStructModel.mDicNodes[last.mOrientationNodeID];
 			if (orientNode != null)
 				orientPt = orientNode.mLoc;
-			mRotationAngle = last.mRotationAngle;
+			RotationAngleInternal = last.RotationAngleInternal;
 			// The end plane is taken on the unextended spine at the extended path's max parameter.
 			// The last member's roll is applied only for this call, then the saved rotation is
 			// restored.
 			Plane endPlane = planeAt(path.Domain.Max, orientPt, spine);
-			mRotationAngle = rotation;
+			RotationAngleInternal = rotation;
 			tr = Transform.ChangeBasis(endPlane, Plane.WorldXY);
 			Point3d pathEnd = path.PointAtEnd;
 			nextMid = last.curveLoc.PointAt(0.5);
@@ -2281,7 +2281,7 @@ namespace ZenviNia.Structure.Elements
 				{
 					// Top-aligned cardinal only for horizontal beams within 10° with no roll and
 					// no orientation node. Otherwise the explicit alignment would be overridden.
-					if (options.AlignBeamsToTop && direction.IsPerpendicularTo(Vector3d.ZAxis, angleTol) && Math.Abs(mRotationAngle) < 1e-6 && mOrientationNodeID == 0)
+					if (options.AlignBeamsToTop && direction.IsPerpendicularTo(Vector3d.ZAxis, angleTol) && Math.Abs(RotationAngleInternal) < 1e-6 && mOrientationNodeID == 0)
 						cardinal = IfcCardinalPointReference.TOPMID;
 					IfcBeamType beamType = null;
 					// Types are cached per section property, so every member sharing a property
@@ -2515,18 +2515,18 @@ namespace ZenviNia.Structure.Elements
 					IfcPropertySet propertySet = new IfcPropertySet((IfcObjectDefinition)member, "");
 					// Only modifiers differing from 1 by more than 1e-6 are written, so a default
 					// factor adds no property.
-					if (Math.Abs(modifiers.mArea - 1) > tol)
-						propertySet.AddProperty(new IfcPropertySingleValue(db, "", new IfcRatioMeasure(modifiers.mArea)));
-					if (Math.Abs(modifiers.mI22 - 1) > tol)
-						propertySet.AddProperty(new IfcPropertySingleValue(db, "", new IfcRatioMeasure(modifiers.mI22)));
-					if (Math.Abs(modifiers.mI33 - 1) > tol)
-						propertySet.AddProperty(new IfcPropertySingleValue(db, "", new IfcRatioMeasure(modifiers.mI33)));
-					if (Math.Abs(modifiers.mAs2 - 1) > tol)
-						propertySet.AddProperty(new IfcPropertySingleValue(db, "", new IfcRatioMeasure(modifiers.mAs2)));
-					if (Math.Abs(modifiers.mAs3 - 1) > tol)
-						propertySet.AddProperty(new IfcPropertySingleValue(db, "", new IfcRatioMeasure(modifiers.mAs3)));
-					if (Math.Abs(modifiers.mTorsion - 1) > tol)
-						propertySet.AddProperty(new IfcPropertySingleValue(db, "", new IfcRatioMeasure(modifiers.mTorsion)));
+					if (Math.Abs(modifiers.mAreaMod - 1) > tol)
+						propertySet.AddProperty(new IfcPropertySingleValue(db, "", new IfcRatioMeasure(modifiers.mAreaMod)));
+					if (Math.Abs(modifiers.mI2Mod - 1) > tol)
+						propertySet.AddProperty(new IfcPropertySingleValue(db, "", new IfcRatioMeasure(modifiers.mI2Mod)));
+					if (Math.Abs(modifiers.mI3Mod - 1) > tol)
+						propertySet.AddProperty(new IfcPropertySingleValue(db, "", new IfcRatioMeasure(modifiers.mI3Mod)));
+					if (Math.Abs(modifiers.mShear2Mod - 1) > tol)
+						propertySet.AddProperty(new IfcPropertySingleValue(db, "", new IfcRatioMeasure(modifiers.mShear2Mod)));
+					if (Math.Abs(modifiers.mShear3Mod - 1) > tol)
+						propertySet.AddProperty(new IfcPropertySingleValue(db, "", new IfcRatioMeasure(modifiers.mShear3Mod)));
+					if (Math.Abs(modifiers.mTorsionMod - 1) > tol)
+						propertySet.AddProperty(new IfcPropertySingleValue(db, "", new IfcRatioMeasure(modifiers.mTorsionMod)));
 				}
 			}
 			setIfcAnalytic();
@@ -2789,7 +2789,7 @@ namespace ZenviNia.Structure.Elements
 				}
 				if (mReleases != null)
 					elem.mReleases = mReleases;
-				elem.mColor = mCol;
+				elem.mColor = mColor;
 				elem.mName = Name;
 			}
 		}

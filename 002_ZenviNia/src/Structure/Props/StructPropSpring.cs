@@ -156,7 +156,7 @@ namespace ZenviNia.Structure.Props
         /// <summary>
         /// Type of Spring propery. TRAN inplane, ROTN rotational, TENSION only, COMPRESSION only, MATRIX 12x12 Matrix stiffness, ROTATIONAL_SPRING rotational in response to vertical displacement, TRANlockup vertically responsive, SPRING, DAMPER, FRICTION, GENERAL, AXIAL, TENSION, COMPRESSION
         /// </summary>
-        public enum TYPE { TRAN, ROTN, MATRIX, TENSION, COMPRESSION, CONNECTOR, LOCKUP, SPRING, DAMPER, FRICTION, GENERAL, AXIAL }
+        public enum TYPE { TRAN, ROTN, MATRIX, TENSION, COMPRESSION, CONNECTOR, LOCKUP, SPRING, DAMPER, FRICTION, GENERAL, AXIAL, SHEAR }
 
         internal int mAxis;
         internal TYPE mType;
