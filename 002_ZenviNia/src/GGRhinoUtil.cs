@@ -342,7 +342,7 @@ namespace ZenviNia
             ZenviNia.SolviFen.SolviFen.setScales(doc);
             StructureAnalysisModel read = new StructureAnalysisModel();
             List<string> messages = new List<string>();
-            bool working = read.readFile(path, new ImportOptions(), messages);
+            bool working = read.readModel(path, new ImportOptions(), messages);
             foreach (string msg in messages)
                 valleBex.printMessage(msg);
             if (!working)

@@ -15,7 +15,7 @@ namespace ZenviNia.Structure
             string error = "";
             // When the engine cannot attach or start, no model data is read. Any message from the
             // engine is kept, and the user is still shown the dialog below.
-            bool b = CSIAPIEngine(LicenseLevel.NOTDEFINED, strGUID, ado.AttachToInstance, ref error);
+            bool b = foundCSi(LicenseLevel.NOTDEFINED, strGUID, ado.AttachToInstance, ref error);
             if (b)
                 return SapModel_Setup(status, ado, errors);
             if (!string.IsNullOrEmpty(error))
@@ -34,15 +34,15 @@ namespace ZenviNia.Structure
             // The tolerance is reset on every import, before anything is read, so earlier imports
             // do not affect it.
             double tDefault = 0.00001;
-            this.m_dbltol = tDefault;
+            this.mTolerance = tDefault;
             string t1 = "Model Opened from " + myETABSObject.SapModel.GetModelFilename(true);
             valleBex.printMessage(t1);
-            ScaleFactors units = ScaleForces(myETABSObject.SapModel.GetPresentUnits());
+            ScaleFactors units = ScaleFactors(myETABSObject.SapModel.GetPresentUnits());
             // The present-unit scale factors are inverted so that values read from the model are
             // multiplied into this program's units. For example, a length factor of 0.001 gives a
             // multiplier of 1000.
-            double t2 = 1 / units.m_dblLength;
-            double t3 = 1 / units.m_dblForce;
+            double t2 = 1 / units.Factor1;
+            double t3 = 1 / units.Factor3;
             // Converts unit weight to mass using a fixed gravity value; it is derived from the
             // inverted length and force factors, so it changes whenever either of them changes.
             double dblInertia = t3 / 9.8061 / t2 / t2 / t2;
@@ -51,10 +51,10 @@ namespace ZenviNia.Structure
             double t4 = t2 * t2;
             ScaleFactors scales = new ScaleFactors()
             {
-                m_dblLength = t2,
-                m_dblForce = t3,
-                m_dblM = dblInertia,
-                m_dblPressure = t4
+                Factor1 = t2,
+                Factor3 = t3,
+                Factor2 = dblInertia,
+                Factor4 = t4
             };
             // Materials and properties catch their own exceptions per item. That is why they are
             // not wrapped in try blocks here.
@@ -62,27 +62,27 @@ namespace ZenviNia.Structure
             SapProperties_Setup(scales, status, errors);
             try
             {
-                SapFrames_Setup(scales, status);
+                readSapSpringProperties(scales, status);
             }
             catch (Exception exc)
             {
                 errors.Add("ERROR: " + exc.Message);
             }
-            // Eccentricities are read after the frames they apply to.
-            SapEccentricities(scales, status, errors);
+            // Nodes are read before the members that refer to them.
+            importGeometry(scales, status, errors);
             try
             {
-                SapDiaphragms_Setup(scales, status);
+                readSapSpringAreas(scales, status);
             }
             catch (Exception exc)
             {
                 errors.Add("ERROR: " + exc.Message);
             }
-            // Cases and combinations collect their own errors and receive the import options.
-            SapCasesAndCombos_Setup(scales, status, ado, errors);
+            // Members collect their own errors and receive the import options.
+            importMembers(scales, status, ado, errors);
             try
             {
-                SapQuantities(scales, status);
+                importDefinitions(scales, status);
             }
             catch (Exception exc)
             {
@@ -90,7 +90,7 @@ namespace ZenviNia.Structure
             }
             try
             {
-                SapSetConstraints(scales, status);
+                readLoads(scales, status);
             }
             catch (Exception exc)
             {
@@ -161,10 +161,10 @@ namespace ZenviNia.Structure
                         // The working variables are shared across materials and kinds. A call that
                         // returns without setting a value leaves the previous material's value in
                         // place.
-                        SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, poisson, Gnit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, dWeightPerVolume * scales.m_dblM, thermalCoefficient, 0)
+                        SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.Factor3 / scales.Factor1 / scales.Factor1, poisson, Gnit * scales.Factor3 / scales.Factor1 / scales.Factor1, dWeightPerVolume * scales.Factor2, thermalCoefficient, 0)
                         {
                             Status = status,
-                            Type = StructMaterial.MaterialTypes.STEEL
+                            mMaterialType = StructMaterial.MaterialTypes.STEEL
                         };
                         this.mData.mMaterials.Add(mat);
                     }
@@ -187,10 +187,10 @@ namespace ZenviNia.Structure
                     {
                         myETABSObject.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
                         myETABSObject.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
-                        SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, poisson, Gnit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, dWeightPerVolume * scales.m_dblM, thermalCoefficient, 0)
+                        SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.Factor3 / scales.Factor1 / scales.Factor1, poisson, Gnit * scales.Factor3 / scales.Factor1 / scales.Factor1, dWeightPerVolume * scales.Factor2, thermalCoefficient, 0)
                         {
                             Status = status,
-                            Type = StructMaterial.MaterialTypes.CONCRETE
+                            mMaterialType = StructMaterial.MaterialTypes.CONCRETE
                         };
                         this.mData.mMaterials.Add(mat);
                     }
@@ -219,10 +219,10 @@ namespace ZenviNia.Structure
                         // The aluminium type and strengths are read but not stored.
                         myETABSObject.SapModel.PropMaterial.GetOAluminum(name, ref alType, ref str, ref fcy, ref fty, ref ftu, ref fsu, ref ssHysType, temperature);
                         myETABSObject.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
-                        SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, poisson, Gnit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, dWeightPerVolume * scales.m_dblM, thermalCoefficient, 0)
+                        SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.Factor3 / scales.Factor1 / scales.Factor1, poisson, Gnit * scales.Factor3 / scales.Factor1 / scales.Factor1, dWeightPerVolume * scales.Factor2, thermalCoefficient, 0)
                         {
                             Status = status,
-                            Type = StructMaterial.MaterialTypes.ALUMINIUM
+                            mMaterialType = StructMaterial.MaterialTypes.ALUMINIUM
                         };
                         this.mData.mMaterials.Add(mat);
                     }
@@ -247,10 +247,10 @@ namespace ZenviNia.Structure
                         myETABSObject.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
                         // Cold-formed, rebar and tendon materials are all stored with the STEEL
                         // type.
-                        SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, poisson, Gnit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, dWeightPerVolume * scales.m_dblM, thermalCoefficient, 0)
+                        SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.Factor3 / scales.Factor1 / scales.Factor1, poisson, Gnit * scales.Factor3 / scales.Factor1 / scales.Factor1, dWeightPerVolume * scales.Factor2, thermalCoefficient, 0)
                         {
                             Status = status,
-                            Type = StructMaterial.MaterialTypes.STEEL
+                            mMaterialType = StructMaterial.MaterialTypes.STEEL
                         };
                         this.mData.mMaterials.Add(mat);
                     }
@@ -270,10 +270,10 @@ namespace ZenviNia.Structure
                     {
                         myETABSObject.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
                         myETABSObject.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
-                        SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, poisson, Gnit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, dWeightPerVolume * scales.m_dblM, thermalCoefficient, 0)
+                        SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.Factor3 / scales.Factor1 / scales.Factor1, poisson, Gnit * scales.Factor3 / scales.Factor1 / scales.Factor1, dWeightPerVolume * scales.Factor2, thermalCoefficient, 0)
                         {
                             Status = status,
-                            Type = StructMaterial.MaterialTypes.STEEL
+                            mMaterialType = StructMaterial.MaterialTypes.STEEL
                         };
                         this.mData.mMaterials.Add(mat);
                     }
@@ -293,10 +293,10 @@ namespace ZenviNia.Structure
                     {
                         myETABSObject.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
                         myETABSObject.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
-                        SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, poisson, Gnit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, dWeightPerVolume * scales.m_dblM, thermalCoefficient, 0)
+                        SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.Factor3 / scales.Factor1 / scales.Factor1, poisson, Gnit * scales.Factor3 / scales.Factor1 / scales.Factor1, dWeightPerVolume * scales.Factor2, thermalCoefficient, 0)
                         {
                             Status = status,
-                            Type = StructMaterial.MaterialTypes.STEEL
+                            mMaterialType = StructMaterial.MaterialTypes.STEEL
                         };
                         this.mData.mMaterials.Add(mat);
                     }
@@ -317,10 +317,10 @@ namespace ZenviNia.Structure
                     {
                         myETABSObject.SapModel.PropMaterial.GetMPIsotropic(name, ref einit, ref poisson, ref thermalCoefficient, ref Gnit, temperature);
                         myETABSObject.SapModel.PropMaterial.GetWeightAndMass(name, ref dWeightPerVolume, ref dMassPerVolume, temperature);
-                        SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, poisson, Gnit * scales.m_dblForce / scales.m_dblLength / scales.m_dblLength, dWeightPerVolume * scales.m_dblM, thermalCoefficient, 0)
+                        SapMaterial mat = new SapMaterial(materialCount++, name, einit * scales.Factor3 / scales.Factor1 / scales.Factor1, poisson, Gnit * scales.Factor3 / scales.Factor1 / scales.Factor1, dWeightPerVolume * scales.Factor2, thermalCoefficient, 0)
                         {
                             Status = status,
-                            Type = StructMaterial.MaterialTypes.UNDEF
+                            mMaterialType = StructMaterial.MaterialTypes.UNDEF
                         };
                         this.mData.mMaterials.Add(mat);
                     }
@@ -334,21 +334,21 @@ namespace ZenviNia.Structure
             return true;
         }
         /// <summary>
-        /// The order matters. Rebar properties are read after frame properties because concrete
+        /// The order matters. Area sections are read after frame sections because concrete
         /// design depends on them.
         /// </summary>
         private bool SapProperties_Setup(ScaleFactors scales, StructObj.STATUS status, List<string> errors)
         {
-            SapFrameProperties_Setup(scales, status, errors);
+            readSapSections(scales, status, errors);
             //after frame properties called for concrete design
-            SapConcreteRebarProperties_Setup(scales, status, errors);
-            // One try covers walls, floors and foundations. A failure in walls skips floors and
-            // foundations, and a failure in floors skips foundations.
+            readSapAreas(scales, status, errors);
+            // One try covers decks, tendons and footings. A failure in decks skips tendons and
+            // footings, and a failure in tendons skips footings.
             try
             {
-                SapWallProperties_Setup(scales, status);
-                SapFloorProperties_Setup(scales, status);
-                SapFoundationSubgradeProperties_Setup(scales, status);
+                readSapDecks(scales, status);
+                readSapTendons(scales, status);
+                readSapFootings(scales, status);
             }
             catch (Exception exc)
             {

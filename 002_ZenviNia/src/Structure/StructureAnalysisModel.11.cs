@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace ZenviNia.Structure
+{
+    public partial class StructureAnalysisModel : StructureModel
+    {
+        /// <summary>
+        /// Extensions of the analysis program's text models, read here without the program.
+        /// </summary>
+        internal static string[] textModelExtensions = { ".$2k", ".s2k", ".b2k" };
+
+        internal static bool isTextModelFile(string filePath)
+        {
+            string extension = Path.GetExtension(filePath);
+            foreach (string ext in textModelExtensions)
+                if (string.Compare(extension, ext, true) == 0)
+                    return true;
+            return false;
+        }
+
+        /// <summary>
+        /// Reads a model file into this model. A text model (.$2k, .s2k, .b2k) is read from the file
+        /// itself; any other model file is opened in the analysis program and read from there, with
+        /// its objects given status. Returns false, with a message in errors, when the file is
+        /// missing or cannot be read.
+        /// </summary>
+        internal bool readModel(StructObj.STATUS status, string filePath, ImportOptions options, List<string> errors)
+        {
+            if (string.IsNullOrEmpty(filePath) || !File.Exists(filePath))
+            {
+                errors.Add("File not found: " + filePath);
+                return false;
+            }
+            if (isTextModelFile(filePath))
+            {
+                if (open2kFile(filePath))
+                    return true;
+                errors.Add("Failed to read " + filePath);
+                return false;
+            }
+            return ImportSap(status, filePath, options, errors);
+        }
+
+        /// <summary>
+        /// Reads the analysis program's text model. The file holds tables: a heading line, then one
+        /// record a line, and a blank line after the table. A line ending in the continuation
+        /// character goes on in the next line, so the two are joined before the records are read.
+        /// The units, material, load pattern and load case tables are read by dcg, and the joints,
+        /// frames, areas and sections line by line by dde.
+        /// </summary>
+        internal bool open2kFile(string filePath)
+        {
+            if (string.IsNullOrEmpty(filePath) || !File.Exists(filePath))
+                return false;
+            // The lines are read here rather than through TextParsing.ReadLines, which takes its
+            // encoding and line separators from the string table.
+            List<string> lines = TextParsing.JoinContinuedLines(File.ReadAllLines(filePath));
+            try
+            {
+                dcg(filePath);
+            }
+            catch (Exception e) { valleBex.printMessage(e.Message); }
+            return dde(lines);
+        }
+    }
+}
