@@ -315,42 +315,42 @@ namespace ZenviNia.Ifc
                     {
                         IfcRatioMeasure rm = spfy.NominalValue as IfcRatioMeasure;
                         if (rm != null)
-                            analysis.ShearFY = rm.Measure;
+                            analysis.mShear2Mod = rm.Measure;
                     }
                     spfy = ps.FindProperty(strShearDeformationAreaFactorZ) as IfcPropertySingleValue;
                     if (spfy != null)
                     {
                         IfcRatioMeasure rm = spfy.NominalValue as IfcRatioMeasure;
                         if (rm != null)
-                            analysis.ShearFZ = rm.Measure;
+                            analysis.mShear3Mod = rm.Measure;
                     }
                     spfy = ps.FindProperty(strTorsionalRigidityFactor) as IfcPropertySingleValue;
                     if (spfy != null)
                     {
                         IfcRatioMeasure rm = spfy.NominalValue as IfcRatioMeasure;
                         if (rm != null)
-                            analysis.TorsionReductionFactor = rm.Measure;
+                            analysis.mTorsionMod = rm.Measure;
                     }
                     spfy = ps.FindProperty("MoDiFactorY") as IfcPropertySingleValue;
                     if (spfy != null)
                     {
                         IfcRatioMeasure rm = spfy.NominalValue as IfcRatioMeasure;
                         if (rm != null)
-                            analysis.ModifierY = rm.Measure;
+                            analysis.mI2Mod = rm.Measure;
                     }
                     spfy = ps.FindProperty("MoDiFactorZ") as IfcPropertySingleValue;
                     if (spfy != null)
                     {
                         IfcRatioMeasure rm = spfy.NominalValue as IfcRatioMeasure;
                         if (rm != null)
-                            analysis.ModifierZ = rm.Measure;
+                            analysis.mI3Mod = rm.Measure;
                     }
                     spfy = ps.FindProperty("MoDiFactorJ") as IfcPropertySingleValue;
                     if (spfy != null)
                     {
                         IfcRatioMeasure rm = spfy.NominalValue as IfcRatioMeasure;
                         if (rm != null)
-                            analysis.ModifierV = rm.Measure;
+                            analysis.mTorsionMod = rm.Measure;
                     }
                 }
                 sam.StructProject.add(frame);

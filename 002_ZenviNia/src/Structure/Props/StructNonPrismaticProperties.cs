@@ -129,8 +129,8 @@ namespace ZenviNia.Structure.Props
 			} 
 			// Minimal meshing keeps the display meshes coarse.
 			MeshingParameters mp = MeshingParameters.Minimal;
-			Mesh topMesh = (topBrep == null) ? null : Mesh.CreateFromBrep(topBrep, mp).only();
-			Mesh seaMesh = (bottomBrep == null) ? null : Mesh.CreateFromBrep(bottomBrep, mp).only();
+			Mesh topMesh = (topBrep == null) ? null : Mesh.CreateFromBrep(topBrep, mp)[0];
+			Mesh seaMesh = (bottomBrep == null) ? null : Mesh.CreateFromBrep(bottomBrep, mp)[0];
 			Mesh solidMesh = (solidBrep == null) ? null : Mesh.CreateFromBrep(solidBrep, mp)[0];
 			Mesh wireMesh = (wireBrep == null) ? null : Mesh.CreateFromBrep(wireBrep, mp)[0];
 			mGeom = new GeomXsect(mName, topMesh, seaMesh, wireMesh, solidMesh, topBrep, bottomBrep, wireBrep, solidBrep);

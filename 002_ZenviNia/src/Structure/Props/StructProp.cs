@@ -95,7 +95,7 @@ namespace ZenviNia.Structure.Props
 			// result.
 			StructMaterial m = mdl == null ? null : mdl.mData.mMaterials[mMatIndex];
 			if (m != null)
-				ret = m.genMaterial(db, mode);
+				ret = m.ToIfc(db, mode);
 			return ret;
 		}
 	}

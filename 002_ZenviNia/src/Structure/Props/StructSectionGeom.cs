@@ -204,7 +204,7 @@ namespace ZenviNia.Structure.Props
                 if (name[5] == '(')
                 {
                     int end = name.IndexOf(')');
-                    Units.Length unit = Units.ParseLength(name.Substring(6, end - 6), 1);
+                    Units.Length unit = Units.getLength(name.Substring(6, end - 6), 1);
                     MM = 1/Units.getLengthUnitFactor(unit);
                 }
                 foreach (string s in name.Split('|').Skip(1))

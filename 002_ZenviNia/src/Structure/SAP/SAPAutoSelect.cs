@@ -24,7 +24,7 @@ namespace ZenviNia.Structure.SAP
 		/// stays empty, though the index itself is still stored.
 		/// </summary>
 		public SAPAutoSelect(string name, List<StructPropSec> candidates, int initialIndex, string notes, Type type)
-		{ this.name = name; mInitialIndex = initialIndex; mSectionIds.AddRange(candidates.Select(a => a.id));
+		{ Name = name; mInitialIndex = initialIndex; mSectionIds.AddRange(candidates.Select(a => a.ID));
 			if (initialIndex < candidates.Count && initialIndex >= 0)	mInitialCaption = candidates[initialIndex].ToString();
 			mNotes = notes; mType = type;
 		}
@@ -37,9 +37,9 @@ namespace ZenviNia.Structure.SAP
 			{
 				// A missing entry leaves names[i] null, so the array handed to the analysis
 				// program may hold nulls.
-				SAPSect sec = SAPLink.Current.secLocationToSection[mSectionIds[i]];
+				SAPSect sec = pelnoVan.activeGroup.mData.mSections[mSectionIds[i]];
 				if (sec != null)
-					names[i] = sec.name;
+					names[i] = sec.Name;
 			}
 			string dflt = "";
 			// mInitialIndex is not checked against the list length, so an index beyond the
@@ -50,13 +50,13 @@ namespace ZenviNia.Structure.SAP
 			{
 				// Only the steel call has its return code checked; a nonzero result is reported as
 				// a likely license problem.
-				if (model.PropFrame.SetAutoSelectSteel(name, mSectionIds.Count, ref names, dflt, mNotes, "") != 0)
-					valleBex.printMessage("Error setting Auto Select Section " + name + "\tCheck SAP2000 license");
+				if (model.PropFrame.SetAutoSelectSteel(Name, mSectionIds.Count, ref names, dflt, mNotes, "") != 0)
+					valleBex.printMessage("Error setting Auto Select Section " + Name + "\tCheck SAP2000 license");
 			}
 			else if (mType == Type.COLDFORMED)
-				model.PropFrame.SetAutoSelectColdFormed(name, mSectionIds.Count, ref names, dflt, mNotes, "");
+				model.PropFrame.SetAutoSelectColdFormed(Name, mSectionIds.Count, ref names, dflt, mNotes, "");
 			else
-				model.PropFrame.SetAutoSelectAluminum(name, mSectionIds.Count, ref names, dflt, mNotes, "");
+				model.PropFrame.SetAutoSelectAluminum(Name, mSectionIds.Count, ref names, dflt, mNotes, "");
 			// Runs after the section is defined in the model so it can use the delimiting group
 			// and load-case recipe from the bake options.
 			__n25b56af1e1c7c33dca78abac274513a4(model, options.delimitingGroup, options.delimitingLCRecipe);
@@ -68,13 +68,13 @@ namespace ZenviNia.Structure.SAP
 			// With no initial choice, the middle candidate is used for preview geometry; for
 			// example 7 candidates gives index 3. An empty list throws.
 			int index = mInitialIndex >= 0 ? mInitialIndex : mSectionIds.Count / 2;
-			StructPropSec sec = SAPLink.Current.secLocationToSection[mSectionIds[index]];
+			StructPropSec sec = pelnoVan.activeGroup.mData.mSections[mSectionIds[index]];
 			// With no resolved section there is no geometry to borrow, so the base initialisation
 			// is skipped as well.
 			if (sec == null)
 				return;
 			sec.initSection(genGeometry);
-			mSectionGeometry = sec.mSectionGeometry;
+			mStructProperty = sec.mStructProperty;
 			mMassImperfection = false;
 			base.initSection(genGeometry);
 		}

@@ -376,7 +376,7 @@ namespace ZenviNia.Structure.SAP
             StructPropSec.Section_Analysis modifiers = mPropertyModifier;
             if (modifiers != null)
             {
-                double[] Value = new double[] { modifiers.epx, modifiers.eqb, modifiers.eqc, modifiers.eqa, modifiers.epy, modifiers.epz, modifiers.eqd, modifiers.eqf };
+                double[] Value = new double[] { modifiers.mAreaMod, modifiers.mShear2Mod, modifiers.mShear3Mod, modifiers.mTorsionMod, modifiers.mI2Mod, modifiers.mI3Mod, modifiers.mMassMod, modifiers.mWeightMod };
                 frame.SetModifiers (name, ref Value, eItemType.Objects);
             }
             return true;

@@ -38,14 +38,14 @@ namespace ZenviNia.Structure.SAP
     internal override bool BakeToSap(cSapModel sm, double scale, double scaleload, StructureAnalysisModel.BakeFactory factory)
     {
       // Name is passed by ref, so the program may rename it; success is a return code of 0.
-      return (sm.PropMaterial.AddMaterial(ref Name, mSAPMaterialType, m_Region, m_Standard, m_Grade, "") == 0);
+      return (sm.PropMaterial.AddMaterial(ref mName, mSAPMaterialType, m_Region, m_Standard, m_Grade, "") == 0);
     }
     public static void LoadStandardMaterials()
     {
       // Set first so that a failed lookup is not retried on every call.
       materialsLoaded = true;
       // Prefers the Data\SAP subfolder of the install directory, falling back to Data itself.
-      string libDir = StructureAnalysisModel.GetSapDirectory();
+      string libDir = StructureAnalysisModel.GetPath();
       if (!string.IsNullOrEmpty(libDir))
         libDir = System.IO.Path.Combine(libDir, "Data");
       string libDir2 = System.IO.Path.Combine(libDir, "SAP");
@@ -78,7 +78,7 @@ namespace ZenviNia.Structure.SAP
         foreach (var kvp in m_Materials.NestedCollections)
         {
           var col = kvp.Value;
-          ToolStripMenuItem tsmi = col.CreateMenuItem(handler);
+          ToolStripMenuItem tsmi = col.BuildMenuItem(handler);
           tsmi.Text = kvp.Key;
           ret.Add(tsmi);
         }
@@ -92,7 +92,7 @@ namespace ZenviNia.Structure.SAP
           foreach (var kvp in reg.NestedCollections)
           {
             var col = kvp.Value;
-            ToolStripMenuItem tsmi = col.CreateMenuItem(handler);
+            ToolStripMenuItem tsmi = col.BuildMenuItem(handler);
             tsmi.Text = kvp.Key;
             ret.Add(tsmi);
           }

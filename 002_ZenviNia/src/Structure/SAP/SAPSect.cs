@@ -107,6 +107,11 @@ namespace ZenviNia.Structure.SAP
         /// </summary>
         internal static string QUESTION = "[ Not Set ]", INCOMPLETE = "[ Incomplete ]";
         /// <summary>
+        /// The section name the analysis program gives a frame that has no section.
+        /// </summary>
+        internal static string BackgroundName = "None";
+        internal bool mIsAxisLocal = false;
+        /// <summary>
         /// When mStrDefinition is not empty, convert imports the section from it instead of
         /// building it from mStructProperty; mOrigName is the name it is imported under before it is
         /// renamed to Name.
@@ -390,9 +395,9 @@ namespace ZenviNia.Structure.SAP
                 }
                 if (suc)
                 {
-                    // The arguments go in as (notional, length), but present's parameters are
-                    // (len, notional), so present's len receives options.mNotionalFactor.
-                    present(model, options.mNotionalFactor, options.mLengthFactor);
+                    // The length factor goes to present's len and the load factor to its
+                    // notional, as for the designer sections.
+                    present(model, options.factor, options.factorLoads);
                     return true;
                 }
             }
@@ -403,7 +408,7 @@ namespace ZenviNia.Structure.SAP
             }
             else if (mStructProperty.getProperty(model, Name, Material, color, mNote, Guid == Guid.Empty ? "" : Guid.ToString(), options,bakeLoc))
             {
-                present(model, options.mNotionalFactor, options.mLengthFactor);
+                present(model, options.factor, options.factorLoads);
                 return true;
             }
             else
@@ -416,11 +421,11 @@ namespace ZenviNia.Structure.SAP
         /// </summary>
         internal bool present(cSapModel model, double len, double notional)
         {
-            if (mPropertySpec != null)
+            if (mAnalysisModifiers != null)
             {
                 // The order of this array is the modifier order SetModifiers expects: area, the
                 // two inertias, torsion, the two shear areas, mass and weight.
-                double[] vals = new double[] { mPropertySpec.mArea, mPropertySpec.mIXX, mPropertySpec.mIYY, mPropertySpec.mTorsion, mPropertySpec.mAreaAS2, mPropertySpec.mAS3, mPropertySpec.mMMOD, mPropertySpec.mWMOD };
+                double[] vals = new double[] { mAnalysisModifiers.mAreaMod, mAnalysisModifiers.mI2Mod, mAnalysisModifiers.mI3Mod, mAnalysisModifiers.mTorsionMod, mAnalysisModifiers.mShear2Mod, mAnalysisModifiers.mShear3Mod, mAnalysisModifiers.mMassMod, mAnalysisModifiers.mWeightMod };
                 model.PropFrame.SetModifiers(Name, ref vals);
             }
             if (mConcreteDesignAtts != null)

@@ -17,7 +17,7 @@ namespace ZenviNia.Structure.SAP
 			double lengthFactor = options.factor;
 			// The gap is created first, then the base bake runs. Only the base bake's result
 			// decides success; the SetGap return code is not checked.
-			model.PropLink.SetGap(Name, ref mDOF, ref mFixity, ref mNonLinear, ref mKe, ref mCe, ref mGapStiffness, ref mGapOpening, mDJ2 * lengthFactor, mDJ3 * lengthFactor, mNotes, "");
+			model.PropLink.SetGap(Name, ref mDOF, ref mFixity, ref mNonLinear, ref mKe, ref mCe, ref mGapStiffness, ref mGapOpening, mDJ2 * lengthFactor, mDJ3 * lengthFactor, mNote, "");
 			if (!base.convert(model, options, factory))
 			{
 				valleBex.printMessage("*Failed to create link: " + Name);

@@ -5,6 +5,7 @@ namespace ZenviNia.Structure.SAP
 	{
 		internal double[] mKe = new double[6];
 		internal double[] mCe = new double[6];
+		internal bool mKeCoupled, mCeCoupled;
 		public SAPSectLinearLink(int id, string name, bool[] dof, bool[] fixity, double[] ke,
 			double[] ce, double dj2, double dj3, double massM, double rot1MLL, double rot2MLL,
 			double rot3MLL, double springLength, double springArea, string notes)
@@ -24,7 +25,7 @@ namespace ZenviNia.Structure.SAP
 			double lengthFactor = options.factor;
 			// Only the offsets dj2 and dj3 are scaled by the length factor; stiffness and damping
 			// pass through unchanged. A nonzero return means the program rejected the link.
-			if (model.PropLink.SetLinear(Name, ref mDOF, ref mFixity, ref mKe, ref mCe, mDJ2 * lengthFactor, mDJ3 * lengthFactor, mKeCoupled, mCeCoupled, mNotes, Guid == Guid.Empty ? "" : Guid.ToString()) != 0)
+			if (model.PropLink.SetLinear(Name, ref mDOF, ref mFixity, ref mKe, ref mCe, mDJ2 * lengthFactor, mDJ3 * lengthFactor, mKeCoupled, mCeCoupled, mNote, Guid == Guid.Empty ? "" : Guid.ToString()) != 0)
 			{
 				valleBex.printMessage("*Failed to create link: " + Name);
 				return false;

@@ -20,6 +20,10 @@ namespace ZenviNia.Structure.SAP
         internal double mRotation1Inertia = 0;
         internal double mRotation2Inertia = 0;
         internal double mRotation3Inertia = 0;
+        /// <summary>
+        /// Distances from the J end to the U2 and U3 shear springs.
+        /// </summary>
+        internal double mDJ2 = 0, mDJ3 = 0;
         internal double mSpringLength = 1;
         internal double mSpringArea = 1;
         internal bool mOptionA = true;

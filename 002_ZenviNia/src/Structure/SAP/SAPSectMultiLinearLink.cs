@@ -29,9 +29,9 @@ namespace ZenviNia.Structure.SAP
 			int iret = -1;
 			// Plastic and elastic links share one argument list; only the API call differs.
 			if (mIsPlastic)
-				iret = model.PropLink.SetMultiLinearPlastic(Name, ref mDOF, ref mFixity, ref mNonLinear, ref mKe, ref mCe, mDJ2 * lengthFactor, mDJ3 * lengthFactor, mNotes, Guid == Guid.Empty ? "" : Guid.ToString());
+				iret = model.PropLink.SetMultiLinearPlastic(Name, ref mDOF, ref mFixity, ref mNonLinear, ref mKe, ref mCe, mDJ2 * lengthFactor, mDJ3 * lengthFactor, mNote, Guid == Guid.Empty ? "" : Guid.ToString());
 			else
-				iret = model.PropLink.SetMultiLinearElastic(Name, ref mDOF, ref mFixity, ref mNonLinear, ref mKe, ref mCe, mDJ2 * lengthFactor, mDJ3 * lengthFactor, mNotes, Guid == Guid.Empty ? "" : Guid.ToString());
+				iret = model.PropLink.SetMultiLinearElastic(Name, ref mDOF, ref mFixity, ref mNonLinear, ref mKe, ref mCe, mDJ2 * lengthFactor, mDJ3 * lengthFactor, mNote, Guid == Guid.Empty ? "" : Guid.ToString());
 			if (iret != 0)
 			{
 				valleBex.printMessage("*Failed to create link: " + Name);

@@ -41,7 +41,7 @@ namespace ZenviNia.Structure.SAP
 		{
 			// Marked loaded before loading, so a failed load is not retried on later calls.
 			librariesLoaded = true;
-			string realPath = StructureAnalysisModel.getInstallFolder();
+			string realPath = StructureAnalysisModel.GetPath();
 			if (!string.IsNullOrEmpty(realPath))
 			{
 				// Falls back to the install folder itself when no Libraries subfolder exists

@@ -67,9 +67,9 @@ namespace ZenviNia.Structure.SAP
 			mDJ2 = dj2;
 			mDJ3 = dj3;
 			mMass = massM;
-			mRotInertia1 = rot1MLL;
-			mRotInertia2 = rot2MLL;
-			mRotInertia3 = rot3MLL;
+			mRotation1Inertia = rot1MLL;
+			mRotation2Inertia = rot2MLL;
+			mRotation3Inertia = rot3MLL;
 			mSpringLength = springLength;
 		}
 	}

@@ -73,7 +73,7 @@ namespace ZenviNia.Structure.SAP.LibraryMaterial
                     }
                 }
                 if (col.Items.Count > 0)
-                    collection.NestedCollections.Add(standard, col);
+                    collection.Collections.Add(standard, col);
             }
             return collection;
         }
