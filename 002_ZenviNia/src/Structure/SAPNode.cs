@@ -35,7 +35,7 @@ namespace ZenviNia.Structure
         }
         internal static SAPNode Parse(StructureAnalysisModel model, string strDef)
         {
-            return parseFields(model, ParseHelper.splitFields(strDef));
+            return parseFields(model, StructObj.getFields(strDef));
             
         }
         
@@ -69,7 +69,7 @@ namespace ZenviNia.Structure
             SAPNode node = null;
             node = model.mData.mJoints.establishByID(id);
             node.Name = fields[0].Substring(6);
-            Point3d loc = node.Location;
+            Point3d loc = node.ModelPoint;
             i = 1;
             while (i < size)
             {
@@ -117,13 +117,13 @@ namespace ZenviNia.Structure
                 // recognised field can be skipped when keys arrive in a different order.
                 i++;
             }
-            node.Location = loc;
+            node.ModelPoint = loc;
             return node;
         }
         public override string ToString()
         {
-            Point3d loc = Location;
-            return "N:" + Identity.ToString() + ",[" + loc.X.ToString() + "," + loc.Y.ToString() + "," + loc.Z.ToString() + "],isSpecial=" + (mIsSpecial ? "true" : "false") + "]";
+            Point3d loc = ModelPoint;
+            return "N:" + mID.ToString() + ",[" + loc.X.ToString() + "," + loc.Y.ToString() + "," + loc.Z.ToString() + "],isSpecial=" + (mIsSpecial ? "true" : "false") + "]";
         }
         /// <summary>
         /// Keeps the model point in step with this node, in three cases. If a point already exists
@@ -132,7 +132,7 @@ namespace ZenviNia.Structure
         /// </summary>
         internal bool addToModel(CSiAPIv1.cSapModel model, NodeOctree lookup, StructureArray<StructNode> array, double scale, double tolerance) 
         {
-            Point3d pos = Location;
+            Point3d pos = ModelPoint;
             double x = 0, y = 0, z = 0;
             string name = Name;
             int ignore = 0;
@@ -149,9 +149,9 @@ namespace ZenviNia.Structure
                 newNode = lookup.findPoint(pos);
             if (newNode != null)
             {
-                if (Identity != newNode.Item)
+                if (mID != newNode.Item)
                 {
-                    StructureAnalysisModel.replaceNode(0, Model, scale, newNode.Item, lookup, array);
+                    StructureAnalysisModel.reassignAnalyticalModel(0, Model, scale, newNode.Item, lookup, array);
                     model.PointObj.GetMergeNumber(Name, ref meshNum);
                     // Gives the point a temporary merge number while it moves, so it does not
                     // merge with points at the target location. The old number is restored
@@ -188,9 +188,9 @@ namespace ZenviNia.Structure
             // A merge number of zero means no merge number is applied.
             if (mMergeNumber != 0)
                 model.PointObj.SetMergeNumber(Name, mMergeNumber, StructObj.mItemTypeObjects);
-            if (mLocalAxes.IsValid)
+            if (mLocalPlane.IsValid)
             {
-               Vector3d x1 = mLocalAxes.XAxis, y1 = mLocalAxes.YAxis;
+               Vector3d x1 = mLocalPlane.XAxis, y1 = mLocalPlane.YAxis;
                double[] X11 = { x1.X, x1.Y, x1.Z };
                double[] X22 = { y1.X, y1.Y, y1.Z };
                int[] points = { 0, 0};
@@ -221,12 +221,12 @@ namespace ZenviNia.Structure
             if (support is StructNodeSupportCoupled)
             {
                double[] springs = (support as StructNodeSupportCoupled).Stiffness();
-               ignore = model.PointObj.SetSpringCoupled(Name, ref springs, StructObj.mItemTypeObjects, mSpringOrigin, true);
+               ignore = model.PointObj.SetSpringCoupled(Name, ref springs, StructObj.mItemTypeObjects, mLocalAxisSupport, true);
             }
             else
             {
                double[] springs = { support.X, support.Y, support.Z, support.XX, support.YY, support.ZZ };
-               ignore = model.PointObj.SetSpring(Name, ref springs, StructObj.mItemTypeObjects, mSpringOrigin, true);
+               ignore = model.PointObj.SetSpring(Name, ref springs, StructObj.mItemTypeObjects, mLocalAxisSupport, true);
             }
             if (ignore != 0)
             {

@@ -34,6 +34,7 @@ namespace ZenviNia.Structure
         internal Plane mLocalPlane = Plane.Unset;
         internal IfcStructuralPointConnection mIfcConnection = null;
         internal string mTag = "";
+        internal string mStoryName = "";
         internal StructNode(IStructNode node) : base(node) { Point = node.Point; }
         /// <summary>
         /// Point is in drawing units and ModelPoint in model units; the getter scales by

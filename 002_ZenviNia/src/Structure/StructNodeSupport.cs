@@ -156,6 +156,13 @@ namespace ZenviNia.Structure
         /// <summary>
         /// Constructor
         /// </summary>
+        /// <summary>
+        /// The 21 coupled terms in the order of the fields and of the constructor.
+        /// </summary>
+        internal double[] Stiffness()
+        {
+            return new double[] { U1U1, U1U2, U2U2, U1U3, U2U3, U3U3, U1R1, U2R1, U3R1, R1R1, U1R2, U2R2, U3R2, R1R2, R2R2, U1R3, U2R3, U3R3, R1R3, R2R3, R3R3 };
+        }
         public StructNodeSupportCoupled()
             : base()
         { }

@@ -660,35 +660,35 @@ namespace ZenviNia.Structure
             Point3d pt;
             if (node != null)
             {
-                pt = node.worldLocation;
+                pt = node.ModelPoint;
                 TreeNode<int, PointLocation> oo = octree.findPoint(pt);
                 if (oo != null)
                     reassignAnalyticalModel(count + 1, model, lengthFactor, oo.Item, octree, coordinates);
-                if (node.analyticalNodeName != string.Empty)
+                if (node.mStoryName != string.Empty)
                 {
-                    myETABSObject.SapModel.PointObj.ChangeName(node.analyticalNodeName, node.GUID);
-                    node.analyticalNodeName = string.Empty;
+                    myETABSObject.SapModel.PointObj.ChangeName(node.mStoryName, node.Name);
+                    node.mStoryName = string.Empty;
                 }
-                myETABSObject.SapModel.PointObj.GetMergeNumber(node.GUID, ref tReq);
+                myETABSObject.SapModel.PointObj.GetMergeNumber(node.Name, ref tReq);
                 // The merge number is temporarily set to 1977 so the coordinate change does not
                 // merge this point with others. The original number read just above is restored
                 // after the move.
-                myETABSObject.SapModel.PointObj.SetMergeNumber(node.GUID, 1977, StructObj.mItemTypeObjects);
-                if (myETABSObject.SapModel.EditPoint.ChangeCoordinates_1(node.GUID, pt.X * lengthFactor, pt.Y * lengthFactor, pt.Z * lengthFactor, true) != 0)
-                    valleBex.printMessage(node.GUID + " failed to connect analytical model to structural model");
-                myETABSObject.SapModel.PointObj.SetMergeNumber(node.GUID, tReq, StructObj.mItemTypeObjects);
+                myETABSObject.SapModel.PointObj.SetMergeNumber(node.Name, 1977, StructObj.mItemTypeObjects);
+                if (myETABSObject.SapModel.EditPoint.ChangeCoordinates_1(node.Name, pt.X * lengthFactor, pt.Y * lengthFactor, pt.Z * lengthFactor, true) != 0)
+                    valleBex.printMessage(node.Name + " failed to connect analytical model to structural model");
+                myETABSObject.SapModel.PointObj.SetMergeNumber(node.Name, tReq, StructObj.mItemTypeObjects);
                 return true;
             }
             node = coordinates[tolRequired];
             if (node == null)
                 return true;
-            pt = node.worldLocation;
-            myETABSObject.SapModel.PointObj.GetMergeNumber(node.GUID, ref tReq);
-            myETABSObject.SapModel.PointObj.SetMergeNumber(node.GUID, 1977, StructObj.mItemTypeObjects);
+            pt = node.ModelPoint;
+            myETABSObject.SapModel.PointObj.GetMergeNumber(node.Name, ref tReq);
+            myETABSObject.SapModel.PointObj.SetMergeNumber(node.Name, 1977, StructObj.mItemTypeObjects);
             // A node found only in coordinates is placed one unit above its location along Z,
             // scaled by lengthFactor.
-            myETABSObject.SapModel.EditPoint.ChangeCoordinates_1(node.GUID, pt.X * lengthFactor, pt.Y * lengthFactor, (pt.Z + 1) * lengthFactor, true);
-            myETABSObject.SapModel.PointObj.SetMergeNumber(node.GUID, tReq, StructObj.mItemTypeObjects);
+            myETABSObject.SapModel.EditPoint.ChangeCoordinates_1(node.Name, pt.X * lengthFactor, pt.Y * lengthFactor, (pt.Z + 1) * lengthFactor, true);
+            myETABSObject.SapModel.PointObj.SetMergeNumber(node.Name, tReq, StructObj.mItemTypeObjects);
             return true;
         }
         /// <summary>
@@ -749,12 +749,12 @@ namespace ZenviNia.Structure
                 if (list == null || (list.Status != StructObj.STATUS.ACTIVE && !options.BakeAll))
                     continue;
                 if (!existing.Contains(list.Name))
-                    list.bake(myETABSObject.SapModel);
+                    list.create(myETABSObject.SapModel);
             }
         }
         internal bool readModel(string filePath, ImportOptions options, List<string> errors)
         {
-            return ImportSap(StructObj.STATUS.ACTIVE, filePath, options, errors);
+            return readModel(StructObj.STATUS.ACTIVE, filePath, options, errors);
         }
     }
 }

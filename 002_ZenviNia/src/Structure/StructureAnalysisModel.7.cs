@@ -9,7 +9,6 @@ using Rhino.DocObjects;
 using CSiAPIv1;
 using ZenviNia.Structure.SAP;
 using ZenviNia.Structure.StructLists;
-using cE = ZenviNia.Structure.SCIA.cEnum;
 using Rhino.Commands;
 using ZenviNia.Structure.Props;
 using ZenviNia.Structure.Elements;
@@ -24,7 +23,7 @@ namespace ZenviNia.Structure
         /// frame and area IDs. Returns true even when the group list cannot be read, so a failed
         /// read leaves no groups but does not stop the import.
         /// </summary>
-        bool dcf(StructureModel.ScaleFactors sf, StructObj.STATUS status)
+        bool SapSetGroups(StructureModel.ScaleFactors sf, StructObj.STATUS status)
         {
             int num = 0;
             string[] groupNames = new string[1];
@@ -78,7 +77,7 @@ namespace ZenviNia.Structure
                     {
                     }
                 }
-                // A new ID is taken from dgc(1) for each group, and the group is added even when
+                // A new ID is taken from findLowestAvailableID(1) for each group, and the group is added even when
                 // all three lists are empty.
                 StructList sg = new StructList(mData.mLists.findLowestAvailableID(1), groupName, joints, frames, areas);
                 mData.mLists.Add(sg);
@@ -389,7 +388,7 @@ namespace ZenviNia.Structure
                                 {
                                     StructNode sn = mData.mJoints[i];
                                     if (sn != null)
-                                        sn.draw(doc);
+                                        sn.bimBake(doc);
                                 }
                                 return true;
                             }
@@ -454,7 +453,7 @@ namespace ZenviNia.Structure
                                 if (sn != null && ((addNode[iPoint])
                                   || (drawDummy && dummyNode[iPoint])
                                   || (!dummyNode[iPoint] && drawUnused)))
-                                    sn.draw(doc);
+                                    sn.bimBake(doc);
                             }
                             return true;
                         }
@@ -467,7 +466,7 @@ namespace ZenviNia.Structure
                                 StructNode sn = mData.mJoints[i];
                                 if (sn != null)
                                 {
-                                    sn.draw(doc);
+                                    sn.bimBake(doc);
                                     // The limit check comes after the draw, so 151 nodes are drawn
                                     // before the message.
                                     if (++countNodes > maxCountNodes)
@@ -680,9 +679,9 @@ namespace ZenviNia.Structure
                 StructArea sl = mData.mAreas[i];
                 while (sl != null)
                 {
-                    sl.dke(doc);
+                    sl.delete(doc);
                     if (StructureModel.mDocOptions.optDraw3D && StructureModel.mDocOptions.optExtrudeArea)
-                        sl.CreateElem(doc);
+                        sl.addTo3DLayer(doc);
                     break;
                 }
             }

@@ -274,8 +274,8 @@ namespace ZenviNia.Structure
             for (int i = 1; i < Last; ++i)
             {
                 StructGridPlane sgp = mData.mGridPlanes[i];
-                // Only grid planes with dyg set become storeys.
-                if (sgp == null || !sgp.dyg)
+                // Only grid planes with mIsStorey set become storeys.
+                if (sgp == null || !sgp.mIsStorey)
                     continue;
                 // The storey list is kept sorted by rising elevation. A new storey goes before the
                 // first higher one, so equal elevations keep their input order; for example 0, 3.5
@@ -283,11 +283,11 @@ namespace ZenviNia.Structure
                 int index = 0;
                 for (; index < storeys.Count; ++index)
                 {
-                    if (storeys[index].Elevation > sgp.dya)
+                    if (storeys[index].Elevation > sgp.mLevel)
                         break;
                 }
-                ZenviNia.Ifc.IfcLocalPlacement lp = new ZenviNia.Ifc.IfcLocalPlacement(building.ObjectPlacement, new ZenviNia.Ifc.IfcAxis2Placement3D(new ZenviNia.Ifc.IfcCartesianPoint(db, 0, 0, sgp.dya)));
-                ZenviNia.Ifc.IfcBuildingStorey storey = new ZenviNia.Ifc.IfcBuildingStorey(building, sgp.Name, lp, null) { Elevation = sgp.dya };
+                ZenviNia.Ifc.IfcLocalPlacement lp = new ZenviNia.Ifc.IfcLocalPlacement(building.ObjectPlacement, new ZenviNia.Ifc.IfcAxis2Placement3D(new ZenviNia.Ifc.IfcCartesianPoint(db, 0, 0, sgp.mLevel)));
+                ZenviNia.Ifc.IfcBuildingStorey storey = new ZenviNia.Ifc.IfcBuildingStorey(building, sgp.Name, lp, null) { Elevation = sgp.mLevel };
                 storeys.Insert(index, storey);
                 // Storeys with the same name overwrite each other in the dictionary, and the last
                 // one wins, though all of them stay in the list.
@@ -472,7 +472,7 @@ namespace ZenviNia.Structure
                 {
                     ZenviNia.Structure.StructLists.StructList sl = mData.mLists[i];
                     if (sl != null)
-                        sl.ebw(sam);
+                        sl.createIfc(sam);
                 }
             }
             if (fileName != "")
@@ -504,7 +504,7 @@ namespace ZenviNia.Structure
                 // skipped, so no duplicate frame is made.
                 if (split && start.FindLine(end.mID) != null) continue;
                 // Frame numbers rise only for frames actually created.
-                ZenviNia.Structure.SAP.SAPFrame f = ZenviNia.Structure.SAP.SAPFrame.fqn(nodeInd++);
+                ZenviNia.Structure.SAP.SAPFrame f = ZenviNia.Structure.SAP.SAPFrame.CreateDefault(nodeInd++);
                 f.mNodes = new int[] { start.mID, end.mID };
                 f.mAxisCurve = c;
                 mData.AddFrame(f);
@@ -735,5 +735,15 @@ namespace ZenviNia.Structure
             }
             catch (Exception e) { valleBex.printMessage("Failure in Written Properties:" + e.Message); }
         }
+    }
+    /// <summary>
+    /// Texts of the model's messages to the user and the key of the program path setting.
+    /// </summary>
+    internal static class rbl
+    {
+        internal static string printLinesToAnalysis = "Earlier output kept: objects of the model are selected.";
+        internal static string printLinesToModelKey = "Model objects carry the model key in their user text.";
+        internal static string strProgramKeyPath = "ProgramPath";
+        internal static string titleErrorXbim = "Ifc library version";
     }
 }

@@ -32,30 +32,30 @@ namespace ZenviNia.Structure.StructLists
         {
             foreach (int i in mPointIds)
             {
-                StructNode p = KNOWN_TOPOLOGY.FindStructuralNode(i);
+                StructNode p = Model.mData.mJoints[i];
                 if (p != null)
                     points.Add(p);
             }
             foreach (int i in mFrameIds)
             {
-                SAPFrame p = KNOWN_TOPOLOGY.mFrames.ContainsKey(i) ? KNOWN_TOPOLOGY.mFrames[i] : null;
+                SAPFrame p = Model.mData.mFrames[i];
                 if (p != null)
                     frames.Add(p);
             }
             foreach (int i in mAreaIds)
             {
-                SAPArea s = KNOWN_TOPOLOGY.mAreas.ContainsKey(i) ? KNOWN_TOPOLOGY.mAreas[i] : null;
+                SAPArea s = Model.mData.mSAPAreas[i];
                 if (s != null)
                     areas.Add(s);
             }
         }
         internal bool create(cSapModel model)
         {
-            String name = ETABSname;
+            String name = Name;
             int rgb = -1;
             // A value of -1 is passed when no colour is set.
-            if (!mColour.IsEmpty)
-                rgb = valleBex.ToRGB(mColour);
+            if (!mColor.IsEmpty)
+                rgb = valleBex.ToRGB(mColor);
             // Clear the selection before defining the group, so no previously selected objects are
             // involved.
             model.SelectObj.ClearSelection();
@@ -68,7 +68,7 @@ namespace ZenviNia.Structure.StructLists
             // Remove any existing members, so redefining a group that already exists starts it
             // empty before assignment.
             model.GroupDef.Clear(name);
-            ETABSname = name;
+            Name = name;
             return true;
         }
         internal bool _assignToCSi(cSapModel model)
@@ -77,21 +77,21 @@ namespace ZenviNia.Structure.StructLists
             // skipped.
             foreach (int i in mPointIds.ToList())
             {
-                StructNode a = KNOWN_TOPOLOGY.FindStructuralNode(i);
+                StructNode a = Model.mData.mJoints[i];
                 // A failed assignment is reported but doesn't stop the loop, and the method still
                 // returns true.
-                if (a != null && model.PointObj.SetGroupAssign(a.ETABSname, ETABSname, false, StructObj.mItemTypeObjects) != 0)
-                    valleBex.printMessage("Error assigning group " + ETABSname +" to node "+a.ETABSname);
+                if (a != null && model.PointObj.SetGroupAssign(a.Name, Name, false, StructObj.mItemTypeObjects) != 0)
+                    valleBex.printMessage("Error assigning group " + Name +" to node "+a.Name);
             }
             foreach (int i in mFrameIds.ToList())
             {
-                SAPFrame a = KNOWN_TOPOLOGY.mFrames.ContainsKey(i) ? KNOWN_TOPOLOGY.mFrames[i] : null;
-                a?._assignToCSi(model, ETABSname);
+                SAPFrame a = Model.mData.mFrames[i];
+                a?.AssignGroup(model, Name);
             }
             foreach (int i in mAreaIds.ToList())
             {
-                SAPArea a = KNOWN_TOPOLOGY.mAreas.ContainsKey(i) ? KNOWN_TOPOLOGY.mAreas[i] : null;
-                a?.assign(model, ETABSname);
+                SAPArea a = Model.mData.mSAPAreas[i];
+                a?.assignToGroup(model, Name);
             }
             return true;
         }
@@ -102,21 +102,21 @@ namespace ZenviNia.Structure.StructLists
             // group is added.
             foreach (int i in mPointIds)
             {
-                StructNode n = KNOWN_TOPOLOGY.FindStructuralNode(i);
-                if (n != null && n.ifcLoadGroup != null)
-                    list.Add(n.ifcLoadGroup);
+                StructNode n = Model.mData.mJoints[i];
+                if (n != null && n.mIfcConnection != null)
+                    list.Add(n.mIfcConnection);
             }
             foreach (int i in mFrameIds)
             {
-                SAPFrame p = KNOWN_TOPOLOGY.mFrames.ContainsKey(i) ? KNOWN_TOPOLOGY.mFrames[i] : null;
-                if (p != null && p.ifcLoadGroup != null)
-                    list.Add(p.ifcLoadGroup);
+                SAPFrame p = Model.mData.mFrames[i];
+                if (p != null && p.mIfcMember != null)
+                    list.Add(p.mIfcMember);
             }
             foreach (int i in mAreaIds)
             {
-                SAPArea s = KNOWN_TOPOLOGY.mAreas.ContainsKey(i) ? KNOWN_TOPOLOGY.mAreas[i] : null;
-                if (s != null && s.ifcLoadGroup != null)
-                    list.Add(s.ifcLoadGroup);
+                SAPArea s = Model.mData.mSAPAreas[i];
+                if (s != null && s.mIfcMember != null)
+                    list.Add(s.mIfcMember);
             }
             if (list.Count > 0)
                 sam.AddRelated(new ZenviNia.Ifc.IfcGroup(list) { Name = Name });
