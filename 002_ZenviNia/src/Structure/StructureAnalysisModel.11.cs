@@ -21,25 +21,22 @@ namespace ZenviNia.Structure
         }
 
         /// <summary>
-        /// Reads a model file into this model. A text model (.$2k, .s2k, .b2k) is read from the file
-        /// itself; any other model file is opened in the analysis program and read from there, with
-        /// its objects given status. Returns false, with a message in errors, when the file is
-        /// missing or cannot be read.
+        /// Reads a model file into this model (the file import, ggImportCSiBridge and the IFC
+        /// conversion of a model file come here through readModel(path, ...)). A text model (.$2k,
+        /// .s2k, .b2k) is read from the file itself; any other model file is opened in the analysis
+        /// program and read from there by ImportSap, with its objects given status. Returns false,
+        /// with a message in errors, when a text model is missing or cannot be read.
         /// </summary>
         internal bool readModel(StructObj.STATUS status, string filePath, ImportOptions options, List<string> errors)
         {
-            if (string.IsNullOrEmpty(filePath) || !File.Exists(filePath))
+            if (!string.IsNullOrEmpty(filePath) && isTextModelFile(filePath))
             {
-                errors.Add("File not found: " + filePath);
-                return false;
-            }
-            if (isTextModelFile(filePath))
-            {
-                if (open2kFile(filePath))
+                if (readTextModel(filePath))
                     return true;
                 errors.Add("Failed to read " + filePath);
                 return false;
             }
+            // An empty path reads the model open in the program.
             return ImportSap(status, filePath, options, errors);
         }
 
@@ -50,7 +47,7 @@ namespace ZenviNia.Structure
         /// The units, material, load pattern and load case tables are read by dcg, and the joints,
         /// frames, areas and sections line by line by dde.
         /// </summary>
-        internal bool open2kFile(string filePath)
+        internal bool readTextModel(string filePath)
         {
             if (string.IsNullOrEmpty(filePath) || !File.Exists(filePath))
                 return false;
