@@ -33,7 +33,7 @@ namespace ZenviNia.Structure.SAP
       {
          get { return BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.ZAxis, Vector3d.XAxis, mOrientation.XAxis); }
       }
-      internal bool addToModel(CSiAPIv1.cSapModel model, double f, TableFactory factory)
+      internal bool addToModel(CSiAPIv1.cSapModel model, double f, global::welreLix.EditableTable factory)
       {
          if (mOrientation.IsValid)
          {
@@ -58,7 +58,7 @@ namespace ZenviNia.Structure.SAP
                lower = "Base";
             else
                lower = mLowerStory.mName;
-            TableRecord values = factory.addTable("Name", mName);
+            LibrarySection.SAPLibrarySectionProp values = factory.GetOrAddRecord("Name", mName);
             values[StructTable.key_force] = "GLOBAL";
             values["Name"] = mName;
             values["Type"] = mGeneral ? "General" : "Cartesian";

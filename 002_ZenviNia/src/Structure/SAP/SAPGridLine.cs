@@ -88,18 +88,18 @@ namespace ZenviNia.Structure.SAP
             }
         }
 
-        internal bool addToModel(CSiAPIv1.cSapModel model, double f, TableFactory factory)
+        internal bool addToModel(CSiAPIv1.cSapModel model, double f, global::welreLix.EditableTable factory)
         {
             SAPGridAxis axis = Axis;
             if (axis != null)
             {
-                TableRecord values = factory.addTable(mTableKeyGridId, mName);
+                LibrarySection.SAPLibrarySectionProp values = factory.GetOrAddRecord(mTableKeyGridId, mName);
                 values[mTableKeyGridAxis] = Axis.mName;
                 values[StructTable.key_force] = "GLOBAL";
                 values[StructTable.key_componentModel] = "GridAssignments";
                 // The bubble settings are written only when this is the first table the factory
                 // holds.
-                if (factory.Tables.Count == 1)
+                if (factory.mSecProps.Count == 1)
                 {
                     values["AllBubbleLoc"] = "End";
                     // The bubble size grows with the unit factor. For example, f = 1000 gives
