@@ -48,7 +48,7 @@ namespace ZenviNia.Structure
             int ret = baseModel.DesignSteel.SetCode(designCode);
             for(int i=0; i < mObj.Count; ++i)
             {
-                mObj[i].set(baseModel, spanFactor, mModel);
+                mObj[i].set(baseModel, spanFactor, Model);
             }
             for (int i = 0; i < mGroups.Count; ++i)
             {
@@ -57,18 +57,18 @@ namespace ZenviNia.Structure
                     ret = baseModel.DesignSteel.SetGroup(StructGroup.UNASSIGNED, true);
                 else
                 {
-                    StructLists.StructList group = mModel.mStructure.mLists[mGroups[i]];
+                    StructLists.StructList group = Model.mData.mLists[mGroups[i]];
                     ret = baseModel.DesignSteel.SetGroup(group.mName, true);
                 }
             }
             for (int i = 0; i < strengthCombos.Count; ++i)
             {
-                StructLoads.StructLoadCase group = mModel.mStructure.mLoadCases[strengthCombos[i]];
+                StructLoads.StructLoadCase group = Model.mData.mLoadCases[strengthCombos[i]];
                 ret = baseModel.DesignSteel.SetComboStrength(group.mName, true);
             }
             for (int i = 0; i < deflectionCombos.Count; ++i)
             {
-                StructLoads.StructLoadCase group = mModel.mStructure.mLoadCases[deflectionCombos[i]];
+                StructLoads.StructLoadCase group = Model.mData.mLoadCases[deflectionCombos[i]];
                 ret = baseModel.DesignSteel.SetComboDeflection(group.mName, true);
             }
             ret = baseModel.DesignSteel.StartDesign();
@@ -90,7 +90,7 @@ namespace ZenviNia.Structure
             for (int i = 0; i < numberItems; ++i)
             {
                 string name = names[i];
-                var f = mModel.mStructure.mFrames.getByName(name);
+                var f = Model.mData.mFrames.getByName(name);
                 vert.Add(f);
             }
             return true;
@@ -124,7 +124,7 @@ namespace ZenviNia.Structure
         /// </summary>
         internal override bool set(cSapModel baseModel, double spanFactor, StructureAnalysisModel model)
         {
-            var lcase = model.mStructure.mLoadPatterns[mLCid];
+            var lcase = model.mData.mLoadPatterns[mLCid];
             if (lcase != null)
             {
                 int nEntries = nodes.Count;
@@ -136,7 +136,7 @@ namespace ZenviNia.Structure
                     for (int i = 0; i < nodes.Count; ++i)
                     {
                         patname[i] = lcase.mName;
-                        node[i] = model.mStructure.mStructNodes[nodes[i]].mName;
+                        node[i] = model.mData.mJoints[nodes[i]].mName;
                         val[i] = spanFactor * cardinal[i];
                     }
                     return (baseModel.DesignSteel.SetTargetDispl(nodes.Count, ref patname, ref node, ref val, true) == 0);
@@ -170,7 +170,7 @@ namespace ZenviNia.Structure
         }
         internal override bool set(cSapModel baseModel, double spanFactor, StructureAnalysisModel model)
         {
-            var lcase = model.mStructure.mLoadPatterns[mLCid];
+            var lcase = model.mData.mLoadPatterns[mLCid];
             if (lcase != null && cardinal.Count > 0)
             {
                 var modesArr = modes.ToArray();

@@ -258,6 +258,11 @@ namespace ZenviNia.Structure
                 global::ZenviNia.Structure.SAP.LibrarySection.SAPLibrarySection.getTableKeys(model, version, out existingNames);
             }
             internal HashSet<string> existingNames;
+            /// <summary>
+            /// Area section names this bake adds to the model, and the area section names the
+            /// model holds (read when the model is set up).
+            /// </summary>
+            internal HashSet<string> ProjectElements = new HashSet<string>(), SapAreaSectNames = new HashSet<string>();
         }
         /// <summary>
         /// Writes joint patterns, vehicles and load patterns into the open model. Patterns already
@@ -440,6 +445,28 @@ namespace ZenviNia.Structure
             detailedModelVersion = "";
             myETABSObject = null;
             SettingSection = StringResources.Get(156056);
+        }
+    }
+    /// <summary>
+    /// Helpers over the application object's model.
+    /// </summary>
+    internal static class cOAPIUtils
+    {
+        /// <summary>
+        /// Gives the area section names the model holds together with the given ones; false when
+        /// the model's names cannot be read.
+        /// </summary>
+        internal static bool GetAllAreaSections(cSapModel model, ICollection<string> include, out HashSet<string> names)
+        {
+            names = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            int count = 0;
+            string[] areaNames = new string[0];
+            if (model == null || model.PropArea.GetNameList(ref count, ref areaNames) != 0)
+                return false;
+            names.UnionWith(areaNames);
+            if (include != null)
+                names.UnionWith(include);
+            return true;
         }
     }
     /// <summary>

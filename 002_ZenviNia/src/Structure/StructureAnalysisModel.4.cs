@@ -7,7 +7,7 @@ namespace ZenviNia.Structure
     {
         /// <summary>
         /// Reads every frame section type from the analysis model and adds each one to
-        /// mData.mSections. Each section has its dimensions multiplied by sf.tip and gets the
+        /// mData.mSections. Each section has its dimensions multiplied by sf.Factor1 and gets the
         /// next display colour. This always returns true. Failures for section-designer sections
         /// are added to errors. Failures in the other blocks are not caught here, so they leave the
         /// method.
@@ -24,7 +24,7 @@ namespace ZenviNia.Structure
             int colour = 1;
             // Every imported length is multiplied by this factor. For example, a depth of 300 with
             // a factor of 0.001 is stored as 0.3.
-            double tolerance = sf.tip;
+            double tolerance = sf.Factor1;
             CSiAPIv1.cPropFrame fProps = myETABSObject.SapModel.PropFrame;
             // The section-designer block is the only one wrapped per section in try/catch. A
             // failure records "Error with 'name' : message" and the loop moves on to the next
@@ -630,7 +630,7 @@ namespace ZenviNia.Structure
             string name = "", matName = "", notes = "", guid = "";
             int Color = 0, ii = 0;
             double thickness = 0;
-            double tolerance = sf.tip;
+            double tolerance = sf.Factor1;
             if (myETABSObject.SapModel.PropArea.GetNameList(ref ii, ref names, 1) == 0)
             {
                 int shType = 0; bool includeDrillingDOF = false;
@@ -713,13 +713,13 @@ namespace ZenviNia.Structure
         }
         private bool readSapSpringPoints(ScaleFactors sf, StructObj.STATUS stat)
         {
-            double tolerance = sf.tip;
+            double tolerance = sf.Factor1;
             return true;
         }
 
         private bool readSapSpringLines(ScaleFactors sf, StructObj.STATUS stat)
         {
-            double tolerance = sf.tip;
+            double tolerance = sf.Factor1;
             return true;
         }
         private bool readSapSpringAreas(ScaleFactors sf, StructObj.STATUS stat)

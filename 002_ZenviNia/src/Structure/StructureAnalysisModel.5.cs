@@ -31,7 +31,7 @@ namespace ZenviNia.Structure
         {
             string[] names = new string[0];
             int nPts = 0;
-            List<StructPoint> importNodes = new List<StructPoint>();
+            List<SAPNode> importNodes = new List<SAPNode>();
             if (myETABSObject.SapModel.PointObj.GetNameList(ref nPts, ref names) == 0)
             {
                 foreach (string nm in names)
@@ -58,11 +58,11 @@ namespace ZenviNia.Structure
                             }
                             else if (!int.TryParse(nm, out i))
                                 i = -1;
-                            // Coordinates are scaled by sc.tip. Parsing failures leave the Id at
+                            // Coordinates are scaled by sc.Factor1. Parsing failures leave the Id at
                             // -1.
-                            StructPoint sp = new StructPoint(i, new Point3d(d1 * sc.tip, d2 * sc.tip, d3 * sc.tip))
+                            SAPNode sp = new SAPNode(i, new Point3d(d1 * sc.Factor1, d2 * sc.Factor1, d3 * sc.Factor1))
                             {
-                                SapName = nm,
+                                Name = nm,
                                 Status = status
                             };
                             bool[] restraint = new bool[6];
@@ -73,18 +73,18 @@ namespace ZenviNia.Structure
                             double[] spring = new double[6];
                             if (myETABSObject.SapModel.PointObj.GetSpring(nm, ref spring) == 0 && spring.Length == 6)
                             {
-                                // Spring values are multiplied by sc.tir / sc.tip. For example,
-                                // tip = 0.001 and tir = 1 give a factor of 1000, so a spring of 5
+                                // Spring values are multiplied by sc.Factor3 / sc.Factor1. For example,
+                                // Factor1 = 0.001 and Factor3 = 1 give a factor of 1000, so a spring of 5
                                 // becomes 5000.
-                                double fact = sc.tir / sc.tip;
+                                double fact = sc.Factor3 / sc.Factor1;
                                 sp.Support = new StructNodeSupport(spring[0] * fact, spring[1] * fact, spring[2] * fact, spring[3] * fact, spring[4] * fact, spring[5] * fact);
                             }
                             // A node keeps its parsed number as Id only when that number was
                             // parsed and its slot is still empty. Nodes with no number or a taken
                             // slot are queued, so they can be numbered after every numbered node
                             // is placed.
-                            if (i != -1 && G.Pts[i] == null)
-                                G.addPoint(sp);
+                            if (i != -1 && mData.mJoints[i] == null)
+                                mData.AddJoint(sp);
                             else
                                 importNodes.Add(sp);
                         }
@@ -96,18 +96,18 @@ namespace ZenviNia.Structure
             // later name in the list would claim. j2 passes the last assigned index as the
             // starting point for the next search.
             int j2 = 1;
-            foreach(StructPoint sp in importNodes)
+            foreach(SAPNode sp in importNodes)
             {
-                j2 = sp.Id = G.Pts.getAvailableIndex(j2);
-                G.Pts.Add(sp);
+                j2 = sp.ID = mData.mJoints.findLowestAvailableID(j2);
+                mData.mJoints.Add(sp);
             }
-            // The dictionary is rebuilt once after all adds rather than on every G.Pts.Add.
-            G.Pts.rebuildDictionary();
+            // The dictionary is rebuilt once after all adds rather than on every mData.mJoints.Add.
+            mData.mJoints.createIndex();
             return true;
         }
         /// <summary>
         /// Frames and links go first, then areas, then solids. All of them look up point Ids by
-        /// name, so the nodes from importGeometry must already be in G.Pts.
+        /// name, so the nodes from importGeometry must already be in mData.mJoints.
         /// </summary>
         bool importMembers(ScaleFactors sc, StructObj.STATUS status, ImportOptions importOptions, List<string> messages) {
             importFrames(sc, status, importOptions, messages);
@@ -149,7 +149,7 @@ namespace ZenviNia.Structure
                         }
                         else if (!int.TryParse(nm, out i))
                             i = -1;
-                        SAPFrame mem = new SAPFrame(i, -2, -3, -4) {  Model = this, SapName = nm, Status = status };
+                        SAPFrame mem = new SAPFrame(i, -2, -3, -4) {  Model = this, Name = nm, Status = status };
                         if (fm.GetGUID(nm, ref guid) == 0)
                         {
                             try
@@ -163,37 +163,37 @@ namespace ZenviNia.Structure
                         }
                         if (fm.GetPoints(nm, ref name1, ref name2) == 0)
                         {
-                            StructPoint g1 = G.Pts.getByName(name1);
+                            SAPNode g1 = mData.mJoints.getByName(name1);
                             if (g1 == null)
                                 valleBex.printMessage("importFrames no point found: " + name1);
                             else
-                                mem.IdsNodes[0] = g1.Id;
-                            g1 = G.Pts.getByName(name2);
+                                mem.mNodes[0] = g1.ID;
+                            g1 = mData.mJoints.getByName(name2);
                             if (g1 == null)
                                 valleBex.printMessage("importFrames no point found: " + name2);
                             else
-                                mem.IdsNodes[1] = g1.Id;
+                                mem.mNodes[1] = g1.ID;
                         }
                         if (fm.GetSection(nm, ref name1, ref propName) == 0)
                         {
-                            // A frame whose section matches SectProp.BackgroundName, compared
+                            // A frame whose section matches SAPSect.BackgroundName, compared
                             // without case, keeps no PropSetId.
-                            if (string.Compare(name1, SectProp.BackgroundName,true) != 0)
+                            if (string.Compare(name1, SAPSect.BackgroundName,true) != 0)
                             {
-                                SAPSect sp = G.Porp.getByName(name1);
+                                SAPSect sp = mData.mSections.getByName(name1);
                                 if (sp == null)
                                 {
                                     // An unknown section name becomes a non-explicit entry at the
                                     // next free index from 1. Later frames with the same name find
                                     // it through getByName and share its Id.
-                                    sp = new SAPSect(G.Porp.getAvailableIndex(1), name1, "");
-                                    sp.Explicit = false;
+                                    sp = new SAPSect(mData.mSections.findLowestAvailableID(1), name1, "");
+                                    sp.mIsExplicit = false;
                                     sp.Status = status;
-                                    mem.PropSetId = sp.Id;
-                                    G.Porp.Add(sp);
+                                    mem.propID = sp.ID;
+                                    mData.mSections.Add(sp);
                                 }
                                 else
-                                    mem.PropSetId = sp.Id;
+                                    mem.propID = sp.ID;
                             }
                         }
                         double ang = 0;
@@ -201,7 +201,7 @@ namespace ZenviNia.Structure
                         // The angle is taken only when advanced axes are off. Otherwise mem.Angle
                         // is left unset.
                         if (fm.GetLocalAxes(nm, ref ang, ref adv) == 0 && !adv)
-                            mem.Angle = ang;
+                            mem.RotationAngleInternal = ang;
                         int ei = 0;
                         bool bJOffsetFromEndJoint = false, bIOffsetFromEndJoint = false;
                         string DesignOrientation = "";
@@ -210,26 +210,26 @@ namespace ZenviNia.Structure
                         fm.GetInsertionPoint(nm, ref ei, ref bJOffsetFromEndJoint, ref bIOffsetFromEndJoint, ref od, ref od2, ref DesignOrientation);
                         // ei is 1-based and the enum is 0-based, so for example ei = 10 maps to
                         // Cardinal value 9.
-                        mem.EccentricCardinal = (SAPSect.Cardinal)(ei - 1);
+                        mem.mCardinal = (SAPSect.Cardinal)(ei - 1);
                         // Offsets are compared after scaling. They are stored only if at least one
-                        // of the six components exceeds 0.0001. Otherwise mem.Offsets is left
+                        // of the six components exceeds 0.0001. Otherwise mem.mOffsets is left
                         // unset.
                         double ed = 0.0001;
-                        double o1 = od[0] * sc.tip;
-                        double o2 = od[1] * sc.tip;
-                        double o3 = od[2] * sc.tip;
-                        double o21 = od2[0] * sc.tip;
-                        double o22 = od2[1] * sc.tip;
-                        double o23 = od2[2] * sc.tip;
+                        double o1 = od[0] * sc.Factor1;
+                        double o2 = od[1] * sc.Factor1;
+                        double o3 = od[2] * sc.Factor1;
+                        double o21 = od2[0] * sc.Factor1;
+                        double o22 = od2[1] * sc.Factor1;
+                        double o23 = od2[2] * sc.Factor1;
                         if (Math.Abs(o1) > ed || Math.Abs(o2) > ed || Math.Abs(o3) > ed || Math.Abs(o21) > ed || Math.Abs(o22) > ed || Math.Abs(o23) > ed)
-                            mem.Offsets = new Vector3d[2] { new Vector3d(o1, o2, o3), new Vector3d(o21, o22, o23) };
+                            mem.mOffsets = new Vector3d[2] { new Vector3d(o1, o2, o3), new Vector3d(o21, o22, o23) };
 
                         // The same rule as for nodes applies. Unnumbered frames, or frames whose
                         // slot is taken, wait for the numbering pass after links are read.
-                        if (i == -1 || G.Mems[i] != null)
+                        if (i == -1 || mData.mFrames[i] != null)
                             frames.Add(mem);
                         else
-                            G.addMember(mem);
+                            mData.AddFrame(mem);
 
                         bool[] iRel = new bool[0], jRel = new bool[0];
                         double[] iVal = new double[0], jVal = new double[0];
@@ -240,9 +240,9 @@ namespace ZenviNia.Structure
                             // one of the twelve flags is set.
                             if (iRel[0] || iRel[1] || iRel[2] || iRel[3] || iRel[4] || iRel[5] || jRel[0] || jRel[1] || jRel[2] || jRel[3] || jRel[4] || jRel[5])
                             {
-                                mem.Record = new StructElementRelease[2];
-                                mem.Record[0] = new StructElementRelease(iRel[0], iRel[2], iRel[1], iRel[3], iRel[5], iRel[4]);
-                                mem.Record[1] = new StructElementRelease(jRel[0], jRel[1], jRel[2], jRel[3], jRel[4], jRel[5]);
+                                mem.mReleases = new StructElementRelease[2];
+                                mem.mReleases[0] = new StructElementRelease(iRel[0], iRel[2], iRel[1], iRel[3], iRel[5], iRel[4]);
+                                mem.mReleases[1] = new StructElementRelease(jRel[0], jRel[1], jRel[2], jRel[3], jRel[4], jRel[5]);
                             }
                         }
                         // Stiffness modifiers are read only for conversion imports. They are
@@ -255,7 +255,7 @@ namespace ZenviNia.Structure
                             if (fm.GetModifiers(nm, ref mods) == 0 && mods.Length == 8)
                             {
                                 if (Math.Abs(mods[0] - 1) > tol || Math.Abs(mods[1] - 1) > tol || Math.Abs(mods[2] - 1) > tol || Math.Abs(mods[3] - 1) > tol || Math.Abs(mods[4] - 1) > tol || Math.Abs(mods[5] - 1) > tol || Math.Abs(mods[6] - 1) > tol || Math.Abs(mods[7] - 1) > tol)
-                                    mem.SecModifier = new StructPropSec.Section_Analysis(mods[0], mods[1], mods[2], mods[3], mods[4], mods[5], mods[6], mods[7]);
+                                    mem.mPropertyModifier = new StructPropSec.Section_Analysis(mods[0], mods[1], mods[2], mods[3], mods[4], mods[5], mods[6], mods[7]);
                             }
                         }
                     }
@@ -290,7 +290,7 @@ namespace ZenviNia.Structure
                             i = -1;
                         SAPLink mem = new ZenviNia.Structure.SAP.SAPLink(i, -2, -3, -4)
                         {
-                            SapName = nm,
+                            Name = nm,
                             Status = status
                         };
                         if (lm.GetGUID(nm, ref guid) == 0)
@@ -305,45 +305,45 @@ namespace ZenviNia.Structure
                         }
                         if (lm.GetPoints(nm, ref name1, ref name2) == 0)
                         {
-                            StructPoint g1 = G.Pts.getByName(name1);
+                            SAPNode g1 = mData.mJoints.getByName(name1);
                             if (g1 == null)
                                 valleBex.printMessage("importFrames no point found: " + name1);
                             else
-                                mem.IdsNodes[0] = g1.Id;
-                            g1 = G.Pts.getByName(name2);
+                                mem.mNodes[0] = g1.ID;
+                            g1 = mData.mJoints.getByName(name2);
                             if (g1 == null)
                                 valleBex.printMessage("importFrames no point found: " + name2);
                             else
-                                mem.IdsNodes[1] = g1.Id;
+                                mem.mNodes[1] = g1.ID;
                         }
                         if (lm.GetProperty(nm, ref propName) == 0)
                         {
-                            SAPSect sp = G.Porp.getByName(propName);
+                            SAPSect sp = mData.mSections.getByName(propName);
                             if (sp == null)
                             {
                                 valleBex.printMessage("importFrames has unknown property: " + propName + " failed: " + name2);
                                 // An unknown link property becomes an explicit, local-axis section
                                 // at the next free index from 1. The link then references it by
                                 // Id.
-                                sp = new SAPSect(G.Porp.getAvailableIndex(1), propName);
+                                sp = new SAPSect(mData.mSections.findLowestAvailableID(1), propName);
                                 sp.mIsExplicit = true;
-                                sp.IsAxisLocal = true;
-                                G.Porp.Add(sp);
+                                sp.mIsAxisLocal = true;
+                                mData.mSections.Add(sp);
                             }
-                            mem.PropSetId = sp.Id;
+                            mem.propID = sp.ID;
                         }
                         double ang = 0;
                         bool adv = true;
                         // Unlike frames, links take the angle whatever the advanced-axes flag
                         // says.
                         if (lm.GetLocalAxes(nm, ref ang, ref adv) == 0)
-                            mem.Angle = ang;
+                            mem.RotationAngleInternal = ang;
                         // SAPLink is queued in the List<SAPFrame>, so queued links get their
                         // numbers in the same pass as queued frames.
-                        if (i == -1 || G.Mems[i] != null)
+                        if (i == -1 || mData.mFrames[i] != null)
                             frames.Add(mem);
                         else
-                            G.addMember(mem);
+                            mData.AddFrame(mem);
                     }
                     catch (Exception ex) { messages.Add("importFrames: " + nm + " failed: " + ex.Message); }
                 }
@@ -353,10 +353,10 @@ namespace ZenviNia.Structure
             int j2 = 1;
             foreach(SAPFrame mem in frames)
             {
-                j2 = mem.Id = G.Mems.getAvailableIndex(j2);
-                G.addMember(mem);
+                j2 = mem.ID = mData.mFrames.findLowestAvailableID(j2);
+                mData.AddFrame(mem);
             }
-            G.Mems.rebuildDictionary();
+            mData.mFrames.createIndex();
             return true;
         }
         bool importAreaShells(ScaleFactors sc, StructObj.STATUS status, List<string> messages)
@@ -396,7 +396,7 @@ namespace ZenviNia.Structure
                                     meshOpts = SAPMeshOptions.GeneralAreaDivide(null, VMax, MaxSizeEdge, AllowSubdivide, AdaptiveGen, PlaneBasic, MaintainPtsGen);
                                 // Area Ids are always the next free index from 1. Area names are
                                 // not parsed for a number.
-                                mem = new SAPArea(G.Shells.getAvailableIndex(1), -1, new int[numPoints], meshOpts)
+                                mem = new SAPAreaMeshed(mData.mSAPAreas.findLowestAvailableID(1), -1, new int[numPoints], meshOpts)
                                 {
                                     Name = nm,
                                     Status = status
@@ -406,20 +406,20 @@ namespace ZenviNia.Structure
                             {
                                 // The 4-slot array is replaced just below by one sized to
                                 // numPoints.
-                                mem = new SAPArea(G.Shells.getAvailableIndex(1), -1, new int[4])
+                                mem = new SAPArea(mData.mSAPAreas.findLowestAvailableID(1), -1, new int[4])
                                 {
                                     Name = nm,
                                     Status = status
                                 };
                             }
-                            mem.NodeCount = numPoints;
-                            mem.IdsNodes = new int[numPoints];
-                            // A corner whose point name is not found keeps 0 in IdsNodes.
+                            mem.mNumNodes = numPoints;
+                            mem.mNodes = new int[numPoints];
+                            // A corner whose point name is not found keeps 0 in mNodes.
                             for (int i = 0; i < numPoints; i++)
                             {
-                                StructPoint g = G.Pts.getByName((string)msses.GetValue(i));
+                                SAPNode g = mData.mJoints.getByName((string)msses.GetValue(i));
                                 if (g != null)
-                                    mem.IdsNodes[i] = g.Id;
+                                    mem.mNodes[i] = g.ID;
                             }
                         }
                         string guid = "";
@@ -440,19 +440,19 @@ namespace ZenviNia.Structure
 
                             else
                             {
-                                SAPAreaProp sp1 = G.ShellProp.getByName(propName);
+                                SAPAreaProp sp1 = mData.mAreaProps.getByName(propName);
                                 if (sp1 != null)
-                                    mem.PropSetId = sp1.Id;
+                                    mem.propID = sp1.ID;
                             }
                         }                        
-                        G.addShell(mem);
+                        mData.AddArea(mem);
 
                     }
                     catch (Exception ex) { messages.Add("importAreaShells: " + nm + " failed: " + ex.Message); }
                 }
             }
 
-            G.Shells.rebuildDictionary();
+            mData.mSAPAreas.createIndex();
             return true;
         }
         bool importSolids(ScaleFactors sc, StructObj.STATUS status)
@@ -518,12 +518,12 @@ namespace ZenviNia.Structure
                         p.Status = status;
                         // The Id becomes the next free index from 1 and replaces the loop index j
                         // that was passed to the constructor.
-                        p.ID = G.Spectra.getAvailableIndex(1);
-                        G.Spectra.Add(p);
+                        p.ID = mData.mResponseSpectra.findLowestAvailableID(1);
+                        mData.mResponseSpectra.Add(p);
                     }
                 }
             }
-            G.Spectra.rebuildDictionary();
+            mData.mResponseSpectra.createIndex();
             return true;
         }
         bool importLoadPatterns(ScaleFactors sc, StructObj.STATUS status)
@@ -542,15 +542,15 @@ namespace ZenviNia.Structure
                     myETABSObject.SapModel.LoadPatterns.GetSelfWTMultiplier(name, ref sw);
                     SAPLoadPattern.LOADTYPE type = SAPLoadPattern.LOADTYPEFromSAP(lt);
                     // Each pattern takes the next free index from 1 at the time it is added.
-                    SAPLoadPattern pattern = new SAPLoadPattern(G.LoadPatterns.getAvailableIndex(1), name, type, sw)
+                    SAPLoadPattern pattern = new SAPLoadPattern(mData.mLoadPatterns.findLowestAvailableID(1), name, type, sw)
                     {
                         Status = status
                     };
-                    G.LoadPatterns.Add(pattern);
+                    mData.mLoadPatterns.Add(pattern);
                 }
             }
-            // The dictionary is rebuilt even when GetNameList fails and nothing was added.
-            G.LoadPatterns.rebuildDictionary();
+            // The index is rebuilt even when GetNameList fails and nothing was added.
+            mData.mLoadPatterns.createIndex();
             return true;
         }
 

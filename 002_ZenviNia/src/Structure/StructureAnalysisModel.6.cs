@@ -423,7 +423,7 @@ namespace ZenviNia.Structure
                     // Forces scale by the force factor and moments by the length factor. If the
                     // node or pattern is not found, the ID access throws, and this method has no
                     // catch.
-                    StructLoads.StructLoadNode pl = new StructLoads.StructLoadNode(orp.ID, an.ID, sf.forceScaleFactor * new Rhino.Geometry.Vector3d((double)F1.GetValue(i), (double)F2.GetValue(i), (double)F3.GetValue(i)), sf.lengthScaleFactor * new Rhino.Geometry.Vector3d((double)M1.GetValue(i), (double)M2.GetValue(i), (double)M3.GetValue(i)));
+                    StructLoads.StructLoadNode pl = new StructLoads.StructLoadNode(orp.ID, an.ID, sf.Factor3 * new Rhino.Geometry.Vector3d((double)F1.GetValue(i), (double)F2.GetValue(i), (double)F3.GetValue(i)), sf.Factor1 * new Rhino.Geometry.Vector3d((double)M1.GetValue(i), (double)M2.GetValue(i), (double)M3.GetValue(i)));
                     LastLoadId = pl.ID = mData.mLoads.findLowestAvailableID(LastLoadId);
                     mData.mLoads.Add(pl);
                 }
@@ -433,7 +433,7 @@ namespace ZenviNia.Structure
             {
                 // Area loads are force per area, so the scale is force over length squared.
                 // Example: force factor 1000 and length factor 1000 give 1000/1000/1000 = 0.001.
-                double fact = sf.forceScaleFactor / sf.lengthScaleFactor / sf.lengthScaleFactor;
+                double fact = sf.Factor3 / sf.Factor1 / sf.Factor1;
                 for (int i = 0; i < count; i++)
                 {
                     name = (ss.GetValue(i) as string);
@@ -529,7 +529,7 @@ namespace ZenviNia.Structure
             if (model.FrameObj.GetLoadDistributed(StringResources.Get(149749), ref count, ref ss, ref PatName, ref MyType, ref CoordSys, ref Dir, ref RD1, ref RD2, ref D1, ref D2, ref F1, ref F2, eItemType.Group) == 0)
             {
                 // Distributed frame loads are force per length, so the scale is force over length.
-                double fact = sf.forceScaleFactor / sf.lengthScaleFactor;
+                double fact = sf.Factor3 / sf.Factor1;
                 for (int i = 0; i < count; i++)
                 {
                     name = (ss.GetValue(i) as string);
@@ -617,7 +617,7 @@ namespace ZenviNia.Structure
                     if (rdi < Math.Pow(10, -9) && Math.Abs(rdf - 1) < Math.Pow(10, -9) && Math.Abs(vi - vf) < Math.Pow(10, -5))
                         sl = new StructLoads.StructLoadBeamUDL(sa.ID, orp, ax, proj, direct, fact *vi * mult);
                     else
-                        sl = new Extension.GGBridgetrax(orp.ID, sa.ID, ax, proj, direct, di * sf.lengthScaleFactor, fact * vi * mult, df * sf.lengthScaleFactor, fact * vf * mult);
+                        sl = new Extension.GGBridgetrax(orp.ID, sa.ID, ax, proj, direct, di * sf.Factor1, fact * vi * mult, df * sf.Factor1, fact * vf * mult);
                     LastLoadId = sl.ID = mData.mLoads.findLowestAvailableID(LastLoadId);
                     mData.mLoads.Add(sl);
                 }
@@ -626,7 +626,7 @@ namespace ZenviNia.Structure
             {
                 // Point loads on frames are plain forces, so only the force factor applies. The
                 // distance is scaled separately by the length factor.
-                double fact = sf.forceScaleFactor;
+                double fact = sf.Factor3;
                 for (int i = 0; i < count; i++)
                 {
                     name = (ss.GetValue(i) as string);
@@ -700,7 +700,7 @@ namespace ZenviNia.Structure
                     }
                     double dist = (double)D1.GetValue(i), vf = (double)F1.GetValue(i);
 
-                    StructLoads.StructLoadBeamPoint bl = new StructLoads.StructLoadBeamPoint(orp.ID, sa.ID, ax, proj, direct, dist * sf.lengthScaleFactor, fact * vf * mult);
+                    StructLoads.StructLoadBeamPoint bl = new StructLoads.StructLoadBeamPoint(orp.ID, sa.ID, ax, proj, direct, dist * sf.Factor1, fact * vf * mult);
                     LastLoadId = bl.ID = mData.mLoads.findLowestAvailableID(LastLoadId);
                     mData.mLoads.Add(bl);
                 }

@@ -30,7 +30,7 @@ namespace ZenviNia.Structure
                 List<SAPHingeDefinitionFiberDeformation> ihinges = new List<SAPHingeDefinitionFiberDeformation>();
                 List<SAPSectMultiLinearLink> multiLinearLinks = new List<SAPSectMultiLinearLink>();
                 int numNames = 0;
-                global::welreLix.NonlinearTables hingeFactory = new global::welreLix.NonlinearTables(myETABSObject.SapModel, o.HealOption, o.DbgAction);
+                global::welreLix.NonlinearTables hingeFactory = new global::welreLix.NonlinearTables(myETABSObject.SapModel, o.factor, o.factorLoads);
                 List<string> rigidZonesOverColumns = new List<string>();
                 string[] names = new string[0];
                 myETABSObject.SapModel.PropFrame.GetNameList(ref numNames, ref names);
@@ -62,8 +62,8 @@ namespace ZenviNia.Structure
                         if (sa != "")
                         {
                             numSections++;
-                            if (o.StringBuilder != null)
-                                o.StringBuilder.Append(sa + StringResources.Get(149058));
+                            if (o.messages != null)
+                                o.messages.Append(sa + StringResources.Get(149058));
                             if (!existingFrameSections.Contains(ss.Name))
                             {
                                 if (ss is SAPHinge h)
@@ -79,7 +79,7 @@ namespace ZenviNia.Structure
                                 }
                                 else
                                 {
-                                    if (ss.CreateFrameSection(myETABSObject.SapModel, o, f))
+                                    if (ss.convert(myETABSObject.SapModel, o, f))
                                     {
                                         if (ss.mIncAutomaticRigidZoneOverCol)
                                             rigidZonesOverColumns.Add(ss.mName);
@@ -98,7 +98,7 @@ namespace ZenviNia.Structure
                     }
                 }
                 if (numSections > 0)
-                    o.SummaryBuilder.Append(StringResources.Get(149061) + numSections);
+                    o.errorLog.Append(StringResources.Get(149061) + numSections);
                 numSections = 0;
                 count = mData.mLoadPatterns.Last + 1;
                 for (int i = 1; i < count; ++i)
@@ -110,7 +110,7 @@ namespace ZenviNia.Structure
                     p.addDefinition(myETABSObject.SapModel);
                 }
                 if (numSections > 0)
-                    o.SummaryBuilder.Append(StringResources.Get(149039) + numSections);
+                    o.errorLog.Append(StringResources.Get(149039) + numSections);
 
                 numSections = 0;
                 count = mData.mAreaProps.Last + 1;
@@ -123,13 +123,13 @@ namespace ZenviNia.Structure
                     if (sa == "")
                         continue;
                     ++numSections;
-                    if (o.StringBuilder != null)
-                        o.StringBuilder.Append(sa + StringResources.Get(149058));
+                    if (o.messages != null)
+                        o.messages.Append(sa + StringResources.Get(149058));
                     if (!existingAreaSections.Contains(s.Name))
-                        s.addAreaSection(myETABSObject.SapModel, o.HealOption, o.DbgAction);
+                        s.BakeSAP(myETABSObject.SapModel, o.factor, o.factorLoads);
                 }
                 if (numSections > 0)
-                    o.SummaryBuilder.Append(StringResources.Get(148994) + numSections);
+                    o.errorLog.Append(StringResources.Get(148994) + numSections);
             }
             catch (Exception ex)
             {
@@ -141,7 +141,7 @@ namespace ZenviNia.Structure
             int count = mData.mLinks.Last;
             int added = 0;
             GridSystemTable linkFactory = new GridSystemTable(myETABSObject.SapModel);
-            if (f.existingLinkProps.Contains(linkFactory.objectType))
+            if (f.existingNames.Contains(linkFactory.objectType))
                 linkFactory.addTableColumns();
             else
             {
@@ -157,8 +157,8 @@ namespace ZenviNia.Structure
                 {
                     ++added;
                     string s = gridLine.ToString();
-                    if (o.StringBuilder != null)
-                        o.StringBuilder.Append(s + StringResources.Get(149315));
+                    if (o.messages != null)
+                        o.messages.Append(s + StringResources.Get(149315));
                     autoList.Add(gridLine.mName);
                     gridAxes.Add(gridLine);
                 }
@@ -168,17 +168,17 @@ namespace ZenviNia.Structure
                 linkFactory.modifyTableRecords(linkFactory.getTableKey(StringResources.Get(149318)), autoList);
                 linkFactory.initTableData();
                 foreach (ZenviNia.Structure.SAP.SAPGridAxis gridAxis in gridAxes)
-                    gridAxis.addGridAxes(myETABSObject.SapModel, o.HealOption, linkFactory);
+                    gridAxis.addToModel(myETABSObject.SapModel, o.factor, linkFactory);
                 linkFactory.writeTableData(true);
             }
 
             if (added > 0)
-                o.SummaryBuilder.Append(StringResources.Get(149339) + added);
+                o.errorLog.Append(StringResources.Get(149339) + added);
 
             if (autoList.Count > 0)
             {
                 GridLineTable gridLineFactory = new GridLineTable(myETABSObject.SapModel);
-                if (f.existingLinkProps.Contains(gridLineFactory.objectType))
+                if (f.existingNames.Contains(gridLineFactory.objectType))
                     gridLineFactory.addTableColumns();
                 else
                     valleBex.printMessage(StringResources.Get(149295) + gridLineFactory.tableName);
@@ -186,7 +186,7 @@ namespace ZenviNia.Structure
                 gridLineFactory.writeTableData(true);
 
                 GridGeneratorTable gridGeneratorFactory = new GridGeneratorTable(myETABSObject.SapModel);
-                if (f.existingLinkProps.Contains(gridGeneratorFactory.objectType))
+                if (f.existingNames.Contains(gridGeneratorFactory.objectType))
                     gridGeneratorFactory.addTableColumns();
                 else
                     valleBex.printMessage(StringResources.Get(149295) + gridGeneratorFactory.tableName);
@@ -201,17 +201,17 @@ namespace ZenviNia.Structure
                     {
                         ++added;
                         string s = gridLine.ToString();
-                        if (o.StringBuilder != null)
-                            o.StringBuilder.Append(s + StringResources.Get(149315));
+                        if (o.messages != null)
+                            o.messages.Append(s + StringResources.Get(149315));
                         if (gridLine.mGridLineType == ZenviNia.Structure.SAP.SAPGridLine.GRIDLINETYPE.General)
                         {
                             generalLines.Add(gridLine.mName);
-                            gridLine.addGridLine(myETABSObject.SapModel, o.HealOption, gridLineFactory);
+                            gridLine.addToModel(myETABSObject.SapModel, o.factor, gridLineFactory);
                         }
                         else
                         {
                             generatedLines.Add(gridLine.mName);
-                            gridLine.addGridLine(myETABSObject.SapModel, o.HealOption, gridGeneratorFactory);
+                            gridLine.addToModel(myETABSObject.SapModel, o.factor, gridGeneratorFactory);
                         }
                     }
                 if (generalLines.Count > 0)
@@ -225,7 +225,7 @@ namespace ZenviNia.Structure
                     gridGeneratorFactory.writeTableData(true);
                 }
                 if (added > 0)
-                    o.SummaryBuilder.Append(StringResources.Get(153911) + added);
+                    o.errorLog.Append(StringResources.Get(153911) + added);
             }
             count = mData.mLayoutLines.Last;
             if (count > 0)
@@ -295,22 +295,22 @@ namespace ZenviNia.Structure
             int added = 0;
             for (int i = 1; i < count; i++)
             {
-                JointData ni = mData.mJoints[i];
+                SAPNode ni = mData.mJoints[i];
                 if (ni == null || (ni.Status != StructObj.STATUS.ACTIVE && !o.BakeAll))
                     continue;
                 ++added;
                 string s = ni.ToString();
-                if (o.StringBuilder != null)
-                    o.StringBuilder.Append(s + StringResources.Get(154152));
-                ni.appendJointData(myETABSObject.SapModel, o.JointFactory, o.RestraintFactory, o.HealOption, o.DbgAction);
+                if (o.messages != null)
+                    o.messages.Append(s + StringResources.Get(154152));
+                ni.addToModel(myETABSObject.SapModel, o.nodeTree, o.BoundaryNodes, o.factor, o.factorLoads);
             }
-            o.SummaryBuilder.Append(StringResources.Get(154159) + added);
+            o.errorLog.Append(StringResources.Get(154159) + added);
         }
         void bakeConstraintData(BakeOptions o, BakeFactory f)
         {
             foreach (SAPConstraint sc in mData.mConstraints)
             {
-                sc?.CreateConstraint(myETABSObject.SapModel);
+                sc?.apply(myETABSObject.SapModel);
             }
         }
         void bakeFrameData(BakeOptions o, BakeFactory f)
@@ -325,19 +325,19 @@ namespace ZenviNia.Structure
                     continue;
                 count++;
                 string s = e.ToString();
-                if (o.StringBuilder != null)
-                    o.StringBuilder.Append(s + StringResources.Get(154127));
-                if (!e.CreateElement(myETABSObject.SapModel, o, f))
+                if (o.messages != null)
+                    o.messages.Append(s + StringResources.Get(154127));
+                if (!e.bakeToSAP(myETABSObject.SapModel, o, f))
                     continue;
 
                 SAPFrame fe = e as SAPFrame;
                 if (fe == null || fe.mPointsAlongElem.Count <= 0)
                     continue;
 
-                beamSplitPointFactory.addRecord(fe, fe.mPointsAlongElem, o.HealOption);
+                beamSplitPointFactory.addRecord(fe, fe.mPointsAlongElem, o.factor);
                 addedSplits = true;
             }
-            o.SummaryBuilder.Append(StringResources.Get(154133) + count);
+            o.errorLog.Append(StringResources.Get(154133) + count);
 
             if (addedSplits)
                 beamSplitPointFactory.writeTableData(true);
@@ -350,9 +350,9 @@ namespace ZenviNia.Structure
                     continue;
                 count++;
                 string s = se.ToString();
-                if (o.StringBuilder != null)
-                    o.StringBuilder.Append(s + StringResources.Get(154127));
-                se.CreateElement(myETABSObject.SapModel, o, f);
+                if (o.messages != null)
+                    o.messages.Append(s + StringResources.Get(154127));
+                se.bakeToSAP(myETABSObject.SapModel, o, f);
             }
             List<LayeredShellArea> layerAreas = new List<LayeredShellArea>();
             int count2 = mData.mSAPAreas.Last + 1;
@@ -362,19 +362,19 @@ namespace ZenviNia.Structure
                 if (ea == null || (!o.BakeAll && ea.Status != StructObj.STATUS.ACTIVE))
                     continue;
                 ++count;
-                if (o.StringBuilder != null)
-                    o.StringBuilder.Append(ea + StringResources.Get(154127));
-                ea.CreateElement(myETABSObject.SapModel, o, f);
+                if (o.messages != null)
+                    o.messages.Append(ea + StringResources.Get(154127));
+                ea.bakeToSAP(myETABSObject.SapModel, o, f);
                 LayeredShellArea layerArea = ea as LayeredShellArea;
                 if (layerArea != null && layerArea.mLayeredShell != null)
                     layerAreas.Add(layerArea);
             }
-            o.SummaryBuilder.Append(StringResources.Get(156695) + count);
+            o.errorLog.Append(StringResources.Get(156695) + count);
 
             bakeListData(o);
 
             foreach (LayeredShellArea layerArea in layerAreas)
-                layerArea.mLayeredShell.setLayeredShellAssignment(this, myETABSObject.SapModel, layerArea.mName, o.HealOption);
+                layerArea.mLayeredShell.setLayeredShellAssignment(this, myETABSObject.SapModel, layerArea.mName, o.factor);
         }
         void bakeGridLineData(BakeOptions o, BakeFactory f)
         {
@@ -390,11 +390,11 @@ namespace ZenviNia.Structure
                     continue;
                 ++added;
                 string s = line.ToString();
-                if (o.StringBuilder != null)
-                    o.StringBuilder.Append(s + StringResources.Get(157031));
+                if (o.messages != null)
+                    o.messages.Append(s + StringResources.Get(157031));
             }
             if (added > 0)
-                o.SummaryBuilder.Append(StringResources.Get(157050) + added);
+                o.errorLog.Append(StringResources.Get(157050) + added);
 
             added = 0;
             count = mData.mAreas.Last + 1;
@@ -405,11 +405,11 @@ namespace ZenviNia.Structure
                     continue;
                 ++added;
                 string s = area.ToString();
-                if (o.StringBuilder != null)
-                    o.StringBuilder.Append(s + StringResources.Get(157031));
+                if (o.messages != null)
+                    o.messages.Append(s + StringResources.Get(157031));
             }
             if (added > 0)
-                o.SummaryBuilder.Append(StringResources.Get(157001) + added);
+                o.errorLog.Append(StringResources.Get(157001) + added);
         }
         void bakeListData(BakeOptions o)
         {
@@ -422,12 +422,12 @@ namespace ZenviNia.Structure
                     continue;
                 ++added;
                 string s = list.ToString();
-                if (o.StringBuilder != null)
-                    o.StringBuilder.Append(s + StringResources.Get(157020));
-                list.CreateGroup(myETABSObject.SapModel);
+                if (o.messages != null)
+                    o.messages.Append(s + StringResources.Get(157020));
+                list._assignToCSi(myETABSObject.SapModel);
             }
             if (added > 0)
-                o.SummaryBuilder.Append(StringResources.Get(156988) + added);
+                o.errorLog.Append(StringResources.Get(156988) + added);
         }
         void bakeSectionCutData(BakeOptions o)
         {
@@ -439,10 +439,10 @@ namespace ZenviNia.Structure
                 if (cut == null || (cut.Status != StructObj.STATUS.ACTIVE && !o.BakeAll))
                     continue;
                 ++added;
-                cut.updateCOM(myETABSObject.SapModel, o.HealOption);
+                cut.updateCOM(myETABSObject.SapModel, o.factor);
             }
             if (added > 0)
-                o.SummaryBuilder.Append(StringResources.Get(156929) + added);
+                o.errorLog.Append(StringResources.Get(156929) + added);
         }
         void bakeResponseSpectrumData(BakeOptions o)
         {
@@ -457,10 +457,10 @@ namespace ZenviNia.Structure
                     string s = respSpec.ToString();
                     if (s != "")
                     {
-                        if (o.StringBuilder != null)
-                            o.StringBuilder.Append(s + StringResources.Get(157421));
+                        if (o.messages != null)
+                            o.messages.Append(s + StringResources.Get(157421));
 
-                        respSpec.initialize(myETABSObject.SapModel, o.HealOption);
+                        respSpec.initialize(myETABSObject.SapModel, o.factor);
                     }
                 }
             }
@@ -491,8 +491,8 @@ namespace ZenviNia.Structure
                     string s = ms.ToString();
                     if (s == "")
                         continue;
-                    if (o.StringBuilder != null)
-                        o.StringBuilder.Append(s + StringResources.Get(157421));
+                    if (o.messages != null)
+                        o.messages.Append(s + StringResources.Get(157421));
 
                     if (!existingMassSources.Contains(ms.Name.ToLower()))
                     {
@@ -507,7 +507,7 @@ namespace ZenviNia.Structure
                 }
             }
             if (added > 0)
-                o.SummaryBuilder.Append(StringResources.Get(157405) + added);
+                o.errorLog.Append(StringResources.Get(157405) + added);
 
             List<SAPLoadCase> newLoadCases = new List<SAPLoadCase>();
             count = mData.mLoadCases.Last + 1;
@@ -523,8 +523,8 @@ namespace ZenviNia.Structure
                         continue;
                     if (lc.Status == StructObj.STATUS.EXTERNAL)
                         continue;
-                    if (o.StringBuilder != null)
-                        o.StringBuilder.Append(s + StringResources.Get(157421));
+                    if (o.messages != null)
+                        o.messages.Append(s + StringResources.Get(157421));
 
                     string key = lc.Name.ToLower();
                     if (!existingCaseNames.Contains(key))
@@ -543,7 +543,7 @@ namespace ZenviNia.Structure
             {
                 try
                 {
-                    ms.construct(myETABSObject.SapModel, o.HealOption);
+                    ms.construct(myETABSObject.SapModel, o.factor);
                 }
                 catch (Exception ex)
                 {
@@ -551,7 +551,7 @@ namespace ZenviNia.Structure
                 }
             }
             if (added > 0)
-                o.SummaryBuilder.Append(StringResources.Get(157325) + added);
+                o.errorLog.Append(StringResources.Get(157325) + added);
 
             count = mData.mLoadCombinations.Last + 1;
             added = 0;
@@ -566,8 +566,8 @@ namespace ZenviNia.Structure
                     string s = ms.ToString();
                     if (s == "")
                         continue;
-                    if (o.StringBuilder != null)
-                        o.StringBuilder.Append(s + StringResources.Get(157421));
+                    if (o.messages != null)
+                        o.messages.Append(s + StringResources.Get(157421));
                     ms.create(myETABSObject.SapModel);
                     ++added;
                 }
@@ -577,7 +577,7 @@ namespace ZenviNia.Structure
                 }
             }
             if (added > 0)
-                o.SummaryBuilder.Append(StringResources.Get(157228) + added);
+                o.errorLog.Append(StringResources.Get(157228) + added);
         }
     }
 }

@@ -112,6 +112,11 @@ namespace ZenviNia.Structure.SAP
         internal static string BackgroundName = "None";
         internal bool mIsAxisLocal = false;
         /// <summary>
+        /// The section name the analysis program gives a frame that has no section.
+        /// </summary>
+        internal static string BackgroundName = "None";
+        internal bool mIsAxisLocal = false;
+        /// <summary>
         /// When mStrDefinition is not empty, convert imports the section from it instead of
         /// building it from mStructProperty; mOrigName is the name it is imported under before it is
         /// renamed to Name.

@@ -8,6 +8,7 @@ namespace ZenviNia.Structure.SAP
         public int NumberParallelRuns;
         internal Process mSolverProcess;
         public bool m32BitSolver = false;
+        public bool memoryUsageLimited = false;
         /// <summary>
         /// A value of -1 is the default for both thread count and response file size.
         /// </summary>
