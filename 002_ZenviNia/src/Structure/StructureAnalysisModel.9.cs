@@ -141,11 +141,11 @@ namespace ZenviNia.Structure
             int count = mData.mLinks.Last;
             int added = 0;
             GridSystemTable linkFactory = new GridSystemTable(myETABSObject.SapModel);
-            if (f.existingNames.Contains(linkFactory.objectType))
-                linkFactory.addTableColumns();
+            if (f.existingNames.Contains(linkFactory.mSheetName))
+                linkFactory.LoadTable();
             else
             {
-                valleBex.printMessage(StringResources.Get(149352) + linkFactory.tableName);
+                valleBex.printMessage(StringResources.Get(149352) + linkFactory.mFileName);
                 return;
             }
 
@@ -165,11 +165,11 @@ namespace ZenviNia.Structure
 
             if (autoList.Count > 0)
             {
-                linkFactory.modifyTableRecords(linkFactory.getTableKey(StringResources.Get(149318)), autoList);
-                linkFactory.initTableData();
+                linkFactory.KeepRecords(linkFactory.findFieldData(StringResources.Get(149318)), autoList);
+                linkFactory.ClearRecords();
                 foreach (ZenviNia.Structure.SAP.SAPGridAxis gridAxis in gridAxes)
                     gridAxis.addToModel(myETABSObject.SapModel, o.factor, linkFactory);
-                linkFactory.writeTableData(true);
+                linkFactory.WriteTable(true);
             }
 
             if (added > 0)
@@ -178,20 +178,20 @@ namespace ZenviNia.Structure
             if (autoList.Count > 0)
             {
                 GridLineTable gridLineFactory = new GridLineTable(myETABSObject.SapModel);
-                if (f.existingNames.Contains(gridLineFactory.objectType))
-                    gridLineFactory.addTableColumns();
+                if (f.existingNames.Contains(gridLineFactory.mSheetName))
+                    gridLineFactory.LoadTable();
                 else
-                    valleBex.printMessage(StringResources.Get(149295) + gridLineFactory.tableName);
-                gridLineFactory.modifyTableRecords(gridLineFactory.getTableKey(StringResources.Get(149278)), autoList);
-                gridLineFactory.writeTableData(true);
+                    valleBex.printMessage(StringResources.Get(149295) + gridLineFactory.mFileName);
+                gridLineFactory.KeepRecords(gridLineFactory.findFieldData(StringResources.Get(149278)), autoList);
+                gridLineFactory.WriteTable(true);
 
                 GridGeneratorTable gridGeneratorFactory = new GridGeneratorTable(myETABSObject.SapModel);
-                if (f.existingNames.Contains(gridGeneratorFactory.objectType))
-                    gridGeneratorFactory.addTableColumns();
+                if (f.existingNames.Contains(gridGeneratorFactory.mSheetName))
+                    gridGeneratorFactory.LoadTable();
                 else
-                    valleBex.printMessage(StringResources.Get(149295) + gridGeneratorFactory.tableName);
-                gridGeneratorFactory.modifyTableRecords(gridLineFactory.getTableKey(StringResources.Get(149278)), autoList);
-                gridGeneratorFactory.writeTableData(true);
+                    valleBex.printMessage(StringResources.Get(149295) + gridGeneratorFactory.mFileName);
+                gridGeneratorFactory.KeepRecords(gridLineFactory.findFieldData(StringResources.Get(149278)), autoList);
+                gridGeneratorFactory.WriteTable(true);
 
                 count = mData.mGridLines.Last;
                 HashSet<string> generalLines = new HashSet<string>();
@@ -216,13 +216,13 @@ namespace ZenviNia.Structure
                     }
                 if (generalLines.Count > 0)
                 {
-                    gridLineFactory.modifyTableRecords(gridLineFactory.getTableKey(StringResources.Get(147706)), generalLines);
-                    gridLineFactory.writeTableData(true);
+                    gridLineFactory.KeepRecords(gridLineFactory.findFieldData(StringResources.Get(147706)), generalLines);
+                    gridLineFactory.WriteTable(true);
                 }
                 else if (generatedLines.Count > 0)
                 {
-                    gridGeneratorFactory.modifyTableRecords(gridGeneratorFactory.getTableKey(StringResources.Get(147706)), generatedLines);
-                    gridGeneratorFactory.writeTableData(true);
+                    gridGeneratorFactory.KeepRecords(gridGeneratorFactory.findFieldData(StringResources.Get(147706)), generatedLines);
+                    gridGeneratorFactory.WriteTable(true);
                 }
                 if (added > 0)
                     o.errorLog.Append(StringResources.Get(153911) + added);
@@ -315,7 +315,7 @@ namespace ZenviNia.Structure
         }
         void bakeFrameData(BakeOptions o, BakeFactory f)
         {
-            BeamSplitPointTable beamSplitPointFactory = new BeamSplitPointTable(myETABSObject.SapModel);
+            global::welreLix.FrameHingeAssignments beamSplitPointFactory = new global::welreLix.FrameHingeAssignments(myETABSObject.SapModel);
             bool addedSplits = false;
             int count = 0, numElem = mData.mFrames.Last + 1;
             for (int i = 1; i < numElem; i++)
@@ -331,16 +331,16 @@ namespace ZenviNia.Structure
                     continue;
 
                 SAPFrame fe = e as SAPFrame;
-                if (fe == null || fe.mPointsAlongElem.Count <= 0)
+                if (fe == null || fe.mHinges.Count <= 0)
                     continue;
 
-                beamSplitPointFactory.addRecord(fe, fe.mPointsAlongElem, o.factor);
+                beamSplitPointFactory.AddHinges(fe, fe.mHinges, o.factor);
                 addedSplits = true;
             }
             o.errorLog.Append(StringResources.Get(154133) + count);
 
             if (addedSplits)
-                beamSplitPointFactory.writeTableData(true);
+                beamSplitPointFactory.WriteTable(true);
 
             numElem = mData.mSolids.Last + 1;
             for (int i = 1; i < numElem; i++)
