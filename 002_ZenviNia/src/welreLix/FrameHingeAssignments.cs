@@ -31,7 +31,7 @@ namespace welreLix
                 record[StringResources.Get(194552)] = frame.ID.ToString() + StringResources.Get(194545) + i.ToString();
                 i++;
                 record[StringResources.Get(194547)] = hinge.mDistType.ToString();
-                if (hinge.mDistType == DIST_TYPE.RelativeDist)
+                if (hinge.mDistType == SAPHingeAssign.DISTTYPE.RelDist)
                     record[StringResources.Get(194508)] = hinge.mDistance.ToString(valleBex.ni);
                 else
                     record[StringResources.Get(194500)] = (hinge.mDistance * mLengthFactor).ToString(valleBex.ni);

@@ -152,7 +152,7 @@ namespace welreLix
             SAPNonInteractingHingeDeformationControl hc = hinge.mHingeControl as SAPNonInteractingHingeDeformationControl;
             // The curve type chosen for this DOF decides which group of scale-factor columns gets
             // filled below. Each group's columns stay empty unless its curve type matches.
-            SAPNonInteractingHingeDeformationControl.FDTYPE type = hc.gjj(hinge.mDOFType);
+            SAPNonInteractingHingeDeformationControl.FDTYPE type = hc.getFDType(hinge.mDOFType);
             bool fd = type == SAPNonInteractingHingeDeformationControl.FDTYPE.Force_Displacement;
             bool md = type == SAPNonInteractingHingeDeformationControl.FDTYPE.Moment_Curve;
             bool sh = type == SAPNonInteractingHingeDeformationControl.FDTYPE.Stress_Strain;
@@ -222,14 +222,14 @@ namespace welreLix
     {
         public HingeDeformationPointsTable(cSapModel sapModel) : base(sapModel,StringResources.Get(194127)) { }
         /// <summary>
-        /// Writes one row per entry in gjh, using the entry key as the point label and the point's
-        /// X and Y as the two values. The values are written without unit scaling.
+        /// Writes one row per entry in mFDCoordDictionary, using the entry key as the point label and
+        /// the point's X and Y as the two values. The values are written without unit scaling.
         /// </summary>
         public void AddHinge(SAPHingeNonInteracting hinge, EditableTable.Direction direction)
         {
             EnsureRead(true);
             SAPNonInteractingHingeDeformationControl control = hinge.mHingeControl as SAPNonInteractingHingeDeformationControl;
-            foreach (KeyValuePair<string, Point2d> ps in control.gjh)
+            foreach (KeyValuePair<string, Point2d> ps in control.mFDCoordDictionary)
             {
                 SAPLibrarySectionProp per = AddRecord();
                 per[StringResources.Get(192784)] = hinge.mName;
