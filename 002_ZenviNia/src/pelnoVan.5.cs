@@ -341,6 +341,14 @@ namespace ZenviNia
             List<string> lst = new List<string>();
             activeGroup.loadResults(path, true, lst);
         }
+        /// <summary>
+        /// Opens a model in the analysis program with the licence level checked last.
+        /// </summary>
+        public static void remoteOpen(string filePath, bool attachToInstance)
+        {
+            licenseLevelCheckDesign();
+            activeGroup.openModel(mCheckedLevel, attachToInstance, filePath);
+        }
         public static void comNew(LicenseLevel licenseLevel, bool attachToInstance)
         {
             // The licence level is stored before updateAnalysisModel runs, so it is kept even if it reports an

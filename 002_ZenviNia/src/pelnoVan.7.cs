@@ -15,6 +15,16 @@ namespace ZenviNia
 {
     public partial class pelnoVan
     {
+#region Database
+        /// <summary>
+        /// Empties the active model's registers; the drawing objects are left in the document.
+        /// </summary>
+        public static void resetDatabase()
+        {
+            initStructs();
+            activeGroup.mData.Reset(false);
+        }
+#endregion
 #region Analysis Case
         /// <summary>
         /// Gives the object the lowest free id at or above its own and stores it.
@@ -115,6 +125,32 @@ namespace ZenviNia
             StructAxis axis = new StructAxis(activeGroup.mData.mAxes.findLowestAvailableID(Math.Max(loID, 1)), name, type, plane);
             activeGroup.mData.mAxes.Add(axis);
             return axis;
+        }
+        public static void releaseAxis(int id)
+        {
+            activeGroup.mData.mAxes.lockable_physdeleteByID(id);
+        }
+#endregion
+#region Material
+        /// <summary>
+        /// Null when no material of the model has this name.
+        /// </summary>
+        public static StructMaterial findMaterial(string name)
+        {
+            return activeGroup.mData.mMaterials.getByName(name);
+        }
+        /// <summary>
+        /// Stores a material of the analysis program's library, found by region and name (an empty
+        /// region searches every region). Null when the library has no such material.
+        /// </summary>
+        public static StructMaterial allocateLibraryMaterial(string region, string name)
+        {
+            licenseLevelCheckDesign();
+            SAPMaterialLibrary material = SAPMaterialLibrary.FindLibraryMaterial(region, name);
+            if (material == null)
+                return null;
+            allocateMaterial(material);
+            return material;
         }
 #endregion
 #region FE

@@ -81,7 +81,7 @@ namespace ZenviNia.GH.Structure
         public ParameterMaterialRegion() : base(new GH_InstanceDescription("MatLibRegion", "MatRegion", "MatLibRegion", ggGHConstants.Category, ggGHConstants.SubCategory)) { }
         public override List<ToolStripMenuItem> getMenu(EventHandler handler)
         {
-            return pelnoVan.GenerateMaterialRegions(handler);
+            return ZenviNia.Structure.SAP.SAPMaterialLibrary.GenerateRegions(handler);
         }
         public override Guid ComponentGuid { get { return new Guid("f61b1f33-993f-43a9-8b0c-04bead6f2c8d"); } }
     }
@@ -101,7 +101,7 @@ namespace ZenviNia.GH.Structure
         {
             // Keys are listed for the region currently held by the owning library component, so
             // the menu follows the region chosen there.
-            return pelnoVan.GenerateMaterialKeys(mComponent.mLibraryValue, handler);
+            return ZenviNia.Structure.SAP.SAPMaterialLibrary.GenerateMaterialKeys(mComponent.mLibraryValue, handler);
         }
         public override Guid ComponentGuid { get { return new Guid("A44EE037-1D96-43A3-8C72-5F4D02870E43"); } }
     }
