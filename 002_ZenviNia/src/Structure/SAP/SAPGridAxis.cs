@@ -31,22 +31,22 @@ namespace ZenviNia.Structure.SAP
       /// </summary>
       internal double DimAngle
       {
-         get { return BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.ZAxis, Vector3d.XAxis, mOrientation.XAxis); }
+         get { return BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.ZAxis, Vector3d.XAxis, mPlane.XAxis); }
       }
       internal bool addToModel(CSiAPIv1.cSapModel model, double f, global::welreLix.EditableTable factory)
       {
-         if (mOrientation.IsValid)
+         if (mPlane.IsValid)
          {
-            Point3d loc = mOrientation.Origin;
+            Point3d loc = mPlane.Origin;
             Transform doc = Transform.Scale(Point3d.Origin, f);
             // Only axes whose Z direction is parallel to world Z are written. Any other axis is
             // skipped, but the method still returns true.
-            if (Vector3d.ZAxis.IsParallelTo(mOrientation.ZAxis) != 1)
+            if (Vector3d.ZAxis.IsParallelTo(mPlane.ZAxis) != 1)
             {
                valleBex.printMessage("Non perpendicular grid axes are not currently transferred to model:" + mName);
                return true;
             }
-            Point3d paxis = mOrientation.Origin;
+            Point3d paxis = mPlane.Origin;
             // Only the origin is scaled by f. The angle does not depend on units.
             paxis.Transform(doc);
             string lower = "";
@@ -76,6 +76,6 @@ namespace ZenviNia.Structure.SAP
          }
          return true;
       }
-      public override string ToString() { return "Axis " + mName + "[" + mType.ToString() + "," + mOrientation.Origin.X.ToString() + "," + mOrientation.Origin.Y.ToString() + "," + DimAngle.ToString() + "," + mUserStory + "," + (mUpperStory == null ? "" : mUpperStory.mName) + "," + (mLowerStory == null ? "" : mLowerStory.mName); }
+      public override string ToString() { return "Axis " + mName + "[" + mType.ToString() + "," + mPlane.Origin.X.ToString() + "," + mPlane.Origin.Y.ToString() + "," + DimAngle.ToString() + "," + mUserStory + "," + (mUpperStory == null ? "" : mUpperStory.mName) + "," + (mLowerStory == null ? "" : mLowerStory.mName); }
    }
 }

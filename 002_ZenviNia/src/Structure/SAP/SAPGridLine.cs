@@ -42,8 +42,8 @@ namespace ZenviNia.Structure.SAP
                 if (mCurve != null)
                 {
                     Curve cont = mCurve.DuplicateCurve();
-                    cont.Rotate(Axis.DimAngle * -1, Axis.mOrientation.ZAxis, Axis.mOrientation.Origin);
-                    return cont.PointAtStart.X - Axis.mOrientation.Origin.X;
+                    cont.Rotate(Axis.DimAngle * -1, Axis.mPlane.ZAxis, Axis.mPlane.Origin);
+                    return cont.PointAtStart.X - Axis.mPlane.Origin.X;
                 }
                 return 0;
             }
@@ -55,8 +55,8 @@ namespace ZenviNia.Structure.SAP
                 if (mCurve != null)
                 {
                     Curve cont = mCurve.DuplicateCurve();
-                    cont.Rotate(Axis.DimAngle * -1, Axis.mOrientation.ZAxis, Axis.mOrientation.Origin);
-                    return cont.PointAtEnd.X - Axis.mOrientation.Origin.X;
+                    cont.Rotate(Axis.DimAngle * -1, Axis.mPlane.ZAxis, Axis.mPlane.Origin);
+                    return cont.PointAtEnd.X - Axis.mPlane.Origin.X;
                 }
                 return 0;
             }
@@ -68,8 +68,8 @@ namespace ZenviNia.Structure.SAP
                 if (mCurve != null)
                 {
                     Curve cont = mCurve.DuplicateCurve();
-                    cont.Rotate(Axis.DimAngle * -1, Axis.mOrientation.ZAxis, Axis.mOrientation.Origin);
-                    return cont.PointAtStart.Y - Axis.mOrientation.Origin.Y;
+                    cont.Rotate(Axis.DimAngle * -1, Axis.mPlane.ZAxis, Axis.mPlane.Origin);
+                    return cont.PointAtStart.Y - Axis.mPlane.Origin.Y;
                 }
                 return 0;
             }
@@ -81,8 +81,8 @@ namespace ZenviNia.Structure.SAP
                 if (mCurve != null)
                 {
                     Curve cont = mCurve.DuplicateCurve();
-                    cont.Rotate(Axis.DimAngle * -1, Axis.mOrientation.ZAxis, Axis.mOrientation.Origin);
-                    return cont.PointAtEnd.Y - Axis.mOrientation.Origin.Y;
+                    cont.Rotate(Axis.DimAngle * -1, Axis.mPlane.ZAxis, Axis.mPlane.Origin);
+                    return cont.PointAtEnd.Y - Axis.mPlane.Origin.Y;
                 }
                 return 0;
             }
