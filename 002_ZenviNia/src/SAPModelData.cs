@@ -397,7 +397,7 @@ namespace ZenviNia
             }
             SAPSect section = new SAPSect(mSections.findLowestAvailableID(1), sname, sm, new StructPropSec.Parameters());
             section.mMatIndex = sm.mID;
-            section.enr = sbp;
+            section.mStructProperty = sbp;
             section.mParseDef = false;
             if (profile != null)
             {
@@ -409,22 +409,22 @@ namespace ZenviNia
                 {
                     IfcPropertySingleValue psv = ifcsect["Area"] as IfcPropertySingleValue;
                     if (psv != null)
-                        section.enr.A = Convert.ToDouble(psv.NominalValue.ValueString);
+                        section.mStructProperty.A = Convert.ToDouble(psv.NominalValue.ValueString);
                     psv = ifcsect["AsY"] as IfcPropertySingleValue;
                     if (psv != null)
-                        section.enr.Asy = Convert.ToDouble(psv.NominalValue.ValueString);
+                        section.mStructProperty.Asy = Convert.ToDouble(psv.NominalValue.ValueString);
                     psv = ifcsect["AsZ"] as IfcPropertySingleValue;
                     if (psv != null)
-                        section.enr.Asz = Convert.ToDouble(psv.NominalValue.ValueString);
+                        section.mStructProperty.Asz = Convert.ToDouble(psv.NominalValue.ValueString);
                     psv = ifcsect["InertiaYY"] as IfcPropertySingleValue;
                     if (psv != null)
-                        section.enr.Iyy = Convert.ToDouble(psv.NominalValue.ValueString);
+                        section.mStructProperty.Iyy = Convert.ToDouble(psv.NominalValue.ValueString);
                     psv = ifcsect["InertiaZZ"] as IfcPropertySingleValue;
                     if (psv != null)
-                        section.enr.Izz = Convert.ToDouble(psv.NominalValue.ValueString);
+                        section.mStructProperty.Izz = Convert.ToDouble(psv.NominalValue.ValueString);
                     psv = ifcsect["TorsionalConstant"] as IfcPropertySingleValue;
                     if (psv != null)
-                        section.enr.It = Convert.ToDouble(psv.NominalValue.ValueString);
+                        section.mStructProperty.It = Convert.ToDouble(psv.NominalValue.ValueString);
                 }
             }
             // An empty Guid leaves the section's own Guid unchanged.

@@ -202,8 +202,8 @@ namespace ZenviNia
             // A centroid cardinal point is overridden by the section's own insertion point
             // whenever that point is not the centre. The frame then follows the section's
             // placement.
-            if (sect != null && atts.mCardinal == SAPSect.Cardinal.CENTROID && sect.IP != SAPSect.CornerLocator.CENT)
-                f.mCardinal = SAPSect.cornerLocatorToCardinal(sect.IP);
+            if (sect != null && atts.mCardinal == SAPSect.Cardinal.CENTROID && sect.IP != ZenviNia.Ifc.IfcCardinalPointReference.CENTROID)
+                f.mCardinal = SAPSect.convert(sect.IP);
             f.mCompressionLimit = atts.CompressionLimit;
             f.mTensionLimit = atts.TensionLimit;
             f.mHinges = atts.mHingeAssignments;

@@ -492,7 +492,7 @@ namespace ZenviNia.Ifc
 		internal static IfcProfileDef generate(DatabaseIfc db, string name, StructBaseProperties properties, List<int> genData, double scale)
 		{
 			string profileName = string.IsNullOrEmpty(name) ? properties.ToString() : name;
-			return properties.GenerateProfile(db, profileName, scale, genData);
+			return properties.GenerateIfc(db, profileName, scale, genData);
 		}
 
 		/// <summary>
@@ -522,11 +522,11 @@ namespace ZenviNia.Ifc
 			if (options.Precise)
 			{
 				StructPropSec section = new StructPropSec(0, mProfileName);
-				section.AutoUpdate = false;
-				section.Properties = StructBaseProperties.FromProfile(this);
+				section.mParseDef = false;
+				section.StructProperty = StructBaseProperties.GetBaseProperties(this);
 				section.IP = centredAtOrigin() ? IfcCardinalPointReference.MID : IfcCardinalPointReference.DEFAULT;
 				section.initSection(true);
-				Curve preciseCurve = section.GenerateCurve();
+				Curve preciseCurve = section.getOuterProfile();
 				if (preciseCurve != null)
 				{
 					preciseCurve.Transform(Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, Plane.WorldYZ));
@@ -540,11 +540,11 @@ namespace ZenviNia.Ifc
 			if (polylines != null && polylines.Count != 0)
 				return new PolylineCurve(polylines[0]);
 			StructPropSec fallback = new StructPropSec(0, mProfileName);
-			fallback.AutoUpdate = false;
-			fallback.Properties = StructBaseProperties.FromProfile(this);
+			fallback.mParseDef = false;
+			fallback.StructProperty = StructBaseProperties.GetBaseProperties(this);
 			fallback.IP = centredAtOrigin() ? IfcCardinalPointReference.MID : IfcCardinalPointReference.DEFAULT;
 			fallback.initSection(true);
-			Curve curve = fallback.GenerateCurve();
+			Curve curve = fallback.getOuterProfile();
 			if (curve == null)
 				return null;
 			curve.Transform(Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, Plane.WorldYZ));
@@ -584,11 +584,11 @@ namespace ZenviNia.Ifc
 			if (curve != null)
 				return new List<Curve>() { curve };
 			StructPropSec section = new StructPropSec(0, mProfileName);
-			section.AutoUpdate = false;
-			section.Properties = StructBaseProperties.FromProfile(this);
+			section.mParseDef = false;
+			section.StructProperty = StructBaseProperties.GetBaseProperties(this);
 			section.IP = centredAtOrigin() ? IfcCardinalPointReference.MID : IfcCardinalPointReference.DEFAULT;
 			section.initSection(true);
-			List<Curve> curves = section.GenerateCurves();
+			List<Curve> curves = section.getProfileCurves();
 			if (curves == null)
 				return null;
 			Rhino.Geometry.Transform transform = Transform();

@@ -341,7 +341,7 @@ namespace ZenviNia.Ifc
 					List<int> nodeIds = new List<int>();
 					List<int> memberIds = curveMembers.ConvertAll(x => x.ID);
 					List<int> elementIds = new List<int>();
-					StructLists.StructList list = new StructLists.StructList(listId, group.Name, nodeIds, memberIds, elementIds);
+					ZenviNia.Structure.StructLists.StructList list = new ZenviNia.Structure.StructLists.StructList(listId, group.Name, nodeIds, memberIds, elementIds);
 					structure.Lists.AddList(list);
 				}
 			}
@@ -355,7 +355,7 @@ namespace ZenviNia.Ifc
 				{
 					ZenviNia.Structure.Props.StructPropSec section = structure.Lists.Sections[i];
 					if (section != null)
-						section.Colour = valleBex.contourColour((double)i / (double)last);
+						section.Color = valleBex.contourColour((double)i / (double)last);
 				}
 			}
 		}

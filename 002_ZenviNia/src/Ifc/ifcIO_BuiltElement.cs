@@ -54,7 +54,7 @@ namespace ZenviNia.Ifc
 								valleBex.printMessage("Could not find catalogue entry for property " + name);
 							else
 							{
-								IfcProfileDef prof = prov.convertToProfile(Database, name, Database.ScaleSI, new List<int>());
+								IfcProfileDef prof = prov.GenerateIfc(Database, name, Database.ScaleSI, new List<int>());
 								// The plane from the old outline curves places the catalogue
 								// profile over that outline. If it is invalid, the new profile is
 								// disposed and the extrusion is left as it was.

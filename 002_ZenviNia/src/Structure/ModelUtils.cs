@@ -540,7 +540,7 @@ namespace ZenviNia.Structure
                     return doc.Objects.AddInstanceObject(block.Index, t * xscale);
                 }
             }
-            Brep b = Props.StructPropSec.eph(geom, lx, pt1, b3, tol, cpr, mat, boo2);
+            Brep b = Props.StructPropSec.sweep(geom, lx, pt1, b3, tol, cpr, mat, boo2);
             if (b == null)
                 return Guid.Empty;
             if (att == null)

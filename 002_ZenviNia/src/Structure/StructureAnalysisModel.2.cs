@@ -382,14 +382,14 @@ namespace ZenviNia.Structure
                 SAPSect section = mData.mSections[i];
                 StructPropSec prop = section;
                 if (prop != null && prop.Status == StructObj.STATUS.EXTERNAL)
-                    mData.mSections[prop.Index] = null;
+                    mData.mSections[prop.ID] = null;
             }
             count = mData.mAreaProps.Last + 1;
             for (int i = 1; i < count; i++)
             {
                 Struct2DProp prop = mData.mAreaProps[i];
                 if (prop != null && prop.Status == StructObj.STATUS.EXTERNAL)
-                    mData.mAreaProps.Remove(prop.Index, false);
+                    mData.mAreaProps.lockable_physdeleteByID(prop.ID, false);
             }
             count = mData.mFrames.Last + 1;
             for (int i = 1; i < count; i++)

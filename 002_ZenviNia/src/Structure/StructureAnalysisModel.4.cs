@@ -379,8 +379,8 @@ namespace ZenviNia.Structure
                             // The display colour is taken from the source section. The index
                             // colour from nextColour is still used as the first constructor
                             // argument.
-                            SAP.SAPSect section = new SAP.SAPSect(colour, name, mat.mName) { Color = source.mColour };
-                            section.mStructProperty = source.prop;
+                            SAP.SAPSect section = new SAP.SAPSect(colour, name, mat.mName) { Color = source.mColor };
+                            section.mStructProperty = source.mStructProperty;
                             section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                             section.Status = stat;
                             mData.mSections.Add(section);
@@ -399,8 +399,8 @@ namespace ZenviNia.Structure
                         else
                         {
                             StructMaterial mat = mData.mMaterials[source.mMatIndex];
-                            SAP.SAPSect section = new SAP.SAPSect(colour, name, mat.mName) { Color = source.mColour };
-                            section.mStructProperty = source.prop;
+                            SAP.SAPSect section = new SAP.SAPSect(colour, name, mat.mName) { Color = source.mColor };
+                            section.mStructProperty = source.mStructProperty;
                             section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                             section.Status = stat;
                             setScaling(myETABSObject.SapModel, section, tolerance);
@@ -419,8 +419,8 @@ namespace ZenviNia.Structure
                         else
                         {
                             StructMaterial mat = mData.mMaterials[source.mMatIndex];
-                            SAP.SAPSect section = new SAP.SAPSect(colour, name, mat.mName) { Color = source.mColour };
-                            section.mStructProperty = source.prop;
+                            SAP.SAPSect section = new SAP.SAPSect(colour, name, mat.mName) { Color = source.mColor };
+                            section.mStructProperty = source.mStructProperty;
                             section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                             section.Status = stat;
                             setScaling(myETABSObject.SapModel, section, tolerance);

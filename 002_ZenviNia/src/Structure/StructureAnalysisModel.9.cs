@@ -84,7 +84,7 @@ namespace ZenviNia.Structure
                                         if (ss.mIncAutomaticRigidZoneOverCol)
                                             rigidZonesOverColumns.Add(ss.mName);
                                     }
-                                    else if (ss.propSect is StructRHSProperties)
+                                    else if (ss.mStructProperty is StructRHSProperties)
                                     {
                                         geoms.Add(ss);
                                         continue;

@@ -576,7 +576,7 @@ namespace ZenviNia.Structure.Elements
 			ortho = Vector3d.CrossProduct(x, y);
 			ortho.Unitize();
 			Point3d p = getMidPoint();
-			if (prop.mOrtho2DCL)
+			if (prop.mGlobalAxis)
 			{
 				if (Math.Abs(Math.Cos(ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(ortho, Vector3d.XAxis))) > master.cosMinAxisAngle)
 				{
@@ -763,7 +763,7 @@ namespace ZenviNia.Structure.Elements
 				pt = getMidPoint();
 				// Without an orthogonal property the local X runs along edge A→B and Y is
 				// in-plane. The rotation turns both about the face normal.
-				if (prop == null || !prop.mOrtho2DCL)
+				if (prop == null || !prop.mGlobalAxis)
 				{
 					Vector3d xx = pB - pA;
 					xx.Unitize();
@@ -902,7 +902,7 @@ namespace ZenviNia.Structure.Elements
 			Curve cl = curveLoc;
 			if (cl == null)
 				return null;
-			Curve c = ss.getSection(cl, p.Origin + p.ZAxis, RotationAngleInternal);
+			Curve c = ss.getProfileOnCurve(cl, p.Origin + p.ZAxis, RotationAngleInternal);
 			if (c != null)
 				c.Transform(SolviFen.SolviFen.mXformToCAD);
 			return c;
@@ -936,7 +936,7 @@ namespace ZenviNia.Structure.Elements
 			RhinoDoc doc = RhinoDoc.ActiveDoc;
 			if (doc != null)
 				tol = doc.ModelAbsoluteTolerance * SolviFen.SolviFen.mScaleFromCAD;
-			GeometryBase g = ss.getSolid(c, p.Origin + p.ZAxis, 0, tol, accurate, cardinalPoint);
+			GeometryBase g = ss.getGeometry(c, p.Origin + p.ZAxis, 0, tol, accurate, cardinalPoint);
 			ss.Cap = cap;
 			ss.Fillets = fillets;
 			if (g == null)
@@ -979,7 +979,7 @@ namespace ZenviNia.Structure.Elements
 					bool fillets = ss.Fillets;
 					ss.mCap = false;
 					ss.Fillets = false;
-					GeometryBase g = ss.getSolid(c, p.Origin + p.ZAxis, RotationAngleInternal, tol, false, cardinalPoint);
+					GeometryBase g = ss.getGeometry(c, p.Origin + p.ZAxis, RotationAngleInternal, tol, false, cardinalPoint);
 					ss.Cap = cap;
 					ss.Fillets = fillets;
 					if (g == null)
@@ -1007,7 +1007,7 @@ namespace ZenviNia.Structure.Elements
 					return null;
 				}
 
-				Mesh m = ss.fastMeshSection(cardinalPoint);
+				Mesh m = ss.getMesh(cardinalPoint);
 				if (m == null)
 					return null;
 
@@ -1473,7 +1473,7 @@ namespace ZenviNia.Structure.Elements
 				drawElement(doc, c, tol);
 				drawn = true;
 			}
-			else if (prop.getProfile() != null)
+			else if (prop.getOuterProfile() != null)
 			{
 				int last = master.dRhinoStructModel.mDicFrameElems.Last;
 				if (!prop.mSectionOptions.mNoMerge)
@@ -1573,7 +1573,7 @@ namespace ZenviNia.Structure.Elements
 			{
 				Plane plane = OrientationPlane();
 				Point3d pt = plane.Origin + plane.ZAxis;
-				GeometryBase g = prop.getSolid(curve, pt, RotationAngleInternal, tol, StructureModel.mDocOptions.optSimpleProfiles, cardinalPoint);
+				GeometryBase g = prop.getGeometry(curve, pt, RotationAngleInternal, tol, StructureModel.mDocOptions.optSimpleProfiles, cardinalPoint);
 				if (g == null)
 					return false;
 				g.Transform(SolviFen.SolviFen.mXformToCAD);
@@ -1690,7 +1690,7 @@ namespace ZenviNia.Structure.Elements
 			StructBaseProperties thisSection = prop.mStructProperty;
 			elem = master.dRhinoStructModel.mDicFrameElems[mID + 1];
 			if (elem.mPropID == prop.mID)
-				profile = prop.getProfile();
+				profile = prop.getOuterProfile();
 			else
 			{
 				otherProp = master.dRhinoStructModel.mDicProps[elem.mPropID];
@@ -1725,7 +1725,7 @@ namespace ZenviNia.Structure.Elements
 					end += elem.mOffsets[1];
 				Point3d mid = ZenviNia.Geometry.BasicOpenNurbs.calcMidPoint(previous, end);
 				prop = master.dRhinoStructModel.mDicProps[elem.mPropID];
-				profile = prop.getProfile();
+				profile = prop.getOuterProfile();
 				if (elem.mSectTransform.IsValid)
 					profile.Transform(elem.mSectTransform);
 				orientPt = Point3d.Unset;
@@ -1767,7 +1767,7 @@ namespace ZenviNia.Structure.Elements
 			thisSection = prop.mStructProperty;
 			otherProp = master.dRhinoStructModel.mDicProps[before.mPropID];
 			if (prop.mID == otherProp.mID)
-				profile = prop.getProfile().DuplicateCurve();
+				profile = prop.getOuterProfile().DuplicateCurve();
 			else
 			{
 				// Interpolates between the last member's section and the one before it. The ratio
@@ -1819,7 +1819,7 @@ namespace ZenviNia.Structure.Elements
 			if (StructureModel.mDocOptions.optDrawMeshElements)
 			{
 				Transform tr = mat4x4(1);
-				Mesh m = master.dRhinoStructModel.mDicProps[mPropID].fastMeshSection(mJustification);
+				Mesh m = master.dRhinoStructModel.mDicProps[mPropID].getMesh(mJustification);
 				if (m == null)
 					return false;
 				if (mSectTransform.IsValid)
@@ -1855,7 +1855,7 @@ namespace ZenviNia.Structure.Elements
 			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
 			double extendStart = prop.mSectionOptions.mExtendStart * SolviFen.SolviFen.mScaleToCAD;
 			double extendEnd = prop.mSectionOptions.mExtendEnd * SolviFen.SolviFen.mScaleToCAD;
-			List<Curve> profiles = prop.profileCurves(cardinal);
+			List<Curve> profiles = prop.getProfileCurves(cardinal);
 			if (profiles == null)
 				return System.Guid.Empty;
 			Plane plane = OrientationPlane();
@@ -1908,7 +1908,7 @@ namespace ZenviNia.Structure.Elements
 			Transform tr = mat4x4(SolviFen.SolviFen.mScaleToCAD);
 			if (!tr.IsValid)
 				return null;
-			Brep brep = prop.unitBrep(mJustification);
+			Brep brep = prop.getBrep(mJustification);
 			if (brep == null)
 				return null;
 			if (mSectTransform.IsValid)
@@ -1975,7 +1975,7 @@ namespace ZenviNia.Structure.Elements
 			StructPropSec prop = elem.master.dRhinoStructModel.mDicProps[next.mPropID];
 			if (prop == null)
 				return false;
-			if (prop.getProfile() == null)
+			if (prop.getOuterProfile() == null)
 				return false;
 			if (prop.mSectionOptions.mNoMerge)
 				return false;
@@ -2017,7 +2017,7 @@ namespace ZenviNia.Structure.Elements
 			StructPropSec prop = elem.master.dRhinoStructModel.mDicProps[next.mPropID];
 			if (prop == null)
 				return false;
-			if (prop.getProfile() == null)
+			if (prop.getOuterProfile() == null)
 				return false;
 			if (prop.mSectionOptions.mNoMerge)
 				return false;
@@ -2129,12 +2129,12 @@ namespace ZenviNia.Structure.Elements
 			if (!IsCurve())
 			{
 				StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
-				if (prop != null && prop.getProfile() != null)
+				if (prop != null && prop.getOuterProfile() != null)
 				{
 					Transform tr = mat4x4(1);
 					if (!tr.IsValid)
 						return false;
-					Brep b = prop.unitBrep(mJustification);
+					Brep b = prop.getBrep(mJustification);
 					if (b == null)
 						return false;
 					b.Transform(tr);
@@ -2235,7 +2235,7 @@ namespace ZenviNia.Structure.Elements
 					valleBex.printMessage("" + mID.ToString() + "" + mName);
 					return null;
 				}
-				if (!prop.mInitialised)
+				if (!prop.mSectionInitialized)
 					prop.initSection(true);
 				if (prop.mIsExplicit && prop.mStructProperty == null)
 					return null;
@@ -2262,7 +2262,7 @@ namespace ZenviNia.Structure.Elements
 				if (line.Length < 0.001)
 					return null;
 				Vector3d yAxis = plane.YAxis;
-				IfcCardinalPointReference cardinal = SAPSect.toIfcCardinal(((SAPFrame)this).mCardinal);
+				IfcCardinalPointReference cardinal = SAPSect.convert(((SAPFrame)this).mCardinal);
 				IfcMaterial material = null;
 				if (mMaterialID > 0)
 				{
@@ -2544,7 +2544,7 @@ namespace ZenviNia.Structure.Elements
 			Struct2DProp prop = master.dRhinoStructModel.mDicStruct2DProps[mPropID];
 			if (prop != null)
 			{
-				if (prop.mPropType == Struct2DProp.PROP2DTYPE.LOAD)
+				if (prop.mType == Struct2DProp.PROP2DTYPE.LOAD)
 					return null;
 				if (material == null)
 				{
@@ -2556,7 +2556,7 @@ namespace ZenviNia.Structure.Elements
 				// Thickness falls back in order: the element extrusion, the property's analysis
 				// thickness, then its nominal thickness.
 				if (thickness < tol)
-					thickness = prop.mAnalysisThickness;
+					thickness = prop.mThickness;
 				if (thickness < tol)
 					thickness = prop.mThickness;
 			}

@@ -75,7 +75,7 @@ namespace ZenviNia.Structure.SAP
       if (!mColor.IsEmpty)
         color = valleBex.ToRGB(mColor);
       // The material must be created first, since every later call looks it up by this Name.
-      int ret = sm.PropMaterial.SetMaterial(this.Name, mSAPMaterialType, color, mDescription, "");
+      int ret = sm.PropMaterial.SetMaterial(this.Name, (eMatType)mSAPMaterialType, color, mDescription, "");
       // Modulus is a stress, so it is scaled by load units over length squared, as in the pressure
       // loads.
       ret = sm.PropMaterial.SetMPIsotropic(this.Name, mE * scaleload / scale / scale, mPoisson, mThermalCoefficient, 0);

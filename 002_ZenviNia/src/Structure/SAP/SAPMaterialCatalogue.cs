@@ -38,7 +38,7 @@ namespace ZenviNia.Structure.SAP
     internal override bool BakeToSap(cSapModel sm, double scale, double scaleload, StructureAnalysisModel.BakeFactory factory)
     {
       // Name is passed by ref, so the program may rename it; success is a return code of 0.
-      return (sm.PropMaterial.AddMaterial(ref mName, mSAPMaterialType, m_Region, m_Standard, m_Grade, "") == 0);
+      return (sm.PropMaterial.AddMaterial(ref mName, (eMatType)mSAPMaterialType, m_Region, m_Standard, m_Grade, "") == 0);
     }
     public static void LoadStandardMaterials()
     {
