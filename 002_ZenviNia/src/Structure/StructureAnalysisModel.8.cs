@@ -538,7 +538,7 @@ namespace ZenviNia.Structure
         }
         /// <summary>
         /// Each line is tried as a node, frame, area, section and then material, and the first
-        /// parser that accepts it takes it. Empty lines and lines djh matches are skipped.
+        /// parser that accepts it takes it. Empty lines and lines IsSkipLine matches are skipped.
         /// </summary>
         internal bool dde(List<string> fileText)
         {
