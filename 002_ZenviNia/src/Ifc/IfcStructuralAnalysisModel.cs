@@ -239,10 +239,10 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal void toStructureModel(StructureAnalysisModel structure, Transform transform, ConvertFromIfcOptions options)
 		{
-			int loadCaseId = structure.Lists.LoadCases.NextId(1);
-			int nodeId = structure.Lists.Nodes.NextId(1);
-			int memberId = structure.Lists.Members.NextId(1);
-			int elementId = structure.Lists.Elements2D.NextId(1);
+			int loadCaseId = structure.mData.mLoadPatterns.findLowestAvailableID(1);
+			int nodeId = structure.mData.mJoints.findLowestAvailableID(1);
+			int memberId = structure.mData.mFrames.findLowestAvailableID(1);
+			int elementId = structure.mData.mSAPAreas.findLowestAvailableID(1);
 			List<IfcObjectDefinition> others = new List<IfcObjectDefinition>();
 			// Groups come both from decomposition and from objects grouped directly under the
 			// model.
@@ -280,13 +280,13 @@ namespace ZenviNia.Ifc
 					{
 						// The id advances only when a member was written.
 						if (curveMember.setSAP(structure, ref memberId, this))
-							memberId = structure.Lists.Members.NextId(memberId);
+							memberId = structure.mData.mFrames.findLowestAvailableID(memberId);
 					}
 					else
 					{
 						IfcStructuralSurfaceMember surfaceMember = related as IfcStructuralSurfaceMember;
 						if (surfaceMember != null && surfaceMember.ToStructure(structure, options, ref elementId))
-							elementId = structure.Lists.Elements2D.NextId(elementId);
+							elementId = structure.mData.mSAPAreas.findLowestAvailableID(elementId);
 					}
 				}
 				catch (Exception) { }
@@ -304,10 +304,10 @@ namespace ZenviNia.Ifc
 			{
 				if (loadGroup.PredefinedType == IfcLoadGroupTypeEnum.LOAD_COMBINATION)
 				{
-					structure.Lists.Combinations.NextId(1);
+					structure.mData.mLoadCombinations.findLowestAvailableID(1);
 					int combinationId;
 					if (int.TryParse(loadGroup.Description, out combinationId))
-						_ = structure.Lists.Combinations[combinationId];
+						_ = structure.mData.mLoadCombinations[combinationId];
 				}
 			}
 			foreach (IfcGroup group in groups)
@@ -337,23 +337,23 @@ namespace ZenviNia.Ifc
 				// A group with no points, curve members or surface members makes no list.
 				if (points.Count > 0 || curveMembers.Count > 0 || surfaceMembers.Count > 0)
 				{
-					int listId = structure.Lists.Groups.NextId(1);
+					int listId = structure.mData.mLists.findLowestAvailableID(1);
 					List<int> nodeIds = new List<int>();
 					List<int> memberIds = curveMembers.ConvertAll(x => x.ID);
 					List<int> elementIds = new List<int>();
 					ZenviNia.Structure.StructLists.StructList list = new ZenviNia.Structure.StructLists.StructList(listId, group.Name, nodeIds, memberIds, elementIds);
-					structure.Lists.AddList(list);
+					structure.mData.AddList(list);
 				}
 			}
 			// Sections get colours spread evenly by index. With last = 4, sections 0 to 4 get 0,
 			// 0.25, 0.5, 0.75 and 1. When last is 0 this is skipped, which avoids dividing by
 			// zero.
-			int last = structure.Lists.Sections.Last;
+			int last = structure.mData.mSections.Last;
 			if (last > 0)
 			{
 				for (int i = 0; i <= last; i++)
 				{
-					ZenviNia.Structure.Props.StructPropSec section = structure.Lists.Sections[i];
+					ZenviNia.Structure.Props.StructPropSec section = structure.mData.mSections[i];
 					if (section != null)
 						section.Color = valleBex.contourColour((double)i / (double)last);
 				}

@@ -138,22 +138,22 @@ namespace ZenviNia.Ifc
                 ZenviNia.Structure.SAP.SAPFrame frame = new ZenviNia.Structure.SAP.SAPFrame();
                 // A CABLE becomes a cable, and a USERDEFINED member whose ObjectType equals
                 // strElement (ignoring case) becomes a link. Everything else stays a plain frame.
-                if (mPredefinedType == IfcStructuralCurveMemberTypeEnum.CABLE) frame = new ZenviNia.Structure.SAP.SAPCable();
+                if (mPredefinedType == IfcStructuralCurveMemberTypeEnum.CABLE) frame = new ZenviNia.Structure.SAP.SAPCableFrame();
                 else if (mPredefinedType == IfcStructuralCurveMemberTypeEnum.USERDEFINED && string.Compare(strElement, mObjectType, true) == 0)
                     frame = new ZenviNia.Structure.SAP.SAPLink();
                 frame.Model = sam;
                 frame.Guid = Guid;
-                index = sam.StructProject.pts.verifyId(index);
+                index = sam.mData.mFrames.findLowestAvailableID(index);
                 int parsedId;
                 int id = index;
                 // A positive integer in Name, or failing that in Description, becomes the label if
                 // that slot in pts is empty. For example, Name "12" with pts[12] free gives label
                 // 12. Otherwise the verified index is used.
-                if (int.TryParse(Name, out parsedId) && parsedId > 0 && sam.StructProject.pts[parsedId] == null)
+                if (int.TryParse(Name, out parsedId) && parsedId > 0 && sam.mData.mFrames[parsedId] == null)
                     id = parsedId;
-                else if (int.TryParse(Description, out parsedId) && parsedId > 0 && sam.StructProject.pts[parsedId] == null)
+                else if (int.TryParse(Description, out parsedId) && parsedId > 0 && sam.mData.mFrames[parsedId] == null)
                     id = parsedId;
-                frame.SAPLabel = id;
+                frame.mID = id;
                 // ID is overwritten so this member carries the exported label.
                 ID = id;
                 // An empty Name falls back to the label, e.g. "ifcElement_7".
@@ -167,8 +167,8 @@ namespace ZenviNia.Ifc
                 }
                 ZenviNia.Structure.Props.StructPropSec sec = detectProp(material, sam);
                 if (sec != null)
-                    frame.Section = sec.SAPLabel;
-                frame.Nodes = new int[2];
+                    frame.propID = sec.mID;
+                frame.mNodes = new int[2];
                 List<IfcEdge> edges = Representation.Extract<IfcEdge>();
                 Transform t = mm.getSAPTransform(this);
                 if (edges.Count == 1)
@@ -193,27 +193,27 @@ namespace ZenviNia.Ifc
                     }
                 }
                 // Nodes are read after the possible swap, so they match the curve ends.
-                frame.Nodes[0] = rels[0].RelatedStructuralConnection.ID;
+                frame.mNodes[0] = rels[0].RelatedStructuralConnection.ID;
                 IfcBoundaryNodeCondition cond = rels[0].AppliedCondition as IfcBoundaryNodeCondition;
                 // The end slot gets a default release here and is replaced at line 173 if the end
                 // has a condition.
                 if(cond != null)
-                    frame.Releases = new ZenviNia.Structure.Elements.StructElementRelease[] { cond.getRelease(), new ZenviNia.Structure.Elements.StructElementRelease() };
+                    frame.mReleases = new ZenviNia.Structure.Elements.StructElementRelease[] { cond.getRelease(), new ZenviNia.Structure.Elements.StructElementRelease() };
                 IfcMaterialProfileSetUsage mps = material as IfcMaterialProfileSetUsage;
                 if (mps != null)
                     frame.CardinalPoint = ZenviNia.Structure.SAP.SAPSect.getInt(mps.CardinalPoint);
-                frame.Nodes[1] = rels[1].RelatedStructuralConnection.ID;
+                frame.mNodes[1] = rels[1].RelatedStructuralConnection.ID;
                 IfcDirection dir = Axis;
                 if(dir != null)
                 {
-                    frame.updateVector(sam.StructProject.nds[frame.NodeA].Location + dir.Vector3d, 0);
+                    frame.offset(sam.mData.mJoints[frame.NodeA].ModelPoint + dir.Vector3d, 0);
                 }
                 cond = rels[1].AppliedCondition as IfcBoundaryNodeCondition;
                 if (cond != null)
                 {
-                    if (frame.Releases != null)
-                        frame.Releases[1] = cond.getRelease();
-                    else frame.Releases = new ZenviNia.Structure.Elements.StructElementRelease[] { new ZenviNia.Structure.Elements.StructElementRelease(), cond.getRelease() };
+                    if (frame.mReleases != null)
+                        frame.mReleases[1] = cond.getRelease();
+                    else frame.mReleases = new ZenviNia.Structure.Elements.StructElementRelease[] { new ZenviNia.Structure.Elements.StructElementRelease(), cond.getRelease() };
                 }
                 // When an axis curve exists, its ends are compared with the node locations.
                 // Offsets are stored only if either gap exceeds tol. For example, curve start
@@ -222,10 +222,10 @@ namespace ZenviNia.Ifc
                 Curve c = frame.mAxisCurve;
                 if (c != null)
                 {
-                    Point3d ptA = sam.StructProject.nds[frame.Nodes[0]].Location;
-                    Point3d ptB = sam.StructProject.nds[frame.Nodes[1]].Location;
+                    Point3d ptA = sam.StructProject.nds[frame.mNodes[0]].Location;
+                    Point3d ptB = sam.StructProject.nds[frame.mNodes[1]].Location;
                     if (c.PointAtStart.DistanceTo(ptA) > tol || c.PointAtEnd.DistanceTo(ptB) > tol)
-                        frame.Offsets = new Vector3d[] { c.PointAtStart - ptA, c.PointAtEnd - ptB };
+                        frame.mOffsets = new Vector3d[] { c.PointAtStart - ptA, c.PointAtEnd - ptB };
                     frame.mAxisCurve = null;
                 }
                 else
@@ -240,7 +240,7 @@ namespace ZenviNia.Ifc
                     {
                         // Both ends start at zero, so an eccentric start alone leaves the end
                         // offset at zero.
-                        frame.Offsets = new Vector3d[] { Vector3d.Zero, Vector3d.Zero };
+                        frame.mOffsets = new Vector3d[] { Vector3d.Zero, Vector3d.Zero };
                         IfcConnectionPointEccentricity ce = ecc.ConnectionConstraint as IfcConnectionPointEccentricity;
                         if (ce != null)
                         {
@@ -250,7 +250,7 @@ namespace ZenviNia.Ifc
                             {
                                 Point3d pt = pp.Location * Database.ScaleSI;
                                 Point3d ptR = pln.PointAt(pt.X, pt.Y, pt.Z);
-                                frame.Offsets[0] = ptR - pln.Origin;
+                                frame.mOffsets[0] = ptR - pln.Origin;
                             }
                             else
                             {
@@ -260,7 +260,7 @@ namespace ZenviNia.Ifc
                                 {
                                     v = ce.OffsetVector * Database.ScaleSI;
                                     Point3d ptR = pln.PointAt(v.X, v.Y, v.Z);
-                                    frame.Offsets[0] = ptR - pln.Origin;
+                                    frame.mOffsets[0] = ptR - pln.Origin;
                                 }
                             }
                         }
@@ -273,14 +273,14 @@ namespace ZenviNia.Ifc
                         {
                             // Offsets are created only if the start relation did not already
                             // create them, so an existing start offset is kept.
-                            if (frame.Offsets == null)
-                                frame.Offsets = new Vector3d[] { Vector3d.Zero, Vector3d.Zero };
+                            if (frame.mOffsets == null)
+                                frame.mOffsets = new Vector3d[] { Vector3d.Zero, Vector3d.Zero };
                             IfcPointOrVertexPoint pp = ce.PointOnRelatingElement;
                             if (pp != null)
                             {
                                 Point3d pt = pp.Location * Database.ScaleSI;
                                 Point3d ptR = pln.PointAt(pt.X, pt.Y, pt.Z);
-                                frame.Offsets[1] = ptR - pln.Origin;
+                                frame.mOffsets[1] = ptR - pln.Origin;
                             }
                             else
                             {
@@ -289,7 +289,7 @@ namespace ZenviNia.Ifc
                                 {
                                     v = ce.OffsetVector * Database.ScaleSI;
                                     Point3d ptR = pln.PointAt(v.X, v.Y, v.Z);
-                                    frame.Offsets[1] = ptR - pln.Origin;
+                                    frame.mOffsets[1] = ptR - pln.Origin;
                                 }
                             }
                         }
@@ -298,8 +298,8 @@ namespace ZenviNia.Ifc
                 // Default releases are applied to pin-joined members only when no boundary
                 // condition supplied any release. The start frees the last three flags and the end
                 // only the last two.
-                if (mPredefinedType == IfcStructuralCurveMemberTypeEnum.PIN_JOINED_MEMBER && frame.Releases == null)
-                    frame.Releases = new ZenviNia.Structure.Elements.StructElementRelease[] { new ZenviNia.Structure.Elements.StructElementRelease(false, false, false, true, true, true),
+                if (mPredefinedType == IfcStructuralCurveMemberTypeEnum.PIN_JOINED_MEMBER && frame.mReleases == null)
+                    frame.mReleases = new ZenviNia.Structure.Elements.StructElementRelease[] { new ZenviNia.Structure.Elements.StructElementRelease(false, false, false, true, true, true),
                         new ZenviNia.Structure.Elements.StructElementRelease(false, false, false, false, true, true) };
                 IfcPropertySet ps = FindPropertySet(strElementShortDescription) as IfcPropertySet;
                 if (ps != null)
@@ -307,7 +307,7 @@ namespace ZenviNia.Ifc
                     // The analysis section is attached even when none of the properties below is
                     // present.
                     ZenviNia.Structure.Props.StructPropSec.Section_Analysis analysis = new ZenviNia.Structure.Props.StructPropSec.Section_Analysis();
-                    frame.AnalysisSection = analysis;
+                    frame.mPropertyModifier = analysis;
                     // Each factor is copied only when its value is an IfcRatioMeasure, and other
                     // value types are ignored.
                     IfcPropertySingleValue spfy = ps.FindProperty(strShearDeformationAreaFactorY) as IfcPropertySingleValue;
@@ -353,7 +353,7 @@ namespace ZenviNia.Ifc
                             analysis.mTorsionMod = rm.Measure;
                     }
                 }
-                sam.StructProject.add(frame);
+                sam.mData.AddFrame(frame);
                 return true;
             }
             return false;
