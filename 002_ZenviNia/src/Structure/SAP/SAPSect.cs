@@ -112,11 +112,6 @@ namespace ZenviNia.Structure.SAP
         internal static string BackgroundName = "None";
         internal bool mIsAxisLocal = false;
         /// <summary>
-        /// The section name the analysis program gives a frame that has no section.
-        /// </summary>
-        internal static string BackgroundName = "None";
-        internal bool mIsAxisLocal = false;
-        /// <summary>
         /// When mStrDefinition is not empty, convert imports the section from it instead of
         /// building it from mStructProperty; mOrigName is the name it is imported under before it is
         /// renamed to Name.
@@ -438,9 +433,9 @@ namespace ZenviNia.Structure.SAP
                 int iRet = 0;
                 // Cover scales by len, and rebar areas by len squared.
                 if (mConcreteDesignAtts is SAPDesignConcreteBeamAtts beamAtts)
-                    iRet = model.PropFrame.SetRebarBeam(Name, beamAtts.mRebarMatLong, beamAtts.mRebarMatConfine, beamAtts.mCover * len, beamAtts.mCover * len, beamAtts.mAreaTopLeft * len * len, beamAtts.mAreaTopRight * len * len, beamAtts.mAreaBotLeft * len * len, beamAtts.mAreaBotRight * len * len);
+                    iRet = model.PropFrame.SetRebarBeam(Name, beamAtts.mRebarMatLong, beamAtts.mRebarMatConf, beamAtts.mClrTop * len, beamAtts.mClrBot * len, beamAtts.mAreaTopLeft * len * len, beamAtts.mAreaTopRight * len * len, beamAtts.mAreaBotLeft * len * len, beamAtts.mAreaBotRight * len * len);
                 else if (mConcreteDesignAtts is SAPDesignConcreteColumnAtts colAtts)
-                    iRet = model.PropFrame.SetRebarColumn(Name, colAtts.mRebarMatLong, colAtts.mRebarMatConfine, (mStructProperty is StructCircProperties ? 2 : 1), (int)colAtts.mConfineType + 1, colAtts.mCover * len, colAtts.mIncludeCover, colAtts.mNumberCSpacerAlongLengthEdge, colAtts.mNumberCBarsAlongLengthEdge, colAtts.mNumberCBarsAlongDepthEdge, colAtts.mNumberCBarsAlongWidthEdge, colAtts.mBarAreaCorner * len, colAtts.mBarAreaLengthEdge, colAtts.mBarAreaDepthEdge, colAtts.mBarAreaWidthEdge);
+                    iRet = model.PropFrame.SetRebarColumn(Name, colAtts.mRebarMatLong, colAtts.mRebarMatConf, (mStructProperty is StructCircProperties ? 2 : 1), (int)colAtts.mConfineType + 1, colAtts.mCover * len, colAtts.mNumCBars, colAtts.mNumR3Bars, colAtts.mNumR2Bars, colAtts.mSizeLong, colAtts.mSizeTie, colAtts.mSpacingTies * len, colAtts.mNumTwoD, colAtts.mNumThreeD, colAtts.mDesign);
                 if (iRet != 0)
                 {
                     valleBex.printMessage("Unable to Assign Reinforcement Atts to Section " + mID.ToString() + ":" + mDef + "\nDo I have permission to design and do all these strengths have > 0 value for strength");
