@@ -63,6 +63,10 @@ namespace ZenviNia.Structure
             /// Indicates wheter adjcaent frame elements can be merged into single frame element
             /// </summary>
             public bool MergeAdjacentCurveElements = true;
+            /// <summary>
+            /// Indicates whether horizontal beams without rotation or orientation node are placed by their top
+            /// </summary>
+            public bool AlignBeamsToTop = false;
             internal string BoundaryConditionsModifier = "";
             internal string MemberReleaseStartModifier = "";
         }
@@ -663,7 +667,7 @@ namespace ZenviNia.Structure
             {
                 switch (designType)
                 {
-                    case ZenviNia.Structure.Design.SAPDesignCode.Material.Concrete:
+                    case ZenviNia.Structure.Design.SAPDesignCode.Material.ConcreteFrame:
                         model.DesignConcrete.SetDesignSection(FrameName, SectionName, false, eItemType.Objects);
                         {
                             string s = "";

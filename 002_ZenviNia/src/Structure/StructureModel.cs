@@ -341,5 +341,5 @@ namespace ZenviNia.Structure
 /// </summary>
 internal class UserStringKeys
 {
-    internal static string mKey = global::StringResources.Get(179100), mRangeKey = global::StringResources.Get(179061);
+    internal static string mKey = global::StringResources.Get(179100), mRangeKey = global::StringResources.Get(179061), mRepGuidKey = "RepGuid";
 }

@@ -36,16 +36,17 @@ namespace ZenviNia.Structure.Elements
 		internal Point3d startExtra = Point3d.Unset;
 		internal Point3d endExtra = Point3d.Unset;
 		internal IfcStructuralCurveMemberTypeEnum mIFCTypeCurve = IfcStructuralCurveMemberTypeEnum.RIGID_JOINED_MEMBER;
+		internal bool globalOffset = true;
 
 		public StructElem(int id) : base(id)
 		{
 		}
 		public StructElem(IStructElement elem) : base((StructElementBase)elem)
 		{
-			mNodeIDs = new int[2];
-			mNodeIDs[0] = elem.NodeA;
-			mNodeIDs[1] = elem.NodeB;
-			mPropID = elem.PropID;
+			mNodes = new int[2];
+			mNodes[0] = elem.NodeA;
+			mNodes[1] = elem.NodeB;
+			propID = elem.PropID;
 		}
 
 		public Mesh Face
@@ -54,26 +55,26 @@ namespace ZenviNia.Structure.Elements
 			{
 				if (!IsArea())
 					return null;
-				if (mNodeIDs == null)
+				if (mNodes == null)
 					return null;
 				// mNumNodes, when set, limits how many of the stored nodes form the face.
-				int numVert = mNodeIDs.GetUpperBound(0) + 1;
+				int numVert = mNodes.GetUpperBound(0) + 1;
 				if (mNumNodes > 0)
 					numVert = mNumNodes;
 				if (numVert == 4)
 				{
 					// A quad whose fourth node repeats the first or third is treated as a
 					// triangle.
-					if (mNodeIDs[3] == mNodeIDs[0] || mNodeIDs[3] == mNodeIDs[2])
+					if (mNodes[3] == mNodes[0] || mNodes[3] == mNodes[2])
 						numVert = 3;
 				}
 				Mesh m = new Mesh();
 				for (int i = 0; i < numVert; i++)
 				{
-					StructNode n = master.dRhinoStructModel.mDicNodes[mNodeIDs[i]];
+					StructNode n = Model.mData.mJoints[mNodes[i]];
 					if (n == null)
 						return null;
-					m.Vertices.Add(n.mLoc);
+					m.Vertices.Add(n.ModelPoint);
 				}
 				if (numVert == 3)
 					m.Faces.AddFace(0, 1, 2);
@@ -157,8 +158,8 @@ namespace ZenviNia.Structure.Elements
 		internal StructElem(int id, int propID, int nodeA, int nodeB) : this(id, propID, new int[] { nodeA, nodeB }) { }
 		internal StructElem(int id, int propID, int[] nodes) : base(id)
 		{
-			mPropID = propID;
-			mNodeIDs = nodes;
+			propID = propID;
+			mNodes = nodes;
 			// Two nodes make a frame; any other count makes an area.
 			mType = nodes.Length == 2 ? ELEMTYPE.CURVE : ELEMTYPE.AREA;
 		}
@@ -193,19 +194,19 @@ namespace ZenviNia.Structure.Elements
 				catch (Exception) { }
 			}
 			mName = fields[3];
-			mNotes = fields[4];
+			mDescription = fields[4];
 			mDummy = Convert.ToBoolean(int.Parse(fields[5]));
 			int count = int.Parse(fields[pos++]);
 			if (count > 0)
 			{
-				mNodeIDs = new int[count];
+				mNodes = new int[count];
 				for (int i = 0; i < count; i++)
-					mNodeIDs[i] = int.Parse(fields[pos++]);
+					mNodes[i] = int.Parse(fields[pos++]);
 			}
-			mPropID = int.Parse(fields[pos++]);
-			mGroup = int.Parse(fields[pos++]);
+			propID = int.Parse(fields[pos++]);
+			mGroupID = int.Parse(fields[pos++]);
 			mMaterialID = int.Parse(fields[pos++]);
-			mOrientationNodeID = int.Parse(fields[pos++]);
+			mOrientNode = int.Parse(fields[pos++]);
 			RotationAngleInternal = double.Parse(fields[pos++]);
 			count = int.Parse(fields[pos++]);
 			if (count > 0)
@@ -243,9 +244,9 @@ namespace ZenviNia.Structure.Elements
 		internal virtual bool suppressRepresentation { get { return false; } }
 		internal bool hasNode(int nodeID)
 		{
-			for (int i = 0; i < mNodeIDs.Length; i++)
+			for (int i = 0; i < mNodes.Length; i++)
 			{
-				if (mNodeIDs[i] == nodeID)
+				if (mNodes[i] == nodeID)
 					return true;
 			}
 			return false;
@@ -257,36 +258,36 @@ namespace ZenviNia.Structure.Elements
 				return null;
 			if (IsArea())
 			{
-				if (mNodeIDs == null)
+				if (mNodes == null)
 					return null;
 				// A triangle is a 3-node array, or a 4-node array whose third and fourth ids
 				// match. Each result is the node's two neighbours around the loop.
-				if (mNodeIDs.GetUpperBound(0) == 2 || mNodeIDs[2] == mNodeIDs[3])
+				if (mNodes.GetUpperBound(0) == 2 || mNodes[2] == mNodes[3])
 				{
-					if (mNodeIDs[0] == nodeID)
-						return new List<int>(new int[] { mNodeIDs[2], mNodeIDs[1] });
-					if (mNodeIDs[1] == nodeID)
-						return new List<int>(new int[] { mNodeIDs[0], mNodeIDs[2] });
-					if (mNodeIDs[2] == nodeID)
-						return new List<int>(new int[] { mNodeIDs[1], mNodeIDs[0] });
+					if (mNodes[0] == nodeID)
+						return new List<int>(new int[] { mNodes[2], mNodes[1] });
+					if (mNodes[1] == nodeID)
+						return new List<int>(new int[] { mNodes[0], mNodes[2] });
+					if (mNodes[2] == nodeID)
+						return new List<int>(new int[] { mNodes[1], mNodes[0] });
 					return null;
 				}
-				if (mNodeIDs[0] == nodeID)
-					return new List<int>(new int[] { mNodeIDs[3], mNodeIDs[1] });
-				if (mNodeIDs[1] == nodeID)
-					return new List<int>(new int[] { mNodeIDs[0], mNodeIDs[2] });
-				if (mNodeIDs[2] == nodeID)
-					return new List<int>(new int[] { mNodeIDs[1], mNodeIDs[3] });
-				if (mNodeIDs[3] == nodeID)
-					return new List<int>(new int[] { mNodeIDs[2], mNodeIDs[0] });
+				if (mNodes[0] == nodeID)
+					return new List<int>(new int[] { mNodes[3], mNodes[1] });
+				if (mNodes[1] == nodeID)
+					return new List<int>(new int[] { mNodes[0], mNodes[2] });
+				if (mNodes[2] == nodeID)
+					return new List<int>(new int[] { mNodes[1], mNodes[3] });
+				if (mNodes[3] == nodeID)
+					return new List<int>(new int[] { mNodes[2], mNodes[0] });
 				return null;
 			}
-			if (mNodeIDs == null)
+			if (mNodes == null)
 				return null;
-			if (mNodeIDs[0] == nodeID)
-				return new List<int>(new int[] { mNodeIDs[1] });
-			if (mNodeIDs[1] == nodeID)
-				return new List<int>(new int[] { mNodeIDs[0] });
+			if (mNodes[0] == nodeID)
+				return new List<int>(new int[] { mNodes[1] });
+			if (mNodes[1] == nodeID)
+				return new List<int>(new int[] { mNodes[0] });
 			return null;
 		}
 		public bool addOffsets(Vector3d Offset, int Pos)
@@ -308,19 +309,19 @@ namespace ZenviNia.Structure.Elements
 		{
 			// Reverses orientation: swaps ends for lines, swaps 1 and 2 for triangles. Larger
 			// arrays keep node 0 and reverse the rest.
-			int nodeIndex = mNodeIDs.GetUpperBound(0);
+			int nodeIndex = mNodes.GetUpperBound(0);
 			if (nodeIndex == 1)
 			{
-				int nodeTemp = mNodeIDs[0];
-				mNodeIDs[0] = mNodeIDs[1];
-				mNodeIDs[1] = nodeTemp;
+				int nodeTemp = mNodes[0];
+				mNodes[0] = mNodes[1];
+				mNodes[1] = nodeTemp;
 				return true;
 			}
 			else if (nodeIndex == 2)
 			{
-				int nodeTemp = mNodeIDs[1];
-				mNodeIDs[1] = mNodeIDs[2];
-				mNodeIDs[2] = nodeTemp;
+				int nodeTemp = mNodes[1];
+				mNodes[1] = mNodes[2];
+				mNodes[2] = nodeTemp;
 				return true;
 			}
 			else if (IsSingular())
@@ -334,9 +335,9 @@ namespace ZenviNia.Structure.Elements
 				int halfSideCount = nodeIndex / 2;
 				for (int i = 0; i < halfSideCount; i++)
 				{
-					int nodeTemp = mNodeIDs[i + 1];
-					mNodeIDs[i + 1] = mNodeIDs[nodeIndex - i];
-					mNodeIDs[nodeIndex - i] = nodeTemp;
+					int nodeTemp = mNodes[i + 1];
+					mNodes[i + 1] = mNodes[nodeIndex - i];
+					mNodes[nodeIndex - i] = nodeTemp;
 				}
 				return true;
 			}
@@ -346,19 +347,19 @@ namespace ZenviNia.Structure.Elements
 		internal virtual void setAtts(StructCurveElemAtts e)
 		{
 			mType = ELEMTYPE.CURVE;
-			SAPSectLink link = master.dRhinoStructModel.mDicProps[mPropID] as SAPSectLink;
-			SAPSectCable cable = master.dRhinoStructModel.mDicProps[mPropID] as SAPSectCable;
+			SAPSectLink link = Model.mData.mSections[propID] as SAPSectLink;
+			SAPSectCable cable = Model.mData.mSections[propID] as SAPSectCable;
 			bool isLink = link != null;
 			bool isCable = cable != null;
 			if (e == null)
 			{
-				mName = (master.mPrefixNames ? (isLink ? "SSect: " : (isCable ? "Section: " : "")) : "") + mID.ToString();
+				mName = (Model.SaveExtraInformation ? (isLink ? "SSect: " : (isCable ? "Section: " : "")) : "") + mID.ToString();
 				return;
 			}
 			mColor = e.mColor;
-			mGroup = e.mGroup;
+			mGroupID = e.mGroup;
 
-			if (master.mPrefixNames)
+			if (Model.SaveExtraInformation)
 			{
 				mName = (isLink ? "SSect: " : (isCable ? "Section: " : "")) + mID.ToString() +
 					(e != null && !string.IsNullOrEmpty(e.Name) ? " - " + e.Name : "");
@@ -369,7 +370,7 @@ namespace ZenviNia.Structure.Elements
 				{
 					// Without prefixes, a name already used by another frame is made unique by
 					// putting the id in front.
-					SAPFrame SAPElem = master.dRhinoStructModel.mDicFrameElems.getByName(e.Name);
+					SAPFrame SAPElem = Model.mData.mFrames.getByName(e.Name);
 					if (SAPElem == null)
 						mName = e.Name;
 					else if (SAPElem != this)
@@ -426,7 +427,7 @@ namespace ZenviNia.Structure.Elements
 		{
 			// The orientation node, rotation and unity are cleared first so basePlane is the
 			// default plane. Only then is unity set to the target vector.
-			mOrientationNodeID = 0;
+			mOrientNode = 0;
 			RotationAngleInternal = 0;
 			unity = Vector3d.Unset;
 			Plane basePlane = OrientationPlane();
@@ -464,13 +465,13 @@ namespace ZenviNia.Structure.Elements
 			}
 			int count = mNumNodes;
 			if (count <= 0)
-				count = mNodeIDs.GetUpperBound(0) + 1;
+				count = mNodes.GetUpperBound(0) + 1;
 			Point3d sum = default(Point3d);
 			for (int i = 0; i < count; i++)
 			{
-				StructNode n = master.dRhinoStructModel.mDicNodes[mNodeIDs[i]];
+				StructNode n = Model.mData.mJoints[mNodes[i]];
 				if (n != null)
-					sum += n.mLoc;
+					sum += n.ModelPoint;
 			}
 			// Area midpoint is the average of the corner positions, scaled to CAD units. A missing
 			// node counts as the origin but still counts in the divisor.
@@ -513,28 +514,28 @@ namespace ZenviNia.Structure.Elements
 			Plane basePlane = Plane.Unset;
 			if (!IsArea())
 				return basePlane;
-			Struct2DProp prop = master.dRhinoStructModel.mDicStruct2DProps[mPropID];
-			StructNode n = master.dRhinoStructModel.mDicNodes[mNodeIDs[0]];
+			Struct2DProp prop = Model.mData.mAreaProps[propID];
+			StructNode n = Model.mData.mJoints[mNodes[0]];
 			if (n == null)
 				return basePlane;
-			Point3d pA = n.mLoc;
-			n = master.dRhinoStructModel.mDicNodes[mNodeIDs[1]];
+			Point3d pA = n.ModelPoint;
+			n = Model.mData.mJoints[mNodes[1]];
 			if (n == null)
 				return basePlane;
-			Point3d pB = n.mLoc;
-			n = master.dRhinoStructModel.mDicNodes[mNodeIDs[2]];
+			Point3d pB = n.ModelPoint;
+			n = Model.mData.mJoints[mNodes[2]];
 			if (n == null)
 				return basePlane;
-			Point3d pC = n.mLoc;
+			Point3d pC = n.ModelPoint;
 			Point3d pD = pA;
 			// A fourth corner counts only when the array has one and mNumNodes is zero or above 3.
 			// Otherwise pD stays at pA and the diagonals still give a normal.
-			bool hasFourth = mNodeIDs.GetUpperBound(0) > 2 && (mNumNodes == 0 || mNumNodes > 3);
+			bool hasFourth = mNodes.GetUpperBound(0) > 2 && (mNumNodes == 0 || mNumNodes > 3);
 			if (hasFourth)
 			{
-				n = master.dRhinoStructModel.mDicNodes[mNodeIDs[3]];
+				n = Model.mData.mJoints[mNodes[3]];
 				if (n != null)
-					pD = n.mLoc;
+					pD = n.ModelPoint;
 			}
 			Vector3d x, y, ortho;
 
@@ -578,7 +579,7 @@ namespace ZenviNia.Structure.Elements
 			Point3d p = getMidPoint();
 			if (prop.mGlobalAxis)
 			{
-				if (Math.Abs(Math.Cos(ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(ortho, Vector3d.XAxis))) > master.cosMinAxisAngle)
+				if (Math.Abs(Math.Cos(ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(ortho, Vector3d.XAxis))) > Model.mCosAngleTolerance)
 				{
 					Vector3d xx = Vector3d.CrossProduct(ortho, Vector3d.ZAxis);
 					Vector3d yy = Vector3d.CrossProduct(xx, ortho);
@@ -603,25 +604,25 @@ namespace ZenviNia.Structure.Elements
 			Plane basePlane = Plane.Unset;
 			if (!IsArea())
 				return basePlane;
-			StructNode n = master.dRhinoStructModel.mDicNodes[mNodeIDs[0]];
+			StructNode n = Model.mData.mJoints[mNodes[0]];
 			if (n == null)
 				return basePlane;
-			Point3d pA = n.mLoc;
-			n = master.dRhinoStructModel.mDicNodes[mNodeIDs[1]];
+			Point3d pA = n.ModelPoint;
+			n = Model.mData.mJoints[mNodes[1]];
 			if (n == null)
 				return basePlane;
-			Point3d pB = n.mLoc;
-			n = master.dRhinoStructModel.mDicNodes[mNodeIDs[2]];
+			Point3d pB = n.ModelPoint;
+			n = Model.mData.mJoints[mNodes[2]];
 			if (n == null)
 				return basePlane;
-			Point3d pC = n.mLoc;
+			Point3d pC = n.ModelPoint;
 			Point3d pD = pA;
-			bool hasFourth = mNodeIDs.GetUpperBound(0) > 2 && (mNumNodes == 0 || mNumNodes > 3);
+			bool hasFourth = mNodes.GetUpperBound(0) > 2 && (mNumNodes == 0 || mNumNodes > 3);
 			if (hasFourth)
 			{
-				n = master.dRhinoStructModel.mDicNodes[mNodeIDs[3]];
+				n = Model.mData.mJoints[mNodes[3]];
 				if (n != null)
-					pD = n.mLoc;
+					pD = n.ModelPoint;
 			}
 			if (mOffsets != null)
 			{
@@ -657,7 +658,7 @@ namespace ZenviNia.Structure.Elements
 			y.Unitize();
 			Vector3d ortho = Vector3d.CrossProduct(x, y);
 			Point3d p = getMidPoint();
-			if (Math.Cos(ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.XAxis, ortho)) > master.cosMinAxisAngle)
+			if (Math.Cos(ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.XAxis, ortho)) > Model.mCosAngleTolerance)
 			{
 				Vector3d xx = Vector3d.CrossProduct(ortho, Vector3d.ZAxis);
 				xx.Unitize();
@@ -702,26 +703,26 @@ namespace ZenviNia.Structure.Elements
 			Point3d pt = Point3d.Unset;
 			if (IsArea())
 			{
-				Struct2DProp prop = master.dRhinoStructModel.mDicStruct2DProps[mPropID];
-				StructNode n = master.dRhinoStructModel.mDicNodes[mNodeIDs[0]];
+				Struct2DProp prop = Model.mData.mAreaProps[propID];
+				StructNode n = Model.mData.mJoints[mNodes[0]];
 				if (n == null)
 					return Plane.Unset;
-				Point3d pA = n.mLoc;
-				n = master.dRhinoStructModel.mDicNodes[mNodeIDs[1]];
+				Point3d pA = n.ModelPoint;
+				n = Model.mData.mJoints[mNodes[1]];
 				if (n == null)
 					return Plane.Unset;
-				Point3d pB = n.mLoc;
-				n = master.dRhinoStructModel.mDicNodes[mNodeIDs[2]];
+				Point3d pB = n.ModelPoint;
+				n = Model.mData.mJoints[mNodes[2]];
 				if (n == null)
 					return Plane.Unset;
-				Point3d pC = n.mLoc;
+				Point3d pC = n.ModelPoint;
 				Point3d pD = pA;
-				bool hasFourth = mNodeIDs.GetUpperBound(0) > 2 && (mNumNodes == 0 || mNumNodes > 3);
+				bool hasFourth = mNodes.GetUpperBound(0) > 2 && (mNumNodes == 0 || mNumNodes > 3);
 				if (hasFourth)
 				{
-					n = master.dRhinoStructModel.mDicNodes[mNodeIDs[3]];
+					n = Model.mData.mJoints[mNodes[3]];
 					if (n != null)
-						pD = n.mLoc;
+						pD = n.ModelPoint;
 				}
 				Vector3d x, y, ortho;
 
@@ -778,7 +779,7 @@ namespace ZenviNia.Structure.Elements
 				}
 				// With an orthogonal property the local axes follow the global axes. Z is used as
 				// reference unless the normal lies within the minimum angle of global X.
-				if (Math.Cos(ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.XAxis, ortho)) > master.cosMinAxisAngle)
+				if (Math.Cos(ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.XAxis, ortho)) > Model.mCosAngleTolerance)
 				{
 					Vector3d xx = Vector3d.CrossProduct(ortho, Vector3d.ZAxis);
 					xx.Unitize();
@@ -815,12 +816,12 @@ namespace ZenviNia.Structure.Elements
 			Point3d end = start + curveLoc.TangentAt(curveLoc.Domain.Min);
 			Plane axisPlane = Plane.Unset;
 			// An orientation node sets the reference point. A valid unity vector overrides it.
-			if (mOrientationNodeID > 0)
+			if (mOrientNode > 0)
 			{
-				StructNode n = master.dRhinoStructModel.mDicNodes[mOrientationNodeID];
+				StructNode n = Model.mData.mJoints[mOrientNode];
 				if (n == null)
 					return axisPlane;
-				pt = n.mLoc;
+				pt = n.ModelPoint;
 			}
 			if (unity.IsValid)
 				pt = start + unity;
@@ -843,16 +844,16 @@ namespace ZenviNia.Structure.Elements
 			}
 			else
 			{
-				if (mNodeIDs[0] == mNodeIDs[1])
+				if (mNodes[0] == mNodes[1])
 					return Line.Unset;
-				StructNode n = master.dRhinoStructModel.mDicNodes[mNodeIDs[0]];
+				StructNode n = Model.mData.mJoints[mNodes[0]];
 				if (n == null)
 					return Line.Unset;
-				pA = n.mLoc;
-				n = master.dRhinoStructModel.mDicNodes[mNodeIDs[1]];
+				pA = n.ModelPoint;
+				n = Model.mData.mJoints[mNodes[1]];
 				if (n == null)
 					return Line.Unset;
-				pB = n.mLoc;
+				pB = n.ModelPoint;
 			}
 
 			Point3d ptA = pA;
@@ -895,7 +896,7 @@ namespace ZenviNia.Structure.Elements
 			Transform tr = mat4x4(1);
 			if (!tr.IsValid)
 				return null;
-			StructPropSec ss = master.dRhinoStructModel.mDicProps[mPropID];
+			StructPropSec ss = Model.mData.mSections[propID];
 			if (ss == null)
 				return null;
 			Plane p = OrientationPlane();
@@ -918,7 +919,7 @@ namespace ZenviNia.Structure.Elements
 		}
 		protected virtual Brep getBrepWorker(bool accurate)
 		{
-			StructPropSec ss = master.dRhinoStructModel.mDicProps[mPropID];
+			StructPropSec ss = Model.mData.mSections[propID];
 			if (ss == null)
 				return null;
 			Curve c = curveLoc;
@@ -960,7 +961,7 @@ namespace ZenviNia.Structure.Elements
 				Curve c = curveLoc;
 				if (c == null)
 					return null;
-				StructPropSec ss = master.dRhinoStructModel.mDicProps[mPropID];
+				StructPropSec ss = Model.mData.mSections[propID];
 				if (ss == null)
 					return null;
 				Plane p = OrientationPlane();
@@ -1033,20 +1034,20 @@ namespace ZenviNia.Structure.Elements
 		internal List<Point3d> points()
 		{
 			List<Point3d> pts = new List<Point3d>();
-			for (int i = 0; i <= mNodeIDs.GetUpperBound(0); i++)
+			for (int i = 0; i <= mNodes.GetUpperBound(0); i++)
 			{
-				StructNode n = master.dRhinoStructModel.mDicNodes[mNodeIDs[i]];
+				StructNode n = Model.mData.mJoints[mNodes[i]];
 				if (n == null)
 					return null;
-				pts.Add(n.mLoc);
+				pts.Add(n.ModelPoint);
 			}
 			return pts;
 		}
 		internal Point3d point(int i)
 		{
-			if (i > mNodeIDs.GetUpperBound(0))
+			if (i > mNodes.GetUpperBound(0))
 				return Point3d.Unset;
-			return master.dRhinoStructModel.mDicNodes[mNodeIDs[i]].mLoc;
+			return Model.mData.mJoints[mNodes[i]].ModelPoint;
 		}
 		internal List<StructElem> ContinuousSameDimension() { return continuousElement(ContElemMode.DIM, true); }
 		internal enum ContElemMode { NODE_A, NODE_B, DIM };
@@ -1063,8 +1064,8 @@ namespace ZenviNia.Structure.Elements
 			if (line == null)
 				return new List<StructElem>();
 			List<StructElem> elems = new List<StructElem>();
-			StructNode nodeA = master.dRhinoStructModel.mDicNodes[mNodeIDs[0]];
-			StructNode nodeB = master.dRhinoStructModel.mDicNodes[mNodeIDs[1]];
+			StructNode nodeA = Model.mData.mJoints[mNodes[0]];
+			StructNode nodeB = Model.mData.mJoints[mNodes[1]];
 			Plane p = OrientationPlane();
 			if (mode == ContElemMode.DIM)
 				elems.Add(this);
@@ -1082,14 +1083,14 @@ namespace ZenviNia.Structure.Elements
 				}
 				if (!released && nodeB != null)
 				{
-					foreach (int id in nodeB.mElementIDs)
+					foreach (int id in nodeB.mElementIds)
 					{
 						if (id == mID)
 							continue;
-						StructElem elem = master.dRhinoStructModel.mDicFrameElems[id];
+						StructElem elem = Model.mData.mFrames[id];
 						// Neighbours need the same property, no IFC element yet and must not be
 						// dummies. Members already exported are never merged twice.
-						if (elem == null || elem.mPropID != mPropID || elem.mIfcElement != null || elem.mDummy)
+						if (elem == null || elem.propID != propID || elem.mIfcElement != null || elem.mDummy)
 							continue;
 						LineCurve line2 = elem.curveLoc as LineCurve;
 						if (line2 == null)
@@ -1141,12 +1142,12 @@ namespace ZenviNia.Structure.Elements
 			}
 			if (releasedA || nodeA == null)
 				return elems;
-			foreach (int id in nodeA.mElementIDs)
+			foreach (int id in nodeA.mElementIds)
 			{
 				if (id == mID)
 					continue;
-				StructElem elem = master.dRhinoStructModel.mDicFrameElems[id];
-				if (elem == null || elem.mPropID != mPropID || elem.mIfcElement != null || elem.mDummy)
+				StructElem elem = Model.mData.mFrames[id];
+				if (elem == null || elem.propID != propID || elem.mIfcElement != null || elem.mDummy)
 					continue;
 				LineCurve line2 = elem.curveLoc as LineCurve;
 				if (line2 == null)
@@ -1202,16 +1203,16 @@ namespace ZenviNia.Structure.Elements
 				else
 				{
 					// A zero-length element with both ends on one node gives no curve.
-					if (mNodeIDs[0] == mNodeIDs[1])
+					if (mNodes[0] == mNodes[1])
 						return null;
-					StructNode n = master.dRhinoStructModel.mDicNodes[mNodeIDs[0]];
+					StructNode n = Model.mData.mJoints[mNodes[0]];
 					if (n == null)
 						return null;
-					pA = n.mLoc;
-					n = master.dRhinoStructModel.mDicNodes[mNodeIDs[1]];
+					pA = n.ModelPoint;
+					n = Model.mData.mJoints[mNodes[1]];
 					if (n == null)
 						return null;
-					pB = n.mLoc;
+					pB = n.ModelPoint;
 				}
 
 				Point3d ptA = pA;
@@ -1241,20 +1242,20 @@ namespace ZenviNia.Structure.Elements
 			List<Point3d> pts = new List<Point3d>(count);
 			for (int j = 0; j < count - 1; j++)
 			{
-				StructNode n2 = master.dRhinoStructModel.mDicNodes[nodes[j]];
+				StructNode n2 = Model.mData.mJoints[nodes[j]];
 				if (n2 == null)
 					return null;
-				pts.Add(n2.mLoc);
+				pts.Add(n2.ModelPoint);
 			}
 			int k = nodes[count - 1];
 			// A trailing node id of 0, or one equal to the previous id, marks a triangle and is
 			// left out.
 			if (k != 0 && k != nodes[count - 2])
 			{
-				StructNode n3 = master.dRhinoStructModel.mDicNodes[k];
+				StructNode n3 = Model.mData.mJoints[k];
 				if (n3 == null)
 					return null;
-				pts.Add(n3.mLoc);
+				pts.Add(n3.ModelPoint);
 			}
 			pts.Add(pts[0]);
 			// Four corners plus the closing point use the corner-point brep. Other counts use a
@@ -1272,16 +1273,16 @@ namespace ZenviNia.Structure.Elements
 			Brep BRP = null;
 			// A zero fourth id marks a pyramid. The base uses nodes 0–2, and node 4 is the apex
 			// for three sides.
-			if (mNodeIDs[3] == 0)
+			if (mNodes[3] == 0)
 			{
 				Brep[] faces = new Brep[4];
-				List<int> nodes = new List<int>() { mNodeIDs[0], mNodeIDs[1], mNodeIDs[2] };
+				List<int> nodes = new List<int>() { mNodes[0], mNodes[1], mNodes[2] };
 				faces[0] = planarFace(nodes);
-				nodes = new List<int>() { mNodeIDs[0], mNodeIDs[1], mNodeIDs[4] };
+				nodes = new List<int>() { mNodes[0], mNodes[1], mNodes[4] };
 				faces[1] = planarFace(nodes);
-				nodes = new List<int>() { mNodeIDs[1], mNodeIDs[2], mNodeIDs[4] };
+				nodes = new List<int>() { mNodes[1], mNodes[2], mNodes[4] };
 				faces[2] = planarFace(nodes);
-				nodes = new List<int>() { mNodeIDs[2], mNodeIDs[3], mNodeIDs[4] };
+				nodes = new List<int>() { mNodes[2], mNodes[3], mNodes[4] };
 				faces[3] = planarFace(nodes);
 				Brep[] bes = Brep.JoinBreps(faces, tol);
 				// Only a single joined brep counts as success. Partial joins give null.
@@ -1292,17 +1293,17 @@ namespace ZenviNia.Structure.Elements
 			// A hexahedron: 0–3 form the bottom ring and 4–7 the top ring, joined by four side
 			// quads.
 			Brep[] sides = new Brep[6];
-			List<int> quad = new List<int>() { mNodeIDs[0], mNodeIDs[1], mNodeIDs[2], mNodeIDs[3] };
+			List<int> quad = new List<int>() { mNodes[0], mNodes[1], mNodes[2], mNodes[3] };
 			sides[0] = planarFace(quad);
-			quad = new List<int>() { mNodeIDs[4], mNodeIDs[5], mNodeIDs[6], mNodeIDs[7] };
+			quad = new List<int>() { mNodes[4], mNodes[5], mNodes[6], mNodes[7] };
 			sides[1] = planarFace(quad);
-			quad = new List<int>() { mNodeIDs[0], mNodeIDs[1], mNodeIDs[5], mNodeIDs[4] };
+			quad = new List<int>() { mNodes[0], mNodes[1], mNodes[5], mNodes[4] };
 			sides[2] = planarFace(quad);
-			quad = new List<int>() { mNodeIDs[1], mNodeIDs[2], mNodeIDs[6], mNodeIDs[5] };
+			quad = new List<int>() { mNodes[1], mNodes[2], mNodes[6], mNodes[5] };
 			sides[3] = planarFace(quad);
-			quad = new List<int>() { mNodeIDs[2], mNodeIDs[3], mNodeIDs[7], mNodeIDs[6] };
+			quad = new List<int>() { mNodes[2], mNodes[3], mNodes[7], mNodes[6] };
 			sides[4] = planarFace(quad);
-			quad = new List<int>() { mNodeIDs[3], mNodeIDs[0], mNodeIDs[4], mNodeIDs[7] };
+			quad = new List<int>() { mNodes[3], mNodes[0], mNodes[4], mNodes[7] };
 			sides[5] = planarFace(quad);
 			Brep[] joined = Brep.JoinBreps(sides, tol);
 			if (joined.Length == 1)
@@ -1313,7 +1314,7 @@ namespace ZenviNia.Structure.Elements
 		{
 			if (mAxisCurve != null)
 				return Brep.CreatePlanarBreps(new Rhino.Collections.CurveList(new Curve[] { mAxisCurve }))[0];
-			Brep face = planarFace(mNodeIDs.ToList());
+			Brep face = planarFace(mNodes.ToList());
 			if (face == null)
 				return null;
 			return face;
@@ -1324,10 +1325,10 @@ namespace ZenviNia.Structure.Elements
 			attr.Name = genName();
 			// The user string records this element's id and the id of the last element in its
 			// merged run.
-			attr.SetUserString(StructUserText.propID, "<Model=" + mID.ToString() + ";BRP_IDS=" + layer.ToString());
+			attr.SetUserString(UserStringKeys.mRangeKey, "<Model=" + mID.ToString() + ";BRP_IDS=" + layer.ToString());
 			if (layer != mID)
 			{
-				StructElem elem = master.dRhinoStructModel.mDicFrameElems[layer];
+				StructElem elem = Model.mData.mFrames[layer];
 				if (elem != null)
 					attr.Name = attr.Name + ": " + elem.genName();
 				else
@@ -1335,7 +1336,7 @@ namespace ZenviNia.Structure.Elements
 			}
 			if (IsCurve())
 			{
-				StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
+				StructPropSec prop = Model.mData.mSections[propID];
 				if (prop != null)
 				{
 					attr.LayerIndex = prop.get3DLayer(doc);
@@ -1349,7 +1350,7 @@ namespace ZenviNia.Structure.Elements
 			}
 			else
 			{
-				Struct2DProp prop2D = master.dRhinoStructModel.mDicStruct2DProps.getByID(mPropID);
+				Struct2DProp prop2D = Model.mData.mAreaProps.getByID(propID);
 				if (prop2D != null)
 					attr.LayerIndex = prop2D.get3DLayer(doc);
 			}
@@ -1362,7 +1363,7 @@ namespace ZenviNia.Structure.Elements
 		}
 		internal static bool hasBRP(ObjectAttributes attr)
 		{
-			string strUserAttr = attr.GetUserString(StructUserText.propID);
+			string strUserAttr = attr.GetUserString(UserStringKeys.mRangeKey);
 			if (strUserAttr == null || strUserAttr == "")
 				return false;
 			return true;
@@ -1370,10 +1371,10 @@ namespace ZenviNia.Structure.Elements
 		internal List<int> ElementsIncludes(RhinoDoc doc)
 		{
 			List<int> includes = new List<int>();
-			RhinoObject rhObj = doc.Objects.Find(mGuid);
+			RhinoObject rhObj = doc.Objects.Find(Guid);
 			if (rhObj == null)
 				return null;
-			string strUserAttr = rhObj.Attributes.GetUserString(StructUserText.propID);
+			string strUserAttr = rhObj.Attributes.GetUserString(UserStringKeys.mRangeKey);
 			if (strUserAttr != null && strUserAttr != "")
 			{
 				String[] split = strUserAttr.Split(new char[] { ' ', '<', '=', ';' });
@@ -1393,7 +1394,7 @@ namespace ZenviNia.Structure.Elements
 		{
 			if (suppressRepresentation)
 				return mID;
-			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
+			StructPropSec prop = Model.mData.mSections[propID];
 			if (prop == null)
 				return mID;
 			if (mDummy && !StructureModel.mDocOptions.optDrawDummy)
@@ -1426,7 +1427,7 @@ namespace ZenviNia.Structure.Elements
 				// is drawn.
 				if (dThickTemp <= 0)
 				{
-					Struct2DProp prop2D = master.dRhinoStructModel.mDicStruct2DProps.getByID(mPropID);
+					Struct2DProp prop2D = Model.mData.mAreaProps.getByID(propID);
 					if (prop2D == null)
 						return mID;
 					dThickTemp = prop2D.mThickness;
@@ -1436,10 +1437,10 @@ namespace ZenviNia.Structure.Elements
 					return mID;
 
 				List<Point3d> pts = new List<Point3d>();
-				int limit = mNumNodes > 0 ? mNumNodes : mNodeIDs.GetUpperBound(0) + 1;
+				int limit = mNumNodes > 0 ? mNumNodes : mNodes.GetUpperBound(0) + 1;
 				for (int i = 0; i < limit; i++)
 				{
-					Point3d pt = master.dRhinoStructModel.mDicNodes[mNodeIDs[i]].mLoc;
+					Point3d pt = Model.mData.mJoints[mNodes[i]].ModelPoint;
 					pts.Add(pt);
 				}
 				Brep[] faces = Brep.CreatePlanarBreps(new PolylineCurve(pts), tol);
@@ -1450,10 +1451,10 @@ namespace ZenviNia.Structure.Elements
 						face = SolidTools.thicken(face, dThickTemp, tol);
 
 					face.Transform(SolviFen.SolviFen.mXformToCAD);
-					mGuid = doc.Objects.AddBrep(face, attr2);
+					Guid = doc.Objects.AddBrep(face, attr2);
 					RhinoObject rhObj = doc.Objects.Find(Guid);
 					ObjectAttributes attr3 = rhObj.Attributes;
-					attr3.SetUserString(StructUserText.repGuid, mGuid.ToString());
+					attr3.SetUserString(UserStringKeys.mRepGuidKey, Guid.ToString());
 					attr3.LayerIndex = attr3.LayerIndex;
 					doc.Objects.ModifyAttributes(rhObj, attr3, true);
 					return mID;
@@ -1475,24 +1476,24 @@ namespace ZenviNia.Structure.Elements
 			}
 			else if (prop.getOuterProfile() != null)
 			{
-				int last = master.dRhinoStructModel.mDicFrameElems.Last;
+				int last = Model.mData.mFrames.Last;
 				if (!prop.mSectionOptions.mNoMerge)
 				{
 					if (prop.mSectionOptions.mMergeCurved && !StructureModel.mDocOptions.optDrawMeshElements && canMergeCurved(this))
 					{
-						next = master.dRhinoStructModel.mDicFrameElems[++END_ID];
+						next = Model.mData.mFrames[++END_ID];
 						// Following ids are merged while they join. Each absorbed member's own
 						// representation is deleted.
 						while (END_ID < last && canMergeCurved(next))
 						{
 							next.deleteRepresentation(doc);
-							next = master.dRhinoStructModel.mDicFrameElems[++END_ID];
+							next = Model.mData.mFrames[++END_ID];
 						}
 						next.deleteRepresentation(doc);
 						if (prop.mSectionOptions.mMiterStart)
 							startMiter = miterPlane(true, tol);
-						if (master.dRhinoStructModel.mDicProps[master.dRhinoStructModel.mDicFrameElems[END_ID].mPropID].mSectionOptions.mMiterEnd)
-							endMiter = master.dRhinoStructModel.mDicFrameElems[END_ID].miterPlane(false, tol);
+						if (Model.mData.mSections[Model.mData.mFrames[END_ID].propID].mSectionOptions.mMiterEnd)
+							endMiter = Model.mData.mFrames[END_ID].miterPlane(false, tol);
 						drawMergedCurved(doc, END_ID, startMiter, endMiter);
 						drawn = true;
 					}
@@ -1507,20 +1508,20 @@ namespace ZenviNia.Structure.Elements
 						double length = v.GetLength();
 						if (canMergeStraight(this, origin, dir, length))
 						{
-							next = master.dRhinoStructModel.mDicFrameElems[++END_ID];
+							next = Model.mData.mFrames[++END_ID];
 							v = next.curveLoc;
 							length += v.GetLength();
 							while (END_ID < last && canMergeStraight(next, origin, dir, length))
 							{
 								next.deleteRepresentation(doc);
-								next = master.dRhinoStructModel.mDicFrameElems[++END_ID];
+								next = Model.mData.mFrames[++END_ID];
 								v = next.curveLoc;
 								length += v.GetLength();
 							}
 							next.deleteRepresentation(doc);
 							if (prop.mSectionOptions.mMiterStart)
 								startMiter = miterPlane(true, tol);
-							if (master.dRhinoStructModel.mDicProps[master.dRhinoStructModel.mDicFrameElems[END_ID].mPropID].mSectionOptions.mMiterEnd)
+							if (Model.mData.mSections[Model.mData.mFrames[END_ID].propID].mSectionOptions.mMiterEnd)
 								endMiter = miterPlane(false, tol);
 							drawMergedStraight(doc, END_ID, startMiter, endMiter);
 							drawn = true;
@@ -1536,13 +1537,13 @@ namespace ZenviNia.Structure.Elements
 				// finds the single drawn object.
 				for (int id = mID; id <= END_ID; id++)
 				{
-					StructElem elem = master.dRhinoStructModel.mDicFrameElems[id];
-					elem.mGuid = mGuid;
+					StructElem elem = Model.mData.mFrames[id];
+					elem.Guid = Guid;
 					RhinoObject rhObj = doc.Objects.Find(elem.Guid);
 					if (rhObj != null)
 					{
 						ObjectAttributes attr = rhObj.Attributes;
-						attr.SetUserString(StructUserText.repGuid, mGuid.ToString());
+						attr.SetUserString(UserStringKeys.mRepGuidKey, Guid.ToString());
 						attr.LayerIndex = attr.LayerIndex;
 						doc.Objects.ModifyAttributes(rhObj, attr, true);
 					}
@@ -1552,7 +1553,7 @@ namespace ZenviNia.Structure.Elements
 		}
 		protected Brep getSweptBrep(Curve cl, double tol)
 		{
-			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
+			StructPropSec prop = Model.mData.mSections[propID];
 			if (prop == null)
 				return null;
 			Plane p = OrientationPlane();
@@ -1561,7 +1562,7 @@ namespace ZenviNia.Structure.Elements
 		private bool drawElement(RhinoDoc doc, Curve curve, double tol)
 		{
 			double scale = SolviFen.SolviFen.mScaleToCAD;
-			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
+			StructPropSec prop = Model.mData.mSections[propID];
 			if (prop == null)
 				return false;
 			SectionDrawOptions options = prop.mSectionOptions;
@@ -1578,16 +1579,16 @@ namespace ZenviNia.Structure.Elements
 					return false;
 				g.Transform(SolviFen.SolviFen.mXformToCAD);
 				if (g is Mesh)
-					mGuid = doc.Objects.AddMesh((Mesh)g, attr);
+					Guid = doc.Objects.AddMesh((Mesh)g, attr);
 				else if (g is Brep)
-					mGuid = doc.Objects.AddBrep((Brep)g, attr);
-				if (doc.Objects.Find(mGuid) != null)
+					Guid = doc.Objects.AddBrep((Brep)g, attr);
+				if (doc.Objects.Find(Guid) != null)
 				{
 					rhObj = doc.Objects.Find(Guid);
 					if (rhObj != null)
 					{
 						attr2 = rhObj.Attributes.Duplicate();
-						attr2.SetUserString(StructUserText.repGuid, mGuid.ToString());
+						attr2.SetUserString(UserStringKeys.mRepGuidKey, Guid.ToString());
 						attr2.LayerIndex = attr2.LayerIndex;
 						doc.Objects.ModifyAttributes(rhObj, attr2, true);
 					}
@@ -1604,12 +1605,12 @@ namespace ZenviNia.Structure.Elements
 			{
 				Mesh m = meshRep();
 				m.Transform(SolviFen.SolviFen.mXformToCAD);
-				mGuid = doc.Objects.AddMesh(m, attr);
-				if (doc.Objects.Find(mGuid) == null)
+				Guid = doc.Objects.AddMesh(m, attr);
+				if (doc.Objects.Find(Guid) == null)
 					return false;
 				rhObj = doc.Objects.Find(Guid);
 				attr2 = rhObj.Attributes.Duplicate();
-				attr2.SetUserString(StructUserText.repGuid, mGuid.ToString());
+				attr2.SetUserString(UserStringKeys.mRepGuidKey, Guid.ToString());
 				attr2.LayerIndex = attr2.LayerIndex;
 				doc.Objects.ModifyAttributes(rhObj, attr2, true);
 				return true;
@@ -1620,14 +1621,14 @@ namespace ZenviNia.Structure.Elements
 				startMiter = miterPlane(true, tol);
 			if (prop.mSectionOptions.mMiterEnd)
 				endMiter = miterPlane(false, tol);
-			mGuid = addExtrusion(doc, length, startMiter, endMiter, attr, cardinalPoint);
-			if (doc.Objects.Find(mGuid) == null)
+			Guid = addExtrusion(doc, length, startMiter, endMiter, attr, cardinalPoint);
+			if (doc.Objects.Find(Guid) == null)
 				return false;
 			rhObj = doc.Objects.Find(Guid);
 			if (rhObj != null)
 			{
 				attr2 = rhObj.Attributes.Duplicate();
-				attr2.SetUserString(StructUserText.repGuid, mGuid.ToString());
+				attr2.SetUserString(UserStringKeys.mRepGuidKey, Guid.ToString());
 				attr2.LayerIndex = attr2.LayerIndex;
 				doc.Objects.ModifyAttributes(rhObj, attr2, true);
 			}
@@ -1638,30 +1639,30 @@ namespace ZenviNia.Structure.Elements
 			int id;
 			double tol = doc.ModelAbsoluteTolerance * SolviFen.SolviFen.mScaleFromCAD;
 			List<Point3d> pts = new List<Point3d>();
-			int nodeID = mNodeIDs[0];
-			StructNode node = master.dRhinoStructModel.mDicNodes[nodeID];
+			int nodeID = mNodes[0];
+			StructNode node = Model.mData.mJoints[nodeID];
 			if (node == null)
 				return false;
-			Point3d pt = node.mLoc;
+			Point3d pt = node.ModelPoint;
 			if (mOffsets != null)
 				pt += mOffsets[0];
 			pts.Add(pt);
 			StructElem elem;
 			for (id = mID; id < endID; id++)
 			{
-				elem = master.dRhinoStructModel.mDicFrameElems[id];
-				nodeID = elem.mNodeIDs[1];
-				pt = master.dRhinoStructModel.mDicNodes[nodeID].mLoc;
+				elem = Model.mData.mFrames[id];
+				nodeID = elem.mNodes[1];
+				pt = Model.mData.mJoints[nodeID].ModelPoint;
 				if (elem.mOffsets != null)
 					pt += elem.mOffsets[1];
 				pts.Add(pt);
 			}
-			elem = master.dRhinoStructModel.mDicFrameElems[id];
-			nodeID = elem.mNodeIDs[1];
-			node = master.dRhinoStructModel.mDicNodes[nodeID];
+			elem = Model.mData.mFrames[id];
+			nodeID = elem.mNodes[1];
+			node = Model.mData.mJoints[nodeID];
 			if (node == null)
 				return false;
-			pt = node.mLoc;
+			pt = node.ModelPoint;
 			if (elem.mOffsets != null)
 				pt += elem.mOffsets[1];
 			pts.Add(pt);
@@ -1669,7 +1670,7 @@ namespace ZenviNia.Structure.Elements
 			List<Curve> profiles = new List<Curve>();
 			Curve profile;
 			StructPropSec otherProp;
-			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
+			StructPropSec prop = Model.mData.mSections[propID];
 			double extendStart = prop.mSectionOptions.mExtendStart;
 			if (startMiter != null)
 				extendStart += Math.Max(prop.mStructProperty.getWidth(), prop.mStructProperty.getDepth()) / Math.Atan(startMiter.mAngle);
@@ -1678,22 +1679,22 @@ namespace ZenviNia.Structure.Elements
 			if (extended != null)
 				path = extended;
 			Curve thisCurve = curveLoc;
-			Curve nextCurve = master.dRhinoStructModel.mDicFrameElems[mID + 1].curveLoc;
+			Curve nextCurve = Model.mData.mFrames[mID + 1].curveLoc;
 			Point3d nextMid = nextCurve.PointAt(nextCurve.Domain.Mid);
 			double span = thisCurve.PointAt(thisCurve.Domain.Mid).DistanceTo(nextMid);
 			Point3d pathStart = path.PointAtStart;
 			// The next member's midpoint is taken again at parameter 0.5, replacing the
 			// domain-midpoint value above.
-			nextMid = master.dRhinoStructModel.mDicFrameElems[mID + 1].curveLoc.PointAt(0.5);
+			nextMid = Model.mData.mFrames[mID + 1].curveLoc.PointAt(0.5);
 			double distance = pathStart.DistanceTo(nextMid);
 			StructBaseProperties otherSection;
 			StructBaseProperties thisSection = prop.mStructProperty;
-			elem = master.dRhinoStructModel.mDicFrameElems[mID + 1];
-			if (elem.mPropID == prop.mID)
+			elem = Model.mData.mFrames[mID + 1];
+			if (elem.propID == prop.mID)
 				profile = prop.getOuterProfile();
 			else
 			{
-				otherProp = master.dRhinoStructModel.mDicProps[elem.mPropID];
+				otherProp = Model.mData.mSections[elem.propID];
 				otherSection = otherProp.mStructProperty;
 				// The ratio is the distance from the extended path start to the next member's
 				// midpoint, divided by the span between the two members' midpoints. With a span of
@@ -1703,35 +1704,35 @@ namespace ZenviNia.Structure.Elements
 			if (elem.mSectTransform.IsValid)
 				profile.Transform(elem.mSectTransform);
 			Point3d orientPt = Point3d.Unset;
-			StructNode orientNode = master.dRhinoStructModel.mDicNodes[mOrientationNodeID];
+			StructNode orientNode = Model.mData.mJoints[mOrientNode];
 			if (orientNode != null)
-				orientPt = orientNode.mLoc;
+				orientPt = orientNode.ModelPoint;
 			// The first profile sits at the very start of the extended path, so the extension is
 			// covered before any member profiles are placed.
 			Transform tr = Transform.ChangeBasis(planeAt(path.Domain.Min, orientPt, path), Plane.WorldXY);
 			profile.Transform(tr);
 			profiles.Add(profile);
-			Point3d previous = master.dRhinoStructModel.mDicNodes[mNodeIDs[0]].mLoc;
+			Point3d previous = Model.mData.mJoints[mNodes[0]].ModelPoint;
 			double rotation = RotationAngleInternal;
 			// One profile per merged member, placed at the path point closest to that member's
 			// chord midpoint. RotationAngleInternal is overwritten per member so planeAt uses that
 			// member's roll. It is restored after the end profile.
 			for (id = mID; id <= endID; id++)
 			{
-				elem = master.dRhinoStructModel.mDicFrameElems[id];
+				elem = Model.mData.mFrames[id];
 				RotationAngleInternal = elem.RotationAngleInternal;
-				Point3d end = master.dRhinoStructModel.mDicNodes[elem.mNodeIDs[1]].mLoc;
+				Point3d end = Model.mData.mJoints[elem.mNodes[1]].ModelPoint;
 				if (elem.mOffsets != null)
 					end += elem.mOffsets[1];
 				Point3d mid = ZenviNia.Geometry.BasicOpenNurbs.calcMidPoint(previous, end);
-				prop = master.dRhinoStructModel.mDicProps[elem.mPropID];
+				prop = Model.mData.mSections[elem.propID];
 				profile = prop.getOuterProfile();
 				if (elem.mSectTransform.IsValid)
 					profile.Transform(elem.mSectTransform);
 				orientPt = Point3d.Unset;
-				orientNode = master.dRhinoStructModel.mDicNodes[elem.mOrientationNodeID];
+				orientNode = Model.mData.mJoints[elem.mOrientNode];
 				if (orientNode != null)
-					orientPt = orientNode.mLoc;
+					orientPt = orientNode.ModelPoint;
 				double t = 0;
 				path.ClosestPoint(mid, out t);
 				tr = Transform.ChangeBasis(planeAt(t, orientPt, path), Plane.WorldXY);
@@ -1739,8 +1740,8 @@ namespace ZenviNia.Structure.Elements
 				profiles.Add(profile);
 				previous = end;
 			}
-			StructElem last = master.dRhinoStructModel.mDicFrameElems[endID];
-			prop = master.dRhinoStructModel.mDicProps[last.mPropID];
+			StructElem last = Model.mData.mFrames[endID];
+			prop = Model.mData.mSections[last.propID];
 			double extendEnd = prop.mSectionOptions.mExtendEnd;
 			if (endMiter != null)
 				extendEnd += prop.mStructProperty.getWidth() / Math.Atan(endMiter.mAngle);
@@ -1748,9 +1749,9 @@ namespace ZenviNia.Structure.Elements
 			if (extended != null)
 				path = extended;
 			orientPt = Point3d.Unset;
-			orientNode = master.dRhinoStructModel.mDicNodes[last.mOrientationNodeID];
+			orientNode = Model.mData.mJoints[last.mOrientNode];
 			if (orientNode != null)
-				orientPt = orientNode.mLoc;
+				orientPt = orientNode.ModelPoint;
 			RotationAngleInternal = last.RotationAngleInternal;
 			// The end plane is taken on the unextended spine at the extended path's max parameter.
 			// The last member's roll is applied only for this call, then the saved rotation is
@@ -1760,12 +1761,12 @@ namespace ZenviNia.Structure.Elements
 			tr = Transform.ChangeBasis(endPlane, Plane.WorldXY);
 			Point3d pathEnd = path.PointAtEnd;
 			nextMid = last.curveLoc.PointAt(0.5);
-			StructElem before = master.dRhinoStructModel.mDicFrameElems[endID - 1];
+			StructElem before = Model.mData.mFrames[endID - 1];
 			Point3d beforeMid = before.curveLoc.PointAt(0.5);
 			span = nextMid.DistanceTo(beforeMid);
 			distance = pathEnd.DistanceTo(beforeMid);
 			thisSection = prop.mStructProperty;
-			otherProp = master.dRhinoStructModel.mDicProps[before.mPropID];
+			otherProp = Model.mData.mSections[before.propID];
 			if (prop.mID == otherProp.mID)
 				profile = prop.getOuterProfile().DuplicateCurve();
 			else
@@ -1804,7 +1805,7 @@ namespace ZenviNia.Structure.Elements
 				}
 				brep.Transform(SolviFen.SolviFen.mXformToCAD);
 				ObjectAttributes attr = setAttributes(doc, endID);
-				mGuid = doc.Objects.AddBrep(brep, attr);
+				Guid = doc.Objects.AddBrep(brep, attr);
 				return true;
 			}
 			valleBex.printMessage("Member: " + mID.ToString() + " surface/curve sweep failed to create Brep");
@@ -1813,29 +1814,29 @@ namespace ZenviNia.Structure.Elements
 		internal bool drawMergedStraight(RhinoDoc doc, int endID, MiterPlane startMiter, MiterPlane endMiter)
 		{
 			Curve c = curveLoc;
-			Point3d end = master.dRhinoStructModel.mDicFrameElems[endID].curveLoc.PointAtEnd;
+			Point3d end = Model.mData.mFrames[endID].curveLoc.PointAtEnd;
 			double length = end.DistanceTo(c.PointAtStart);
 			ObjectAttributes attr = setAttributes(doc, endID);
 			if (StructureModel.mDocOptions.optDrawMeshElements)
 			{
 				Transform tr = mat4x4(1);
-				Mesh m = master.dRhinoStructModel.mDicProps[mPropID].getMesh(mJustification);
+				Mesh m = Model.mData.mSections[propID].getMesh(mJustification);
 				if (m == null)
 					return false;
 				if (mSectTransform.IsValid)
 					m.Transform(mSectTransform);
 				m.Transform(tr);
 				m.Transform(SolviFen.SolviFen.mXformToCAD);
-				mGuid = doc.Objects.AddMesh(m, attr);
+				Guid = doc.Objects.AddMesh(m, attr);
 				return true;
 			}
-			mGuid = addExtrusion(doc, length, startMiter, endMiter, attr, cardinalPoint);
+			Guid = addExtrusion(doc, length, startMiter, endMiter, attr, cardinalPoint);
 			return true;
 		}
 		internal Brep taperedBrep(RhinoDoc doc)
 		{
 			double tol = doc.ModelAbsoluteTolerance * SolviFen.SolviFen.mScaleFromCAD;
-			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
+			StructPropSec prop = Model.mData.mSections[propID];
 			List<Curve> profiles = new List<Curve>(2);
 			Transform tr = mat4x4(1);
 			if (!tr.IsValid)
@@ -1852,7 +1853,7 @@ namespace ZenviNia.Structure.Elements
 		}
 		internal System.Guid addExtrusion(RhinoDoc doc, double length, MiterPlane startMiter, MiterPlane endMiter, ObjectAttributes attr, IfcCardinalPointReference cardinal)
 		{
-			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
+			StructPropSec prop = Model.mData.mSections[propID];
 			double extendStart = prop.mSectionOptions.mExtendStart * SolviFen.SolviFen.mScaleToCAD;
 			double extendEnd = prop.mSectionOptions.mExtendEnd * SolviFen.SolviFen.mScaleToCAD;
 			List<Curve> profiles = prop.getProfileCurves(cardinal);
@@ -1893,7 +1894,7 @@ namespace ZenviNia.Structure.Elements
 		}
 		internal Brep extrusionBrep(double length, MiterPlane startMiter, MiterPlane endMiter, bool accurate, double tol)
 		{
-			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
+			StructPropSec prop = Model.mData.mSections[propID];
 			double extendStart = prop.mSectionOptions.mExtendStart * SolviFen.SolviFen.mScaleToCAD;
 			double extendEnd = prop.mSectionOptions.mExtendEnd * SolviFen.SolviFen.mScaleToCAD;
 			if (startMiter != null)
@@ -1963,16 +1964,16 @@ namespace ZenviNia.Structure.Elements
 		internal static bool canMergeCurved(StructElem elem)
 		{
 			// Merging looks only at the next sequential id, so runs are contiguous in id order.
-			if (elem.mID >= elem.master.dRhinoStructModel.mDicFrameElems.Last)
+			if (elem.mID >= elem.Model.mData.mFrames.Last)
 				return false;
-			StructElem next = elem.master.dRhinoStructModel.mDicFrameElems[elem.mID + 1];
+			StructElem next = elem.Model.mData.mFrames[elem.mID + 1];
 			if (next == null)
 				return false;
 			if (next.mDummy)
 				return false;
 			if (!next.IsCurve())
 				return false;
-			StructPropSec prop = elem.master.dRhinoStructModel.mDicProps[next.mPropID];
+			StructPropSec prop = elem.Model.mData.mSections[next.propID];
 			if (prop == null)
 				return false;
 			if (prop.getOuterProfile() == null)
@@ -1983,10 +1984,10 @@ namespace ZenviNia.Structure.Elements
 				return false;
 			if (!prop.mSectionOptions.mMergeCurved)
 				return false;
-			if (elem.mNodeIDs[1] != next.mNodeIDs[0])
+			if (elem.mNodes[1] != next.mNodes[0])
 				return false;
 			// Property ids compared against a tolerance.
-			if (Math.Abs(elem.mPropID - next.mPropID) > elem.master.propertyTol)
+			if (Math.Abs(elem.propID - next.propID) > elem.Model.mTolerance)
 				return false;
 			if (elem.mSectTransform != next.mSectTransform)
 				return false;
@@ -2005,16 +2006,16 @@ namespace ZenviNia.Structure.Elements
 		}
 		internal static bool canMergeStraight(StructElem elem, Point3d origin, Vector3d direction, double length)
 		{
-			if (elem.mID >= elem.master.dRhinoStructModel.mDicFrameElems.Last)
+			if (elem.mID >= elem.Model.mData.mFrames.Last)
 				return false;
-			StructElem next = elem.master.dRhinoStructModel.mDicFrameElems[elem.mID + 1];
+			StructElem next = elem.Model.mData.mFrames[elem.mID + 1];
 			if (next == null)
 				return false;
 			if (next.mDummy)
 				return false;
 			if (!next.IsCurve())
 				return false;
-			StructPropSec prop = elem.master.dRhinoStructModel.mDicProps[next.mPropID];
+			StructPropSec prop = elem.Model.mData.mSections[next.propID];
 			if (prop == null)
 				return false;
 			if (prop.getOuterProfile() == null)
@@ -2030,7 +2031,7 @@ namespace ZenviNia.Structure.Elements
 			Point3d pt = c1.PointAtEnd;
 			if (pt.DistanceTo(c2.PointAtStart) > StructureModel.mDocOptions.pointTol)
 				return false;
-			if (elem.mPropID != next.mPropID)
+			if (elem.propID != next.propID)
 				return false;
 			double nextLength = c2.GetLength();
 			// The next end must lie at the running total length along the starting direction
@@ -2071,8 +2072,8 @@ namespace ZenviNia.Structure.Elements
 				return false;
 			ObjectAttributes attr = doc.CreateDefaultAttributes();
 			attr.LayerIndex = layer;
-			applyAttributes(attr);
-			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
+			setAttributes(attr);
+			StructPropSec prop = Model.mData.mSections[propID];
 			if (prop != null && prop.mColor != System.Drawing.Color.Empty)
 			{
 				attr.ObjectColor = prop.mColor;
@@ -2110,7 +2111,7 @@ namespace ZenviNia.Structure.Elements
 			Curve c = curveLoc;
 			if (c == null)
 			{
-				valleBex.printMessage("" + mID.ToString() + "" + mNodeIDs[0].ToString() + "" + mNodeIDs[1].ToString() + "");
+				valleBex.printMessage("" + mID.ToString() + "" + mNodes[0].ToString() + "" + mNodes[1].ToString() + "");
 				return false;
 			}
 			c.Transform(SolviFen.SolviFen.mXformToCAD);
@@ -2128,7 +2129,7 @@ namespace ZenviNia.Structure.Elements
 		{
 			if (!IsCurve())
 			{
-				StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
+				StructPropSec prop = Model.mData.mSections[propID];
 				if (prop != null && prop.getOuterProfile() != null)
 				{
 					Transform tr = mat4x4(1);
@@ -2141,7 +2142,7 @@ namespace ZenviNia.Structure.Elements
 					b.Transform(SolviFen.SolviFen.mXformToCAD);
 					ObjectAttributes attr = doc.CreateDefaultAttributes();
 					attr.Name = StructureAnalysisModel.mNamePrefix + "" + subTypeString() + "" + mID.ToString();
-					mGuid = doc.Objects.AddBrep(b, attr);
+					Guid = doc.Objects.AddBrep(b, attr);
 				}
 			}
 			return true;
@@ -2156,7 +2157,7 @@ namespace ZenviNia.Structure.Elements
 			{
 				// The start miter uses the element with the previous id, not a node neighbour. The
 				// ends must meet within tol.
-				other = master.dRhinoStructModel.mDicFrameElems[mID - 1];
+				other = Model.mData.mFrames[mID - 1];
 				if (other == null)
 					return null;
 				Curve prevCurve = other.curveLoc;
@@ -2170,9 +2171,9 @@ namespace ZenviNia.Structure.Elements
 			else
 			{
 				// There is no next element beyond the last id, so no end miter.
-				if (mID >= master.dRhinoStructModel.mDicFrameElems.Last)
+				if (mID >= Model.mData.mFrames.Last)
 					return null;
-				other = master.dRhinoStructModel.mDicFrameElems[mID + 1];
+				other = Model.mData.mFrames[mID + 1];
 				if (other == null)
 					return null;
 				pt = c.PointAtEnd;
@@ -2201,7 +2202,7 @@ namespace ZenviNia.Structure.Elements
 		}
 		internal bool deleteRepresentation(RhinoDoc doc)
 		{
-			return doc.Objects.Delete(mGuid, true);
+			return doc.Objects.Delete(Guid, true);
 		}
 		public override bool deleteObj(RhinoDoc rhinoDoc, bool removeHigher)
 		{
@@ -2229,7 +2230,7 @@ namespace ZenviNia.Structure.Elements
 			DatabaseIfc db = host.Database;
 			if (IsCurve())
 			{
-				StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
+				StructPropSec prop = Model.mData.mSections[propID];
 				if (prop == null)
 				{
 					valleBex.printMessage("" + mID.ToString() + "" + mName);
@@ -2266,11 +2267,11 @@ namespace ZenviNia.Structure.Elements
 				IfcMaterial material = null;
 				if (mMaterialID > 0)
 				{
-					StructMaterial structMaterial = master.dRhinoStructModel.mDicMaterials[mMaterialID];
+					StructMaterial structMaterial = Model.mData.mMaterials[mMaterialID];
 					if (structMaterial != null)
 						material = structMaterial.ToIfc(db, cache);
 				}
-				IfcMaterialProfileSet profileSet = prop.getMaterialProfileSet(db, master, material, cache);
+				IfcMaterialProfileSet profileSet = prop.getMaterialProfileSet(db, Model, material, cache);
 				if (!profileSet.PrimaryMaterialProfile().Profile.GetType().IsSubclassOf(typeof(IfcProfileDef)))
 					return null;
 				Vector3d direction = line.To - line.From;
@@ -2281,12 +2282,12 @@ namespace ZenviNia.Structure.Elements
 				{
 					// Top-aligned cardinal only for horizontal beams within 10° with no roll and
 					// no orientation node. Otherwise the explicit alignment would be overridden.
-					if (options.AlignBeamsToTop && direction.IsPerpendicularTo(Vector3d.ZAxis, angleTol) && Math.Abs(RotationAngleInternal) < 1e-6 && mOrientationNodeID == 0)
+					if (options.AlignBeamsToTop && direction.IsPerpendicularTo(Vector3d.ZAxis, angleTol) && Math.Abs(RotationAngleInternal) < 1e-6 && mOrientNode == 0)
 						cardinal = IfcCardinalPointReference.TOPMID;
 					IfcBeamType beamType = null;
 					// Types are cached per section property, so every member sharing a property
 					// references one IFC type.
-					if (!cache.BeamTypes.TryGetValue(prop.mID, out beamType))
+					if (!cache.mBeamTypes.TryGetValue(prop.mID, out beamType))
 					{
 						IfcBeamType newType;
 						if (profileSet.mTaperEnd != null)
@@ -2298,14 +2299,14 @@ namespace ZenviNia.Structure.Elements
 							newType = new IfcBeamType(prop.mName, profileSet, IfcBeamTypeEnum.BEAM);
 						beamType = newType;
 						db.Context.AddDeclared(beamType);
-						cache.BeamTypes[prop.mID] = beamType;
+						cache.mBeamTypes[prop.mID] = beamType;
 					}
 					element = new IfcBeamStandardCase(host, beamType, line, yAxis, cardinal, (List<Plane>)null, new List<int>()) { Guid = Guid, Name = Name };
 				}
 				else
 				{
 					IfcColumnType columnType = null;
-					if (!cache.ColumnTypes.TryGetValue(prop.mID, out columnType))
+					if (!cache.mColumnTypes.TryGetValue(prop.mID, out columnType))
 					{
 						IfcColumnType newType;
 						if (profileSet.mTaperEnd != null)
@@ -2317,22 +2318,22 @@ namespace ZenviNia.Structure.Elements
 							newType = new IfcColumnType(prop.mName, profileSet, IfcColumnTypeEnum.COLUMN);
 						columnType = newType;
 						db.Context.AddDeclared(columnType);
-						cache.ColumnTypes[prop.mID] = columnType;
+						cache.mColumnTypes[prop.mID] = columnType;
 					}
 					// Columns are always exported bottom-to-top.
 					if (line.From.Z > line.To.Z)
 						line = new Line(line.To, line.From);
 					element = new IfcColumn(host, columnType, line, yAxis, cardinal, (List<Plane>)null, new List<int>()) { Guid = Guid, Name = Name };
 				}
-				string globalId = KeyValueText.getValue(mNotes, "");
+				string globalId = KeyValueText.getValue(mDescription, "");
 				// A valid GUID stored in the notes is reused so re-export keeps the element's
 				// global id. Otherwise a new GUID is made and written back to the notes.
 				System.Guid guid = System.Guid.NewGuid();
 				if (!string.IsNullOrEmpty(globalId) && System.Guid.TryParse(globalId, out guid))
 					element.Guid = guid;
-				mNotes = KeyValueText.setValue(mNotes, "", element.Guid.ToString());
+				mDescription = KeyValueText.setValue(mDescription, "", element.Guid.ToString());
 				IfcStyleAssignmentSelect style;
-				if (cache.Styles.TryGetValue(mPropID, out style) && element.Representation != null)
+				if (cache.mStyleAssignments.TryGetValue(propID, out style) && element.Representation != null)
 				{
 					foreach (IfcRepresentationItem item in element.Representation.Representations.SelectMany<IfcShapeModel, IfcRepresentationItem>(x => x.Items))
 					{
@@ -2361,16 +2362,16 @@ namespace ZenviNia.Structure.Elements
 				}
 				return element;
 			}
-			if (mNodeIDs.Length != 0)
+			if (mNodes.Length != 0)
 			{
 				IfcStructuralSurfaceMember surfaceMember = mIfcMember as IfcStructuralSurfaceMember;
 				if (surfaceMember != null)
 					return convertSurfaceMember(host, surfaceMember, cache, storeys);
-				mNodeIDs.Select(x => nodeByID(x)).ToList();
+				mNodes.Select(x => nodeByID(x)).ToList();
 				Brep brep = CreateElemLoc();
 				if (brep == null)
 					return null;
-				Struct2DProp prop2D = master.dRhinoStructModel.mDicStruct2DProps[mPropID];
+				Struct2DProp prop2D = Model.mData.mAreaProps[propID];
 				if (prop2D == null)
 					return null;
 				if (prop2D.mThickness < db.Tolerance)
@@ -2383,14 +2384,14 @@ namespace ZenviNia.Structure.Elements
 					if (plane.Normal.IsParallelTo(Vector3d.ZAxis, Math.PI / 6) != 0)
 					{
 						IfcSlabType slabType = null;
-						if (!cache.SlabTypes.TryGetValue(prop2D.mID, out slabType))
+						if (!cache.mSlabTypes.TryGetValue(prop2D.mID, out slabType))
 						{
 							slabType = new IfcSlabType(db, prop2D.Name, IfcSlabTypeEnum.FLOOR);
-							StructMaterial structMaterial = master.dRhinoStructModel.mDicMaterials[prop2D.mMatIndex];
+							StructMaterial structMaterial = Model.mData.mMaterials[prop2D.mMatIndex];
 							IfcMaterial material = structMaterial == null ? null : structMaterial.ToIfc(db, cache);
 							IfcMaterialLayer layer = material == null ? new IfcMaterialLayer(db, prop2D.mThickness, prop2D.Name) : new IfcMaterialLayer(material, prop2D.mThickness, prop2D.Name);
 							slabType.MaterialSelect = new IfcMaterialLayerSet(layer, prop2D.Name);
-							cache.SlabTypes[prop2D.mID] = slabType;
+							cache.mSlabTypes[prop2D.mID] = slabType;
 						}
 						IfcRepresentationItem.ConvertCurveOptions curveOptions = new IfcRepresentationItem.ConvertCurveOptions(db);
 						IfcSlab slab = new IfcSlab((IfcObjectDefinition)host, slabType, brep, -prop2D.mThickness / 2, true, new List<Plane>(), curveOptions, new List<int>());
@@ -2399,19 +2400,19 @@ namespace ZenviNia.Structure.Elements
 					}
 					// Only quads within 30° of vertical become walls. The base line is the edge
 					// with the lowest midpoint, starting from edge 3→0.
-					if (plane.Normal.IsPerpendicularTo(Vector3d.ZAxis, Math.PI / 6) && mNodeIDs.Length == 4)
+					if (plane.Normal.IsPerpendicularTo(Vector3d.ZAxis, Math.PI / 6) && mNodes.Length == 4)
 					{
 						IfcWallType wallType = null;
-						if (!cache.WallTypes.TryGetValue(prop2D.mID, out wallType))
+						if (!cache.mWallTypes.TryGetValue(prop2D.mID, out wallType))
 						{
 							wallType = new IfcWallType(db, prop2D.Name, IfcWallTypeEnum.STANDARD);
-							StructMaterial structMaterial = master.dRhinoStructModel.mDicMaterials[prop2D.mMatIndex];
+							StructMaterial structMaterial = Model.mData.mMaterials[prop2D.mMatIndex];
 							IfcMaterial material = structMaterial == null ? null : structMaterial.ToIfc(db, cache);
 							IfcMaterialLayer layer = material == null ? new IfcMaterialLayer(db, prop2D.mThickness, prop2D.Name) : new IfcMaterialLayer(material, prop2D.mThickness, prop2D.Name);
 							wallType.MaterialSelect = new IfcMaterialLayerSet(layer, prop2D.Name);
-							cache.WallTypes[prop2D.mID] = wallType;
+							cache.mWallTypes[prop2D.mID] = wallType;
 						}
-						List<Point3d> pts = mNodeIDs.ToList().ConvertAll(x => nodeLocation(x));
+						List<Point3d> pts = mNodes.ToList().ConvertAll(x => nodeLocation(x));
 						Line baseLine = new Line(pts[3], pts[0]);
 						double height = pts[1].DistanceTo(pts[0]);
 						Point3d lowest = baseLine.PointAt(0.5);
@@ -2448,20 +2449,20 @@ namespace ZenviNia.Structure.Elements
 			{
 				// Node ids of zero or below mark unused corners (e.g. a triangle stored in four
 				// slots) and are left out of the face.
-				List<IfcVertexPoint> vertices = mNodeIDs.Where(x => x > 0).Select(x => nodeVertex(x)).ToList();
+				List<IfcVertexPoint> vertices = mNodes.Where(x => x > 0).Select(x => nodeVertex(x)).ToList();
 				return convertSurfaceAnalytic(model, vertices, cache);
 			}
 			// A frame whose two ends are one node is reported and skipped.
-			if (mNodeIDs[0] == mNodeIDs[1])
+			if (mNodes[0] == mNodes[1])
 			{
 				valleBex.printMessage("" + mID.ToString() + "" + ToString());
 				return null;
 			}
-			StructNode nodeA = master.dRhinoStructModel.mDicNodes[mNodeIDs[0]];
-			StructNode nodeB = master.dRhinoStructModel.mDicNodes[mNodeIDs[1]];
+			StructNode nodeA = Model.mData.mJoints[mNodes[0]];
+			StructNode nodeB = Model.mData.mJoints[mNodes[1]];
 			if (nodeA == null || nodeB == null)
 				return null;
-			StructPropSec prop = master.dRhinoStructModel.mDicProps[mPropID];
+			StructPropSec prop = Model.mData.mSections[propID];
 			Plane plane = OrientationPlane();
 			string objectType = "";
 			IfcBoundaryNodeCondition startCondition = null;
@@ -2484,18 +2485,18 @@ namespace ZenviNia.Structure.Elements
 			IfcMaterial material = null;
 			if (mMaterialID > 0)
 			{
-				StructMaterial structMaterial = master.dRhinoStructModel.mDicMaterials[mMaterialID];
+				StructMaterial structMaterial = Model.mData.mMaterials[mMaterialID];
 				if (structMaterial != null)
 					material = structMaterial.ToIfc(db, cache);
 			}
 			IfcMaterialProfileSet profileSet = null;
 			if (prop != null)
-				profileSet = prop.getMaterialProfileSet(db, master, material, cache);
+				profileSet = prop.getMaterialProfileSet(db, Model, material, cache);
 			IfcMaterialProfile profile = null;
 			if (profileSet != null)
 				profile = profileSet.mMaterialProfiles[0];
 			else if (prop != null)
-				profile = prop.getMaterialProfile(db, master, material, cache);
+				profile = prop.getMaterialProfile(db, Model, material, cache);
 			// Falls back to global Z when the orientation plane is invalid.
 			Vector3d orientation = plane.IsValid ? plane.YAxis : Vector3d.ZAxis;
 			IfcStructuralCurveMember member = new IfcStructuralCurveMember(model, nodeA.mIfcConnection, startAtts, nodeB.mIfcConnection, endAtts, profile, orientation, mID);
@@ -2537,11 +2538,11 @@ namespace ZenviNia.Structure.Elements
 			List<int> tags = new List<int>();
 			StructMaterial material = null;
 			if (mMaterialID > 0)
-				material = master.dRhinoStructModel.mDicMaterials[mMaterialID];
+				material = Model.mData.mMaterials[mMaterialID];
 			double thickness = mExtrusion;
 			double tol = 1e-6;
 			IfcFace face = new IfcFace(vertices, tags);
-			Struct2DProp prop = master.dRhinoStructModel.mDicStruct2DProps[mPropID];
+			Struct2DProp prop = Model.mData.mAreaProps[propID];
 			if (prop != null)
 			{
 				if (prop.mType == Struct2DProp.PROP2DTYPE.LOAD)
@@ -2549,9 +2550,9 @@ namespace ZenviNia.Structure.Elements
 				if (material == null)
 				{
 					if (prop.mMatIndex > 0)
-						material = master.dRhinoStructModel.mDicMaterials[prop.mMatIndex];
+						material = Model.mData.mMaterials[prop.mMatIndex];
 					else
-						material = master.dRhinoStructModel.mDicMaterials[prop.Material];
+						material = Model.mData.mMaterials[prop.Material];
 				}
 				// Thickness falls back in order: the element extrusion, the property's analysis
 				// thickness, then its nominal thickness.
@@ -2571,9 +2572,9 @@ namespace ZenviNia.Structure.Elements
 		internal IfcBuiltElement convertSurfaceMember(IfcProduct host, IfcStructuralSurfaceMember surfaceMember, StructureModel.IfcLookup cache, List<IfcStructuralSurfaceMember.StoreyFaces> storeys)
 		{
 			// Property ids below 1 mean no property; nothing is exported.
-			if (mPropID < 1)
+			if (propID < 1)
 				return null;
-			Struct2DProp prop = master.dRhinoStructModel.mDicStruct2DProps[mPropID];
+			Struct2DProp prop = Model.mData.mAreaProps[propID];
 			Struct2dPropLoad load = prop as Struct2dPropLoad;
 			double tol = host.Database.Tolerance;
 			if (load != null)
@@ -2607,10 +2608,10 @@ namespace ZenviNia.Structure.Elements
 							break;
 						storey = storeys[i];
 					}
-					if (!storey.FaceSets.ContainsKey(mPropID))
-						storey.FaceSets.Add(mPropID, new IfcConnectedFaceSet(new List<IfcFace>() { face }));
+					if (!storey.FaceSets.ContainsKey(propID))
+						storey.FaceSets.Add(propID, new IfcConnectedFaceSet(new List<IfcFace>() { face }));
 					else
-						storey.FaceSets[mPropID].CfsFaces.Add(face);
+						storey.FaceSets[propID].CfsFaces.Add(face);
 				}
 				// Horizontal faces are only gathered into storey face sets here. No element is
 				// returned for them.
@@ -2655,13 +2656,13 @@ namespace ZenviNia.Structure.Elements
 						p0 = pl[3];
 					}
 					IfcWallType wallType = null;
-					if (!cache.WallTypes.TryGetValue(prop.mID, out wallType))
+					if (!cache.mWallTypes.TryGetValue(prop.mID, out wallType))
 					{
 						IfcMaterialLayer layer = prop.getMaterialLayer(host.Database, cache);
 						if (layer == null)
 							return null;
 						wallType = new IfcWallType(prop.Name, new IfcMaterialLayerSet(layer, ""), IfcWallTypeEnum.STANDARD);
-						cache.WallTypes[prop.mID] = wallType;
+						cache.mWallTypes[prop.mID] = wallType;
 					}
 					IfcWall wall = new IfcWall(host, wallType, new Line(p0, p1), height, -prop.mThickness / 2, true, (List<Plane>)null, new List<int>());
 					wall.AddMember(surfaceMember);
@@ -2671,15 +2672,15 @@ namespace ZenviNia.Structure.Elements
 		}
 		private StructNode nodeByID(int id)
 		{
-			return master.dRhinoStructModel.mDicNodes[id];
+			return Model.mData.mJoints[id];
 		}
 		private Point3d nodeLocation(int id)
 		{
-			return master.dRhinoStructModel.mDicNodes[id].mLoc;
+			return Model.mData.mJoints[id].ModelPoint;
 		}
 		private IfcVertexPoint nodeVertex(int id)
 		{
-			return master.dRhinoStructModel.mDicNodes[id].mIfcConnection.Vertex;
+			return Model.mData.mJoints[id].mIfcConnection.Vertex;
 		}
 
 		public class StructCurveElemAtts : StructObj.StructAtts
