@@ -100,9 +100,15 @@ namespace ZenviNia.SectionCatalogue
                 foreach (KeyValuePair<string, StructBaseProperties> pair in collection.mSections)
                     pair.Value.GenerateIfc(library.Database, pair.Key, scale, new List<int>());
         }
+        /// <summary>
+        /// A copy for the caller, so later changes leave the catalogue entry alone; a type that
+        /// Duplicate does not copy as itself is handed out as it is.
+        /// </summary>
         private static StructBaseProperties copy(StructBaseProperties sp)
         {
-            StructBaseProperties ans = sp.Duplicate() ?? sp;
+            StructBaseProperties ans = sp.Duplicate();
+            if (ans == null || ans.GetType() != sp.GetType())
+                ans = sp;
             ans.mIsCatalogue = true;
             ans.Title = sp.Title;
             return ans;
