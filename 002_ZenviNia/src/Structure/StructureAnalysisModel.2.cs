@@ -126,7 +126,7 @@ namespace ZenviNia.Structure
                 // The model's UNITS value is cast directly to eUnits here, with no +1 shift as in
                 // setFactors.
                 eUnits un = (eUnits)mUnits;
-                string filePath = modelFilePath();
+                string filePath = GetFileLoc();
                 launchAPI(license, filePath, noGUIWindow, ref failMessage);
                 if (myETABSObject == null)
                     return false;
@@ -272,7 +272,7 @@ namespace ZenviNia.Structure
             // recursive retry below.
             if (myETABSObject == null)
             {
-                exePath = Path.Combine(installFolder(), programName + ".exe");
+                exePath = Path.Combine(GetPath(), programName + ".exe");
                 if (!File.Exists(exePath))
                     return false;
                 try
@@ -302,7 +302,7 @@ namespace ZenviNia.Structure
                     // folder's name picks the settings subfolder.
                     string folder = exePath;
                     if (string.IsNullOrEmpty(folder) || !Directory.Exists(folder))
-                        folder = installFolder();
+                        folder = GetPath();
                     if (Directory.Exists(folder))
                     {
                         string folderName = new DirectoryInfo(folder).Name;
@@ -355,7 +355,7 @@ namespace ZenviNia.Structure
                 myETABSObject = null;
             }
             else if (string.IsNullOrEmpty(filePath))
-                return launchAPI(license, installFolder(), attachToInstance, ref failMessage);
+                return launchAPI(license, GetPath(), attachToInstance, ref failMessage);
             valleBex.printMessage("Could not connected to SAP2000" + (string.IsNullOrEmpty(exePath) ? "" : " " + exePath));
             return false;
         }
@@ -410,7 +410,7 @@ namespace ZenviNia.Structure
             {
                 StructNode sn = mData.mJoints[i];
                 if (sn != null && sn.Status == StructObj.STATUS.EXTERNAL)
-                    mData.RemoveNode(sn.Index, false);
+                    mData.RemoveJoint(sn.ID, false);
             }
             count = mData.mLoadPatterns.Last + 1;
             for (int i = 1; i < count; i++)
@@ -431,7 +431,7 @@ namespace ZenviNia.Structure
         }
         internal bool connectAPI(LicenseLevel license, bool attach)
         {
-            string filePath = modelFilePath();
+            string filePath = GetFileLoc();
             string message = "";
             launchAPI(license, filePath, attach, ref message);
             return myETABSObject != null;
@@ -573,7 +573,7 @@ namespace ZenviNia.Structure
             // General edits are applied first, then hinge property definitions, then hinge
             // assignments, so assignments can refer to properties set in the same batch.
             foreach (ModifyModel mm in everythingElse)
-                mm.modify(myETABSObject.SapModel, lengthFactor, loadFactor, ref sectionMessage);
+                mm.Apply(myETABSObject.SapModel, lengthFactor, loadFactor, ref sectionMessage);
             if (setHinge.Count > 0)
             {
                 global::welreLix.NonlinearTables sah = new global::welreLix.NonlinearTables(myETABSObject.SapModel, lengthFactor, loadFactor);
@@ -585,7 +585,7 @@ namespace ZenviNia.Structure
             {
                 global::welreLix.FrameHingeAssignments ah = new global::welreLix.FrameHingeAssignments(myETABSObject.SapModel);
                 foreach (AssignHinge hh in assignHinge)
-                    ah.AddHinges(hh.frame, new List<SAPHingeAssign> { hh.hingeAssign }, lengthFactor);
+                    ah.AddHinges(hh.frame, new List<SAPHingeAssign> { hh.hinge }, lengthFactor);
                 ah.WriteTable(true);
             }
             myETABSObject.SapModel.View.RefreshWindow(0);
@@ -602,13 +602,13 @@ namespace ZenviNia.Structure
             myETABSObject.SapModel.GetModelIsLocked();
             foreach (ModifyModel mm in modify)
             {
-                mm.modify(myETABSObject.SapModel, lengthFactor, loadFactor, ref sectionMessage);
+                mm.Apply(myETABSObject.SapModel, lengthFactor, loadFactor, ref sectionMessage);
                 DesignSectionAssignment assign = mm as DesignSectionAssignment;
                 if (assign != null)
                 {
-                    if (assign.desCode == SAPDesignCode.Material.Steel)
+                    if (assign.designType == SAPDesignCode.Material.Steel)
                         bDesignSteel = true;
-                    else if (assign.desCode == SAPDesignCode.Material.ConcreteFrame)
+                    else if (assign.designType == SAPDesignCode.Material.ConcreteFrame)
                         bDesignConcrete = true;
                 }
             }
@@ -624,7 +624,7 @@ namespace ZenviNia.Structure
             int red = 0;
             for (int i = 1; i <= 1; i++)
             {
-                switch (dCode.dCode)
+                switch (dCode.mMaterial)
                 {
                     case SAPDesignCode.Material.ConcreteFrame:
                         red = myETABSObject.SapModel.DesignConcrete.StartDesign();

@@ -57,7 +57,7 @@ namespace ZenviNia.Structure
                                             fProps.SDShape.GetSolidRect(name, shapeLab, ref PatName, ref sectype, ref Color, ref xc, ref yc, ref width2, ref depth2, ref area2, ref pref_dir, ref accur);
                                             // The rectangle's width, depth and centroid are scaled
                                             // by the tolerance factor. The area is passed as read.
-                                            SAP.SAPSectDesignerShape ss = new SAP.SAPSectDesignerShape(new SAP.SAPSect(-1, shapeLab, PatName) { prop = new Props.StructRectProperties(shapeLab, width2 * tolerance, depth2 * tolerance) }, xc * tolerance, yc * tolerance, area2);
+                                            SAP.SAPSectDesignerShape ss = new SAP.SAPSectDesignerShape(new SAP.SAPSect(-1, shapeLab, PatName) { mStructProperty = new Props.StructRectProperties(shapeLab, width2 * tolerance, depth2 * tolerance) }, xc * tolerance, yc * tolerance, area2);
                                             shapes.Add(ss);
                                         }
                                         break;
@@ -65,7 +65,7 @@ namespace ZenviNia.Structure
                             }
                             // Each colour comes from the previous one, so the order of the blocks
                             // decides which colour each section gets.
-                            colour = mData.mSections.nextColour(colour);
+                            colour = mData.mSections.findLowestAvailableID(colour);
                             // The API's integer design type is cast straight to the local enum, so
                             // the enum's numeric values must match the API's.
                             SAP.SAPSectDesignerProp.DesignType designType = (SAP.SAPSectDesignerProp.DesignType)sdDesignType;
@@ -104,7 +104,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetISection(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref bottomWidth, ref bottomFlange, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         if (bottomWidth == width && bottomFlange == flange)
                             section.mStructProperty = new Props.StructIProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance, 0);
@@ -118,12 +118,12 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mID;
                         }
-                        setScaling(myETABSObject.SapModel, section, tolerance);
+                        GetSectProps(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
                     }
                 }
             }
-            mData.mMaterials.purgeUnused();
+            mData.mMaterials.createIndex();
             if (fProps.GetNameList(ref ii, ref names, CSiAPIv1.eFramePropType.Channel) == 0)
             {
                 for (int i = 0; i < ii; i++)
@@ -131,7 +131,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetChannel(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         // The channel profile is given an empty name, unlike the other shapes,
                         // which pass the section name.
@@ -144,7 +144,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mID;
                         }
-                        setScaling(myETABSObject.SapModel, section, tolerance);
+                        GetSectProps(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
                     }
                 }
@@ -156,7 +156,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetTee(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         // The tee is built as a tapered tee, with the one web thickness given for
                         // both web arguments.
@@ -169,7 +169,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mID;
                         }
-                        setScaling(myETABSObject.SapModel, section, tolerance);
+                        GetSectProps(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
                     }
                 }
@@ -181,7 +181,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetAngle(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         section.mStructProperty = new Props.StructAngleProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance);
                         section.mParseDef = false; section.Description = section.mStructProperty.ToString();
@@ -192,7 +192,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mID;
                         }
-                        setScaling(myETABSObject.SapModel, section, tolerance);
+                        GetSectProps(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
                     }
                 }
@@ -206,7 +206,7 @@ namespace ZenviNia.Structure
                     // holds the flange thickness.
                     if (fProps.GetDblAngle(name, ref filename, ref matName, ref depth, ref width, ref bottomFlange, ref web, ref gap, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         // Each angle's leg width is half of the overall width once the gap is
                         // removed. For example, width 200 with gap 10 gives (200 − 10) / 2 = 95
@@ -220,7 +220,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mID;
                         }
-                        setScaling(myETABSObject.SapModel, section, tolerance);
+                        GetSectProps(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
                     }
                 }
@@ -233,7 +233,7 @@ namespace ZenviNia.Structure
                     // Box sections are read with GetTube and become rectangular hollow sections.
                     if (fProps.GetTube(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         section.mStructProperty = new Props.StructRHSProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance);
                         section.mParseDef = false; section.Description = section.mStructProperty.ToString();
@@ -244,7 +244,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mID;
                         }
-                        setScaling(myETABSObject.SapModel, section, tolerance);
+                        GetSectProps(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
                     }
                 }
@@ -258,7 +258,7 @@ namespace ZenviNia.Structure
                     // thickness.
                     if (fProps.GetPipe(name, ref filename, ref matName, ref depth, ref flange, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         section.mStructProperty = new Props.StructCHSProperties(name, depth * tolerance, flange * tolerance);
                         section.mParseDef = false; section.Description = section.mStructProperty.ToString();
@@ -269,7 +269,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mID;
                         }
-                        setScaling(myETABSObject.SapModel, section, tolerance);
+                        GetSectProps(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
                     }
                 }
@@ -281,7 +281,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetRectangle(name, ref filename, ref matName, ref depth, ref width, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         section.mStructProperty = new Props.StructRectProperties(name, depth * tolerance, width * tolerance);
                         section.mParseDef = false; section.Description = section.mStructProperty.ToString();
@@ -292,7 +292,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mID;
                         }
-                        setScaling(myETABSObject.SapModel, section, tolerance);
+                        GetSectProps(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
                     }
                 }
@@ -305,7 +305,7 @@ namespace ZenviNia.Structure
                     // This is the same PropFrame object as fProps, reached through the full path.
                     if (myETABSObject.SapModel.PropFrame.GetCircle(name, ref filename, ref matName, ref depth, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         section.mStructProperty = new Props.StructCircProperties(name, depth * tolerance);
                         section.mParseDef = false; section.Description = section.mStructProperty.ToString();
@@ -316,7 +316,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mID;
                         }
-                        setScaling(myETABSObject.SapModel, section, tolerance);
+                        GetSectProps(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
                     }
                 }
@@ -328,7 +328,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetDblChannel(name, ref filename, ref matName, ref depth, ref width, ref bottomFlange, ref web, ref gap, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         // As with double angles, each channel's width is (width − gap) / 2. The
                         // two zero arguments are passed as fixed values.
@@ -341,7 +341,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mID;
                         }
-                        setScaling(myETABSObject.SapModel, section, tolerance);
+                        GetSectProps(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
                     }
                 }
@@ -357,7 +357,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     // The colour advances before the lookup, so a name that no reader accepts
                     // still uses up a colour.
-                    colour = mData.mSections.nextColour(colour);
+                    colour = mData.mSections.findLowestAvailableID(colour);
                     // The steel reader is tried first, then aluminium, then cold-formed. The first
                     // one that returns 0 decides which branch runs.
                     if (fProps.GetAutoSelectSteel(name, ref numAuto, ref autoSectionNames, ref startSection, ref notes, ref guid) == 0)
@@ -377,14 +377,14 @@ namespace ZenviNia.Structure
                             // read from the API.
                             StructMaterial mat = mData.mMaterials[source.mMatIndex];
                             // The display colour is taken from the source section. The index
-                            // colour from nextColour is still used as the first constructor
+                            // from findLowestAvailableID is still used as the first constructor
                             // argument.
                             SAP.SAPSect section = new SAP.SAPSect(colour, name, mat.mName) { Color = source.mColor };
                             section.mStructProperty = source.mStructProperty;
                             section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                             section.Status = stat;
                             mData.mSections.Add(section);
-                            setScaling(myETABSObject.SapModel, section, tolerance);
+                            GetSectProps(myETABSObject.SapModel, section, tolerance);
                         }
                     }
                     else if (fProps.GetAutoSelectAluminum(name, ref numAuto, ref autoSectionNames, ref startSection, ref notes, ref guid) == 0)
@@ -403,7 +403,7 @@ namespace ZenviNia.Structure
                             section.mStructProperty = source.mStructProperty;
                             section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                             section.Status = stat;
-                            setScaling(myETABSObject.SapModel, section, tolerance);
+                            GetSectProps(myETABSObject.SapModel, section, tolerance);
                             mData.mSections.Add(section);
                         }
                     }
@@ -423,7 +423,7 @@ namespace ZenviNia.Structure
                             section.mStructProperty = source.mStructProperty;
                             section.mParseDef = false; section.Description = section.mStructProperty.ToString();
                             section.Status = stat;
-                            setScaling(myETABSObject.SapModel, section, tolerance);
+                            GetSectProps(myETABSObject.SapModel, section, tolerance);
                             mData.mSections.Add(section);
                         }
                     }
@@ -436,7 +436,7 @@ namespace ZenviNia.Structure
                 for (int i = 0; i < ii; i++)
                 {
                     name = (string)names.GetValue(i);
-                    colour = mData.mSections.nextColour(colour);
+                    colour = mData.mSections.findLowestAvailableID(colour);
                     SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                     // The joist gets a base property with every value set to zero.
                     section.mStructProperty = new Props.StructBaseProperties("", 0, 0, 0, 0, 0, 0);
@@ -448,7 +448,7 @@ namespace ZenviNia.Structure
                         if (mat != null)
                             section.mMatIndex = mat.mID;
                     }
-                    setScaling(myETABSObject.SapModel, section, tolerance);
+                    GetSectProps(myETABSObject.SapModel, section, tolerance);
                     mData.mSections.Add(section);
                 }
             }
@@ -459,7 +459,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetColdC(name, ref filename, ref matName, ref depth, ref width, ref flange, ref radius, ref lipDepth, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         // lipDepth is passed before the flange thickness, which is the argument
                         // order the C profile constructor uses.
@@ -472,7 +472,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mID;
                         }
-                        setScaling(myETABSObject.SapModel, section, tolerance);
+                        GetSectProps(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
                     }
                 }
@@ -484,7 +484,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetColdZ(name, ref filename, ref matName, ref depth, ref width, ref flange, ref radius, ref lipDepth, ref lipAngle, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         // The one radius read is passed for both radius arguments of the Z
                         // profile.
@@ -497,7 +497,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mID;
                         }
-                        setScaling(myETABSObject.SapModel, section, tolerance);
+                        GetSectProps(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
                     }
                 }
@@ -510,7 +510,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetAngle(name, ref filename, ref matName, ref depth, ref width, ref flange, ref web, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         section.mStructProperty = new Props.StructAngleProperties(name, depth * tolerance, width * tolerance, web * tolerance, flange * tolerance);
                         section.mParseDef = false; section.Description = section.mStructProperty.ToString();
@@ -521,7 +521,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mID;
                         }
-                        setScaling(myETABSObject.SapModel, section, tolerance);
+                        GetSectProps(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
                     }
                 }
@@ -537,7 +537,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetGeneral(name, ref filename, ref matName, ref t3, ref t2, ref Area, ref AS2, ref AS3, ref Torsion, ref I22, ref I33, ref S22, ref S33, ref Z22, ref Z33, ref R22, ref R33, ref ColorG, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
                         // These section properties are passed to the constructor without
                         // multiplying by the tolerance factor.
@@ -550,7 +550,7 @@ namespace ZenviNia.Structure
                             if (mat != null)
                                 section.mMatIndex = mat.mID;
                         }
-                        setScaling(myETABSObject.SapModel, section, tolerance);
+                        GetSectProps(myETABSObject.SapModel, section, tolerance);
                         mData.mSections.Add(section);
                     }
                 }
@@ -566,7 +566,7 @@ namespace ZenviNia.Structure
                     name = (string)names.GetValue(i);
                     if (fProps.GetNonPrismatic(name, ref NumItemsG, ref stStart1, ref stEnd1, ref dist, ref autoLink, ref inF33, ref inF22, ref Color, ref notes, ref guid) == 0)
                     {
-                        colour = mData.mSections.nextColour(colour);
+                        colour = mData.mSections.findLowestAvailableID(colour);
                         List<SAP.SAPSect> start = new List<SAP.SAPSect>(NumItemsG), end = new List<SAP.SAPSect>(NumItemsG);
                         List<bool> autoLinks = new List<bool>(NumItemsG);
                         List<SAP.SapSectNonPrismatic.Variation> inertiaF33 = new List<SAP.SapSectNonPrismatic.Variation>(ii), inertiaF22 = new List<SAP.SapSectNonPrismatic.Variation>(ii);
@@ -591,7 +591,7 @@ namespace ZenviNia.Structure
                         if (start.Count == 0 || end.Count != start.Count)
                         {
                             SAP.SAPSect section = new SAP.SAPSect(colour, name, matName); section.setColorFromRGB(Color);
-                            setScaling(myETABSObject.SapModel, section, tolerance);
+                            GetSectProps(myETABSObject.SapModel, section, tolerance);
                             mData.mSections.Add(section);
                         }
                         else
@@ -600,14 +600,14 @@ namespace ZenviNia.Structure
                             // segments were kept.
                             SAP.SapSectNonPrismatic section = new SAP.SapSectNonPrismatic(colour, name, null, start, end, new List<double>(dist), autoLinks, inertiaF33, inertiaF22);
                             section.setColorFromRGB(Color);
-                            setScaling(myETABSObject.SapModel, section, tolerance);
+                            GetSectProps(myETABSObject.SapModel, section, tolerance);
                             mData.mSections.Add(section);
                         }
                     }
                 }
             }
             // This runs once, after all frame sections have been added.
-            mData.mSections.cleanseColours();
+            mData.mSections.createIndex();
             if (myETABSObject.SapModel.PropLink.GetNameList(ref ii, ref names, CSiAPIv1.eLinkPropType.Hook) == 0)
             {
                 for (int i = 0; i < ii; i++)
@@ -647,7 +647,7 @@ namespace ZenviNia.Structure
                             System.Drawing.Color c = valleBex.ColorFromRGB(Color);
                             // nextIndex is called separately for each section, so each one gets
                             // its index from the collection as it stands before it is added.
-                            SAP.SAPShell shell = new SAP.SAPShell(mData.mAreaProps.nextIndex(1), name, (SAP.ShellType)shType, includeDrillingDOF, matName, matAngle, thickness, bending, c, null);
+                            SAP.SAPShell shell = new SAP.SAPShell(mData.mAreaProps.findLowestAvailableID(1), name, (SAP.ShellType)shType, includeDrillingDOF, matName, matAngle, thickness, bending, c, null);
                             shell.Status = stat;
                             mData.mAreaProps.Add(shell);
                         }
@@ -673,7 +673,7 @@ namespace ZenviNia.Structure
                             SAP.SAPPlane plane = new SAP.SAPPlane(name, (SAP.PlaneType)pType, matName, matAngle, thickness, incompatible, c);
                             // The plane constructor takes no index, so it is set here before the
                             // plane is added.
-                            plane.mIndex = mData.mAreaProps.nextIndex(1);
+                            plane.ID = mData.mAreaProps.findLowestAvailableID(1);
                             plane.Status = stat;
                             mData.mAreaProps.Add(plane);
                         }
@@ -685,7 +685,7 @@ namespace ZenviNia.Structure
                 }
             }
             // This runs after both shells and planes have been added.
-            mData.mAreaProps.purgeUnused();
+            mData.mAreaProps.createIndex();
             return true;
         }
         private bool readSapDecks(ScaleFactors sf, StructObj.STATUS stat)

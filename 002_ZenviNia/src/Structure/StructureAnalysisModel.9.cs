@@ -6,7 +6,6 @@ using System.Linq;
 using Grasshopper.Kernel;
 using Rhino.Collections;
 using Rhino.Geometry;
-using ggGlobal;
 #endif
 using ZenviNia.Structure.SAP;
 using ZenviNia.Structure.Elements;
@@ -103,11 +102,11 @@ namespace ZenviNia.Structure
                 count = mData.mLoadPatterns.Last + 1;
                 for (int i = 1; i < count; ++i)
                 {
-                    WaveLoadPattern p = mData.mLoadPatterns[i];
+                    SAPLoadPattern p = mData.mLoadPatterns[i];
                     if (p == null)
                         continue;
                     ++numSections;
-                    p.addDefinition(myETABSObject.SapModel);
+                    p.initialize(myETABSObject.SapModel, o.factor);
                 }
                 if (numSections > 0)
                     o.errorLog.Append(StringResources.Get(149039) + numSections);

@@ -754,8 +754,8 @@ namespace ZenviNia.Structure.Props {
                 mDef = a.ToString();
                 return true;
             }
-            else if (a is jj xan) {
-                mStructProperty = new jj(xan);
+            else if (a is StructGeomLProperties xan) {
+                mStructProperty = new StructGeomLProperties(xan);
                 mDef = xan.ToString();
                 return true;
             }

@@ -472,4 +472,11 @@ namespace ZenviNia.Structure.SAP
 			return true;
 		}
 	}
+	/// <summary>
+	/// An area whose layered shell property is assigned after the areas are in the model.
+	/// </summary>
+	public class LayeredShellArea : SAPArea
+	{
+		internal SAPShell mLayeredShell = null;
+	}
 }

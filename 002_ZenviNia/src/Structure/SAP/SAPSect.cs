@@ -112,6 +112,10 @@ namespace ZenviNia.Structure.SAP
         internal static string BackgroundName = "None";
         internal bool mIsAxisLocal = false;
         /// <summary>
+        /// A section kept as a pattern for others, which the bake does not write.
+        /// </summary>
+        internal bool StoreoType = false;
+        /// <summary>
         /// When mStrDefinition is not empty, convert imports the section from it instead of
         /// building it from mStructProperty; mOrigName is the name it is imported under before it is
         /// renamed to Name.

@@ -112,6 +112,14 @@ namespace ZenviNia.Structure.SAP
 			return true;
 		}
 		/// <summary>
+		/// Gives the named area of the model this shell property. The property itself is written with
+		/// the other area sections.
+		/// </summary>
+		internal bool setLayeredShellAssignment(StructureAnalysisModel sam, CSiAPIv1.cSapModel model, string areaName, double lengthFactor)
+		{
+			return model.AreaObj.SetProperty(areaName, Name, StructObj.mItemTypeObjects) == 0;
+		}
+		/// <summary>
 		/// Reinforcement design data for a shell. Covers are in model length units and are scaled
 		/// at bake time.
 		/// </summary>
