@@ -6,6 +6,7 @@ using System.Linq;
 using Rhino.Geometry;
 using Rhino;
 
+using ZenviNia.Geometry;
 using ZenviNia.Ifc;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Props;
@@ -53,7 +54,7 @@ namespace ZenviNia
         internal StructureArray<StructTask> mTasks = null;
         internal StructureArray<SAPArea> mSAPAreas = null;
         internal StructureArray<SAPSolid> mSolids = null;
-        internal StructureArray<ll> mLinks = null;
+        internal StructureArray<SAPSolidProp> mLinks = null;
         internal StructureArray<SAPMassSource> mMassSources = null;
         internal StructureArray<JointPattern> mJointPatterns = null;
         internal StructureArray<JointPatternByXYZ> mJointPatternsByXYZ = null;
@@ -78,7 +79,7 @@ namespace ZenviNia
         /// from CAD units, or 0.001 when no document is open.
         /// </summary>
         internal double mTolerance = RhinoDoc.ActiveDoc == null ? 0.001 : RhinoDoc.ActiveDoc.ModelAbsoluteTolerance * SolviFen.SolviFen.mScaleFromCAD;
-        private ga mNodeTree = null, mJointTree = null;
+        private JointTree mNodeTree = null, mJointTree = null;
 
         internal BindingList<string> mNameListA = new BindingList<string>();
         internal BindingList<string> mNameListB = new BindingList<string>();
@@ -167,7 +168,7 @@ namespace ZenviNia
             mArrays.Add(mLists);
 			mSolids = new StructureArray<SAPSolid>(model);
 			mArrays.Add(mSolids);
-			mLinks = new StructureArray<ll>(model);
+			mLinks = new StructureArray<SAPSolidProp>(model);
 			mArrays.Add(mLinks);
         }
 
@@ -221,8 +222,8 @@ namespace ZenviNia
             mSections.Reset(mModel, true);
             foreach (IStructureArray sa in mArrays)
                 sa.Reset(mModel, reset);
-            mJointTree = new ga(this, true);
-            mJointTree.cba = RhinoDoc.ActiveDoc == null ? 0.001 : Math.Min(0.001, RhinoDoc.ActiveDoc.ModelAbsoluteTolerance);
+            mJointTree = new JointTree(this, true);
+            mJointTree.mTolerance = RhinoDoc.ActiveDoc == null ? 0.001 : Math.Min(0.001, RhinoDoc.ActiveDoc.ModelAbsoluteTolerance);
         }
 
         internal SAPNode GetOrCreateJoint(Point3d vertex1)
@@ -288,9 +289,9 @@ namespace ZenviNia
         {
             if (mJointTree == null)
             {
-                mJointTree = new ga(this, true, mTolerance);
+                mJointTree = new JointTree(this, true, mTolerance);
             }
-            int id = mJointTree.cbh(vertex1, mTolerance);
+            int id = mJointTree.FindId(vertex1, mTolerance);
             if (id < 1)
                 return null;
             return mJoints[id];
@@ -303,9 +304,9 @@ namespace ZenviNia
         {
             if (mJointTree == null)
             {
-                mJointTree = new ga(this, true, tol);
+                mJointTree = new JointTree(this, true, tol);
             }
-            int id = mJointTree.cbh(vertex1, tol);
+            int id = mJointTree.FindId(vertex1, tol);
             if (id < 1)
                 return null;
             return mJoints[id];
@@ -345,7 +346,7 @@ namespace ZenviNia
         }
         internal StructNode FindNode(Point3d vertex1)
         {
-            int id = mNodeTree.cbh(vertex1, mNodeTree.cba);
+            int id = mNodeTree.FindId(vertex1, mNodeTree.mTolerance);
             if (id < 1)
                 return null;
             return mNodes[id];
@@ -521,18 +522,18 @@ namespace ZenviNia
                 node.mLoadIds.AddRange(existing.mLoadIds);
                 foreach (StructLine sl in existing.mLines)
                     node.mLines.Add(sl);
-                mJointTree.cbj(existing);
+                mJointTree.Remove(existing);
             }
             if (mJointTree == null)
             {
-                mJointTree = new ga(this, true);
+                mJointTree = new JointTree(this, true);
             }
             // The model reference is set before insertion so the stored joint belongs to this
             // model.
             node.Model = mModel;
 
             // The tree insert happens before the array insert, using the tree's own tolerance.
-            mJointTree.cbi(node, mJointTree.cba);
+            mJointTree.Insert(node, mJointTree.mTolerance);
             return mJoints.Add(node);
         }
         /// <summary>
@@ -550,9 +551,9 @@ namespace ZenviNia
                 node.mFrameIds.AddRange(existing.mFrameIds);
                 foreach (StructLine sl in existing.mLines)
                     node.mLines.Add(sl);
-                mJointTree.cbj(existing);
+                mJointTree.Remove(existing);
             }
-            mNodeTree.cbi(node, mNodeTree.cba);
+            mNodeTree.Insert(node, mNodeTree.mTolerance);
             return mNodes.Add(node);
         }
 
@@ -562,8 +563,8 @@ namespace ZenviNia
         /// </summary>
         internal bool RemoveJoint(SAPNode node, bool both)
         {
-            ga tree = mJointTree;
-            tree.cbj(node);
+            JointTree tree = mJointTree;
+            tree.Remove(node);
             mJoints.lockable_physdeleteByID(node.mID, both);
             return true;
         }
@@ -577,15 +578,15 @@ namespace ZenviNia
             SAPNode node = mJoints[id];
             if (node == null)
                 return false;
-            mJointTree.cbj(node);
+            mJointTree.Remove(node);
             
             mJoints.lockable_physdeleteByID(node.mID, both);
             return true;
         }
         internal bool RemoveNode(StructNode node, bool both)
         {
-            ga tree = mNodeTree;
-            tree.cbj(node);
+            JointTree tree = mNodeTree;
+            tree.Remove(node);
             mNodes.lockable_physdeleteByID(node.mID, both);
             return true;
         }
@@ -596,7 +597,7 @@ namespace ZenviNia
             StructNode node = mNodes[id];
             if (node == null)
                 return false;
-            mNodeTree.cbj(node);
+            mNodeTree.Remove(node);
             mNodes.lockable_physdeleteByID(node.mID, both);
             return true;
         }
@@ -611,11 +612,11 @@ namespace ZenviNia
             // updated only if it too exists.
             if (mJointTree != null)
             {
-                ga csdt = mModel.mData.mJointTree;
-                csdt.cba = value;
+                JointTree csdt = mModel.mData.mJointTree;
+                csdt.mTolerance = value;
 
                 if (mNodeTree != null)
-                    mModel.mData.mNodeTree.cba = value;
+                    mModel.mData.mNodeTree.mTolerance = value;
 
                 return true;
             }
@@ -936,6 +937,50 @@ namespace ZenviNia
 
             }
             return pf;
+        }
+    }
+    /// <summary>
+    /// Finds the model data's joints by position. With fill set, the joints already held are
+    /// entered when the tree is made.
+    /// </summary>
+    internal class JointTree
+    {
+        internal double mTolerance;
+        private readonly NodeOctree mTree;
+        private readonly Dictionary<int, TreeNode<int, PointLocation>> mEntries = new Dictionary<int, TreeNode<int, PointLocation>>();
+        internal JointTree(SAPModelData data, bool fill) : this(data, fill, data.mTolerance) { }
+        internal JointTree(SAPModelData data, bool fill, double tol)
+        {
+            mTolerance = tol;
+            mTree = new NodeOctree(tol);
+            if (fill)
+                foreach (SAPNode node in data.mJoints)
+                    Insert(node, tol);
+        }
+        /// <summary>
+        /// The id of the joint within tol of the point, or 0 when there is none.
+        /// </summary>
+        internal int FindId(Point3d pt, double tol)
+        {
+            TreeNode<int, PointLocation> entry = mTree.findPoint(pt, tol);
+            return entry == null ? 0 : entry.Item;
+        }
+        /// <summary>
+        /// A joint entered again replaces its earlier entry.
+        /// </summary>
+        internal void Insert(StructNode node, double tol)
+        {
+            Remove(node);
+            mEntries[node.mID] = mTree.addPoint(node.mID, node.ModelPoint);
+        }
+        internal void Remove(StructNode node)
+        {
+            TreeNode<int, PointLocation> entry;
+            if (node != null && mEntries.TryGetValue(node.mID, out entry))
+            {
+                mTree.remove(entry);
+                mEntries.Remove(node.mID);
+            }
         }
     }
     /// <summary>

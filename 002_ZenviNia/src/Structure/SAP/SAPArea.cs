@@ -216,7 +216,7 @@ namespace ZenviNia.Structure.SAP
 
 			if (mModifier != null)
 			{
-				double[] arrModifiers = new double[] {mModifier.ghz,mModifier.gia,mModifier.gib,mModifier.gic,mModifier.gid,mModifier.gie,mModifier.gif,mModifier.gig,mModifier.gih,mModifier.gii};
+				double[] arrModifiers = new double[] {mModifier.mF11,mModifier.mF22,mModifier.mF12,mModifier.mM11,mModifier.mM22,mModifier.mM12,mModifier.mV13,mModifier.mV23,mModifier.mMass,mModifier.mWeight};
 				itsModel.AreaObj.SetModifiers(mName, ref arrModifiers, eItemType.Objects);
 			}
 			// This is always sent, so false clears any existing edge constraint.
@@ -438,7 +438,7 @@ namespace ZenviNia.Structure.SAP
 
 			// When no property is found, the placeholder uses "AWAIT_" plus the index.
 			string sapSolid = "AWAIT_" + propID.ToString();
-			ll propSolid = ((StructObj)this).Model.mData.mLinks[propID];
+			SAPSolidProp propSolid = ((StructObj)this).Model.mData.mLinks[propID];
 			if (propSolid != null)
 				sapSolid = propSolid.Name;
 
@@ -478,5 +478,15 @@ namespace ZenviNia.Structure.SAP
 	public class LayeredShellArea : SAPArea
 	{
 		internal SAPShell mLayeredShell = null;
+	}
+	/// <summary>
+	/// Names the analysis program's API takes as arguments.
+	/// </summary>
+	internal static class ETABSConstants
+	{
+		/// <summary>
+		/// The coordinate system in which an area's local axis vector is given.
+		/// </summary>
+		internal const string AREA_LOCAL_AXIS_FROM_GLOBAL_VECTOR = "Global";
 	}
 }
