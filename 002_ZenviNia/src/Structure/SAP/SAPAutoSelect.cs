@@ -29,7 +29,7 @@ namespace ZenviNia.Structure.SAP
 			mNotes = notes; mType = type;
 		}
 
-		public override string ToString() { return caption + " " + mSectionIds.Count.ToString() + " candidates. " + mInitialCaption; }
+		public override string ToString() { return Name + " " + mSectionIds.Count.ToString() + " candidates. " + mInitialCaption; }
 		internal override bool convert(cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
 		{
 			string[] names = new string[mSectionIds.Count];

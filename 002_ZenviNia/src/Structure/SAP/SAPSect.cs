@@ -191,7 +191,7 @@ namespace ZenviNia.Structure.SAP
             SAPSect section = null;
             // Every dimension read below is multiplied by this factor to convert it to model
             // units.
-            double factor = mb.ProjectInfo.mImperialFactor;
+            double factor = mb.mUnitScale;
             section =  mb.mData.mSections.getByName(name);
             if (section == null)
             {
