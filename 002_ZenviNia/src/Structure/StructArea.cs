@@ -42,6 +42,7 @@ namespace ZenviNia.Structure
         internal POS position;
         internal double syncAngle;
         internal IfcStructuralSurfaceMember mIfcElement;
+        internal Guid IDthreeD = Guid.Empty;
 
         public StructArea() { }
         internal StructArea(IStructArea a) : base(a) { }
@@ -55,7 +56,7 @@ namespace ZenviNia.Structure
         }
         internal virtual StructArea Duplicate()
         {
-            return new StructArea(mID, propID, mPerimeter, mModel);
+            return new StructArea(mID, propID, mPerimeter, Model);
         }
         internal static StructArea Parse(string str, StructureAnalysisModel model)
         {
@@ -158,7 +159,7 @@ namespace ZenviNia.Structure
                 }
                 else if (propID > 0)
                 {
-                    p = mModel.mStructure.m2DProps.getByID(propID);
+                    p = Model.mData.mAreaProps.getByID(propID);
                     if(p != null)
                     {
                         if (StructureModel.mDocOptions.optDraw3DbyLayer)

@@ -155,7 +155,7 @@ namespace ZenviNia.Structure
             mLabel = label;
             mIndex = index;
             mType = type;
-            mColour = colour;
+            mColor = colour;
             mPoints = new Polyline();
             for (int i = 0; i < points.Count; i++)
             {
@@ -433,7 +433,7 @@ internal class NodeConnectivity
     internal ZenviNia.Structure.StructureAnalysisModel mModel;
     internal int mFirstNode;
     internal bool mIncludeDummies;
-    internal NetworkNode[] mNodes = new NetworkNode[0];
+    internal RingNode[] mNodes = new RingNode[0];
     internal EdgeList mEdges = new EdgeList();
 
     internal NodeConnectivity(ZenviNia.Structure.StructureAnalysisModel model, bool includeDummies)
@@ -447,7 +447,7 @@ internal class NodeConnectivity
         int lastNode = mModel.mData.mJoints.Last;
         // Sized Last + 1 so a node id is its own index. Slot 0 and the ids of deleted nodes stay
         // null.
-        mNodes = new NetworkNode[lastNode + 1];
+        mNodes = new RingNode[lastNode + 1];
         mFirstNode = 1;
         // Finds the lowest id that holds a node. If there are none, mFirstNode stays 1.
         for (int i = 1; i <= lastNode; i++)
@@ -462,30 +462,30 @@ internal class NodeConnectivity
         {
             ZenviNia.Structure.StructNode node = mModel.mData.mJoints[i];
             if (node != null)
-                mNodes[i] = new NetworkNode(node.mID, node.Location);
+                mNodes[i] = new RingNode(node.mID, node.ModelPoint);
         }
         int lastElement = mModel.mData.mFrames.Last;
         for (int i = 1; i <= lastElement; i++)
         {
             ZenviNia.Structure.Elements.StructElem element = mModel.mData.mFrames[i];
             // Dummy elements are skipped unless the connectivity was built with includeDummies.
-            if (element == null || element.mIsDummy && !mIncludeDummies)
+            if (element == null || element.mDummy && !mIncludeDummies)
                 continue;
             // Node arrays are indexed by node id, so each id in mNodeIds must be within 0..Last.
-            NetworkNode first = mNodes[element.mNodeIds[0]];
-            NetworkNode second = mNodes[element.mNodeIds[1]];
+            RingNode first = mNodes[element.mNodes[0]];
+            RingNode second = mNodes[element.mNodes[1]];
             Link(first, second, element.mID);
             // Two-node elements get one link. Three-node elements get a closed triangle. Four-node
             // elements get the closed perimeter 1-2, 2-3, 3-4, 4-1 with no diagonals. Nodes past
             // the fourth are ignored.
-            int count = element.mNodeIds.GetUpperBound(0) + 1;
+            int count = element.mNodes.GetUpperBound(0) + 1;
             if (count <= 2)
                 continue;
-            NetworkNode third = mNodes[element.mNodeIds[2]];
+            RingNode third = mNodes[element.mNodes[2]];
             Link(second, third, element.mID);
             if (count > 3)
             {
-                NetworkNode fourth = mNodes[element.mNodeIds[3]];
+                RingNode fourth = mNodes[element.mNodes[3]];
                 Link(third, fourth, element.mID);
                 Link(first, fourth, element.mID);
             }
@@ -494,15 +494,15 @@ internal class NodeConnectivity
         }
         return true;
     }
-    private void Link(NetworkNode from, NetworkNode to, int elementId)
+    private void Link(RingNode from, RingNode to, int elementId)
     {
         // The reverse link and the edge are added only when Connect returns a positive length.
         // Each recorded edge therefore has both directions stored, and a pair that gives no
         // positive length adds nothing.
-        double length = from.Connect(to, elementId);
+        double length = from.addLink(to, elementId);
         if (length > 0)
         {
-            to.Connect(from, elementId);
+            to.addLink(from, elementId);
             mEdges.Add(new Edge(length, from.mID, to.mID));
         }
     }
