@@ -54,7 +54,7 @@ namespace ZenviNia.Structure
             {
                 // Group id 0 means the unassigned group rather than a list entry.
                 if (mGroups[i] == 0)
-                    ret = baseModel.DesignSteel.SetGroup(StructGroup.UNASSIGNED, true);
+                    ret = baseModel.DesignSteel.SetGroup(StructLists.StructList.UNASSIGNED, true);
                 else
                 {
                     StructLists.StructList group = Model.mData.mLists[mGroups[i]];
@@ -63,12 +63,12 @@ namespace ZenviNia.Structure
             }
             for (int i = 0; i < strengthCombos.Count; ++i)
             {
-                StructLoads.StructLoadCase group = Model.mData.mLoadCases[strengthCombos[i]];
+                StructLoads.StructLoadAggregate group = Model.mData.mLoadCases[strengthCombos[i]];
                 ret = baseModel.DesignSteel.SetComboStrength(group.mName, true);
             }
             for (int i = 0; i < deflectionCombos.Count; ++i)
             {
-                StructLoads.StructLoadCase group = Model.mData.mLoadCases[deflectionCombos[i]];
+                StructLoads.StructLoadAggregate group = Model.mData.mLoadCases[deflectionCombos[i]];
                 ret = baseModel.DesignSteel.SetComboDeflection(group.mName, true);
             }
             ret = baseModel.DesignSteel.StartDesign();

@@ -112,7 +112,7 @@ namespace ZenviNia.Structure.Design
             mVersion = version;
             mDesignOverWrites.AddRange(overWrites);
         }
-        internal override void ApplyCode(cSapModel m, SAPDesignInputs inputs)
+        internal override void initialize(cSapModel m, SAPDesignInputs inputs)
         {
             string ver = "";
             double ver2 = 0;
@@ -386,11 +386,11 @@ namespace ZenviNia.Structure.Design
         /// material other than Steel or ConcreteFrame makes no SetCode call, so ret stays 0 and no
         /// message is shown.
         /// </summary>
-        internal override void ApplyCode(cSapModel m, SAPDesignInputs inputs)
+        internal override void initialize(cSapModel m, SAPDesignInputs inputs)
         {
             baseInit(m, inputs);
             int ret = 0;
-            Material mat = SapMaterial;
+            Material mat = mMaterial;
             switch (mat)
             {
                 case Material.Steel:
@@ -574,16 +574,16 @@ namespace ZenviNia.Structure.Design
         public SAPDesignConcreteACI318() : base(Material.ConcreteFrame) { }
         /// <summary>
         /// The caller's list is stored as it is, not copied, so later changes to it affect what
-        /// gets applied. A null list throws when ApplyCode loops over it.
+        /// gets applied. A null list throws when initialize loops over it.
         /// </summary>
         public SAPDesignConcreteACI318(Version version, List<DesignOverWrite> overWrites) : base(Material.ConcreteFrame)
         {
             mVersion = version;
             mDesignOverWrites = overWrites;
         }
-        internal override void ApplyCode(cSapModel m, SAPDesignInputs inputs)
+        internal override void initialize(cSapModel m, SAPDesignInputs inputs)
         {
-            StructureAnalysisModel.RefreshView(m);
+            StructureAnalysisModel.getCSIVersion(m);
             baseInit(m, inputs);
             m.DesignConcrete.SetCode(keys[(int)mVersion]);
             // These are the lowest counts that get sent. Smaller values, including the default 0,
@@ -811,7 +811,7 @@ namespace ZenviNia.Structure.Design
         {
             mDesignOverWrites = overWrites;
         }
-        internal override void ApplyCode(cSapModel m, SAPDesignInputs inputs)
+        internal override void initialize(cSapModel m, SAPDesignInputs inputs)
         {
             baseInit(m, inputs);
             int ret = m.DesignConcreteShell.SetCode("ACI350-20");

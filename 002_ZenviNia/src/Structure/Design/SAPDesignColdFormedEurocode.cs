@@ -124,7 +124,7 @@ namespace ZenviNia.Structure.Design
         /// SetCode comes first so that the preferences and overwrites apply to the cold-formed
         /// Eurocode design.
         /// </summary>
-        internal override void __ne2afd0550c1323c412f2f813(cSapModel model, SAPDesignInputs inputs)
+        internal override void initialize(cSapModel model, SAPDesignInputs inputs)
         {
             baseInit(model, inputs);
             model.DesignColdFormed.SetCode("Euro Cold 06");

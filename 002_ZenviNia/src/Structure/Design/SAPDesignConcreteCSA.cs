@@ -139,7 +139,7 @@ namespace ZenviNia.Structure.Design
         /// Runs the shared initialisation first, then selects the code, because preferences and
         /// overwrites apply to whichever code is currently active.
         /// </summary>
-        internal override void setProgramParams(CSiAPIv1.cSapModel model, SAPDesignInputs inputs)
+        internal override void initialize(CSiAPIv1.cSapModel model, SAPDesignInputs inputs)
         {
             baseInit(model, inputs);
             model.DesignConcrete.SetCode(codes[(int)mVersion]);

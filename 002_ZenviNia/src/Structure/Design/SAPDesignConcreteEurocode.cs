@@ -235,7 +235,7 @@ namespace ZenviNia.Structure.Design
             this.mVersion = version;
             this.mDesignOverWrites = overWrites;
         }
-        internal override void setProgramParams(CSiAPIv1.cSapModel model, SAPDesignInputs inputs)
+        internal override void initialize(CSiAPIv1.cSapModel model, SAPDesignInputs inputs)
         {
             baseInit(model, inputs);
             //Specify Design Code

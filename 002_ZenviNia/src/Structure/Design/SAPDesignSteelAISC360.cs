@@ -131,7 +131,7 @@ namespace ZenviNia.Structure.Design
         /// </summary>
         internal override void initialize(cSapModel model, SAPDesignInputs inputs)
         {
-            StructureAnalysisModel.isExperimental(model);
+            StructureAnalysisModel.getCSIVersion(model);
             baseInit(model, inputs);
             // An out-of-range mVersion throws here, because it indexes mCodes.
             model.DesignSteel.SetCode(mCodes[(int)mVersion]);
@@ -356,7 +356,7 @@ namespace ZenviNia.Structure.Design
             mOverWrites.AddRange(overWrites);
         }
         /// <summary>
-        /// Unlike the AISC class, this does not call isExperimental before baseInit.
+        /// Unlike the AISC class, this does not call getCSIVersion before baseInit.
         /// </summary>
         internal override void initialize(cSapModel model, SAPDesignInputs inputs)
         {

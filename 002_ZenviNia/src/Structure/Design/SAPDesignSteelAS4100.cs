@@ -131,7 +131,7 @@ namespace ZenviNia.Structure.Design
         /// Writes every setting to the model. SetCode runs first so that the preferences and
         /// overwrites that follow apply under AS 4100.
         /// </summary>
-        internal override void __ne2afd0550c1323c412f2f813(cSapModel model, SAPDesignInputs inputs)
+        internal override void initialize(cSapModel model, SAPDesignInputs inputs)
         {
             // Runs before anything else, ahead of the code-specific settings.
             baseInit(model, inputs);

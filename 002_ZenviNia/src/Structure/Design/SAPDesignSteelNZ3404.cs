@@ -138,7 +138,7 @@ namespace ZenviNia.Structure.Design
         /// Sets the code first, then the preferences, then the overwrites, so each of those applies
         /// to NZS 3404.
         /// </summary>
-        internal override void __ne2afd0550c1323c412f2f813(cSapModel model, SAPDesignInputs inputs)
+        internal override void initialize(cSapModel model, SAPDesignInputs inputs)
         {
             baseInit(model, inputs);
             string code = "";

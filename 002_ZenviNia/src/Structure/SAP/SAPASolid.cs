@@ -10,8 +10,8 @@ namespace ZenviNia.Structure.SAP
 		internal override bool BakeSAP(CSiAPIv1.cSapModel model, double lengthFactor, double units)
 		{
 			int col = -1;
-			if (!Colour.IsEmpty)
-				col = valleBex.ToRGB(Colour);
+			if (!Color.IsEmpty)
+				col = valleBex.ToRGB(Color);
 			// No thickness is sent here. mArc and mMatAngle go through unscaled, and the solid is
 			// created with "Default" as its axis argument.
 			model.PropArea.SetAsolid(Name, getMaterial(), mMatAngle, mArc, mIncompatible, "Default", col, "", "");

@@ -19,7 +19,7 @@ namespace ZenviNia.Structure.SAP
 			mMatAngle = matAngle;
 			mThickness = thickness;
 			mIncompatible = incompatible;
-			Colour = col;
+			Color = col;
 		}
 		public SAPPlane(string name, PlaneType type, StructMaterial material, double matAngle, double thickness,
 			bool incompatible, System.Drawing.Color col)
@@ -30,13 +30,13 @@ namespace ZenviNia.Structure.SAP
 			mMatAngle = matAngle;
 			mThickness = thickness;
 			mIncompatible = incompatible;
-			Colour = col;
+			Color = col;
 		}
 		internal override bool BakeSAP(CSiAPIv1.cSapModel model, double lengthFactor, double units)
 		{
 			int col = -1;
-			if (!Colour.IsEmpty)
-				col = valleBex.ToRGB(Colour);
+			if (!Color.IsEmpty)
+				col = valleBex.ToRGB(Color);
 			// The plane type is passed without the + 1 offset used for shells; only thickness is
 			// length-scaled.
 			model.PropArea.SetPlane(Name, (int)mPlaneType, getMaterial(), mMatAngle, mThickness * lengthFactor, mIncompatible, col, "", "");

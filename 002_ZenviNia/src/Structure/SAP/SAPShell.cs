@@ -15,7 +15,7 @@ namespace ZenviNia.Structure.SAP
 		}
 		public SAPShell(int id, string name)
 		{
-			mIndex = id;
+			mID = id;
 			Name = name;
 		}
 		public SAPShell(int id, string name, ShellType type, bool drillDOF, string material, double matAngle, double thickness,
@@ -28,7 +28,7 @@ namespace ZenviNia.Structure.SAP
 			mMatAngle = matAngle;
 			mThickness = thickness;
 			mBendingThickness = bendThick;
-			Colour = col;
+			Color = col;
 			mMod = mod;
 		}
 		public SAPShell(string name, ShellType type, bool drillDOF, StructMaterial material, double matAngle, double thickness,
@@ -41,7 +41,7 @@ namespace ZenviNia.Structure.SAP
 			mMatAngle = matAngle;
 			mThickness = thickness;
 			mBendingThickness = bendThick;
-			Colour = col;
+			Color = col;
 			mMod = mod;
 		}
 
@@ -50,14 +50,14 @@ namespace ZenviNia.Structure.SAP
 		{
 			mShellType = ShellType.ShellLayeredNonlinear;
 			mLayers.AddRange(layers);
-			Colour = col;
+			Color = col;
 			mMod = mod;
 		}
 		internal override bool BakeSAP(CSiAPIv1.cSapModel model, double lengthFactor, double units)
 		{
 			int col = -1;
-			if (!Colour.IsEmpty)
-				col = valleBex.ToRGB(Colour);
+			if (!Color.IsEmpty)
+				col = valleBex.ToRGB(Color);
 			string mat = getMaterial();
 			// The program's shell type is 1-based, hence the + 1. A colour of -1 is passed when
 			// none is set.

@@ -21,7 +21,7 @@ namespace ZenviNia.Structure.SAP
 			mBendingMod = bendingMod;
 			mBendFix = bendFix;
 			mIncompatible = incompatible;
-			Colour = col;
+			Color = col;
 		}
 		internal SAPSolidProp(string name, StructMaterial material, double matAngle, double bendingMod, double bendFix, bool incompatible, System.Drawing.Color col)
 		{
@@ -31,13 +31,13 @@ namespace ZenviNia.Structure.SAP
 			mBendingMod = bendingMod;
 			mBendFix = bendFix;
 			mIncompatible = incompatible;
-			Colour = col;
+			Color = col;
 		}
 		internal virtual bool BakeSAP(CSiAPIv1.cSapModel model)
 		{
 			int col = -1;
-			if (!Colour.IsEmpty)
-				col = valleBex.ToRGB(Colour);
+			if (!Color.IsEmpty)
+				col = valleBex.ToRGB(Color);
 			// bendingMod and bendFix are passed straight through. The return code is ignored and
 			// success is always reported.
 			model.PropSolid.SetProp(Name, getMaterial(), mMatAngle, mBendingMod, mBendFix, mIncompatible, col, "", "");

@@ -15,6 +15,10 @@ namespace ZenviNia.Structure.StructLists
     public class StructList : StructObj
     {
         internal bool SteelDesignReq = false;
+        /// <summary>
+        /// The group of the analysis program that holds every object, used where no list is given.
+        /// </summary>
+        internal static string UNASSIGNED = "ALL";
         public List<int> mPointIds = new List<int>(), mFrameIds = new List<int>(), mAreaIds = new List<int>();
         internal SAPListOptions mOptions = new SAPListOptions();
         public StructList(int id, string name, IEnumerable<int> nodeIds, IEnumerable<int> frameIds, IEnumerable<int> areaIds) : base(id, name)
