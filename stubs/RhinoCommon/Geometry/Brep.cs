@@ -22,11 +22,14 @@ namespace Rhino.Geometry
         internal readonly List<BrepLoop> m_loops = new List<BrepLoop>();
         internal readonly List<BrepTrim> m_trims = new List<BrepTrim>();
         internal readonly List<Surface> m_surfaces = new List<Surface>();
+        internal readonly List<Curve> m_curves3d = new List<Curve>();
+        internal readonly List<Curve> m_curves2d = new List<Curve>();
         internal double m_tolerance = RhinoMath.SqrtEpsilon;
 
         internal Brep() { }
 
-        public BrepVertexList Vertices { get { return new BrepVertexList(m_vertices); } }
+        public BrepVertexList Vertices { get { return new BrepVertexList(this); } }
+        public BrepTrimList Trims { get { return new BrepTrimList(this, m_trims); } }
         public BrepEdgeList Edges { get { return new BrepEdgeList(this); } }
         public BrepFaceList Faces { get { return new BrepFaceList(this); } }
         public BrepLoopList Loops { get { return new BrepLoopList(this, m_loops); } }
@@ -78,6 +81,21 @@ namespace Rhino.Geometry
             if (surface == null) return -1;
             m_surfaces.Add(surface);
             return m_surfaces.Count - 1;
+        }
+
+        public int AddEdgeCurve(Curve curve)
+        {
+            if (curve == null) return -1;
+            m_curves3d.Add(curve.DuplicateCurve());
+            return m_curves3d.Count - 1;
+        }
+
+        /// <summary>A curve in a face's surface parameters (x = u, y = v) for a trim.</summary>
+        public int AddTrimCurve(Curve curve)
+        {
+            if (curve == null) return -1;
+            m_curves2d.Add(curve.DuplicateCurve());
+            return m_curves2d.Count - 1;
         }
 
         // ---- building ----
@@ -282,6 +300,33 @@ namespace Rhino.Geometry
             if (caps.Count == 0) return null;
             caps.Insert(0, this);
             return MergeBreps(caps, tolerance);
+        }
+
+        /// <summary>
+        /// The faces moved by the thickness vector; with solid, the original faces and ruled side faces along the open
+        /// edges close the gap between them, all facing outwards (judged by the first face's normal).
+        /// </summary>
+        public Brep CreateThickSolid(Vector3d thickness, bool solid, double tolerance)
+        {
+            if (m_faces.Count == 0 || !thickness.IsValid || thickness.IsZero) return null;
+            Brep top = DuplicateBrep();
+            top.Translate(thickness);
+            if (!solid) return top;
+            bool along = m_faces[0].OrientedNormal * thickness > 0;
+            Brep bottom = DuplicateBrep();
+            if (along) bottom.Flip(); else top.Flip();
+            List<Brep> parts = new List<Brep> { bottom, top };
+            foreach (BrepTrim t in m_trims.Where(t => m_edges[t.m_edge].TrimCount == 1))
+            {
+                Curve a = t.Oriented3d(), b = a.DuplicateCurve();
+                b.Translate(thickness);
+                Brep[] side = CreateFromLoft(new[] { a, b }, Point3d.Unset, Point3d.Unset, LoftType.Straight, false);
+                if (side == null) continue;
+                // the loft's faces follow the edge direction crossed with the thickness: outwards when it runs along the normal
+                if (!along) foreach (Brep s in side) s.Flip();
+                parts.AddRange(side);
+            }
+            return MergeBreps(parts, tolerance);
         }
 
         /// <summary>Ruled faces between consecutive sections, each section taken as points at equal length steps.</summary>
@@ -512,8 +557,9 @@ namespace Rhino.Geometry
     public class BrepTrim : CurveProxy
     {
         readonly Brep m_brep;
-        internal int m_edge, m_loop;
+        internal int m_edge, m_loop, m_curve2d = -1;
         internal bool m_reversed;
+        BrepTrimType m_type = BrepTrimType.Unknown;
         internal BrepTrim(Brep brep, int index, int edge, int loop, bool reversed) { m_brep = brep; TrimIndex = index; m_edge = edge; m_loop = loop; m_reversed = reversed; }
 
         internal Curve Oriented3d() { Curve c = Edge.EdgeCurve.DuplicateCurve(); if (m_reversed) c.Reverse(); return c; }
@@ -522,6 +568,7 @@ namespace Rhino.Geometry
         {
             get
             {
+                if (m_curve2d >= 0) return m_brep.m_curves2d[m_curve2d];
                 Curve c = Oriented3d();
                 c.Transform(Geometry.Transform.PlanarProjection(Plane.WorldXY) * Geometry.Transform.ChangeBasis(Face.Plane, Plane.WorldXY));
                 return c;
@@ -534,7 +581,13 @@ namespace Rhino.Geometry
         internal BrepFace Face { get { return m_brep.m_faces[Loop.m_face]; } }
         public bool IsReversed() { return m_reversed; }
         public Curve TrimCurve { get { return Inner; } }
-        public BrepTrimType TrimType { get { return Edge.TrimCount > 1 ? BrepTrimType.Mated : BrepTrimType.Boundary; } }
+        public BrepTrimType TrimType
+        {
+            get { return m_type != BrepTrimType.Unknown ? m_type : Edge.TrimCount > 1 ? BrepTrimType.Mated : BrepTrimType.Boundary; }
+            set { m_type = value; }
+        }
+        internal double[] Tolerances { get; private set; }
+        public void SetTolerances(double toleranceU, double toleranceV) { Tolerances = new[] { toleranceU, toleranceV }; }
     }
 
     public class BrepLoop : GeometryBase

@@ -17,8 +17,36 @@ namespace Rhino.Geometry.Collections
         IEnumerator IEnumerable.GetEnumerator() { return m_items.GetEnumerator(); }
     }
 
-    public class BrepVertexList : ReadOnlyGeometryList<BrepVertex> { internal BrepVertexList(IList<BrepVertex> items) : base(items) { } }
-    public class BrepTrimList : ReadOnlyGeometryList<BrepTrim> { internal BrepTrimList(IList<BrepTrim> items) : base(items) { } }
+    public class BrepVertexList : ReadOnlyGeometryList<BrepVertex>
+    {
+        readonly Brep m_brep;
+        internal BrepVertexList(Brep brep) : base(brep.m_vertices) { m_brep = brep; }
+
+        /// <summary>A new vertex at the point (the tolerance is the host's vertex tolerance, not kept here).</summary>
+        public BrepVertex Add(Point3d point, double vertexTolerance)
+        {
+            BrepVertex v = new BrepVertex(m_brep, m_brep.m_vertices.Count, point);
+            m_brep.m_vertices.Add(v);
+            return v;
+        }
+    }
+
+    public class BrepTrimList : ReadOnlyGeometryList<BrepTrim>
+    {
+        readonly Brep m_brep;
+        internal BrepTrimList(IList<BrepTrim> items) : base(items) { }
+        internal BrepTrimList(Brep brep, IList<BrepTrim> items) : base(items) { m_brep = brep; }
+
+        /// <summary>A trim of the edge at the end of the loop, on the brep's 2d curve (its surface parameters).</summary>
+        public BrepTrim Add(BrepEdge edge, bool rev3d, BrepLoop loop, int curve2dIndex)
+        {
+            if (m_brep == null || edge == null || loop == null || curve2dIndex < 0 || curve2dIndex >= m_brep.m_curves2d.Count) return null;
+            BrepTrim t = new BrepTrim(m_brep, m_brep.m_trims.Count, edge.EdgeIndex, loop.LoopIndex, rev3d) { m_curve2d = curve2dIndex };
+            m_brep.m_trims.Add(t);
+            loop.m_trims.Add(t.TrimIndex);
+            return t;
+        }
+    }
     public class BrepSurfaceList : ReadOnlyGeometryList<Surface> { internal BrepSurfaceList(IList<Surface> items) : base(items) { } }
     public class BrepCurveList : ReadOnlyGeometryList<Curve> { internal BrepCurveList(IList<Curve> items) : base(items) { } }
 
@@ -75,6 +103,16 @@ namespace Rhino.Geometry.Collections
         readonly Brep m_brep;
         internal BrepEdgeList(Brep brep) : base(brep.m_edges) { m_brep = brep; }
 
+        /// <summary>An edge between two vertices on one of the brep's 3d curves.</summary>
+        public BrepEdge Add(int startVertexIndex, int endVertexIndex, int curve3dIndex, double edgeTolerance)
+        {
+            int nv = m_brep.m_vertices.Count;
+            if (startVertexIndex < 0 || startVertexIndex >= nv || endVertexIndex < 0 || endVertexIndex >= nv || curve3dIndex < 0 || curve3dIndex >= m_brep.m_curves3d.Count) return null;
+            BrepEdge e = new BrepEdge(m_brep, m_brep.m_edges.Count, m_brep.m_curves3d[curve3dIndex], startVertexIndex, endVertexIndex);
+            m_brep.m_edges.Add(e);
+            return e;
+        }
+
         /// <summary>Splits an edge at the parameters; the loops that use it get a trim for each piece. Returns the number of new edges.</summary>
         public int SplitEdgeAtParameters(int edgeIndex, IEnumerable<double> edgeParameters)
         {
@@ -127,6 +165,7 @@ namespace Rhino.Geometry.Collections
         public int Count { get { return m_mesh.m_v.Count; } }
         public Point3f this[int index] { get { return (Point3f)m_mesh.m_v[index]; } set { m_mesh.m_v[index] = value; } }
         public int Add(Point3d vertex) { m_mesh.m_v.Add(vertex); return m_mesh.m_v.Count - 1; }
+        public int Add(double x, double y, double z) { return Add(new Point3d(x, y, z)); }
         public bool AddVertices(IEnumerable<Point3d> vertices) { m_mesh.m_v.AddRange(vertices); return true; }
         public void Clear() { m_mesh.m_v.Clear(); m_mesh.m_n.Clear(); m_mesh.m_colors.Clear(); }
         public Point3d Point3dAt(int index) { return m_mesh.m_v[index]; }

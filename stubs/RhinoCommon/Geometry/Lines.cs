@@ -10,6 +10,7 @@ namespace Rhino.Geometry
     {
         Point3d m_from, m_to;
         public Line(Point3d from, Point3d to) { m_from = from; m_to = to; }
+        public Line(Point3d start, Vector3d span) { m_from = start; m_to = start + span; }
         public Line(double x0, double y0, double z0, double x1, double y1, double z1) : this(new Point3d(x0, y0, z0), new Point3d(x1, y1, z1)) { }
 
         public Point3d From { get { return m_from; } set { m_from = value; } }
@@ -387,6 +388,14 @@ namespace Rhino.Geometry
         public double Radius { get { return m_base.Radius; } }
         public double Height1 { get { return m_h1; } set { m_h1 = value; } }
         public double TotalHeight { get { return m_h2 - m_h1; } }
+
+        /// <summary>u runs round the base circle, v along the axis from Height1 to Height2.</summary>
+        public NurbsSurface ToNurbsSurface()
+        {
+            if (!IsValid) return null;
+            Vector3d axis = m_base.Plane.Normal;
+            return NurbsSurface.FromLinearSweep(m_base.ToNurbsCurve(), m_h1 * axis, m_h2 * axis, new Interval(m_h1, m_h2));
+        }
     }
 
     public struct Ellipse

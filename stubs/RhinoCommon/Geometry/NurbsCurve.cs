@@ -12,11 +12,11 @@ namespace Rhino.Geometry
     /// </summary>
     public class NurbsCurve : Curve
     {
-        int m_degree;
+        internal int m_degree;
         bool m_periodic;
-        List<Point3d> m_cv;
-        List<double> m_w;
-        List<double> m_knots;
+        internal List<Point3d> m_cv;
+        internal List<double> m_w;
+        internal List<double> m_knots;
 
         internal NurbsCurve(int degree, IEnumerable<Point3d> points, IEnumerable<double> weights, IEnumerable<double> knots)
         {
@@ -104,7 +104,8 @@ namespace Rhino.Geometry
         public NurbsCurveKnotList Knots { get { return new NurbsCurveKnotList(m_knots); } }
         public NurbsCurvePointList Points { get { return new NurbsCurvePointList(m_cv); } }
 
-        List<double> Full() { List<double> u = new List<double> { m_knots[0] }; u.AddRange(m_knots); u.Add(m_knots[m_knots.Count - 1]); return u; }
+        List<double> Full() { return Full(m_knots); }
+        internal static List<double> Full(List<double> knots) { List<double> u = new List<double> { knots[0] }; u.AddRange(knots); u.Add(knots[knots.Count - 1]); return u; }
 
         static int Span(List<double> u, int p, int n, double s)
         {
@@ -115,17 +116,13 @@ namespace Rhino.Geometry
 
         internal override Interval Natural { get { return new Interval(m_knots[m_degree - 1], m_knots[m_cv.Count - 1]); } }
 
-        internal override Point3d Eval(double s)
+        /// <summary>De Boor's algorithm on homogeneous points (x·w, y·w, z·w, w) over the full knot vector u.</summary>
+        internal static double[] DeBoor(int p, List<double> u, List<double[]> pw, double s)
         {
-            List<double> u = Full();
-            int p = m_degree, n = m_cv.Count, k = Span(u, p, n, s);
+            int k = Span(u, p, pw.Count, s);
             double[,] d = new double[p + 1, 4];
             for (int j = 0; j <= p; j++)
-            {
-                Point3d c = m_cv[k - p + j];
-                double w = m_w[k - p + j];
-                d[j, 0] = c.X * w; d[j, 1] = c.Y * w; d[j, 2] = c.Z * w; d[j, 3] = w;
-            }
+                for (int c = 0; c < 4; c++) d[j, c] = pw[k - p + j][c];
             for (int r = 1; r <= p; r++)
                 for (int j = p; j >= r; j--)
                 {
@@ -134,8 +131,13 @@ namespace Rhino.Geometry
                     double a = den == 0 ? 0 : (s - u[i]) / den;
                     for (int c = 0; c < 4; c++) d[j, c] = (1 - a) * d[j - 1, c] + a * d[j, c];
                 }
-            double wt = d[p, 3];
-            return new Point3d(d[p, 0] / wt, d[p, 1] / wt, d[p, 2] / wt);
+            return new[] { d[p, 0], d[p, 1], d[p, 2], d[p, 3] };
+        }
+
+        internal override Point3d Eval(double s)
+        {
+            double[] h = DeBoor(m_degree, Full(), m_cv.Select((c, i) => new[] { c.X * m_w[i], c.Y * m_w[i], c.Z * m_w[i], m_w[i] }).ToList(), s);
+            return new Point3d(h[0] / h[3], h[1] / h[3], h[2] / h[3]);
         }
 
         internal override double[] Breaks()
@@ -226,5 +228,15 @@ namespace Rhino.Geometry.Collections
         readonly List<Point3d> m_points;
         internal NurbsCurvePointList(List<Point3d> points) { m_points = points; }
         public int Count { get { return m_points.Count; } }
+        public ControlPoint this[int index] { get { return new ControlPoint(m_points[index]); } }
+    }
+}
+
+namespace Rhino.Geometry
+{
+    public struct ControlPoint
+    {
+        internal ControlPoint(Point3d location) : this() { Location = location; }
+        public Point3d Location { get; private set; }
     }
 }

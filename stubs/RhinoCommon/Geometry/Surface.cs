@@ -81,6 +81,28 @@ namespace Rhino.Geometry
         }
 
         public virtual Surface[] Split(int direction, double parameter) { return null; }
+
+        /// <summary>The curve in this surface's parameters (x = u, y = v): a polyline through the closest parameters of points along it.</summary>
+        public virtual Curve Pullback(Curve curve3d, double tolerance)
+        {
+            if (curve3d == null) return null;
+            Interval du = Domain(0), dv = Domain(1);
+            List<Point3d> uv = new List<Point3d>();
+            foreach (Point3d p in curve3d.Samples(16))
+            {
+                double u, v;
+                if (!ClosestPoint(p, out u, out v)) return null;
+                if (uv.Count > 0)
+                {
+                    // across the seam of a closed direction the parameters carry on rather than jump back
+                    Point3d q = uv[uv.Count - 1];
+                    if (IsClosed(0) && Math.Abs(u - q.X) > du.Length / 2) u += u < q.X ? du.Length : -du.Length;
+                    if (IsClosed(1) && Math.Abs(v - q.Y) > dv.Length / 2) v += v < q.Y ? dv.Length : -dv.Length;
+                }
+                uv.Add(new Point3d(u, v, 0));
+            }
+            return new PolylineCurve(uv);
+        }
     }
 
     /// <summary>A rectangle of a plane: u and v are the plane's x and y coordinates.</summary>
@@ -124,6 +146,15 @@ namespace Rhino.Geometry
         }
 
         public override GeometryBase Duplicate() { return new PlaneSurface(m_plane, m_x, m_y); }
+
+        /// <summary>The curve in the plane's coordinates, exactly.</summary>
+        public override Curve Pullback(Curve curve3d, double tolerance)
+        {
+            if (curve3d == null) return null;
+            Curve c = curve3d.DuplicateCurve();
+            c.Transform(Geometry.Transform.PlanarProjection(Plane.WorldXY) * Geometry.Transform.ChangeBasis(m_plane, Plane.WorldXY));
+            return c;
+        }
 
         public override Brep ToBrep()
         {
