@@ -196,9 +196,9 @@ namespace ZenviNia.Ifc
          // before it becomes the new origin. The face is then mapped into WorldXY centred at the
          // origin, and pln is returned to place it back.
          Point3d centre = bb.Center;
-         centre.Transform(Transform.ChangeBasis(pln, Plane.WorldXY));
+         centre.Transform(Rhino.Geometry.Transform.ChangeBasis(pln, Plane.WorldXY));
          pln = new Plane(centre, pln.XAxis, pln.YAxis);
-         (gBrep as GeometryBase).Transform(Transform.ChangeBasis(Plane.WorldXY, pln));
+         (gBrep as GeometryBase).Transform(Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, pln));
          return constructProfile(db, name, gBrep, options, genData);
       }
 
@@ -225,12 +225,12 @@ namespace ZenviNia.Ifc
                   crvs[i] = new PolylineCurve(pl);
             }
          }
-         IfcRepresentationItem.ConvertCurveOptions options1 = new IfcRepresentationItem.ConvertCurveOptions(options) { MaxArcRadius = true, MaxDistance = true };
+         IfcRepresentationItem.ConvertCurveOptions options1 = new IfcRepresentationItem.ConvertCurveOptions(options) { MaxDistance = true };
          if (crvs.Length == 1)
          {
             Curve crv = crvs[0];
             if (crv is PolyCurve pc)
-               crv = pc.simplify(false, tol, options.AngleTolerance, options.MaxArcRadius, true);
+               crv = pc.SimplifyToArcsAndLines(false, tol, options.AngleTolerance, options.MaxArcRadius, true);
             var obc = IfcBoundedCurve.fromCurve(db, crv, options1, genData);
             IfcArbitraryClosedProfileDef p = new IfcArbitraryClosedProfileDef(name, obc);
             genData.Add(p.StepId);
@@ -387,7 +387,7 @@ namespace ZenviNia.Ifc
             return null;
          IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(Database);
          double tol = Database.Tolerance;
-         var bbox = GetBoundingBox(Transform.Identity, options, null);
+         var bbox = GetBoundingBox(Rhino.Geometry.Transform.Identity, options, null);
          // Only an outline whose bounding box is centred on the origin within tol goes on.
          var camt = -1 * bbox.Min;
          if (camt.DistanceTo(bbox.Max) > tol)

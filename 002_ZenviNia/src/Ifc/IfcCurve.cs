@@ -377,7 +377,7 @@ namespace ZenviNia.Ifc
                 added.Add(ifcCir.StepId);
                 return ifcCir;
             }
-            return fromCurve(db, arc, added);
+            return IfcBoundedCurve.fromCurve(db, new Rhino.Geometry.ArcCurve(arc), null, added);
 		}
 	}
 }

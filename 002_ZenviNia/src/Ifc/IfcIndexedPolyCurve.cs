@@ -9,6 +9,7 @@ using System.Xml;
 using System.Text;
 using System.Collections.Concurrent;
 using ZenviNia.STEP;
+using ZenviNia.Geometry;
 
 namespace ZenviNia.Ifc
 {
@@ -537,7 +538,7 @@ namespace ZenviNia.Ifc
                     continue;
                 }
                 Arc arc = Arc.Unset;
-                if (!sc.TryGetArc(Database.Tolerance, out arc))
+                if (!sc.TryGetArc(out arc, Database.Tolerance))
                     continue;
                 double a = distance + (angUnitsRad ? arc.Angle : arc.AngleDegrees);
                 if (a > t0)
@@ -586,7 +587,7 @@ namespace ZenviNia.Ifc
                 else
                 {
                     Arc arc = Arc.Unset;
-                    if (curve.TryGetArc(tol, out arc))
+                    if (curve.TryGetArc(out arc, tol))
                         pcNew.Append(arc);
                     else
                         return null;

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using Newtonsoft.Json.Linq;
-using valleBex = ZenviNia.Ifc.ggUtils;
+using valleBex = ZenviNia.valleBex;
 namespace ZenviNia.Ifc
 {
 	[Serializable]

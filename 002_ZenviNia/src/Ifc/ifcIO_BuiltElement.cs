@@ -330,7 +330,7 @@ namespace ZenviNia.Ifc
 			IfcStructuralMember.MemberForm res = new IfcStructuralMember.MemberForm(this);
 			if (bc != null)
 			{
-				Curve cp = bc.getCurve(options, entities);
+				Curve cp = bc.Curve(options, entities);
 				if (cp != null)
 				{
 					cp.Transform(t);
