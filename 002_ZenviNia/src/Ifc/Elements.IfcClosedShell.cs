@@ -6,6 +6,7 @@ using Rhino.Geometry.Intersect;
 using Rhino;
 using ZenviNia.Geometry;
 using ZenviNia.STEP;
+using alveLor;
 
 namespace ZenviNia.Ifc
 {
@@ -76,7 +77,7 @@ namespace ZenviNia.Ifc
             Polyline pl0 = face.OrderedBounds()[0].Bound.Polyline(tol);
             if (pl0 == null)
                continue;
-            Plane plane = pl0.getPlane(tol);
+            Plane plane = ez.buv(pl0, tol);
             if (!plane.IsValid)
                continue;
             double area = AreaMassProperties.Compute(new PolylineCurve(pl0)).Area;
@@ -234,7 +235,7 @@ namespace ZenviNia.Ifc
                   error = true;
                   break;
                }
-               Plane plane = cl.getPlane(tol);
+               Plane plane = ez.buv(cl, tol);
                if (!plane.IsValid)
                {
                   isSimpleFace = false;
@@ -327,14 +328,14 @@ namespace ZenviNia.Ifc
                               pt_.Z *= -1;
                            }
                            pc1.Translate(-pt_.Z * plane.ZAxis);
-                           double threshold = pc0.distanceSpline(pc1, tol);
+                           double threshold = pc0.GetMaxDist(pc1, tol);
                            if (threshold < tol)
                            {
                               pc0.Transform(Transform.ChangeBasis(Plane.WorldXY, plane));
-                              Extrusion extru2 = new Extrusion();
-                              extru2.SetOuterProfile(pc0.ensure3dPoly(tol), true); 
-                              extru2.SetPathAndUp(plane.Origin, plane.Origin + plane.Normal * pt_.Z, plane.YAxis);
-                              return extru2;
+                              Extrusion extru = new Extrusion();
+                              extru.SetOuterProfile(pc0.ensure3dPoly(tol), true); 
+                              extru.SetPathAndUp(plane.Origin, plane.Origin + plane.Normal * pt_.Z, plane.YAxis);
+                              return extru;
                            }
                         }
                         goto l0;
@@ -350,7 +351,7 @@ namespace ZenviNia.Ifc
                      bb1.Transform(Transform.Translation(-vector));
                      // Once bb1 is moved back by the offset, it must coincide with bb0 within
                      // tolerance.
-                     isSimpleFace = bb0.distanceLSpline(bb1, tol) < tol;
+                     isSimpleFace = bb0.GetMaxDist(bb1, tol) < tol;
                      if (!isSimpleFace)
                         goto l0;
                      Plane pl = new Plane(bb0[0], bb0[1] - bb0[0], Vector3d.CrossProduct(vector, bb0[1] - bb0[0]));
@@ -379,7 +380,7 @@ namespace ZenviNia.Ifc
                      sPolylines.Reverse();
                   List<Plane> sPlanes = new List<Plane>(6);
                   for (int i = 0; i < 6; i++)
-                     sPlanes.Add(sPolylines[i].getPlane(tol));
+                     sPlanes.Add(ez.buv(sPolylines[i], tol));
                   for (int i = 0; i < 5; i++)
                   {
                      Plane pi = sPlanes[i];
@@ -627,7 +628,7 @@ namespace ZenviNia.Ifc
             Polyline cl1 = boundsLists[1][0].Bound.Polyline(tol);
             if (cl0 != null && cl1 != null)
             {
-               Plane plane0 = cl0.getPlane(options.DeviationTolerance), plane1 = cl1.getPlane(options.DeviationTolerance);
+               Plane plane0 = ez.buv(cl0, options.DeviationTolerance), plane1 = ez.buv(cl1, options.DeviationTolerance);
                if (!plane0.IsValid || !plane1.IsValid)
                   return null;
                Point3d pt = Point3d.Unset;
@@ -678,9 +679,9 @@ namespace ZenviNia.Ifc
          var pc3 = cl0.extractSemiRegularPolycurve(angle, options.DeviationTolerance, tol);
          var pc4 = cl11.extractSemiRegularPolycurve(angle, options.DeviationTolerance, tol);
 
-         if (pc3 == null || pc4 == null || !(pc3.distanceSpline(pc4, options.DeviationTolerance) < options.DeviationTolerance))
+         if (pc3 == null || pc4 == null || !(pc3.GetMaxDist(pc4, options.DeviationTolerance) < options.DeviationTolerance))
          {
-            if (cl0.distanceLSpline(cl11, options.DeviationTolerance) > options.DeviationTolerance)
+            if (cl0.GetMaxDist(cl11, options.DeviationTolerance) > options.DeviationTolerance)
                return null;
          }
          List<Polyline> cls2 = new List<Polyline>(); //to be safe, do not overwrite the list of polylines of the ifcFace
@@ -708,11 +709,11 @@ namespace ZenviNia.Ifc
             {
                Polyline cpl = cls2[j]; PolyCurve pc5 = pc2[j - 1];
                PolyCurve pc6 = cl1i.extractSemiRegularPolycurve(angle, options.DeviationTolerance, tol);
-               if (pc5 != null && pc6 != null && pc5.distanceSpline(pc6, options.DeviationTolerance) < options.DeviationTolerance)
+               if (pc5 != null && pc6 != null && pc5.GetMaxDist(pc6, options.DeviationTolerance) < options.DeviationTolerance)
                {
                   simpleFace = true;
                }
-               else if (cl1i.distanceLSpline(cpl, options.DeviationTolerance) < options.DeviationTolerance)
+               else if (cl1i.GetMaxDist(cpl, options.DeviationTolerance) < options.DeviationTolerance)
                {
                   simpleFace = true;
                }

@@ -135,11 +135,11 @@ namespace ZenviNia.Ifc
         {
           Rhino.Geometry.Curve ca = l.getCurve(options.DeviationTolerance);
           if(ca is not null)
-            pLine = Misc.Polyline(ca, options.DeviationTolerance, options.DeviationTolerance, options.AngleTolerance);
+            pLine = ez.ToPolyline(ca, options.DeviationTolerance, options.DeviationTolerance, options.AngleTolerance);
         }
         if(pLine is not null)
         {
-          Rhino.Geometry.Plane p = Misc.PolylinePlane(pLine, options.Tolerance);
+          Rhino.Geometry.Plane p = ez.buv(pLine, options.Tolerance);
           if(p.IsValid)
           {
             if(p.Normal.IsParallelTo(((Rhino.Geometry.PlaneSurface)s).NormalAt(0, 0), options.AngleTolerance) == -1)

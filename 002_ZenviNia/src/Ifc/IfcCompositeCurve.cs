@@ -318,7 +318,7 @@ namespace ZenviNia.Ifc
                         {
                             if (segCurve.IsLinear(gOptions.Tolerance))
                                 segCurve = new LineCurve(endPrev, segCurve.PointAtEnd);
-                            else if (segCurve.tryGetArc(gOptions.Tolerance, out Arc arc))
+                            else if (alveLor.ez.IsArc(segCurve, gOptions.Tolerance, out Arc arc))
                                 segCurve = new ArcCurve(new Arc(endPrev, segCurve.PointAt(segCurve.Domain.Mid), segCurve.PointAtEnd));
                             else
                             {
@@ -396,7 +396,7 @@ namespace ZenviNia.Ifc
                 mSelfIntersect = IfcLogicalEnum.TRUE;
             // Basic geometry is used before IFC4 or when advanced breps are off.
             bool basic = db.Release < ReleaseVersion.IFC4 || !options.GenerateAdvancedBreps;
-            var pc = polyCurve.arc(basic, options.DeviationTolerance, options.AngleTolerance, options.MaxArcRadius, false);
+            var pc = polyCurve.SimplifyToArcsAndLines(basic, options.DeviationTolerance, options.AngleTolerance, options.MaxArcRadius, false);
             handleBreps(pc, options, octree, nmlTrimKeep);
         }
         internal void handleBreps(PolyCurve polyCurve, ConvertCurveOptions options, NodeOctree octree, List<int> nmlTrimKeep)

@@ -6,6 +6,7 @@ using System.IO;
 using ZenviNia.Geometry;
 using ZenviNia.STEP;
 using Rhino.Geometry;
+using alveLor;
 
 namespace ZenviNia.Ifc
 {
@@ -211,7 +212,7 @@ namespace ZenviNia.Ifc
 				_arc = bsc.Arc(tol);
 				return _arc.IsValid;
 			}
-			else if (curve is IfcIntersectionCurve ic && ic.Curve3D.Curve(new IfcRepresentationItem.GeometryGenerateOptions(tol, Database.Tolerance, Database.ToleranceAngleRadians)).Arc(tol, out _arc))
+			else if (curve is IfcIntersectionCurve ic && ic.Curve3D.Curve(new IfcRepresentationItem.GeometryGenerateOptions(tol, Database.Tolerance, Database.ToleranceAngleRadians)).IsArc(tol, out _arc))
 				return _arc.IsValid;
 			else
 				return false;

@@ -143,7 +143,7 @@ namespace ZenviNia.Ifc
 
 		internal static IfcExtrudedAreaSolid extrudeCentered(DatabaseIfc a, Rhino.Geometry.Curve b, double c, List<int> d, double e)
 		{
-			Rhino.Geometry.Plane g = ggCurve.GetPlane(b,e) ;
+			Rhino.Geometry.Plane g = ez.but(b,e) ;
 			if(g.IsValid)
 			{
 				Rhino.Geometry.Curve f = b.DuplicateCurve() ;
@@ -171,7 +171,7 @@ namespace ZenviNia.Ifc
 					f.MakeClosed(e) ;
 			}
 
-			Rhino.Geometry.Plane g = ggCurve.GetPlane(f,e) ;
+			Rhino.Geometry.Plane g = ez.but(f,e) ;
 			if(!g.IsValid)
 			{
 				Rhino.Geometry.Polyline pl = new Rhino.Geometry.Polyline(); 
@@ -563,7 +563,7 @@ namespace ZenviNia.Ifc
 						// crvs is sorted largest first, so a0 is the outer arc. Both must be
 						// centred on the local origin. The wall thickness is the radius
 						// difference: 50 and 45 give 5.
-						if (ggCurve.TryGetArc(crvs[0], tol, out a0) && ggCurve.TryGetArc(crvs[1], tol, out a1) && a1.Center.DistanceTo(Point3d.Origin) < tol && a0.Center.DistanceTo(Point3d.Origin) < tol )
+						if (alveLor.ez.IsArc(crvs[0], tol, out a0) && alveLor.ez.IsArc(crvs[1], tol, out a1) && a1.Center.DistanceTo(Point3d.Origin) < tol && a0.Center.DistanceTo(Point3d.Origin) < tol )
 						{
 							if (a.ModelView == ModelView.Ifc4DesignTransfer)
 							{

@@ -221,6 +221,21 @@ namespace ZenviNia.Ifc
             // Counts of 3 and 4 both pass, as does any shorter loop.
             return polyLoop.Polygon.Count < 5;
         }
+        /// <summary>
+        /// True when no bound's outline crosses or touches itself away from its neighbouring
+        /// segments, so each winds round once.
+        /// </summary>
+        internal bool unwound()
+        {
+            double tol = Database == null ? 1e-5 : Database.Tolerance;
+            foreach (IfcFaceBound bound in Bounds)
+            {
+                Polyline polyline = bound.Bound.Polyline(tol);
+                if (polyline == null || polyline.Count < 2 || ez.buq(polyline, tol))
+                    return false;
+            }
+            return true;
+        }
 
         internal override BaseClassIfc Duplicate(DatabaseIfc db, DuplicateOptions options)
         {
@@ -708,7 +723,7 @@ namespace ZenviNia.Ifc
             if (brep == null)
                 return false;
             string message = "";
-            return MeshUtils.MeshPlanarBrep(brep, plane, polylines.SelectMany(x => x), polylines, octree, new MeshUtils.MeshOptions(tol) { WeldTolerance = tol, Refine = false }, null, ref mesh, ref message);
+            return global::welreLix.fn.bzm(brep, plane, polylines.SelectMany(x => x), polylines, octree, new global::welreLix.fn.fo(tol) { bzu = tol, bzt = false }, null, ref mesh, ref message);
         }
 
         internal override Brep getBrepWorker(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)

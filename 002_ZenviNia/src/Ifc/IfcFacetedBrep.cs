@@ -234,11 +234,11 @@ namespace ZenviNia.Ifc
                                 continue;
                             }
                         }
-                        Plane plane = pPoly.getPlane(tolerance);
+                        Plane plane = ez.buv(pPoly, tolerance);
                         // If the strict fit fails, it is retried with half the deviation, matching
                         // the 0.5 * deviation limit applied to hole points below.
                         if (!plane.IsValid && deviation > tolerance)
-                            plane = pPoly.getPlane(deviation / 2);
+                            plane = ez.buv(pPoly, deviation / 2);
                         if (plane.IsValid)
                         {
                             if (bounds.Count == 1)
@@ -948,7 +948,7 @@ namespace ZenviNia.Ifc
                 if (ieSheets != null && ieSheets.Count() > 0)
                     return ieSheets.Select(x => x as IfcRepresentationItem).ToList();
             }
-            Outer.mergeFaces(options);
+            Outer.optimizeFaces(options, new NodeOctree(Database.Tolerance));
             return new FaceSetOptimizer(Outer).optimize(Database, options);
         }
         /// <summary>
@@ -1236,7 +1236,7 @@ namespace ZenviNia.Ifc
                 mPolyLoop = polyLoops[0];
                 mPolyline = mPolyLoop.Polyline(tol);
                 mPolylineCurve = new PolylineCurve(mPolyline);
-                mPlane = mPolyline.getPlane(tol);
+                mPlane = ez.buv(mPolyline, tol);
                 if (!mPlane.IsValid) throw new Exception("faceplane for polyloop not valid" + polyLoops[0].ToString());
                 foreach (IfcPolyLoop p in polyLoops.Skip(1))
                 {

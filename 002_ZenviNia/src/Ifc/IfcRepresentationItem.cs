@@ -499,7 +499,7 @@ namespace ZenviNia.Ifc
             Mesh[] ss = Mesh.CreateFromBrep(b, mp);
             // The per-face meshes are joined into one. Returns null only when no B-rep can be
             // built.
-            return MeshUtility.Join(ss);
+            return global::welreLix.fn.bzh(ss);
         }
         /// <summary>
         /// Falls back to a tolerance of 1e-5 when the item has no database.

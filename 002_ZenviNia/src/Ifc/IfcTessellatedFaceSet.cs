@@ -1294,6 +1294,74 @@ namespace ZenviNia.Ifc
                 internal StripGap(IEnumerable<StripVertex> points, double tol) : base(points, tol)
                 { }
 
+                /// <summary>
+                /// Links this gap into strip's ring at First: to the nearest ring frame within
+                /// length whose corner opens towards First and whose link crosses no edge of the
+                /// ring or the gap, taken on the far (positive) or near side of First along the
+                /// axis, or on either side when none lies there. The ring then runs from that
+                /// frame to First, round the gap against the ring's turn, back to a copy of First
+                /// and on from a copy of the frame. Width becomes the link's length. False when
+                /// no frame can be linked.
+                /// </summary>
+                internal bool lqj(Strip strip, SplitAxis axis, bool far, double length, double tol)
+                {
+                    StripFrame start = First;
+                    if (start == null || strip.First == null)
+                        return false;
+                    List<StripFrame> ring = strip.Frames(), gap = Frames();
+                    List<Line> edges = ring.Concat(gap).Select(x => new Line(x.ToPoint3d(), x.mSib.ToPoint3d())).ToList();
+                    Point3d startPt = start.ToPoint3d();
+                    StripFrame best = null;
+                    foreach (bool sideOnly in new[] { true, false })
+                    {
+                        double bestDist = length;
+                        foreach (StripFrame frame in ring)
+                        {
+                            double offset = axis == SplitAxis.X ? frame.pt2d.X - start.pt2d.X : frame.pt2d.Y - start.pt2d.Y;
+                            if (sideOnly && (far ? offset < 0 : offset > 0))
+                                continue;
+                            double dist = bestDist;
+                            if (!frame.CanReach(start, ref dist))
+                                continue;
+                            Line link = new Line(frame.ToPoint3d(), startPt);
+                            if (edges.Any(x => crosses(link, x, tol)))
+                                continue;
+                            bestDist = dist;
+                            best = frame;
+                        }
+                        if (best != null)
+                            break;
+                    }
+                    if (best == null)
+                        return false;
+                    double area = gap.Sum(x => x.pt2d.X * x.mSib.pt2d.Y - x.mSib.pt2d.X * x.pt2d.Y);
+                    List<StripFrame> walk = new List<StripFrame>() { start };
+                    for (StripFrame f = area > 0 ? start.mPrior : start.mSib; f.mKey != start.mKey; f = area > 0 ? f.mPrior : f.mSib)
+                        walk.Add(f);
+                    StripFrame prior = best.mPrior, sib = best.mSib;
+                    List<StripFrame> chain = new List<StripFrame>() { prior, best };
+                    chain.AddRange(walk);
+                    chain.Add(new StripFrame((StripVertex)start));
+                    chain.Add(new StripFrame((StripVertex)best));
+                    chain.Add(sib);
+                    for (int i = 1; i + 1 < chain.Count; i++)
+                        chain[i].SetNeighbours(chain[i - 1], chain[i + 1], tol);
+                    sib.SetNeighbours(chain[chain.Count - 2], sib.mSib, tol);
+                    Width = best.pt2d.DistanceTo(start.pt2d);
+                    return true;
+                }
+                /// <summary>
+                /// True when the lines cross at a point away from all four of their ends.
+                /// </summary>
+                private static bool crosses(Line link, Line edge, double tol)
+                {
+                    double ta, tb;
+                    if (!Rhino.Geometry.Intersect.Intersection.LineLine(link, edge, out ta, out tb, tol, true))
+                        return false;
+                    Point3d lp = link.PointAt(ta), ep = edge.PointAt(tb);
+                    return lp.DistanceTo(ep) <= tol && ep.DistanceTo(edge.From) > tol && ep.DistanceTo(edge.To) > tol && lp.DistanceTo(link.From) > tol && lp.DistanceTo(link.To) > tol;
+                }
+
                 internal void SetExtents(SplitAxis axis)
                 {
                     List<StripFrame> frames = Frames();
