@@ -233,9 +233,9 @@ namespace ZenviNia.Ifc
 					IfcConversionBasedUnit iccu = l as IfcConversionBasedUnit;
 					if(iccu != null) {
 						// A length unit name containing "in." or "ft.", in any case, selects
-						// kip-inch or kip-foot. Any other unit leaves UnitsLength unchanged.
-						if(iccu.Name.ToLower().Contains("in.")) sm.UnitsLength = StructureAnalysisModel.UNITS.kip_in_F;
-						else if(iccu.Name.ToLower().Contains("ft.")) sm.UnitsLength = StructureAnalysisModel.UNITS.kip_ft_F;
+						// kip-inch or kip-foot. Any other unit leaves mUnits unchanged.
+						if(iccu.Name.ToLower().Contains("in.")) sm.mUnits = StructureAnalysisModel.UNITS.kip_in_F;
+						else if(iccu.Name.ToLower().Contains("ft.")) sm.mUnits = StructureAnalysisModel.UNITS.kip_ft_F;
 					}
 				}
 			}
@@ -266,9 +266,9 @@ namespace ZenviNia.Ifc
 				// When a building exists, its detection result replaces any model found above.
 				if(b != null)
 					sam = b.detectStructureAnalysis(sm, options);
-				int id = sm.BuildingStories.getIncrementAvailable(1);
+				int id = sm.mData.mStories.findLowestAvailableID(1);
 				foreach(IfcBuildingStorey story in stories)
-					sm.BuildingStories.Add(new BuildingStory(id++, story.Name, story.mElevation * story.Database.ScaleSI));
+					sm.mData.mStories.Add(new BuildingStory(id++, story.Name, story.mElevation * story.Database.ScaleSI));
 			}
 			if(sam != null)
 				sam.toStructureModel(sm, scale, options);

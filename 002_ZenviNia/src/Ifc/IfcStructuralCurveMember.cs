@@ -222,8 +222,8 @@ namespace ZenviNia.Ifc
                 Curve c = frame.mAxisCurve;
                 if (c != null)
                 {
-                    Point3d ptA = sam.StructProject.nds[frame.mNodes[0]].Location;
-                    Point3d ptB = sam.StructProject.nds[frame.mNodes[1]].Location;
+                    Point3d ptA = sam.mData.mJoints[frame.mNodes[0]].ModelPoint;
+                    Point3d ptB = sam.mData.mJoints[frame.mNodes[1]].ModelPoint;
                     if (c.PointAtStart.DistanceTo(ptA) > tol || c.PointAtEnd.DistanceTo(ptB) > tol)
                         frame.mOffsets = new Vector3d[] { c.PointAtStart - ptA, c.PointAtEnd - ptB };
                     frame.mAxisCurve = null;

@@ -33,7 +33,7 @@ namespace ZenviNia.Structure.SAP
                 if (i == pl.Count - 1 && pl.IsClosed) break;
                 // This reuses an existing node at the point or creates one. cnt is shared across
                 // calls and updated by reference.
-                SAPPoint3d pt = model.Nodes.GetCreateNode(pl[i], ref cnt, out defaultNew);
+                SAPNode pt = model.mData.GetOrCreateJoint(pl[i], ref cnt, out defaultNew);
                 ptIds.Add(pt.mID);
             }
             mNodes = ptIds.ToArray();
