@@ -15,38 +15,38 @@ namespace ZenviNia.Forms
     public class SolverNatureUI : SSIenumUI
     {
         /// <summary>Initalises a new instance of the <see cref="SolverNatureUI"/> class </summary>
-        public SolverNatureUI() { asa.DataSource = Enum.GetNames(typeof(SAPSolverOptions.Nature)); asa.SelectedIndex = 0; }
+        public SolverNatureUI() { listBox.DataSource = Enum.GetNames(typeof(SAPSolverOptions.Nature)); listBox.SelectedIndex = 0; }
         /// <summary>
         /// The selected name is parsed back into the enum, so a Nature value is found by its name,
         /// while Set selects by the numeric value and so needs the values to run 0, 1, 2… in
         /// declaration order.
         /// </summary>
-        internal SAPSolverOptions.Nature Value() { return (SAPSolverOptions.Nature)Enum.Parse(typeof(SAPSolverOptions.Nature), asa.SelectedItem.ToString()); }
-        internal void Set(SAPSolverOptions.Nature value) { asa.SelectedIndex = (int)value; }
+        internal SAPSolverOptions.Nature Value() { return (SAPSolverOptions.Nature)Enum.Parse(typeof(SAPSolverOptions.Nature), listBox.SelectedItem.ToString()); }
+        internal void Set(SAPSolverOptions.Nature value) { listBox.SelectedIndex = (int)value; }
     }
     /// <summary>Control to display and specify <see cref="ZenviNia.Structure.SAP.SAPSolverOptions.Process"/></summary>
     public class SolverProcessUI : SSIenumUI
     {
         /// <summary>Initalises a new instance of the <see cref="SolverProcessUI"/> class </summary>
-        public SolverProcessUI() { asa.DataSource = Enum.GetNames(typeof(SAPSolverOptions.Process)); asa.SelectedIndex = 0; }
+        public SolverProcessUI() { listBox.DataSource = Enum.GetNames(typeof(SAPSolverOptions.Process)); listBox.SelectedIndex = 0; }
         /// <summary>
         /// Parsed by name like SolverNatureUI; 'new' hides the base Value. Set selects by numeric
         /// value, so Process values must match their list positions.
         /// </summary>
-        internal new SAPSolverOptions.Process Value() { return (SAPSolverOptions.Process)Enum.Parse(typeof(SAPSolverOptions.Process), asa.SelectedItem.ToString()); }
-        internal void Set(SAPSolverOptions.Process value) { asa.SelectedIndex = (int)value; }
+        internal new SAPSolverOptions.Process Value() { return (SAPSolverOptions.Process)Enum.Parse(typeof(SAPSolverOptions.Process), listBox.SelectedItem.ToString()); }
+        internal void Set(SAPSolverOptions.Process value) { listBox.SelectedIndex = (int)value; }
     }
     /// <summary>Control to display and specify <see cref="ZenviNia.Structure.Units.Area"/></summary>
     public class AreaUnitUI : SSIenumUI
     {
         /// <summary>Initalises a new instance of the <see cref="AreaUnitUI"/> class </summary>
-        public AreaUnitUI() { asa.DataSource = Enum.GetNames(typeof(Units.Area)); asa.SelectedIndex = 0; }
+        public AreaUnitUI() { listBox.DataSource = Enum.GetNames(typeof(Units.Area)); listBox.SelectedIndex = 0; }
         /// <summary>
         /// Unlike the other two controls, this casts the list position straight to the enum, so
         /// Units.Area values must run 0, 1, 2… in the order Enum.GetNames returns them.
         /// </summary>
-        internal Units.Area Value() { return (Units.Area)asa.SelectedIndex; }
-        internal void Set(Units.Area value) { asa.SelectedIndex = (int)value; }
+        internal Units.Area Value() { return (Units.Area)listBox.SelectedIndex; }
+        internal void Set(Units.Area value) { listBox.SelectedIndex = (int)value; }
     }
     /// <summary>Control to display and specify <see cref="ZenviNia.Structure.StructNodeRestraint"/></summary>
     public class NodeRestraintUI : UserControl
