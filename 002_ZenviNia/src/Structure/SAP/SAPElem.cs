@@ -13,7 +13,7 @@ namespace ZenviNia.Structure.SAP
         internal SAPElem(int tb, int typ, int[] nodes) : base(tb, typ, nodes) { }
         internal static SAPElem Parse(string strDef)
         {
-            return Parse(Elements.Element.Split(strDef));
+            return Parse(StructObj.getFields(strDef));
         }
         internal static SAPElem Parse(List<string> strDef)
         {

@@ -412,14 +412,14 @@ namespace ZenviNia.Structure.SAP
         /// </summary>
         internal bool applyPoints(cSapModel model)
         {
-            StructList list = systemModel.mStructure.mLists[mPointList];
+            StructList list = Model.mData.mLists[mPointList];
             if (list == null) return false;
             // ret keeps only the result of the last point call, so an earlier failure is hidden
             // when the last call succeeds. An empty list yields true.
             int ret = 0;
             foreach (int id in list.mPointIds)
             {
-                var lp = systemModel.mStructure.mLoadingPoints[id];
+                var lp = Model.mData.mJoints[id];
                 if (lp != null)
                     ret = model.PointObj.SetConstraint(lp.mName, ref mName, StructObj.mItemTypeObjects, mReplace);
 
@@ -495,7 +495,7 @@ namespace ZenviNia.Structure.SAP
             string prefix = "";
             // The prefix avoids clashes and empty names. For example, id 7 with name "C" becomes
             // "Constraint7_C".
-            if (systemModel.mUniqueConstraintNames || string.IsNullOrEmpty(mName))
+            if (Model.SaveExtraInformation || string.IsNullOrEmpty(mName))
                 prefix = "Constraint" + mID.ToString() + "_";
             string name = prefix + mName;
             int ret = 1;
