@@ -87,7 +87,7 @@ namespace ZenviNia
         /// <summary>
         /// A null options value keeps the list's default options.
         /// </summary>
-        public static StructList allocateList(int loID, string name, List<int> nodes, List<int> frames, List<int> areas, SAPListOptions options, Color colour)
+        public static StructList allocateList(int loID, string name, IEnumerable<int> nodes, IEnumerable<int> frames, IEnumerable<int> areas, SAPListOptions options, Color colour)
         {
             licenseLevelCheckDesign();
             int id = activeGroup.mData.mLists.findLowestAvailableID(Math.Max(loID, 1));
@@ -307,27 +307,31 @@ namespace ZenviNia
             return addSection(section);
         }
         /// <summary>
-        /// A null profile gives null. An empty name takes the profile's title.
+        /// A null profile gives null. An empty name takes the profile's title. An id that reads as
+        /// a Guid becomes the section's Guid; any other id is ignored.
         /// </summary>
-        public static StructPropSec allocateSection(StructBaseProperties profile, string name, StructMaterial material, int loID, StructPropSec.Parameters parameters)
+        public static StructPropSec allocateSection(StructBaseProperties profile, string name, StructMaterial material, string id, StructPropSec.Parameters parameters)
         {
             licenseLevelCheckDesign();
             if (profile == null)
                 return null;
             if (string.IsNullOrEmpty(name))
                 name = profile.Title;
-            SAPSect section = new SAPSect(activeGroup.mData.mSections.findLowestAvailableID(Math.Max(loID, 1)), name, material, parameters);
+            SAPSect section = new SAPSect(activeGroup.mData.mSections.findLowestAvailableID(1), name, material, parameters);
             section.setProperties(profile, name, 1);
+            Guid guid;
+            if (Guid.TryParse(id, out guid))
+                section.Guid = guid;
             return addSection(section);
         }
         /// <summary>
         /// The shape is read from its name, for example a catalogue designation; a name that is not
         /// recognised gives null.
         /// </summary>
-        public static StructPropSec allocateSection(string shape, string name, StructMaterial material, int loID, StructPropSec.Parameters parameters)
+        public static StructPropSec allocateSection(string shape, string name, StructMaterial material, string id, StructPropSec.Parameters parameters)
         {
             licenseLevelCheckDesign();
-            return allocateSection(StructBaseProperties.Parse(shape), name, material, loID, parameters);
+            return allocateSection(StructBaseProperties.Parse(shape), name, material, id, parameters);
         }
         /// <summary>
         /// A shape for the section designer; the level is kept as the section's description.
@@ -368,6 +372,11 @@ namespace ZenviNia
             {
                 valleBex.printMessage("release Section " + id.ToString() + " Exception: " + ex.Message + "\r" + ex.StackTrace);
             }
+        }
+        public static void releaseSectionProperty(List<int> ids)
+        {
+            foreach (int id in ids)
+                releaseSectionProperty(id);
         }
 #endregion
     }
