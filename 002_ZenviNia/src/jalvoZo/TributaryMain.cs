@@ -58,27 +58,27 @@ namespace jalvoZo
         /// </summary>
         internal TributaryMain(List<IStructBeam> l, StructureAnalysisModel m, bool offsetBeams, bool init, bool unsetNodes, int maxBranchLevel)
         {
-            _M = new StructureAnalysisModel(m._SAP._Settings);
+            _M = new StructureAnalysisModel(m.mData.mTolerance);
             _OffsetBeams = offsetBeams;
             _MaxBranchLevel = maxBranchLevel;
             _UnsetNodes = unsetNodes;
             for (Int32 i = 0; i < l.Count; i++)
             {
-                SAPFrame o0 = m._SAP._Frames[l[i].ID];
+                SAPFrame o0 = m.mData.mFrames[l[i].ID];
                 o0 = new SAPFrame(o0);
-                Int32 i0 = o0._NodeIDs[0];
-                if (_M._SAP._Nodes[i0] == null)
+                Int32 i0 = o0.mNodes[0];
+                if (_M.mData.mJoints[i0] == null)
                 {
-                    SAPNode n = new SAPNode(m._SAP._Nodes[i0]);
-                    _M._SAP._Nodes.Add(n);
+                    SAPNode n = new SAPNode(m.mData.mJoints[i0]);
+                    _M.mData.mJoints.Add(n);
                 }
-                i0 = o0._NodeIDs[1];
-                if (_M._SAP._Nodes[i0] == null)
+                i0 = o0.mNodes[1];
+                if (_M.mData.mJoints[i0] == null)
                 {
-                    SAPNode n = new SAPNode(m._SAP._Nodes[i0]);
-                    _M._SAP._Nodes.Add(n);
+                    SAPNode n = new SAPNode(m.mData.mJoints[i0]);
+                    _M.mData.mJoints.Add(n);
                 }
-                _M._SAP._Frames.Add(o0);
+                _M.mData.mFrames.Add(o0);
             }
             if (init)
                 initAll();
@@ -140,20 +140,20 @@ namespace jalvoZo
         Boolean initAll()
         {
             _Set = true;
-            Int32 maxanalysisnum = _M._SAP._Nodes.Last;
+            Int32 maxanalysisnum = _M.mData.mJoints.Last;
             _Nodes = new StructureArray<Node>(null, maxanalysisnum + 1);
             for (int nt = 0; nt <= maxanalysisnum; nt++)
             {
-                SAPNode n = _M._SAP._Nodes[nt];
+                SAPNode n = _M.mData.mJoints[nt];
                 if (n != null)
-                    _Nodes[nt] = new Node(n.ID, n.Position);
+                    _Nodes[nt] = new Node(n.ID, n.Point);
             }
             // Frame IDs are read from 1 upwards, whereas node IDs start at 0.
-            for (Int32 b = 1; b <= _M._SAP._Frames.Last; b++)
+            for (Int32 b = 1; b <= _M.mData.mFrames.Last; b++)
             {
-                SAPFrame bay = _M._SAP._Frames[b];
+                SAPFrame bay = _M.mData.mFrames[b];
                 // Dummy frames take part in the graph only when _OffsetBeams is set.
-                if ((bay != null) && (!bay._Dummy || _OffsetBeams))
+                if ((bay != null) && (!bay.mDummy || _OffsetBeams))
                 {
                     // i2 is the index of the far node joined to node 0. Without intermediate nodes
                     // it is 1. With them the loop leaves it at bpc-1, so the first node is also
@@ -161,15 +161,15 @@ namespace jalvoZo
                     Int32 i2 = 0;
                     
                     {
-                        Int32 bpc = bay._NodeIDs.Length;
+                        Int32 bpc = bay.mNodes.Length;
                         if (!bay.hasIntermediateNodes())
                             i2 = 1;
                         else
                         {
                             for (; i2 < bpc - 1; i2++)
                             {
-                                Node aN = _Nodes[bay._NodeIDs[i2]];
-                                Node aN0 = _Nodes[bay._NodeIDs[i2 + 1]];
+                                Node aN = _Nodes[bay.mNodes[i2]];
+                                Node aN0 = _Nodes[bay.mNodes[i2 + 1]];
                                 if ((aN != null) && (aN0 != null))
                                 {
                                     aN.addConnection(aN0, bay.ID);
@@ -178,8 +178,8 @@ namespace jalvoZo
                             }
                         }
                     }
-                    Node aN0x = _Nodes[bay._NodeIDs[0]];
-                    Node aN0n = _Nodes[bay._NodeIDs[i2]];
+                    Node aN0x = _Nodes[bay.mNodes[0]];
+                    Node aN0n = _Nodes[bay.mNodes[i2]];
                     if ((aN0x != null) && (aN0n != null))
                     {
                         aN0x.addConnection(aN0n, bay.ID);
@@ -864,14 +864,14 @@ namespace jalvoZo
                     Connection con = n._Connected[c];
                     Node n1 = con._Node;
                     n._States[c] = ConnectionState.Processed;
-                    Curve crv = _M._SAP._Frames[con._IDBay].Curve;
+                    Curve crv = _M.mData.mFrames[con._IDBay].Curve;
                     Int32 count = 1;
                     curves.Add(crv);
                     while (n1.ID != n.ID)
                     {
                         Int32 cs = n1.getConnectionIndex(n0.ID);
                         n1._States[cs] = ConnectionState.Processed;
-                        crv = _M._SAP._Frames[n1._Connected[cs]._IDBay].Curve;
+                        crv = _M.mData.mFrames[n1._Connected[cs]._IDBay].Curve;
                         curves.Add(crv);
                         n0 = n1;
                         n1 = n1._Connected[cs]._Node;
@@ -911,7 +911,7 @@ namespace jalvoZo
                     Connection con = n._Connected[c];
                     Node n1 = con._Node;
                     n._States[c] = ConnectionState.Processed;
-                    Curve crv = _M._SAP._Frames[con._IDBay].Curve.DuplicateCurve();
+                    Curve crv = _M.mData.mFrames[con._IDBay].Curve.DuplicateCurve();
                     Int32 count = 1;
                     if (crv.PointAtStart.DistanceTo(n.Position) > crv.PointAtEnd.DistanceTo(n.Position))
                         crv.Reverse();
@@ -920,7 +920,7 @@ namespace jalvoZo
                     {
                         Int32 cs = n1.getConnectionIndex(n0.ID);
                         n1._States[cs] = ConnectionState.Processed;
-                        crv = _M._SAP._Frames[n1._Connected[cs]._IDBay].Curve.DuplicateCurve();
+                        crv = _M.mData.mFrames[n1._Connected[cs]._IDBay].Curve.DuplicateCurve();
                         if (crv.PointAtStart.DistanceTo(n1.Position) > crv.PointAtEnd.DistanceTo(n1.Position))
                             crv.Reverse();
                         pc.Append(crv);
@@ -974,7 +974,7 @@ namespace jalvoZo
             {
                 Int32 count = 1;
                 List<Curve> curves = new List<Curve>();
-                Curve crv = _M._SAP._Frames[con._IDBay].Curve;
+                Curve crv = _M.mData.mFrames[con._IDBay].Curve;
                 curves.Add(crv);
                 while (n1.ID != n.ID)
                 {
@@ -987,7 +987,7 @@ namespace jalvoZo
                     else
                         indices.Add(cs + 1);
                     n1._States[cs] = ConnectionState.Processed;
-                    crv = _M._SAP._Frames[n1._Connected[cs]._IDBay].Curve;
+                    crv = _M.mData.mFrames[n1._Connected[cs]._IDBay].Curve;
                     curves.Add(crv);
                     n0 = n1;
                     n1 = n1._Connected[cs]._Node;
@@ -1112,18 +1112,18 @@ namespace jalvoZo
         /// </summary>
         private void computePlanes(Double scale)
         {
-            Int32 cc = _M._SAP._Nodes.Last;
+            Int32 cc = _M.mData.mJoints.Last;
             _Nodes = new StructureArray<Node>(null, cc + 1);
             Int32 qc = 0;
             SAPNode sn = null;
             for (; qc <= cc; qc++)
             {
-                sn = _M._SAP._Nodes[qc];
+                sn = _M.mData.mJoints[qc];
                 if (sn != null)
                     break;
             }
             // This assumes the model has at least one node. sn stays null otherwise.
-            Point3d oo = sn.Position;
+            Point3d oo = sn.Point;
             Double xmin = oo.X;
             Double xmax = oo.X;
             Double ymin = oo.Y;
@@ -1133,10 +1133,10 @@ namespace jalvoZo
             qc++;
             for (; qc <= cc; qc++)
             {
-                sn = _M._SAP._Nodes[qc];
+                sn = _M.mData.mJoints[qc];
                 if (sn != null)
                 {
-                    oo = sn.Position;
+                    oo = sn.Point;
                     // else-if is enough here because the first node sets both the minimum and the
                     // maximum.
                     if (oo.X < xmin)
@@ -1158,21 +1158,21 @@ namespace jalvoZo
             List<Int32>[] ccs = new List<Int32>[cc + 1];
             for (Int32 cnt = 0; cnt <= cc; cnt++)
             {
-                SAPNode n = _M._SAP._Nodes[cnt];
+                SAPNode n = _M.mData.mJoints[cnt];
                 if (n == null)
                     continue;
                 Int32 cz1, cz;
-                Point3d c1 = n.Position;
-                cz = n._ConnectedFrameIDs.Count;
+                Point3d c1 = n.Point;
+                cz = n.mFrameIds.Count;
                 List<Int32> nextIDs = new List<Int32>();
                 List<Int32> ccIDs = new List<Int32>();
                 
                 for (Int32 nt0 = 0; nt0 < cz; nt0++)
                 {
-                    SAPFrame bay0 = _M._SAP._Frames[n._ConnectedFrameIDs[nt0]];
+                    SAPFrame bay0 = _M.mData.mFrames[n.mFrameIds[nt0]];
                     if (bay0 == null)
                         continue;
-                    List<Int32> nc0 = bay0.getOtherNode(cnt);
+                    List<Int32> nc0 = bay0.adjacentNodes(cnt);
                     cz1 = nc0.Count;
                     for (Int32 nt00 = 0; nt00 < cz1; nt00++)
                     {
@@ -1190,10 +1190,10 @@ namespace jalvoZo
                 cz = nextIDs.Count;
                 for (Int32 b0 = 0; b0 < cz; b0++)
                 {
-                    n = _M._SAP._Nodes[nextIDs[b0]];
+                    n = _M.mData.mJoints[nextIDs[b0]];
                     if (n == null)
                         continue;
-                    Point3d pt1 = n.Position;
+                    Point3d pt1 = n.Point;
                     if (pt1 != Point3d.Unset)
                         pts.Add(pt1);
                 }
@@ -1213,7 +1213,7 @@ namespace jalvoZo
             // higher ID than the node itself.
             for (Int32 cnt = 0; cnt <= cc; cnt++)
             {
-                SAPNode n = _M._SAP._Nodes[cnt];
+                SAPNode n = _M.mData.mJoints[cnt];
                 Node n0 = _Nodes[cnt];
                 if (n != null)
                 {
@@ -1415,7 +1415,7 @@ namespace jalvoZo
                     Connection lnw = n._Connected[c];
                     Node n1 = lnw._Node;
                     n._States[c] = ConnectionState.Processed;
-                    SAPFrame bay = _M._SAP._Frames[lnw._IDBay];
+                    SAPFrame bay = _M.mData.mFrames[lnw._IDBay];
                     Boolean flip = (bay.NodeA != n0.ID);
                     lnws.Add(new UTFrame(bay, flip, new Rhino.Geometry.Line(n0.Position, lnw._Node.Position)));
                     Int32 count = 1;
@@ -1423,7 +1423,7 @@ namespace jalvoZo
                     {
                         Int32 cs = n1.getConnectionIndex(n0.ID);
                         n1._States[cs] = ConnectionState.Processed;
-                        bay = _M._SAP._Frames[n1._Connected[cs]._IDBay];
+                        bay = _M.mData.mFrames[n1._Connected[cs]._IDBay];
                         flip = (bay.NodeA != n1.ID);
                         Connection lnw0 = n1._Connected[cs];
                         lnws.Add(new UTFrame(bay, flip, new Rhino.Geometry.Line(n1.Position, lnw0._Node.Position)));

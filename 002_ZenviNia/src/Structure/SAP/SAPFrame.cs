@@ -37,6 +37,7 @@ namespace ZenviNia.Structure.SAP
         public SAPFrame() { }
         internal SAPFrame(int id, int subId, int nodeA, int nodeB) : base(id, subId, new int[] { nodeA, nodeB }) { UpdateOrientation(); }
         internal static SAPFrame CreateDefault(int name) { return new SAPFrame(name, -1, -2, -3); }
+        internal bool hasIntermediateNodes() { return mNodes.Length > 2; }
         private void UpdateOrientation()
         {
             // Runs only while mOrientNode is positive, converting it into an equivalent rotation angle.
