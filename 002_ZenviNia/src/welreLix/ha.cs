@@ -10,10 +10,19 @@ namespace ZenviNia.welreLix
     /// </summary>
     internal class ha
     {
+        private readonly List<PointObject> mObjects;
         private readonly List<Point3d> mPoints;
         internal ha(List<PointObject> points)
         {
-            mPoints = points.Where(p => p != null && p.PointGeometry != null).Select(p => p.PointGeometry.Location).ToList();
+            mObjects = points.Where(p => p != null && p.PointGeometry != null).ToList();
+            mPoints = mObjects.Select(p => p.PointGeometry.Location).ToList();
+        }
+        /// <summary>
+        /// The picked point object nearest to pt.
+        /// </summary>
+        internal PointObject cmg(Point3d pt)
+        {
+            return mObjects.OrderBy(p => p.PointGeometry.Location.DistanceTo(pt)).FirstOrDefault();
         }
         /// <summary>
         /// The points in order along the row, with points closer than tol to one already kept left

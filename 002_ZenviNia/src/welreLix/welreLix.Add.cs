@@ -210,7 +210,7 @@ namespace ZenviNia.welreLix
                 double rangle = 0;
                 // The curve's own SAPFrame data overrides the default property, group and
                 // orientation for every frame cut from this curve.
-                string s = orCrv[i].Object().Attributes.GetUserString(SAPFrame.czd);
+                string s = orCrv[i].Object().Attributes.GetUserString(UserStringKeys.mKey);
                 if (!string.IsNullOrEmpty(s))
                 {
                     SAPFrame od = SAPFrame.Parse(s, mModel);
@@ -487,7 +487,7 @@ namespace ZenviNia.welreLix
         internal int MeshToAreas(RhinoDoc doc)
         {
             double scaleX = SolviFen.SolviFen.mScaleToCAD, mod2Rhino = SolviFen.SolviFen.mScaleFromCAD;
-            var mod2Model = SolviFen.SolviFen.mXformToCAD, model2Rhino = SolviFen.SolviFen.mXformFromCAD;
+            Transform mod2Model = SolviFen.SolviFen.mXformToCAD, model2Rhino = SolviFen.SolviFen.mXformFromCAD;
             double nodeTol = StructureModel.mDocOptions.dNodeTol * scaleX;
             int defaultProp = StructureModel.mDocOptions.defaultProperty, defaultGroup = StructureModel.mDocOptions.defaultGroup;
             OptionInteger optProp = new OptionInteger(defaultProp), optGroup = new OptionInteger(defaultGroup);
@@ -513,7 +513,7 @@ namespace ZenviNia.welreLix
             // The current number format is saved here and restored just before the method returns,
             // because the comma format may be switched in while the text is built.
             var nfi = valleBex.ni;
-            if (!ab.amy.amz.bDOT)
+            if (!OptionsHost.Current.Options.bDOT)
                 valleBex.ni = valleBex.niCOMMA;
             nodeTol *= mod2Rhino;
             Mesh m = sel.Object(0).Object().Geometry as Mesh;
