@@ -10,6 +10,7 @@ using Rhino.Geometry.Intersect;
 
 using ZenviNia.STEP ;
 using ZenviNia.Geometry;
+using prireVikCore;
 
 using static ZenviNia.Ifc.IfcFace;
 
@@ -512,7 +513,7 @@ namespace ZenviNia.Ifc
                     BrepLoop outerLoop = face.OuterLoop;
                     if (outerLoop == null)
                         return null;
-                    TopologyFace topologyFace = new TopologyFace(model, model.Faces.Count, plane);
+                    FaceGroup topologyFace = new FaceGroup(model, model.Faces.Count, plane);
                     TopologyLoop loop = createLoop(outerLoop, model, topologyFace, face.OrientationIsReversed, options, ocTree, vertices, edges, ref nextIndex);
                     if (loop == null)
                     {
@@ -526,15 +527,15 @@ namespace ZenviNia.Ifc
                     // 45 degrees, the face plane is flipped so its normal matches the loop
                     // winding.
                     if (loopPlane.IsValid && BasicOpenNurbs.calcAngleBetweenVectors(loopPlane.Normal, plane.Normal) > Math.PI / 4)
-                        topologyFace.Plane.Flip();
-                    topologyFace.Loops.Add(loop);
+                        topologyFace.FacePlane.Flip();
+                    topologyFace.Faces.Add(loop);
                     foreach (BrepLoop innerLoop in face.Loops)
                     {
                         if (innerLoop.LoopIndex != outerLoop.LoopIndex)
                         {
                             loop = createLoop(innerLoop, model, topologyFace, face.OrientationIsReversed, options, ocTree, vertices, edges, ref nextIndex);
                             if (loop != null)
-                                topologyFace.Loops.Add(loop);
+                                topologyFace.Faces.Add(loop);
                         }
                     }
                 }
@@ -558,7 +559,7 @@ namespace ZenviNia.Ifc
         /// </summary>
         internal static PointLoop getLoopPoints(BrepFace face, BrepLoop loop, TopologyModel model, GeometryOptions options, int segments, NodeOctree ocTree, Dictionary<int, List<TopologyEdge>> edges, Dictionary<int, TopologyVertex> vertices, Dictionary<string, TopologyEdge> edgeKeys, bool includeSeams, List<List<TopologyOrientedEdge>> orientedEdges, ref double maxTolerance, ref List<TopologyVertex> loopVertices, ref int nextIndex, ref Plane plane, ref Nature nature)
         {
-            TopologyFace unassignedFace = new TopologyFace(null, -1, Plane.Unset);
+            FaceGroup unassignedFace = new FaceGroup(null, -1, Plane.Unset);
             List<BrepTrim> trims = loop.Trims.ToList();
             PointLoop result = new PointLoop();
             bool closedU = face.IsClosed(0);
@@ -904,7 +905,7 @@ namespace ZenviNia.Ifc
         /// Results are cached by edge index; a cached edge is reassigned to the requesting face and
         /// a copy of the list is returned, so callers may reverse it without changing the cache.
         /// </summary>
-        private static List<TopologyEdge> getEdges(BrepEdge edge, TopologyModel model, TopologyFace face, GeometryOptions options, int segments, NodeOctree ocTree, Dictionary<int, TopologyVertex> vertices, Dictionary<int, List<TopologyEdge>> edges, ref int nextIndex)
+        private static List<TopologyEdge> getEdges(BrepEdge edge, TopologyModel model, FaceGroup face, GeometryOptions options, int segments, NodeOctree ocTree, Dictionary<int, TopologyVertex> vertices, Dictionary<int, List<TopologyEdge>> edges, ref int nextIndex)
         {
             int startIndex = edge.StartVertex.VertexIndex;
             int endIndex = edge.EndVertex.VertexIndex;
@@ -941,7 +942,7 @@ namespace ZenviNia.Ifc
             if (polyline == null)
                 return null;
             TopologyVertex start = vertices[startIndex];
-            Plane plane = face.Plane;
+            Plane plane = face.FacePlane;
             TopologyVertex end = vertices[endIndex];
             for (int i = 1; i < polyline.Count - 1; i++)
             {
@@ -974,7 +975,7 @@ namespace ZenviNia.Ifc
         /// starting at the neighbour's seam. Otherwise the trims are converted edge by edge.
         /// Returns null when fewer than three edges result.
         /// </summary>
-        private static TopologyLoop createLoop(BrepLoop loop, TopologyModel model, TopologyFace face, bool reversed, GeometryOptions options, NodeOctree ocTree, Dictionary<int, TopologyVertex> vertices, Dictionary<int, List<TopologyEdge>> edges, ref int nextIndex)
+        private static TopologyLoop createLoop(BrepLoop loop, TopologyModel model, FaceGroup face, bool reversed, GeometryOptions options, NodeOctree ocTree, Dictionary<int, TopologyVertex> vertices, Dictionary<int, List<TopologyEdge>> edges, ref int nextIndex)
         {
             List<BrepTrim> trims = loop.Trims.ToList();
             double deviation = options.DeviationTolerance;

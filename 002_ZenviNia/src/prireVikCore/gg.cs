@@ -27,16 +27,16 @@ namespace prireVikCore {
     }
 
     class FaceGroup {
-        internal gq Owner;
+        internal TopologyModel Owner;
         internal int Index;
         internal Plane FacePlane = Plane.Unset;
-        internal List<ge> Faces = new List<ge>();
+        internal List<TopologyLoop> Faces = new List<TopologyLoop>();
         internal List<FaceGroup> Neighbours = new List<FaceGroup>();
 
-        internal FaceGroup(gq owner, int index, Plane plane) {
+        internal FaceGroup(TopologyModel owner, int index, Plane plane) {
             if (owner != null) {
                 // Registering in the owner's map replaces any group already held at this index.
-                owner.cif[index] = this;
+                owner.Faces[index] = this;
                 Owner = owner;
             }
             Index = index;
@@ -44,7 +44,7 @@ namespace prireVikCore {
         }
 
         public override string ToString() {
-            return Index + (Faces.Count == 1 ? " - " + string.Join(", ", Faces[0].cfe) : "");
+            return Index + (Faces.Count == 1 ? " - " + string.Join(", ", Faces[0].Indices) : "");
         }
 
         /// <summary>
@@ -52,20 +52,20 @@ namespace prireVikCore {
         /// indices of unvisited neighbours; only this group is marked visited, so callers walk
         /// further groups themselves.
         /// </summary>
-        internal List<int> CollectConnected(gq owner, HashSet<int> visited) {
+        internal List<int> CollectConnected(TopologyModel owner, HashSet<int> visited) {
             List<int> result = new List<int>();
             result.Add(Index);
             visited.Add(Index);
-            foreach (ge face in Faces) {
-                foreach (gi edge in face.cff) {
-                    if(!owner.cid.ContainsKey(edge.tid)) {
-                        owner.cid.Add(edge.tid, edge);
+            foreach (TopologyLoop face in Faces) {
+                foreach (TopologyEdge edge in face.Edges) {
+                    if(!owner.Edges.ContainsKey(edge.Key)) {
+                        owner.Edges.Add(edge.Key, edge);
                     }
-                    if (!owner.cie.ContainsKey(edge.tie.thy)) {
-                        owner.cie.Add(edge.tie.thy, edge.tie);
+                    if (!owner.Vertices.ContainsKey(edge.Start.Index)) {
+                        owner.Vertices.Add(edge.Start.Index, edge.Start);
                     }
-                    if (!owner.cie.ContainsKey(edge.tif.thy)) {
-                        owner.cie.Add(edge.tif.thy, edge.tif);
+                    if (!owner.Vertices.ContainsKey(edge.End.Index)) {
+                        owner.Vertices.Add(edge.End.Index, edge.End);
                     }
                 }
             }
@@ -80,7 +80,7 @@ namespace prireVikCore {
 
     class FaceSetBuilder {
         internal ZenviNia.Geometry.NodeOctree Octree;
-        internal List<gg> Vertices = new List<gg>();
+        internal List<TopologyVertex> Vertices = new List<TopologyVertex>();
         internal List<IndexedFace> Faces = new List<IndexedFace>();
 
         internal FaceSetBuilder(double tolerance, BoundingBox bounds) {
@@ -90,11 +90,11 @@ namespace prireVikCore {
             Octree = new ZenviNia.Geometry.NodeOctree(tolerance, bounds);
         }
 
-        internal gg GetVertex(Point3d point) {
+        internal TopologyVertex GetVertex(Point3d point) {
             return GetVertex(point, -1);
         }
 
-        internal gg GetVertex(Point3d point, int id) {
+        internal TopologyVertex GetVertex(Point3d point, int id) {
             // A point within the octree tolerance of an existing vertex reuses that vertex, so the
             // given id is ignored and the first point stored wins.
             var node = Octree.findPoint(point);
@@ -103,16 +103,16 @@ namespace prireVikCore {
             }
             // The new vertex takes the next list position as its id, which keeps Vertices[id]
             // pointing at it.
-            gg vertex = new gg(Vertices.Count, point) { thz = id };
+            TopologyVertex vertex = new TopologyVertex(Vertices.Count, point) { Id = id };
             Vertices.Add(vertex);
-            Octree.addPoint(vertex.thy, point);
+            Octree.addPoint(vertex.Index, point);
             return vertex;
         }
 
         internal IfcTessellatedFaceSet ToTessellatedFaceSet(DatabaseIfc db, List<int> stepIds, bool closed) {
             List<Point3d> points = new List<Point3d>();
-            foreach(gg vertex in Vertices.Skip(1)) {
-                points.Add(vertex.tia);
+            foreach(TopologyVertex vertex in Vertices.Skip(1)) {
+                points.Add(vertex.Point);
             }
             IfcCartesianPointList3D pointList = new IfcCartesianPointList3D(db, points);
             // Triangles are written only if every face has at most three indices and no voids; one
@@ -148,14 +148,14 @@ namespace prireVikCore {
         internal List<IfcFace> ToFaces(DatabaseIfc db) {
             List<IfcCartesianPoint> cartesianPoints = new List<IfcCartesianPoint>();
             cartesianPoints.Add(null);
-            foreach (gg vertex in Vertices.Skip(1)) {
-                IfcCartesianPoint cartesianPoint = new IfcCartesianPoint(db, vertex.tia);
+            foreach (TopologyVertex vertex in Vertices.Skip(1)) {
+                IfcCartesianPoint cartesianPoint = new IfcCartesianPoint(db, vertex.Point);
                 // The list is padded with nulls until the vertex id fits, so index 0 stays null
                 // and later lookups by vertex id line up.
-                while (cartesianPoints.Count <= vertex.thy) {
+                while (cartesianPoints.Count <= vertex.Index) {
                     cartesianPoints.Add(null);
                 }
-                cartesianPoints[vertex.thy] = cartesianPoint;
+                cartesianPoints[vertex.Index] = cartesianPoint;
             }
 
             List<IfcFace> result = new List<IfcFace>();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Rhino.Geometry;
+using prireVikCore;
 using Nature = ZenviNia.Ifc.IfcTessellatedFaceSet.Triangulator.Vertex.Nature;
 
 namespace ZenviNia.Ifc
@@ -22,17 +23,18 @@ namespace ZenviNia.Ifc
 	internal class TopologyVertex
 	{
 		internal int Index { get; }
+		internal int Id { get; set; } = -1;
 		internal Point3d Point { get; }
 		internal TopologyVertex(int index, Point3d point) { Index = index; Point = point; }
 	}
 	/// <summary>An edge between two vertices (Key names it whichever way it runs).</summary>
 	internal class TopologyEdge
 	{
-		internal TopologyFace Face { get; set; }
+		internal FaceGroup Face { get; set; }
 		internal TopologyVertex Start { get; }
 		internal TopologyVertex End { get; }
 		internal string Key { get { return Math.Min(Start.Index, End.Index) + "_" + Math.Max(Start.Index, End.Index); } }
-		internal TopologyEdge(TopologyFace face, TopologyVertex start, TopologyVertex end) { Face = face; Start = start; End = end; }
+		internal TopologyEdge(FaceGroup face, TopologyVertex start, TopologyVertex end) { Face = face; Start = start; End = end; }
 	}
 	/// <summary>An edge as a loop uses it.</summary>
 	internal class TopologyOrientedEdge
@@ -46,33 +48,18 @@ namespace ZenviNia.Ifc
 	/// <summary>A loop of a face: its vertices' indices, edges and polyline.</summary>
 	internal class TopologyLoop
 	{
-		internal TopologyFace Face { get; }
+		internal FaceGroup Face { get; }
 		internal List<int> Indices { get; }
 		internal List<TopologyEdge> Edges { get; }
 		internal Polyline Polyline { get; }
-		internal TopologyLoop(TopologyFace face, List<int> indices, List<TopologyEdge> edges, Polyline polyline) { Face = face; Indices = indices; Edges = edges; Polyline = polyline; }
-	}
-	/// <summary>A planar face with its loops (the first the outer one). A face made with a model is added to the model's faces.</summary>
-	internal class TopologyFace
-	{
-		internal TopologyModel Model { get; }
-		internal int Index { get; }
-		internal Plane Plane;
-		internal List<TopologyLoop> Loops { get; } = new List<TopologyLoop>();
-		internal TopologyFace(TopologyModel model, int index, Plane plane)
-		{
-			Model = model;
-			Index = index;
-			Plane = plane;
-			if (model != null)
-				model.Faces[index] = this;
-		}
+		internal TopologyLoop(FaceGroup face, List<int> indices, List<TopologyEdge> edges, Polyline polyline) { Face = face; Indices = indices; Edges = edges; Polyline = polyline; }
 	}
 	/// <summary>The vertices and faces of a face set (or brep) by index.</summary>
 	internal class TopologyModel
 	{
+		internal Dictionary<string, TopologyEdge> Edges { get; } = new Dictionary<string, TopologyEdge>();
 		internal Dictionary<int, TopologyVertex> Vertices { get; } = new Dictionary<int, TopologyVertex>();
-		internal Dictionary<int, TopologyFace> Faces { get; } = new Dictionary<int, TopologyFace>();
+		internal Dictionary<int, FaceGroup> Faces { get; } = new Dictionary<int, FaceGroup>();
 		internal TopologyModel() { }
 		/// <summary>The topology of a face set of poly loops: its points as vertices (by step id), its faces with their loops.</summary>
 		internal TopologyModel(IfcConnectedFaceSet faceSet)
@@ -85,7 +72,7 @@ namespace ZenviNia.Ifc
 				Plane plane = Plane.Unset;
 				if (outer != null && outer.Count > 3)
 					Plane.FitPlaneToPoints(outer, out plane);
-				TopologyFace topologyFace = new TopologyFace(this, Faces.Count, plane);
+				FaceGroup topologyFace = new FaceGroup(this, Faces.Count, plane);
 				foreach (IfcFaceBound bound in bounds)
 				{
 					if (!(bound.Bound is IfcPolyLoop polyLoop))
@@ -102,7 +89,7 @@ namespace ZenviNia.Ifc
 					Polyline pl = new Polyline(vertices.Select(x => x.Point));
 					if (pl.Count > 0)
 						pl.Add(pl[0]);
-					topologyFace.Loops.Add(new TopologyLoop(topologyFace, vertices.ConvertAll(x => x.Index), edges, pl));
+					topologyFace.Faces.Add(new TopologyLoop(topologyFace, vertices.ConvertAll(x => x.Index), edges, pl));
 				}
 			}
 		}
