@@ -173,7 +173,7 @@ namespace ZenviNia
         }
 
         /// <summary>
-        /// Builds a copy of b attached to model. Each array is filled through dgd from its
+        /// Builds a copy of b attached to model. Each array is filled through addAll from its
         /// counterpart in b. Sections are re-added one by one because they use a different list
         /// type.
         /// </summary>
@@ -270,7 +270,7 @@ namespace ZenviNia
             return CreateJoint(vertex1, ref icount);
         }
         /// <summary>
-        /// icount is first passed through mJoints.dgc, and the joint takes the value that comes
+        /// icount is first passed through mJoints.findLowestAvailableID, and the joint takes the value that comes
         /// back. icount then ends one past it, so repeated calls hand out ascending ids.
         /// </summary>
         internal SAPNode CreateJoint(Point3d vertex1, ref int icount)

@@ -10,8 +10,8 @@ namespace ZenviNia  {
     public partial class pelnoVan {   
         #region StructProps
         /// <summary>
-        /// Registers a lock-up spring property under an id from dgc seeded with loid. The new
-        /// property is added to drm and returned.
+        /// Registers a lock-up spring property under an id from findLowestAvailableID seeded with loid. The new
+        /// property is added to mSpringProps and returned.
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringProp(int loid, string name, System.Drawing.Color col, int axis, double posLockUP, double negLockUp, double stiffness, double damping) {
             licenseLevelCheckDesign();
@@ -60,7 +60,7 @@ namespace ZenviNia  {
 
         /// <summary>
         /// Stores a spring that was built elsewhere. Its mID is overwritten with the id returned by
-        /// dgc, so any id it carried is only used as the seed.
+        /// findLowestAvailableID, so any id it carried is only used as the seed.
         /// </summary>
         public static ZenviNia.Structure.StructObj allocateSpringProp(ZenviNia.Structure.Props.StructPropSpring spring) {
             licenseLevelCheckDesign();
@@ -89,14 +89,14 @@ namespace ZenviNia  {
         #region StructMaterial
         /// <summary>
         /// Registers a material and returns its id. A material that already has a nonzero mID keeps
-        /// that id unchanged, and only 0 asks dgc for a new one seeded with 1.
+        /// that id unchanged, and only 0 asks findLowestAvailableID for a new one seeded with 1.
         /// </summary>
         public static int allocateMaterial(ZenviNia.Structure.StructMaterial sm, bool isReference = false) {
             licenseLevelCheckDesign();
             if (sm.mID == 0)
                 sm.mID = activeGroup.mData.mMaterials.findLowestAvailableID(1);
             activeGroup.mData.mMaterials.Add(sm);
-            // The EXTERNAL status is set after the material has been added to drq, so the object
+            // The EXTERNAL status is set after the material has been added to mMaterials, so the object
             // Add receives still holds its earlier status at that moment.
             if (isReference)
                 sm.Status = ZenviNia.Structure.StructObj.STATUS.EXTERNAL;
@@ -128,7 +128,7 @@ namespace ZenviNia  {
             return id;
         }
         /// <summary>
-        /// Keeps a nonzero mID and only asks dgc for an id when mID is 0. Nothing is returned, so
+        /// Keeps a nonzero mID and only asks findLowestAvailableID for an id when mID is 0. Nothing is returned, so
         /// the caller reads p.mID to get the id.
         /// </summary>
         public static void allocate2dProp(ZenviNia.Structure.SAP.SAPShell p) {
@@ -138,7 +138,7 @@ namespace ZenviNia  {
             activeGroup.mData.mAreaProps.Add(p);
         }
         /// <summary>
-        /// Creates a named shell marked EXTERNAL before it is added to drb. The name is passed
+        /// Creates a named shell marked EXTERNAL before it is added to mAreaProps. The name is passed
         /// through without any default.
         /// </summary>
         public static ZenviNia.Structure.SAP.SAPShell allocate2dPropByRef(string name) {
@@ -162,7 +162,7 @@ namespace ZenviNia  {
         #endregion StructProp2d
         #region StructProp3d
         /// <summary>
-        /// Unlike the other release methods there is no try block here, so exceptions from dge
+        /// Unlike the other release methods there is no try block here, so exceptions from lockable_physdeleteByID
         /// reach the caller.
         /// </summary>
         public static void release3dProp(int id) {
@@ -171,13 +171,13 @@ namespace ZenviNia  {
         #endregion StructProp3d
       #region StructElement3d
         /// <summary>
-        /// Removes a solid and then each entry of drj whose id was listed in the solid's mNodes.
+        /// Removes a solid and then each entry of mJoints whose id was listed in the solid's mNodes.
         /// Exceptions are printed and swallowed.
         /// </summary>
         public static void releaseSolid(int id) {
             try {
                 ZenviNia.Structure.SAP.SAPSolid sah = activeGroup.mData.mSolids[id];
-                // The mNodes ids are copied into a separate list before dtz is called, so the loop
+                // The mNodes ids are copied into a separate list before RemoveSolid is called, so the loop
                 // below uses the ids as they stood before removal.
                 List<int> oid = new List<int>();
                 if(sah != null) {
@@ -185,7 +185,7 @@ namespace ZenviNia  {
                     activeGroup.mData.RemoveSolid(sah, false);
                     for(int h = 0; h < oid.Count; h++) {
                         Structure.SAPNode wz = activeGroup.mData.mJoints[oid[h]];
-                        // Ids that no longer resolve in drj are skipped.
+                        // Ids that no longer resolve in mJoints are skipped.
                         if(wz != null)
                             activeGroup.mData.RemoveJointIfUnused(wz);
                     }
@@ -236,7 +236,7 @@ namespace ZenviNia  {
         }
 
         /// <summary>
-        /// Creates one face load on a single area and stores it in drw.
+        /// Creates one face load on a single area and stores it in mLoads.
         /// </summary>
         public static ZenviNia.Structure.StructLoads.StructLoad allocateLoad2dFace(ZenviNia.Structure.Elements.IStructFiniteElement area, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.SAP.AreaFace face, double val, string jointPattern) {
             int id = activeGroup.mData.mLoads.findLowestAvailableID(1);
@@ -298,7 +298,7 @@ namespace ZenviNia  {
         /// </summary>
         public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadBeamUDL(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, ZenviNia.Structure.StructLoads.AxisReference axis, ZenviNia.Structure.DIRECTION dir, double load, bool projected) {
             LicenseValidator.VALIDATE tempVar = LicenseValidator.Current.ValidateQuiet();
-            // The check runs before any load is created, so on failure drw is left unchanged and
+            // The check runs before any load is created, so on failure mLoads is left unchanged and
             // the exception text ends with LicenseSettings.licenseOptionsString.
             if (tempVar != LicenseValidator.VALIDATE.VALID) {
                 // genericLicenseCheck runs only when bCheck is set. The exception is thrown
@@ -420,7 +420,7 @@ namespace ZenviNia  {
         #region LoadAreaThermal
         /// <summary>
         /// Requires a VALID result from cqg before any thermal load is created. On failure nothing
-        /// is added to drw.
+        /// is added to mLoads.
         /// </summary>
         public static List<ZenviNia.Structure.StructLoads.StructLoad> allocateLoadAreaThermal(ZenviNia.Structure.StructLists.StructList elems, ZenviNia.Structure.StructLoads.StructLoadCase lc, bool gradient, double load) {
             LicenseValidator.VALIDATE tempVar = LicenseValidator.Current.ValidateQuiet();

@@ -172,8 +172,8 @@ namespace ZenviNia
             licenseLevelCheckDesign();
             SAPSectionCut place = new SAPSectionCut(0, name, group, quadCut, localaxis);
             place.mType = type;
-            // A non-positive id, or an id that already has an entry in dsm, is replaced with one
-            // from dgc(), so an existing section cut is never overwritten.
+            // A non-positive id, or an id that already has an entry in mSectionCuts, is replaced with one
+            // from findLowestAvailableID(), so an existing section cut is never overwritten.
             if (place.mID <= 0 || activeGroup.mData.mSectionCuts[place.ID] != null)
                 place.mID = activeGroup.mData.mSectionCuts.findLowestAvailableID();
             // An unset direction vector is not valid, so callers can pass Vector3d.Unset to keep
@@ -365,7 +365,7 @@ namespace ZenviNia
         {
             licenseLevelCheckDesign();
             SAPMassSource place = ms;
-            // Math.Max keeps the value passed to dgc at 1 or above when the incoming id is zero or
+            // Math.Max keeps the value passed to findLowestAvailableID at 1 or above when the incoming id is zero or
             // negative. The object passed in is changed in place and also stored, so the caller's
             // instance and the stored one are the same.
             place.mID = activeGroup.mData.mMassSources.findLowestAvailableID(Math.Max(ms.mID, 1));
@@ -384,7 +384,7 @@ namespace ZenviNia
         {
             licenseLevelCheckDesign();
             SAPVehicle place = vehicle;
-            // This follows the same id rule as mass sources: the value passed to dgc is never
+            // This follows the same id rule as mass sources: the value passed to findLowestAvailableID is never
             // below 1, and the caller's vehicle is the stored object.
             place.mID = activeGroup.mData.mVehicles.findLowestAvailableID(Math.Max(vehicle.mID, 1));
             if (isReference)
@@ -417,7 +417,7 @@ namespace ZenviNia
         {
             licenseLevelCheckDesign();
             JointPatternByXYZ place = jointPatternByXYZ;
-            // Any id already on the pattern is ignored and a new one is taken from dgc(). The
+            // Any id already on the pattern is ignored and a new one is taken from findLowestAvailableID(). The
             // pattern is always marked EXTERNAL.
             place.mID = activeGroup.mData.mJointPatternsByXYZ.findLowestAvailableID();
             jointPatternByXYZ.Status = StructObj.STATUS.EXTERNAL;
@@ -447,7 +447,7 @@ namespace ZenviNia
             licenseLevelCheckDesign();
             List<StructLoad> ret = new List<StructLoad>();
             int id = activeGroup.mData.mLoads.findLowestAvailableID();
-            // Each area gets its own load. The id is refreshed with dgc(id) after each Add, so the
+            // Each area gets its own load. The id is refreshed with findLowestAvailableID(id) after each Add, so the
             // loads in one call get different ids. An empty mAreaIds returns an empty list.
             foreach (int eid in elems.mAreaIds)
             {
@@ -531,7 +531,7 @@ namespace ZenviNia
         {
             licenseLevelCheckDesign();
             ResponseSpectra place = rs;
-            // The value passed to dgc is kept at 1 or above. A spectrum with no name gets a
+            // The value passed to findLowestAvailableID is kept at 1 or above. A spectrum with no name gets a
             // default name: a fixed prefix followed by its id.
             place.mID = activeGroup.mData.mResponseSpectra.findLowestAvailableID(Math.Max(rs.mID, 1));
             if (String.IsNullOrEmpty(rs.Name))
@@ -542,7 +542,7 @@ namespace ZenviNia
         public static void releaseResponseFunction(int id)
         {
             // Unlike the other release helpers, this one passes true as the second argument to
-            // dge.
+            // lockable_physdeleteByID.
             activeGroup.mData.mResponseSpectra.lockable_physdeleteByID(id, true);
         }
 #endregion
@@ -562,7 +562,7 @@ namespace ZenviNia
                 if (p != null && string.Compare(p.mName, name, true) == 0)
                     throw new Exception(StringResources.Get(60333) + i.ToString() + StringResources.Get(60291) + name);
             }
-            // The id for the new section comes from dgp with the parameter value mNumber, not from the
+            // The id for the new section comes from findLowestAvailableID with the parameter value mNumber, not from the
             // 'Last + 1' used for the name scan.
             id = activeGroup.mData.mSections.findLowestAvailableID(prms.mNumber);
             SAPSectDesignerProp place = null;

@@ -82,7 +82,7 @@ namespace ZenviNia
 		        case LicenseValidator.VALIDATE.AAC:
 			        List<Structure.StructLoads.StructLoad> structLoadList = new List<Structure.StructLoads.StructLoad>();
 			        foreach (int index in (elems).mFrameIds) {
-				        // Every element gets its own number from dgc(1), in the same order as the
+				        // Every element gets its own number from findLowestAvailableID(1), in the same order as the
 				        // frame ids.
 				        int num = pelnoVan.activeGroup.mData.mLoads.findLowestAvailableID(1);
 				        Structure.LoadCableForce beamTargetForce;

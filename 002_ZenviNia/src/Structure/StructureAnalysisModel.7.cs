@@ -425,7 +425,7 @@ namespace ZenviNia.Structure
                                 }
                             }
                             int countSup = mData.mConstraints.Count;
-                            // Only dsg is walked; the count read from dsr is overwritten.
+                            // Only mExtraItems is walked; the count read from mConstraints is overwritten.
                             countSup = mData.mExtraItems.Count;
                             for (int i = 0; i < countSup; i++)
                             {

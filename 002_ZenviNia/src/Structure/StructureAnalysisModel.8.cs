@@ -626,7 +626,7 @@ namespace ZenviNia.Structure
                 int lastKey = 0;
                 // When writing into an existing file, restraints and special-point flags are
                 // removed from leftover points. Only points named "ggNode_..." (case-insensitive)
-                // are affected; points whose node has gae set, or that are shared with other
+                // are affected; points whose node has mAutoMesh set, or that are shared with other
                 // objects, are left alone.
                 if (!opt.NewFile)
                 {
