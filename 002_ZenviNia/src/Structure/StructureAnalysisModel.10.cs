@@ -218,6 +218,11 @@ namespace ZenviNia.Structure
             /// Null means progress messages are not collected.
             /// </summary>
             internal StringBuilder messages = null;
+            /// <summary>
+            /// The group and the load case recipe that auto-select sections are delimited by, by
+            /// name; empty when none is given.
+            /// </summary>
+            internal string delimitingGroup = "", delimitingLCRecipe = "";
 
             private bool attInstance = false;
             /// <summary>
