@@ -182,7 +182,7 @@ namespace ZenviNia.Structure
             if (fields != null)
             {
                 int i1 = 0;
-                string type = TypeDimension.Split(fields[0], ref i1);
+                string type = TextParsing.SplitTrailingNumber(fields[0], ref i1);
                 if (string.Compare(STRUCTOBJECTTYPE.GL_POLYLINE.ToString(), type, true) != 0)
                     return null;
                 Polyline pts = new Polyline();
@@ -388,7 +388,7 @@ namespace ZenviNia.Structure
             if (fields != null)
             {
                 int i = 0;
-                string type = TypeDimension.Split(fields[0], ref i);
+                string type = TextParsing.SplitTrailingNumber(fields[0], ref i);
                 if (string.Compare(STRUCTOBJECTTYPE.GL_GRIDSURFACE.ToString(), type, true) != 0)
                     return null;
                 // Only accepted when splitting the type token leaves the index at 1.
