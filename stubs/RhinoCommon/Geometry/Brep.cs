@@ -570,7 +570,7 @@ namespace Rhino.Geometry
             {
                 if (m_curve2d >= 0) return m_brep.m_curves2d[m_curve2d];
                 Curve c = Oriented3d();
-                c.Transform(Geometry.Transform.PlanarProjection(Plane.WorldXY) * Geometry.Transform.ChangeBasis(Face.Plane, Plane.WorldXY));
+                c.Transform(Geometry.Transform.PlanarProjection(Plane.WorldXY) * Geometry.Transform.ChangeBasis(Plane.WorldXY, Face.Plane));
                 return c;
             }
         }
@@ -694,7 +694,7 @@ namespace Rhino.Geometry
         {
             Plane pl = Plane;
             if (Math.Abs(pl.DistanceTo(p)) > tolerance) return false;
-            Transform toPlane = Geometry.Transform.ChangeBasis(pl, Plane.WorldXY);
+            Transform toPlane = Geometry.Transform.ChangeBasis(Plane.WorldXY, pl);
             Point3d q = toPlane * p;
             Func<List<Point3d>, bool> onBoundary = loop => Enumerable.Range(0, loop.Count).Any(i => new Line(loop[i], loop[(i + 1) % loop.Count]).DistanceTo(p, true) <= tolerance);
             List<Point3d> outer = LoopPolygon(OuterLoop);

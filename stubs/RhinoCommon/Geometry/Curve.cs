@@ -339,7 +339,7 @@ namespace Rhino.Geometry
         {
             if (!IsClosed) return PointContainment.Unset;
             if (Eval(ClosestNat(testPoint)).DistanceTo(testPoint) <= tolerance) return PointContainment.Coincident;
-            Transform toPlane = Geometry.Transform.ChangeBasis(plane, Plane.WorldXY);
+            Transform toPlane = Geometry.Transform.ChangeBasis(Plane.WorldXY, plane);
             List<Point3d> poly = Samples(32).Select(p => toPlane * p).ToList();
             return Geo.Winding(poly, toPlane * testPoint) != 0 ? PointContainment.Inside : PointContainment.Outside;
         }

@@ -92,7 +92,7 @@ namespace Rhino.Geometry
             if (loops.Count == 0) return new List<Polyline>();
             Plane plane;
             if (!new PolylineCurve(loops[0]).TryGetPlane(out plane, tol)) return null;
-            Transform toPlane = Transform.ChangeBasis(plane, Plane.WorldXY), toWorld = Transform.ChangeBasis(Plane.WorldXY, plane);
+            Transform toPlane = Transform.ChangeBasis(Plane.WorldXY, plane), toWorld = Transform.ChangeBasis(plane, Plane.WorldXY);
             List<List<Point3d>> polys = new List<List<Point3d>>();
             foreach (Polyline l in loops)
             {
@@ -308,7 +308,7 @@ namespace Rhino.Geometry
         /// </summary>
         internal static bool PlanarMoments(IEnumerable<Curve> loopCurves, Plane plane, out double area, out Point3d centroid)
         {
-            Transform toPlane = Transform.ChangeBasis(plane, Plane.WorldXY);
+            Transform toPlane = Transform.ChangeBasis(Plane.WorldXY, plane);
             double a = 0, mx = 0, my = 0;
             foreach (Curve c in loopCurves)
             {

@@ -41,7 +41,7 @@ namespace Rhino.Geometry
         /// <summary>Bounding box in the plane's coordinates.</summary>
         public BoundingBox GetBoundingBox(Plane plane)
         {
-            Transform toPlane = Geometry.Transform.ChangeBasis(plane, Plane.WorldXY);
+            Transform toPlane = Geometry.Transform.ChangeBasis(Plane.WorldXY, plane);
             return new BoundingBox(BoxPoints().Select(p => toPlane * p));
         }
 

@@ -284,7 +284,7 @@ namespace Rhino.Geometry
 
         internal static Mesh FromLoops(Plane plane, List<Point3d> outer, List<List<Point3d>> holes)
         {
-            Transform toPlane = Geometry.Transform.ChangeBasis(plane, Plane.WorldXY);
+            Transform toPlane = Geometry.Transform.ChangeBasis(Plane.WorldXY, plane);
             List<Point3d> o = Geo.Open(outer);
             List<List<Point3d>> h = holes.Select(Geo.Open).Where(x => x.Count >= 3).ToList();
             Mesh m = new Mesh();
@@ -323,7 +323,7 @@ namespace Rhino.Geometry
         {
             List<List<Point3d>> loops = (edges ?? Enumerable.Empty<IEnumerable<Point3d>>()).Where(e => e != null).Select(e => Geo.Open(e.ToList())).Where(l => l.Count >= 3).ToList();
             if (loops.Count == 0) return null;
-            Transform toPlane = Geometry.Transform.ChangeBasis(plane, Plane.WorldXY);
+            Transform toPlane = Geometry.Transform.ChangeBasis(Plane.WorldXY, plane);
             List<List<Point3d>> flat = loops.Select(l => l.Select(p => toPlane * p).ToList()).ToList();
             Func<int, int, bool> inside = (i, j) => i != j && Geo.Winding(flat[j], flat[i][0]) != 0;
             Mesh m = new Mesh();

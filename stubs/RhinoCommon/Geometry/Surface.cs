@@ -152,7 +152,7 @@ namespace Rhino.Geometry
         {
             if (curve3d == null) return null;
             Curve c = curve3d.DuplicateCurve();
-            c.Transform(Geometry.Transform.PlanarProjection(Plane.WorldXY) * Geometry.Transform.ChangeBasis(m_plane, Plane.WorldXY));
+            c.Transform(Geometry.Transform.PlanarProjection(Plane.WorldXY) * Geometry.Transform.ChangeBasis(Plane.WorldXY, m_plane));
             return c;
         }
 

@@ -82,7 +82,7 @@ namespace Rhino.Geometry
         {
             Transform s = Identity;
             s.M00 = xScaleFactor; s.M11 = yScaleFactor; s.M22 = zScaleFactor;
-            return ChangeBasis(Plane.WorldXY, plane) * s * ChangeBasis(plane, Plane.WorldXY);
+            return ChangeBasis(plane, Plane.WorldXY) * s * ChangeBasis(Plane.WorldXY, plane);
         }
 
         /// <summary>Rotation about the axis through the centre, right-handed.</summary>
@@ -123,21 +123,24 @@ namespace Rhino.Geometry
             return h;
         }
 
-        /// <summary>Maps coordinates given in plane1 to coordinates in plane0.</summary>
+        /// <summary>
+        /// Maps coordinates given in plane0 to coordinates in plane1, as the project reads it: ChangeBasis(WorldXY, plane)
+        /// takes world points into the plane's own coordinates, ChangeBasis(plane, WorldXY) takes them back to the world.
+        /// </summary>
         public static Transform ChangeBasis(Plane plane0, Plane plane1)
         {
-            // world point from plane1 coordinates
-            Transform from1 = Identity;
-            from1.M00 = plane1.XAxis.X; from1.M01 = plane1.YAxis.X; from1.M02 = plane1.ZAxis.X; from1.M03 = plane1.Origin.X;
-            from1.M10 = plane1.XAxis.Y; from1.M11 = plane1.YAxis.Y; from1.M12 = plane1.ZAxis.Y; from1.M13 = plane1.Origin.Y;
-            from1.M20 = plane1.XAxis.Z; from1.M21 = plane1.YAxis.Z; from1.M22 = plane1.ZAxis.Z; from1.M23 = plane1.Origin.Z;
-            // plane0 coordinates from a world point (the axes are orthonormal)
-            Vector3d o = new Vector3d(plane0.Origin);
-            Transform to0 = Identity;
-            to0.M00 = plane0.XAxis.X; to0.M01 = plane0.XAxis.Y; to0.M02 = plane0.XAxis.Z; to0.M03 = -(plane0.XAxis * o);
-            to0.M10 = plane0.YAxis.X; to0.M11 = plane0.YAxis.Y; to0.M12 = plane0.YAxis.Z; to0.M13 = -(plane0.YAxis * o);
-            to0.M20 = plane0.ZAxis.X; to0.M21 = plane0.ZAxis.Y; to0.M22 = plane0.ZAxis.Z; to0.M23 = -(plane0.ZAxis * o);
-            return to0 * from1;
+            // world point from plane0 coordinates
+            Transform from0 = Identity;
+            from0.M00 = plane0.XAxis.X; from0.M01 = plane0.YAxis.X; from0.M02 = plane0.ZAxis.X; from0.M03 = plane0.Origin.X;
+            from0.M10 = plane0.XAxis.Y; from0.M11 = plane0.YAxis.Y; from0.M12 = plane0.ZAxis.Y; from0.M13 = plane0.Origin.Y;
+            from0.M20 = plane0.XAxis.Z; from0.M21 = plane0.YAxis.Z; from0.M22 = plane0.ZAxis.Z; from0.M23 = plane0.Origin.Z;
+            // plane1 coordinates from a world point (the axes are orthonormal)
+            Vector3d o = new Vector3d(plane1.Origin);
+            Transform to1 = Identity;
+            to1.M00 = plane1.XAxis.X; to1.M01 = plane1.XAxis.Y; to1.M02 = plane1.XAxis.Z; to1.M03 = -(plane1.XAxis * o);
+            to1.M10 = plane1.YAxis.X; to1.M11 = plane1.YAxis.Y; to1.M12 = plane1.YAxis.Z; to1.M13 = -(plane1.YAxis * o);
+            to1.M20 = plane1.ZAxis.X; to1.M21 = plane1.ZAxis.Y; to1.M22 = plane1.ZAxis.Z; to1.M23 = -(plane1.ZAxis * o);
+            return to1 * from0;
         }
 
         /// <summary>Inverse by Gauss-Jordan elimination with partial pivoting; false when the matrix is singular.</summary>

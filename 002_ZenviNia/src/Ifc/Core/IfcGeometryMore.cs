@@ -85,7 +85,7 @@ namespace ZenviNia.Ifc
 			x.Unitize();
 			y = y - (y * x) * x;
 			y.Unitize();
-			Transform t = Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, new Plane(mLocalOrigin.Location, x, y));
+			Transform t = Rhino.Geometry.Transform.ChangeBasis(new Plane(mLocalOrigin.Location, x, y), Plane.WorldXY);
 			double s = Scale;
 			return s == 1 ? t : t * Rhino.Geometry.Transform.Scale(Point3d.Origin, s);
 		}
@@ -124,7 +124,7 @@ namespace ZenviNia.Ifc
 			z.Unitize();
 			x = x - (x * z) * z;
 			x.Unitize();
-			Transform t = Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, new Plane(mLocalOrigin.Location, x, Vector3d.CrossProduct(z, x)));
+			Transform t = Rhino.Geometry.Transform.ChangeBasis(new Plane(mLocalOrigin.Location, x, Vector3d.CrossProduct(z, x)), Plane.WorldXY);
 			double s = Scale;
 			return s == 1 ? t : t * Rhino.Geometry.Transform.Scale(Point3d.Origin, s);
 		}

@@ -246,7 +246,7 @@ namespace ZenviNia.Ifc
 			}
 			Point3d p = new Point3d(x * h / 3, y * h / 3, 0);
 			if (mPosition != null)
-				p.Transform(Transform.ChangeBasis(Plane.WorldXY, mPosition.Plane()));
+				p.Transform(Transform.ChangeBasis(mPosition.Plane(), Plane.WorldXY));
 			return p;
 		}
 		internal override Curve generateTrimmedCurve(double low, double high, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)

@@ -30,7 +30,7 @@ namespace ZenviNia.Ifc
 
 		/// <summary>The coordinate system of the placement.</summary>
 		public abstract Plane Plane();
-		public Transform Transform() { return Rhino.Geometry.Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, Plane()); }
+		public Transform Transform() { return Rhino.Geometry.Transform.ChangeBasis(Plane(), Rhino.Geometry.Plane.WorldXY); }
 		/// <summary>Whether the placement is the world XY plane (origin and axes within tol).</summary>
 		public bool IsXYPlane(double tol)
 		{
@@ -279,7 +279,7 @@ namespace ZenviNia.Ifc
 
 		public override Transform Transform()
 		{
-			Transform local = mRelativePlacement == null ? Rhino.Geometry.Transform.Identity : Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, mRelativePlacement.Plane());
+			Transform local = mRelativePlacement == null ? Rhino.Geometry.Transform.Identity : Rhino.Geometry.Transform.ChangeBasis(mRelativePlacement.Plane(), Plane.WorldXY);
 			if (mPlacementRelTo == null)
 				return local;
 			return mPlacementRelTo.Transform() * local;

@@ -68,7 +68,7 @@ namespace ZenviNia.Ifc
 		{
 			Plane local = plane;
 			if (mObjectPlacement != null)
-				local.Transform(Rhino.Geometry.Transform.ChangeBasis(mObjectPlacement.PlacementPlane(), Plane.WorldXY));
+				local.Transform(Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, mObjectPlacement.PlacementPlane()));
 			IfcLocalPlacement placement = new IfcLocalPlacement(mObjectPlacement, new IfcAxis2Placement3D(mDatabase, local, genData));
 			genData?.Add(placement.StepId);
 			return placement;

@@ -25,7 +25,7 @@ namespace ZenviNia.Ifc
 		/// <summary>genData receives the step ids made (general profile properties before IFC4, then the profile).</summary>
 		protected IfcParameterizedProfileDef(DatabaseIfc db, string name, List<int> genData) : base(db, genData) { ProfileName = name; }
 
-		internal override Transform Transform() { return mPosition == null ? Rhino.Geometry.Transform.Identity : Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, mPosition.Plane()); }
+		internal override Transform Transform() { return mPosition == null ? Rhino.Geometry.Transform.Identity : Rhino.Geometry.Transform.ChangeBasis(mPosition.Plane(), Plane.WorldXY); }
 		internal override bool centredAtOrigin() { return true; }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)

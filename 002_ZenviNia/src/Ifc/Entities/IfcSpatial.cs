@@ -131,7 +131,7 @@ namespace ZenviNia.Ifc
 				if (placement != null && placement.PlacementRelTo == null && mObjectPlacement != null && placement != mObjectPlacement)
 				{
 					Plane plane = placement.PlacementPlane();
-					plane.Transform(Rhino.Geometry.Transform.ChangeBasis(mObjectPlacement.PlacementPlane(), Plane.WorldXY));
+					plane.Transform(Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, mObjectPlacement.PlacementPlane()));
 					product.ObjectPlacement = new IfcLocalPlacement(mObjectPlacement, new IfcAxis2Placement3D(mDatabase, plane));
 				}
 			}
