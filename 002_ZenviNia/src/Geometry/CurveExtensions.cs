@@ -267,7 +267,8 @@ namespace ZenviNia.Geometry
 		/// <summary>
 		/// Adds the polyline through points as pieces: each longest run of three or more segments that turn the same way
 		/// by between minAngle and maxAngle, whose lengths stay within lengthRatio and whose points lie on one arc within
-		/// tolerance (radius up to maxRadius when that is a number) as that arc, other segments as lines. True when an arc was made.
+		/// tolerance (radius up to maxRadius when that is a number), as that arc; the other segments as lines. True when an
+		/// arc was made.
 		/// </summary>
 		private static bool fitArcs(List<Point3d> points, double minAngle, double maxAngle, double tolerance, double lengthRatio, double maxRadius, List<Curve> pieces)
 		{
@@ -292,16 +293,21 @@ namespace ZenviNia.Geometry
 					longest = Math.Max(longest, length);
 					j++;
 				}
-				if (j - i >= 3)
+				// The run is shortened from its end until its points lie on one arc.
+				for (; j - i >= 3; j--)
 				{
 					Arc arc = ez.bts(new Polyline(points.GetRange(i, j - i + 1)), tolerance);
 					if (arc.IsValid && (double.IsNaN(maxRadius) || arc.Radius <= maxRadius))
 					{
 						pieces.Add(new ArcCurve(arc));
 						found = true;
-						i = j;
-						continue;
+						break;
 					}
+				}
+				if (j - i >= 3)
+				{
+					i = j;
+					continue;
 				}
 				pieces.Add(new LineCurve(points[i], points[i + 1]));
 				i++;
