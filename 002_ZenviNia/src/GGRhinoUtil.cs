@@ -235,7 +235,7 @@ namespace ZenviNia
 		        sam = project.Declares.SelectMany(x => x.RelatedDefinitions).OfType<ZenviNia.Ifc.IfcStructuralAnalysisModel>().FirstOrDefault();
 	        // Fallback: takes the first analysis model found among the root's gqm items.
 	        if (sam == null && rootStructure != null) {
-		        foreach (ZenviNia.Ifc.BaseClassIfc bc in rootStructure.gqm) {
+		        foreach (ZenviNia.Ifc.BaseClassIfc bc in rootStructure.Database) {
 			        sam = bc as ZenviNia.Ifc.IfcStructuralAnalysisModel;
 			        if (sam != null)
 				        break;

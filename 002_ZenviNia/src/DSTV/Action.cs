@@ -58,7 +58,7 @@ namespace ZenviNia.DSTV
             mPartialFactor = ParserSTEP.StripDouble(str, ref pos, len);
             mCREATOR = ParserSTEP.StripString(str, ref pos, len);
         }
-        internal override void bhIfcObject(IfcStructuralAnalysisModel model, DatabaseDSTV.hh paper)
+        internal override void AddIfcEntity(IfcStructuralAnalysisModel model, DatabaseDSTV.IfcConversion paper)
         {
             // EXTRAORDINARY keeps the default action source, and any other type keeps both default
             // values.

@@ -221,7 +221,7 @@ namespace ZenviNia.DSTV
             // stiffness for that direction then comes out null.
             if (ConstrainedUX || !(Math.Abs(UX) < tol) || ConstrainedUY || !(Math.Abs(UY) < tol) || ConstrainedUZ || !(Math.Abs(UZ) < tol) || ConstrainedMX || !(Math.Abs(MX) < tol) || ConstrainedMY || !(Math.Abs(MY) < tol) || ConstrainedMZ || !(Math.Abs(MZ) < tol))
             {
-                IfcBoundaryNodeCondition bnc = new IfcBoundaryNodeCondition(ssc.Model);
+                IfcBoundaryNodeCondition bnc = new IfcBoundaryNodeCondition(ssc.Database);
                 ssc.AppliedCondition = bnc;
                 // A fixed direction wins over any spring value. Otherwise only a magnitude above
                 // tol is kept, scaled by 1000 (2.5 becomes 2500). Zero or NaN leaves the direction
@@ -239,7 +239,7 @@ namespace ZenviNia.DSTV
         /// Boundary conditions are collected only here. They are turned into IFC conditions through
         /// AssignCondition.
         /// </summary>
-        internal override void AddToCollection(IfcStructuralAnalysisModel sam, DatabaseDSTV.ExportCollection collection) { collection.BoundaryConditions.Add(this); }
+        internal override void AddIfcEntity(IfcStructuralAnalysisModel sam, DatabaseDSTV.IfcConversion collection) { collection.mBCs.Add(this); }
         public enum ConditionKeyword { LAGER_TYP = 0, FEDER_TYP = 1, KOPPELUNG_TYP = 2 }
     }
 }

@@ -51,7 +51,7 @@ namespace ZenviNia.DSTV
         {
             switch (pSec.StructProperty)
             {
-                case Structure.Props.StructIProperties ip:
+                case Structure.Props.StructIProperties ip when !(ip is Structure.Props.StructINUFlange):
                     return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.I, mC1 = ip.h, mC2 = ip.b, mW2 = ip.tf, mW1 = ip.tw, mRS = ip.r };
                 case Structure.Props.StructINUFlange ip2:
                     // IVT stores half of the height not covered by emj. For example, h = 300 and
@@ -59,7 +59,7 @@ namespace ZenviNia.DSTV
                     return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.I, mC1 = ip2.h, mC2 = ip2.b, mW2 = ip2.tf, mW1 = ip2.tw, mRS = ip2.r, mER = ip2.emi, mIVT = (ip2.h - ip2.emj) / 2 };
                 case Structure.Props.StructAngleProperties aS:
                     return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.L, mC1 = aS.h, mC2 = aS.b, mW1 = aS.tw, mRS = aS.mFilletRadius, mER = aS.mEdgeRadius };
-                case Structure.Props.StructChannelProperties cP:
+                case Structure.Props.StructChannelProperties cP when !(cP is Structure.Props.StructCProperties):
                     return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.U, mC1 = cP.h, mC2 = cP.b, mW1 = cP.tw, mW2 = cP.tf, mRS = cP.mRootRadius};
                 case Structure.Props.StructCProperties cP:
                     // This writes into the caller's dimension object, so the side effect outlives
@@ -214,7 +214,7 @@ namespace ZenviNia.DSTV
         /// Registers the section as an IfcProfileDef under its StepId, so elements can look the
         /// profile up later. A second call with the same StepId would make the Add throw.
         /// </summary>
-        internal override void ExtendIfcModel(IfcStructuralAnalysisModel sam, DatabaseDSTV.IFCHash hash)
+        internal override void AddIfcEntity(IfcStructuralAnalysisModel sam, DatabaseDSTV.IfcConversion hash)
         {
             // When BEZ is empty, the profile is named after REIHE instead.
             IfcProfileDef pd = new IfcProfileDef(sam.mDatabase, string.IsNullOrEmpty(BEZ) ? REIHE : BEZ);
@@ -230,7 +230,7 @@ namespace ZenviNia.DSTV
                 pset.MomentOfInertiaY = mIYK;
             if (!double.IsNaN(mIYZ))
                 pset.MomentOfInertiaYZ = mIYZ;
-            hash.mPRF.Add(StepId, pd);
+            hash.mProfiles.Add(StepId, pd);
         }
     }
 
@@ -335,9 +335,9 @@ namespace ZenviNia.DSTV
         /// Members are only collected here. They are turned into IFC later through ToIFC, once the
         /// point connections and profile usage exist.
         /// </summary>
-        internal override void ExtendIfcModel(IfcStructuralAnalysisModel sam, DatabaseDSTV.IFCHash hash)
+        internal override void AddIfcEntity(IfcStructuralAnalysisModel sam, DatabaseDSTV.IfcConversion hash)
         {
-            hash.mELE.Add(this);
+            hash._beams.Add(this);
         }
         internal IfcStructuralCurveMember ToIFC(IfcStructuralAnalysisModel sam, IfcStructuralPointConnection start, IfcStructuralPointConnection end, IfcMaterialProfileSetUsage matProSetUsage)
         {
@@ -401,8 +401,8 @@ namespace ZenviNia.DSTV
                 Vertex start = nodes[0].K;
                 Vertex k = K;
                 if (k != null)
-                    return k.tin - start.tin;
-                return nodes[0].SUB.tim.Normal;
+                    return k.pt - start.pt;
+                return nodes[0].SUB.pln.Normal;
             }
         }
         private Node GetNode(int i) { return Database[i] as Node; }

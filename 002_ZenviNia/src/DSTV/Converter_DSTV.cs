@@ -59,15 +59,15 @@ namespace ZenviNia.DSTV
         /// </summary>
         internal override void AddIfcEntity(IfcStructuralAnalysisModel m, DatabaseDSTV.IfcConversion db)
         {
-            db.actions.Add(this);
+            db.mElementActions.Add(this);
         }
         internal void CreateIfcMember(DatabaseIfc m, DatabaseDSTV.IfcConversion db, Dictionary<int, IfcStructuralCurveMember> _mems)
         {
             IfcStructuralLoadLinearForce lf = null;
             // Throws KeyNotFoundException if no load case was registered under nrel, so load cases
             // must be converted before this runs.
-            IfcStructuralLoadCase lc = db.lcs[nrel];
-            bool global = ks == Element_ActionKSEnum.GCS || ks == Element_ActionKSEnum.SCS;
+            IfcStructuralLoadCase lc = db.mLoadCases[nrel];
+            bool global = ks == Element_ActionKSEnum.WCS || ks == Element_ActionKSEnum.SCS;
             // Only loads with a constant value along the span are converted. If an end value n2p2
             // is given and differs from a by 1e-6 or more, nothing is created. For example, a=5
             // with n2p2=5 proceeds, but a=5 with n2p2=7 returns here.
@@ -82,7 +82,7 @@ namespace ZenviNia.DSTV
             {
                 // If ri matches none of the six branches, sf stays null and is still passed on.
                 IfcStructuralLoadSingleForce sf = null;
-                if (ri == Element_ActionRIEnum.PX)
+                if (ri == Element_ActionRIEnum.UX)
                     sf = new IfcStructuralLoadSingleForce(m) { ForceX = a, };
                 else if (ri == Element_ActionRIEnum.UY)
                     sf = new IfcStructuralLoadSingleForce(m) { ForceY = a, };
@@ -101,7 +101,7 @@ namespace ZenviNia.DSTV
             }
             // Forces are scaled by 1000 and moments are not. For example, a=2.5 along UY gives
             // LinearForceY=2500.
-            if (ri == Element_ActionRIEnum.PX)
+            if (ri == Element_ActionRIEnum.UX)
                 lf = new IfcStructuralLoadLinearForce(m) { LinearForceX = a*1000 };
             else if (ri == Element_ActionRIEnum.UY)
                 lf = new IfcStructuralLoadLinearForce(m) { LinearForceY = a * 1000 };
@@ -183,11 +183,11 @@ namespace ZenviNia.DSTV
         }
         internal override void AddIfcEntity(IfcStructuralAnalysisModel m, DatabaseDSTV.IfcConversion db)
         {
-            IfcMaterial mat = new IfcMaterial(m.Model, BEZ);
+            IfcMaterial mat = new IfcMaterial(m.Database, BEZ);
             // Properties absent from the record stay NaN and are passed on unchanged.
             mat.SetMechanical(0, E, G, 0,ALPHA_T, RHO, new List<int>());
             // Keyed by StepId so that other records can look up the converted material.
-            db.materials.Add(StepId, mat);
+            db.mMaterials.Add(StepId, mat);
         }
     }
     public class Nodal_Action : BaseClassDSTV
@@ -201,7 +201,7 @@ namespace ZenviNia.DSTV
         private Nodal_ActionKSEnum ks;
         private Nodal_ActionRIEnum ri;
         private Nodal_ActionTypeEnum type;
-        public Action ACT { get { return Entities[iact] as Action; } set { iact = value.StepId; } }
+        public Action ACT { get { return Database[iact] as Action; } set { iact = value.StepId; } }
         private double a = double.NaN;
 
         internal Nodal_Action() {
@@ -233,7 +233,7 @@ namespace ZenviNia.DSTV
         /// </summary>
         internal override void AddIfcEntity(IfcStructuralAnalysisModel m, DatabaseDSTV.IfcConversion db)
         {
-            db.nactions.Add(this);
+            db.mNodeActions.Add(this);
         }
 
         internal void CreateIfcPointAction(DatabaseIfc m, DatabaseDSTV.IfcConversion db)
@@ -241,7 +241,7 @@ namespace ZenviNia.DSTV
             IfcStructuralLoadSingleForce lf = null;
             // If ri matches none of the six branches, lf stays null and is still passed to each
             // point action.
-            if (ri == Nodal_ActionRIEnum.PX)
+            if (ri == Nodal_ActionRIEnum.UX)
                 lf = new IfcStructuralLoadSingleForce(m) { ForceX = a, };
             else if (ri == Nodal_ActionRIEnum.UY)
                 lf = new IfcStructuralLoadSingleForce(m) { ForceY = a, };
@@ -255,10 +255,10 @@ namespace ZenviNia.DSTV
                 lf = new IfcStructuralLoadSingleForce(m) { MomentZ = a, };
             // iact must be a key of db.lcs, and every index in nrel0 must be a key of db.nodes,
             // otherwise the lookups throw.
-            IfcStructuralLoadCase lc = db.lcs[iact];
+            IfcStructuralLoadCase lc = db.mLoadCases[iact];
             // The load is applied in global axes only for WCS. Every other ks value makes it
             // local.
-            nrel0.ForEach(x => new IfcStructuralPointAction(lc, db.nodes[x], lf, ks == Nodal_ActionKSEnum.WCS));
+            nrel0.ForEach(x => new IfcStructuralPointAction(lc, db.mNodeMap[x], lf, ks == Nodal_ActionKSEnum.WCS));
         }
     }
     public class Node : BaseClassDSTV
@@ -266,8 +266,8 @@ namespace ZenviNia.DSTV
         private string uid;
         private int isub;
         private int k;
-        public SubStructure SUB { get { return Entities[isub] as SubStructure; } set { isub = value.StepId; } }
-        public Vertex K { get { return Entities[k] as Vertex; } set { k = value.StepId; } }
+        public SubStructure SUB { get { return Database[isub] as SubStructure; } set { isub = value.StepId; } }
+        public Vertex K { get { return Database[k] as Vertex; } set { k = value.StepId; } }
         public string UID { get { return uid; } set { uid = value; } }
         public int NR { get { return nr; } set { nr = value; } }
         public string Date { get { return date; } set { date = value; } }
@@ -305,7 +305,7 @@ namespace ZenviNia.DSTV
             Vertex v = K;
             Plane p = SUB.pln;
             Point3d pti = p.PointAt(v.X, v.Y, v.Z);
-            IfcStructuralPointConnection candidate = new IfcStructuralPointConnection(m, new IfcVertexPoint(new IfcCartesianPoint(m.Model, pti)));
+            IfcStructuralPointConnection candidate = new IfcStructuralPointConnection(m, new IfcVertexPoint(new IfcCartesianPoint(m.Database, pti)));
             // Positive numbers become the name and the uid goes to the description. Without a
             // positive number the uid is the name.
             if (nr > 0)
@@ -316,7 +316,7 @@ namespace ZenviNia.DSTV
             else
                 candidate.Name = uid;
             // Keyed by StepId, which is the key Nodal_Action uses through nrel0.
-            db.nodes.Add(StepId, candidate);
+            db.mNodeMap.Add(StepId, candidate);
         }
     }
     public class SubStructure : BaseClassDSTV
@@ -327,9 +327,9 @@ namespace ZenviNia.DSTV
         private int kr;
         public int NR { get { return nr; } set { nr = value; } }
         public string BEZ { get { return bez; } set { bez = value; } }
-        public Vertex KI { get { return Entities[ki] as Vertex; } set { ki = value.StepId; } }
-        public Vertex KJ { get { return Entities[kj] as Vertex; } set { kj = value.StepId; } }
-        public Vertex KR { get { return Entities[kr] as Vertex; } set { kr = value.StepId; } }
+        public Vertex KI { get { return Database[ki] as Vertex; } set { ki = value.StepId; } }
+        public Vertex KJ { get { return Database[kj] as Vertex; } set { kj = value.StepId; } }
+        public Vertex KR { get { return Database[kr] as Vertex; } set { kr = value.StepId; } }
         private int nr = int.MinValue;
 
         private SubStructureTypeEnum type = SubStructureTypeEnum.THREE_DIM;

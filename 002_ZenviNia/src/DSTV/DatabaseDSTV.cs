@@ -193,7 +193,7 @@ namespace ZenviNia.DSTV
         /// Scratch state shared by all entities while one analysis model is built. The maps go from
         /// DSTV step id to the IFC object created for it.
         /// </summary>
-        internal class hh
+        internal class IfcConversion
         {
             internal Dictionary<int, IfcStructuralPointConnection> mNodeMap = new Dictionary<int, IfcStructuralPointConnection>();
             internal List<Element> _beams = new List<Element>();
@@ -217,16 +217,16 @@ namespace ZenviNia.DSTV
             IfcProject project = new IfcProject(building, "", IfcUnitAssignment.Length.Millimetre);
             project.UnitsInContext.saveAsFile();
             IfcStructuralAnalysisModel model = new IfcStructuralAnalysisModel(building, "", IfcAnalysisModelTypeEnum.LOADING_3D);
-            hh paper = new hh();
+            IfcConversion paper = new IfcConversion();
             // First pass: every entity creates its own IFC object and registers itself in the
             // shared maps. Supports, beams and loads need those maps, so they run only after this
             // loop.
             foreach (BaseClassDSTV obj in this)
-                obj.bhIfcObject(model, paper);
+                obj.AddIfcEntity(model, paper);
             // The indexer throws KeyNotFoundException if a support refers to a node that produced
             // no point connection.
             foreach (Boundary_Condition bc in paper.mBCs)
-                bc.bhBC(paper.mNodeMap[bc.N.StepId]);
+                bc.AssignCondition(paper.mNodeMap[bc.N.StepId]);
             // Now create Beams
             Dictionary<string, IfcMaterialProfileSetUsage> mMatSetMap = new Dictionary<string, IfcMaterialProfileSetUsage>();
             Dictionary<int, IfcStructuralCurveMember> mBeamMap = new Dictionary<int, IfcStructuralCurveMember>();
@@ -249,13 +249,13 @@ namespace ZenviNia.DSTV
                 }
                 List<Node> nodes = beam.N;
                 // Only the first two nodes of a member are used as its start and end connections.
-                mBeamMap.Add(beam.StepId, beam.bhBeam(model, paper.mNodeMap[nodes[0].StepId], paper.mNodeMap[nodes[1].StepId], mpsu));
+                mBeamMap.Add(beam.StepId, beam.ToIFC(model, paper.mNodeMap[nodes[0].StepId], paper.mNodeMap[nodes[1].StepId], mpsu));
             }
             foreach (Nodal_Action na in paper.mNodeActions)
-                na.bhNodalAction(db, paper);
+                na.CreateIfcPointAction(db, paper);
             // Element actions are resolved last because they look up beams in mBeamMap by step id.
             foreach (Element_Action ea in paper.mElementActions)
-                ea.bhElementAction(db, paper, mBeamMap);
+                ea.CreateIfcMember(db, paper, mBeamMap);
 
             return model;
         }

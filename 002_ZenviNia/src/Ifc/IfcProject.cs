@@ -371,7 +371,7 @@ namespace ZenviNia.Ifc
 					// (90,0,0), and the location becomes (10,0,0). When the location already
 					// equals delta the transform is identity and the children are skipped.
 					trans = Transform.Translation(a3d.Location.Location - delta);
-					a3d.Location.Coordinates = delta;
+					a3d.Location.Location3d = delta;
 					lpm[ilp.StepId] = trans;
 				}
 				if(trans.IsIdentity)

@@ -1438,7 +1438,7 @@ namespace ZenviNia.Ifc
                 // Every face gets its own vertices so it can carry a flat colour. A vertex colour
                 // is added for each vertex, keeping the two counts equal. Colour indices are
                 // 1-based and follow face position i.
-                List<Color> colors = mHasColours.Colours.hsj();
+                List<Color> colors = mHasColours.Colours.getColours();
                 List<Point3d> pts = Coordinates.Points();
                 if (this is IfcTriangulatedFaceSet ts)
                 {

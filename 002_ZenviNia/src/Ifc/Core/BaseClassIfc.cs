@@ -55,6 +55,15 @@ namespace ZenviNia.Ifc
 		internal virtual void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary) { }
 		/// <summary>A length as STEP text.</summary>
 		internal string formatLength(double length) { return ParserSTEP.DoubleToString(length); }
+		/// <summary>value when release has it (no VersionAdded later than release on its member), else NOTDEFINED (or the enum's default).</summary>
+		internal T validPredefinedType<T>(T value, ReleaseVersion release) where T : struct
+		{
+			FieldInfo field = typeof(T).GetField(value.ToString());
+			VersionAddedAttribute added = field == null ? null : field.GetCustomAttribute<VersionAddedAttribute>();
+			if (added == null || added.Release <= release)
+				return value;
+			return Enum.TryParse("NOTDEFINED", out T notDefined) ? notDefined : default(T);
+		}
 		#endregion
 
 		#region JSON

@@ -44,7 +44,7 @@ namespace ZenviNia.Ifc
 	/// <summary>IfcSolidOrShell: SELECT (IfcClosedShell, IfcSolidModel).</summary>
 	public interface IfcSolidOrShell : IBaseClassIfc { }
 	/// <summary>IfcPointOrVertexPoint: SELECT (IfcPoint, IfcVertexPoint).</summary>
-	public interface IfcPointOrVertexPoint : IBaseClassIfc { }
+	public interface IfcPointOrVertexPoint : IBaseClassIfc { Point3d Location { get; } }
 	/// <summary>IfcShell: SELECT (IfcClosedShell, IfcOpenShell).</summary>
 	public interface IfcShell : IBaseClassIfc { SET<IfcFace> CfsFaces { get; } }
 }

@@ -75,6 +75,9 @@ namespace ZenviNia.Ifc
 
 	public partial class IfcStructuralCurveMember
 	{
+		/// <summary>The attribute and property names the member reads and writes.</summary>
+		internal const string strPredefinedType = "PredefinedType", strAxis = "Axis", strElement = "Element", strElementShortDescription = "ElementShortDescription",
+			strShearDeformationAreaFactorY = "ShearDeformationAreaFactorY", strShearDeformationAreaFactorZ = "ShearDeformationAreaFactorZ", strTorsionalRigidityFactor = "TorsionalRigidityFactor";
 		/// <summary>The member's axis in world coordinates (its edge under its placement).</summary>
 		public override BoundingBox GetBoundingBox(bool accurate, double tol)
 		{
@@ -1055,6 +1058,31 @@ namespace ZenviNia.Ifc
 			StepText.ReadEnum(str, ref pos, len, ref mTheoryType);
 			mResultForLoadGroup = StepText.ReadLink<IfcStructuralLoadGroup>(str, ref pos, len, dictionary);
 			mIsLinear = ParserSTEP.StripBool(str, ref pos, len);
+		}
+	}
+
+	public partial class FactoryIfc
+	{
+		/// <summary>The boundary condition of a member end with release: a released freedom is free, or a spring of the release's stiffness
+		/// when it has one; a held freedom is rigid. Null when nothing is released.</summary>
+		internal IfcBoundaryNodeCondition convertRelease(ZenviNia.Structure.Elements.StructElementRelease release, DatabaseIfc db)
+		{
+			if (release == null || !(release.x || release.y || release.z || release.xx || release.yy || release.zz))
+				return null;
+			Func<bool, double, IfcTranslationalStiffnessSelect> translational = (released, stiffness) => !released ? new IfcTranslationalStiffnessSelect(true) :
+				(double.IsNaN(stiffness) || stiffness <= 0 ? new IfcTranslationalStiffnessSelect(false) : new IfcTranslationalStiffnessSelect(stiffness));
+			Func<bool, double, IfcRotationalStiffnessSelect> rotational = (released, stiffness) => !released ? new IfcRotationalStiffnessSelect(true) :
+				(double.IsNaN(stiffness) || stiffness <= 0 ? new IfcRotationalStiffnessSelect(false) : new IfcRotationalStiffnessSelect(stiffness));
+			return new IfcBoundaryNodeCondition(db)
+			{
+				Name = release.ToString(),
+				TranslationalStiffnessX = translational(release.x, release.Sx),
+				TranslationalStiffnessY = translational(release.y, release.Sy),
+				TranslationalStiffnessZ = translational(release.z, release.Sz),
+				RotationalStiffnessX = rotational(release.xx, release.Sxx),
+				RotationalStiffnessY = rotational(release.yy, release.Syy),
+				RotationalStiffnessZ = rotational(release.zz, release.Szz),
+			};
 		}
 	}
 }
