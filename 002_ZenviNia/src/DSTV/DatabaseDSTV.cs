@@ -215,7 +215,7 @@ namespace ZenviNia.DSTV
             db.Factory.Options.AngleUnitsInRadians = false;
             IfcBuilding building = new IfcBuilding(db, "");
             IfcProject project = new IfcProject(building, "", IfcUnitAssignment.Length.Millimetre);
-            project.UnitsInContext.saveAsFile();
+            project.UnitsInContext.SetStructuralUnits();
             IfcStructuralAnalysisModel model = new IfcStructuralAnalysisModel(building, "", IfcAnalysisModelTypeEnum.LOADING_3D);
             IfcConversion paper = new IfcConversion();
             // First pass: every entity creates its own IFC object and registers itself in the

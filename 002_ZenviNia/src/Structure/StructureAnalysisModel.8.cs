@@ -247,7 +247,7 @@ namespace ZenviNia.Structure
 
             ZenviNia.Ifc.IfcBuilding building = new ZenviNia.Ifc.IfcBuilding(db, name) { Description = desc };
             ZenviNia.Ifc.IfcProject project = new ZenviNia.Ifc.IfcProject(building, title, ZenviNia.Ifc.IfcUnitAssignment.Length.Metre);
-            project.UnitsInContext.lwg();
+            project.UnitsInContext.SetStructuralUnits();
             int Last = mData.mGridLines.Last + 1;
             List<ZenviNia.Ifc.IfcGridAxis> ifcGridAxesX = new List<ZenviNia.Ifc.IfcGridAxis>(), ifcGridAxesY = new List<ZenviNia.Ifc.IfcGridAxis>();
             for (int i = 1; i < Last; ++i)
@@ -403,7 +403,7 @@ namespace ZenviNia.Structure
                         slabType = new ZenviNia.Ifc.IfcSlabType(sap2d.Name, new ZenviNia.Ifc.IfcMaterialLayerSet(new ZenviNia.Ifc.IfcMaterialLayer(ifcMaterial, sap2d.mThickness, ""), sap2d.Name), ZenviNia.Ifc.IfcSlabTypeEnum.FLOOR);
                         perm.mSlabTypes[sap2d.ID] = slabType;
                     }
-                    ZenviNia.Ifc.IfcMaterialLayerSet ifcLayerSet = slabType.jau();
+                    ZenviNia.Ifc.IfcMaterialLayerSet ifcLayerSet = slabType.MaterialSelect as ZenviNia.Ifc.IfcMaterialLayerSet;
                     // The face set is optimized against a node octree over its bounding box before
                     // faces are turned into breps.
                     ZenviNia.Geometry.NodeOctree ot = new ZenviNia.Geometry.NodeOctree(mData.mTolerance, kvp.Value.GetBoundingBox(false));
@@ -420,7 +420,7 @@ namespace ZenviNia.Structure
                                 // The slab is offset by the negative of the layer set value tlg. A
                                 // failure on one face is printed, and the remaining faces still go
                                 // out.
-                                ZenviNia.Ifc.IfcSlab slab = new ZenviNia.Ifc.IfcSlab(spatialElement, slabType, brep, -ifcLayerSet.tlg, true, null, ccopt, new List<int>());
+                                ZenviNia.Ifc.IfcSlab slab = new ZenviNia.Ifc.IfcSlab(spatialElement, slabType, brep, -ifcLayerSet.TotalThickness, true, null, ccopt, new List<int>());
                             }
                             catch (Exception e) { valleBex.printMessage(e.Message); }
                         }

@@ -353,6 +353,21 @@ namespace ZenviNia.Ifc
 			db.ScaleSI = lengthUnit.SIFactor;
 			return this;
 		}
+		/// <summary>Adds the SI units of a structural analysis model beside the length and angle units: force (newton), pressure (pascal),
+		/// mass (kilogram), time (second) and temperature (degree Celsius), keeping any unit of those types already set.</summary>
+		public IfcUnitAssignment SetStructuralUnits()
+		{
+			DatabaseIfc db = mDatabase;
+			foreach (Tuple<IfcUnitEnum, IfcSIPrefix, IfcSIUnitName> unit in new Tuple<IfcUnitEnum, IfcSIPrefix, IfcSIUnitName>[] {
+				Tuple.Create(IfcUnitEnum.FORCEUNIT, IfcSIPrefix.NONE, IfcSIUnitName.NEWTON), Tuple.Create(IfcUnitEnum.PRESSUREUNIT, IfcSIPrefix.NONE, IfcSIUnitName.PASCAL),
+				Tuple.Create(IfcUnitEnum.MASSUNIT, IfcSIPrefix.KILO, IfcSIUnitName.GRAM), Tuple.Create(IfcUnitEnum.TIMEUNIT, IfcSIPrefix.NONE, IfcSIUnitName.SECOND),
+				Tuple.Create(IfcUnitEnum.THERMODYNAMICTEMPERATUREUNIT, IfcSIPrefix.NONE, IfcSIUnitName.DEGREE_CELSIUS) })
+			{
+				if (this[unit.Item1] == null)
+					SetUnit(new IfcSIUnit(db, unit.Item1, unit.Item2, unit.Item3));
+			}
+			return this;
+		}
 		private static IfcConversionBasedUnit conversion(DatabaseIfc db, IfcUnitEnum type, string name, double factor, IfcNamedUnit unit, int lengthExponent)
 		{
 			IfcConversionBasedUnit result = new IfcConversionBasedUnit(type, name, new IfcMeasureWithUnit(type == IfcUnitEnum.PLANEANGLEUNIT ? (IfcValue)new IfcPlaneAngleMeasure(factor) : new IfcLengthMeasure(factor), unit));
