@@ -408,22 +408,22 @@ namespace ZenviNia
                 IfcProfileProperties ifcsect = profile.HasProperties.Where(x => string.Compare(x.Name, "Structural_Section_Properties", true) == 0).FirstOrDefault();
                 if (ifcsect != null)
                 {
-                    IfcPropertySingleValue psv = ifcsect["Area"] as IfcPropertySingleValue;
+                    IfcPropertySingleValue psv = ifcsect.FindProperty("Area") as IfcPropertySingleValue;
                     if (psv != null)
                         section.mStructProperty.A = Convert.ToDouble(psv.NominalValue.ValueString);
-                    psv = ifcsect["AsY"] as IfcPropertySingleValue;
+                    psv = ifcsect.FindProperty("AsY") as IfcPropertySingleValue;
                     if (psv != null)
                         section.mStructProperty.Asy = Convert.ToDouble(psv.NominalValue.ValueString);
-                    psv = ifcsect["AsZ"] as IfcPropertySingleValue;
+                    psv = ifcsect.FindProperty("AsZ") as IfcPropertySingleValue;
                     if (psv != null)
                         section.mStructProperty.Asz = Convert.ToDouble(psv.NominalValue.ValueString);
-                    psv = ifcsect["InertiaYY"] as IfcPropertySingleValue;
+                    psv = ifcsect.FindProperty("InertiaYY") as IfcPropertySingleValue;
                     if (psv != null)
                         section.mStructProperty.Iyy = Convert.ToDouble(psv.NominalValue.ValueString);
-                    psv = ifcsect["InertiaZZ"] as IfcPropertySingleValue;
+                    psv = ifcsect.FindProperty("InertiaZZ") as IfcPropertySingleValue;
                     if (psv != null)
                         section.mStructProperty.Izz = Convert.ToDouble(psv.NominalValue.ValueString);
-                    psv = ifcsect["TorsionalConstant"] as IfcPropertySingleValue;
+                    psv = ifcsect.FindProperty("TorsionalConstant") as IfcPropertySingleValue;
                     if (psv != null)
                         section.mStructProperty.It = Convert.ToDouble(psv.NominalValue.ValueString);
                 }

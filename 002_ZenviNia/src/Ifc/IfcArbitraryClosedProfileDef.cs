@@ -91,7 +91,7 @@ namespace ZenviNia.Ifc
          if (children) OuterCurve?.Dispose(children);
          return base.DisposeWorker(children);
       }
-      internal override Curve getCurve(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+      internal override Curve generateCurve(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
       {
          Curve crv = OuterCurve.Curve(options, cache);
          // An open curve is closed by repeating its first point only when it converts to a

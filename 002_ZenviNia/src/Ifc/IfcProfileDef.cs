@@ -485,6 +485,8 @@ namespace ZenviNia.Ifc
 		/// False makes the generated section use the DEFAULT insertion point instead of MID.
 		/// </summary>
 		internal virtual bool centredAtOrigin() { return false; }
+		/// <summary>Simplifies the profile's geometry where the profile kind can (nothing by default).</summary>
+		internal virtual void Improve() { }
 
 		/// <summary>
 		/// An empty or null name falls back to the properties' own text form.

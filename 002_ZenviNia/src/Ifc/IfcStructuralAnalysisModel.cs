@@ -1400,7 +1400,7 @@ namespace ZenviNia.Ifc
 						Arc arc = Arc.Unset;
 						// A curved beam that is an arc is split where other straight members end
 						// on it. Other curves are not split.
-						if (CurveHelper.TryGetArc(beam.mCurve, tol, out arc))
+						if (beam.mCurve.TryGetArc(out arc, tol))
 						{
 							for (int j = i + 1; j < mBeams.Count; j++)
 								splitArc(beam, mBeams[j], arc, context);
@@ -1565,7 +1565,7 @@ namespace ZenviNia.Ifc
 					IfcArbitraryClosedProfileDef arbitraryProfile = profile as IfcArbitraryClosedProfileDef;
 					if (arbitraryProfile != null)
 					{
-						Rectangle3d rectangle = arbitraryProfile.BoundingRectangle(tol);
+						Rectangle3d rectangle = arbitraryProfile.getRectangle(tol);
 						if (rectangle.IsValid)
 						{
 							if (rectangle.X.Length > ratio * rectangle.Y.Length || rectangle.Y.Length > ratio * rectangle.X.Length)

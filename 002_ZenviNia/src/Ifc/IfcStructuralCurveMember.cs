@@ -170,7 +170,7 @@ namespace ZenviNia.Ifc
                     frame.propID = sec.mID;
                 frame.mNodes = new int[2];
                 List<IfcEdge> edges = Representation.Extract<IfcEdge>();
-                Transform t = mm.getSAPTransform(this);
+                Transform t = mm.memberTransform(this);
                 if (edges.Count == 1)
                 {
                     Curve crv = edges[0].getCurve(tol);
@@ -404,7 +404,7 @@ namespace ZenviNia.Ifc
         private IfcStructuralCurveMember(IfcStructuralAnalysisModel sm, IfcMaterialSelect mp, int id, IfcEdgeCurve e, IfcStructuralPointConnection A, ExtremityAttributes start, IfcStructuralPointConnection B, ExtremityAttributes end, Vector3d dir, List<int> cache) : base(sm, mp, id)
         {
             cache.Add(StepId);
-            ObjectPlacement = sm.getSharedPlacement();
+            ObjectPlacement = sm.memberPlacement();
             Edge = e;
             IfcTopologyRepresentation topo = new IfcTopologyRepresentation(Database.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Axis), e);
             cache.Add(topo.StepId);

@@ -11,6 +11,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public class IfcBuiltElement : IfcElement
 	{
+		/// <summary>The name of the property holding an element's catalogue section name.</summary>
+		internal const string sSectionProperty = "SectionProperty";
 		protected IfcBuiltElement() : base() { }
 		public IfcBuiltElement(DatabaseIfc db) : base(db) {  }
 		protected IfcBuiltElement(DatabaseIfc db, IfcBuiltElement e, DuplicateOptions options) : base(db, e, options) {  }
@@ -41,7 +43,7 @@ namespace ZenviNia.Ifc
 						if (string.IsNullOrEmpty(name))
 						foreach (var p in this.Extract<IfcPropertySingleValue>())
 						{
-							if (string.Compare(p.Name, ZenviNia.Structure.Structure.sSectionProperty, true) == 0)
+							if (string.Compare(p.Name, sSectionProperty, true) == 0)
 							{
 								name = p.NominalValue.Value.ToString();
 								break;
@@ -58,7 +60,7 @@ namespace ZenviNia.Ifc
 								// The plane from the old outline curves places the catalogue
 								// profile over that outline. If it is invalid, the new profile is
 								// disposed and the extrusion is left as it was.
-								var pl = prof.get2DPlane(ap.getCurve2Ds(new IfcRepresentationItem.GeometryGenerateOptions(Database), entities));
+								var pl = prof.orientationPlane(ap.ProfileCurves(new IfcRepresentationItem.GeometryGenerateOptions(Database), entities));
 								if (pl.IsValid)
 								{
 									extrusion.SweptArea = prof;
@@ -102,7 +104,7 @@ namespace ZenviNia.Ifc
 						string sectionProp = "";
 						foreach (var p in this.Extract<IfcPropertySingleValue>())
 						{
-							if (string.Compare(p.Name, ZenviNia.Structure.Structure.sSectionProperty, true) == 0)
+							if (string.Compare(p.Name, sSectionProperty, true) == 0)
 							{
 								sectionProp = p.NominalValue.Value.ToString();
 								break;
@@ -122,7 +124,7 @@ namespace ZenviNia.Ifc
 			// Only a single-face Brep is accepted; anything else throws.
 			if(face.Faces.Count != 1)
 				throw new Exception(nature + " can only be specified by planar Brep with 1 face (no voids)");
-			IfcProfileDef ap = IfcArbitraryClosedProfileDef.Create(db, name, face, options, guidance, genData, out pln);
+			IfcProfileDef ap = IfcArbitraryClosedProfileDef.construct(db, name, face, options, guidance, genData, out pln);
 			if(Math.Abs(offset) > options.Tolerance)
 			{
 				Vector3d dir = pln.ZAxis;
@@ -194,7 +196,7 @@ namespace ZenviNia.Ifc
 			}
 			IfcProduct host = Host;
 			ObjectPlacement = host == null ? new IfcLocalPlacement(new IfcAxis2Placement3D(db, pln, genData), genData) : host.placementRelativeTo(pln, genData);
-			return IfcProfileDef.Create(db, name, ca, options, genData);
+			return IfcProfileDef.ConvertCurve(db, name, ca, options, genData);
 		}
 
 		protected void setStandardCaseAreaExtrusion(IfcProfileDef pd, IfcBuiltElementType type, double offset, bool positive, Plane pln, List<Plane> clippings, List<int> genData)

@@ -351,7 +351,7 @@ namespace ZenviNia.Ifc
 				assigns.addRelated(member);
 		}
 		/// <summary>The analysis members assigned to this element.</summary>
-		public IEnumerable<IfcStructuralMember> StructuralMembers() { return mReferencedBy.SelectMany(x => x.RelatedObjects).OfType<IfcStructuralMember>(); }
+		public List<IfcStructuralMember> StructuralMembers { get { return mReferencedBy.SelectMany(x => x.RelatedObjects).OfType<IfcStructuralMember>().ToList(); } }
 		/// <summary>The material of this element, else of its type.</summary>
 		public new IfcMaterialSelect MaterialSelect()
 		{
