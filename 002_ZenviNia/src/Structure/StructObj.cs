@@ -162,6 +162,19 @@ namespace ZenviNia.Structure
             return fields;
         }
         /// <summary>
+        /// The word of the text that starts at or after offset (leading white space skipped); offset
+        /// moves to the character after it. Empty at the end of the text.
+        /// </summary>
+        internal static string getString(string text, ref int offset)
+        {
+            while (offset < text.Length && char.IsWhiteSpace(text[offset]))
+                offset++;
+            int start = offset;
+            while (offset < text.Length && !char.IsWhiteSpace(text[offset]))
+                offset++;
+            return text.Substring(start, offset - start);
+        }
+        /// <summary>
         /// Implements <see cref="IDisposable"/> pattern
         /// </summary>
         public void Dispose()

@@ -104,6 +104,8 @@ namespace ZenviNia.Structure.Elements
 
     internal bool mOffAutoInternal = true;
 
+    internal int mHighID;
+
     public StructMember2d() { }
     /// <summary>
     /// The ID range runs from lowID, passed to the base, to highID, which is stored here.
@@ -129,7 +131,7 @@ namespace ZenviNia.Structure.Elements
       /// parameter objects are shared with the source, not cloned.
       /// </summary>
       public StructMember2dAtts(StructMember2dAtts atts)
-        : base(atts.mLowID, "", atts.mGroup, atts.mColour, atts.mDummy)
+        : base(atts.mLowID, "", atts.mGroup, atts.mColor, atts.mDummy)
       {
         mType = atts.mType;
         mOffAutoInternal = atts.mOffAutoInternal;
@@ -162,18 +164,18 @@ namespace ZenviNia.Structure.Elements
         Name = a.Name;
       mOffsetZ = a.mOffZ;
       mOffAutoInternal = a.mOffAutoInternal;
-      mFireRating = a.mFireParams.mRating;
-      mFireMethod = a.mFireParams.mMethod;
-      mMeshSize = a.mMeshParams.mSize;
-      mMeshRefinement = a.mMeshParams.mRefinement;
-      mTimeExposure = a.mTimeExposureParams.mExposure;
-      mTimeExposureParams = a.mTimeExposureParams;
+      mResistanceTime = a.mFireParams.ResistanceTime;
+      mTemperature = a.mFireParams.Temperature;
+      mMeshSize = a.mMeshParams.TargetMeshSize;
+      IncludeInAnalysis = a.mMeshParams.IsIntersector;
+      mExposure = a.mTimeExposureParams.mExposure;
+      mTimeParams = a.mTimeExposureParams;
       // The 2D element type is mapped to the base member type here, while the analysis type is
       // stored as it is.
       mType = StructMember.convert(a.mType);
       mAnalysisType = a.mAnalysisType2d;
       Group = a.mGroup;
-      Colour = a.mColour;
+      Color = a.mColor;
       mDummy = a.mDummy;
     }
   }
