@@ -4,6 +4,7 @@ using System.Linq;
 using Rhino;
 using Rhino.DocObjects;
 using Rhino.Geometry;
+using ZenviNia.Geometry;
 using ZenviNia.Ifc;
 using ZenviNia.STEP;
 using ZenviNia.Structure.SAP;
@@ -1699,7 +1700,7 @@ namespace ZenviNia.Structure.Elements
 				// The ratio is the distance from the extended path start to the next member's
 				// midpoint, divided by the span between the two members' midpoints. With a span of
 				// 2 and a distance of 3 (the start extension adds length), the ratio is 1.5.
-				profile = SectionTools.interpolate(thisSection, otherSection, distance / span, false, tol).getOuterProfileCurveSI(prop.IP, true);
+				profile = thisSection.extrapSect2d(otherSection, distance / span).getOuterProfileCurveSI(prop.IP, true);
 			}
 			if (elem.mSectTransform.IsValid)
 				profile.Transform(elem.mSectTransform);
@@ -1776,7 +1777,7 @@ namespace ZenviNia.Structure.Elements
 				// between the two midpoints. With a span of 4 and a distance of 3, the ratio is
 				// 0.75.
 				otherSection = otherProp.mStructProperty;
-				profile = SectionTools.interpolate(thisSection, otherSection, distance / span, false, tol).getOuterProfileCurveSI(prop.IP, true);
+				profile = thisSection.extrapSect2d(otherSection, distance / span).getOuterProfileCurveSI(prop.IP, true);
 			}
 			if (last.mSectTransform.IsValid)
 				profile.Transform(last.mSectTransform);
@@ -2325,13 +2326,13 @@ namespace ZenviNia.Structure.Elements
 						line = new Line(line.To, line.From);
 					element = new IfcColumn(host, columnType, line, yAxis, cardinal, (List<Plane>)null, new List<int>()) { Guid = Guid, Name = Name };
 				}
-				string globalId = KeyValueText.getValue(mDescription, "");
+				string globalId = TextParsing.GetTagValue(mDescription, "");
 				// A valid GUID stored in the notes is reused so re-export keeps the element's
 				// global id. Otherwise a new GUID is made and written back to the notes.
 				System.Guid guid = System.Guid.NewGuid();
 				if (!string.IsNullOrEmpty(globalId) && System.Guid.TryParse(globalId, out guid))
 					element.Guid = guid;
-				mDescription = KeyValueText.setValue(mDescription, "", element.Guid.ToString());
+				mDescription = TextParsing.SetTagValue(mDescription, "", element.Guid.ToString());
 				IfcStyleAssignmentSelect style;
 				if (cache.mStyleAssignments.TryGetValue(propID, out style) && element.Representation != null)
 				{
