@@ -25,6 +25,10 @@ namespace ZenviNia.Structure.SAP
 		public bool mGenerateEdgeConstraint = false;
 		public SAPShell.PROP_SHELL_MOD mModifier = null;
 		/// <summary>
+		/// Heading of the area lines in the model text.
+		/// </summary>
+		internal static string fri = "AREAS";
+		/// <summary>
 		/// An edge between consecutive nodes. For an arc, mPoints[0] is the through point.
 		/// </summary>
 		internal class EdgeCurve

@@ -110,6 +110,10 @@ namespace ZenviNia.Structure.SAP
         /// The section name the analysis program gives a frame that has no section.
         /// </summary>
         internal static string BackgroundName = "None";
+        /// <summary>
+        /// Heading of the section lines in the model text.
+        /// </summary>
+        internal static string gea = "SECTIONS";
         internal bool mIsAxisLocal = false;
         /// <summary>
         /// A section kept as a pattern for others, which the bake does not write.
