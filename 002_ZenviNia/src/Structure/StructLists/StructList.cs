@@ -21,12 +21,25 @@ namespace ZenviNia.Structure.StructLists
         internal static string UNASSIGNED = "ALL";
         public List<int> mPointIds = new List<int>(), mFrameIds = new List<int>(), mAreaIds = new List<int>();
         internal SAPListOptions mOptions = new SAPListOptions();
+        /// <summary>
+        /// The kind of object the list holds and the text it was defined by.
+        /// </summary>
+        internal StructListType mListType = StructListType.NODE;
+        internal string mDefinition = "";
         public StructList(int id, string name, IEnumerable<int> nodeIds, IEnumerable<int> frameIds, IEnumerable<int> areaIds) : base(id, name)
         {
             mPointIds.AddRange(nodeIds);
             mFrameIds.AddRange(frameIds);
             mAreaIds.AddRange(areaIds);
 
+        }
+        /// <summary>
+        /// An empty list of the given kind.
+        /// </summary>
+        internal StructList(int id, string name, StructListType type, string definition) : base(id, name)
+        {
+            mListType = type;
+            mDefinition = definition;
         }
         /// <summary>
         /// Ids with no matching object in the known topology are skipped. Results are appended to
