@@ -16,6 +16,7 @@ namespace ZenviNia.Structure.SAP
 		public enum Type { STEEL, COLDFORMED, ALUMINIUM }
 		internal Type mType; internal List<int> mSectionIds = new List<int>(); internal int mInitialIndex = -1;
 		internal string mNotes = "", mInitialCaption = "";
+		internal bool mMassImperfection;
 
 		public SAPAutoSelect() { }
 
@@ -59,8 +60,29 @@ namespace ZenviNia.Structure.SAP
 				model.PropFrame.SetAutoSelectAluminum(Name, mSectionIds.Count, ref names, dflt, mNotes, "");
 			// Runs after the section is defined in the model so it can use the delimiting group
 			// and load-case recipe from the bake options.
-			__n25b56af1e1c7c33dca78abac274513a4(model, options.delimitingGroup, options.delimitingLCRecipe);
+			setDesignDelimiting(model, options.delimitingGroup, options.delimitingLCRecipe);
 			return true;
+		}
+		/// <summary>
+		/// Selects the group and the load combination for the design that chooses among the
+		/// candidates; an empty name selects nothing. Aluminium design is left as it is.
+		/// </summary>
+		private void setDesignDelimiting(cSapModel model, string group, string recipe)
+		{
+			if (mType == Type.STEEL)
+			{
+				if (!string.IsNullOrEmpty(group))
+					model.DesignSteel.SetGroup(group, true);
+				if (!string.IsNullOrEmpty(recipe))
+					model.DesignSteel.SetComboStrength(recipe, true);
+			}
+			else if (mType == Type.COLDFORMED)
+			{
+				if (!string.IsNullOrEmpty(group))
+					model.DesignColdFormed.SetGroup(group, true);
+				if (!string.IsNullOrEmpty(recipe))
+					model.DesignColdFormed.SetComboStrength(recipe, true);
+			}
 		}
 
 		public override void initSection(bool genGeometry)
