@@ -72,7 +72,7 @@ namespace ZenviNia.Structure
             if (fields.Count < 1)
                 return null;
             // The first field must match the axis tag, ignoring case; other records give null.
-            if (string.Compare(TextParsing.TrimAtMarker(fields[0]), StructureAnalysisModel.czj, true) != 0)
+            if (string.Compare(TextParsing.TrimAtMarker(fields[0]), StructureAnalysisModel.mNamePrefix, true) != 0)
                 return null;
             // Fields 4 to 12 hold origin, X direction and normal; only the origin is scaled. Fewer
             // fields throw.
