@@ -201,7 +201,7 @@ namespace ZenviNia.Ifc
                     frame.mReleases = new ZenviNia.Structure.Elements.StructElementRelease[] { cond.getRelease(), new ZenviNia.Structure.Elements.StructElementRelease() };
                 IfcMaterialProfileSetUsage mps = material as IfcMaterialProfileSetUsage;
                 if (mps != null)
-                    frame.mCardinal = (ZenviNia.Structure.SAP.SAPSect.Cardinal)ZenviNia.Structure.SAP.SAPSect.getInt(mps.CardinalPoint);
+                    frame.mCardinal = ZenviNia.Structure.SAP.SAPSect.convert(mps.CardinalPoint);
                 frame.mNodes[1] = rels[1].RelatedStructuralConnection.ID;
                 IfcDirection dir = Axis;
                 if(dir != null)
