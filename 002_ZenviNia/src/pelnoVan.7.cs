@@ -152,6 +152,51 @@ namespace ZenviNia
             allocateMaterial(material);
             return material;
         }
+        /// <summary>
+        /// The standard grade's material from the program's library, found by the grade's name in
+        /// every region (ASTM_A36 gives A36). Null when the library has no such material.
+        /// </summary>
+        public static StructMaterial allocateSteel(SapMaterial.SapMaterialStdSteel grade)
+        {
+            licenseLevelCheckDesign();
+            return allocateLibraryMaterial("", SapMaterial.getAISCName(grade));
+        }
+        /// <summary>
+        /// As allocateSteel, for a rebar grade (ASTM_A615Gr60 gives A615Gr60).
+        /// </summary>
+        public static StructMaterial allocateRebar(SapMaterial.SapMaterialStdRebar grade)
+        {
+            licenseLevelCheckDesign();
+            return allocateLibraryMaterial("", libraryGradeName(grade));
+        }
+        /// <summary>
+        /// As allocateSteel, for a tendon grade (ASTM_A416Gr270 gives A416Gr270).
+        /// </summary>
+        public static StructMaterial allocateTendon(SapMaterial.SapMaterialStdTendon grade)
+        {
+            licenseLevelCheckDesign();
+            return allocateLibraryMaterial("", libraryGradeName(grade));
+        }
+        /// <summary>
+        /// The concrete class's material from the library of its region. Null when the class has no
+        /// library name or the library has no such material.
+        /// </summary>
+        public static StructMaterial allocateConcrete(SapMaterial.SapMaterialStdConcrete grade)
+        {
+            licenseLevelCheckDesign();
+            Tuple<string, string> names = SapMaterial.getCSINames(grade);
+            if (names == null)
+                return null;
+            return allocateLibraryMaterial(names.Item1, names.Item2);
+        }
+        /// <summary>
+        /// The grade's name without its standard: the parts after the first underscore, joined.
+        /// </summary>
+        static string libraryGradeName(Enum grade)
+        {
+            string[] fields = grade.ToString().Split(valleBex.csUnderscore);
+            return string.Join("", fields, 1, fields.Length - 1);
+        }
 #endregion
 #region FE
         /// <summary>
@@ -229,6 +274,20 @@ namespace ZenviNia
                 if (node != null)
                     activeGroup.mData.RemoveJointIfUnused(node);
             }
+        }
+        /// <summary>
+        /// Meshes each face of the brep (drawing units) with edges no longer than length and makes
+        /// an element of the 2D property for each mesh face, as MeshGenFE does. The points are not
+        /// used by the mesh.
+        /// </summary>
+        public static List<SAPArea> MeshFacetedBrep(int prop, Brep brep, StructElem.StructFiniteElemAtts atts, List<Point3d> points, double length, out List<StructNode> nodes, bool triangulate)
+        {
+            Mesh mesh = new Mesh();
+            Mesh[] faces = Mesh.CreateFromBrep(brep, new MeshingParameters() { MaximumEdgeLength = length });
+            if (faces != null)
+                mesh.Append(faces);
+            Mesh reshapedFaces;
+            return MeshGenFE(new List<int>() { prop }, mesh, atts, out nodes, triangulate, null, null, null, out reshapedFaces);
         }
 #endregion
 #region Section Property
@@ -356,6 +415,22 @@ namespace ZenviNia
             if (start.Count == 0 || end.Count == 0)
                 return null;
             return addSection(new SapSectNonPrismatic(activeGroup.mData.mSections.findLowestAvailableID(1), name, parameters, start, end, locations, isLength, startVariations, endVariations));
+        }
+        /// <summary>
+        /// Null when no section of the model has this name.
+        /// </summary>
+        public static StructPropSec findSection(string name)
+        {
+            return activeGroup.mData.mSections.getByName(name);
+        }
+        /// <summary>
+        /// A square tube: outside width, wall thickness and the inner and outer corner radii. The
+        /// mitre offset is not part of the section.
+        /// </summary>
+        public static StructPropSec allocateTubeSection(string name, double outside, double thickness, double innerRadius, double outerRadius, double mitres, StructMaterial material, StructPropSec.Parameters parameters)
+        {
+            licenseLevelCheckDesign();
+            return allocateSection(new StructRHSProperties(name, outside, outside, thickness, thickness, outerRadius, innerRadius), name, material, "", parameters);
         }
         /// <summary>
         /// Exceptions are printed and swallowed, as for the other property releases.

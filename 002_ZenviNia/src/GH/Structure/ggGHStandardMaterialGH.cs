@@ -10,6 +10,7 @@ using Grasshopper.GUI;
 using ZenviNia.Forms;
 using System.Drawing;
 using ZenviNia.Structure.SAP;
+using static ZenviNia.Structure.SAP.SapMaterial;
 namespace ZenviNia.GH.Structure
 {
     /// <summary>
