@@ -275,6 +275,10 @@ namespace ZenviNia.Ifc
 						logParseError("Error parsing #" + t.Item1.StepId + " " + t.Item1.StepClassName + ": " + x.Message);
 					}
 				}
+				// The units are read before the units they list, so the length scale is taken once everything is read.
+				IfcUnitAssignment units = Context == null ? null : Context.UnitsInContext;
+				if (units != null && units[IfcUnitEnum.LENGTHUNIT] != null)
+					ScaleSI = units.ScaleSI(IfcUnitEnum.LENGTHUNIT);
 			}
 			finally
 			{

@@ -422,9 +422,17 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			string str = base.BuildStringSTEP(release);
-			if (string.IsNullOrEmpty(str) || mRelatingMaterial == null)
+			IfcMaterialSelect material = mRelatingMaterial;
+			if (release < ReleaseVersion.IFC4 && (material is IfcMaterialProfileSetUsage || material is IfcMaterialProfileSet || material is IfcMaterialProfile))
+			{
+				// Material profiles came with IFC4: before it the elements are associated with the profile's material.
+				IfcMaterialProfileSet set = material is IfcMaterialProfileSetUsage usage ? usage.ForProfileSet : material as IfcMaterialProfileSet;
+				IfcMaterialProfile profile = set == null ? material as IfcMaterialProfile : set.PrimaryMaterialProfile();
+				material = profile == null ? null : profile.Material;
+			}
+			if (string.IsNullOrEmpty(str) || material == null)
 				return "";
-			return str + "," + StepText.Link(mRelatingMaterial);
+			return str + "," + StepText.Link(material);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

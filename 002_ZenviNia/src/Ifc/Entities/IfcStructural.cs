@@ -332,12 +332,14 @@ namespace ZenviNia.Ifc
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.parse(str, ref pos, release, len, dictionary);
-			TranslationalStiffnessX = IfcStiffnessSelect.Parse(ParserSTEP.StripField(str, ref pos, len), b => new IfcTranslationalStiffnessSelect(b), d => new IfcTranslationalStiffnessSelect(d));
-			TranslationalStiffnessY = IfcStiffnessSelect.Parse(ParserSTEP.StripField(str, ref pos, len), b => new IfcTranslationalStiffnessSelect(b), d => new IfcTranslationalStiffnessSelect(d));
-			TranslationalStiffnessZ = IfcStiffnessSelect.Parse(ParserSTEP.StripField(str, ref pos, len), b => new IfcTranslationalStiffnessSelect(b), d => new IfcTranslationalStiffnessSelect(d));
-			RotationalStiffnessX = IfcStiffnessSelect.Parse(ParserSTEP.StripField(str, ref pos, len), b => new IfcRotationalStiffnessSelect(b), d => new IfcRotationalStiffnessSelect(d));
-			RotationalStiffnessY = IfcStiffnessSelect.Parse(ParserSTEP.StripField(str, ref pos, len), b => new IfcRotationalStiffnessSelect(b), d => new IfcRotationalStiffnessSelect(d));
-			RotationalStiffnessZ = IfcStiffnessSelect.Parse(ParserSTEP.StripField(str, ref pos, len), b => new IfcRotationalStiffnessSelect(b), d => new IfcRotationalStiffnessSelect(d));
+			// Before IFC4 a rigid freedom is written unset (see IfcStiffnessSelect.ToStep), so it is read back as rigid.
+			Func<string, string> field = f => release < ReleaseVersion.IFC4 && f.Trim() == "$" ? "IFCBOOLEAN(.T.)" : f;
+			TranslationalStiffnessX = IfcStiffnessSelect.Parse(field(ParserSTEP.StripField(str, ref pos, len)), b => new IfcTranslationalStiffnessSelect(b), d => new IfcTranslationalStiffnessSelect(d));
+			TranslationalStiffnessY = IfcStiffnessSelect.Parse(field(ParserSTEP.StripField(str, ref pos, len)), b => new IfcTranslationalStiffnessSelect(b), d => new IfcTranslationalStiffnessSelect(d));
+			TranslationalStiffnessZ = IfcStiffnessSelect.Parse(field(ParserSTEP.StripField(str, ref pos, len)), b => new IfcTranslationalStiffnessSelect(b), d => new IfcTranslationalStiffnessSelect(d));
+			RotationalStiffnessX = IfcStiffnessSelect.Parse(field(ParserSTEP.StripField(str, ref pos, len)), b => new IfcRotationalStiffnessSelect(b), d => new IfcRotationalStiffnessSelect(d));
+			RotationalStiffnessY = IfcStiffnessSelect.Parse(field(ParserSTEP.StripField(str, ref pos, len)), b => new IfcRotationalStiffnessSelect(b), d => new IfcRotationalStiffnessSelect(d));
+			RotationalStiffnessZ = IfcStiffnessSelect.Parse(field(ParserSTEP.StripField(str, ref pos, len)), b => new IfcRotationalStiffnessSelect(b), d => new IfcRotationalStiffnessSelect(d));
 		}
 	}
 
