@@ -134,9 +134,11 @@ namespace ZenviNia.Ifc
 
 	public partial class IfcWall
 	{
-		/// <summary>The axis of this wall in world coordinates at the base of its body (its axis representation, else the long middle line of its
-		/// rectangular profile): height is the body's extrusion, baseOffset the body's base above the axis, thickness that of its layers or profile,
-		/// isStraight whether the axis is a line. Null when the wall has no extruded body.</summary>
+		/// <summary>The axis of this wall in world coordinates at the base of its body: with a body extruded upwards, its axis representation (else
+		/// the long middle line of its rectangular profile) and the extrusion as height; with a body extruded across (an elevation of the wall
+		/// extruded through its thickness), the bottom of the elevation at mid thickness and its extent up as height. baseOffset is the body's base
+		/// above the axis representation, thickness that of its layers (else of the body), isStraight whether the axis is a line. Null when the wall
+		/// has no extruded body.</summary>
 		internal Curve WallAxis(ref double height, ref double baseOffset, ref double thickness, ref bool isStraight, double tol)
 		{
 			Plane plane = Plane.WorldXY;
@@ -145,23 +147,54 @@ namespace ZenviNia.Ifc
 			IfcExtrudedAreaSolid extrusion = solid as IfcExtrudedAreaSolid;
 			if (extrusion == null)
 				return null;
-			Transform position = extrusion.getObjectLocation();
+			IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(tol, tol, mDatabase.ToleranceAngleRadians);
+			Transform position = extrusion.getObjectLocation(), placement = PlacementTransform();
 			Vector3d extent = extrusion.getRelativeVector();
 			extent.Transform(position);
-			Point3d bottom = Point3d.Origin;
-			bottom.Transform(position);
-			if (extent.Z < 0)
-				bottom += extent;
-			height = Math.Abs(extent.Z);
+			Vector3d worldExtent = extent;
+			worldExtent.Transform(placement);
 			IfcRectangleProfileDef rectangle = extrusion.SweptArea as IfcRectangleProfileDef;
 			IfcMaterialSelect material = MaterialSelect();
 			if (material is IfcMaterialLayerSetUsage usage)
 				material = usage.ForLayerSet;
-			if (material is IfcMaterialLayerSet layers && layers.TotalThickness > 0)
-				thickness = layers.TotalThickness;
+			double layers = material is IfcMaterialLayerSet set ? set.TotalThickness : 0;
+			Curve axis = null;
+			if (Math.Abs(worldExtent.Z) < 0.7 * worldExtent.Length)
+			{
+				Curve outline = extrusion.SweptArea == null ? null : extrusion.SweptArea.ProfileCurve(options, null);
+				if (outline == null)
+					return null;
+				outline = outline.DuplicateCurve();
+				outline.Transform(placement * position);
+				Polyline points;
+				if (!outline.TryGetPolyline(out points))
+				{
+					Point3d[] divided;
+					outline.DivideByCount(32, true, out divided);
+					points = new Polyline(divided);
+				}
+				Vector3d along = Vector3d.CrossProduct(Vector3d.ZAxis, worldExtent);
+				if (!along.Unitize() || points.Count < 2)
+					return null;
+				Point3d middle = points[0] + worldExtent / 2;
+				double low = points.Min(x => (x - points[0]) * along), high = points.Max(x => (x - points[0]) * along), bottom = points.Min(x => x.Z);
+				height = points.Max(x => x.Z) - bottom;
+				thickness = layers > 0 ? layers : worldExtent.Length;
+				baseOffset = 0;
+				axis = new LineCurve(new Point3d((middle + low * along).X, (middle + low * along).Y, bottom), new Point3d((middle + high * along).X, (middle + high * along).Y, bottom));
+				isStraight = true;
+				return axis;
+			}
+			Point3d bottomPoint = Point3d.Origin;
+			bottomPoint.Transform(position);
+			if (extent.Z < 0)
+				bottomPoint += extent;
+			height = Math.Abs(extent.Z);
+			if (layers > 0)
+				thickness = layers;
 			else if (rectangle != null)
 				thickness = Math.Min(rectangle.XDim, rectangle.YDim);
-			Curve axis = axisCurve == null ? null : axisCurve.Curve(new IfcRepresentationItem.GeometryGenerateOptions(tol, tol, mDatabase.ToleranceAngleRadians));
+			axis = axisCurve == null ? null : axisCurve.Curve(options);
 			if (axis == null)
 			{
 				if (rectangle == null)
@@ -174,9 +207,9 @@ namespace ZenviNia.Ifc
 			}
 			else
 				axis = axis.DuplicateCurve();
-			baseOffset = bottom.Z - axis.PointAtStart.Z;
+			baseOffset = bottomPoint.Z - axis.PointAtStart.Z;
 			axis.Translate(0, 0, baseOffset);
-			axis.Transform(PlacementTransform());
+			axis.Transform(placement);
 			isStraight = axis.IsLinear(tol);
 			return axis;
 		}
@@ -237,6 +270,8 @@ namespace ZenviNia.Ifc
 
 	public abstract partial class IfcStructuralItem
 	{
+		/// <summary>The analysis model grouping this item, null for none.</summary>
+		internal IfcStructuralAnalysisModel AnalysisModel() { return mHasAssignments.OfType<IfcRelAssignsToGroup>().Select(x => x.RelatingGroup).OfType<IfcStructuralAnalysisModel>().FirstOrDefault(); }
 		/// <summary>The number name (else description) gives, when it is a positive number isFree accepts; 0 otherwise.</summary>
 		internal static int labelNumber(string name, string description, Func<int, bool> isFree)
 		{
@@ -390,7 +425,7 @@ namespace ZenviNia.Ifc
 			if (material == null && RelatedElement() != null)
 				material = RelatedElement().Material();
 			SAPAreaProp property = areaProperty(structure, "", double.IsNaN(mThickness) ? 0 : mThickness * scale, material);
-			SAPArea area = new SAPArea(id, property.mID, nodes) { Model = structure, Guid = Guid };
+			SAPArea area = new SAPArea(id, property.mID, nodes) { Model = structure, Guid = Guid, propID = property.mID };
 			area.Name = string.IsNullOrEmpty(Name) ? "ifcArea_" + id.ToString() : Name;
 			ID = id;
 			return data.AddArea(area);
@@ -409,7 +444,7 @@ namespace ZenviNia.Ifc
 					continue;
 				Point3d target = found.Node.Location;
 				if (target.DistanceTo(location) > tol)
-					corner.setLocation(target);
+					moveCorner(corner, target, node.AnalysisModel(), octree);
 				connect(node);
 			}
 		}
@@ -432,8 +467,7 @@ namespace ZenviNia.Ifc
 				if (double.IsNaN(level) || Math.Abs(level - location.Z) < tol)
 					continue;
 				Point3d target = new Point3d(location.X, location.Y, level);
-				corner.setLocation(target);
-				IfcStructuralPointConnection node = model.findPoint(target, tol);
+				IfcStructuralPointConnection node = moveCorner(corner, target, model, octree) ?? model.findPoint(target, tol);
 				if (node == null)
 				{
 					node = model.findOrCreatePoint(target, null, tol, 1, null, new List<int>());
@@ -442,6 +476,29 @@ namespace ZenviNia.Ifc
 				}
 				connect(node);
 			}
+		}
+		/// <summary>Moves corner to target with the nodes of model at it (their vertex is that point), keeping the model's and octree's node
+		/// lookups in step; the first such node, null for none.</summary>
+		private static IfcStructuralPointConnection moveCorner(IfcCartesianPoint corner, Point3d target, IfcStructuralAnalysisModel model, NodeOctree octree)
+		{
+			Point3d location = corner.Location;
+			List<IfcStructuralPointConnection> nodes = model == null ? new List<IfcStructuralPointConnection>() :
+				model.StructuralItems.OfType<IfcStructuralPointConnection>().Where(x => x.Vertex != null && x.Vertex.VertexGeometry == corner).ToList();
+			foreach (IfcStructuralPointConnection node in nodes)
+			{
+				model.removeFromOctree(node);
+				TreeNode<int, PointLocation> found = octree.findPoint(location);
+				if (found != null && found.Item == node.StepId)
+					octree.remove(found);
+			}
+			corner.setLocation(target);
+			foreach (IfcStructuralPointConnection node in nodes)
+			{
+				model.mOcTree.addPoint(node.StepId, target);
+				if (octree.findPoint(target) == null)
+					octree.addPoint(node.StepId, target);
+			}
+			return nodes.FirstOrDefault();
 		}
 		private void connect(IfcStructuralPointConnection node)
 		{
