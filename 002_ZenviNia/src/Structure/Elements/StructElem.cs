@@ -159,7 +159,7 @@ namespace ZenviNia.Structure.Elements
 		internal StructElem(int id, int propID, int nodeA, int nodeB) : this(id, propID, new int[] { nodeA, nodeB }) { }
 		internal StructElem(int id, int propID, int[] nodes) : base(id)
 		{
-			propID = propID;
+			this.propID = propID;
 			mNodes = nodes;
 			// Two nodes make a frame; any other count makes an area.
 			mType = nodes.Length == 2 ? ELEMTYPE.CURVE : ELEMTYPE.AREA;
