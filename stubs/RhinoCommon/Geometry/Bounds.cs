@@ -15,9 +15,9 @@ namespace Rhino.Geometry
         public double Mid { get { return 0.5 * (m_t0 + m_t1); } }
         public double Length { get { return m_t1 - m_t0; } }
         public static Interval Unset { get { return new Interval(RhinoMath.UnsetValue, RhinoMath.UnsetValue); } }
-        internal bool IsValid { get { return RhinoMath.IsValidDouble(m_t0) && RhinoMath.IsValidDouble(m_t1); } }
-        internal double ParameterAt(double normalizedParameter) { return m_t0 + normalizedParameter * (m_t1 - m_t0); }
-        internal double NormalizedParameterAt(double parameter) { return m_t1 == m_t0 ? 0 : (parameter - m_t0) / (m_t1 - m_t0); }
+        public bool IsValid { get { return RhinoMath.IsValidDouble(m_t0) && RhinoMath.IsValidDouble(m_t1); } }
+        public double ParameterAt(double normalizedParameter) { return m_t0 + normalizedParameter * (m_t1 - m_t0); }
+        public double NormalizedParameterAt(double parameter) { return m_t1 == m_t0 ? 0 : (parameter - m_t0) / (m_t1 - m_t0); }
         public bool Equals(Interval other) { return m_t0 == other.m_t0 && m_t1 == other.m_t1; }
         public override bool Equals(object obj) { return obj is Interval && Equals((Interval)obj); }
         public override int GetHashCode() { return m_t0.GetHashCode() ^ (m_t1.GetHashCode() * 397); }

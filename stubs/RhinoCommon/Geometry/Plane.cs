@@ -85,7 +85,7 @@ namespace Rhino.Geometry
         }
 
         /// <summary>Signed distance from the plane along its normal.</summary>
-        internal double DistanceTo(Point3d point) { return (point - m_origin) * m_z; }
+        public double DistanceTo(Point3d point) { return (point - m_origin) * m_z; }
 
         public bool RemapToPlaneSpace(Point3d ptSample, out Point3d ptPlane)
         {

@@ -8,8 +8,8 @@ namespace Rhino.Geometry
     {
         double m_x, m_y, m_z;
         public Point3d(double x, double y, double z) { m_x = x; m_y = y; m_z = z; }
-        internal Point3d(Vector3d v) { m_x = v.X; m_y = v.Y; m_z = v.Z; }
-        internal Point3d(Point3f p) { m_x = p.X; m_y = p.Y; m_z = p.Z; }
+        public Point3d(Vector3d v) { m_x = v.X; m_y = v.Y; m_z = v.Z; }
+        public Point3d(Point3f p) { m_x = p.X; m_y = p.Y; m_z = p.Z; }
 
         public double X { get { return m_x; } set { m_x = value; } }
         public double Y { get { return m_y; } set { m_y = value; } }
@@ -77,7 +77,7 @@ namespace Rhino.Geometry
     {
         double m_x, m_y, m_z;
         public Vector3d(double x, double y, double z) { m_x = x; m_y = y; m_z = z; }
-        internal Vector3d(Point3d p) { m_x = p.X; m_y = p.Y; m_z = p.Z; }
+        public Vector3d(Point3d p) { m_x = p.X; m_y = p.Y; m_z = p.Z; }
         internal Vector3d(Vector3f v) { m_x = v.X; m_y = v.Y; m_z = v.Z; }
 
         public double X { get { return m_x; } set { m_x = value; } }
