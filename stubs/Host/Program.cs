@@ -23,7 +23,7 @@ namespace Host
     {
         const string Usage = "usage: Host.exe [command NAME [answers...] | import FILE | run DEFINITION]";
 
-        static int Main(string[] args)
+        internal static int Main(string[] args)
         {
             Assembly cad = Assembly.Load("ZenviNia.Rhino");
             Assembly core = Assembly.Load("ZenviNia");
