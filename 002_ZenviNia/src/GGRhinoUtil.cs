@@ -59,6 +59,7 @@ namespace ZenviNia
                 ssiUtilListApply.init = false;
                 ssiUtilListApply.init = true;
                 Boolean doneInit = doEventWatcherInit();
+                pelnoVan.initStructs();
                 readProductRegistry();
                 DateTime today = DateTime.Today;
                 string stored = ggEncryption.decrypt(OptionsHost.Current.Options.binary);

@@ -34,7 +34,7 @@ namespace ZenviNia
         public int indexInsertionPoint = 1;
         public bool bCap = true;
         public bool bDOT = true;
-        public string licenseServer = "";
+        internal string licenseServer = "";
 
         /// <summary>
         /// binary holds an encrypted "yyyyMMdd". If it is unset, the build date is used; if that

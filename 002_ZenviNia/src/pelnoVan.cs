@@ -65,7 +65,7 @@ namespace ZenviNia {
     /// <summary>
     /// Sets up the group list and, when no group is active yet, makes group 0 active.
     /// </summary>
-    private static void initStructs() {
+    internal static void initStructs() {
       if (groups == null)
         groups = new List<StructureAnalysisModel>() ;
       if (activeGroup == null)

@@ -1,13 +1,96 @@
+using System.IO;
+using Rhino;
+using Rhino.FileIO;
+using Rhino.PlugIns;
 using Xunit;
+using ZenviNia.Structure;
 
 namespace ZenviNia.Tests
 {
     public class StartTests
     {
-        [Fact]
-        public void PlugInLoads()
+        /// <summary>The CAD plug-in, after the Host has loaded it.</summary>
+        static FileImportPlugIn LoadedPlugIn()
         {
-            Assert.Contains("Load ggPluginAssembly {02916f47-2a5b-4c6a-ae08-e739c66000b8}: Success", HostRun.Main());
+            HostRun.Main();
+            return (FileImportPlugIn)PlugIn.Find(ggPluginAssembly.mPlugInID);
+        }
+
+        [Fact]
+        public void PlugInLoadsAndShutsDown()
+        {
+            string output = HostRun.Main();
+            Assert.Contains("Load ggPluginAssembly {02916f47-2a5b-4c6a-ae08-e739c66000b8}: Success", output);
+            Assert.EndsWith("ZenviNia.settings\n", output.Replace("\r", ""));
+            Assert.Contains("Settings saved: ", output);
+        }
+
+        [Fact]
+        public void FileTypeIsTheModelFile()
+        {
+            FileTypeList types = LoadedPlugIn().CallAddFileTypes(new FileReadOptions());
+            Assert.Equal(new[] { StructureAnalysisModel.FileTypeDescription }, types.Descriptions);
+            Assert.Equal(new[] { StructureAnalysisModel.saveAs }, types.Extensions);
+        }
+
+        [Fact]
+        public void ImportReportsAMissingFile()
+        {
+            string output = HostRun.Main("import", "missing.b2k");
+            Assert.Contains("File not found: " + Path.GetFullPath("missing.b2k"), output);
+            Assert.Contains("Import missing.b2k: not read", output);
+        }
+
+        [Fact]
+        public void DocumentKeepsTheModelOptions()
+        {
+            FileImportPlugIn plugIn = LoadedPlugIn();
+            StructDocOptions kept = StructureModel.mDocOptions;
+            string axis = kept.strColAxis;
+            try
+            {
+                StructureModel.mDocOptions.strColAxis = "Top";
+                BinaryArchiveWriter archive = new BinaryArchiveWriter();
+                Assert.True(plugIn.CallWriteDocument(RhinoDoc.ActiveDoc, archive, new FileWriteOptions()));
+                Assert.False(plugIn.CallWriteDocument(RhinoDoc.ActiveDoc, new BinaryArchiveWriter(), new FileWriteOptions { FileVersion = 2 }));
+                StructureModel.mDocOptions = new StructDocOptions("");
+                plugIn.CallReadDocument(RhinoDoc.ActiveDoc, new BinaryArchiveReader(archive.ToArray()), new FileReadOptions());
+                Assert.Equal("Top", StructureModel.mDocOptions.strColAxis);
+            }
+            finally
+            {
+                kept.strColAxis = axis;
+                StructureModel.mDocOptions = kept;
+            }
+        }
+
+        [Fact]
+        public void PlugInObjectIsThePlugIn()
+        {
+            FileImportPlugIn plugIn = LoadedPlugIn();
+            Assert.Same(plugIn, plugIn.GetPlugInObject());
+        }
+
+        [Fact]
+        public void CommandsRun()
+        {
+            Assert.Contains("ZenviNia.Rhino, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null Version 1.0.0.0\nwelreLixVersion: Success", HostRun.Main("command", "welreLixVersion").Replace("\r", ""));
+            Assert.Contains("ZenviNia.settings\nwelreLixSaveSettings: Success", HostRun.Main("command", "welreLixSaveSettings").Replace("\r", ""));
+            Assert.Contains("Model file: (no answer, cancelled)\nggImportCSiBridge: Failure", HostRun.Main("command", "ggImportCSiBridge").Replace("\r", ""));
+        }
+
+        [Fact]
+        public void ExampleDefinitionSolves()
+        {
+            string example = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "example.def");
+            string output = HostRun.Main("run", example).Replace("\r", "");
+            Assert.Contains("PriorityLoad ggGHAssembly: Proceed\na (ggCreateOrFindPoint)\n  Node: N:1,[0,0,0],isSpecial=true]\nb (ggCreateOrFindPoint)\n  Node: N:2,[4,0,3],isSpecial=true]\n", output);
+            Assert.Contains("beam (ggCreateFrame)\n  Frame: ", output);
+            Assert.DoesNotContain("Frame: (none)", output);
+            Assert.Contains("\"type\": \"IfcCShapeProfileDef\"", output);
+            Assert.Contains("\"Depth\": 200.0,\n  \"Width\": 75.0,\n  \"WallThickness\": 3.0,", output);
+            Assert.Contains("steel (ggCreateEIMaterial)\n  Material: (none)\n  error: Solution exception:No licence found for ZenviNia", output);
+            Assert.DoesNotContain("Failed", output);
         }
     }
 }

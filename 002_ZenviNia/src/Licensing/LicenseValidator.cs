@@ -16,9 +16,10 @@ namespace Licensing
         public enum VALIDATE { VALID, VALIDIFC, AAC, NOFILE, NOTINITIALIZED, INCAPABLE, INUSE }
 
         /// <summary>
-        /// Set by the constructor, which the plug-in helper runs when it is created.
+        /// Set by the constructor, which the plug-in helper runs when it is created; before that
+        /// (code run without either start) a validator of its own, which refuses the same way.
         /// </summary>
-        public static LicenseValidator Current;
+        public static LicenseValidator Current = new LicenseValidator();
 
         public LicenseValidator()
         {
