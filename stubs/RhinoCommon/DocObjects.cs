@@ -28,7 +28,7 @@ namespace Rhino.DocObjects
 
     public class ObjectAttributes
     {
-        readonly Dictionary<string, string> userStrings = new Dictionary<string, string>();
+        Dictionary<string, string> userStrings = new Dictionary<string, string>();
 
         public ObjectAttributes()
         {
@@ -65,8 +65,7 @@ namespace Rhino.DocObjects
         public ObjectAttributes Duplicate()
         {
             ObjectAttributes copy = (ObjectAttributes)MemberwiseClone();
-            foreach (KeyValuePair<string, string> pair in userStrings)
-                copy.userStrings[pair.Key] = pair.Value;
+            copy.userStrings = new Dictionary<string, string>(userStrings);
             return copy;
         }
     }

@@ -60,7 +60,6 @@ namespace ZenviNia.Structure
             bool theend = fields[0].StartsWith("Point ", true, System.Globalization.CultureInfo.CurrentCulture);
             if (!theend)
                 return null;
-            // The loop stops before the last field, so a value in the final field is not read.
             int size = fields.Count - 1;
             int i = 0;
             int id = 0;
@@ -71,7 +70,7 @@ namespace ZenviNia.Structure
             node.Name = fields[0].Substring(6);
             Point3d loc = node.ModelPoint;
             i = 1;
-            while (i < size)
+            while (i <= size)
             {
                 if (fields[i].StartsWith("CoordSys=", true, System.Globalization.CultureInfo.CurrentCulture))
                 {
@@ -87,7 +86,7 @@ namespace ZenviNia.Structure
                 }
                 if (fields[i].StartsWith("X=", true, System.Globalization.CultureInfo.CurrentCulture))
                 {
-                    loc.X = double.Parse(fields[i].Substring(5), valleBex.ni) * m1;
+                    loc.X = double.Parse(fields[i].Substring(2), valleBex.ni) * m1;
                     i++;
                     if (i > size)
                         break;

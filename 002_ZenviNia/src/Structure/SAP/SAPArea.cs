@@ -94,8 +94,9 @@ namespace ZenviNia.Structure.SAP
 					// This resizes the connectivity array. A count below four makes the POINTn
 					// assignments that follow go out of range.
 					retValue.mNodes = new int[numP];
+					retValue.mNumNodes = numP;
 					i++;
-					if (i > count)
+					if (i >= count)
 						break;
 				}
 				// POINT3 through POINT0 fill the slots in reverse order, so POINT3 goes to index
@@ -104,28 +105,28 @@ namespace ZenviNia.Structure.SAP
 				{
 					retValue.mNodes[0] = int.Parse(values[i].Substring(7));
 					i++;
-					if (i > count)
+					if (i >= count)
 						break;
 				}
 				if (values[i].StartsWith("POINT2", true, System.Globalization.CultureInfo.CurrentCulture))
 				{
 					retValue.mNodes[1] = int.Parse(values[i].Substring(7));
 					i++;
-					if (i > count)
+					if (i >= count)
 						break;
 				}
 				if (values[i].StartsWith("POINT1", true, System.Globalization.CultureInfo.CurrentCulture))
 				{
 					retValue.mNodes[2] = int.Parse(values[i].Substring(7));
 					i++;
-					if (i > count)
+					if (i >= count)
 						break;
 				}
 				if (values[i].StartsWith("POINT0", true, System.Globalization.CultureInfo.CurrentCulture))
 				{
 					retValue.mNodes[3] = int.Parse(values[i].Substring(7));
 					i++;
-					if (i > count)
+					if (i >= count)
 						break;
 				}
 				i++;

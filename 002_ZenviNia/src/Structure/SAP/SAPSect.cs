@@ -189,9 +189,7 @@ namespace ZenviNia.Structure.SAP
             if (!words[0].StartsWith("FRAMESECTION=", true, CultureInfo.CurrentCulture))
                 return null;
 
-            // Substring(12) leaves the '=' at the start of the name. For FRAMESECTION="W10",
-            // Substring(12) gives ="W10" and removing quotes gives =W10.
-            string name = words[0].Substring(12).Replace("\"", "");
+            string name = words[0].Substring(13).Replace("\"", "");
             SAPSect section = null;
             // Every dimension read below is multiplied by this factor to convert it to model
             // units.
@@ -239,7 +237,7 @@ namespace ZenviNia.Structure.SAP
                         if (tft == 0) tft = tweb;
                         if (bft == 0) bft = bfb;
                         // tfb is passed twice; bft and tft fill the remaining arguments.
-                        section.mStructProperty = new StructTapIProperties(name, depth, bfb, bft, tfb, tfb, tweb, tft);
+                        section.mStructProperty = new StructTapIProperties(name, depth, bfb, bft, tweb, tft, tfb, tfb);
                         section.mParseDef = false;
                         section.initSection(false);
                         return section;

@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Linq;
+using Rhino;
+using Rhino.DocObjects;
+using Rhino.Geometry;
+using Xunit;
+using ZenviNia.Structure;
+using ZenviNia.Structure.Props;
+using ZenviNia.Structure.SAP;
+
+namespace ZenviNia.Tests
+{
+    public class FileImportTests
+    {
+        internal static string Data(string name)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name);
+        }
+
+        /// <summary>
+        /// The file import reads the joint, area and frame section records of a text model (a record
+        /// continued with '_' on the next line) and draws the joints and areas.
+        /// </summary>
+        [Fact]
+        public void ImportReadsTextModel()
+        {
+            RhinoDoc doc = RhinoDoc.ActiveDoc = new RhinoDoc();
+            Assert.Contains("slab.s2k: read", HostRun.Main("import", Data("slab.s2k")));
+            StructureAnalysisModel model = GGRhinoUtil.Instance.model;
+
+            // X= is read from its value, the last field of a row is read, and a continued row is one record.
+            Assert.Equal(new Point3d(4000, 0, 0), model.mData.mJoints[2].ModelPoint);
+            Assert.Equal(new Point3d(4000, 3000, 250), model.mData.mJoints[3].ModelPoint);
+            Assert.Equal(new Point3d(0, 3000, 0), model.mData.mJoints[4].ModelPoint);
+            Assert.False(model.mData.mJoints[4].mIsSpecial);
+            Assert.True(model.mData.mJoints[1].mIsSpecial);
+            // A triangle (three points) is read, and so are the records after it.
+            Assert.Equal(new[] { 1, 2, 3, 4 }, model.mData.mSAPAreas[1].mNodes);
+            Assert.Equal(new[] { 2, 3, 4 }, model.mData.mSAPAreas[2].mNodes);
+            StructTapIProperties shape = (StructTapIProperties)model.mData.mSections.getByName("W10").mStructProperty;
+            Assert.Equal("I:250x200x200x8x12x12", shape.ToString());
+
+            Point3d[] points = doc.Objects.OfType<PointObject>().Select(p => p.PointGeometry.Location).ToArray();
+            Assert.Equal(new[] { new Point3d(0, 0, 0), new Point3d(4000, 0, 0), new Point3d(4000, 3000, 250), new Point3d(0, 3000, 0) }, points);
+            Assert.Equal(2, doc.Objects.Count(o => o.Geometry is Mesh));
+        }
+
+        /// <summary>ggImportCSiBridge asks for the file on the command line and fails on one that isn't there.</summary>
+        [Fact]
+        public void ImportCommandAsksForFile()
+        {
+            string output = HostRun.Main("command", "ggImportCSiBridge", Data("missing.s2k"));
+            Assert.Contains("Model file: ", output);
+            Assert.Contains("File not found: ", output);
+            Assert.Contains("ggImportCSiBridge: Failure", output);
+        }
+    }
+}
