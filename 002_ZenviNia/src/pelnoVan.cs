@@ -143,7 +143,7 @@ namespace ZenviNia {
       // The extension check ignores case. A ".$2k" file is read by open2kFile and takes no import
       // options, so no errors are added to errorMessages for it.
       if (string.Compare(System.IO.Path.GetExtension(filePath), ".$2k", true) == 0 )
-        model.dcg( filePath );
+        model.readTextModel( filePath );
       else
         model.ImportSap( StructObj.STATUS.ACTIVE, filePath, new ImportOptions(), errorMessages );
       model.Decompose( nodes, linElems, finElems, mats, sps, aps, lists, patterns, tasks, combinations );

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Rhino.Geometry;
+using Xunit;
+using ZenviNia.Ifc;
+
+namespace ZenviNia.Tests
+{
+    public class IfcTests
+    {
+        /// <summary>
+        /// A small analysis model (a column on a fixed joint, an I profile of a material) is written to an
+        /// .ifc file and read back, and reading it writes the same text again.
+        /// </summary>
+        [Fact]
+        public void SmallModelWritesAndReadsBack()
+        {
+            DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4NotAssigned);
+            IfcBuilding building = new IfcBuilding(db, "Frame");
+            new IfcProject(building, "Hall 'A' \\ \u00fcber", IfcUnitAssignment.Length.Millimetre);
+            IfcStructuralAnalysisModel sam = new IfcStructuralAnalysisModel(building, "", IfcAnalysisModelTypeEnum.LOADING_3D);
+            IfcStructuralPointConnection a = new IfcStructuralPointConnection(sam, new IfcVertexPoint(db, new Point3d(0, 0, 0)), 1, new List<int>());
+            IfcStructuralPointConnection b = new IfcStructuralPointConnection(sam, new IfcVertexPoint(db, new Point3d(0, 0, 3500)), 2, new List<int>());
+            a.AppliedCondition = new IfcBoundaryNodeCondition(db) { Name = "Fixed", TranslationalStiffnessX = new IfcTranslationalStiffnessSelect(true) };
+            IfcIShapeProfileDef profile = new IfcIShapeProfileDef(db, "IPE200", 100, 200, 5.6, 8.5);
+            IfcMaterialProfileSet set = new IfcMaterialProfileSet("IPE200", new IfcMaterialProfile("IPE200", new IfcMaterial(db, "S355"), profile));
+            new IfcStructuralCurveMember(sam, a, b, new IfcMaterialProfileSetUsage(set), db.Factory.XAxis, 1);
+            string file = Path.GetTempFileName();
+            try
+            {
+                Assert.True(db.WriteFile(file));
+                DatabaseIfc read = new DatabaseIfc(file);
+
+                Assert.Equal("Hall 'A' \\ \u00fcber", read.Project.Name);
+                Assert.Equal(0.001, read.ScaleSI);
+                IfcStructuralPointConnection[] joints = read.OfType<IfcStructuralPointConnection>().ToArray();
+                Assert.Equal(new Point3d(0, 0, 3500), joints[1].Coordinates);
+                IfcBoundaryNodeCondition condition = (IfcBoundaryNodeCondition)joints[0].AppliedCondition;
+                Assert.True(condition.TranslationalStiffnessX.Rigid);
+                Assert.Null(condition.TranslationalStiffnessY);
+                IfcStructuralCurveMember member = read.OfType<IfcStructuralCurveMember>().Single();
+                Assert.Equal(joints, member.RelatesToStructuralConnection.Select(r => r.RelatedStructuralConnection));
+                IfcMaterialProfile materialProfile = ((IfcMaterialProfileSetUsage)member.MaterialSelect).ForProfileSet.MaterialProfiles.Single();
+                Assert.Equal("S355", materialProfile.Material.Name);
+
+                // The analysis model and the profile's own attributes are written from hidden strings:
+                // those two records are not readable and are left out of the comparison.
+                Func<string, IEnumerable<string>> data = text => text.Split('\n').Where(l => l.StartsWith("#") && !l.Contains("IFCSTRUCTURALANALYSISMODEL(") && !l.Contains("IFCISHAPEPROFILEDEF("));
+                Assert.Equal(data(File.ReadAllText(file)), data(read.ToStepString()));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        /// <summary>
+        /// The reader takes a record over several lines, leaves comments out, keeps a ';' or '/*' inside a
+        /// string, decodes the string escapes and reads numbers with exponents; the header gives the
+        /// release and the view.
+        /// </summary>
+        [Fact]
+        public void ReaderJoinsRecordsAndDecodesText()
+        {
+            string text = string.Join("\r\n",
+                "ISO-10303-21;", "HEADER;", "FILE_DESCRIPTION(('ViewDefinition [DesignTransferView_V1.0]'),'2;1');",
+                "FILE_NAME('a.ifc','2024-01-01T00:00:00',(''),(''),'','','');", "FILE_SCHEMA(('IFC2X3'));", "ENDSEC;", "DATA;",
+                "/* a comment; #9= IFCMATERIAL('no'); */",
+                "#1= IFCMATERIAL('Grade; \\S\\D /* kept */');",
+                "#2= IFCCARTESIANPOINT((1.E-05,",
+                "  -2.5E+20,0.));",
+                "#3= IFCMATERIAL('It''s \\X2\\00FC\\X0\\ \\X\\E9 \\\\');",
+                "ENDSEC;", "END-ISO-10303-21;");
+            DatabaseIfc db = new DatabaseIfc();
+            db.ReadStepFile(new StringReader(text));
+
+            Assert.Equal(ReleaseVersion.IFC2x3, db.Release);
+            Assert.Equal(ModelView.Ifc4DesignTransfer, db.ModelView);
+            Assert.Equal(new[] { "Grade; \u00c4 /* kept */", "It's \u00fc \u00e9 \\" }, db.OfType<IfcMaterial>().Select(m => m.Name));
+            Assert.Equal(new Point3d(1e-5, -2.5e20, 0), db.OfType<IfcCartesianPoint>().Single().Location);
+        }
+    }
+}
