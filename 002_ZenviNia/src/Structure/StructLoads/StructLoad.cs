@@ -124,7 +124,7 @@ namespace ZenviNia.Structure.StructLoads
         /// </summary>
         public List<StructLoad> getLoads(List<string> types) {
             List<StructLoad> lst = new List<StructLoad>();
-            foreach (StructLoad sl in Model.mData.mLoads)
+            foreach (StructLoad sl in pelnoVan.activeGroup.mData.mLoads)
             {
                 StructLoad load = sl as StructLoad;
                 if (load == null || ID != load.CaseId)

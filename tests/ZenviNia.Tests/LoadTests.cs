@@ -1,0 +1,236 @@
+using System.Collections.Generic;
+using System.Linq;
+using Grasshopper;
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Parameters;
+using Rhino.Geometry;
+using Xunit;
+using ZenviNia.GH.Structure;
+using ZenviNia.Structure;
+using ZenviNia.Structure.SAP;
+using ZenviNia.Structure.StructLists;
+using ZenviNia.Structure.StructLoads;
+
+namespace ZenviNia.Tests
+{
+    public class LoadTests
+    {
+        internal const string Refused = "No licence found";
+
+        /// <summary>What a solved component gives: its outputs' items, and its error and warning messages.</summary>
+        internal class Solved
+        {
+            internal List<object>[] Out;
+            internal string Messages;
+            internal object this[int output] { get { return Out[output].FirstOrDefault(); } }
+        }
+
+        static bool started;
+
+        /// <summary>
+        /// Solves a component in a document of the Host (started once), an input a value or an array of them:
+        /// the objects the model's own components hand on, where a definition's literals can't give them.
+        /// </summary>
+        internal static Solved Solve(GH_Component component, params object[] inputs)
+        {
+            if (!started)
+                started = HostRun.Definition() != null;
+            GH_Document doc = new GH_Document();
+            doc.AddObject(component, false);
+            for (int i = 0; i < inputs.Length; i++)
+            {
+                if (inputs[i] == null)
+                    continue;
+                Param_GenericObject source = new Param_GenericObject();
+                source.SetPersistentData(inputs[i] as object[] ?? new[] { inputs[i] });
+                doc.AddObject(source, false);
+                component.Params.Input[i].AddSource(source);
+            }
+            Instances.DocumentServer.AddDocument(doc);
+            doc.NewSolution(false);
+            Solved solved = new Solved
+            {
+                Out = component.Params.Output.Select(p => p.VolatileData.Paths.SelectMany(path => p.VolatileData.get_Branch(path).Cast<object>()).ToList()).ToArray(),
+                Messages = string.Join("\n", new[] { GH_RuntimeMessageLevel.Error, GH_RuntimeMessageLevel.Warning }.SelectMany(l => component.RuntimeMessages(l)))
+            };
+            Instances.DocumentServer.RemoveDocument(doc);
+            return solved;
+        }
+
+        internal static int Count(string text, string part)
+        {
+            return (text.Length - text.Replace(part, "").Length) / part.Length;
+        }
+
+        [Fact]
+        public void PatternsAndMassSourceAreBuiltThenRefused()
+        {
+            string run = HostRun.Definition(
+                "lp fensaNoLoadPattern Name=DEAD LCT=0 SW=-1",
+                "asce ggLoadPatternAutoSeismicASCE716 Nm=EQX R=8 I=1.25 SDS=1.0 SD1=0.6",
+                "nbcc ggLoadPatternAutoSeismicNBCC2005 Nm=EQN 8=0.5 9=1.0 10=0.8 11=0.4 12=0.2",
+                "nz ggLoadPatternAutoSeismicNZ1170 N=EQNZ",
+                "wind ggLoadPatternAutoWindNBCC 0=WX 9=30 10=0 11=0.5",
+                "wind5 ggLoadPatternAutoWindNBCC2005 0=WX5 5=30 6=0 7=0.5 8=1",
+                "ms ggMassSource N=MSS LC=lp.0 M=0.5 G=true",
+                "jp ggJointPattern 0=JP",
+                "d ggDecomposeLoadPattern Load=lp.0");
+            Assert.Contains("SAPLoadPattern: DEAD; Type: DEAD; Self-Weight: -1", run);
+            Assert.Contains("SAPLoadPattern: EQX; Type: QUAKE", run);
+            Assert.Contains("SAPLoadPattern: EQN; Type: QUAKE", run);
+            Assert.Contains("SAPLoadPattern: EQNZ; Type: QUAKE", run);
+            Assert.Contains("SAPLoadPattern: WX; Type: WIND", run);
+            Assert.Contains("SAPLoadPattern: WX5; Type: WIND", run);
+            Assert.Contains("SAPMassSource: MSS\n Self-Mass: Yes, Load Mass: Yes, Loads as Mass: Yes, Default: Yes", run.Replace("\r", ""));
+            Assert.Equal(8, Count(run, Refused));
+            // the pattern the licence kept out of the model still decomposes: it has no loads there
+            Assert.Contains("  Name: DEAD\n  Loads: (none)\n  Formats: (none)\n  Type: DEAD\n  Self Weight Multipl.: -1\n", run.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void CasesAndCombinationAreBuiltThenRefused()
+        {
+            string run = HostRun.Definition(
+                "lp fensaNoLoadPattern Name=DEAD",
+                "st fensaNoLoadCaseStatic 0=LCS 1=lp.0 2=1.35",
+                "eig fensaNoAnalysisModalEigen AName=MODAL",
+                "ritz fensaNoAnalysisModalRitz AName=RITZ",
+                "mth fensaNoAnalysisModalTimeHistoryLinear N=MTH CMod=eig.0",
+                "nl fensaNoAnalysisNonLinear Name=NL LoadPatterns=lp.0",
+                "psd fensaNoAnalysisPSD Name=PSD",
+                "ss fensaNoAnalysisSteadyState Name=SS",
+                "hyp fensaNoLoadCaseHyperStatic N=HYP LC=st.0",
+                "step fensaNoMultiStepStaticLoadApplied LP=lp.0",
+                "mss fensaNoLoadCaseMultiStepStatic N=MSS P=step.0",
+                "buck ggAnalysisBuckling N=BUCK LPs=lp.0",
+                "combo ggLoadCombination 0=C1 1=st.0 2=1.5");
+            Assert.Contains("Modal Ritz Definition:RITZSet", run);
+            Assert.Contains("0: MTH", run);
+            Assert.Contains("Static Definition:NLSet NonLinear Initial:Zero", run);
+            Assert.Contains("0: PSD", run);
+            Assert.Contains("0: SS", run);
+            Assert.Contains("0: MSS", run);
+            Assert.Contains("BUCK", run);
+            Assert.Contains("HYP", run);
+            // every case but the pattern's is output, then refused; the combination is refused before it is made
+            Assert.Equal(12, Count(run, Refused));
+            Assert.Equal(1, Count(run, "(none)"));
+        }
+
+        [Fact]
+        public void LoadsOnElementsAreRefused()
+        {
+            object pattern = Solve(new fensaNoLoadPattern(), "WIND", (int)SAPLoadPattern.LOADTYPE.WIND)[0];
+            GH_StructNode node = new GH_StructNode(new StructNode(3, new Point3d(1, 2, 3)));
+            GH_StructBeam frame = new GH_StructBeam(new SAPFrame(4, 0, 1, 2));
+            GH_StructFiniteElement area = new GH_StructFiniteElement(new SAPArea(5, 0, new[] { 1, 2, 3 }));
+            Assert.Contains(Refused, Solve(new ggLoadPoint(), pattern, node, new Vector3d(0, 0, -10)).Messages);
+            Assert.Contains(Refused, Solve(new ggLoadBeamUDL(), pattern, frame, -5.0).Messages);
+            Assert.Contains(Refused, Solve(new ggLoadAreaUniform(), pattern, area, -2.0).Messages);
+            // the thermal area load checks quietly and throws its own message
+            Solved temp = Solve(new ggLoadAreaTemp(), pattern, area, 10.0);
+            Assert.Empty(temp.Out[0]);
+            Assert.Contains("Solution exception:s53979", temp.Messages);
+            // a wind pressure asks for no licence: the load is in the model
+            Solved wind = Solve(new ggLoadAreaWindPressure(), pattern, area, 0.8);
+            StructLoad load = ((GH_StructLoad)wind[0]).Value;
+            Assert.NotNull(load.Model);
+            Assert.Equal(1, load.ID);
+            Assert.Equal(new[] { 5 }, load.getIDs());
+            Assert.Equal(0.8, load.getLoad(1));
+        }
+
+        [Fact]
+        public void FunctionsCheckTheirListsThenAreRefused()
+        {
+            string run = HostRun.Definition(
+                "rs ggResponseSpectraUserDefined 0=RSU 1=0;0.5;1 2=0.2;0.5;0.3",
+                "rsShort ggResponseSpectraUserDefined 0=RSU 1=0;0.5;1 2=0.2;0.5",
+                "psd fensaNoFunctionPSDUser 0=PSD 1=1;2 2=0.1;0.2",
+                "psdShort fensaNoFunctionPSDUser 0=PSD 1=1;2 2=0.1",
+                "th fensaNoFunctionTimeHistoryUser 0=TH 1=0;1 2=0;1",
+                "thShort fensaNoFunctionTimeHistoryUser 0=TH 1=0 2=0;1",
+                "ss fensaNoFunctionSteadyStateUser 0=SS 1=1;2 2=1;1",
+                "ssShort fensaNoFunctionSteadyStateUser 0=SS 1=1;2;3 2=1;1",
+                "ec8 ggResponseSpectraEuroCode8 N=EC8",
+                "nz ggResponseSpectraNZ1170 N=NZ");
+            Assert.Equal(6, Count(run, Refused));
+            Assert.Contains("warning: Period and Sa list must have same number of items", run);
+            Assert.Contains("warning: Time and value list must have same number of items", run);
+            Assert.Equal(2, Count(run, "warning: Period and value list must have same number of items"));
+        }
+
+        [Fact]
+        public void StageOperationsCarryTheirGroupAndLoads()
+        {
+            string run = HostRun.Definition(
+                "lp fensaNoLoadPattern Name=DEAD",
+                "add ggCreateStageOpAdd Stiff=0.5 Load=lp.0",
+                "stage ggCreateStage Name=S1 Operation=add.0 Duration=28");
+            Assert.Contains("Name" + SAPStageOperationType.Add_Structure + ", ", run);
+            Assert.Contains("Name" + SAPStageOperationType.Load_Objects + "\n", run.Replace("\r", ""));
+            Assert.Equal(2, Count(run, Refused));
+
+            SAPLoadPattern dead = new SAPLoadPattern(0, "DEAD", SAPLoadPattern.LOADTYPE.DEAD, 0);
+            GH_List group = new GH_List(new StructList(1, "DECK", new int[0], new[] { 4 }, new int[0]));
+            List<object> load = Solve(new ggCreateStageOpLoad(), group, new object[] { new GH_LoadCase(dead), new GH_LoadCase(dead) }, 1.2, true).Out[0];
+            Assert.Equal(new[] { 1.2, 1 }, load.Select(o => ((GH_StructStageOperation)o).Value.mScaleFactor));
+            SAPStageOperation op = ((GH_StructStageOperation)load[0]).Value;
+            Assert.Equal(SAPStageOperationType.Load_Objects_If_New, op.mOperationType);
+            Assert.Equal(new[] { "DECK", "Load", "DEAD" }, new[] { op.mObjectName, op.mLoadName, op.mLoadCase });
+            op = ((GH_StructStageOperation)Solve(new ggCreateStageOpRemove(), group)[0]).Value;
+            Assert.Equal(SAPStageOperationType.Remove_Structure, op.mOperationType);
+            Assert.Equal("DECK", op.mObjectName);
+        }
+
+        [Fact]
+        public void ModalAppliedLoadTakesItsTypeFromItsInputs()
+        {
+            GH_LoadCase dead = new GH_LoadCase(new SAPLoadPattern(0, "DEAD", SAPLoadPattern.LOADTYPE.DEAD, 0));
+            SAPModalCaseAppliedLoad accel = ((GH_ModalAppliedLoad)Solve(new ggAppliedLoadModal(), (int)SAPResponseAnalysisAppliedLoad.DIRECTION.U2)[0]).Value;
+            SAPModalCaseAppliedLoad load = ((GH_ModalAppliedLoad)Solve(new ggAppliedLoadModal(), 0, dead)[0]).Value;
+            SAPModalCaseAppliedLoad link = ((GH_ModalAppliedLoad)Solve(new ggAppliedLoadModal(), 0, dead, true)[0]).Value;
+            Assert.Equal(new[] { "Y", "DEAD", "Link" }, new[] { accel.getLoadTypeName(), load.getLoadTypeName(), link.getLoadTypeName() });
+        }
+
+        [Fact]
+        public void DampingOverridesWarnOfUnpairedModes()
+        {
+            string run = HostRun.Definition(
+                "ok ggSAPTHDampingOverrides 0=1;2 1=0.02;0.05",
+                "short ggSAPTHDampingOverrides 0=1;2 1=0.02");
+            Assert.Equal(1, Count(run, "error: Indices and damping must be same length"));
+            Assert.Equal(2, Count(run, "Constant DampOvr Data"));
+        }
+
+        [Fact]
+        public void CombinationDropsZeroFactorsAndDefaultsMissingOnes()
+        {
+            List<StructAnalysisCase> cases = new[] { 1, 2, 3 }.Select(id => (StructAnalysisCase)new SAPLoadCaseStatic("C" + id, new List<SAPLoadPattern>(), new List<double>()) { ID = id }).ToList();
+            StructLoadCaseCombination combo = new StructLoadCaseCombination(1, "ULS", StructLoadCaseCombination.Type.LinearAdditive, cases, new List<double> { 1.35, 0 }, null, null, "");
+            Assert.Equal(new[] { 1, 3 }, combo.mCases);
+            Assert.Equal(new[] { 1.35, 1 }, combo.mFactorsCases);
+            combo = new StructLoadCaseCombination(2, "ENV", StructLoadCaseCombination.Type.Envelope, cases, null, new List<StructLoadCaseCombination> { combo }, new List<double> { 1e-8 }, "");
+            Assert.Equal(new[] { 1, 2, 3 }, combo.mCases);
+            Assert.Empty(combo.mFactorsCases);
+            Assert.Empty(combo.mCombos);
+        }
+
+        [Fact]
+        public void DistributedLoadDirectionCodes()
+        {
+            int dir, type;
+            string csys;
+            var codes = new List<string>();
+            foreach (AxisReference reference in new[] { AxisReference.LOCAL, AxisReference.GLOBAL })
+                foreach (bool projected in new[] { false, true })
+                    foreach (DIRECTION direction in new[] { DIRECTION.X, DIRECTION.YY, DIRECTION.Z })
+                    {
+                        StructLoadDist.IdentifyDirection(reference, projected, direction, out dir, out csys, out type);
+                        codes.Add(csys + dir + "/" + type);
+                    }
+            Assert.Equal(new[] { "LOCAL1/1", "LOCAL2/2", "LOCAL3/1", "LOCAL1/1", "LOCAL2/2", "LOCAL3/1",
+                "GLOBAL4/1", "GLOBAL5/2", "GLOBAL6/1", "GLOBAL7/1", "GLOBAL8/2", "GLOBAL9/1" }, codes);
+        }
+    }
+}
