@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using System.Linq;
+using Rhino;
+using Rhino.Geometry;
+using Xunit;
+using ZenviNia.Structure;
+
+namespace ZenviNia.Tests
+{
+    public class GeometryTests
+    {
+        /// <summary>The scales between the document and the model follow the active document, from the plug-in's load on.</summary>
+        [Fact]
+        public void ScalesFollowTheActiveDocument()
+        {
+            try
+            {
+                RhinoDoc.ActiveDoc = new RhinoDoc { ModelUnitSystem = UnitSystem.Millimeters };
+                HostRun.Main();
+                Assert.Equal(0.001, SolviFen.SolviFen.mScaleFromCAD, 12);
+                Assert.Equal(1000, SolviFen.SolviFen.mScaleToCAD, 9);
+                RhinoDoc.ActiveDoc = new RhinoDoc { ModelUnitSystem = UnitSystem.Feet };
+                Point3d point = new Point3d(10, 0, 0);
+                point.Transform(SolviFen.SolviFen.mXformFromCAD);
+                Assert.Equal(3.048, point.X, 9);
+            }
+            finally
+            {
+                RhinoDoc.ActiveDoc = new RhinoDoc();
+            }
+        }
+
+        /// <summary>Drawing sets up the model's layers each time: a second set-up finds them under the model's root layer.</summary>
+        [Fact]
+        public void ModelLayersAreFoundAgainNotAddedTwice()
+        {
+            RhinoDoc doc = new RhinoDoc();
+            StructureAnalysisModel model = new StructureAnalysisModel();
+            StructureModel.mLayers.SetupLayers(doc, model, true, true);
+            int count = doc.Layers.Count;
+            int nodeLayer = StructureModel.mLayers.nodeLayer.LayerIndex;
+            StructureModel.mLayers.SetupLayers(doc, model, true, true);
+            Assert.Equal(count, doc.Layers.Count);
+            Assert.Equal(nodeLayer, StructureModel.mLayers.nodeLayer.LayerIndex);
+            Assert.Equal(StructureModel.mLayers.rootLayer.Id, doc.Layers[nodeLayer].ParentLayerId);
+        }
+
+        /// <summary>Node allocation finds a joint by position through the octree, also once it has split and grown past its first box.</summary>
+        [Fact]
+        public void JointsAreFoundByPositionAcrossOctreeGrowth()
+        {
+            StructureAnalysisModel model = new StructureAnalysisModel();
+            List<Point3d> points = Enumerable.Range(0, 60).Select(i => new Point3d(i * 7.3 - 200, (i % 7) * 40.0 - 130, (i % 3) * -90.0)).ToList();
+            int next = 1;
+            bool created;
+            List<int> ids = points.Select(p => model.mData.GetOrCreateJoint(p, ref next, 0.001, out created).mID).ToList();
+            Assert.Equal(60, ids.Distinct().Count());
+            for (int i = 0; i < points.Count; i++)
+            {
+                Assert.Equal(ids[i], model.mData.GetOrCreateJoint(points[i] + new Vector3d(0.0004, 0, 0), ref next, 0.001, out created).mID);
+                Assert.False(created);
+            }
+            model.mData.GetOrCreateJoint(points[5] + new Vector3d(0, 0.01, 0), ref next, 0.001, out created);
+            Assert.True(created);
+        }
+
+        /// <summary>IFC faces: a boundary's plane follows its winding, a warped one has none, and a bound along one line is found by pruning.</summary>
+        [Fact]
+        public void FaceBoundaryPlanesAndDegenerateBounds()
+        {
+            Polyline clockwise = new Polyline(new[] { new Point3d(0, 0, 1), new Point3d(0, 2, 1), new Point3d(3, 2, 1), new Point3d(3, 0, 1), new Point3d(1.5, 0, 1), new Point3d(0, 0, 1) });
+            Plane plane = ez.buv(clockwise, 0.001);
+            Assert.Equal(-1, plane.ZAxis.Z, 9);
+            Assert.Equal(1, plane.OriginZ, 9);
+            Polyline warped = new Polyline(clockwise);
+            warped[2] = new Point3d(3, 2, 1.1);
+            Assert.False(ez.buv(warped, 0.001).IsValid);
+            Assert.True(ez.buw(warped, 0.001, -1).IsValid);
+            Point3d[] sliver = { new Point3d(0, 0, 0), new Point3d(1, 1, 0), new Point3d(3, 3, 0), new Point3d(0, 0, 0) };
+            Assert.Equal(2, alveLor.ez.PruneColinear(sliver, 0.001).Count);
+            Assert.True(alveLor.ez.PruneColinear(clockwise, 0.001).Count > 2);
+        }
+
+        /// <summary>IFC curves: arc fitting takes an arc held as another kind of curve, and refuses a curve that bulges off it.</summary>
+        [Fact]
+        public void ArcsAreFittedToCurves()
+        {
+            Arc source = new Arc(new Point3d(5, 0, 0), new Point3d(0, 5, 0), new Point3d(-5, 0, 0));
+            Arc arc;
+            Assert.True(ez.btv(new ArcCurve(source).ToNurbsCurve(), 0.001, 0.001, 0.0175, out arc));
+            Assert.Equal(5, arc.Radius, 6);
+            Assert.Equal(0, arc.Center.DistanceTo(Point3d.Origin), 6);
+            Curve bulge = NurbsCurve.Create(false, 3, new[] { new Point3d(5, 0, 0), new Point3d(5, 4, 0), new Point3d(-5, 4, 0), new Point3d(-5, 0, 0) });
+            Assert.False(ez.btv(bulge, 0.001, 0.001, 0.0175, out arc));
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using Rhino;
+using Xunit;
+
+namespace ZenviNia.Tests
+{
+    public class MeshTests
+    {
+        /// <summary>Mesh options are made from the start, their lengths taken from the document's units into the model's.</summary>
+        [Fact]
+        public void MeshOptionsTakeLengthsInDocumentUnits()
+        {
+            string output;
+            try
+            {
+                RhinoDoc.ActiveDoc = new RhinoDoc { ModelUnitSystem = UnitSystem.Millimeters };
+                output = HostRun.Definition(
+                    "frame ggFrameAutoMesh PL=true LL=false Min=2 Max=1250",
+                    "divide ggAreaMeshGeneralDivide IdealSize=1500 MinimumSize=500",
+                    "cut ggAreaMeshCookieCutLines CookieCut=true ElementSize=2000",
+                    "area ggAreaMeshMaxArea ElementSize=3000",
+                    "perimeter ggAreaMeshPerimPoints LocalAxes=true SplitAtPoints=true",
+                    "options ggFEGenOptions Max=2000");
+            }
+            finally
+            {
+                RhinoDoc.ActiveDoc = new RhinoDoc();
+            }
+            Assert.Contains("FrameAutoMesh: s188721Trues188697Trues189166Falses1891702s1891411.25", output);
+            Assert.Contains("Options: SAP2000 mesh options: Mesh Option: GENDIVIDE", output);
+            Assert.Contains("Options: SAP2000 mesh options: Mesh Option: COOKIECUTPERIMLINES", output);
+            Assert.Contains("Options: SAP2000 mesh options: Mesh Option: MAXAREA", output);
+            Assert.Contains("Options: SAP2000 mesh options: Mesh Option: PERIMPOINTS", output);
+            Assert.Contains("Options: ZenviNia.Structure.Options2D", output);
+        }
+
+        /// <summary>Finite elements are meshed on a shell property, whose allocation the licence refuses; the meshers then get nothing.</summary>
+        [Fact]
+        public void FiniteElementMeshingStopsAtTheLicence()
+        {
+            string output = HostRun.Definition(
+                "shell ggCreatePropShell Name=S1 t=0.2 Material=C30",
+                "convert ggFEConvMesh FEID=shell.0",
+                "brep ggFEMeshBrep Name=shell.0 Length=1");
+            Assert.Contains("Resulting Property: (none)\n  error: No licence found for ZenviNia", output.Replace("\r", ""));
+            Assert.Contains("Cornert Points: (none)\n  Midlines: (none)\n  Mesh: (none)\n  warning: Input parameter F failed to collect data", output.Replace("\r", ""));
+            Assert.Contains("warning: Input parameter Name failed to collect data", output);
+        }
+    }
+}
