@@ -19,6 +19,7 @@ namespace ZenviNia.Tests
                     "cut ggAreaMeshCookieCutLines CookieCut=true ElementSize=2000",
                     "area ggAreaMeshMaxArea ElementSize=3000",
                     "perimeter ggAreaMeshPerimPoints LocalAxes=true SplitAtPoints=true",
+                    "general ssiAreaMeshGeneralDivide MinSize=1000",
                     "options ggFEGenOptions Max=2000");
             }
             finally
@@ -30,6 +31,7 @@ namespace ZenviNia.Tests
             Assert.Contains("Options: SAP2000 mesh options: Mesh Option: COOKIECUTPERIMLINES", output);
             Assert.Contains("Options: SAP2000 mesh options: Mesh Option: MAXAREA", output);
             Assert.Contains("Options: SAP2000 mesh options: Mesh Option: PERIMPOINTS", output);
+            Assert.Contains("SAPMeshOptionsParam: SAP2000 mesh options: Mesh Option: GENDIVIDE", output);
             Assert.Contains("Options: ZenviNia.Structure.Options2D", output);
         }
 
