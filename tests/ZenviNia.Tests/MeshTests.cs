@@ -1,5 +1,9 @@
+using System;
+using System.Linq;
 using Rhino;
+using Rhino.Geometry;
 using Xunit;
+using ZenviNia.Ifc;
 
 namespace ZenviNia.Tests
 {
@@ -46,6 +50,20 @@ namespace ZenviNia.Tests
             Assert.Contains("Resulting Property: (none)\n  error: No licence found for ZenviNia", output.Replace("\r", ""));
             Assert.Contains("Cornert Points: (none)\n  Midlines: (none)\n  Mesh: (none)\n  warning: Input parameter F failed to collect data", output.Replace("\r", ""));
             Assert.Contains("warning: Input parameter Name failed to collect data", output);
+        }
+    
+        /// <summary>An IFC face with an opening is meshed in its own plane, the opening left out.</summary>
+        [Fact]
+        public void FaceWithOpeningIsMeshedInItsPlane()
+        {
+            DatabaseIfc db = new DatabaseIfc();
+            Func<double[], IfcPolyLoop> loop = xy => new IfcPolyLoop(Enumerable.Range(0, xy.Length / 2).Select(i => new IfcCartesianPoint(db, xy[2 * i], xy[2 * i + 1], 3)));
+            IfcFace face = new IfcFace(new IfcFaceOuterBound(loop(new double[] { 0, 0, 4, 0, 4, 4, 0, 4 }), true), new IfcFaceBound(loop(new double[] { 1.5, 1, 1.5, 2, 2.5, 2, 2.5, 1 }), true));
+            Mesh mesh = new Mesh();
+            Assert.True(face.AddPlanarToMesh(mesh, 0.001, new Geometry.NodeOctree(0.001)));
+            Point3d[] v = mesh.Vertices.ToPoint3dArray();
+            Assert.All(v, p => Assert.Equal(3, p.Z, 9));
+            Assert.Equal(16 - 1, mesh.Faces.Sum(f => Vector3d.CrossProduct(v[f.B] - v[f.A], v[f.C] - v[f.A]).Length / 2), 6);
         }
     }
 }

@@ -457,9 +457,8 @@ namespace welreLix
                 return false;
             }
             var rgpt = newMesh.Vertices.ToPoint3dArray();
-            // This is the same mapping as above, from world XY to the plane, and the points are
-            // written back through it.
-            t = Transform.ChangeBasis(Plane.WorldXY, plane);
+            // The points are written back through the inverse mapping, from the plane to world XY.
+            t = Transform.ChangeBasis(plane, Plane.WorldXY);
             newMesh.Vertices.Clear();
             foreach (Point3d p in rgpt)
             {
