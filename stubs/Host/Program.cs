@@ -111,15 +111,20 @@ namespace Host
             return read ? 0 : 1;
         }
 
+        /// <summary>What each priority loader answered: the add-on loads an assembly once in a process.</summary>
+        static readonly Dictionary<Type, GH_LoadingInstruction> priorityLoads = new Dictionary<Type, GH_LoadingInstruction>();
+
         /// <summary>
-        /// Runs the component assembly's priority loaders, then builds the definition (a line a component:
+        /// Runs the component assembly's priority loaders (once), then builds the definition (a line a component:
         /// name, class name, input=value...) in a document, solves it and prints every output and message.
         /// </summary>
         static int Run(Assembly core, string definition)
         {
             foreach (Type type in Types(core).Where(t => t.IsSubclassOf(typeof(GH_AssemblyPriority)) && !t.IsAbstract))
             {
-                GH_LoadingInstruction instruction = ((GH_AssemblyPriority)Activator.CreateInstance(type)).PriorityLoad();
+                GH_LoadingInstruction instruction;
+                if (!priorityLoads.TryGetValue(type, out instruction))
+                    priorityLoads[type] = instruction = ((GH_AssemblyPriority)Activator.CreateInstance(type)).PriorityLoad();
                 Console.WriteLine("PriorityLoad " + type.Name + ": " + instruction);
                 if (instruction == GH_LoadingInstruction.Abort)
                     return 1;
