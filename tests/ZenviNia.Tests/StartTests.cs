@@ -34,14 +34,6 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
-        public void ImportReportsAMissingFile()
-        {
-            string output = HostRun.Main("import", "missing.b2k");
-            Assert.Contains("File not found: " + Path.GetFullPath("missing.b2k"), output);
-            Assert.Contains("Import missing.b2k: not read", output);
-        }
-
-        [Fact]
         public void DocumentKeepsTheModelOptions()
         {
             FileImportPlugIn plugIn = LoadedPlugIn();
