@@ -14,9 +14,8 @@ namespace ZenviNia.Tests
         [Fact]
         public void AllocatorsRefuseWithoutLicence()
         {
-            string output = HostRun.Definition("steel ggCreateEIMaterial Name=S355");
-            Assert.Contains("Material: (none)", output);
-            Assert.Contains("error: Solution exception:No licence found for ZenviNia 1.0.0.0. Not licensed for GxSAP bridge", output);
+            string output = HostRun.Definition("a ggCreateOrFindPoint Point=0,0,0", "set ggCreateList NamedItems=a.Node Name=ends").Replace("\r", "");
+            Assert.Contains("List: (none)\n  error: 1 \n  error: No licence found for ZenviNia 1.0.0.0. Not licensed for GxSAP bridge", output);
 
             Exception refusal = Assert.ThrowsAny<Exception>(() => pelnoVan.allocateAutoSelect("AS", new List<StructPropSec>(), 0, "", SAPAutoSelect.Type.STEEL));
             Assert.StartsWith("Invalid license: ZenviNia", refusal.Message);
