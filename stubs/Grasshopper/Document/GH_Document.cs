@@ -107,8 +107,14 @@ namespace Grasshopper.Kernel
                     SolutionStart?.Invoke(this, args);
                     foreach (IGH_ActiveObject active in SolutionOrder())
                     {
-                        if (active.Locked || active.Phase == GH_SolutionPhase.Computed)
+                        if (active.Phase == GH_SolutionPhase.Computed)
                             continue;
+                        // A locked object takes part as solved without data, so expiring it once unlocked expires what it feeds.
+                        if (active.Locked)
+                        {
+                            active.Phase = GH_SolutionPhase.Computed;
+                            continue;
+                        }
                         active.CollectData();
                         active.ComputeData();
                     }
