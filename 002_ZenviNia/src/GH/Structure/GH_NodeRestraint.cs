@@ -8,7 +8,7 @@ namespace ZenviNia.GH.Structure
 {
     /// <summary>
     /// Restraint text is six characters, one per degree of freedom in order X, Y, Z, XX, YY, ZZ,
-    /// with 'R' marking restrained.
+    /// with 'T' marking restrained.
     /// </summary>
     public class GH_NodeRestraint : GH_Goo<StructNodeRestraint>
     {
@@ -21,24 +21,24 @@ namespace ZenviNia.GH.Structure
         public GH_NodeRestraint DuplicateNodeRestraint() { return new GH_NodeRestraint(this); }
         /// <summary>
         /// Longer text yields no restraints, while text shorter than six characters throws when
-        /// indexing past its end; any character other than 'R' leaves that freedom free.
+        /// indexing past its end; any character other than 'T' leaves that freedom free.
         /// </summary>
         internal StructNodeRestraint Parse(string str)
         {
             if (str.Length > 6)
                 return new StructNodeRestraint();
             StructNodeRestraint re = new StructNodeRestraint();
-            if (str[0] == 'R')
+            if (str[0] == 'T')
                 re.X = true;
-            if (str[1] == 'R')
+            if (str[1] == 'T')
                 re.Y = true;
-            if (str[2] == 'R')
+            if (str[2] == 'T')
                 re.Z = true;
-            if (str[3] == 'R')
+            if (str[3] == 'T')
                 re.XX = true;
-            if (str[4] == 'R')
+            if (str[4] == 'T')
                 re.YY = true;
-            if (str[5] == 'R')
+            if (str[5] == 'T')
                 re.ZZ = true;
             return re;
         }
