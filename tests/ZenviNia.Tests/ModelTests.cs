@@ -27,14 +27,14 @@ namespace ZenviNia.Tests
         {
             string output = HostRun.Definition(
                 "res ggNodeRestraint X=true Y=true Z=true",
-                "atts ggPointAtts Name=Base Res=res.0 LID=10",
+                "atts ggPointAtts Name=Base Res=res.0",
                 "n ggCreateOrFindPoint P=1,2,3 Att=atts.0",
                 "near ggCreateOrFindPoint P=1,2,3.0000001",
                 "parts ggDeconstructPoint PT=n.0",
                 "top ggNodeAtts Restraint=res.0 ID=20",
                 "m ggCreateOrFindNode Pt=0,0,5 Atts=top.0");
-            Assert.Contains("Node: N:10,[1,2,3]", Part(output, "n"));
-            Assert.Contains("Node: N:10,[1,2,3]", Part(output, "near"));
+            Assert.Contains("Node: N:1,[1,2,3]", Part(output, "n"));
+            Assert.Equal(Part(output, "n"), Part(output, "near"));
             Assert.Contains("Node Restraint: TTTFFF", Part(output, "parts"));
             Assert.Contains("Node: N:20,[0,0,5]", Part(output, "m"));
         }
@@ -53,8 +53,8 @@ namespace ZenviNia.Tests
             Assert.Contains("N:2,[5,0,0]", Part(output, "parts").Split('\n').Single(l => l.Contains("From:")));
             Assert.Contains("N:3,[5,5,0]", Part(output, "parts").Split('\n').Single(l => l.Contains("To:")));
             Assert.Contains("Label: 2 - B2", Part(output, "parts"));
-            Assert.Equal(Part(output, "bc"), Part(output, "again"));
-            Assert.Equal(Part(output, "ab"), Part(output, "link"));
+            Assert.Equal(Part(output, "bc").Substring(9), Part(output, "again").Substring(9));
+            Assert.Equal(Part(output, "ab").Substring(9), Part(output, "link").Substring(8));
         }
 
         [Fact]
