@@ -1,5 +1,6 @@
 using System.Linq;
 using GH_IO.Serialization;
+using Rhino.Geometry;
 using Xunit;
 using ZenviNia.GH.Structure;
 using ZenviNia.Structure;
@@ -125,6 +126,16 @@ namespace ZenviNia.Tests
             Assert.Contains("warning: Input parameter i failed to collect data", Part(output, "cable"));
             Assert.Contains("SAPLoadPattern: LIVE; Type: REDUCELIVE; Self-Weight: 1", Part(output, "pattern"));
             Refused(output, "pattern");
+        }
+
+        /// <summary>Areas and transforms take geometry the Host's literals can't give, so they are solved alone.</summary>
+        [Fact]
+        public void AreasAndTransformsRefuseWithoutLicence()
+        {
+            PolylineCurve square = new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 4, 0), new Point3d(0, 4, 0), new Point3d(0, 0, 0) });
+            Assert.Equal("Unable to allocate SAP Area for area A1", LoadTests.Solve(new fensaNoCreateArea(), null, square, "A1", null, false).Messages);
+            object node = LoadTests.Solve(new ggCreateOrFindPoint(), new Point3d(1, 1, 1)).Out[0].Single();
+            Assert.Contains(LicenseSettings.licenseOptionsString, LoadTests.Solve(new ggTransformStructure(), Transform.Translation(1, 0, 0), node, 1, 0).Messages);
         }
     }
 }
