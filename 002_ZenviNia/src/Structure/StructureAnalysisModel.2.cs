@@ -123,9 +123,8 @@ namespace ZenviNia.Structure
         {
             try
             {
-                // The model's UNITS value is cast directly to eUnits here, with no +1 shift as in
-                // setFactors.
-                eUnits un = (eUnits)mUnits;
+                // UNITS values sit one below the matching eUnits values, as in setFactors.
+                eUnits un = (eUnits)((int)mUnits + 1);
                 string filePath = GetFileLoc();
                 launchAPI(license, filePath, noGUIWindow, ref failMessage);
                 if (myETABSObject == null)

@@ -713,7 +713,7 @@ namespace ZenviNia.Structure
             if (version < 23)
                 myETABSObject.SapModel.Analyze.SetSolverOption_1((int)SolverOpts.mSolverNature, (int)SolverOpts.mSolverProcess, SolverOpts.m32BitSolver, SolverOpts.memoryUsageLimited);
             else
-                myETABSObject.SapModel.Analyze.SetSolverOption_3((int)SolverOpts.mSolverNature, (int)SolverOpts.mSolverProcess, SolverOpts.NumberParallelRuns, SolverOpts.MaximumSizeResponseFile, SolverOpts.NumberParallelRuns, SolverOpts.memoryUsageLimited);
+                myETABSObject.SapModel.Analyze.SetSolverOption_3((int)SolverOpts.mSolverNature, (int)SolverOpts.mSolverProcess, SolverOpts.NumberParallelRuns, SolverOpts.MaximumSizeResponseFile, SolverOpts.NumberAnalysisThreads, SolverOpts.memoryUsageLimited);
 
             StructNodeRestraint DOF = Opts.globalRestraint;
             if (DOF != null)

@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using CSiAPIv1;
+using Grasshopper.Kernel;
+using Rhino.Geometry;
+using Xunit;
+using ZenviNia.GH.Structure;
+using ZenviNia.Structure;
+using ZenviNia.Structure.Elements;
+using ZenviNia.Structure.Props;
+using ZenviNia.Structure.SAP;
+using ZenviNia.Structure.StructLists;
+using ZenviNia.Structure.StructLoads;
+
+namespace ZenviNia.Tests
+{
+    /// <summary>Puts out the values it is given, as an upstream component would.</summary>
+    public class Given : GH_Component
+    {
+        readonly object[] values;
+        public Given(object[] values) : base("Given", "Given", "", "", "") { this.values = values; }
+        protected override void RegisterInputParams(GH_InputParamManager pManager) { }
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGenericParameter("Values", "V", "", GH_ParamAccess.list); }
+        protected override void SolveInstance(IGH_DataAccess DA) { DA.SetDataList(0, values); }
+        public override Guid ComponentGuid => new Guid("0c3e1a52-5d1e-4a59-9c55-3f7e0a1b2c3d");
+    }
+
+    /// <summary>
+    /// Components in one document, for values a literal of the Host can't carry (models, result sets):
+    /// each input wired to outputs of components added before, or to values a Given puts out.
+    /// </summary>
+    class Wiring
+    {
+        readonly GH_Document doc = new GH_Document();
+
+        internal T Add<T>(T component, params object[] inputs) where T : GH_Component
+        {
+            doc.AddObject(component, false);
+            for (int i = 0; i < inputs.Length; i++)
+            {
+                if (inputs[i] == null)
+                    continue;
+                IEnumerable<IGH_Param> sources = inputs[i] as IEnumerable<IGH_Param> ?? (inputs[i] is IGH_Param p ? new[] { p } : null);
+                if (sources == null)
+                {
+                    Given given = new Given(inputs[i] as object[] ?? new[] { inputs[i] });
+                    doc.AddObject(given, false);
+                    sources = given.Params.Output;
+                }
+                foreach (IGH_Param source in sources)
+                    component.Params.Input[i].AddSource(source);
+            }
+            return component;
+        }
+
+        internal void Solve() => doc.NewSolution(false);
+
+        internal static List<object> Out(GH_Component component, int output)
+        {
+            var data = component.Params.Output[output].VolatileData;
+            return data.Paths.SelectMany(path => data.get_Branch(path).Cast<object>()).ToList();
+        }
+
+        internal static string Messages(GH_Component component) =>
+            string.Join("\n", new[] { GH_RuntimeMessageLevel.Error, GH_RuntimeMessageLevel.Warning }.SelectMany(level => component.RuntimeMessages(level)));
+    }
+
+    public class SolveTests
+    {
+        /// <summary>
+        /// The active model: a 5 m frame of a 300x200 section between two nodes, the first pinned, and the
+        /// static cases DEAD and LIVE; nothing of it is in the analysis program yet.
+        /// </summary>
+        internal static StructureAnalysisModel SmallModel()
+        {
+            new GGRhinoUtil(null);
+            StructureAnalysisModel.dcx();
+            StructureAnalysisModel model = pelnoVan.activeGroup = new StructureAnalysisModel();
+            StructMaterial steel = new StructMaterial(1, "S355");
+            model.mData.mMaterials.Add(steel);
+            model.mData.mSections.Add(new SAPSect(1, "R300x200", steel) { mStructProperty = new StructRectProperties("R300x200", 0.3, 0.2) });
+            model.mData.AddJoint(new SAPNode(1, new Point3d(0, 0, 0)) { Restraint = StructNodeRestraint.Pin() });
+            model.mData.AddJoint(new SAPNode(2, new Point3d(5, 0, 0)));
+            model.mData.AddFrame(new SAPFrame(1, 0, 1, 2) { propID = 1, Model = model });
+            model.mData.mLoadCases.Add(new SAPLoadCaseStatic("DEAD") { ID = 1, Model = model });
+            model.mData.mLoadCases.Add(new SAPLoadCaseStatic("LIVE") { ID = 2, Model = model });
+            return model;
+        }
+
+        /// <summary>Sends the model (objects, then its cases) to the analysis program's stand-in, and gives that model.</summary>
+        internal static cSapModel Send(StructureAnalysisModel model)
+        {
+            model.UpdateModel(LicenseLevel.NOTDEFINED);
+            cSapModel sap = new Helper().GetObject("").SapModel;
+            for (int i = 1; i <= model.mData.mLoadCases.Last; i++)
+                model.mData.mLoadCases[i]?.construct(sap, 1);
+            return sap;
+        }
+
+        /// <summary>A model the Bake component put out, with the file the solve saves to.</summary>
+        internal static GH_StructModel Baked(string file) =>
+            new GH_StructModel(new StructModelContainer(true, new StructureAnalysisModel.BakeOptions() { DocumentPath = file }));
+
+        [Fact]
+        public void BakeRefusesWithoutLicence()
+        {
+            string output = HostRun.Definition("bake fensaNoBakeModel _is_metres=true");
+            Assert.Contains("No licence found", output);
+            Assert.Contains("  Succeeded: False\n  Model: (none)", output.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void SentModelReadsBackInItsUnits()
+        {
+            cSapModel sap = Send(SmallModel());
+            double x = 0, y = 0, z = 0;
+            sap.PointObj.GetCoordCartesian("N2", ref x, ref y, ref z, "Global");
+            Assert.Equal(eUnits.kN_m_C, sap.GetPresentUnits());
+            Assert.Equal(5, x);
+
+            StructureAnalysisModel back = new StructureAnalysisModel();
+            List<string> errors = new List<string>();
+            back.SapModel_Setup(StructObj.STATUS.ACTIVE, new ImportOptions(), errors);
+            List<StructNode> nodes = new List<StructNode>();
+            List<IStructBeam> frames = new List<IStructBeam>();
+            List<StructPropSec> sections = new List<StructPropSec>();
+            back.Decompose(nodes, frames, new List<SAPArea>(), new List<StructMaterial>(), sections, new List<Struct2DProp>(), new List<StructList>(), new List<SAPLoadPattern>(), new List<SAPLoadCase>(), new List<StructLoadCaseCombination>());
+            StructureAnalysisModel.dcx();
+            Assert.Empty(errors);
+            Assert.Equal(new[] { new Point3d(0, 0, 0), new Point3d(5, 0, 0) }, nodes.Select(n => n.Point));
+            Assert.Equal("TTTFFF", nodes[0].Restraint.ToString());
+            Assert.Equal("R300x200", back.mData.mSections[frames.Single().PropID].Name);
+            Assert.Contains("h=0.3, b=0.2", sections.Single().ToString());
+        }
+
+        [Fact]
+        public void SolveRunsTheChosenCasesWithTheChosenSolverOptions()
+        {
+            StructureAnalysisModel model = SmallModel();
+            cSapModel sap = Send(model);
+            string file = Path.GetTempFileName();
+            Wiring wiring = new Wiring();
+            GH_Component options = wiring.Add(new fensaNoSolverOptions(), 0, 0, 2, null, 4);
+            GH_Component solve = wiring.Add(new fensaNoSolve(), true, Baked(file), new GH_AnalysisCase(model.mData.mLoadCases[1]), null, null, options.Params.Output[0]);
+            wiring.Solve();
+            Wiring all = new Wiring();
+            int count = 0;
+            string[] names = null;
+            bool[] flags = null;
+            sap.Analyze.GetRunCaseFlag(ref count, ref names, ref flags);
+            object[] solver = sap.Table("Analyze")["Options"].Get("Solver");
+            all.Add(new fensaNoSolve(), true, Baked(file));
+            all.Solve();
+            bool[] flagsAll = null;
+            sap.Analyze.GetRunCaseFlag(ref count, ref names, ref flagsAll);
+            StructureAnalysisModel.dcx();
+            File.Delete(file);
+            File.Delete(file + "SAP");
+            Assert.Equal("", Wiring.Messages(solve));
+            Assert.True(((GH_StructModel)Wiring.Out(solve, 0).Single()).Value.mAnalysed);
+            Assert.Equal(new object[] { 0, 0, 2, -1, 4, false }, solver);
+            Assert.Equal(new[] { "DEAD", "LIVE" }, names);
+            Assert.Equal(new[] { true, false }, flags);
+            Assert.Equal(new[] { true, true }, flagsAll);
+        }
+
+        [Fact]
+        public void SolverOptionsTakeParallelRunsUpToEight()
+        {
+            string output = HostRun.Definition("nine fensaNoSolverOptions 0=0 1=0 2=9", "eight fensaNoSolverOptions 0=1 1=2 2=8 4=3");
+            Assert.Contains("Parallel Runs of 9 is outside of allowable range [0,8]", output);
+            Assert.Contains("Solver Options: Solver: Advanced\nProcess Separate\n# Parallel Runs 8\n#File byes -1\nT 3", output.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void DecomposeModelRefusesWithoutLicence()
+        {
+            Wiring wiring = new Wiring();
+            GH_Component decompose = wiring.Add(new fensaNoDecomposeModel(), Baked(""), true);
+            wiring.Solve();
+            Assert.Contains("No licence found", Wiring.Messages(decompose));
+            Assert.Contains("Not licensed", Wiring.Messages(decompose));
+            Assert.Empty(Wiring.Out(decompose, 1));
+        }
+
+        [Fact]
+        public void ModelExtractOpensASavedModel()
+        {
+            cSapModel sap = Send(SmallModel());
+            string file = Path.Combine(Path.GetTempPath(), "t-solve-extract.sdb");
+            sap.File.Save(file);
+            StructureAnalysisModel.dcx();
+            string output = HostRun.Definition("extract ggModelExtract 0=" + file + " 1=true");
+            StructureAnalysisModel.dcx();
+            File.Delete(file);
+            Assert.Contains("Model Opened from " + file, output);
+            Assert.Contains("Extraction succeeded: True", output);
+        }
+    }
+}
