@@ -57,9 +57,9 @@ namespace ZenviNia.Structure.Results
                 SAPFrame fr = mModel.mData.mFrames[ids[i]];
                 if (0 == model.Results.FrameForce(fr.Name, eItemTypeElm.ObjectElm, ref numberResults, ref obj, ref objSta, ref elm, ref elmSta, ref loadcase, ref stepType, ref stepNum, ref p, ref v2, ref v3, ref t, ref m2, ref m3))
                 {
-                    IDs.Add(fr.ID);
                     if (numberResults > 1)
                     {
+                        IDs.Add(fr.ID);
                         List<double> stations = new List<double>();
                         List<double> ax = new List<double>(numberResults);
                         List<double> sMajor = new List<double>(numberResults);
