@@ -55,5 +55,37 @@ namespace ZenviNia.Tests
             Assert.Contains("File not found: ", output);
             Assert.Contains("ggImportCSiBridge: Failure", output);
         }
+        /// <summary>Import data reads a model file behind the licence check, which refuses it.</summary>
+        [Fact]
+        public void ImportDataIsRefusedByTheLicenceCheck()
+        {
+            string output = HostRun.Definition("imp fensaNoImportData 0=\"" + Data("slab.s2k") + "\" 2=true");
+            Assert.Contains("error: No licence found for ZenviNia", output);
+            Assert.Contains("Not licensed for GxSAP bridge", output);
+        }
+
+        /// <summary>Model extract opens a model file in the analysis program and reads the program's model.</summary>
+        [Fact]
+        public void ModelExtractReadsTheProgramsModel()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "extract.sdb");
+            CSiAPIv1.cSapModel program = new CSiAPIv1.cSapModel();
+            program.InitializeNewModel(CSiAPIv1.eUnits.kN_m_C);
+            string a = "", b = "", frame = "";
+            program.PointObj.AddCartesian(0, 0, 0, ref a, "A");
+            program.PointObj.AddCartesian(0, 0, 3, ref b, "B");
+            program.FrameObj.AddByPoint(a, b, ref frame, "Default", "C1");
+            program.File.Save(file);
+            try
+            {
+                string output = HostRun.Definition("ext ggModelExtract 0=\"" + file + "\" 1=true");
+                Assert.Contains("Model Opened from " + file, output);
+                Assert.Contains("Extraction succeeded: True", output);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }

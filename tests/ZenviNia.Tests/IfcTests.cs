@@ -81,5 +81,43 @@ namespace ZenviNia.Tests
             Assert.Equal(new[] { "Grade; \u00c4 /* kept */", "It's \u00fc \u00e9 \\" }, db.OfType<IfcMaterial>().Select(m => m.Name));
             Assert.Equal(new Point3d(1e-5, -2.5e20, 0), db.OfType<IfcCartesianPoint>().Single().Location);
         }
+        /// <summary>
+        /// The conversion components read the IFC file and make their options (a bad projection item
+        /// is reported and left out), and the conversion and the export are refused by the licence check.
+        /// </summary>
+        [Fact]
+        public void ConversionComponentsAreRefusedByTheLicenceCheck()
+        {
+            DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4DesignTransfer);
+            new IfcProject(new IfcBuilding(db, "B"), "P", IfcUnitAssignment.Length.Metre);
+            string file = Path.GetTempFileName(), export = Path.Combine(Path.GetTempPath(), "stream.ifc");
+            db.WriteFile(file);
+            try
+            {
+                string output = HostRun.Definition(
+                    "flt ggConvertIfcFilter Cl=IfcBeam T=HE",
+                    "opt ggConvertIfcOptions HP=0,0,0 PP=0,0,0 RP=0,0,0 \"Include Filters=flt.0\"",
+                    "cnv ggConvertFromIfc Go?=true \"Path=" + file + "\" O=opt.0",
+                    "str ggStreamBakeIfc x=true \"F=" + export + "\"");
+                Assert.Contains("Options: IFC Convert Options\n  error: Item is not a curve\n", output.Replace("\r", ""));
+                Assert.Contains("Report: No licence found for ZenviNia", output);
+                Assert.Contains("error: Exception encountered: No licence found for ZenviNia", output);
+                Assert.False(File.Exists(export));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        /// <summary>The commands converting to and from IFC are refused by the licence check, quietly.</summary>
+        [Fact]
+        public void ConversionCommandsAreRefusedByTheLicenceCheck()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "command.ifc");
+            Assert.Contains("welreLixConvertToIFC: Failure", HostRun.Main("command", "welreLixConvertToIFC", file));
+            Assert.False(File.Exists(file));
+            Assert.Contains("welreLixConvertFromIFC: Failure", HostRun.Main("command", "welreLixConvertFromIFC", file));
+        }
     }
 }
