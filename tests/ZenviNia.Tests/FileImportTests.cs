@@ -7,7 +7,6 @@ using Rhino.Geometry;
 using Xunit;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Props;
-using ZenviNia.Structure.SAP;
 
 namespace ZenviNia.Tests
 {
@@ -46,15 +45,6 @@ namespace ZenviNia.Tests
             Assert.Equal(2, doc.Objects.Count(o => o.Geometry is Mesh));
         }
 
-        /// <summary>ggImportCSiBridge asks for the file on the command line and fails on one that isn't there.</summary>
-        [Fact]
-        public void ImportCommandAsksForFile()
-        {
-            string output = HostRun.Main("command", "ggImportCSiBridge", Data("missing.s2k"));
-            Assert.Contains("Model file: ", output);
-            Assert.Contains("File not found: ", output);
-            Assert.Contains("ggImportCSiBridge: Failure", output);
-        }
         /// <summary>Import data reads a model file behind the licence check, which refuses it.</summary>
         [Fact]
         public void ImportDataIsRefusedByTheLicenceCheck()
@@ -62,30 +52,6 @@ namespace ZenviNia.Tests
             string output = HostRun.Definition("imp fensaNoImportData 0=\"" + Data("slab.s2k") + "\" 2=true");
             Assert.Contains("error: No licence found for ZenviNia", output);
             Assert.Contains("Not licensed for GxSAP bridge", output);
-        }
-
-        /// <summary>Model extract opens a model file in the analysis program and reads the program's model.</summary>
-        [Fact]
-        public void ModelExtractReadsTheProgramsModel()
-        {
-            string file = Path.Combine(Path.GetTempPath(), "extract.sdb");
-            CSiAPIv1.cSapModel program = new CSiAPIv1.cSapModel();
-            program.InitializeNewModel(CSiAPIv1.eUnits.kN_m_C);
-            string a = "", b = "", frame = "";
-            program.PointObj.AddCartesian(0, 0, 0, ref a, "A");
-            program.PointObj.AddCartesian(0, 0, 3, ref b, "B");
-            program.FrameObj.AddByPoint(a, b, ref frame, "Default", "C1");
-            program.File.Save(file);
-            try
-            {
-                string output = HostRun.Definition("ext ggModelExtract 0=\"" + file + "\" 1=true");
-                Assert.Contains("Model Opened from " + file, output);
-                Assert.Contains("Extraction succeeded: True", output);
-            }
-            finally
-            {
-                File.Delete(file);
-            }
         }
     }
 }

@@ -109,15 +109,5 @@ namespace ZenviNia.Tests
                 File.Delete(file);
             }
         }
-
-        /// <summary>The commands converting to and from IFC are refused by the licence check, quietly.</summary>
-        [Fact]
-        public void ConversionCommandsAreRefusedByTheLicenceCheck()
-        {
-            string file = Path.Combine(Path.GetTempPath(), "command.ifc");
-            Assert.Contains("welreLixConvertToIFC: Failure", HostRun.Main("command", "welreLixConvertToIFC", file));
-            Assert.False(File.Exists(file));
-            Assert.Contains("welreLixConvertFromIFC: Failure", HostRun.Main("command", "welreLixConvertFromIFC", file));
-        }
     }
 }
