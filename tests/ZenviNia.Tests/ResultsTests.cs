@@ -14,7 +14,7 @@ namespace ZenviNia.Tests
     public class ResultsTests
     {
         [Fact]
-        public void QueriesOfAModelWithoutResultsGiveEmptySets()
+        public void QueriesOfACaseWithoutResultsGiveEmptySetsOfThatCase()
         {
             StructureAnalysisModel model = SolveTests.SmallModel();
             SAPLoadCaseModalEigen modal = new SAPLoadCaseModalEigen("MODAL") { ID = 3, Model = model };
@@ -28,6 +28,7 @@ namespace ZenviNia.Tests
             {
                 wiring.Add(new ggQuery1dForces(), new GH_StructBeam(model.mData.mFrames[1]), dead),
                 wiring.Add(new ggQueryResult2dPrincipalStress(), new GH_SAPAreaGoo(area), dead),
+                wiring.Add(new fensaNoResult2dProjForces(), new GH_SAPAreaGoo(area), dead, true),
                 wiring.Add(new ggQueryNodeDisp(), new object[] { new GH_StructNode(model.mData.mJoints[1]), new GH_StructNode(model.mData.mJoints[2]) }, dead),
                 wiring.Add(new ggQueryModalFreq(), new GH_AnalysisCase(modal)),
                 wiring.Add(new ggQueryGlobalReaction(), dead),
@@ -40,12 +41,15 @@ namespace ZenviNia.Tests
 
             Assert.Equal("", Wiring.Messages(query));
             List<object> results = Wiring.Out(query, 0);
-            Assert.Equal(5, results.Count);
+            Assert.Equal(6, results.Count);
             ResultSet1dElementForces frame = results.OfType<GH_ResultSet1dElementForces>().Single().Value;
             Assert.Equal("DEAD", frame.mCase);
             Assert.Empty(frame.mPos);
             Assert.Empty(frame.mIDs);
             Assert.Empty(results.OfType<GH_ResultSetPrincipalStress>().Single().Value.mLocations);
+            ResultSet2dElements membrane = results.OfType<GH_ResultSet2dElements>().Single().Value;
+            Assert.Equal("DEAD", membrane.mCase);
+            Assert.Empty(membrane.mResults);
             ResultSetNode nodes = results.OfType<GH_ResultSetNode>().Single().Value;
             Assert.Equal("DEAD", nodes.mCase);
             Assert.Empty(nodes.mResults);

@@ -177,11 +177,11 @@ namespace ZenviNia.GH.Structure
 			public Comp()
 			{ }
 			/// <summary>
-			/// The last argument is true only when the aggregate is not a load combination.
+			/// The last argument is true only when the aggregate is a load combination.
 			/// </summary>
 			public GH_ResultsExtract query(GH_LoadAggregate la)
 			{
-				return new GH_ResultsExtract(pelnoVan.createResult2dProjectForces(areas, la.Value.ID, membranes, plateBending, shellBending, out13, out23, outMaxPrincipal, out33, outVonMises, options.Value, !(la is GH_LoadCaseCombo)));
+				return new GH_ResultsExtract(pelnoVan.createResult2dProjectForces(areas, la.Value.ID, membranes, plateBending, shellBending, out13, out23, outMaxPrincipal, out33, outVonMises, options.Value, la is GH_LoadCaseCombo));
 			}
 		}
 
