@@ -194,6 +194,29 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void TimeHistoryLoadScalesTranslationalAccelerationToMetres()
+        {
+            GH_ResponseFunction function = new GH_ResponseFunction(new SAPFunctionTimeHistoryUserDefined(0, "TH", new List<double> { 0, 1 }, new List<double> { 0, 1 }));
+            GH_LoadCase dead = new GH_LoadCase(new SAPLoadPattern(0, "DEAD", SAPLoadPattern.LOADTYPE.DEAD, 0));
+            SolviFen.SolviFen.setScales(Rhino.UnitSystem.Millimeters);
+            try
+            {
+                SAPResponseAnalysisAppliedLoad accel = ((GH_ModalTimeHistoryAppliedLoading)Solve(new ggAppliedLoadTimeHistory(), function, 1, null, 2.0)[0]).Value;
+                SAPResponseAnalysisAppliedLoad load = ((GH_ModalTimeHistoryAppliedLoading)Solve(new ggAppliedLoadTimeHistory(), function, 1, dead, 2.0)[0]).Value;
+                SAPResponseAnalysisAppliedLoad rotation = ((GH_ModalTimeHistoryAppliedLoading)Solve(new ggAppliedLoadTimeHistory(), function, 3, null, 2.0)[0]).Value;
+                Assert.Equal(new[] { 0.002, 2, 2 }, new[] { accel.mScaleFactor, load.mScaleFactor, rotation.mScaleFactor });
+                Assert.Equal(SAPResponseAnalysisAppliedLoad.SAPAPPLIEDLOADTYPE.Accel, accel.mLoadType);
+                Assert.Equal(new[] { "TH", "DEAD" }, new[] { load.mFunction, load.mLoadPattern });
+            }
+            finally
+            {
+                SolviFen.SolviFen.setScales(Rhino.UnitSystem.Meters);
+            }
+            Solved other = Solve(new ggAppliedLoadTimeHistory(), new GH_ResponseFunction(new SAPFunctionPSDUserDefined(0, "PSD", new List<double> { 1 }, new List<double> { 1 })));
+            Assert.Equal("Input Function needs to be Time History User Defined", other.Messages);
+        }
+
+        [Fact]
         public void DampingOverridesWarnOfUnpairedModes()
         {
             string run = HostRun.Definition(
@@ -201,6 +224,31 @@ namespace ZenviNia.Tests
                 "short ggSAPTHDampingOverrides 0=1;2 1=0.02");
             Assert.Equal(1, Count(run, "error: Indices and damping must be same length"));
             Assert.Equal(2, Count(run, "Constant DampOvr Data"));
+        }
+
+        [Fact]
+        public void LoadAndCombinationDecomposeFromTheirModel()
+        {
+            // a model as the allocators fill it under a licence
+            StructureAnalysisModel model = new StructureAnalysisModel();
+            SAPLoadPattern dead = new SAPLoadPattern(1, "DEAD", SAPLoadPattern.LOADTYPE.DEAD, -1);
+            model.mData.mLoadPatterns.Add(dead);
+            model.mData.mFrames.Add(new SAPFrame(4, 0, 1, 2));
+            StructLoadBeamUDL udl = new StructLoadBeamUDL(4, dead, AxisReference.LOCAL, true, DIRECTION.Y, -5) { ID = 1 };
+            model.mData.mLoads.Add(udl);
+            Solved load = Solve(new ggDecomposeLoadFrameUniform(), new GH_StructLoad(udl));
+            Assert.Same(dead, ((GH_LoadCase)load[0]).Value);
+            Assert.Equal(4, ((GH_StructBeam)load[1]).Value.ID);
+            Assert.Equal("-5 Y LOCAL True", string.Join(" ", load.Out.Skip(2).Select(o => o[0])));
+
+            SAPLoadCaseStatic lcs = new SAPLoadCaseStatic("LCS", new List<SAPLoadPattern> { dead }, new List<double> { 1 }) { ID = 2 };
+            model.mData.mLoadCases.Add(lcs);
+            StructLoadCaseCombination uls = new StructLoadCaseCombination(3, "ULS", StructLoadCaseCombination.Type.LinearAdditive, new List<StructAnalysisCase> { lcs }, new List<double> { 1.35 }, null, null, "");
+            model.mData.mLoadCombinations.Add(uls);
+            Solved combo = Solve(new ggDecomposeCombo(), new GH_LoadCaseCombo(uls));
+            Assert.Equal("3 ULS 1.35", string.Join(" ", combo.Out.Take(3).Select(o => o[0])));
+            Assert.Same(lcs, ((GH_AnalysisCase)combo[3]).Value);
+            Assert.Empty(combo.Out[5]);
         }
 
         [Fact]
