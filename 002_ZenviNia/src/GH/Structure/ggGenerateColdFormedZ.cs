@@ -44,10 +44,9 @@ namespace ZenviNia.GH.Structure
             if (!DA.GetData(2, ref InnerRoC) || !DA.GetData(3, ref length) || !DA.GetData(4, ref OuterRoC) || !DA.GetData(5, ref thickness))
                 return;
             double scale = SolviFen.SolviFen.mScaleFromCAD;
-            // Height, flange, lip and both radii are scaled to analysis units but thickness is
-            // passed unscaled. Inner and outer radius are handed over in the opposite order to
-            // their input slots.
-            StructColdZProperties prof = new StructColdZProperties("", height * scale, width * scale, length * scale, OuterRoC * scale, InnerRoC * scale, thickness);
+            // Every length is scaled to analysis units; the inner radius is the root radius (the
+            // outer one is it plus the thickness) and the lips stand at right angles.
+            StructColdZProperties prof = new StructColdZProperties("", height * scale, width * scale, thickness * scale, InnerRoC * scale, length * scale, 90);
             if (prof == null)
                 return;
 

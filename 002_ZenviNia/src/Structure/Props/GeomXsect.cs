@@ -155,7 +155,7 @@ namespace ZenviNia.Structure.Props
             if (curves.Count == 0)
                 return null;
             Brep[] breps = Brep.CreatePlanarBreps(curves, 0.0001);
-            return breps == null || breps.Length == 0 ? null : breps[0];
+            return breps == null || breps.Length == 0 ? null : (breps.Length == 1 ? breps[0] : Brep.MergeBreps(breps, 0.0001));
         }
         /// <summary>
         /// The solid of unit length along X, with end caps when cap is set. Solids given to the

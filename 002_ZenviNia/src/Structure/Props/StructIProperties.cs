@@ -173,7 +173,7 @@ namespace ZenviNia.Structure.Props
             {
                 // 0.7071068 ≈ cos 45°, so this point is the middle of the quarter-circle fillet.
                 // It is needed because Arc is built here from three points.
-                Rhino.Geometry.Point3d mid = new Rhino.Geometry.Point3d(0, mTW / 2 + rR * 0.7071068, mh / 2 - mTF - rR * 0.7071068);
+                Rhino.Geometry.Point3d mid = new Rhino.Geometry.Point3d(0, mTW / 2 + rR - rR * 0.7071068, mh / 2 - mTF - rR + rR * 0.7071068);
                 tmp = new Rhino.Geometry.Point3d(0, mTW / 2 + rR, mh / 2 - mTF);
                 Rhino.Geometry.ArcCurve c1 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Arc(end, mid, tmp));
                 pl.Append(c1);
@@ -191,8 +191,8 @@ namespace ZenviNia.Structure.Props
             pl.Append(new Rhino.Geometry.LineCurve(end, tmp));//line6
             if (rR > 0)
             {
-                end = new Rhino.Geometry.Point3d(0, -mTW / 2 - rR*0.7071068 , mh / 2 - mTF - rR * 0.7071068);
-                Rhino.Geometry.ArcCurve c1 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Arc(tmp, end, new Rhino.Geometry.Point3d(0, -mTW / 2, mh / 2 - mTF - rR)));
+                end = new Rhino.Geometry.Point3d(0, -mTW / 2, mh / 2 - mTF - rR);
+                Rhino.Geometry.ArcCurve c1 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Arc(tmp, new Rhino.Geometry.Point3d(0, -mTW / 2 - rR + rR * 0.7071068, mh / 2 - mTF - rR + rR * 0.7071068), end));
                 pl.Append(c1);
             }
             else
@@ -202,8 +202,8 @@ namespace ZenviNia.Structure.Props
 
             if (rR > 0)
             {
-                end = new Rhino.Geometry.Point3d(0, -mTW / 2 - rR * 0.7071068, -mh / 2 + mTF + rR * 0.7071068);
-                Rhino.Geometry.ArcCurve c1 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Arc(tmp, end, new Rhino.Geometry.Point3d(0, -mTW / 2 - rR, -mh / 2 + mTF)));
+                end = new Rhino.Geometry.Point3d(0, -mTW / 2 - rR, -mh / 2 + mTF);
+                Rhino.Geometry.ArcCurve c1 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Arc(tmp, new Rhino.Geometry.Point3d(0, -mTW / 2 - rR + rR * 0.7071068, -mh / 2 + mTF + rR - rR * 0.7071068), end));
                 pl.Append(c1);
             }
             else
@@ -222,7 +222,7 @@ namespace ZenviNia.Structure.Props
             pl.Append(new Rhino.Geometry.LineCurve(end, tmp));
             if (rR > 0)
             {
-                Rhino.Geometry.Point3d mid = new Rhino.Geometry.Point3d(0, mTW / 2 + rR * 0.7071068, -mh / 2 + mTF + rR* 0.7071068);
+                Rhino.Geometry.Point3d mid = new Rhino.Geometry.Point3d(0, mTW / 2 + rR - rR * 0.7071068, -mh / 2 + mTF + rR - rR * 0.7071068);
                 Rhino.Geometry.ArcCurve c1 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Arc(tmp, mid, new Rhino.Geometry.Point3d(0, mTW / 2, -mh / 2 + mTF + rR)));
                 pl.Append(c1);
             }

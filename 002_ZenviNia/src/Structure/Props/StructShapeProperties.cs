@@ -256,6 +256,15 @@ namespace ZenviNia.Structure.Props
                 return mName;
             return "Z h=" + mh.ToString(valleBex.ni) + ", b=" + mb.ToString(valleBex.ni) + ", tw=" + mTW.ToString(valleBex.ni) + ", tf=" + mTF.ToString(valleBex.ni);
         }
+        /// <summary>
+        /// IFC's Z gives the width of one flange, web included: half the overall width and web.
+        /// </summary>
+        internal override ZenviNia.Ifc.IfcProfileDef GenerateIfc(ZenviNia.Ifc.DatabaseIfc db, string name, double scale, List<int> ids)
+        {
+            ZenviNia.Ifc.IfcZShapeProfileDef z = new ZenviNia.Ifc.IfcZShapeProfileDef(db, name, mh * scale, (mb + mTW) / 2 * scale, mTW * scale, mTF * scale) { FilletRadius = emy * scale, EdgeRadius = mEdgeRadius * scale };
+            ids.Add(z.StepId);
+            return z;
+        }
     }
 
     /// <summary>
