@@ -1,41 +1,16 @@
-using System.Linq;
-using Grasshopper;
-using Grasshopper.Kernel;
-using Grasshopper.Kernel.Parameters;
+using System.Collections.Generic;
 using Rhino.Geometry;
 using Xunit;
 using ZenviNia.GH.Structure;
 using ZenviNia.Ifc;
 using ZenviNia.Structure.Props;
 using ZenviNia.Structure.SAP;
+using static ZenviNia.Tests.LoadTests;
 
 namespace ZenviNia.Tests
 {
     public class SectionTests
     {
-        /// <summary>
-        /// Starts the program, then solves one component in a document of its own with the given
-        /// inputs (null leaves an input empty) and gives back its error messages.
-        /// </summary>
-        internal static string Solve(GH_Component component, params object[] inputs)
-        {
-            HostRun.Main();
-            GH_Document doc = new GH_Document();
-            doc.AddObject(component, false);
-            for (int i = 0; i < inputs.Length; i++)
-                if (inputs[i] != null)
-                {
-                    Param_GenericObject source = new Param_GenericObject();
-                    source.SetPersistentData(inputs[i]);
-                    doc.AddObject(source, false);
-                    component.Params.Input[i].AddSource(source);
-                }
-            Instances.DocumentServer.AddDocument(doc);
-            doc.NewSolution(false);
-            Instances.DocumentServer.RemoveDocument(doc);
-            return string.Join("\n", component.RuntimeMessages(GH_RuntimeMessageLevel.Error));
-        }
-
         [Fact]
         public void ColdFormedProfilesGiveTheirIfcProfiles()
         {
@@ -104,6 +79,100 @@ namespace ZenviNia.Tests
             Assert.Equal(0.00496 + 0.015 * 0.015 * (4 - System.Math.PI), sections[1].A, 12);
             // A double channel draws both channels.
             Assert.Equal(2 * FaceArea(new StructChannelProperties("", 0.2, 0.075, 0.0085, 0.0115)), FaceArea(new StructChannelDoubleProperties("", 0.2, 0.075, 0.0085, 0.0115, 0, 0, 0.01)), 9);
+        }
+
+        [Fact]
+        public void ParseReadsDesignations()
+        {
+            StructIProperties ipe = (StructIProperties)StructBaseProperties.Parse("IPE200x6x100x10");
+            ipe.computeAttributes();
+            Assert.Equal(new[] { 0.22, 0.1, 0.006, 0.01 }, new[] { ipe.h, ipe.b, ipe.tw, ipe.tf });
+            Assert.Equal(0.0032, ipe.A, 12);
+            StructAngleProperties angle = (StructAngleProperties)StructBaseProperties.Parse("L100x50x10");
+            Assert.Equal(new[] { 0.1, 0.05, 0.01, 0.01 }, new[] { angle.h, angle.b, angle.tw, angle.tf });
+            Assert.Equal(0.05, ((StructAngleProperties)StructBaseProperties.Parse("L50.0x5.0")).b, 12);
+            StructChannelProperties channel = (StructChannelProperties)StructBaseProperties.Parse("U200x75x8");
+            Assert.Equal(new[] { 0.2, 0.075, 0.008, 0.008 }, new[] { channel.h, channel.b, channel.tw, channel.tf });
+            StructRectProperties rect = (StructRectProperties)StructBaseProperties.Parse("R300x200");
+            Assert.Equal(0.06, rect.h * rect.b, 12);
+            StructRectProperties step = (StructRectProperties)StructBaseProperties.Parse("#1=IFCRECTANGLEPROFILEDEF(.AREA.,'R',$,0.2,0.3);");
+            Assert.Equal(new[] { 0.3, 0.2 }, new[] { step.h, step.b });
+            Assert.Null(StructBaseProperties.Parse("nonsense"));
+        }
+
+        [Fact]
+        public void FramePropertiesStopAtTheLicence()
+        {
+            GH_StructMaterial steel = new GH_StructMaterial();
+            Assert.Contains(Refused, Solve(new ggCreatePropFrame(), "R300x200", "Beam", steel).Messages);
+            Assert.Contains(Refused, Solve(new ggCreateSectionTube(), "Tube", steel, 0.3, 0.01, 0.01, 0.02).Messages);
+            Assert.Contains(Refused, Solve(new ggCreateSectionGeneral(), "Gen", steel, 0.01, 1e-5, 0.0, 1e-4, 1e-4, 0.005, 0.005, 1e-3, 1e-3, 1e-3, 1e-3, 1e-3, 0.1, 0.1).Messages);
+            Assert.Contains(Refused, Solve(new fensaNoCreatePropCable(), "Cable", 0.001, steel, 1.0, 1.0, 1.0, "").Messages);
+            Assert.Contains(Refused, Solve(new fensaNoCreatePropTendon(), "Tendon", 0.001, steel, false).Messages);
+
+            GH_StructPropSec a = new GH_StructPropSec(new SAPSect(1, "A")), b = new GH_StructPropSec(new SAPSect(2, "B"));
+            Assert.Contains("the same length", Solve(new ggCreateSectionPropNonPrismatic(), "NP", null, new object[] { a, b }, b).Messages);
+            Assert.Contains(Refused, Solve(new ggCreateSectionPropNonPrismatic(), "NP", null, a, b).Messages);
+            Assert.Contains("at least 2", Solve(new fensaNoAutoSelect(), "AS", a).Messages);
+            Assert.Contains("Invalid license", Solve(new fensaNoAutoSelect(), "AS", new object[] { a, b }).Messages);
+        }
+
+        [Fact]
+        public void ShellAndDesignerPropertiesStopAtTheLicence()
+        {
+            string run = HostRun.Definition(
+                "layer ggCreateShellPropLayer 0=L1 1=0.1 2=0 3=1 4=2 5=C30 6=0 7=true 8=0 9=0 10=0",
+                "layered ggCreateProp2dLayers 0=Layered 1=layer.0",
+                "shell ggCreatePropShell 0=Slab 1=0.2 2=C30 4=0 5=false",
+                "c ggGenerateColdFormedC 0=200 1=75 2=20 3=2 4=3",
+                "sd ggCreateFrameSectionDesignerShape 0=c.0 1=SD1",
+                "find ggFindSectionProperty N=IPE200").Replace("\r", "");
+            Assert.Contains("layer (ggCreateShellPropLayer)\n  Shell Material Layer [ShellLayer]: Shell Reinforcement Layers\n", run);
+            Assert.Equal(3, Count(run, "error: " + Refused));
+            Assert.Contains("IPE200 unable to find", run);
+
+            PolylineCurve square = new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(1, 1, 0), new Point3d(0, 1, 0), new Point3d(0, 0, 0) });
+            Assert.Contains(Refused, Solve(new ggCreateFrameSectionDesignerShapePolygon(), square, "Poly").Messages);
+            GH_SectDesignerShape shape = new GH_SectDesignerShape(new SAPSectDesignerShape(new SAPSect(1, "S"), 0, 0, 0));
+            Assert.Contains(Refused, Solve(new ggCreateFrameSectionDesignerProperty(), shape, "SD", new GH_StructMaterial()).Messages);
+        }
+
+        [Fact]
+        public void LinkAndHingePropertiesStopAtTheLicence()
+        {
+            string run = HostRun.Definition(
+                "gapdir ggLinkPropDirParamsGap 0=1 1=0 2=true 3=1 4=0",
+                "gap ggCreateLinkGapProperty 0=Gap 1=gapdir.0",
+                "mldir ggLinkPropDirParamsMultiLinear 0=1 1=0 2=true 3=-1;0;1 4=-1;0;1",
+                "ml ggCreateLinkMultiLinearProperty 0=ML 2=mldir.0",
+                "link ggCreateLinkProperty 0=Lk 1=1 2=1 3=1 4=1 5=1 6=1",
+                "points fensaNoPropHingeUserNonInteractingDeformationPoints",
+                "deform fensaNoPropHingeUserNonInteractingControlDeformation Dp=points.0",
+                "hinge fensaNoPropHingeUserNonInteracting n=H1 1=deform.0 t=1",
+                "force fensaNoPropHingeUserNonInteractingControlForce +f=100 -f=-100",
+                "hinge2 fensaNoPropHingeUserNonInteracting n=H2 1=force.0");
+            Assert.Equal(5, Count(run, "error: Solution exception:" + Refused));
+
+            fensaNoPropHingeUserAcceptanceCriteria criteria = new fensaNoPropHingeUserAcceptanceCriteria();
+            object[] inputs = new object[6];
+            inputs[criteria.Params.Input.FindIndex(p => p.NickName == "+S")] = 2.0;
+            inputs[criteria.Params.Input.FindIndex(p => p.NickName == "-C")] = -4.0;
+            SAPNonInteractingHingeControl.SAPHingeAcceptanceCriteria accept = ((GH_HingeAcceptanceCriteria)Solve(criteria, inputs)[0]).Value;
+            Assert.Equal(new[] { 0.5, 2.0, 1.0, -4.0 }, new[] { accept.mImmediateOccupancyPos, accept.mLifeSafetyPos, accept.mCollapsePreventionPos, accept.mCollapsePreventionNeg });
+
+            SAPHingeNonInteracting hinge = new SAPHingeNonInteracting(1, "H", new SAPNonInteractingHingeForceControl(), SAPHingeNonInteracting.DOFTYPE.Axial_P);
+            SAPHingeAssign assign = ((GH_HingeAssign)Solve(new fensaNoFrameHingeAssign(), new GH_StructPropSec(hinge), (int)SAPHingeAssign.DISTTYPE.RelDist, 0.25)[0]).Value;
+            Assert.Same(hinge, assign.mHingeProp);
+            Assert.Equal(0.25, assign.mDistance);
+        }
+
+        [Fact]
+        public void ModifiersKeepTheirPlaces()
+        {
+            StructPropSec.Section_Analysis modifiers = ((GH_PropSecMod)Solve(new fensaNoPropSecMod(), 1.0, 2.0, 3.0, 4.0, 5.0, 6.0, 7.0, 8.0)[0]).Value;
+            Assert.Equal(new[] { 1.0, 2.0, 3.0, 4.0, 5.0, 6.0, 7.0, 8.0 }, new[] { modifiers.mAreaMod, modifiers.mShear2Mod, modifiers.mShear3Mod, modifiers.mTorsionMod, modifiers.mI2Mod, modifiers.mI3Mod, modifiers.mMassMod, modifiers.mWeightMod });
+            SAPShell.PROP_SHELL_MOD shell = ((GH_ShellPropMod)Solve(new ggShellPropMod(), 1.0, 2.0, 3.0, 4.0, 5.0, 6.0, 7.0, 8.0, 9.0, 10.0)[0]).Value;
+            Assert.Equal(new[] { 1.0, 2.0, 3.0, 4.0, 5.0, 6.0, 7.0, 8.0, 9.0, 10.0 }, shell.getModifiers());
         }
     }
 }

@@ -276,12 +276,12 @@ namespace ZenviNia.GH.Structure
         public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddNumberParameter("Life Saftey Pos", "+S", "Life Saftey ductility level in positive direction", GH_ParamAccess.item, 0.5);
-            pManager.AddNumberParameter("Life Saftey Neg", "-S", "Life Saftey ductility level in negative direction", GH_ParamAccess.item, -0.5);
-            pManager.AddNumberParameter("Collapse Prevention Pos", "+C", "Collapse Prevention ductility level in positive direction", GH_ParamAccess.item, 0.8);
-            pManager.AddNumberParameter("Collapse Prevention Neg", "-C", "Collapse Prevention ductility level in negative direction", GH_ParamAccess.item, -0.8);
-            pManager.AddNumberParameter("Immediate Occupancy Pos", "+I", "Immediate Occupancy ductility level in positive direction", GH_ParamAccess.item, 1.0);
-            pManager.AddNumberParameter("Immediate Occupancy Neg", "-I", "Immediate Occupancy ductility level in negative direction", GH_ParamAccess.item, -1.0);
+            pManager.AddNumberParameter("Immediate Occupancy Pos", "+I", "Immediate Occupancy ductility level in positive direction", GH_ParamAccess.item, 0.5);
+            pManager.AddNumberParameter("Immediate Occupancy Neg", "-I", "Immediate Occupancy ductility level in negative direction", GH_ParamAccess.item, -0.5);
+            pManager.AddNumberParameter("Life Saftey Pos", "+S", "Life Saftey ductility level in positive direction", GH_ParamAccess.item, 0.8);
+            pManager.AddNumberParameter("Life Saftey Neg", "-S", "Life Saftey ductility level in negative direction", GH_ParamAccess.item, -0.8);
+            pManager.AddNumberParameter("Collapse Prevention Pos", "+C", "Collapse Prevention ductility level in positive direction", GH_ParamAccess.item, 1.0);
+            pManager.AddNumberParameter("Collapse Prevention Neg", "-C", "Collapse Prevention ductility level in negative direction", GH_ParamAccess.item, -1.0);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGenericParameter(ggGHBasic.Menu_StructControl, ggGHBasic.Menu_StructControl, ggGHBasic.Menu_StructControl, GH_ParamAccess.item); }
         /// <summary>
