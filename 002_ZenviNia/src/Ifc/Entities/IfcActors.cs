@@ -75,7 +75,7 @@ namespace ZenviNia.Ifc
 			mTheOrganization = db.Factory.Duplicate(p.mTheOrganization, options);
 		}
 		public IfcPersonAndOrganization(IfcPerson person, IfcOrganization organization) : base(person.Database) { mThePerson = person; mTheOrganization = organization; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return StepText.Link(mThePerson) + "," + StepText.Link(mTheOrganization) + ",$"; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return ParserSTEP.ObjToLinkString(mThePerson) + "," + ParserSTEP.ObjToLinkString(mTheOrganization) + ",$"; }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mThePerson = StepText.ReadLink<IfcPerson>(str, ref pos, len, dictionary);
@@ -118,7 +118,7 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			return StepText.Link(mApplicationDeveloper) + "," + StepText.Str(mVersion) + "," + StepText.Str(mApplicationFullName) + "," + StepText.Str(mApplicationIdentifier);
+			return ParserSTEP.ObjToLinkString(mApplicationDeveloper) + "," + StepText.Str(mVersion) + "," + StepText.Str(mApplicationFullName) + "," + StepText.Str(mApplicationIdentifier);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -163,7 +163,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			string action = mChangeAction == IfcChangeActionEnum.NOTDEFINED && release >= ReleaseVersion.IFC4 ? "$" : StepText.Enum(mChangeAction);
-			return StepText.Link(mOwningUser) + "," + StepText.Link(mOwningApplication) + ",$," + action + ",$,$,$," + mCreationDate;
+			return ParserSTEP.ObjToLinkString(mOwningUser) + "," + ParserSTEP.ObjToLinkString(mOwningApplication) + ",$," + action + ",$,$,$," + mCreationDate;
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

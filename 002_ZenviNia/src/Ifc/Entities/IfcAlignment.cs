@@ -137,7 +137,7 @@ namespace ZenviNia.Ifc
 		internal IfcAlignmentSegment() : base() { }
 		internal IfcAlignmentSegment(DatabaseIfc db, IfcAlignmentSegment s, DuplicateOptions options) : base(db, s, options) { DesignParameters = db.Factory.Duplicate(s.DesignParameters, options); }
 
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + StepText.Link(mDesignParameters); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mDesignParameters); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.parse(str, ref pos, release, len, dictionary);
@@ -194,7 +194,7 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			return base.BuildStringSTEP(release) + "," + StepText.Link(mStartPoint) + "," + ParserSTEP.DoubleToString(mStartDirection) + "," + ParserSTEP.DoubleToString(mStartRadiusOfCurvature) + "," +
+			return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mStartPoint) + "," + ParserSTEP.DoubleToString(mStartDirection) + "," + ParserSTEP.DoubleToString(mStartRadiusOfCurvature) + "," +
 				ParserSTEP.DoubleToString(mEndRadiusOfCurvature) + "," + ParserSTEP.DoubleToString(mSegmentLength) + "," + StepText.Length(mGravityCenterLineHeight) + "," + StepText.Enum(mPredefinedType);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -261,7 +261,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return mDistanceAlongType + "(" + ParserSTEP.DoubleToString(mDistanceAlong) + ")," + StepText.Length(mOffsetLateral) + "," + StepText.Length(mOffsetVertical) + "," +
-				StepText.Length(mOffsetLongitudinal) + "," + StepText.Link(mBasisCurve);
+				StepText.Length(mOffsetLongitudinal) + "," + ParserSTEP.ObjToLinkString(mBasisCurve);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

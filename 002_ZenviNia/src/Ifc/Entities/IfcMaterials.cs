@@ -229,7 +229,7 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			string str = StepText.Link(mMaterial) + "," + ParserSTEP.DoubleToString(mLayerThickness) + "," + (mIsVentilated == IfcLogicalEnum.UNKNOWN ? "$" : ParserIfc.LogicalToString(mIsVentilated));
+			string str = ParserSTEP.ObjToLinkString(mMaterial) + "," + ParserSTEP.DoubleToString(mLayerThickness) + "," + (mIsVentilated == IfcLogicalEnum.UNKNOWN ? "$" : ParserIfc.LogicalToString(mIsVentilated));
 			if (release < ReleaseVersion.IFC4)
 				return str;
 			return str + "," + StepText.Opt(mName) + "," + StepText.Opt(mDescription) + "," + StepText.Opt(mCategory) + "," + ParserSTEP.IntOptionalToString(mPriority);
@@ -334,7 +334,7 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			string str = StepText.Link(mForLayerSet) + "," + StepText.Enum(mLayerSetDirection) + "," + StepText.Enum(mDirectionSense) + "," + ParserSTEP.DoubleToString(mOffsetFromReferenceLine);
+			string str = ParserSTEP.ObjToLinkString(mForLayerSet) + "," + StepText.Enum(mLayerSetDirection) + "," + StepText.Enum(mDirectionSense) + "," + ParserSTEP.DoubleToString(mOffsetFromReferenceLine);
 			return release < ReleaseVersion.IFC4 ? str : str + "," + StepText.Length(mReferenceExtent);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -389,7 +389,7 @@ namespace ZenviNia.Ifc
 		{
 			if (release < ReleaseVersion.IFC4)
 				return "";
-			return StepText.Opt(mName) + "," + StepText.Opt(mDescription) + "," + StepText.Link(mMaterial) + "," + StepText.Link(mProfile) + "," + ParserSTEP.IntOptionalToString(mPriority) + "," + StepText.Opt(mCategory);
+			return StepText.Opt(mName) + "," + StepText.Opt(mDescription) + "," + ParserSTEP.ObjToLinkString(mMaterial) + "," + ParserSTEP.ObjToLinkString(mProfile) + "," + ParserSTEP.IntOptionalToString(mPriority) + "," + StepText.Opt(mCategory);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -475,7 +475,7 @@ namespace ZenviNia.Ifc
 		{
 			if (release < ReleaseVersion.IFC4)
 				return "";
-			return StepText.Opt(mName) + "," + StepText.Opt(mDescription) + "," + StepText.Links(mMaterialProfiles) + "," + StepText.Link(mCompositeProfile);
+			return StepText.Opt(mName) + "," + StepText.Opt(mDescription) + "," + StepText.Links(mMaterialProfiles) + "," + ParserSTEP.ObjToLinkString(mCompositeProfile);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -551,7 +551,7 @@ namespace ZenviNia.Ifc
 		{
 			if (release < ReleaseVersion.IFC4)
 				return "";
-			return StepText.Link(mForProfileSet) + "," + (mCardinalPoint == IfcCardinalPointReference.DEFAULT ? "$" : ((int)mCardinalPoint).ToString()) + "," + StepText.Length(mReferenceExtent);
+			return ParserSTEP.ObjToLinkString(mForProfileSet) + "," + (mCardinalPoint == IfcCardinalPointReference.DEFAULT ? "$" : ((int)mCardinalPoint).ToString()) + "," + StepText.Length(mReferenceExtent);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

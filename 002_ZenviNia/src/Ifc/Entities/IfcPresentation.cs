@@ -101,7 +101,7 @@ namespace ZenviNia.Ifc
 				return false;
 			return mSurfaceColour == null ? s.mSurfaceColour == null : mSurfaceColour.isDuplicate(s.mSurfaceColour, tol);
 		}
-		protected override string BuildStringSTEP(ReleaseVersion release) { return StepText.Link(mSurfaceColour) + (release < ReleaseVersion.IFC4 ? "" : "," + StepText.Length(mTransparency)); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return ParserSTEP.ObjToLinkString(mSurfaceColour) + (release < ReleaseVersion.IFC4 ? "" : "," + StepText.Length(mTransparency)); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mSurfaceColour = StepText.ReadLink<IfcColourRgb>(str, ref pos, len, dictionary);
@@ -248,7 +248,7 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			return StepText.Link(mMappedTo) + "," + StepText.Length(mOpacity) + "," + StepText.Link(mColours) + ",(" + string.Join(",", mColourIndex) + ")";
+			return ParserSTEP.ObjToLinkString(mMappedTo) + "," + StepText.Length(mOpacity) + "," + ParserSTEP.ObjToLinkString(mColours) + ",(" + string.Join(",", mColourIndex) + ")";
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

@@ -125,7 +125,7 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + StepText.Link(mObjectPlacement) + "," + StepText.Link(mRepresentation); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mObjectPlacement) + "," + ParserSTEP.ObjToLinkString(mRepresentation); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.parse(str, ref pos, release, len, dictionary);

@@ -33,7 +33,7 @@ namespace ZenviNia.Ifc
 			IfcAxis2Placement2D position = mPosition;
 			if (position == null && release < ReleaseVersion.IFC4 && mDatabase != null)
 				position = mDatabase.Factory.Origin2dPlace;
-			return base.BuildStringSTEP(release) + "," + StepText.Link(position);
+			return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(position);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -776,7 +776,7 @@ namespace ZenviNia.Ifc
 		internal IfcArbitraryOpenProfileDef() : base() { }
 		internal IfcArbitraryOpenProfileDef(DatabaseIfc db, IfcArbitraryOpenProfileDef p, DuplicateOptions options) : base(db, p, options) { mCurve = db.Factory.Duplicate(p.mCurve, options); }
 		public IfcArbitraryOpenProfileDef(string name, IfcBoundedCurve curve) : base(curve.Database, name) { mCurve = curve; mProfileType = IfcProfileTypeEnum.CURVE; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + StepText.Link(mCurve); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mCurve); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.parse(str, ref pos, release, len, dictionary);
@@ -912,7 +912,7 @@ namespace ZenviNia.Ifc
 		internal override double ProfileDepth { get { return mParentProfile == null ? 0 : mParentProfile.ProfileDepth; } }
 		internal override double ProfileWidth { get { return mParentProfile == null ? 0 : mParentProfile.ProfileWidth; } }
 		internal override Transform Transform() { return mOperator == null ? Rhino.Geometry.Transform.Identity : mOperator.Transform(); }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + StepText.Link(mParentProfile) + "," + (this is IfcMirroredProfileDef ? "*" : StepText.Link(mOperator)) + "," + StepText.Opt(mLabel); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mParentProfile) + "," + (this is IfcMirroredProfileDef ? "*" : ParserSTEP.ObjToLinkString(mOperator)) + "," + StepText.Opt(mLabel); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.parse(str, ref pos, release, len, dictionary);

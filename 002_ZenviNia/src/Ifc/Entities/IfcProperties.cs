@@ -234,7 +234,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			string str = base.BuildStringSTEP(release);
-			return string.IsNullOrEmpty(str) || mProperties.Count == 0 ? "" : str + "," + StepText.Link(mMaterial);
+			return string.IsNullOrEmpty(str) || mProperties.Count == 0 ? "" : str + "," + ParserSTEP.ObjToLinkString(mMaterial);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -316,7 +316,7 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			return base.BuildStringSTEP(release) + "," + (mNominalValue == null ? "$" : mNominalValue.ToStepValue()) + "," + StepText.Link(mUnit);
+			return base.BuildStringSTEP(release) + "," + (mNominalValue == null ? "$" : mNominalValue.ToStepValue()) + "," + ParserSTEP.ObjToLinkString(mUnit);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -406,7 +406,7 @@ namespace ZenviNia.Ifc
 		{
 			if (release >= ReleaseVersion.IFC4)
 				return base.BuildStringSTEP(release);
-			return StepText.Opt(mName) + "," + StepText.Link(ProfileDefinition) + generalValues();
+			return StepText.Opt(mName) + "," + ParserSTEP.ObjToLinkString(ProfileDefinition) + generalValues();
 		}
 		internal string generalValues()
 		{
@@ -546,7 +546,7 @@ namespace ZenviNia.Ifc
 		public IfcClassificationReference(DatabaseIfc db) : base(db) { }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			string str = base.BuildStringSTEP(release) + "," + StepText.Link(mReferencedSource);
+			string str = base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mReferencedSource);
 			return release < ReleaseVersion.IFC4 ? str : str + "," + StepText.Opt(mDescription) + "," + StepText.Opt(mSort);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -594,7 +594,7 @@ namespace ZenviNia.Ifc
 		{
 			if (release < ReleaseVersion.IFC4 || mRelatingReference == null || mRelatedResourceObjects.Count == 0)
 				return "";
-			return base.BuildStringSTEP(release) + "," + StepText.Link(mRelatingReference) + "," + StepText.Links(mRelatedResourceObjects);
+			return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mRelatingReference) + "," + StepText.Links(mRelatedResourceObjects);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -633,7 +633,7 @@ namespace ZenviNia.Ifc
 		{
 			if (release < ReleaseVersion.IFC4 || mRelatingConstraint == null || mRelatedResourceObjects.Count == 0)
 				return "";
-			return base.BuildStringSTEP(release) + "," + StepText.Link(mRelatingConstraint) + "," + StepText.Links(mRelatedResourceObjects);
+			return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mRelatingConstraint) + "," + StepText.Links(mRelatedResourceObjects);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

@@ -87,7 +87,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			string str = base.BuildStringSTEP(release);
-			return string.IsNullOrEmpty(str) ? "" : str + "," + StepText.Link(mRelatingGroup);
+			return string.IsNullOrEmpty(str) ? "" : str + "," + ParserSTEP.ObjToLinkString(mRelatingGroup);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -131,7 +131,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			string str = base.BuildStringSTEP(release);
-			return string.IsNullOrEmpty(str) ? "" : str + "," + StepText.Link(mRelatingProduct);
+			return string.IsNullOrEmpty(str) ? "" : str + "," + ParserSTEP.ObjToLinkString(mRelatingProduct);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -203,7 +203,7 @@ namespace ZenviNia.Ifc
 		{
 			if (mRelatingObject == null || mRelatedObjects.Count == 0)
 				return "";
-			return base.BuildStringSTEP(release) + "," + StepText.Link(mRelatingObject) + "," + StepText.Links(mRelatedObjects);
+			return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mRelatingObject) + "," + StepText.Links(mRelatedObjects);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -269,7 +269,7 @@ namespace ZenviNia.Ifc
 		{
 			if (mRelatingObject == null || mRelatedObjects.Count == 0)
 				return "";
-			return base.BuildStringSTEP(release) + "," + StepText.Link(mRelatingObject) + "," + StepText.Links(mRelatedObjects);
+			return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mRelatingObject) + "," + StepText.Links(mRelatedObjects);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -333,7 +333,7 @@ namespace ZenviNia.Ifc
 		{
 			if (release < ReleaseVersion.IFC4 || mRelatingContext == null || mRelatedDefinitions.Count == 0)
 				return "";
-			return base.BuildStringSTEP(release) + "," + StepText.Link(mRelatingContext) + "," + StepText.Links(mRelatedDefinitions);
+			return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mRelatingContext) + "," + StepText.Links(mRelatedDefinitions);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -432,7 +432,7 @@ namespace ZenviNia.Ifc
 			}
 			if (string.IsNullOrEmpty(str) || material == null)
 				return "";
-			return str + "," + StepText.Link(material);
+			return str + "," + ParserSTEP.ObjToLinkString(material);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -463,7 +463,7 @@ namespace ZenviNia.Ifc
 			if (release > ReleaseVersion.IFC2x3 || mRelatingProfileProperties == null)
 				return "";
 			string str = base.BuildStringSTEP(release);
-			return string.IsNullOrEmpty(str) ? "" : str + "," + StepText.Link(mRelatingProfileProperties) + ",$,$";
+			return string.IsNullOrEmpty(str) ? "" : str + "," + ParserSTEP.ObjToLinkString(mRelatingProfileProperties) + ",$,$";
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -522,7 +522,7 @@ namespace ZenviNia.Ifc
 		{
 			if (mRelatedObjects.Count == 0 || mRelatingPropertyDefinition == null)
 				return "";
-			return base.BuildStringSTEP(release) + "," + StepText.Links(mRelatedObjects) + "," + StepText.Link(mRelatingPropertyDefinition);
+			return base.BuildStringSTEP(release) + "," + StepText.Links(mRelatedObjects) + "," + ParserSTEP.ObjToLinkString(mRelatingPropertyDefinition);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -584,7 +584,7 @@ namespace ZenviNia.Ifc
 		{
 			if (mRelatedObjects.Count == 0 || mRelatingType == null)
 				return "";
-			return base.BuildStringSTEP(release) + "," + StepText.Links(mRelatedObjects) + "," + StepText.Link(mRelatingType);
+			return base.BuildStringSTEP(release) + "," + StepText.Links(mRelatedObjects) + "," + ParserSTEP.ObjToLinkString(mRelatingType);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -649,7 +649,7 @@ namespace ZenviNia.Ifc
 		{
 			if (mRelatedElements.Count == 0 || mRelatingStructure == null)
 				return "";
-			return base.BuildStringSTEP(release) + "," + StepText.Links(mRelatedElements) + "," + StepText.Link(mRelatingStructure);
+			return base.BuildStringSTEP(release) + "," + StepText.Links(mRelatedElements) + "," + ParserSTEP.ObjToLinkString(mRelatingStructure);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

@@ -44,7 +44,7 @@ namespace ZenviNia.Ifc
 			IfcOwnerHistory history = mOwnerHistory;
 			if (history == null && release < ReleaseVersion.IFC4 && mDatabase != null)
 				history = mOwnerHistory = mDatabase.Factory.OwnerHistoryAdded;
-			return "'" + mGlobalId + "'," + StepText.Link(history) + "," + StepText.Opt(mName) + "," + StepText.Opt(mDescription);
+			return "'" + mGlobalId + "'," + ParserSTEP.ObjToLinkString(history) + "," + StepText.Opt(mName) + "," + StepText.Opt(mDescription);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -413,7 +413,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + "," + StepText.Opt(mObjectType) + "," + StepText.Opt(mLongName) + "," + StepText.Opt(mPhase) + "," +
-				StepText.Links(mRepresentationContexts, true) + "," + StepText.Link(mUnitsInContext);
+				StepText.Links(mRepresentationContexts, true) + "," + ParserSTEP.ObjToLinkString(mUnitsInContext);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

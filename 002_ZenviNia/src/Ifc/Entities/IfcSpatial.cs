@@ -443,7 +443,7 @@ namespace ZenviNia.Ifc
 		{
 			if (mRelatingSystem == null || mRelatedBuildings.Count == 0)
 				return "";
-			return base.BuildStringSTEP(release) + "," + StepText.Link(mRelatingSystem) + "," + StepText.Links(mRelatedBuildings);
+			return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mRelatingSystem) + "," + StepText.Links(mRelatedBuildings);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -539,7 +539,7 @@ namespace ZenviNia.Ifc
 			return curve;
 		}
 
-		protected override string BuildStringSTEP(ReleaseVersion release) { return StepText.Opt(mAxisTag) + "," + StepText.Link(mAxisCurve) + "," + ParserSTEP.BoolToString(mSameSense); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return StepText.Opt(mAxisTag) + "," + ParserSTEP.ObjToLinkString(mAxisCurve) + "," + ParserSTEP.BoolToString(mSameSense); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mAxisTag = StepText.ReadString(str, ref pos, len);
@@ -632,7 +632,7 @@ namespace ZenviNia.Ifc
 		{
 			if (release < ReleaseVersion.IFC4)
 				return "";
-			return StepText.Link(mSourceCRS) + "," + StepText.Link(mTargetCRS) + "," + ParserSTEP.DoubleToString(mEastings) + "," + ParserSTEP.DoubleToString(mNorthings) + "," +
+			return ParserSTEP.ObjToLinkString(mSourceCRS) + "," + ParserSTEP.ObjToLinkString(mTargetCRS) + "," + ParserSTEP.DoubleToString(mEastings) + "," + ParserSTEP.DoubleToString(mNorthings) + "," +
 				ParserSTEP.DoubleToString(mOrthogonalHeight) + "," + StepText.Length(mXAxisAbscissa) + "," + StepText.Length(mXAxisOrdinate) + "," + StepText.Length(mScale);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)

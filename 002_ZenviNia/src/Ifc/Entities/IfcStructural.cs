@@ -169,7 +169,7 @@ namespace ZenviNia.Ifc
 		}
 		protected IfcStructuralConnection(IfcStructuralAnalysisModel model, int id) : base(model, id) { }
 
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + StepText.Link(mAppliedCondition); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mAppliedCondition); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.parse(str, ref pos, release, len, dictionary);
@@ -208,7 +208,7 @@ namespace ZenviNia.Ifc
 				model.mOcTree.addPoint(StepId, location);
 		}
 
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : "," + StepText.Link(mConditionCoordinateSystem)); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : "," + ParserSTEP.ObjToLinkString(mConditionCoordinateSystem)); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.parse(str, ref pos, release, len, dictionary);
@@ -431,8 +431,8 @@ namespace ZenviNia.Ifc
 		{
 			if (mRelatingStructuralMember == null || mRelatedStructuralConnection == null)
 				return "";
-			return base.BuildStringSTEP(release) + "," + StepText.Link(mRelatingStructuralMember) + "," + StepText.Link(mRelatedStructuralConnection) + "," + StepText.Link(mAppliedCondition) + "," +
-				StepText.Link(mAdditionalConditions) + "," + StepText.Length(mSupportedLength) + "," + StepText.Link(mConditionCoordinateSystem);
+			return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mRelatingStructuralMember) + "," + ParserSTEP.ObjToLinkString(mRelatedStructuralConnection) + "," + ParserSTEP.ObjToLinkString(mAppliedCondition) + "," +
+				ParserSTEP.ObjToLinkString(mAdditionalConditions) + "," + StepText.Length(mSupportedLength) + "," + ParserSTEP.ObjToLinkString(mConditionCoordinateSystem);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -458,7 +458,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			string str = base.BuildStringSTEP(release);
-			return string.IsNullOrEmpty(str) ? "" : str + "," + StepText.Link(mConnectionConstraint);
+			return string.IsNullOrEmpty(str) ? "" : str + "," + ParserSTEP.ObjToLinkString(mConnectionConstraint);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -490,7 +490,7 @@ namespace ZenviNia.Ifc
 		}
 		public IfcConnectionPointGeometry(IfcPointOrVertexPoint point) : base(point.Database) { mPointOnRelatingElement = point; }
 		protected IfcConnectionPointGeometry(DatabaseIfc db, IfcPointOrVertexPoint point) : base(db) { mPointOnRelatingElement = point; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return StepText.Link(mPointOnRelatingElement) + "," + StepText.Link(mPointOnRelatedElement); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return ParserSTEP.ObjToLinkString(mPointOnRelatingElement) + "," + ParserSTEP.ObjToLinkString(mPointOnRelatedElement); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mPointOnRelatingElement = StepText.ReadLink<IfcPointOrVertexPoint>(str, ref pos, len, dictionary);
@@ -565,7 +565,7 @@ namespace ZenviNia.Ifc
 		{
 			if (mRelatingElement == null || mRelatedStructuralActivity == null)
 				return "";
-			return base.BuildStringSTEP(release) + "," + StepText.Link(mRelatingElement) + "," + StepText.Link(mRelatedStructuralActivity);
+			return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mRelatingElement) + "," + ParserSTEP.ObjToLinkString(mRelatedStructuralActivity);
 		}
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -799,7 +799,7 @@ namespace ZenviNia.Ifc
 				new IfcRelConnectsStructuralActivity(item, this);
 			}
 		}
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + StepText.Link(mAppliedLoad) + "," + StepText.Enum(mGlobalOrLocal); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.ObjToLinkString(mAppliedLoad) + "," + StepText.Enum(mGlobalOrLocal); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.parse(str, ref pos, release, len, dictionary);
@@ -1053,7 +1053,7 @@ namespace ZenviNia.Ifc
 			mIsLinear = isLinear;
 			model.addResultGroup(this);
 		}
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + StepText.Enum(mTheoryType) + "," + StepText.Link(mResultForLoadGroup) + "," + ParserSTEP.BoolToString(mIsLinear); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + StepText.Enum(mTheoryType) + "," + ParserSTEP.ObjToLinkString(mResultForLoadGroup) + "," + ParserSTEP.BoolToString(mIsLinear); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.parse(str, ref pos, release, len, dictionary);

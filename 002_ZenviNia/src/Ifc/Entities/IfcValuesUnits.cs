@@ -152,7 +152,7 @@ namespace ZenviNia.Ifc
 		}
 		/// <summary>SI units per one of this unit.</summary>
 		public abstract double SIFactor { get; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return StepText.Link(mDimensions) + "," + StepText.Enum(mUnitType); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return ParserSTEP.ObjToLinkString(mDimensions) + "," + StepText.Enum(mUnitType); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mDimensions = StepText.ReadLink<IfcDimensionalExponents>(str, ref pos, len, dictionary);
@@ -234,7 +234,7 @@ namespace ZenviNia.Ifc
 		internal IfcMeasureWithUnit() : base() { }
 		internal IfcMeasureWithUnit(DatabaseIfc db, IfcMeasureWithUnit m, DuplicateOptions options) : base(db, m) { mValueComponent = m.mValueComponent; mUnitComponent = db.Factory.Duplicate(m.mUnitComponent, options); }
 		public IfcMeasureWithUnit(IfcValue value, IfcUnit unit) : base(unit.Database) { mValueComponent = value; mUnitComponent = unit; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return (mValueComponent == null ? "$" : mValueComponent.ToStepValue()) + "," + StepText.Link(mUnitComponent); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return (mValueComponent == null ? "$" : mValueComponent.ToStepValue()) + "," + ParserSTEP.ObjToLinkString(mUnitComponent); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mValueComponent = IfcValue.Parse(ParserSTEP.StripField(str, ref pos, len));
@@ -268,7 +268,7 @@ namespace ZenviNia.Ifc
 				return value * (unit == null ? 1 : unit.SIFactor);
 			}
 		}
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + StepText.Str(mName) + "," + StepText.Link(mConversionFactor); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + StepText.Str(mName) + "," + ParserSTEP.ObjToLinkString(mConversionFactor); }
 		internal override void parse(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.parse(str, ref pos, release, len, dictionary);

@@ -15,7 +15,6 @@ namespace ZenviNia.Ifc
 		/// <summary>A mandatory string attribute ('' when empty).</summary>
 		internal static string Str(string s) { return "'" + ParserSTEP.Encode(s ?? "") + "'"; }
 		internal static string Enum<T>(T value) where T : struct { return "." + value.ToString() + "."; }
-		internal static string Link(IBaseClassIfc e) { return e == null ? "$" : "#" + e.StepId; }
 		/// <summary>A list of references; an empty list is written () or, when optional, $.</summary>
 		internal static string Links<T>(IEnumerable<T> items, bool optional = false) where T : IBaseClassIfc
 		{
@@ -59,8 +58,6 @@ namespace ZenviNia.Ifc
 			}
 			return false;
 		}
-		internal static double ReadDouble(string s, ref int pos, int len) { return ParserSTEP.StripDouble(s, ref pos, len); }
-		internal static bool ReadBool(string s, ref int pos, int len) { return ParserSTEP.StripBool(s, ref pos, len); }
 		/// <summary>A typed value such as IFCLENGTHMEASURE(2.) or a plain number, as a double.</summary>
 		internal static double ParseNumber(string field)
 		{
