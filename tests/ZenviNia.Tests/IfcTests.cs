@@ -95,10 +95,12 @@ namespace ZenviNia.Tests
             try
             {
                 string output = HostRun.Definition(
+                    "bare ggConvertIfcOptions N=0.001 V=0.4",
                     "flt ggConvertIfcFilter Cl=IfcBeam T=HE",
                     "opt ggConvertIfcOptions HP=0,0,0 PP=0,0,0 RP=0,0,0 \"Include Filters=flt.0\"",
                     "cnv ggConvertFromIfc Go?=true \"Path=" + file + "\" O=opt.0",
                     "str ggStreamBakeIfc x=true \"F=" + export + "\"");
+                Assert.Contains("bare (ggConvertIfcOptions)\n  Options: IFC Convert Options\nflt", output.Replace("\r", ""));
                 Assert.Contains("Options: IFC Convert Options\n  error: Item is not a curve\n", output.Replace("\r", ""));
                 Assert.Contains("Report: No licence found for ZenviNia", output);
                 Assert.Contains("error: Exception encountered: No licence found for ZenviNia", output);

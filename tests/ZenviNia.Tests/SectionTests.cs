@@ -130,6 +130,8 @@ namespace ZenviNia.Tests
             Assert.Contains("layer (ggCreateShellPropLayer)\n  Shell Material Layer [ShellLayer]: Shell Reinforcement Layers\n", run);
             Assert.Equal(3, Count(run, "error: " + Refused));
             Assert.Contains("IPE200 unable to find", run);
+            SapShellMaterialLayer layer = ((GH_ShellMaterialLayer)Solve(new ggCreateShellPropLayer(), "L1", 0.05, 0.1, 1, null, "C30")[0]).Value;
+            Assert.Equal(new object[] { 0.1, 0.05, SapShellMaterialLayer.ShellType.Membrane }, new object[] { layer.Distance, layer.Thickness, layer.Type });
 
             PolylineCurve square = new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(1, 1, 0), new Point3d(0, 1, 0), new Point3d(0, 0, 0) });
             Assert.Contains(Refused, Solve(new ggCreateFrameSectionDesignerShapePolygon(), square, "Poly").Messages);

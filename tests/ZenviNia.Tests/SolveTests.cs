@@ -169,9 +169,20 @@ namespace ZenviNia.Tests
         [Fact]
         public void SolverOptionsTakeParallelRunsUpToEight()
         {
-            string output = HostRun.Definition("nine fensaNoSolverOptions 0=0 1=0 2=9", "eight fensaNoSolverOptions 0=1 1=2 2=8 4=3");
+            string output = HostRun.Definition("nine fensaNoSolverOptions 0=0 1=0 2=9", "eight fensaNoSolverOptions 0=1 1=2 \"Parallel Runs=8\" \"Max Response File Size=5\" \"Analysis Threads=3\"");
             Assert.Contains("Parallel Runs of 9 is outside of allowable range [0,8]", output);
-            Assert.Contains("Solver Options: Solver: Advanced\nProcess Separate\n# Parallel Runs 8\n#File byes -1\nT 3", output.Replace("\r", ""));
+            Assert.Contains("Solver Options: Solver: Advanced\nProcess Separate\n# Parallel Runs 8\n#File byes 5\nT 3", output.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void NonLinearCaseTakesItsSolutionOptionsAndLoadApplication()
+        {
+            object pattern = LoadTests.Solve(new fensaNoLoadPattern(), "DEAD")[0];
+            object control = LoadTests.Solve(new ssiFullLoadApplicationControl(), LoadTests.Solve(new ggCreateOrFindPoint(), new Point3d(0, 0, 0))[0])[0];
+            object options = LoadTests.Solve(new fensaNoNonLinearSolOptions())[0];
+            SAPLoadCaseNonLinear built = (SAPLoadCaseNonLinear)((GH_AnalysisCaseNL)LoadTests.Solve(new fensaNoAnalysisNonLinear(), "NL", null, null, null, options, control, null, null, null, pattern)[0]).Value;
+            Assert.Same(((GH_NonLinearSolutionOptions)options).Value, built.mSolutionOptions);
+            Assert.Same(((GH_FullLoadApplicationControl)control).Value, built.mLoadApplication);
         }
 
         [Fact]

@@ -261,7 +261,7 @@ namespace ZenviNia.GH
             pManager.AddTextParameter("Material Profile Mapping File", "M", "Optional (Default = None) file mapping IFC material names to sectional profile (sectional dimensions/elliptical override)", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Profile Profile Mapping File", "P", "Optional (Default = None) file mapping IFC profile names to sectional profile (sectional dimensions/elliptical override)", GH_ParamAccess.item, "");
 
-            pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = pManager[12].Optional = pManager[13].Optional = true;
+            pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = pManager[8].Optional = pManager[9].Optional = pManager[10].Optional = pManager[11].Optional = pManager[12].Optional = pManager[13].Optional = true;
             // These lists are flattened, so tree structure is ignored and every item counts as one
             // filter.
             pManager[11].DataMapping = pManager[12].DataMapping = GH_DataMapping.Flatten;

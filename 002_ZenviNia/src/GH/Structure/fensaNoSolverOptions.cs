@@ -32,11 +32,11 @@ namespace ZenviNia.GH.Structure
             pManager.AddIntegerParameter("Process", "P", "Solver Option " + "Process" + ", enumeration of type " + ggGHBasic.createOptionString(processes), GH_ParamAccess.item, 0);
             ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, processes);
 
-            pManager.AddIntegerParameter("Max Threads", "T", "Solver Option " + "Max Threads", GH_ParamAccess.item);
+            pManager.AddIntegerParameter("Parallel Runs", "R", "Solver Option " + "Parallel Runs", GH_ParamAccess.item);
             // Indexes 2 to 5 are optional, so each setting below is applied only when its input
             // has data.
-            pManager.AddIntegerParameter("Parallel Runs", "P", "Solver Option " + "Max Threads", GH_ParamAccess.item);
-            pManager.AddIntegerParameter("Cores Analysis", "C", "Solver Option " + "Max Threads", GH_ParamAccess.item);
+            pManager.AddIntegerParameter("Max Response File Size", "F", "Solver Option " + "Max Response File Size", GH_ParamAccess.item);
+            pManager.AddIntegerParameter("Analysis Threads", "T", "Solver Option " + "Analysis Threads", GH_ParamAccess.item);
             pManager.AddGenericParameter("Load Case Override", "O", "Load case to analyse regardless of model selection", GH_ParamAccess.item);
             pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = true;
         }

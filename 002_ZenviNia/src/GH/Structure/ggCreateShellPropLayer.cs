@@ -49,8 +49,7 @@ namespace ZenviNia.GH.Structure
 
         int iType = 0;
         int nip = 0;
-        // iType is reused for the S11, S22 and S12 reads; those inputs have defaults, so input 3
-        // does not set the final behaviours.
+        // iType sets the layer's type, then is reused for the S11, S22 and S12 reads.
         DA.GetData(3, ref iType);
         IGH_Goo ob = null;
         if (!DA.GetData(5, ref ob))
@@ -72,7 +71,7 @@ namespace ZenviNia.GH.Structure
           }
         }
         double scale = SolviFen.SolviFen.mScaleFromCAD;
-        e l = new e(name, thickness * scale, offset * scale, matname);
+        e l = new e(name, offset * scale, thickness * scale, matname) { Type = (e.ShellType)iType };
         // Each optional value is set only when read, so the layer keeps its own defaults
         // otherwise.
         if (DA.GetData(4, ref nip))

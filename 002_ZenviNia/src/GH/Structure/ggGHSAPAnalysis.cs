@@ -218,14 +218,12 @@ namespace ZenviNia.GH.Structure
 
                 SAPFullLoadApplicationControl loadCtrl = null;
                 GH_FullLoadApplicationControl gh_loadCtrl = null;
-                // LoadApplication is registered at index 5 and Sequence at index 4, so index 4
-                // here reads the Sequence parameter. Each read must match its registered position.
-                if (DA.GetData(4, ref gh_loadCtrl))
+                if (DA.GetData(5, ref gh_loadCtrl))
                     loadCtrl = gh_loadCtrl.Value;
 
                 SAPNonLinearSolutionOptions seqValues = null;
                 GH_NonLinearSolutionOptions gh_nonLinOpts = null;
-                if (DA.GetData(5, ref gh_nonLinOpts))
+                if (DA.GetData(4, ref gh_nonLinOpts))
                     seqValues = gh_nonLinOpts.Value;
 
                 SAPTargetForceOptions targets = null;
