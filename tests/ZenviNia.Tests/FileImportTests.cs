@@ -39,6 +39,11 @@ namespace ZenviNia.Tests
             Assert.Equal(new[] { 2, 3, 4 }, model.mData.mSAPAreas[2].mNodes);
             StructTapIProperties shape = (StructTapIProperties)model.mData.mSections.getByName("W10").mStructProperty;
             Assert.Equal("I:250x200x200x8x12x12", shape.ToString());
+            // Box, channel and angle rows give the web thickness (tw=) as the web's and tf= as the flanges'.
+            Assert.Equal("RHS h=200, b=100, tw=10, tf=12", model.mData.mSections.getByName("B1").mStructProperty.ToString());
+            Assert.Equal("C == 200X75X6X10", model.mData.mSections.getByName("C1").mStructProperty.ToString());
+            StructAngleProperties angle = (StructAngleProperties)model.mData.mSections.getByName("L1").mStructProperty;
+            Assert.Equal(new[] { 7.0, 9.0 }, new[] { angle.tw, angle.tf });
 
             Point3d[] points = doc.Objects.OfType<PointObject>().Select(p => p.PointGeometry.Location).ToArray();
             Assert.Equal(new[] { new Point3d(0, 0, 0), new Point3d(4000, 0, 0), new Point3d(4000, 3000, 250), new Point3d(0, 3000, 0) }, points);

@@ -262,7 +262,7 @@ namespace ZenviNia.Structure.SAP
                         if(t1==0 || t2==0)
                             section.mStructProperty = new StructRectProperties(name, depth, width);
                         else
-                            section.mStructProperty = new StructRHSProperties(name, depth, width, t1, t2);
+                            section.mStructProperty = new StructRHSProperties(name, depth, width, t2, t1);
                         section.mParseDef = false;
                         section.initSection(false);
                         return section;
@@ -313,7 +313,7 @@ namespace ZenviNia.Structure.SAP
                             else if (words[i].StartsWith("tf=", true, CultureInfo.CurrentCulture))
                                 tflange = double.Parse(words[i].Substring(3)) * factor;
                         }
-                        section.mStructProperty = new StructChannelProperties(name, depth, width, tflange, tweb);
+                        section.mStructProperty = new StructChannelProperties(name, depth, width, tweb, tflange);
                         section.mParseDef = false;
                         section.initSection(false);
                         return section;
@@ -333,7 +333,7 @@ namespace ZenviNia.Structure.SAP
                             else if (words[i].StartsWith("tf=", true, CultureInfo.CurrentCulture))
                                 tflange = double.Parse(words[i].Substring(3)) * factor;
                         }
-                        section.mStructProperty = new StructAngleProperties(name, depth, width, tflange, tweb);
+                        section.mStructProperty = new StructAngleProperties(name, depth, width, tweb, tflange);
                         section.mParseDef = false;
                         section.initSection(false);
                         return section;
