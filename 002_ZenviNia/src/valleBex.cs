@@ -293,14 +293,14 @@ namespace ZenviNia
 
 
         /// <summary>
-        /// Invokes a public static FromString(string) on the type; settings fields that are not
-        /// strings need this method to be read back.
+        /// Invokes a public static FromString(string) on the type; without one, an enum is parsed
+        /// by name and a number or bool converted in the invariant culture.
         /// </summary>
         public static object FromString(Type type, string value)
         {
             MethodInfo method = type.GetMethod("FromString", new Type[] { typeof(string) });
             if (method == null)
-                throw new InvalidOperationException("Missing instance or static method 'ZenviNia.FromString(string)'");
+                return type.IsEnum ? Enum.Parse(type, value) : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
             return method.Invoke(null, new object[] { value });
         }
 

@@ -38,20 +38,20 @@ namespace ZenviNia.Tests
         {
             FileImportPlugIn plugIn = LoadedPlugIn();
             StructDocOptions kept = StructureModel.mDocOptions;
-            string axis = kept.strColAxis;
             try
             {
-                StructureModel.mDocOptions.strColAxis = "Top";
+                StructureModel.mDocOptions = new StructDocOptions("") { strColAxis = "Top", dNodeTol = 0.25, optDrawNodes = false };
                 BinaryArchiveWriter archive = new BinaryArchiveWriter();
                 Assert.True(plugIn.CallWriteDocument(RhinoDoc.ActiveDoc, archive, new FileWriteOptions()));
                 Assert.False(plugIn.CallWriteDocument(RhinoDoc.ActiveDoc, new BinaryArchiveWriter(), new FileWriteOptions { FileVersion = 2 }));
                 StructureModel.mDocOptions = new StructDocOptions("");
                 plugIn.CallReadDocument(RhinoDoc.ActiveDoc, new BinaryArchiveReader(archive.ToArray()), new FileReadOptions());
                 Assert.Equal("Top", StructureModel.mDocOptions.strColAxis);
+                Assert.Equal(0.25, StructureModel.mDocOptions.dNodeTol);
+                Assert.False(StructureModel.mDocOptions.optDrawNodes);
             }
             finally
             {
-                kept.strColAxis = axis;
                 StructureModel.mDocOptions = kept;
             }
         }
