@@ -151,7 +151,7 @@ namespace ZenviNia
         {
             try
             {
-                string str = OptionsHost.Current.Options.SaveAppSettingsFile(ggGHConstants.AppName);
+                string str = OptionsHost.Current.Options.SaveAppSettingsFile(AppStrings.kAppName);
                 valleBex.printMessage("Settings saved: " + str);
             }
             catch (Exception ex)

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using LicenseServer;
 using Xunit;
 using ZenviNia.Ifc;
@@ -34,33 +36,55 @@ namespace ZenviNia.Tests
             Assert.StartsWith("No licence found", refusal.Message);
         }
 
+        /// <summary>Runs a job given this machine's settings file, and puts back what was there.</summary>
+        static void KeepingSettings(Action<string> job)
+        {
+            string file = new StructDocOptions("").appPath(AppStrings.kAppName);
+            byte[] kept = File.Exists(file) ? File.ReadAllBytes(file) : null;
+            try
+            {
+                job(file);
+            }
+            finally
+            {
+                if (kept == null)
+                    File.Delete(file);
+                else
+                    File.WriteAllBytes(file, kept);
+            }
+        }
+
         /// <summary>The licence server setting of this machine's settings file points at the refusing server.</summary>
         [Fact]
         public void LicenceServerRefusesRequests()
         {
-            MelmeBexOptions options = new MelmeBexOptions();
-            string[] files = { options.appPath(AppStrings.kAppName), options.appPath(ggGHConstants.AppName) };
-            byte[][] kept = Array.ConvertAll(files, f => File.Exists(f) ? File.ReadAllBytes(f) : null);
             using (RefusingLicenseServer server = RefusingLicenseServer.Start(0))
-            {
-                try
+                KeepingSettings(file =>
                 {
-                    File.WriteAllText(files[0], "<MelmeBexOptions><licenseServer>" + server.Address + "</licenseServer></MelmeBexOptions>");
+                    File.WriteAllText(file, "<MelmeBexOptions><licenseServer>" + server.Address + "</licenseServer></MelmeBexOptions>");
                     string output = HostRun.Main("command", "welreLixZZLicenseRequest").Replace("\r", "");
                     Assert.Contains("Licence server: Refused: this server issues no licence", output);
                     output = HostRun.Main("command", "welreLixZZLicenseUpdate").Replace("\r", "");
                     Assert.Contains("Licence server: Refused: this server issues no licence", output);
                     Assert.Contains("welreLixZZLicenseUpdate: Failure", output);
-                }
-                finally
-                {
-                    for (int i = 0; i < files.Length; i++)
-                        if (kept[i] == null)
-                            File.Delete(files[i]);
-                        else
-                            File.WriteAllBytes(files[i], kept[i]);
-                }
-            }
+                });
+        }
+
+        /// <summary>A licence server the program saved (a port of this machine where nothing listens) is used at the next start.</summary>
+        [Fact]
+        public void SavedLicenceServerIsUsedAtTheNextStart()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string address = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/JalmeMex";
+            listener.Stop();
+            KeepingSettings(file =>
+            {
+                HostRun.Main();
+                OptionsHost.Current.Options.licenseServer = address;
+                GGRhinoUtil.Instance.SaveAppSettings();
+                Assert.Contains("Licence server not reached at " + address, HostRun.Main("command", "welreLixZZLicenseRequest"));
+            });
         }
     }
 }

@@ -21,7 +21,7 @@ namespace ZenviNia.Tests
         {
             string output = HostRun.Main();
             Assert.Contains("Load ggPluginAssembly {02916f47-2a5b-4c6a-ae08-e739c66000b8}: Success", output);
-            Assert.EndsWith("ZenviNia.settings\n", output.Replace("\r", ""));
+            Assert.EndsWith("APP_NAME.settings\n", output.Replace("\r", ""));
             Assert.Contains("Settings saved: ", output);
         }
 
@@ -67,7 +67,7 @@ namespace ZenviNia.Tests
         public void CommandsRun()
         {
             Assert.Contains("ZenviNia.Rhino, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null Version 1.0.0.0\nwelreLixVersion: Success", HostRun.Main("command", "welreLixVersion").Replace("\r", ""));
-            Assert.Contains("ZenviNia.settings\nwelreLixSaveSettings: Success", HostRun.Main("command", "welreLixSaveSettings").Replace("\r", ""));
+            Assert.Contains("APP_NAME.settings\nwelreLixSaveSettings: Success", HostRun.Main("command", "welreLixSaveSettings").Replace("\r", ""));
             Assert.Contains("Model file: (no answer, cancelled)\nggImportCSiBridge: Failure", HostRun.Main("command", "ggImportCSiBridge").Replace("\r", ""));
         }
 
