@@ -183,6 +183,18 @@ namespace ZenviNia.Tests
             Assert.Equal("DECK", op.mObjectName);
         }
 
+        /// <summary>Beside nodes the document watcher solves in stages (locked, then expired); the stage operations then solve and say what they lack.</summary>
+        [Fact]
+        public void StageOperationsSolveInStagesBesideNodes()
+        {
+            string run = HostRun.Definition(
+                "a ggCreateOrFindPoint Point=0,0,0",
+                "load ggCreateStageOpLoad StageOperation=x",
+                "prop ggCreateStageOpChangeFrameProp Group=x");
+            Assert.Contains("warning: Input parameter LoadCases failed to collect data", run);
+            Assert.Contains("warning: Input parameter FP failed to collect data", run);
+        }
+
         [Fact]
         public void ModalAppliedLoadTakesItsTypeFromItsInputs()
         {

@@ -35,5 +35,15 @@ namespace ZenviNia.Tests
             Assert.Equal(30e6, ((SapMaterialParamsConcrete)((GH_MaterialParams)concrete[0]).Value).mCompressiveCylinderStrength);
             Assert.Contains("Invalid friction angle", concrete.Messages);
         }
+
+        [Fact]
+        public void LinkCurveKeepsForcesAndDisplacementsApart()
+        {
+            Solved link = Solve(new ggLinkPropDirParamsMultiLinear(), 1.0, 0.0, true, new object[] { -0.02, 0.0, 0.01, 0.02 }, new object[] { -100.0, 0.0, 100.0 });
+            SAPForceDeformationDefinition curve = ((GH_LinkPropDirParamsMultiLinear)link[0]).Value.forceDeformationDefinition;
+            Assert.Equal(new[] { -100.0, 0, 100 }, curve.mForces);
+            Assert.Equal(new[] { -0.02, 0, 0.01 }, curve.mDisplacements);
+            Assert.Equal("Displacements and Forces lists have different numbers of entries", link.Messages);
+        }
     }
 }

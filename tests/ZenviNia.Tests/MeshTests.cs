@@ -3,7 +3,9 @@ using System.Linq;
 using Rhino;
 using Rhino.Geometry;
 using Xunit;
+using ZenviNia.GH.Structure;
 using ZenviNia.Ifc;
+using ZenviNia.Structure.SAP;
 
 namespace ZenviNia.Tests
 {
@@ -37,6 +39,15 @@ namespace ZenviNia.Tests
             Assert.Contains("Options: SAP2000 mesh options: Mesh Option: PERIMPOINTS", output);
             Assert.Contains("SAPMeshOptionsParam: SAP2000 mesh options: Mesh Option: GENDIVIDE", output);
             Assert.Contains("Options: ZenviNia.Structure.Options2D", output);
+        }
+
+        /// <summary>The general divide takes its maximum size as the divide size and its minimum as the sub-mesh size, as its sibling does.</summary>
+        [Fact]
+        public void GeneralDivideKeepsMaximumAndMinimumSizes()
+        {
+            SAPMeshOptions options = ((GH_SAPMeshOptions)LoadTests.Solve(new ssiAreaMeshGeneralDivide(), 0.5, 2.0)[0]).Value;
+            double scale = SolviFen.SolviFen.mScaleFromCAD;
+            Assert.Equal(new[] { 2 * scale, 0.5 * scale }, new[] { options.mMaxSizeGeneral, options.mSubMeshSize });
         }
 
         /// <summary>Finite elements are meshed on a shell property, whose allocation the licence refuses; the meshers then get nothing.</summary>

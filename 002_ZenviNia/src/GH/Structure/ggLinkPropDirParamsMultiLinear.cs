@@ -74,12 +74,12 @@ namespace ZenviNia.GH.Structure
                 DA.GetData(6, ref YieldPoint); DA.GetData(7, ref R1); DA.GetData(8, ref R2); DA.GetData(9, ref R3);
                 DA.GetData(10, ref RuleExp);
             }
-            // Differing list lengths only raise a warning. The definition is still built from both
-            // lists as given.
+            // Differing list lengths raise a warning. The definition takes a point per force, so
+            // extra displacements are left out (more forces than displacements throws).
             if (disps.Count != forces.Count)
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Displacements and Forces lists have different numbers of entries");
             // The force-deformation definition is always created, even when both lists are empty.
-            SAP.SAPForceDeformationDefinition fd = new SAP.SAPForceDeformationDefinition(disps, forces);
+            SAP.SAPForceDeformationDefinition fd = new SAP.SAPForceDeformationDefinition(forces, disps);
             SAP.SAPSectMultiLinearLink.MultiLinearDirParameters mp = new SAP.SAPSectMultiLinearLink.MultiLinearDirParameters(Ke, Ce, nonLinear, fd, t, YieldPoint, R1, R2, R3, RuleExp);
             DA.SetData(0, new GH_LinkPropDirParamsMultiLinear(mp));
         }

@@ -84,7 +84,7 @@ namespace ZenviNia.GH.Structure
 		}
 		public override void ClearData()
 		{
-
+			base.ClearData();
 		}
 		public override bool Write(GH_IO.Serialization.GH_IWriter writer)
 		{
@@ -180,7 +180,7 @@ namespace ZenviNia.GH.Structure
 		}
 		public override void ClearData()
 		{
-
+			base.ClearData();
 		}
 		public override bool Write(GH_IO.Serialization.GH_IWriter writer)
 		{

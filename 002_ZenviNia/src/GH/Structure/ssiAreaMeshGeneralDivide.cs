@@ -87,7 +87,7 @@ namespace ZenviNia.GH.Structure
             DA.GetData(6, ref oCheckLinesAreSeparated);
             // Sizes are converted from CAD to model units here, e.g. a MinSize of 500 with a scale
             // of 0.001 becomes 0.5; the four flags are passed on unchanged.
-            ZenviNia.Structure.SAP.SAPMeshOptions atts = ZenviNia.Structure.SAP.SAPMeshOptions.GeneralAreaDivide(pts, (oMinSize as Grasshopper.Kernel.Types.GH_Number).Value * SolviFen.SolviFen.mScaleFromCAD, oMaxSize.Value * SolviFen.SolviFen.mScaleFromCAD, oExistingMap.Value, oSkipArea.Value, oCheckPointsOnArea.Value, oCheckLinesAreSeparated.Value);
+            ZenviNia.Structure.SAP.SAPMeshOptions atts = ZenviNia.Structure.SAP.SAPMeshOptions.GeneralAreaDivide(pts, oMaxSize.Value * SolviFen.SolviFen.mScaleFromCAD, (oMinSize as Grasshopper.Kernel.Types.GH_Number).Value * SolviFen.SolviFen.mScaleFromCAD, oExistingMap.Value, oSkipArea.Value, oCheckPointsOnArea.Value, oCheckLinesAreSeparated.Value);
             DA.SetData(0, new GH_SAPMeshOptions(atts));
         }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer)
