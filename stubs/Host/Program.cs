@@ -207,7 +207,7 @@ namespace Host
             return param;
         }
 
-        /// <summary>A bool, integer, number, point x,y,z, or else the text.</summary>
+        /// <summary>A bool, integer, number, point x,y,z, polyline curve of points joined by '/', or else the text.</summary>
         static object Value(string text)
         {
             bool flag;
@@ -222,6 +222,9 @@ namespace Host
             double[] xyz = text.Split(',').Select(s => double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? number : double.NaN).ToArray();
             if (xyz.Length == 3 && !xyz.Any(double.IsNaN))
                 return new Point3d(xyz[0], xyz[1], xyz[2]);
+            string[] corners = text.Split('/');
+            if (corners.Length > 1 && corners.All(corner => Value(corner) is Point3d))
+                return new PolylineCurve(corners.Select(corner => (Point3d)Value(corner)));
             return text;
         }
 
