@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
@@ -115,8 +116,9 @@ namespace Host
         static readonly Dictionary<Type, GH_LoadingInstruction> priorityLoads = new Dictionary<Type, GH_LoadingInstruction>();
 
         /// <summary>
-        /// Runs the component assembly's priority loaders (once), then builds the definition (a line a component:
-        /// name, class name, input=value...) in a document, solves it and prints every output and message.
+        /// Runs the component assembly's priority loaders (once), then builds the definition (a line a component or
+        /// parameter: name, class name, input=value...) in a document, solves it and prints every output and message.
+        /// Then each line "menu NAME ITEM" clicks the item in the object's context menu, solves again and prints again.
         /// </summary>
         static int Run(Assembly core, string definition)
         {
@@ -130,7 +132,8 @@ namespace Host
                     return 1;
             }
             GH_Document doc = new GH_Document();
-            List<KeyValuePair<string, GH_Component>> components = new List<KeyValuePair<string, GH_Component>>();
+            List<KeyValuePair<string, IGH_ActiveObject>> objects = new List<KeyValuePair<string, IGH_ActiveObject>>();
+            List<KeyValuePair<IGH_ActiveObject, List<string>>> clicks = new List<KeyValuePair<IGH_ActiveObject, List<string>>>();
             string[] lines = File.ReadAllLines(definition);
             for (int n = 0; n < lines.Length; n++)
             {
@@ -138,37 +141,47 @@ namespace Host
                 if (words.Count == 0)
                     continue;
                 string where = definition + ":" + (n + 1) + ": ";
-                Type type = words.Count < 2 ? null : Types(core).FirstOrDefault(t => (t.Name == words[1] || t.FullName == words[1]) && t.IsSubclassOf(typeof(GH_Component)) && !t.IsAbstract);
+                if (words[0] == "menu" && words.Count == 3)
+                {
+                    string[] names = words[1].Split('.');
+                    IGH_ActiveObject target = objects.FirstOrDefault(o => o.Key == names[0]).Value;
+                    if (target != null && names.Length > 1)
+                        target = Find(Params(target, true), names[1]) ?? Find(Params(target, false), names[1]);
+                    if (target == null)
+                        return Fail(where + "no component or parameter " + words[1]);
+                    clicks.Add(new KeyValuePair<IGH_ActiveObject, List<string>>(target, words));
+                    continue;
+                }
+                Type type = words.Count < 2 ? null : Types(core).FirstOrDefault(t => (t.Name == words[1] || t.FullName == words[1]) && typeof(IGH_ActiveObject).IsAssignableFrom(t) && !t.IsAbstract);
                 if (type == null)
-                    return Fail(where + "no component class " + (words.Count < 2 ? "given" : words[1]));
-                GH_Component component = (GH_Component)Activator.CreateInstance(type);
-                doc.AddObject(component, false);
+                    return Fail(where + "no component or parameter class " + (words.Count < 2 ? "given" : words[1]));
+                IGH_ActiveObject obj = (IGH_ActiveObject)Activator.CreateInstance(type);
+                doc.AddObject(obj, false);
                 foreach (string input in words.Skip(2))
                 {
                     int equals = input.IndexOf('=');
-                    IGH_Param target = equals > 0 ? Find(component.Params.Input, input.Substring(0, equals)) : null;
+                    IGH_Param target = equals > 0 ? Find(Params(obj, true), input.Substring(0, equals)) : null;
                     if (target == null)
                         return Fail(where + "no input " + input);
                     string value = input.Substring(equals + 1);
                     int dot = value.IndexOf('.');
-                    GH_Component other = dot > 0 ? components.FirstOrDefault(c => c.Key == value.Substring(0, dot)).Value : null;
-                    IGH_Param source = other != null ? Find(other.Params.Output, value.Substring(dot + 1)) : Literal(doc, value);
+                    IGH_ActiveObject other = dot > 0 ? objects.FirstOrDefault(o => o.Key == value.Substring(0, dot)).Value : null;
+                    IGH_Param source = other != null ? Find(Params(other, false), value.Substring(dot + 1)) : Literal(doc, value);
                     if (source == null)
                         return Fail(where + "no output " + value);
                     target.AddSource(source);
                 }
-                components.Add(new KeyValuePair<string, GH_Component>(words[0], component));
+                objects.Add(new KeyValuePair<string, IGH_ActiveObject>(words[0], obj));
             }
             Instances.DocumentServer.AddDocument(doc);
             doc.NewSolution(false);
-            foreach (KeyValuePair<string, GH_Component> entry in components)
+            Print(objects);
+            foreach (KeyValuePair<IGH_ActiveObject, List<string>> click in clicks)
             {
-                Console.WriteLine(entry.Key + " (" + entry.Value.GetType().Name + ")");
-                foreach (IGH_Param output in entry.Value.Params.Output)
-                    Console.WriteLine("  " + output.Name + ": " + Values(output));
-                Messages("  ", entry.Value);
-                foreach (IGH_Param input in entry.Value.Params.Input)
-                    Messages("  " + input.Name + " ", input);
+                Console.WriteLine(string.Join(" ", click.Value));
+                Click((GH_DocumentObject)click.Key, click.Value[2]);
+                doc.NewSolution(false);
+                Print(objects);
             }
             Instances.DocumentServer.RemoveDocument(doc);
             return 0;
@@ -178,6 +191,65 @@ namespace Host
         {
             Console.WriteLine(message);
             return 1;
+        }
+
+        /// <summary>The inputs or outputs of a component; a parameter placed on its own has no inputs and is its own output.</summary>
+        static List<IGH_Param> Params(IGH_ActiveObject obj, bool inputs)
+        {
+            GH_Component component = obj as GH_Component;
+            if (component != null)
+                return inputs ? component.Params.Input : component.Params.Output;
+            return inputs ? new List<IGH_Param>() : new List<IGH_Param> { (IGH_Param)obj };
+        }
+
+        static void Print(List<KeyValuePair<string, IGH_ActiveObject>> objects)
+        {
+            foreach (KeyValuePair<string, IGH_ActiveObject> entry in objects)
+            {
+                Console.WriteLine(entry.Key + " (" + entry.Value.GetType().Name + ")");
+                foreach (IGH_Param output in Params(entry.Value, false))
+                    Console.WriteLine("  " + output.Name + ": " + Values(output));
+                Messages("  ", entry.Value);
+                foreach (IGH_Param input in Params(entry.Value, true))
+                    Messages("  " + input.Name + " ", input);
+            }
+        }
+
+        /// <summary>
+        /// Opens the object's context menu as the add-on does, then takes the items of the path (texts joined by '>') in
+        /// turn: opens one that holds a sub-menu or control, clicks any other. Prints what the menu or a handler throws.
+        /// </summary>
+        static void Click(GH_DocumentObject obj, string path)
+        {
+            List<ToolStripDropDown> menus = new List<ToolStripDropDown>();
+            try
+            {
+                menus.Add(new ContextMenuStrip());
+                obj.AppendAdditionalMenuItems(menus[0]);
+                menus[0].Show(0, 0);
+                foreach (string text in path.Split('>'))
+                {
+                    ToolStripMenuItem item = menus.Last().Items.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Text == text);
+                    if (item == null)
+                    {
+                        Console.WriteLine("  no menu item " + text);
+                        break;
+                    }
+                    if (!item.HasDropDownItems)
+                        item.PerformClick();
+                    else
+                    {
+                        item.ShowDropDown();
+                        menus.Add(item.DropDown);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("  " + e.GetType().Name + ": " + e.Message);
+            }
+            foreach (ToolStripDropDown menu in Enumerable.Reverse(menus))
+                menu.Dispose();
         }
 
         /// <summary>The words of a line, split at spaces outside double quotes; a line starting with # holds none.</summary>

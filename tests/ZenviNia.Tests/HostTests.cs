@@ -1,3 +1,4 @@
+using CSiAPIv1;
 using Xunit;
 
 namespace ZenviNia.Tests
@@ -9,6 +10,17 @@ namespace ZenviNia.Tests
         {
             string run = HostRun.Definition("slab fensaNoCreateArea Outline=0,0,0/6,0,0/6,4,0/0,4,0/0,0,0 Name=S1");
             Assert.Contains("slab (fensaNoCreateArea)\n  ZenviNia: (none)\n  Nodes: (none)\n  error: Unable to allocate SAP Area for area S1\n", run.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void BakeMenuStartsANewModelAndRefusesIfc()
+        {
+            cOAPI before = new Helper().GetObject("");
+            string run = HostRun.Definition("bake fensaNoBakeModel", "menu bake \"New SAP Model\"", "menu bake \"Write to Industry Foundation Class (IFC) File>IFC 4\"");
+            cOAPI started = new Helper().GetObject("");
+            Assert.NotSame(before, started);
+            Assert.True(started.IsVisible);
+            Assert.Contains("menu bake Write to Industry Foundation Class (IFC) File>IFC 4\n  Exception: " + LoadTests.Refused, run.Replace("\r", ""));
         }
     }
 }

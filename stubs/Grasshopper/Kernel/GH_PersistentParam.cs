@@ -116,5 +116,13 @@ namespace Grasshopper.Kernel
         protected virtual GH_GetterResult Prompt_Singular(ref T value) { return GH_GetterResult.cancel; }
         protected virtual GH_GetterResult Prompt_Plural(ref List<T> values) { return GH_GetterResult.cancel; }
         protected virtual ToolStripMenuItem Menu_CustomSingleValueItem() { return null; }
+
+        /// <summary>The menu's item that sets one value, when the parameter makes its own (the other value items are left out).</summary>
+        public override void AppendAdditionalMenuItems(ToolStripDropDown menu)
+        {
+            ToolStripMenuItem single = Menu_CustomSingleValueItem();
+            if (single != null)
+                menu.Items.Add(single);
+        }
     }
 }
