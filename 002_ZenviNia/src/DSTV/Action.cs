@@ -32,11 +32,11 @@ namespace ZenviNia.DSTV
         {
         }
         /// <summary>
-        /// The description is written first and the number is not written at all, while Parse reads
-        /// the description and then the number. A written record therefore does not share the field
-        /// layout Parse expects.
+        /// The description is written first and then the number, in the order in which Parse reads
+        /// them, with the texts quoted as StripString reads them. A written record therefore shares
+        /// the field layout Parse expects.
         /// </summary>
-        protected override string BuildStringSTEP() { return "Action(" + mDescription + ", " + mDate + ", " + mType.ToString() + ", " + ParserSTEP.DoubleOptionalToString(mActionX) + ", " + ParserSTEP.DoubleOptionalToString(mActionY) + ", " + ParserSTEP.DoubleOptionalToString(mActionZ) + ", " + ParserSTEP.DoubleOptionalToString(mPartialFactor) + ", " + mCREATOR + ")"; }
+        protected override string BuildStringSTEP() { return "'" + mDescription + "', " + ParserSTEP.IntOptionalToString(mNR) + ", '" + mDate + "', " + mType.ToString() + ", " + ParserSTEP.DoubleOptionalToString(mActionX) + ", " + ParserSTEP.DoubleOptionalToString(mActionY) + ", " + ParserSTEP.DoubleOptionalToString(mActionZ) + ", " + ParserSTEP.DoubleOptionalToString(mPartialFactor) + ", '" + mCREATOR + "'"; }
         internal static Action Parse(string str)
         {
             Action action = new Action();
