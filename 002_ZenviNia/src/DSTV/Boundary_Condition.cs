@@ -99,8 +99,10 @@ namespace ZenviNia.DSTV
                         bc.UY = support.Y;
                     }
                     if (support.Z > 0)
+                    {
                         bc.KeyUZ = ConditionKeyword.FEDER_TYP;
-                    bc.UZ = support.Z;
+                        bc.UZ = support.Z;
+                    }
                     if (support.XX > 0)
                     {
                         bc.KeyMX = ConditionKeyword.FEDER_TYP;
@@ -132,7 +134,7 @@ namespace ZenviNia.DSTV
             if (con == ConditionKeyword.LAGER_TYP)
                 ret += constrained ? "-" : "0.0";
             else
-                ret += val.ToString();
+                ret += val.ToString(System.Globalization.CultureInfo.InvariantCulture);
             return ret + ")  ";
         }
         protected override string BuildStringSTEP()
