@@ -36,6 +36,7 @@ namespace ZenviNia.DSTV
             ans += "'<PreprocessorVersion>','<OriginatingSystem>','<Authorization>');";
             ans += Environment.NewLine + "FILE_SCHEMA(('IFC4'));";
             ans += Environment.NewLine + "ENDSEC;";
+            ans += Environment.NewLine + "DATA;";
             return ans;
         }
         internal string bhFileEnd() { return Environment.NewLine + "ENDSEC;" + Environment.NewLine + "END-ISO-10303-21;"; }
@@ -129,7 +130,7 @@ namespace ZenviNia.DSTV
                                 }
                             }
                             line += extension;
-                            line.Trim();
+                            line = line.Trim();
                         }
                         else
                         {
