@@ -139,7 +139,7 @@ namespace ZenviNia.GH.Structure
         {
             return false;
         }
-        public override bool CastTo<T>(out T target)
+        public override bool CastTo<T>(ref T target)
         {
             // Casts first to the Grasshopper mesh wrapper, then to a plain RhinoCommon mesh. The
             // Rhino mesh path hands out the wrapped instance itself, not a copy.
@@ -352,9 +352,9 @@ namespace ZenviNia.GH.Structure
             pManager.AddNumberParameter("Radial Gyration Zz", "rZZ", "Radial Gyration Zz on LRFD/ASD Steel Section Designer", GH_ParamAccess.item);
             pManager.AddNumberParameter("Radial Gyration Yy", "rYY", "Radial Gyration Yy on LRFD/ASD Steel Section Designer", GH_ParamAccess.item);
             pManager.AddGenericParameter("Section Modifiers", "Mod", "Section Modifiers (Optional)", GH_ParamAccess.item);
-            // Index 16 is the section modifiers input. It is the only numbered input marked
-            // optional here, and the name is optional through its own parameter.
-            pManager[16].Optional = true;
+            // Index 1 is the material and index 16 the section modifiers input. They are the only
+            // numbered inputs marked optional here, and the name is optional through its own parameter.
+            pManager[1].Optional = pManager[16].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
@@ -372,11 +372,9 @@ namespace ZenviNia.GH.Structure
                 // supplies one, so leaving it empty means default modifiers.
                 DA.GetData(16, ref cats);
                 GH_StructMaterial gsm = null;
-                // The material is registered without being marked optional. This solve returns
-                // with no output and allocates nothing unless GetData yields a GH_StructMaterial,
-                // so a null material is never passed on from here.
-                if (!DA.GetData(1, ref gsm))
-                    return;
+                // The material is optional. Without a GH_StructMaterial the section is allocated
+                // with a null material.
+                DA.GetData(1, ref gsm);
                 // Every numeric input starts at zero, so an unconnected or empty input reaches the
                 // section as zero instead of stopping the solve.
                 GH_Number ga = new GH_Number(0), gj = new GH_Number(0), gw = new GH_Number(0), giz = new GH_Number(0), giy = new GH_Number(0);
@@ -468,7 +466,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddGenericParameter("Section Modifiers", "Mod", "Section Modifiers (Optional)", GH_ParamAccess.item);
             // Indices 3 and 4 are design type and modifiers. Inserting an input before them shifts
             // these indices and the GetData calls in SolveInstance.
-            pManager[3].Optional = pManager[4].Optional = true;
+            pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = true;
         }
 
         protected override void SolveInstance(IGH_DataAccess DA)
