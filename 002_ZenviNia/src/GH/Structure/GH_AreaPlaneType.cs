@@ -55,12 +55,11 @@ namespace ZenviNia.GH.Structure
         }
         public override bool Read(GH_IO.Serialization.GH_IReader reader)
         {
-            // Reads the chunk named "ArealPlaneType" with item "value", while Write emits
-            // "GH_AreaPlaneType" with item "Data", so a saved value is not found by this lookup.
-            GH_IReader chunk = (GH_IReader)reader.FindChunk("ArealPlaneType");
+            // Reads the chunk named "GH_AreaPlaneType" with item "Data", matching what Write emits.
+            GH_IReader chunk = (GH_IReader)reader.FindChunk("GH_AreaPlaneType");
             if (chunk != null)
             {
-                string s = chunk.GetString("value");
+                string s = chunk.GetString("Data");
                 this.Value = Parse(s);
                 return true;
             }
