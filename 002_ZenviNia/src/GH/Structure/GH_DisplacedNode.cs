@@ -22,7 +22,7 @@ namespace ZenviNia.GH.Structure
         /// <summary>
         /// Reads a.Value before the null test, so a null argument throws rather than being skipped.
         /// </summary>
-        internal GH_DisplacedNode(GH_DisplacedNode a) : base(a.Value) { if (a != null) mPoint = a.Value.Point; }
+        internal GH_DisplacedNode(GH_DisplacedNode a) : base(a.Value) { if (a != null) mPoint = a.mPoint; }
         internal Point3d mPoint;
         internal GH_DisplacedNode(StructNode a) : base(a) { if (a != null) mPoint = a.Point; }
         /// <summary>
