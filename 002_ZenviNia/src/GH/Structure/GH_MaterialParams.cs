@@ -38,8 +38,8 @@ namespace ZenviNia.GH.Structure
             pManager.AddNumberParameter("fs-", "fs-", "Final Slope", Grasshopper.Kernel.GH_ParamAccess.item, -0.01);
 
             pManager.AddBooleanParameter("Import", "Import", "Import Stress Strain Data", Grasshopper.Kernel.GH_ParamAccess.item, false);
-            // Inputs 2 (Esh) and 4 (use) may stay unconnected, and so may inputs 9 and 10.
-            pManager[2].Optional = pManager[4].Optional = true;
+            // Inputs 2 (Esh), 4 (use) and 5 (wt) may stay unconnected, and so may inputs 9 and 10.
+            pManager[2].Optional = pManager[4].Optional = pManager[5].Optional = true;
             pManager[9].Optional = pManager[10].Optional = true;
         }
         protected override void RegisterOutputParams(Grasshopper.Kernel.GH_Component.GH_OutputParamManager pManager) => pManager.AddGenericParameter("MaterialParams", "MaterialParams", "ref.MaterialParams",Grasshopper.Kernel.GH_ParamAccess.item);
@@ -125,9 +125,9 @@ namespace ZenviNia.GH.Structure
             pManager.AddNumberParameter("Epsu", "Epsu", "Strain at Ultimate", Grasshopper.Kernel.GH_ParamAccess.item, 0.2);
             pManager.AddNumberParameter("fs- nomenclature", "fs- nomenclature", "Final Slope", Grasshopper.Kernel.GH_ParamAccess.item, -0.01);
 
-            // Inputs 2, 4, 9 and 10 are optional; the unconnected weight input 5 only matters when
-            // "use" is true.
-            pManager[2].Optional = pManager[4].Optional = true;
+            // Inputs 2, 4, 5, 9 and 10 are optional; the weight input 5 is read only when "use" is
+            // true.
+            pManager[2].Optional = pManager[4].Optional = pManager[5].Optional = true;
             pManager[9].Optional = pManager[10].Optional = true;
         }
         protected override void RegisterOutputParams(Grasshopper.Kernel.GH_Component.GH_OutputParamManager pManager) => pManager.AddGenericParameter("MaterialParams", "MaterialParams", "ref.MaterialParams", Grasshopper.Kernel.GH_ParamAccess.item);
