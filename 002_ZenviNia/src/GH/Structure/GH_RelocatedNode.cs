@@ -15,7 +15,7 @@ namespace ZenviNia.GH.Structure
         internal Vector3d Displacement = Vector3d.Unset;
         internal GH_RelocatedNode() { }
         internal GH_RelocatedNode(GH_RelocatedNode a, Vector3d displacement) : base(a) { Displacement = displacement; }
-        internal GH_RelocatedNode(GH_RelocatedNode a) : base(a) { }
+        internal GH_RelocatedNode(GH_RelocatedNode a) : base(a) { Displacement = a.Displacement; }
         internal GH_RelocatedNode(StructNode a) : base(a) { }
         internal GH_RelocatedNode(StructNode a, Vector3d displacement) : base(a) { Displacement = displacement; }
         public ModifyModel GetModification()
