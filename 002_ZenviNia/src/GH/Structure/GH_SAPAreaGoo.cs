@@ -143,7 +143,7 @@ namespace ZenviNia.GH.Structure
         /// Hands out duplicates, so whoever receives the Brep cannot change the shared preview
         /// geometry. Without a Brep, no cast succeeds.
         /// </summary>
-        public override bool CastTo<T>(out T a)
+        public override bool CastTo<T>(ref T a)
         {
             if (typeof(T).IsAssignableFrom(GH_TypeLib.t_gh_brep) && mBrep != null)
             {
