@@ -94,7 +94,7 @@ namespace ZenviNia.GH.Structure
     /// Only the cached face or curve is offered, always as a duplicate so the receiver cannot alter
     /// the preview geometry.
     /// </summary>
-    public virtual bool CastTo<T>(ref T target)
+    public override bool CastTo<T>(ref T target)
     {
       if (mBrep != null)
       {
@@ -131,10 +131,10 @@ namespace ZenviNia.GH.Structure
 
     public override bool IsValid => true;
     /// <summary>
-    /// Throws when Value is null, unlike ToString which returns an empty string.
+    /// Uses ToString, which returns an empty string when Value is null.
     /// </summary>
-    public override string TypeDescription => "Profile Shape: " + this.Value.ToString();
-    public override string TypeName => "Profile Shape: " + this.Value.ToString();
+    public override string TypeDescription => "Profile Shape: " + this.ToString();
+    public override string TypeName => "Profile Shape: " + this.ToString();
 
     /// <summary>
     /// Reading and writing store nothing but report success, so saved shapes come back without
