@@ -137,7 +137,7 @@ namespace ZenviNia.GH.Structure
                     DA.GetData(3, ref bottom);
                     DA.GetData(4, ref max);
                     DA.GetData(5, ref min);
-                    DA.GetData(4, ref bothmembrane);
+                    DA.GetData(6, ref bothmembrane);
                     GH_Results2dOptions options = new GH_Results2dOptions();
                     // The options input sits at index 7 here, because of the extra Membrane input.
                     // A default options object is used when it is unconnected.
