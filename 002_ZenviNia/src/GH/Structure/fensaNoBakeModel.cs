@@ -84,10 +84,10 @@ namespace ZenviNia.GH.Structure
             if (DA.GetData(3, ref documentPath) && !string.IsNullOrEmpty(documentPath))
                 documentPath = ggGHBasic.prepareFilePath(documentPath, OnPingDocument(), ggGH.iTemplateFilter, true);
 
-            _ = DA.GetData(4, ref isM);
-            _ = DA.GetData(5, ref skipTag);
-            // The skip flag is stored as is into UpdateTag.
-            pelnoVan.UpdateTag = skipTag;
+            _ = DA.GetData(4, ref skipTag);
+            _ = DA.GetData(5, ref isM);
+            // The skip flag is stored negated into UpdateTag.
+            pelnoVan.UpdateTag = !skipTag;
             StructureAnalysisModel.BakeOptions bkOptions = new StructureAnalysisModel.BakeOptions() { DocumentPath = documentPath, TemplatePath = localSAPPath };
             bool save = false;
             _ = DA.GetData(7, ref save);
