@@ -65,13 +65,13 @@ namespace ZenviNia.GH.Structure
                 model = ggGHBasic.prepareFilePath(model, OnPingDocument(), ggGH.iTemplateFilter, true);
             // Save Options is read but unused.
             DA.GetData(3, ref saveOptions);
-            // Index 4 is Save Model, but it feeds UpdateTag. Index 6 (Options) feeds
+            // Index 6 is Run Analysis and feeds UpdateTag. Index 4 (Save Model) feeds
             // SaveModelOnBake.
-            DA.GetData(4, ref update);
+            DA.GetData(6, ref update);
             pelnoVan.UpdateTag = update;
             ZenviNia.Structure.StructureAnalysisModel.BakeOptions options = new ZenviNia.Structure.StructureAnalysisModel.BakeOptions() { DocumentPath = model, TemplatePath = template };
             bool saveMdl = false;
-            DA.GetData(6, ref saveMdl);
+            DA.GetData(4, ref saveMdl);
             options.SaveModelOnBake = saveMdl;
             DA.GetData(7, ref appDir);
             pelnoVan.ApplicationPath = appDir;
