@@ -77,13 +77,13 @@ namespace ZenviNia.GH.Structure
                 model = ggGHBasic.prepareFilePath(model, OnPingDocument(), ggGH.iTemplateFilter, true);
             // Save Options is read here but not passed to the bake options.
             DA.GetData(4, ref saveOptions);
-            // Input 5 is Save Model; its value goes to the update tag, while input 7 sets
+            // Input 7 is Run Analysis; its value goes to the update tag, while input 5 sets
             // SaveModelOnBake.
-            DA.GetData(5, ref update);
+            DA.GetData(7, ref update);
             pelnoVan.UpdateTag = update;
             ZenviNia.Structure.StructureAnalysisModel.BakeOptions options = new ZenviNia.Structure.StructureAnalysisModel.BakeOptions() { DocumentPath = model, TemplatePath = template };
             bool saveMdl = false;
-            DA.GetData(7, ref saveMdl);
+            DA.GetData(5, ref saveMdl);
             options.SaveModelOnBake = saveMdl;
             // The level is stored both on the options and on the component. A failed cast leaves
             // both at their previous values.
