@@ -77,8 +77,8 @@ namespace ZenviNia.GH.Structure
                 catch (Exception)
                 {
                 }
-                // The factor is 1 for newtons. For example, with kN, if getForceUnitFactor returns
-                // 1000, a tension of 5 is stored as 5000.
+                // The factor is 1 for newtons. For example, with kN getForceUnitFactor returns
+                // 0.001, and a tension of 5 is divided by it and stored as 5000.
                 double dLengthUnitFactor = length== Units.Force.N ? 1 : Units.getForceUnitFactor(length);
 
                 bool frame = true,  deform = false;
@@ -92,14 +92,14 @@ namespace ZenviNia.GH.Structure
                 DA.GetData(10, ref dTol);
                 // Cable types outside both groups keep the raw input value without conversion.
                 double dval = dReq;
-                // Tension types scale by the force unit factor. Sag and length types are converted
-                // from model units with mScaleFromCAD.
+                // Tension types are divided by the force unit factor. Sag and length types are
+                // converted from model units with mScaleFromCAD.
                 if (ct == SAPCableType.TensionI || ct == SAPCableType.TensionJ || ct == SAPCableType.HorizontalTension)
-                    dval = dReq * dLengthUnitFactor;
+                    dval = dReq / dLengthUnitFactor;
                 else if (ct == SAPCableType.LowVertSag || ct == SAPCableType.MaxVertSag || ct == SAPCableType.UndeformedLen)
                     dval = dReq * ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
 
-                // Weight and added load are divided by the factor rather than multiplied, unlike
+                // Weight and added load are divided by the factor, like
                 // tension.
                 ZenviNia.Structure.SAP.SAPCableAtts att = new SAPCableAtts(ct, dval, iNumSeg, dWeight/dLengthUnitFactor, dLoad / dLengthUnitFactor, frame, deform, iLoad, iLoadSub, dTol);
                 DA.SetData(0, new GH.Structure.GH_CableAtts(att));
