@@ -53,8 +53,8 @@ namespace ZenviNia.GH.Structure
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             string sLabel = "";
-            // Both default to 1. Input 5 is read into m and input 6 into n, and only m is passed
-            // on, in two positions.
+            // Both default to 1. Input 5 is read into m and input 6 into n, and both are passed
+            // on.
             int n = 1, m = 1;
             double tol = 0;
             GH_Colour gc = new GH_Colour(System.Drawing.Color.Empty);
@@ -63,7 +63,7 @@ namespace ZenviNia.GH.Structure
             DA.GetData(6, ref n);
             DA.GetData(7, ref tol);
             // An empty colour is passed, so the link gets no explicit colour.
-            StructElem.StructCurveElemAtts data = new StructElem.StructCurveElemAtts(m, sLabel, gc.Value, false, m, tol);
+            StructElem.StructCurveElemAtts data = new StructElem.StructCurveElemAtts(m, sLabel, gc.Value, false, n, tol);
             int prop = 0;
             IGH_Goo ghCurve = null, ghPoint1 = null, ghPoint2 = null;
             Point3d pt1 = Point3d.Unset, pt2 = Point3d.Unset, pt0 = Point3d.Unset;
@@ -164,9 +164,9 @@ namespace ZenviNia.GH.Structure
                                 pt0 = node1 + vec * ZenviNia.SolviFen.SolviFen.mScaleToCAD;
                             }
                         }
-                        else if (GH_Convert.ToPoint3d_Primary(ghPoint2, ref pt) || GH_Convert.ToPoint3d_Secondary(ghPoint2, ref pt) || GH_Convert.ToInt32(ghPoint2, out n2, GH_Conversion.Both))
+                        else if (GH_Convert.ToPoint3d_Primary(ghPoint2, ref pt) || GH_Convert.ToPoint3d_Secondary(ghPoint2, ref pt))
                             pt0 = pt;
-                        else
+                        else if (!GH_Convert.ToInt32(ghPoint2, out n2, GH_Conversion.Both))
                             return;
                     }
                 }
