@@ -126,10 +126,12 @@ namespace ZenviNia.GH.Structure
                     {
                         // Point conversions are tried before the integer one, so a value readable
                         // as both is taken as a point; if only the integer succeeds, offsetPt
-                        // takes the converted value left from earlier.
-                        if (!GH_Convert.ToPoint3d_Primary(axis, ref converted) && !GH_Convert.ToPoint3d_Secondary(axis, ref converted) && !GH_Convert.ToInt32(axis, out reference, GH_Conversion.Both))
+                        // stays Unset.
+                        bool isPoint = GH_Convert.ToPoint3d_Primary(axis, ref converted) || GH_Convert.ToPoint3d_Secondary(axis, ref converted);
+                        if (!isPoint && !GH_Convert.ToInt32(axis, out reference, GH_Conversion.Both))
                             return;
-                        offsetPt = converted;
+                        if (isPoint)
+                            offsetPt = converted;
                     }
                 }
             }
