@@ -157,9 +157,9 @@ namespace ZenviNia.GH.Structure
                             upPoint = midpoint + vec * SolviFen.SolviFen.mScaleToCAD;
                         }
                     }
-                    else if (GH_Convert.ToPoint3d_Primary(gUp, ref p) || GH_Convert.ToPoint3d_Secondary(gUp, ref p) || GH_Convert.ToInt32(gUp, out upID, GH_Conversion.Both))
+                    else if (GH_Convert.ToPoint3d_Primary(gUp, ref p) || GH_Convert.ToPoint3d_Secondary(gUp, ref p))
                         upPoint = p;
-                    else
+                    else if (!GH_Convert.ToInt32(gUp, out upID, GH_Conversion.Both))
                         return;
                 }
             }
