@@ -111,7 +111,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddGenericParameter("Load Case", "Load", "Load Cases to apply in stage", GH_ParamAccess.list);
             pManager.AddNumberParameter("Load Cases Factor", "LoadF", "Load Case Factors", GH_ParamAccess.list);
             pManager.AddBooleanParameter("If New", "IfNew", "Flag to apply load to brand new instances of group", GH_ParamAccess.item, false);
-            pManager[0].Optional = pManager[3].Optional  = pManager[4].Optional = true;
+            pManager[0].Optional = pManager[2].Optional = pManager[3].Optional  = pManager[4].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
