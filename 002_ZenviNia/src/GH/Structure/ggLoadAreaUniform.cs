@@ -65,8 +65,8 @@ namespace ZenviNia.GH.Structure
                         if (DA.GetData<int>(3, ref index))
                             try { axis = (CARTAXIS)index; } catch (Exception) { }
                         bool bOpening = false, bGlobal = false;
-                        DA.GetData<bool>(5, ref bOpening);
-                        DA.GetData<bool>(4, ref bGlobal);
+                        DA.GetData<bool>(4, ref bOpening);
+                        DA.GetData<bool>(5, ref bGlobal);
                         index = 0;
                         Units.Stress unitStress = Units.Stress.kPa;
                         DA.GetData<int>(6, ref index);
