@@ -86,9 +86,9 @@ namespace ZenviNia.GH.Structure
                         bool absoluteDist = false;
                         bool localAxes = false;
                         // Index 6 is the "Local Axes" input and index 5 is "Absolute Distance", so
-                        // each variable is filled from the other's input.
-                        DA.GetData(6, ref absoluteDist);
-                        DA.GetData(5, ref localAxes);
+                        // each variable is filled from its own input.
+                        DA.GetData(5, ref absoluteDist);
+                        DA.GetData(6, ref localAxes);
 
                         Units.Force loadUnit = Units.Force.kN;
                         if (DA.GetData(7, ref enumVal))
