@@ -77,9 +77,9 @@ namespace ZenviNia.GH.Structure
                     List<GH_Integer> temp = new List<GH_Integer>(nodes.Count);
                     for (int j = 0; j < nodes.Count; j++)
                         temp.Add(new GH_Integer(nodes[j]));
-                    // Branches are plain {i} paths with no parent path added, so results from
-                    // several input items can share the same branch paths.
-                    treeNodes.AppendRange(temp, new GH_Path(i));
+                    // Branches are {i} paths appended to the target path of this iteration, so
+                    // results from several input items keep separate branch paths.
+                    treeNodes.AppendRange(temp, DA.ParameterTargetPath(4).AppendElement(i));
                 }
                 DA.SetDataTree(4, treeNodes);
                 GH_Structure<GH_Number> treeRes = new GH_Structure<GH_Number>();
@@ -91,7 +91,7 @@ namespace ZenviNia.GH.Structure
                         temp.Add(new GH_Number(val[j]));
                     // Branch i of the values matches branch i of the nodes, pairing each value
                     // with a node of the same element.
-                    treeRes.AppendRange(temp, new GH_Path(i));
+                    treeRes.AppendRange(temp, DA.ParameterTargetPath(5).AppendElement(i));
                 }
                 DA.SetDataTree(5, treeRes);
                 // Max and min are single numbers for the whole set.
