@@ -32,7 +32,7 @@ namespace ZenviNia.GH.Structure
             global::System.Int32 index1 = pManager.AddTextParameter(gg.ggl[13], gg.ggl[8], gg.ggl[13], GH_ParamAccess.item);
             global::System.Int32 index2 = pManager.AddTextParameter(gg.ggl[10], gg.ggl[20], gg.ggl[10], GH_ParamAccess.item);
             global::System.Int32 index3 = pManager.AddTextParameter(gg.ggl[51], gg.kge[72], gg.ggl[51], GH_ParamAccess.item);
-            global::System.Int32 index4 = pManager.AddVectorParameter(gg.kge[74], gg.kge[220], gg.kge[74], GH_ParamAccess.item);
+            global::System.Int32 index4 = pManager.AddVectorParameter(gg.kge[74], gg.kge[220], gg.kge[74], GH_ParamAccess.list);
             global::System.Int32 index5 = pManager.AddVectorParameter(gg.ggl[459], gg.ggl[228], gg.ggl[459], GH_ParamAccess.item);
             global::System.Int32 index6 = pManager.AddVectorParameter(gg.ggl[434], gg.ggl[228], gg.ggl[434], GH_ParamAccess.item);
         }
