@@ -90,8 +90,10 @@ namespace ZenviNia.GH
         {
             if (_settings != null)
             {
+                ggGHSettingsDocObject pending = _settings;
+                _settings = null;
                 if (FindSettings(doc) == null)
-                    doc.AddObject(_settings, false, int.MaxValue);
+                    doc.AddObject(pending, false, int.MaxValue);
                 _settings = null;
             }
         }
