@@ -52,6 +52,7 @@ internal class DocumentSolutionMonitor
             mHookCanvas = false;
         }
         pelnoVan.changeDatabase(doc.RuntimeID);
+        CurrentDocumentId = doc.RuntimeID;
         doc.SolutionStart += DocumentSolutionStart;
         doc.SolutionEnd += DocumentSolutionEnd;
         GH_GGBakeStructure bgs = GH_GGBakeStructure.activeComponent;
@@ -210,7 +211,7 @@ internal class DocumentSolutionMonitor
         if (!Sequencing)
             return;
         // If imports are queued but none of them is still locked, the queue is cleared and the
-        // next stage is expired at once instead of being scheduled.
+        // following groups are handled below as usual.
         if (ImportComponents.Count > 0)
         {
             bool unlock = false;
@@ -223,14 +224,12 @@ internal class DocumentSolutionMonitor
                 }
             }
             if (unlock)
-                b.Document.ScheduleSolution(delay, ExpireNextStage);
-            else
             {
-                ImportComponents.Clear();
-                ExpireNextStage(b.Document);
+                b.Document.ScheduleSolution(delay, ExpireNextStage);
+                // Returning here keeps the later groups locked until the import stage has run.
+                return;
             }
-            // Returning here keeps the later groups locked until the import stage has run.
-            return;
+            ImportComponents.Clear();
         }
         // Only one group is unlocked per solve end. Sequencing ends when all lists are empty, and
         // ExpireNextStage empties one list per scheduled solve.
