@@ -335,9 +335,9 @@ namespace ZenviNia.GH
             pManager.AddTextParameter("Name Includes", "N", "Strings in Name of Ifc Objects to apply filter", Grasshopper.Kernel.GH_ParamAccess.list);
             pManager.AddTextParameter("Tag Includes", "G", "Strings in Tag of Ifc Objects to apply filter", Grasshopper.Kernel.GH_ParamAccess.list);
             pManager.AddTextParameter("Description Includes", "De", "Strings in Description of Ifc Objects to apply filter", Grasshopper.Kernel.GH_ParamAccess.list);
-            // Only the class input is required by the solver. The type list is not marked optional
+            // Only the class input is required by the solver. The type list is also marked optional
             // here.
-            pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = true;
+            pManager[1].Optional = pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = true;
         }
 
         /// <summary>
