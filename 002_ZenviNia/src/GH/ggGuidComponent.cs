@@ -218,7 +218,7 @@ namespace ZenviNia.GH
         public static void MinimizeUniqueIdsExternal()
         {
             GH_Archive archive = new GH_Archive();
-            string sIFCFilter = @"IFC files (*.ifc)|*.ifc";
+            string sIFCFilter = @"Grasshopper files (*.gh;*.ghx)|*.gh;*.ghx";
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.CheckFileExists = true;
             openFileDialog.Filter = sIFCFilter;
