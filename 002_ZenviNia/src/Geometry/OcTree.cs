@@ -358,9 +358,9 @@ namespace ZenviNia.Geometry
 					t1 = dx;
 				}
 			}
-			// Subtrees are pruned with the smaller of the two best distances found so far. The
+			// Subtrees are pruned with the larger of the two best distances found so far. The
 			// order of the child checks only changes how soon that bound tightens.
-			double tc = Math.Min(t0, t1);
+			double tc = Math.Max(t0, t1);
 			
 			if (half.B111 != null && half.B111.LineIntersects(ln, tc))
 				findPoints(ln, half.B111, ref t0, ref t1, ref node0, ref node1);
@@ -380,8 +380,8 @@ namespace ZenviNia.Geometry
 				findPoints(ln, half.B000, ref t0, ref t1, ref node0, ref node1);
 		}
 		/// <summary>
-		/// Points already present within mTolerance are skipped. Each new point gets the next index
-		/// from mMaxIndex, which then moves past it.
+		/// Points already present within mTolerance are skipped. Each new point gets the index after
+		/// mMaxIndex, which then moves to it.
 		/// </summary>
 		internal void addPoints(IEnumerable<Point3d> points)
 		{
@@ -390,7 +390,7 @@ namespace ZenviNia.Geometry
 				PointLocation loc = new PointLocation(P);
 				TreeNode<int, PointLocation> node = findPoint(loc.Location, mTolerance);
 				if (node == null)
-					addPoint(mMaxIndex++, loc.Location);
+					addPoint(++mMaxIndex, loc.Location);
 			}
 		}
 		/// <summary>
