@@ -121,9 +121,9 @@ namespace ZenviNia.Ifc
                         // definition expects, with the placement carrying the position.
                         pl0.Transform(Transform.ChangeBasis(Plane.WorldXY, plane0));
                         List<Plane> clips = new List<Plane>();
-                        for (int k = i + 1; k < polylines.Count; k++)
+                        for (int k = 0; k < polylines.Count; k++)
                         {
-                           if (k == j)
+                           if (k == i || k == j)
                               continue;
                            Plane plk = planes[k];
                            // Side faces perpendicular to the cap are already produced by extruding
@@ -171,7 +171,7 @@ namespace ZenviNia.Ifc
       /// </summary>
       internal Extrusion buildExtrusion(double s, Transform t, ref Brep brep, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
       {
-         SET<IfcFace> cfsFaces = CfsFaces;
+         List<IfcFace> cfsFaces = CfsFaces.ToList();
          {
             NodeOctree ot = new NodeOctree(Database.Tolerance);
             List<IfcFace> newCfsFaces = optimizeFaces(new IfcRepresentationItem.GeometryOptimizeOptions((IfcRepresentationItem.GeometryOptions)options), ot);
@@ -186,7 +186,8 @@ namespace ZenviNia.Ifc
          // are skipped.
          if (mCfsFaces != null && mCfsFaces.Count > 2)
             extr = getExtrusions(s, t, ref brep, options, cache);
-         mCfsFaces = cfsFaces;
+         mCfsFaces.Clear();
+         mCfsFaces.AddRange(cfsFaces);
          mOptimized = false;
          return extr;
       }
@@ -546,7 +547,7 @@ namespace ZenviNia.Ifc
          }
 
          Extrusion extr = new Extrusion();
-         // The outer radius is scaled here, but the inner radius added below is not.
+         // The outer radius is scaled here, and the inner radius added below is scaled too.
          extr.SetOuterProfile(new ArcCurve(new Circle(Plane.WorldXY, arc.Radius * scale)), true);
 
          Point3d pt0 = arc.Center;
@@ -570,7 +571,7 @@ namespace ZenviNia.Ifc
             for (int k = 1; k < pll0.Count - 1; k++)
                if (Math.Abs(pll0[k].DistanceTo(arc.Center) - arc2.Radius) > options.DeviationTolerance)
                   return null;
-            extr.AddInnerProfile(new ArcCurve(new Circle(Plane.WorldXY, arc2.Radius)));
+            extr.AddInnerProfile(new ArcCurve(new Circle(Plane.WorldXY, arc2.Radius * scale)));
          }
 
 
