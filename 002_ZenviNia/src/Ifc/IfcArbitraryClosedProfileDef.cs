@@ -446,7 +446,7 @@ namespace ZenviNia.Ifc
                if (v2.IsParallelTo(Vector3d.YAxis, angTol) != 0)
                {
                   if (v4.IsParallelTo(Vector3d.YAxis, angTol) != 0)
-                     return new Rectangle3d(Plane.WorldXY, polyline[0], polyline[3] + (v2 - v4) / 2);
+                     return new Rectangle3d(Plane.WorldXY, polyline[0], polyline[1] + (v2 - v4) / 2);
                   if (v3.IsParallelTo(Vector3d.XAxis, angTol) != 0)
                      return new Rectangle3d(Plane.WorldXY, polyline[1], polyline[2] + (v3 - v1) / 2);
                   return rectangle;
