@@ -127,6 +127,7 @@ namespace ZenviNia.Ifc
 							else
 								seg = ics;
 						}
+						if (last == seg) last = null;
 						Rhino.Geometry.Plane p = seg.Placement.Plane();
 						double angleStart = Geometry.BasicOpenNurbs.calcAngleBetweenVectors(Rhino.Geometry.Vector3d.XAxis, Rhino.Geometry.Vector3d.YAxis, p.Normal);
 						// Both angles are brought into (-π, π] so their difference is the short
