@@ -218,9 +218,9 @@ namespace ZenviNia.Ifc
                     // The polyline is closed by hand so the plane fit sees every edge, including
                     // the last one.
                     pPoly.Add(pPoly.First());
-                    // pInts holds distinct vertices, so a triangle has Count 3 and never gets in
-                    // here. Faces with 3 or fewer distinct points are dropped with no repair flag.
-                    if (pInts.Count > 3)
+                    // pInts holds distinct vertices, so a triangle has Count 3 and gets in here.
+                    // Faces with fewer than 3 distinct points are dropped with no repair flag.
+                    if (pInts.Count >= 3)
                     {
                         // A plain quad with no holes takes its plane from its first three corners,
                         // which skips the fitting step; the corner-point brep call later uses all
@@ -293,9 +293,8 @@ namespace ZenviNia.Ifc
                         }
                         else if (bounds.Count == 1)
                         {
-                            // pInts.Count is already above 3 here, so this test always passes and
-                            // no face reaches smallFaces. The loop over smallFaces below then does
-                            // nothing.
+                            // pInts.Count is at least 3 here, so only a triangle with no valid
+                            // plane reaches smallFaces, where it yields no candidate plane.
                             if (pInts.Count >= 4)
                                 faceList.Add(new CoPlanarList(pInts, plane));
                             else
@@ -851,9 +850,9 @@ namespace ZenviNia.Ifc
                 return null;
             Brep duplicate = brep.DuplicateBrep();
             // Merging coplanar faces works on a copy; the merged copy is returned if it is valid,
-            // solid or manifold, and the unmerged solid is kept otherwise.
+            // solid and manifold, and the unmerged solid is kept otherwise.
             if (duplicate.MergeCoplanarFaces(tolerance))
-                if (duplicate.IsValid || duplicate.IsSolid || duplicate.IsManifold)
+                if (duplicate.IsValid && duplicate.IsSolid && duplicate.IsManifold)
                     return duplicate;
             return brep;
         }
@@ -1061,6 +1060,9 @@ namespace ZenviNia.Ifc
                     {
                         if (end != null)
                         {
+                            int startIndex = polyLoop.Polygon.IndexOf(start), endIndex = polyLoop.Polygon.IndexOf(end);
+                            if (startIndex >= 0 && endIndex >= 0 && (Math.Abs(startIndex - endIndex) == 1 || Math.Abs(startIndex - endIndex) == polyLoop.Polygon.Count - 1))
+                                continue;
                             if (endParameter < startParameter)
                             {
                                 IfcCartesianPoint swapPoint = start;
@@ -1094,21 +1096,20 @@ namespace ZenviNia.Ifc
                             break;
                         }
                         // An edge with only one end on the outline adds that point as a new vertex
-                        // at the next whole parameter. Insertions into the same loop are made in
-                        // whatever order the dictionary holds them, with no change to the later
-                        // positions.
+                        // at the next whole parameter. Insertions into the same loop are made from
+                        // the highest position down, so the lower positions stay valid.
                         insertions[start.StepId] = (int)Math.Ceiling(startParameter);
                     }
                     else if (end != null)
                         insertions[end.StepId] = (int)Math.Ceiling(endParameter);
                 }
-                foreach (KeyValuePair<int, int> kvp in insertions)
+                foreach (KeyValuePair<int, int> kvp in insertions.OrderByDescending(x => x.Value))
                     polyLoop.Polygon.Insert(kvp.Value, dictPoints[kvp.Key]);
                 // A pattern A,B,A is a spike running out and back; the out-and-back edge pair is
                 // removed and the scan moves on.
                 for (int j = polyLoop.Polygon.Count - 1; j > 1; j--)
                 {
-                    if (polyLoop.Polygon[j - 2].StepId == polyLoop.Polygon[j - 1].StepId)
+                    if (polyLoop.Polygon[j - 2].StepId == polyLoop.Polygon[j].StepId)
                     {
                         polyLoop.Polygon.RemoveAt(j);
                         polyLoop.Polygon.RemoveAt(j - 1);
