@@ -784,7 +784,7 @@ namespace ZenviNia.Ifc
 			List<IfcCartesianPoint> points = Points.ToList();
 
 			bool closed = points[0].isDuplicate(points[points.Count - 1], tol);
-			IfcCartesianPoint start = points[p0 == 0 ? points.Count - (closed ? 2 : 1) : p0 - 1], x0 = points[p0], x1 = points[p1], end = points[p1 == points.Count - 1 ? (!closed ? 1 : 0) : p1 + 1];
+			IfcCartesianPoint start = points[p0 == 0 ? points.Count - (closed ? 2 : 1) : p0 - 1], x0 = points[p0], x1 = points[p1], end = points[p1 == points.Count - 1 ? (closed ? 1 : 0) : p1 + 1];
 			Point3d pt0 = x1.Location, pt1 = end.Location;
 			Line ln0 = new Line(start.Location, x0.Location);
 			Point3d pt0Int = ln0.ClosestPoint(pt0, false), pt1Int = ln0.ClosestPoint(pt1, false);
@@ -799,8 +799,8 @@ namespace ZenviNia.Ifc
 					{
 						if (p0 == 0)
 							points[points.Count - 1] = points[0];
-						else if (p1 == points.Count - 1)
-							points[0] = points[mPoints.Count - 1];
+						else if (p1 == mPoints.Count - 1)
+							points[0] = points[points.Count - 1];
 					}
 				}
 				else
@@ -828,8 +828,8 @@ namespace ZenviNia.Ifc
 					if (p0 < p1)
 					{
 						points.RemoveRange(p0 +1, p1 - p0);
-						if (closed && p1 == points.Count - 1)
-							points[0] = points[mPoints.Count - 1];
+						if (closed && p1 == mPoints.Count - 1)
+							points[0] = points[points.Count - 1];
 					}
 					else
 					{
