@@ -612,8 +612,9 @@ namespace ZenviNia.Ifc
 			Curve curve = ProfileCurve(options, cache);
 			if (curve == null)
 				return BoundingBox.Empty;
-			// The profile's own transform is applied first, then the caller's. The curve is
-			// transformed in place before measuring.
+			// The profile's own transform is applied first, then the caller's. A copy of the
+			// curve is transformed before measuring.
+			curve = curve.DuplicateCurve();
 			curve.Transform(transform * Transform());
 			return curve.GetBoundingBox(true);
 		}
@@ -652,7 +653,7 @@ namespace ZenviNia.Ifc
 			if (prepared.TryGetCircle(out circle, deviationTol))
 			{
 				if (db.ModelView == ModelView.Ifc4Reference)
-					return new IfcArbitraryClosedProfileDef(name, new IfcCircle(db, circle.Radius));
+					return new IfcArbitraryClosedProfileDef(name, new IfcCircle(db, circle));
 				IfcCircleProfileDef circleProfile = new IfcCircleProfileDef(db, name, circle.Radius, genData);
 				// A position is only written when the centre lies farther than tolerance from the
 				// origin; null means the profile sits at the origin.
