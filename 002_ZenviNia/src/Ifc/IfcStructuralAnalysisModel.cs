@@ -338,9 +338,9 @@ namespace ZenviNia.Ifc
 				if (points.Count > 0 || curveMembers.Count > 0 || surfaceMembers.Count > 0)
 				{
 					int listId = structure.mData.mLists.findLowestAvailableID(1);
-					List<int> nodeIds = new List<int>();
+					List<int> nodeIds = points.ConvertAll(x => x.ID);
 					List<int> memberIds = curveMembers.ConvertAll(x => x.ID);
-					List<int> elementIds = new List<int>();
+					List<int> elementIds = surfaceMembers.ConvertAll(x => x.ID);
 					ZenviNia.Structure.StructLists.StructList list = new ZenviNia.Structure.StructLists.StructList(listId, group.Name, nodeIds, memberIds, elementIds);
 					structure.mData.AddList(list);
 				}
@@ -1444,13 +1444,14 @@ namespace ZenviNia.Ifc
 				if (!other.mLine.IsValid)
 					return;
 				Line line = other.mLine;
-				double parameter = arc.ClosestParameter(line.From);
+				Line chord = new Line(arcAxis.mCurve.PointAtStart, arcAxis.mCurve.PointAtEnd);
+				double parameter = chord.ClosestParameter(arc.ClosestPoint(line.From));
 				Point3d point = arc.ClosestPoint(line.From);
 				if (point.DistanceTo(line.From) < tol)
 					arcAxis.mSplitParameters.Add(parameter);
 				point = arc.ClosestPoint(line.To);
 				if (point.DistanceTo(line.To) < tol)
-					arcAxis.mSplitParameters.Add(arc.ClosestParameter(line.To));
+					arcAxis.mSplitParameters.Add(chord.ClosestParameter(point));
 			}
 
 			/// <summary>
@@ -1524,15 +1525,19 @@ namespace ZenviNia.Ifc
 				}
 				IfcStructuralSurfaceMemberTypeEnum type = IfcStructuralSurfaceMemberTypeEnum.SHELL;
 				levels.Add(plane.OriginZ + length);
+				double previousLevel = levels[0];
 				for (int i = 1; i < levels.Count; i++)
 				{
-					double height = levels[i] - levels[i - 1];
+					double height = levels[i] - previousLevel;
+					if (height < verticalTol)
+						continue;
 					IfcCartesianPoint topEnd = detector.FindOrCreate(bottomEnd.Location + height * Vector3d.ZAxis);
 					IfcCartesianPoint topStart = detector.FindOrCreate(bottomStart.Location + height * Vector3d.ZAxis);
 					IfcFaceOuterBound bound = new IfcFaceOuterBound(new IfcPolyLoop(new List<IfcCartesianPoint>() { bottomStart, bottomEnd, topEnd, topStart }), true);
 					element.AddMember(new IfcStructuralSurfaceMember(model, new IfcFace(bound), type, thickness, material, -1));
 					bottomStart = topStart;
 					bottomEnd = topEnd;
+					previousLevel = levels[i];
 				}
 			}
 
