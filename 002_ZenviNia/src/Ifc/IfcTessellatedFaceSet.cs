@@ -224,7 +224,7 @@ namespace ZenviNia.Ifc
                             if (!b4 && options.TriangulateNonPlanarQuads)
                             {
                                 Plane p = new Plane(v0, v1, v2);
-                                if (p.IsValid && p.RemapToPlaneSpace(v3, out Point3d pt) && pt.Z < tol)
+                                if (p.IsValid && p.RemapToPlaneSpace(v3, out Point3d pt) && Math.Abs(pt.Z) > tol)
                                     b4 = true;
                             }
                             // One triangle is added here and the other stays in tr for the shared
