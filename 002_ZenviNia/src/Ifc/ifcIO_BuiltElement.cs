@@ -202,11 +202,12 @@ namespace ZenviNia.Ifc
 		protected void setStandardCaseAreaExtrusion(IfcProfileDef pd, IfcBuiltElementType type, double offset, bool positive, Plane pln, List<Plane> clippings, List<int> genData)
 		{
 			IfcMaterialLayerSet mls = null;
-			// Every association is cast to IfcRelAssociatesMaterial, so an association of any
-			// other kind throws an InvalidCastException. The first layer set found wins.
+			// Associations other than IfcRelAssociatesMaterial are skipped. The first layer set
+			// found wins.
 			foreach(IfcRelAssociates ass in type.mHasAssociations)
 			{
-				mls = ((IfcRelAssociatesMaterial)ass).RelatingMaterial as IfcMaterialLayerSet;
+				IfcRelAssociatesMaterial ram = ass as IfcRelAssociatesMaterial;
+				mls = ram == null ? null : ram.RelatingMaterial as IfcMaterialLayerSet;
 				if (mls != null)
 					break;
 			}
@@ -294,7 +295,8 @@ namespace ZenviNia.Ifc
 			IfcMaterialLayerSet mls = null;
 			foreach (IfcRelAssociates ass in type.mHasAssociations)
 			{
-				mls = ((IfcRelAssociatesMaterial)ass).RelatingMaterial as IfcMaterialLayerSet;
+				IfcRelAssociatesMaterial ram = ass as IfcRelAssociatesMaterial;
+				mls = ram == null ? null : ram.RelatingMaterial as IfcMaterialLayerSet;
 				if (mls != null)
 					break;
 			}
