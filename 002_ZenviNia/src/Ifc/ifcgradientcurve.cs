@@ -83,7 +83,7 @@ namespace ZenviNia.Ifc
             BaseCurve = dictionary[ParserSTEP.StripLink(value, ref pos, index)] as IfcBoundedCurve;
             if (release == ReleaseVersion.IFC4X3_RC2)
                 Segments.AddRange(ParserSTEP.StripListLink(value, ref pos, index).ConvertAll(x => dictionary[x] as IfcCurveSegment));
-            EndPoint = dictionary[ParserSTEP.StripLink(value, ref pos, index)] as IfcPlacement;
+            EndPoint = dictionary.TryGetValue(ParserSTEP.StripLink(value, ref pos, index), out BaseClassIfc endObj) ? endObj as IfcPlacement : null;
         }
         internal override void SetXML(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> props)
         {
@@ -273,12 +273,12 @@ namespace ZenviNia.Ifc
                     endDist = vertical.Last().PointAtEnd.X;
                 else
                     endDist = end_dist;
-                while (vertical[iv].PointAtStart.X + settings.DeviationTolerance < dist && iv + 1 < gradCurve.Segments.Count)
+                while (vertical[iv].PointAtEnd.X + settings.DeviationTolerance < dist && iv + 1 < vertical.Count)
                     iv++;
                 vert = vertical[iv];
                 start.Z = vert.PointAtStart.Y;
                 vertTangent = vert.TangentAtStart;
-                if (dist > vert.PointAtEnd.X + settings.DeviationTolerance)
+                if (dist > vert.PointAtStart.X + settings.DeviationTolerance)
                 {
                     double param;
                     start.Z = calcX(dist, settings.DeviationTolerance, out param);
