@@ -464,7 +464,7 @@ internal sealed class InflateHelper
 			this.TotalWritten += count;
 			if (count >= this.Capacity)
 			{
-				Array.Copy(data, offset, this.buffer, 0, this.Capacity);
+				Array.Copy(data, offset + count - this.Capacity, this.buffer, 0, this.Capacity);
 				this.position = 0;
 				return;
 			}
