@@ -177,6 +177,8 @@ public partial class StructCatalogueCollection
            // Each drawing file becomes its own region, keyed by file name; it is registered only
            // if at least one layer collection was created.
            Rhino.FileIO.File3dm file3dm = Rhino.FileIO.File3dm.Read(Path.Combine(directory, file.Name));
+           if (file3dm == null)
+               continue;
            // Factor from the file's model units to metres, so every custom profile is stored in
            // metres whatever units the drawing was saved in.
            double num = Rhino.RhinoMath.UnitScale(file3dm.Settings.ModelUnitSystem, Rhino.UnitSystem.Meters);
