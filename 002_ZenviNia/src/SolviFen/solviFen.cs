@@ -114,6 +114,8 @@ namespace ZenviNia.SolviFen
 			}
 			double jointol = Math.Max(1e-5, RhinoDoc.ActiveDoc.ModelAbsoluteTolerance);
 			Curve[] output = Rhino.Geometry.Curve.JoinCurves(ainner, jointol);
+			if (output == null || output.Length == 0)
+				return null;
 			BoundingBox boundingBox = output[0].GetBoundingBox(false);
 			int index = 0;
 			int upper = output.GetUpperBound(0);
@@ -121,7 +123,7 @@ namespace ZenviNia.SolviFen
 			for (int i = 1; i <= upper; i++)
 			{
 				BoundingBox @bbox = output[i].GetBoundingBox(false);
-				double dist = @bbox.Max.DistanceTo(boundingBox.Min);
+				double dist = @bbox.Max.DistanceTo(@bbox.Min);
 				if (dist > maxdist)
 				{
 					maxdist = dist;
@@ -349,7 +351,7 @@ namespace ZenviNia.SolviFen
 					{
 						double loLay = lo + (diff * i) / (child.Count);
 						double hiLay = lo + (diff * (i + 1)) / (child.Count);
-						contourSubLayers(doc, lay, color, loLay, hiLay);
+						contourSubLayers(doc, lay, color, loLay, hiLay - loLay);
 					}
 				}
 			else
@@ -373,7 +375,7 @@ namespace ZenviNia.SolviFen
 					{
 						double loLay = lo + (diff * i) / (child.Count);
 						double hiLay = lo + (diff * (i + 1f)) / (child.Count);
-						contourSubLayers(doc, lay, color, loLay, hiLay);
+						contourSubLayers(doc, lay, color, loLay, hiLay - loLay);
 					}
 				}
 
@@ -394,8 +396,8 @@ namespace ZenviNia.SolviFen
 			//get children
 			Layer[] children = layer.GetChildren();
 
-			if (children == null || children.Length == 0)
-				return false;
+			if (children == null)
+				children = new Layer[0];
 
 			//anything in children belong to target?
 			foreach (Layer child in children)
@@ -763,7 +765,11 @@ namespace ZenviNia.SolviFen
 					Point3d pt2 = c.PointAt(t);
 					Vector3d tan2 = c.TangentAt(t);
 					if (tan.IsParallelTo(tan2, Math.PI / 2) < 0)
+					{
 						c.Reverse();
+						c.ClosestPoint(pt, out t);
+						tan2 = c.TangentAt(t);
+					}
 					double dist = c.PointAtStart.DistanceTo(pt2);
 					double length = c.GetLength();
 					if (dist > 0.01 * length)
