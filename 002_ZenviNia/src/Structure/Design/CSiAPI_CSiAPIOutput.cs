@@ -17,7 +17,7 @@ namespace ZenviNia.Structure.Design
         /// Indexed by (int)Version, so the order of these strings must follow the Version enum:
         /// Eurocode_3_2005 picks entry 0 and Eurocode_3_1993 picks entry 1.
         /// </summary>
-        static List<string> keys = new List<string>() { "LRFD-vers-2005", "ASD89-vers-1993" };
+        static List<string> keys = new List<string>() { "Eurocode 3-2005", "Eurocode 3-1993" };
         internal Version mVersion;
         public Country mCountry;
         public MultiResponse mMultiResponse;
