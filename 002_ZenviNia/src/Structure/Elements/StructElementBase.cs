@@ -83,13 +83,13 @@ namespace ZenviNia.Structure.Elements
                     LocalAxes[i] = m.LocalAxes[i];
             }
             // Each release is duplicated so the copy owns its releases; a null entry in the source
-            // array would throw here.
+            // array stays null in the copy.
             if (m.mReleases != null)
             {
                 int Upper = m.mReleases.GetUpperBound(0);
                 mReleases = new StructElementRelease[Upper + 1];
                 for (int i = 0; i < Upper + 1; ++i)
-                    mReleases[i] = m.mReleases[i].Duplicate();
+                    mReleases[i] = m.mReleases[i]?.Duplicate();
             }
         }
     }
