@@ -157,9 +157,9 @@ namespace ZenviNia.Structure.Extension
                 startLoad.LinearForce = startForce;
             if (!startMoment.IsZero)
                 startLoad.LinearMoment = startMoment;
-            // When the two ends have the same vector lengths, one load object is shared by both
-            // ends. Only magnitudes are compared, so equal but opposite ends also share.
-            if (Math.Abs(startForce.Length - endForce.Length) < 1e-9 && Math.Abs(startMoment.Length - endMoment.Length) < 1e-9)
+            // When the two ends have the same vectors, one load object is shared by both
+            // ends. Whole vectors are compared, so equal but opposite ends get separate loads.
+            if ((startForce - endForce).Length < 1e-9 && (startMoment - endMoment).Length < 1e-9)
                 endLoad = startLoad;
             else
             {
