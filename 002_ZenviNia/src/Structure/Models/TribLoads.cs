@@ -58,6 +58,8 @@ namespace ZenviNia.Structure.Models
         public TribLoadByBrep(Brep brep, Plane sRef, Plane lRef)
         {
             mBrep = brep;
+            mBrepBasePlane = sRef;
+            mLayoutPlane = lRef;
         }
 
         /// <summary>
