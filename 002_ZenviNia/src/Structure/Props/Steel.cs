@@ -97,10 +97,10 @@ namespace ZenviNia.Structure.Props
 
 		public override Props.StructBaseProperties extrapSect2d (Props.StructBaseProperties sect2, double scale)
 		{
-			// The cast fails with InvalidCastException unless sect2 is a StructTapIProperties;
+			// The cast fails with InvalidCastException unless sect2 is a StructAsymmetricIProperties;
 			// only depth and the two flange widths are interpolated, while web and flange
 			// thicknesses keep this section's values.
-			StructTapIProperties I2 = (StructTapIProperties)sect2;
+			StructAsymmetricIProperties I2 = (StructAsymmetricIProperties)sect2;
 			// Linear blend: scale 0 gives this section, 1 gives sect2, values outside 0..1
 			// extrapolate. Example: mh 300, I2.mh 500, scale 0.25 gives 350.
 			double d = mh + (I2.mh - mh) * scale;
