@@ -196,9 +196,9 @@ namespace ZenviNia.Structure.Props
         internal override bool getProperty(CSiAPIv1.cSapModel sapModel, string name, string material, int color, string notes, string guid, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
         {
             double scale = options.factor;
-            // The gap is passed to the frame property without the unit scale, unlike the other
+            // The gap is passed to the frame property with the unit scale, like the other
             // dimensions.
-            return sapModel.PropFrame.SetDblAngle(name, material, h * scale, b * scale, tf * scale, tw * scale, ejn, color, notes, guid) == 0;
+            return sapModel.PropFrame.SetDblAngle(name, material, h * scale, b * scale, tf * scale, tw * scale, ejn * scale, color, notes, guid) == 0;
         }
         internal override bool SetConcrete(CSiAPIv1.cSapModel sapModel, string name, string shapeName, string material, string sectionProp, int color, double xCenter, double yCenter, double rotation, double scale)
         {
