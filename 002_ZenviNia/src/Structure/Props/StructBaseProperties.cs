@@ -231,9 +231,9 @@ namespace ZenviNia.Structure.Props
             multiplier2 = SolviFen.SolviFen.mScaleFromCAD;
           return new StructRectProperties("", width * multiplier2, height * multiplier2);
         }
-        // Drops the last five characters, which covers the suffix plus one separator. Only the
+        // Drops the last three characters, which is the suffix. Only the
         // number is left.
-        if (s.ToUpper().EndsWith("CHS") && double.TryParse(s.Substring(0, s.Length - 5).Trim(), out double diameter))
+        if (s.ToUpper().EndsWith("CHS") && double.TryParse(s.Substring(0, s.Length - 3).Trim(), out double diameter))
           return new StructCircProperties("", diameter * multiplier);
         if (s.ToUpper().StartsWith("CHS") && double.TryParse(s.Substring(4), out double DD))
           return new StructCircProperties("", DD * multiplier);
@@ -558,7 +558,7 @@ namespace ZenviNia.Structure.Props
       // instance, text containing both "mm" and "in" ends up in inches, and a foot mark gives
       // 0.3048 m.
       if (parts[1].IndexOf("ft", StringComparison.CurrentCultureIgnoreCase) >= 0)
-        multiplier = 1;
+        multiplier = 12 * 0.0254;
       if (parts[1].IndexOf("mm", StringComparison.CurrentCultureIgnoreCase) >= 0)
         multiplier = 0.001;
       if (parts[1].IndexOf("in", StringComparison.CurrentCultureIgnoreCase) >= 0)
@@ -1008,9 +1008,9 @@ namespace ZenviNia.Structure.Props
         // A NaN top flange width or thickness falls back to the bottom value, which gives a
         // symmetric I.
         StructAsymmetricIProperties sp = new StructAsymmetricIProperties(name, ias.mOverallDepth * scale, (double.IsNaN(ias.mTopFlangeWidth) ? ias.mBottomFlangeWidth : ias.mTopFlangeWidth) * scale, ias.mBottomFlangeWidth * scale, ias.mWebThickness * scale, (double.IsNaN(ias.mTopFlangeThickness) ? ias.mBottomFlangeThickness : ias.mTopFlangeThickness) * scale, ias.mBottomFlangeThickness * scale);
-        // The edge radius is copied without the SI scale.
+        // The edge radius is copied with the SI scale.
         if (!double.IsNaN(ias.BottomFlangeEdgeRadius))
-          sp.mBottomFlangeEdgeRadius = ias.BottomFlangeEdgeRadius;
+          sp.mBottomFlangeEdgeRadius = ias.BottomFlangeEdgeRadius * scale;
         return sp;
       }
       IfcIShapeProfileDef ish = ip as IfcIShapeProfileDef;
