@@ -102,7 +102,7 @@ namespace ZenviNia.Structure.Props
 			b = Brep.CreatePlanarBreps(lstInner2, tol);
 			if (b != null)
 				breps2.AddRange(b);
-			b = Brep.JoinBreps(breps, tol);
+			b = Brep.JoinBreps(breps2, tol);
 			if (b != null)
 			{ 
 				if (b.Length == 1)
