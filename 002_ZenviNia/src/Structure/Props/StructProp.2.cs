@@ -15,10 +15,10 @@ namespace ZenviNia.Structure.Props
         internal int mSectType;
         protected override void initFromFields(List<string> arrText)
         {
-            // The record's leading field must equal "ZZZ", ignoring case, before that same field
+            // The record's leading field must equal "ZZZ", ignoring case, before the following field
             // is parsed as an integer section type; otherwise the section type is left unchanged.
             if (String.Compare(arrText[0].Trim(), "ZZZ", true) == 0)
-                mSectType = int.Parse(arrText[0]);
+                mSectType = int.Parse(arrText[1]);
         }
     }
 
