@@ -83,7 +83,7 @@ namespace ZenviNia.Structure.Props
 			string stringName = "";
 			// Pads the ID with leading zeros. For example, ID 42 with prefixLength 3 gives
 			// floor(log10 42) = 1, so two zeros are added, giving "0042_" plus the name.
-			for (int i = 0; i < prefixLength - Math.Floor(Math.Log10(mID)); i++)
+			for (int i = 0; i < prefixLength - Math.Floor(Math.Log10(Math.Max(mID, 1))); i++)
 				stringName += "0";  
 			return stringName + mID.ToString() + "_" + mName;
 		}
