@@ -185,7 +185,7 @@ namespace ZenviNia.Structure.Props
     {
         internal List<StructGeomPolyRect> frameRects = new List<StructGeomPolyRect>();
         internal StructGeomFrameProperties() { }
-        internal StructGeomFrameProperties(StructGeomFrameProperties p) : base(p) { }
+        internal StructGeomFrameProperties(StructGeomFrameProperties p) : base(p) { frameRects.AddRange(p.frameRects); }
 
         /// <summary>
         /// The name has the form FRAME, then an optional unit in parentheses, then '|'-separated
