@@ -198,6 +198,7 @@ namespace CSiAPIv1
         public int SetComboStrength(string Name, bool Selected) => ComboStrength(Name, Selected);
         public int SetComboDeflection(string Name, bool Selected) => ComboDeflection(Name, Selected);
         public int SetGroup(string Name, bool Selected) => Group(Name, Selected);
+        public int GetDesignSection(string Name, ref string PropName) => DesignSectionOf(Name, ref PropName);
 
         /// <summary>Succeeds without making results.</summary>
         public int StartDesign() => 0;

@@ -386,9 +386,9 @@ namespace ZenviNia.Structure.Results
                         res.mErrorSummaries.AddRange(ErrorSummary);
                     if (WarningSummary != null && WarningSummary.Length > 0)
                         res.mWarningSummaries.AddRange(WarningSummary);
-                    // The section name comes from the steel design interface even though the
-                    // ratios come from cold-formed design.
-                    m.DesignSteel.GetDesignSection(sf.mName, ref secName);
+                    // The section name comes from the cold-formed design interface, like the
+                    // ratios.
+                    m.DesignColdFormed.GetDesignSection(sf.mName, ref secName);
                     res.mDesignSections.Add(secName);
                 }
                 else
