@@ -32,9 +32,9 @@ namespace ZenviNia.Structure.SAP
         }
 
       /// <summary>
-      /// Restriction is passed as its enum ordinal, so the order of the enum members must stay
+      /// Restriction is passed as its enum ordinal plus one, so the order of the enum members must stay
       /// AllValues, ZeroNegativeValues, ZeroPositiveValues.
       /// </summary>
-      internal bool addToModel(CSiAPIv1.cSapModel model) => model.PointObj.SetPatternByXYZ(mGroupName, mJointPattern, mStartX, mStartY, mStartZ, mScaleF, mItemType, (int)mExclRestrain, false) == 0;
+      internal bool addToModel(CSiAPIv1.cSapModel model) => model.PointObj.SetPatternByXYZ(mGroupName, mJointPattern, mStartX, mStartY, mStartZ, mScaleF, mItemType, (int)mExclRestrain + 1, false) == 0;
    }
 }
