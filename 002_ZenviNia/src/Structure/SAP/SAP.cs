@@ -41,7 +41,7 @@ namespace ZenviNia.Structure.SAP
         /// either enum changes which code is sent.
         /// </summary>
         internal override bool initialize(cSapModel model, double unitLength)
-        { return Convert.ToBoolean(model.Func.FuncRS.SetNZS11702004_1(Name, (int)(mSpectrumType + 1), (int)(mGroundType + 1), mZ, mR, mD, false, 0, mDampRatio)); }
+        { return !Convert.ToBoolean(model.Func.FuncRS.SetNZS11702004_1(Name, (int)(mSpectrumType + 1), (int)(mGroundType + 1), mZ, mR, mD, false, 0, mDampRatio)); }
     }
 
     public class SAPFunctionSteadyStateUserDefined : SAPFunctionUserDefined
