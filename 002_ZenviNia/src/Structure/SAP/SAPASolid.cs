@@ -14,8 +14,8 @@ namespace ZenviNia.Structure.SAP
 				col = valleBex.ToRGB(Color);
 			// No thickness is sent here. mArc and mMatAngle go through unscaled, and the solid is
 			// created with "Default" as its axis argument.
-			model.PropArea.SetAsolid(Name, getMaterial(), mMatAngle, mArc, mIncompatible, "Default", col, "", "");
-			return true;
+			int ret = model.PropArea.SetAsolid(Name, getMaterial(), mMatAngle, mArc, mIncompatible, "Default", col, "", "");
+			return ret == 0;
 		}
 	}
 }
