@@ -43,9 +43,8 @@ namespace ZenviNia.Structure.SAP
 					names[i] = sec.Name;
 			}
 			string dflt = "";
-			// mInitialIndex is not checked against the list length, so an index beyond the
-			// candidates throws here.
-			if (mInitialIndex >= 0)
+			// An mInitialIndex beyond the candidates leaves the default empty.
+			if (mInitialIndex >= 0 && mInitialIndex < names.Length)
 				dflt = names[mInitialIndex];
 			if(mType == Type.STEEL)
 			{
@@ -87,9 +86,9 @@ namespace ZenviNia.Structure.SAP
 
 		public override void initSection(bool genGeometry)
 		{
-			// With no initial choice, the middle candidate is used for preview geometry; for
-			// example 7 candidates gives index 3. An empty list throws.
-			int index = mInitialIndex >= 0 ? mInitialIndex : mSectionIds.Count / 2;
+			// With no initial choice, or one beyond the candidates, the middle candidate is used
+			// for preview geometry; for example 7 candidates gives index 3. An empty list throws.
+			int index = mInitialIndex >= 0 && mInitialIndex < mSectionIds.Count ? mInitialIndex : mSectionIds.Count / 2;
 			StructPropSec sec = pelnoVan.activeGroup.mData.mSections[mSectionIds[index]];
 			// With no resolved section there is no geometry to borrow, so the base initialisation
 			// is skipped as well.
