@@ -154,7 +154,7 @@ namespace ZenviNia.Structure.SAP
 
 		internal SortedDictionary<string, Point2d> mFDCoordDictionary;
 		/// <summary>
-		/// With mIsSymetric true the negative points are read from the given NEG points; when false
+		/// With mIsSymetric false the negative points are read from the given NEG points; when true
 		/// they are built by negating the positive points. A and B always sit on zero force.
 		/// </summary>
 		private void setDisplacementControl(SAPDisplacementControlParams points)
@@ -163,10 +163,10 @@ namespace ZenviNia.Structure.SAP
 			// NEG_E, POS_B ... POS_E and not from the negative tip to the positive tip.
 			mFDCoordDictionary = new SortedDictionary<string, Point2d>
 			{
-				{"NEG_E", mIsSymetric ? new Point2d(points.mNegE.X, points.mNegE.Y) : new Point2d(points.mPosE.X * -1, points.mPosE.Y * -1) },
-				{"NEG_D", mIsSymetric ? new Point2d(points.mNegD.X, points.mNegD.Y) : new Point2d(points.mPosD.X * -1, points.mPosD.Y * -1) },
-				{"NEG_C", mIsSymetric ? new Point2d(points.mNegC.X, points.mNegC.Y) : new Point2d(points.mPosC.X * -1, points.mPosC.Y * -1) },
-				{"NEG_B", mIsSymetric ? new Point2d(points.mNegB.X, 0.0) : new Point2d(points.mPosB.X * -1, 0.0) },
+				{"NEG_E", !mIsSymetric ? new Point2d(points.mNegE.X, points.mNegE.Y) : new Point2d(points.mPosE.X * -1, points.mPosE.Y * -1) },
+				{"NEG_D", !mIsSymetric ? new Point2d(points.mNegD.X, points.mNegD.Y) : new Point2d(points.mPosD.X * -1, points.mPosD.Y * -1) },
+				{"NEG_C", !mIsSymetric ? new Point2d(points.mNegC.X, points.mNegC.Y) : new Point2d(points.mPosC.X * -1, points.mPosC.Y * -1) },
+				{"NEG_B", !mIsSymetric ? new Point2d(points.mNegB.X, 0.0) : new Point2d(points.mPosB.X * -1, 0.0) },
 				{"NEG_A", new Point2d(0.0,0.0) },
 				{"POS_B", new Point2d(points.mPosB.X, 0.0) },
 				{"POS_C", new Point2d(points.mPosC.X, points.mPosC.Y) },
