@@ -89,10 +89,10 @@ namespace ZenviNia.Structure.SAP
                 // Load entries send their pattern name, and acceleration entries send the
                 // direction name in its place.
                 lPatterns[ia] = sa.mLoadType == SAPResponseAnalysisAppliedLoad.SAPAPPLIEDLOADTYPE.Load ? sa.mLoadPattern : sa.mDirection.ToString();
-                // Only acceleration loads in direction All, U2 or U3 are multiplied by
+                // Only acceleration loads in direction All, U1, U2 or U3 are multiplied by
                 // accelerationScale. For example, a scale factor of 2 with accelerationScale 9.81
-                // sends 19.62, while U1 or a Load entry still sends 2.
-                if (sa.mLoadType == SAPResponseAnalysisAppliedLoad.SAPAPPLIEDLOADTYPE.Accel && (sa.mDirection == SAPResponseAnalysisAppliedLoad.DIRECTION.All || sa.mDirection == SAPResponseAnalysisAppliedLoad.DIRECTION.U2 || sa.mDirection == SAPResponseAnalysisAppliedLoad.DIRECTION.U3))
+                // sends 19.62, while a Load entry still sends 2.
+                if (sa.mLoadType == SAPResponseAnalysisAppliedLoad.SAPAPPLIEDLOADTYPE.Accel && (sa.mDirection == SAPResponseAnalysisAppliedLoad.DIRECTION.All || sa.mDirection == SAPResponseAnalysisAppliedLoad.DIRECTION.U1 || sa.mDirection == SAPResponseAnalysisAppliedLoad.DIRECTION.U2 || sa.mDirection == SAPResponseAnalysisAppliedLoad.DIRECTION.U3))
                     lSFs[ia] = mAppliedLoads[ia].mScaleFactor * accelerationScale;
                 else
                     lSFs[ia] = mAppliedLoads[ia].mScaleFactor;
