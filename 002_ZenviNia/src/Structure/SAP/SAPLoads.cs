@@ -139,8 +139,8 @@ namespace ZenviNia.Structure.SAP
             base.initialize(sapModel, lengthFactor);
             // Period flag and site class are shifted by one to the program's one-based codes, so
             // Approximate becomes 1 and site class A becomes 1. The program returns 0 on success,
-            // so this returns true only when the call fails.
-            return Convert.ToBoolean(sapModel.LoadPatterns.AutoSeismic.SetAS11702007(mName, mXDir ? 1 : 2, mEccentricity, 1 + (int)mPeriodFlag, kt, mUserT, mUserZ, mTopZ * lengthFactor, mBottomZ * lengthFactor, 1 + (int)mSiteClass, kp, Z, Sp, DuctilityFactor));
+            // so this returns true only when the call succeeds.
+            return sapModel.LoadPatterns.AutoSeismic.SetAS11702007(mName, mXDir ? 1 : 2, mEccentricity, 1 + (int)mPeriodFlag, kt, mUserT, mUserZ, mTopZ * lengthFactor, mBottomZ * lengthFactor, 1 + (int)mSiteClass, kp, Z, Sp, DuctilityFactor) == 0;
         }
     }
     /// <summary>
@@ -182,7 +182,7 @@ namespace ZenviNia.Structure.SAP
         {
             base.initialize(sapModel, lengthFactor);
             // The trailing false and 0 are sent as fixed values and do not come from any field.
-            return Convert.ToBoolean(sapModel.LoadPatterns.AutoSeismic.SetNZS11702004_1(mName, mXDir ? 1 : 2, mEccentricity, 1 + (int)mPeriodFlag, mUserT, mUserZ, mTopZ * lengthFactor, mBottomZ * lengthFactor, 1 + (int)mSiteClass, mZ, mR, mDistance, mSp, mDuctilityFactor, false, 0));
+            return sapModel.LoadPatterns.AutoSeismic.SetNZS11702004_1(mName, mXDir ? 1 : 2, mEccentricity, 1 + (int)mPeriodFlag, mUserT, mUserZ, mTopZ * lengthFactor, mBottomZ * lengthFactor, 1 + (int)mSiteClass, mZ, mR, mDistance, mSp, mDuctilityFactor, false, 0) == 0;
         }
     }
     /// <summary>
@@ -231,7 +231,7 @@ namespace ZenviNia.Structure.SAP
             base.initialize(sapModel, lengthFactor);
             // The soil profile and source type are one-based in the program, so SA becomes 1 and
             // source A becomes 1.
-            return Convert.ToBoolean(sapModel.LoadPatterns.AutoSeismic.SetUBC97(mName, mXDir ? 1 : 2, mEccentricity, 1 + (int)mPeriodFlag, mCT, mUserT, mUserZ, mTopZ * lengthFactor, mBottomZ * lengthFactor, mSeismicCoeffFlagPerCode ? 1 : 2, 1 + (int)mSoilProfileType, mSeismicZoneFactor, mCa, mCv, mNearSourceFlagPerCode ? 1 : 2, 1 + (int)mSourceType, mDistanceToSource, mNa, mNv, mImportance, mR));
+            return sapModel.LoadPatterns.AutoSeismic.SetUBC97(mName, mXDir ? 1 : 2, mEccentricity, 1 + (int)mPeriodFlag, mCT, mUserT, mUserZ, mTopZ * lengthFactor, mBottomZ * lengthFactor, mSeismicCoeffFlagPerCode ? 1 : 2, 1 + (int)mSoilProfileType, mSeismicZoneFactor, mCa, mCv, mNearSourceFlagPerCode ? 1 : 2, 1 + (int)mSourceType, mDistanceToSource, mNa, mNv, mImportance, mR) == 0;
         }
     }
 }
