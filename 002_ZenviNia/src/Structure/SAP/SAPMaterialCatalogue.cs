@@ -60,8 +60,9 @@ namespace ZenviNia.Structure.SAP
       if (!materialsLoaded)
         LoadStandardMaterials();
       List<ToolStripMenuItem> ret = new List<ToolStripMenuItem>();
-      // Dereferences m_Materials without a null check, so it throws when no library folder was
+      // Gives an empty list when no library folder was
       // found.
+      if (m_Materials != null)
       foreach(var kvp in m_Materials.NestedCollections)
         ret.Add(new ToolStripMenuItem(kvp.Key, null, handler));    
       return ret;
@@ -73,6 +74,8 @@ namespace ZenviNia.Structure.SAP
       List<ToolStripMenuItem> ret = new List<ToolStripMenuItem>();
       // An empty region lists all regions, each with its own submenu; otherwise only the keys
       // within that region are listed.
+      if (m_Materials == null)
+        return ret;
       if (string.IsNullOrEmpty(region))
       {
         foreach (var kvp in m_Materials.NestedCollections)
@@ -108,7 +111,7 @@ namespace ZenviNia.Structure.SAP
       if (!string.IsNullOrEmpty(region))
       {
         Collection<SAPMaterialLibrary> reg = null;
-        if (m_Materials.NestedCollections.TryGetValue(region, out reg))
+        if (m_Materials != null && m_Materials.NestedCollections.TryGetValue(region, out reg))
           return reg.Find(name);
       }
       else if (m_Materials != null)
