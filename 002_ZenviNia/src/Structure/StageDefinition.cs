@@ -58,10 +58,10 @@ namespace ZenviNia.Structure
             if (string.Compare(arrText[0].ToUpper(), "STAGE_PROP", true) != 0)
                 return null;
             // The type field has its quotes removed and must match an enum name exactly, so "BEAM"
-            // works but "beam" throws. The record order is stage, type, element property, stage
-            // property.
-            Type t = (Type)Enum.Parse(typeof(Type), arrText[2].Replace("\"", ""));
-            return new StructStageProp(int.Parse(arrText[1]), t, int.Parse(arrText[3]), int.Parse(arrText[4]));
+            // works but "beam" throws. The record order is stage, name, type, element property,
+            // stage property.
+            Type t = (Type)Enum.Parse(typeof(Type), arrText[3].Replace("\"", ""));
+            return new StructStageProp(int.Parse(arrText[1]), t, int.Parse(arrText[4]), int.Parse(arrText[5]));
         }
 
     }
