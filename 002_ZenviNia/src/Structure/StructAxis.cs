@@ -80,9 +80,9 @@ namespace ZenviNia.Structure
             Vector3d xVec = new Vector3d(double.Parse(fields[7], valleBex.ni), double.Parse(fields[8], valleBex.ni), double.Parse(fields[9], valleBex.ni));
             Vector3d normal = new Vector3d(double.Parse(fields[10], valleBex.ni), double.Parse(fields[11], valleBex.ni), double.Parse(fields[12], valleBex.ni));
 
-            // This Plane constructor takes the normal as its third argument, and the Y axis is
-            // derived from it.
-            Plane a = new Plane(pt, xVec, normal);
+            // This Plane constructor takes the Y direction as its third argument, and the Y axis is
+            // derived from the normal and the X direction.
+            Plane a = new Plane(pt, xVec, Vector3d.CrossProduct(normal, xVec));
             return new StructAxis(int.Parse(fields[1]), fields[2], (STRUCTAXISTYPE)Enum.Parse(typeof(STRUCTAXISTYPE), fields[3]), a);
         }
 
