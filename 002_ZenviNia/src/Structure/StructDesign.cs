@@ -35,7 +35,11 @@ namespace ZenviNia.Structure
         internal StructDesign(int id, string code, List<StructLists.StructList> c, List<StructLoads.StructLoadCaseCombination> scomb, List<StructLoads.StructLoadCaseCombination> dcomb
             , List<Objectives> obj)
         {
+            mID = id;
+            designCode = code;
             mGroups = c.ConvertAll(x => x.mID);
+            strengthCombos = scomb.ConvertAll(x => x.mID);
+            deflectionCombos = dcomb.ConvertAll(x => x.mID);
             mObj = obj;
         }
         /// <summary>
