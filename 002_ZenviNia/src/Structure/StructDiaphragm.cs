@@ -50,13 +50,12 @@ namespace ZenviNia.Structure
                 // The option is read from field 9 only when field 10 is the CONSTRAINT_DEF marker.
                 if (!string.IsNullOrEmpty(fields[10]) && string.Compare(fields[10], "CONSTRAINT_DEF", true) == 0)
                     int.TryParse(fields[9], out option);
-                // Field 3 gives both the constraint id and the UX flag, so UX is set only when
-                // that id equals 1.
-                return new StructDiaphragm(int.Parse(fields[3]), int.Parse(fields[3]) == 1, int.Parse(fields[4]) == 1, int.Parse(fields[5]) == 1,
+                // Field 2 gives the constraint id and field 3 the UX flag.
+                return new StructDiaphragm(int.Parse(fields[2]), int.Parse(fields[3]) == 1, int.Parse(fields[4]) == 1, int.Parse(fields[5]) == 1,
                     int.Parse(fields[6]) == 1, int.Parse(fields[7]) == 1, int.Parse(fields[8]) == 1, int.Parse(fields[9]), option) { mName = fields[1] };
             }
             if (fields.Count > 9 && !string.IsNullOrEmpty(fields[9]) && string.Compare(fields[9], "CONSTRAINT_DEF", true) == 0)
-                int.TryParse(fields[9], out option);
+                int.TryParse(fields[8], out option);
             return new StructDiaphragm(int.Parse(fields[1]), int.Parse(fields[2]) == 1, int.Parse(fields[3]) == 1, int.Parse(fields[4]) == 1,
                 int.Parse(fields[5]) == 1, int.Parse(fields[6]) == 1, int.Parse(fields[7]) == 1, int.Parse(fields[8]), option);
         }
