@@ -92,7 +92,7 @@ namespace ZenviNia.Structure
         }
         internal static string[] MaterialTypeNames() { return System.Enum.GetNames(typeof(MaterialTypes)); }
         /// <summary>
-        /// The key "GLASS" produces an UNDEF material, not GLASS. A numeric key produces a material
+        /// The key "GLASS" produces a GLASS material. A numeric key produces a material
         /// with that id, and any other key produces an empty material.
         /// </summary>
         internal static StructMaterial FromKey(string k)
@@ -104,7 +104,7 @@ namespace ZenviNia.Structure
             else if (string.Compare("ALUMINIUM", k, true) == 0)
                 return new StructMaterial(MaterialTypes.ALUMINIUM);
             else if (string.Compare("GLASS", k, true) == 0)
-                return new StructMaterial(MaterialTypes.UNDEF);
+                return new StructMaterial(MaterialTypes.GLASS);
             else if (string.Compare("TIMBER", k, true) == 0)
                 return new StructMaterial(MaterialTypes.TIMBER);
             int n = 0;
