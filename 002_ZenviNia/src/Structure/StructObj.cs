@@ -288,10 +288,10 @@ namespace ZenviNia.Structure
 
         internal static double parseValue(string ss)
         {
-            // A value ending in "m2" drops only the "2" before parsing, then is scaled by -0.001;
+            // A value ending in "m2" drops that suffix before parsing, then is scaled by -0.001;
             // the result is negative.
             if (ss.EndsWith("m2"))
-                return -0.001 * double.Parse(ss.Substring(0, ss.Length - 1), valleBex.ni);
+                return -0.001 * double.Parse(ss.Substring(0, ss.Length - 2), valleBex.ni);
             return double.Parse(ss, valleBex.ni);
         }
         /// <summary>
