@@ -590,13 +590,15 @@ namespace ZenviNia.Structure
             btOpt.LicenseLevel = opt.LicenseLevel;
             btOpt.TemplatePath = opt.TemplatePath;
             // The .US setting switches the shared number format to the comma variant. It is put
-            // back at the end of a successful run.
+            // back when the run ends.
             if(GGRhinoUtil.Instance.GetSetting(AppName + ".US", false))
                 valleBex.ni = valleBex.niCOMMA;
             string state = "";
             if (LicenseValidator.Current.ValidateAnalysis(ref state) != LicenseValidator.VALIDATE.VALID)
             {
                 valleBex.printMessage(state);
+                valleBex.ni = numberFormat;
+                valleBex.warningsOLE(true);
                 return false;
             }
             try
@@ -675,6 +677,11 @@ namespace ZenviNia.Structure
                     valleBex.printMessage(msg.Substring(2));
                 valleBex.printMessage(string.Concat("SAP Baked Model Failed ", e.Message, "\r\n", e.StackTrace, "\r\n"));
                 return false;
+            }
+            finally
+            {
+                valleBex.ni = numberFormat;
+                valleBex.warningsOLE(true);
             }
             valleBex.ni = numberFormat;
             valleBex.warningsOLE(true);
