@@ -218,7 +218,7 @@ namespace ZenviNia.Structure
                     gridLineFactory.KeepRecords(gridLineFactory.findFieldData(StringResources.Get(147706)), generalLines);
                     gridLineFactory.WriteTable(true);
                 }
-                else if (generatedLines.Count > 0)
+                if (generatedLines.Count > 0)
                 {
                     gridGeneratorFactory.KeepRecords(gridGeneratorFactory.findFieldData(StringResources.Get(147706)), generatedLines);
                     gridGeneratorFactory.WriteTable(true);
