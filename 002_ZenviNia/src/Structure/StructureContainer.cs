@@ -186,6 +186,8 @@ namespace ZenviNia.Structure
             if(ID < 0)
                 return default(T);
             T obj = _lockable_list[ID];
+            if (obj != null && obj == _lockable_Last)
+                _lockable_Last = null;
             if (obj != null && deleteObjs)
             {
                 if (obj == _lockable_Last)
@@ -268,6 +270,7 @@ namespace ZenviNia.Structure
             StructureAnalysisModel = owner;
             _lockable_min_id = 0;
             _lockable_Last = null;
+            _lockable_names = null;
             if (deleteObjs)
             {
                 Rhino.RhinoDoc doc = Rhino.RhinoDoc.ActiveDoc;
@@ -374,7 +377,7 @@ namespace ZenviNia.Structure
             // An item whose ID is within range replaces the entry at that position, including a
             // placeholder.
             if (id < this.Count)
-                this.Items[id] = item;
+                this.SetItem(id, item);
             else
             {
                 // For item ID 5 in a list of 2, placeholders with IDs 3 and 4 are added first.
