@@ -36,12 +36,12 @@ namespace ZenviNia.Structure
                     return false;
                 int iDir = 1;
                 string path2 = "Default";
-                // Local loads use direction code 2 for Y and 3 for everything else, so a local X
-                // is sent as 3. Global loads use 4 to 6, or 7 to 9 when projected.
+                // Local loads use direction code 1 for X, 2 for Y and 3 for everything else.
+                // Global loads use 4 to 6, or 7 to 9 when projected.
                 if (mAxisRef == AxisReference.LOCAL)
                 {
                     path2 = "Local";
-                    iDir = (mDir == DIRECTION.Y || mDir == DIRECTION.YY) ? 2 : 3;
+                    iDir = (mDir == DIRECTION.X || mDir == DIRECTION.XX) ? 1 : (mDir == DIRECTION.Y || mDir == DIRECTION.YY) ? 2 : 3;
                 }
                 else
                 {
