@@ -23,7 +23,7 @@ namespace ZenviNia
         /// gives 2000 mm.
         /// </summary>
         internal static double[] dLengthFactor = new double[] { 1, 100, 1000, MetreToFeet, 39.3708, 0 };
-        internal static double[] dAreaFactor = new double[] { 1, 1000000, 10.7639111056, 39.3708, 1.19599005 };
+        internal static double[] dAreaFactor = new double[] { 1, 1000000, 10.7639111056, 39.3708 * 39.3708, 1.19599005 };
         internal static double[] dVolumeFactor = new double[] { 1, 1000000, 1000000000, 1.30795062, 35.3146667, 61023.7441, 1000, 264.172052 };
         internal static double[] dMassFactor = new double[] { 1, 0.001, 0.000001, 1000, 2.20462262185, 0.000984207, 0.0685401 };
         internal static double[] dTemperatureFactor = new double[] { 1, 1, 0.55555, 1 };
@@ -142,7 +142,7 @@ namespace ZenviNia
         internal static Force getForce(string strUnit, double factor)
         {
             int i = 0;
-            for (; i < strForce.GetUpperBound(0) - 1; i++)
+            for (; i < strForce.GetUpperBound(0); i++)
             {
                 if (string.Compare(strUnit, strForce[i], true) == 0)
                     return (Force)i;
