@@ -293,9 +293,8 @@ internal static partial class ez
         Rhino.Geometry.Polyline ln = new Rhino.Geometry.Polyline();
         if (crv.TryGetPolyline(out ln))
         {
-            // AddRange includes the polyline start. The caller has already added the start point,
-            // so that point appears twice.
-            poly.AddRange(ln);
+            // The polyline start is skipped because the caller has already added the start point.
+            poly.AddRange(ln.Skip(1));
             return true;
         }
         if (crv is Rhino.Geometry.PolyCurve pc)
@@ -390,11 +389,11 @@ internal static partial class ez
                 }
             }
 
-            // If no interior sample strays more than tol from the infinite chord line, the whole
-            // curve's end point is appended, not the end of the piece.
+            // If no interior sample strays more than tol from the infinite chord line, the end
+            // of the piece is appended.
             if (!doit)
             {
-                poly.Add(crv.PointAtEnd);
+                poly.Add(end);
                 return;
             }
 
