@@ -23,7 +23,7 @@ namespace alveLor
             try
             {
                 // Lines shorter than the join tolerance were removed above before joining.
-                Curve[] joinedCurves = Curve.JoinCurves(filteredLines.Select(l => new LineCurve(l)));
+                Curve[] joinedCurves = Curve.JoinCurves(filteredLines.Select(l => new LineCurve(l)), joinTolerance);
 
                 if(joinedCurves is null)
                 {
@@ -192,7 +192,7 @@ namespace alveLor
             double distance = 1;
             double distance2 = 0;
             bool isLine = true;
-            for (int i = 1; i < l.Count; i++)
+            for (int i = 0; i < l.Count; i++)
             {
                 Point3d tPt = l[i];
 
@@ -365,14 +365,23 @@ namespace alveLor
                 else
                 {
                     // Check all points besides the first
+                    bool allMatch = true;
                     for (int i = 1; i < polyA.Count; i++)
                     {
                         if (polyA[i].DistanceTo(polyB[i]) > distTol)
                         {
-                            return false;
+                            if (polyA.IsClosed == false)
+                            {
+                                return false;
+                            }
+                            allMatch = false;
+                            break;
                         }
                     }
-                    return true;
+                    if (allMatch)
+                    {
+                        return true;
+                    }
                 }
 
             }
@@ -848,7 +857,7 @@ namespace alveLor
 
                 for (int i = 2; i < nurbsKCount; i++)
                 {
-                    if (nurbs.Knots[i] - nurbs.Knots[i - 1] - b > range)
+                    if (Math.Abs(nurbs.Knots[i] - nurbs.Knots[i - 1] - b) > range)
                     {
                         return false;
                     }
@@ -871,12 +880,12 @@ namespace alveLor
                 //Assume uniform spacing starting from degree+1 knot
                 double debweh = nurbs.Knots[nurbs.Degree] - nurbs.Knots[nurbs.Degree - 1];
 
-                int max = nurbs.Knots.Count - nurbs.Degree - 1;
+                int max = nurbs.Knots.Count - nurbs.Degree + 1;
                 double range = debweh / 100.0f;
 
                 for (int i = nurbs.Degree + 1; i < max; i++)
                 {
-                    if (nurbs.Knots[i] - nurbs.Knots[i - 1] - debweh > range)
+                    if (Math.Abs(nurbs.Knots[i] - nurbs.Knots[i - 1] - debweh) > range)
                     {
                         return false;
                     }
