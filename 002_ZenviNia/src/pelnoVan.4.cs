@@ -52,7 +52,7 @@ namespace ZenviNia
                 }
             // A result request's combo case is also added, so the later query finds that case
             // already solved.
-            foreach (Results.ResultsExtract re in extractResults)
+            foreach (Results.ResultsExtract re in extractResults ?? new List<Results.ResultsExtract>())
             {
                 int i = re.mResultCase;
                 if (i <= 0 || momitTheseIndices.Contains(i))
@@ -173,7 +173,7 @@ namespace ZenviNia
             activeGroup.extractResults(mCheckedLevel, attachToInstance, extractResults, results, ref log);
             // Only geometry and principal-stress location lists are transformed. Other result
             // types are returned unchanged.
-            foreach (object obj in results)
+            foreach (object obj in results.SelectMany(x => x))
             {
                 GeometryBase geom = obj as GeometryBase;
                 if (geom != null)
@@ -201,9 +201,8 @@ namespace ZenviNia
             // Design outcomes are sorted into the failed, notChecked and designed lists supplied
             // by the caller.
             activeGroup.DesignModel(designTasks, failed, notChecked, designed);
-            // The query output goes into a throwaway list, so the caller's results list is not
-            // filled by this call.
-            query(extractResults, new List<List<object>>(), bakeOptions.AttachToInstance, ref log);
+            // The query output goes into the caller's results list.
+            query(extractResults, results, bakeOptions.AttachToInstance, ref log);
             return true;
         }
 
