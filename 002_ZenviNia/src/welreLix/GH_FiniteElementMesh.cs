@@ -23,9 +23,10 @@ namespace welreLix
         internal GH_FiniteElementMesh() : base() { }
         internal GH_FiniteElementMesh(IStructFiniteElement a) : base() { Value = a;  face = a.Face; }
         /// <summary>
-        /// Rereads the face from the shared element rather than copying the source's cached mesh.
+        /// Rereads the face from the shared element; without an element it keeps the source's
+        /// cached mesh.
         /// </summary>
-        internal GH_FiniteElementMesh(GH_FiniteElementMesh a) : base() { Value = a.Value; face = Value.Face; }
+        internal GH_FiniteElementMesh(GH_FiniteElementMesh a) : base() { Value = a.Value; face = Value != null ? Value.Face : a.face; }
 
         /// <summary>
         /// Transforms a duplicate so the cached face is never moved. Without a face it returns an
@@ -139,7 +140,7 @@ namespace welreLix
 
         public override bool IsValid
         {
-            get { return true; }
+            get { return Value != null; }
         }
 
         public override string TypeDescription
