@@ -94,7 +94,7 @@ namespace welreLix
     }
     public override IGH_GeometricGoo Transform(Transform xform)
     {
-      return null;
+      return this;
     }
     public override bool LoadGeometry()
     {
