@@ -95,7 +95,7 @@ namespace welreLix
     {
       return false;
     }
-    public override bool CastTo<T>(out T target)
+    public override bool CastTo<T>(ref T target)
     {
       if (typeof(T).IsAssignableFrom(GH_TypeLib.t_gh_plane))
       {
@@ -142,7 +142,7 @@ namespace welreLix
         // The baked surface is a fixed 500 by 500 square in plane units, starting at the plane
         // origin, whatever the size of the model.
         var surface = new PlaneSurface(p, new Interval(0, 500), new Interval(0, 500));
-        obj_guid = doc.Objects.Add(surface);
+        obj_guid = doc.Objects.Add(surface, att);
         return true;
       }
       obj_guid = Guid.Empty;
