@@ -37,11 +37,11 @@ namespace welreLix
 		}
 		
 		/// <summary>
-		/// Only the node is duplicated; the preview point of the copy keeps its default value until
-		/// a cast or bake sets it.
+		/// The node is duplicated and the preview point of the copy is taken from the source.
 		/// </summary>
 		internal LoadPointGoo(LoadPointGoo other) : base(pelnoVan.duplicateNode(other.Value))
 		{
+			this.mPoint = other.mPoint;
 		}
 		
 		public override BoundingBox GetBoundingBox(Transform xform)
@@ -132,7 +132,10 @@ namespace welreLix
                 this.mPoint = gh_Point.Value;
                 // The node point is updated as well so the wrapped node and the preview stay at
                 // the same location.
-                this.Value.Point = this.mPoint;
+                if (this.Value != null)
+                {
+                    this.Value.Point = this.mPoint;
+                }
                 result = true;
             }
             else
