@@ -104,7 +104,7 @@ namespace welreLix
         /// The values in the row line up with FieldKeys by position, so both lists must stay in the
         /// same order. Extra entries on either side are ignored. A user-specified value goes into
         /// the force column or the other column depending on IsForceHinge, and is multiplied by
-        /// forceFactor. The negative values are filled only when the hinge is symmetric.
+        /// forceFactor. The negative user-specified values are filled only when the hinge is not symmetric.
         /// </summary>
         public void AddHinge(SAPHingeNonInteracting hinge, EditableTable.Direction direction, double lengthFactor, double forceFactor)
         {
@@ -116,8 +116,8 @@ namespace welreLix
             SAPLibrarySectionProp row = InsertRecord(rowIndex);
             string[] record = new string[] { hinge.mName, hinge.mDOFType.ToString().Replace('_', ' '), SAPTableUtils.GetYesNo(hc.mIsSymetric), SAPTableUtils.GetYesNo(hc.mLoseCapacityAtMax),  hc.mUserSpecifiedForce? StringResources.Get(192950) : StringResources.Get(192944),
                 hc.mUserSpecifiedForce ? "" : hc.mPositive.ToString(), hc.mUserSpecifiedForce ? "" : hc.mNegative.ToString(),
-                hc.mUserSpecifiedForce && hinge.IsForceHinge() ? (hc.mPositive * forceFactor).ToString() : "", hc.mUserSpecifiedForce && hinge.IsForceHinge() && hc.mIsSymetric ? (hc.mNegative * forceFactor).ToString() : "",
-                hc.mUserSpecifiedForce && !hinge.IsForceHinge() ? (hc.mPositive * forceFactor).ToString() : "", hc.mUserSpecifiedForce && !hinge.IsForceHinge() && hc.mIsSymetric ? (hc.mNegative * forceFactor).ToString() : "",
+                hc.mUserSpecifiedForce && hinge.IsForceHinge() ? (hc.mPositive * forceFactor).ToString() : "", hc.mUserSpecifiedForce && hinge.IsForceHinge() && !hc.mIsSymetric ? (hc.mNegative * forceFactor).ToString() : "",
+                hc.mUserSpecifiedForce && !hinge.IsForceHinge() ? (hc.mPositive * forceFactor).ToString() : "", hc.mUserSpecifiedForce && !hinge.IsForceHinge() && !hc.mIsSymetric ? (hc.mNegative * forceFactor).ToString() : "",
                 hc.mImmediateOccupancyPos.ToString(), hc.mLifeSafetyPos.ToString(), hc.mCollapsePreventionPos.ToString(),
                 hc.mIsSymetric ? "" : hc.mImmediateOccupancyNeg.ToString(), hc.mIsSymetric ? "" : hc.mLifeSafetyNeg.ToString(), hc.mIsSymetric ? "" : hc.mCollapsePreventionNeg.ToString(), };
             for (int i = 0; i < FieldKeys.Length && i < record.Length; i++)
@@ -172,7 +172,7 @@ namespace welreLix
                 r[StringResources.Get(138672)] = hc.mFDPosForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & fd)
                 r[StringResources.Get(137141)] = hc.mFDPosDisSF.ToString(valleBex.ni);
-            if (!hc.mUseYieldForce & fd && hc.mIsSymetric)
+            if (!hc.mUseYieldForce & fd && !hc.mIsSymetric)
                 r[StringResources.Get(143261)] = hc.mFDNegForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & fd && !hc.mIsSymetric)
                 r[StringResources.Get(143208)] = hc.mFDNegDisSF.ToString(valleBex.ni);
@@ -180,7 +180,7 @@ namespace welreLix
                 r[StringResources.Get(143227)] = hc.mFDPosForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & mr)
                 r[StringResources.Get(143223)] = hc.mFDPosDisSF.ToString(valleBex.ni);
-            if (!hc.mUseYieldForce & mr && hc.mIsSymetric)
+            if (!hc.mUseYieldForce & mr && !hc.mIsSymetric)
                 r[StringResources.Get(143169)] = hc.mFDNegForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & mr && !hc.mIsSymetric)
                 r[StringResources.Get(143185)] = hc.mFDNegDisSF.ToString(valleBex.ni);
@@ -188,7 +188,7 @@ namespace welreLix
                 r[StringResources.Get(141468)] = hc.mFDPosForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & sh)
                 r[StringResources.Get(141416)] = hc.mFDPosDisSF.ToString(valleBex.ni);
-            if (!hc.mUseYieldForce & sh && hc.mIsSymetric)
+            if (!hc.mUseYieldForce & sh && !hc.mIsSymetric)
                 r[StringResources.Get(141426)] = hc.mFDNegForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & sh && !hc.mIsSymetric)
                 r[StringResources.Get(141405)] = hc.mFDNegDisSF.ToString(valleBex.ni);
@@ -196,7 +196,7 @@ namespace welreLix
                 r[StringResources.Get(141360)] = hc.mFDPosForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & md)
                 r[StringResources.Get(141322)] = hc.mFDPosDisSF.ToString(valleBex.ni);
-            if (!hc.mUseYieldForce & md && hc.mIsSymetric)
+            if (!hc.mUseYieldForce & md && !hc.mIsSymetric)
                 r[StringResources.Get(141316)] = hc.mFDNegForSF.ToString(valleBex.ni);
             if (!hc.mUseYieldDisplacement & md && !hc.mIsSymetric)
                 r[StringResources.Get(141342)] = hc.mFDNegDisSF.ToString(valleBex.ni);
