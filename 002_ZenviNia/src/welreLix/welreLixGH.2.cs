@@ -207,7 +207,7 @@ namespace welreLix
         /// </summary>
         private void getData(IGH_DataAccess DA)
         {
-            var count = -1;
+            var count = 0;
 
             // Point and curve input applies only to the model, mesh and analysis types. For
             // generic, a remark is shown instead.
@@ -433,7 +433,7 @@ namespace welreLix
                     {
                         for (int j = 0; j < pathDepth; j++)
                             t.Add(0);
-                        t[pathDepth - 1 - fill] = pi[i];
+                        t.Insert(0, pi[i]);
                     }
                     fill += 1;
                 }
