@@ -57,7 +57,9 @@ namespace welreLix
                         {
                             ObjRef oref = new ObjRef(document, g);
                             // Hides each object and leaves it in the document.
-                            oref.Object().Attributes.Visible = false;
+                            RhinoObject delObj = oref.Object();
+                            delObj.Attributes.Visible = false;
+                            delObj.CommitChanges();
                         }
                     }
                 }
@@ -99,6 +101,7 @@ namespace welreLix
                         RhinoObject rhobj = RhinoDoc.ActiveDoc.Objects.Find(gMesh);
                         // Names follow the input order, so the third mesh is named "bridge_2".
                         rhobj.Attributes.Name = "bridge_" + i.ToString();
+                        rhobj.CommitChanges();
                     }
                     RhinoDoc.ActiveDoc.Views.Redraw();
                 }
@@ -132,7 +135,7 @@ namespace welreLix
             List<int> _iParent = new List<int>();
             foreach (BrepFace bFace in brep.Faces)
             {
-                Mesh[] mscratch = Mesh.CreateFromBrep(brep, mpScratch);
+                Mesh[] mscratch = Mesh.CreateFromBrep(bFace.DuplicateFace(false), mpScratch);
                 foreach (Mesh mesh in mscratch)
                 {
                     var parent = bFace.OriginalFaceIndex;
