@@ -165,12 +165,12 @@ namespace ZenviNia.Ifc
 			// Fields are read in the order BuildStringSTEP writes them, so a change on one side
 			// needs the same change on the other.
 			Enum.TryParse<IfcAnalysisModelTypeEnum>(ParserSTEP.StripField(str, ref pos, len).Replace(StringResources.Get(261256), ""), true, out mPredefinedType);
-			mOrientationOf2DPlane = dictionary[ParserSTEP.StripLink(str, ref pos, len)] as IfcAxis2Placement3D;
+			mOrientationOf2DPlane = dictionary.TryGetValue(ParserSTEP.StripLink(str, ref pos, len), out BaseClassIfc orientation) ? orientation as IfcAxis2Placement3D : null;
 			foreach (IfcStructuralLoadGroup group in ParserSTEP.StripListLink(str, ref pos, len).Select(x => dictionary[x] as IfcStructuralLoadGroup))
 				addLoadGroup(group);
 			HasResults.AddRange(ParserSTEP.StripListLink(str, ref pos, len).Select(x => dictionary[x] as IfcStructuralResultGroup));
 			if (release > ReleaseVersion.IFC2x3)
-				SharedPlacement = dictionary[ParserSTEP.StripLink(str, ref pos, len)] as IfcObjectPlacement;
+				SharedPlacement = dictionary.TryGetValue(ParserSTEP.StripLink(str, ref pos, len), out BaseClassIfc placement) ? placement as IfcObjectPlacement : null;
 		}
 
 		internal override void ParseXml(XmlElement xml)
