@@ -82,6 +82,23 @@ namespace ZenviNia.Tests
             Assert.Equal(new Point3d(1e-5, -2.5e20, 0), db.OfType<IfcCartesianPoint>().Single().Location);
         }
         /// <summary>
+        /// An analysis model with no 2D orientation ($, as most 3D models have) keeps the load groups
+        /// that load it.
+        /// </summary>
+        [Fact]
+        public void ReaderKeepsLoadGroupsOfAModelWithNoOrientation()
+        {
+            string text = string.Join("\r\n",
+                "ISO-10303-21;", "HEADER;", "FILE_SCHEMA(('IFC4'));", "ENDSEC;", "DATA;",
+                "#1= IFCSTRUCTURALANALYSISMODEL('0a1b2c3d4e5f6g7h8i9j0k',$,'Model',$,$,.LOADING_3D.,$,(#2),$,$);",
+                "#2= IFCSTRUCTURALLOADCASE('1a1b2c3d4e5f6g7h8i9j0k',$,'Dead',$,$,.LOAD_CASE.,.PERMANENT_G.,.DEAD_LOAD_G.,1.,$,$);",
+                "ENDSEC;", "END-ISO-10303-21;");
+            DatabaseIfc db = new DatabaseIfc();
+            db.ReadStepFile(new StringReader(text));
+
+            Assert.Equal("Dead", db.OfType<IfcStructuralAnalysisModel>().Single().LoadedBy.Single().Name);
+        }
+        /// <summary>
         /// The conversion components read the IFC file and make their options (a bad projection item
         /// is reported and left out), and the conversion and the export are refused by the licence check.
         /// </summary>
@@ -110,6 +127,16 @@ namespace ZenviNia.Tests
             {
                 File.Delete(file);
             }
+        }
+        /// <summary>
+        /// The filter component needs only its class: with no type list wired it still gives a filter.
+        /// </summary>
+        [Fact]
+        public void ConvertFilterNeedsOnlyTheClass()
+        {
+            string output = HostRun.Definition("flt ggConvertIfcFilter Cl=IfcBeam N=HE");
+            Assert.DoesNotContain("failed to collect data", output);
+            Assert.Contains("flt (ggConvertIfcFilter)\n  Ifc Filter: ", output.Replace("\r", ""));
         }
     }
 }
