@@ -28,7 +28,7 @@ namespace ZenviNia.GH.Structure
         }
         public override IGH_GeometricGoo Transform(Transform xform) { return null; }
         public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return null; }
-        public override bool CastTo<Q>(out Q target)
+        public override bool CastTo<Q>(ref Q target)
         {
             if (IsValid)
             {
@@ -45,7 +45,7 @@ namespace ZenviNia.GH.Structure
                     return true;
                 }
             }
-            return base.CastTo(out target);
+            return base.CastTo(ref target);
         }
         public override string ToString()
         {
