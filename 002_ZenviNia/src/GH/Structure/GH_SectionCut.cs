@@ -162,7 +162,7 @@ namespace ZenviNia.GH.Structure
         /// <summary>
         /// The plane checks run in this order, so a request for object or IGH_Goo gets a GH_Plane.
         /// </summary>
-        public override bool CastTo<T>(out T target)
+        public override bool CastTo<T>(ref T target)
         {
             if (typeof(T).IsAssignableFrom(typeof(GH_Plane)))
             {
