@@ -96,7 +96,7 @@ namespace ZenviNia.GH.Structure
         /// <summary>
         /// Casts yield the displaced point or the node ID; ID casts need a non-null Value.
         /// </summary>
-        public override bool CastTo<Q>(out Q target)
+        public override bool CastTo<Q>(ref Q target)
         {
             if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_gh_point))
             {
