@@ -98,7 +98,7 @@ namespace welreLix
     {
       return false;
     }
-    public override bool CastTo<T>(out T target)
+    public override bool CastTo<T>(ref T target)
     {
       if (typeof(T).IsAssignableFrom(GH_TypeLib.t_gh_brep))
       {
