@@ -146,7 +146,7 @@ namespace welreLix
       // into a beam.
       return false; 
     }
-    public override bool CastTo<T>(out T target)
+    public override bool CastTo<T>(ref T target)
     {
       if (typeof(T).IsAssignableFrom(GH_TypeLib.t_gh_curve))
       {
