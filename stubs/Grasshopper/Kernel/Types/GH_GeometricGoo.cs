@@ -39,12 +39,5 @@ namespace Grasshopper.Kernel.Types
         public virtual void ClearCaches() { }
 
         public override IGH_Goo Duplicate() { return DuplicateGeometry(); }
-
-        /// <summary>Geometry goo casts through this form; goo that overrides the ref form is still reached.</summary>
-        public virtual bool CastTo<Q>(out Q target)
-        {
-            target = default(Q);
-            return CastTo(ref target);
-        }
     }
 }
