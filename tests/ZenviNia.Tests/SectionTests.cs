@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Xunit;
 using ZenviNia.GH.Structure;
@@ -79,6 +80,15 @@ namespace ZenviNia.Tests
             Assert.Equal(0.00496 + 0.015 * 0.015 * (4 - System.Math.PI), sections[1].A, 12);
             // A double channel draws both channels.
             Assert.Equal(2 * FaceArea(new StructChannelProperties("", 0.2, 0.075, 0.0085, 0.0115)), FaceArea(new StructChannelDoubleProperties("", 0.2, 0.075, 0.0085, 0.0115, 0, 0, 0.01)), 9);
+        }
+
+        [Fact]
+        public void ProfileShapeCastsToItsFace()
+        {
+            IGH_Goo shape = new GH_StructProfileShape(new StructRectProperties("", 0.3, 0.2));
+            Brep face;
+            Assert.True(shape.CastTo(out face));
+            Assert.Equal(0.06, AreaMassProperties.Compute(face).Area, 9);
         }
 
         [Fact]
