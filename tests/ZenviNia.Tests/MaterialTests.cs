@@ -37,6 +37,13 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void MaterialParametersNeedNoWeight()
+        {
+            Assert.IsType<GH_MaterialParams>(Solve(new ggMaterialParametersReBar())[0]);
+            Assert.IsType<GH_MaterialParams>(Solve(new ggMaterialParametersSteel())[0]);
+        }
+
+        [Fact]
         public void LinkCurveKeepsForcesAndDisplacementsApart()
         {
             Solved link = Solve(new ggLinkPropDirParamsMultiLinear(), 1.0, 0.0, true, new object[] { -0.02, 0.0, 0.01, 0.02 }, new object[] { -100.0, 0.0, 100.0 });
