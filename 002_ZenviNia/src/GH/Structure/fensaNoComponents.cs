@@ -161,9 +161,11 @@ namespace ZenviNia.GH.Structure
                     {
                         // Tries point conversions first, then an integer node ID. If all of them
                         // fail, the component returns without output.
-                        if (!GH_Convert.ToPoint3d_Primary(gh, ref pt) && !GH_Convert.ToPoint3d_Secondary(gh, ref pt) && !GH_Convert.ToInt32(gh, out n_Ref, GH_Conversion.Both))
+                        bool isPoint = GH_Convert.ToPoint3d_Primary(gh, ref pt) || GH_Convert.ToPoint3d_Secondary(gh, ref pt);
+                        if (!isPoint && !GH_Convert.ToInt32(gh, out n_Ref, GH_Conversion.Both))
                             return;
-                        p_Ref = pt;
+                        if (isPoint)
+                            p_Ref = pt;
                     }
                 }
             }
