@@ -59,6 +59,13 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void FramesKeepTheUpNodeGivenByID()
+        {
+            IStructBeam frame = ((GH_StructBeam)LoadTests.Solve(new ggCreateFrame(), 1, new Point3d(0, 0, 7), new Point3d(5, 0, 7), 1)[0]).Value;
+            Assert.Equal(1, ((ZenviNia.Structure.SAP.SAPFrame)frame).mOrientNode);
+        }
+
+        [Fact]
         public void AttributeBundlesCarryTheirValues()
         {
             string output = HostRun.Definition(
