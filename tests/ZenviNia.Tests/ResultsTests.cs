@@ -62,6 +62,18 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void ProjectedStrainsFollowTheMembraneInput()
+        {
+            StructureAnalysisModel model = SolveTests.SmallModel();
+            SAPArea area = new SAPArea(1, 0, new[] { 1, 2, 2, 1 }) { Model = model };
+            model.mData.mSAPAreas.Add(area);
+            LoadTests.Solved solved = LoadTests.Solve(new fensaNoResult2dProjectedStrains(), new GH_SAPAreaGoo(area), new GH_AnalysisCase(model.mData.mLoadCases[1]), false, false, false, false, true);
+            StructureAnalysisModel.dcx();
+            ResultsExtract2dProjectStrain strain = (ResultsExtract2dProjectStrain)((GH_ResultsExtract)solved[0]).Value;
+            Assert.Equal(new[] { false, false, false, false, true }, new[] { strain.m_11, strain.m_22, strain.m_12, strain.m_13, strain.m_23 });
+        }
+
+        [Fact]
         public void NodeResultSetDecomposes()
         {
             Vector3d low = new Vector3d(0, 0, -0.01), high = new Vector3d(0.02, 0, -0.03);
