@@ -112,6 +112,15 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void BakeUpdatesTagsUnlessSkipped()
+        {
+            LoadTests.Solve(new fensaNoBakeModel(), null, null, null, null, false);
+            bool updated = pelnoVan.UpdateTag;
+            LoadTests.Solve(new fensaNoBakeModel(), null, null, null, null, true);
+            Assert.Equal(new[] { true, false }, new[] { updated, pelnoVan.UpdateTag });
+        }
+
+        [Fact]
         public void SentModelReadsBackInItsUnits()
         {
             cSapModel sap = Send(SmallModel());
