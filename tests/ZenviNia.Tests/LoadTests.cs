@@ -195,6 +195,33 @@ namespace ZenviNia.Tests
             Assert.Contains("warning: Input parameter FP failed to collect data", run);
         }
 
+        /// <summary>An add operation needs no load case: the group alone gives the Add_Structure operation.</summary>
+        [Fact]
+        public void AddOperationWithoutLoadsAddsTheGroup()
+        {
+            GH_List group = new GH_List(new StructList(1, "DECK", new int[0], new[] { 4 }, new int[0]));
+            Solved add = Solve(new ggCreateStageOpAdd(), group);
+            Assert.Equal("", add.Messages);
+            SAPStageOperation op = ((GH_StructStageOperation)add[0]).Value;
+            Assert.Equal(new object[] { SAPStageOperationType.Add_Structure, "DECK" }, new object[] { op.mOperationType, op.mObjectName });
+        }
+
+        /// <summary>A document that solves again after another was opened works on its own model.</summary>
+        [Fact]
+        public void DocumentSolvesInItsOwnModelAfterAnotherOpens()
+        {
+            HostRun.Definition();
+            GH_Document first = new GH_Document(), second = new GH_Document();
+            Instances.DocumentServer.AddDocument(first);
+            first.NewSolution(false);
+            Instances.DocumentServer.AddDocument(second);
+            first.NewSolution(false);
+            ulong model = pelnoVan.activeGroup.mModelId;
+            Instances.DocumentServer.RemoveDocument(second);
+            Instances.DocumentServer.RemoveDocument(first);
+            Assert.Equal(first.RuntimeID, model);
+        }
+
         [Fact]
         public void ModalAppliedLoadTakesItsTypeFromItsInputs()
         {
