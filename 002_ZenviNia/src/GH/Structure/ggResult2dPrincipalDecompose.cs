@@ -49,15 +49,13 @@ namespace ZenviNia.GH.Structure
       pManager.AddTextParameter("Load Case", "Case", "Load Case", GH_ParamAccess.item);
       pManager.AddTextParameter("Result Component", "Component", "Result Component", GH_ParamAccess.item);
       pManager.AddTextParameter("Unit of result", "Unit", "Unit of result", GH_ParamAccess.item);
-      // This output is registered through the older point registration call, while the other
-      // outputs use the Add methods.
-      pManager.Register_PointParam("Locations", "Loc", "Locations");
-      // Registered as item access but filled from lists below, so Grasshopper turns each list into
-      // several items.
-      pManager.AddNumberParameter("Maximum Principal Stress", "Max", "Maximum Principal Stress", GH_ParamAccess.item);
-      pManager.AddNumberParameter("Minimum Principal Stress", "Min", "Minimum Principal Stress", GH_ParamAccess.item);
-      pManager.AddVectorParameter("Direction for maximum Principal Stress", "DirMax", "Direction for maximum Principal Stress", GH_ParamAccess.item);
-      pManager.AddVectorParameter("Direction for minimum Principal Stress", "DirMin", "Direction for minimum Principal Stress", GH_ParamAccess.item);
+      // Locations, stresses and directions are filled from lists below, so like the IDs they are
+      // list outputs, one entry per sampling point.
+      pManager.AddPointParameter("Locations", "Loc", "Locations", GH_ParamAccess.list);
+      pManager.AddNumberParameter("Maximum Principal Stress", "Max", "Maximum Principal Stress", GH_ParamAccess.list);
+      pManager.AddNumberParameter("Minimum Principal Stress", "Min", "Minimum Principal Stress", GH_ParamAccess.list);
+      pManager.AddVectorParameter("Direction for maximum Principal Stress", "DirMax", "Direction for maximum Principal Stress", GH_ParamAccess.list);
+      pManager.AddVectorParameter("Direction for minimum Principal Stress", "DirMin", "Direction for minimum Principal Stress", GH_ParamAccess.list);
     }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
