@@ -111,6 +111,12 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void ParseReadsADiameterBeforeCHS()
+        {
+            Assert.Equal(0.1, ((StructCircProperties)StructBaseProperties.Parse("100 CHS")).d, 12);
+        }
+
+        [Fact]
         public void FramePropertiesStopAtTheLicence()
         {
             GH_StructMaterial steel = new GH_StructMaterial();
