@@ -145,6 +145,21 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void DoubleAngleGapIsSentInTheModelUnits()
+        {
+            StructureAnalysisModel model = SmallModel();
+            model.mUnits = StructureAnalysisModel.UNITS.kN_mm_C;
+            model.mData.mSections[1].mStructProperty = new StructAngleDoubleProperties("", 0.1, 0.08, 0.008, 0.008, 0.01);
+            cSapModel sap = Send(model);
+            string file = "", material = "", notes = "", guid = "";
+            double t3 = 0, t2 = 0, tf = 0, tw = 0, gap = 0;
+            int colour = 0;
+            sap.PropFrame.GetDblAngle("R300x200", ref file, ref material, ref t3, ref t2, ref tf, ref tw, ref gap, ref colour, ref notes, ref guid);
+            StructureAnalysisModel.dcx();
+            Assert.Equal(new[] { 100, 10.0 }, new[] { t3, gap });
+        }
+
+        [Fact]
         public void SolveRunsTheChosenCasesWithTheChosenSolverOptions()
         {
             StructureAnalysisModel model = SmallModel();
