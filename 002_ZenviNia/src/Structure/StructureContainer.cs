@@ -489,13 +489,14 @@ namespace ZenviNia.Structure
             return null;
         }
         /// <summary>
-        /// Only clears the entries. The delete flag is not used and no item is disposed. The name
-        /// index is left unchanged.
+        /// Only clears the entries and the name index. The delete flag is not used and no item is
+        /// disposed.
         /// </summary>
         public void Reset(StructureAnalysisModel owner, bool delete)
         {
             StructureAnalysisModel = owner;
             this.Clear();
+            _dictionary = null;
             _lastInd = 0;
             _last = null;
         }
