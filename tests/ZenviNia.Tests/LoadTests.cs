@@ -319,5 +319,27 @@ namespace ZenviNia.Tests
             Assert.Equal(new[] { "LOCAL1/1", "LOCAL2/2", "LOCAL3/1", "LOCAL1/1", "LOCAL2/2", "LOCAL3/1",
                 "GLOBAL4/1", "GLOBAL5/2", "GLOBAL6/1", "GLOBAL7/1", "GLOBAL8/2", "GLOBAL9/1" }, codes);
         }
+
+        /// <summary>A point load on a beam along its local X goes to the analysis program along local axis 1.</summary>
+        [Fact]
+        public void BeamPointLoadAlongLocalXKeepsItsAxis()
+        {
+            StructureAnalysisModel model = SolveTests.SmallModel();
+            SAPLoadPattern dead = new SAPLoadPattern(1, "DEAD", SAPLoadPattern.LOADTYPE.DEAD, 0);
+            model.mData.mLoadPatterns.Add(dead);
+            CSiAPIv1.cSapModel sap = SolveTests.Send(model);
+            sap.LoadPatterns.Add("DEAD", CSiAPIv1.eLoadPatternType.Dead, 0, false);
+            StructLoadBeamPoint load = new StructLoadBeamPoint(1, 1, AxisReference.LOCAL, false, DIRECTION.X, -0.5, 0) { ID = 1 };
+            model.mData.mLoads.Add(load);
+            bool created = load.create(sap, 1, 1);
+            int count = 0;
+            string[] frames = null, patterns = null, csys = null;
+            int[] types = null, dirs = null;
+            double[] rel = null, dist = null, values = null;
+            sap.FrameObj.GetLoadPoint(model.mData.mFrames[1].Name, ref count, ref frames, ref patterns, ref types, ref csys, ref dirs, ref rel, ref dist, ref values, CSiAPIv1.eItemType.Objects);
+            StructureAnalysisModel.dcx();
+            Assert.True(created);
+            Assert.Equal(new[] { 1 }, dirs);
+        }
     }
 }
