@@ -93,5 +93,15 @@ namespace ZenviNia.Tests
             Curve bulge = NurbsCurve.Create(false, 3, new[] { new Point3d(5, 0, 0), new Point3d(5, 4, 0), new Point3d(-5, 4, 0), new Point3d(-5, 0, 0) });
             Assert.False(ez.btv(bulge, 0.001, 0.001, 0.0175, out arc));
         }
+
+        /// <summary>Simplifying a straight polyline into lines keeps its whole length, from its first point on.</summary>
+        [Fact]
+        public void StraightPolylineSimplifiesToItsWholeLength()
+        {
+            Curve line = new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(3, 0, 0), new Point3d(6, 0, 0), new Point3d(10, 0, 0) });
+            Curve simple = ez.SimplifyCurve(line, 0.001, 0.001, 0.0175, true);
+            Assert.Equal(new Point3d(0, 0, 0), simple.PointAtStart);
+            Assert.Equal(new Point3d(10, 0, 0), simple.PointAtEnd);
+        }
     }
 }
