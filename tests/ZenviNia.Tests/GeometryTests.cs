@@ -103,5 +103,19 @@ namespace ZenviNia.Tests
             Assert.Equal(new Point3d(0, 0, 0), simple.PointAtStart);
             Assert.Equal(new Point3d(10, 0, 0), simple.PointAtEnd);
         }
+
+        /// <summary>A polycurve of a polyline and an arc becomes a polyline along both, with no vertex twice in a row.</summary>
+        [Fact]
+        public void PolycurveToPolylineRepeatsNoVertex()
+        {
+            PolyCurve curve = new PolyCurve();
+            curve.Append(new PolylineCurve(new[] { new Point3d(-5, -4, 0), new Point3d(-6, -2, 0), new Point3d(-5, 0, 0) }));
+            curve.Append(new ArcCurve(new Arc(new Point3d(-5, 0, 0), new Point3d(0, 5, 0), new Point3d(5, 0, 0))));
+            Polyline polyline = ez.ToPolyline(curve, 0.01, 0.001, 0.0175);
+            Assert.Equal(new Point3d(-5, -4, 0), polyline[0]);
+            Assert.Equal(0, polyline[polyline.Count - 1].DistanceTo(new Point3d(5, 0, 0)), 6);
+            for (int i = 1; i < polyline.Count; i++)
+                Assert.True(polyline[i].DistanceTo(polyline[i - 1]) > 0.001, "vertex " + i + " repeats");
+        }
     }
 }
