@@ -185,6 +185,17 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void HingeBackboneKeepsItsNegativePointsUnlessSymmetric()
+        {
+            SAPNonInteractingHingeDeformationControl.SAPDisplacementControlParams points = new SAPNonInteractingHingeDeformationControl.SAPDisplacementControlParams();
+            points.mNegC = new Point3d(-2, -3, 0);
+            SAPNonInteractingHingeDeformationControl own = (SAPNonInteractingHingeDeformationControl)((GH_HingeNonIteractingControl)Solve(new fensaNoPropHingeUserNonInteractingControlDeformation(), new GH_HingeNonIteractingDeformationPoints(points), false)[0]).Value;
+            SAPNonInteractingHingeDeformationControl mirrored = (SAPNonInteractingHingeDeformationControl)((GH_HingeNonIteractingControl)Solve(new fensaNoPropHingeUserNonInteractingControlDeformation(), new GH_HingeNonIteractingDeformationPoints(points), true)[0]).Value;
+            Assert.Equal(new Point2d(-2, -3), own.mFDCoordDictionary["NEG_C"]);
+            Assert.Equal(new Point2d(-1.25, -6), mirrored.mFDCoordDictionary["NEG_C"]);
+        }
+
+        [Fact]
         public void ModifiersKeepTheirPlaces()
         {
             StructPropSec.Section_Analysis modifiers = ((GH_PropSecMod)Solve(new fensaNoPropSecMod(), 1.0, 2.0, 3.0, 4.0, 5.0, 6.0, 7.0, 8.0)[0]).Value;
