@@ -256,6 +256,18 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void TimeHistoryCaseScalesAccelerationInEveryTranslation()
+        {
+            List<SAPResponseAnalysisAppliedLoad> loads = new List<SAPResponseAnalysisAppliedLoad>();
+            foreach (SAPResponseAnalysisAppliedLoad.DIRECTION dir in new[] { SAPResponseAnalysisAppliedLoad.DIRECTION.U1, SAPResponseAnalysisAppliedLoad.DIRECTION.U2, SAPResponseAnalysisAppliedLoad.DIRECTION.R1 })
+                loads.Add(new SAPResponseAnalysisAppliedLoad("TH", SAPResponseAnalysisAppliedLoad.SAPAPPLIEDLOADTYPE.Accel, 2, "", dir, 1, 0, 0));
+            SAPLoadCaseModalTimeHistoryLinear th = new SAPLoadCaseModalTimeHistoryLinear("THCASE", 0.05, "", SAPLoadCaseModalTimeHistoryLinear.MOTIONTYPE.Transient, 100, 0.5, null, null, null, loads);
+            CSiAPIv1.cSapModel sap = new CSiAPIv1.cSapModel();
+            th.construct(sap, 1000);
+            Assert.Equal(new[] { 2000.0, 2000.0, 2.0 }, (double[])sap.Table("LoadCase")["THCASE"].Get("Loads")[4]);
+        }
+
+        [Fact]
         public void DampingOverridesWarnOfUnpairedModes()
         {
             string run = HostRun.Definition(
