@@ -221,6 +221,23 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void AutoSelectWithInitialIndexBeyondItsCandidatesIsStillSent()
+        {
+            StructureAnalysisModel model = SmallModel();
+            cSapModel sap = Send(model);
+            SAPAutoSelect auto = new SAPAutoSelect("AUTO", new List<StructPropSec> { model.mData.mSections[1] }, 1, "", SAPAutoSelect.Type.STEEL);
+            auto.convert(sap, new StructureAnalysisModel.BakeOptions(), null);
+            int count = 0;
+            string[] names = null;
+            string start = null, notes = null, guid = null;
+            int ret = sap.PropFrame.GetAutoSelectSteel("AUTO", ref count, ref names, ref start, ref notes, ref guid);
+            StructureAnalysisModel.dcx();
+            Assert.Equal(0, ret);
+            Assert.Equal(new[] { "R300x200" }, names);
+            Assert.Equal("", start);
+        }
+
+        [Fact]
         public void ModelExtractOpensASavedModel()
         {
             cSapModel sap = Send(SmallModel());
