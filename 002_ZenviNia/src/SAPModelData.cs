@@ -59,7 +59,7 @@ namespace ZenviNia
         internal StructureArray<JointPattern> mJointPatterns = null;
         internal StructureArray<JointPatternByXYZ> mJointPatternsByXYZ = null;
         internal StructureArray<SAPSectionCut> mSectionCuts = null;
-        internal StructureArray<ku> mBridgeItems = null;
+        internal StructureArray<BridgeItem> mBridgeItems = null;
         internal StructureArray<BridgeLayoutLine> mLayoutLines = null;
         internal StructureArray<BridgeFixedLane> mFixedLanes = null;
         internal StructureArray<SAPVehicle> mVehicles = null;
@@ -144,7 +144,7 @@ namespace ZenviNia
             mArrays.Add(mFixedLanes);
             mVehicles = new StructureArray<SAPVehicle>(model, 0);
             mArrays.Add(mVehicles);
-			mBridgeItems = new StructureArray<ku>(model, 0);
+			mBridgeItems = new StructureArray<BridgeItem>(model, 0);
 			mArrays.Add(mBridgeItems);
 			mSectionCuts = new StructureArray<SAPSectionCut>(model, 0);
 			mArrays.Add(mSectionCuts);

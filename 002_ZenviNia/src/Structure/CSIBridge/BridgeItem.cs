@@ -5,7 +5,7 @@ namespace ZenviNia.Ifc.CSIBridge
 	/// <summary>
 	/// An item of the model's bridge register.
 	/// </summary>
-	internal class ku : StructObj
+	internal class BridgeItem : StructObj
 	{
 	}
 }
