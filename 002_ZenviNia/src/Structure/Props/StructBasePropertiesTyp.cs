@@ -113,14 +113,14 @@ namespace ZenviNia.Structure.Props
         /// Extents of the section across its depth: the outer faces and the inner faces between
         /// them. Null when the section does not give them.
         /// </summary>
-        internal virtual ji __nd22ac7780c3e6822dc147a2d()
+        internal virtual SectionExtents __nd22ac7780c3e6822dc147a2d()
         {
             return null;
         }
         /// <summary>
         /// Extents of the section across its width, as above.
         /// </summary>
-        internal virtual ji __nf5f5dfa21fe4b9119a22ef64()
+        internal virtual SectionExtents __nf5f5dfa21fe4b9119a22ef64()
         {
             return null;
         }

@@ -136,9 +136,9 @@ namespace ZenviNia.Structure.Props
             return new StructIProperties("", mh * scale, mb * scale, mTW * scale, mTF * scale, mRootRadius * scale);
         }
 
-        internal override ji __nd22ac7780c3e6822dc147a2d()
+        internal override SectionExtents __nd22ac7780c3e6822dc147a2d()
         {
-            ji a = new ji();
+            SectionExtents a = new SectionExtents();
             a.emd = mh / 2;
             a.eme = -mh / 2;
             // The extra entries are the inner faces of the two flanges, at ±(mh/2 − mTF).
@@ -146,9 +146,9 @@ namespace ZenviNia.Structure.Props
             return a;
         }
 
-        internal override ji __nf5f5dfa21fe4b9119a22ef64()
+        internal override SectionExtents __nf5f5dfa21fe4b9119a22ef64()
         {
-            ji a = new ji();
+            SectionExtents a = new SectionExtents();
             a.emd = mb / 2;
             a.eme = -mb / 2;
             // The extra entries are the two faces of the web, at ±mTW/2.
