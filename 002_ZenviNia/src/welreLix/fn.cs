@@ -55,12 +55,12 @@ namespace welreLix
         /// Undirected edge. The key puts the smaller vertex index first, so A–B and B–A map to the
         /// same dictionary entry.
         /// </summary>
-        internal struct fq
+        internal struct FaceEdge
         {
             internal string Key;
             internal int V1;
             internal int V2;
-            internal fq(int v1, int v2)
+            internal FaceEdge(int v1, int v2)
             {
                 V1 = v1;
                 V2 = v2;
@@ -1572,7 +1572,7 @@ namespace welreLix
             // Setup an Edge Dictionary, this will allow us to find edge mates
             var edge_dictionary = new Dictionary<string, fp>();
             // Setup a storage class for our edges
-            var one_pass_edge_list = new List<fq>();
+            var one_pass_edge_list = new List<FaceEdge>();
             var list_check_for_flips = new List<Tuple<int, int, int>>();
 
             // Loop through each face of our mesh
@@ -1626,7 +1626,7 @@ namespace welreLix
                 List<int> face_vert_list = new List<int> { face.A, face.B, face.C };
 
                 // Create a face edge
-                var faceEdge = new fq(face.A, face.B);
+                var faceEdge = new FaceEdge(face.A, face.B);
                 // Create a key
                 var key = faceEdge.Key;
                 // Create a storage class for edges on this face
@@ -1654,7 +1654,7 @@ namespace welreLix
                 }
 
                 // Repeat the above for edge 2
-                faceEdge = new fq(face.B, face.C);
+                faceEdge = new FaceEdge(face.B, face.C);
                 key = faceEdge.Key;
                 if (edge_dictionary.ContainsKey(key))
                 {
@@ -1674,7 +1674,7 @@ namespace welreLix
                 // Repeat for edges if we are on a triangular face, jump ahead for quad faces
                 if (face.IsTriangle)
                 {
-                    faceEdge = new fq(face.C, face.A);
+                    faceEdge = new FaceEdge(face.C, face.A);
                     key = faceEdge.Key;
                     if (edge_dictionary.ContainsKey(key))
                     {
@@ -1693,7 +1693,7 @@ namespace welreLix
                 }
                 else
                 {
-                    faceEdge = new fq(face.C, face.D);
+                    faceEdge = new FaceEdge(face.C, face.D);
                     key = faceEdge.Key;
                     if (edge_dictionary.ContainsKey(key))
                     {
@@ -1710,7 +1710,7 @@ namespace welreLix
                         one_pass_edge_list.Add(faceEdge);
                     }
 
-                    faceEdge = new fq(face.A, face.D);
+                    faceEdge = new FaceEdge(face.A, face.D);
                     key = faceEdge.Key;
                     if (edge_dictionary.ContainsKey(key))
                     {
@@ -1763,7 +1763,7 @@ namespace welreLix
         /// difference. Returns null if nothing was merged.
         /// </summary>
         internal static List<List<Polyline>> bzr(Dictionary<string, fp> edge_dictionary,
-          List<Point3d> list_vertices_three, List<fq> one_pass_edge_list, List<List<int>> list_three_face_index,
+          List<Point3d> list_vertices_three, List<FaceEdge> one_pass_edge_list, List<List<int>> list_three_face_index,
           List<HashSet<int>> list_three_face_map, List<Plane> list_planes, HashSet<int> planes_skip, BoundingBox bb, double toler, double vertextoler)
         {
             bool did_stitch = false;
@@ -1778,7 +1778,7 @@ namespace welreLix
             {
                 // The position of our edge in 3D spaces data structure
                 var edge_index = sorted_list[x].Item1;
-                fq edge = one_pass_edge_list[edge_index];
+                FaceEdge edge = one_pass_edge_list[edge_index];
                 int v1 = edge.V1, v2 = edge.V2;
                 // planes_skip is compared here with vertex indices, while further down it is
                 // compared with face indices.
