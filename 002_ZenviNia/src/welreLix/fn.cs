@@ -38,12 +38,12 @@ namespace welreLix
         /// Edge record: its length, its index in the edge list, and the faces that use it, at most
         /// two.
         /// </summary>
-        internal struct fp
+        internal struct FaceEdgeInfo
         {
             internal double Distance;
             internal int Index;
             internal List<int> Faces;
-            internal fp(double distance, int index, int face)
+            internal FaceEdgeInfo(double distance, int index, int face)
             {
                 Distance = distance;
                 Index = index;
@@ -1570,7 +1570,7 @@ namespace welreLix
             var list_three_face_map = new List<HashSet<int>>();
             var list_vertices_three = mshKink.Vertices.ToPoint3dArray().ToList();
             // Setup an Edge Dictionary, this will allow us to find edge mates
-            var edge_dictionary = new Dictionary<string, fp>();
+            var edge_dictionary = new Dictionary<string, FaceEdgeInfo>();
             // Setup a storage class for our edges
             var one_pass_edge_list = new List<FaceEdge>();
             var list_check_for_flips = new List<Tuple<int, int, int>>();
@@ -1633,13 +1633,13 @@ namespace welreLix
                 var face_edge_list = new HashSet<int>();
 
                 // Test to see if there is already a mate for the edge
-                fp faceEdgeInfo;
+                FaceEdgeInfo faceEdgeInfo;
                 if (edge_dictionary.TryGetValue(key, out faceEdgeInfo))
                 {
                     // Debug check, if this count is ever greater than 1 then this method fails.
                     if (faceEdgeInfo.Faces.Count > 1)
                         return null;
-                    // fp is a struct, but Faces is a reference to a list, so adding to the copy
+                    // FaceEdgeInfo is a struct, but Faces is a reference to a list, so adding to the copy
                     // read from the dictionary also updates the stored entry.
                     faceEdgeInfo.Faces.Add(pass);
                     face_edge_list.Add(faceEdgeInfo.Index);
@@ -1648,7 +1648,7 @@ namespace welreLix
                 {
                     // Add our new edge to the dictionary and setup its placeholder in our 3D storage structure
                     // As we have a length we can now also assign it to our storage class made just for edges
-                    edge_dictionary.Add(key, new fp(list_vertices_three[face.A].DistanceTo(list_vertices_three[face.B]), one_pass_edge_list.Count, pass));
+                    edge_dictionary.Add(key, new FaceEdgeInfo(list_vertices_three[face.A].DistanceTo(list_vertices_three[face.B]), one_pass_edge_list.Count, pass));
                     face_edge_list.Add(one_pass_edge_list.Count);
                     one_pass_edge_list.Add(faceEdge);
                 }
@@ -1666,7 +1666,7 @@ namespace welreLix
                 }
                 else
                 {
-                    edge_dictionary.Add(key, new fp(list_vertices_three[face.B].DistanceTo(list_vertices_three[face.C]), one_pass_edge_list.Count, pass));
+                    edge_dictionary.Add(key, new FaceEdgeInfo(list_vertices_three[face.B].DistanceTo(list_vertices_three[face.C]), one_pass_edge_list.Count, pass));
                     face_edge_list.Add(one_pass_edge_list.Count);
                     one_pass_edge_list.Add(faceEdge);
                 }
@@ -1686,7 +1686,7 @@ namespace welreLix
                     }
                     else
                     {
-                        edge_dictionary.Add(key, new fp(list_vertices_three[face.A].DistanceTo(list_vertices_three[face.C]), one_pass_edge_list.Count, pass));
+                        edge_dictionary.Add(key, new FaceEdgeInfo(list_vertices_three[face.A].DistanceTo(list_vertices_three[face.C]), one_pass_edge_list.Count, pass));
                         face_edge_list.Add(one_pass_edge_list.Count);
                         one_pass_edge_list.Add(faceEdge);
                     }
@@ -1705,7 +1705,7 @@ namespace welreLix
                     }
                     else
                     {
-                        edge_dictionary.Add(key, new fp(list_vertices_three[face.D].DistanceTo(list_vertices_three[face.C]), one_pass_edge_list.Count, pass));
+                        edge_dictionary.Add(key, new FaceEdgeInfo(list_vertices_three[face.D].DistanceTo(list_vertices_three[face.C]), one_pass_edge_list.Count, pass));
                         face_edge_list.Add(one_pass_edge_list.Count);
                         one_pass_edge_list.Add(faceEdge);
                     }
@@ -1722,7 +1722,7 @@ namespace welreLix
                     }
                     else
                     {
-                        edge_dictionary.Add(key, new fp(list_vertices_three[face.D].DistanceTo(list_vertices_three[face.A]), one_pass_edge_list.Count, pass));
+                        edge_dictionary.Add(key, new FaceEdgeInfo(list_vertices_three[face.D].DistanceTo(list_vertices_three[face.A]), one_pass_edge_list.Count, pass));
                         face_edge_list.Add(one_pass_edge_list.Count);
                         one_pass_edge_list.Add(faceEdge);
                     }
@@ -1762,7 +1762,7 @@ namespace welreLix
         /// a flat union-find. Each face's edge set keeps only boundary edges, using a symmetric
         /// difference. Returns null if nothing was merged.
         /// </summary>
-        internal static List<List<Polyline>> bzr(Dictionary<string, fp> edge_dictionary,
+        internal static List<List<Polyline>> bzr(Dictionary<string, FaceEdgeInfo> edge_dictionary,
           List<Point3d> list_vertices_three, List<FaceEdge> one_pass_edge_list, List<List<int>> list_three_face_index,
           List<HashSet<int>> list_three_face_map, List<Plane> list_planes, HashSet<int> planes_skip, BoundingBox bb, double toler, double vertextoler)
         {
