@@ -4,7 +4,7 @@ using System.Linq;
 using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
 
-internal static partial class ez
+internal static partial class CurvePolylineTools
 {
 
     #region Curve

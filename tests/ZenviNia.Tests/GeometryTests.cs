@@ -69,13 +69,13 @@ namespace ZenviNia.Tests
         public void FaceBoundaryPlanesAndDegenerateBounds()
         {
             Polyline clockwise = new Polyline(new[] { new Point3d(0, 0, 1), new Point3d(0, 2, 1), new Point3d(3, 2, 1), new Point3d(3, 0, 1), new Point3d(1.5, 0, 1), new Point3d(0, 0, 1) });
-            Plane plane = ez.buv(clockwise, 0.001);
+            Plane plane = CurvePolylineTools.buv(clockwise, 0.001);
             Assert.Equal(-1, plane.ZAxis.Z, 9);
             Assert.Equal(1, plane.OriginZ, 9);
             Polyline warped = new Polyline(clockwise);
             warped[2] = new Point3d(3, 2, 1.1);
-            Assert.False(ez.buv(warped, 0.001).IsValid);
-            Assert.True(ez.buw(warped, 0.001, -1).IsValid);
+            Assert.False(CurvePolylineTools.buv(warped, 0.001).IsValid);
+            Assert.True(CurvePolylineTools.buw(warped, 0.001, -1).IsValid);
             Point3d[] sliver = { new Point3d(0, 0, 0), new Point3d(1, 1, 0), new Point3d(3, 3, 0), new Point3d(0, 0, 0) };
             Assert.Equal(2, alveLor.ez.PruneColinear(sliver, 0.001).Count);
             Assert.True(alveLor.ez.PruneColinear(clockwise, 0.001).Count > 2);
@@ -87,11 +87,11 @@ namespace ZenviNia.Tests
         {
             Arc source = new Arc(new Point3d(5, 0, 0), new Point3d(0, 5, 0), new Point3d(-5, 0, 0));
             Arc arc;
-            Assert.True(ez.btv(new ArcCurve(source).ToNurbsCurve(), 0.001, 0.001, 0.0175, out arc));
+            Assert.True(CurvePolylineTools.btv(new ArcCurve(source).ToNurbsCurve(), 0.001, 0.001, 0.0175, out arc));
             Assert.Equal(5, arc.Radius, 6);
             Assert.Equal(0, arc.Center.DistanceTo(Point3d.Origin), 6);
             Curve bulge = NurbsCurve.Create(false, 3, new[] { new Point3d(5, 0, 0), new Point3d(5, 4, 0), new Point3d(-5, 4, 0), new Point3d(-5, 0, 0) });
-            Assert.False(ez.btv(bulge, 0.001, 0.001, 0.0175, out arc));
+            Assert.False(CurvePolylineTools.btv(bulge, 0.001, 0.001, 0.0175, out arc));
         }
 
         /// <summary>Simplifying a straight polyline into lines keeps its whole length, from its first point on.</summary>
@@ -99,7 +99,7 @@ namespace ZenviNia.Tests
         public void StraightPolylineSimplifiesToItsWholeLength()
         {
             Curve line = new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(3, 0, 0), new Point3d(6, 0, 0), new Point3d(10, 0, 0) });
-            Curve simple = ez.SimplifyCurve(line, 0.001, 0.001, 0.0175, true);
+            Curve simple = CurvePolylineTools.SimplifyCurve(line, 0.001, 0.001, 0.0175, true);
             Assert.Equal(new Point3d(0, 0, 0), simple.PointAtStart);
             Assert.Equal(new Point3d(10, 0, 0), simple.PointAtEnd);
         }
@@ -111,7 +111,7 @@ namespace ZenviNia.Tests
             PolyCurve curve = new PolyCurve();
             curve.Append(new PolylineCurve(new[] { new Point3d(-5, -4, 0), new Point3d(-6, -2, 0), new Point3d(-5, 0, 0) }));
             curve.Append(new ArcCurve(new Arc(new Point3d(-5, 0, 0), new Point3d(0, 5, 0), new Point3d(5, 0, 0))));
-            Polyline polyline = ez.ToPolyline(curve, 0.01, 0.001, 0.0175);
+            Polyline polyline = CurvePolylineTools.ToPolyline(curve, 0.01, 0.001, 0.0175);
             Assert.Equal(new Point3d(-5, -4, 0), polyline[0]);
             Assert.Equal(0, polyline[polyline.Count - 1].DistanceTo(new Point3d(5, 0, 0)), 6);
             for (int i = 1; i < polyline.Count; i++)

@@ -25,8 +25,8 @@ namespace ZenviNia.Geometry
 		/// <summary>True when the point lies inside the closed planar polygon (found by crossings in its plane).</summary>
 		internal static bool pointInPlanarPolygon(this Polyline polygon, Point3d point, double tolerance)
 		{
-			Plane plane = ez.buv(polygon, tolerance);
-			return plane.IsValid && ez.bup(polygon, point, plane, tolerance);
+			Plane plane = CurvePolylineTools.buv(polygon, tolerance);
+			return plane.IsValid && CurvePolylineTools.bup(polygon, point, plane, tolerance);
 		}
 
 		/// <summary>True when the point lies on the polyline within tolerance; parameter is its place along the polyline.</summary>
@@ -131,7 +131,7 @@ namespace ZenviNia.Geometry
 				else if (segment.TryGetPolyline(out polyline))
 				{ }
 				else if (basic && !isArc(segment, deviation, maxArcRadius))
-					polyline = ez.ToPolyline(segment, deviation, deviation, angleTolerance);
+					polyline = CurvePolylineTools.ToPolyline(segment, deviation, deviation, angleTolerance);
 				if (polyline != null)
 				{
 					foreach (Point3d p in polyline)
@@ -296,7 +296,7 @@ namespace ZenviNia.Geometry
 				// The run is shortened from its end until its points lie on one arc.
 				for (; j - i >= 3; j--)
 				{
-					Arc arc = ez.bts(new Polyline(points.GetRange(i, j - i + 1)), tolerance);
+					Arc arc = CurvePolylineTools.bts(new Polyline(points.GetRange(i, j - i + 1)), tolerance);
 					if (arc.IsValid && (double.IsNaN(maxRadius) || arc.Radius <= maxRadius))
 					{
 						pieces.Add(new ArcCurve(arc));

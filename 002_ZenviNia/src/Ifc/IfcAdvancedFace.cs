@@ -135,11 +135,11 @@ namespace ZenviNia.Ifc
         {
           Rhino.Geometry.Curve ca = l.getCurve(options.DeviationTolerance);
           if(ca is not null)
-            pLine = ez.ToPolyline(ca, options.DeviationTolerance, options.DeviationTolerance, options.AngleTolerance);
+            pLine = CurvePolylineTools.ToPolyline(ca, options.DeviationTolerance, options.DeviationTolerance, options.AngleTolerance);
         }
         if(pLine is not null)
         {
-          Rhino.Geometry.Plane p = ez.buv(pLine, options.Tolerance);
+          Rhino.Geometry.Plane p = CurvePolylineTools.buv(pLine, options.Tolerance);
           if(p.IsValid)
           {
             if(p.Normal.IsParallelTo(((Rhino.Geometry.PlaneSurface)s).NormalAt(0, 0), options.AngleTolerance) == -1)

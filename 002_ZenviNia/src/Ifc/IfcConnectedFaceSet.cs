@@ -522,7 +522,7 @@ namespace ZenviNia.Ifc
                         model.Faces.Remove(topologyFace.Index);
                         continue;
                     }
-                    Plane loopPlane = ez.buv(loop.Polyline, deviation);
+                    Plane loopPlane = CurvePolylineTools.buv(loop.Polyline, deviation);
                     // When the loop's own polyline plane differs from the face plane by more than
                     // 45 degrees, the face plane is flipped so its normal matches the loop
                     // winding.
@@ -711,11 +711,11 @@ namespace ZenviNia.Ifc
             // points are used as polygon vertices.
             boundary.Add(boundary[0]);
             if (!resultPlane.IsValid)
-                resultPlane = ez.buv(boundary, deviation);
+                resultPlane = CurvePolylineTools.buv(boundary, deviation);
             Polyline planarBoundary = null;
             if (!resultPlane.IsValid && nature == Nature.Unknown)
             {
-                resultPlane = ez.buw(boundary, deviation, -1);
+                resultPlane = CurvePolylineTools.buw(boundary, deviation, -1);
                 BoundingBox bb = face.GetBoundingBox(resultPlane);
                 double height = Math.Max(bb.Max.Z, bb.Min.Z);
                 Vector2d extents = new Vector2d(bb.Max.X - bb.Min.X, bb.Max.Y - bb.Min.Y);
@@ -751,7 +751,7 @@ namespace ZenviNia.Ifc
                     planarBoundary.Add(planarBoundary[0]);
                     // A boundary that folds over itself once projected onto the best-fit plane
                     // cannot be triangulated there, so the (u,v) fallback is used instead.
-                    if (ez.buq(planarBoundary, tol))
+                    if (CurvePolylineTools.buq(planarBoundary, tol))
                         valid = false;
                 }
                 if (valid)
@@ -924,13 +924,13 @@ namespace ZenviNia.Ifc
             Curve curve = edge;
             if (curve == null)
                 return null;
-            if (ez.curveLength(curve, tol) < options.Tolerance)
+            if (CurvePolylineTools.curveLength(curve, tol) < options.Tolerance)
                 return null;
             Polyline polyline = null;
             PolylineCurve polylineCurve = curve as PolylineCurve;
             if (polylineCurve != null)
                 polyline = polylineCurve.ToPolyline();
-            else if (ez.isLinear(curve, options.DeviationTolerance))
+            else if (CurvePolylineTools.isLinear(curve, options.DeviationTolerance))
             {
                 Polyline line = new Polyline();
                 line.Add(curve.PointAtStart);
@@ -938,7 +938,7 @@ namespace ZenviNia.Ifc
                 polyline = line;
             }
             else
-                polyline = ez.btx(curve, deviation / 2, tol, options.ShortLineLength, segments, options.AngleTolerance);
+                polyline = CurvePolylineTools.btx(curve, deviation / 2, tol, options.ShortLineLength, segments, options.AngleTolerance);
             if (polyline == null)
                 return null;
             TopologyVertex start = vertices[startIndex];
@@ -996,7 +996,7 @@ namespace ZenviNia.Ifc
                 {
                     Arc arc = Arc.Unset;
                     Arc otherArc = Arc.Unset;
-                    if (firstEdge.TryGetArc(out arc, deviation) || ez.btv(firstEdge.ToNurbsCurve(), deviation, tol, angleTol, out arc))
+                    if (firstEdge.TryGetArc(out arc, deviation) || CurvePolylineTools.btv(firstEdge.ToNurbsCurve(), deviation, tol, angleTol, out arc))
                     {
                         int[] adjacentFaces = firstEdge.AdjacentFaces();
                         if (adjacentFaces.Length == 2)
@@ -1010,7 +1010,7 @@ namespace ZenviNia.Ifc
                             {
                                 if (brepEdge == null)
                                     continue;
-                                if (!(brepEdge.TryGetArc(out otherArc, deviation) || ez.btv(brepEdge, deviation, tol, angleTol, out otherArc)))
+                                if (!(brepEdge.TryGetArc(out otherArc, deviation) || CurvePolylineTools.btv(brepEdge, deviation, tol, angleTol, out otherArc)))
                                 {
                                     sameArc = false;
                                     break;
@@ -1087,7 +1087,7 @@ namespace ZenviNia.Ifc
                                     // A full circle is sampled starting at the seam end nearer the
                                     // arc centre, so the sampled circle begins on the neighbour's
                                     // seam vertex.
-                                    arcPolyline = ez.arcToPolyline(new Arc(new Circle(new Plane(arc.Center, xAxis, Vector3d.CrossProduct(arc.Plane.Normal, xAxis)), arc.Radius), valleBex.TWOPI), 1, deviation / 2);
+                                    arcPolyline = CurvePolylineTools.arcToPolyline(new Arc(new Circle(new Plane(arc.Center, xAxis, Vector3d.CrossProduct(arc.Plane.Normal, xAxis)), arc.Radius), valleBex.TWOPI), 1, deviation / 2);
                                     TopologyVertex previous = model.Vertices[atStart ? seam.StartVertex.VertexIndex : seam.EndVertex.VertexIndex];
                                     arcIndices.Add(atStart ? seam.StartVertex.VertexIndex : seam.EndVertex.VertexIndex);
                                     for (int i = 1; i < arcPolyline.Count - 1; i++)
@@ -1239,7 +1239,7 @@ namespace ZenviNia.Ifc
                 Polyline polyline = face.Bounds.First().Bound.Polyline(tol);
                 if (polyline == null)
                     continue;
-                Plane plane = ez.buv(polyline, tol);
+                Plane plane = CurvePolylineTools.buv(polyline, tol);
                 if (!plane.IsValid)
                     return null;
                 planes.Add(plane);

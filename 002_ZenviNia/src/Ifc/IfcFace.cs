@@ -231,7 +231,7 @@ namespace ZenviNia.Ifc
             foreach (IfcFaceBound bound in Bounds)
             {
                 Polyline polyline = bound.Bound.Polyline(tol);
-                if (polyline == null || polyline.Count < 2 || ez.buq(polyline, tol))
+                if (polyline == null || polyline.Count < 2 || CurvePolylineTools.buq(polyline, tol))
                     return false;
             }
             return true;
@@ -442,7 +442,7 @@ namespace ZenviNia.Ifc
                     Polyline polyline = loop.Polyline(options.Tolerance);
                     if (polyline == null)
                         return true;
-                    plane = ez.buw(polyline, options.DeviationTolerance, -1);
+                    plane = CurvePolylineTools.buw(polyline, options.DeviationTolerance, -1);
                 }
                 if (!plane.IsValid)
                     return false;
@@ -483,7 +483,7 @@ namespace ZenviNia.Ifc
                 return true;
             if (!outer.Orientation)
                 boundary.Reverse();
-            plane = ez.buw(boundary, options.DeviationTolerance, -1);
+            plane = CurvePolylineTools.buw(boundary, options.DeviationTolerance, -1);
             boundary = alveLor.ez.PruneClosePoints(boundary, options.Tolerance);
             // The polyline is closed and repeats its first point, so fewer than 4 points encloses
             // no area. A closed square has 5 points, gives 4 vertices and becomes one quad.
@@ -511,7 +511,7 @@ namespace ZenviNia.Ifc
                 mesh.Faces.AddFace(vertexIndices[0], vertexIndices[1], vertexIndices[2], vertexIndices[3]);
             else
             {
-                Plane fitPlane = ez.buw(boundary, options.Tolerance, -1);
+                Plane fitPlane = CurvePolylineTools.buw(boundary, options.Tolerance, -1);
                 if (fitPlane.IsValid)
                 {
                     List<Triangulation.Vertex> vertices = new List<Triangulation.Vertex>();
@@ -608,13 +608,13 @@ namespace ZenviNia.Ifc
                 {
                     List<Triangulation.Node> nodes = loop.Nodes();
                     Polyline polyline = new Polyline(nodes.Select(x => x.Location()));
-                    Plane plane = ez.buv(polyline, tol);
+                    Plane plane = CurvePolylineTools.buv(polyline, tol);
                     bool contained = false;
                     // Only top-level regions are tested, so a loop lying inside a hole is added as
                     // one more hole of the region that encloses it.
                     foreach (Tuple<Triangulation.OuterLoop, Polyline, List<Triangulation.InnerLoop>> region in regions)
                     {
-                        if (ez.IsInside(region.Item2, polyline, Plane.WorldXY, tol))
+                        if (CurvePolylineTools.IsInside(region.Item2, polyline, Plane.WorldXY, tol))
                         {
                             // Holes are made to run clockwise in plane space (normal Z not
                             // positive), opposite to the counter-clockwise regions built below.
@@ -875,7 +875,7 @@ namespace ZenviNia.Ifc
                 breps = Brep.CreatePlanarBreps(new PolylineCurve(points), tol);
                 if (breps != null)
                     return breps[0];
-                if (ez.IsDegenerate(new Polyline(points), tol))
+                if (CurvePolylineTools.IsDegenerate(new Polyline(points), tol))
                     return null;
             }
             PolyCurve polyCurve = outer as PolyCurve;

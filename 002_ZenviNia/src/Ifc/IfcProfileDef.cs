@@ -646,7 +646,7 @@ namespace ZenviNia.Ifc
 			double deviationTol = convertOptions.DeviationTolerance;
 			if (curve == null)
 				return null;
-			Curve prepared = ez.PrepareCurve(curve, tol);
+			Curve prepared = CurvePolylineTools.PrepareCurve(curve, tol);
 			if (prepared == null)
 				return null;
 			Circle circle;
@@ -904,7 +904,7 @@ namespace ZenviNia.Ifc
 					}
 					else
 					{
-						PolyCurve polyCurve = ez.SimplifyCurve(curve, tol, tol, 0.0017453292519943296, false) as PolyCurve;
+						PolyCurve polyCurve = CurvePolylineTools.SimplifyCurve(curve, tol, tol, 0.0017453292519943296, false) as PolyCurve;
 						if (polyCurve != null)
 						{
 							for (int i = 0; i < polyCurve.SegmentCount; i++)

@@ -130,7 +130,7 @@ namespace ZenviNia.Ifc
             PolyCurve p = new PolyCurve();
             foreach (TangentPolyline seg in segs)
             {
-                Curve c = ez.ToCurve(seg, settings.Tolerance, settings.DeviationTolerance, ang);
+                Curve c = CurvePolylineTools.ToCurve(seg, settings.Tolerance, settings.DeviationTolerance, ang);
                 p.Append(c);
             }
             return p;
@@ -424,8 +424,8 @@ namespace ZenviNia.Ifc
                     horC = horC.Trim(double.IsNaN(paramHorStart) ? horC.Domain.Min : paramHorStart, double.IsNaN(paramHorEnd) ? horC.Domain.Max : paramHorEnd);
                 if (!double.IsNaN(paramVertStart) || !double.IsNaN(paramVertEnd))
                     vertC = vertC.Trim(double.IsNaN(paramVertStart) ? vertC.Domain.Min : paramVertStart, double.IsNaN(paramVertEnd) ? vertC.Domain.Max : paramVertEnd);
-                Polyline horP = ez.ToPolyline(horC, t, t, 2 * Math.PI / 180);
-                Polyline vertP = ez.ToPolyline(vertC, t, t, 2 * Math.PI / 180);
+                Polyline horP = CurvePolylineTools.ToPolyline(horC, t, t, 2 * Math.PI / 180);
+                Polyline vertP = CurvePolylineTools.ToPolyline(vertC, t, t, 2 * Math.PI / 180);
                 // Vertical vertices within one tenth of the horizontal polyline length of a
                 // horizontal vertex are dropped, to avoid near-duplicate points. For example, a 50
                 // m piece gives tsep = 5, so a vertical vertex at 42 m is skipped next to a

@@ -347,7 +347,7 @@ namespace welreLix
                 // Loops are taken largest first, so the outer boundary comes before the holes.
                 foreach (Curve c in lsCrv.OrderByDescending(crv => crv.GetBoundingBox(false).Diagonal.Length))
                 {
-                    Polyline pl = ez.btw(c, toler, srf_toler, toler, options.bzv);
+                    Polyline pl = CurvePolylineTools.btw(c, toler, srf_toler, toler, options.bzv);
                     if (pl == null)
                     {
                         warnings += StringResources.Get(185009) + face.FaceIndex;
@@ -363,7 +363,7 @@ namespace welreLix
                             // Each polyline segment is subdivided to the mesh spacing. The first
                             // point of each segment is skipped because the previous segment
                             // already added it.
-                            pl2.AddRange(ez.buz(l, meshSpacing).Skip(1));
+                            pl2.AddRange(CurvePolylineTools.buz(l, meshSpacing).Skip(1));
                         }
                         outer.Add(pl2);
                     }
@@ -1464,16 +1464,16 @@ namespace welreLix
                         {
                             // A loop that fits an arc is lofted as an exact arc. Otherwise btq is
                             // used to build the curve.
-                            Arc a1 = ez.bts(pl1, toler), a2 = ez.bts(pl2, toler);
+                            Arc a1 = CurvePolylineTools.bts(pl1, toler), a2 = CurvePolylineTools.bts(pl2, toler);
                             Curve c1 = null, c2 = null;
                             if (a1.IsValid)
                                 c1 = new ArcCurve(a1);
                             else
-                                c1 = ez.btq(pl1, sharedEdgeLength);
+                                c1 = CurvePolylineTools.btq(pl1, sharedEdgeLength);
                             if (a2.IsValid)
                                 c2 = new ArcCurve(a2);
                             else
-                                c2 = ez.btq(pl2, sharedEdgeLength);
+                                c2 = CurvePolylineTools.btq(pl2, sharedEdgeLength);
                             var output = Brep.CreateFromLoft(new List<Curve>() { c1, c2 }, Point3d.Unset, Point3d.Unset, LoftType.Tight, mshToConvert.IsClosed);
                             if (output != null && output.Length == 1)
                                 return output[0];
@@ -1957,7 +1957,7 @@ namespace welreLix
                             for (int y = sorted_pls_from_long_to_short.Count - 1; y > x; y--)
                             {
                                 var lil_ln = sorted_pls_from_long_to_short[y];
-                                if (ez.buo(line, lil_ln[0], toler))
+                                if (CurvePolylineTools.buo(line, lil_ln[0], toler))
                                 {
                                     list_pls.Add(lil_ln);
                                     sorted_pls_from_long_to_short.RemoveAt(y);

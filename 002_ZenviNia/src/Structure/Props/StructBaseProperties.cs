@@ -693,7 +693,7 @@ namespace ZenviNia.Structure.Props
         {
           // A single non-polycurve is first converted to arcs. A pure arc or circle cannot be an
           // I, so it returns at once.
-          Curve conv = ez.SimplifyCurve(c, tol, tol, angleTol, false);
+          Curve conv = CurvePolylineTools.SimplifyCurve(c, tol, tol, angleTol, false);
           if (conv is ArcCurve)
           {
             sp = null;

@@ -7,7 +7,7 @@ using Rhino.Geometry.Collections;
 using Rhino.Geometry.Intersect;
 using Rhino.Collections;
 
-internal static partial class ez
+internal static partial class CurvePolylineTools
 {
     /// <summary>
     /// Determines if a point lies inside a closed polyline on the given plane by counting the crossings of a ray.
@@ -118,15 +118,15 @@ internal static partial class ez
     }
     internal static Plane but(Curve curve, double tolerance)
     {
-        if (curve is PolylineCurve cv) return ez.buu(cv, tolerance); // overload for PolylineCurve
+        if (curve is PolylineCurve cv) return CurvePolylineTools.buu(cv, tolerance); // overload for PolylineCurve
         Polyline p = new ();
-        if (curve.TryGetPolyline(out p)) return ez.buv(p, tolerance);
+        if (curve.TryGetPolyline(out p)) return CurvePolylineTools.buv(p, tolerance);
         Plane d = Plane.Unset;
         if (curve.TryGetPlane(out d, tolerance)) return d; // get plane from already flat curve (planar curves like circles or ellipses)
         // A straight curve only fixes one axis: the second axis is world X when the chord is
         // within 0.1 degree of world Z, otherwise Z cross chord, so the plane contains the chord
         // and stays horizontal.
-        if (ez.isLinear(curve, tolerance)) { var v = curve.PointAtEnd - curve.PointAtStart; return new (curve.PointAtStart, v, v.IsParallelTo(Vector3d.ZAxis, 0.0017453292519943296) != 0 ? Vector3d.XAxis : Vector3d.CrossProduct(Vector3d.ZAxis, v)); }
+        if (CurvePolylineTools.isLinear(curve, tolerance)) { var v = curve.PointAtEnd - curve.PointAtStart; return new (curve.PointAtStart, v, v.IsParallelTo(Vector3d.ZAxis, 0.0017453292519943296) != 0 ? Vector3d.XAxis : Vector3d.CrossProduct(Vector3d.ZAxis, v)); }
         if (alveLor.ez.IsArc(curve, tolerance, out Arc arc)) return arc.Plane; // is the curve an arc?
         // For polycurves, fit a plane through the segment points and check that the curve stays within tolerance of it
         List<Point3d> pts = new ();
@@ -136,10 +136,10 @@ internal static partial class ez
             {
                 Curve segment = pc.SegmentCurve(i);
                 pts.Add(segment.PointAtStart);
-                if (ez.isLinear(segment, tolerance)) continue;
+                if (CurvePolylineTools.isLinear(segment, tolerance)) continue;
                 if (!alveLor.ez.IsArc(segment, tolerance, out arc))
                 {
-                    Plane segmentPlane = ez.but(segment, tolerance);
+                    Plane segmentPlane = CurvePolylineTools.but(segment, tolerance);
                     if (!segmentPlane.IsValid) return Plane.Unset;
                 }
                 pts.Add(segment.PointAt(segment.Domain.Mid));
@@ -162,9 +162,9 @@ internal static partial class ez
     {
         Plane c = Plane.Unset;
         if (curve.TryGetPlane(out c, tolerance)) return c; // get plane from already flat curve
-        return ez.buv(curve.ToPolyline(), tolerance);
+        return CurvePolylineTools.buv(curve.ToPolyline(), tolerance);
     }
-    internal static Plane buv(Polyline polyline, double tolerance) => ez.buw(polyline, tolerance, tolerance);
+    internal static Plane buv(Polyline polyline, double tolerance) => CurvePolylineTools.buw(polyline, tolerance, tolerance);
     internal static Plane buw(Polyline polyline, double tolerance, double planarTolerance)
     {
         Point3d p3 = polyline[0];
@@ -215,7 +215,7 @@ internal static partial class ez
                 if (!bestpl.IsValid) return bestpl;
                 // The outer loop returns after its first pass, so only planes through vertex 0 are
                 // tried in this branch.
-                if (polyline.IsClosed && ez.bux(projected) < 0) bestpl = new (bestpl.Origin, bestpl.XAxis, -bestpl.YAxis);
+                if (polyline.IsClosed && CurvePolylineTools.bux(projected) < 0) bestpl = new (bestpl.Origin, bestpl.XAxis, -bestpl.YAxis);
                 return bestpl;
             }
         }
@@ -246,7 +246,7 @@ internal static partial class ez
                                 // A negative signed area means the outline runs clockwise in the
                                 // plane; flipping Y makes it counterclockwise, so the normal
                                 // follows the winding.
-                                if (polyline.IsClosed && ez.bux(projected) < 0) pl = new (pl.Origin, pl.XAxis, -pl.YAxis);
+                                if (polyline.IsClosed && CurvePolylineTools.bux(projected) < 0) pl = new (pl.Origin, pl.XAxis, -pl.YAxis);
                                 return pl;
                             }
                         }
@@ -428,7 +428,7 @@ internal static partial class ez
         for (int i = 0; i <= n; i++) pl.Add(arc.PointAt(arc.AngleDomain.T0 + arc.Angle * i / n));
         return pl;
     }
-    internal static Polyline ToPolyline(Curve curve, double tolerance, double pointTolerance, double angleTolerance) => ez.btw(curve, tolerance, angleTolerance, pointTolerance, angleTolerance);
+    internal static Polyline ToPolyline(Curve curve, double tolerance, double pointTolerance, double angleTolerance) => CurvePolylineTools.btw(curve, tolerance, angleTolerance, pointTolerance, angleTolerance);
     /// <summary>
     /// A straight run becomes a line, anything else a polyline curve through the points.
     /// </summary>
@@ -449,7 +449,7 @@ internal static partial class ez
         foreach (Point3d pt in inner)
         {
             if (outer.ClosestPoint(pt).DistanceTo(pt) <= tolerance) continue;
-            if (!ez.bup(outer, pt, plane, tolerance)) return false;
+            if (!CurvePolylineTools.bup(outer, pt, plane, tolerance)) return false;
             strictly = true;
         }
         return strictly;
@@ -485,9 +485,9 @@ internal static partial class ez
         PolyCurve pc = curve as PolyCurve;
         if (pc is null || toLines)
         {
-            Polyline pl = toLines || !(curve is ArcCurve) ? ez.btw(curve, tolerance, angleTolerance, pointTolerance, angleTolerance) : null;
+            Polyline pl = toLines || !(curve is ArcCurve) ? CurvePolylineTools.btw(curve, tolerance, angleTolerance, pointTolerance, angleTolerance) : null;
             if (pl is null) { pc = new PolyCurve(); pc.Append(curve.DuplicateCurve()); }
-            else pc = ez.bua(alveLor.ez.PruneColinear(alveLor.ez.PruneClosePoints(pl, pointTolerance), tolerance));
+            else pc = CurvePolylineTools.bua(alveLor.ez.PruneColinear(alveLor.ez.PruneClosePoints(pl, pointTolerance), tolerance));
         }
         return ZenviNia.Geometry.CurveTools.CleanPolyCurve(pc, tolerance, angleTolerance);
     }
