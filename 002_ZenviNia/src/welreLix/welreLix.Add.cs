@@ -393,7 +393,7 @@ namespace ZenviNia.welreLix
             for (int i = 0; i < select.ObjectCount; i++)
                 if (select.Object(i).Object() is PointObject po)
                     P1.Add(po);
-            ha c1 = new ha(P1);
+            PickedPointRow c1 = new PickedPointRow(P1);
             int node = 1, group = 1, newI = mModel.mData.mFrames.Last + 1;
             GetObject nodeGet = new GetObject();
             nodeGet.GeometryFilter = ObjectType.Point;
@@ -422,7 +422,7 @@ namespace ZenviNia.welreLix
             for (int i = 0; i < nodeGet.ObjectCount; i++)
                 if (nodeGet.Object(i).Object() is PointObject po)
                     P2.Add(po);
-            ha c2 = new ha(P2);
+            PickedPointRow c2 = new PickedPointRow(P2);
             List<Point3d> pts1 = c1.cmi(StructureModel.mDocOptions.dNodeTol), pts2 = c2.cmi(StructureModel.mDocOptions.dNodeTol);
             // Both rows must hold the same number of points, because each area pairs point i and
             // i+1 of one row with the same indices of the other.

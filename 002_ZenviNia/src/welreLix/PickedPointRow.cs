@@ -8,11 +8,11 @@ namespace ZenviNia.welreLix
     /// <summary>
     /// A row of picked points.
     /// </summary>
-    internal class ha
+    internal class PickedPointRow
     {
         private readonly List<PointObject> mObjects;
         private readonly List<Point3d> mPoints;
-        internal ha(List<PointObject> points)
+        internal PickedPointRow(List<PointObject> points)
         {
             mObjects = points.Where(p => p != null && p.PointGeometry != null).ToList();
             mPoints = mObjects.Select(p => p.PointGeometry.Location).ToList();
