@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace welreLix
 {
-    internal class fn
+    internal class MeshTools
     {
         /// <summary>
         /// Joins every mesh into one mesh. Returns null if the array is null or empty.
