@@ -24,7 +24,7 @@ namespace welreLix
         /// Meshing options: surface tolerance bzy, spacing bzu, quad conversion bzt, ngon
         /// tessellation flag bzw, angle limit bzv (1°), and quad ratio bzx.
         /// </summary>
-        internal class fo
+        internal class MeshingOptions
         {
             internal double bzy = 1e-5;
             internal bool bzt = true;
@@ -32,7 +32,7 @@ namespace welreLix
             internal double bzu = 1e-5;
             internal double bzv = Rhino.RhinoMath.ToRadians(1);
             internal double bzx = 0.6;
-            public fo(double toler) { bzy = toler; }
+            public MeshingOptions(double toler) { bzy = toler; }
         }
         /// <summary>
         /// Edge record: its length, its index in the edge list, and the faces that use it, at most
@@ -318,7 +318,7 @@ namespace welreLix
         /// vertices across faces. Returns null, with a warning, as soon as one face is not planar
         /// or its boundary cannot be made into a polyline.
         /// </summary>
-        internal static Mesh bzk(Brep brep, List<Point3d> lsPoints, double meshSpacing, fo options, ref string warnings)
+        internal static Mesh bzk(Brep brep, List<Point3d> lsPoints, double meshSpacing, MeshingOptions options, ref string warnings)
         {
             var srf_toler = options.bzy;
             var toler = Math.Max(srf_toler, options.bzu);
@@ -377,7 +377,7 @@ namespace welreLix
         /// Builds a tessellated face from the Brep face's outer and inner loops. Returns null if
         /// the outer loop has fewer than three vertices.
         /// </summary>
-        internal static Mesh bzl(BrepFace face, List<Point3d> points, ZenviNia.Geometry.NodeOctree nodeOctree, fo options)
+        internal static Mesh bzl(BrepFace face, List<Point3d> points, ZenviNia.Geometry.NodeOctree nodeOctree, MeshingOptions options)
         {
             var context = new TopologyModel();
             int faceIndex = 1;
@@ -422,7 +422,7 @@ namespace welreLix
         /// Faces whose centre lies farther than bzu from the Brep are dropped. The appended faces
         /// are grouped into a single ngon.
         /// </summary>
-        internal static bool bzm(Brep brep, Plane plane, IEnumerable<Point3d> points, List<Polyline> outer, ZenviNia.Geometry.NodeOctree nodeOctree, fo options, List<Point3d> snapPoints, ref Mesh msh, ref string warnings)
+        internal static bool bzm(Brep brep, Plane plane, IEnumerable<Point3d> points, List<Polyline> outer, ZenviNia.Geometry.NodeOctree nodeOctree, MeshingOptions options, List<Point3d> snapPoints, ref Mesh msh, ref string warnings)
         {
             if (!plane.IsValid)
                 return false;
