@@ -127,7 +127,7 @@ internal static partial class CurvePolylineTools
         // within 0.1 degree of world Z, otherwise Z cross chord, so the plane contains the chord
         // and stays horizontal.
         if (CurvePolylineTools.isLinear(curve, tolerance)) { var v = curve.PointAtEnd - curve.PointAtStart; return new (curve.PointAtStart, v, v.IsParallelTo(Vector3d.ZAxis, 0.0017453292519943296) != 0 ? Vector3d.XAxis : Vector3d.CrossProduct(Vector3d.ZAxis, v)); }
-        if (alveLor.ez.IsArc(curve, tolerance, out Arc arc)) return arc.Plane; // is the curve an arc?
+        if (alveLor.GeometryExtensions.IsArc(curve, tolerance, out Arc arc)) return arc.Plane; // is the curve an arc?
         // For polycurves, fit a plane through the segment points and check that the curve stays within tolerance of it
         List<Point3d> pts = new ();
         if (curve is PolyCurve pc)
@@ -137,7 +137,7 @@ internal static partial class CurvePolylineTools
                 Curve segment = pc.SegmentCurve(i);
                 pts.Add(segment.PointAtStart);
                 if (CurvePolylineTools.isLinear(segment, tolerance)) continue;
-                if (!alveLor.ez.IsArc(segment, tolerance, out arc))
+                if (!alveLor.GeometryExtensions.IsArc(segment, tolerance, out arc))
                 {
                     Plane segmentPlane = CurvePolylineTools.but(segment, tolerance);
                     if (!segmentPlane.IsValid) return Plane.Unset;
@@ -280,7 +280,7 @@ internal static partial class CurvePolylineTools
     /// <param name="angleTolerance">the angle tolerance in radians for a segment to count as parallel with the horizontal or vertical axis</param>
     internal static Polyline buy(Polyline polyline, double tolerance, double angleTolerance)
     {
-        Polyline p = alveLor.ez.PruneClosePoints(polyline, tolerance);
+        Polyline p = alveLor.GeometryExtensions.PruneClosePoints(polyline, tolerance);
         Point3d prevpt = p[p.Count - 1], curpt = p[0];
         Vector3d dir = curpt - prevpt;
         double np = 0d;
@@ -438,7 +438,7 @@ internal static partial class CurvePolylineTools
         if (pl is null || pl.Count < 2) return null;
         Line chord = new (pl[0], pl[pl.Count - 1]);
         if (pl.All(p => chord.DistanceTo(p, true) <= deviationTolerance) && polyline.StartTangent.IsParallelTo(chord.Direction, angleTolerance) == 1 && polyline.EndTangent.IsParallelTo(chord.Direction, angleTolerance) == 1) return new LineCurve(chord);
-        return new PolylineCurve(alveLor.ez.PruneClosePoints(pl, tolerance));
+        return new PolylineCurve(alveLor.GeometryExtensions.PruneClosePoints(pl, tolerance));
     }
     /// <summary>
     /// True when every vertex of inner lies inside outer or on it within tolerance, and not all of them lie on it.
@@ -487,7 +487,7 @@ internal static partial class CurvePolylineTools
         {
             Polyline pl = toLines || !(curve is ArcCurve) ? CurvePolylineTools.btw(curve, tolerance, angleTolerance, pointTolerance, angleTolerance) : null;
             if (pl is null) { pc = new PolyCurve(); pc.Append(curve.DuplicateCurve()); }
-            else pc = CurvePolylineTools.bua(alveLor.ez.PruneColinear(alveLor.ez.PruneClosePoints(pl, pointTolerance), tolerance));
+            else pc = CurvePolylineTools.bua(alveLor.GeometryExtensions.PruneColinear(alveLor.GeometryExtensions.PruneClosePoints(pl, pointTolerance), tolerance));
         }
         return ZenviNia.Geometry.CurveTools.CleanPolyCurve(pc, tolerance, angleTolerance);
     }

@@ -147,7 +147,7 @@ internal static partial class CurvePolylineTools
                 plnew = new Rhino.Geometry.Plane(cen, xdir, -ydir);
                 curveArc = new Rhino.Geometry.Arc(plnew, crv.PointAtStart.DistanceTo(cen), 2 * Math.PI);
             }
-            if (alveLor.ez.GetMaxDist(new Rhino.Geometry.ArcCurve(curveArc), crv, tol) < tol)
+            if (alveLor.GeometryExtensions.GetMaxDist(new Rhino.Geometry.ArcCurve(curveArc), crv, tol) < tol)
                 return true;
         }
         else
@@ -160,7 +160,7 @@ internal static partial class CurvePolylineTools
             Rhino.Geometry.Point3d pt2 = crv.PointAtNormalizedLength(0.66);
             Rhino.Geometry.Point3d cp1 = curveArc.ClosestPoint(pt1);
             Rhino.Geometry.Point3d cp2 = curveArc.ClosestPoint(pt2);
-            double dist = alveLor.ez.GetMaxDist(new Rhino.Geometry.ArcCurve(curveArc), crv, tol);
+            double dist = alveLor.GeometryExtensions.GetMaxDist(new Rhino.Geometry.ArcCurve(curveArc), crv, tol);
             double dist1 = cp1.DistanceTo(pt1);
             double dist2 = cp2.DistanceTo(pt2);
             if (dist1 < tol && dist2 < tol && dist < tol)
@@ -271,7 +271,7 @@ internal static partial class CurvePolylineTools
                 return true;
             }
         }
-        if (alveLor.ez.IsArc(crv, tol, out Rhino.Geometry.Arc arc))
+        if (alveLor.GeometryExtensions.IsArc(crv, tol, out Rhino.Geometry.Arc arc))
         {
             // When arcToPolyline returns null, the arc is still reported as handled even though no points
             // were added.

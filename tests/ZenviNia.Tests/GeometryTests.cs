@@ -77,8 +77,8 @@ namespace ZenviNia.Tests
             Assert.False(CurvePolylineTools.buv(warped, 0.001).IsValid);
             Assert.True(CurvePolylineTools.buw(warped, 0.001, -1).IsValid);
             Point3d[] sliver = { new Point3d(0, 0, 0), new Point3d(1, 1, 0), new Point3d(3, 3, 0), new Point3d(0, 0, 0) };
-            Assert.Equal(2, alveLor.ez.PruneColinear(sliver, 0.001).Count);
-            Assert.True(alveLor.ez.PruneColinear(clockwise, 0.001).Count > 2);
+            Assert.Equal(2, alveLor.GeometryExtensions.PruneColinear(sliver, 0.001).Count);
+            Assert.True(alveLor.GeometryExtensions.PruneColinear(clockwise, 0.001).Count > 2);
         }
 
         /// <summary>IFC curves: arc fitting takes an arc held as another kind of curve, and refuses a curve that bulges off it.</summary>

@@ -61,7 +61,7 @@ namespace ZenviNia.Geometry
 			{
 				Curve moved = loop.DuplicateCurve();
 				moved.Translate(path);
-				if (!loops1.Any(x => alveLor.ez.GetMaxDist(moved, x, deviation) <= deviation))
+				if (!loops1.Any(x => alveLor.GeometryExtensions.GetMaxDist(moved, x, deviation) <= deviation))
 					return null;
 			}
 			Transform toPlane = Transform.ChangeBasis(Plane.WorldXY, plane);

@@ -318,7 +318,7 @@ namespace ZenviNia.Ifc
                         {
                             if (segCurve.IsLinear(gOptions.Tolerance))
                                 segCurve = new LineCurve(endPrev, segCurve.PointAtEnd);
-                            else if (alveLor.ez.IsArc(segCurve, gOptions.Tolerance, out Arc arc))
+                            else if (alveLor.GeometryExtensions.IsArc(segCurve, gOptions.Tolerance, out Arc arc))
                                 segCurve = new ArcCurve(new Arc(endPrev, segCurve.PointAt(segCurve.Domain.Mid), segCurve.PointAtEnd));
                             else
                             {

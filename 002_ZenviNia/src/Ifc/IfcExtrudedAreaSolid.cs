@@ -563,7 +563,7 @@ namespace ZenviNia.Ifc
 						// crvs is sorted largest first, so a0 is the outer arc. Both must be
 						// centred on the local origin. The wall thickness is the radius
 						// difference: 50 and 45 give 5.
-						if (alveLor.ez.IsArc(crvs[0], tol, out a0) && alveLor.ez.IsArc(crvs[1], tol, out a1) && a1.Center.DistanceTo(Point3d.Origin) < tol && a0.Center.DistanceTo(Point3d.Origin) < tol )
+						if (alveLor.GeometryExtensions.IsArc(crvs[0], tol, out a0) && alveLor.GeometryExtensions.IsArc(crvs[1], tol, out a1) && a1.Center.DistanceTo(Point3d.Origin) < tol && a0.Center.DistanceTo(Point3d.Origin) < tol )
 						{
 							if (a.ModelView == ModelView.Ifc4DesignTransfer)
 							{

@@ -484,7 +484,7 @@ namespace ZenviNia.Ifc
             if (!outer.Orientation)
                 boundary.Reverse();
             plane = CurvePolylineTools.buw(boundary, options.DeviationTolerance, -1);
-            boundary = alveLor.ez.PruneClosePoints(boundary, options.Tolerance);
+            boundary = alveLor.GeometryExtensions.PruneClosePoints(boundary, options.Tolerance);
             // The polyline is closed and repeats its first point, so fewer than 4 points encloses
             // no area. A closed square has 5 points, gives 4 vertices and becomes one quad.
             if (boundary.Count < 4)
@@ -745,7 +745,7 @@ namespace ZenviNia.Ifc
                         // Skips a bound of fewer than 10 points that collapses to 2 points once
                         // collinear points are removed, since it encloses no area. An exception
                         // there keeps the curve.
-                        if (polyline.Count < 10 && alveLor.ez.PruneColinear(polyline, tol).Count == 2)
+                        if (polyline.Count < 10 && alveLor.GeometryExtensions.PruneColinear(polyline, tol).Count == 2)
                             continue;
                     }
                     catch (Exception) { }

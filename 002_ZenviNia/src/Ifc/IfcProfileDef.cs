@@ -666,7 +666,7 @@ namespace ZenviNia.Ifc
 			{
 				if (db.ModelView != ModelView.Ifc4Reference)
 				{
-					Rectangle3d rectangle = alveLor.ez.RectangularApproximation(polyline, deviationTol);
+					Rectangle3d rectangle = alveLor.GeometryExtensions.RectangularApproximation(polyline, deviationTol);
 					if (rectangle.IsValid)
 					{
 						IfcRectangleProfileDef rectangleProfile = new IfcRectangleProfileDef(db, name, rectangle.Height, rectangle.Width, genData);
@@ -769,8 +769,8 @@ namespace ZenviNia.Ifc
 						Rhino.Geometry.Polyline outerPolyline = null, innerPolyline = null;
 						if (outer.TryGetPolyline(out outerPolyline) && voids[0].TryGetPolyline(out innerPolyline))
 						{
-							Rectangle3d outerRectangle = alveLor.ez.RectangularApproximation(outerPolyline, tol);
-							Rectangle3d innerRectangle = alveLor.ez.RectangularApproximation(innerPolyline, tol);
+							Rectangle3d outerRectangle = alveLor.GeometryExtensions.RectangularApproximation(outerPolyline, tol);
+							Rectangle3d innerRectangle = alveLor.GeometryExtensions.RectangularApproximation(innerPolyline, tol);
 							// Wall widths must match on both axes within tolerance, the plane
 							// origins must coincide, and the axes must be parallel. For example,
 							// an outer 200 by 100 with an inner 180 by 80 gives a wall of 10.

@@ -1920,7 +1920,7 @@ namespace welreLix
                         if (line.Length > toler / 2.0) non_poly_edges.Add(line);
                     }
 
-                    var polylines_3d = alveLor.ez.CombineLinesIntoPolylines(non_poly_edges, toler);
+                    var polylines_3d = alveLor.GeometryExtensions.CombineLinesIntoPolylines(non_poly_edges, toler);
 
                     if (polylines_3d != null && polylines_3d.Count == 1)
                     {

@@ -8,7 +8,7 @@ namespace alveLor
     /// <summary>
     /// Collection of geometry related extension methods
     /// </summary>
-    internal static partial class ez
+    internal static partial class GeometryExtensions
     {
         /// <summary>
         /// Joins the lines and outputs combined polylines
