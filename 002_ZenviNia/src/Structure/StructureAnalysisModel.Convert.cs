@@ -215,8 +215,8 @@ namespace ZenviNia.Structure
         {
             Rhino.Commands.Result rc = dcj(work);
             if (!mDocOptions.optDeleteExisting)
-                valleBex.printMessage(rbl.printLinesToAnalysis);
-            valleBex.printMessage(rbl.printLinesToModelKey);
+                valleBex.printMessage(ModelTexts.printLinesToAnalysis);
+            valleBex.printMessage(ModelTexts.printLinesToModelKey);
             return true;
         }
         /// <summary>
@@ -514,7 +514,7 @@ namespace ZenviNia.Structure
         internal void ddc()
         {
             if (LicenseValidator.Current.ValidateQuiet() != LicenseValidator.VALIDATE.VALID)
-                System.Windows.Forms.MessageBox.Show("The installed Xbim version isnt compatible with ZenviNia's release build " + LicenseSettings.licenseOptionsString + ", contact ZenviNia, otherwise opening ifc files may fail", rbl.titleErrorXbim, MessageBoxButtons.OK);
+                System.Windows.Forms.MessageBox.Show("The installed Xbim version isnt compatible with ZenviNia's release build " + LicenseSettings.licenseOptionsString + ", contact ZenviNia, otherwise opening ifc files may fail", ModelTexts.titleErrorXbim, MessageBoxButtons.OK);
         }
         /// <summary>
         /// Reads one text line. A node line returns null after adding the node; a frame line
@@ -573,7 +573,7 @@ namespace ZenviNia.Structure
         }
         internal string ddf()
         {
-            return GetSettingString(rbl.strProgramKeyPath);
+            return GetSettingString(ModelTexts.strProgramKeyPath);
         }
         /// <summary>
         /// Sends the model to the analysis program. It returns false when validation, creating the
@@ -746,7 +746,7 @@ namespace ZenviNia.Structure
     /// <summary>
     /// Texts of the model's messages to the user and the key of the program path setting.
     /// </summary>
-    internal static class rbl
+    internal static class ModelTexts
     {
         internal static string printLinesToAnalysis = "Earlier output kept: objects of the model are selected.";
         internal static string printLinesToModelKey = "Model objects carry the model key in their user text.";
