@@ -12,7 +12,7 @@ internal static partial class CurvePolylineTools
     /// <summary>
     /// Determines if a point lies inside a closed polyline on the given plane by counting the crossings of a ray.
     /// </summary>
-    internal static bool bup(Polyline polyline, Point3d point, Plane plane, double tolerance)
+    internal static bool IsPointInside(Polyline polyline, Point3d point, Plane plane, double tolerance)
     {
         // The first three vertices define no test here; only vertices from index 3 on are checked
         // against the plane, and any point off it by more than tolerance makes the result false.
@@ -53,7 +53,7 @@ internal static partial class CurvePolylineTools
     /// Reports whether any two non-adjacent segments of the polyline meet within tolerance. Needs
     /// at least two vertices, since segments[0] is read unconditionally.
     /// </summary>
-    internal static bool buq(Polyline polyline, double tolerance)
+    internal static bool SelfIntersects(Polyline polyline, double tolerance)
     {
         List<Line> segments = new ();
         Point3d start = polyline[0], end;
@@ -65,7 +65,7 @@ internal static partial class CurvePolylineTools
         // Starting at index 2 skips segment 1, which touches segment 0 at their shared vertex.
         for (int i = 2 ; i < segments.Count - skipLast ; i++)
         {
-            if (bur(segments[i], current, tolerance)) return true;
+            if (LinesTouch(segments[i], current, tolerance)) return true;
         }
         for (int i = 1 ; i < segments.Count ; i++)
         {
@@ -73,12 +73,12 @@ internal static partial class CurvePolylineTools
             // j starts at i + 2 for the same reason: neighbouring segments always share a vertex.
             for (int j = i + 2; j < segments.Count; j++)
             {
-                if (bur(segments[j], current, tolerance)) return true;
+                if (LinesTouch(segments[j], current, tolerance)) return true;
             }
         }
         return false;
     }
-    private static bool bur(Line first, Line second, double tolerance)
+    private static bool LinesTouch(Line first, Line second, double tolerance)
     {
         if (Intersection.LineLine(first, second, out var t0, out var t1, tolerance, true)) 
         {
@@ -93,7 +93,7 @@ internal static partial class CurvePolylineTools
     /// Returns the points where the polyline segments meet the plane, in segment order. A vertex
     /// lying on the plane can be reported twice, once by each segment ending there.
     /// </summary>
-    internal static List<Point3d> bus(Polyline polyline, Plane plane, double tolerance)
+    internal static List<Point3d> PlaneIntersectionPoints(Polyline polyline, Plane plane, double tolerance)
     {
         List<Point3d> points = new ();
         double t;
@@ -116,11 +116,11 @@ internal static partial class CurvePolylineTools
         }
         return points;
     }
-    internal static Plane but(Curve curve, double tolerance)
+    internal static Plane CurvePlane(Curve curve, double tolerance)
     {
-        if (curve is PolylineCurve cv) return CurvePolylineTools.buu(cv, tolerance); // overload for PolylineCurve
+        if (curve is PolylineCurve cv) return CurvePolylineTools.PolylineCurvePlane(cv, tolerance); // overload for PolylineCurve
         Polyline p = new ();
-        if (curve.TryGetPolyline(out p)) return CurvePolylineTools.buv(p, tolerance);
+        if (curve.TryGetPolyline(out p)) return CurvePolylineTools.PolylinePlane(p, tolerance);
         Plane d = Plane.Unset;
         if (curve.TryGetPlane(out d, tolerance)) return d; // get plane from already flat curve (planar curves like circles or ellipses)
         // A straight curve only fixes one axis: the second axis is world X when the chord is
@@ -139,7 +139,7 @@ internal static partial class CurvePolylineTools
                 if (CurvePolylineTools.isLinear(segment, tolerance)) continue;
                 if (!alveLor.GeometryExtensions.IsArc(segment, tolerance, out arc))
                 {
-                    Plane segmentPlane = CurvePolylineTools.but(segment, tolerance);
+                    Plane segmentPlane = CurvePolylineTools.CurvePlane(segment, tolerance);
                     if (!segmentPlane.IsValid) return Plane.Unset;
                 }
                 pts.Add(segment.PointAt(segment.Domain.Mid));
@@ -158,14 +158,14 @@ internal static partial class CurvePolylineTools
         if (Math.Abs(pt.Z) > tolerance) return Plane.Unset;
         return d;
     }
-    internal static Plane buu(PolylineCurve curve, double tolerance)
+    internal static Plane PolylineCurvePlane(PolylineCurve curve, double tolerance)
     {
         Plane c = Plane.Unset;
         if (curve.TryGetPlane(out c, tolerance)) return c; // get plane from already flat curve
-        return CurvePolylineTools.buv(curve.ToPolyline(), tolerance);
+        return CurvePolylineTools.PolylinePlane(curve.ToPolyline(), tolerance);
     }
-    internal static Plane buv(Polyline polyline, double tolerance) => CurvePolylineTools.buw(polyline, tolerance, tolerance);
-    internal static Plane buw(Polyline polyline, double tolerance, double planarTolerance)
+    internal static Plane PolylinePlane(Polyline polyline, double tolerance) => CurvePolylineTools.PolylinePlane(polyline, tolerance, tolerance);
+    internal static Plane PolylinePlane(Polyline polyline, double tolerance, double planarTolerance)
     {
         Point3d p3 = polyline[0];
         if (polyline.Count < 3) return Plane.Unset;
@@ -215,7 +215,7 @@ internal static partial class CurvePolylineTools
                 if (!bestpl.IsValid) return bestpl;
                 // The outer loop returns after its first pass, so only planes through vertex 0 are
                 // tried in this branch.
-                if (polyline.IsClosed && CurvePolylineTools.bux(projected) < 0) bestpl = new (bestpl.Origin, bestpl.XAxis, -bestpl.YAxis);
+                if (polyline.IsClosed && CurvePolylineTools.SignedArea(projected) < 0) bestpl = new (bestpl.Origin, bestpl.XAxis, -bestpl.YAxis);
                 return bestpl;
             }
         }
@@ -246,7 +246,7 @@ internal static partial class CurvePolylineTools
                                 // A negative signed area means the outline runs clockwise in the
                                 // plane; flipping Y makes it counterclockwise, so the normal
                                 // follows the winding.
-                                if (polyline.IsClosed && CurvePolylineTools.bux(projected) < 0) pl = new (pl.Origin, pl.XAxis, -pl.YAxis);
+                                if (polyline.IsClosed && CurvePolylineTools.SignedArea(projected) < 0) pl = new (pl.Origin, pl.XAxis, -pl.YAxis);
                                 return pl;
                             }
                         }
@@ -259,7 +259,7 @@ internal static partial class CurvePolylineTools
     /// <summary>
     /// Calculate the area of a closed 2d polyline
     /// </summary>
-    private static double bux(List<Point2d> points)
+    private static double SignedArea(List<Point2d> points)
     {
         double sum = 0;
         Point2d prev = points.Last();
@@ -449,7 +449,7 @@ internal static partial class CurvePolylineTools
         foreach (Point3d pt in inner)
         {
             if (outer.ClosestPoint(pt).DistanceTo(pt) <= tolerance) continue;
-            if (!CurvePolylineTools.bup(outer, pt, plane, tolerance)) return false;
+            if (!CurvePolylineTools.IsPointInside(outer, pt, plane, tolerance)) return false;
             strictly = true;
         }
         return strictly;

@@ -69,13 +69,13 @@ namespace ZenviNia.Tests
         public void FaceBoundaryPlanesAndDegenerateBounds()
         {
             Polyline clockwise = new Polyline(new[] { new Point3d(0, 0, 1), new Point3d(0, 2, 1), new Point3d(3, 2, 1), new Point3d(3, 0, 1), new Point3d(1.5, 0, 1), new Point3d(0, 0, 1) });
-            Plane plane = CurvePolylineTools.buv(clockwise, 0.001);
+            Plane plane = CurvePolylineTools.PolylinePlane(clockwise, 0.001);
             Assert.Equal(-1, plane.ZAxis.Z, 9);
             Assert.Equal(1, plane.OriginZ, 9);
             Polyline warped = new Polyline(clockwise);
             warped[2] = new Point3d(3, 2, 1.1);
-            Assert.False(CurvePolylineTools.buv(warped, 0.001).IsValid);
-            Assert.True(CurvePolylineTools.buw(warped, 0.001, -1).IsValid);
+            Assert.False(CurvePolylineTools.PolylinePlane(warped, 0.001).IsValid);
+            Assert.True(CurvePolylineTools.PolylinePlane(warped, 0.001, -1).IsValid);
             Point3d[] sliver = { new Point3d(0, 0, 0), new Point3d(1, 1, 0), new Point3d(3, 3, 0), new Point3d(0, 0, 0) };
             Assert.Equal(2, alveLor.GeometryExtensions.PruneColinear(sliver, 0.001).Count);
             Assert.True(alveLor.GeometryExtensions.PruneColinear(clockwise, 0.001).Count > 2);

@@ -25,8 +25,8 @@ namespace ZenviNia.Geometry
 		/// <summary>True when the point lies inside the closed planar polygon (found by crossings in its plane).</summary>
 		internal static bool pointInPlanarPolygon(this Polyline polygon, Point3d point, double tolerance)
 		{
-			Plane plane = CurvePolylineTools.buv(polygon, tolerance);
-			return plane.IsValid && CurvePolylineTools.bup(polygon, point, plane, tolerance);
+			Plane plane = CurvePolylineTools.PolylinePlane(polygon, tolerance);
+			return plane.IsValid && CurvePolylineTools.IsPointInside(polygon, point, plane, tolerance);
 		}
 
 		/// <summary>True when the point lies on the polyline within tolerance; parameter is its place along the polyline.</summary>

@@ -77,7 +77,7 @@ namespace ZenviNia.Ifc
             Polyline pl0 = face.OrderedBounds()[0].Bound.Polyline(tol);
             if (pl0 == null)
                continue;
-            Plane plane = CurvePolylineTools.buv(pl0, tol);
+            Plane plane = CurvePolylineTools.PolylinePlane(pl0, tol);
             if (!plane.IsValid)
                continue;
             double area = AreaMassProperties.Compute(new PolylineCurve(pl0)).Area;
@@ -236,7 +236,7 @@ namespace ZenviNia.Ifc
                   error = true;
                   break;
                }
-               Plane plane = CurvePolylineTools.buv(cl, tol);
+               Plane plane = CurvePolylineTools.PolylinePlane(cl, tol);
                if (!plane.IsValid)
                {
                   isSimpleFace = false;
@@ -381,7 +381,7 @@ namespace ZenviNia.Ifc
                      sPolylines.Reverse();
                   List<Plane> sPlanes = new List<Plane>(6);
                   for (int i = 0; i < 6; i++)
-                     sPlanes.Add(CurvePolylineTools.buv(sPolylines[i], tol));
+                     sPlanes.Add(CurvePolylineTools.PolylinePlane(sPolylines[i], tol));
                   for (int i = 0; i < 5; i++)
                   {
                      Plane pi = sPlanes[i];
@@ -629,7 +629,7 @@ namespace ZenviNia.Ifc
             Polyline cl1 = boundsLists[1][0].Bound.Polyline(tol);
             if (cl0 != null && cl1 != null)
             {
-               Plane plane0 = CurvePolylineTools.buv(cl0, options.DeviationTolerance), plane1 = CurvePolylineTools.buv(cl1, options.DeviationTolerance);
+               Plane plane0 = CurvePolylineTools.PolylinePlane(cl0, options.DeviationTolerance), plane1 = CurvePolylineTools.PolylinePlane(cl1, options.DeviationTolerance);
                if (!plane0.IsValid || !plane1.IsValid)
                   return null;
                Point3d pt = Point3d.Unset;

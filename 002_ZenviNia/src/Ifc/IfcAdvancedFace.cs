@@ -139,7 +139,7 @@ namespace ZenviNia.Ifc
         }
         if(pLine is not null)
         {
-          Rhino.Geometry.Plane p = CurvePolylineTools.buv(pLine, options.Tolerance);
+          Rhino.Geometry.Plane p = CurvePolylineTools.PolylinePlane(pLine, options.Tolerance);
           if(p.IsValid)
           {
             if(p.Normal.IsParallelTo(((Rhino.Geometry.PlaneSurface)s).NormalAt(0, 0), options.AngleTolerance) == -1)

@@ -522,7 +522,7 @@ namespace ZenviNia.Ifc
                         model.Faces.Remove(topologyFace.Index);
                         continue;
                     }
-                    Plane loopPlane = CurvePolylineTools.buv(loop.Polyline, deviation);
+                    Plane loopPlane = CurvePolylineTools.PolylinePlane(loop.Polyline, deviation);
                     // When the loop's own polyline plane differs from the face plane by more than
                     // 45 degrees, the face plane is flipped so its normal matches the loop
                     // winding.
@@ -711,11 +711,11 @@ namespace ZenviNia.Ifc
             // points are used as polygon vertices.
             boundary.Add(boundary[0]);
             if (!resultPlane.IsValid)
-                resultPlane = CurvePolylineTools.buv(boundary, deviation);
+                resultPlane = CurvePolylineTools.PolylinePlane(boundary, deviation);
             Polyline planarBoundary = null;
             if (!resultPlane.IsValid && nature == Nature.Unknown)
             {
-                resultPlane = CurvePolylineTools.buw(boundary, deviation, -1);
+                resultPlane = CurvePolylineTools.PolylinePlane(boundary, deviation, -1);
                 BoundingBox bb = face.GetBoundingBox(resultPlane);
                 double height = Math.Max(bb.Max.Z, bb.Min.Z);
                 Vector2d extents = new Vector2d(bb.Max.X - bb.Min.X, bb.Max.Y - bb.Min.Y);
@@ -751,7 +751,7 @@ namespace ZenviNia.Ifc
                     planarBoundary.Add(planarBoundary[0]);
                     // A boundary that folds over itself once projected onto the best-fit plane
                     // cannot be triangulated there, so the (u,v) fallback is used instead.
-                    if (CurvePolylineTools.buq(planarBoundary, tol))
+                    if (CurvePolylineTools.SelfIntersects(planarBoundary, tol))
                         valid = false;
                 }
                 if (valid)
@@ -1239,7 +1239,7 @@ namespace ZenviNia.Ifc
                 Polyline polyline = face.Bounds.First().Bound.Polyline(tol);
                 if (polyline == null)
                     continue;
-                Plane plane = CurvePolylineTools.buv(polyline, tol);
+                Plane plane = CurvePolylineTools.PolylinePlane(polyline, tol);
                 if (!plane.IsValid)
                     return null;
                 planes.Add(plane);

@@ -143,7 +143,7 @@ namespace ZenviNia.Ifc
 
 		internal static IfcExtrudedAreaSolid extrudeCentered(DatabaseIfc a, Rhino.Geometry.Curve b, double c, List<int> d, double e)
 		{
-			Rhino.Geometry.Plane g = CurvePolylineTools.but(b,e) ;
+			Rhino.Geometry.Plane g = CurvePolylineTools.CurvePlane(b,e) ;
 			if(g.IsValid)
 			{
 				Rhino.Geometry.Curve f = b.DuplicateCurve() ;
@@ -171,7 +171,7 @@ namespace ZenviNia.Ifc
 					f.MakeClosed(e) ;
 			}
 
-			Rhino.Geometry.Plane g = CurvePolylineTools.but(f,e) ;
+			Rhino.Geometry.Plane g = CurvePolylineTools.CurvePlane(f,e) ;
 			if(!g.IsValid)
 			{
 				Rhino.Geometry.Polyline pl = new Rhino.Geometry.Polyline(); 

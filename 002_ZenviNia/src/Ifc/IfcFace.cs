@@ -231,7 +231,7 @@ namespace ZenviNia.Ifc
             foreach (IfcFaceBound bound in Bounds)
             {
                 Polyline polyline = bound.Bound.Polyline(tol);
-                if (polyline == null || polyline.Count < 2 || CurvePolylineTools.buq(polyline, tol))
+                if (polyline == null || polyline.Count < 2 || CurvePolylineTools.SelfIntersects(polyline, tol))
                     return false;
             }
             return true;
@@ -442,7 +442,7 @@ namespace ZenviNia.Ifc
                     Polyline polyline = loop.Polyline(options.Tolerance);
                     if (polyline == null)
                         return true;
-                    plane = CurvePolylineTools.buw(polyline, options.DeviationTolerance, -1);
+                    plane = CurvePolylineTools.PolylinePlane(polyline, options.DeviationTolerance, -1);
                 }
                 if (!plane.IsValid)
                     return false;
@@ -483,7 +483,7 @@ namespace ZenviNia.Ifc
                 return true;
             if (!outer.Orientation)
                 boundary.Reverse();
-            plane = CurvePolylineTools.buw(boundary, options.DeviationTolerance, -1);
+            plane = CurvePolylineTools.PolylinePlane(boundary, options.DeviationTolerance, -1);
             boundary = alveLor.GeometryExtensions.PruneClosePoints(boundary, options.Tolerance);
             // The polyline is closed and repeats its first point, so fewer than 4 points encloses
             // no area. A closed square has 5 points, gives 4 vertices and becomes one quad.
@@ -511,7 +511,7 @@ namespace ZenviNia.Ifc
                 mesh.Faces.AddFace(vertexIndices[0], vertexIndices[1], vertexIndices[2], vertexIndices[3]);
             else
             {
-                Plane fitPlane = CurvePolylineTools.buw(boundary, options.Tolerance, -1);
+                Plane fitPlane = CurvePolylineTools.PolylinePlane(boundary, options.Tolerance, -1);
                 if (fitPlane.IsValid)
                 {
                     List<Triangulation.Vertex> vertices = new List<Triangulation.Vertex>();
@@ -608,7 +608,7 @@ namespace ZenviNia.Ifc
                 {
                     List<Triangulation.Node> nodes = loop.Nodes();
                     Polyline polyline = new Polyline(nodes.Select(x => x.Location()));
-                    Plane plane = CurvePolylineTools.buv(polyline, tol);
+                    Plane plane = CurvePolylineTools.PolylinePlane(polyline, tol);
                     bool contained = false;
                     // Only top-level regions are tested, so a loop lying inside a hole is added as
                     // one more hole of the region that encloses it.

@@ -234,11 +234,11 @@ namespace ZenviNia.Ifc
                                 continue;
                             }
                         }
-                        Plane plane = CurvePolylineTools.buv(pPoly, tolerance);
+                        Plane plane = CurvePolylineTools.PolylinePlane(pPoly, tolerance);
                         // If the strict fit fails, it is retried with half the deviation, matching
                         // the 0.5 * deviation limit applied to hole points below.
                         if (!plane.IsValid && deviation > tolerance)
-                            plane = CurvePolylineTools.buv(pPoly, deviation / 2);
+                            plane = CurvePolylineTools.PolylinePlane(pPoly, deviation / 2);
                         if (plane.IsValid)
                         {
                             if (bounds.Count == 1)
@@ -1237,7 +1237,7 @@ namespace ZenviNia.Ifc
                 mPolyLoop = polyLoops[0];
                 mPolyline = mPolyLoop.Polyline(tol);
                 mPolylineCurve = new PolylineCurve(mPolyline);
-                mPlane = CurvePolylineTools.buv(mPolyline, tol);
+                mPlane = CurvePolylineTools.PolylinePlane(mPolyline, tol);
                 if (!mPlane.IsValid) throw new Exception("faceplane for polyloop not valid" + polyLoops[0].ToString());
                 foreach (IfcPolyLoop p in polyLoops.Skip(1))
                 {

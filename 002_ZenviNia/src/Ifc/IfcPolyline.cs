@@ -559,7 +559,7 @@ namespace ZenviNia.Ifc
 			Polyline pl = new Polyline(polyline);
 			Polyline mine = getPolyline();
 			Polyline initial = mine;
-			Plane this_plane = CurvePolylineTools.buv(initial, tol), plPlane = CurvePolylineTools.buv(polyline, tol);
+			Plane this_plane = CurvePolylineTools.PolylinePlane(initial, tol), plPlane = CurvePolylineTools.PolylinePlane(polyline, tol);
 			if (this_plane.Normal.IsParallelTo(plPlane.Normal, Math.PI / 180) != -1)
 				pl.Reverse();
 			List<IfcCartesianPoint> points = Points.ToList();
@@ -855,7 +855,7 @@ namespace ZenviNia.Ifc
 		{
 			Polyline polyline = getPolyline();
 			int limit = polyline.Count - (polyline.IsClosedWithinTolerance(tol) ? 1 : 0);
-			Plane plane = CurvePolylineTools.buv(polyline, tol);
+			Plane plane = CurvePolylineTools.PolylinePlane(polyline, tol);
 			if (!plane.IsValid)
 				return false;
 			List<IfcTessellatedFaceSet.Triangulation.Vertice> mr = new List<IfcTessellatedFaceSet.Triangulation.Vertice>();

@@ -1040,9 +1040,9 @@ namespace ZenviNia.Ifc
                         // chain from the frame.
                         foreach (StripVertex v in vertices.OrderBy(x => x.pt2d.DistanceTo(current.pt2d)))
                         {
-                            // Vertices failing the CurvePolylineTools.bup check against the closed boundary are
+                            // Vertices failing the CurvePolylineTools.IsPointInside check against the closed boundary are
                             // skipped.
-                            if (global::CurvePolylineTools.bup(boundary, v.ToPoint3d(), Plane.WorldXY, alignTol))
+                            if (global::CurvePolylineTools.IsPointInside(boundary, v.ToPoint3d(), Plane.WorldXY, alignTol))
                             {
                                 bool add = true;
                                 Point2d vPt = v.pt2d;
@@ -1593,7 +1593,7 @@ namespace ZenviNia.Ifc
                                     foreach (int ci in cis)
                                         lp.Add(pts[ci - 1]);
                                     lp.Add(lp[0]);
-                                    Plane p = global::CurvePolylineTools.buv(new Polyline(lp), options.DeviationTolerance);
+                                    Plane p = global::CurvePolylineTools.PolylinePlane(new Polyline(lp), options.DeviationTolerance);
                                     // Faces without a valid fitted plane add nothing.
                                     if (p.IsValid)
                                     {

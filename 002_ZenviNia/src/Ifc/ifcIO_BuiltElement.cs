@@ -139,7 +139,7 @@ namespace ZenviNia.Ifc
 		}
 		protected IfcProfileDef getAreaProfile(DatabaseIfc db, string name, Polyline p, double offset, bool forceUp, Vector3d guidance, List<int> genData, ref Plane pln)
 		{
-			Plane ppp = CurvePolylineTools.buv(p, Database.Tolerance);
+			Plane ppp = CurvePolylineTools.PolylinePlane(p, Database.Tolerance);
 			pln = ppp;
 			bool flip = forceUp;
 			if(flip)
@@ -177,7 +177,7 @@ namespace ZenviNia.Ifc
 		protected IfcProfileDef getAreaProfile(DatabaseIfc db, string name, Curve c, double offset, string nature, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData, ref Plane pln)
 		{
 			double toleranceLinear = options.Tolerance;
-			Plane planeFit = CurvePolylineTools.but(c, toleranceLinear);
+			Plane planeFit = CurvePolylineTools.CurvePlane(c, toleranceLinear);
 			pln = planeFit;
 			// Returns null, leaving pln invalid, when no plane fits the curve.
 			if (!pln.IsValid)
