@@ -278,7 +278,7 @@ internal static partial class CurvePolylineTools
     /// <param name="polyline">the polyline to be straightened</param>
     /// <param name="tolerance">the distance tolerance for the segment ends to count as aligned</param>
     /// <param name="angleTolerance">the angle tolerance in radians for a segment to count as parallel with the horizontal or vertical axis</param>
-    internal static Polyline buy(Polyline polyline, double tolerance, double angleTolerance)
+    internal static Polyline StraightenPolyline(Polyline polyline, double tolerance, double angleTolerance)
     {
         Polyline p = alveLor.GeometryExtensions.PruneClosePoints(polyline, tolerance);
         Point3d prevpt = p[p.Count - 1], curpt = p[0];
@@ -330,7 +330,7 @@ internal static partial class CurvePolylineTools
     /// <summary>
     /// Compute a list of common division points to a line.
     /// </summary>
-    internal static List<Point3d> buz(Line line, double length)
+    internal static List<Point3d> LineDivisionPoints(Line line, double length)
     {
         // The extra 0.25 rounds fractional counts up from 0.25 on, e.g. length 10 with spacing 4
         // gives 2.5 + 0.25, which rounds to 3 segments.
@@ -345,7 +345,7 @@ internal static partial class CurvePolylineTools
     /// <summary>
     /// Compute a list of common division points to a curve
     /// </summary>
-    internal static List<Point3d> bva(Curve curve, double length)
+    internal static List<Point3d> CurveDivisionPoints(Curve curve, double length)
     {
         // Plain rounding, e.g. length 10 and spacing 4 gives 2.5, which rounds to even and yields
         // 2 segments.
@@ -392,7 +392,7 @@ internal static partial class CurvePolylineTools
 
         return ptlist;
     }
-    private static Tuple<Line, Line> bvb(Line first, Line second, double tolerance)
+    private static Tuple<Line, Line> TrimLinesToMeet(Line first, Line second, double tolerance)
     {
         Point3d p = second.ClosestPoint(first.From, true), p2 = second.ClosestPoint(first.To, true);
         if (p.DistanceTo(p2) < tolerance) return Tuple.Create(first, second);
@@ -494,7 +494,7 @@ internal static partial class CurvePolylineTools
     /// <summary>
     /// The arc (a full circle for a closed polyline) through the polyline's points, or Arc.Unset when a point strays more than tolerance from it.
     /// </summary>
-    internal static Arc bts(Polyline polyline, double tolerance)
+    internal static Arc ArcFromPolyline(Polyline polyline, double tolerance)
     {
         if (polyline is null || polyline.Count < 3) return Arc.Unset;
         int n = polyline.Count - 1;
@@ -517,7 +517,7 @@ internal static partial class CurvePolylineTools
     /// <summary>
     /// A polyline curve with its points spaced about length apart along the polyline, corners kept at their places.
     /// </summary>
-    internal static Curve btq(Polyline polyline, double length)
+    internal static Curve SubdividePolyline(Polyline polyline, double length)
     {
         if (polyline is null || polyline.Count < 2) return null;
         if (length <= 0) return new PolylineCurve(polyline);
@@ -533,11 +533,11 @@ internal static partial class CurvePolylineTools
     /// <summary>
     /// True when the point lies on the polyline within tolerance.
     /// </summary>
-    internal static bool buo(Polyline polyline, Point3d point, double tolerance) => polyline.ClosestPoint(point).DistanceTo(point) <= tolerance;
+    internal static bool IsOnPolyline(Polyline polyline, Point3d point, double tolerance) => polyline.ClosestPoint(point).DistanceTo(point) <= tolerance;
     /// <summary>
     /// The section plane at parameter t: X along the curve, Z the up direction towards the origin point (world Z when the origin is unset or on the axis, world X for an upright curve), turned by beta degrees about X.
     /// </summary>
-    internal static Plane bvv(double t, Point3d origin, double beta, Curve curve)
+    internal static Plane SectionPlaneAt(double t, Point3d origin, double beta, Curve curve)
     {
         Point3d pt = curve.PointAt(t);
         Vector3d x = curve.TangentAt(t);

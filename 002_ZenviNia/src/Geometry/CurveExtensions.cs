@@ -296,7 +296,7 @@ namespace ZenviNia.Geometry
 				// The run is shortened from its end until its points lie on one arc.
 				for (; j - i >= 3; j--)
 				{
-					Arc arc = CurvePolylineTools.bts(new Polyline(points.GetRange(i, j - i + 1)), tolerance);
+					Arc arc = CurvePolylineTools.ArcFromPolyline(new Polyline(points.GetRange(i, j - i + 1)), tolerance);
 					if (arc.IsValid && (double.IsNaN(maxRadius) || arc.Radius <= maxRadius))
 					{
 						pieces.Add(new ArcCurve(arc));

@@ -363,7 +363,7 @@ namespace welreLix
                             // Each polyline segment is subdivided to the mesh spacing. The first
                             // point of each segment is skipped because the previous segment
                             // already added it.
-                            pl2.AddRange(CurvePolylineTools.buz(l, meshSpacing).Skip(1));
+                            pl2.AddRange(CurvePolylineTools.LineDivisionPoints(l, meshSpacing).Skip(1));
                         }
                         outer.Add(pl2);
                     }
@@ -1462,18 +1462,18 @@ namespace welreLix
                           && new PolylineCurve(pl1).IsPlanar(toler) && new PolylineCurve(pl2).IsPlanar(toler)
                           && pl1.Count + pl2.Count == mshToConvert.Vertices.Count + 2)
                         {
-                            // A loop that fits an arc is lofted as an exact arc. Otherwise btq is
+                            // A loop that fits an arc is lofted as an exact arc. Otherwise SubdividePolyline is
                             // used to build the curve.
-                            Arc a1 = CurvePolylineTools.bts(pl1, toler), a2 = CurvePolylineTools.bts(pl2, toler);
+                            Arc a1 = CurvePolylineTools.ArcFromPolyline(pl1, toler), a2 = CurvePolylineTools.ArcFromPolyline(pl2, toler);
                             Curve c1 = null, c2 = null;
                             if (a1.IsValid)
                                 c1 = new ArcCurve(a1);
                             else
-                                c1 = CurvePolylineTools.btq(pl1, sharedEdgeLength);
+                                c1 = CurvePolylineTools.SubdividePolyline(pl1, sharedEdgeLength);
                             if (a2.IsValid)
                                 c2 = new ArcCurve(a2);
                             else
-                                c2 = CurvePolylineTools.btq(pl2, sharedEdgeLength);
+                                c2 = CurvePolylineTools.SubdividePolyline(pl2, sharedEdgeLength);
                             var output = Brep.CreateFromLoft(new List<Curve>() { c1, c2 }, Point3d.Unset, Point3d.Unset, LoftType.Tight, mshToConvert.IsClosed);
                             if (output != null && output.Length == 1)
                                 return output[0];
@@ -1947,7 +1947,7 @@ namespace welreLix
                                 ln.Add(pl);
                         }
                         // The longest loop is taken as the outer boundary. Shorter loops whose
-                        // first point lies on it, as tested by buo, are grouped with it and
+                        // first point lies on it, as tested by IsOnPolyline, are grouped with it and
                         // removed from the candidates.
                         List<Polyline> sorted_pls_from_long_to_short = ln.OrderByDescending(q => q.BoundingBox.Diagonal.Length).ToList();
                         for (int x = 0; x < sorted_pls_from_long_to_short.Count; x++)
@@ -1957,7 +1957,7 @@ namespace welreLix
                             for (int y = sorted_pls_from_long_to_short.Count - 1; y > x; y--)
                             {
                                 var lil_ln = sorted_pls_from_long_to_short[y];
-                                if (CurvePolylineTools.buo(line, lil_ln[0], toler))
+                                if (CurvePolylineTools.IsOnPolyline(line, lil_ln[0], toler))
                                 {
                                     list_pls.Add(lil_ln);
                                     sorted_pls_from_long_to_short.RemoveAt(y);

@@ -848,7 +848,7 @@ namespace ZenviNia.Structure.Props {
             if (mStructProperty == null) return Guid.Empty;
             LineCurve lc = new LineCurve(line);
             double HCTS = ZenviNia.SolviFen.SolviFen.mScaleToCAD;
-            Plane plane = CurvePolylineTools.bvv(lc.Domain.Min, origin, beta, lc);
+            Plane plane = CurvePolylineTools.SectionPlaneAt(lc.Domain.Min, origin, beta, lc);
             List<Curve> curves = getProfileCurves(ipr);
             if (curves == null) return Guid.Empty;
             Extrusion extrusion = new Extrusion();
@@ -891,7 +891,7 @@ namespace ZenviNia.Structure.Props {
             if (a == null)
                 return null;
 
-            Plane plane = CurvePolylineTools.bvv(relativePosition, origin, beta, curve);
+            Plane plane = CurvePolylineTools.SectionPlaneAt(relativePosition, origin, beta, curve);
             Point3d basePoint = plane.Origin;
             // The base point is moved into the section's units before placing, and mXformToCAD is
             // applied first so the profile reaches document units before the placement transform.
@@ -921,7 +921,7 @@ namespace ZenviNia.Structure.Props {
             Curve profile = mStructProperty.getOuterProfileCurveSI(mInsertPoint, true);
             if (profile == null) return null;
             profile = profile.DuplicateCurve();
-            Transform xform = Transform.ChangeBasis(CurvePolylineTools.bvv(spine.Domain.Min, origin, beta, spine), Plane.WorldXY);
+            Transform xform = Transform.ChangeBasis(CurvePolylineTools.SectionPlaneAt(spine.Domain.Min, origin, beta, spine), Plane.WorldXY);
             profile.Transform(xform);
             return profile;
         }
@@ -938,7 +938,7 @@ namespace ZenviNia.Structure.Props {
                 if (mesh != null) {
                     double length = curve.GetLength();
                     Transform scale = Transform.Scale(Plane.WorldXY, length, 1, 1);
-                    Transform xform = Transform.ChangeBasis(CurvePolylineTools.bvv(curve.Domain.Min, origin, beta, curve), Plane.WorldXY);
+                    Transform xform = Transform.ChangeBasis(CurvePolylineTools.SectionPlaneAt(curve.Domain.Min, origin, beta, curve), Plane.WorldXY);
                     mesh.Transform(xform * scale);
                     return mesh;
                 }
