@@ -9,7 +9,7 @@ internal static partial class CurvePolylineTools
 
     #region Curve
 
-    internal static bool btv(Rhino.Geometry.Curve crv, double tol, double ang, double fitTol, out Rhino.Geometry.Arc curveArc)
+    internal static bool IsArc(Rhino.Geometry.Curve crv, double tol, double ang, double fitTol, out Rhino.Geometry.Arc curveArc)
     {
         curveArc = Rhino.Geometry.Arc.Unset;
         if (crv is null || !crv.TryGetPlane(out Rhino.Geometry.Plane pl, tol))
@@ -40,12 +40,12 @@ internal static partial class CurvePolylineTools
             Rhino.Geometry.Arc segn = Rhino.Geometry.Arc.Unset;
             // Recursive call on each segment. A segment that is itself a PolyCurve is tested the
             // same way.
-            if (btv(pc.SegmentCurve(0), tol, ang, fitTol, out seg0))
+            if (IsArc(pc.SegmentCurve(0), tol, ang, fitTol, out seg0))
             {
                 bool okpc = true;
                 for (int i = 1; i < pc.SegmentCount; i++)
                 {
-                    if (!btv(pc.SegmentCurve(i), tol, ang, fitTol, out segn))
+                    if (!IsArc(pc.SegmentCurve(i), tol, ang, fitTol, out segn))
                     {
                         okpc = false;
                         break;
@@ -169,8 +169,8 @@ internal static partial class CurvePolylineTools
         curveArc = Rhino.Geometry.Arc.Unset;
         return false;
     }
-    internal static Rhino.Geometry.Polyline btw(Rhino.Geometry.Curve crv, double tol, double ang, double ptol, double fitTol) { return btx(crv, tol, ang, ptol, 1, fitTol); }
-    internal static Rhino.Geometry.Polyline btx(Rhino.Geometry.Curve crv, double tol, double ang, double ptol, int loops, double fitTol)
+    internal static Rhino.Geometry.Polyline CurveToPolyline(Rhino.Geometry.Curve crv, double tol, double ang, double ptol, double fitTol) { return CurveToPolyline(crv, tol, ang, ptol, 1, fitTol); }
+    internal static Rhino.Geometry.Polyline CurveToPolyline(Rhino.Geometry.Curve crv, double tol, double ang, double ptol, int loops, double fitTol)
     {
         if (crv is Rhino.Geometry.PolylineCurve && crv is Rhino.Geometry.PolylineCurve pc)
             return pc.ToPolyline();
@@ -183,7 +183,7 @@ internal static partial class CurvePolylineTools
         };
         // Fast paths come first: a line, an arc, or a polyline-like curve. Only when all of these
         // fail is the curve split at discontinuities and subdivided.
-        if (bty(crv, ret, tol, ptol, fitTol, loops))
+        if (TryAppendSimpleCurve(crv, ret, tol, ptol, fitTol, loops))
             return ret;
 
         double max = crv.Domain.Max;
@@ -251,16 +251,16 @@ internal static partial class CurvePolylineTools
             for (int i = 1; i < ts.Count; i++)
             {
                 Rhino.Geometry.Point3d pt = crv.PointAt(ts[i]);
-                btz(crv, ret, tol, ptol, fitTol, t0, ts[i], ptz, pt);
+                AppendBisected(crv, ret, tol, ptol, fitTol, t0, ts[i], ptz, pt);
                 t0 = ts[i];
                 ptz = pt;
             }
         }
         else
-            btz(crv, ret, tol, ptol, fitTol, crv.Domain.Min, crv.Domain.Max, crv.PointAtStart, crv.PointAtEnd);
+            AppendBisected(crv, ret, tol, ptol, fitTol, crv.Domain.Min, crv.Domain.Max, crv.PointAtStart, crv.PointAtEnd);
         return ret;
     }
-    private static bool bty(Rhino.Geometry.Curve crv, Rhino.Geometry.Polyline poly, double tol, double ptol, double fitTol, int loops)
+    private static bool TryAppendSimpleCurve(Rhino.Geometry.Curve crv, Rhino.Geometry.Polyline poly, double tol, double ptol, double fitTol, int loops)
     {
         // The straight-line shortcut is only taken on the first pass (loops == 1).
         if (loops == 1)
@@ -302,7 +302,7 @@ internal static partial class CurvePolylineTools
             for (int i = 0; i < pc.SegmentCount; i++)
             {
                 Rhino.Geometry.Curve cv = pc.SegmentCurve(i);
-                btz(cv, poly, tol, ptol, fitTol, cv.Domain.Min, cv.Domain.Max, cv.PointAtStart, cv.PointAtEnd);
+                AppendBisected(cv, poly, tol, ptol, fitTol, cv.Domain.Min, cv.Domain.Max, cv.PointAtStart, cv.PointAtEnd);
             }
             return true;
         }
@@ -312,7 +312,7 @@ internal static partial class CurvePolylineTools
     /// Recursive bisection of [t0, t1]. It appends end points to poly in order and does not add st,
     /// so the caller must have added the first point.
     /// </summary>
-    private static void btz(Rhino.Geometry.Curve crv, Rhino.Geometry.Polyline poly, double tol, double ptol, double fitTol, double t0, double t1, Rhino.Geometry.Point3d st, Rhino.Geometry.Point3d end)
+    private static void AppendBisected(Rhino.Geometry.Curve crv, Rhino.Geometry.Polyline poly, double tol, double ptol, double fitTol, double t0, double t1, Rhino.Geometry.Point3d st, Rhino.Geometry.Point3d end)
     {
         Rhino.Geometry.Curve subcrv = crv.Trim(t0, t1);
         if (subcrv is null)
@@ -322,7 +322,7 @@ internal static partial class CurvePolylineTools
         if (curveLength(subcrv, tol) < ptol)
             return;
 
-        if (bty(subcrv, poly, tol, ptol, fitTol, 1))
+        if (TryAppendSimpleCurve(subcrv, poly, tol, ptol, fitTol, 1))
             return;
 
         double ptStr = (t0 + t1) / 2;
@@ -402,8 +402,8 @@ internal static partial class CurvePolylineTools
         // order, which keeps the points sorted.
         Rhino.Geometry.Point3d mid = crv.PointAt(ptStr);
 
-        btz(crv, poly, tol, ptol, fitTol, t0, ptStr, st, mid);
-        btz(crv, poly, tol, ptol, fitTol, ptStr, t1, mid, end);
+        AppendBisected(crv, poly, tol, ptol, fitTol, t0, ptStr, st, mid);
+        AppendBisected(crv, poly, tol, ptol, fitTol, ptStr, t1, mid, end);
     }
 
     #endregion
@@ -413,7 +413,7 @@ internal static partial class CurvePolylineTools
     /// Builds one line segment per consecutive vertex pair. A polyline with fewer than two points
     /// gives an empty PolyCurve.
     /// </summary>
-    internal static Rhino.Geometry.PolyCurve bua(Rhino.Geometry.Polyline pl)
+    internal static Rhino.Geometry.PolyCurve PolylineToPolyCurve(Rhino.Geometry.Polyline pl)
     {
         Rhino.Geometry.PolyCurve ret = new Rhino.Geometry.PolyCurve();
         for (int i = 1; i < pl.Count; i++)
@@ -427,7 +427,7 @@ internal static partial class CurvePolylineTools
     /// Closes an open PolyCurve in place and always returns true. A straight closing line is used
     /// when both ends lie beyond the same side of bb1.
     /// </summary>
-    internal static bool bub(Rhino.Geometry.PolyCurve pc, Rhino.Geometry.Vector3d vec, double angtol, Rhino.Geometry.BoundingBox bb1)
+    internal static bool ClosePolyCurve(Rhino.Geometry.PolyCurve pc, Rhino.Geometry.Vector3d vec, double angtol, Rhino.Geometry.BoundingBox bb1)
     {
         BoundingBox bb = pc.GetBoundingBox(true);
         Rhino.Geometry.Point3d pt0, pt1;
@@ -519,7 +519,7 @@ internal static partial class CurvePolylineTools
     #endregion
 
     #region Arc functions
-    internal static Rhino.Geometry.Arc buc(Rhino.Geometry.Arc arc, Rhino.Geometry.CurveEnd ce, double len)
+    internal static Rhino.Geometry.Arc ExtendArc(Rhino.Geometry.Arc arc, Rhino.Geometry.CurveEnd ce, double len)
     {
         // Arc length is radius times angle, so len is turned into an angle. For example, len 2 on
         // radius 4 gives 0.5 rad. Both ends move by the full len.
@@ -546,7 +546,7 @@ internal static partial class CurvePolylineTools
     /// Only the first and last segments are extended. When Extend returns null, the segment is kept
     /// unchanged.
     /// </summary>
-    internal static Rhino.Geometry.PolyCurve bud(Rhino.Geometry.PolyCurve pc, CurveEnd ce, double len, Rhino.Geometry.CurveExtensionStyle ces, double angtol)
+    internal static Rhino.Geometry.PolyCurve ExtendPolyCurve(Rhino.Geometry.PolyCurve pc, CurveEnd ce, double len, Rhino.Geometry.CurveExtensionStyle ces, double angtol)
     {
         switch (ce)
         {
@@ -594,7 +594,7 @@ internal static partial class CurvePolylineTools
     /// Expects a closed polyline with its last point equal to its first. It is restarted at the
     /// vertex with the largest turning angle, and a polyline with no turn is returned as is.
     /// </summary>
-    internal static Rhino.Geometry.Polyline bue(Rhino.Geometry.Polyline ply)
+    internal static Rhino.Geometry.Polyline StartAtSharpestCorner(Rhino.Geometry.Polyline ply)
     {
         Rhino.Geometry.Vector3d vec0 = ply[1] - ply[0];
         double ang0 = 0;
@@ -634,7 +634,7 @@ internal static partial class CurvePolylineTools
     /// Each edge is moved by offset along Z × tangent, which is its left normal. For a
     /// counter-clockwise triangle a positive offset therefore moves edges outward.
     /// </summary>
-    internal static Rhino.Geometry.Triangle3d buf(Rhino.Geometry.Point2d t0, Rhino.Geometry.Point2d t1, Rhino.Geometry.Point2d t2, double offset)
+    internal static Rhino.Geometry.Triangle3d OffsetTriangle(Rhino.Geometry.Point2d t0, Rhino.Geometry.Point2d t1, Rhino.Geometry.Point2d t2, double offset)
     {
         double x0 = t0.X, y0 = t0.Y, z0 = 0, x1 = t1.X, y1 = t1.Y, z1 = 0, x2 = t2.X, y2 = t2.Y, z2 = 0;
         Rhino.Geometry.Line l01 = new Rhino.Geometry.Line(x0, y0, z0, x1, y1, z1);

@@ -428,7 +428,7 @@ internal static partial class CurvePolylineTools
         for (int i = 0; i <= n; i++) pl.Add(arc.PointAt(arc.AngleDomain.T0 + arc.Angle * i / n));
         return pl;
     }
-    internal static Polyline ToPolyline(Curve curve, double tolerance, double pointTolerance, double angleTolerance) => CurvePolylineTools.btw(curve, tolerance, angleTolerance, pointTolerance, angleTolerance);
+    internal static Polyline ToPolyline(Curve curve, double tolerance, double pointTolerance, double angleTolerance) => CurvePolylineTools.CurveToPolyline(curve, tolerance, angleTolerance, pointTolerance, angleTolerance);
     /// <summary>
     /// A straight run becomes a line, anything else a polyline curve through the points.
     /// </summary>
@@ -485,9 +485,9 @@ internal static partial class CurvePolylineTools
         PolyCurve pc = curve as PolyCurve;
         if (pc is null || toLines)
         {
-            Polyline pl = toLines || !(curve is ArcCurve) ? CurvePolylineTools.btw(curve, tolerance, angleTolerance, pointTolerance, angleTolerance) : null;
+            Polyline pl = toLines || !(curve is ArcCurve) ? CurvePolylineTools.CurveToPolyline(curve, tolerance, angleTolerance, pointTolerance, angleTolerance) : null;
             if (pl is null) { pc = new PolyCurve(); pc.Append(curve.DuplicateCurve()); }
-            else pc = CurvePolylineTools.bua(alveLor.GeometryExtensions.PruneColinear(alveLor.GeometryExtensions.PruneClosePoints(pl, pointTolerance), tolerance));
+            else pc = CurvePolylineTools.PolylineToPolyCurve(alveLor.GeometryExtensions.PruneColinear(alveLor.GeometryExtensions.PruneClosePoints(pl, pointTolerance), tolerance));
         }
         return ZenviNia.Geometry.CurveTools.CleanPolyCurve(pc, tolerance, angleTolerance);
     }

@@ -87,11 +87,11 @@ namespace ZenviNia.Tests
         {
             Arc source = new Arc(new Point3d(5, 0, 0), new Point3d(0, 5, 0), new Point3d(-5, 0, 0));
             Arc arc;
-            Assert.True(CurvePolylineTools.btv(new ArcCurve(source).ToNurbsCurve(), 0.001, 0.001, 0.0175, out arc));
+            Assert.True(CurvePolylineTools.IsArc(new ArcCurve(source).ToNurbsCurve(), 0.001, 0.001, 0.0175, out arc));
             Assert.Equal(5, arc.Radius, 6);
             Assert.Equal(0, arc.Center.DistanceTo(Point3d.Origin), 6);
             Curve bulge = NurbsCurve.Create(false, 3, new[] { new Point3d(5, 0, 0), new Point3d(5, 4, 0), new Point3d(-5, 4, 0), new Point3d(-5, 0, 0) });
-            Assert.False(CurvePolylineTools.btv(bulge, 0.001, 0.001, 0.0175, out arc));
+            Assert.False(CurvePolylineTools.IsArc(bulge, 0.001, 0.001, 0.0175, out arc));
         }
 
         /// <summary>Simplifying a straight polyline into lines keeps its whole length, from its first point on.</summary>

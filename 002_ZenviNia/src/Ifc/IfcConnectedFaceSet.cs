@@ -938,7 +938,7 @@ namespace ZenviNia.Ifc
                 polyline = line;
             }
             else
-                polyline = CurvePolylineTools.btx(curve, deviation / 2, tol, options.ShortLineLength, segments, options.AngleTolerance);
+                polyline = CurvePolylineTools.CurveToPolyline(curve, deviation / 2, tol, options.ShortLineLength, segments, options.AngleTolerance);
             if (polyline == null)
                 return null;
             TopologyVertex start = vertices[startIndex];
@@ -996,7 +996,7 @@ namespace ZenviNia.Ifc
                 {
                     Arc arc = Arc.Unset;
                     Arc otherArc = Arc.Unset;
-                    if (firstEdge.TryGetArc(out arc, deviation) || CurvePolylineTools.btv(firstEdge.ToNurbsCurve(), deviation, tol, angleTol, out arc))
+                    if (firstEdge.TryGetArc(out arc, deviation) || CurvePolylineTools.IsArc(firstEdge.ToNurbsCurve(), deviation, tol, angleTol, out arc))
                     {
                         int[] adjacentFaces = firstEdge.AdjacentFaces();
                         if (adjacentFaces.Length == 2)
@@ -1010,7 +1010,7 @@ namespace ZenviNia.Ifc
                             {
                                 if (brepEdge == null)
                                     continue;
-                                if (!(brepEdge.TryGetArc(out otherArc, deviation) || CurvePolylineTools.btv(brepEdge, deviation, tol, angleTol, out otherArc)))
+                                if (!(brepEdge.TryGetArc(out otherArc, deviation) || CurvePolylineTools.IsArc(brepEdge, deviation, tol, angleTol, out otherArc)))
                                 {
                                     sameArc = false;
                                     break;

@@ -421,7 +421,7 @@ namespace ZenviNia.Ifc
 				EdgeGeometry = new IfcLine(start.VertexGeometry as IfcCartesianPoint, new IfcVector(Database, v, genData));
 				genData.Add(mEdgeGeometry.StepId);
 			}
-			else if (!CurvePolylineTools.btv(c, dDevTol, dTol, dAngleTol, out arc))
+			else if (!CurvePolylineTools.IsArc(c, dDevTol, dTol, dAngleTol, out arc))
 			{
 				EdgeGeometry = ZenviNia.Ifc.IfcBoundedCurve.fromCurve(Database, c, options, genData);
 				genData.Add(mEdgeGeometry.StepId);

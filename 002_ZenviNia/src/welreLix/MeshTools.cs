@@ -347,7 +347,7 @@ namespace welreLix
                 // Loops are taken largest first, so the outer boundary comes before the holes.
                 foreach (Curve c in lsCrv.OrderByDescending(crv => crv.GetBoundingBox(false).Diagonal.Length))
                 {
-                    Polyline pl = CurvePolylineTools.btw(c, toler, srf_toler, toler, options.bzv);
+                    Polyline pl = CurvePolylineTools.CurveToPolyline(c, toler, srf_toler, toler, options.bzv);
                     if (pl == null)
                     {
                         warnings += StringResources.Get(185009) + face.FaceIndex;
