@@ -83,7 +83,7 @@ namespace ZenviNia.Geometry
 		/// Width (X) and depth (Y) of a closed four-sided curve whose sides run along world Y and
 		/// Z, the section plane; Point2d.Unset for any other curve.
 		/// </summary>
-		internal static Point2d clj(Curve c, double tol)
+		internal static Point2d calcRectangleSize(Curve c, double tol)
 		{
 			Polyline pl;
 			if (c == null || !c.TryGetPolyline(out pl) || !pl.IsClosedWithinTolerance(tol))

@@ -789,7 +789,7 @@ namespace ZenviNia.Structure.Props {
                         c.Transform(Transform.ChangeBasis(Plane.WorldYZ, Plane.WorldXY));
                     else
                         c.Transform(Transform.ChangeBasis(Plane.WorldYZ, plane));
-                Point2d pt = ZenviNia.Geometry.BasicOpenNurbs.clj(c, tol);
+                Point2d pt = ZenviNia.Geometry.BasicOpenNurbs.calcRectangleSize(c, tol);
                 // A curve that reads as a rectangle becomes a rectangle section, with height taken
                 // from Y and width from X; otherwise it is kept as a general polyline perimeter.
                 if (pt != Point2d.Unset) {
