@@ -66,11 +66,11 @@ public partial class StructCatalogueCollection
                            {
                                foreach (ZenviNia.Ifc.IfcRelNests relNests in relatedDefinition1.IsNestedBy)
                                {
-                                   StructPropCollection profileCollection = region.cny(relatedDefinition1.Name);
+                                   StructPropCollection profileCollection = region.GetCollection(relatedDefinition1.Name);
                                    if (profileCollection == null)
                                    {
                                        profileCollection = new StructPropCollection(relatedDefinition1.Name, "");
-                                       region.cnx(profileCollection);
+                                       region.AddCollection(profileCollection);
                                    }
                                    foreach (ZenviNia.Ifc.IfcElementType relatedObject in relNests.RelatedObjects.OfType<ZenviNia.Ifc.IfcElementType>())
                                    {
@@ -85,7 +85,7 @@ public partial class StructCatalogueCollection
                                            if (steelProperties != null)
                                            {
                                                steelProperties.mIsCatalogue = true;
-                                               profileCollection.cof(steelProperties);
+                                               profileCollection.AddSection(steelProperties);
                                            }
                                        }
                                    }
@@ -102,14 +102,14 @@ public partial class StructCatalogueCollection
                                    {
                                        // Types without nesting all go into one collection named
                                        // after the library.
-                                       StructPropCollection profileCollection = region.cny(library.Name);
+                                       StructPropCollection profileCollection = region.GetCollection(library.Name);
                                        if (profileCollection == null)
                                        {
                                            profileCollection = new StructPropCollection(library.Name, "");
-                                           region.cnx(profileCollection);
+                                           region.AddCollection(profileCollection);
                                        }
                                        steelProperties.mIsCatalogue = true;
-                                       profileCollection.cof(steelProperties);
+                                       profileCollection.AddSection(steelProperties);
                                    }
                                }
                            }
@@ -151,7 +151,7 @@ public partial class StructCatalogueCollection
                        region = new StructRegCollection(str2);
                        this.mCollection[str2] = region;
                    }
-                   StructPropCollection profileCollection = region.cny(key2);
+                   StructPropCollection profileCollection = region.GetCollection(key2);
                    if (profileCollection == null)
                    {
                        profileCollection = new StructPropCollection(key2, "");
@@ -161,7 +161,7 @@ public partial class StructCatalogueCollection
                    if (steelProperties != null)
                    {
                        steelProperties.mIsCatalogue = true;
-                       profileCollection.cof(steelProperties);
+                       profileCollection.AddSection(steelProperties);
                    }
                }
            }
@@ -188,14 +188,14 @@ public partial class StructCatalogueCollection
            foreach (Rhino.FileIO.File3dmObject file3dmObject in file3dm.Objects)
            {
                // Each layer of the drawing becomes one profile collection in the region; objects
-               // on the same layer share the collection found by cny.
+               // on the same layer share the collection found by GetCollection.
                string name = file3dm.Layers[file3dmObject.Attributes.LayerIndex].Name;
-               StructPropCollection profileCollection = region.cny(name);
+               StructPropCollection profileCollection = region.GetCollection(name);
                if (profileCollection == null)
                {
                    string string1 = name.Replace(global::StringResources.Get(371879), global::StringResources.Get(371897));
                    profileCollection = new StructPropCollection(string1, string1);
-                   region.cnx(profileCollection);
+                   region.AddCollection(profileCollection);
                }
                // Object names are turned into section keys: underscores become spaces and percent
                // signs become hyphens. An unnamed object is reported and skipped.
@@ -232,7 +232,7 @@ public partial class StructCatalogueCollection
                            curve.Transform(xform);
                            ZenviNia.Structure.Props.StructUserCurveProperties curveProperties = new ZenviNia.Structure.Props.StructUserCurveProperties(key2, new List<Rhino.Geometry.Curve> { curve });
                            if (curveProperties != null)
-                               profileCollection.cof(curveProperties);
+                               profileCollection.AddSection(curveProperties);
                        }
                    }
                    else if (file3dmObject.Geometry is Brep brep)
@@ -258,7 +258,7 @@ public partial class StructCatalogueCollection
                                }
                                ZenviNia.Structure.Props.StructUserCurveProperties curveProperties = new ZenviNia.Structure.Props.StructUserCurveProperties(key2, borders);
                                if (curveProperties != null)
-                                   profileCollection.cof(curveProperties);
+                                   profileCollection.AddSection(curveProperties);
                            }
                        }
                    }
@@ -298,13 +298,13 @@ public partial class StructCatalogueCollection
         if (string.IsNullOrEmpty(regionTitle))
         {
             foreach (StructRegCollection structRegCollection in this.mCollection.Values)
-                structBasePropertiesList.AddRange(structRegCollection.cnz(regex));
+                structBasePropertiesList.AddRange(structRegCollection.FindSections(regex));
         }
         else
         {
             if (!this.mCollection.TryGetValue(regionTitle, out StructRegCollection structRegCollection))
                 throw new Exception(global::StringResources.Get(371728) + regionTitle);
-            structBasePropertiesList.AddRange(structRegCollection.cnz(regex));
+            structBasePropertiesList.AddRange(structRegCollection.FindSections(regex));
         }
         return structBasePropertiesList;
     }
@@ -443,7 +443,7 @@ public partial class StructCatalogueCollection
         }
         foreach (StructRegCollection structRegCollection in this.mCollection.Values)
         {
-            ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = structRegCollection.coa(steelType, sectionName1);
+            ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = structRegCollection.FindSection(steelType, sectionName1);
             if (structBaseProperties != null)
             {
                 structBaseProperties.mIsCatalogue = true;
@@ -487,7 +487,7 @@ public partial class StructCatalogueCollection
             foreach (StructRegCollection structRegCollection in this.mCollection.Values)
             {
                 // Catalogue keys are compared in upper case after the lower-case rewriting.
-                ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = structRegCollection.coa(steelType, lower.ToUpper());
+                ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = structRegCollection.FindSection(steelType, lower.ToUpper());
                 if (structBaseProperties != null)
                 {
                     structBaseProperties.mIsCatalogue = true;
@@ -535,7 +535,7 @@ public partial class StructCatalogueCollection
        {
            foreach (StructRegCollection structRegCollection in this.mCollection.Values)
            {
-               string s = structRegCollection.cob(iSteelPpts, dTol);
+               string s = structRegCollection.FindMatchingSection(iSteelPpts, dTol);
                if (s != "")
                    return s;
            }
@@ -547,7 +547,7 @@ public partial class StructCatalogueCollection
        StructRegCollection structRegCollection1 = null;
        if (!this.mCollection.TryGetValue(key, out structRegCollection1))
            return "";
-       string str = structRegCollection1.cob(iSteelPpts, dTol);
+       string str = structRegCollection1.FindMatchingSection(iSteelPpts, dTol);
        if (str != "")
            return str;
        return "";
@@ -558,7 +558,7 @@ public partial class StructCatalogueCollection
        List<ToolStripMenuItem> toolStripMenuItemList = new List<ToolStripMenuItem>();
        // Menu items and exports read Collection, which fills the catalogue on first use.
        foreach (StructRegCollection region in Collection.Values.ToList())
-           toolStripMenuItemList.Add(region.coc(handler));
+           toolStripMenuItemList.Add(region.CreateMenuItem(handler));
        cb.DropDownItems.AddRange(toolStripMenuItemList.ToArray());
    }
 
@@ -568,10 +568,10 @@ public partial class StructCatalogueCollection
        {
            ZenviNia.Ifc.DatabaseIfc database = new ZenviNia.Ifc.DatabaseIfc(false, ZenviNia.Ifc.ModelView.Ifc4NotAssigned);
            // One title is written in inches and every other region in millimetres; the 25.4 factor
-           // passed to coe matches that unit choice.
+           // passed to ExportToIfc matches that unit choice.
            ZenviNia.Ifc.IfcUnitAssignment.Length length = string.Compare(global::StringResources.Get(372338), collection.mStrTitle, true) == 0 ? ZenviNia.Ifc.IfcUnitAssignment.Length.Inch : ZenviNia.Ifc.IfcUnitAssignment.Length.Millimetre;
            ZenviNia.Ifc.IfcProjectLibrary projectLibrary = new ZenviNia.Ifc.IfcProjectLibrary(database, collection.mStrTitle, length);
-           collection.coe(projectLibrary, length == ZenviNia.Ifc.IfcUnitAssignment.Length.Inch ? 25.4 : 1.0);
+           collection.ExportToIfc(projectLibrary, length == ZenviNia.Ifc.IfcUnitAssignment.Length.Inch ? 25.4 : 1.0);
            database.WriteFile(Path.Combine(directory, collection.mStrTitle + global::StringResources.Get(372288)));
        }
    }

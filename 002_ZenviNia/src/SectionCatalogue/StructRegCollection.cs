@@ -18,17 +18,17 @@ namespace ZenviNia.SectionCatalogue
         {
             mStrTitle = title;
         }
-        internal void cnx(StructPropCollection collection)
+        internal void AddCollection(StructPropCollection collection)
         {
             profileList[collection.mName] = collection;
         }
-        internal StructPropCollection cny(string name)
+        internal StructPropCollection GetCollection(string name)
         {
             StructPropCollection ans;
             return name != null && profileList.TryGetValue(name, out ans) ? ans : null;
         }
         /// <summary>Copies of the sections whose names the pattern matches.</summary>
-        internal List<StructBaseProperties> cnz(Regex regex)
+        internal List<StructBaseProperties> FindSections(Regex regex)
         {
             List<StructBaseProperties> ans = new List<StructBaseProperties>();
             foreach (StructPropCollection collection in profileList.Values)
@@ -41,9 +41,9 @@ namespace ZenviNia.SectionCatalogue
         /// A copy of the section of that name (case ignored) in the collection of that type, or
         /// in any collection when the type is empty or unknown; null when there is none.
         /// </summary>
-        internal StructBaseProperties coa(string type, string name)
+        internal StructBaseProperties FindSection(string type, string name)
         {
-            StructPropCollection collection = cny(type);
+            StructPropCollection collection = GetCollection(type);
             if (collection != null)
             {
                 StructBaseProperties sp = collection.find(name);
@@ -62,7 +62,7 @@ namespace ZenviNia.SectionCatalogue
         /// Name of the first I section whose depth and width are both within tol of the given
         /// one, or an empty string.
         /// </summary>
-        internal string cob(StructIProperties section, double tol)
+        internal string FindMatchingSection(StructIProperties section, double tol)
         {
             foreach (StructPropCollection collection in profileList.Values)
                 foreach (KeyValuePair<string, StructBaseProperties> pair in collection.mSections)
@@ -77,7 +77,7 @@ namespace ZenviNia.SectionCatalogue
         /// Menu of the region: a submenu for each collection with an entry for each section, all
         /// sharing the one click handler.
         /// </summary>
-        internal ToolStripMenuItem coc(EventHandler handler)
+        internal ToolStripMenuItem CreateMenuItem(EventHandler handler)
         {
             ToolStripMenuItem item = new ToolStripMenuItem(mStrTitle);
             foreach (StructPropCollection collection in profileList.Values)
@@ -93,7 +93,7 @@ namespace ZenviNia.SectionCatalogue
         /// Writes every section's profile into the library's file; the sections are in metres
         /// and the file's length unit is unit millimetres (25.4 for inches).
         /// </summary>
-        internal void coe(ZenviNia.Ifc.IfcProjectLibrary library, double unit)
+        internal void ExportToIfc(ZenviNia.Ifc.IfcProjectLibrary library, double unit)
         {
             double scale = 1000 / unit;
             foreach (StructPropCollection collection in profileList.Values)
@@ -126,7 +126,7 @@ namespace ZenviNia.SectionCatalogue
             mName = name;
             mDescription = description;
         }
-        internal void cof(StructBaseProperties section)
+        internal void AddSection(StructBaseProperties section)
         {
             mSections[section.Title] = section;
         }
