@@ -20,7 +20,7 @@ namespace ZenviNia.welreLix
         /// <summary>
         /// The picked point object nearest to pt.
         /// </summary>
-        internal PointObject cmg(Point3d pt)
+        internal PointObject ClosestObject(Point3d pt)
         {
             return mObjects.OrderBy(p => p.PointGeometry.Location.DistanceTo(pt)).FirstOrDefault();
         }
@@ -29,7 +29,7 @@ namespace ZenviNia.welreLix
         /// out. The row runs between its two points farthest apart, starting at the end nearer the
         /// first point picked.
         /// </summary>
-        internal List<Point3d> cmi(double tol)
+        internal List<Point3d> OrderedPoints(double tol)
         {
             List<Point3d> pts = new List<Point3d>();
             foreach (Point3d p in mPoints)

@@ -423,7 +423,7 @@ namespace ZenviNia.welreLix
                 if (nodeGet.Object(i).Object() is PointObject po)
                     P2.Add(po);
             PickedPointRow c2 = new PickedPointRow(P2);
-            List<Point3d> pts1 = c1.cmi(StructureModel.mDocOptions.dNodeTol), pts2 = c2.cmi(StructureModel.mDocOptions.dNodeTol);
+            List<Point3d> pts1 = c1.OrderedPoints(StructureModel.mDocOptions.dNodeTol), pts2 = c2.OrderedPoints(StructureModel.mDocOptions.dNodeTol);
             // Both rows must hold the same number of points, because each area pairs point i and
             // i+1 of one row with the same indices of the other.
             if (pts1.Count != pts2.Count)
@@ -447,7 +447,7 @@ namespace ZenviNia.welreLix
                 lastPt = null;
                 // A point that already carries model data keeps its node. A new node is numbered
                 // only when none can be parsed.
-                ssModel = c1.cmg(pts1[i]).Attributes.GetUserString(sUD);
+                ssModel = c1.ClosestObject(pts1[i]).Attributes.GetUserString(sUD);
                 if (!String.IsNullOrEmpty(ssModel))
                     lastPt = SAPNode.Parse(mModel, ssModel);
                 if (lastPt == null)
@@ -461,7 +461,7 @@ namespace ZenviNia.welreLix
             for (int i = 0; i < pts2.Count; i++)
             {
                 lastPt = null;
-                ssModel = c2.cmg(pts2[i]).Attributes.GetUserString(sUD);
+                ssModel = c2.ClosestObject(pts2[i]).Attributes.GetUserString(sUD);
                 if (!String.IsNullOrEmpty(ssModel))
                     lastPt = SAPNode.Parse(mModel, ssModel);
                 if (lastPt == null)
