@@ -120,8 +120,8 @@ namespace ZenviNia.Ifc
 		{
 			base.setJSON(obj, host, options);
 			obj["BasisCurve"] = BasisCurve.getJson(this, options);
-			obj["Trim1"] = Trim1.luu(Database);
-			obj["Trim2"] = Trim2.luu(Database);
+			obj["Trim1"] = Trim1.getJson(Database);
+			obj["Trim2"] = Trim2.getJson(Database);
 			obj["SenseAgreement"] = mSenseAgreement;
 			obj["MasterRepresentation"] = mMasterRepresentation.ToString();
 		}
@@ -175,8 +175,8 @@ namespace ZenviNia.Ifc
 		{
 			base.SetXML(x, host, map);
 			x.AppendChild(BasisCurve.GetXML(x.OwnerDocument, "BasisCurve", this, map));
-			x.AppendChild(mTrim1.luv(x.OwnerDocument, "Trim1", map, Database));
-			x.AppendChild(mTrim2.luv(x.OwnerDocument, "Trim2", map, Database));
+			x.AppendChild(mTrim1.GetXML(x.OwnerDocument, "Trim1", map, Database));
+			x.AppendChild(mTrim2.GetXML(x.OwnerDocument, "Trim2", map, Database));
 			// Values are written in lower case, which the case-insensitive parsing on reading
 			// accepts.
 			x.SetAttribute("SenseAgreement", mSenseAgreement.ToString().ToLower());

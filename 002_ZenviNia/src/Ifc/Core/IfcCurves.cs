@@ -572,7 +572,7 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 		/// <summary>The trim as JSON.</summary>
-		internal JObject luu(DatabaseIfc db)
+		internal JObject getJson(DatabaseIfc db)
 		{
 			JObject obj = new JObject();
 			if (!double.IsNaN(mParameterValue))
@@ -582,7 +582,7 @@ namespace ZenviNia.Ifc
 			return obj;
 		}
 		/// <summary>The trim as an XML element named name.</summary>
-		internal XmlElement luv(XmlDocument doc, string name, Dictionary<string, XmlElement> processed, DatabaseIfc db)
+		internal XmlElement GetXML(XmlDocument doc, string name, Dictionary<string, XmlElement> processed, DatabaseIfc db)
 		{
 			XmlElement element = doc.CreateElement(name, db == null ? DatabaseIfc.DefaultXmlNamespace : db.mXmlNamespace);
 			if (!double.IsNaN(mParameterValue))
