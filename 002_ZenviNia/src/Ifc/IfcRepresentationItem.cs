@@ -733,7 +733,7 @@ namespace ZenviNia.Ifc
                 // Arcs are rebuilt from the transformed circle, so that trim parameters and sense
                 // stay consistent with the new basis curve. The temporary curve is disposed after
                 // its basis and parameters are copied.
-                if (tr.lus(out arc, Database.Tolerance))
+                if (tr.TryGetArc(out arc, Database.Tolerance))
                 {
                     newarc = new Arc(new Circle(arc.Plane, arc.Radius), arc.AngleDomain);
                     newarc.Transform(ct.cartesianTransform);

@@ -363,9 +363,9 @@ namespace ZenviNia.Ifc
 		{
 			if (BasisCurve is IfcPolynomialCurve nc)
 				return nc.generateTrimmedCurve(mTrim1.ParameterValue, mTrim2.ParameterValue, options, geomCache);
-			if (lus(out Rhino.Geometry.Arc arc, options.DeviationTolerance))
+			if (TryGetArc(out Rhino.Geometry.Arc arc, options.DeviationTolerance))
 				return new Rhino.Geometry.ArcCurve(arc);
-			if (lut(out Rhino.Geometry.Curve curve, options.DeviationTolerance))
+			if (TryGetEllipseCurve(out Rhino.Geometry.Curve curve, options.DeviationTolerance))
 				return curve;
 			IfcCurve bc = BasisCurve;
 			if(mMasterRepresentation == IfcTrimmingPreference.CARTESIAN)
@@ -434,7 +434,7 @@ namespace ZenviNia.Ifc
 				return bc.generateTrimmedCurve(low, high, options, geomCache);
 			return null;
 		}
-		internal bool lus(out Rhino.Geometry.Arc arc, double t)
+		internal bool TryGetArc(out Rhino.Geometry.Arc arc, double t)
 		{
 			double angleScale = Database.ScaleAngle();
 			if (BasisCurve is IfcCircle circle)
@@ -536,7 +536,7 @@ namespace ZenviNia.Ifc
 			arc = new Rhino.Geometry.Arc();
 			return false;
 		}
-		internal bool lut(out Rhino.Geometry.Curve curve, double t)
+		internal bool TryGetEllipseCurve(out Rhino.Geometry.Curve curve, double t)
 		{
 			curve = null;
 			double angleScale = Database.ScaleAngle();
