@@ -1174,7 +1174,7 @@ namespace ZenviNia.Ifc
                 /// past the box centre. From then on every gap is "far", whatever its extent.
                 /// Example with centre 5: A(0–2) is near, while B(1–6) and C(3–4) are both far.
                 /// Near gaps enter at their min frame and far gaps at their max frame. Far gaps are
-                /// processed first, largest maximum first. Any gap lqj rejects is reported.
+                /// processed first, largest maximum first. Any gap ConnectTo rejects is reported.
                 /// </summary>
                 internal void SplitVoids(List<StripGap> gaps, SplitAxis axis, double tol, ref List<StripGap> unconnected)
                 {
@@ -1231,12 +1231,12 @@ namespace ZenviNia.Ifc
                     double len = box.Diagonal.Length;
                     foreach (StripGap gap in far)
                     {
-                        if (!gap.lqj(this, axis, true, len, tol))
+                        if (!gap.ConnectTo(this, axis, true, len, tol))
                             unconnected.Add(gap);
                     }
                     foreach (StripGap gap in near)
                     {
-                        if (!gap.lqj(this, axis, false, len, tol))
+                        if (!gap.ConnectTo(this, axis, false, len, tol))
                             unconnected.Add(gap);
                     }
                 }
@@ -1303,7 +1303,7 @@ namespace ZenviNia.Ifc
                 /// and on from a copy of the frame. Width becomes the link's length. False when
                 /// no frame can be linked.
                 /// </summary>
-                internal bool lqj(Strip strip, SplitAxis axis, bool far, double length, double tol)
+                internal bool ConnectTo(Strip strip, SplitAxis axis, bool far, double length, double tol)
                 {
                     StripFrame start = First;
                     if (start == null || strip.First == null)
