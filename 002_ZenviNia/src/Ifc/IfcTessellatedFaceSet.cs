@@ -806,7 +806,7 @@ namespace ZenviNia.Ifc
                 /// first and 0.67 only when it places nothing. lis and lipo accumulate across
                 /// chains.
                 /// </summary>
-                internal bool AddOpenings(int mode, Strip strip, double tol, ref List<Point2d> lis, ref List<IfcRepresentationItem.afp> lipo)
+                internal bool AddOpenings(int mode, Strip strip, double tol, ref List<Point2d> lis, ref List<IfcRepresentationItem.OpeningPoint> lipo)
                 {
                     if (brandSib.Count == 0)
                         return false;
@@ -824,7 +824,7 @@ namespace ZenviNia.Ifc
                     }
                     return bGoodStrips;
                 }
-                private bool addStripOpenings(List<StripFrame> l, int k, int d, ref List<Point2d> lis, bool halfway, double tol, ref List<IfcRepresentationItem.afp> lipo)
+                private bool addStripOpenings(List<StripFrame> l, int k, int d, ref List<Point2d> lis, bool halfway, double tol, ref List<IfcRepresentationItem.OpeningPoint> lipo)
                 {
                     bool ret = false;
                     Polyline pl = new Polyline();
@@ -858,7 +858,7 @@ namespace ZenviNia.Ifc
                         }
                         if (b)
                         {
-                            IfcRepresentationItem.afp op = new IfcRepresentationItem.afp(pt);
+                            IfcRepresentationItem.OpeningPoint op = new IfcRepresentationItem.OpeningPoint(pt);
                             lipo.Add(op);
                             lis.Add(pt);
                             ret = true;
@@ -982,7 +982,7 @@ namespace ZenviNia.Ifc
                 /// the nearest frame aligned with it within alignTol, in X for NorthSouthFocus and
                 /// in Y for EastWestFocus. It takes that frame's coordinate on the aligned axis.
                 /// </summary>
-                internal List<StripFrame> InsertOpenings(List<IfcRepresentationItem.afp> openings, StripVertex.Nature nature, double alignTol, double spacing, double tol, ref int nextIndex)
+                internal List<StripFrame> InsertOpenings(List<IfcRepresentationItem.OpeningPoint> openings, StripVertex.Nature nature, double alignTol, double spacing, double tol, ref int nextIndex)
                 {
                     if (nature == StripVertex.Nature.General)
                         return connectOpenings(openings, tol, ref nextIndex);
@@ -1000,9 +1000,9 @@ namespace ZenviNia.Ifc
                     List<Tuple<StripFrame, List<StripVertex>>> groups = frames.ConvertAll(x => new Tuple<StripFrame, List<StripVertex>>(x, new List<StripVertex>()));
                     Polyline boundary = new Polyline(frames.Select(x => x.ToPoint3d()));
                     boundary.Add(boundary[0]);
-                    foreach (IfcRepresentationItem.afp opening in openings)
+                    foreach (IfcRepresentationItem.OpeningPoint opening in openings)
                     {
-                        Point2d pt = opening.koj;
+                        Point2d pt = opening.pt2d;
                         double x = pt.X, y = pt.Y;
                         Tuple<StripFrame, List<StripVertex>> nearest = null;
                         double nearestDist = double.MaxValue;
@@ -1092,12 +1092,12 @@ namespace ZenviNia.Ifc
                 /// crosses no edge interior, then treats the new spike and copy as frames. It stops
                 /// early, returning what was linked, once nothing can connect.
                 /// </summary>
-                private List<StripFrame> connectOpenings(List<IfcRepresentationItem.afp> openings, double tol, ref int nextIndex)
+                private List<StripFrame> connectOpenings(List<IfcRepresentationItem.OpeningPoint> openings, double tol, ref int nextIndex)
                 {
                     List<StripFrame> frames = Frames();
                     List<StripVertex> vertices = new List<StripVertex>();
-                    foreach (IfcRepresentationItem.afp opening in openings)
-                        vertices.Add(new StripVertex(nextIndex++, opening.koj) { p3d = opening.kok });
+                    foreach (IfcRepresentationItem.OpeningPoint opening in openings)
+                        vertices.Add(new StripVertex(nextIndex++, opening.pt2d) { p3d = opening.kok });
                     HashSet<string> keys = new HashSet<string>();
                     List<Line> edges = new List<Line>();
                     StripFrame previous = frames[0].mPrior;

@@ -430,12 +430,12 @@ namespace ZenviNia.Ifc
 	public abstract partial class IfcRepresentationItem
 	{
 		/// <summary>An opening point of a strip triangulation: its plane point, its location and its nature.</summary>
-		internal class afp
+		internal class OpeningPoint
 		{
-			internal Point2d koj;
+			internal Point2d pt2d;
 			internal Point3d kok = Point3d.Unset;
 			internal IfcTessellatedFaceSet.StripTriangulator.StripVertex.Nature kol = IfcTessellatedFaceSet.StripTriangulator.StripVertex.Nature.General;
-			internal afp(Point2d point) { koj = point; }
+			internal OpeningPoint(Point2d point) { pt2d = point; }
 		}
 	}
 }
