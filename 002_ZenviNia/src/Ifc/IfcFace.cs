@@ -723,7 +723,7 @@ namespace ZenviNia.Ifc
             if (brep == null)
                 return false;
             string message = "";
-            return global::welreLix.MeshTools.bzm(brep, plane, polylines.SelectMany(x => x), polylines, octree, new global::welreLix.MeshTools.MeshingOptions(tol) { bzu = tol, bzt = false }, null, ref mesh, ref message);
+            return global::welreLix.MeshTools.TessellateLoops(brep, plane, polylines.SelectMany(x => x), polylines, octree, new global::welreLix.MeshTools.MeshingOptions(tol) { Spacing = tol, ConvertToQuads = false }, null, ref mesh, ref message);
         }
 
         internal override Brep getBrepWorker(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)

@@ -499,7 +499,7 @@ namespace ZenviNia.Ifc
             Mesh[] ss = Mesh.CreateFromBrep(b, mp);
             // The per-face meshes are joined into one. Returns null only when no B-rep can be
             // built.
-            return global::welreLix.MeshTools.bzh(ss);
+            return global::welreLix.MeshTools.JoinMeshes(ss);
         }
         /// <summary>
         /// Falls back to a tolerance of 1e-5 when the item has no database.

@@ -12,7 +12,7 @@ namespace welreLix
         /// <summary>
         /// Joins every mesh into one mesh. Returns null if the array is null or empty.
         /// </summary>
-        internal static Mesh bzh(Mesh[] meshes)
+        internal static Mesh JoinMeshes(Mesh[] meshes)
         {
             if (meshes == null || meshes.Length == 0)
                 return null;
@@ -21,18 +21,18 @@ namespace welreLix
             return mesh;
         }
         /// <summary>
-        /// Meshing options: surface tolerance bzy, spacing bzu, quad conversion bzt, ngon
-        /// tessellation flag bzw, angle limit bzv (1°), and quad ratio bzx.
+        /// Meshing options: SurfaceTolerance, Spacing, quad conversion ConvertToQuads, ngon
+        /// tessellation flag AllowNewVertices, AngleLimit (1°), and QuadRatio.
         /// </summary>
         internal class MeshingOptions
         {
-            internal double bzy = 1e-5;
-            internal bool bzt = true;
-            internal bool bzw;
-            internal double bzu = 1e-5;
-            internal double bzv = Rhino.RhinoMath.ToRadians(1);
-            internal double bzx = 0.6;
-            public MeshingOptions(double toler) { bzy = toler; }
+            internal double SurfaceTolerance = 1e-5;
+            internal bool ConvertToQuads = true;
+            internal bool AllowNewVertices;
+            internal double Spacing = 1e-5;
+            internal double AngleLimit = Rhino.RhinoMath.ToRadians(1);
+            internal double QuadRatio = 0.6;
+            public MeshingOptions(double toler) { SurfaceTolerance = toler; }
         }
         /// <summary>
         /// Edge record: its length, its index in the edge list, and the faces that use it, at most
@@ -74,7 +74,7 @@ namespace welreLix
         /// wherever two rows differ in length. Returns null if the edges do not chain within a
         /// third of the spacing.
         /// </summary>
-        internal static Mesh bzi(Brep brep, Curve Ca, Curve Cb, Curve Cc, double meshSpacing)
+        internal static Mesh MeshTriangularPatch(Brep brep, Curve Ca, Curve Cb, Curve Cc, double meshSpacing)
         {
             var lengthOfA = Ca.GetLength();
             var lengthOfB = Cb.GetLength();
@@ -305,7 +305,7 @@ namespace welreLix
         /// Plane through the first three vertices of the face. The fourth corner of a quad is
         /// ignored.
         /// </summary>
-        internal static Plane bzj(Mesh msh, int ndxFace)
+        internal static Plane FacePlane(Mesh msh, int ndxFace)
         {
             MeshFace face = msh.Faces[ndxFace];
             Point3d point = msh.Vertices.Point3dAt(face.A);
@@ -318,12 +318,12 @@ namespace welreLix
         /// vertices across faces. Returns null, with a warning, as soon as one face is not planar
         /// or its boundary cannot be made into a polyline.
         /// </summary>
-        internal static Mesh bzk(Brep brep, List<Point3d> lsPoints, double meshSpacing, MeshingOptions options, ref string warnings)
+        internal static Mesh MeshPlanarFaces(Brep brep, List<Point3d> lsPoints, double meshSpacing, MeshingOptions options, ref string warnings)
         {
-            var srf_toler = options.bzy;
-            var toler = Math.Max(srf_toler, options.bzu);
+            var srf_toler = options.SurfaceTolerance;
+            var toler = Math.Max(srf_toler, options.Spacing);
             var nodeOctree = new ZenviNia.Geometry.NodeOctree(srf_toler, brep.GetBoundingBox(false));
-            // Starts the index counter below zero, so the first vertex inserted gets index 0. bzm
+            // Starts the index counter below zero, so the first vertex inserted gets index 0. TessellateLoops
             // adds ccz + 1.
             nodeOctree.mMaxIndex = -1;
             var mesh = new Mesh();
@@ -347,7 +347,7 @@ namespace welreLix
                 // Loops are taken largest first, so the outer boundary comes before the holes.
                 foreach (Curve c in lsCrv.OrderByDescending(crv => crv.GetBoundingBox(false).Diagonal.Length))
                 {
-                    Polyline pl = CurvePolylineTools.CurveToPolyline(c, toler, srf_toler, toler, options.bzv);
+                    Polyline pl = CurvePolylineTools.CurveToPolyline(c, toler, srf_toler, toler, options.AngleLimit);
                     if (pl == null)
                     {
                         warnings += StringResources.Get(185009) + face.FaceIndex;
@@ -368,7 +368,7 @@ namespace welreLix
                         outer.Add(pl2);
                     }
                 }
-                if (!bzm(brep, plane, points, outer, nodeOctree, options, null, ref mesh, ref warnings))
+                if (!TessellateLoops(brep, plane, points, outer, nodeOctree, options, null, ref mesh, ref warnings))
                     return null;
             }
             return mesh;
@@ -377,7 +377,7 @@ namespace welreLix
         /// Builds a tessellated face from the Brep face's outer and inner loops. Returns null if
         /// the outer loop has fewer than three vertices.
         /// </summary>
-        internal static Mesh bzl(BrepFace face, List<Point3d> points, ZenviNia.Geometry.NodeOctree nodeOctree, MeshingOptions options)
+        internal static Mesh TriangulateFace(BrepFace face, List<Point3d> points, ZenviNia.Geometry.NodeOctree nodeOctree, MeshingOptions options)
         {
             var context = new TopologyModel();
             int faceIndex = 1;
@@ -393,8 +393,8 @@ namespace welreLix
             int nextIndex = vertices.Count + 1;
             var edgeKeys = new Dictionary<string, TopologyEdge>();
             var db = new DatabaseIfc();
-            db.Tolerance = options.bzy;
-            var ifcOptions = new IfcRepresentationItem.GeometryToIfcOptions(options.bzu, db);
+            db.Tolerance = options.SurfaceTolerance;
+            var ifcOptions = new IfcRepresentationItem.GeometryToIfcOptions(options.Spacing, db);
             var outerLoop = IfcConnectedFaceSet.getLoopPoints(face, face.OuterLoop, context, ifcOptions, faceIndex, nodeOctree, edgeMap, vertices, edgeKeys, lstEdges, ref surfaceCurvature, ref outerVertices, ref nextIndex, ref plane, ref nature);
             face.DuplicateFace(true);
             if (outerLoop.Count < 3)
@@ -419,10 +419,10 @@ namespace welreLix
         /// <summary>
         /// Tessellates the loops in the plane's 2D space, maps the result back, and appends it to
         /// msh. Vertices are welded through the shared octree, so neighbouring faces reuse indices.
-        /// Faces whose centre lies farther than bzu from the Brep are dropped. The appended faces
+        /// Faces whose centre lies farther than Spacing from the Brep are dropped. The appended faces
         /// are grouped into a single ngon.
         /// </summary>
-        internal static bool bzm(Brep brep, Plane plane, IEnumerable<Point3d> points, List<Polyline> outer, ZenviNia.Geometry.NodeOctree nodeOctree, MeshingOptions options, List<Point3d> snapPoints, ref Mesh msh, ref string warnings)
+        internal static bool TessellateLoops(Brep brep, Plane plane, IEnumerable<Point3d> points, List<Polyline> outer, ZenviNia.Geometry.NodeOctree nodeOctree, MeshingOptions options, List<Point3d> snapPoints, ref Mesh msh, ref string warnings)
         {
             if (!plane.IsValid)
                 return false;
@@ -448,8 +448,8 @@ namespace welreLix
                     listOfPointsInFace.Add(new Point3d(point.X, point.Y, 0.0));
                 }
             }
-            double meshSpacing = options.bzu;
-            Mesh newMesh = Mesh.CreateFromTessellation(listOfPointsInFace, listOfOuterLoops, Plane.WorldXY, options.bzw);
+            double meshSpacing = options.Spacing;
+            Mesh newMesh = Mesh.CreateFromTessellation(listOfPointsInFace, listOfOuterLoops, Plane.WorldXY, options.AllowNewVertices);
 
             if (newMesh == null || newMesh.Faces.Count == 0)
             {
@@ -466,9 +466,9 @@ namespace welreLix
                 newMesh.Vertices.Add(p);
             }
             // Triangles are merged into quads only when no snap points are given, using the angle
-            // limit bzv and ratio bzx.
-            if (snapPoints == null && options.bzt)
-                newMesh.Faces.ConvertTrianglesToQuads(options.bzv, options.bzx);
+            // limit AngleLimit and ratio QuadRatio.
+            if (snapPoints == null && options.ConvertToQuads)
+                newMesh.Faces.ConvertTrianglesToQuads(options.AngleLimit, options.QuadRatio);
             newMesh.Faces.GetFaceCenter(0);
             newMesh.Normals.ComputeNormals();
             Vector3f normal = newMesh.FaceNormals[0];
@@ -571,10 +571,10 @@ namespace welreLix
         /// are laid between Creg0 and Creg2, and the corner regions are fanned. pipeRadius serves
         /// as the spacing. Returns null for any other edge count or when the edges do not chain.
         /// </summary>
-        internal static Mesh bzn(Brep brep, double pipeRadius, double milkingThreshold)
+        internal static Mesh MeshPatch(Brep brep, double pipeRadius, double milkingThreshold)
         {
             if (brep.Edges.Count == 3)
-                return bzi(brep, brep.Edges[0].DuplicateCurve(), brep.Edges[1].DuplicateCurve(), brep.Edges[2].DuplicateCurve(), pipeRadius);
+                return MeshTriangularPatch(brep, brep.Edges[0].DuplicateCurve(), brep.Edges[1].DuplicateCurve(), brep.Edges[2].DuplicateCurve(), pipeRadius);
             if (brep.Edges.Count != 4)
                 return null;
             var Creg0 = brep.Edges[0].DuplicateCurve();
@@ -587,16 +587,16 @@ namespace welreLix
             var lengthOfD = Creg3.GetLength();
             var minLengthOfEdge = pipeRadius / 3.0;
             if (lengthOfA < milkingThreshold)
-                return bzi(brep, Creg1, Creg2, Creg3, pipeRadius);
+                return MeshTriangularPatch(brep, Creg1, Creg2, Creg3, pipeRadius);
 
             if (lengthOfB < milkingThreshold)
-                return bzi(brep, Creg0, Creg2, Creg3, pipeRadius);
+                return MeshTriangularPatch(brep, Creg0, Creg2, Creg3, pipeRadius);
 
             if (lengthOfC < milkingThreshold)
-                return bzi(brep, Creg0, Creg1, Creg3, pipeRadius);
+                return MeshTriangularPatch(brep, Creg0, Creg1, Creg3, pipeRadius);
 
             if (lengthOfD < milkingThreshold)
-                return bzi(brep, Creg0, Creg1, Creg2, pipeRadius);
+                return MeshTriangularPatch(brep, Creg0, Creg1, Creg2, pipeRadius);
             // Swaps the longest edge into Creg0. The other edges are put in order by the chaining
             // step below.
             if (lengthOfA > lengthOfB)
@@ -736,22 +736,22 @@ namespace welreLix
             if (BasicOpenNurbs.calcAngleBetweenVectors((Creg0.TangentAt(Creg0.Domain.Max)), (Creg1.TangentAt(Creg1.Domain.Min))) < th)
             {
                 Creg0 = Curve.JoinCurves(new List<Curve> { Creg0, Creg1 })[0];
-                return bzi(brep, Creg0, Creg2, Creg3, pipeRadius);
+                return MeshTriangularPatch(brep, Creg0, Creg2, Creg3, pipeRadius);
             }
             if (BasicOpenNurbs.calcAngleBetweenVectors((Creg1.TangentAt(Creg1.Domain.Max)), (Creg2.TangentAt(Creg2.Domain.Min))) < th)
             {
                 Creg1 = Curve.JoinCurves(new List<Curve> { Creg1, Creg2 })[0];
-                return bzi(brep, Creg0, Creg1, Creg3, pipeRadius);
+                return MeshTriangularPatch(brep, Creg0, Creg1, Creg3, pipeRadius);
             }
             if (BasicOpenNurbs.calcAngleBetweenVectors((Creg2.TangentAt(Creg2.Domain.Max)), (Creg3.TangentAt(Creg3.Domain.Min))) < th)
             {
                 Creg2 = Curve.JoinCurves(new List<Curve> { Creg2, Creg3 })[0];
-                return bzi(brep, Creg0, Creg1, Creg2, pipeRadius);
+                return MeshTriangularPatch(brep, Creg0, Creg1, Creg2, pipeRadius);
             }
             if (BasicOpenNurbs.calcAngleBetweenVectors((Creg3.TangentAt(Creg3.Domain.Max)), (Creg0.TangentAt(Creg0.Domain.Min))) < th)
             {
                 Creg0 = Curve.JoinCurves(new List<Curve> { Creg3, Creg0 })[0];
-                return bzi(brep, Creg0, Creg1, Creg2, pipeRadius);
+                return MeshTriangularPatch(brep, Creg0, Creg1, Creg2, pipeRadius);
             }
 
             lengthOfA = Creg0.GetLength();
@@ -768,7 +768,7 @@ namespace welreLix
             Point3d[] C_ts = new Point3d[0];
             Point3d[] D_ts = new Point3d[0];
             Point3d[] ts = new Point3d[0];
-            // Unlike in bzi, an edge shorter than two spacings is not divided and its array stays
+            // Unlike in MeshTriangularPatch, an edge shorter than two spacings is not divided and its array stays
             // empty. Its upper bound is then -1.
             int count = (int)(lengthOfA / pipeRadius);
             if (count > 1)
@@ -1435,10 +1435,10 @@ namespace welreLix
         /// <summary>
         /// Converts a mesh into a Brep in three steps. First it tries a loft between two planar,
         /// closed, matching naked-edge loops, as for a tube. If that fails and bSplitKinks is set,
-        /// it tries planar outlines merged by bzp. As a last resort it builds one Brep per face and
+        /// it tries planar outlines merged by MergeCoplanarFaces. As a last resort it builds one Brep per face and
         /// joins them.
         /// </summary>
-        internal static Brep bzo(Mesh mshToConvert, bool bSplitKinks, bool as_quads, double toler, double sharedEdgeLength)
+        internal static Brep MeshToBrep(Mesh mshToConvert, bool bSplitKinks, bool as_quads, double toler, double sharedEdgeLength)
         {
             Mesh mesh = mshToConvert.DuplicateMesh();
             Polyline[] naked_edges = mesh.GetNakedEdges();
@@ -1483,9 +1483,9 @@ namespace welreLix
             }
             if (bSplitKinks)
             {
-                // bzp changes the mesh it is given, which is why it receives the duplicate and not
+                // MergeCoplanarFaces changes the mesh it is given, which is why it receives the duplicate and not
                 // mshToConvert.
-                var lsCrvs = bzp(mesh, true, toler, toler);
+                var lsCrvs = MergeCoplanarFaces(mesh, true, toler, toler);
                 List<Brep> list_brep = new List<Brep>();
                 if (lsCrvs != null)
                 {
@@ -1562,7 +1562,7 @@ namespace welreLix
         /// passed in is modified in place. Non-planar quads are split, or their plane is left
         /// unset, depending on createNgons.
         /// </summary>
-        internal static List<List<Polyline>> bzp(Mesh mshKink, bool createNgons, double toler, double vertextoler)
+        internal static List<List<Polyline>> MergeCoplanarFaces(Mesh mshKink, bool createNgons, double toler, double vertextoler)
         {
             // Setup our storage classes
             List<Plane> planes = new List<Plane>(mshKink.Faces.Count);
@@ -1735,14 +1735,14 @@ namespace welreLix
             }
 
 
-            return bzr(edge_dictionary, list_vertices_three, one_pass_edge_list, list_three_face_index,
+            return MergeFacesAlongEdges(edge_dictionary, list_vertices_three, one_pass_edge_list, list_three_face_index,
               list_three_face_map, planes, new HashSet<int>(), mshKink.GetBoundingBox(false), toler, vertextoler);
         }
         /// <summary>
         /// Quad-remeshes the mesh, and returns the result only when it has fewer faces than the
         /// input. Otherwise it returns null.
         /// </summary>
-        internal static Mesh bzq(Mesh msh, QuadRemeshParameters quadRemeshParameters)
+        internal static Mesh QuadRemeshIfFewerFaces(Mesh msh, QuadRemeshParameters quadRemeshParameters)
         {
             Mesh mshQuad;
             // Normals are computed first when the mesh has none.
@@ -1762,7 +1762,7 @@ namespace welreLix
         /// a flat union-find. Each face's edge set keeps only boundary edges, using a symmetric
         /// difference. Returns null if nothing was merged.
         /// </summary>
-        internal static List<List<Polyline>> bzr(Dictionary<string, FaceEdgeInfo> edge_dictionary,
+        internal static List<List<Polyline>> MergeFacesAlongEdges(Dictionary<string, FaceEdgeInfo> edge_dictionary,
           List<Point3d> list_vertices_three, List<FaceEdge> one_pass_edge_list, List<List<int>> list_three_face_index,
           List<HashSet<int>> list_three_face_map, List<Plane> list_planes, HashSet<int> planes_skip, BoundingBox bb, double toler, double vertextoler)
         {
@@ -1975,7 +1975,7 @@ namespace welreLix
         /// it adds lines to the two nearest points found among the hard pieces and the other soft
         /// outlines.
         /// </summary>
-        internal static List<LineCurve> bzs(Polyline hardPts, List<Polyline> softPts, Brep brp)
+        internal static List<LineCurve> KinkLines(Polyline hardPts, List<Polyline> softPts, Brep brp)
         {
             double th = Rhino.RhinoMath.ToRadians(25);
             List<Polyline> pls = new List<Polyline>();
