@@ -349,7 +349,7 @@ namespace ZenviNia
             if (!working)
                 return false;
             model = read;
-            return model.dcj(doc) == Rhino.Commands.Result.Success;
+            return model.drawModel(doc) == Rhino.Commands.Result.Success;
         }
 
         /// <summary>

@@ -79,7 +79,7 @@ namespace ZenviNia {
       var doc = Rhino.RhinoDoc.ActiveDoc;
       for(int i = 0 ; i < groups.Count ; ++i ) {
         if ( groups[i].mModelId == id ) {
-          groups[i].dch(doc, false );
+          groups[i].resetModelData(doc, false );
           groups.RemoveAt(i) ;
           return ;
         }

@@ -184,7 +184,7 @@ namespace ZenviNia.Structure
         {
             if (mDocOptions.optMultipleModel)
             {
-                dch(work, false);
+                resetModelData(work, false);
                 if (mDocOptions.optDeleteExisting)
                 {
                     if (mLayers.rootLayer != null)
@@ -194,7 +194,7 @@ namespace ZenviNia.Structure
             else
             {
                 if (mDocOptions.optDeleteExisting)
-                    dch(work, true);
+                    resetModelData(work, true);
                 else if (work != null)
                 {
                     // Without deleting, every object tagged with a user string under key UserStringKeys.mKey is
@@ -213,7 +213,7 @@ namespace ZenviNia.Structure
         /// </summary>
         internal bool dcz(RhinoDoc work)
         {
-            Rhino.Commands.Result rc = dcj(work);
+            Rhino.Commands.Result rc = drawModel(work);
             if (!mDocOptions.optDeleteExisting)
                 valleBex.printMessage(ModelTexts.printLinesToAnalysis);
             valleBex.printMessage(ModelTexts.printLinesToModelKey);

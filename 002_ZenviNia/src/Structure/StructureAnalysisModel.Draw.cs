@@ -308,7 +308,7 @@ namespace ZenviNia.Structure
         /// Prepares the layer and clears or resets the model data, then marks mLayers.initialized false. It
         /// always returns 0.
         /// </summary>
-        internal int dch(RhinoDoc doc, bool clear)
+        internal int resetModelData(RhinoDoc doc, bool clear)
         {
             if (doc != null)
             {
@@ -319,7 +319,7 @@ namespace ZenviNia.Structure
             StructureModel.mLayers.initialized = false;
             return 0;
         }
-        internal Result dcj(RhinoDoc doc)
+        internal Result drawModel(RhinoDoc doc)
         {
             // Number formatting is switched to the dot decimal format while drawing and restored
             // at the end. An exception before line 288 leaves the dot format in place.
@@ -329,7 +329,7 @@ namespace ZenviNia.Structure
             // Nodes are drawn only when at least one of the two node collections has items.
             if (StructureModel.mDocOptions.optDrawNodes && mData.mJoints.Last + mData.mNodes.Last > 0)
             {
-                dck(doc);
+                drawNodes(doc);
                 if(doc!=null) doc.Views.Redraw();
             }
 
@@ -340,7 +340,7 @@ namespace ZenviNia.Structure
                     // On the 3D layer route, dcr and dct bracket the centre-line drawing.
                     if (StructureModel.mDocOptions.optDrawCLon3dLayer)
                         dcr(doc);
-                    dcl(doc, StructureModel.mDocOptions.optDraw2DCL, StructureModel.mDocOptions.optDrawCLon3dLayer);
+                    drawCentreLines(doc, StructureModel.mDocOptions.optDraw2DCL, StructureModel.mDocOptions.optDrawCLon3dLayer);
                     if (StructureModel.mDocOptions.optDrawCLon3dLayer)
                         dct(doc);
                     if (doc != null) doc.Views.Redraw();
@@ -348,20 +348,20 @@ namespace ZenviNia.Structure
                 if (StructureModel.mDocOptions.optDraw3D)
                 {
                     dcr(doc);
-                    dcq(doc);
+                    draw3DElements(doc);
                     dct(doc);
                     if (doc != null) doc.Views.Redraw();
                 }
             }
 
             if (mData.mLines.Last > 0 && StructureModel.mDocOptions.optDrawLines)
-                dcm(doc);
+                drawLines(doc);
             if (mData.mAreas.Last > 0 && StructureModel.mDocOptions.optDrawArea)
-                dcp(doc);
+                drawAreas(doc);
             if (mData.mPolyLines.Last > 0)
-                dcn(doc);
+                drawPolyLines(doc);
             if (mData.mGridLines.Last > 0)
-                dco(doc);
+                drawGridLines(doc);
             valleBex.ni = ni;
             return Result.Success;
         }
@@ -370,7 +370,7 @@ namespace ZenviNia.Structure
         /// at most 150 are drawn and a message is printed. The while loop runs only once, because
         /// every branch returns.
         /// </summary>
-        internal bool dck(RhinoDoc doc)
+        internal bool drawNodes(RhinoDoc doc)
         {
             while (true)
             {
@@ -486,7 +486,7 @@ namespace ZenviNia.Structure
         /// each frame goes on its section's 3D layer, or layer 0 when it has no section. Without
         /// validation it stops and returns false after 150 frames, with no redraw.
         /// </summary>
-        internal bool dcl(RhinoDoc doc,bool show2d, bool draw3dCL)
+        internal bool drawCentreLines(RhinoDoc doc,bool show2d, bool draw3dCL)
         {
             int countFrames = mData.mFrames.Last;
             bool ok = LicenseValidator.Current.ValidateQuiet() == LicenseValidator.VALIDATE.VALID;
@@ -610,7 +610,7 @@ namespace ZenviNia.Structure
             }
             return true;
         }
-        internal bool dcm(RhinoDoc doc)
+        internal bool drawLines(RhinoDoc doc)
         {
             int countFrames = mData.mLines.Last;
             for (int i = 1; i <= countFrames; i++)
@@ -625,7 +625,7 @@ namespace ZenviNia.Structure
             doc.Views.Redraw();
             return true;
         }
-        internal bool dcn(RhinoDoc doc)
+        internal bool drawPolyLines(RhinoDoc doc)
         {
             int countFrames = mData.mPolyLines.Last;
             for (int i = 1; i <= countFrames; i++)
@@ -640,7 +640,7 @@ namespace ZenviNia.Structure
             doc.Views.Redraw();
             return true;
         }
-        internal bool dco(RhinoDoc doc)
+        internal bool drawGridLines(RhinoDoc doc)
         {
             int count = mData.mGridLines.Last;
             for (int i = 1; i <= count; i++)
@@ -671,7 +671,7 @@ namespace ZenviNia.Structure
             doc.Views.Redraw();
             return true;
         }
-        internal bool dcp(RhinoDoc doc)
+        internal bool drawAreas(RhinoDoc doc)
         {
             int countFrames = mData.mAreas.Last;
             for (int i = 1; i <= countFrames; i++)
@@ -688,7 +688,7 @@ namespace ZenviNia.Structure
             doc.Views.Redraw();
             return true;
         }
-        internal bool dcq(RhinoDoc doc)
+        internal bool draw3DElements(RhinoDoc doc)
         {
             LicenseValidator.VALIDATE what = LicenseValidator.Current.ValidateQuiet();
             if (what == LicenseValidator.VALIDATE.VALID)
@@ -759,7 +759,7 @@ namespace ZenviNia.Structure
         /// so later frames cannot replace it. If the chosen frame was found through its second end,
         /// it is flipped before return and returnStart is true. angleTol is not used.
         /// </summary>
-        internal StructElem dcu(Vector3d vecDir, Point3d point, int excludeInt, int index, bool SearchStart, double angleTol, ref bool returnStart)
+        internal StructElem findContinuingFrame(Vector3d vecDir, Point3d point, int excludeInt, int index, bool SearchStart, double angleTol, ref bool returnStart)
         {
             StructElem otherSE = null;
             while (true)
@@ -844,7 +844,7 @@ namespace ZenviNia.Structure
         /// link ID. For frames it also shows the stored object of the matching model frame. Objects
         /// without that user string are skipped.
         /// </summary>
-        internal bool dcv(RhinoDoc doc)
+        internal bool showModelObjects(RhinoDoc doc)
         {
             ObjectEnumeratorSettings obj_settings = new ObjectEnumeratorSettings();
             obj_settings.IncludeGrips = false;
