@@ -506,11 +506,11 @@ namespace ZenviNia  {
             set { activeGroup.SaveExtraInformation = value; }
         }
         /// <summary>
-        /// Write-only property. The path is stored in activeGroup.czk and cannot be read back through this
+        /// Write-only property. The path is stored in activeGroup.mApplicationPath and cannot be read back through this
         /// property.
         /// </summary>
         public static string ApplicationPath {
-            set { activeGroup.czk = value; }
+            set { activeGroup.mApplicationPath = value; }
         }
     }
 }

@@ -139,7 +139,7 @@ namespace ZenviNia {
       // only to fill the output lists and is then dropped.
       StructureAnalysisModel model = append ? activeGroup : new StructureAnalysisModel() ;
       if (!string.IsNullOrEmpty(appPath))
-        model.czk = appPath ;
+        model.mApplicationPath = appPath ;
       // The extension check ignores case. A ".$2k" file is read by open2kFile and takes no import
       // options, so no errors are added to errorMessages for it.
       if (string.Compare(System.IO.Path.GetExtension(filePath), ".$2k", true) == 0 )

@@ -22,7 +22,7 @@ namespace ZenviNia.Structure
             // exception from an extractor leaves them off.
             valleBex.warningsOLE(false);
             // A missing connection is relaunched with an empty path, so launchAPI falls back to
-            // czk or the install folder. A failed launch still leaves myETABSObject null, and the first
+            // mApplicationPath or the install folder. A failed launch still leaves myETABSObject null, and the first
             // extract then throws.
             if (myETABSObject == null)
             {
@@ -136,7 +136,7 @@ namespace ZenviNia.Structure
                 myETABSObject.Unhide();
                 return true;
             }
-            catch (Exception e) { valleBex.printMessage("Failed to update Analysis Model through the API.\nModel = " + czk); failMessage = e.Message + "\n" + e.StackTrace; }
+            catch (Exception e) { valleBex.printMessage("Failed to update Analysis Model through the API.\nModel = " + mApplicationPath); failMessage = e.Message + "\n" + e.StackTrace; }
             return false;
         }
         /// <summary>
@@ -150,9 +150,9 @@ namespace ZenviNia.Structure
             bool fileFound = false;
             string exePath = "";
             string path = filePath;
-            // With no path given, czk is tried as the executable or its folder.
-            if (string.IsNullOrEmpty(filePath) && !string.IsNullOrEmpty(czk))
-                path = czk;
+            // With no path given, mApplicationPath is tried as the executable or its folder.
+            if (string.IsNullOrEmpty(filePath) && !string.IsNullOrEmpty(mApplicationPath))
+                path = mApplicationPath;
             string programName = "SAP2000";
             if (!string.IsNullOrEmpty(path))
             {
@@ -166,7 +166,7 @@ namespace ZenviNia.Structure
                     // A path that is neither a file nor a folder is reported but not fatal, and
                     // the later fallbacks still run.
                     failMessage = "Filepath '" + AppName + "'\nnot found\n   " + path + "\n";
-                    if (!string.IsNullOrEmpty(czk))
+                    if (!string.IsNullOrEmpty(mApplicationPath))
                         failMessage = failMessage + "\nUsing model file path instead";
                     valleBex.printMessage(failMessage);
                 }
@@ -176,7 +176,7 @@ namespace ZenviNia.Structure
                     if (!File.Exists(exePath))
                     {
                         failMessage = "Filepath '" + AppName + "'\nexecutable not found\n   " + exePath + "\n";
-                        if (!string.IsNullOrEmpty(czk))
+                        if (!string.IsNullOrEmpty(mApplicationPath))
                             failMessage = failMessage + "\nUsing model file path instead";
                         valleBex.printMessage(failMessage);
                     }

@@ -280,8 +280,8 @@ namespace ZenviNia.Structure
         internal StructureAnalysisModel() : this((RhinoDoc.ActiveDoc != null ? RhinoDoc.ActiveDoc.ModelAbsoluteTolerance * SolviFen.SolviFen.mScaleFromCAD : 0.001)){ }
         internal UNITS mUnits = UNITS.kN_m_C;
         internal bool SaveExtraInformation = true;
-        internal double czj = 5.0e-3;
-        internal string czk = "";
+        internal double mCurvedFrameSagitta = 5.0e-3;
+        internal string mApplicationPath = "";
         internal ModelInformation Info = new ModelInformation();
          internal bool czm = true;
         internal int czo = 1;

@@ -338,7 +338,7 @@ namespace ZenviNia.Structure.SAP
             if (mCurvePoint.IsValid)
             {
                 ArcCurve arc = mAxisCurve as ArcCurve;
-                double dOffset = Model.czj;
+                double dOffset = Model.mCurvedFrameSagitta;
                 // Number of segments for the curved frame, rounded to nearest: half the arc angle
                 // divided by the angle whose chord sagitta equals the offset. Example: radius 10,
                 // offset 0.1, angle pi gives acos(0.99)≈0.1415, so 1.5708/0.1415+0.5 → 11
