@@ -520,7 +520,7 @@ namespace ZenviNia.Structure
         /// Reads one text line. A node line returns null after adding the node; a frame line
         /// returns the frame.
         /// </summary>
-        internal StructObj ddd(string line)
+        internal StructObj parseTextLine(string line)
         {
             if (line != "")
             {
@@ -540,7 +540,7 @@ namespace ZenviNia.Structure
         /// Each line is tried as a node, frame, area, section and then material, and the first
         /// parser that accepts it takes it. Empty lines and lines IsSkipLine matches are skipped.
         /// </summary>
-        internal bool dde(List<string> fileText)
+        internal bool readTextRecords(List<string> fileText)
         {
             try
             {

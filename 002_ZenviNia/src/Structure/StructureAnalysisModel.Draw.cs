@@ -90,7 +90,7 @@ namespace ZenviNia.Structure
         /// line starts a block that runs until the next blank line and fills materials, load
         /// patterns or load cases. Values are scaled into the model's kN, mm, C units.
         /// </summary>
-        internal void dcg(string texts)
+        internal void readTextTables(string texts)
         {
             eForce unitForce = eForce.kN;
             eLength unitLength = eLength.mm;

@@ -44,8 +44,8 @@ namespace ZenviNia.Structure
         /// Reads the analysis program's text model. The file holds tables: a heading line, then one
         /// record a line, and a blank line after the table. A line ending in the continuation
         /// character goes on in the next line, so the two are joined before the records are read.
-        /// The units, material, load pattern and load case tables are read by dcg, and the joints,
-        /// frames, areas and sections line by line by dde.
+        /// The units, material, load pattern and load case tables are read by readTextTables, and the joints,
+        /// frames, areas and sections line by line by readTextRecords.
         /// </summary>
         internal bool readTextModel(string filePath)
         {
@@ -56,10 +56,10 @@ namespace ZenviNia.Structure
             List<string> lines = TextParsing.JoinContinuedLines(File.ReadAllLines(filePath));
             try
             {
-                dcg(filePath);
+                readTextTables(filePath);
             }
             catch (Exception e) { valleBex.printMessage(e.Message); }
-            return dde(lines);
+            return readTextRecords(lines);
         }
     }
 }
