@@ -166,7 +166,7 @@ namespace ZenviNia
         public bool unload()
         {
 			if (OptionsHost.Current.Options.bCloseApp) {
-				StructureAnalysisModel.dcx();
+				StructureAnalysisModel.closeAnalysisProgram();
             }
             this.SaveAppSettings();
             return true;

@@ -349,7 +349,7 @@ namespace ZenviNia.Tests
             int[] types = null, dirs = null;
             double[] rel = null, dist = null, values = null;
             sap.FrameObj.GetLoadPoint(model.mData.mFrames[1].Name, ref count, ref frames, ref patterns, ref types, ref csys, ref dirs, ref rel, ref dist, ref values, CSiAPIv1.eItemType.Objects);
-            StructureAnalysisModel.dcx();
+            StructureAnalysisModel.closeAnalysisProgram();
             Assert.True(created);
             Assert.Equal(new[] { 1 }, dirs);
         }

@@ -37,7 +37,7 @@ namespace ZenviNia.Tests
             query.Params.Input[1].DataMapping = GH_DataMapping.Flatten;
             GH_Component forces = wiring.Add(new ggResult1dForcesDecompose(), query.Params.Output[0]);
             wiring.Solve();
-            StructureAnalysisModel.dcx();
+            StructureAnalysisModel.closeAnalysisProgram();
 
             Assert.Equal("", Wiring.Messages(query));
             List<object> results = Wiring.Out(query, 0);
@@ -68,7 +68,7 @@ namespace ZenviNia.Tests
             SAPArea area = new SAPArea(1, 0, new[] { 1, 2, 2, 1 }) { Model = model };
             model.mData.mSAPAreas.Add(area);
             LoadTests.Solved solved = LoadTests.Solve(new fensaNoResult2dProjectedStrains(), new GH_SAPAreaGoo(area), new GH_AnalysisCase(model.mData.mLoadCases[1]), false, false, false, false, true);
-            StructureAnalysisModel.dcx();
+            StructureAnalysisModel.closeAnalysisProgram();
             ResultsExtract2dProjectStrain strain = (ResultsExtract2dProjectStrain)((GH_ResultsExtract)solved[0]).Value;
             Assert.Equal(new[] { false, false, false, false, true }, new[] { strain.m_11, strain.m_22, strain.m_12, strain.m_13, strain.m_23 });
         }

@@ -76,7 +76,7 @@ namespace ZenviNia.Tests
         internal static StructureAnalysisModel SmallModel()
         {
             new GGRhinoUtil(null);
-            StructureAnalysisModel.dcx();
+            StructureAnalysisModel.closeAnalysisProgram();
             StructureAnalysisModel model = pelnoVan.activeGroup = new StructureAnalysisModel();
             StructMaterial steel = new StructMaterial(1, "S355");
             model.mData.mMaterials.Add(steel);
@@ -136,7 +136,7 @@ namespace ZenviNia.Tests
             List<IStructBeam> frames = new List<IStructBeam>();
             List<StructPropSec> sections = new List<StructPropSec>();
             back.Decompose(nodes, frames, new List<SAPArea>(), new List<StructMaterial>(), sections, new List<Struct2DProp>(), new List<StructList>(), new List<SAPLoadPattern>(), new List<SAPLoadCase>(), new List<StructLoadCaseCombination>());
-            StructureAnalysisModel.dcx();
+            StructureAnalysisModel.closeAnalysisProgram();
             Assert.Empty(errors);
             Assert.Equal(new[] { new Point3d(0, 0, 0), new Point3d(5, 0, 0) }, nodes.Select(n => n.Point));
             Assert.Equal("TTTFFF", nodes[0].Restraint.ToString());
@@ -155,7 +155,7 @@ namespace ZenviNia.Tests
             double t3 = 0, t2 = 0, tf = 0, tw = 0, gap = 0;
             int colour = 0;
             sap.PropFrame.GetDblAngle("R300x200", ref file, ref material, ref t3, ref t2, ref tf, ref tw, ref gap, ref colour, ref notes, ref guid);
-            StructureAnalysisModel.dcx();
+            StructureAnalysisModel.closeAnalysisProgram();
             Assert.Equal(new[] { 100, 10.0 }, new[] { t3, gap });
         }
 
@@ -179,7 +179,7 @@ namespace ZenviNia.Tests
             all.Solve();
             bool[] flagsAll = null;
             sap.Analyze.GetRunCaseFlag(ref count, ref names, ref flagsAll);
-            StructureAnalysisModel.dcx();
+            StructureAnalysisModel.closeAnalysisProgram();
             File.Delete(file);
             File.Delete(file + "SAP");
             Assert.Equal("", Wiring.Messages(solve));
@@ -231,7 +231,7 @@ namespace ZenviNia.Tests
             string[] names = null;
             string start = null, notes = null, guid = null;
             int ret = sap.PropFrame.GetAutoSelectSteel("AUTO", ref count, ref names, ref start, ref notes, ref guid);
-            StructureAnalysisModel.dcx();
+            StructureAnalysisModel.closeAnalysisProgram();
             Assert.Equal(0, ret);
             Assert.Equal(new[] { "R300x200" }, names);
             Assert.Equal("", start);
@@ -243,9 +243,9 @@ namespace ZenviNia.Tests
             cSapModel sap = Send(SmallModel());
             string file = Path.Combine(Path.GetTempPath(), "t-solve-extract.sdb");
             sap.File.Save(file);
-            StructureAnalysisModel.dcx();
+            StructureAnalysisModel.closeAnalysisProgram();
             string output = HostRun.Definition("extract ggModelExtract 0=" + file + " 1=true");
-            StructureAnalysisModel.dcx();
+            StructureAnalysisModel.closeAnalysisProgram();
             File.Delete(file);
             Assert.Contains("Model Opened from " + file, output);
             Assert.Contains("Extraction succeeded: True", output);

@@ -79,7 +79,7 @@ namespace ZenviNia.Structure
                     sects = sects + ss + StringResources.Get(177004);
             }
             string cs = "";
-            cs += m.ddf() + StringResources.Get(177004);
+            cs += m.getProgramPathSetting() + StringResources.Get(177004);
             if (nodes.Count > 0)
             {
                 // Each heading is preceded by an empty separator line.
@@ -343,7 +343,7 @@ namespace ZenviNia.Structure
             if (cr != Result.Success)
                 return (int)cr;
             bool NoTransform = !cb.CurrentValue;
-            String s = myMod.ddf();
+            String s = myMod.getProgramPathSetting();
             Transform t = Transform.Scale(Plane.WorldXY, 1, 1, 1);
             String header = StringResources.Get(187520);
             s = s + header;

@@ -165,7 +165,7 @@ namespace ZenviNia.Structure
         /// Closes the analysis program instance and forgets it; any exception from closing is
         /// swallowed so this never throws.
         /// </summary>
-        internal static void dcx()
+        internal static void closeAnalysisProgram()
         {
             try
             {
@@ -180,7 +180,7 @@ namespace ZenviNia.Structure
         /// Clears or selects earlier output before a new run, depending on the multiple-model and
         /// delete-existing options.
         /// </summary>
-        internal bool dcy(RhinoDoc work)
+        internal bool prepareNewRun(RhinoDoc work)
         {
             if (mDocOptions.optMultipleModel)
             {
@@ -211,7 +211,7 @@ namespace ZenviNia.Structure
         /// <summary>
         /// The lines to analysis are printed only when the old output was kept.
         /// </summary>
-        internal bool dcz(RhinoDoc work)
+        internal bool drawAndReport(RhinoDoc work)
         {
             Rhino.Commands.Result rc = drawModel(work);
             if (!mDocOptions.optDeleteExisting)
@@ -484,7 +484,7 @@ namespace ZenviNia.Structure
         /// Makes frames from curves, joining ends to existing or new nodes within the gap
         /// tolerance.
         /// </summary>
-        internal bool ddb(List<Curve> curves, bool split, double minlength)
+        internal bool addFramesFromCurves(List<Curve> curves, bool split, double minlength)
         {
             double gap = minlength;
             // A negative minimum length falls back to a gap of 0.001 and keeps curves of every
@@ -571,7 +571,7 @@ namespace ZenviNia.Structure
             catch (Exception e) { valleBex.printMessage(e.Message); }
             return true;
         }
-        internal string ddf()
+        internal string getProgramPathSetting()
         {
             return GetSettingString(ModelTexts.strProgramKeyPath);
         }
@@ -607,12 +607,12 @@ namespace ZenviNia.Structure
                 BakeFactory sapJSON = CreateBakeFactory(btOpt, ref newModel, ref remark);
                 if (sapJSON == null)
                     return false;
-                // The steps below fill the opened model in order; ddh sends materials before
+                // The steps below fill the opened model in order; bakeMaterialData sends materials before
                 // sections and members that use them.
                 SetUpModel(btOpt, sapJSON, newModel, ref remark);
 
                 bakeGroups(btOpt);
-                ddh(btOpt, sapJSON);
+                bakeMaterialData(btOpt, sapJSON);
                 bakeSectionDataWriteCSV(btOpt, sapJSON);
                 bakeLinkPropData(btOpt, sapJSON);
                 bakeJointData(btOpt);
@@ -691,7 +691,7 @@ namespace ZenviNia.Structure
         /// Adds model materials that the analysis program does not already hold, and counts them in
         /// the summary.
         /// </summary>
-        void ddh(BakeOptions opt, BakeFactory model)
+        void bakeMaterialData(BakeOptions opt, BakeFactory model)
         {
             try
             {

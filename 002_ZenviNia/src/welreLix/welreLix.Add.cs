@@ -89,7 +89,7 @@ namespace ZenviNia.welreLix
             }
             nodeTol *= mod2Rhino;
             double roundTol = doc.ModelAbsoluteTolerance;
-            string str = mModel.ddf();
+            string str = mModel.getProgramPathSetting();
             StructureModel.mLayers.SetupLayers(doc, mModel, true, true);
             int layGrid = StructureModel.mLayers.nodeLayer.LayerIndex, layNodes = StructureModel.mLayers.centreLineLayer.LayerIndex;
             List<Curve> crv = new List<Curve>();
