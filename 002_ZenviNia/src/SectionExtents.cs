@@ -1,9 +1,9 @@
 /// <summary>
-/// Extents of a section along one direction: the outer faces emd (positive side) and eme
-/// (negative side), and the inner faces emf between them.
+/// Extents of a section along one direction: the outer faces mOuterPositive (positive side) and mOuterNegative
+/// (negative side), and the inner faces mInnerFaces between them.
 /// </summary>
 internal class SectionExtents
 {
-    internal double emd, eme;
-    internal double[] emf;
+    internal double mOuterPositive, mOuterNegative;
+    internal double[] mInnerFaces;
 }

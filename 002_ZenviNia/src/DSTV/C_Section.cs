@@ -54,9 +54,9 @@ namespace ZenviNia.DSTV
                 case Structure.Props.StructIProperties ip when !(ip is Structure.Props.StructINUFlange):
                     return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.I, mC1 = ip.h, mC2 = ip.b, mW2 = ip.tf, mW1 = ip.tw, mRS = ip.r };
                 case Structure.Props.StructINUFlange ip2:
-                    // IVT stores half of the height not covered by emj. For example, h = 300 and
-                    // emj = 260 give IVT = 20.
-                    return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.I, mC1 = ip2.h, mC2 = ip2.b, mW2 = ip2.tf, mW1 = ip2.tw, mRS = ip2.r, mER = ip2.emi, mIVT = (ip2.h - ip2.emj) / 2 };
+                    // IVT stores half of the height not covered by mStraightWebDepth. For example, h = 300 and
+                    // mStraightWebDepth = 260 give IVT = 20.
+                    return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.I, mC1 = ip2.h, mC2 = ip2.b, mW2 = ip2.tf, mW1 = ip2.tw, mRS = ip2.r, mER = ip2.mFlangeEdgeRadius, mIVT = (ip2.h - ip2.mStraightWebDepth) / 2 };
                 case Structure.Props.StructAngleProperties aS:
                     return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.L, mC1 = aS.h, mC2 = aS.b, mW1 = aS.tw, mRS = aS.mFilletRadius, mER = aS.mEdgeRadius };
                 case Structure.Props.StructChannelProperties cP when !(cP is Structure.Props.StructCProperties):

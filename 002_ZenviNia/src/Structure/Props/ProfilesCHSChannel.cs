@@ -6,7 +6,7 @@ namespace ZenviNia.Structure.Props
 {
   public class StructCHSProperties : StructCircProperties
   {
-    internal double eje;
+    internal double mThickness;
 
     internal override string GetCatalogueFile() {
       // The invariant culture keeps the decimal point fixed regardless of the machine's locale.
@@ -23,18 +23,18 @@ namespace ZenviNia.Structure.Props
       int n = Model.PropFrame.SDShape.SetPipe(Name, ref MatProp, pattern, PieceName, R1 * scale, R2 * scale, Color, d * scale, t * scale);
       return (n == 0);
     }
-    public double t { get { return eje; }  }
+    public double t { get { return mThickness; }  }
     internal StructCHSProperties(StructCHSProperties inp) : base(inp) { 
-      eje = inp.eje;
+      mThickness = inp.mThickness;
     }
     public override void computeAttributes() {
       if (this.A == 0)
-        this.A = Math.PI * (Math.Pow(mDiameter, 2) - Math.Pow(mDiameter - 2 * eje, 2)) / 4;
+        this.A = Math.PI * (Math.Pow(mDiameter, 2) - Math.Pow(mDiameter - 2 * mThickness, 2)) / 4;
       // A tube is symmetric, so both bending inertias share one value. If either one is zero, both
       // are overwritten.
-      if (Iyy == 0 || Izz == 0) Iyy = Izz = Math.PI * (Math.Pow(mDiameter, 4) - Math.Pow(mDiameter - 2 * eje, 4)) / 64;
-      // This is the thin-wall torsion constant, using the mean diameter mDiameter − eje.
-      if (It == 0) It = Math.PI * Math.Pow(mDiameter - eje, 3) * eje / 4;
+      if (Iyy == 0 || Izz == 0) Iyy = Izz = Math.PI * (Math.Pow(mDiameter, 4) - Math.Pow(mDiameter - 2 * mThickness, 4)) / 64;
+      // This is the thin-wall torsion constant, using the mean diameter mDiameter − mThickness.
+      if (It == 0) It = Math.PI * Math.Pow(mDiameter - mThickness, 3) * mThickness / 4;
       // The shear areas default to half the gross area in both directions when either is missing.
       if (Asy == 0 || Asz == 0) Asy = Asz = 0.5 * A;
     }
@@ -43,7 +43,7 @@ namespace ZenviNia.Structure.Props
     }
     public StructCHSProperties(string name, double diam, double thickness)
       : base(name, diam) {
-      eje = thickness;
+      mThickness = thickness;
     }
     public static new StructCHSProperties TryParse(string str) {
       // The first three characters are skipped as the "CHS" prefix. A null or shorter string
@@ -66,7 +66,7 @@ namespace ZenviNia.Structure.Props
     public StructCHSProperties(string name, double[] dims):base() {
       mName = name;
       mDiameter = dims[0];
-      eje = dims[1];
+      mThickness = dims[1];
       A = dims[2];
       Iyy = dims[3];
       Izz = dims[4];
@@ -76,13 +76,13 @@ namespace ZenviNia.Structure.Props
         StructCHSProperties tmp = (StructCHSProperties)sect2;
         // Only the diameter is interpolated toward the second section; the wall thickness stays
         // the same.
-        return new StructCHSProperties("", mDiameter + (tmp.mDiameter - mDiameter) * scale, eje);
+        return new StructCHSProperties("", mDiameter + (tmp.mDiameter - mDiameter) * scale, mThickness);
     }
     public override StructBaseProperties extrapSect2d(double scale) {
-      return new StructCHSProperties("", mDiameter * scale, eje);
+      return new StructCHSProperties("", mDiameter * scale, mThickness);
     }
     public override StructBaseProperties scale(double scale) {
-      return new StructCHSProperties("", mDiameter * scale, eje * scale);
+      return new StructCHSProperties("", mDiameter * scale, mThickness * scale);
     }
     protected override void genGeomXSectWorker(bool forceSecCentroid, double tol) {
       // The circle passes through three points in the YZ plane: both ends of the horizontal
@@ -90,8 +90,8 @@ namespace ZenviNia.Structure.Props
       Rhino.Geometry.ArcCurve circle = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Circle(new Rhino.Geometry.Point3d(0, -mDiameter / 2, 0), new Rhino.Geometry.Point3d(0, mDiameter / 2, 0), new Rhino.Geometry.Point3d(0, 0, mDiameter / 2)));
       // The bore is only modelled when the thickness is positive and simple profiles are turned
       // off. Otherwise a solid disc is used.
-      if (eje > 0 && !StructureModel.mDocOptions.optSimpleProfiles) {
-        Rhino.Geometry.Curve circle2 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Circle(new Rhino.Geometry.Point3d(0, -mDiameter / 2 + eje, 0), new Rhino.Geometry.Point3d(0, mDiameter / 2 - eje, 0), new Rhino.Geometry.Point3d(0, 0, mDiameter / 2 - eje)));
+      if (mThickness > 0 && !StructureModel.mDocOptions.optSimpleProfiles) {
+        Rhino.Geometry.Curve circle2 = new Rhino.Geometry.ArcCurve(new Rhino.Geometry.Circle(new Rhino.Geometry.Point3d(0, -mDiameter / 2 + mThickness, 0), new Rhino.Geometry.Point3d(0, mDiameter / 2 - mThickness, 0), new Rhino.Geometry.Point3d(0, 0, mDiameter / 2 - mThickness)));
         List<Rhino.Geometry.Curve> l1 = new List<Rhino.Geometry.Curve>(new Rhino.Geometry.Curve[] { circle, circle2 });
         mGeom = calcXSectFromCurve(l1, null, forceSecCentroid, tol);
       } else {
@@ -130,7 +130,7 @@ namespace ZenviNia.Structure.Props
       verts.Add(new Rhino.Geometry.Point3d(0, -h2, h2));
       // The inner ring reuses the same eight directions with the radius reduced by the wall
       // thickness. Inner vertex i + 8 sits opposite outer vertex i.
-      hx -= eje;
+      hx -= mThickness;
       h2 = hx * Math.Cos(Math.PI / 4);
       verts.Add(new Rhino.Geometry.Point3d(0, 0, hx));
       verts.Add(new Rhino.Geometry.Point3d(0, h2, h2));
@@ -152,7 +152,7 @@ namespace ZenviNia.Structure.Props
     }
 
     public override String ToString() {
-      return mIsCatalogue ? mName : ("CHS D== " + mDiameter.ToString(valleBex.ni) + ", t == " + eje.ToString(valleBex.ni));
+      return mIsCatalogue ? mName : ("CHS D== " + mDiameter.ToString(valleBex.ni) + ", t == " + mThickness.ToString(valleBex.ni));
     }
     internal override ZenviNia.Ifc.IfcProfileDef GenerateIfc(ZenviNia.Ifc.DatabaseIfc model, string name, double scale, List<int> steptype) {
       // IFC takes a radius, so half the diameter is used here.

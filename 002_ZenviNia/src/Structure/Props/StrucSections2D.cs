@@ -188,36 +188,36 @@ namespace ZenviNia.Structure.Props
     }
 
     /// <summary>
-    /// Two angles set back to back, with ejn as the gap between them.
+    /// Two angles set back to back, with mGap as the gap between them.
     /// </summary>
     public class StructAngleDoubleProperties : StructAngleProperties
     {
-        internal double ejn = 0;
+        internal double mGap = 0;
         internal override bool getProperty(CSiAPIv1.cSapModel sapModel, string name, string material, int color, string notes, string guid, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
         {
             double scale = options.factor;
             // The gap is passed to the frame property with the unit scale, like the other
             // dimensions.
-            return sapModel.PropFrame.SetDblAngle(name, material, h * scale, b * scale, tf * scale, tw * scale, ejn * scale, color, notes, guid) == 0;
+            return sapModel.PropFrame.SetDblAngle(name, material, h * scale, b * scale, tf * scale, tw * scale, mGap * scale, color, notes, guid) == 0;
         }
         internal override bool SetConcrete(CSiAPIv1.cSapModel sapModel, string name, string shapeName, string material, string sectionProp, int color, double xCenter, double yCenter, double rotation, double scale)
         {
 
             // For the section-designer shape the gap is scaled with the other dimensions. The
             // trailing 2.4 is passed unchanged.
-            int result = sapModel.PropFrame.SDShape.SetDblAngle(name, ref shapeName, material, sectionProp, xCenter * scale, yCenter * scale, rotation, color, h * scale, b * scale, tf * scale, tw * scale, ejn * scale, 2.4);
+            int result = sapModel.PropFrame.SDShape.SetDblAngle(name, ref shapeName, material, sectionProp, xCenter * scale, yCenter * scale, rotation, color, h * scale, b * scale, tf * scale, tw * scale, mGap * scale, 2.4);
             return result == 0;
         }
         public StructAngleDoubleProperties() : base() { }
-        public StructAngleDoubleProperties(string name, double depth, double width, double webThick, double flangeThick, double spacing) : base(name, depth, width, webThick, flangeThick) { ejn = spacing; }
-        public StructAngleDoubleProperties(StructAngleDoubleProperties p) : base(p) { ejn = p.ejn; }
+        public StructAngleDoubleProperties(string name, double depth, double width, double webThick, double flangeThick, double spacing) : base(name, depth, width, webThick, flangeThick) { mGap = spacing; }
+        public StructAngleDoubleProperties(StructAngleDoubleProperties p) : base(p) { mGap = p.mGap; }
         /// <summary>
         /// dims must hold at least seven values; index 6 is the gap.
         /// </summary>
-        public StructAngleDoubleProperties(string name, double[] dims) { mName = name; mh = dims[0]; mb = dims[1]; mTW = dims[2]; mTF = dims[3]; mFilletRadius = dims[4]; mEdgeRadius = dims[5]; ejn = dims[6]; }
-        public override StructBaseProperties extrapSect2d(StructBaseProperties sect2, double scale) { StructAngleDoubleProperties sect2d = (StructAngleDoubleProperties)sect2; return new StructAngleDoubleProperties("", (mh + (sect2d.mh - mh) * scale), (mb + (sect2d.mb - mb) * scale), tw, tf, ejn); }
-        public override StructBaseProperties extrapSect2d(double scale) { return new StructAngleDoubleProperties("", mh * scale, mb * scale, tw, tf, ejn); }
-        public override StructBaseProperties scale(double scale) { return new StructAngleDoubleProperties("", mh * scale, mb * scale, tw * scale, tf * scale, ejn * scale); }
+        public StructAngleDoubleProperties(string name, double[] dims) { mName = name; mh = dims[0]; mb = dims[1]; mTW = dims[2]; mTF = dims[3]; mFilletRadius = dims[4]; mEdgeRadius = dims[5]; mGap = dims[6]; }
+        public override StructBaseProperties extrapSect2d(StructBaseProperties sect2, double scale) { StructAngleDoubleProperties sect2d = (StructAngleDoubleProperties)sect2; return new StructAngleDoubleProperties("", (mh + (sect2d.mh - mh) * scale), (mb + (sect2d.mb - mb) * scale), tw, tf, mGap); }
+        public override StructBaseProperties extrapSect2d(double scale) { return new StructAngleDoubleProperties("", mh * scale, mb * scale, tw, tf, mGap); }
+        public override StructBaseProperties scale(double scale) { return new StructAngleDoubleProperties("", mh * scale, mb * scale, tw * scale, tf * scale, mGap * scale); }
         protected override void genGeomXSectWorker(bool forceSecCentroid, double tol)
         {
             Curve crv = getCurve(true);
@@ -230,10 +230,10 @@ namespace ZenviNia.Structure.Props
             crv1.Transform(Rhino.Geometry.Transform.Mirror(Plane.WorldZX));
             // The two angles are pushed apart by half the gap each, so a gap of 0.01 puts the web
             // backs at +0.005 and -0.005.
-            if (ejn != 0)
+            if (mGap != 0)
             {
-                crv.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, ejn / 2, 0)));
-                crv1.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, -ejn / 2, 0)));
+                crv.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, mGap / 2, 0)));
+                crv1.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, -mGap / 2, 0)));
             }
             List<Curve> crvs = new List<Curve>() { crv, crv1 };
             // The sharp outlines need the same transforms as the filleted ones so both lists
@@ -243,10 +243,10 @@ namespace ZenviNia.Structure.Props
             crv.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, mb / 2, 0)));
             crv1 = crv.DuplicateCurve();
             crv1.Transform(Rhino.Geometry.Transform.Mirror(Plane.WorldZX));
-            if (ejn != 0)
+            if (mGap != 0)
             {
-                crv.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, ejn / 2, 0)));
-                crv1.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, -ejn / 2, 0)));
+                crv.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, mGap / 2, 0)));
+                crv1.Transform(Rhino.Geometry.Transform.Translation(new Vector3d(0, -mGap / 2, 0)));
             }
             mGeom=calcXSectFromCurve(crvs, new List<Curve>() { crv, crv1 }, forceSecCentroid, tol);
         }
@@ -287,9 +287,9 @@ namespace ZenviNia.Structure.Props
         }
         internal override Ifc.IfcProfileDef GenerateIfc(Ifc.DatabaseIfc db, string name, double scale, List<int> stepIds)
         {
-            // The first angle is placed at -(ejn + mb)/2 and turned to face -X, so the mirror of
+            // The first angle is placed at -(mGap + mb)/2 and turned to face -X, so the mirror of
             // it lands on the other side of the gap.
-            Ifc.IfcCartesianPoint location = new Ifc.IfcCartesianPoint(db, -(ejn + mb) / 2 * scale, 0);
+            Ifc.IfcCartesianPoint location = new Ifc.IfcCartesianPoint(db, -(mGap + mb) / 2 * scale, 0);
             Ifc.IfcDirection refD = new Ifc.IfcDirection(db, -1, 0);
             Ifc.IfcAxis2Placement2D placement = new Ifc.IfcAxis2Placement2D(location);
             placement.RefDirection = refD;

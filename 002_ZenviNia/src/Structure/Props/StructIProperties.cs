@@ -139,20 +139,20 @@ namespace ZenviNia.Structure.Props
         internal override SectionExtents __nd22ac7780c3e6822dc147a2d()
         {
             SectionExtents a = new SectionExtents();
-            a.emd = mh / 2;
-            a.eme = -mh / 2;
+            a.mOuterPositive = mh / 2;
+            a.mOuterNegative = -mh / 2;
             // The extra entries are the inner faces of the two flanges, at ±(mh/2 − mTF).
-            a.emf = new double[] { mh / 2 - mTF, -mh / 2 + mTF };
+            a.mInnerFaces = new double[] { mh / 2 - mTF, -mh / 2 + mTF };
             return a;
         }
 
         internal override SectionExtents __nf5f5dfa21fe4b9119a22ef64()
         {
             SectionExtents a = new SectionExtents();
-            a.emd = mb / 2;
-            a.eme = -mb / 2;
+            a.mOuterPositive = mb / 2;
+            a.mOuterNegative = -mb / 2;
             // The extra entries are the two faces of the web, at ±mTW/2.
-            a.emf = new double[] { mTW / 2, -mTW / 2 };
+            a.mInnerFaces = new double[] { mTW / 2, -mTW / 2 };
             return a;
         }
 

@@ -268,16 +268,16 @@ namespace ZenviNia.Structure.Props
     }
 
     /// <summary>
-    /// I section with sloped (non-uniform) flanges: emi is the flange edge (toe) radius and emj
+    /// I section with sloped (non-uniform) flanges: mFlangeEdgeRadius is the flange edge (toe) radius and mStraightWebDepth
     /// the straight depth of the web between the root fillets.
     /// </summary>
     public class StructINUFlange : StructIProperties
     {
-        internal double emi, emj;
+        internal double mFlangeEdgeRadius, mStraightWebDepth;
         public StructINUFlange(StructINUFlange p) : base(p)
         {
-            emi = p.emi;
-            emj = p.emj;
+            mFlangeEdgeRadius = p.mFlangeEdgeRadius;
+            mStraightWebDepth = p.mStraightWebDepth;
         }
     }
 
