@@ -53,14 +53,14 @@ namespace ZenviNia.GH.Structure
     /// Holds input 7's UseDegrees flag. It is captured before solving so each SolveInstance call
     /// knows the angle's unit.
     /// </summary>
-    private bool bep = false;
+    private bool mUseDegrees = false;
     protected override void BeforeSolveInstance()
     {
       // This relies on input 7 being the angle parameter. If the inputs are reordered, the cast
       // gives null and the previous flag is kept.
       Param_Number param_Number = Params.Input[7] as Param_Number;
       if (param_Number != null)
-        bep = param_Number.UseDegrees;
+        mUseDegrees = param_Number.UseDegrees;
     }
     protected override void SolveInstance(IGH_DataAccess DA)
     {
@@ -139,7 +139,7 @@ namespace ZenviNia.GH.Structure
             sc.DefaultResultLocation = res;
           double angle = 0;
           if (DA.GetData(7, ref angle))
-            sc.AngleDesign = bep ? angle : Rhino.RhinoMath.ToDegrees(angle);
+            sc.AngleDesign = mUseDegrees ? angle : Rhino.RhinoMath.ToDegrees(angle);
           DA.SetData(0, new GH_SectionCut(sc));
           // The ID is recorded only after a successful allocation, so ClearData releases only cuts
           // that exist.
