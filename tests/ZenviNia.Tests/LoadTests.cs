@@ -353,5 +353,13 @@ namespace ZenviNia.Tests
             Assert.True(created);
             Assert.Equal(new[] { 1 }, dirs);
         }
+
+        /// <summary>Cable tension, weight and added load given in kN are turned into newtons, like other force inputs.</summary>
+        [Fact]
+        public void CableAttributesInKiloNewtonsBecomeNewtons()
+        {
+            SAPCableAtts att = ((GH_CableAtts)Solve(new fensaNoCableAtts(), (int)SAPCableType.TensionI, 5.0, 3, 2.0, 1.0, (int)Units.Force.kN)[0]).Value;
+            Assert.Equal(new[] { 5000.0, 2000.0, 1000.0 }, new[] { att.mVal, att.mWeight, att.mLoad }.Select(v => System.Math.Round(v, 6)));
+        }
     }
 }
