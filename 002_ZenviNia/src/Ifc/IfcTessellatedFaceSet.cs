@@ -1024,7 +1024,7 @@ namespace ZenviNia.Ifc
                             Point2d aligned = nature == StripVertex.Nature.NorthSouthFocus ? new Point2d(nearest.Item1.pt2d.X, pt.Y) : new Point2d(pt.X, nearest.Item1.pt2d.Y);
                             // nextIndex advances even for vertices that are later skipped, so new
                             // items are unique but may leave gaps.
-                            nearest.Item2.Add(new StripVertex(nextIndex++, aligned, opening.kol));
+                            nearest.Item2.Add(new StripVertex(nextIndex++, aligned, opening.nature));
                         }
                     }
                     List<StripFrame> result = new List<StripFrame>();
@@ -1097,7 +1097,7 @@ namespace ZenviNia.Ifc
                     List<StripFrame> frames = Frames();
                     List<StripVertex> vertices = new List<StripVertex>();
                     foreach (IfcRepresentationItem.OpeningPoint opening in openings)
-                        vertices.Add(new StripVertex(nextIndex++, opening.pt2d) { p3d = opening.kok });
+                        vertices.Add(new StripVertex(nextIndex++, opening.pt2d) { p3d = opening.p3d });
                     HashSet<string> keys = new HashSet<string>();
                     List<Line> edges = new List<Line>();
                     StripFrame previous = frames[0].mPrior;

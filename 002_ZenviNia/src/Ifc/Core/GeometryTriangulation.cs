@@ -433,8 +433,8 @@ namespace ZenviNia.Ifc
 		internal class OpeningPoint
 		{
 			internal Point2d pt2d;
-			internal Point3d kok = Point3d.Unset;
-			internal IfcTessellatedFaceSet.StripTriangulator.StripVertex.Nature kol = IfcTessellatedFaceSet.StripTriangulator.StripVertex.Nature.General;
+			internal Point3d p3d = Point3d.Unset;
+			internal IfcTessellatedFaceSet.StripTriangulator.StripVertex.Nature nature = IfcTessellatedFaceSet.StripTriangulator.StripVertex.Nature.General;
 			internal OpeningPoint(Point2d point) { pt2d = point; }
 		}
 	}
