@@ -526,13 +526,13 @@ namespace ZenviNia.Ifc
             }
 
             /// <summary>
-            /// item is the caller's index and is carried into triangles. idy −1 means unset, and
+            /// item is the caller's index and is carried into triangles. labelIndex −1 means unset, and
             /// Label then falls back to item.
             /// </summary>
             internal class StripVertex
             {
                 internal int item;
-                internal int idy { get; set; } = -1;
+                internal int labelIndex { get; set; } = -1;
                 internal Point2d pt2d { get; private set; } = Point2d.Unset;
                 internal Point3d p3d { get; set; } = Point3d.Unset;
                 internal Nature mNature { get; private set; }
@@ -549,7 +549,7 @@ namespace ZenviNia.Ifc
                     pt2d = v.pt2d;
                     p3d = v.p3d;
                     mNature = v.mNature;
-                    idy = v.idy;
+                    labelIndex = v.labelIndex;
                 }
 
                 internal StripVertex(int i, Point2d pt) { item = i; pt2d = pt; }
@@ -557,14 +557,14 @@ namespace ZenviNia.Ifc
                 internal StripVertex(int i, double x, double y) : this(i, new Point2d(x, y)) { }
                 internal StripVertex(int i, double x, double y, Nature n) : this(i, new Point2d(x, y), n) { }
                 internal string Label()
-                { return (idy < 0 ? item : idy).ToString(); }
+                { return (labelIndex < 0 ? item : labelIndex).ToString(); }
                 internal void ClearNature()
                 { mNature = Nature.General; }
                 internal void SetNature(Nature n)
                 { mNature = n; }
                 public override string ToString()
                 {
-                    string result = Label() + (idy == -1 ? "" : "(" + item.ToString() + ")");
+                    string result = Label() + (labelIndex == -1 ? "" : "(" + item.ToString() + ")");
                     StripFrame frame = this as StripFrame;
                     if (frame != null)
                     {
