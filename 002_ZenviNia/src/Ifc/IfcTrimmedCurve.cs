@@ -808,9 +808,9 @@ namespace ZenviNia.Ifc
 				return curve.GetBoundingBox(accurate);
 			return Rhino.Geometry.BoundingBox.Empty;
 		}
-		internal override void setParameterMinimum(double ias)
+		internal override void setParameterMinimum(double min)
 		{
-			BasisCurve.setParameterMinimum(ias);
+			BasisCurve.setParameterMinimum(min);
 		}
 	}
 }
