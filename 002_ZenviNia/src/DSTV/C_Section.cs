@@ -369,9 +369,9 @@ namespace ZenviNia.DSTV
                     break;
             }
 
-            // The reference direction comes from til, which needs the first node's vertex or its
+            // The reference direction comes from ReferenceVector, which needs the first node's vertex or its
             // SUB surface.
-            IfcDirection refVec = new IfcDirection(sam.mDatabase, til);
+            IfcDirection refVec = new IfcDirection(sam.mDatabase, ReferenceVector);
 
             IfcStructuralCurveMember scm = new IfcStructuralCurveMember(sam, start, end, matProSetUsage, refVec, NR)
             {
@@ -393,7 +393,7 @@ namespace ZenviNia.DSTV
         /// K, it falls back to the normal of the first node's SUB plane. The vector is not
         /// normalised.
         /// </summary>
-        internal rg.Vector3d til
+        internal rg.Vector3d ReferenceVector
         {
             get
             {
