@@ -190,7 +190,7 @@ namespace ZenviNia.Ifc
             if (options.OptimizeMesh)
             {
                 ZenviNia.Geometry.NodeOctree no = new ZenviNia.Geometry.NodeOctree(options.DeviationTolerance);
-                // With ccz at −1, the first new index is 0, matching the first entry of vertices.
+                // With mMaxIndex at −1, the first new index is 0, matching the first entry of vertices.
                 no.mMaxIndex = -1;
                 List<int> indMap = new List<int>();
                 foreach (Point3d pt in mesh.Vertices.ToPoint3dArray())

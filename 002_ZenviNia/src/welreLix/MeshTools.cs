@@ -324,7 +324,7 @@ namespace welreLix
             var toler = Math.Max(srf_toler, options.Spacing);
             var nodeOctree = new ZenviNia.Geometry.NodeOctree(srf_toler, brep.GetBoundingBox(false));
             // Starts the index counter below zero, so the first vertex inserted gets index 0. TessellateLoops
-            // adds ccz + 1.
+            // adds mMaxIndex + 1.
             nodeOctree.mMaxIndex = -1;
             var mesh = new Mesh();
             foreach (var face in brep.Faces)
