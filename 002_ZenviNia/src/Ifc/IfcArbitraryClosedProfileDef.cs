@@ -389,8 +389,8 @@ namespace ZenviNia.Ifc
          double tol = Database.Tolerance;
          var bbox = GetBoundingBox(Rhino.Geometry.Transform.Identity, options, null);
          // Only an outline whose bounding box is centred on the origin within tol goes on.
-         var camt = -1 * bbox.Min;
-         if (camt.DistanceTo(bbox.Max) > tol)
+         var negatedMin = -1 * bbox.Min;
+         if (negatedMin.DistanceTo(bbox.Max) > tol)
             return null;
          Polyline pl = Polyline(options, null);
          if (pl != null && pl.Count == 17)
