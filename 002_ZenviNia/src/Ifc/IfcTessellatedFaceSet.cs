@@ -589,7 +589,7 @@ namespace ZenviNia.Ifc
             /// </summary>
             internal class StripFrame : StripVertex
             {
-                private List<List<StripFrame>> brandSib = new List<List<StripFrame>>();
+                private List<List<StripFrame>> branchChains = new List<List<StripFrame>>();
                 /// <summary>
                 /// Identity for ring walks and chain matching. item cannot serve, because
                 /// insertVertex leaves two frames with the same item and point.
@@ -752,7 +752,7 @@ namespace ZenviNia.Ifc
                 }
                 /// <summary>
                 /// Only branches turning from from to to by at most π/2 (mode 0) or π/18 (any other
-                /// mode) are kept. Chains in brandSib are joined end to end by mKey. A chain
+                /// mode) are kept. Chains in branchChains are joined end to end by mKey. A chain
                 /// starting at to gets from in front, a chain ending at from gets to appended, and
                 /// anything else starts a new pair.
                 /// </summary>
@@ -768,16 +768,16 @@ namespace ZenviNia.Ifc
                     if (angle > div)
                         return;
 
-                    foreach (List<StripFrame> s in brandSib.ToList())
+                    foreach (List<StripFrame> s in branchChains.ToList())
                     {
                         if (s[0].mKey == to.mKey)
                         {
-                            foreach (List<StripFrame> sR in brandSib.ToList())
+                            foreach (List<StripFrame> sR in branchChains.ToList())
                             {
                                 if (sR.Last().mKey == from.mKey)
                                 {
                                     sR.AddRange(s);
-                                    brandSib.Remove(s);
+                                    branchChains.Remove(s);
                                     return;
                                 }
                             }
@@ -786,12 +786,12 @@ namespace ZenviNia.Ifc
                         }
                         if (s.Last().mKey == from.mKey)
                         {
-                            foreach (List<StripFrame> sR in brandSib.ToList())
+                            foreach (List<StripFrame> sR in branchChains.ToList())
                             {
                                 if (s[0].mKey == to.mKey)
                                 {
                                     s.AddRange(sR);
-                                    brandSib.Remove(sR);
+                                    branchChains.Remove(sR);
                                     return;
                                 }
                             }
@@ -799,7 +799,7 @@ namespace ZenviNia.Ifc
                             return;
                         }
                     }
-                    brandSib.Add(new List<StripFrame>() { from, to });
+                    branchChains.Add(new List<StripFrame>() { from, to });
                 }
                 /// <summary>
                 /// Only chains longer than d = 4 frames place openings. The halfway offset is tried
@@ -808,10 +808,10 @@ namespace ZenviNia.Ifc
                 /// </summary>
                 internal bool AddOpenings(int mode, Strip strip, double tol, ref List<Point2d> lis, ref List<IfcRepresentationItem.OpeningPoint> lipo)
                 {
-                    if (brandSib.Count == 0)
+                    if (branchChains.Count == 0)
                         return false;
                     bool bGoodStrips = false;
-                    foreach (List<StripFrame> ls in brandSib)
+                    foreach (List<StripFrame> ls in branchChains)
                     {
                         int d = 4, k = ls.Count;
                         if (k > d)
