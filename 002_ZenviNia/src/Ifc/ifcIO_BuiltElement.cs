@@ -21,9 +21,8 @@ namespace ZenviNia.Ifc
 		public IfcBuiltElement(IfcProduct host, IfcMaterialProfileSetUsage profile, IfcAxis2Placement3D placement, Tuple<double, double> arcOrigin, double arcAngle) : base(host, profile, placement, arcOrigin, arcAngle) { }
 		internal void aliasOptimiseProfiles(IfcRepresentationItem.GeometryOptimizeOptions options, IfcProduct.GeometryCache entities)
 		{
-			var selfie = Database;
 			// Without a database this falls back to 0.00001.
-			double tolerance = selfie != null ? Database.Tolerance : 0.00001;
+			double tolerance = Database != null ? Database.Tolerance : 0.00001;
 			// Only member-like elements get their outline swapped for a catalogue profile.
 			if (this is IfcBeam || this is IfcMember || this is IfcColumn || this is IfcPile)
 			{
