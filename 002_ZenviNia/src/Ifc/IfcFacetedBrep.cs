@@ -791,7 +791,7 @@ namespace ZenviNia.Ifc
                     {
                         // planeOuter.mBrep is the brep built when the face was grouped; holes
                         // added later do not change it.
-                        Brep breppPlaneOuterClone = planeOuter.mBrep;
+                        Brep planeOuterBrep = planeOuter.mBrep;
                         // The loop runs backwards so that removing entry j does not move the
                         // entries still to be checked.
                         for (int j = orderedOP.Count - 1; j > i; j--)
@@ -803,7 +803,7 @@ namespace ZenviNia.Ifc
                                 Polyline pl = planeOuterNext.mPolyline;
                                 foreach (Point3d pt in pl)
                                 {
-                                    double dist = breppPlaneOuterClone.ClosestPoint(pt).DistanceTo(pt);
+                                    double dist = planeOuterBrep.ClosestPoint(pt).DistanceTo(pt);
                                     if (dist > deviation)
                                     { allInside = false; break; }
                                 }
