@@ -218,20 +218,20 @@ namespace ZenviNia.DSTV
             IfcProject project = new IfcProject(building, "", IfcUnitAssignment.Length.Millimetre);
             project.UnitsInContext.SetStructuralUnits();
             IfcStructuralAnalysisModel model = new IfcStructuralAnalysisModel(building, "", IfcAnalysisModelTypeEnum.LOADING_3D);
-            IfcConversion paper = new IfcConversion();
+            IfcConversion conversion = new IfcConversion();
             // First pass: every entity creates its own IFC object and registers itself in the
             // shared maps. Supports, beams and loads need those maps, so they run only after this
             // loop.
             foreach (BaseClassDSTV obj in this)
-                obj.AddIfcEntity(model, paper);
+                obj.AddIfcEntity(model, conversion);
             // The indexer throws KeyNotFoundException if a support refers to a node that produced
             // no point connection.
-            foreach (Boundary_Condition bc in paper.mBCs)
-                bc.AssignCondition(paper.mNodeMap[bc.N.StepId]);
+            foreach (Boundary_Condition bc in conversion.mBCs)
+                bc.AssignCondition(conversion.mNodeMap[bc.N.StepId]);
             // Now create Beams
             Dictionary<string, IfcMaterialProfileSetUsage> mMatSetMap = new Dictionary<string, IfcMaterialProfileSetUsage>();
             Dictionary<int, IfcStructuralCurveMember> mBeamMap = new Dictionary<int, IfcStructuralCurveMember>();
-            foreach (Element beam in paper._beams)
+            foreach (Element beam in conversion._beams)
             {
                 Material material = beam.MAT;
                 Cross_Section profile = beam.CS1;
@@ -243,20 +243,20 @@ namespace ZenviNia.DSTV
                     mpsu = mMatSetMap[key];
                 else
                 {
-                    IfcProfileDef profDef = paper.mProfiles[profile.StepId];
-                    IfcMaterial ifcMaterial = paper.mMaterials[material.StepId];
+                    IfcProfileDef profDef = conversion.mProfiles[profile.StepId];
+                    IfcMaterial ifcMaterial = conversion.mMaterials[material.StepId];
                     mpsu = new IfcMaterialProfileSetUsage(new IfcMaterialProfileSet(profDef.Name, new IfcMaterialProfile(profDef.Name, ifcMaterial, profDef)));
                     mMatSetMap.Add(key, mpsu);
                 }
                 List<Node> nodes = beam.N;
                 // Only the first two nodes of a member are used as its start and end connections.
-                mBeamMap.Add(beam.StepId, beam.ToIFC(model, paper.mNodeMap[nodes[0].StepId], paper.mNodeMap[nodes[1].StepId], mpsu));
+                mBeamMap.Add(beam.StepId, beam.ToIFC(model, conversion.mNodeMap[nodes[0].StepId], conversion.mNodeMap[nodes[1].StepId], mpsu));
             }
-            foreach (Nodal_Action na in paper.mNodeActions)
-                na.CreateIfcPointAction(db, paper);
+            foreach (Nodal_Action na in conversion.mNodeActions)
+                na.CreateIfcPointAction(db, conversion);
             // Element actions are resolved last because they look up beams in mBeamMap by step id.
-            foreach (Element_Action ea in paper.mElementActions)
-                ea.CreateIfcMember(db, paper, mBeamMap);
+            foreach (Element_Action ea in conversion.mElementActions)
+                ea.CreateIfcMember(db, conversion, mBeamMap);
 
             return model;
         }
