@@ -58,7 +58,7 @@ namespace ZenviNia.DSTV
             mPartialFactor = ParserSTEP.StripDouble(str, ref pos, len);
             mCREATOR = ParserSTEP.StripString(str, ref pos, len);
         }
-        internal override void AddIfcEntity(IfcStructuralAnalysisModel model, DatabaseDSTV.IfcConversion paper)
+        internal override void AddIfcEntity(IfcStructuralAnalysisModel model, DatabaseDSTV.IfcConversion conversion)
         {
             // EXTRAORDINARY keeps the default action source, and any other type keeps both default
             // values.
@@ -87,7 +87,7 @@ namespace ZenviNia.DSTV
                 loadType = IfcActionSourceTypeEnum.SYSTEM_IMPERFECTION;
             }
             // Add throws if the same step id is converted twice.
-            paper.mLoadCases.Add(StepId, new IfcStructuralLoadCase(model, mCREATOR) { ID = mNR, ActionType = actionType, ActionSource = loadType });
+            conversion.mLoadCases.Add(StepId, new IfcStructuralLoadCase(model, mCREATOR) { ID = mNR, ActionType = actionType, ActionSource = loadType });
         }
     }
     /// <summary>

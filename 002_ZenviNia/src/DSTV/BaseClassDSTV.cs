@@ -48,7 +48,7 @@ namespace ZenviNia.DSTV
         /// The default does nothing, so entity kinds that do not override it add nothing to the IFC
         /// model.
         /// </summary>
-        internal virtual void AddIfcEntity(Ifc.IfcStructuralAnalysisModel model, DatabaseDSTV.IfcConversion paper)
+        internal virtual void AddIfcEntity(Ifc.IfcStructuralAnalysisModel model, DatabaseDSTV.IfcConversion conversion)
         {
         }
     }
