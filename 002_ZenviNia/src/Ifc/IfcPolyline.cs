@@ -442,7 +442,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// Vertex i sits at parameter i, so five points span 0 to 4.
 		/// </summary>
-		internal override Interval parameterInterval() { return new Interval(0, (double)(mPoints.Count - 1)); }
+		internal override Interval parameterInterval() { return new Interval(0, mPoints.Count - 1); }
 		/// <summary>
 		/// Interpolates linearly between the vertices on either side of t. For example, 1.5 is
 		/// midway between points 1 and 2, and 1.0000005 snaps to point 1.
@@ -450,7 +450,7 @@ namespace ZenviNia.Ifc
 		internal override Point3d pointAt(double t)
 		{
 			double tol = 1e-06; 
-			if (!(t > -tol && t <= (double)mPoints.Count + tol))
+			if (!(t > -tol && t <= mPoints.Count + tol))
 				return Point3d.Unset;
 			int indx = (int)Math.Floor(t + tol);
 			if(Math.Abs(indx - t) < tol)
