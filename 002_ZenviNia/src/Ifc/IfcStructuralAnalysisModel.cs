@@ -355,7 +355,7 @@ namespace ZenviNia.Ifc
 				{
 					ZenviNia.Structure.Props.StructPropSec section = structure.mData.mSections[i];
 					if (section != null)
-						section.Color = valleBex.contourColour((double)i / (double)last);
+						section.Color = valleBex.contourColour((double)i / last);
 				}
 			}
 		}
