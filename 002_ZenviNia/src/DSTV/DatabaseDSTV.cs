@@ -167,8 +167,7 @@ namespace ZenviNia.DSTV
                 return null;
             // Spaces are removed only for the header checks below. The entity itself is parsed
             // from the untouched string, so spaces inside quoted text are kept.
-            string l = str.Trim().Replace(" ", "");
-            string legit = l;
+            string legit = str.Trim().Replace(" ", "");
             if (legit.StartsWith("END-ISO-10303-21;", true, CultureInfo.CurrentCulture))
                 return null;
             if (legit.StartsWith("ISO-10303-21;", true, CultureInfo.CurrentCulture))
