@@ -330,9 +330,9 @@ namespace ZenviNia.Ifc
 				if(o != null)
 					o.cleanup();
 			}
-		    HashSet<string> todo = new HashSet<string>();
+		    HashSet<string> done = new HashSet<string>();
 			foreach(IfcProduct ifp in mIsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>().ToList())
-				ifp.updateRepresentations(todo, this);
+				ifp.updateRepresentations(done, this);
 		}
 
 		internal void transformCoordSystem(IfcMapConversion ifcmc)

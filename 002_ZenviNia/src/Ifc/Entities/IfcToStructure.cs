@@ -28,11 +28,11 @@ namespace ZenviNia.Ifc
 	public abstract partial class IfcProduct
 	{
 		/// <summary>Brings this product's shape representations up to date after the contexts were merged (a representation whose context left
-		/// the model takes the model's subcontext of its kind, an untyped one the type of its items), then its parts'; todo holds the global ids
+		/// the model takes the model's subcontext of its kind, an untyped one the type of its items), then its parts'; done holds the global ids
 		/// done.</summary>
-		internal void updateRepresentations(HashSet<string> todo, IfcProject project)
+		internal void updateRepresentations(HashSet<string> done, IfcProject project)
 		{
-			if (!todo.Add(GlobalId))
+			if (!done.Add(GlobalId))
 				return;
 			if (mRepresentation != null)
 			{
@@ -52,7 +52,7 @@ namespace ZenviNia.Ifc
 				}
 			}
 			foreach (IfcProduct product in getChildElements())
-				product.updateRepresentations(todo, project);
+				product.updateRepresentations(done, project);
 		}
 	}
 
