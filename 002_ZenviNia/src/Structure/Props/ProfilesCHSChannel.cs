@@ -164,7 +164,7 @@ namespace ZenviNia.Structure.Props
 
   public class StructChannelProperties : StructBasePropertiesTypPerim
   {
-    internal double mRootRadius, mToeRadius, ejh, eji;
+    internal double mRootRadius, mToeRadius, mFlangeAngle, mSlopePivotY;
 
     internal override string GetCatalogueFile() {
       return "CHANNEL" + h.ToString(valleBex.ni) + "X" + b.ToString(valleBex.ni) + "X" + tf.ToString(valleBex.ni) + "X" + tw.ToString(valleBex.ni);
@@ -197,7 +197,7 @@ namespace ZenviNia.Structure.Props
     }
     public StructChannelProperties(string name, double depth, double width, double webThick, double flangeThick, double rootRadius, double toeRadius, double flangeAngle)
       : this(name, depth, width, webThick, flangeThick, rootRadius, toeRadius) {
-      ejh = flangeAngle;
+      mFlangeAngle = flangeAngle;
     }
     
     internal StructChannelProperties(string name) : base("") {
@@ -213,8 +213,8 @@ namespace ZenviNia.Structure.Props
       // have at least eight.
       mh = dims[0]; mb = dims[1]; mTW = dims[2]; mTF = dims[3]; mRootRadius = dims[4];
       mToeRadius = dims[5]; if (dims.Length > 6) {
-        ejh = dims[6];
-        eji = dims[7];
+        mFlangeAngle = dims[6];
+        mSlopePivotY = dims[7];
       }
     }
 
@@ -239,7 +239,7 @@ namespace ZenviNia.Structure.Props
     protected virtual Rhino.Geometry.Curve getCurve(bool fillets) {
       Rhino.Geometry.Curve pl;
       // A flange angle of zero means parallel flanges.
-      if (ejh == 0) {
+      if (mFlangeAngle == 0) {
         if (fillets == false || (mToeRadius == 0 && mRootRadius == 0))
           pl = new Rhino.Geometry.PolylineCurve(new List<Rhino.Geometry.Point3d>() { new Rhino.Geometry.Point3d(0, b / 2, h / 2),
            new Rhino.Geometry.Point3d(0, -b / 2, h / 2), new Rhino.Geometry.Point3d(0, -b / 2, -h / 2), new Rhino.Geometry.Point3d(0, b / 2, -h / 2),
@@ -287,11 +287,11 @@ namespace ZenviNia.Structure.Props
         tmppl.Append(new Rhino.Geometry.Line(new Rhino.Geometry.Point3d(0, -b / 2, -h / 2), pt = new Rhino.Geometry.Point3d(0, b / 2, -h / 2)));
         Rhino.Geometry.Curve l1 = new Rhino.Geometry.LineCurve(pt, new Rhino.Geometry.Point3d(0, b / 2, -h / 2 + tf));
         Rhino.Geometry.Curve pl2 = new Rhino.Geometry.LineCurve(new Rhino.Geometry.Point3d(0, -b / 2, -h / 2 + tf), new Rhino.Geometry.Point3d(0, b, -h / 2 + tf));
-        Rhino.Geometry.Point3d ptTrans = new Rhino.Geometry.Point3d(0, eji, -h / 2 + tf);
-        // This tilts the inner flange face by ejh degrees, rotating about the X axis around the
-        // point at y = eji on the unsloped inner face. A value of 0 for ejh takes the
+        Rhino.Geometry.Point3d ptTrans = new Rhino.Geometry.Point3d(0, mSlopePivotY, -h / 2 + tf);
+        // This tilts the inner flange face by mFlangeAngle degrees, rotating about the X axis around the
+        // point at y = mSlopePivotY on the unsloped inner face. A value of 0 for mFlangeAngle takes the
         // parallel-flange branch instead, so this code only runs for tapered flanges.
-        pl2.Transform(Rhino.Geometry.Transform.Rotation(-ejh * Math.PI / 180, Rhino.Geometry.Vector3d.XAxis, ptTrans));
+        pl2.Transform(Rhino.Geometry.Transform.Rotation(-mFlangeAngle * Math.PI / 180, Rhino.Geometry.Vector3d.XAxis, ptTrans));
         double t1 = 0, t2 = 0; Rhino.Geometry.Plane pln;
         // This builds only the lower half of the outline, flange toe to web, then mirrors it. If
         // the toe fillet points cannot be found, only the bottom edge and the two closing lines
