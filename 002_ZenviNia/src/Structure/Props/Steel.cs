@@ -155,7 +155,7 @@ namespace ZenviNia.Structure.Props
 			double sc = scale.factor;
 			// The lip angle stays in degrees and is not scaled; only lengths are multiplied by
 			// scale.factor.
-			return cSapModel.PropFrame.SetColdZ(s0, s1, h * sc, b * sc, tw * sc, emy * sc, mLipDepth*sc, mLipAngle, secMat, concCol, color) == 0;
+			return cSapModel.PropFrame.SetColdZ(s0, s1, h * sc, b * sc, tw * sc, mRootRadius * sc, mLipDepth*sc, mLipAngle, secMat, concCol, color) == 0;
 		}
 		internal override bool SetConcrete(CSiAPIv1.cSapModel cSapModel, string nm, string matProp, string fileName, string id, int secMat, double xo, double yo, double ar, double scale)
 		{

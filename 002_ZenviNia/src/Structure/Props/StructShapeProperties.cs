@@ -200,8 +200,8 @@ namespace ZenviNia.Structure.Props
     /// </summary>
     public class StructZProperties : StructBasePropertiesTypPerim
     {
-        internal double emy, mEdgeRadius;
-        public double r { get { return emy; } }
+        internal double mRootRadius, mEdgeRadius;
+        public double r { get { return mRootRadius; } }
         public double er { get { return mEdgeRadius; } }
         public StructZProperties(string name, double depth, double width, double webThick, double flangeThick, double rootRadius, double edgeRadius) : base(name)
         {
@@ -209,12 +209,12 @@ namespace ZenviNia.Structure.Props
             mb = width;
             mTW = webThick;
             mTF = flangeThick;
-            emy = double.IsNaN(rootRadius) ? 0 : rootRadius;
+            mRootRadius = double.IsNaN(rootRadius) ? 0 : rootRadius;
             mEdgeRadius = double.IsNaN(edgeRadius) ? 0 : edgeRadius;
         }
         public StructZProperties(StructZProperties p) : base(p)
         {
-            emy = p.emy;
+            mRootRadius = p.mRootRadius;
             mEdgeRadius = p.mEdgeRadius;
         }
         private List<Point3d> outline()
@@ -240,11 +240,11 @@ namespace ZenviNia.Structure.Props
         }
         public override StructBaseProperties extrapSect2d(double scale)
         {
-            return new StructZProperties("", mh * scale, mb * scale, mTW, mTF, emy, mEdgeRadius);
+            return new StructZProperties("", mh * scale, mb * scale, mTW, mTF, mRootRadius, mEdgeRadius);
         }
         public override StructBaseProperties scale(double scale)
         {
-            return new StructZProperties("", mh * scale, mb * scale, mTW * scale, mTF * scale, emy * scale, mEdgeRadius * scale);
+            return new StructZProperties("", mh * scale, mb * scale, mTW * scale, mTF * scale, mRootRadius * scale, mEdgeRadius * scale);
         }
         protected override void genGeomXSectWorker(bool forceSecCentroid, double tol)
         {
@@ -261,7 +261,7 @@ namespace ZenviNia.Structure.Props
         /// </summary>
         internal override ZenviNia.Ifc.IfcProfileDef GenerateIfc(ZenviNia.Ifc.DatabaseIfc db, string name, double scale, List<int> ids)
         {
-            ZenviNia.Ifc.IfcZShapeProfileDef z = new ZenviNia.Ifc.IfcZShapeProfileDef(db, name, mh * scale, (mb + mTW) / 2 * scale, mTW * scale, mTF * scale) { FilletRadius = emy * scale, EdgeRadius = mEdgeRadius * scale };
+            ZenviNia.Ifc.IfcZShapeProfileDef z = new ZenviNia.Ifc.IfcZShapeProfileDef(db, name, mh * scale, (mb + mTW) / 2 * scale, mTW * scale, mTF * scale) { FilletRadius = mRootRadius * scale, EdgeRadius = mEdgeRadius * scale };
             ids.Add(z.StepId);
             return z;
         }
