@@ -13,15 +13,15 @@ namespace ZenviNia.Structure.Props
     /// </summary>
     public class StructUserCurveProperties : StructBaseProperties
     {
-        internal List<Curve> ena = new List<Curve>() ;
+        internal List<Curve> mCurves = new List<Curve>() ;
         /// <summary>
         /// Each curve is duplicated so the copy and the source never share curve objects.
         /// </summary>
         internal StructUserCurveProperties(StructUserCurveProperties p) : base(p)
         {
-            ena = new List<Curve>(p.ena.Count) ;
-            for (int i = 0; i < p.ena.Count; i++)
-                ena.Add(p.ena[i].DuplicateCurve()) ;
+            mCurves = new List<Curve>(p.mCurves.Count) ;
+            for (int i = 0; i < p.mCurves.Count; i++)
+                mCurves.Add(p.mCurves[i].DuplicateCurve()) ;
         }
         /// <summary>
         /// The caller's curves are duplicated, so later edits to them do not change this section.
@@ -31,7 +31,7 @@ namespace ZenviNia.Structure.Props
             mName = name;
             int c = curves.Count ;
             for (int i = 0; i < c; i++)
-                ena.Add(curves[i].DuplicateCurve()) ;
+                mCurves.Add(curves[i].DuplicateCurve()) ;
         }
         /// <summary>
         /// Only the first curve feeds the display meshes, and all four outputs are copies of one
@@ -39,7 +39,7 @@ namespace ZenviNia.Structure.Props
         /// </summary>
         internal override bool wireframeMesh(double tol, ref Mesh mesh, ref Mesh mesht, ref Mesh meshb, ref Mesh meshc)
         {
-            Polyline pl = ZenviNia.SolviFen.SolviFen.joinCurvesQuadSharpCorners(ena[0], 0.001, 0.001, 0.08726646259971647) ;
+            Polyline pl = ZenviNia.SolviFen.SolviFen.joinCurvesQuadSharpCorners(mCurves[0], 0.001, 0.001, 0.08726646259971647) ;
             List<int> faceList = new List<int>() ;
             List<int> li = new List<int>() ;
             List<Point3d> verts = new List<Point3d>() ;
@@ -63,14 +63,14 @@ namespace ZenviNia.Structure.Props
         }
         protected override void genGeomXSectWorker(bool forceSecCentroid, double tol)
         {
-            mGeom = calcXSectFromCurve(ena, null, forceSecCentroid, tol);
+            mGeom = calcXSectFromCurve(mCurves, null, forceSecCentroid, tol);
         }
         internal override IfcProfileDef GenerateIfc(DatabaseIfc db, string name, double scale, List<int> entities)
         {
             // With no curves there is nothing to export, so null is returned.
-            if (ena.Count <= 0)
+            if (mCurves.Count <= 0)
                 return null ;
-            Curve c = ena[0].DuplicateCurve() ;
+            Curve c = mCurves[0].DuplicateCurve() ;
             Plane p = Plane.Unset ;
             Transform tr = Rhino.Geometry.Transform.Identity;
             c.Scale(scale);
@@ -85,7 +85,7 @@ namespace ZenviNia.Structure.Props
             c.Transform(tr);
             IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(db.Tolerance, db.Tolerance, Math.PI / 180) { AllowCompositeCurve = true, AllowIndexedPolyCurve = true };
             IfcBoundedCurve profile = IfcBoundedCurve.fromCurve(db, c, options, entities);
-            if (ena.Count == 1)
+            if (mCurves.Count == 1)
             {
                 IfcProfileDef xx = null;
                 if (c.IsClosed)
@@ -96,12 +96,12 @@ namespace ZenviNia.Structure.Props
                 return xx;
             }
 
-            List<IfcCurve> voids = new List<IfcCurve>(ena.Count - 1);
+            List<IfcCurve> voids = new List<IfcCurve>(mCurves.Count - 1);
             // Voids get the same scale and transform as the outer curve so that they stay aligned
             // with it.
-            for (int i = 1; i < ena.Count; i++)
+            for (int i = 1; i < mCurves.Count; i++)
             {
-                Curve subCurve = ena[i].DuplicateCurve();
+                Curve subCurve = mCurves[i].DuplicateCurve();
                 subCurve.Scale(scale);
                 subCurve.Transform(tr);
                 voids.Add(IfcBoundedCurve.fromCurve(db, subCurve, options, entities));
