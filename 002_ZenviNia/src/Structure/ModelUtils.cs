@@ -112,7 +112,7 @@ namespace ZenviNia.Structure
                 cs = (cs + StringResources.Get(177004)) + SAPFrame.mCenter + StringResources.Get(177004) + mkc;
             if (areas.Count > 0)
             {
-                cs = (cs + StringResources.Get(177004)) + SAPArea.fri + StringResources.Get(177004);
+                cs = (cs + StringResources.Get(177004)) + SAPArea.AreasHeading + StringResources.Get(177004);
                 for (int i = 0; i < areas.Count; i++)
                     cs = cs + areas[i].ToString() + StringResources.Get(177004);
             }

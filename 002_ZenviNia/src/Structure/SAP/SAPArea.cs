@@ -27,7 +27,7 @@ namespace ZenviNia.Structure.SAP
 		/// <summary>
 		/// Heading of the area lines in the model text.
 		/// </summary>
-		internal static string fri = "AREAS";
+		internal static string AreasHeading = "AREAS";
 		/// <summary>
 		/// An edge between consecutive nodes. For an arc, mPoints[0] is the through point.
 		/// </summary>
