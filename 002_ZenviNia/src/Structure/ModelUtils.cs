@@ -117,7 +117,7 @@ namespace ZenviNia.Structure
                     cs = cs + areas[i].ToString() + StringResources.Get(177004);
             }
             if (sects != "")
-                cs = (((cs + StringResources.Get(177004)) + SAPSect.gea + StringResources.Get(177004)) + sects);
+                cs = (((cs + StringResources.Get(177004)) + SAPSect.SectionsHeading + StringResources.Get(177004)) + sects);
             cs += m.getSetting();
             return cs;
         }

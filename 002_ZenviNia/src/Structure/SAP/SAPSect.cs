@@ -113,7 +113,7 @@ namespace ZenviNia.Structure.SAP
         /// <summary>
         /// Heading of the section lines in the model text.
         /// </summary>
-        internal static string gea = "SECTIONS";
+        internal static string SectionsHeading = "SECTIONS";
         internal bool mIsAxisLocal = false;
         /// <summary>
         /// A section kept as a pattern for others, which the bake does not write.
