@@ -71,7 +71,7 @@ namespace ZenviNia.Tests
         {
             SAPMovingLoadPathSegment segment = ((GH_MovingLoadPathSegment)Solve(new ggGHCreateSAPMovingLoadPathSegment(), new GH_StructObj(new SAPFrame(4, 0, 1, 2)), 0.5)[0]).Value;
             Assert.Equal(4, segment.mFrameID);
-            Assert.Equal(0.5, segment.mFrame);
+            Assert.Equal(0.5, segment.mFrameOffset);
         }
     }
 }

@@ -8,11 +8,11 @@ namespace ZenviNia.Structure.SAP
       int mFrameId;
       double mOffset;
       internal int mFrameID {get => mFrameId; private set => mFrameId = value; }
-      internal double mFrame {get => mOffset; private set => mOffset = value; }
+      internal double mFrameOffset {get => mOffset; private set => mOffset = value; }
       public SAPMovingLoadPathSegment(int frameId, double offset)
       {
          mFrameID = frameId;
-         mFrame = offset;
+         mFrameOffset = offset;
       }
    }
 }
