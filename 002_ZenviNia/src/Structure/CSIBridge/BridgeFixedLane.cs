@@ -17,7 +17,7 @@ namespace ZenviNia.Structure.CSIBridge
 		internal const string csYESFF = "Yes";
 		internal const string csNOFF = "No";
 
-		internal List<BridgeLaneData> mlts = new List<BridgeLaneData>();
+		internal List<BridgeLaneData> mLaneData = new List<BridgeLaneData>();
 		internal double mMinLoadLength, mMaxLoadLength;
 		internal bool mIncludeImpact = true, mSteadyState = true;
 		internal string mPatternString = "";
@@ -36,7 +36,7 @@ namespace ZenviNia.Structure.CSIBridge
 
 		public BridgeFixedLane(int priority, string name, List<BridgeLaneData> laneData, double minLoadLength, double maxLoadLength, bool includeImpact, bool steadyState, string patternString) : base(priority, name)
 		{
-			mlts.AddRange(laneData);
+			mLaneData.AddRange(laneData);
 			mMinLoadLength = minLoadLength;
 			mMaxLoadLength = maxLoadLength;
 			mIncludeImpact = includeImpact;

@@ -263,14 +263,14 @@ namespace ZenviNia.Structure.CSIBridge
 			// settings: grid locations, bearing widths and temperature gradient. Later rows
 			// continue the same lane with the end distance and division only.
 			bool getInitial = true;
-			foreach (BridgeLaneData mlt in o.mlts)
+			foreach (BridgeLaneData mlt in o.mLaneData)
 			{
 				push(o, mlt, dimFactor, getInitial);
 				getInitial = false;
 			}
 		}
 		/// <summary>
-		/// getInitial is true only for the first element of o.mlts. When mlts is empty, no row is
+		/// getInitial is true only for the first element of o.mLaneData. When mLaneData is empty, no row is
 		/// written for the lane.
 		/// </summary>
 		private void push(BridgeFixedLane bl, BridgeLaneData o, double dimFactor, bool getInitial)
