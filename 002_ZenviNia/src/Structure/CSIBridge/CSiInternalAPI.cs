@@ -263,9 +263,9 @@ namespace ZenviNia.Structure.CSIBridge
 			// settings: grid locations, bearing widths and temperature gradient. Later rows
 			// continue the same lane with the end distance and division only.
 			bool getInitial = true;
-			foreach (BridgeLaneData mlt in o.mLaneData)
+			foreach (BridgeLaneData laneData in o.mLaneData)
 			{
-				push(o, mlt, dimFactor, getInitial);
+				push(o, laneData, dimFactor, getInitial);
 				getInitial = false;
 			}
 		}
