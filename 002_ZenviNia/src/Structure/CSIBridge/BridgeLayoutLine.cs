@@ -14,7 +14,7 @@ namespace ZenviNia.Structure.CSIBridge
 		/// <summary>
 		/// The point written for the line's point object: the first vertex of the polyline.
 		/// </summary>
-		internal Point3d crva = Point3d.Origin;
+		internal Point3d mFirstPoint = Point3d.Origin;
 		internal List<BridgeTableEntry> GuidedData = new List<BridgeTableEntry>();
 
 		public BridgeLayoutLine() : base() { }
@@ -23,7 +23,7 @@ namespace ZenviNia.Structure.CSIBridge
 			mOffset = offset;
 			mPolyline = new Polyline(polyline);
 			if (mPolyline.Count > 0)
-				crva = mPolyline[0];
+				mFirstPoint = mPolyline[0];
 		}
 	}
 }

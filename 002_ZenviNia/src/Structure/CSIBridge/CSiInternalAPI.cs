@@ -79,9 +79,9 @@ namespace ZenviNia.Structure.CSIBridge
 			dRow[SAPPoint.csBRIDGEOBJECTTYPE] = "Point Object";
 			// Coordinates use ToString() with no format provider, so the decimal separator follows
 			// the current culture of the thread.
-			dRow[SAPPoint.csXORDINATE] = o.crva.X.ToString();
-			dRow[SAPPoint.csY] = o.crva.Y.ToString();
-			dRow[SAPPoint.csZ] = o.crva.Z.ToString();
+			dRow[SAPPoint.csXORDINATE] = o.mFirstPoint.X.ToString();
+			dRow[SAPPoint.csY] = o.mFirstPoint.Y.ToString();
+			dRow[SAPPoint.csZ] = o.mFirstPoint.Z.ToString();
 		}
 	}
 	class CSBridgeEntries : EditableTable
