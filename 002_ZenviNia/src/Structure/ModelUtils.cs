@@ -37,7 +37,7 @@ namespace ZenviNia.Structure
             List<SAPFrame> cLine = new List<SAPFrame>();
             List<SAPArea> areas = new List<SAPArea>();
 
-            string mkc = "";
+            string localAxes = "";
             string as_ = "";
             string sects = "";
             // Nodes start at index 0 here, but frames, areas and sections start at 1. A model
@@ -103,13 +103,13 @@ namespace ZenviNia.Structure
                     string asg = el.SectionAssignString();
                     if (asg != null && asg != "")
                         as_ = as_ + asg + StringResources.Get(177004);
-                    mkc = mkc + el.LocalAxesString() + StringResources.Get(177004);
+                    localAxes = localAxes + el.LocalAxesString() + StringResources.Get(177004);
                 }
             }
             if (as_ != "")
                 cs = (cs + StringResources.Get(177004)) + SAPFrame.mMiddle + StringResources.Get(177004) + as_;
-            if (mkc != "")
-                cs = (cs + StringResources.Get(177004)) + SAPFrame.mCenter + StringResources.Get(177004) + mkc;
+            if (localAxes != "")
+                cs = (cs + StringResources.Get(177004)) + SAPFrame.mCenter + StringResources.Get(177004) + localAxes;
             if (areas.Count > 0)
             {
                 cs = (cs + StringResources.Get(177004)) + SAPArea.AreasHeading + StringResources.Get(177004);
