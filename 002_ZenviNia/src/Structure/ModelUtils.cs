@@ -504,26 +504,26 @@ namespace ZenviNia.Structure
 
         /// <summary>
         /// Adds a section solid along a curve and returns its id, or Guid.Empty when there is no
-        /// geometry or no Brep can be built. When boo is set and the curve is straight, a block
+        /// geometry or no Brep can be built. When useBlock is set and the curve is straight, a block
         /// named by name is reused, or made from the section Brep the first time. The block is
         /// placed scaled along X by the curve length, so a 5 unit member stretches the unit block
         /// by 5. In all other cases a swept Brep is added directly.
         /// </summary>
-        internal static Guid AddSectionSolid(RhinoDoc doc, Props.GeomXsect geom, Curve lx, Point3d pt1, double b3, string name, bool boo, ObjectAttributes att, ObjectAttributes att2, double tol, Ifc.IfcCardinalPointReference cpr, bool mat, bool boo2)
+        internal static Guid AddSectionSolid(RhinoDoc doc, Props.GeomXsect geom, Curve lx, Point3d pt1, double beta, string name, bool useBlock, ObjectAttributes att, ObjectAttributes att2, double tol, Ifc.IfcCardinalPointReference cpr, bool cap, bool fillets)
         {
             if (geom == null)
                 return Guid.Empty;
-            if (boo)
+            if (useBlock)
             {
                 double num = 0;
                 Elements.StructElem el = new Elements.StructElem(0, -1, -2, -3);
-                el.RotationAngleInternal = b3;
+                el.RotationAngleInternal = beta;
                 if (lx.IsLinear(tol))
                 {
                     InstanceDefinition block = doc.InstanceDefinitions.Find(name, false);
                     if (block == null)
                     {
-                        Brep br = geom.GetBrep(cpr, mat, boo2);
+                        Brep br = geom.GetBrep(cpr, cap, fillets);
                         if (br == null)
                             return Guid.Empty;
                         Guid id = doc.Objects.AddBrep(br);
@@ -540,7 +540,7 @@ namespace ZenviNia.Structure
                     return doc.Objects.AddInstanceObject(block.Index, t * xscale);
                 }
             }
-            Brep b = Props.StructPropSec.sweep(geom, lx, pt1, b3, tol, cpr, mat, boo2);
+            Brep b = Props.StructPropSec.sweep(geom, lx, pt1, beta, tol, cpr, cap, fillets);
             if (b == null)
                 return Guid.Empty;
             if (att == null)
