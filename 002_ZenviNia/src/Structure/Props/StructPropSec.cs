@@ -950,7 +950,7 @@ namespace ZenviNia.Structure.Props {
             // relativePosition is passed in the tolerance slot of sweep.
             return sweep(mStructProperty.mGeom, curve, origin, beta, relativePosition, ipr, mCap, Fillets);
         }
-        internal static Brep sweep(GeomXsect prof, Curve curve, Point3d origin, double beta, double angTol, Ifc.IfcCardinalPointReference ip, bool isExplicit, bool fillets) {
+        internal static Brep sweep(GeomXsect prof, Curve curve, Point3d origin, double beta, double angTol, Ifc.IfcCardinalPointReference ip, bool cap, bool fillets) {
             if (prof == null) return null;
             StructElem temp = new StructElem(); temp.RotationAngleInternal = beta;
             if (curve == null) return null;
@@ -958,7 +958,7 @@ namespace ZenviNia.Structure.Props {
             // A straight path is built by scaling the unit-length section solid along X to the
             // curve length, not by sweeping; any other path is swept one section curve at a time.
             if (curve.IsLinear(angTol)) {
-                Brep brep2 = prof.GetBrep(ip, isExplicit, fillets);
+                Brep brep2 = prof.GetBrep(ip, cap, fillets);
                 // Scale comes first so the X stretch acts in the section's local frame before the
                 // change of basis places it on the member; swapping the order would stretch along
                 // world X instead.
@@ -986,7 +986,7 @@ namespace ZenviNia.Structure.Props {
                 // When capped, the two end loops of each swept piece are gathered so planar caps
                 // can be made later; JoinCurves must give at least two loops, otherwise that piece
                 // adds no cap.
-                if (isExplicit) {
+                if (cap) {
                     List<Curve> nakedEdges = ZenviNia.Geometry.BasicOpenNurbs.GetNakedEdgeCurves(brep);
                     if (nakedEdges != null) {
                         Curve[] arrTemp = Curve.JoinCurves(nakedEdges, angTol);
@@ -996,7 +996,7 @@ namespace ZenviNia.Structure.Props {
                     }
                 }
             }
-            if (isExplicit) {
+            if (cap) {
                 Brep[] breps = Brep.CreatePlanarBreps(naked, angTol);
                 if (breps != null) {
                     if (breps.GetUpperBound(0) >= 0)
