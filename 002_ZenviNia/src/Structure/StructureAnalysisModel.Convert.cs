@@ -417,7 +417,7 @@ namespace ZenviNia.Structure
                             try
                             {
                                 ZenviNia.Ifc.IfcRepresentationItem.ConvertCurveOptions ccopt = new ZenviNia.Ifc.IfcRepresentationItem.ConvertCurveOptions(db);
-                                // The slab is offset by the negative of the layer set value tlg. A
+                                // The slab is offset by the negative of the layer set TotalThickness. A
                                 // failure on one face is printed, and the remaining faces still go
                                 // out.
                                 ZenviNia.Ifc.IfcSlab slab = new ZenviNia.Ifc.IfcSlab(spatialElement, slabType, brep, -ifcLayerSet.TotalThickness, true, null, ccopt, new List<int>());

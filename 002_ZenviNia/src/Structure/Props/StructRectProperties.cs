@@ -23,7 +23,7 @@ namespace ZenviNia.Structure.Props
             StructureAnalysisModel.BakeOptions opt, StructureAnalysisModel.BakeFactory fac)
         {
             double d = opt.factor;
-            // Both dimensions are scaled by the bake option deh. A nonzero return code from the
+            // Both dimensions are scaled by the bake option factor. A nonzero return code from the
             // analysis API is reported as failure.
             return m.PropFrame.SetRectangle(outName, material, h * d, b * d, col, t, modifiers) == 0;
         }
