@@ -154,13 +154,13 @@ namespace ZenviNia.Structure.SAP
 			CSiAPIv1.cAreaObj sapAreaObj = itsModel.AreaObj;
 
 			// An index of zero or below has no property. The placeholder "AWAIT" is used for it.
-			Struct2DProp spProp = propID > 0 ? ((StructObj)this).Model.mData.mAreaProps[propID] : null;
+			Struct2DProp spProp = propID > 0 ? Model.mData.mAreaProps[propID] : null;
 			string sapShell = spProp == null ? "AWAIT" : spProp.Name;
 			int numP = this.mNodes.Length;
 			string[] saNames = new string[numP];
 			for (int i = 0; i < numP; i++)
 			{
-				StructNode a = ((StructObj)this).Model.mData.mJoints[this.mNodes[i]];
+				StructNode a = Model.mData.mJoints[this.mNodes[i]];
 				saNames.SetValue(a.Name, i);
 			}
 			int res = 0;
@@ -250,7 +250,7 @@ namespace ZenviNia.Structure.SAP
 		public PolyCurve Perimeter()
 		{
 			PolyCurve pc = new PolyCurve();
-			StructureArrayAdvanced<SAPNode> lp = ((StructObj)this).Model.mData.mJoints;
+			StructureArrayAdvanced<SAPNode> lp = Model.mData.mJoints;
 			Point3d end0 = lp[this.mNodes[0]].ModelPoint;
 			Point3d start = end0;
 			// Each edge curve i runs from node i to node i+1, and the last one wraps back to node
@@ -331,7 +331,7 @@ namespace ZenviNia.Structure.SAP
 				int id = propID;
 				if(id == s_cachedSectionId)
 					return s_cachedSectionName;
-				SAPAreaProp asec = ((StructObj)this).Model.mData.mAreaProps[propID];
+				SAPAreaProp asec = Model.mData.mAreaProps[propID];
 				if (asec != null)
 				{
 					s_cachedSectionName = asec.Name;
@@ -443,7 +443,7 @@ namespace ZenviNia.Structure.SAP
 
 			// When no property is found, the placeholder uses "AWAIT_" plus the index.
 			string sapSolid = "AWAIT_" + propID.ToString();
-			SAPSolidProp propSolid = ((StructObj)this).Model.mData.mLinks[propID];
+			SAPSolidProp propSolid = Model.mData.mLinks[propID];
 			if (propSolid != null)
 				sapSolid = propSolid.Name;
 
@@ -454,7 +454,7 @@ namespace ZenviNia.Structure.SAP
 			bool DOF = false;
 			for (int i = 0; i < 8; i++)
 			{
-				SAPNode node = ((StructObj)this).Model.mData.mJoints[this.mNodes[i]];
+				SAPNode node = Model.mData.mJoints[this.mNodes[i]];
 				// Each missing joint is created before the solid refers to it by name.
 				if (itsModel.PointObj.GetSpecialPoint(node.Name, ref DOF) != 0)
 					node.addToModel(itsModel, null, null, meters, scaleOtherUnits);

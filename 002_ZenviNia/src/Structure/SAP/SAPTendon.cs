@@ -38,12 +38,12 @@ namespace ZenviNia.Structure.SAP
 			string name = Name;
 			// When no property is found, the name falls back to "Unnamed_" plus the property
 			// index.
-			StructPropSec frmProp = ((StructObj)this).Model.mData.mSections[propID];
+			StructPropSec frmProp = Model.mData.mSections[propID];
 			string sapFrmName = "Unnamed_" + propID.ToString();
 			if (frmProp != null)//should be always true as all elements should be given a property.  Just in case.
 				sapFrmName = frmProp.Name;
-			SAPNode point1 = ((StructObj)this).Model.mData.mJoints[mNodes[0]];
-			SAPNode point2 = ((StructObj)this).Model.mData.mJoints[mNodes[1]];
+			SAPNode point1 = Model.mData.mJoints[mNodes[0]];
+			SAPNode point2 = Model.mData.mJoints[mNodes[1]];
 			bool DOF = true;
 			//if a joint doesn't already exist there, create it.
 			if (itsModel.PointObj.GetSpecialPoint(point1.Name, ref DOF) != 0)
