@@ -86,7 +86,7 @@ namespace ZenviNia.Structure
                             // The application reports TargetDOF counting from 1 while the internal
                             // DOF enum counts from 0, hence the minus one. Example: TargetDOF 3
                             // maps to the enum member with value 2.
-                            SAP.SAPFullLoadApplicationControl cont = new SAP.SAPFullLoadApplicationControl((IStructNode)mData.mJoints.getByName(Owner), (SAP.SAPFullLoadApplicationControl.DOF)(TargetDOF - 1));
+                            SAP.SAPFullLoadApplicationControl cont = new SAP.SAPFullLoadApplicationControl(mData.mJoints.getByName(Owner), (SAP.SAPFullLoadApplicationControl.DOF)(TargetDOF - 1));
 
 
                             int solMethod = 0;
@@ -335,14 +335,11 @@ namespace ZenviNia.Structure
                         List<double> lsf = new List<double>();
                         for (int j = 0; j < cnt.Length; j++)
                         {
-                            string nm = (string)names[j];
+                            string nm = names[j];
                             // Any member that is not a load case is treated as a combination.
                             if (cnt[j] == eCNameType.LoadCase)
                             {
-                                // This cast throws if the name resolves to a case that is not a
-                                // SAP load case. No try block surrounds it, so the whole import
-                                // would stop there.
-                                SAP.SAPLoadCase olc = (SAP.SAPLoadCase)mData.mLoadCases.getByName(nm);
+                                SAP.SAPLoadCase olc = mData.mLoadCases.getByName(nm);
                                 if (olc != null)
                                 {
                                     ls.Add(olc);
@@ -359,7 +356,7 @@ namespace ZenviNia.Structure
                             }
                             else
                             {
-                                StructLoads.StructLoadCaseCombination scb = mData.mLoadCombinations.getByName(nm) as StructLoads.StructLoadCaseCombination;
+                                StructLoads.StructLoadCaseCombination scb = mData.mLoadCombinations.getByName(nm);
                                 if (scb != null)
                                 {
                                     lsc.Add(scb);

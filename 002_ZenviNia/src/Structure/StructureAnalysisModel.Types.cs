@@ -135,7 +135,7 @@ namespace ZenviNia.Structure
             /// <summary>
             /// Constructs default bake options
             /// </summary>
-            public BakeOptions() { BoundaryNodes = new StructureArray<StructNode>((StructureAnalysisModel)null); }
+            public BakeOptions() { BoundaryNodes = new StructureArray<StructNode>(null); }
             /// <summary>
             /// Used for an actual bake: boundary nodes are tied to the model, and each bake starts
             /// with a fresh error log.

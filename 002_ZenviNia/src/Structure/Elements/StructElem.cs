@@ -134,7 +134,7 @@ namespace ZenviNia.Structure.Elements
 			return false;
 		}
 
-		internal StructElem(StructElem el) : base((StructElementBase)el)
+		internal StructElem(StructElem el) : base(el)
 		{
 			mType = el.mType;
 			mJustification = el.mJustification;
@@ -2302,7 +2302,7 @@ namespace ZenviNia.Structure.Elements
 						db.Context.AddDeclared(beamType);
 						cache.mBeamTypes[prop.mID] = beamType;
 					}
-					element = new IfcBeamStandardCase(host, beamType, line, yAxis, cardinal, (List<Plane>)null, new List<int>()) { Guid = Guid, Name = Name };
+					element = new IfcBeamStandardCase(host, beamType, line, yAxis, cardinal, null, new List<int>()) { Guid = Guid, Name = Name };
 				}
 				else
 				{
@@ -2324,7 +2324,7 @@ namespace ZenviNia.Structure.Elements
 					// Columns are always exported bottom-to-top.
 					if (line.From.Z > line.To.Z)
 						line = new Line(line.To, line.From);
-					element = new IfcColumn(host, columnType, line, yAxis, cardinal, (List<Plane>)null, new List<int>()) { Guid = Guid, Name = Name };
+					element = new IfcColumn(host, columnType, line, yAxis, cardinal, null, new List<int>()) { Guid = Guid, Name = Name };
 				}
 				string globalId = TextParsing.GetTagValue(mDescription, "");
 				// A valid GUID stored in the notes is reused so re-export keeps the element's
@@ -2395,7 +2395,7 @@ namespace ZenviNia.Structure.Elements
 							cache.mSlabTypes[prop2D.mID] = slabType;
 						}
 						IfcRepresentationItem.ConvertCurveOptions curveOptions = new IfcRepresentationItem.ConvertCurveOptions(db);
-						IfcSlab slab = new IfcSlab((IfcObjectDefinition)host, slabType, brep, -prop2D.mThickness / 2, true, new List<Plane>(), curveOptions, new List<int>());
+						IfcSlab slab = new IfcSlab(host, slabType, brep, -prop2D.mThickness / 2, true, new List<Plane>(), curveOptions, new List<int>());
 						mIfcElement = slab;
 						return slab;
 					}
@@ -2514,7 +2514,7 @@ namespace ZenviNia.Structure.Elements
 				if (modifiers != null)
 				{
 					double tol = 1e-6;
-					IfcPropertySet propertySet = new IfcPropertySet((IfcObjectDefinition)member, "");
+					IfcPropertySet propertySet = new IfcPropertySet(member, "");
 					// Only modifiers differing from 1 by more than 1e-6 are written, so a default
 					// factor adds no property.
 					if (Math.Abs(modifiers.mAreaMod - 1) > tol)
@@ -2665,7 +2665,7 @@ namespace ZenviNia.Structure.Elements
 						wallType = new IfcWallType(prop.Name, new IfcMaterialLayerSet(layer, ""), IfcWallTypeEnum.STANDARD);
 						cache.mWallTypes[prop.mID] = wallType;
 					}
-					IfcWall wall = new IfcWall(host, wallType, new Line(p0, p1), height, -prop.mThickness / 2, true, (List<Plane>)null, new List<int>());
+					IfcWall wall = new IfcWall(host, wallType, new Line(p0, p1), height, -prop.mThickness / 2, true, null, new List<int>());
 					wall.AddMember(surfaceMember);
 				}
 			}

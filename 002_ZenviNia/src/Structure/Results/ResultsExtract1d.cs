@@ -50,7 +50,7 @@ namespace ZenviNia.Structure.Results
 				i = s.Results.Setup.SetSectionCutSelectedForOutput(sectionCut.mName, true);
 				// An mType value of 0 uses analysis-type results; any other value uses design-type
 				// results.
-				if ((int)sectionCut.mType == 0)
+				if (sectionCut.mType == 0)
 					i = s.Results.SectionCutAnalysis(ref NumberItems, ref SCut, ref LoadCase, ref StepType, ref StepNum, ref F1, ref F2, ref F3, ref M1, ref M2, ref M3);
 				else
 					i = s.Results.SectionCutDesign(ref NumberItems, ref SCut, ref LoadCase, ref StepType, ref StepNum, ref F1, ref F2, ref F3, ref M1, ref M2, ref M3);

@@ -310,7 +310,7 @@ namespace ZenviNia.Structure.SAP
 			List<IfcVertexPoint> vertices = new List<IfcVertexPoint>();
 			foreach (int n in mNodes)
 			{
-				SAPNode lp = ((StructObj)(this)).Model.mData.mJoints[n];
+				SAPNode lp = Model.mData.mJoints[n];
 				vertices.Add(lp.mIfcConnection.Vertex);
 			}
 			return convertSurfaceAnalytic(model, vertices, context);

@@ -33,7 +33,7 @@ namespace ZenviNia.Structure.SAP
         public bool mTransferAreaLoads = true;
         internal List<SAPFrameLateralBracing> mLateralBracing = new List<SAPFrameLateralBracing>();
         internal SAPFrame(IStructElement structElem) : base(structElem) { UpdateOrientation(); }
-        internal SAPFrame(IStructBeam beam) : base((IStructElement)beam) { UpdateOrientation(); }
+        internal SAPFrame(IStructBeam beam) : base(beam) { UpdateOrientation(); }
         public SAPFrame() { }
         internal SAPFrame(int id, int subId, int nodeA, int nodeB) : base(id, subId, new int[] { nodeA, nodeB }) { UpdateOrientation(); }
         internal static SAPFrame CreateDefault(int name) { return new SAPFrame(name, -1, -2, -3); }
@@ -325,7 +325,7 @@ namespace ZenviNia.Structure.SAP
             int ip = (int)mCardinal;
             // A section's own insertion point overrides the frame's cardinal point; the
             // application numbers points from 1, hence ip + 1.
-            if (sect != null && ((int)sect.IP != 0))
+            if (sect != null && (sect.IP != 0))
                 ip = (int)SAPSect.convert(sect.IP);
             try
             {

@@ -27,9 +27,9 @@ namespace ZenviNia.Structure.SAP
 		{
 			model.LoadCases.ModalRitz.SetCase(Name);
 			model.LoadCases.ModalRitz.SetNumberModes(Name, mMaxModes, mMinModes);
-			SAPLoadCase initial = mInitial as SAPLoadCase;
+			SAPLoadCase initial = mInitial;
 			if (initial != null)
-				model.LoadCases.ModalRitz.SetInitialCase(Name, ((SAPLoadCase)mInitial).Name);
+				model.LoadCases.ModalRitz.SetInitialCase(Name, mInitial.Name);
 			// With no loads, SetLoads is skipped and the case keeps whatever load list the
 			// application gives it by default.
 			if (mAppliedLoads.Count > 0)

@@ -126,7 +126,7 @@ namespace ZenviNia.Structure.StructLoads
             List<StructLoad> lst = new List<StructLoad>();
             foreach (StructLoad sl in pelnoVan.activeGroup.mData.mLoads)
             {
-                StructLoad load = sl as StructLoad;
+                StructLoad load = sl;
                 if (load == null || ID != load.CaseId)
                     continue;
                 types.Add(sl.GetType().ToString().Split('.').Last());
