@@ -27,8 +27,7 @@ namespace ZenviNia.Structure.SAP
 		{
 			model.LoadCases.ModalRitz.SetCase(Name);
 			model.LoadCases.ModalRitz.SetNumberModes(Name, mMaxModes, mMinModes);
-			SAPLoadCase initial = mInitial;
-			if (initial != null)
+			if (mInitial != null)
 				model.LoadCases.ModalRitz.SetInitialCase(Name, mInitial.Name);
 			// With no loads, SetLoads is skipped and the case keeps whatever load list the
 			// application gives it by default.

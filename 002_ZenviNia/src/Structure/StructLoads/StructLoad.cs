@@ -126,8 +126,7 @@ namespace ZenviNia.Structure.StructLoads
             List<StructLoad> lst = new List<StructLoad>();
             foreach (StructLoad sl in pelnoVan.activeGroup.mData.mLoads)
             {
-                StructLoad load = sl;
-                if (load == null || ID != load.CaseId)
+                if (sl == null || ID != sl.CaseId)
                     continue;
                 types.Add(sl.GetType().ToString().Split('.').Last());
                 lst.Add(sl);
