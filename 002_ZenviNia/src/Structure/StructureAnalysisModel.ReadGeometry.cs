@@ -374,9 +374,9 @@ namespace ZenviNia.Structure
                     try
                     {                  
                         SAPArea mem = null;
-                        string[] msses = new string[0];
+                        string[] pointNames = new string[0];
                         int numPoints = 3;
-                        if (area.GetPoints(nm, ref numPoints, ref msses) == 0)
+                        if (area.GetPoints(nm, ref numPoints, ref pointNames) == 0)
                         {
                             // Only areas with more than four corners have their auto-mesh settings
                             // read. Mesh options are built only when the returned mesh type n2
@@ -417,7 +417,7 @@ namespace ZenviNia.Structure
                             // A corner whose point name is not found keeps 0 in mNodes.
                             for (int i = 0; i < numPoints; i++)
                             {
-                                SAPNode g = mData.mJoints.getByName((string)msses.GetValue(i));
+                                SAPNode g = mData.mJoints.getByName((string)pointNames.GetValue(i));
                                 if (g != null)
                                     mem.mNodes[i] = g.ID;
                             }
