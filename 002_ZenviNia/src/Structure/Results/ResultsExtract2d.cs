@@ -16,7 +16,7 @@ namespace ZenviNia.Structure.Results
 		/// <summary>
 		/// Labels of the shell strain result sets and their unit.
 		/// </summary>
-		internal const string sDerivedStrain = "Derived Strain ", sPer = "dimless";
+		internal const string sDerivedStrain = "Derived Strain ", sStrainUnit = "dimless";
 		internal const string sVpe11 = "Projected Strain E11", sVpe22 = "Projected Strain E22", sVpe12 = "Projected Strain G12", sVpe13 = "Projected Strain G13", sVpe23 = "Projected Strain G23";
 		public ResultsExtract2d()
 		{

@@ -44,24 +44,24 @@ namespace ZenviNia.Structure.Results
             ResultSet2dElements E11 = null, E22 = null, G12 = null, vonMises = null;
             if (m_Max)
             {
-                E11 = new ResultSet2dElements(ids, sUnits, sDerivedStrain + "E-max", sPer);
+                E11 = new ResultSet2dElements(ids, sUnits, sDerivedStrain + "E-max", sStrainUnit);
                 objs.Add(E11);
             }
             if (m_Min)
             {
-                E22 = new ResultSet2dElements(ids, sUnits, sDerivedStrain + "E-min", sPer);
+                E22 = new ResultSet2dElements(ids, sUnits, sDerivedStrain + "E-min", sStrainUnit);
                 objs.Add(E22);
             }
             if (m_shear)
             {
                 // The shear set reuses the "E-max" label, so shear and maximum sets can look alike
                 // by description.
-                G12 = new ResultSet2dElements(ids, sUnits, sDerivedStrain + "E-max", sPer);
+                G12 = new ResultSet2dElements(ids, sUnits, sDerivedStrain + "E-max", sStrainUnit);
                 objs.Add(G12);
             }
             if (m_vonMises)
             {
-                vonMises = new ResultSet2dElements(ids, sUnits, sDerivedStrain + "E-vonMises", sPer);
+                vonMises = new ResultSet2dElements(ids, sUnits, sDerivedStrain + "E-vonMises", sStrainUnit);
                 objs.Add(vonMises);
             }
             // Each shell appends one list of values and one list of node ids, so mResults and

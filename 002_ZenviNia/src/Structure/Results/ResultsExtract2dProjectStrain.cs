@@ -45,27 +45,27 @@ namespace ZenviNia.Structure.Results
             ResultSet2dElements E11 = null, E22 = null, G12 = null, V13 = null, V23 = null;
             if (m_11)
             {
-                E11 = new ResultSet2dElements(ids, sUnits, sVpe11, sPer);
+                E11 = new ResultSet2dElements(ids, sUnits, sVpe11, sStrainUnit);
                 objs.Add(E11);
             }
             if (m_22)
             {
-                E22 = new ResultSet2dElements(ids, sUnits, sVpe22 , sPer);
+                E22 = new ResultSet2dElements(ids, sUnits, sVpe22 , sStrainUnit);
                 objs.Add(E22);
             }
             if (m_12)
             {
-                G12 = new ResultSet2dElements(ids, sUnits, sVpe12, sPer);
+                G12 = new ResultSet2dElements(ids, sUnits, sVpe12, sStrainUnit);
                 objs.Add(G12);
             }
             if (m_13)
             {
-                V13 = new ResultSet2dElements(ids, sUnits, sVpe13, sPer);
+                V13 = new ResultSet2dElements(ids, sUnits, sVpe13, sStrainUnit);
                 objs.Add(V13);
             }
             if(m_23)
             {
-                V23 = new ResultSet2dElements(ids, sUnits, sVpe23, sPer);
+                V23 = new ResultSet2dElements(ids, sUnits, sVpe23, sStrainUnit);
                 objs.Add(V23);
             }
             // Shell ids with no area entry are logged and skipped, leaving no entry in mResults or
