@@ -322,19 +322,19 @@ namespace ZenviNia.Structure
             // The connection is cached in mIfcConnection, and the node id goes into Description.
             return mIfcConnection = new IfcStructuralPointConnection(a, new IfcVertexPoint(db, pt, ids), mID, ids) { Guid=Guid, Name = mName, Description = mID.ToString(), AppliedCondition = bnc };
         }
-        internal SAPFrame FindFrame(int zz)
+        internal SAPFrame FindFrame(int nodeID)
         {
-            // Ids with no frame and tendon frames are skipped; the first frame that matches zz is
+            // Ids with no frame and tendon frames are skipped; the first frame that matches nodeID is
             // returned.
-            foreach(int linz in mFrameIds)
+            foreach(int frameId in mFrameIds)
             {
-                SAPFrame z = Model.mData.mFrames[linz];
-                if(z == null)
+                SAPFrame frame = Model.mData.mFrames[frameId];
+                if(frame == null)
                     continue;
-                if(z is SAPTendon)
+                if(frame is SAPTendon)
                     continue;
-                if(z.hasNode(zz))
-                    return z;
+                if(frame.hasNode(nodeID))
+                    return frame;
             }
             return null;
         }
