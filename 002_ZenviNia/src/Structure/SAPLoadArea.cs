@@ -41,19 +41,19 @@ namespace ZenviNia.Structure.SAP
             double factor = mLoad * forceFactor / lengthFactor / lengthFactor;
             int dir = 0;
             string cst = Model.mData.mLoadPatterns[_CaseId].mName;
-            string scmt = "SELF";
+            string csys = "SELF";
             // Direction codes: 1 to 3 are the local axes, 4 to 6 are global X, Y and Z, and 7 to 9
             // are the projected global directions. Any direction that is not X or Y falls to the
             // third axis of each group. The replace flag is false, so loads add to existing ones.
             if (mAxisRef == AxisReference.LOCAL)
             {
-                dir = mDir == DIRECTION.X ? 1 : (mDir == DIRECTION.Y ? 2 : 3); scmt = "UNIFORM_LOCAL";
+                dir = mDir == DIRECTION.X ? 1 : (mDir == DIRECTION.Y ? 2 : 3); csys = "UNIFORM_LOCAL";
             }
             else if (mProjected)
                 dir = mDir == DIRECTION.X ? 7 : (mDir == DIRECTION.Y ? 8 : 9);
             else
                 dir = mDir == DIRECTION.X ? 4 : (mDir == DIRECTION.Y ? 5 : 6);
-            sapModel.AreaObj.SetLoadUniform(area.mName, cst, factor, dir, false, scmt, StructObj.mItemTypeObjects);
+            sapModel.AreaObj.SetLoadUniform(area.mName, cst, factor, dir, false, csys, StructObj.mItemTypeObjects);
             return true;
         }
         /// <summary>
@@ -137,17 +137,17 @@ namespace ZenviNia.Structure
             double factor = mLoad * forceFactor / lengthFactor / lengthFactor;
             int dir = 0;
             string cst = Model.mData.mLoadPatterns[_CaseId].mName;
-            string scmt = "SELF";
+            string csys = "SELF";
             if (mAxisRef == AxisReference.LOCAL)
             {
-                dir = mDir == DIRECTION.X ? 1 : (mDir == DIRECTION.Y ? 2 : 3); scmt = "UNIFORM_LOCAL";
+                dir = mDir == DIRECTION.X ? 1 : (mDir == DIRECTION.Y ? 2 : 3); csys = "UNIFORM_LOCAL";
             }
             else if (mProjected)
                 dir = mDir == DIRECTION.X ? 7 : (mDir == DIRECTION.Y ? 8 : 9);
             else
                 dir = mDir == DIRECTION.X ? 4 : (mDir == DIRECTION.Y ? 5 : 6);
             // Distribution code: 2 when mTransformLoadSystem is true, and 1 otherwise.
-            sapModel.AreaObj.SetLoadUniformToFrame(area.mName, cst, factor, dir, mTransformLoadSystem ? 2 : 1, false, scmt, StructObj.mItemTypeObjects);
+            sapModel.AreaObj.SetLoadUniformToFrame(area.mName, cst, factor, dir, mTransformLoadSystem ? 2 : 1, false, csys, StructObj.mItemTypeObjects);
             return true;
         }
     }
