@@ -40,7 +40,7 @@ namespace ZenviNia.Structure.SAP
             // kN/m² with forceFactor 1000 and lengthFactor 1000 gives 0.002.
             double factor = mLoad * forceFactor / lengthFactor / lengthFactor;
             int dir = 0;
-            string cst = Model.mData.mLoadPatterns[_CaseId].mName;
+            string patternName = Model.mData.mLoadPatterns[_CaseId].mName;
             string csys = "SELF";
             // Direction codes: 1 to 3 are the local axes, 4 to 6 are global X, Y and Z, and 7 to 9
             // are the projected global directions. Any direction that is not X or Y falls to the
@@ -53,7 +53,7 @@ namespace ZenviNia.Structure.SAP
                 dir = mDir == DIRECTION.X ? 7 : (mDir == DIRECTION.Y ? 8 : 9);
             else
                 dir = mDir == DIRECTION.X ? 4 : (mDir == DIRECTION.Y ? 5 : 6);
-            sapModel.AreaObj.SetLoadUniform(area.mName, cst, factor, dir, false, csys, StructObj.mItemTypeObjects);
+            sapModel.AreaObj.SetLoadUniform(area.mName, patternName, factor, dir, false, csys, StructObj.mItemTypeObjects);
             return true;
         }
         /// <summary>
@@ -136,7 +136,7 @@ namespace ZenviNia.Structure
                 return false;
             double factor = mLoad * forceFactor / lengthFactor / lengthFactor;
             int dir = 0;
-            string cst = Model.mData.mLoadPatterns[_CaseId].mName;
+            string patternName = Model.mData.mLoadPatterns[_CaseId].mName;
             string csys = "SELF";
             if (mAxisRef == AxisReference.LOCAL)
             {
@@ -147,7 +147,7 @@ namespace ZenviNia.Structure
             else
                 dir = mDir == DIRECTION.X ? 4 : (mDir == DIRECTION.Y ? 5 : 6);
             // Distribution code: 2 when mTransformLoadSystem is true, and 1 otherwise.
-            sapModel.AreaObj.SetLoadUniformToFrame(area.mName, cst, factor, dir, mTransformLoadSystem ? 2 : 1, false, csys, StructObj.mItemTypeObjects);
+            sapModel.AreaObj.SetLoadUniformToFrame(area.mName, patternName, factor, dir, mTransformLoadSystem ? 2 : 1, false, csys, StructObj.mItemTypeObjects);
             return true;
         }
     }
