@@ -27,7 +27,7 @@ namespace ZenviNia.GH
     {
         protected GH_Capsule mNameCapsule;
         protected GH_Capsule mSwitchCapsule = null;
-        const int xxw = 40;
+        const int switchWidth = 40;
         public override bool HasOutputGrip { get { return true; } }
         public override bool HasInputGrip { get { return false; } }
         public override bool TooltipEnabled { get { return false; } }
@@ -56,7 +56,7 @@ namespace ZenviNia.GH
 
             // The width is the text width plus 10, at least 20, plus room for the switch. For
             // example, text 50 wide gives 60 + 40 = 100.
-            float w = Math.Max(20f, min_size.Width + 10f) + xxw;
+            float w = Math.Max(20f, min_size.Width + 10f) + switchWidth;
             // The height of 20 is temporary; PrepareForRender raises it to 26 when it builds the
             // capsules.
             Bounds = new RectangleF(Pivot.X, Pivot.Y, w, 20f);
@@ -89,7 +89,7 @@ namespace ZenviNia.GH
                 RectangleF box = Bounds;
                 // Bounds still include the switch width from Layout. The name capsule takes only
                 // the part to its left.
-                float w = Bounds.Width - xxw;
+                float w = Bounds.Width - switchWidth;
                 box.Width = w;
                 box.Height = 26f;
 
@@ -101,19 +101,19 @@ namespace ZenviNia.GH
             
             if (mSwitchCapsule == null)
             {
-                RectangleF xbb = Bounds;
-                RectangleF abb = Bounds;
-                xbb.X = Bounds.Right;
-                xbb.Width = xxw;
-                xbb.Height = 26f;
+                RectangleF switchBox = Bounds;
+                RectangleF fullBounds = Bounds;
+                switchBox.X = Bounds.Right;
+                switchBox.Width = switchWidth;
+                switchBox.Height = 26f;
 
-                mSwitchCapsule = GH_Capsule.CreateCapsule(xbb, GH_Palette.Normal);
+                mSwitchCapsule = GH_Capsule.CreateCapsule(switchBox, GH_Palette.Normal);
 
                 
                 // This widens Bounds back to cover both capsules, so hit-testing and selection
                 // include the switch.
-                abb.Width = abb.Width + xxw;
-                Bounds = abb;
+                fullBounds.Width = fullBounds.Width + switchWidth;
+                Bounds = fullBounds;
                 // The output grip sits on the switch capsule at the component's grip height.
                 mSwitchCapsule.AddOutputGrip(OutputGrip.Y);
             }
