@@ -20,11 +20,11 @@ namespace ZenviNia.GH.Structure
 		/// The copy shares the same attribute object, so changes through either wrapper show in
 		/// both.
 		/// </summary>
-		public GH_AreaAtts(GH_AreaAtts ba) : base(ba.Value)
+		public GH_AreaAtts(GH_AreaAtts other) : base(other.Value)
 		{
 		}
 		
-		public GH_AreaAtts(StructAreaAtts ba) : base(ba)
+		public GH_AreaAtts(StructAreaAtts value) : base(value)
 		{
 		}
 	

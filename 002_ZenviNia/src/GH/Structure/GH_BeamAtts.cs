@@ -19,8 +19,8 @@ namespace ZenviNia.GH.Structure
     public class GH_BeamAtts : GH_Goo<StructCurveElemAtts>
     {
         public GH_BeamAtts() : base(new StructCurveElemAtts()) { }
-        public GH_BeamAtts(GH_BeamAtts ba) : base(ba.Value) { }
-        public GH_BeamAtts(StructCurveElemAtts ba) : base(ba) { }
+        public GH_BeamAtts(GH_BeamAtts other) : base(other.Value) { }
+        public GH_BeamAtts(StructCurveElemAtts value) : base(value) { }
         /// <summary>
         /// Returns a fixed label, so the preview text never reflects the attribute values.
         /// </summary>

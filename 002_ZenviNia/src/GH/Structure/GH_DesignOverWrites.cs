@@ -75,8 +75,8 @@ namespace ZenviNia.GH.Structure
 		/// <summary>
 		/// Shares the wrapped attributes object, so Duplicate does not isolate changes.
 		/// </summary>
-		public GH_SAPAreaAtts(GH_SAPAreaAtts ba) : base(ba.Value) { }
-		public GH_SAPAreaAtts(ZenviNia.Structure.Elements.StructElem.StructFiniteElemAtts ba) : base(ba) { }
+		public GH_SAPAreaAtts(GH_SAPAreaAtts other) : base(other.Value) { }
+		public GH_SAPAreaAtts(ZenviNia.Structure.Elements.StructElem.StructFiniteElemAtts value) : base(value) { }
 		public override string ToString() { return "SAP Area Attributes"; }
 		public override IGH_Goo Duplicate() { return new GH_SAPAreaAtts(this); }
 		public override bool IsValid { get { return true; } }

@@ -21,8 +21,8 @@ namespace ZenviNia.GH.Structure
         /// <summary>
         /// Duplicate goes through here and reuses the same attribute object rather than cloning it.
         /// </summary>
-        public GH_FiniteElemAtts(GH_FiniteElemAtts ba) : base(ba.Value) { }
-        public GH_FiniteElemAtts(StructFiniteElemAtts ba) : base(ba) { }
+        public GH_FiniteElemAtts(GH_FiniteElemAtts other) : base(other.Value) { }
+        public GH_FiniteElemAtts(StructFiniteElemAtts value) : base(value) { }
         /// <summary>
         /// Returns a fixed label no matter which attributes are held.
         /// </summary>

@@ -20,8 +20,8 @@ namespace ZenviNia.GH.Structure
         /// <summary>
         /// Shares the same offset object with the source wrapper rather than copying it.
         /// </summary>
-        public GH_FrameEndLengthOffsets(GH_FrameEndLengthOffsets ba) : base(ba.Value) { }
-        public GH_FrameEndLengthOffsets(SAPFrameEndLengthOffsets ba) : base(ba) { }
+        public GH_FrameEndLengthOffsets(GH_FrameEndLengthOffsets other) : base(other.Value) { }
+        public GH_FrameEndLengthOffsets(SAPFrameEndLengthOffsets value) : base(value) { }
         public override string ToString()
         {
             return Value.ToString();

@@ -21,8 +21,8 @@ namespace ZenviNia.GH.Structure
         /// The copy shares the wrapped StationsFrame, so changes made through either wrapper show
         /// in both.
         /// </summary>
-        public GH_FrameStations(GH_FrameStations ba) : base(ba.Value) { }
-        public GH_FrameStations(StationsFrame ba) : base(ba) { }
+        public GH_FrameStations(GH_FrameStations other) : base(other.Value) { }
+        public GH_FrameStations(StationsFrame value) : base(value) { }
         public override string ToString()
         {
             return Value.ToString();

@@ -24,13 +24,13 @@ namespace ZenviNia.GH.Structure
         /// Shares the same load object as the source; a change made through either wrapper shows in
         /// both.
         /// </summary>
-        public GH_ModalTimeHistoryAppliedLoading(GH_ModalTimeHistoryAppliedLoading ba)
+        public GH_ModalTimeHistoryAppliedLoading(GH_ModalTimeHistoryAppliedLoading other)
         {
-            this.Value = ba.Value;
+            this.Value = other.Value;
         }
-        public GH_ModalTimeHistoryAppliedLoading(ZenviNia.Structure.SAP.SAPResponseAnalysisAppliedLoad ba)
+        public GH_ModalTimeHistoryAppliedLoading(ZenviNia.Structure.SAP.SAPResponseAnalysisAppliedLoad value)
         {
-            this.Value = ba;
+            this.Value = value;
         }
         public override string ToString()
         {
@@ -71,13 +71,13 @@ namespace ZenviNia.GH.Structure
         /// <summary>
         /// The new wrapper shares the same overrides object as the source.
         /// </summary>
-        public GH_ModalTimeHistoryConstantDampOverrides(GH_ModalTimeHistoryConstantDampOverrides ba)
+        public GH_ModalTimeHistoryConstantDampOverrides(GH_ModalTimeHistoryConstantDampOverrides other)
         {
-            this.Value = ba.Value;
+            this.Value = other.Value;
         }
-        public GH_ModalTimeHistoryConstantDampOverrides(ZenviNia.Structure.SAP.SAPTimeHistoryDampOverrides ba)
+        public GH_ModalTimeHistoryConstantDampOverrides(ZenviNia.Structure.SAP.SAPTimeHistoryDampOverrides value)
         {
-            this.Value = ba;
+            this.Value = value;
         }
         public override string ToString()
         {
@@ -111,13 +111,13 @@ namespace ZenviNia.GH.Structure
         /// <summary>
         /// The new wrapper shares the source's interpolated data object.
         /// </summary>
-        public GH_ModalTimeHistoryInterpolatedDampingData(GH_ModalTimeHistoryInterpolatedDampingData ba)
+        public GH_ModalTimeHistoryInterpolatedDampingData(GH_ModalTimeHistoryInterpolatedDampingData other)
         {
-            this.Value = ba.Value;
+            this.Value = other.Value;
         }
-        public GH_ModalTimeHistoryInterpolatedDampingData(ZenviNia.Structure.SAP.SAPTimeHistoryInterpolatedData ba)
+        public GH_ModalTimeHistoryInterpolatedDampingData(ZenviNia.Structure.SAP.SAPTimeHistoryInterpolatedData value)
         {
-            this.Value = ba;
+            this.Value = value;
         }
         public override string ToString()
         {
@@ -150,13 +150,13 @@ namespace ZenviNia.GH.Structure
         /// <summary>
         /// The new wrapper shares the source's proportional damping object.
         /// </summary>
-        public GH_ModalTimeHistoryProportionalDampingData(GH_ModalTimeHistoryProportionalDampingData ba)
+        public GH_ModalTimeHistoryProportionalDampingData(GH_ModalTimeHistoryProportionalDampingData other)
         {
-            this.Value = ba.Value;
+            this.Value = other.Value;
         }
-        public GH_ModalTimeHistoryProportionalDampingData(ZenviNia.Structure.SAP.SAPTimeHistoryDampProportional ba)
+        public GH_ModalTimeHistoryProportionalDampingData(ZenviNia.Structure.SAP.SAPTimeHistoryDampProportional value)
         {
-            this.Value = ba;
+            this.Value = value;
         }
         public override string ToString()
         {
@@ -248,13 +248,13 @@ namespace ZenviNia.GH.Structure
         {
             this.Value = new ZenviNia.Structure.SAP.SAPTendonAtts();
         }
-        public GH_TendonAtts(GH_TendonAtts ba)
+        public GH_TendonAtts(GH_TendonAtts other)
         {
-            this.Value = ba.Value;
+            this.Value = other.Value;
         }
-        public GH_TendonAtts(ZenviNia.Structure.SAP.SAPTendonAtts ba)
+        public GH_TendonAtts(ZenviNia.Structure.SAP.SAPTendonAtts value)
         {
-            this.Value = ba;
+            this.Value = value;
         }
         public override string ToString()
         {
@@ -284,13 +284,13 @@ namespace ZenviNia.GH.Structure
         {
             this.Value = new ZenviNia.Structure.SAP.SAPCableAtts();
         }
-        public GH_CableAtts(GH_CableAtts ba)
+        public GH_CableAtts(GH_CableAtts other)
         {
-            this.Value = ba.Value;
+            this.Value = other.Value;
         }
-        public GH_CableAtts(ZenviNia.Structure.SAP.SAPCableAtts ba)
+        public GH_CableAtts(ZenviNia.Structure.SAP.SAPCableAtts value)
         {
-            this.Value = ba;
+            this.Value = value;
         }
         public override string ToString()
         {

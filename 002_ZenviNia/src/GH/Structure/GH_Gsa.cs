@@ -14,8 +14,8 @@ namespace ZenviNia.GH.Structure
 		/// <summary>
 		/// Shares the diaphragm object, so Duplicate returns an alias.
 		/// </summary>
-		public GH_Diaphragm(GH_Diaphragm ba) { Value = ba.Value; }
-		public GH_Diaphragm(ZenviNia.Structure.SAP.SAPConstraintDiaphragm ba) { Value = ba; }
+		public GH_Diaphragm(GH_Diaphragm other) { Value = other.Value; }
+		public GH_Diaphragm(ZenviNia.Structure.SAP.SAPConstraintDiaphragm value) { Value = value; }
 		public override string ToString() { return "Diaphragm: " + Value.Name; }
 		public override IGH_Goo Duplicate() { return new GH_Diaphragm(this); }
 		public override bool IsValid { get { return true; } }
@@ -29,8 +29,8 @@ namespace ZenviNia.GH.Structure
 	public class GH_UserWindLoad : GH_Goo<ZenviNia.Structure.SAP.SAPAutoWindUserLoad>
 	{
 		public GH_UserWindLoad() { Value = new ZenviNia.Structure.SAP.SAPAutoWindUserLoad(); }
-		public GH_UserWindLoad(GH_UserWindLoad ba) { Value = ba.Value; }
-		public GH_UserWindLoad(ZenviNia.Structure.SAP.SAPAutoWindUserLoad ba) { Value = ba; }
+		public GH_UserWindLoad(GH_UserWindLoad other) { Value = other.Value; }
+		public GH_UserWindLoad(ZenviNia.Structure.SAP.SAPAutoWindUserLoad value) { Value = value; }
 		public override IGH_Goo Duplicate() { return new GH_UserWindLoad(this); }
 		public override string ToString() { return Value.ToString(); }
 		public override bool IsValid { get { return true; } }

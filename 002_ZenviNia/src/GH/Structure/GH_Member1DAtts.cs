@@ -22,8 +22,8 @@ namespace ZenviNia.GH.Structure
         /// Duplicate goes through here and reuses the same attribute instance rather than cloning
         /// it.
         /// </summary>
-        public GH_Member1DAtts(GH_Member1DAtts ba) : base(ba.Value) { }
-        public GH_Member1DAtts(StructMember1dAtts ba) : base(ba) { }
+        public GH_Member1DAtts(GH_Member1DAtts other) : base(other.Value) { }
+        public GH_Member1DAtts(StructMember1dAtts value) : base(value) { }
         /// <summary>
         /// Returns a fixed label no matter which attributes are held.
         /// </summary>

@@ -22,8 +22,8 @@ namespace ZenviNia.GH.Structure
         /// Duplicate goes through here and reuses the same attribute instance rather than cloning
         /// it.
         /// </summary>
-        public GH_Member2DAtts(GH_Member2DAtts ba) : base(ba.Value) { }
-        public GH_Member2DAtts(StructMember2dAtts ba) : base(ba) { }
+        public GH_Member2DAtts(GH_Member2DAtts other) : base(other.Value) { }
+        public GH_Member2DAtts(StructMember2dAtts value) : base(value) { }
         /// <summary>
         /// Returns a fixed label no matter which attributes are held.
         /// </summary>

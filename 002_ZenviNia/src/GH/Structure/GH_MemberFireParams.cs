@@ -21,8 +21,8 @@ namespace ZenviNia.GH.Structure
         /// <summary>
         /// Duplicate goes through here and reuses the same parameter object rather than cloning it.
         /// </summary>
-        public GH_MemberFireParams(GH_MemberFireParams ba) : base(ba.Value) { }
-        public GH_MemberFireParams(MemberFireParams ba) : base(ba) { }
+        public GH_MemberFireParams(GH_MemberFireParams other) : base(other.Value) { }
+        public GH_MemberFireParams(MemberFireParams value) : base(value) { }
         /// <summary>
         /// Returns a fixed label no matter which fire parameter values are held.
         /// </summary>

@@ -21,8 +21,8 @@ namespace ZenviNia.GH.Structure
         /// <summary>
         /// Duplicate goes through here and reuses the same parameter object rather than cloning it.
         /// </summary>
-        public GH_MemberMeshParams(GH_MemberMeshParams ba) : base(ba.Value) { }
-        public GH_MemberMeshParams(MemberMeshParams ba) : base(ba) { }
+        public GH_MemberMeshParams(GH_MemberMeshParams other) : base(other.Value) { }
+        public GH_MemberMeshParams(MemberMeshParams value) : base(value) { }
         /// <summary>
         /// Returns a fixed label no matter which parameter values are held.
         /// </summary>

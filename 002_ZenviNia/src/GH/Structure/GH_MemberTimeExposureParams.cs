@@ -22,8 +22,8 @@ namespace ZenviNia.GH.Structure
         /// <summary>
         /// Duplicate goes through here and reuses the same parameter object rather than cloning it.
         /// </summary>
-        public GH_MemberTimeExposureParams(GH_MemberTimeExposureParams ba) : base(ba.Value) { }
-        public GH_MemberTimeExposureParams(MemberTimeExposureParams ba) : base(ba) { }
+        public GH_MemberTimeExposureParams(GH_MemberTimeExposureParams other) : base(other.Value) { }
+        public GH_MemberTimeExposureParams(MemberTimeExposureParams value) : base(value) { }
         /// <summary>
         /// Returns a fixed label no matter which exposure values are held.
         /// </summary>

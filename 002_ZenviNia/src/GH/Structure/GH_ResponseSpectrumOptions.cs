@@ -15,8 +15,8 @@ namespace ZenviNia.GH.Structure
         /// Holds the same options object as the source, so changes made through one wrapper show in
         /// the other.
         /// </summary>
-        public GH_ResponseSpectrumOptions(GH_ResponseSpectrumOptions ba) { Value = ba.Value; }
-        public GH_ResponseSpectrumOptions(SAP.SAPResponseSpectrumModalCombOptions ba) { Value = ba; }
+        public GH_ResponseSpectrumOptions(GH_ResponseSpectrumOptions other) { Value = other.Value; }
+        public GH_ResponseSpectrumOptions(SAP.SAPResponseSpectrumModalCombOptions value) { Value = value; }
         public override string ToString() { return "ResponseSpectrumOptions"; }
         public override IGH_Goo Duplicate() { return new GH_ResponseSpectrumOptions(this); }
         /// <summary>

@@ -17,8 +17,8 @@ namespace ZenviNia.GH.Structure
     /// share the same options instance.
     /// </summary>
     public GH_ConvertFromIfcOptions(): base(new ZenviNia.Ifc.IfcStructuralAnalysisModel.ConvertFromIfcOptions(1)) { }
-    public GH_ConvertFromIfcOptions(GH_ConvertFromIfcOptions ba) : base(ba.Value) { }
-    public GH_ConvertFromIfcOptions(ZenviNia.Ifc.IfcStructuralAnalysisModel.ConvertFromIfcOptions ba) : base(ba) { }
+    public GH_ConvertFromIfcOptions(GH_ConvertFromIfcOptions other) : base(other.Value) { }
+    public GH_ConvertFromIfcOptions(ZenviNia.Ifc.IfcStructuralAnalysisModel.ConvertFromIfcOptions value) : base(value) { }
     public override string ToString() => "IFC Convert Options";
     public override IGH_Goo Duplicate() => new GH_ConvertFromIfcOptions(this);
     public override bool IsValid => true;
@@ -31,8 +31,8 @@ namespace ZenviNia.GH.Structure
   public class GH_ConvertFromIfcClassFilter : GH_Goo<ZenviNia.Ifc.IfcStructuralAnalysisModel.ConvertFromIfcOptions.ClassFilter>
   {
     public GH_ConvertFromIfcClassFilter() : base(new ZenviNia.Ifc.IfcStructuralAnalysisModel.ConvertFromIfcOptions.ClassFilter()) { }
-    public GH_ConvertFromIfcClassFilter(GH_ConvertFromIfcClassFilter ba) : base(ba.Value) { }
-    public GH_ConvertFromIfcClassFilter(ZenviNia.Ifc.IfcStructuralAnalysisModel.ConvertFromIfcOptions.ClassFilter ba) : base(ba) { }
+    public GH_ConvertFromIfcClassFilter(GH_ConvertFromIfcClassFilter other) : base(other.Value) { }
+    public GH_ConvertFromIfcClassFilter(ZenviNia.Ifc.IfcStructuralAnalysisModel.ConvertFromIfcOptions.ClassFilter value) : base(value) { }
     public override string ToString() => "IFC Class Filter";
     public override IGH_Goo Duplicate() => new GH_ConvertFromIfcClassFilter(this);
     public override bool IsValid => true;

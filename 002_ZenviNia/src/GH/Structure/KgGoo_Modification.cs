@@ -226,8 +226,8 @@ namespace ZenviNia.GH.Structure
     public class GH_MaterialParams : GH_Goo<SAP.SapMaterialParams>
     {
         public GH_MaterialParams() { Value = new SAP.SapMaterialParams(); }
-        public GH_MaterialParams(GH_MaterialParams ba) { Value = ba.Value; }
-        public GH_MaterialParams(SAP.SapMaterialParams ba) { Value = ba; }
+        public GH_MaterialParams(GH_MaterialParams other) { Value = other.Value; }
+        public GH_MaterialParams(SAP.SapMaterialParams value) { Value = value; }
         public override string ToString()
         {
             // mSAPMaterialType must not be null, because ToString is called on it.
@@ -515,8 +515,8 @@ namespace ZenviNia.GH.Structure
     public class GH_FramePropConcreteDesignAtts : GH_Goo<ZenviNia.Structure.Design.SAPDesignConcreteElementAtts>
     {
         public GH_FramePropConcreteDesignAtts() { Value = new Design.SAPDesignConcreteElementAtts(); }
-        public GH_FramePropConcreteDesignAtts(GH_FramePropConcreteDesignAtts ba) { Value = ba.Value; }
-        public GH_FramePropConcreteDesignAtts(Design.SAPDesignConcreteElementAtts ba) { Value = ba; }
+        public GH_FramePropConcreteDesignAtts(GH_FramePropConcreteDesignAtts other) { Value = other.Value; }
+        public GH_FramePropConcreteDesignAtts(Design.SAPDesignConcreteElementAtts value) { Value = value; }
         public override string ToString()
         {
             return Resources.GH_ConcreteDesignName;
@@ -530,8 +530,8 @@ namespace ZenviNia.GH.Structure
     public class GH_StructStageOperation : GH_Goo<SAP.SAPStageOperation>
     {
         public GH_StructStageOperation() { Value = new ZenviNia.Structure.SAP.SAPStageOperation(); }
-        public GH_StructStageOperation(GH_StructStageOperation ba) { Value = ba.Value; }
-        public GH_StructStageOperation(SAP.SAPStageOperation ba) { Value = ba; }
+        public GH_StructStageOperation(GH_StructStageOperation other) { Value = other.Value; }
+        public GH_StructStageOperation(SAP.SAPStageOperation value) { Value = value; }
         public override string ToString()
         {
             // mOperationType must be set, because ToString is called on it. It is appended
@@ -549,8 +549,8 @@ namespace ZenviNia.GH.Structure
     public class GH_SAPStructStage : GH_Goo<SAP.SAPStage>
     {
         public GH_SAPStructStage() { Value = new SAP.SAPStage(); }
-        public GH_SAPStructStage(GH_SAPStructStage ba) { Value = ba.Value; }
-        public GH_SAPStructStage(SAP.SAPStage ba) { Value = ba; }
+        public GH_SAPStructStage(GH_SAPStructStage other) { Value = other.Value; }
+        public GH_SAPStructStage(SAP.SAPStage value) { Value = value; }
         public override string ToString()
         {
             // The stage ID is appended directly to the resource name.
@@ -567,8 +567,8 @@ namespace ZenviNia.GH.Structure
     public class GH_FrequencyOptions : GH_Goo<ZenviNia.Structure.SAP.SAPResponseAnalysisFrequencyData>
     {
         public GH_FrequencyOptions() { Value = new ZenviNia.Structure.SAP.SAPResponseAnalysisFrequencyData(); }
-        public GH_FrequencyOptions(GH_FrequencyOptions ba) { Value = ba.Value; }
-        public GH_FrequencyOptions(SAP.SAPResponseAnalysisFrequencyData ba) { Value = ba; }
+        public GH_FrequencyOptions(GH_FrequencyOptions other) { Value = other.Value; }
+        public GH_FrequencyOptions(SAP.SAPResponseAnalysisFrequencyData value) { Value = value; }
         public override string ToString()
         {
             return Resources.GH_FrequencyName;
@@ -587,8 +587,8 @@ namespace ZenviNia.GH.Structure
         /// The default damping is the interpolated-data subtype of SAPResponseAnalysisDamping.
         /// </summary>
         public GH_DampingData() { Value = new ZenviNia.Structure.SAP.SAPResponseAnalysisInterpolatedData(); }
-        public GH_DampingData(GH_DampingData ba) { Value = ba.Value; }
-        public GH_DampingData(SAP.SAPResponseAnalysisDamping ba) { Value = ba; }
+        public GH_DampingData(GH_DampingData other) { Value = other.Value; }
+        public GH_DampingData(SAP.SAPResponseAnalysisDamping value) { Value = value; }
         public override string ToString()
         {
             return Resources.GH_DampingName;
@@ -609,8 +609,8 @@ namespace ZenviNia.GH.Structure
     public class GH_PSDAppliedLoading : GH_Goo<ZenviNia.Structure.SAP.SAPResponseAnalysisAppliedLoad>
     {
         public GH_PSDAppliedLoading() { Value = new SAP.SAPResponseAnalysisAppliedLoad(); }
-        public GH_PSDAppliedLoading(GH_PSDAppliedLoading ba) { Value = ba.Value; }
-        public GH_PSDAppliedLoading(SAP.SAPResponseAnalysisAppliedLoad ba) { Value = ba; }
+        public GH_PSDAppliedLoading(GH_PSDAppliedLoading other) { Value = other.Value; }
+        public GH_PSDAppliedLoading(SAP.SAPResponseAnalysisAppliedLoad value) { Value = value; }
         public override string ToString()
         {
             return Resources.GH_AppliedLoadName;
@@ -630,8 +630,8 @@ namespace ZenviNia.GH.Structure
     public class GH_SteadyStateAppliedLoading : GH_Goo<ZenviNia.Structure.SAP.SAPResponseAnalysisAppliedLoad>
     {
         public GH_SteadyStateAppliedLoading() { Value = new SAP.SAPResponseAnalysisAppliedLoad(); }
-        public GH_SteadyStateAppliedLoading(GH_SteadyStateAppliedLoading ba) { Value = ba.Value; }
-        public GH_SteadyStateAppliedLoading(SAP.SAPResponseAnalysisAppliedLoad ba) { Value = ba; }
+        public GH_SteadyStateAppliedLoading(GH_SteadyStateAppliedLoading other) { Value = other.Value; }
+        public GH_SteadyStateAppliedLoading(SAP.SAPResponseAnalysisAppliedLoad value) { Value = value; }
         public override string ToString()
         {
             return "Steady State Applied Loading";
