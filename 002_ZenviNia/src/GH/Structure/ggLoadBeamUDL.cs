@@ -101,24 +101,24 @@ namespace ZenviNia.GH.Structure
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, gg.kge[39] + str.Name + gg.kge[359]);
                         return;
                     }
-                    List<StructLoad> bmqcu = pelnoVan.allocateLoadBeamUDL(str, (ZenviNia.Structure.StructLoads.StructLoadCase)lc.Value, cs ? AxisReference.LOCAL : AxisReference.GLOBAL, dir, p * val, ecc);
-                    List<GH_StructLoad> bmuqcu = new List<GH_StructLoad>(bmqcu.Count);
-                    for (int i = 0; i < bmqcu.Count; i++)
+                    List<StructLoad> loads = pelnoVan.allocateLoadBeamUDL(str, (ZenviNia.Structure.StructLoads.StructLoadCase)lc.Value, cs ? AxisReference.LOCAL : AxisReference.GLOBAL, dir, p * val, ecc);
+                    List<GH_StructLoad> ghLoads = new List<GH_StructLoad>(loads.Count);
+                    for (int i = 0; i < loads.Count; i++)
                     {
                         // Every created load ID is recorded so ClearData can remove these loads on
                         // the next solve.
-                        mExistData.Add(bmqcu[i].ID);
-                        bmuqcu.Add(new GH_StructLoad(bmqcu[i]));
+                        mExistData.Add(loads[i].ID);
+                        ghLoads.Add(new GH_StructLoad(loads[i]));
                     }
-                    DA.SetDataList(0, bmuqcu);
+                    DA.SetDataList(0, ghLoads);
                     return;
                 }
             }
             if (host is GH_StructBeam && ((GH_StructBeam)host).IsValid)
             {
-                StructLoad ldqcu = pelnoVan.allocateLoadBeamUDL(((GH_StructBeam)host).Value, (ZenviNia.Structure.StructLoads.StructLoadCase)lc.Value, cs ? AxisReference.LOCAL : AxisReference.GLOBAL, dir, p * val, ecc, "");
-                mExistData.Add(ldqcu.ID);
-                DA.SetDataList(0, new List<GH_StructLoad>() { new GH_StructLoad(ldqcu) });
+                StructLoad load = pelnoVan.allocateLoadBeamUDL(((GH_StructBeam)host).Value, (ZenviNia.Structure.StructLoads.StructLoadCase)lc.Value, cs ? AxisReference.LOCAL : AxisReference.GLOBAL, dir, p * val, ecc, "");
+                mExistData.Add(load.ID);
+                DA.SetDataList(0, new List<GH_StructLoad>() { new GH_StructLoad(load) });
                 return;
             }
             // Reached only when the host is neither a usable member list nor a valid beam.
