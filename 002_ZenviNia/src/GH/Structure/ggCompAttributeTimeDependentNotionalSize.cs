@@ -141,8 +141,7 @@ namespace ZenviNia.GH.Structure
         /// </summary>
         public override void ClearData()
         {
-            List<int> existData = mExistData;
-            pelnoVan.releaseSectionProperty(existData);
+            pelnoVan.releaseSectionProperty(mExistData);
             mExistData.Clear();
             base.ClearData();
         }

@@ -144,8 +144,7 @@ namespace ZenviNia.GH.Structure
         /// </summary>
         public override void ClearData()
         {
-            List<int> mems = mExistData;
-            pelnoVan.clearLoads(mems);
+            pelnoVan.clearLoads(mExistData);
             mExistData.Clear();
             base.ClearData();
         }

@@ -108,10 +108,8 @@ namespace ZenviNia.GH.Structure
         /// </summary>
         public override void ClearData()
         {
-            List<int> mems = mExistData;
-            // The recorded IDs go to clearLoads before the list is emptied. The list is the same
-            // object, not a copy.
-            pelnoVan.clearLoads(mems);
+            // The recorded IDs go to clearLoads before the list is emptied.
+            pelnoVan.clearLoads(mExistData);
             mExistData.Clear();
             base.ClearData();
         }

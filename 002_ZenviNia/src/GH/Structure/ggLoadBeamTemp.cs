@@ -104,8 +104,7 @@ namespace ZenviNia.GH.Structure
 		/// </summary>
 		public override void ClearData()
 		{
-			List<int> list = mExistData;
-			pelnoVan.clearLoads(list);
+			pelnoVan.clearLoads(mExistData);
 			mExistData.Clear();
 			base.ClearData();
 		}

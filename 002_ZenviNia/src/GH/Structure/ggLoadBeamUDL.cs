@@ -131,8 +131,7 @@ namespace ZenviNia.GH.Structure
         /// </summary>
         public override void ClearData()
         {
-            List<int> indss = mExistData;
-            pelnoVan.clearLoads(indss);
+            pelnoVan.clearLoads(mExistData);
             mExistData.Clear();
             base.ClearData();
         }

@@ -180,8 +180,7 @@ namespace ZenviNia.GH.Structure
         /// </summary>
         public override void ClearData()
         {
-            List<int> ids = mExistData;
-            pelnoVan.clearLoads(ids);
+            pelnoVan.clearLoads(mExistData);
             mExistData.Clear();
             base.ClearData();
         }
@@ -293,8 +292,7 @@ namespace ZenviNia.GH.Structure
         }
         public override void ClearData()
         {
-            List<int> ids = mExistData;
-            pelnoVan.clearLoads(ids);
+            pelnoVan.clearLoads(mExistData);
             mExistData.Clear();
             base.ClearData();
         }
@@ -454,8 +452,7 @@ namespace ZenviNia.GH.Structure
         /// </summary>
         public override void ClearData()
         {
-            List<int> ids = mExistData;
-            pelnoVan.releasePatternByXYZ(ids);
+            pelnoVan.releasePatternByXYZ(mExistData);
             mExistData.Clear();
             base.ClearData();
         }
