@@ -80,34 +80,34 @@ namespace ZenviNia.GH.Structure
                         {
                             // One load is created per list member, each with the same converted
                             // pressure.
-                            List<StructLoad> lla = pelnoVan.allocateLoadAreaUniform((go as GH_List).Value as StructList, loadcase.Value, bGlobal2, bOpening, axis, factor * force);
-                            List<GH_StructLoad> ahs = new List<GH_StructLoad>(lla.Count);
-                            for (int i = 0; i < lla.Count; i++)
+                            List<StructLoad> loads = pelnoVan.allocateLoadAreaUniform((go as GH_List).Value as StructList, loadcase.Value, bGlobal2, bOpening, axis, factor * force);
+                            List<GH_StructLoad> ghLoads = new List<GH_StructLoad>(loads.Count);
+                            for (int i = 0; i < loads.Count; i++)
                             {
-                                ahs.Add(new GH_StructLoad(lla[i]));
-                                mExistData.Add(lla[i].ID);
+                                ghLoads.Add(new GH_StructLoad(loads[i]));
+                                mExistData.Add(loads[i].ID);
                             }
-                            DA.SetDataList(0, ahs);
+                            DA.SetDataList(0, ghLoads);
                             return;
                         }
                         else if (go is GH_SAPAreaGoo)
                         {
                             // A single area yields exactly one load, so the output list has
                             // capacity 1.
-                            StructLoad lla = pelnoVan.allocateLoadAreaUniform((IStructFiniteElement)((GH_SAPAreaGoo)go).Value, loadcase.Value, bGlobal2, bOpening, axis, factor * force);
-                            List<GH_StructLoad> ahs = new List<GH_StructLoad>(1);
-                            ahs.Add(new GH_StructLoad(lla));
-                            mExistData.Add(lla.ID);
-                            DA.SetDataList(0, ahs);
+                            StructLoad load = pelnoVan.allocateLoadAreaUniform((IStructFiniteElement)((GH_SAPAreaGoo)go).Value, loadcase.Value, bGlobal2, bOpening, axis, factor * force);
+                            List<GH_StructLoad> ghLoads = new List<GH_StructLoad>(1);
+                            ghLoads.Add(new GH_StructLoad(load));
+                            mExistData.Add(load.ID);
+                            DA.SetDataList(0, ghLoads);
                             return;
                         }
                         else if (go is GH_StructFiniteElement)
                         {
-                            StructLoad lla = pelnoVan.allocateLoadAreaUniform(((GH_StructFiniteElement)go).Value, loadcase.Value, bGlobal2, bOpening, axis, factor * force);
-                            List<GH_StructLoad> ahs = new List<GH_StructLoad>(1);
-                            ahs.Add(new GH_StructLoad(lla));
-                            mExistData.Add(lla.ID);
-                            DA.SetDataList(0, ahs);
+                            StructLoad load = pelnoVan.allocateLoadAreaUniform(((GH_StructFiniteElement)go).Value, loadcase.Value, bGlobal2, bOpening, axis, factor * force);
+                            List<GH_StructLoad> ghLoads = new List<GH_StructLoad>(1);
+                            ghLoads.Add(new GH_StructLoad(load));
+                            mExistData.Add(load.ID);
+                            DA.SetDataList(0, ghLoads);
                             return;
                         }
                         // Only lists, areas and finite elements are accepted; other inputs produce
