@@ -79,10 +79,10 @@ namespace ZenviNia.GH.Structure
             // follow the Brep's vertex order, not a traced outline.
             if (goo is GH_Brep )
             {
-              GH_Brep bge = goo as GH_Brep;
-              if (GH_Convert.ToPlane(bge, ref plane, GH_Conversion.Both) || bge.Value.Vertices.Count != 4)
+              GH_Brep brep = goo as GH_Brep;
+              if (GH_Convert.ToPlane(brep, ref plane, GH_Conversion.Both) || brep.Value.Vertices.Count != 4)
               {
-                Brep c = bge.Value.DuplicateBrep();
+                Brep c = brep.Value.DuplicateBrep();
                 // The copy, not the input Brep, is moved into the analysis frame, so the upstream
                 // geometry is never changed.
                 c.Transform(SolviFen.SolviFen.mXformFromCAD);
@@ -199,10 +199,10 @@ namespace ZenviNia.GH.Structure
           {
             if (goo is GH_Brep)
             {
-              GH_Brep bge = goo as GH_Brep;
-              if (GH_Convert.ToPlane(bge, ref plane, GH_Conversion.Both) || bge.Value.Vertices.Count != 4)
+              GH_Brep brep = goo as GH_Brep;
+              if (GH_Convert.ToPlane(brep, ref plane, GH_Conversion.Both) || brep.Value.Vertices.Count != 4)
               {
-                Brep c = bge.Value.DuplicateBrep();
+                Brep c = brep.Value.DuplicateBrep();
                 c.Transform(SolviFen.SolviFen.mXformFromCAD);
                 plane.Transform(SolviFen.SolviFen.mXformFromCAD);
                 if (c.Vertices.Count == 4)
@@ -307,16 +307,16 @@ namespace ZenviNia.GH.Structure
           DA.GetData(1, ref secName);
           IGH_Goo goo = null;
           string material = "";
-          GH_StructMaterial bge = null;
+          GH_StructMaterial ghMaterial = null;
           StructMaterial mat = null;
           // A material input of any type other than GH_StructMaterial stops the solve with an
           // error. An empty input leaves mat null and the material name empty.
           if (DA.GetData(2, ref goo))
           {
-            bge = goo as GH_StructMaterial;
-            if (bge != null)
+            ghMaterial = goo as GH_StructMaterial;
+            if (ghMaterial != null)
             {
-              mat = bge.Value;
+              mat = ghMaterial.Value;
               if (mat != null)
                 material = mat.Name;
             }
@@ -328,8 +328,8 @@ namespace ZenviNia.GH.Structure
           }
 
           // Default section parameters are used when input 3 gives no value.
-          GH_StructPropSecParameters nip = new GH_StructPropSecParameters(new StructPropSec.Parameters());
-          DA.GetData(3, ref nip);
+          GH_StructPropSecParameters parameters = new GH_StructPropSecParameters(new StructPropSec.Parameters());
+          DA.GetData(3, ref parameters);
           DA.GetData(4, ref id);
 
           // The attempts run in a fixed order: first a profile shape, then the input's string form
@@ -338,35 +338,35 @@ namespace ZenviNia.GH.Structure
           StructBaseProperties profile = GH_StructProfileShape.convert(a);
           if (profile != null)
           {
-            StructPropSec sp = pelnoVan.allocateSection(profile, secName, mat, id, nip.Value);
+            StructPropSec sp = pelnoVan.allocateSection(profile, secName, mat, id, parameters.Value);
             if (sp != null)
             {
-              GH_StructPropSec ebge = new GH_StructPropSec(sp);
+              GH_StructPropSec ghSection = new GH_StructPropSec(sp);
               mExistData.Add(sp.ID);
-              DA.SetData(0, ebge);
+              DA.SetData(0, ghSection);
             }
             // Once a profile converts, the method returns whether or not allocation succeeded, so
             // the name-based attempts are never tried for a profile.
             return;
           }
-          StructPropSec spp = pelnoVan.allocateSection(a.ToString(), secName, mat, id, nip.Value);
+          StructPropSec spp = pelnoVan.allocateSection(a.ToString(), secName, mat, id, parameters.Value);
           if (spp != null)
           {
-            GH_StructPropSec ebge = new GH_StructPropSec(spp);
+            GH_StructPropSec ghSection = new GH_StructPropSec(spp);
             mExistData.Add(spp.ID);
-            DA.SetData(0, ebge);
+            DA.SetData(0, ghSection);
             return;
           }
           GH_String input = a as GH_String;
           if (input != null)
           {
             // This material carries only the name. All of its numeric fields are zero.
-            spp = pelnoVan.allocateSection(input.Value, secName, new SapMaterial(0, material, 0, 0, 0, 0, 0, 0), id, nip.Value);
+            spp = pelnoVan.allocateSection(input.Value, secName, new SapMaterial(0, material, 0, 0, 0, 0, 0, 0), id, parameters.Value);
             if (spp != null)
             {
-              GH_StructPropSec ebge = new GH_StructPropSec(spp);
+              GH_StructPropSec ghSection = new GH_StructPropSec(spp);
               mExistData.Add(spp.ID);
-              DA.SetData(0, ebge);
+              DA.SetData(0, ghSection);
               return;
             }
           }
