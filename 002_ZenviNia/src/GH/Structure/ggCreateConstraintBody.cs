@@ -60,11 +60,11 @@ namespace ZenviNia.GH.Structure
                 
                 // The input is cast with "as", so a value that is not a StructList reaches the
                 // allocator as null.
-                StructConstraint sbp = pelnoVan.allocateConstraintBody(sName, l.Value as StructLists.StructList, bTX, bTY, bTZ, bRX, bRY, bRZ);
+                StructConstraint constraint = pelnoVan.allocateConstraintBody(sName, l.Value as StructLists.StructList, bTX, bTY, bTZ, bRX, bRY, bRZ);
                 // Each allocated ID is recorded so ClearData can release it; an ID missing from
                 // this list would never be released.
-                mExistData.Add(sbp.ID);
-                DA.SetData(0, new GH_StructObj(sbp));
+                mExistData.Add(constraint.ID);
+                DA.SetData(0, new GH_StructObj(constraint));
             }
         }
 

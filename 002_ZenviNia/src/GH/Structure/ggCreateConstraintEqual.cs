@@ -62,11 +62,11 @@ namespace ZenviNia.GH.Structure
 
                 // A non-StructList value becomes null through the "as" cast and is passed to the
                 // allocator in that form.
-                StructConstraint sbe = pelnoVan.allocateConstraintEqual(sName, l.Value as StructLists.StructList, bTX, bTY, bTZ, bRX, bRY, bRZ);
+                StructConstraint constraint = pelnoVan.allocateConstraintEqual(sName, l.Value as StructLists.StructList, bTX, bTY, bTZ, bRX, bRY, bRZ);
                 // Track the ID so ClearData releases this constraint when the solution is
                 // recomputed.
-                mExistData.Add(sbe.ID);
-                DA.SetData(0, new GH_StructObj(sbe));
+                mExistData.Add(constraint.ID);
+                DA.SetData(0, new GH_StructObj(constraint));
             }
         }
         public override void ClearData()

@@ -60,11 +60,11 @@ namespace ZenviNia.GH.Structure
 
                 // The "as" cast yields null for a value that is not a StructList, and that null
                 // goes to the allocator.
-                StructConstraint sbp = pelnoVan.allocateConstraintLine(sName, l.Value as StructLists.StructList, bTX, bTY, bTZ, bRX, bRY, bRZ);
+                StructConstraint constraint = pelnoVan.allocateConstraintLine(sName, l.Value as StructLists.StructList, bTX, bTY, bTZ, bRX, bRY, bRZ);
                 // Every allocation is tracked here so each new solution can release the
                 // constraints of the one before it.
-                mExistData.Add(sbp.ID);
-                DA.SetData(0, new GH_StructObj(sbp));
+                mExistData.Add(constraint.ID);
+                DA.SetData(0, new GH_StructObj(constraint));
             }
         }
 

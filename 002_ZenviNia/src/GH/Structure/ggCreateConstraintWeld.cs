@@ -61,11 +61,11 @@ namespace ZenviNia.GH.Structure
                 DA.GetData(8, ref dTol);
 
                 // A non-StructList value arrives here as null through the "as" cast.
-                StructConstraint sbp = pelnoVan.allocateConstraintWeld(sName, l.Value as StructLists.StructList, bTX, bTY, bTZ, bRX, bRY, bRZ, dTol);
+                StructConstraint constraint = pelnoVan.allocateConstraintWeld(sName, l.Value as StructLists.StructList, bTX, bTY, bTZ, bRX, bRY, bRZ, dTol);
                 // The ID is recorded so that ClearData frees this weld constraint on the next
                 // solution.
-                mExistData.Add(sbp.ID);
-                DA.SetData(0, new GH_StructObj(sbp));
+                mExistData.Add(constraint.ID);
+                DA.SetData(0, new GH_StructObj(constraint));
             }
         }
         public override void ClearData()
