@@ -36,11 +36,11 @@ namespace ZenviNia.GH.Structure
 		}
 		protected override void SolveInstance(IGH_DataAccess DA)
 		{
-			IGH_Goo iel = null;
+			IGH_Goo host = null;
 			GH_LoadCase gh_lc = null;
 			if (!DA.GetData(0, ref gh_lc))
 				return;
-			if (!DA.GetData(1, ref iel))
+			if (!DA.GetData(1, ref host))
 				return;
 			// Reading the value as GH_Number means that missing strain input stops the solve
 			// before any load is made.
@@ -50,9 +50,9 @@ namespace ZenviNia.GH.Structure
 
 			// The list branch emits one load per beam; IDs and wrappers are built in the same loop
 			// so the two lists stay aligned.
-			if(iel is GH_List)
+			if(host is GH_List)
 			{
-				GH_List listItems = iel as GH_List;
+				GH_List listItems = host as GH_List;
 				StructList list = listItems.Value as StructList;
 				if (list != null)
 				{
@@ -74,9 +74,9 @@ namespace ZenviNia.GH.Structure
 					return;
 				}
 			}
-			if (iel is GH_StructBeam)
+			if (host is GH_StructBeam)
 			{
-				GH_StructBeam goo_beam = iel as GH_StructBeam;
+				GH_StructBeam goo_beam = host as GH_StructBeam;
 				if (goo_beam.IsValid)
 				{
 					StructLoads.StructLoad loadBP = pelnoVan.allocateLoadBeamStrain(goo_beam.Value, (StructLoads.StructLoadCase)gh_lc.Value, gh_num.Value);
