@@ -83,8 +83,8 @@ namespace ZenviNia.GH.Structure
                 rls.Szz = szz;
                 rls.zz = true;
             }
-            GH_ElemRelease ebg = new GH_ElemRelease(rls);
-            DA.SetData(0, ebg);             
+            GH_ElemRelease ghRelease = new GH_ElemRelease(rls);
+            DA.SetData(0, ghRelease);             
         }
         public override bool IsBakeCapable => false;
         public override Guid ComponentGuid => new Guid("85C13E60-1962-4468-871F-CD2B5B84A000");
@@ -122,9 +122,9 @@ namespace ZenviNia.GH.Structure
             DA.GetData(3, ref mxx);
             DA.GetData(4, ref myy);
             DA.GetData(5, ref mzz);
-            GH_ElemRelease ebg = new GH_ElemRelease();
-            ebg.Value = new StructElementRelease(fx,fy,fz, mxx, myy, mzz);
-            DA.SetData(0, ebg);
+            GH_ElemRelease ghRelease = new GH_ElemRelease();
+            ghRelease.Value = new StructElementRelease(fx,fy,fz, mxx, myy, mzz);
+            DA.SetData(0, ghRelease);
         }
         public override bool IsBakeCapable => false;
         public override Guid ComponentGuid => new Guid("B33E6686-4B0F-4D9E-AE97-98478FCD8BF0");
