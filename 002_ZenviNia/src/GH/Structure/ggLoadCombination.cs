@@ -65,26 +65,26 @@ namespace ZenviNia.GH.Structure
             }
             GH_String s = new GH_String();
             DA.GetData<GH_String>(4, ref s);
-            List<StructAnalysisCase> ftyps = new List<StructAnalysisCase>();
-            List<StructLoadCaseCombination> fcombsp = new List<StructLoadCaseCombination>();
-            List<double> ccq = new List<double>();
-            List<double> ccr = new List<double>();
+            List<StructAnalysisCase> analysisCases = new List<StructAnalysisCase>();
+            List<StructLoadCaseCombination> combos = new List<StructLoadCaseCombination>();
+            List<double> caseFactors = new List<double>();
+            List<double> comboFactors = new List<double>();
             // Factors are matched by position in the input list, not by position within each kind.
-            // With inputs [case, combo, case] and factors [1.2, 1.5, 0.9], ccq gets 1.2 and 0.9
-            // and ccr gets 1.5.
+            // With inputs [case, combo, case] and factors [1.2, 1.5, 0.9], caseFactors gets 1.2
+            // and 0.9 and comboFactors gets 1.5.
             for (int j = 0; j < cases.Count; j++)
             {
                 if (cases[j] is GH_LoadCaseCombo)
                 {
-                    fcombsp.Add((StructLoadCaseCombination)((GH_LoadCaseCombo)cases[j]).Value);
+                    combos.Add((StructLoadCaseCombination)((GH_LoadCaseCombo)cases[j]).Value);
                     if (j < vals.Count)
-                        ccr.Add(((vals[j])).Value);
+                        comboFactors.Add(((vals[j])).Value);
                 }
                 else if (cases[j] is GH_AnalysisCase)
                 {
-                    ftyps.Add((StructAnalysisCase)((GH_AnalysisCase)cases[j]).Value);
+                    analysisCases.Add((StructAnalysisCase)((GH_AnalysisCase)cases[j]).Value);
                     if (j < vals.Count)
-                        ccq.Add(((vals[j])).Value);
+                        caseFactors.Add(((vals[j])).Value);
                 }
                 else
                 {
@@ -94,7 +94,7 @@ namespace ZenviNia.GH.Structure
                     return;
                 }
             }
-            StructLoadCaseCombination combo = pelnoVan.allocateCaseCombination(1, nm, type, ftyps, ccq, fcombsp, ccr, s.Value);
+            StructLoadCaseCombination combo = pelnoVan.allocateCaseCombination(1, nm, type, analysisCases, caseFactors, combos, comboFactors, s.Value);
             // The ID is recorded so ClearData can release this combination when the component
             // recomputes.
             mExistData.Add(combo.ID);
