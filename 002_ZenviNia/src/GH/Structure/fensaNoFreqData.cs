@@ -51,8 +51,8 @@ namespace ZenviNia.GH.Structure
             DA.GetDataList(ggConstStrings.referencenodeDescription, referencenode);
             DA.GetDataList(ggConstStrings.skipFrequencyDescription, skipFreq);
             // Without a modal case an empty name is passed in its place.
-            GH_FrequencyOptions gop = new GH_FrequencyOptions(new SAPResponseAnalysisFrequencyData(freqStep, baseFreq, numStep, modal == null ? "" : modal.Name, oldLogic, referencenode, skipFreq));
-            DA.SetData(0, gop);
+            GH_FrequencyOptions frequencyData = new GH_FrequencyOptions(new SAPResponseAnalysisFrequencyData(freqStep, baseFreq, numStep, modal == null ? "" : modal.Name, oldLogic, referencenode, skipFreq));
+            DA.SetData(0, frequencyData);
         }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer)
         {

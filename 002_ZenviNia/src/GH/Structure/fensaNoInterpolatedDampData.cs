@@ -46,8 +46,8 @@ namespace ZenviNia.GH.Structure
             if (freq.Count != damping.Count || freq.Count != angle.Count)
                 this.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggConstStrings.DampingDataError);
             // The frequency units integer is cast without a range check.
-            GH_DampingData gop = new GH_DampingData(new SAPResponseAnalysisInterpolatedData((ZenviNia.Structure.SAP.SAPResponseAnalysisInterpolatedData.FREQUENCYUNITS)freqUnits, freq, damping, angle));
-            DA.SetData(0, gop);
+            GH_DampingData dampingData = new GH_DampingData(new SAPResponseAnalysisInterpolatedData((ZenviNia.Structure.SAP.SAPResponseAnalysisInterpolatedData.FREQUENCYUNITS)freqUnits, freq, damping, angle));
+            DA.SetData(0, dampingData);
         }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer)
         {

@@ -38,8 +38,8 @@ namespace ZenviNia.GH.Structure
             // lists and passed downstream.
             if (indices.Count != damping.Count)
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Indices and damping must be same length");
-            GH_ModalTimeHistoryConstantDampOverrides gdo = new GH_ModalTimeHistoryConstantDampOverrides(new SAPTimeHistoryDampOverrides(indices, damping));
-            DA.SetData(0, gdo);
+            GH_ModalTimeHistoryConstantDampOverrides dampOverrides = new GH_ModalTimeHistoryConstantDampOverrides(new SAPTimeHistoryDampOverrides(indices, damping));
+            DA.SetData(0, dampOverrides);
         }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer)
         {

@@ -45,8 +45,8 @@ namespace ZenviNia.GH.Structure
             // output; for example 3 rates with 2 ratios gives a flagged but non-empty result.
             if (rates.Count != damping.Count)
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Rate and damping inputs must be same length");
-            GH_ModalTimeHistoryInterpolatedDampingData idi = new GH_ModalTimeHistoryInterpolatedDampingData(new SAPTimeHistoryInterpolatedData((SAPTimeHistoryInterpolatedData.DAMPTYPE)etd, rates, damping));
-            DA.SetData(0, idi);
+            GH_ModalTimeHistoryInterpolatedDampingData dampingData = new GH_ModalTimeHistoryInterpolatedDampingData(new SAPTimeHistoryInterpolatedData((SAPTimeHistoryInterpolatedData.DAMPTYPE)etd, rates, damping));
+            DA.SetData(0, dampingData);
         }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer)
         {

@@ -50,8 +50,8 @@ namespace ZenviNia.GH.Structure
             DA.GetData(6, ref f);
             // Values are passed in the order type, ratio, t1, f1, t2, f2, f; swapping period and
             // factor arguments would compile without complaint because all are doubles.
-            GH_ModalTimeHistoryProportionalDampingData idi = new GH_ModalTimeHistoryProportionalDampingData(new SAPTimeHistoryDampProportional((SAPTimeHistoryDampProportional.PROPORTIONALDAMPTYPE)proptype,ratio,t1,f1,t2,f2,f));
-            DA.SetData(0, idi);
+            GH_ModalTimeHistoryProportionalDampingData dampingData = new GH_ModalTimeHistoryProportionalDampingData(new SAPTimeHistoryDampProportional((SAPTimeHistoryDampProportional.PROPORTIONALDAMPTYPE)proptype,ratio,t1,f1,t2,f2,f));
+            DA.SetData(0, dampingData);
         }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer)
         {
