@@ -34,10 +34,10 @@ namespace ZenviNia.GH.Structure
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            int etd = 0;
+            int dampType = 0;
             // The type integer is cast to the enum without a range check; an unconnected input
             // uses the default of 0.
-            DA.GetData(0, ref etd);
+            DA.GetData(0, ref dampType);
             List<double> rates = new List<double>(), damping = new List<double>();
             DA.GetDataList(1, rates);
             DA.GetDataList(2, damping);
@@ -45,7 +45,7 @@ namespace ZenviNia.GH.Structure
             // output; for example 3 rates with 2 ratios gives a flagged but non-empty result.
             if (rates.Count != damping.Count)
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Rate and damping inputs must be same length");
-            GH_ModalTimeHistoryInterpolatedDampingData dampingData = new GH_ModalTimeHistoryInterpolatedDampingData(new SAPTimeHistoryInterpolatedData((SAPTimeHistoryInterpolatedData.DAMPTYPE)etd, rates, damping));
+            GH_ModalTimeHistoryInterpolatedDampingData dampingData = new GH_ModalTimeHistoryInterpolatedDampingData(new SAPTimeHistoryInterpolatedData((SAPTimeHistoryInterpolatedData.DAMPTYPE)dampType, rates, damping));
             DA.SetData(0, dampingData);
         }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer)
