@@ -55,8 +55,6 @@ namespace ZenviNia.GH.Structure
             List <GH_ModalTimeHistoryAppliedLoading> oaload = new List<GH_ModalTimeHistoryAppliedLoading>();
             List<SAPResponseAnalysisAppliedLoad> load = new List<SAPResponseAnalysisAppliedLoad>();
             GH_ModalTimeHistoryConstantDampOverrides gghdo = new GH_ModalTimeHistoryConstantDampOverrides();
-            GH_ModalTimeHistoryProportionalDampingData gddd = new GH_ModalTimeHistoryProportionalDampingData();
-            GH_ModalTimeHistoryInterpolatedDampingData gddi = new GH_ModalTimeHistoryInterpolatedDampingData();
 
             string name = "";
             // With no name, nothing is created or registered and the output stays empty.
