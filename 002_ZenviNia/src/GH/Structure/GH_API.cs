@@ -367,10 +367,10 @@ namespace ZenviNia.GH.Structure
             // lets an unconnected name still reach the allocation.
             if (DA.GetData(0, ref gstr))
             {
-                GH_StructPropSecParameters cats = new GH_StructPropSecParameters(new ZenviNia.Structure.Props.StructPropSec.Parameters());
+                GH_StructPropSecParameters modifiers = new GH_StructPropSecParameters(new ZenviNia.Structure.Props.StructPropSec.Parameters());
                 // The modifiers start as default Parameters and are replaced only when input 16
                 // supplies one, so leaving it empty means default modifiers.
-                DA.GetData(16, ref cats);
+                DA.GetData(16, ref modifiers);
                 GH_StructMaterial gsm = null;
                 // The material is optional. Without a GH_StructMaterial the section is allocated
                 // with a null material.
@@ -410,7 +410,7 @@ namespace ZenviNia.GH.Structure
                 // changes the stored section without any error.
                 ZenviNia.Structure.Props.StructPropSec sps = pelnoVan.allocateGeneralSection(gstr.Value, gsm == null ? null : gsm.Value,
                     ga.Value * FL, gj.Value * FL, gw.Value * L2, giz.Value * L2, giy.Value * L2,
-                    gvy.Value * L4, gvz.Value * L4, gsz.Value * L4, gsy.Value * L3, gsze.Value * L3, gsye.Value * L3, gpmz.Value * L3, grzz.Value * FL, gryy.Value * FL, cats.Value);
+                    gvy.Value * L4, gvz.Value * L4, gsz.Value * L4, gsy.Value * L3, gsze.Value * L3, gsye.Value * L3, gpmz.Value * L3, grzz.Value * FL, gryy.Value * FL, modifiers.Value);
                 if (sps != null)
                 {
                     // The ID is recorded before output so ClearData can release it. A section
@@ -499,20 +499,20 @@ namespace ZenviNia.GH.Structure
                             return;
                         }
                     }
-                    GH_StructPropSecParameters cats = new GH_StructPropSecParameters(new ZenviNia.Structure.Props.StructPropSec.Parameters());
+                    GH_StructPropSecParameters modifiers = new GH_StructPropSecParameters(new ZenviNia.Structure.Props.StructPropSec.Parameters());
                     int intCat = 0;
                     // The design type defaults to 0 when unconnected. Its accepted values follow
                     // the order of the DesignType enum names, so reordering that enum changes what
                     // each integer means.
                     DA.GetData(3, ref intCat);
-                    DA.GetData(4, ref cats);
+                    DA.GetData(4, ref modifiers);
                     ZenviNia.Structure.Props.StructPropSec sps = null;
                     // A shape whose value is not an SAPSectDesignerShape becomes null in this list
                     // rather than being dropped, so the list count always equals the input count.
                     List<SAPSectDesignerShape> lshp = lshapes.ConvertAll(x => x.Value as SAPSectDesignerShape);
                     // With no shapes nothing is allocated and no output is set.
                     if (lshp.Count > 0)
-                        sps = pelnoVan.allocateSDSection(lshp, FriendlyName, strMaterial, intCat, cats.Value);
+                        sps = pelnoVan.allocateSDSection(lshp, FriendlyName, strMaterial, intCat, modifiers.Value);
                     if (sps != null)
                     {
                         GH_StructPropSec gsd = new GH_StructPropSec(sps);
