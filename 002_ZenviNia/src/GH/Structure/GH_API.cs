@@ -515,9 +515,9 @@ namespace ZenviNia.GH.Structure
                         sps = pelnoVan.allocateSDSection(lshp, FriendlyName, strMaterial, intCat, modifiers.Value);
                     if (sps != null)
                     {
-                        GH_StructPropSec gsd = new GH_StructPropSec(sps);
+                        GH_StructPropSec ghSection = new GH_StructPropSec(sps);
                         mExistData.Add(sps.ID);
-                        DA.SetData(0, gsd);
+                        DA.SetData(0, ghSection);
                     }
                 }
             }

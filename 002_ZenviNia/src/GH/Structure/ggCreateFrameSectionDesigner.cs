@@ -248,8 +248,8 @@ namespace ZenviNia.GH.Structure
         {
           // The name is set again after allocation so the shape carries the input name.
           sectd.Name = name;
-          GH_SectDesignerShape igh = new GH_SectDesignerShape(new SAP.SAPSectDesignerShape(sectd, 0, 0, 0));
-          DA.SetData(0, igh);
+          GH_SectDesignerShape ghShape = new GH_SectDesignerShape(new SAP.SAPSectDesignerShape(sectd, 0, 0, 0));
+          DA.SetData(0, ghShape);
         }
       }
       catch (Exception ex)
