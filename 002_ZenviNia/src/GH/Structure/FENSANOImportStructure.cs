@@ -104,9 +104,9 @@ namespace ZenviNia.GH.Structure
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, s);
                 // The model output carries only the file path in its bake options, not the
                 // extracted lists.
-                StructureAnalysisModel.BakeOptions bob = new StructureAnalysisModel.BakeOptions();
-                bob.DocumentPath = str;
-                DA.SetData(0, new GH_StructModel(new StructModelContainer(true, bob)));
+                StructureAnalysisModel.BakeOptions bakeOptions = new StructureAnalysisModel.BakeOptions();
+                bakeOptions.DocumentPath = str;
+                DA.SetData(0, new GH_StructModel(new StructModelContainer(true, bakeOptions)));
 
                 // Output indices match the registration order; index 10 is registered but never
                 // set here, and 12 is never set either.
@@ -230,9 +230,9 @@ namespace ZenviNia.GH.Structure
                 pelnoVan.extractModel(str, "", m_bRebase, lstNodes, lstBeams, lstAreas, lstMaterials, lstPropSteels, lst2DProps, lstLists, lstLoadCases, lstAnalysisCases, lstCombos, lstErrors);
                 foreach (string s in lstErrors)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, s);
-                StructureAnalysisModel.BakeOptions bob = new StructureAnalysisModel.BakeOptions();
-                bob.DocumentPath = str;
-                DA.SetData(0, new GH_StructModel(new StructModelContainer( true, bob)));
+                StructureAnalysisModel.BakeOptions bakeOptions = new StructureAnalysisModel.BakeOptions();
+                bakeOptions.DocumentPath = str;
+                DA.SetData(0, new GH_StructModel(new StructModelContainer( true, bakeOptions)));
 
                 DA.SetDataList(1, lstNodes.ConvertAll(new Converter<StructNode, GH_StructNode>(c => new GH_StructNode(c))));
                 DA.SetDataList(2, lstBeams.ConvertAll(new Converter<IStructBeam, GH_StructBeam>(x => new GH_StructBeam(x))));
