@@ -87,7 +87,7 @@ namespace ZenviNia.GH.Structure
                 IGH_Goo d1 = null, d2 = null, d3 = null, r1 = null, r2 = null, r3 = null;
                 GH_LinkPropDirParamsMultiLinear l1 = null, l2 = null, l3 = null, lr1 = null, lr2 = null, lr3 = null;
                 scale = SolviFen.SolviFen.mScaleFromCAD;
-                GH_LinkPropStiffnessOptions ggso = null;
+                GH_LinkPropStiffnessOptions stiffnessOptions = null;
                 DA.GetData(1, ref overwriteExisting);
                 // A direction input takes either a multilinear definition object or any value
                 // convertible to a boolean. A boolean only sets the flag and leaves the definition
@@ -217,8 +217,8 @@ namespace ZenviNia.GH.Structure
                 {
                     // Stiffness options replace those on the property only when the input gives
                     // data. Otherwise the allocated property keeps its own options.
-                    if (DA.GetData(16, ref ggso))
-                        pl.mStiffnessOptions = ggso.Value;
+                    if (DA.GetData(16, ref stiffnessOptions))
+                        pl.mStiffnessOptions = stiffnessOptions.Value;
                     GH_StructPropSec ps = new GH_StructPropSec(pl);
                     // The property ID is recorded in mExistData for this component.
                     mExistData.Add(pl.ID);
