@@ -26,35 +26,35 @@ namespace ZenviNia.GH.Structure
             // SolveInstance reads every input by its position, so this registration order fixes
             // the indices. Directions are 2 to 7, mass and inertia values 8 to 15, stiffness
             // options 16 and notes 17.
-            int i = pManager.AddTextParameter("Name", "N", "Section Name", GH_ParamAccess.item);
-            int op = pManager.AddBooleanParameter("OverwriteExisting", "Ow", "Overwrites existing property and updates links", 
+            int iName = pManager.AddTextParameter("Name", "N", "Section Name", GH_ParamAccess.item);
+            int iOverwrite = pManager.AddBooleanParameter("OverwriteExisting", "Ow", "Overwrites existing property and updates links", 
                 GH_ParamAccess.item, false);
-            int u = pManager.AddGenericParameter("Direction1", "U1", "MultiLinearDirProperties", GH_ParamAccess.item);
-            int v = pManager.AddGenericParameter("Direction2", "U2", "MultiLinearDirProperties", GH_ParamAccess.item);
-            int w = pManager.AddGenericParameter("Direction3", "U3", "MultiLinearDirProperties", GH_ParamAccess.item);
-            int x = pManager.AddGenericParameter("Rotational1", "Ur1", "MultiLinearDirProperties", GH_ParamAccess.item);
-            int y = pManager.AddGenericParameter("Rotational2", "Ur2", "MultiLinearDirProperties", GH_ParamAccess.item);
-            int z = pManager.AddGenericParameter("Rotational3", "Ur3", "MultiLinearDirProperties", GH_ParamAccess.item);
+            int iU1 = pManager.AddGenericParameter("Direction1", "U1", "MultiLinearDirProperties", GH_ParamAccess.item);
+            int iU2 = pManager.AddGenericParameter("Direction2", "U2", "MultiLinearDirProperties", GH_ParamAccess.item);
+            int iU3 = pManager.AddGenericParameter("Direction3", "U3", "MultiLinearDirProperties", GH_ParamAccess.item);
+            int iUr1 = pManager.AddGenericParameter("Rotational1", "Ur1", "MultiLinearDirProperties", GH_ParamAccess.item);
+            int iUr2 = pManager.AddGenericParameter("Rotational2", "Ur2", "MultiLinearDirProperties", GH_ParamAccess.item);
+            int iUr3 = pManager.AddGenericParameter("Rotational3", "Ur3", "MultiLinearDirProperties", GH_ParamAccess.item);
 
-            int ac = pManager.AddNumberParameter("Mass", "M", "Mass", GH_ParamAccess.item, 0.0);
-            int af = pManager.AddNumberParameter("Weight", "W", "Total Weight", GH_ParamAccess.item, 0.0);
-            int ag = pManager.AddNumberParameter("I11", "I11", "Mass moment of inertia 1", GH_ParamAccess.item, 0.0);
-            int ap = pManager.AddNumberParameter("I22", "I22", "Mass moment of inertia 2", GH_ParamAccess.item, 0.0);
-            int @as = pManager.AddNumberParameter("I33", "I33", "Mass moment of inertia 3", GH_ParamAccess.item, 0.0);
-            int ba = pManager.AddNumberParameter("R11", "R11", "Radius of gyration for I11", GH_ParamAccess.item, 0.0);
-            int bb = pManager.AddNumberParameter("R22", "R22", "Radius of gyration for I22", GH_ParamAccess.item, 1.0);
-            int bc = pManager.AddNumberParameter("R33", "R33", "Radius of gyration for I33", GH_ParamAccess.item, 1.0);
-            int bp = pManager.AddGenericParameter("Stiffness Options", "SO", "Stiffness Options", GH_ParamAccess.item);
+            int iMass = pManager.AddNumberParameter("Mass", "M", "Mass", GH_ParamAccess.item, 0.0);
+            int iWeight = pManager.AddNumberParameter("Weight", "W", "Total Weight", GH_ParamAccess.item, 0.0);
+            int iI11 = pManager.AddNumberParameter("I11", "I11", "Mass moment of inertia 1", GH_ParamAccess.item, 0.0);
+            int iI22 = pManager.AddNumberParameter("I22", "I22", "Mass moment of inertia 2", GH_ParamAccess.item, 0.0);
+            int iI33 = pManager.AddNumberParameter("I33", "I33", "Mass moment of inertia 3", GH_ParamAccess.item, 0.0);
+            int iR11 = pManager.AddNumberParameter("R11", "R11", "Radius of gyration for I11", GH_ParamAccess.item, 0.0);
+            int iR22 = pManager.AddNumberParameter("R22", "R22", "Radius of gyration for I22", GH_ParamAccess.item, 1.0);
+            int iR33 = pManager.AddNumberParameter("R33", "R33", "Radius of gyration for I33", GH_ParamAccess.item, 1.0);
+            int iStiffnessOptions = pManager.AddGenericParameter("Stiffness Options", "SO", "Stiffness Options", GH_ParamAccess.item);
             // Every input except Name is optional, so Name is the only one that can stop the
             // solve.
-            pManager[op].Optional = pManager[u].Optional = pManager[v].Optional = pManager[w].Optional = pManager[x].Optional = 
-                pManager[y].Optional = pManager[z].Optional = pManager[ac].Optional = pManager[af].Optional = 
-                pManager[ag].Optional = pManager[ap].Optional = pManager[@as].Optional = pManager[ba].Optional = 
-                pManager[bb].Optional = pManager[bc].Optional = pManager[bp].Optional = true;
+            pManager[iOverwrite].Optional = pManager[iU1].Optional = pManager[iU2].Optional = pManager[iU3].Optional = pManager[iUr1].Optional = 
+                pManager[iUr2].Optional = pManager[iUr3].Optional = pManager[iMass].Optional = pManager[iWeight].Optional = 
+                pManager[iI11].Optional = pManager[iI22].Optional = pManager[iI33].Optional = pManager[iR11].Optional = 
+                pManager[iR22].Optional = pManager[iR33].Optional = pManager[iStiffnessOptions].Optional = true;
             // Notes is registered after the chained optional list, which puts it at index 17,
             // after Stiffness Options at 16.
-            int nt = pManager.AddTextParameter("Notes", "NT", "Notes", GH_ParamAccess.item, "");
-            pManager[nt].Optional = true;
+            int iNotes = pManager.AddTextParameter("Notes", "NT", "Notes", GH_ParamAccess.item, "");
+            pManager[iNotes].Optional = true;
         }
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
