@@ -55,9 +55,9 @@ internal class DocumentSolutionMonitor
         CurrentDocumentId = doc.RuntimeID;
         doc.SolutionStart += DocumentSolutionStart;
         doc.SolutionEnd += DocumentSolutionEnd;
-        GH_GGBakeStructure bgs = GH_GGBakeStructure.activeComponent;
-        if (bgs != null)
-            pelnoVan.UpdateTag = bgs.maintainUniqueIds;
+        GH_GGBakeStructure bakeComponent = GH_GGBakeStructure.activeComponent;
+        if (bakeComponent != null)
+            pelnoVan.UpdateTag = bakeComponent.maintainUniqueIds;
         // The holder is cleared after its tag is taken, so it is consumed at most once.
         GH_GGBakeStructure.activeComponent = null;
         // When running headless, scales come from the document's stored settings, and only if
