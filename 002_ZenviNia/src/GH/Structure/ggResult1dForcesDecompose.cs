@@ -64,15 +64,15 @@ namespace ZenviNia.GH.Structure
 			GH_Path basePosPath=DA.ParameterTargetPath(4);
 			// Positions and step types both get one branch per entry of mPos. The same index reads
 			// mStepTypes, so it must have at least as many entries as mPos.
-			for (int struti=0; struti<result.mPos.Count; struti++)
+			for (int memberIndex=0; memberIndex<result.mPos.Count; memberIndex++)
             {
-				List < Grasshopper.Kernel.Types.GH_Number > strLocs = result.mPos[struti].ConvertAll(x => new Grasshopper.Kernel.Types.GH_Number(x));
-				List<Grasshopper.Kernel.Types.GH_String> strSteps = result.mStepTypes[struti].ConvertAll(x => new Grasshopper.Kernel.Types.GH_String(x));
+				List < Grasshopper.Kernel.Types.GH_Number > strLocs = result.mPos[memberIndex].ConvertAll(x => new Grasshopper.Kernel.Types.GH_Number(x));
+				List<Grasshopper.Kernel.Types.GH_String> strSteps = result.mStepTypes[memberIndex].ConvertAll(x => new Grasshopper.Kernel.Types.GH_String(x));
 
 				// Each branch is the target path with the member index appended, e.g. base {0} and
 				// member 2 give {0;2}. The same path is used for both trees, so position and step
 				// type branches line up.
-				Grasshopper.Kernel.Data.GH_Path path = basePosPath.AppendElement(struti);
+				Grasshopper.Kernel.Data.GH_Path path = basePosPath.AppendElement(memberIndex);
 				treePos.AppendRange(strLocs, path);
 				treeSteps.AppendRange(strSteps, path);
 
