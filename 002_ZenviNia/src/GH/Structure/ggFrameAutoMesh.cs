@@ -27,16 +27,16 @@ namespace ZenviNia.GH.Structure
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager) { pManager.AddGenericParameter("FrameAutoMesh", "FrameAutoMesh", "Class defining how frames automatically subdivide when meshing", GH_ParamAccess.item); }
         protected override void SolveInstance(IGH_DataAccess DA) {
-            bool mpl = true, mll = true;
-            DA.GetData(0, ref mpl);
-            DA.GetData(1, ref mll);
+            bool atPoints = true, atLines = true;
+            DA.GetData(0, ref atPoints);
+            DA.GetData(1, ref atLines);
             int min = 3;
             DA.GetData(2, ref min);
             double max = 0; DA.GetData(3, ref max);
             // Max is a length drawn in CAD units, so it is scaled into analysis units. Min is an
             // object count and is passed through unscaled.
             double scale = SolviFen.SolviFen.mScaleFromCAD;
-            DA.SetData(0, new GH_AutoMesh(new SAPFrame.AutoMesh(mpl, mll, min, max * scale)));
+            DA.SetData(0, new GH_AutoMesh(new SAPFrame.AutoMesh(atPoints, atLines, min, max * scale)));
         }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer) { return base.Write(writer); }
         public override Guid ComponentGuid { get { return new Guid("9BEBCC6D-55A2-4FF8-8812-ED6A2096C94B"); } }
