@@ -67,8 +67,8 @@ namespace ZenviNia.GH.Structure
 
                     // Only the element size is scaled; the cookie flag and the division switches
                     // pass through unchanged.
-                    SAPMeshOptions ss1 = SAPMeshOptions.CookieCutLines(guides,cookie,elementSize*SolviFen.SolviFen.mScaleFromCAD, divObjects, divAreas, divEdges, divIntersect);
-                    DA.SetData(0, new GH_SAPMeshOptions(ss1));
+                    SAPMeshOptions meshOptions = SAPMeshOptions.CookieCutLines(guides,cookie,elementSize*SolviFen.SolviFen.mScaleFromCAD, divObjects, divAreas, divEdges, divIntersect);
+                    DA.SetData(0, new GH_SAPMeshOptions(meshOptions));
                 }
             }
         }

@@ -71,8 +71,8 @@ namespace ZenviNia.GH.Structure
 
                 // Both lengths are multiplied by mScaleFromCAD to move them from canvas units to
                 // analysis units; for example 0.5 with a factor of 1000 becomes 500.
-                SAPMeshOptions ss1 = SAPMeshOptions.MaxArea(objects, elementSize * SolviFen.SolviFen.mScaleFromCAD, rampSize*SolviFen.SolviFen.mScaleFromCAD, divObjects, divAreas, divEdges, divIntersect);
-                DA.SetData(0, new GH_SAPMeshOptions(ss1));
+                SAPMeshOptions meshOptions = SAPMeshOptions.MaxArea(objects, elementSize * SolviFen.SolviFen.mScaleFromCAD, rampSize*SolviFen.SolviFen.mScaleFromCAD, divObjects, divAreas, divEdges, divIntersect);
+                DA.SetData(0, new GH_SAPMeshOptions(meshOptions));
             }
         }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer)

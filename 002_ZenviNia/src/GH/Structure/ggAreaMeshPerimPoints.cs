@@ -69,8 +69,8 @@ namespace ZenviNia.GH.Structure
 
                 // Only the mesh size is scaled from canvas units; a size of 2 with a factor of
                 // 1000 is passed as 2000.
-                SAPMeshOptions ss1 = SAPMeshOptions.PerimeterPoints(guides, useUV, split, maxDistance*SolviFen.SolviFen.mScaleFromCAD, divObjects, divAreas, divEdges, divIntersect);
-                DA.SetData(0, new GH_SAPMeshOptions(ss1));
+                SAPMeshOptions meshOptions = SAPMeshOptions.PerimeterPoints(guides, useUV, split, maxDistance*SolviFen.SolviFen.mScaleFromCAD, divObjects, divAreas, divEdges, divIntersect);
+                DA.SetData(0, new GH_SAPMeshOptions(meshOptions));
             }
         }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer)
@@ -116,8 +116,8 @@ namespace ZenviNia.GH.Structure
 
                     // The mesh size is fixed at 0 and all four division switches are off, whatever
                     // the canvas holds.
-                    SAPMeshOptions ss1 = SAPMeshOptions.PerimeterPoints(lst, useUV, split,0,false,false,false,false);
-                    DA.SetData(0, new GH_SAPMeshOptions(ss1));
+                    SAPMeshOptions meshOptions = SAPMeshOptions.PerimeterPoints(lst, useUV, split,0,false,false,false,false);
+                    DA.SetData(0, new GH_SAPMeshOptions(meshOptions));
                 }
             }
         }
