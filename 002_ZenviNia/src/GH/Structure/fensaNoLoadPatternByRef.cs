@@ -42,12 +42,12 @@ namespace ZenviNia.GH.Structure
             if (DA.GetData(0, ref text))
             {
                 SAPLoadPattern.LOADTYPE type = SAPLoadPattern.LOADTYPE.OTHER;
-                int texti = 0;
-                if (DA.GetData(1, ref texti))
+                int typeIndex = 0;
+                if (DA.GetData(1, ref typeIndex))
                 {
                     // A cast from int to an enum never throws, so an out-of-range integer passes
                     // through as an undefined LOADTYPE value instead of falling back to OTHER.
-                    try { type = (SAPLoadPattern.LOADTYPE)texti; }
+                    try { type = (SAPLoadPattern.LOADTYPE)typeIndex; }
                     catch (Exception) { }
                 }
                 // If the SF input is missing the multiplier stays 0, so no self weight is applied.
