@@ -306,13 +306,13 @@ namespace ZenviNia.GH.Structure
             GH_PropSecMod secMod = new GH_PropSecMod();
             if (DA.GetData(7, ref secMod))
                 a.mPropertyModifier = secMod.Value;
-            int is0 = 0;
+            int designIndex = 0;
             SAPElem.DESIGNPROCEDURE designSpec = SAPElem.DESIGNPROCEDURE.Default;
-            if (DA.GetData(8, ref is0))
+            if (DA.GetData(8, ref designIndex))
             {
                 try
                 {
-                    designSpec = (SAPElem.DESIGNPROCEDURE)is0;
+                    designSpec = (SAPElem.DESIGNPROCEDURE)designIndex;
                     a.mDesignProcedure = designSpec;
                 }
                 catch (Exception) { }
