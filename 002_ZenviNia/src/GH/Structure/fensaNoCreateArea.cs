@@ -62,20 +62,20 @@ namespace ZenviNia.GH.Structure
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             Mesh mesh = null;
-            List<GH_Struct2dProp> gHM = new List<GH_Struct2dProp>();
-            if (DA.GetDataList(0, gHM))
+            List<GH_Struct2dProp> properties = new List<GH_Struct2dProp>();
+            if (DA.GetDataList(0, properties))
             {
-                List<int> mats = new List<int>(gHM.Count);
+                List<int> mats = new List<int>(properties.Count);
                 // An empty property list stops the solve before any mesh is read, and so does any
                 // null entry further down. Both cases report the same message.
-                if (gHM.Count < 1)
+                if (properties.Count < 1)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Property required");
                     return;
                 }
-                for(int i = 0; i < gHM.Count; ++i)
+                for(int i = 0; i < properties.Count; ++i)
                 {
-                    StructObj o = gHM[i].Value;
+                    StructObj o = properties[i].Value;
                     if (o == null)
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Property required");
@@ -83,7 +83,7 @@ namespace ZenviNia.GH.Structure
                     }
                     // The property IDs are kept in input order and passed to mesh generation as
                     // the material list.
-                    mats.Add(gHM[i].Value.ID);
+                    mats.Add(properties[i].Value.ID);
                 }
                 // The input indices advance in registration order: mesh, grid direction, max size,
                 // then index. Reordering the registrations would shift these reads.
