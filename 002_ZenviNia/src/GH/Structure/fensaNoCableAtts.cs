@@ -68,18 +68,18 @@ namespace ZenviNia.GH.Structure
                 DA.GetData(2, ref iNumSeg);
                 DA.GetData(3, ref dWeight);
                 DA.GetData(4, ref dLoad);
-                Units.Force length = Units.Force.kN;
+                Units.Force forceUnit = Units.Force.kN;
                 DA.GetData(5, ref iGridPlaneType);
                 try
                 {
-                    length = (Units.Force)iGridPlaneType;
+                    forceUnit = (Units.Force)iGridPlaneType;
                 }
                 catch (Exception)
                 {
                 }
                 // The factor is 1 for newtons. For example, with kN getForceUnitFactor returns
                 // 0.001, and a tension of 5 is divided by it and stored as 5000.
-                double dLengthUnitFactor = length== Units.Force.N ? 1 : Units.getForceUnitFactor(length);
+                double dForceUnitFactor = forceUnit== Units.Force.N ? 1 : Units.getForceUnitFactor(forceUnit);
 
                 bool frame = true,  deform = false;
 
@@ -95,13 +95,13 @@ namespace ZenviNia.GH.Structure
                 // Tension types are divided by the force unit factor. Sag and length types are
                 // converted from model units with mScaleFromCAD.
                 if (ct == SAPCableType.TensionI || ct == SAPCableType.TensionJ || ct == SAPCableType.HorizontalTension)
-                    dval = dReq / dLengthUnitFactor;
+                    dval = dReq / dForceUnitFactor;
                 else if (ct == SAPCableType.LowVertSag || ct == SAPCableType.MaxVertSag || ct == SAPCableType.UndeformedLen)
                     dval = dReq * ZenviNia.SolviFen.SolviFen.mScaleFromCAD;
 
                 // Weight and added load are divided by the factor, like
                 // tension.
-                ZenviNia.Structure.SAP.SAPCableAtts att = new SAPCableAtts(ct, dval, iNumSeg, dWeight/dLengthUnitFactor, dLoad / dLengthUnitFactor, frame, deform, iLoad, iLoadSub, dTol);
+                ZenviNia.Structure.SAP.SAPCableAtts att = new SAPCableAtts(ct, dval, iNumSeg, dWeight/dForceUnitFactor, dLoad / dForceUnitFactor, frame, deform, iLoad, iLoadSub, dTol);
                 DA.SetData(0, new GH.Structure.GH_CableAtts(att));
             }
         }
