@@ -49,17 +49,17 @@ namespace ZenviNia.GH.Structure
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            int iGridPlaneType = 0;
+            int iEnumValue = 0;
             // If there is no cable type nothing is output. The same variable is reused below for
             // the force unit index.
-            if (DA.GetData(0, ref iGridPlaneType))
+            if (DA.GetData(0, ref iEnumValue))
             {
                 SAPCableType ct = SAPCableType.TensionI;
                 try
                 {
                     // An integer-to-enum cast never throws, so out-of-range values pass through
                     // unchanged; the catch never runs.
-                    ct = (SAPCableType)iGridPlaneType;
+                    ct = (SAPCableType)iEnumValue;
                 }
                 catch (Exception) { }
                 double dReq = 0, dWeight = 0, dLoad = 0, dTol = 0;
@@ -69,10 +69,10 @@ namespace ZenviNia.GH.Structure
                 DA.GetData(3, ref dWeight);
                 DA.GetData(4, ref dLoad);
                 Units.Force forceUnit = Units.Force.kN;
-                DA.GetData(5, ref iGridPlaneType);
+                DA.GetData(5, ref iEnumValue);
                 try
                 {
-                    forceUnit = (Units.Force)iGridPlaneType;
+                    forceUnit = (Units.Force)iEnumValue;
                 }
                 catch (Exception)
                 {
