@@ -67,9 +67,9 @@ namespace ZenviNia.GH.Structure
             // A cast from int to an enum never throws, so an out-of-range index passes through
             // unchanged rather than reverting to kN.
             try { unit = (Units.Force)iunit; } catch (Exception) { }
-            // Enum value 0 is treated as a factor of 1, and forces are divided by the factor; with
-            // a factor of 4.448, an input of 100 becomes about 22.5.
-            double factor = ((int)unit == 0 ? 1 : Units.getForceUnitFactor(unit));
+            // Newtons (Units.Force.N) are treated as a factor of 1, and forces are divided by the
+            // factor; with a factor of 4.448, an input of 100 becomes about 22.5.
+            double factor = (unit == Units.Force.N ? 1 : Units.getForceUnitFactor(unit));
             int nst = 0, dst = 0;
             double ast = 0;
             DA.GetData(6, ref nst);
