@@ -51,7 +51,7 @@ namespace ZenviNia.GH.Structure
             // Factors are optional; when fewer factors than cases are given, the trailing cases
             // get no factor at all.
             bool valsSpecified = DA.GetDataList(2, vals);
-            StructLoadCaseCombination.Type type = 0;
+            StructLoadCaseCombination.Type type = StructLoadCaseCombination.Type.LinearAdditive;
             int ind = 0;
             if (DA.GetData(3, ref ind))
             {
