@@ -98,7 +98,7 @@ namespace ZenviNia.GH.Structure
             {
                 // The mesh is duplicated before transforming so the bounding box query leaves the
                 // wrapped mesh unchanged.
-                Rhino.Geometry.GeometryBase gb = Value.DuplicateMesh() as Mesh;
+                Rhino.Geometry.GeometryBase gb = Value.DuplicateMesh();
                 gb.Transform(xform);
                 return gb.GetBoundingBox(false);
             }

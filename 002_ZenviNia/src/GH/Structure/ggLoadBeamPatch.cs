@@ -119,7 +119,7 @@ namespace ZenviNia.GH.Structure
 					// Load IDs are stored so ClearData can remove these loads before the next
 					// solve creates new ones.
 					mExistData.AddRange(gh.ConvertAll(new Converter<StructLoads.StructLoad, int>(delegate (StructLoads.StructLoad a) { return a.ID; })));
-					DA.SetDataList(0, (IEnumerable<object>)gh.ConvertAll(new Converter<StructLoads.StructLoad, GH_StructLoad>(delegate (StructLoads.StructLoad a) { return new GH_StructLoad(a); })));
+					DA.SetDataList(0, gh.ConvertAll(new Converter<StructLoads.StructLoad, GH_StructLoad>(delegate (StructLoads.StructLoad a) { return new GH_StructLoad(a); })));
 					return;
 				}
 			}

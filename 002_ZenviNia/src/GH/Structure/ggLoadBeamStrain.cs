@@ -70,7 +70,7 @@ namespace ZenviNia.GH.Structure
 						mExistData.Add(loads[i].ID);
 						gh.Add(new GH_StructLoad(loads[i]));
 					}
-					DA.SetDataList(0, (IEnumerable<object>)gh);
+					DA.SetDataList(0, gh);
 					return;
 				}
 			}

@@ -80,7 +80,7 @@ namespace ZenviNia.GH.Structure
 					}
 					List<StructLoads.StructLoad> loads = pelnoVan.allocateLoadBeamThermal(list, (StructLoads.StructLoadCase)gh_lc.Value, type, value);
 					mExistData.AddRange(loads.ConvertAll(new Converter<StructLoads.StructLoad, int>(delegate (StructLoads.StructLoad a) { return a.ID; })));
-					DA.SetDataList(0, (IEnumerable<object>)loads.ConvertAll(new Converter<StructLoads.StructLoad, GH_StructLoad>(delegate (StructLoads.StructLoad a) { return new GH_StructLoad(a); })));
+					DA.SetDataList(0, loads.ConvertAll(new Converter<StructLoads.StructLoad, GH_StructLoad>(delegate (StructLoads.StructLoad a) { return new GH_StructLoad(a); })));
 					return;
 				}
 			}
