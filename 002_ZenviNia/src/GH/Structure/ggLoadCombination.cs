@@ -78,13 +78,13 @@ namespace ZenviNia.GH.Structure
                 {
                     combos.Add((StructLoadCaseCombination)((GH_LoadCaseCombo)cases[j]).Value);
                     if (j < vals.Count)
-                        comboFactors.Add(((vals[j])).Value);
+                        comboFactors.Add(vals[j].Value);
                 }
                 else if (cases[j] is GH_AnalysisCase)
                 {
                     analysisCases.Add((StructAnalysisCase)((GH_AnalysisCase)cases[j]).Value);
                     if (j < vals.Count)
-                        caseFactors.Add(((vals[j])).Value);
+                        caseFactors.Add(vals[j].Value);
                 }
                 else
                 {
