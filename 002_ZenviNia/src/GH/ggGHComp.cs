@@ -135,7 +135,6 @@ namespace ZenviNia.GH
         /// </summary>
         public static void SelectSSI(GH_Document doc)
         {
-            List<GH_Component> lComponents = new List<GH_Component>();
             foreach (var x in doc.Objects)
             {
                 GH_Component c = x as GH_Component;
@@ -158,7 +157,6 @@ namespace ZenviNia.GH
         public static void enableSSI(GH_Document doc, bool enable)
         {
             ggGHAssembly.Instance.documentWatcher.SequencingEnabled = enable;
-            List<GH_Component> lComponents = new List<GH_Component>();
             if (enable)
             {
                 foreach (var x in doc.Objects)
@@ -197,7 +195,6 @@ namespace ZenviNia.GH
         /// </summary>
         public static void previewStatusSSI(GH_Document doc, bool hidden)
         {
-            List<GH_Component> lComponents = new List<GH_Component>();
             foreach (var x in doc.Objects)
             {
                 GH_Component c = x as GH_Component;
