@@ -47,16 +47,16 @@ namespace ZenviNia.GH.Structure
             if (!DA.GetData(0, ref sec))
                 return;
             Point3d converted = new Point3d();
-            IGH_Goo ji = null;
-            if (!DA.GetData(1, ref ji))
+            IGH_Goo II = null;
+            if (!DA.GetData(1, ref II))
                 return;
-            if (!GH_Convert.ToCurve(ji, ref c, GH_Conversion.Both))
+            if (!GH_Convert.ToCurve(II, ref c, GH_Conversion.Both))
             {
-                if (ji is GH_Integer)
-                    start = (ji as GH_Integer).Value;
-                else if (ji is GH_StructNode)
-                    start = (ji as GH_StructNode).Value.ID;
-                else if (GH_Convert.ToPoint3d(ji, ref converted, GH_Conversion.Both))
+                if (II is GH_Integer)
+                    start = (II as GH_Integer).Value;
+                else if (II is GH_StructNode)
+                    start = (II as GH_StructNode).Value.ID;
+                else if (GH_Convert.ToPoint3d(II, ref converted, GH_Conversion.Both))
                     pt = converted;
                 else
                     return;
