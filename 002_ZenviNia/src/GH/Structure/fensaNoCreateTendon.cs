@@ -147,10 +147,10 @@ namespace ZenviNia.GH.Structure
             // With no attributes connected the default GH_TendonAtts is copied; the fresh global
             // id keeps each solve's tendon distinct.
             DA.GetData(6, ref ghAtts);
-            SAPTendonAtts aa = new SAPTendonAtts(ghAtts.Value);
-            aa.mGlobalID = getGuid();
+            SAPTendonAtts atts = new SAPTendonAtts(ghAtts.Value);
+            atts.mGlobalID = getGuid();
 
-            GH_StructBeam x = new GH_StructBeam(pelnoVan.allocateTendon(layoutPts, aa, sec.Value.ID, start, end, pt, final, c, reference, offsetPt, factor));
+            GH_StructBeam x = new GH_StructBeam(pelnoVan.allocateTendon(layoutPts, atts, sec.Value.ID, start, end, pt, final, c, reference, offsetPt, factor));
             if (!x.IsValid)
                 return;
 
