@@ -37,11 +37,11 @@ namespace ZenviNia.GH.Structure
             m_old_options = new List<GH_SAPDiaphragmConstraintAxis>();
             foreach (GH_SAPDiaphragmConstraintAxis option in PersistentData)
                 m_old_options.Add(option);
-            GH_DocumentObject.Menu_AppendCustomItem(item.DropDown, uiAxis, new GH_MenuCustomControl.KeyDownEventHandler(Menu_LoftOptionsKeyDown), true, 150, true);
-            item.DropDownClosed += new EventHandler(Menu_LoftOptionsClosed);
+            GH_DocumentObject.Menu_AppendCustomItem(item.DropDown, uiAxis, new GH_MenuCustomControl.KeyDownEventHandler(Menu_OptionsKeyDown), true, 150, true);
+            item.DropDownClosed += new EventHandler(Menu_OptionsClosed);
             return item;
         }
-        protected void Menu_LoftOptionsClosed(object sender, EventArgs e) { m_old_options.Clear(); }
+        protected void Menu_OptionsClosed(object sender, EventArgs e) { m_old_options.Clear(); }
         /// <summary>
         /// Picking several values interactively is not supported, so the plural prompt always
         /// cancels.
@@ -53,7 +53,7 @@ namespace ZenviNia.GH.Structure
             value = new GH_SAPDiaphragmConstraintAxis();
             return GH_GetterResult.success;
         }
-        protected void Menu_LoftOptionsKeyDown(GH_MenuCustomControl sender, System.Windows.Forms.KeyEventArgs e)
+        protected void Menu_OptionsKeyDown(GH_MenuCustomControl sender, System.Windows.Forms.KeyEventArgs e)
         {
             switch (e.KeyCode)
             {
@@ -107,18 +107,18 @@ namespace ZenviNia.GH.Structure
             m_old_options = new List<GH_SAPAreaFace>();
             foreach (GH_SAPAreaFace option in PersistentData)
                 m_old_options.Add(option);
-            GH_DocumentObject.Menu_AppendCustomItem(item.DropDown, uiFace, new GH_MenuCustomControl.KeyDownEventHandler(Menu_LoftOptionsKeyDown), true, 150, true);
-            item.DropDownClosed += new EventHandler(Menu_LoftOptionsClosed);
+            GH_DocumentObject.Menu_AppendCustomItem(item.DropDown, uiFace, new GH_MenuCustomControl.KeyDownEventHandler(Menu_OptionsKeyDown), true, 150, true);
+            item.DropDownClosed += new EventHandler(Menu_OptionsClosed);
             return item;
         }
-        protected void Menu_LoftOptionsClosed(object sender, EventArgs e) { m_old_options.Clear(); }
+        protected void Menu_OptionsClosed(object sender, EventArgs e) { m_old_options.Clear(); }
         protected override GH_GetterResult Prompt_Plural(ref List<GH_SAPAreaFace> values) { return GH_GetterResult.cancel; }
         protected override GH_GetterResult Prompt_Singular(ref GH_SAPAreaFace value)
         {
             value = new GH_SAPAreaFace();
             return GH_GetterResult.success;
         }
-        protected void Menu_LoftOptionsKeyDown(GH_MenuCustomControl sender, System.Windows.Forms.KeyEventArgs e)
+        protected void Menu_OptionsKeyDown(GH_MenuCustomControl sender, System.Windows.Forms.KeyEventArgs e)
         {
             switch (e.KeyCode)
             {

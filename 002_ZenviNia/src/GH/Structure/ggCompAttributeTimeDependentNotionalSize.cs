@@ -174,16 +174,16 @@ namespace ZenviNia.GH.Structure
             m_old_options = new List<GH_SAPAutoSelectType>();
             foreach (var item2 in this.PersistentData)
                 m_old_options.Add(item2);
-            Grasshopper.Kernel.GH_DocumentObject.Menu_AppendCustomItem(item.DropDown, ui, new GH_MenuCustomControl.KeyDownEventHandler(Menu_LoftOptionsKeyDown), true, 150, true);
+            Grasshopper.Kernel.GH_DocumentObject.Menu_AppendCustomItem(item.DropDown, ui, new GH_MenuCustomControl.KeyDownEventHandler(Menu_OptionsKeyDown), true, 150, true);
 
-            item.DropDownClosed += new EventHandler(Menu_LoftOptionsClosed);
+            item.DropDownClosed += new EventHandler(Menu_OptionsClosed);
             return item;
         }
         /// <summary>
         /// Runs after the key handler when the drop-down closes, so the snapshot is no longer
         /// needed and is emptied.
         /// </summary>
-        protected void Menu_LoftOptionsClosed(object sender, EventArgs e) { m_old_options.Clear(); }
+        protected void Menu_OptionsClosed(object sender, EventArgs e) { m_old_options.Clear(); }
         /// <summary>
         /// Picking several values is not supported, so the prompt is always cancelled.
         /// </summary>
@@ -193,7 +193,7 @@ namespace ZenviNia.GH.Structure
             value = new GH_SAPAutoSelectType();
             return GH_GetterResult.accept;
         }
-        protected void Menu_LoftOptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
+        protected void Menu_OptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
         {
             switch (e.KeyCode)
             {

@@ -49,13 +49,13 @@ namespace ZenviNia.GH.Structure
             foreach (GH_StdSteel gr in PersistentData)
                 m_old_options.Add(gr);
 
-            GH_DocumentObject.Menu_AppendCustomItem(tsi.DropDown, c, new GH_MenuCustomControl.KeyDownEventHandler(this.Menu_LoftOptionsKeyDown), true, 150, true);
+            GH_DocumentObject.Menu_AppendCustomItem(tsi.DropDown, c, new GH_MenuCustomControl.KeyDownEventHandler(this.Menu_OptionsKeyDown), true, 150, true);
             // The snapshot is cleared once the drop-down closes, so a later Escape without
             // reopening restores nothing.
-            tsi.DropDownClosed += Menu_LoftOptionsClosed;
+            tsi.DropDownClosed += Menu_OptionsClosed;
             return tsi;
         }
-        protected void Menu_LoftOptionsClosed(object sender, EventArgs e)
+        protected void Menu_OptionsClosed(object sender, EventArgs e)
         {
             m_old_options.Clear();
         }
@@ -74,7 +74,7 @@ namespace ZenviNia.GH.Structure
             value = new GH_StdSteel();
             return GH_GetterResult.success;
         }
-        protected void Menu_LoftOptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
+        protected void Menu_OptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
         {
             switch (e.KeyCode)
             {
@@ -128,11 +128,11 @@ namespace ZenviNia.GH.Structure
             foreach (GH_StdRebar gr in PersistentData)
                 m_old_options.Add(gr);
 
-            GH_DocumentObject.Menu_AppendCustomItem(tsi.DropDown, c, new GH_MenuCustomControl.KeyDownEventHandler(this.Menu_LoftOptionsKeyDown), true, 150, true);
-            tsi.DropDownClosed += Menu_LoftOptionsClosed;
+            GH_DocumentObject.Menu_AppendCustomItem(tsi.DropDown, c, new GH_MenuCustomControl.KeyDownEventHandler(this.Menu_OptionsKeyDown), true, 150, true);
+            tsi.DropDownClosed += Menu_OptionsClosed;
             return tsi;
         }
-        protected void Menu_LoftOptionsClosed(object sender, EventArgs e)
+        protected void Menu_OptionsClosed(object sender, EventArgs e)
         {
             m_old_options.Clear();
         }
@@ -148,7 +148,7 @@ namespace ZenviNia.GH.Structure
             value = new GH_StdRebar();
             return GH_GetterResult.success;
         }
-        protected void Menu_LoftOptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
+        protected void Menu_OptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
         {
             switch (e.KeyCode)
             {
@@ -196,11 +196,11 @@ namespace ZenviNia.GH.Structure
             foreach (GH_StdTendon gr in PersistentData)
                 m_old_options.Add(gr);
 
-            GH_DocumentObject.Menu_AppendCustomItem(tsi.DropDown, c, new GH_MenuCustomControl.KeyDownEventHandler(this.Menu_LoftOptionsKeyDown), true, 150, true);
-            tsi.DropDownClosed += Menu_LoftOptionsClosed;
+            GH_DocumentObject.Menu_AppendCustomItem(tsi.DropDown, c, new GH_MenuCustomControl.KeyDownEventHandler(this.Menu_OptionsKeyDown), true, 150, true);
+            tsi.DropDownClosed += Menu_OptionsClosed;
             return tsi;
         }
-        protected void Menu_LoftOptionsClosed(object sender, EventArgs e)
+        protected void Menu_OptionsClosed(object sender, EventArgs e)
         {
             m_old_options.Clear();
         }
@@ -216,7 +216,7 @@ namespace ZenviNia.GH.Structure
         {
             return GH_GetterResult.success;
         }
-        protected void Menu_LoftOptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
+        protected void Menu_OptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
         {
             switch (e.KeyCode)
             {
@@ -265,11 +265,11 @@ namespace ZenviNia.GH.Structure
             foreach (GH_StdConcrete gr in PersistentData)
                 m_old_options.Add(gr);
 
-            GH_DocumentObject.Menu_AppendCustomItem(tsi.DropDown, c, new GH_MenuCustomControl.KeyDownEventHandler(this.Menu_LoftOptionsKeyDown), true, 150, true);
-            tsi.DropDownClosed += Menu_LoftOptionsClosed;
+            GH_DocumentObject.Menu_AppendCustomItem(tsi.DropDown, c, new GH_MenuCustomControl.KeyDownEventHandler(this.Menu_OptionsKeyDown), true, 150, true);
+            tsi.DropDownClosed += Menu_OptionsClosed;
             return tsi;
         }
-        protected void Menu_LoftOptionsClosed(object sender, EventArgs e)
+        protected void Menu_OptionsClosed(object sender, EventArgs e)
         {
             m_old_options.Clear();
         }
@@ -282,7 +282,7 @@ namespace ZenviNia.GH.Structure
             value = new GH_StdConcrete();
             return GH_GetterResult.success;
         }
-        protected void Menu_LoftOptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
+        protected void Menu_OptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
         {
             switch (e.KeyCode)
             {

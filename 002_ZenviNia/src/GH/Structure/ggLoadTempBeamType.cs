@@ -45,11 +45,11 @@ namespace ZenviNia.GH.Structure
 			m_old_options = new List<GH_LoadTempBeamType>();
 			foreach (var shape in PersistentData)
 				m_old_options.Add(shape);
-			Menu_AppendCustomItem(item.DropDown, options, Menu_LoftOptionsKeyDown, true, 150, true);
-			item.DropDownClosed += Menu_LoftOptionsClosed;
+			Menu_AppendCustomItem(item.DropDown, options, Menu_OptionsKeyDown, true, 150, true);
+			item.DropDownClosed += Menu_OptionsClosed;
 			return item;
 		}
-		protected void Menu_LoftOptionsClosed(object sender, EventArgs e)
+		protected void Menu_OptionsClosed(object sender, EventArgs e)
 		{
 			m_old_options.Clear();
 		}
@@ -69,7 +69,7 @@ namespace ZenviNia.GH.Structure
 			value = new GH_LoadTempBeamType();
 			return GH_GetterResult.cancel;
 		}
-		protected void Menu_LoftOptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
+		protected void Menu_OptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
 		{
 			switch (e.KeyCode)
 			{

@@ -42,13 +42,13 @@ namespace ZenviNia.GH.Structure
             m_old_options = new List<GH_ElemRelease>();
             foreach (GH_ElemRelease release in PersistentData)
                 m_old_options.Add(release.DuplicateElemRelease());
-            GH_DocumentObject.Menu_AppendCustomItem(itemSingle.DropDown, ui, Menu_LoftOptionsKeyDown, true, 150, true);
+            GH_DocumentObject.Menu_AppendCustomItem(itemSingle.DropDown, ui, Menu_OptionsKeyDown, true, 150, true);
 
-            itemSingle.DropDownClosed += Menu_LoftOptionsClosed;
+            itemSingle.DropDownClosed += Menu_OptionsClosed;
             return itemSingle;
         }
 
-        protected void Menu_LoftOptionsClosed(object sender, EventArgs e)
+        protected void Menu_OptionsClosed(object sender, EventArgs e)
         {
             m_old_options.Clear();
         }
@@ -65,7 +65,7 @@ namespace ZenviNia.GH.Structure
             value = new GH_ElemRelease();
             return GH_GetterResult.cancel;
         }
-        protected void Menu_LoftOptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
+        protected void Menu_OptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
         {
             switch (e.KeyCode)
             {

@@ -47,15 +47,15 @@ namespace ZenviNia.GH.Structure
             m_old_options = new List<GH_NodeRestraint>();
             foreach (GH_NodeRestraint bl in PersistentData)
                 m_old_options.Add(bl.DuplicateNodeRestraint());
-            GH_DocumentObject.Menu_AppendCustomItem(itemSingle.DropDown, ui, Menu_LoftOptionsKeyDown, true, 150, true);
+            GH_DocumentObject.Menu_AppendCustomItem(itemSingle.DropDown, ui, Menu_OptionsKeyDown, true, 150, true);
 
             // Closing the drop-down discards the snapshot, so a restore is only possible while the
             // menu is open.
-            itemSingle.DropDownClosed += Menu_LoftOptionsClosed;
+            itemSingle.DropDownClosed += Menu_OptionsClosed;
             return itemSingle;
         }
 
-        protected void Menu_LoftOptionsClosed(object sender, EventArgs e)
+        protected void Menu_OptionsClosed(object sender, EventArgs e)
         {
             m_old_options.Clear();
         }
@@ -71,7 +71,7 @@ namespace ZenviNia.GH.Structure
             value = new GH_NodeRestraint();
             return GH_GetterResult.cancel;
         }
-        protected void Menu_LoftOptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
+        protected void Menu_OptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
         {
             switch (e.KeyCode)
             {

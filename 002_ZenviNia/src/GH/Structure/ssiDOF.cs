@@ -45,14 +45,14 @@ namespace ZenviNia.GH.Structure
             foreach (GH_DOF rho in this.PersistentData)
                 m_old_options.Add(rho);
 
-            Grasshopper.Kernel.GH_DocumentObject.Menu_AppendCustomItem((ToolStrip)item.DropDown, (Control)ui,Menu_LoftOptionsKeyDown, true, 150, true);
+            Grasshopper.Kernel.GH_DocumentObject.Menu_AppendCustomItem((ToolStrip)item.DropDown, (Control)ui,Menu_OptionsKeyDown, true, 150, true);
             // Closing the dropdown drops the snapshot, so it only lives while the menu is open.
-            item.DropDownClosed += Menu_LoftOptionsClosed;
+            item.DropDownClosed += Menu_OptionsClosed;
 
             return item;
         }
 
-        protected void Menu_LoftOptionsClosed(object sender, EventArgs e)
+        protected void Menu_OptionsClosed(object sender, EventArgs e)
         {
             this.m_old_options.Clear();
         }
@@ -72,7 +72,7 @@ namespace ZenviNia.GH.Structure
             return GH_GetterResult.accept;
         }
 
-        protected void Menu_LoftOptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
+        protected void Menu_OptionsKeyDown(GH_MenuCustomControl sender, KeyEventArgs e)
         {
             switch (e.KeyCode)
             {
