@@ -287,11 +287,11 @@ namespace ZenviNia.GH.Structure
 					DA.GetData(5, ref mx);
 					DA.GetData(6, ref my);
 					DA.GetData(7, ref mz);
-					bool mx2 = false, intermediate = false;
+					bool max = false, intermediate = false;
 					// The Max flag is read before the option object is created, because it is
 					// passed to the constructor.
-					DA.GetData(8, ref mx2);
-					Results1DOption opt = new Results1DOption(mx2);
+					DA.GetData(8, ref max);
+					Results1DOption opt = new Results1DOption(max);
 					// The intermediate flag is set on the option after construction, so it is
 					// applied on top of whatever the constructor set up.
 					DA.GetData(9, ref intermediate);
