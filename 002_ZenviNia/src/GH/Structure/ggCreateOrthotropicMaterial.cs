@@ -51,7 +51,7 @@ namespace ZenviNia.GH.Structure
             GH_String modelType = null;
             GH_Vector e=null, n=null;
             GH_Number gh_mass=null;
-            GH_Vector gt=null;
+            GH_Vector thermal=null;
             GH_Vector g = null;
             GH_Colour col = new GH_Colour(Color.Empty);
             // Model Type has no default, so without it nothing is produced and no material is
@@ -62,7 +62,7 @@ namespace ZenviNia.GH.Structure
                 DA.GetData(count++, ref e);
                 DA.GetData(count++, ref n);
                 DA.GetData(count++, ref gh_mass);
-                DA.GetData(count++, ref gt);
+                DA.GetData(count++, ref thermal);
                 // This computed vector is the default, and it is kept only if input 5 supplies
                 // nothing. With the defaults E = 2.05E+11 and nu = 0.30, G = 2.05E+11 / 2.6 ≈
                 // 7.885E+10 per axis.
@@ -79,7 +79,7 @@ namespace ZenviNia.GH.Structure
                     v.Z = e.Value.Z / (2 * (1 + n.Value.Z));
                 DA.GetData(count++, ref col);
                 // The first argument of SapMaterialOrtho is passed as 0 for every material.
-                SapMaterialOrtho mp = new SapMaterialOrtho(0, modelType.Value, e.Value.X, e.Value.Y, e.Value.Z, n.Value.X, n.Value.Y, n.Value.Z, gh_mass.Value, gt.Value.X, gt.Value.Y, gt.Value.Z,
+                SapMaterialOrtho mp = new SapMaterialOrtho(0, modelType.Value, e.Value.X, e.Value.Y, e.Value.Z, n.Value.X, n.Value.Y, n.Value.Z, gh_mass.Value, thermal.Value.X, thermal.Value.Y, thermal.Value.Z,
                     v.X, v.Y, v.Z) { Color = col.Value };
                 // The handle is stored so that ClearData can release it on the next recompute.
                 mExistData.Add(pelnoVan.allocateMaterial(mp, false));
