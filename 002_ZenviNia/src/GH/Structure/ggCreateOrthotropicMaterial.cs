@@ -42,7 +42,7 @@ namespace ZenviNia.GH.Structure
         public override void ClearData()
         {
             for (int i = 0; i < mExistData.Count; i++)
-                pelnoVan.releaseMaterial((int)mExistData[i]);
+                pelnoVan.releaseMaterial(mExistData[i]);
             mExistData.Clear();
             base.ClearData();
         }
