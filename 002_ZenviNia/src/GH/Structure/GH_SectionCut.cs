@@ -166,13 +166,13 @@ namespace ZenviNia.GH.Structure
         {
             if (typeof(T).IsAssignableFrom(typeof(GH_Plane)))
             {
-                object ptr = (object)(new GH_Plane(mPlane));
+                object ptr = new GH_Plane(mPlane);
                 target = (T)ptr;
                 return true;
             }
             if (typeof(T).IsAssignableFrom(typeof(Rhino.Geometry.Plane)))
             {
-                object ptr = (object)(new Plane(mPlane));
+                object ptr = new Plane(mPlane);
                 target = (T)ptr;
                 return true;
             }

@@ -58,7 +58,7 @@ namespace ZenviNia.GH.Structure
             }
             if (typeof(T).IsAssignableFrom(Grasshopper.Kernel.GH_TypeLib.t_int))
             {
-                object ptr = (int)Value.ID;
+                object ptr = Value.ID;
                 target = (T)ptr;
                 return true;
             }
