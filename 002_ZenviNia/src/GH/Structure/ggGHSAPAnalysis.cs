@@ -116,13 +116,13 @@ namespace ZenviNia.GH.Structure
 
                 // The integer inputs are cast to their enums without range checks, so values
                 // outside the table reach the load case unchanged.
-                SAPLoadCaseStagedConstruction link = new SAPLoadCaseStagedConstruction(name, (SAPGeometricNonLinearity)iGeomNonLin, initialValues, seqValues, targets, unloading, mass, stages, (SAPLoadCaseStagedConstruction.ResultsSaved)iResults, design);
-                GH_AnalysisCaseNL x = new GH_AnalysisCaseNL(link);
+                SAPLoadCaseStagedConstruction loadCase = new SAPLoadCaseStagedConstruction(name, (SAPGeometricNonLinearity)iGeomNonLin, initialValues, seqValues, targets, unloading, mass, stages, (SAPLoadCaseStagedConstruction.ResultsSaved)iResults, design);
+                GH_AnalysisCaseNL x = new GH_AnalysisCaseNL(loadCase);
                 DA.SetData(0, x);
-                pelnoVan.allocateAnalysisCase(link);
+                pelnoVan.allocateAnalysisCase(loadCase);
                 // Each allocated case ID is kept so that ClearData can release it before the next
                 // solve. Skipping this would leave stale cases allocated across recomputes.
-                mExistData.Add(link.ID);
+                mExistData.Add(loadCase.ID);
             }
         }
         public override Guid ComponentGuid { get { return new Guid("{167a2dcc-885b-11e9-bc42-526af7764f64}"); } }
