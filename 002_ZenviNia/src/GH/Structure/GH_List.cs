@@ -23,11 +23,11 @@ namespace ZenviNia.GH.Structure
         /// Any list already held is released by ID before a new one is allocated, so reassigning
         /// does not keep the old allocation alive.
         /// </summary>
-        internal void setList(string name, int cat, List<int> dat, List<int> dat2, List<int> dat3, SAPListOptions r, System.Drawing.Color c)
+        internal void setList(string name, int loID, List<int> nodes, List<int> frames, List<int> areas, SAPListOptions options, System.Drawing.Color colour)
         {
             if (Value != null)
                 pelnoVan.releaseList(Value.ID);
-            Value = pelnoVan.allocateList(cat, name, dat, dat2, dat3, r, c);
+            Value = pelnoVan.allocateList(loID, name, nodes, frames, areas, options, colour);
         }
 
         public override string ToString()
