@@ -28,13 +28,13 @@ internal class DocumentSolutionMonitor
     /// never carried from one solution into the next.
     /// </summary>
     internal IfcProduct.GeometryCache SolutionGeometryCache = null;
-    public void RhinoDocumentChanged(object a, Rhino.DocumentEventArgs b)
+    public void RhinoDocumentChanged(object sender, Rhino.DocumentEventArgs e)
     {
-        ZenviNia.SolviFen.SolviFen.setScales(b.Document);
+        ZenviNia.SolviFen.SolviFen.setScales(e.Document);
     }
-    public void RhinoDocumentOpened(object a, Rhino.DocumentOpenEventArgs b)
+    public void RhinoDocumentOpened(object sender, Rhino.DocumentOpenEventArgs e)
     {
-        ZenviNia.SolviFen.SolviFen.setScales(b.Document);
+        ZenviNia.SolviFen.SolviFen.setScales(e.Document);
     }
 
     /// <summary>
@@ -91,15 +91,15 @@ internal class DocumentSolutionMonitor
     }
 
     bool mReservedFlag = false;
-    public void DocumentSolutionStart(object a, GH_SolutionEventArgs b)
+    public void DocumentSolutionStart(object sender, GH_SolutionEventArgs e)
     {
         SolutionGeometryCache = null;
         if (!SolutionStarted)
-            MarkSolutionStarted(b.Document);
+            MarkSolutionStarted(e.Document);
         // The database has to follow whichever document is solving, even if the canvas switch was
         // never seen.
-        if (b.Document.RuntimeID != CurrentDocumentId)
-            changedDoc(b.Document);
+        if (e.Document.RuntimeID != CurrentDocumentId)
+            changedDoc(e.Document);
         if (!SequencingEnabled)
             return;
 
@@ -114,7 +114,7 @@ internal class DocumentSolutionMonitor
         List<ggGHComp> docGG = new List<ggGHComp>();
         List<ggGHComp> solveComps = new List<ggGHComp>();
         List<ggGHComp> dataFindGG = new List<ggGHComp>();
-        foreach (IGH_DocumentObject o in b.Document.Objects)
+        foreach (IGH_DocumentObject o in e.Document.Objects)
         {
             if (o is GH_Component cmp && !cmp.Locked)
             {
@@ -160,7 +160,7 @@ internal class DocumentSolutionMonitor
         }
         if (!hasSolveRoot)
             return;
-        ggGHSettingsDocObject.EnsureSettings(b.Document);
+        ggGHSettingsDocObject.EnsureSettings(e.Document);
         foreach (GH_Component cmp in docGG)
         {
             if (!cmp.Locked)
@@ -203,7 +203,7 @@ internal class DocumentSolutionMonitor
             }
         }
     }
-    public void DocumentSolutionEnd(object a, GH_SolutionEventArgs b)
+    public void DocumentSolutionEnd(object sender, GH_SolutionEventArgs e)
     {
         SolutionGeometryCache = new IfcProduct.GeometryCache();
         // A delay of zero schedules the next stage as soon as the current solve ends.
@@ -225,7 +225,7 @@ internal class DocumentSolutionMonitor
             }
             if (unlock)
             {
-                b.Document.ScheduleSolution(delay, ExpireNextStage);
+                e.Document.ScheduleSolution(delay, ExpireNextStage);
                 // Returning here keeps the later groups locked until the import stage has run.
                 return;
             }
@@ -237,25 +237,25 @@ internal class DocumentSolutionMonitor
         {
             foreach (GH_Component cmp in FirstSolveComponents)
                 cmp.Locked = false;
-            b.Document.ScheduleSolution(delay, ExpireNextStage);
+            e.Document.ScheduleSolution(delay, ExpireNextStage);
         }
         else if (OtherComponents.Count > 0)
         {
             foreach (GH_Component cmp in OtherComponents)
                 cmp.Locked = false;
-            b.Document.ScheduleSolution(delay, ExpireNextStage);
+            e.Document.ScheduleSolution(delay, ExpireNextStage);
         }
         else if (StagedComponents.Count > 0)
         {
             foreach (GH_Component cmp in StagedComponents)
                 cmp.Locked = false;
-            b.Document.ScheduleSolution(delay, ExpireNextStage);
+            e.Document.ScheduleSolution(delay, ExpireNextStage);
         }
         else if (SolveComponents.Count > 0)
         {
             foreach (GH_Component cmp in SolveComponents)
                 cmp.Locked = false;
-            b.Document.ScheduleSolution(delay, ExpireNextStage);
+            e.Document.ScheduleSolution(delay, ExpireNextStage);
         }
         else
             Sequencing = false;
@@ -330,13 +330,13 @@ internal class DocumentSolutionMonitor
     /// <summary>
     /// A null document, or the one already current, leaves the database unchanged.
     /// </summary>
-    internal void changedDoc(GH_Document a)
+    internal void changedDoc(GH_Document doc)
     {
-        if (a != null)
+        if (doc != null)
         {
-            if (a.RuntimeID != CurrentDocumentId)
+            if (doc.RuntimeID != CurrentDocumentId)
             {
-                CurrentDocumentId = a.RuntimeID;
+                CurrentDocumentId = doc.RuntimeID;
                 pelnoVan.changeDatabase(CurrentDocumentId);
             }
         }
