@@ -82,7 +82,7 @@ namespace ZenviNia.GH.Structure
         /// <summary>
         /// Morphing is ignored; the same unchanged instance is returned.
         /// </summary>
-        public override IGH_GeometricGoo Morph(SpaceMorph a)
+        public override IGH_GeometricGoo Morph(SpaceMorph xmorph)
         {
             return this;
         }
@@ -90,9 +90,9 @@ namespace ZenviNia.GH.Structure
         /// <summary>
         /// Returns null, so transforming the geometry does not produce a moved area.
         /// </summary>
-        public override IGH_GeometricGoo Transform(Transform a) { return null; }
+        public override IGH_GeometricGoo Transform(Transform xform) { return null; }
         public override bool LoadGeometry() { return false; }
-        public override bool LoadGeometry(RhinoDoc a) { return false; }
+        public override bool LoadGeometry(RhinoDoc doc) { return false; }
         public override BoundingBox Boundingbox
         {
             get
@@ -138,24 +138,24 @@ namespace ZenviNia.GH.Structure
             }
         }
         
-        public override bool CastFrom(object a) { return false; }
+        public override bool CastFrom(object source) { return false; }
         /// <summary>
         /// Hands out duplicates, so whoever receives the Brep cannot change the shared preview
         /// geometry. Without a Brep, no cast succeeds.
         /// </summary>
-        public override bool CastTo<T>(ref T a)
+        public override bool CastTo<T>(ref T target)
         {
             if (typeof(T).IsAssignableFrom(GH_TypeLib.t_gh_brep) && mBrep != null)
             {
-                a = (T)(object)(new Grasshopper.Kernel.Types.GH_Brep(mBrep.DuplicateBrep()));
+                target = (T)(object)(new Grasshopper.Kernel.Types.GH_Brep(mBrep.DuplicateBrep()));
                 return true;
             }
             else if (typeof(T).IsAssignableFrom(GH_TypeLib.t_rc_brep) && mBrep != null)
             {
-                a = (T)(object)mBrep.DuplicateBrep();
+                target = (T)(object)mBrep.DuplicateBrep();
                 return true;
             }
-            a = default(T);
+            target = default(T);
             return false;
         }
 
@@ -168,7 +168,7 @@ namespace ZenviNia.GH.Structure
                 return this.Value != null;
             }
         }
-        public bool WriteData(GH_IO.Serialization.GH_IWriter a)
+        public bool WriteData(GH_IO.Serialization.GH_IWriter writer)
         {
             return true;
         }
@@ -176,14 +176,14 @@ namespace ZenviNia.GH.Structure
         /// Bakes the scaled Brep with the attributes given. Without a Brep, it returns false and an
         /// empty Guid.
         /// </summary>
-        public bool BakeGeometry(RhinoDoc a, ObjectAttributes b, out Guid c)
+        public bool BakeGeometry(RhinoDoc doc, ObjectAttributes att, out Guid obj_guid)
         {
             if (mBrep != null)
             {
-                c = a.Objects.AddBrep(mBrep, b);
+                obj_guid = doc.Objects.AddBrep(mBrep, att);
                 return true;
             }
-            else c = Guid.Empty;
+            else obj_guid = Guid.Empty;
             return false;
         }
 
