@@ -203,17 +203,17 @@ namespace ZenviNia.GH.Structure
         }
         public BoundingBox ClippingBox { get { return Boundingbox; } }
 
-        void IGH_PreviewData.DrawViewportMeshes(GH_PreviewMeshArgs a)
+        void IGH_PreviewData.DrawViewportMeshes(GH_PreviewMeshArgs args)
         {
             // False-colour drawing uses the mesh's vertex colours, which is how the intensity is
             // shown in the preview.
             if(Value != null)
-                a.Pipeline.DrawMeshFalseColors(Value);
+                args.Pipeline.DrawMeshFalseColors(Value);
         }
-        void IGH_PreviewData.DrawViewportWires(GH_PreviewWireArgs a)
+        void IGH_PreviewData.DrawViewportWires(GH_PreviewWireArgs args)
         {
             if (Value != null)
-                a.Pipeline.DrawMeshWires(Value, a.Color, a.Thickness);
+                args.Pipeline.DrawMeshWires(Value, args.Color, args.Thickness);
         }
         public override string ToString()
         {

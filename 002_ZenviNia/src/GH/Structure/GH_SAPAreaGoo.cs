@@ -199,15 +199,15 @@ namespace ZenviNia.GH.Structure
             }
         }
 
-        void IGH_PreviewData.DrawViewportMeshes(GH_PreviewMeshArgs a)
+        void IGH_PreviewData.DrawViewportMeshes(GH_PreviewMeshArgs args)
         {
             if (mBrep != null)
-                a.Pipeline.DrawBrepShaded(mBrep, a.Material);
+                args.Pipeline.DrawBrepShaded(mBrep, args.Material);
         }
-        void IGH_PreviewData.DrawViewportWires(GH_PreviewWireArgs a)
+        void IGH_PreviewData.DrawViewportWires(GH_PreviewWireArgs args)
         {
             if (mBrep != null)
-                a.Pipeline.DrawBrepWires(mBrep, a.Color, a.Thickness);
+                args.Pipeline.DrawBrepWires(mBrep, args.Color, args.Thickness);
         }
         public override string ToString()
         {

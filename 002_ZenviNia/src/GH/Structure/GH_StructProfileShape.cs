@@ -152,18 +152,18 @@ namespace ZenviNia.GH.Structure
     public override string ToString() => this.Value != null ? this.Value.ToString() : "";
     #region IGH_GeometryPreview
     BoundingBox IGH_PreviewData.ClippingBox => this.Boundingbox;
-    void IGH_PreviewData.DrawViewportMeshes(GH_PreviewMeshArgs a)
+    void IGH_PreviewData.DrawViewportMeshes(GH_PreviewMeshArgs args)
     {
       if (mMesh != null)
-				a.Pipeline.DrawMeshShaded(mMesh, a.Material);
+				args.Pipeline.DrawMeshShaded(mMesh, args.Material);
     }
-    void IGH_PreviewData.DrawViewportWires(GH_PreviewWireArgs a)
+    void IGH_PreviewData.DrawViewportWires(GH_PreviewWireArgs args)
     {
       // Draws face edges when a face exists, otherwise the outline curve.
       if (mBrep != null)
-        a.Pipeline.DrawBrepWires(mBrep, a.Color);
+        args.Pipeline.DrawBrepWires(mBrep, args.Color);
       else if (mCurve != null)
-        a.Pipeline.DrawCurve(mCurve, a.Color);
+        args.Pipeline.DrawCurve(mCurve, args.Color);
     }
     #endregion
 
