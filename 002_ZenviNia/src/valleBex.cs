@@ -306,16 +306,16 @@ namespace ZenviNia
 
         /// <summary>
         /// Only names that start with '.' are treated as relative and resolved against the
-        /// directory of pdb, or pdb itself when it has no extension.
+        /// directory of basePath, or basePath itself when it has no extension.
         /// </summary>
-        static internal string expandFilename(string filename, string pdb)
+        static internal string expandFilename(string filename, string basePath)
         {
             if (string.IsNullOrEmpty(filename))
                 return "";
             else if (filename[0] != '.')
                 return filename;
-            string ext = Path.HasExtension(pdb) ? Path.GetDirectoryName(pdb) : pdb;
-            return Path.GetFullPath(Path.Combine(ext, filename));
+            string baseDirectory = Path.HasExtension(basePath) ? Path.GetDirectoryName(basePath) : basePath;
+            return Path.GetFullPath(Path.Combine(baseDirectory, filename));
         }
 
         /// <summary>
