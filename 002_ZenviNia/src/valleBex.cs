@@ -337,10 +337,10 @@ namespace ZenviNia
             if (i < 0)
                 return Color.Empty;
             int b = i / 65536;
-            int g = i % 65536;
-            int t = g / 256;
-            int r = g % 256;
-            return Color.FromArgb(r, t, b);
+            int remainder = i % 65536;
+            int g = remainder / 256;
+            int r = remainder % 256;
+            return Color.FromArgb(r, g, b);
         }
         public static string colorString(Color color)
         {
