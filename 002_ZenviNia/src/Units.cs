@@ -178,7 +178,7 @@ namespace ZenviNia
             if (string.Compare(@"cm", strU, true) == 0)
                 dFactor = 0.01;
             if (string.Compare(@"ft", strU, true) == 0)
-                dFactor = 0.3048;
+                dFactor = FeetToMetre;
             // Only the abbreviation "in" is recognised here, not "inch".
             if (string.Compare(@"in", strU, true) == 0)
                 dFactor = 0.0254;
