@@ -172,20 +172,19 @@ namespace ZenviNia
         {
             string strUnitNoSpace = strUnit.Trim();
             double dFactor = 1;
-            string strU = strUnitNoSpace;
-            if (string.Compare(@"mm", strU, true) == 0)
+            if (string.Compare(@"mm", strUnitNoSpace, true) == 0)
                 dFactor = 0.001;
-            if (string.Compare(@"cm", strU, true) == 0)
+            if (string.Compare(@"cm", strUnitNoSpace, true) == 0)
                 dFactor = 0.01;
-            if (string.Compare(@"ft", strU, true) == 0)
+            if (string.Compare(@"ft", strUnitNoSpace, true) == 0)
                 dFactor = FeetToMetre;
             // Only the abbreviation "in" is recognised here, not "inch".
-            if (string.Compare(@"in", strU, true) == 0)
+            if (string.Compare(@"in", strUnitNoSpace, true) == 0)
                 dFactor = 0.0254;
             // Unknown non-empty names keep the factor 1 and print a notice. An empty name returns
             // 1 without any notice.
-            if (dFactor == 1 && string.Compare("", strU, true) != 0)
-                valleBex.printMessage("Assuming" + strU + " is in meters");
+            if (dFactor == 1 && string.Compare("", strUnitNoSpace, true) != 0)
+                valleBex.printMessage("Assuming" + strUnitNoSpace + " is in meters");
             return dFactor;
         }
         public enum Acceleration { ms2, cms2, mms2, fts2, ins2, g, pg, mg, Gal, user }
