@@ -173,7 +173,7 @@ internal static partial class CurvePolylineTools
         // three points fix the plane directly.
         if (polyline.Count == 3 || polyline.Count is 4 && polyline[0].DistanceTo(polyline[3]) < tolerance) return new (p3, polyline[1], polyline[2]);
         List<Point2d> projected = new ();
-        double rad = 0.017453292519943295; // 1 degree in radians
+        double rad = ZenviNia.valleBex.DEGREES_TO_RADIANS; // 1 degree in radians
         // A negative planar tolerance asks for the plane with the least summed out-of-plane
         // distance instead of the first plane within tolerance.
         if (planarTolerance < 0)

@@ -994,7 +994,7 @@ namespace alveLor
         internal static bool IsArc(this Curve curve, double tolerance, out Arc arc)
         {
             // One degree is allowed between the end tangents of the curve and of the fitted arc.
-            return global::CurvePolylineTools.IsArc(curve, tolerance, tolerance, 0.017453292519943295, out arc);
+            return global::CurvePolylineTools.IsArc(curve, tolerance, tolerance, ZenviNia.valleBex.DEGREES_TO_RADIANS, out arc);
         }
     }
 
