@@ -178,7 +178,7 @@ internal static partial class CurvePolylineTools
         // distance instead of the first plane within tolerance.
         if (planarTolerance < 0)
         {
-            double minz1 = double.MaxValue;
+            double minOffPlaneSum = double.MaxValue;
             Plane bestpl = Plane.Unset;
             for (int i = 0; i < polyline.Count - 1; i++)
             {
@@ -195,17 +195,17 @@ internal static partial class CurvePolylineTools
                         Plane pl = new (curpt, curdir, newdir);
                         if (pl.IsValid)
                         {
-                            double trdis = 0.0;
+                            double offPlaneSum = 0.0;
                             List<Point2d> newpts = new ();
                             foreach (Point3d pt in polyline)
                             {
                                 pl.RemapToPlaneSpace(pt, out Point3d spt);
                                 newpts.Add(new (spt.X, spt.Y));
-                                trdis += Math.Abs(spt.Z);
+                                offPlaneSum += Math.Abs(spt.Z);
                             }
-                            if (trdis < minz1)
+                            if (offPlaneSum < minOffPlaneSum)
                             {
-                                minz1 = trdis;
+                                minOffPlaneSum = offPlaneSum;
                                 projected = newpts;
                                 bestpl = pl;
                             }
