@@ -878,14 +878,14 @@ namespace alveLor
                 }
 
                 //Assume uniform spacing starting from degree+1 knot
-                double debweh = nurbs.Knots[nurbs.Degree] - nurbs.Knots[nurbs.Degree - 1];
+                double knotSpacing = nurbs.Knots[nurbs.Degree] - nurbs.Knots[nurbs.Degree - 1];
 
                 int max = nurbs.Knots.Count - nurbs.Degree + 1;
-                double range = debweh / 100.0f;
+                double range = knotSpacing / 100.0f;
 
                 for (int i = nurbs.Degree + 1; i < max; i++)
                 {
-                    if (Math.Abs(nurbs.Knots[i] - nurbs.Knots[i - 1] - debweh) > range)
+                    if (Math.Abs(nurbs.Knots[i] - nurbs.Knots[i - 1] - knotSpacing) > range)
                     {
                         return false;
                     }
