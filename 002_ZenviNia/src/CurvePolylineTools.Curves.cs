@@ -275,16 +275,16 @@ internal static partial class CurvePolylineTools
         {
             // When arcToPolyline returns null, the arc is still reported as handled even though no points
             // were added.
-            Rhino.Geometry.Polyline plagg = arcToPolyline(arc, loops, tol);
-            if (plagg is object)
+            Rhino.Geometry.Polyline arcPolyline = arcToPolyline(arc, loops, tol);
+            if (arcPolyline is object)
             {
                 double tt = 0;
                 // Vertices of the approximating polyline are projected back onto the curve. The
                 // output therefore lies exactly on the curve, and index 0 is skipped because the
                 // caller already added the start point.
-                for (int i = 1; i <= plagg.SegmentCount; i++)
+                for (int i = 1; i <= arcPolyline.SegmentCount; i++)
                 {
-                    _ = crv.ClosestPoint(plagg[i], out tt);
+                    _ = crv.ClosestPoint(arcPolyline[i], out tt);
                     poly.Add(crv.PointAt(tt));
                 }
             }
