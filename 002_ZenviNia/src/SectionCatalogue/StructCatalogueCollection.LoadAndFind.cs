@@ -310,7 +310,7 @@ public partial class StructCatalogueCollection
     }
 
    /// <summary>
-   /// Names shorter than two characters return null, which also protects the strT2[1] check below.
+   /// Names shorter than two characters return null, which also protects the designation[1] check below.
    /// </summary>
    internal ZenviNia.Structure.Props.StructBaseProperties FindSection(string name)
    {
@@ -318,60 +318,60 @@ public partial class StructCatalogueCollection
            return null;
        if (name.Length < 2)
            return null;
-       string strT2 = name;
+       string designation = name;
        // Designations written with a trailing marker are rewritten with the marker in front; the
        // three characters removed assume the marker is three characters long.
-       if (strT2.EndsWith(global::StringResources.Get(372210)))
-           strT2 = global::StringResources.Get(372210) + strT2.Substring(0, strT2.Length - 3);
-       else if (strT2.EndsWith(global::StringResources.Get(372214)))
-           strT2 = global::StringResources.Get(372214) + strT2.Substring(0, strT2.Length - 3);
-       else if (strT2.EndsWith(global::StringResources.Get(372170)))
-           strT2 = global::StringResources.Get(372170) + strT2.Substring(0, strT2.Length - 3);
-       else if (strT2[0] == 'U' && char.IsDigit(strT2[1]))
-           strT2 = global::StringResources.Get(372174) + strT2.Substring(1);
-       else if (strT2.StartsWith(global::StringResources.Get(372162)))
-           strT2 = global::StringResources.Get(372166) + strT2.Substring(3) + global::StringResources.Get(372185);
-       else if (strT2.StartsWith(global::StringResources.Get(372187)))
-           strT2 = global::StringResources.Get(372166) + strT2.Substring(3) + global::StringResources.Get(372191);
-       else if (strT2.StartsWith(global::StringResources.Get(372177)))
-           strT2 = global::StringResources.Get(372166) + strT2.Substring(3) + global::StringResources.Get(372181);
+       if (designation.EndsWith(global::StringResources.Get(372210)))
+           designation = global::StringResources.Get(372210) + designation.Substring(0, designation.Length - 3);
+       else if (designation.EndsWith(global::StringResources.Get(372214)))
+           designation = global::StringResources.Get(372214) + designation.Substring(0, designation.Length - 3);
+       else if (designation.EndsWith(global::StringResources.Get(372170)))
+           designation = global::StringResources.Get(372170) + designation.Substring(0, designation.Length - 3);
+       else if (designation[0] == 'U' && char.IsDigit(designation[1]))
+           designation = global::StringResources.Get(372174) + designation.Substring(1);
+       else if (designation.StartsWith(global::StringResources.Get(372162)))
+           designation = global::StringResources.Get(372166) + designation.Substring(3) + global::StringResources.Get(372185);
+       else if (designation.StartsWith(global::StringResources.Get(372187)))
+           designation = global::StringResources.Get(372166) + designation.Substring(3) + global::StringResources.Get(372191);
+       else if (designation.StartsWith(global::StringResources.Get(372177)))
+           designation = global::StringResources.Get(372166) + designation.Substring(3) + global::StringResources.Get(372181);
        // str becomes the type prefix: either a known prefix or the letters after any leading
        // digits, up to the first following digit.
        string str = "";
-       if (strT2.StartsWith(global::StringResources.Get(372183)))
+       if (designation.StartsWith(global::StringResources.Get(372183)))
            str = global::StringResources.Get(372183);
-       else if (strT2.StartsWith(global::StringResources.Get(372139)))
+       else if (designation.StartsWith(global::StringResources.Get(372139)))
            str = global::StringResources.Get(372139);
        else
        {
            int num2 = 0;
-           if (char.IsDigit(strT2[0]))
+           if (char.IsDigit(designation[0]))
            {
                num2 = 1;
                // The break at the end of the string keeps the index in range for names made only
                // of digits.
-               while (char.IsDigit(strT2[num2]))
+               while (char.IsDigit(designation[num2]))
                {
                    num2++;
-                   if (num2 == strT2.Length)
+                   if (num2 == designation.Length)
                        break;
                }
            }
            int num3;
-           for (num3 = num2; num3 < strT2.Length; ++num3)
-               if (char.IsDigit(strT2[num3]))
+           for (num3 = num2; num3 < designation.Length; ++num3)
+               if (char.IsDigit(designation[num3]))
                    break;
-           str = strT2.Substring(num2, num3 - num2);
+           str = designation.Substring(num2, num3 - num2);
        }
-       if (strT2.StartsWith(global::StringResources.Get(372142)))
+       if (designation.StartsWith(global::StringResources.Get(372142)))
        {
-           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(global::StringResources.Get(372142), strT2);
+           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(global::StringResources.Get(372142), designation);
            if (structBaseProperties != null)
                return structBaseProperties;
        }
-       if (strT2.StartsWith(global::StringResources.Get(372129)))
+       if (designation.StartsWith(global::StringResources.Get(372129)))
        {
-           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(global::StringResources.Get(372133), strT2.Substring(3) + global::StringResources.Get(372133));
+           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(global::StringResources.Get(372133), designation.Substring(3) + global::StringResources.Get(372133));
            if (structBaseProperties != null)
                return structBaseProperties;
        }
@@ -379,7 +379,7 @@ public partial class StructCatalogueCollection
        // rather than an error.
        try
        {
-           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(str, strT2);
+           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(str, designation);
            if (structBaseProperties != null)
            {
                // A catalogue hit carries the caller's spelling as its title, not the rewritten
@@ -387,14 +387,14 @@ public partial class StructCatalogueCollection
                structBaseProperties.Title = name;
                return structBaseProperties;
            }
-           if (string.Compare(strT2, global::StringResources.Get(372155), true) == 0)
+           if (string.Compare(designation, global::StringResources.Get(372155), true) == 0)
                return this.FindSection(global::StringResources.Get(372149));
-           if (strT2.StartsWith(global::StringResources.Get(372111)) || strT2.StartsWith(global::StringResources.Get(372098)) || strT2.StartsWith(global::StringResources.Get(372101)) || strT2.StartsWith(global::StringResources.Get(372120)))
+           if (designation.StartsWith(global::StringResources.Get(372111)) || designation.StartsWith(global::StringResources.Get(372098)) || designation.StartsWith(global::StringResources.Get(372101)) || designation.StartsWith(global::StringResources.Get(372120)))
            {
                // Two-letter prefixed names of the form prefix + a + separator + b are retried as a
                // + prefix + b under a prefixed type.
-               string prefix = strT2.Substring(0, 2);
-               string[] parts = strT2.Substring(2).Split(global::StringResources.Get(372123).ToCharArray());
+               string prefix = designation.Substring(0, 2);
+               string[] parts = designation.Substring(2).Split(global::StringResources.Get(372123).ToCharArray());
                if (parts.Length == 2)
                {
                    structBaseProperties = this.GetCatalogueSection(global::StringResources.Get(372125) + prefix, parts[0] + prefix + parts[1]);
@@ -402,7 +402,7 @@ public partial class StructCatalogueCollection
                        return structBaseProperties;
                }
            }
-           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties1 = this.GetCatalogueSection(global::StringResources.Get(372125) + str, strT2);
+           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties1 = this.GetCatalogueSection(global::StringResources.Get(372125) + str, designation);
            if (structBaseProperties1 != null)
                return structBaseProperties1;
        }
