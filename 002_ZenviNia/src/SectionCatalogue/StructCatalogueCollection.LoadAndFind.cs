@@ -335,33 +335,33 @@ public partial class StructCatalogueCollection
            designation = global::StringResources.Get(372166) + designation.Substring(3) + global::StringResources.Get(372191);
        else if (designation.StartsWith(global::StringResources.Get(372177)))
            designation = global::StringResources.Get(372166) + designation.Substring(3) + global::StringResources.Get(372181);
-       // str becomes the type prefix: either a known prefix or the letters after any leading
+       // typePrefix is either a known prefix or the letters after any leading
        // digits, up to the first following digit.
-       string str = "";
+       string typePrefix = "";
        if (designation.StartsWith(global::StringResources.Get(372183)))
-           str = global::StringResources.Get(372183);
+           typePrefix = global::StringResources.Get(372183);
        else if (designation.StartsWith(global::StringResources.Get(372139)))
-           str = global::StringResources.Get(372139);
+           typePrefix = global::StringResources.Get(372139);
        else
        {
-           int num2 = 0;
+           int typeStart = 0;
            if (char.IsDigit(designation[0]))
            {
-               num2 = 1;
+               typeStart = 1;
                // The break at the end of the string keeps the index in range for names made only
                // of digits.
-               while (char.IsDigit(designation[num2]))
+               while (char.IsDigit(designation[typeStart]))
                {
-                   num2++;
-                   if (num2 == designation.Length)
+                   typeStart++;
+                   if (typeStart == designation.Length)
                        break;
                }
            }
-           int num3;
-           for (num3 = num2; num3 < designation.Length; ++num3)
-               if (char.IsDigit(designation[num3]))
+           int typeEnd;
+           for (typeEnd = typeStart; typeEnd < designation.Length; ++typeEnd)
+               if (char.IsDigit(designation[typeEnd]))
                    break;
-           str = designation.Substring(num2, num3 - num2);
+           typePrefix = designation.Substring(typeStart, typeEnd - typeStart);
        }
        if (designation.StartsWith(global::StringResources.Get(372142)))
        {
@@ -379,7 +379,7 @@ public partial class StructCatalogueCollection
        // rather than an error.
        try
        {
-           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(str, designation);
+           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = this.GetCatalogueSection(typePrefix, designation);
            if (structBaseProperties != null)
            {
                // A catalogue hit carries the caller's spelling as its title, not the rewritten
@@ -402,7 +402,7 @@ public partial class StructCatalogueCollection
                        return structBaseProperties;
                }
            }
-           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties1 = this.GetCatalogueSection(global::StringResources.Get(372125) + str, designation);
+           ZenviNia.Structure.Props.StructBaseProperties structBaseProperties1 = this.GetCatalogueSection(global::StringResources.Get(372125) + typePrefix, designation);
            if (structBaseProperties1 != null)
                return structBaseProperties1;
        }
