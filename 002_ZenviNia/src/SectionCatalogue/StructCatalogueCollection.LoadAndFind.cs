@@ -35,16 +35,16 @@ public partial class StructCatalogueCollection
        DirectoryInfo directoryInfo = new DirectoryInfo(directory);
        foreach (FileInfo file in directoryInfo.GetFiles(global::StringResources.Get(371882)))
        {
-           string str1 = System.IO.Path.Combine(directory, file.Name);
-           string key1 = System.IO.Path.GetFileNameWithoutExtension(file.Name);
+           string filePath = System.IO.Path.Combine(directory, file.Name);
+           string fileTitle = System.IO.Path.GetFileNameWithoutExtension(file.Name);
            // Any parse or load failure skips just this file; the rest of the folder still loads.
            try
            {
-               ZenviNia.Ifc.DatabaseIfc ifc = new ZenviNia.Ifc.DatabaseIfc(str1);
+               ZenviNia.Ifc.DatabaseIfc ifc = new ZenviNia.Ifc.DatabaseIfc(filePath);
                ZenviNia.Ifc.IfcProjectLibrary library = ifc.Context as ZenviNia.Ifc.IfcProjectLibrary;
                StructRegCollection region = null;
-               string str2 = file.Name;
-               bool flag = false;
+               string regionTitle = file.Name;
+               bool typedSectionsFound = false;
                List<ZenviNia.Ifc.IfcElementType> source = new List<ZenviNia.Ifc.IfcElementType>();
                // A project library context exposes its element types through Declares; other files
                // leave source empty and fall through to the raw profile scan below.
@@ -78,9 +78,9 @@ public partial class StructCatalogueCollection
                                        if (materialProfile != null)
                                        {
                                            // Set as soon as any material profile is found, even
-                                           // when eiz gives no properties; the file then counts as
+                                           // when GetBaseProperties gives no properties; the file then counts as
                                            // a typed library and the raw profile scan is skipped.
-                                           flag = true;
+                                           typedSectionsFound = true;
                                            ZenviNia.Structure.Props.StructBaseProperties steelProperties = ZenviNia.Structure.Props.StructBaseProperties.GetBaseProperties(materialProfile.Profile);
                                            if (steelProperties != null)
                                            {
@@ -96,7 +96,7 @@ public partial class StructCatalogueCollection
                                ZenviNia.Ifc.IfcMaterialProfile materialProfile = relatedDefinition1.MaterialSelect as ZenviNia.Ifc.IfcMaterialProfile;
                                if (materialProfile != null)
                                {
-                                   flag = true;
+                                   typedSectionsFound = true;
                                    ZenviNia.Structure.Props.StructBaseProperties steelProperties = ZenviNia.Structure.Props.StructBaseProperties.GetBaseProperties(materialProfile.Profile);
                                    if (steelProperties != null)
                                    {
@@ -116,7 +116,7 @@ public partial class StructCatalogueCollection
                        }
                    }
                }
-               if (flag)
+               if (typedSectionsFound)
                    continue;
                // Fallback for files with no typed sections: every profile definition is loaded and
                // grouped by its external references.
@@ -124,38 +124,38 @@ public partial class StructCatalogueCollection
                {
                    // Without references both the region and the collection take the file name
                    // without extension.
-                   str2 = key1;
-                   string key2 = key1;
+                   regionTitle = fileTitle;
+                   string collectionKey = fileTitle;
                    if (definition.HasExternalReference.Count > 0)
                    {
                        ZenviNia.Ifc.IfcExternalReference relatingReference = definition.HasExternalReference.First<ZenviNia.Ifc.IfcExternalReferenceRelationship>().RelatingReference;
                        if (relatingReference != null)
                        {
-                           str2 = relatingReference.Name;
+                           regionTitle = relatingReference.Name;
                            // A classification reference supplies the collection key through Sort;
                            // otherwise the name of the first reference of the reference is used.
                            if (relatingReference is ZenviNia.Ifc.IfcClassificationReference classificationReference)
-                               key2 = classificationReference.Sort;
+                               collectionKey = classificationReference.Sort;
                            else if (relatingReference.HasExternalReference.Count > 0)
                            {
                                ZenviNia.Ifc.IfcExternalReference relatingReference1 = relatingReference.HasExternalReference.First<ZenviNia.Ifc.IfcExternalReferenceRelationship>().RelatingReference;
                                if (relatingReference1 != null)
-                                   key2 = relatingReference1.Name;
+                                   collectionKey = relatingReference1.Name;
                            }
                        }
                    }
                    // Regions created here are reused by later profiles and later files with the
                    // same reference name.
-                   if (!this.mCollection.TryGetValue(str2, out region))
+                   if (!this.mCollection.TryGetValue(regionTitle, out region))
                    {
-                       region = new StructRegCollection(str2);
-                       this.mCollection[str2] = region;
+                       region = new StructRegCollection(regionTitle);
+                       this.mCollection[regionTitle] = region;
                    }
-                   StructPropCollection profileCollection = region.GetCollection(key2);
+                   StructPropCollection profileCollection = region.GetCollection(collectionKey);
                    if (profileCollection == null)
                    {
-                       profileCollection = new StructPropCollection(key2, "");
-                       region.profileList[key2] = profileCollection;
+                       profileCollection = new StructPropCollection(collectionKey, "");
+                       region.profileList[collectionKey] = profileCollection;
                    }
                    ZenviNia.Structure.Props.StructBaseProperties steelProperties = ZenviNia.Structure.Props.StructBaseProperties.GetBaseProperties(definition);
                    if (steelProperties != null)
