@@ -181,8 +181,8 @@ public partial class StructCatalogueCollection
                continue;
            // Factor from the file's model units to metres, so every custom profile is stored in
            // metres whatever units the drawing was saved in.
-           double num = Rhino.RhinoMath.UnitScale(file3dm.Settings.ModelUnitSystem, Rhino.UnitSystem.Meters);
-           Transform xform = Rhino.Geometry.Transform.Scale(Plane.WorldXY, num, num, num);
+           double unitScale = Rhino.RhinoMath.UnitScale(file3dm.Settings.ModelUnitSystem, Rhino.UnitSystem.Meters);
+           Transform xform = Rhino.Geometry.Transform.Scale(Plane.WorldXY, unitScale, unitScale, unitScale);
            StructRegCollection region = new StructRegCollection(key);
            Plane plane = Plane.Unset;
            foreach (Rhino.FileIO.File3dmObject file3dmObject in file3dm.Objects)
@@ -193,15 +193,15 @@ public partial class StructCatalogueCollection
                StructPropCollection profileCollection = region.GetCollection(name);
                if (profileCollection == null)
                {
-                   string string1 = name.Replace(global::StringResources.Get(371879), global::StringResources.Get(371897));
-                   profileCollection = new StructPropCollection(string1, string1);
+                   string collectionName = name.Replace(global::StringResources.Get(371879), global::StringResources.Get(371897));
+                   profileCollection = new StructPropCollection(collectionName, collectionName);
                    region.AddCollection(profileCollection);
                }
                // Object names are turned into section keys: underscores become spaces and percent
                // signs become hyphens. An unnamed object is reported and skipped.
-               string key1 = file3dmObject.Attributes.Name.Replace('_', ' ');
-               string key2 = key1.Replace('%', '-');
-               if (key2 == "")
+               string objectName = file3dmObject.Attributes.Name.Replace('_', ' ');
+               string sectionName = objectName.Replace('%', '-');
+               if (sectionName == "")
                {
                    valleBex.printMessage(global::StringResources.Get(371899) + name + global::StringResources.Get(371857) + key + global::StringResources.Get(371819));
                }
@@ -215,7 +215,7 @@ public partial class StructCatalogueCollection
                        // Only planar outlines can define a section; a non-planar curve is reported
                        // and left out of the collection.
                        if (!curve.IsPlanar())
-                           valleBex.printMessage(global::StringResources.Get(371789) + key2 + global::StringResources.Get(371793) + file.Name + global::StringResources.Get(371798));
+                           valleBex.printMessage(global::StringResources.Get(371789) + sectionName + global::StringResources.Get(371793) + file.Name + global::StringResources.Get(371798));
                        else
                        {
                            if (curve.TryGetPlane(out plane))
@@ -230,7 +230,7 @@ public partial class StructCatalogueCollection
                            // Scaling to metres comes after the reorientation; both are linear, so
                            // the order does not change the result.
                            curve.Transform(xform);
-                           ZenviNia.Structure.Props.StructUserCurveProperties curveProperties = new ZenviNia.Structure.Props.StructUserCurveProperties(key2, new List<Rhino.Geometry.Curve> { curve });
+                           ZenviNia.Structure.Props.StructUserCurveProperties curveProperties = new ZenviNia.Structure.Props.StructUserCurveProperties(sectionName, new List<Rhino.Geometry.Curve> { curve });
                            if (curveProperties != null)
                                profileCollection.AddSection(curveProperties);
                        }
@@ -248,7 +248,7 @@ public partial class StructCatalogueCollection
                        {
                            Rhino.Geometry.Curve borderCurve = borders[0];
                            if (!borderCurve.IsPlanar())
-                               valleBex.printMessage(global::StringResources.Get(371766) + key2 + global::StringResources.Get(371793) + file.Name + global::StringResources.Get(371798));
+                               valleBex.printMessage(global::StringResources.Get(371766) + sectionName + global::StringResources.Get(371793) + file.Name + global::StringResources.Get(371798));
                            else
                            {
                                if (borderCurve.TryGetPlane(out plane) && plane.ZAxis.IsParallelTo(Vector3d.ZAxis) != 0)
@@ -256,7 +256,7 @@ public partial class StructCatalogueCollection
                                    for (int index = 0; index < borders.Count; ++index)
                                        borders[index].Transform(Rhino.Geometry.Transform.ChangeBasis(Plane.WorldYZ, Plane.WorldXY));
                                }
-                               ZenviNia.Structure.Props.StructUserCurveProperties curveProperties = new ZenviNia.Structure.Props.StructUserCurveProperties(key2, borders);
+                               ZenviNia.Structure.Props.StructUserCurveProperties curveProperties = new ZenviNia.Structure.Props.StructUserCurveProperties(sectionName, borders);
                                if (curveProperties != null)
                                    profileCollection.AddSection(curveProperties);
                            }
