@@ -424,7 +424,7 @@ public partial class StructCatalogueCollection
         string steelType = typeName.Replace(global::StringResources.Get(372119), global::StringResources.Get(372073));
         if (steelType == global::StringResources.Get(372075))
             steelType = global::StringResources.Get(372065);
-        string sectionName1 = sectionName.Replace(global::StringResources.Get(372119), global::StringResources.Get(372073));
+        string normalizedName = sectionName.Replace(global::StringResources.Get(372119), global::StringResources.Get(372073));
         if (this.mCollection == null)
             this.fillCatalogueCollection();
         if (steelType == global::StringResources.Get(372071))
@@ -443,7 +443,7 @@ public partial class StructCatalogueCollection
         }
         foreach (StructRegCollection structRegCollection in this.mCollection.Values)
         {
-            ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = structRegCollection.FindSection(steelType, sectionName1);
+            ZenviNia.Structure.Props.StructBaseProperties structBaseProperties = structRegCollection.FindSection(steelType, normalizedName);
             if (structBaseProperties != null)
             {
                 structBaseProperties.mIsCatalogue = true;
@@ -452,7 +452,7 @@ public partial class StructCatalogueCollection
         }
         if (string.Compare(steelType, global::StringResources.Get(372065), true) == 0)
         {
-            string lower = sectionName1.ToLower();
+            string lower = normalizedName.ToLower();
             // Suffix rewrites in two passes. The Substring lengths assume each suffix has exactly
             // the length removed.
             if (lower.EndsWith(global::StringResources.Get(372083)))
