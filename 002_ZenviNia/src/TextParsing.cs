@@ -34,47 +34,47 @@ internal static class TextParsing
     /// </summary>
     internal static string SplitTrailingNumber(string text, ref int number)
     {
-        int num = text.IndexOf(StringResources.Get(191939));
-        if (num >= 0)
+        int markerIndex = text.IndexOf(StringResources.Get(191939));
+        if (markerIndex >= 0)
         {
-            int num2 = text.IndexOf(StringResources.Get(191941));
+            int closeIndex = text.IndexOf(StringResources.Get(191941));
             string value = "";
-            if (num2 < 0)
+            if (closeIndex < 0)
             {
-                value = text.Substring(num + 1);
+                value = text.Substring(markerIndex + 1);
             }
             else
             {
                 // This assumes the closing marker comes after the opening one; if it comes first,
                 // the length is negative and Substring throws.
-                value = text.Substring(num + 1, num2 - num - 1);
+                value = text.Substring(markerIndex + 1, closeIndex - markerIndex - 1);
             }
             if (!int.TryParse(value, out number))
             {
                 number = 1;
             }
-            return text.Substring(0, num);
+            return text.Substring(0, markerIndex);
         }
         number = 1;
-        num = text.IndexOf(StringResources.Get(191941));
-        if (num < 0)
+        markerIndex = text.IndexOf(StringResources.Get(191941));
+        if (markerIndex < 0)
         {
             return text;
         }
-        return text.Substring(0, num);
+        return text.Substring(0, markerIndex);
     }
     internal static string TrimAtMarker(string text)
     {
-        int num = text.IndexOf(StringResources.Get(191943));
-        if (num < 0)
+        int markerIndex = text.IndexOf(StringResources.Get(191943));
+        if (markerIndex < 0)
         {
-            num = text.IndexOf(StringResources.Get(191961));
-            if (num < 0)
+            markerIndex = text.IndexOf(StringResources.Get(191961));
+            if (markerIndex < 0)
             {
                 return text;
             }
         }
-        return text.Substring(0, num);
+        return text.Substring(0, markerIndex);
     }
     /// <summary>
     /// Keeps the first Count - count - 1 words, so count + 1 words are dropped from the end. Text
@@ -461,13 +461,13 @@ internal static class TextParsing
     }
     internal static string TextAfterMarker(string text)
     {
-        int num = text.IndexOf(StringResources.Get(191810));
+        int markerIndex = text.IndexOf(StringResources.Get(191810));
         int num2;
-        if (num < 0)
+        if (markerIndex < 0)
         {
             return "";
         }
-        num2 = num + 1;
+        num2 = markerIndex + 1;
         return text.Substring(num2);
     }
     /// <summary>
