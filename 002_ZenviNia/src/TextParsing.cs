@@ -462,13 +462,11 @@ internal static class TextParsing
     internal static string TextAfterMarker(string text)
     {
         int markerIndex = text.IndexOf(StringResources.Get(191810));
-        int num2;
         if (markerIndex < 0)
         {
             return "";
         }
-        num2 = markerIndex + 1;
-        return text.Substring(num2);
+        return text.Substring(markerIndex + 1);
     }
     /// <summary>
     /// Scans tags shaped "{key:value}" and returns the value of the first key that matches,
