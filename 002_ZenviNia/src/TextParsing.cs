@@ -101,20 +101,20 @@ internal static class TextParsing
     /// </summary>
     internal static Vector3d ParseVector(string text)
     {
-        string[] array = text.Split(StringResources.Get(191956).ToCharArray());
-        if (array.GetUpperBound(0) == 2)
+        string[] parts = text.Split(StringResources.Get(191956).ToCharArray());
+        if (parts.GetUpperBound(0) == 2)
         {
-            if (double.TryParse(array[0], NumberStyles.Any, valleBex.ni, out double result))
+            if (double.TryParse(parts[0], NumberStyles.Any, valleBex.ni, out double x))
             {
-                if (double.TryParse(array[1], NumberStyles.Any, valleBex.ni, out double result2))
+                if (double.TryParse(parts[1], NumberStyles.Any, valleBex.ni, out double y))
                 {
-                    if (double.TryParse(array[2], NumberStyles.Any, valleBex.ni, out double result3))
+                    if (double.TryParse(parts[2], NumberStyles.Any, valleBex.ni, out double z))
                     {
-                        Vector3d result4 = default(Vector3d);
-                        result4.X = result;
-                        result4.Y = result2;
-                        result4.Z = result3;
-                        return result4;
+                        Vector3d vector = default(Vector3d);
+                        vector.X = x;
+                        vector.Y = y;
+                        vector.Z = z;
+                        return vector;
                     }
                 }
             }
