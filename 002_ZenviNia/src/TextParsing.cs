@@ -156,18 +156,18 @@ internal static class TextParsing
     internal static string SeparateDigitsAndLetters(string value)
     {
         string text = "";
-        bool flag = false;
-        bool flag2 = false;
-        char[] array = value.ToCharArray();
-        for (int i = 0; i < array.Length; i++)
+        bool inDigits = false;
+        bool inLetters = false;
+        char[] chars = value.ToCharArray();
+        for (int i = 0; i < chars.Length; i++)
         {
-            char c = array[i];
+            char c = chars[i];
             if (char.IsDigit(c))
             {
-                flag = true;
-                if (flag2)
+                inDigits = true;
+                if (inLetters)
                 {
-                    flag2 = false;
+                    inLetters = false;
                     text = text + StringResources.Get(191918) + c.ToString();
                     continue;
                 }
@@ -176,18 +176,18 @@ internal static class TextParsing
             }
             if (char.IsLetter(c))
             {
-                flag2 = true;
-                if (flag)
+                inLetters = true;
+                if (inDigits)
                 {
-                    flag = false;
+                    inDigits = false;
                     text = text + StringResources.Get(191918) + c.ToString();
                     continue;
                 }
                 text += c.ToString();
                 continue;
             }
-            flag = false;
-            flag2 = false;
+            inDigits = false;
+            inLetters = false;
             text += c.ToString();
         }
         return text;
