@@ -437,25 +437,25 @@ internal static class TextParsing
             list.AddRange(lines);
             return list;
         }
-        string value = Convert.ToString(TextParsing.continuationChar);
+        string continuation = Convert.ToString(TextParsing.continuationChar);
         for (int i = 0; i <= upperBound; i++)
         {
-            string text = lines[i];
-            text = text.Trim();
-            while (text.EndsWith(value))
+            string line = lines[i];
+            line = line.Trim();
+            while (line.EndsWith(continuation))
             {
-                text = text.Substring(0, text.Length - 1);
+                line = line.Substring(0, line.Length - 1);
                 // This advances the outer loop index, so the absorbed lines are not visited again.
                 i++;
                 if (i > upperBound)
                 {
                     break;
                 }
-                string text2 = lines[i];
-                text2 = text2.Trim();
-                text = text + Convert.ToString(TextParsing.lineFeed) + text2;
+                string nextLine = lines[i];
+                nextLine = nextLine.Trim();
+                line = line + Convert.ToString(TextParsing.lineFeed) + nextLine;
             }
-            list.Add(text);
+            list.Add(line);
         }
         return list;
     }
