@@ -486,19 +486,19 @@ internal static class TextParsing
             while (i < length && '{' != tags[i++])
             {
             }
-            string str = "";
+            string tagKey = "";
             while (i < length && ':' != (c = tags[i++]))
             {
-                str += c.ToString();
+                tagKey += c.ToString();
             }
-            string text2 = "";
+            string tagValue = "";
             while (i < length && '}' != (c = tags[i++]))
             {
-                text2 += c.ToString();
+                tagValue += c.ToString();
             }
-            if (string.Compare(str, key, true) == 0)
+            if (string.Compare(tagKey, key, true) == 0)
             {
-                return text2;
+                return tagValue;
             }
         }
         return null;
@@ -518,19 +518,19 @@ internal static class TextParsing
             {
                 text += c.ToString();
             }
-            string str = "";
+            string tagKey = "";
             while (i < length && ':' != (c = tags[i++]))
             {
-                str += c.ToString();
+                tagKey += c.ToString();
             }
-            string text3 = "";
+            string tagValue = "";
             while (i < length && '}' != (c = tags[i++]))
             {
-                text3 += c.ToString();
+                tagValue += c.ToString();
             }
-            if (string.Compare(str, key, true) != 0)
+            if (string.Compare(tagKey, key, true) != 0)
             {
-                text = text + StringResources.Get(191812) + str + StringResources.Get(191814) + text3 + StringResources.Get(191832);
+                text = text + StringResources.Get(191812) + tagKey + StringResources.Get(191814) + tagValue + StringResources.Get(191832);
             }
         }
         return text;
@@ -544,36 +544,36 @@ internal static class TextParsing
         int i = 0;
         int length = tags.Length;
         string text = "";
-        bool flag = false;
+        bool found = false;
         while (i < length)
         {
-            string text2 = "";
+            string tagValue = "";
             char c;
             while (i < length && '{' != (c = tags[i++]))
             {
                 text += c.ToString();
             }
-            string text3 = "";
+            string tagKey = "";
             while (i < length && ':' != (c = tags[i++]))
             {
-                text3 += c.ToString();
+                tagKey += c.ToString();
             }
-            text = text + StringResources.Get(191834) + text3 + StringResources.Get(191836);
+            text = text + StringResources.Get(191834) + tagKey + StringResources.Get(191836);
             while (i < length && '}' != (c = tags[i++]))
             {
-                text2 += c.ToString();
+                tagValue += c.ToString();
             }
-            if (string.Compare(text3, key, true) == 0)
+            if (string.Compare(tagKey, key, true) == 0)
             {
-                flag = true;
+                found = true;
                 text = text + value + StringResources.Get(191838);
             }
             else
             {
-                text = text + text2 + StringResources.Get(191838);
+                text = text + tagValue + StringResources.Get(191838);
             }
         }
-        if (!flag)
+        if (!found)
         {
             text = text + StringResources.Get(191834) + key + StringResources.Get(191836) + value + StringResources.Get(191838);
         }
