@@ -586,17 +586,17 @@ internal static class TextParsing
     /// </summary>
     internal static Tuple<double, double, double>[] ParsePoints3d(string points)
     {
-        double num = 0.0;
-        double num2 = 0.0;
-        double num3 = 0.0;
-        int num4 = points.Length;
-        int num5 = 100;
-        Tuple<double, double, double>[] array = new Tuple<double, double, double>[num5];
+        double x = 0.0;
+        double y = 0.0;
+        double z = 0.0;
+        int length = points.Length;
+        int capacity = 100;
+        Tuple<double, double, double>[] buffer = new Tuple<double, double, double>[capacity];
         if (points == StringResources.Get(191785))
         {
             // The sentinel input returns the 100-slot buffer itself, every slot null, rather than
             // an empty array.
-            return array;
+            return buffer;
         }
         string text = "";
         int i = 2;
@@ -604,48 +604,48 @@ internal static class TextParsing
         while (true)
         {
             char c;
-            num = 0.0;
-            num2 = 0.0;
-            num3 = 0.0;
+            x = 0.0;
+            y = 0.0;
+            z = 0.0;
             while (true)
             {
                 c = points[i];
                 if (c == ',')
                 {
-                    num = double.Parse(text, valleBex.niDOT);
+                    x = double.Parse(text, valleBex.niDOT);
                     text = "";
                     break;
                 }
                 text += c.ToString();
                 i++;
             }
-            for (i++; i < num4; i++)
+            for (i++; i < length; i++)
             {
                 c = points[i];
                 if (c == ',')
                 {
-                    num2 = double.Parse(text, valleBex.niDOT);
+                    y = double.Parse(text, valleBex.niDOT);
                     text = "";
                     break;
                 }
                 text += c.ToString();
             }
-            for (i++; i < num4; i++)
+            for (i++; i < length; i++)
             {
                 c = points[i];
                 if (c == ')')
                 {
-                    num3 = double.Parse(text, valleBex.niDOT);
+                    z = double.Parse(text, valleBex.niDOT);
                     text = "";
-                    if (j == num5)
+                    if (j == capacity)
                     {
-                        Tuple<double, double, double>[] array2 = array;
+                        Tuple<double, double, double>[] fullBuffer = buffer;
                         // The capacity grows by a factor of 100, from 100 to 10000 and so on.
-                        num5 *= 100;
-                        array = new Tuple<double, double, double>[num5];
-                        array2.CopyTo(array, 0);
+                        capacity *= 100;
+                        buffer = new Tuple<double, double, double>[capacity];
+                        fullBuffer.CopyTo(buffer, 0);
                     }
-                    array[j++] = new Tuple<double, double, double>(num, num2, num3);
+                    buffer[j++] = new Tuple<double, double, double>(x, y, z);
                     break;
                 }
                 text += c.ToString();
@@ -659,26 +659,26 @@ internal static class TextParsing
             i++;
             i++;
         }
-        Tuple<double, double, double>[] array3 = new Tuple<double, double, double>[j];
+        Tuple<double, double, double>[] result = new Tuple<double, double, double>[j];
         for (int k = 0; k < j; k++)
         {
-            array3[k] = array[k];
+            result[k] = buffer[k];
         }
-        return array3;
+        return result;
     }
     /// <summary>
     /// The 2D form of ParsePoints3d, with the same layout, sentinel and growth rules.
     /// </summary>
     internal static Tuple<double, double>[] ParsePoints2d(string points)
     {
-        double num = 0.0;
-        double num2 = 0.0;
-        int num3 = points.Length;
-        int num4 = 100;
-        Tuple<double, double>[] array = new Tuple<double, double>[num4];
+        double x = 0.0;
+        double y = 0.0;
+        int length = points.Length;
+        int capacity = 100;
+        Tuple<double, double>[] buffer = new Tuple<double, double>[capacity];
         if (points == StringResources.Get(191762))
         {
-            return array;
+            return buffer;
         }
         string text = "";
         int i = 2;
@@ -686,35 +686,35 @@ internal static class TextParsing
         while (true)
         {
             char c;
-            num = 0.0;
-            num2 = 0.0;
+            x = 0.0;
+            y = 0.0;
             while (true)
             {
                 c = points[i];
                 if (c == ',')
                 {
-                    num = double.Parse(text, valleBex.niDOT);
+                    x = double.Parse(text, valleBex.niDOT);
                     text = "";
                     break;
                 }
                 text += c.ToString();
                 i++;
             }
-            for (i++; i < num3; i++)
+            for (i++; i < length; i++)
             {
                 c = points[i];
                 if (c == ')')
                 {
-                    num2 = double.Parse(text, valleBex.niDOT);
+                    y = double.Parse(text, valleBex.niDOT);
                     text = "";
-                    if (j == num4)
+                    if (j == capacity)
                     {
-                        Tuple<double, double>[] array2 = array;
-                        num4 *= 100;
-                        array = new Tuple<double, double>[num4];
-                        array2.CopyTo(array, 0);
+                        Tuple<double, double>[] fullBuffer = buffer;
+                        capacity *= 100;
+                        buffer = new Tuple<double, double>[capacity];
+                        fullBuffer.CopyTo(buffer, 0);
                     }
-                    array[j++] = new Tuple<double, double>(num, num2);
+                    buffer[j++] = new Tuple<double, double>(x, y);
                     break;
                 }
                 text += c.ToString();
@@ -727,12 +727,12 @@ internal static class TextParsing
             i++;
             i++;
         }
-        Tuple<double, double>[] array3 = new Tuple<double, double>[j];
+        Tuple<double, double>[] result = new Tuple<double, double>[j];
         for (int k = 0; k < j; k++)
         {
-            array3[k] = array[k];
+            result[k] = buffer[k];
         }
-        return array3;
+        return result;
     }
     /// <summary>
     /// A more lenient 3D parser: it trims surrounding whitespace, tolerates any spacing between
