@@ -785,21 +785,21 @@ namespace jalvoZo
         }
 
         /// <summary>
-        /// The meaning of each argument is defined by Utils.Loops.createLoopSurface. Note that arg5
+        /// The meaning of each argument is defined by Utils.Loops.createLoopSurface. Note that minArea
         /// is passed to getFrameLoops as its third value.
         /// </summary>
-        internal List<Brep> createSurfaces(double arg1, double arg2, double arg3, double arg4, double arg5, double arg6)
+        internal List<Brep> createSurfaces(double tolerance, double angleTolerance, double maxArea, double inset, double minArea, double planarTolerance)
         {
-            return buildSurfaces(arg1, arg2, arg3, arg4, arg5, arg6);
+            return buildSurfaces(tolerance, angleTolerance, maxArea, inset, minArea, planarTolerance);
         }
 
         /// <summary>
-        /// arg4 is passed to getFrameLoops as its third value. arg3 and arg5 go only to
+        /// minArea is passed to getFrameLoops as its third value. maxArea and inset go only to
         /// createLoopCurve.
         /// </summary>
-        internal List<Curve> createCurves(double arg1, double arg2, double arg3, double arg4, double arg5)
+        internal List<Curve> createCurves(double tolerance, double angleTolerance, double maxArea, double minArea, double inset)
         {
-            return buildCurves(arg1, arg2, arg3, arg4, arg5);
+            return buildCurves(tolerance, angleTolerance, maxArea, minArea, inset);
         }
 
         internal List<GeometryBase> createGeometry(bool alternate, int level, bool surfaces, double tolerance)
@@ -812,12 +812,12 @@ namespace jalvoZo
             return collectGeometry(alternate, level, surfaces, tolerance);
         }
 
-        private List<Curve> buildCurves(double arg1, double arg2, double arg3, double arg4, double arg5)
+        private List<Curve> buildCurves(double tolerance, double angleTolerance, double maxArea, double minArea, double inset)
         {
             List<Curve> curves = new List<Curve>();
-            foreach (List<Curve> loop in getFrameLoops(arg1, arg2, arg4))
+            foreach (List<Curve> loop in getFrameLoops(tolerance, angleTolerance, minArea))
             {
-                Curve crv = Utils.Loops.createLoopCurve(loop, arg1, arg2, arg4, arg3, arg5);
+                Curve crv = Utils.Loops.createLoopCurve(loop, tolerance, angleTolerance, minArea, maxArea, inset);
                 if (crv == null)
                     continue;
                 curves.Add(crv);
@@ -825,13 +825,13 @@ namespace jalvoZo
             return curves;
         }
 
-        private List<Brep> buildSurfaces(double arg1, double arg2, double arg3, double arg4, double arg5, double arg6)
+        private List<Brep> buildSurfaces(double tolerance, double angleTolerance, double maxArea, double inset, double minArea, double planarTolerance)
         {
             List<Brep> breps = new List<Brep>();
-            List<List<Curve>> loops = getFrameLoops(arg1, arg2, arg5);
+            List<List<Curve>> loops = getFrameLoops(tolerance, angleTolerance, minArea);
             for (Int32 i = 0; i < loops.Count; i++)
             {
-                Brep brep = Utils.Loops.createLoopSurface(loops[i], arg1, arg2, arg5, arg3, arg4, arg6);
+                Brep brep = Utils.Loops.createLoopSurface(loops[i], tolerance, angleTolerance, minArea, maxArea, inset, planarTolerance);
                 if (brep != null)
                     breps.Add(brep);
             }
@@ -842,7 +842,7 @@ namespace jalvoZo
         /// Same loop walk as getLoopCurves, but the frame curves are returned in walk order without
         /// copying or reorienting them.
         /// </summary>
-        private List<List<Curve>> getFrameLoops(double arg1, double arg2, double arg3)
+        private List<List<Curve>> getFrameLoops(double tolerance, double angleTolerance, double minArea)
         {
             if (!_Set)
                 initAll();
