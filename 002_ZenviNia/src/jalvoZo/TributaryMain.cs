@@ -178,12 +178,12 @@ namespace jalvoZo
                             }
                         }
                     }
-                    Node aN0x = _Nodes[bay.mNodes[0]];
-                    Node aN0n = _Nodes[bay.mNodes[i2]];
-                    if ((aN0x != null) && (aN0n != null))
+                    Node firstNode = _Nodes[bay.mNodes[0]];
+                    Node farNode = _Nodes[bay.mNodes[i2]];
+                    if ((firstNode != null) && (farNode != null))
                     {
-                        aN0x.addConnection(aN0n, bay.ID);
-                        aN0n.addConnection(aN0x, bay.ID);
+                        firstNode.addConnection(farNode, bay.ID);
+                        farNode.addConnection(firstNode, bay.ID);
                     }
                 }
             }
