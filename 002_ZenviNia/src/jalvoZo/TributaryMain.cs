@@ -1262,7 +1262,7 @@ namespace jalvoZo
                     ((v0)).Unitize();
                 }
                 Int32 mnc = _Nodes.Last;
-                List<StructLoadNode> ssnls = new List<StructLoadNode>();
+                List<StructLoadNode> nodeLoads = new List<StructLoadNode>();
                 curves.Clear();
                 for (Int32 cnt = 0; cnt <= mnc; cnt++)
                 {
@@ -1323,7 +1323,7 @@ namespace jalvoZo
                     for (Int32 lnt = 0; lnt < l.Count; lnt++)
                         p.Add(plane.ClosestPoint(l[lnt]));
                     PolylineCurve plc = new PolylineCurve(p);
-                    Double mass0 = 0;
+                    Double outlineArea = 0;
                     // The area is measured on the outline projected to its fitted plane. With
                     // do2dOutlines it is measured after projection onto the plane normal to dir,
                     // and taken as an absolute value.
@@ -1332,7 +1332,7 @@ namespace jalvoZo
                         AreaMassProperties amp = AreaMassProperties.Compute(plc);
                         if (amp == null)
                             continue;
-                        mass0 = amp.Area;
+                        outlineArea = amp.Area;
                     }
                     Plane bc;
                     if (!plc.TryGetPlane(out bc))
@@ -1351,10 +1351,10 @@ namespace jalvoZo
                         for (Int32 lcnt = 0; lcnt < l.Count; lcnt++)
                             l[lcnt] = bc.ClosestPoint(l[lcnt]);
                         plc = new PolylineCurve(new Polyline(l));
-                        mass0 = Math.Abs(AreaMassProperties.Compute(plc).Area);
+                        outlineArea = Math.Abs(AreaMassProperties.Compute(plc).Area);
                     }
                     curves.Add(plc);
-                    areas.Add(mass0);
+                    areas.Add(outlineArea);
                     // When there are more definitions than load cases, the remaining definitions
                     // go to the last load case that was listed.
                     Int32 lcID = lcs[0].ID;
@@ -1371,12 +1371,12 @@ namespace jalvoZo
                         if (v0.IsValid)
                         {
                             if (ax.Length > nodeMergeTol)
-                                ssnls.Add(new StructLoadNode(lcID, n.ID, mass0 * val * v0, new Vector3d(0, 0, 0)));
+                                nodeLoads.Add(new StructLoadNode(lcID, n.ID, outlineArea * val * v0, new Vector3d(0, 0, 0)));
                         }
                         else
                         {
                             if (ax.Length > nodeMergeTol)
-                                ssnls.Add(new StructLoadNode(lcID, n.ID, mass0 * val * ax, new Vector3d(0, 0, 0)));
+                                nodeLoads.Add(new StructLoadNode(lcID, n.ID, outlineArea * val * ax, new Vector3d(0, 0, 0)));
                         }
                     }
                     Vector3d ax0 = bc.ZAxis;
@@ -1386,7 +1386,7 @@ namespace jalvoZo
                         ax0.Reverse();
                     n._Normal = ax0;
                 }
-                return ssnls;
+                return nodeLoads;
         }
 
         /// <summary>
