@@ -1398,7 +1398,7 @@ namespace jalvoZo
             if (!_Set)
                 initAll();
             removeAFs();
-            List<List<UTFrame>> breps = new List<List<UTFrame>>();
+            List<List<UTFrame>> bayLoops = new List<List<UTFrame>>();
             Int32 cc = _Nodes.Last + 1;
             for (Int32 cnt = 1; cnt < cc; cnt++)
             {
@@ -1410,14 +1410,14 @@ namespace jalvoZo
                 {
                     if (n._States[c] != ConnectionState.Unset)
                         continue;
-                    List<UTFrame> lnws = new List<UTFrame>();
+                    List<UTFrame> loopFrames = new List<UTFrame>();
                     Node n0 = n;
-                    Connection lnw = n._Connected[c];
-                    Node n1 = lnw._Node;
+                    Connection connection = n._Connected[c];
+                    Node n1 = connection._Node;
                     n._States[c] = ConnectionState.Processed;
-                    SAPFrame bay = _M.mData.mFrames[lnw._IDBay];
+                    SAPFrame bay = _M.mData.mFrames[connection._IDBay];
                     Boolean flip = (bay.NodeA != n0.ID);
-                    lnws.Add(new UTFrame(bay, flip, new Rhino.Geometry.Line(n0.Position, lnw._Node.Position)));
+                    loopFrames.Add(new UTFrame(bay, flip, new Rhino.Geometry.Line(n0.Position, connection._Node.Position)));
                     Int32 count = 1;
                     while (n1.ID != n.ID)
                     {
@@ -1425,17 +1425,17 @@ namespace jalvoZo
                         n1._States[cs] = ConnectionState.Processed;
                         bay = _M.mData.mFrames[n1._Connected[cs]._IDBay];
                         flip = (bay.NodeA != n1.ID);
-                        Connection lnw0 = n1._Connected[cs];
-                        lnws.Add(new UTFrame(bay, flip, new Rhino.Geometry.Line(n1.Position, lnw0._Node.Position)));
+                        Connection nextConnection = n1._Connected[cs];
+                        loopFrames.Add(new UTFrame(bay, flip, new Rhino.Geometry.Line(n1.Position, nextConnection._Node.Position)));
                         n0 = n1;
-                        n1 = lnw0._Node;
+                        n1 = nextConnection._Node;
                         count++;
                     }
                     if (count <= _MaxBranchLevel)
-                        breps.Add(lnws);
+                        bayLoops.Add(loopFrames);
                 }
             }
-            return breps;
+            return bayLoops;
         }
         /// <summary>
         /// Offsets each node along its normal, with the normal first turned so that it points
