@@ -1445,31 +1445,31 @@ namespace jalvoZo
         internal Point3d[] getCentroids(double l)
         {
             Int32 cc = _Nodes.Last + 1;
-            Point3d[] onodesS = new Point3d[cc];
+            Point3d[] centroids = new Point3d[cc];
             for (Int32 cnt = 0; cnt < cc; cnt++)
             {
                 Node n = _Nodes[cnt];
                 if (n == null)
-                    onodesS[cnt] = Point3d.Unset;
+                    centroids[cnt] = Point3d.Unset;
                 else if (n._Normal.IsValid)
                 {
                     if (l > 0)
                     {
                         if (n._Normal.Z >= 0)
-                            onodesS[cnt] = n.Position + n._Normal * l;
+                            centroids[cnt] = n.Position + n._Normal * l;
                         else
-                            onodesS[cnt] = n.Position - n._Normal * l;
+                            centroids[cnt] = n.Position - n._Normal * l;
                     }
                     else
                     {
                         if (n._Normal.Z >= 0)
-                            onodesS[cnt] = n.Position + n._Normal * l;
+                            centroids[cnt] = n.Position + n._Normal * l;
                         else
-                            onodesS[cnt] = n.Position - n._Normal * l;
+                            centroids[cnt] = n.Position - n._Normal * l;
                     }
                 }
             }
-            return onodesS;
+            return centroids;
         }
 
         /// <summary>
