@@ -1480,12 +1480,12 @@ namespace jalvoZo
         {
             internal SAPFrame _Bay;
             internal Boolean _Flip;
-            internal Line _LNW = Line.Unset;
+            internal Line _Line = Line.Unset;
             internal UTFrame(SAPFrame b, Boolean f, Line p)
             {
                 _Bay = b;
                 _Flip = f;
-                _LNW = p;
+                _Line = p;
             }
             public override String ToString()
             {
