@@ -1259,7 +1259,7 @@ namespace jalvoZo
            
                 if (v0.IsValid)
                 {
-                    ((v0)).Unitize();
+                    v0.Unitize();
                 }
                 Int32 mnc = _Nodes.Last;
                 List<StructLoadNode> nodeLoads = new List<StructLoadNode>();
@@ -1344,7 +1344,7 @@ namespace jalvoZo
                             bc = new Plane(bc.Origin, bc.XAxis, -bc.YAxis);
                     }
                     Vector3d ax = bc.ZAxis;
-                    ((ax)).Unitize();
+                    ax.Unitize();
                     if (do2dOutlines && dir.IsValid)
                     {
                         bc = new Plane(bc.Origin, dir);
