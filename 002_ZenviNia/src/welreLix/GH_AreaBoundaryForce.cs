@@ -34,7 +34,7 @@ namespace welreLix
       if (this.mFace != null)
       {
         // The copy keeps the transform from changing the cached face.
-        var brep = (Brep)this.mFace.DuplicateBrep();
+        var brep = this.mFace.DuplicateBrep();
         brep.Transform(xform);
         return brep.GetBoundingBox(false);
       }

@@ -36,7 +36,7 @@ namespace welreLix
         {
             if (face != null)
             {
-                GeometryBase t2 = (GeometryBase)face.DuplicateMesh();
+                GeometryBase t2 = face.DuplicateMesh();
                 t2.Transform(xform);
                 return t2.GetBoundingBox(false);
             }

@@ -55,8 +55,8 @@ namespace welreLix
 			// Copies the polyline first so the transform leaves the stored preview geometry
 			// unchanged.
 			Polyline polyline = new Polyline(this.mPolyline);
-			((Point3dList)polyline).Transform(xform);
-			return ((Point3dList)polyline).BoundingBox;
+			polyline.Transform(xform);
+			return polyline.BoundingBox;
 		}
 		
 		public override IGH_GeometricGoo DuplicateGeometry()
@@ -94,7 +94,7 @@ namespace welreLix
 			{
 			get
 			{
-				return ((Point3dList)this.mPolyline).BoundingBox;
+				return this.mPolyline.BoundingBox;
 			}
 		}
 
