@@ -246,9 +246,7 @@ namespace ZenviNia.Forms
         }
         internal SAP.SAPCableType GetValue()
         {
-            // Casting through long keeps the conversion valid when the enum has a long underlying
-            // type; the value still equals the row index.
-            return (SAP.SAPCableType)(long)(listBox.SelectedIndex);
+            return (SAP.SAPCableType)(listBox.SelectedIndex);
         }
         internal void SetValue(SAP.SAPCableType value)
         {
@@ -293,7 +291,7 @@ namespace ZenviNia.Forms
         }
         internal SAP.SAPHingeUnloading GetValue()
         {
-            return (SAP.SAPHingeUnloading)(long)(listBox.SelectedIndex);
+            return (SAP.SAPHingeUnloading)(listBox.SelectedIndex);
         }
         internal void SetValue(SAP.SAPHingeUnloading value)
         {
@@ -308,7 +306,7 @@ namespace ZenviNia.Forms
         }
         internal SAP.SAPAutoSelect.Type GetValue()
         {
-            return (SAP.SAPAutoSelect.Type)(long)(listBox.SelectedIndex);
+            return (SAP.SAPAutoSelect.Type)(listBox.SelectedIndex);
         }
         internal void SetValue(SAP.SAPAutoSelect.Type value)
         {
@@ -323,7 +321,7 @@ namespace ZenviNia.Forms
         }
         internal SAP.SAPGeometricNonLinearity GetValue()
         {
-            return (SAP.SAPGeometricNonLinearity)(long)(listBox.SelectedIndex);
+            return (SAP.SAPGeometricNonLinearity)(listBox.SelectedIndex);
         }
         internal void SetValue(SAP.SAPGeometricNonLinearity value)
         {
@@ -338,7 +336,7 @@ namespace ZenviNia.Forms
         }
         internal SAP.SAPFullLoadApplicationControl.DOF GetValue()
         {
-            return (SAP.SAPFullLoadApplicationControl.DOF)(long)(listBox.SelectedIndex);
+            return (SAP.SAPFullLoadApplicationControl.DOF)(listBox.SelectedIndex);
         }
         internal void SetValue(SAP.SAPFullLoadApplicationControl.DOF value)
         {
