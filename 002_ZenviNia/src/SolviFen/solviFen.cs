@@ -437,7 +437,7 @@ namespace ZenviNia.SolviFen
 			Guid guid = Guid.Empty;
 			Layer layer = null;
 			Layer layer2 = null;
-			string str = layerName.Trim().Replace("(", "").Replace(")", "");
+			string name = layerName.Trim().Replace("(", "").Replace(")", "");
 			if (guid != Guid.Empty)
 			{
 				layer = doc.Layers.FindId(guid);
@@ -448,10 +448,10 @@ namespace ZenviNia.SolviFen
 			}
 			else if (parent == null)
 			{
-				int num = doc.Layers.FindByFullPath(str, -1);
-				if (num > -1)
+				int index = doc.Layers.FindByFullPath(name, -1);
+				if (index > -1)
 				{
-					layer2 = (layer = doc.Layers[num]);
+					layer2 = (layer = doc.Layers[index]);
 				}
 			}
 			else
@@ -465,7 +465,7 @@ namespace ZenviNia.SolviFen
 						{
 							break;
 						}
-						if (!child.IsDeleted && string.Compare(child.Name, str, true) == 0)
+						if (!child.IsDeleted && string.Compare(child.Name, name, true) == 0)
 						{
 							if (layer == null)
 							{
@@ -473,7 +473,7 @@ namespace ZenviNia.SolviFen
 								return child;
 							}
 
-							int index = doc.Layers.Add(str, col);
+							int index = doc.Layers.Add(name, col);
 							layer2 = layer = doc.Layers[index];
 							Layer[] children2 = child.GetChildren();
 							if (children2 != null)
@@ -496,7 +496,7 @@ namespace ZenviNia.SolviFen
 				}
 				if ((layer2 != null) && (parent.Id != layer2.ParentLayerId))
 				{
-					setLayerProps(layer2, str, col, visible, guid);
+					setLayerProps(layer2, name, col, visible, guid);
 					layer2.ParentLayerId = parent.Id;
 				}
 			}
@@ -504,21 +504,21 @@ namespace ZenviNia.SolviFen
 			{
 				if (parent == null)
 				{
-					int num2 = doc.Layers.Add(str, col);
-					layer2 = doc.Layers[num2];
+					int index = doc.Layers.Add(name, col);
+					layer2 = doc.Layers[index];
 				}
 				else
 				{
 					Layer layer3 = new Layer();
 					layer3.Id = Guid.NewGuid();
-					layer3.Name = str;
+					layer3.Name = name;
 					layer3.ParentLayerId = parent.Id;
 					layer2 = layer3;
 					int index = doc.Layers.Add(layer2);
 					layer2 =  doc.Layers[index];
 				}
 			}
-			setLayerProps(layer2, str, col, visible, guid);
+			setLayerProps(layer2, name, col, visible, guid);
 			return layer2;
 		}
 		private static void setLayerProps(Layer lay, string name, System.Drawing.Color col, bool visible, Guid guid)
