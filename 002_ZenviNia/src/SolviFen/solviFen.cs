@@ -200,12 +200,12 @@ namespace ZenviNia.SolviFen
 
 		public static Mesh BrepToMesh(Brep b, MeshingParameters meshingParameters)
 		{
-			double longest = meshingParameters.MinimumEdgeLength;
-			double shortesT = meshingParameters.Tolerance;
-			if (longest < shortesT)
+			double minEdgeLength = meshingParameters.MinimumEdgeLength;
+			double tolerance = meshingParameters.Tolerance;
+			if (minEdgeLength < tolerance)
 			{
-				longest = 5 * meshingParameters.Tolerance;
-				meshingParameters.MinimumEdgeLength = longest;
+				minEdgeLength = 5 * meshingParameters.Tolerance;
+				meshingParameters.MinimumEdgeLength = minEdgeLength;
 			}
 			Mesh[] createdMeshes = Mesh.CreateFromBrep(b, meshingParameters);
 			if (createdMeshes == null || createdMeshes.Length == 0)
