@@ -216,29 +216,29 @@ namespace ZenviNia.SolviFen
 
 		private static Mesh JoinMeshes(Mesh[] createdMeshes, double nodeTol)
 		{
-			Mesh aPM = new Mesh();
+			Mesh joined = new Mesh();
 			BoundingBox bb = BoundingBox.Empty;
 			foreach (Mesh ser in createdMeshes)
 				bb.Union(ser.GetBoundingBox(false));
 			NodeOctree oct = new NodeOctree(nodeTol, bb);
-			int ia = 0;
+			int nextIndex = 0;
 			foreach (Mesh serMesh in createdMeshes)
 			{
-				Point3d[] cn = serMesh.Vertices.ToPoint3dArray();
+				Point3d[] vertices = serMesh.Vertices.ToPoint3dArray();
 				List<int> keys = new List<int>();
-				foreach (Point3d node in cn)
+				foreach (Point3d node in vertices)
 				{
-					TreeNode<int, PointLocation> oun = oct.findPoint(node);
-					if (oun == null)
+					TreeNode<int, PointLocation> existing = oct.findPoint(node);
+					if (existing == null)
 					{
 						{
-							keys.Add(ia);
-							aPM.Vertices.Add(node);
-							oct.insert(new TreeNode<int, PointLocation>(ia++, new PointLocation(node)));
+							keys.Add(nextIndex);
+							joined.Vertices.Add(node);
+							oct.insert(new TreeNode<int, PointLocation>(nextIndex++, new PointLocation(node)));
 						}
 					}
 					else
-						keys.Add(oun.Item);
+						keys.Add(existing.Item);
 				}
 				foreach (MeshFace face in serMesh.Faces)
 				{
@@ -261,16 +261,16 @@ namespace ZenviNia.SolviFen
 							}
 							else
                             {
-								aPM.Faces.AddFace(A, B, C, D);
+								joined.Faces.AddFace(A, B, C, D);
 								continue;
 							}
 						}
 					}
 					if (A != B && B != C && C != A)
-					    aPM.Faces.AddFace(A, B, C);
+					    joined.Faces.AddFace(A, B, C);
                 }
 			}
-			return aPM;
+			return joined;
 		}
 
 		public static Mesh BrepToMesh(Brep b, double ratio, double minEdgeLen)
