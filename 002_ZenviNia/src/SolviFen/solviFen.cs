@@ -103,17 +103,17 @@ namespace ZenviNia.SolviFen
 
 		public static List<Curve> duplicateBrepBorders(Brep brep)
 		{
-			List<Curve> ainner = new List<Curve>();
+			List<Curve> borderEdges = new List<Curve>();
 			for (int i = 0; i < brep.Edges.Count; i++)
 			{
 				BrepEdge edge = brep.Edges[i];
 				if (edge.TrimCount == 1)
 				{
-					ainner.Add(edge.DuplicateCurve());
+					borderEdges.Add(edge.DuplicateCurve());
 				}
 			}
 			double jointol = Math.Max(1e-5, RhinoDoc.ActiveDoc.ModelAbsoluteTolerance);
-			Curve[] output = Rhino.Geometry.Curve.JoinCurves(ainner, jointol);
+			Curve[] output = Rhino.Geometry.Curve.JoinCurves(borderEdges, jointol);
 			if (output == null || output.Length == 0)
 				return null;
 			BoundingBox boundingBox = output[0].GetBoundingBox(false);
