@@ -122,8 +122,8 @@ namespace ZenviNia.SolviFen
 			double maxdist = boundingBox.Max.DistanceTo(boundingBox.Min);
 			for (int i = 1; i <= upper; i++)
 			{
-				BoundingBox @bbox = output[i].GetBoundingBox(false);
-				double dist = @bbox.Max.DistanceTo(@bbox.Min);
+				BoundingBox bbox = output[i].GetBoundingBox(false);
+				double dist = bbox.Max.DistanceTo(bbox.Min);
 				if (dist > maxdist)
 				{
 					maxdist = dist;
@@ -790,7 +790,7 @@ namespace ZenviNia.SolviFen
 		internal static Brep breakOut(List<Curve> nCrvs, LoftType type, bool startsAtTop, double tol)
 		{
 			Brep[] breps = Brep.CreateFromLoft(nCrvs, Point3d.Unset, Point3d.Unset, type, startsAtTop);
-			Brep @brep = null;
+			Brep brep = null;
 			if (breps == null || breps.Length == 0)
 				return null;
 			if (breps.Length == 1)
