@@ -33,7 +33,7 @@ internal class RingNode : StructNode
     /// Appends a link without sorting and returns its length; a duplicate target returns 0 but
     /// still counts in mLinkCount.
     /// </summary>
-    internal double addLink(RingNode underside, int merge)
+    internal double addLink(RingNode target, int merge)
     {
         RingNode g = this;
         // mLinkCount is raised before the duplicate check, so it can exceed mLinks.Count after a
@@ -41,7 +41,7 @@ internal class RingNode : StructNode
         int linkCount = g.mLinkCount + 1;
         g.mLinkCount = linkCount;
 
-        RingNodeLink end = new RingNodeLink(underside, 0, merge);
+        RingNodeLink end = new RingNodeLink(target, 0, merge);
         for (int iBeg = 0; iBeg < g.mLinks.Count; iBeg++)
         {
             int n = g.mLinks[iBeg].mNode.mID, m = end.mNode.mID;
@@ -55,14 +55,14 @@ internal class RingNode : StructNode
     /// Inserts the link at its angular position in mLocalPlane, so mLocalPlane must already be set
     /// (for example by sortLinks).
     /// </summary>
-    internal bool insertLinkSorted(RingNode underside, int merge)
+    internal bool insertLinkSorted(RingNode target, int merge)
     {
         RingNode g = this;
         int linkCount = g.mLinkCount + 1;
         g.mLinkCount = linkCount;
 
         Rhino.Geometry.Transform T = Rhino.Geometry.Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, g.mLocalPlane);
-        Rhino.Geometry.Point3d cp = g.mLocalPlane.ClosestPoint(underside.ModelPoint);
+        Rhino.Geometry.Point3d cp = g.mLocalPlane.ClosestPoint(target.ModelPoint);
         cp.Transform(T);
         Rhino.Geometry.Vector3d v = new Rhino.Geometry.Vector3d(cp.X, cp.Y, cp.Z);
         v.Unitize();
@@ -71,7 +71,7 @@ internal class RingNode : StructNode
         double ang = Math.Acos(v * Rhino.Geometry.Vector3d.XAxis);
         if (v.Y < 0)
             ang = 2 * Math.PI - ang;
-        RingNodeLink end = new RingNodeLink(underside, ang, merge);
+        RingNodeLink end = new RingNodeLink(target, ang, merge);
         int iBeg = 0;
         // The scan stops at the first larger angle, so a duplicate after that position is not
         // detected.
@@ -89,19 +89,19 @@ internal class RingNode : StructNode
     /// Unlike addLink, the count is raised only after the duplicate check, and the node is marked
     /// unsorted.
     /// </summary>
-    internal bool appendLink(RingNode underside, int merge)
+    internal bool appendLink(RingNode target, int merge)
     {
         RingNode d = this;
         d.mSorted = false;
 
         for (int beg = 0; beg < d.mLinks.Count; beg++)
         {
-            int n = d.mLinks[beg].mNode.mID, m = underside.mID;
+            int n = d.mLinks[beg].mNode.mID, m = target.mID;
             if (n == m)
                 return false;
         }
         d.mLinkCount++;
-        d.mLinks.Add(new RingNodeLink(underside, 0, merge));
+        d.mLinks.Add(new RingNodeLink(target, 0, merge));
         return true;
     }
 
