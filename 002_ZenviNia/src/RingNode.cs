@@ -35,20 +35,19 @@ internal class RingNode : StructNode
     /// </summary>
     internal double addLink(RingNode target, int merge)
     {
-        RingNode g = this;
         // mLinkCount is raised before the duplicate check, so it can exceed mLinks.Count after a
         // rejected link.
-        int linkCount = g.mLinkCount + 1;
-        g.mLinkCount = linkCount;
+        int linkCount = mLinkCount + 1;
+        mLinkCount = linkCount;
 
         RingNodeLink end = new RingNodeLink(target, 0, merge);
-        for (int iBeg = 0; iBeg < g.mLinks.Count; iBeg++)
+        for (int iBeg = 0; iBeg < mLinks.Count; iBeg++)
         {
-            int n = g.mLinks[iBeg].mNode.mID, m = end.mNode.mID;
+            int n = mLinks[iBeg].mNode.mID, m = end.mNode.mID;
             if (n == m)
                 return 0;
         }
-        g.mLinks.Add(end);
+        mLinks.Add(end);
         return ModelPoint.DistanceTo(end.mNode.ModelPoint);
     }
     /// <summary>
@@ -57,12 +56,11 @@ internal class RingNode : StructNode
     /// </summary>
     internal bool insertLinkSorted(RingNode target, int merge)
     {
-        RingNode g = this;
-        int linkCount = g.mLinkCount + 1;
-        g.mLinkCount = linkCount;
+        int linkCount = mLinkCount + 1;
+        mLinkCount = linkCount;
 
-        Rhino.Geometry.Transform T = Rhino.Geometry.Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, g.mLocalPlane);
-        Rhino.Geometry.Point3d cp = g.mLocalPlane.ClosestPoint(target.ModelPoint);
+        Rhino.Geometry.Transform T = Rhino.Geometry.Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, mLocalPlane);
+        Rhino.Geometry.Point3d cp = mLocalPlane.ClosestPoint(target.ModelPoint);
         cp.Transform(T);
         Rhino.Geometry.Vector3d v = new Rhino.Geometry.Vector3d(cp.X, cp.Y, cp.Z);
         v.Unitize();
@@ -75,14 +73,14 @@ internal class RingNode : StructNode
         int iBeg = 0;
         // The scan stops at the first larger angle, so a duplicate after that position is not
         // detected.
-        for (; iBeg < g.mLinks.Count; iBeg++)
+        for (; iBeg < mLinks.Count; iBeg++)
         {
-            if (g.mLinks[iBeg].mNode.mID == end.mNode.mID)
+            if (mLinks[iBeg].mNode.mID == end.mNode.mID)
                 return false;
-            if (ang < g.mLinks[iBeg].mAngle)
+            if (ang < mLinks[iBeg].mAngle)
                 break;
         }
-        g.mLinks.Insert(iBeg, end);
+        mLinks.Insert(iBeg, end);
         return true;
     }
     /// <summary>
@@ -91,17 +89,16 @@ internal class RingNode : StructNode
     /// </summary>
     internal bool appendLink(RingNode target, int merge)
     {
-        RingNode d = this;
-        d.mSorted = false;
+        mSorted = false;
 
-        for (int beg = 0; beg < d.mLinks.Count; beg++)
+        for (int beg = 0; beg < mLinks.Count; beg++)
         {
-            int n = d.mLinks[beg].mNode.mID, m = target.mID;
+            int n = mLinks[beg].mNode.mID, m = target.mID;
             if (n == m)
                 return false;
         }
-        d.mLinkCount++;
-        d.mLinks.Add(new RingNodeLink(target, 0, merge));
+        mLinkCount++;
+        mLinks.Add(new RingNodeLink(target, 0, merge));
         return true;
     }
 
