@@ -37,8 +37,7 @@ internal class RingNode : StructNode
     {
         // mLinkCount is raised before the duplicate check, so it can exceed mLinks.Count after a
         // rejected link.
-        int linkCount = mLinkCount + 1;
-        mLinkCount = linkCount;
+        mLinkCount++;
 
         RingNodeLink end = new RingNodeLink(target, 0, merge);
         for (int iBeg = 0; iBeg < mLinks.Count; iBeg++)
@@ -56,8 +55,7 @@ internal class RingNode : StructNode
     /// </summary>
     internal bool insertLinkSorted(RingNode target, int merge)
     {
-        int linkCount = mLinkCount + 1;
-        mLinkCount = linkCount;
+        mLinkCount++;
 
         Rhino.Geometry.Transform T = Rhino.Geometry.Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, mLocalPlane);
         Rhino.Geometry.Point3d cp = mLocalPlane.ClosestPoint(target.ModelPoint);
