@@ -166,7 +166,7 @@ internal class RingNode : StructNode
             mSorted = true;
 
             int n = mLinks.Count;
-            List<int > base1 = new List<int >(mLinks.Count);
+            List<int > unsortedIds = new List<int >(mLinks.Count);
             for (int iBeg = 0; iBeg < n; iBeg++)
             {
                 if (!mLinks[iBeg].mNode.mSorted)
@@ -174,11 +174,11 @@ internal class RingNode : StructNode
                     // Propagating the normal lets neighbours orient their own fit the same way
                     // when they are sorted later.
                     mLinks[iBeg].mNode.mReferenceNormal = zAxis;
-                    base1.Add(mLinks[iBeg].mNode.mID);
+                    unsortedIds.Add(mLinks[iBeg].mNode.mID);
                 }
             }
 
-            return base1;
+            return unsortedIds;
         }
         return null;
     }
