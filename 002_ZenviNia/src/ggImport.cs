@@ -82,7 +82,7 @@ namespace ZenviNia
                                 else
                                     field.SetValue(this, text);
                             }
-                            catch (Exception e) { string strE = e.Message; }
+                            catch (Exception) { }
                         }
                     }
                     Thread.CurrentThread.CurrentCulture = ci;
@@ -91,7 +91,7 @@ namespace ZenviNia
                 else
                     SaveSettingsFile(filePath);
             }
-            catch (Exception e) { string strE = e.Message; valleBex.printMessage("Error in readSettings:\n" + e.StackTrace + "\n"); valleBex.printMessage(e.Message + "\n"); }
+            catch (Exception e) { valleBex.printMessage("Error in readSettings:\n" + e.StackTrace + "\n"); valleBex.printMessage(e.Message + "\n"); }
             return false;
         }
         public string SaveSettingsFile(string filePath)
@@ -113,7 +113,6 @@ namespace ZenviNia
             }
             catch (Exception e)
             {
-                string strE = e.Message;
                 valleBex.printMessage("Error in saveSettings:\n" + e.StackTrace + "\n");
                 valleBex.printMessage(e.Message + "\n");
             }
@@ -195,7 +194,7 @@ namespace ZenviNia
                                 field.SetValue(this, value);
                             }
                         }
-                        catch (Exception e) { string strE = e.Message; }
+                        catch (Exception) { }
                     }
                 }
                 Thread.CurrentThread.CurrentCulture = ci;
