@@ -150,8 +150,7 @@ namespace ZenviNia
                     try
                     {
                         XmlNode xVal = newChild.AppendChild(xdoc.CreateElement(field.Name));
-                        string str = value.ToString();
-                        xVal.InnerText = str;
+                        xVal.InnerText = value.ToString();
                     }
                     catch (Exception e) { valleBex.printMessage("Error in SaveSettings:\n" + e.StackTrace + "\n"); valleBex.printMessage(e.Message + "\n"); }
                 }
