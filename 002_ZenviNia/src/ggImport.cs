@@ -211,14 +211,14 @@ namespace ZenviNia
         /// Creates the folder if needed; if that fails it returns "", which later makes the file
         /// operations fail.
         /// </summary>
-        internal string appPath(string str)
+        internal string appPath(string appName)
         {
             try
             {
-                string str2 = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "McNeel\\Rhinoceros\\7.0\\Plug-ins");
-                if (!Directory.Exists(str2))
-                    Directory.CreateDirectory(str2);
-                return Path.Combine(str2, str + ".settings");
+                string folder = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "McNeel\\Rhinoceros\\7.0\\Plug-ins");
+                if (!Directory.Exists(folder))
+                    Directory.CreateDirectory(folder);
+                return Path.Combine(folder, appName + ".settings");
             }
             catch (Exception) { }
             return "";
