@@ -234,7 +234,7 @@ namespace ZenviNia
 		        sam = rootStructure.FindStructAnalysisModel(false);
 	        else
 		        sam = project.Declares.SelectMany(x => x.RelatedDefinitions).OfType<ZenviNia.Ifc.IfcStructuralAnalysisModel>().FirstOrDefault();
-	        // Fallback: takes the first analysis model found among the root's gqm items.
+	        // Fallback: takes the first analysis model found among the root's Database items.
 	        if (sam == null && rootStructure != null) {
 		        foreach (ZenviNia.Ifc.BaseClassIfc bc in rootStructure.Database) {
 			        sam = bc as ZenviNia.Ifc.IfcStructuralAnalysisModel;
