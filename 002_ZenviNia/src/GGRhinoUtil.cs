@@ -419,8 +419,7 @@ namespace ZenviNia
         {
             // activate() runs before activeDocChanged(true), and init calls this before reading the
             // product registry.
-            ZenviNia.SolviFen.RHINOEventWatcher rheventWatcher = this.eventWatcher;
-            rheventWatcher.activate();
+            this.eventWatcher.activate();
             this.eventWatcher.activeDocChanged(true);
             return true;
         }
