@@ -173,43 +173,43 @@ namespace ZenviNia
         }
 
         /// <summary>
-        /// Builds a copy of b attached to model. Each array is filled through addAll from its
-        /// counterpart in b. Sections are re-added one by one because they use a different list
+        /// Builds a copy of source attached to model. Each array is filled through addAll from its
+        /// counterpart in source. Sections are re-added one by one because they use a different list
         /// type.
         /// </summary>
-        internal SAPModelData(StructureAnalysisModel model, SAPModelData b) : this(model)
+        internal SAPModelData(StructureAnalysisModel model, SAPModelData source) : this(model)
         {
-            mGridLines.addAll(b.mGridLines);
-            mStories.addAll(b.mStories);
-            mJoints.addAll(b.mJoints);
-            mLines.addAll(b.mLines);
-            mNodes.addAll(b.mNodes);
-            mSpringProps.addAll(b.mSpringProps);
-            mAxes.addAll(b.mAxes);
-            mGridPlanes.addAll(b.mGridPlanes);
-            mAreas.addAll(b.mAreas);
-            mMaterials.addAll(b.mMaterials);
-            mAreaProps.addAll(b.mAreaProps);
-            foreach (SAPSect prop in b.mSections)
+            mGridLines.addAll(source.mGridLines);
+            mStories.addAll(source.mStories);
+            mJoints.addAll(source.mJoints);
+            mLines.addAll(source.mLines);
+            mNodes.addAll(source.mNodes);
+            mSpringProps.addAll(source.mSpringProps);
+            mAxes.addAll(source.mAxes);
+            mGridPlanes.addAll(source.mGridPlanes);
+            mAreas.addAll(source.mAreas);
+            mMaterials.addAll(source.mMaterials);
+            mAreaProps.addAll(source.mAreaProps);
+            foreach (SAPSect prop in source.mSections)
                 mSections.Add(prop);
-            mStages.addAll(b.mStages);
-            mFrames.addAll(b.mFrames);
-            mSAPAreas.addAll(b.mSAPAreas);
-            mMembers.addAll(b.mMembers);
-            mPolyLines.addAll(b.mPolyLines);
-            mResponseSpectra.addAll(b.mResponseSpectra);
-            mLoadPatterns.addAll(b.mLoadPatterns);
-            mLoads.addAll(b.mLoads);
-            mLoadCombinations.addAll(b.mLoadCombinations);
-            mLoadCases.addAll(b.mLoadCases);
-            mTasks.addAll(b.mTasks);
-            mSolids.addAll(b.mSolids);
-            mLinks.addAll(b.mLinks);
-            mMassSources.addAll(b.mMassSources);
-            mBridgeItems.addAll(b.mBridgeItems);
-            mSectionCuts.addAll(b.mSectionCuts);
-            mLayoutLines.addAll(b.mLayoutLines);
-            mFixedLanes.addAll(b.mFixedLanes);
+            mStages.addAll(source.mStages);
+            mFrames.addAll(source.mFrames);
+            mSAPAreas.addAll(source.mSAPAreas);
+            mMembers.addAll(source.mMembers);
+            mPolyLines.addAll(source.mPolyLines);
+            mResponseSpectra.addAll(source.mResponseSpectra);
+            mLoadPatterns.addAll(source.mLoadPatterns);
+            mLoads.addAll(source.mLoads);
+            mLoadCombinations.addAll(source.mLoadCombinations);
+            mLoadCases.addAll(source.mLoadCases);
+            mTasks.addAll(source.mTasks);
+            mSolids.addAll(source.mSolids);
+            mLinks.addAll(source.mLinks);
+            mMassSources.addAll(source.mMassSources);
+            mBridgeItems.addAll(source.mBridgeItems);
+            mSectionCuts.addAll(source.mSectionCuts);
+            mLayoutLines.addAll(source.mLayoutLines);
+            mFixedLanes.addAll(source.mFixedLanes);
         }
         #endregion
         /// <summary>
