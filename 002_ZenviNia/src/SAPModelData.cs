@@ -612,8 +612,7 @@ namespace ZenviNia
             // updated only if it too exists.
             if (mJointTree != null)
             {
-                JointTree csdt = mModel.mData.mJointTree;
-                csdt.mTolerance = value;
+                mModel.mData.mJointTree.mTolerance = value;
 
                 if (mNodeTree != null)
                     mModel.mData.mNodeTree.mTolerance = value;
