@@ -852,15 +852,15 @@ namespace ZenviNia
         }
 
         /// <summary>
-        /// Picks the frame that best continues a sweep through the joint nodeoid at p1. Only frames
+        /// Picks the frame that best continues a sweep through the joint nodeId at p1. Only frames
         /// within 45 degrees of the sweep direction qualify, and the smallest angle wins. flip is
         /// set to true when the match runs backwards, meaning it ends at the joint instead of
         /// starting there. flip is left untouched when nothing qualifies, so callers should
         /// initialise it.
         /// </summary>
-        internal StructElem FindContinuingFrame(Vector3d sweep_vector, Point3d p1, int profID, int nodeoid, ref bool flip)
+        internal StructElem FindContinuingFrame(Vector3d sweep_vector, Point3d p1, int excludeId, int nodeId, ref bool flip)
         {
-            StructElem pf = null;
+            StructElem bestFrame = null;
             // The 45 degree limit is held in radians so it can be compared directly with the
             // Math.Acos results below. For example, 45 * pi / 180 is about 0.785.
             double lowangle = valleBex.DEGREES_TO_RADIANS * 45;
@@ -871,10 +871,10 @@ namespace ZenviNia
             for (int i = 1; i <= mFrames.Last; ++i)
             {
                 StructElem elem = mFrames[i];
-                if (elem == null || !elem.IsCurve() || elem.mID == profID)
+                if (elem == null || !elem.IsCurve() || elem.mID == excludeId)
                     continue;
                 Curve crv = elem.curveLoc;
-                if (elem.mNodes[0] == nodeoid)
+                if (elem.mNodes[0] == nodeId)
                 {
                     Point3d srt = crv.PointAtStart;
                     // The position is checked with the model-wide node tolerance, not mTolerance,
@@ -891,7 +891,7 @@ namespace ZenviNia
                         {
                             lowangle = 0;
                             flip = false;
-                            pf = elem;
+                            bestFrame = elem;
                             continue;
                         }
                         // Both vectors are unit length here, so the dot product is the cosine.
@@ -901,12 +901,12 @@ namespace ZenviNia
                         {
                             lowangle = d;
                             flip = false;
-                            pf = elem;
+                            bestFrame = elem;
                         }
 
                     }
                 }
-                if (elem.mNodes[1] != nodeoid)
+                if (elem.mNodes[1] != nodeId)
                     continue;
                 Point3d end = crv.PointAtEnd;
                 if (!(end.DistanceTo(p1) < StructureModel.mDocOptions.dNodeTol))
@@ -921,7 +921,7 @@ namespace ZenviNia
                 {
                     lowangle = 0;
                     flip = true;
-                    pf = elem;
+                    bestFrame = elem;
                     continue;
                 }
                 // Dividing by the lengths is harmless here because both vectors were unitized. It
@@ -931,11 +931,11 @@ namespace ZenviNia
                 {
                     lowangle = d1;
                     flip = true;
-                    pf = elem;
+                    bestFrame = elem;
                 }
 
             }
-            return pf;
+            return bestFrame;
         }
     }
     /// <summary>
