@@ -176,21 +176,21 @@ namespace ZenviNia  {
         /// </summary>
         public static void releaseSolid(int id) {
             try {
-                ZenviNia.Structure.SAP.SAPSolid sah = activeGroup.mData.mSolids[id];
+                ZenviNia.Structure.SAP.SAPSolid solid = activeGroup.mData.mSolids[id];
                 // The mNodes ids are copied into a separate list before RemoveSolid is called, so the loop
                 // below uses the ids as they stood before removal.
-                List<int> oid = new List<int>();
-                if(sah != null) {
-                    oid.AddRange(sah.mNodes);
-                    activeGroup.mData.RemoveSolid(sah, false);
-                    for(int h = 0; h < oid.Count; h++) {
-                        Structure.SAPNode wz = activeGroup.mData.mJoints[oid[h]];
+                List<int> nodeIds = new List<int>();
+                if(solid != null) {
+                    nodeIds.AddRange(solid.mNodes);
+                    activeGroup.mData.RemoveSolid(solid, false);
+                    for(int h = 0; h < nodeIds.Count; h++) {
+                        Structure.SAPNode joint = activeGroup.mData.mJoints[nodeIds[h]];
                         // Ids that no longer resolve in mJoints are skipped.
-                        if(wz != null)
-                            activeGroup.mData.RemoveJointIfUnused(wz);
+                        if(joint != null)
+                            activeGroup.mData.RemoveJointIfUnused(joint);
                     }
                 }
-                activeGroup.mData.RemoveSolid(sah, true);
+                activeGroup.mData.RemoveSolid(solid, true);
             }
             catch(Exception ex) {
                 valleBex.printMessage(StringResources.Get(53266) + id + StringResources.Get(53749) + ex.Message + StringResources.Get(53749) + ex.StackTrace);
