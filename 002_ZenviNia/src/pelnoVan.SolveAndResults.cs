@@ -27,15 +27,15 @@ namespace ZenviNia
             // Seeds the set of case IDs already in the solve list so a case named in several
             // places is added only once. For example, with cases 1 and 2 already present and
             // combinations using {2, 3} and {3, 5}, only 3 and 5 get added.
-            List<int> momitTheseIndices = options.loadCases.ConvertAll(x => x.ID);
+            List<int> addedCaseIds = options.loadCases.ConvertAll(x => x.ID);
             foreach (StructLoads.StructLoadCaseCombination combination in inputs.DeflectionCombinations)
                 foreach (int i in combination.mCases)
                 {
                     // IDs of zero or below are skipped and never looked up in the load case
                     // register.
-                    if (i <= 0 || momitTheseIndices.Contains(i))
+                    if (i <= 0 || addedCaseIds.Contains(i))
                         continue;
-                    momitTheseIndices.Add(i);
+                    addedCaseIds.Add(i);
                     // The solve list grows here, so the caller's SolveOptions ends up holding
                     // every case that the design combinations need.
                     options.loadCases.Add(activeGroup.mData.mLoadCases[i]);
@@ -45,9 +45,9 @@ namespace ZenviNia
             foreach (StructLoads.StructLoadCaseCombination combination in inputs.StrengthCombinations)
                 foreach (int i in combination.mCases)
                 {
-                    if (i <= 0 || momitTheseIndices.Contains(i))
+                    if (i <= 0 || addedCaseIds.Contains(i))
                         continue;
-                    momitTheseIndices.Add(i);
+                    addedCaseIds.Add(i);
                     options.loadCases.Add(activeGroup.mData.mLoadCases[i]);
                 }
             // A result request's combo case is also added, so the later query finds that case
@@ -55,9 +55,9 @@ namespace ZenviNia
             foreach (Results.ResultsExtract re in extractResults ?? new List<Results.ResultsExtract>())
             {
                 int i = re.mResultCase;
-                if (i <= 0 || momitTheseIndices.Contains(i))
+                if (i <= 0 || addedCaseIds.Contains(i))
                     continue;
-                momitTheseIndices.Add(i);
+                addedCaseIds.Add(i);
                 options.loadCases.Add(activeGroup.mData.mLoadCases[i]);
             }
             CSiAPIv1.cSapModel SapModel = StructureAnalysisModel.myETABSObject.SapModel;
