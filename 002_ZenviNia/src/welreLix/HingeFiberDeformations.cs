@@ -11,10 +11,10 @@ namespace welreLix
         /// <summary>
         /// Appends one record per definition, on top of whatever the table already holds.
         /// </summary>
-        public void AddDeformations(List<SAPHingeDefinitionFiberDeformation> rgG)
+        public void AddDeformations(List<SAPHingeDefinitionFiberDeformation> deformations)
         {
             EnsureRead(true);
-            foreach (SAPHingeDefinitionFiberDeformation hd in rgG)
+            foreach (SAPHingeDefinitionFiberDeformation hd in deformations)
             {
                 SAPLibrarySectionProp record = AddRecord();
                 record[StringResources.Get(193803)] = hd.Name;
