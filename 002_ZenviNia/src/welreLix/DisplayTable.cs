@@ -45,26 +45,26 @@ namespace welreLix
             if (rgCS.Count > 0)
                 CaseName = rgCS[0];
 
-            List<string> loadpatterns = new List<string>();
-            List<string> loadCases = new List<string>();
+            List<string> caseNames = new List<string>();
+            List<string> comboNames = new List<string>();
             int nPatterns;
             List<SAPLibrarySectionField> records;
             for (int i = 0; i < rgCS.Count; i++)
             {
                 if (isCS[i])
-                    loadCases.Add(rgCS[i]);
+                    comboNames.Add(rgCS[i]);
                 else
-                    loadpatterns.Add(rgCS[i]);
+                    caseNames.Add(rgCS[i]);
             }
-            if (loadpatterns.Count > 0 || loadCases.Count > 0)
+            if (caseNames.Count > 0 || comboNames.Count > 0)
             {
                 // A one-item array holding an empty string is what gets passed here to clear the
                 // selection for a category with nothing chosen.
                 string[] PatternName = new string[] { "" };
                 ret = mSAPModelDelegate.DatabaseTables.SetLoadPatternsSelectedForDisplay(ref PatternName);
-                string[] CaseName = loadpatterns.Count > 0 ? loadpatterns.ToArray() : new string[] { "" };
+                string[] CaseName = caseNames.Count > 0 ? caseNames.ToArray() : new string[] { "" };
                 ret = mSAPModelDelegate.DatabaseTables.SetLoadCasesSelectedForDisplay(ref CaseName);
-                string[] ComboName = loadCases.Count > 0 ? loadCases.ToArray() : new string[] { "" };
+                string[] ComboName = comboNames.Count > 0 ? comboNames.ToArray() : new string[] { "" };
                 ret = mSAPModelDelegate.DatabaseTables.SetLoadCombinationsSelectedForDisplay(ref ComboName);
             }
 
