@@ -135,8 +135,8 @@ namespace welreLix
             List<int> _iParent = new List<int>();
             foreach (BrepFace bFace in brep.Faces)
             {
-                Mesh[] mscratch = Mesh.CreateFromBrep(bFace.DuplicateFace(false), mpScratch);
-                foreach (Mesh mesh in mscratch)
+                Mesh[] faceMeshes = Mesh.CreateFromBrep(bFace.DuplicateFace(false), mpScratch);
+                foreach (Mesh mesh in faceMeshes)
                 {
                     var parent = bFace.OriginalFaceIndex;
                     meshes.Add(mesh);
