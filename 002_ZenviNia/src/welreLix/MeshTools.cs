@@ -2010,24 +2010,24 @@ namespace welreLix
             for (k = 0; k < softPts.Count; k++)
             {
                 TmpPolyline = new Polyline();
-                var vobs = softPts[k];
+                var softOutline = softPts[k];
                 // For a closed soft outline, N is the index of its last distinct vertex.
-                N = vobs.Count - 2;
-                if (!vobs.IsClosed) N = vobs.Count - 1;
-                V0 = vobs[0] - vobs[N];
-                V1 = vobs[1] - vobs[0];
+                N = softOutline.Count - 2;
+                if (!softOutline.IsClosed) N = softOutline.Count - 1;
+                V0 = softOutline[0] - softOutline[N];
+                V1 = softOutline[1] - softOutline[0];
                 if (BasicOpenNurbs.calcAngleBetweenVectors(V1, V0) > th)
-                    TmpPolyline.Add(vobs[0]);
+                    TmpPolyline.Add(softOutline[0]);
                 V0 = V1;
                 for (i = 2; i < N; i++)
                 {
-                    V1 = vobs[i] - vobs[i - 1];
+                    V1 = softOutline[i] - softOutline[i - 1];
                     if (BasicOpenNurbs.calcAngleBetweenVectors(V1, V0) > th)
-                        TmpPolyline.Add(vobs[i - 1]);
+                        TmpPolyline.Add(softOutline[i - 1]);
                     V0 = V1;
                 }
-                if (BasicOpenNurbs.calcAngleBetweenVectors(vobs[0] - vobs[N], V0) > th)
-                    TmpPolyline.Add(vobs[N]);
+                if (BasicOpenNurbs.calcAngleBetweenVectors(softOutline[0] - softOutline[N], V0) > th)
+                    TmpPolyline.Add(softOutline[N]);
                 Target.Add(TmpPolyline);
             }
 
