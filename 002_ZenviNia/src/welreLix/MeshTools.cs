@@ -522,13 +522,13 @@ namespace welreLix
                 var face = newMesh.Faces[i];
                 if (brep != null)
                 {
-                    var ptFC3 = (npts[face.A] + npts[face.B] + npts[face.C]);
-                    if (face.IsQuad) ptFC3 += npts[face.D];
-                    ptFC3 = ptFC3 / (face.IsQuad ? 4 : 3);
-                    var ptCP = brep.ClosestPoint(ptFC3);
+                    var faceCentroid = (npts[face.A] + npts[face.B] + npts[face.C]);
+                    if (face.IsQuad) faceCentroid += npts[face.D];
+                    faceCentroid = faceCentroid / (face.IsQuad ? 4 : 3);
+                    var ptCP = brep.ClosestPoint(faceCentroid);
                     // Drops faces whose centroid lies off the Brep by more than the spacing, for
                     // example across holes the tessellation filled.
-                    if (ptCP.DistanceTo(ptFC3) > meshSpacing)
+                    if (ptCP.DistanceTo(faceCentroid) > meshSpacing)
                         continue;
                 }
                 var vi = ndxFrom3ToNew[face.A];
