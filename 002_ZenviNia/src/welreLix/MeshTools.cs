@@ -912,9 +912,9 @@ namespace welreLix
             if (forwardRegion == 0 && startIndex == w)
             {
                 r.Add(0);
-                var rgnd3 = new List<int>(pRow3.ToArray());
-                rgnd3.Reverse();
-                r.AddRange(rgnd3);
+                var reversedRow3 = new List<int>(pRow3.ToArray());
+                reversedRow3.Reverse();
+                r.AddRange(reversedRow3);
                 r.Add(3);
                 region.Add(r);
             }
@@ -924,9 +924,9 @@ namespace welreLix
                 if (w == startIndex + 1)
                 {
                     r.Add(0);
-                    var rgnd3 = new List<int>(pRow3.ToArray());
-                    rgnd3.Reverse();
-                    r.AddRange(rgnd3);
+                    var reversedRow3 = new List<int>(pRow3.ToArray());
+                    reversedRow3.Reverse();
+                    r.AddRange(reversedRow3);
                     r.Add(3);
                     region.Add(r);
                 }
@@ -1020,9 +1020,9 @@ namespace welreLix
                 if (forwardRegion == 1)
                 {
                     r.Add(0);
-                    var rgnrow3 = new List<int>(pRow3.ToArray());
-                    rgnrow3.Reverse();
-                    r.AddRange(rgnrow3);
+                    var reversedRow3 = new List<int>(pRow3.ToArray());
+                    reversedRow3.Reverse();
+                    r.AddRange(reversedRow3);
                     r.Add(3);
                     region.Add(r);
                 }
