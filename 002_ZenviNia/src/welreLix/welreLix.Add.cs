@@ -441,13 +441,13 @@ namespace ZenviNia.welreLix
             SAPNode lastPt = null;
             string s = "";
             List<SAPNode> pt1 = new List<SAPNode>(), pt2 = new List<SAPNode>();
-            string ssModel = "", sUD = UserStringKeys.mKey;
+            string ssModel = "";
             for (int i = 0; i < pts1.Count; i++)
             {
                 lastPt = null;
                 // A point that already carries model data keeps its node. A new node is numbered
                 // only when none can be parsed.
-                ssModel = c1.ClosestObject(pts1[i]).Attributes.GetUserString(sUD);
+                ssModel = c1.ClosestObject(pts1[i]).Attributes.GetUserString(UserStringKeys.mKey);
                 if (!String.IsNullOrEmpty(ssModel))
                     lastPt = SAPNode.Parse(mModel, ssModel);
                 if (lastPt == null)
@@ -461,7 +461,7 @@ namespace ZenviNia.welreLix
             for (int i = 0; i < pts2.Count; i++)
             {
                 lastPt = null;
-                ssModel = c2.ClosestObject(pts2[i]).Attributes.GetUserString(sUD);
+                ssModel = c2.ClosestObject(pts2[i]).Attributes.GetUserString(UserStringKeys.mKey);
                 if (!String.IsNullOrEmpty(ssModel))
                     lastPt = SAPNode.Parse(mModel, ssModel);
                 if (lastPt == null)
