@@ -512,7 +512,7 @@ namespace ZenviNia.welreLix
             StructureModel.mDocOptions.defaultGroup = defaultGroup;
             // The current number format is saved here and restored just before the method returns,
             // because the comma format may be switched in while the text is built.
-            var nfi = valleBex.ni;
+            var savedFormat = valleBex.ni;
             if (!OptionsHost.Current.Options.bDOT)
                 valleBex.ni = valleBex.niCOMMA;
             nodeTol *= mod2Rhino;
@@ -607,7 +607,7 @@ namespace ZenviNia.welreLix
             Clipboard.SetText(str);
             valleBex.printMessage("Mesh converted to area");
             doc.Views.Redraw();
-            valleBex.ni = nfi;
+            valleBex.ni = savedFormat;
             return 0;
         }
     }
