@@ -198,7 +198,7 @@ namespace AlveLor {
         /// number of IDs.
         /// </summary>
         internal bool mDepthLimitReached = false;
-        private NodeHashTree mindexes;
+        private NodeHashTree mOwner;
         protected List<int> mPointsIndexes = new List<int>();
         public override string ToString() {
             return "< " + Math.Round(mMinX, 3).ToString() + " / " + Math.Round(mMinY, 3).ToString() + " / "
@@ -209,8 +209,8 @@ namespace AlveLor {
                             + " / " + Math.Round(mMidZ, 3).ToString();
         }
         internal double mMinX, mMaxX, mMinY, mMaxY, mMinZ, mMaxZ, mMidX, mMidY, mMidZ;
-        public NodeHashOctree(double minX, double maxX, double minY, double maxY, double minZ, double maxZ, NodeHashTree t) {
-            this.mindexes = t;
+        public NodeHashOctree(double minX, double maxX, double minY, double maxY, double minZ, double maxZ, NodeHashTree owner) {
+            this.mOwner = owner;
             mTopLeftTopRear = null;
             mTopLeftDownRear = null;
             mTopRightTopRear = null;
@@ -253,14 +253,14 @@ namespace AlveLor {
             return true;
         }
         private void initOctree() {
-            mTopLeftTopRear = new NodeHashOctree(mMinX, mMidX, mMinY, mMidY, mMinZ, mMidZ, mindexes);
-            mTopLeftDownRear = new NodeHashOctree(mMidX, mMaxX, mMinY, mMidY, mMinZ, mMidZ, mindexes);
-            mTopRightTopRear = new NodeHashOctree(mMidX, mMaxX, mMidY, mMaxY, mMinZ, mMidZ, mindexes);
-            mTopRightDownRear = new NodeHashOctree(mMinX, mMidX, mMidY, mMaxY, mMinZ, mMidZ, mindexes);
-            mDownLeftTopRear = new NodeHashOctree(mMinX, mMidX, mMinY, mMidY, mMidZ, mMaxZ, mindexes);
-            mDownLeftDownRear = new NodeHashOctree(mMidX, mMaxX, mMinY, mMidY, mMidZ, mMaxZ, mindexes);
-            mDownRightTopRear = new NodeHashOctree(mMidX, mMaxX, mMidY, mMaxY, mMidZ, mMaxZ, mindexes);
-            mDownRightDownRear = new NodeHashOctree(mMinX, mMidX, mMidY, mMaxY, mMidZ, mMaxZ, mindexes);
+            mTopLeftTopRear = new NodeHashOctree(mMinX, mMidX, mMinY, mMidY, mMinZ, mMidZ, mOwner);
+            mTopLeftDownRear = new NodeHashOctree(mMidX, mMaxX, mMinY, mMidY, mMinZ, mMidZ, mOwner);
+            mTopRightTopRear = new NodeHashOctree(mMidX, mMaxX, mMidY, mMaxY, mMinZ, mMidZ, mOwner);
+            mTopRightDownRear = new NodeHashOctree(mMinX, mMidX, mMidY, mMaxY, mMinZ, mMidZ, mOwner);
+            mDownLeftTopRear = new NodeHashOctree(mMinX, mMidX, mMinY, mMidY, mMidZ, mMaxZ, mOwner);
+            mDownLeftDownRear = new NodeHashOctree(mMidX, mMaxX, mMinY, mMidY, mMidZ, mMaxZ, mOwner);
+            mDownRightTopRear = new NodeHashOctree(mMidX, mMaxX, mMidY, mMaxY, mMidZ, mMaxZ, mOwner);
+            mDownRightDownRear = new NodeHashOctree(mMinX, mMidX, mMidY, mMaxY, mMidZ, mMaxZ, mOwner);
 
         }
         /// <summary>
@@ -341,10 +341,10 @@ namespace AlveLor {
             double sqTol = tol * tol;
             for (int i = 0; i < this.mPointsIndexes.Count; i++) {
                 StructNode pt = null;
-                if (mindexes.boolEXT == true)
-                    pt = mindexes.mModel.mNodes[this.mPointsIndexes[i]];
+                if (mOwner.boolEXT == true)
+                    pt = mOwner.mModel.mNodes[this.mPointsIndexes[i]];
                 else
-                    pt = mindexes.mModel.mntNodes[this.mPointsIndexes[i]];
+                    pt = mOwner.mModel.mntNodes[this.mPointsIndexes[i]];
                 // A null entry in the model's node list is skipped rather than matched.
                 if (pt == null)
                     continue;
@@ -374,13 +374,13 @@ namespace AlveLor {
                     if (y <= this.mMidY) {
                         if (x <= this.mMidX) {
                             if (this.mTopLeftTopRear == null) {
-                                this.mTopLeftTopRear = new NodeHashOctree(mMinX, mMidX, mMinY, mMidY, mMinZ, mMidZ, mindexes);
+                                this.mTopLeftTopRear = new NodeHashOctree(mMinX, mMidX, mMinY, mMidY, mMinZ, mMidZ, mOwner);
                             }
                             this.mTopLeftTopRear.nodeaddPoint(val, x, y, z, tol);
                         }
                         else {
                             if (this.mTopLeftDownRear == null) {
-                                this.mTopLeftDownRear = new NodeHashOctree(mMidX, mMaxX, mMinY, mMidY, mMinZ, mMidZ, mindexes);
+                                this.mTopLeftDownRear = new NodeHashOctree(mMidX, mMaxX, mMinY, mMidY, mMinZ, mMidZ, mOwner);
                             }
                             this.mTopLeftDownRear.nodeaddPoint(val, x, y, z, tol);
                         }
@@ -388,13 +388,13 @@ namespace AlveLor {
                     else {
                         if (x <= this.mMidX) {
                             if (this.mTopRightTopRear == null) {
-                                this.mTopRightTopRear = new NodeHashOctree(mMinX, mMidX, mMidY, mMaxY, mMinZ, mMidZ, mindexes);
+                                this.mTopRightTopRear = new NodeHashOctree(mMinX, mMidX, mMidY, mMaxY, mMinZ, mMidZ, mOwner);
                             }
                             this.mTopRightTopRear.nodeaddPoint(val, x, y, z, tol);
                         }
                         else {
                             if (this.mTopRightDownRear == null) {
-                                this.mTopRightDownRear = new NodeHashOctree(mMidX, mMaxX, mMidY, mMaxY, mMinZ, mMidZ, mindexes);
+                                this.mTopRightDownRear = new NodeHashOctree(mMidX, mMaxX, mMidY, mMaxY, mMinZ, mMidZ, mOwner);
                             }
                             this.mTopRightDownRear.nodeaddPoint(val, x, y, z, tol);
                         }
@@ -404,13 +404,13 @@ namespace AlveLor {
                     if (y <= this.mMidY) {
                         if (x <= this.mMidX) {
                             if (this.mDownLeftTopRear == null) {
-                                this.mDownLeftTopRear = new NodeHashOctree(mMinX, mMidX, mMinY, mMidY, mMidZ, mMaxZ, mindexes);
+                                this.mDownLeftTopRear = new NodeHashOctree(mMinX, mMidX, mMinY, mMidY, mMidZ, mMaxZ, mOwner);
                             }
                             this.mDownLeftTopRear.nodeaddPoint(val, x, y, z, tol);
                         }
                         else {
                             if (this.mDownLeftDownRear == null) {
-                                this.mDownLeftDownRear = new NodeHashOctree(mMidX, mMaxX, mMinY, mMidY, mMidZ, mMaxZ, mindexes);
+                                this.mDownLeftDownRear = new NodeHashOctree(mMidX, mMaxX, mMinY, mMidY, mMidZ, mMaxZ, mOwner);
                             }
                             this.mDownLeftDownRear.nodeaddPoint(val, x, y, z, tol);
                         }
@@ -418,13 +418,13 @@ namespace AlveLor {
                     else {
                         if (x <= this.mMidX) {
                             if (this.mDownRightTopRear == null) {
-                                this.mDownRightTopRear = new NodeHashOctree(mMinX, mMidX, mMidY, mMaxY, mMidZ, mMaxZ, mindexes);
+                                this.mDownRightTopRear = new NodeHashOctree(mMinX, mMidX, mMidY, mMaxY, mMidZ, mMaxZ, mOwner);
                             }
                             this.mDownRightTopRear.nodeaddPoint(val, x, y, z, tol);
                         }
                         else {
                             if (this.mDownRightDownRear == null) {
-                                this.mDownRightDownRear = new NodeHashOctree(mMidX, mMaxX, mMidY, mMaxY, mMidZ, mMaxZ, mindexes);
+                                this.mDownRightDownRear = new NodeHashOctree(mMidX, mMaxX, mMidY, mMaxY, mMidZ, mMaxZ, mOwner);
                             }
                             this.mDownRightDownRear.nodeaddPoint(val, x, y, z, tol);
                         }
@@ -437,8 +437,8 @@ namespace AlveLor {
                     return;
                 // Records this leaf so that the next add or lookup near the same place can skip
                 // descending from the root.
-                mindexes.mCurrentBox = this;
-                if (this.mPointsIndexes.Count < mindexes.mMinObjectPerBranch || mDepthLimitReached) {
+                mOwner.mCurrentBox = this;
+                if (this.mPointsIndexes.Count < mOwner.mMinObjectPerBranch || mDepthLimitReached) {
                     this.mPointsIndexes.Add(val);
                     return;
                 }
@@ -450,10 +450,10 @@ namespace AlveLor {
                 Point3d point = new Point3d(x, y, z);
                 foreach (int index in this.mPointsIndexes) {
                     StructNode pt = null;
-                    if (mindexes.boolEXT == true)
-                        pt = mindexes.mModel.mNodes[index];
+                    if (mOwner.boolEXT == true)
+                        pt = mOwner.mModel.mNodes[index];
                     else
-                        pt = mindexes.mModel.mntNodes[index];
+                        pt = mOwner.mModel.mntNodes[index];
                     // Here model entries are dereferenced without a null check, unlike in
                     // closestPointIndex.
                     if (allCoincident && pt.Point.DistanceTo(point) > tol)
@@ -584,7 +584,7 @@ namespace AlveLor {
                 this.mDownRightTopRear = null;
                 this.mDownRightDownRear = null;
                 // Fewer nodes than the per-leaf limit stay in this box as a leaf.
-                if (plNodes.Count < this.mindexes.mMinObjectPerBranch) {
+                if (plNodes.Count < this.mOwner.mMinObjectPerBranch) {
                     for (int i = 0; i < plNodes.Count; i++) {
                         this.mPointsIndexes.Add(plNodes[i].mID);
                     }
@@ -646,37 +646,37 @@ namespace AlveLor {
                 }
 
                 if (PointstopLeftTopRear.Count > 0) {
-                    this.mTopLeftTopRear = new NodeHashOctree(this.mMinX, this.mMidX, this.mMinY, this.mMidY, this.mMinZ, this.mMidZ, this.mindexes);
+                    this.mTopLeftTopRear = new NodeHashOctree(this.mMinX, this.mMidX, this.mMinY, this.mMidY, this.mMinZ, this.mMidZ, this.mOwner);
                     this.mTopLeftTopRear.addPoints(PointstopLeftTopRear, tol, countOrg, iter);
 
                 }
                 if (pointstopLeftDownRear.Count > 0) {
-                    this.mTopLeftDownRear = new NodeHashOctree(this.mMidX, this.mMaxX, this.mMinY, this.mMidY, this.mMinZ, this.mMidZ, this.mindexes);
+                    this.mTopLeftDownRear = new NodeHashOctree(this.mMidX, this.mMaxX, this.mMinY, this.mMidY, this.mMinZ, this.mMidZ, this.mOwner);
                     this.mTopLeftDownRear.addPoints(pointstopLeftDownRear, tol, countOrg, iter);
                 }
                 if (pointstopRightTopRear.Count > 0) {
-                    this.mTopRightTopRear = new NodeHashOctree(this.mMinX, this.mMidX, this.mMidY, this.mMaxY, this.mMinZ, this.mMidZ, this.mindexes);
+                    this.mTopRightTopRear = new NodeHashOctree(this.mMinX, this.mMidX, this.mMidY, this.mMaxY, this.mMinZ, this.mMidZ, this.mOwner);
                     this.mTopRightTopRear.addPoints(pointstopRightTopRear, tol, countOrg, iter);
                 }
                 if (pointstopRightDownRear.Count > 0) {
-                    this.mTopRightDownRear = new NodeHashOctree(this.mMidX, this.mMaxX, this.mMidY, this.mMaxY, this.mMinZ, this.mMidZ, this.mindexes);
+                    this.mTopRightDownRear = new NodeHashOctree(this.mMidX, this.mMaxX, this.mMidY, this.mMaxY, this.mMinZ, this.mMidZ, this.mOwner);
                     this.mTopRightDownRear.addPoints(pointstopRightDownRear, tol, countOrg, iter);
                 }
                 if (pointsdownRightTopRear.Count > 0) {
-                    this.mDownLeftTopRear = new NodeHashOctree(this.mMinX, this.mMidX, this.mMinY, this.mMidY, this.mMidZ, this.mMaxZ, this.mindexes);
+                    this.mDownLeftTopRear = new NodeHashOctree(this.mMinX, this.mMidX, this.mMinY, this.mMidY, this.mMidZ, this.mMaxZ, this.mOwner);
                     this.mDownLeftTopRear.addPoints(pointsdownRightTopRear, tol, countOrg, iter);
                 }
                 if (pointsdownRightDownRear.Count > 0) {
-                    this.mDownLeftDownRear = new NodeHashOctree(this.mMidX, this.mMaxX, this.mMinY, this.mMidY, this.mMidZ, this.mMaxZ, this.mindexes);
+                    this.mDownLeftDownRear = new NodeHashOctree(this.mMidX, this.mMaxX, this.mMinY, this.mMidY, this.mMidZ, this.mMaxZ, this.mOwner);
                     this.mDownLeftDownRear.addPoints(pointsdownRightDownRear, tol, countOrg, iter);
                 }
                 if (pointsdownLeftTopRear.Count > 0) {
-                    this.mDownRightTopRear = new NodeHashOctree(this.mMinX, this.mMidX, this.mMidY, this.mMaxY, this.mMidZ, this.mMaxZ, this.mindexes);
+                    this.mDownRightTopRear = new NodeHashOctree(this.mMinX, this.mMidX, this.mMidY, this.mMaxY, this.mMidZ, this.mMaxZ, this.mOwner);
                     this.mDownRightTopRear.addPoints(pointsdownLeftTopRear, tol, countOrg, iter);
 
                 }
                 if (pointsdownLeftDownRear.Count > 0) {
-                    this.mDownRightDownRear = new NodeHashOctree(this.mMidX, this.mMaxX, this.mMidY, this.mMaxY, this.mMidZ, this.mMaxZ, this.mindexes);
+                    this.mDownRightDownRear = new NodeHashOctree(this.mMidX, this.mMaxX, this.mMidY, this.mMaxY, this.mMidZ, this.mMaxZ, this.mOwner);
                     this.mDownRightDownRear.addPoints(pointsdownLeftDownRear, tol, countOrg, iter);
                 }
 
