@@ -33,7 +33,7 @@ internal static partial class CurvePolylineTools
             if (crv.TryGetArc(out curveArc, tol))
                 return true;
         }
-        bool iscl = crv.PointAtStart.DistanceTo(crv.PointAtEnd) < tol;
+        bool isClosed = crv.PointAtStart.DistanceTo(crv.PointAtEnd) < tol;
         if (crv is Rhino.Geometry.PolyCurve pc)
         {
             Rhino.Geometry.Arc seg0 = Rhino.Geometry.Arc.Unset;
@@ -42,25 +42,25 @@ internal static partial class CurvePolylineTools
             // same way.
             if (IsArc(pc.SegmentCurve(0), tol, ang, fitTol, out seg0))
             {
-                bool okpc = true;
+                bool segmentsMatch = true;
                 for (int i = 1; i < pc.SegmentCount; i++)
                 {
                     if (!IsArc(pc.SegmentCurve(i), tol, ang, fitTol, out segn))
                     {
-                        okpc = false;
+                        segmentsMatch = false;
                         break;
                     }
                     // Every segment is compared with segment 0. All must share one centre and
                     // radius within tol, so an S-shaped chain of arcs is not accepted.
                     if (seg0.Center.DistanceTo(segn.Center) > tol || Math.Abs(seg0.Radius - segn.Radius) > tol)
                     {
-                        okpc = false;
+                        segmentsMatch = false;
                         break;
                     }
                 }
-                if (okpc)
+                if (segmentsMatch)
                 {
-                    if (iscl)
+                    if (isClosed)
                     {
                         // For a closed chain, the start point, start tangent and midpoint fix the
                         // circle. The second call then widens it to a full 2pi arc on the same
@@ -77,7 +77,7 @@ internal static partial class CurvePolylineTools
 
         if (crv is Rhino.Geometry.NurbsCurve nc)
         {
-            if (iscl)
+            if (isClosed)
             {
                 curveArc = new Rhino.Geometry.Arc(crv.PointAtStart, crv.TangentAtStart, crv.PointAt(crv.Domain.Mid));
                 curveArc = new Rhino.Geometry.Arc(curveArc.Plane, curveArc.Radius, ZenviNia.valleBex.TWOPI);
