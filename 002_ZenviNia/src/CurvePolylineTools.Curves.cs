@@ -215,11 +215,11 @@ internal static partial class CurvePolylineTools
             // parameters.
             for (int i = pts.Count - 1; i >= 0; i--) // go backwards through list
             {
-                Rhino.Geometry.Point3d ptz = pts[i];
-                int ee = i;
+                Rhino.Geometry.Point3d endPoint = pts[i];
+                int farthestIndex = i;
                 for (int j = i - 2; j >= 0; j--)
                 {
-                    Rhino.Geometry.Line ln = new Rhino.Geometry.Line(ptz, pts[j]);
+                    Rhino.Geometry.Line ln = new Rhino.Geometry.Line(endPoint, pts[j]);
                     for (int k = j + 1; k < i; k++)
                     {
                         Rhino.Geometry.Point3d pts1 = pts[k];
@@ -231,15 +231,15 @@ internal static partial class CurvePolylineTools
                         }
                     }
                     if (ln.IsValid)
-                        ee = j;
+                        farthestIndex = j;
                 }
-                if (ee < i)
+                if (farthestIndex < i)
                 {
-                    for (int j = i - 1; j > ee; j--)
+                    for (int j = i - 1; j > farthestIndex; j--)
                         ts.RemoveAt(j);
-                    // The loop's i-- follows this, so i resumes at ee and continues from the kept
+                    // The loop's i-- follows this, so i resumes at farthestIndex and continues from the kept
                     // point.
-                    i = ee + 1;
+                    i = farthestIndex + 1;
                 }
             }
         }
