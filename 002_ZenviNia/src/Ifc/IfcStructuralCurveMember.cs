@@ -195,7 +195,7 @@ namespace ZenviNia.Ifc
                 // Nodes are read after the possible swap, so they match the curve ends.
                 frame.mNodes[0] = rels[0].RelatedStructuralConnection.ID;
                 IfcBoundaryNodeCondition cond = rels[0].AppliedCondition as IfcBoundaryNodeCondition;
-                // The end slot gets a default release here and is replaced at line 173 if the end
+                // The end slot gets a default release here and is replaced below if the other end
                 // has a condition.
                 if(cond != null)
                     frame.mReleases = new ZenviNia.Structure.Elements.StructElementRelease[] { cond.getRelease(), new ZenviNia.Structure.Elements.StructElementRelease() };

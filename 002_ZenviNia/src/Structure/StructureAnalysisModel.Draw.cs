@@ -322,7 +322,7 @@ namespace ZenviNia.Structure
         internal Result drawModel(RhinoDoc doc)
         {
             // Number formatting is switched to the dot decimal format while drawing and restored
-            // at the end. An exception before line 288 leaves the dot format in place.
+            // at the end. An exception before then leaves the dot format in place.
             NumberFormatInfo ni = valleBex.ni;
             valleBex.ni = valleBex.niDOT;
             StructureModel.mLayers.SetupLayers(doc, this, true, false);
