@@ -302,11 +302,10 @@ namespace ZenviNia.DSTV
         }
         protected override string BuildStringSTEP()
         {
-            // The written line starts with the token NEU and $-prefixed name fields, but Parse
-            // reads ELEMENTNAME first. A line written here therefore does not round-trip field for
-            // field through Parse.
-            return "NEU" + ",$" + mELEMENTNAME + ",$" + ParserSTEP.IntOptionalToString(mNR) + ",'" + mTYPPROF + "'," + mTYP.ToString() + ",(" + ParserSTEP.ListLinksToString(mGKNR)  +
-                ")," + ParserSTEP.IntOptionalToString(mKOORD) + "," + ParserSTEP.DoubleOptionalToString(mINIDEH) + "," + ParserSTEP.IntOptionalToString(mRST)
+            // The fields are written in the order and form Parse reads them, so a line written
+            // here round-trips field for field through Parse.
+            return "'" + mELEMENTNAME + "'," + ParserSTEP.IntOptionalToString(mNR) + ",'" + mTYPPROF + "'," + mTYP.ToString() + "," + ParserSTEP.ListLinksToString(mGKNR)  +
+                "," + ParserSTEP.LinkToString(mKOORD) + "," + ParserSTEP.DoubleOptionalToString(mINIDEH) + "," + ParserSTEP.LinkToString(mRST)
                 + "," + ParserSTEP.LinkToString(mQKS) + "," + ParserSTEP.LinkToString(mQKE) + "," + ParserSTEP.LinkToString(mWST);
         }
         internal static Element Parse(String str)
