@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using CSiAPIv1;
 using Xunit;
 using ZenviNia.DSTV;
+using ZenviNia.Structure.Design;
 
 namespace ZenviNia.Tests
 {
@@ -34,6 +36,22 @@ namespace ZenviNia.Tests
             {
                 File.Delete(file);
             }
+        }
+
+        /// <summary>The cold-formed Eurocode sends its national annex in the program's numbering, CEN Default being 1.</summary>
+        [Fact]
+        public void ColdFormedEurocodeSendsTheChosenCountry()
+        {
+            cSapModel sap = new cSapModel();
+            SAPDesignColdFormedEurocode code = new SAPDesignColdFormedEurocode();
+            List<double> sent = new List<double>();
+            foreach (SAPDesignColdFormedEurocode.Country country in new[] { SAPDesignColdFormedEurocode.Country.United_Kingdom, SAPDesignColdFormedEurocode.Country.Sweden })
+            {
+                code.mCountry = country;
+                code.initialize(sap, new SAPDesignCode.SAPDesignInputs());
+                sent.Add((double)sap.Table("Design")["ColdFormed"].Get("Preference.EuroCold06.1")[0]);
+            }
+            Assert.Equal(new[] { 2.0, 7.0 }, sent);
         }
     }
 }

@@ -13,8 +13,8 @@ namespace ZenviNia.Structure.Design
     {
         public enum CombosEquation { Eq_6_10, Max_6_10a_and_6_10b }
         /// <summary>
-        /// The country is sent as its enum value without the +1 shift. CEN_Default is never sent,
-        /// so the model keeps its country.
+        /// The country is sent as 1 + its enum value, skipping the program's number 6 from Sweden
+        /// on, as the steel Eurocode does. CEN_Default is never sent, so the model keeps its country.
         /// </summary>
         public enum Country { CEN_Default, United_Kingdom, Slovenia, Bulgaria, Norway, Sweden, Finland, Denmark, Portugal, Germany }
         [XmlAttribute] public Country mCountry = Country.CEN_Default;
@@ -131,8 +131,8 @@ namespace ZenviNia.Structure.Design
             switch(mCountry)
             {
                 case Country.CEN_Default:break;
-                // Sent without the +1 shift, unlike the enums that follow.
-                default:model.DesignColdFormed.EuroCold06.SetPreference((int)DesignPreferences.EC3.Country, (double)mCountry);break;
+                // Sent as 1 + the value, like the enums that follow, with the program's number 6 skipped.
+                default:model.DesignColdFormed.EuroCold06.SetPreference((int)DesignPreferences.EC3.Country, (mCountry > Country.Norway ? 2 : 1) + (int)mCountry);break;
             }
             switch (mMultiResponse)
             {
