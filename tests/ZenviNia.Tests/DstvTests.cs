@@ -2,9 +2,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CSiAPIv1;
+using Rhino.Geometry;
 using Xunit;
 using ZenviNia.DSTV;
+using ZenviNia.Structure;
 using ZenviNia.Structure.Design;
+using ZenviNia.Structure.Props;
 
 namespace ZenviNia.Tests
 {
@@ -52,6 +55,20 @@ namespace ZenviNia.Tests
                 sent.Add((double)sap.Table("Design")["ColdFormed"].Get("Preference.EuroCold06.1")[0]);
             }
             Assert.Equal(new[] { 2.0, 7.0 }, sent);
+        }
+
+        /// <summary>A member's solid runs from its start extension before the start to its end extension past the end.</summary>
+        [Fact]
+        public void ExtrusionSpansTheMemberAndItsExtensions()
+        {
+            StructureAnalysisModel model = SolveTests.SmallModel();
+            StructPropSec prop = model.mData.mSections[1];
+            prop.mSectionOptions.mExtendStart = 0.5;
+            prop.mSectionOptions.mExtendEnd = 0.25;
+            double scale = SolviFen.SolviFen.mScaleToCAD;
+            BoundingBox box = model.mData.mFrames[1].extrusionBrep(5, null, null, false, 0.001).GetBoundingBox(true);
+            Assert.Equal(-0.5 * scale, box.Min.X, 6);
+            Assert.Equal(5.25 * scale, box.Max.X, 6);
         }
     }
 }

@@ -1915,7 +1915,7 @@ namespace ZenviNia.Structure.Elements
 				return null;
 			if (mSectTransform.IsValid)
 				brep.Transform(mSectTransform);
-			brep.Transform(tr * stretch * shift);
+			brep.Transform(tr * shift * stretch);
 			if (startMiter == null && endMiter == null)
 				return brep;
 			BoundingBox box = expandedBox(brep);
