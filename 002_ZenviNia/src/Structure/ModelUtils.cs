@@ -366,7 +366,7 @@ namespace ZenviNia.Structure
                     if (lines[i].StartsWith(StringResources.Get(187489)))
                     {
                         i++;
-                        while (!lines[i].StartsWith(StringResources.Get(187469)))
+                        while (i < n && !lines[i].StartsWith(StringResources.Get(187469)))
                         {
                             i++;
                             if (i >= n)
