@@ -87,6 +87,14 @@ namespace ZenviNia.Tests
             Assert.Contains("  Name: DEAD\n  Loads: (none)\n  Formats: (none)\n  Type: DEAD\n  Self Weight Multipl.: -1\n", run.Replace("\r", ""));
         }
 
+        /// <summary>The user-defined seismic weight spans from the base elevation up to the cap elevation.</summary>
+        [Fact]
+        public void SeismicWeightSpansFromBaseUpToCap()
+        {
+            SAPLoadPatternAutoSeismicNZ1170 nz = (SAPLoadPatternAutoSeismicNZ1170)((GH_LoadCase)Solve(new ggLoadPatternAutoSeismicNZ1170(), "EQNZ", null, null, null, null, null, null, null, null, null, null, true, 2.0, 30.0)[0]).Value;
+            Assert.Equal(new[] { 2.0, 30.0 }, new[] { nz.mBottomZ, nz.mTopZ });
+        }
+
         [Fact]
         public void CasesAndCombinationAreBuiltThenRefused()
         {

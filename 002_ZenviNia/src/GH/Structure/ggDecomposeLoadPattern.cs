@@ -229,12 +229,13 @@ namespace ZenviNia.GH.Structure
                 DA.GetData(9, ref lp.mSp);
                 DA.GetData(10, ref lp.mDuctilityFactor);
                 DA.GetData(11, ref lp.mUserZ);
-                // Input 12 is written to mTopZ and input 13 to mBottomZ. Each is assigned only
-                // when supplied; otherwise the constructor's value stays.
+                // Input 12, the base elevation, is written to mBottomZ and input 13, the cap
+                // elevation, to mTopZ. Each is assigned only when supplied; otherwise the
+                // constructor's value stays.
                 if (DA.GetData(12, ref wTemp))
-                    lp.mTopZ = wTemp * wReferenceL;
-                if (DA.GetData(13, ref wTemp))
                     lp.mBottomZ = wTemp * wReferenceL;
+                if (DA.GetData(13, ref wTemp))
+                    lp.mTopZ = wTemp * wReferenceL;
                 DA.GetData(14, ref lp.mXDir);
 				GH_LoadCase wLC = new GH_LoadCase(lp);
 				DA.SetData(0, wLC);
