@@ -53,10 +53,10 @@ namespace ZenviNia.GH.Structure
                 // Colour is optional; when it is not connected Color.Empty is passed on.
                 GH_Colour ghcol = new GH_Colour(Color.Empty);
                 DA.GetData(7, ref ghcol);
-                // Area is multiplied by the CAD scale only once here, while the tendon component
-                // multiplies by its square; for a scale of 0.001, an area of 100 becomes 0.1 here
-                // but 0.0001 there.
-                StructPropSec prop = pelnoVan.allocatePropertyCable(ghname.Value, gharea.Value * SolviFen.SolviFen.mScaleFromCAD, ghmat.Value, spring[0].Value, spring[1].Value, spring[2].Value, ghcol.Value, ghnotes.Value);
+                // The cable section is given by its diameter, a length, so the area is turned into
+                // the diameter of a circle of that area before the CAD scale is applied once; for a
+                // scale of 0.001, an area of 100 gives a section area of 0.0001, as the tendon does.
+                StructPropSec prop = pelnoVan.allocatePropertyCable(ghname.Value, Math.Sqrt(gharea.Value / Math.PI) * 2 * SolviFen.SolviFen.mScaleFromCAD, ghmat.Value, spring[0].Value, spring[1].Value, spring[2].Value, ghcol.Value, ghnotes.Value);
                 GH_StructPropSec res = new GH_StructPropSec(prop);
                 DA.SetData(0, res);
                 // The allocated property ID is recorded so it can be released when the component's
