@@ -275,6 +275,16 @@ namespace ZenviNia.Tests
             Assert.Equal(new[] { 2000.0, 2000.0, 2.0 }, (double[])sap.Table("LoadCase")["THCASE"].Get("Loads")[4]);
         }
 
+        /// <summary>The modal history case's damping comes from the input that says so.</summary>
+        [Fact]
+        public void ModalHistoryCaseTakesItsDampingFromTheDampingInput()
+        {
+            fensaNoAnalysisModalTimeHistoryLinear mth = new fensaNoAnalysisModalTimeHistoryLinear();
+            object[] inputs = { "MTH", null, Solve(new fensaNoAnalysisModalEigen(), "MODAL")[0], null, null, null, null, null };
+            inputs[mth.Params.Input.FindIndex(p => p.Name == "Constant Damping")] = 0.02;
+            Assert.Equal(0.02, ((SAPLoadCaseModalTimeHistoryLinear)((GH_AnalysisCase)Solve(mth, inputs)[0]).Value).mDampingConstant);
+        }
+
         [Fact]
         public void DampingOverridesWarnOfUnpairedModes()
         {

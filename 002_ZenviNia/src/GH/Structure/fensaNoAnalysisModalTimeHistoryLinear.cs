@@ -35,7 +35,7 @@ namespace ZenviNia.GH.Structure
             pManager.AddGenericParameter("Applied Loading", "ALd", "Applied Loading Parameters", GH_ParamAccess.list);
             pManager.AddIntegerParameter("Num Steps", "NSt", "Number of Steps", GH_ParamAccess.item, 100);
             pManager.AddNumberParameter("Step Size", "dt", "Integration step size (seconds)", GH_ParamAccess.item, 0.1);
-            pManager.AddNumberParameter("Max Duration", "tMx", "Maximum duration (seconds)", GH_ParamAccess.item, 0.05);
+            pManager.AddNumberParameter("Constant Damping", "CDa", "Constant damping ratio of every mode", GH_ParamAccess.item, 0.05);
             pManager.AddGenericParameter("Constant Damping Overrides", "CDO", "Constant Modal Damping Overrides", GH_ParamAccess.item);
             pManager.AddGenericParameter("Damping Data", "DD", "Damping Data", GH_ParamAccess.item);
             // Grafting the applied loading input puts each load item on its own branch, so one
