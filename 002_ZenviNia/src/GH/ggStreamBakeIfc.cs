@@ -198,12 +198,12 @@ namespace ZenviNia.GH
                 {
                     mExportRequested = true;
                     bool xOpen = true;
-                    DA.GetData(1, ref xOpen);
+                    DA.GetData(3, ref xOpen);
                     string sReplace = "";
                     _ = OnPingDocument().FilePath;
                     DA.GetData(2, ref sReplace);
                     bool xGenerate = true;
-                    DA.GetData(3, ref xGenerate);
+                    DA.GetData(1, ref xGenerate);
                     bool xMerge = true;
                     DA.GetData(4, ref xMerge);
 
