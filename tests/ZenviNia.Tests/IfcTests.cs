@@ -129,6 +129,19 @@ namespace ZenviNia.Tests
             }
         }
         /// <summary>
+        /// Rounding a solid 2 long to 3 digits snaps its placement's directions only within a tiny
+        /// tolerance, so a direction at 0.8, 0.6 stays as it is.
+        /// </summary>
+        [Fact]
+        public void RoundingASolidKeepsItsPlacementDirections()
+        {
+            DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4NotAssigned);
+            IfcAxis2Placement3D position = new IfcAxis2Placement3D(new IfcCartesianPoint(db, 0, 0, 0), new IfcDirection(db, 0, 0, 1), new IfcDirection(db, 0.8, 0.6, 0));
+            new IfcExtrudedAreaSolid(new IfcIShapeProfileDef(db, "IPE200", 100, 200, 5.6, 8.5), position, 2).roundDimensions(3);
+
+            Assert.Equal(new Vector3d(0.8, 0.6, 0), position.RefDirection.Vector3d);
+        }
+        /// <summary>
         /// The filter component needs only its class: with no type list wired it still gives a filter.
         /// </summary>
         [Fact]

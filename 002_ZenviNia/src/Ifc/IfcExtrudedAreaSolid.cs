@@ -123,7 +123,7 @@ namespace ZenviNia.Ifc
             IfcAxis2Placement3D ax = Position;
             if (ax != null)
             {
-                double t = Math.Pow(1, -(digits + 1)) / mDepth;
+                double t = Math.Pow(10, -(digits + 1)) / mDepth;
 				IfcDirection di = ax.RefDirection ;
                 if(di != null)
 					di.snapToTolerance(t) ;
