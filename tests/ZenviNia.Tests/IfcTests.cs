@@ -129,6 +129,32 @@ namespace ZenviNia.Tests
             }
         }
         /// <summary>
+        /// Copying the axis curve of a linear element into another model copies the element with it.
+        /// </summary>
+        [Fact]
+        public void CopiedCompositeCurveBringsItsLinearElement()
+        {
+            string text = string.Join("\r\n",
+                "ISO-10303-21;", "HEADER;", "FILE_SCHEMA(('IFC4X3'));", "ENDSEC;", "DATA;",
+                "#1= IFCCARTESIANPOINT((0.,0.,0.));",
+                "#2= IFCAXIS2PLACEMENT3D(#1,$,$);",
+                "#3= IFCGEOMETRICREPRESENTATIONCONTEXT($,'Model',3,1.E-05,#2,$);",
+                "#4= IFCCARTESIANPOINT((10.,0.,0.));",
+                "#5= IFCPOLYLINE((#1,#4));",
+                "#6= IFCCOMPOSITECURVESEGMENT(.CONTINUOUS.,.T.,#5);",
+                "#7= IFCCOMPOSITECURVE((#6),.F.);",
+                "#8= IFCSHAPEREPRESENTATION(#3,'Axis','Curve3D',(#7));",
+                "#9= IFCPRODUCTDEFINITIONSHAPE($,$,(#8));",
+                "#10= IFCLINEARELEMENT('2a1b2c3d4e5f6g7h8i9j0k',$,'Rail',$,$,$,#9);",
+                "ENDSEC;", "END-ISO-10303-21;");
+            DatabaseIfc db = new DatabaseIfc();
+            db.ReadStepFile(new StringReader(text));
+            DatabaseIfc copy = new DatabaseIfc(ModelView.Ifc4NotAssigned);
+            copy.Factory.Duplicate(db.OfType<IfcCompositeCurve>().Single());
+
+            Assert.Equal("Rail", copy.OfType<IfcLinearElement>().Single().Name);
+        }
+        /// <summary>
         /// Rounding a solid 2 long to 3 digits snaps its placement's directions only within a tiny
         /// tolerance, so a direction at 0.8, 0.6 stays as it is.
         /// </summary>

@@ -38,7 +38,7 @@ namespace ZenviNia.Ifc
         {
             mSegments.AddRange(caCurve.Segments.Select(x => db.Factory.Duplicate(x, options) as IfcSegment));
             mSelfIntersect = caCurve.mSelfIntersect;
-            IfcLinearElement le = FindHost<IfcLinearElement>();
+            IfcLinearElement le = caCurve.FindHost<IfcLinearElement>();
             if (le != null)
                 db.Factory.Duplicate(le, new DuplicateOptions(options) { DuplicateHost = true });
             else
