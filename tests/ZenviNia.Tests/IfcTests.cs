@@ -168,6 +168,35 @@ namespace ZenviNia.Tests
             Assert.Equal(new Vector3d(0.8, 0.6, 0), position.RefDirection.Vector3d);
         }
         /// <summary>
+        /// Shifting the location of a site and a building whose placements share the origin point with
+        /// the model's world coordinate system moves the two placements and leaves that system where it is.
+        /// </summary>
+        [Fact]
+        public void ShiftingLocationLeavesASharedOriginPointAlone()
+        {
+            string text = string.Join("\r\n",
+                "ISO-10303-21;", "HEADER;", "FILE_SCHEMA(('IFC4'));", "ENDSEC;", "DATA;",
+                "#1= IFCCARTESIANPOINT((0.,0.,0.));",
+                "#2= IFCAXIS2PLACEMENT3D(#1,$,$);",
+                "#3= IFCGEOMETRICREPRESENTATIONCONTEXT($,'Model',3,1.E-05,#2,$);",
+                "#4= IFCPROJECT('0a1b2c3d4e5f6g7h8i9j0k',$,'P',$,$,$,$,(#3),$);",
+                "#5= IFCAXIS2PLACEMENT3D(#1,$,$);",
+                "#6= IFCLOCALPLACEMENT($,#5);",
+                "#7= IFCSITE('1a1b2c3d4e5f6g7h8i9j0k',$,'S',$,$,#6,$,$,.ELEMENT.,$,$,$,$,$);",
+                "#8= IFCAXIS2PLACEMENT3D(#1,$,$);",
+                "#9= IFCLOCALPLACEMENT($,#8);",
+                "#10= IFCBUILDING('2a1b2c3d4e5f6g7h8i9j0k',$,'B',$,$,#9,$,$,.ELEMENT.,$,$,$);",
+                "#11= IFCRELAGGREGATES('3a1b2c3d4e5f6g7h8i9j0k',$,$,$,#4,(#7));",
+                "#12= IFCRELAGGREGATES('4a1b2c3d4e5f6g7h8i9j0k',$,$,$,#7,(#10));",
+                "ENDSEC;", "END-ISO-10303-21;");
+            DatabaseIfc db = new DatabaseIfc();
+            db.ReadStepFile(new StringReader(text));
+            db.Project.shiftLocation(new Point3d(10, 0, 0));
+
+            Assert.Equal(new[] { new Point3d(10, 0, 0), new Point3d(10, 0, 0) }, db.OfType<IfcProduct>().Select(p => p.ObjectPlacement.PlacementPlane().Origin));
+            Assert.Equal(Point3d.Origin, db.OfType<IfcGeometricRepresentationContext>().Single().WorldCoordinateSystem.Plane().Origin);
+        }
+        /// <summary>
         /// The filter component needs only its class: with no type list wired it still gives a filter.
         /// </summary>
         [Fact]

@@ -361,7 +361,7 @@ namespace ZenviNia.Ifc
 					throw new NotImplementedException("not implemented: " + ToString());
 				Transform trans = Transform.Identity;
 				Transform tt;
-				// Products can share one placement, and its location is overwritten below. The
+				// Products can share one placement, and its location is replaced below. The
 				// cached transform per placement id stops a second product from shifting it again.
 				if(lpm.TryGetValue(ilp.StepId, out tt)) {
 					trans = tt;
@@ -371,7 +371,7 @@ namespace ZenviNia.Ifc
 					// (90,0,0), and the location becomes (10,0,0). When the location already
 					// equals delta the transform is identity and the children are skipped.
 					trans = Transform.Translation(a3d.Location.Location - delta);
-					a3d.Location.Location3d = delta;
+					ilp.RelativePlacement = new IfcAxis2Placement3D(new IfcCartesianPoint(db, delta), a3d.Axis, a3d.RefDirection);
 					lpm[ilp.StepId] = trans;
 				}
 				if(trans.IsIdentity)
