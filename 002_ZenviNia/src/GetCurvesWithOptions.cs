@@ -31,6 +31,7 @@ internal class GetCurvesWithOptions : GetObject
         optionInteger1 = new OptionInteger(Math.Max(_StructModel.mData.mJoints.Last + 1, 1));
         optionInteger2 = new OptionInteger(Math.Max(_StructModel.mData.mLines.Last + 1, 1));
         optionInteger3 = new OptionInteger(Math.Max(_StructModel.mData.mAreas.Last + 1, 1));
+        optionInteger4 = new OptionInteger(1);
         // Options 5 and 6 start at 1 but are never added to the prompt, so they keep that value
         // unless a caller changes them.
         optionInteger5 = new OptionInteger(1);
@@ -43,7 +44,6 @@ internal class GetCurvesWithOptions : GetObject
         optionInteger1Index = base.AddOptionInteger(StringResources.Get(185103), ref optionInteger1);
         optionInteger2Index = base.AddOptionInteger(StringResources.Get(185113), ref optionInteger2);
         optionInteger3Index = base.AddOptionInteger(StringResources.Get(185107), ref optionInteger3);
-        // optionInteger4 is never assigned, so it is passed here as null.
         optionInteger4Index = base.AddOptionInteger(StringResources.Get(191717), ref optionInteger4);
     }
 }

@@ -43,5 +43,12 @@ namespace ZenviNia.Tests
             Assert.True(guids.Count > 250, guids.Count + " components");
             Assert.Empty(faults);
         }
+
+        /// <summary>The curve picker registers every option it offers, the seventh last.</summary>
+        [Fact]
+        public void CurvePickerRegistersItsOptions()
+        {
+            Assert.Equal(7, new GetCurvesWithOptions("Curves", 1, 0.01, 1).optionInteger4Index);
+        }
     }
 }
