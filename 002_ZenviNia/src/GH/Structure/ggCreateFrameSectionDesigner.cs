@@ -85,9 +85,9 @@ namespace ZenviNia.GH.Structure
             return;
           }
         }
-        DA.GetData(3, ref offset2);
-        DA.GetData(4, ref offset3);
-        DA.GetData(5, ref rotation);
+        DA.GetData(4, ref offset2);
+        DA.GetData(5, ref offset3);
+        DA.GetData(3, ref rotation);
         DA.GetData(6, ref level);
         SAP.SAPSect sectd = null;
 
