@@ -83,6 +83,14 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void ChannelsInterpolateTheirDepthAndWidth()
+        {
+            StructBaseProperties between = new StructChannelProperties("", 0.2, 0.075, 0.0085, 0.0115).extrapSect2d(new StructChannelProperties("", 0.3, 0.1, 0.0085, 0.0115), 0.4);
+            Assert.Equal(0.24, ((StructChannelProperties)between).h, 12);
+            Assert.Equal(0.085, ((StructChannelProperties)between).b, 12);
+        }
+
+        [Fact]
         public void ProfileShapeCastsToItsFace()
         {
             IGH_Goo shape = new GH_StructProfileShape(new StructRectProperties("", 0.3, 0.2));

@@ -220,7 +220,7 @@ namespace ZenviNia.Structure.Props
 
     public override StructBaseProperties extrapSect2d(StructBaseProperties sect2, double scale) {
         StructChannelProperties tmp = (StructChannelProperties)sect2;
-        return new StructChannelProperties("", h / tmp.h * scale, b / tmp.b * scale, tw, tf);
+        return new StructChannelProperties("", h + (tmp.h - h) * scale, b + (tmp.b - b) * scale, tw, tf);
     }
 
     public override StructBaseProperties extrapSect2d(double scale) {
