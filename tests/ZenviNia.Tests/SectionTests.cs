@@ -91,6 +91,20 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void ProfilesReadInMillimetresKeepTheirRadii()
+        {
+            try
+            {
+                SolviFen.SolviFen.setScales(Rhino.UnitSystem.Millimeters);
+                Assert.Equal(0.003, ((StructCProperties)StructBaseProperties.Parse(new StructCProperties("", 200, 75, 20, 2, 3).GetIFC(new DatabaseIfc(), 1).ToJSON())).r, 12);
+            }
+            finally
+            {
+                SolviFen.SolviFen.setScales(Rhino.UnitSystem.Meters);
+            }
+        }
+
+        [Fact]
         public void ProfileShapeCastsToItsFace()
         {
             IGH_Goo shape = new GH_StructProfileShape(new StructRectProperties("", 0.3, 0.2));

@@ -188,7 +188,7 @@ namespace ZenviNia.Structure.Props
         }
         public override StructBaseProperties scale(double scale)
         {
-            return new StructCProperties("", mh * scale, mb * scale, mGirth * scale, mTW * scale, mRootRadius);
+            return new StructCProperties("", mh * scale, mb * scale, mGirth * scale, mTW * scale, mRootRadius * scale);
         }
         protected override Curve getCurve(bool fillets)
         {
