@@ -97,6 +97,8 @@ namespace ZenviNia.Tests
             {
                 SolviFen.SolviFen.setScales(Rhino.UnitSystem.Millimeters);
                 Assert.Equal(0.003, ((StructCProperties)StructBaseProperties.Parse(new StructCProperties("", 200, 75, 20, 2, 3).GetIFC(new DatabaseIfc(), 1).ToJSON())).r, 12);
+                StructChannelProperties channel = (StructChannelProperties)StructBaseProperties.Parse(new StructChannelProperties("", 200, 75, 8.5, 11.5, 12, 6).GetIFC(new DatabaseIfc(), 1).ToJSON());
+                Assert.Equal(new[] { 0.012, 0.006 }, new[] { channel.r, channel.er });
             }
             finally
             {
