@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Rhino;
 using Rhino.Geometry;
@@ -75,6 +76,28 @@ namespace ZenviNia.Tests
             Point3d[] v = mesh.Vertices.ToPoint3dArray();
             Assert.All(v, p => Assert.Equal(3, p.Z, 9));
             Assert.Equal(16 - 1, mesh.Faces.Sum(f => Vector3d.CrossProduct(v[f.B] - v[f.A], v[f.C] - v[f.A]).Length / 2), 6);
+        }
+
+        /// <summary>A cube read from IFC as twelve triangles on its eight points is meshed (with no unwelding) as six quads, one a side, on those points.</summary>
+        [Fact]
+        public void TriangulatedCubeIsMeshedAsSixQuads()
+        {
+            string[] corners = { "0.,0.,0.", "1.,0.,0.", "1.,1.,0.", "0.,1.,0.", "0.,0.,1.", "1.,0.,1.", "1.,1.,1.", "0.,1.,1." };
+            string[] triangles = { "1,4,3", "1,3,2", "5,6,7", "5,7,8", "1,2,6", "1,6,5", "2,3,7", "2,7,6", "3,4,8", "3,8,7", "4,1,5", "4,5,8" };
+            string text = string.Join("\n", new[] { "ISO-10303-21;", "HEADER;", "FILE_SCHEMA(('IFC4'));", "ENDSEC;", "DATA;" }
+                .Concat(corners.Select((c, i) => "#" + (i + 1) + "= IFCCARTESIANPOINT((" + c + "));"))
+                .Concat(triangles.SelectMany((t, i) => new[] { "#" + (10 + 3 * i) + "= IFCPOLYLOOP((#" + t.Replace(",", ",#") + "));",
+                    "#" + (11 + 3 * i) + "= IFCFACEOUTERBOUND(#" + (10 + 3 * i) + ",.T.);", "#" + (12 + 3 * i) + "= IFCFACE((#" + (11 + 3 * i) + "));" }))
+                .Concat(new[] { "#100= IFCCLOSEDSHELL((" + string.Join(",", triangles.Select((t, i) => "#" + (12 + 3 * i))) + "));", "#101= IFCFACETEDBREP(#100);", "ENDSEC;", "END-ISO-10303-21;" }));
+            DatabaseIfc db = new DatabaseIfc();
+            db.ReadStepFile(new StringReader(text));
+            IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(db) { MeshUnweldAngleRadians = 0 };
+            foreach (IfcRepresentationItem item in new IfcRepresentationItem[] { db.OfType<IfcClosedShell>().Single() })
+            {
+                Mesh mesh = item.getMeshInstance(options, null);
+                Assert.Equal(8, mesh.Vertices.Count);
+                Assert.Equal(Enumerable.Repeat(true, 6), mesh.Faces.Select(f => f.IsQuad));
+            }
         }
     }
 }

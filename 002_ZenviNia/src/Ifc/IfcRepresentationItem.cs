@@ -448,7 +448,7 @@ namespace ZenviNia.Ifc
         internal virtual Mesh getMeshInstance(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         {
             Mesh outmesh = getMeshWorker(options, cache);
-            adjustMesh(outmesh, options);
+            outmesh = adjustMesh(outmesh, options);
             return outmesh;
         }
         protected virtual Mesh getMeshWorker(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return null; }
@@ -484,7 +484,7 @@ namespace ZenviNia.Ifc
             Dictionary<int, int> vertexCentroidMap = new Dictionary<int, int>();
             foreach (IfcFace f in faces)
                 f.AddToMesh(mesh, options, skipSpatialTree, vertexCentroidMap, spatialTree);
-            adjustMesh(mesh, options);
+            mesh = adjustMesh(mesh, options);
             return mesh;
         }
         /// <summary>Tessellate a Brep representation of this item into a mesh</summary>
