@@ -78,7 +78,7 @@ namespace ZenviNia.Tests
             Assert.Equal(16 - 1, mesh.Faces.Sum(f => Vector3d.CrossProduct(v[f.B] - v[f.A], v[f.C] - v[f.A]).Length / 2), 6);
         }
 
-        /// <summary>A cube read from IFC as twelve triangles on its eight points is meshed (with no unwelding) as six quads, one a side, on those points.</summary>
+        /// <summary>A cube read from IFC as twelve triangles on its eight points is meshed (with no unwelding), as a shell and as a faceted brep, as six quads, one a side, on those points.</summary>
         [Fact]
         public void TriangulatedCubeIsMeshedAsSixQuads()
         {
@@ -92,7 +92,7 @@ namespace ZenviNia.Tests
             DatabaseIfc db = new DatabaseIfc();
             db.ReadStepFile(new StringReader(text));
             IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(db) { MeshUnweldAngleRadians = 0 };
-            foreach (IfcRepresentationItem item in new IfcRepresentationItem[] { db.OfType<IfcClosedShell>().Single() })
+            foreach (IfcRepresentationItem item in new IfcRepresentationItem[] { db.OfType<IfcClosedShell>().Single(), db.OfType<IfcFacetedBrep>().Single() })
             {
                 Mesh mesh = item.getMeshInstance(options, null);
                 Assert.Equal(8, mesh.Vertices.Count);

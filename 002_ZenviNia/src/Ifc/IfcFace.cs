@@ -398,6 +398,7 @@ namespace ZenviNia.Ifc
                 {
                     index = mesh.Vertices.Count;
                     mesh.Vertices.Add(location);
+                    indices[point.StepId] = index;
                 }
                 result.Add(new Triangulation.Vertex(index, new Point2d(local.X, local.Y)) { PointId = point.StepId });
             }
