@@ -324,9 +324,12 @@ namespace ZenviNia.Ifc
                     if (cpts.Count > 0)
                     {
                       IfcRationalBSplineSurfaceWithKnots ir = bs as IfcRationalBSplineSurfaceWithKnots;
-                      // Only rational surfaces yield a spine.
+                      // Only rational surfaces yield a spine, weighted by the middle weight of each row.
                       if (ir != null)
+                      {
+                        w.AddRange(ir.WeightsData.Select(x => x[1]));
                         spine = new IfcRationalBSplineCurveWithKnots(2, cpts, ir.UMultiplicities, ir.UKnots, IfcKnotType.UNSPECIFIED, w);
+                      }
                     }
                   }
                   if(spine != null)
