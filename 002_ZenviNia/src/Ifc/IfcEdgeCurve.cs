@@ -137,7 +137,7 @@ namespace ZenviNia.Ifc
 				Point3d p0 = EdgeStart.Location, p1 = EdgeEnd.Location;
 				if (Arc(p0, p1, out arc, Database.Tolerance))
 					return arc.TangentAt(arc.AngleDomain.Max);
-				return this.getCurve(loc).TangentAtStart;
+				return this.getCurve(loc).TangentAtEnd;
 			}
 		}
 		/// <summary>
