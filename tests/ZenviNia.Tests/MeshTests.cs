@@ -78,7 +78,7 @@ namespace ZenviNia.Tests
             Assert.Equal(16 - 1, mesh.Faces.Sum(f => Vector3d.CrossProduct(v[f.B] - v[f.A], v[f.C] - v[f.A]).Length / 2), 6);
         }
 
-        /// <summary>A cube read from IFC as twelve triangles on its eight points is meshed (with no unwelding), as a shell and as a faceted brep, as six quads, one a side, on those points.</summary>
+        /// <summary>A cube read from IFC as twelve triangles on its eight points is meshed, as a shell and as a faceted brep, as six quads, one a side, each corner unwelded into a vertex for each of its three sides.</summary>
         [Fact]
         public void TriangulatedCubeIsMeshedAsSixQuads()
         {
@@ -91,11 +91,11 @@ namespace ZenviNia.Tests
                 .Concat(new[] { "#100= IFCCLOSEDSHELL((" + string.Join(",", triangles.Select((t, i) => "#" + (12 + 3 * i))) + "));", "#101= IFCFACETEDBREP(#100);", "ENDSEC;", "END-ISO-10303-21;" }));
             DatabaseIfc db = new DatabaseIfc();
             db.ReadStepFile(new StringReader(text));
-            IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(db) { MeshUnweldAngleRadians = 0 };
+            IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(db);
             foreach (IfcRepresentationItem item in new IfcRepresentationItem[] { db.OfType<IfcClosedShell>().Single(), db.OfType<IfcFacetedBrep>().Single() })
             {
                 Mesh mesh = item.getMeshInstance(options, null);
-                Assert.Equal(8, mesh.Vertices.Count);
+                Assert.Equal(24, mesh.Vertices.Count);
                 Assert.Equal(Enumerable.Repeat(true, 6), mesh.Faces.Select(f => f.IsQuad));
             }
         }

@@ -197,6 +197,7 @@ namespace Rhino.Geometry
         {
             List<Point3d> verts = new List<Point3d>();
             List<MeshFace> faces = m_f.ToList();
+            List<Vector3d> normals = Enumerable.Range(0, faces.Count).Select(FaceNormal).ToList();
             Dictionary<Tuple<int, int>, int> copy = new Dictionary<Tuple<int, int>, int>();
             for (int fi = 0; fi < faces.Count; fi++)
             {
@@ -207,7 +208,7 @@ namespace Rhino.Geometry
                     // faces around a vertex share a copy with the first earlier face whose normal is close enough
                     int owner = fi;
                     for (int gi = 0; gi < fi; gi++)
-                        if (faces[gi].Corners.Contains(c[k]) && Vector3d.VectorAngle(FaceNormal(gi), FaceNormal(fi)) <= angleToleranceRadians) { owner = gi; break; }
+                        if (faces[gi].Corners.Contains(c[k]) && Vector3d.VectorAngle(normals[gi], normals[fi]) <= angleToleranceRadians) { owner = gi; break; }
                     Tuple<int, int> key = Tuple.Create(c[k], owner);
                     int idx;
                     if (!copy.TryGetValue(key, out idx)) { idx = verts.Count; verts.Add(m_v[c[k]]); copy[key] = idx; }
