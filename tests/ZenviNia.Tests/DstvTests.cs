@@ -1,13 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using CSiAPIv1;
-using Rhino.Geometry;
 using Xunit;
 using ZenviNia.DSTV;
-using ZenviNia.Structure;
-using ZenviNia.Structure.Design;
-using ZenviNia.Structure.Props;
 
 namespace ZenviNia.Tests
 {
@@ -39,36 +34,6 @@ namespace ZenviNia.Tests
             {
                 File.Delete(file);
             }
-        }
-
-        /// <summary>The cold-formed Eurocode sends its national annex in the program's numbering, CEN Default being 1.</summary>
-        [Fact]
-        public void ColdFormedEurocodeSendsTheChosenCountry()
-        {
-            cSapModel sap = new cSapModel();
-            SAPDesignColdFormedEurocode code = new SAPDesignColdFormedEurocode();
-            List<double> sent = new List<double>();
-            foreach (SAPDesignColdFormedEurocode.Country country in new[] { SAPDesignColdFormedEurocode.Country.United_Kingdom, SAPDesignColdFormedEurocode.Country.Sweden })
-            {
-                code.mCountry = country;
-                code.initialize(sap, new SAPDesignCode.SAPDesignInputs());
-                sent.Add((double)sap.Table("Design")["ColdFormed"].Get("Preference.EuroCold06.1")[0]);
-            }
-            Assert.Equal(new[] { 2.0, 7.0 }, sent);
-        }
-
-        /// <summary>A member's solid runs from its start extension before the start to its end extension past the end.</summary>
-        [Fact]
-        public void ExtrusionSpansTheMemberAndItsExtensions()
-        {
-            StructureAnalysisModel model = SolveTests.SmallModel();
-            StructPropSec prop = model.mData.mSections[1];
-            prop.mSectionOptions.mExtendStart = 0.5;
-            prop.mSectionOptions.mExtendEnd = 0.25;
-            double scale = SolviFen.SolviFen.mScaleToCAD;
-            BoundingBox box = model.mData.mFrames[1].extrusionBrep(5, null, null, false, 0.001).GetBoundingBox(true);
-            Assert.Equal(-0.5 * scale, box.Min.X, 6);
-            Assert.Equal(5.25 * scale, box.Max.X, 6);
         }
     }
 }

@@ -4,6 +4,7 @@ using Rhino;
 using Rhino.Geometry;
 using Xunit;
 using ZenviNia.Structure;
+using ZenviNia.Structure.Props;
 
 namespace ZenviNia.Tests
 {
@@ -116,6 +117,20 @@ namespace ZenviNia.Tests
             Assert.Equal(0, polyline[polyline.Count - 1].DistanceTo(new Point3d(5, 0, 0)), 6);
             for (int i = 1; i < polyline.Count; i++)
                 Assert.True(polyline[i].DistanceTo(polyline[i - 1]) > 0.001, "vertex " + i + " repeats");
+        }
+
+        /// <summary>A member's solid runs from its start extension before the start to its end extension past the end.</summary>
+        [Fact]
+        public void ExtrusionSpansTheMemberAndItsExtensions()
+        {
+            StructureAnalysisModel model = SolveTests.SmallModel();
+            StructPropSec prop = model.mData.mSections[1];
+            prop.mSectionOptions.mExtendStart = 0.5;
+            prop.mSectionOptions.mExtendEnd = 0.25;
+            double scale = SolviFen.SolviFen.mScaleToCAD;
+            BoundingBox box = model.mData.mFrames[1].extrusionBrep(5, null, null, false, 0.001).GetBoundingBox(true);
+            Assert.Equal(-0.5 * scale, box.Min.X, 6);
+            Assert.Equal(5.25 * scale, box.Max.X, 6);
         }
     }
 }

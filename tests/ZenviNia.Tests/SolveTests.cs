@@ -6,6 +6,7 @@ using CSiAPIv1;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using Xunit;
+using ZenviNia.Structure.Design;
 using ZenviNia.GH.Structure;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Elements;
@@ -249,6 +250,22 @@ namespace ZenviNia.Tests
             File.Delete(file);
             Assert.Contains("Model Opened from " + file, output);
             Assert.Contains("Extraction succeeded: True", output);
+        }
+
+        /// <summary>The cold-formed Eurocode sends its national annex in the program's numbering, CEN Default being 1.</summary>
+        [Fact]
+        public void ColdFormedEurocodeSendsTheChosenCountry()
+        {
+            cSapModel sap = new cSapModel();
+            SAPDesignColdFormedEurocode code = new SAPDesignColdFormedEurocode();
+            List<double> sent = new List<double>();
+            foreach (SAPDesignColdFormedEurocode.Country country in new[] { SAPDesignColdFormedEurocode.Country.United_Kingdom, SAPDesignColdFormedEurocode.Country.Sweden })
+            {
+                code.mCountry = country;
+                code.initialize(sap, new SAPDesignCode.SAPDesignInputs());
+                sent.Add((double)sap.Table("Design")["ColdFormed"].Get("Preference.EuroCold06.1")[0]);
+            }
+            Assert.Equal(new[] { 2.0, 7.0 }, sent);
         }
     }
 }
