@@ -369,8 +369,6 @@ namespace ZenviNia.Structure
                         while (i < n && !lines[i].StartsWith(StringResources.Get(187469)))
                         {
                             i++;
-                            if (i >= n)
-                                break;
                         }
                         break;
                     }
