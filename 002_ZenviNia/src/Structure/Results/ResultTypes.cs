@@ -140,6 +140,7 @@ namespace ZenviNia.Structure.Results
             SAP.SAPLoadCase loadCase = mModel.mData.mLoadCases[base.mResultCase];
             if (loadCase == null)
                 return null;
+            sapModel.Results.Setup.SetCaseSelectedForOutput(loadCase.Name, true);
             int ret = 0;
             // The arrays start with length zero. The API resizes them through ref, and ret
             // receives the row count.
