@@ -104,9 +104,9 @@ namespace ZenviNia.Structure.Results
                     // With mTopSurface the top face list is used; otherwise the bottom face list is
                     // used.
                     if (mOption.mTopSurface)
-                        yy = vals.mSMinTop;
+                        yy = vals.mSMaxTop;
                     else
-                        yy = vals.mSMinBot;
+                        yy = vals.mSMaxBot;
                     // The absolute option turns every value into its magnitude, so -3.5 and 3.5
                     // both become 3.5. The set's max and min are then taken over magnitudes.
                     if (mOption.mAbsoluteXYZ)
@@ -122,9 +122,9 @@ namespace ZenviNia.Structure.Results
                 {
                     List<double> yy = new List<double>();
                     if (mOption.mTopSurface)
-                        yy = vals.mSMaxTop;
+                        yy = vals.mSMinTop;
                     else
-                        yy = vals.mSMaxBot;
+                        yy = vals.mSMinBot;
                     if (mOption.mAbsoluteXYZ)
                         yy = yy.ConvertAll(new Converter<double, double>(Math.Abs));
                     rsyy.mResults.Add(yy);
