@@ -49,8 +49,8 @@ namespace ZenviNia.Structure.Results
                     continue;
                 }
                 unit = j.mResultCase;
-                // The origin is added before the angle count is checked, so a shell with another
-                // count of angles adds an origin but no stresses, and the lists fall out of step.
+                // The origin is added before the angle count is checked; a shell with another
+                // count of angles takes it out again below, so the lists stay in step.
                 Plane pl = prim.OrientationPlane();
                 origins.Add(pl.Origin);
                 Vector3d baseAxisX = pl.XAxis, baseAxisY = pl.YAxis;
@@ -174,6 +174,8 @@ namespace ZenviNia.Structure.Results
                         majorCompressionStresses.Add(valTwo * baseAxisY);
                     }
                 }
+                else
+                    origins.RemoveAt(origins.Count - 1);
             }
             return new ResultSet2dElementsPrincipalStress(ids, unit, origins, majorTensionStresses, majorCompressionStresses, majorTensionValues, majorCompressionValues);
         }
