@@ -85,7 +85,7 @@ namespace ZenviNia.Structure.Results
             ResultSet2dElements rsm3 = null;
             if (mResultsMvmax)
             {
-                rsm3 = new ResultSet2dElements(ids, combo, "Derived Force VM", step + unit);
+                rsm3 = new ResultSet2dElements(ids, combo, "Derived Force VMax", step + unit);
                 results.Add(rsm3);
             }
             
