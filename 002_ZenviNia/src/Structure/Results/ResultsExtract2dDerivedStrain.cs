@@ -54,9 +54,9 @@ namespace ZenviNia.Structure.Results
             }
             if (m_shear)
             {
-                // The shear set reuses the "E-max" label, so shear and maximum sets can look alike
-                // by description.
-                G12 = new ResultSet2dElements(ids, sUnits, sDerivedStrain + "E-max", sStrainUnit);
+                // The shear set holds the largest transverse shear strain, so it is labelled
+                // "G-max", apart from the maximum set's "E-max".
+                G12 = new ResultSet2dElements(ids, sUnits, sDerivedStrain + "G-max", sStrainUnit);
                 objs.Add(G12);
             }
             if (m_vonMises)
