@@ -62,6 +62,32 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void DerivedShellSetsAskedForTogetherKeepTheirOwnNames()
+        {
+            StructureAnalysisModel model = SolveTests.SmallModel();
+            SolveTests.Send(model);
+            SAPArea area = new SAPArea(1, 0, new[] { 1, 2, 2, 1 }) { Model = model };
+            model.mData.mSAPAreas.Add(area);
+            GH_AnalysisCase dead = new GH_AnalysisCase(model.mData.mLoadCases[1]);
+            Wiring wiring = new Wiring();
+            IGH_Param[] requests = new GH_Component[]
+            {
+                // the force von Mises set and the third moment set
+                wiring.Add(new fensaNoResult2dDerivedForces(), new GH_SAPAreaGoo(area), dead, null, null, true, null, null, true),
+                // the maximum strain set and the shear strain set
+                wiring.Add(new fensaNoResult2dDerivedStrains(), new GH_SAPAreaGoo(area), dead, true, null, true),
+            }.Select(c => c.Params.Output[0]).ToArray();
+            GH_Component query = wiring.Add(new fensaNoQueryResults(), SolveTests.Baked(""), requests, true);
+            query.Params.Input[1].DataMapping = GH_DataMapping.Flatten;
+            wiring.Solve();
+            StructureAnalysisModel.closeAnalysisProgram();
+
+            Assert.Equal("", Wiring.Messages(query));
+            Assert.Equal(new[] { "Derived Force VM", "Derived Force VMax", "Derived Strain E-max", "Derived Strain G-max" },
+                Wiring.Out(query, 0).Select(r => ((GH_ResultSet2dElements)r).Value.mResult).OrderBy(n => n));
+        }
+
+        [Fact]
         public void ProjectedStrainsFollowTheMembraneInput()
         {
             StructureAnalysisModel model = SolveTests.SmallModel();
