@@ -383,9 +383,9 @@ namespace ZenviNia.Structure.SAP
       double[] a = new double[3] { mThermalCoefficient, mAlphaY, mAlphaZ };
       double[] g = new double[3] { mG * scaleload / scale / scale, mGyz * scaleload / scale / scale, mGzx * scaleload / scale / scale };
       ret = sm.PropMaterial.SetMPOrthotropic(this.Name, ref e, ref n, ref a, ref g, 0);
-      // Uses option 2 with only the load scale applied, unlike the isotropic case, which uses
-      // option 1 and length cubed.
-      ret = sm.PropMaterial.SetWeightAndMass(this.Name, 2, mDensity * scaleload, 0);
+      // Uses option 2, mass per volume, unlike the isotropic case, which uses option 1 and length
+      // cubed; a mass is force times time squared over length, so this takes length to the fourth.
+      ret = sm.PropMaterial.SetWeightAndMass(this.Name, 2, mDensity * scaleload / scale / scale / scale / scale, 0);
       return true;
     }
   }

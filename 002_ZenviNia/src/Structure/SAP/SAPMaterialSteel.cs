@@ -35,8 +35,9 @@ namespace ZenviNia.Structure.SAP
             // it by 1,000,000.
             model.PropMaterial.SetMPIsotropic(Name, mE * m2 / m1 / m1, mPoisson, mThermalCoefficient, 0);
             // The 2 selects the mass-per-volume form, so mDensity is passed as a mass density, not
-            // a weight.
-            model.PropMaterial.SetWeightAndMass(Name, 2, mDensity, 0);
+            // a weight, scaled by m2 and over m1 to the fourth (a mass is force times time squared
+            // over length).
+            model.PropMaterial.SetWeightAndMass(Name, 2, mDensity * m2 / m1 / m1 / m1 / m1, 0);
             return true;
         }
         public static SapMaterial parseFields(string[] fields)
