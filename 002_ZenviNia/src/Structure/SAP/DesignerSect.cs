@@ -68,9 +68,8 @@ namespace ZenviNia.Structure.SAP
                     else
                         properties = property;
                     string section = shape.mName;
-                    // Shapes with a library reference are imported first. Their offsets are scaled
-                    // here, while the fallback call below passes the raw offsets together with the
-                    // factor.
+                    // Shapes with a library reference are imported first. Both calls below pass the
+                    // raw offsets together with the factor, which scales them.
                     if (!string.IsNullOrEmpty(shape.mStrDefinition))
                     {
                         // Only a zero return from ImportProp counts as success. If it fails, the
@@ -78,8 +77,8 @@ namespace ZenviNia.Structure.SAP
                         done = model.PropFrame.ImportProp(shape.mName, properties, shape.mStrDefinition, section, col, shape.mNote, shape.Guid == Guid.Empty ? "" : shape.Guid.ToString()) == 0;
 
                         // A failure here is only reported and does not stop the bake.
-                        if (!shape.mStructProperty.SetConcrete(model, mName, shape.mName, properties, shape.mName, col, shape.mXcentre * factor, 
-                            shape.mYcentre * factor, shape.mTheta, factor))
+                        if (!shape.mStructProperty.SetConcrete(model, mName, shape.mName, properties, shape.mName, col, shape.mXcentre, 
+                            shape.mYcentre, shape.mTheta, factor))
                             valleBex.printMessage("Function createProp1218: could not create Designer Section " + mID.ToString() + ": " + mDef + " from import");
                     }
                     if (!done)
