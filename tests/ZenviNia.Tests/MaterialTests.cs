@@ -1,6 +1,9 @@
+using System.Linq;
 using Xunit;
+using ZenviNia.Catalogue;
 using ZenviNia.GH.Structure;
 using ZenviNia.Structure.SAP;
+using ZenviNia.Structure.SAP.LibraryMaterial;
 using static ZenviNia.Tests.LoadTests;
 
 namespace ZenviNia.Tests
@@ -41,6 +44,20 @@ namespace ZenviNia.Tests
         {
             Assert.IsType<GH_MaterialParams>(Solve(new ggMaterialParametersReBar())[0]);
             Assert.IsType<GH_MaterialParams>(Solve(new ggMaterialParametersSteel())[0]);
+        }
+
+        [Fact]
+        public void LibraryFileGivesTheFilteredMaterialsOfEachCollection()
+        {
+            IExternalRegionCollection file = new SAPMaterialFileSerializer().Deserialize(
+                "<propertyFile xmlns=\"http://www.csiamerica.com\"><region name=\"Europe\">" +
+                "<collection type=\"Steel\"><standard name=\"EN 1993\"><material name=\"S355\" type=\"Steel\" grade=\"S355\"/></standard></collection>" +
+                "<collection type=\"Concrete\"><standard name=\"EN 1992\"><material name=\"C30/37\" type=\"Concrete\" grade=\"C30/37\"/></standard></collection>" +
+                "</region></propertyFile>");
+            CatalogueRegionCollection<SAPMaterialLibrary> concrete = file.convert<SAPMaterialLibrary>(new SAPMaterialExternalCatologueFilter { mFilterType = SAPMaterialType.MATERIAL_CONCRETE });
+            Assert.Equal("Europe", concrete.Name);
+            Assert.Equal(new[] { "EN 1992" }, concrete.Collections.Keys.ToArray());
+            Assert.Equal(new[] { "C30/37" }, concrete.Collections["EN 1992"].Items.Keys.ToArray());
         }
 
         [Fact]

@@ -48,7 +48,8 @@ namespace ZenviNia.Structure.SAP.LibraryMaterial
             region r = this.region[0];
             collection.Name = r.name;
             var filter1 = (SAPMaterialExternalCatologueFilter)filter;
-            foreach (standard s in r.collection[0].standard)
+            foreach (collection c in r.collection)
+            foreach (standard s in c.standard)
             {
                 CatalogueCollection<SapMaterialLibrary> col = new CatalogueCollection<SapMaterialLibrary>();
                 string standard = s.name;
