@@ -557,7 +557,7 @@ namespace ZenviNia.Structure.Props {
             if (mSecondaryDepth > 0) return mSecondaryDepth;
             if (!mSectionInitialized) initSection(true);
             if (mStructProperty != null)
-                mSecondaryDepth = mStructProperty.getDepth();
+                mSecondaryDepth = mStructProperty.getWidth();
             return mSecondaryDepth;
         }
         internal Curve getOuterProfile() {
