@@ -6,10 +6,10 @@ namespace ZenviNia.Structure.SAP
 		/// These defaults are not passed through any length factor in the shown code, so callers
 		/// should supply values in the units the consumer expects.
 		/// </summary>
-		public double RibDepth = 76.2;
-		public double RibWidthTop = 177.8;
-		public double RibWidthBot = 127;
-		public double RibSpacing = 304.8;
+		public double RibDepth = .0762;
+		public double RibWidthTop = .1778;
+		public double RibWidthBot = .127;
+		public double RibSpacing = .3048;
 		public double ShearThickness = .0009;
 		public double UnitWeight = 0.11;
 		public string DeckMaterial = "";
