@@ -212,12 +212,10 @@ internal static partial class CurvePolylineTools
                         }
                     }
                 }
-                if (!bestpl.IsValid) return bestpl;
-                // The outer loop returns after its first pass, so only planes through vertex 0 are
-                // tried in this branch.
-                if (polyline.IsClosed && CurvePolylineTools.SignedArea(projected) < 0) bestpl = new (bestpl.Origin, bestpl.XAxis, -bestpl.YAxis);
-                return bestpl;
             }
+            if (!bestpl.IsValid) return bestpl;
+            if (polyline.IsClosed && CurvePolylineTools.SignedArea(projected) < 0) bestpl = new (bestpl.Origin, bestpl.XAxis, -bestpl.YAxis);
+            return bestpl;
         }
         else
         {

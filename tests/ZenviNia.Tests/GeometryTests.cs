@@ -65,7 +65,7 @@ namespace ZenviNia.Tests
             Assert.True(created);
         }
 
-        /// <summary>IFC faces: a boundary's plane follows its winding, a warped one has none, and a bound along one line is found by pruning.</summary>
+        /// <summary>IFC faces: a boundary's plane follows its winding, a warped one has none but a best fit tried from every vertex, and a bound along one line is found by pruning.</summary>
         [Fact]
         public void FaceBoundaryPlanesAndDegenerateBounds()
         {
@@ -77,6 +77,8 @@ namespace ZenviNia.Tests
             warped[2] = new Point3d(3, 2, 1.1);
             Assert.False(CurvePolylineTools.PolylinePlane(warped, 0.001).IsValid);
             Assert.True(CurvePolylineTools.PolylinePlane(warped, 0.001, -1).IsValid);
+            Polyline lifted = new Polyline(new[] { new Point3d(0, 0, 1), new Point3d(4, 0, 0), new Point3d(4, 3, 0), new Point3d(2, 4, 0), new Point3d(0, 3, 0), new Point3d(-1, 1, 0), new Point3d(1, -1, 0), new Point3d(0, 0, 1) });
+            Assert.Equal(1, CurvePolylineTools.PolylinePlane(lifted, 0.001, -1).ZAxis.Z, 9);
             Point3d[] sliver = { new Point3d(0, 0, 0), new Point3d(1, 1, 0), new Point3d(3, 3, 0), new Point3d(0, 0, 0) };
             Assert.Equal(2, alveLor.GeometryExtensions.PruneColinear(sliver, 0.001).Count);
             Assert.True(alveLor.GeometryExtensions.PruneColinear(clockwise, 0.001).Count > 2);
