@@ -121,6 +121,19 @@ namespace ZenviNia.Tests
                 Assert.True(polyline[i].DistanceTo(polyline[i - 1]) > 0.001, "vertex " + i + " repeats");
         }
 
+        /// <summary>A line whose arc node is not in the model has no centre line, as with a missing end node.</summary>
+        [Fact]
+        public void ArcLineWithMissingThirdNodeHasNoCurve()
+        {
+            StructureAnalysisModel model = new StructureAnalysisModel();
+            int next = 1;
+            bool created;
+            int a = model.mData.GetOrCreateJoint(new Point3d(0, 0, 0), ref next, 0.001, out created).mID;
+            int b = model.mData.GetOrCreateJoint(new Point3d(4, 0, 0), ref next, 0.001, out created).mID;
+            StructLine line = new StructLine(1) { Model = model, lineType = StructLine.LINETYPE.ARC_THIRD_PT, mNodes = new[] { a, b, 99 } };
+            Assert.Null(line.CentLine);
+        }
+
         /// <summary>A member's solid runs from its start extension before the start to its end extension past the end.</summary>
         [Fact]
         public void ExtrusionSpansTheMemberAndItsExtensions()

@@ -146,7 +146,12 @@ namespace ZenviNia.Structure
                 if (mNodes.GetUpperBound(0) > 1)
                 {
                     if(mNodes[2] > 0)
-                        c = Model.mData.mJoints[mNodes[2]].ModelPoint;
+                    {
+                        StructNode node = Model.mData.mJoints[mNodes[2]];
+                        if (node == null)
+                            return null;
+                        c = node.ModelPoint;
+                    }
                 }
             }
             if (lineType == LINETYPE.LINE)
