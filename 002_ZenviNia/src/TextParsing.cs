@@ -290,6 +290,7 @@ internal static class TextParsing
             if (line[i] == '"')
             {
                 text = StringResources.Get(191924);
+                i++;
                 while (i < line.Length && line[i] != '"')
                 {
                     text += line[i++].ToString();

@@ -134,6 +134,15 @@ namespace ZenviNia.Tests
             Assert.Null(line.CentLine);
         }
 
+        /// <summary>A field in double quotes stays whole when it holds the separator.</summary>
+        [Fact]
+        public void QuotedFieldsKeepTheirSeparators()
+        {
+            List<string> fields = TextParsing.SplitFields("FRAMESECTION=A;\"B;C\";MATERIAL=S", ';');
+            Assert.Equal(3, fields.Count);
+            Assert.Contains("B;C", fields[1]);
+        }
+
         /// <summary>A member's solid runs from its start extension before the start to its end extension past the end.</summary>
         [Fact]
         public void ExtrusionSpansTheMemberAndItsExtensions()
