@@ -208,7 +208,8 @@ namespace ZenviNia
 
         /// <summary>
         /// Splits on tabs. A backslash skips to the end of the line and then past any following
-        /// tabs. Empty fields between tabs are kept, but a trailing empty field is dropped.
+        /// tabs. Empty fields between tabs are kept, but a trailing empty field is dropped. A run in
+        /// double quotes is read whole, tabs included; its closing quote stays in the field.
         /// </summary>
         public static string[] split(string text)
         {
@@ -221,8 +222,7 @@ namespace ZenviNia
                 if (c1 == '"')
                 {
                     temp = "";
-                    // The loop starts on the opening quote itself, so it stops at once and the
-                    // quote is handled like ordinary text below.
+                    c++;
                     while (c < text.Length && text[c] != '"')
                         temp += text[c++].ToString();
                 }

@@ -141,6 +141,9 @@ namespace ZenviNia.Tests
             List<string> fields = TextParsing.SplitFields("FRAMESECTION=A;\"B;C\";MATERIAL=S", ';');
             Assert.Equal(3, fields.Count);
             Assert.Contains("B;C", fields[1]);
+            string[] cells = ZenviNia.valleBex.split("A\t\"B\tC\"\tD");
+            Assert.Equal(3, cells.Length);
+            Assert.StartsWith("B\tC", cells[1]);
         }
 
         /// <summary>A member's solid runs from its start extension before the start to its end extension past the end.</summary>
