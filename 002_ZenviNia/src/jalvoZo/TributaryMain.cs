@@ -1340,7 +1340,7 @@ namespace jalvoZo
                     else
                     {
                         Plane plane0 = new Plane(l[0], l[1], l[l.Count / 2]);
-                        if (BasicOpenNurbs.calcAngleBetweenVectors(plane0.ZAxis, bc.ZAxis) > Math.PI)
+                        if (BasicOpenNurbs.calcAngleBetweenVectors(plane0.ZAxis, bc.ZAxis) > Math.PI / 2)
                             bc = new Plane(bc.Origin, bc.XAxis, -bc.YAxis);
                     }
                     Vector3d ax = bc.ZAxis;
