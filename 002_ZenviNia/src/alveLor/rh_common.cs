@@ -16,7 +16,7 @@ namespace alveLor
         private static int findLayer(RhinoDoc doc, string level, string resultName, bool deleteObjs)
         {
             Layer Level = SolviFen.findLayer(doc, StructureAnalysisModel.mNamePrefix + "::" + level, StructureModel.mLayers.rootLayer, true);
-            Layer AnalysisResult = SolviFen.findLayer(doc, level + "::" + resultName, Level, true);
+            Layer AnalysisResult = SolviFen.findLayer(doc, resultName, Level, true);
             RhinoObject[] existingObjs = doc.Objects.FindByLayer(AnalysisResult);
             if (existingObjs != null)
                 foreach (var eo in existingObjs)
