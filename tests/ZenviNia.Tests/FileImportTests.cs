@@ -50,6 +50,35 @@ namespace ZenviNia.Tests
             Assert.Equal(2, doc.Objects.Count(o => o.Geometry is Mesh));
         }
 
+        /// <summary>
+        /// A model file is opened in the analysis program and read from there: points, frames and links
+        /// named with their prefix and a number keep that number as their Id.
+        /// </summary>
+        [Fact]
+        public void ImportKeepsTheNumbersOfNamedObjects()
+        {
+            CSiAPIv1.cSapModel sap = new CSiAPIv1.cSapModel();
+            sap.InitializeNewModel(CSiAPIv1.eUnits.kN_m_C);
+            sap.PropMaterial.SetMaterial("S355", CSiAPIv1.eMatType.Steel, 0, "", "");
+            sap.PropFrame.SetRectangle("R1", "S355", 0.3, 0.2, 0, "", "");
+            string name = "";
+            sap.PointObj.AddCartesian(0, 0, 0, ref name, "Point 12");
+            sap.PointObj.AddCartesian(5, 0, 0, ref name, "Point 13");
+            sap.FrameObj.AddByPoint("Point 12", "Point 13", ref name, "R1", "Frame 14");
+            sap.LinkObj.AddByPoint("Point 12", "Point 13", ref name, false, "", "Link 16");
+            string file = Path.Combine(Path.GetTempPath(), "t-import-numbers.sdb");
+            sap.File.Save(file);
+            RhinoDoc.ActiveDoc = new RhinoDoc();
+            string output = HostRun.Main("import", file);
+            StructureAnalysisModel.closeAnalysisProgram();
+            File.Delete(file);
+            StructureAnalysisModel model = GGRhinoUtil.Instance.model;
+            Assert.Contains("t-import-numbers.sdb: read", output);
+            Assert.Equal(new[] { "Point 12", "Point 13" }, new[] { 12, 13 }.Select(i => model.mData.mJoints[i]?.Name));
+            Assert.Equal(new[] { "Frame 14", "Link 16" }, new[] { 14, 16 }.Select(i => model.mData.mFrames[i]?.Name));
+            Assert.Equal(new[] { 12, 13 }, model.mData.mFrames[14].mNodes);
+        }
+
         /// <summary>Import data reads a model file behind the licence check, which refuses it.</summary>
         [Fact]
         public void ImportDataIsRefusedByTheLicenceCheck()

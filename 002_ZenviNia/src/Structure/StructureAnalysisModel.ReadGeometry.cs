@@ -45,7 +45,7 @@ namespace ZenviNia.Structure
                             if (nm.StartsWith("Point "))
                             {
                                 string ns = "";
-                                for (int j = 5; j < nm.Length; j++)
+                                for (int j = 6; j < nm.Length; j++)
                                 {
                                     char c = nm[j];
                                     if (char.IsDigit(c))
@@ -136,7 +136,7 @@ namespace ZenviNia.Structure
                         if (nm.StartsWith("Frame "))
                         {
                             string ns = "";
-                            for (int k = 7; k < nm.Length; k++)
+                            for (int k = 6; k < nm.Length; k++)
                             {
                                 char c = nm[k];
                                 if (char.IsDigit(c))
@@ -275,7 +275,7 @@ namespace ZenviNia.Structure
                         if (nm.StartsWith("Link "))
                         {
                             string ns = "";
-                            for (int k = 7; k < nm.Length; k++)
+                            for (int k = 5; k < nm.Length; k++)
                             {
                                 char c = nm[k];
                                 if (char.IsDigit(c))
