@@ -372,6 +372,18 @@ namespace ZenviNia.Tests
             Assert.Equal(new[] { 1 }, dirs);
         }
 
+        /// <summary>An eigen case read back from the analysis program keeps its convergence tolerance.</summary>
+        [Fact]
+        public void EigenCaseReadsBackItsTolerance()
+        {
+            CSiAPIv1.cSapModel sap = SolveTests.Send(SolveTests.SmallModel());
+            new SAPLoadCaseModalEigen("MODAL", 12, 1, 0, 0, 1e-7, true, null, new List<SAPModalCaseAppliedLoad>()).construct(sap, 1);
+            StructureAnalysisModel back = new StructureAnalysisModel();
+            back.SapModel_Setup(StructObj.STATUS.ACTIVE, new ImportOptions(), new List<string>());
+            StructureAnalysisModel.closeAnalysisProgram();
+            Assert.Equal(1e-7, ((SAPLoadCaseModalEigen)back.mData.mLoadCases.getByName("MODAL")).mConvergence);
+        }
+
         /// <summary>Cable tension, weight and added load given in kN are turned into newtons, like other force inputs.</summary>
         [Fact]
         public void CableAttributesInKiloNewtonsBecomeNewtons()

@@ -234,7 +234,7 @@ namespace ZenviNia.Structure
                                 }
                                 // A nonzero eigensAllowed maps to true. Example: 1 gives true, 0
                                 // gives false.
-                                SAP.SAPLoadCaseModalEigen EL = new SAP.SAPLoadCaseModalEigen(name, nLoadsApplied, nModes, eigenshift, cutoffFrequency, 0.005, eigensAllowed == 0 ? false : true, Initial == null ? null : mData.mLoadCases.getByName(Initial),  list);
+                                SAP.SAPLoadCaseModalEigen EL = new SAP.SAPLoadCaseModalEigen(name, nLoadsApplied, nModes, eigenshift, cutoffFrequency, convergenceTolerance, eigensAllowed == 0 ? false : true, Initial == null ? null : mData.mLoadCases.getByName(Initial),  list);
                                 EL.ID = mData.mLoadCases.findLowestAvailableID(1);
                                 EL.Status = status;
                                 mData.mLoadCases.Add(EL);
