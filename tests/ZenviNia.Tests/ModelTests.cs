@@ -135,6 +135,19 @@ namespace ZenviNia.Tests
             Refused(output, "pattern");
         }
 
+        /// <summary>A solve given no model file saves the model to the temp model file.</summary>
+        [Fact]
+        public void SolveWithoutModelFileSavesToTheTempFile()
+        {
+            CSiAPIv1.cSapModel sap = SolveTests.Send(SolveTests.SmallModel());
+            string log = "";
+            pelnoVan.solve(new StructureAnalysisModel.BakeOptions() { DocumentPath = null }, false, null, new SolveOptions(null, null, new ZenviNia.Structure.SAP.SAPSolverOptions()), null, null, ref log);
+            string saved = sap.GetModelFilename(true);
+            StructureAnalysisModel.closeAnalysisProgram();
+            Assert.Equal(System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "ETABSBridge", "tmpModel.edb"), saved);
+            Assert.StartsWith("modelLoc is empty - do saving to ", log);
+        }
+
         /// <summary>Areas and transforms take geometry the Host's literals can't give, so they are solved alone.</summary>
         [Fact]
         public void AreasAndTransformsRefuseWithoutLicence()

@@ -691,11 +691,11 @@ namespace ZenviNia.Structure
             cSapModel sapModel = myETABSObject.SapModel;
             if (saveModel)
             {
-                // With an empty modelLoc, EndsWith is still true for nothing... the temp file in
-                // AppData\ETABSBridge is chosen here as the save location.
+                // With a null or empty modelLoc, the temp file in AppData\ETABSBridge is chosen
+                // here as the save location.
                 if (string.IsNullOrEmpty(modelLoc))
                 {
-                    if (!modelLoc.EndsWith(".edb", true, System.Globalization.CultureInfo.CurrentCulture))
+                    if (modelLoc == null || !modelLoc.EndsWith(".edb", true, System.Globalization.CultureInfo.CurrentCulture))
                     {
                         string tempfolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ETABSBridge");
                         if (!Directory.Exists(tempfolder))
