@@ -252,6 +252,17 @@ namespace ZenviNia.Tests
             Assert.Contains("Extraction succeeded: True", output);
         }
 
+        /// <summary>
+        /// Element definitions are read back: an element record gives an element of its id and nodes.
+        /// </summary>
+        [Fact]
+        public void ElementDefinitionsAreRead()
+        {
+            SAPElem elem = SAPElem.Parse("ELEM 7 \"\" B7 \"\" 0 2 1 2 1 1 0 0 0 0 0 MID");
+            Assert.Equal(new object[] { 7, "B7", 1 }, new object[] { elem.mID, elem.Name, elem.propID });
+            Assert.Equal(new[] { 1, 2 }, elem.mNodes);
+        }
+
         /// <summary>The cold-formed Eurocode sends its national annex in the program's numbering, CEN Default being 1.</summary>
         [Fact]
         public void ColdFormedEurocodeSendsTheChosenCountry()

@@ -20,7 +20,8 @@ namespace ZenviNia.Structure.SAP
             int count = strDef.Count;
             if (count >= 1)
             {
-                SAPElem e = Parse(strDef);
+                SAPElem e = new SAPElem();
+                e.initFromFields(strDef);
                 if (e != null)
                     return e;
             }
