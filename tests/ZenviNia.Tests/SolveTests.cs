@@ -253,7 +253,8 @@ namespace ZenviNia.Tests
         }
 
         /// <summary>
-        /// Element definitions are read back: an element record gives an element of its id and nodes.
+        /// Element definitions are read back: an element record gives an element of its id and nodes, and a
+        /// frame whose end joint number has no node in the model takes the joint of that name.
         /// </summary>
         [Fact]
         public void ElementDefinitionsAreRead()
@@ -261,6 +262,11 @@ namespace ZenviNia.Tests
             SAPElem elem = SAPElem.Parse("ELEM 7 \"\" B7 \"\" 0 2 1 2 1 1 0 0 0 0 0 MID");
             Assert.Equal(new object[] { 7, "B7", 1 }, new object[] { elem.mID, elem.Name, elem.propID });
             Assert.Equal(new[] { 1, 2 }, elem.mNodes);
+
+            StructureAnalysisModel model = SmallModel();
+            SAPFrame frame = SAPFrame.Parse("s1898493 s1898401 s1898007", model);
+            Assert.Equal(1, frame.NodeA);
+            Assert.Equal("7", model.mData.mJoints[frame.NodeB].Name);
         }
 
         /// <summary>The cold-formed Eurocode sends its national annex in the program's numbering, CEN Default being 1.</summary>

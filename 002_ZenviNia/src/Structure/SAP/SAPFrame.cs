@@ -86,9 +86,9 @@ namespace ZenviNia.Structure.SAP
                     if (int.TryParse(str, out ssid))
                     {
                         SAPNode temp2 = sm.mData.mJoints[ssid];
-                        // The numeric lookup is accepted only when the found node's name ends with
-                        // the number, otherwise the text is resolved by name.
-                        if (temp2.Name.EndsWith(ssid.ToString()))
+                        // The numeric lookup is accepted only when a node is found and its name ends
+                        // with the number, otherwise the text is resolved by name.
+                        if (temp2 != null && temp2.Name.EndsWith(ssid.ToString()))
                             p = temp2;
                     }
                     if (p == null)
@@ -106,7 +106,7 @@ namespace ZenviNia.Structure.SAP
                     if (int.TryParse(str, out ssid))
                     {
                         SAPNode temp2 = sm.mData.mJoints[ssid];
-                        if (temp2.Name.EndsWith(ssid.ToString()))
+                        if (temp2 != null && temp2.Name.EndsWith(ssid.ToString()))
                             p = temp2;
                     }
                     if (p == null)
