@@ -269,6 +269,23 @@ namespace ZenviNia.Tests
             Assert.Equal("7", model.mData.mJoints[frame.NodeB].Name);
         }
 
+        /// <summary>
+        /// Objects sent with no name of their own are set up under the name the program gives them: a tendon
+        /// keeps its local axis and discretization.
+        /// </summary>
+        [Fact]
+        public void UnnamedObjectsAreSetUpUnderTheNameTheyAreGiven()
+        {
+            StructureAnalysisModel model = SmallModel();
+            cSapModel sap = Send(model);
+            StructureAnalysisModel.BakeOptions options = new StructureAnalysisModel.BakeOptions();
+            SAPTendon tendon = new SAPTendon(3, 0, 1, 2) { Model = model, propID = 1, RotationAngleInternal = 30, mDiscretization = 0.5 };
+            tendon.bakeToSAP(sap, options, null);
+            ModelItem sentTendon = sap.Table("Tendon").Items.Single();
+            StructureAnalysisModel.closeAnalysisProgram();
+            Assert.Equal(new[] { 30, 0.5 }, new[] { sentTendon.Value("LocalAxes", 0, 0.0), sentTendon.Value("Discretization", 0, 0.0) });
+        }
+
         /// <summary>The cold-formed Eurocode sends its national annex in the program's numbering, CEN Default being 1.</summary>
         [Fact]
         public void ColdFormedEurocodeSendsTheChosenCountry()

@@ -53,6 +53,8 @@ namespace ZenviNia.Structure.SAP
 			
 			// The object must exist before the Set calls below, because they address it by name.
 			itsModel.TendonObj.AddByPoint(point1.Name, point2.Name, ref mName, sapFrmName, name);
+			// The program may give another name than the one asked for, so the calls below use the given one.
+			name = Name;
 			// A zero angle is the default orientation, so the call is skipped.
 			if(RotationAngleInternal != 0)
 				itsModel.TendonObj.SetLocalAxes(name, RotationAngleInternal, StructObj.mItemTypeObjects);
