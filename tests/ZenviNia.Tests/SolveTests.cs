@@ -271,7 +271,7 @@ namespace ZenviNia.Tests
 
         /// <summary>
         /// Objects sent with no name of their own are set up under the name the program gives them: a tendon
-        /// keeps its local axis and discretization.
+        /// keeps its local axis and discretization, and a solid its spring.
         /// </summary>
         [Fact]
         public void UnnamedObjectsAreSetUpUnderTheNameTheyAreGiven()
@@ -281,9 +281,15 @@ namespace ZenviNia.Tests
             StructureAnalysisModel.BakeOptions options = new StructureAnalysisModel.BakeOptions();
             SAPTendon tendon = new SAPTendon(3, 0, 1, 2) { Model = model, propID = 1, RotationAngleInternal = 30, mDiscretization = 0.5 };
             tendon.bakeToSAP(sap, options, null);
+            for (int i = 0; i < 8; i++)
+                model.mData.AddJoint(new SAPNode(11 + i, new Point3d(i % 2, i / 2 % 2, i / 4)));
+            SAPSolid solid = new SAPSolid(1, 1, new[] { 11, 12, 14, 13, 15, 16, 18, 17 }) { Model = model, mSolidSpring = new SAPSolidSpring(100, SAPSpring.SIMPLESPRINGTYPE.COMPRESSION_ONLY, 1, true) };
+            solid.bakeToSAP(sap, options, null);
             ModelItem sentTendon = sap.Table("Tendon").Items.Single();
+            object[] spring = sap.Table("Solid").Items.Single().Get("Spring");
             StructureAnalysisModel.closeAnalysisProgram();
             Assert.Equal(new[] { 30, 0.5 }, new[] { sentTendon.Value("LocalAxes", 0, 0.0), sentTendon.Value("Discretization", 0, 0.0) });
+            Assert.NotNull(spring);
         }
 
         /// <summary>The cold-formed Eurocode sends its national annex in the program's numbering, CEN Default being 1.</summary>

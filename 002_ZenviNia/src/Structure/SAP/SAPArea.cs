@@ -463,15 +463,15 @@ namespace ZenviNia.Structure.SAP
 				yCoords[i] = node.ModelPoint.Y * meters;
 				zCoords[i] = node.ModelPoint.Z * meters;
 			}
-			// The solid's name is returned through name. The spring call below uses the Name
-			// property instead.
+			// The solid's name is returned through name, and the spring call below addresses it
+			// by that name.
 			if(itsModel.SolidObj.AddByPoint(ref pointNames, ref name, sapSolid, "UserNum" + mID.ToString()) != 0)
 				return false;
 			if (mSolidSpring != null)
 			{
 				SAPSolidSpring spring = mSolidSpring;
 				double[] vector = new double[] { 1, 0, 0 };
-				itsModel.SolidObj.SetSpring(Name, (int)spring.mSpringType, spring.mStiffness * (spring.mSiScale ? meters * meters * meters * scaleOtherUnits : 1), (int)spring.mSimpleSpringType + 1, spring.mLinkName, spring.mFace,
+				itsModel.SolidObj.SetSpring(name, (int)spring.mSpringType, spring.mStiffness * (spring.mSiScale ? meters * meters * meters * scaleOtherUnits : 1), (int)spring.mSimpleSpringType + 1, spring.mLinkName, spring.mFace,
 					(int)spring.mSpringLocalOneType + 1, (((int)spring.mAxis + 1) * (spring.mNegativeDirection ? -1 : 1)), spring.mOutward, ref vector, spring.mAngle, spring.mReplace, spring.mLinearname, StructObj.mItemTypeObjects);
 			}
 			return true;
