@@ -271,7 +271,8 @@ namespace ZenviNia.Tests
 
         /// <summary>
         /// Objects sent with no name of their own are set up under the name the program gives them: a tendon
-        /// keeps its local axis and discretization, and a solid its spring.
+        /// keeps its local axis and discretization, a solid its spring, and the points of an unnamed constraint
+        /// take the constraint the bake names after its id.
         /// </summary>
         [Fact]
         public void UnnamedObjectsAreSetUpUnderTheNameTheyAreGiven()
@@ -285,11 +286,15 @@ namespace ZenviNia.Tests
                 model.mData.AddJoint(new SAPNode(11 + i, new Point3d(i % 2, i / 2 % 2, i / 4)));
             SAPSolid solid = new SAPSolid(1, 1, new[] { 11, 12, 14, 13, 15, 16, 18, 17 }) { Model = model, mSolidSpring = new SAPSolidSpring(100, SAPSpring.SIMPLESPRINGTYPE.COMPRESSION_ONLY, 1, true) };
             solid.bakeToSAP(sap, options, null);
-            ModelItem sentTendon = sap.Table("Tendon").Items.Single();
+            model.mData.mLists.Add(new StructList(1, "ENDS", new[] { 1, 2 }, new int[0], new int[0]) { Model = model });
+            SAPConstraintBody body = new SAPConstraintBody("", model.mData.mLists[1], true, true, true, false, false, false) { ID = 3, Model = model };
+            body.apply(sap);
+            ModelItem sentTendon = sap.Table("Tendon").Items.Single(), point = sap.Table("Point")[model.mData.mJoints[2].Name];
             object[] spring = sap.Table("Solid").Items.Single().Get("Spring");
             StructureAnalysisModel.closeAnalysisProgram();
             Assert.Equal(new[] { 30, 0.5 }, new[] { sentTendon.Value("LocalAxes", 0, 0.0), sentTendon.Value("Discretization", 0, 0.0) });
             Assert.NotNull(spring);
+            Assert.Equal(new[] { "Constraint3_" }, point.Value<string[]>("Constraints", 0));
         }
 
         /// <summary>The cold-formed Eurocode sends its national annex in the program's numbering, CEN Default being 1.</summary>

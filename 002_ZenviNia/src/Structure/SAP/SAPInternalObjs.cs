@@ -407,10 +407,10 @@ namespace ZenviNia.Structure.SAP
         internal virtual bool apply(cSapModel model)
         { return false; }
         /// <summary>
-        /// Assigns this constraint to every loading point in the stored list. Ids with no loading
-        /// point are skipped.
+        /// Assigns the constraint defined under name to every loading point in the stored list. Ids
+        /// with no loading point are skipped.
         /// </summary>
-        internal bool applyPoints(cSapModel model)
+        internal bool applyPoints(cSapModel model, string name)
         {
             StructList list = Model.mData.mLists[mPointList];
             if (list == null) return false;
@@ -421,7 +421,7 @@ namespace ZenviNia.Structure.SAP
             {
                 var lp = Model.mData.mJoints[id];
                 if (lp != null)
-                    ret = model.PointObj.SetConstraint(lp.mName, ref mName, StructObj.mItemTypeObjects, mReplace);
+                    ret = model.PointObj.SetConstraint(lp.mName, ref name, StructObj.mItemTypeObjects, mReplace);
 
             }
             return ret==0;
@@ -513,7 +513,7 @@ namespace ZenviNia.Structure.SAP
                 ret = model.ConstraintDef.SetLocal(name, ref mConstraint);
             // Points are assigned only after the definition succeeds. The method returns true
             // whatever the outcome of either step.
-            if (ret == 0) applyPoints(model);
+            if (ret == 0) applyPoints(model, name);
             return true;
         }
     }
