@@ -22,8 +22,7 @@ namespace ZenviNia.Structure.SAP
             {
                 SAPElem e = new SAPElem();
                 e.initFromFields(strDef);
-                if (e != null)
-                    return e;
+                return e;
             }
             return null;
         }
