@@ -78,6 +78,17 @@ namespace ZenviNia.Tests
             Assert.Equal(16 - 1, mesh.Faces.Sum(f => Vector3d.CrossProduct(v[f.B] - v[f.A], v[f.C] - v[f.A]).Length / 2), 6);
         }
 
+        /// <summary>A three-sided patch whose first edge is divided into more points than its third is meshed over its whole area, the extra points fanned to the third edge's last point.</summary>
+        [Fact]
+        public void TriangularPatchWithLongerFirstEdgeIsMeshed()
+        {
+            Point3d p0 = new Point3d(0, 0, 0), p1 = new Point3d(10, 0, 0), p2 = new Point3d(8, 3, 0);
+            Brep brep = Brep.CreatePlanarBreps(new PolylineCurve(new[] { p0, p1, p2, p0 }), 0.001)[0];
+            Mesh mesh = global::welreLix.MeshTools.MeshTriangularPatch(brep, new LineCurve(p0, p1), new LineCurve(p1, p2), new LineCurve(p2, p0), 1);
+            Point3d[] v = mesh.Vertices.ToPoint3dArray();
+            Assert.Equal(15, mesh.Faces.Sum(f => (Vector3d.CrossProduct(v[f.B] - v[f.A], v[f.C] - v[f.A]).Length + Vector3d.CrossProduct(v[f.C] - v[f.A], v[f.D] - v[f.A]).Length) / 2), 6);
+        }
+
         /// <summary>A cube read from IFC as twelve triangles on its eight points is meshed, as a shell and as a faceted brep, as six quads, one a side, each corner unwelded into a vertex for each of its three sides.</summary>
         [Fact]
         public void TriangulatedCubeIsMeshedAsSixQuads()

@@ -235,7 +235,7 @@ namespace welreLix
             }
             // If Cc has more points than Ca, its remaining points are fanned from the last A point
             // used.
-            if (k >= 0)
+            else if (k >= 0)
             {
                 j = j - 1;
                 while (k >= 0)
