@@ -5,6 +5,7 @@ using Rhino.Geometry;
 using Xunit;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Props;
+using ZenviNia.Structure.SAP;
 
 namespace ZenviNia.Tests
 {
@@ -146,7 +147,7 @@ namespace ZenviNia.Tests
             Assert.StartsWith("B\tC", cells[1]);
         }
 
-        /// <summary>A member's solid runs from its start extension before the start to its end extension past the end.</summary>
+        /// <summary>A member's solid runs from its start extension before the start to its end extension past the end; a member running straight on from another takes no miter cut at their joint.</summary>
         [Fact]
         public void ExtrusionSpansTheMemberAndItsExtensions()
         {
@@ -158,6 +159,9 @@ namespace ZenviNia.Tests
             BoundingBox box = model.mData.mFrames[1].extrusionBrep(5, null, null, false, 0.001).GetBoundingBox(true);
             Assert.Equal(-0.5 * scale, box.Min.X, 6);
             Assert.Equal(5.25 * scale, box.Max.X, 6);
+            model.mData.AddJoint(new SAPNode(3, new Point3d(10, 0, 0)));
+            model.mData.AddFrame(new SAPFrame(2, 0, 2, 3) { propID = 1, Model = model });
+            Assert.Null(model.mData.mFrames[2].miterPlane(true, 0.001));
         }
     }
 }

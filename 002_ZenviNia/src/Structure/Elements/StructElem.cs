@@ -2187,15 +2187,16 @@ namespace ZenviNia.Structure.Elements
 			v1.Unitize();
 			v2.Unitize();
 			// v1 is already reversed. For a U-turn it equals v2, the difference is tiny, and no
-			// miter plane is returned.
+			// miter plane is returned. For a straight run it is opposite to v2, the sum is tiny,
+			// and the member ends square, with no miter plane either.
 			Vector3d diff = v1 - v2;
-			if (diff.IsTiny(tol))
+			if (diff.IsTiny(tol) || (v1 + v2).IsTiny(tol))
 				return null;
 			Vector3d normal = Vector3d.CrossProduct(v1, v2);
 			Vector3d bisector = v1 + v2;
 			// The miter angle is half the supplement of the angle between the reversed incoming
 			// and the outgoing tangents. A 90° corner gives (180° - 90°) / 2 = 45°. A straight run
-			// gives 90°, but it is caught earlier by the tiny-difference test.
+			// would give 0° and a U-turn 90°, but both are caught earlier by the tiny tests.
 			double angle = (Math.PI - Math.Acos(Vector3d.Multiply(v1, v2))) / 2;
 			// The plane's X axis is the bisector and its Y axis the normal of the two tangents.
 			// Its Z axis is therefore the miter-cut normal read by addExtrusion.
