@@ -86,6 +86,7 @@ namespace ZenviNia.welreLix
                     crvP.Transform(model2Rhino);
                     limit.Add(crvP);
                 }
+                nLimit = limit.Count;
             }
             nodeTol *= mod2Rhino;
             double roundTol = doc.ModelAbsoluteTolerance;
