@@ -147,7 +147,7 @@ namespace ZenviNia.Tests
             Assert.StartsWith("B\tC", cells[1]);
         }
 
-        /// <summary>A member's solid runs from its start extension before the start to its end extension past the end; a member running straight on from another takes no miter cut at their joint.</summary>
+        /// <summary>A member's solid runs from its start extension before the start to its end extension past the end; a member running straight on from another takes no miter cut at their joint, and the run drawn as one takes the end miter of its last member.</summary>
         [Fact]
         public void ExtrusionSpansTheMemberAndItsExtensions()
         {
@@ -162,6 +162,13 @@ namespace ZenviNia.Tests
             model.mData.AddJoint(new SAPNode(3, new Point3d(10, 0, 0)));
             model.mData.AddFrame(new SAPFrame(2, 0, 2, 3) { propID = 1, Model = model });
             Assert.Null(model.mData.mFrames[2].miterPlane(true, 0.001));
+            model.mData.AddJoint(new SAPNode(4, new Point3d(10, 5, 0)));
+            model.mData.AddFrame(new SAPFrame(3, 0, 3, 4) { propID = 1, Model = model });
+            prop.mSectionOptions.mMiterEnd = true;
+            RhinoDoc doc = new RhinoDoc();
+            Assert.Equal(2, model.mData.mFrames[1].CreateElem(doc));
+            Extrusion run = (Extrusion)doc.Objects.Find(model.mData.mFrames[1].Guid).Geometry;
+            Assert.True(run.IsMiteredAtEnd);
         }
     }
 }

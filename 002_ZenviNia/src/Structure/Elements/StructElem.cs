@@ -1523,7 +1523,7 @@ namespace ZenviNia.Structure.Elements
 							if (prop.mSectionOptions.mMiterStart)
 								startMiter = miterPlane(true, tol);
 							if (Model.mData.mSections[Model.mData.mFrames[END_ID].propID].mSectionOptions.mMiterEnd)
-								endMiter = miterPlane(false, tol);
+								endMiter = Model.mData.mFrames[END_ID].miterPlane(false, tol);
 							drawMergedStraight(doc, END_ID, startMiter, endMiter);
 							drawn = true;
 						}
