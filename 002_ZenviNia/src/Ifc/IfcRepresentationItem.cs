@@ -478,9 +478,10 @@ namespace ZenviNia.Ifc
             double tolerance = options.Tolerance;
             Mesh mesh = new Mesh();
             NodeOctree spatialTree = null;
-            // minNodeSize of -1 is passed to the octree as given.
+            // minNodeSize of -1 is passed to the octree as given. With mMaxIndex at -1, the first
+            // new point is numbered 0, in step with the mesh's first vertex.
             if (!skipSpatialTree)
-                spatialTree = new NodeOctree(tolerance) { minNodeSize = -1 };
+                spatialTree = new NodeOctree(tolerance) { minNodeSize = -1, mMaxIndex = -1 };
             Dictionary<int, int> vertexCentroidMap = new Dictionary<int, int>();
             foreach (IfcFace f in faces)
                 f.AddToMesh(mesh, options, skipSpatialTree, vertexCentroidMap, spatialTree);
