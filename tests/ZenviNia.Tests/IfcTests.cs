@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml;
 using Rhino.Geometry;
 using Xunit;
 using ZenviNia.Ifc;
@@ -195,6 +196,22 @@ namespace ZenviNia.Tests
 
             Assert.Equal(new[] { new Point3d(10, 0, 0), new Point3d(10, 0, 0) }, db.OfType<IfcProduct>().Select(p => p.ObjectPlacement.PlacementPlane().Origin));
             Assert.Equal(Point3d.Origin, db.OfType<IfcGeometricRepresentationContext>().Single().WorldCoordinateSystem.Plane().Origin);
+        }
+        /// <summary>
+        /// A faceted brep whose face is bounded by edge loops, a square 4 by 4 with a 1 by 1 opening, is
+        /// meshed once, the opening left out.
+        /// </summary>
+        [Fact]
+        public void EdgeLoopFaceWithOpeningIsMeshedOnce()
+        {
+            DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4NotAssigned);
+            Func<double[], IfcEdgeLoop> loop = xy => new IfcEdgeLoop(Enumerable.Range(0, xy.Length / 2).Select(i => new IfcVertexPoint(db, new Point3d(xy[2 * i], xy[2 * i + 1], 0))).ToList(), new List<int>());
+            IfcFace face = new IfcFace(new IfcFaceOuterBound(loop(new double[] { 0, 0, 4, 0, 4, 4, 0, 4 }), true), new IfcFaceBound(loop(new double[] { 1.5, 1, 1.5, 2, 2.5, 2, 2.5, 1 }), true));
+            Mesh mesh = new IfcFacetedBrep(new IfcClosedShell(new[] { face })).getMeshInstance(new IfcRepresentationItem.GeometryGenerateOptions(db), null);
+
+            Assert.True(mesh.IsValid);
+            Point3d[] v = mesh.Vertices.ToPoint3dArray();
+            Assert.Equal(16 - 1, mesh.Faces.Sum(f => (Vector3d.CrossProduct(v[f.B] - v[f.A], v[f.C] - v[f.A]).Length + (f.IsQuad ? Vector3d.CrossProduct(v[f.C] - v[f.A], v[f.D] - v[f.A]).Length : 0)) / 2), 6);
         }
         /// <summary>
         /// The filter component needs only its class: with no type list wired it still gives a filter.

@@ -506,27 +506,33 @@ namespace ZenviNia.Ifc
                     vertexIndices.Add(octree.mMaxIndex);
                 }
             }
-            if (vertexIndices.Count == 3)
-                mesh.Faces.AddFace(vertexIndices[0], vertexIndices[1], vertexIndices[2]);
-            else if (vertexIndices.Count == 4)
-                mesh.Faces.AddFace(vertexIndices[0], vertexIndices[1], vertexIndices[2], vertexIndices[3]);
-            else
+            // A single bound is meshed here on its own. With inner bounds, all loops are
+            // triangulated together below.
+            if (bounds.Count == 1)
             {
-                Plane fitPlane = CurvePolylineTools.PolylinePlane(boundary, options.Tolerance, -1);
-                if (fitPlane.IsValid)
+                if (vertexIndices.Count == 3)
+                    mesh.Faces.AddFace(vertexIndices[0], vertexIndices[1], vertexIndices[2]);
+                else if (vertexIndices.Count == 4)
+                    mesh.Faces.AddFace(vertexIndices[0], vertexIndices[1], vertexIndices[2], vertexIndices[3]);
+                else
                 {
-                    List<Triangulation.Vertex> vertices = new List<Triangulation.Vertex>();
-                    for (int i = 0; i < vertexIndices.Count; i++)
+                    Plane fitPlane = CurvePolylineTools.PolylinePlane(boundary, options.Tolerance, -1);
+                    if (fitPlane.IsValid)
                     {
-                        Point3d local;
-                        fitPlane.RemapToPlaneSpace(boundary[i], out local);
-                        vertices.Add(new Triangulation.Vertex(vertexIndices[i], new Point2d(local.X, local.Y)));
+                        List<Triangulation.Vertex> vertices = new List<Triangulation.Vertex>();
+                        for (int i = 0; i < vertexIndices.Count; i++)
+                        {
+                            Point3d local;
+                            fitPlane.RemapToPlaneSpace(boundary[i], out local);
+                            vertices.Add(new Triangulation.Vertex(vertexIndices[i], new Point2d(local.X, local.Y)));
+                        }
+                        Triangulation triangulation = new Triangulation();
+                        Triangulation.OuterLoop fitLoop = new Triangulation.OuterLoop(vertices, tol);
+                        foreach (Tuple<int, int, int> triangle in triangulation.Triangulate(fitLoop, tol))
+                            mesh.Faces.AddFace(triangle.Item1, triangle.Item2, triangle.Item3);
                     }
-                    Triangulation triangulation = new Triangulation();
-                    Triangulation.OuterLoop fitLoop = new Triangulation.OuterLoop(vertices, tol);
-                    foreach (Tuple<int, int, int> triangle in triangulation.Triangulate(fitLoop, tol))
-                        mesh.Faces.AddFace(triangle.Item1, triangle.Item2, triangle.Item3);
                 }
+                return true;
             }
 
             List<IfcFaceBound> innerBounds = new List<IfcFaceBound>();
