@@ -214,6 +214,18 @@ namespace ZenviNia.Tests
             Assert.Equal(16 - 1, mesh.Faces.Sum(f => (Vector3d.CrossProduct(v[f.B] - v[f.A], v[f.C] - v[f.A]).Length + (f.IsQuad ? Vector3d.CrossProduct(v[f.C] - v[f.A], v[f.D] - v[f.A]).Length : 0)) / 2), 6);
         }
         /// <summary>
+        /// Copying a profile bounded by a polyline into another model copies its outline with it.
+        /// </summary>
+        [Fact]
+        public void CopiedArbitraryProfileKeepsItsOutline()
+        {
+            DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4NotAssigned);
+            IfcPolyline outline = new IfcPolyline(db, new[] { Tuple.Create(0.0, 0.0), Tuple.Create(4.0, 0.0), Tuple.Create(4.0, 3.0), Tuple.Create(0.0, 0.0) });
+            IfcArbitraryClosedProfileDef copy = new DatabaseIfc(ModelView.Ifc4NotAssigned).Factory.Duplicate(new IfcArbitraryClosedProfileDef("Plate", outline));
+
+            Assert.Equal(4, Assert.IsType<IfcPolyline>(copy.OuterCurve).Points.Count);
+        }
+        /// <summary>
         /// The filter component needs only its class: with no type list wired it still gives a filter.
         /// </summary>
         [Fact]

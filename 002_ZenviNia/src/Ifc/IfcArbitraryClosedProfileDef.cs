@@ -25,7 +25,7 @@ namespace ZenviNia.Ifc
       {
          // The outer curve is duplicated into db along with the profile, so the copy does not
          // share it with p.
-         OuterCurve = p.OuterCurve.Duplicate(db, options) as IfcCurve;
+         OuterCurve = db.Factory.Duplicate(p.OuterCurve, options);
       }
       public IfcArbitraryClosedProfileDef(string name, IfcCurve boundedCurve) : base(boundedCurve.Database, name) { mOuterCurve = boundedCurve; }
       public override string StepClassName { get { return (this is IfcArbitraryProfileDefWithVoids && (this as IfcArbitraryProfileDefWithVoids).InnerCurves.Count == 0 ? "IfcArbitraryProfileDefWithVoids" : base.StepClassName); } }
