@@ -214,6 +214,19 @@ namespace ZenviNia.Tests
             Assert.Equal(16 - 1, mesh.Faces.Sum(f => (Vector3d.CrossProduct(v[f.B] - v[f.A], v[f.C] - v[f.A]).Length + (f.IsQuad ? Vector3d.CrossProduct(v[f.C] - v[f.A], v[f.D] - v[f.A]).Length : 0)) / 2), 6);
         }
         /// <summary>
+        /// An indexed poly curve of a line through three points is written to XML and read back as that line.
+        /// </summary>
+        [Fact]
+        public void IndexedPolyCurveLineReadsBackFromXml()
+        {
+            DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4NotAssigned);
+            IfcIndexedPolyCurve curve = new IfcIndexedPolyCurve(new IfcCartesianPointList2D(db, new[] { new Point2d(0, 0), new Point2d(4, 0), new Point2d(4, 3) }), (IfcSegmentIndexSelect)new IfcLineIndex(new[] { 1, 2, 3 }));
+            XmlElement xml = curve.GetXML(new XmlDocument(), "", null, new Dictionary<string, XmlElement>());
+            IfcIndexedPolyCurve read = new DatabaseIfc(ModelView.Ifc4NotAssigned).ParseXml<IfcIndexedPolyCurve>(xml);
+
+            Assert.Equal(new[] { 1, 2, 3 }, Assert.IsType<IfcLineIndex>(read.Segments.Single()));
+        }
+        /// <summary>
         /// Copying a profile bounded by a polyline into another model copies its outline with it.
         /// </summary>
         [Fact]

@@ -184,11 +184,11 @@ namespace ZenviNia.Ifc
                     case "Segments":
                         foreach (XmlNode x in xn.ChildNodes)
                         {
-                            // Each segment element holds space-separated integers. Only the exact
-                            // name "IfcLineIndex" is read as a line, and every other name as an
-                            // arc.
+                            // Each segment element holds space-separated integers. A name starting
+                            // with "IfcLineIndex" (SetXML adds a suffix) is read as a line, and every
+                            // other name as an arc.
                             List<int> l = x.InnerText.Split(" ".ToCharArray()).ToList().ConvertAll(y => int.Parse(y));
-                            if (string.Compare("IfcLineIndex", x.Name) == 0)
+                            if (x.Name.StartsWith("IfcLineIndex"))
                                 Segments.Add(new IfcLineIndex(l));
                             else
                                 Segments.Add(new IfcArcIndex(l[0], l[1], l[2]));
