@@ -224,6 +224,7 @@ namespace ZenviNia
                 sa.Reset(mModel, reset);
             mJointTree = new JointTree(this, true);
             mJointTree.mTolerance = RhinoDoc.ActiveDoc == null ? 0.001 : Math.Min(0.001, RhinoDoc.ActiveDoc.ModelAbsoluteTolerance);
+            mNodeTree = new JointTree(this, false);
         }
 
         internal SAPNode GetOrCreateJoint(Point3d vertex1)

@@ -148,6 +148,15 @@ namespace ZenviNia.Tests
             Assert.StartsWith("modelLoc is empty - do saving to ", log);
         }
 
+        /// <summary>A point placed again where one already is finds it instead of making another.</summary>
+        [Fact]
+        public void PointsAreFoundWhereTheyWerePlaced()
+        {
+            SolveTests.SmallModel();
+            IStructNode first = pelnoVan.allocatePoint(new Point3d(1, 2, 3), null, 1, 0);
+            Assert.Same(first, pelnoVan.allocatePoint(new Point3d(1, 2, 3), null, 1, 0));
+        }
+
         /// <summary>Areas and transforms take geometry the Host's literals can't give, so they are solved alone.</summary>
         [Fact]
         public void AreasAndTransformsRefuseWithoutLicence()
