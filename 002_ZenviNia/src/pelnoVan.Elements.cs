@@ -338,7 +338,7 @@ namespace ZenviNia
             {
                 if(activeGroup.mData.mSections[e.propID] == null)
                 {
-                    SAPSect sect = new SAPSect((StructPropSec)activeGroup.mData.mSections[e.propID]);
+                    SAPSect sect = new SAPSect((StructPropSec)((StructObj)elem).Model.mData.mSections[e.propID]);
                     activeGroup.mData.mSections.Add(sect);
                 }
                 e.CreateElem(rhinoDoc);

@@ -1,10 +1,12 @@
 using System.Linq;
 using GH_IO.Serialization;
+using Rhino;
 using Rhino.Geometry;
 using Xunit;
 using ZenviNia.GH.Structure;
 using ZenviNia.Structure;
 using ZenviNia.Structure.Elements;
+using ZenviNia.Structure.SAP;
 
 namespace ZenviNia.Tests
 {
@@ -155,6 +157,16 @@ namespace ZenviNia.Tests
             SolveTests.SmallModel();
             IStructNode first = pelnoVan.allocatePoint(new Point3d(1, 2, 3), null, 1, 0);
             Assert.Same(first, pelnoVan.allocatePoint(new Point3d(1, 2, 3), null, 1, 0));
+        }
+
+        /// <summary>A frame of one model baked while another is active brings its section along.</summary>
+        [Fact]
+        public void FrameBakedIntoAnotherModelBringsItsSection()
+        {
+            SAPFrame frame = SolveTests.SmallModel().mData.mFrames[1];
+            StructureAnalysisModel other = pelnoVan.activeGroup = new StructureAnalysisModel();
+            pelnoVan.bakeElement(new RhinoDoc(), frame);
+            Assert.Equal("R300x200", other.mData.mSections[1].Name);
         }
 
         /// <summary>Areas and transforms take geometry the Host's literals can't give, so they are solved alone.</summary>
