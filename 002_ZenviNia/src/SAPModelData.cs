@@ -552,7 +552,7 @@ namespace ZenviNia
                 node.mFrameIds.AddRange(existing.mFrameIds);
                 foreach (StructLine sl in existing.mLines)
                     node.mLines.Add(sl);
-                mJointTree.Remove(existing);
+                mNodeTree.Remove(existing);
             }
             mNodeTree.Insert(node, mNodeTree.mTolerance);
             return mNodes.Add(node);

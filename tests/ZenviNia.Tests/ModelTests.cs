@@ -150,13 +150,18 @@ namespace ZenviNia.Tests
             Assert.StartsWith("modelLoc is empty - do saving to ", log);
         }
 
-        /// <summary>A point placed again where one already is finds it instead of making another.</summary>
+        /// <summary>
+        /// A point placed again where one already is finds it instead of making another; a node put in again
+        /// under its id leaves the joint of that id where it is found.
+        /// </summary>
         [Fact]
         public void PointsAreFoundWhereTheyWerePlaced()
         {
             SolveTests.SmallModel();
             IStructNode first = pelnoVan.allocatePoint(new Point3d(1, 2, 3), null, 1, 0);
             Assert.Same(first, pelnoVan.allocatePoint(new Point3d(1, 2, 3), null, 1, 0));
+            pelnoVan.activeGroup.mData.AddNode(new StructNode(1, new Point3d(4, 5, 6)));
+            Assert.Equal(1, pelnoVan.activeGroup.mData.FindJoint(new Point3d(0, 0, 0)).ID);
         }
 
         /// <summary>A frame of one model baked while another is active brings its section along.</summary>
