@@ -238,6 +238,16 @@ namespace ZenviNia.Tests
             Assert.Equal("", start);
         }
 
+        /// <summary>A gap link the program refuses (here one without a name) is not reported as sent.</summary>
+        [Fact]
+        public void GapLinkTheProgramRefusesIsNotReportedAsSent()
+        {
+            cSapModel sap = new cSapModel();
+            bool[] sent = new[] { "GAP1", "" }.Select(name => new SAPSectGapLink(1, name, new bool[6], new bool[6], new bool[6], new double[6], new double[6], new double[6], new double[6], 0, 0, 0, 0, 0, 0, 1, 1, "")
+                .convert(sap, new StructureAnalysisModel.BakeOptions(), null)).ToArray();
+            Assert.Equal(new[] { true, false }, sent);
+        }
+
         [Fact]
         public void ModelExtractOpensASavedModel()
         {

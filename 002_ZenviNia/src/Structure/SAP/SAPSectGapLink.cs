@@ -15,10 +15,9 @@ namespace ZenviNia.Structure.SAP
 		internal override bool convert(CSiAPIv1.cSapModel model, StructureAnalysisModel.BakeOptions options, StructureAnalysisModel.BakeFactory factory)
 		{
 			double lengthFactor = options.factor;
-			// The gap is created first, then the base bake runs. Only the base bake's result
-			// decides success; the SetGap return code is not checked.
-			model.PropLink.SetGap(Name, ref mDOF, ref mFixity, ref mNonLinear, ref mKe, ref mCe, ref mGapStiffness, ref mGapOpening, mDJ2 * lengthFactor, mDJ3 * lengthFactor, mNote, "");
-			if (!base.convert(model, options, factory))
+			// The gap is created first, then the base bake runs. A nonzero SetGap return means the
+			// program rejected the link, and the base bake is not run.
+			if (model.PropLink.SetGap(Name, ref mDOF, ref mFixity, ref mNonLinear, ref mKe, ref mCe, ref mGapStiffness, ref mGapOpening, mDJ2 * lengthFactor, mDJ3 * lengthFactor, mNote, "") != 0 || !base.convert(model, options, factory))
 			{
 				valleBex.printMessage("*Failed to create link: " + Name);
 				return false;
