@@ -126,10 +126,10 @@ namespace ZenviNia.Structure.Results
                             // first station and the one just before the next block.
                             if (steps.Count > 0)
                             {
-                                // Adding the last index as a final boundary lets the loop close
-                                // the last block. With steps {3} and six results the pairs taken
-                                // are (0,2) and (3,4).
-                                steps.Add(numberResults - 1);
+                                // Adding one past the last index as a final boundary lets the loop
+                                // close the last block. With steps {3} and six results the pairs
+                                // taken are (0,2) and (3,5).
+                                steps.Add(numberResults);
                                 int lastStep = 0;
                                 types = new List<string>();
                                 foreach (int k in steps)
