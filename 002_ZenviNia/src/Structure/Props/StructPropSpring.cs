@@ -384,10 +384,9 @@ namespace ZenviNia.Structure.Props
             if (String.Compare(arrText[0].Trim(), "MASS", true) == 0)
             {
                 int type = 0;
-                // When field 3 is not "UNDEF", the type is read from field 4. Field 4 is also the
-                // first mass value in the 11-field layout.
+                // When field 3 is not "UNDEF", the type is read from it.
                 if (String.Compare(arrText[3], "UNDEF", true) != 0)
-                    type = int.Parse(arrText[4]);
+                    type = int.Parse(arrText[3]);
                 // An 11-field record places the seven values at fields 4 to 10; otherwise they sit
                 // at fields 5 to 11, and at least 12 fields are required.
                 if (arrText.Count == 11) // Older Mass output
