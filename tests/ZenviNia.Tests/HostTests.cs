@@ -13,6 +13,14 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void FrameAndShapeFromPlainInputs()
+        {
+            string run = HostRun.Definition("a ggCreateOrFindPoint Point=0,0,0", "b ggCreateOrFindPoint Point=4,0,3", "beam ggCreateFrame From=a.Node To=b.Node").Replace("\r", "");
+            Assert.Contains("beam (ggCreateFrame)\n  Frame: ", run);
+            Assert.DoesNotContain("Frame: (none)", run);
+        }
+
+        [Fact]
         public void BakeMenuStartsANewModelAndRefusesIfc()
         {
             cOAPI before = new Helper().GetObject("");

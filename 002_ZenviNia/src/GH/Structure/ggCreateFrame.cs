@@ -49,9 +49,9 @@ namespace ZenviNia.GH.Structure
             pManager.AddTextParameter("Label", "Name", "Beam Name/label (" + ggGHConstants.AppName + ")", GH_ParamAccess.item);
             pManager.AddGenericParameter(subHandle + "Atts", "R", "Attributes", GH_ParamAccess.item);
             pManager.AddTextParameter("Guid", "G", "Guid", GH_ParamAccess.item);
-            // ID (0) and From (1) are required. To (2) is optional here but is still needed
+            // From (1) is required. To (2) is optional here but is still needed
             // whenever From is not a curve, otherwise the solve returns with no output.
-            pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[6].Optional = pManager[7].Optional = pManager[8].Optional = true;
+            pManager[0].Optional = pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[6].Optional = pManager[7].Optional = pManager[8].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
@@ -76,9 +76,8 @@ namespace ZenviNia.GH.Structure
                 int upID = -3;
                 Curve curve = null;
                 int existingID = 0;
-                // A missing ID input stops the solve before any element is allocated.
-                if (!DA.GetData(0, ref existingID))
-                    return;
+                // A missing ID input keeps 0, the default ID.
+                DA.GetData(0, ref existingID);
                 GH_BeamAtts gAtts = new GH_BeamAtts();
                 DA.GetData(7, ref gAtts);
                 StructElem.StructCurveElemAtts atts = new StructElem.StructCurveElemAtts(gAtts.Value);
