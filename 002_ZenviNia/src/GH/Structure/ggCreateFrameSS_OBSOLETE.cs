@@ -40,9 +40,9 @@ namespace ZenviNia.GH.Structure
             ggGHBasic.AddNamedValues(pManager[5] as Param_Integer, cardinalHandles);
             pManager.AddTextParameter("Label", "L", "Beam Name/label (" + ggGHConstants.AppName + ")", GH_ParamAccess.item);
             pManager.AddGenericParameter(subHandle + "Atts", "R", "Attributes", GH_ParamAccess.item);
-            // Every input except ID (0) and From (1) is optional. To is still needed whenever From
+            // Every input except From (1) is optional. To is still needed whenever From
             // is not a curve.
-            pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[6].Optional = pManager[7].Optional = true;
+            pManager[0].Optional = pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[6].Optional = pManager[7].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
@@ -65,8 +65,7 @@ namespace ZenviNia.GH.Structure
             int upID = -3;
             Curve curve = null;
             int existingID = 0;
-            if (!DA.GetData(0, ref existingID))
-                return;
+            DA.GetData(0, ref existingID);
             GH_BeamAtts gAtts = new GH_BeamAtts();
             DA.GetData(7, ref gAtts);
             StructElem.StructCurveElemAtts atts = new StructElem.StructCurveElemAtts(gAtts.Value);
