@@ -18,6 +18,8 @@ namespace ZenviNia.Tests
             string run = HostRun.Definition("a ggCreateOrFindPoint Point=0,0,0", "b ggCreateOrFindPoint Point=4,0,3", "beam ggCreateFrame From=a.Node To=b.Node").Replace("\r", "");
             Assert.Contains("beam (ggCreateFrame)\n  Frame: ", run);
             Assert.DoesNotContain("Frame: (none)", run);
+            run = HostRun.Definition("open ggCreateFrameSectionDesignerShapePolygon 0=0,0,0/6,0,0/6,4,0").Replace("\r", "");
+            Assert.Contains("open (ggCreateFrameSectionDesignerShapePolygon)\n  ggCreateFrameSectionDesignerShapePropName: (none)\n  error: ggCreateFrameSectionDesignerShPolygonErrPL\nSettings saved: ", run);
         }
 
         [Fact]

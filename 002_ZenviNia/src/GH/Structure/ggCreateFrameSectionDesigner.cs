@@ -200,12 +200,15 @@ namespace ZenviNia.GH.Structure
         if (DA.GetData(0, ref geo) == false)
           return;
         Polyline line = null;
-        // Only PolylineCurve inputs are accepted. Other curve types leave line null and raise the
-        // polyline error.
+        // Only closed PolylineCurve inputs are accepted. Other curve types leave line null; they
+        // and open polylines raise the polyline error and end the solve.
         if (geo is PolylineCurve)
           line = ((PolylineCurve)geo).ToPolyline();
         if (line == null || !line.IsClosed)
+        {
           AddRuntimeMessage(GH_RuntimeMessageLevel.Error, al.ggCreateFrameSectionDesignerShPolygonErrPL);
+          return;
+        }
         else
         {
           // The polyline must lie in the world XY plane. A vertex more than 0.01 analysis units
