@@ -200,8 +200,12 @@ namespace ZenviNia.GH
                     bool xOpen = true;
                     DA.GetData(3, ref xOpen);
                     string sReplace = "";
-                    _ = OnPingDocument().FilePath;
+                    string sDocument = OnPingDocument().FilePath;
                     DA.GetData(2, ref sReplace);
+                    // A blank file is saved beside the current Grasshopper file, under its name. An
+                    // unsaved document has no folder, and the export then asks for the file.
+                    if (string.IsNullOrEmpty(sReplace) && !string.IsNullOrEmpty(sDocument))
+                        sReplace = ggGHBasic.prepareFilePath(sReplace, OnPingDocument(), ".ifc", true);
                     bool xGenerate = true;
                     DA.GetData(1, ref xGenerate);
                     bool xMerge = true;
