@@ -89,9 +89,9 @@ namespace ZenviNia.GH.Structure
                     // units.
                     if (unit != Units.Stress.kPa)
                         UnitsFactor = 1 / Units.GetPressureUnitFactor(unit);
-                    // The Mode flag picks the axis reference: true gives GLOBAL, false gives
-                    // LOCAL.
-                    AxisReference axR = replace ? AxisReference.GLOBAL : AxisReference.LOCAL;
+                    // The AsProjection flag picks the axis reference: true gives GLOBAL, false gives
+                    // LOCAL. The Mode flag does not reach the load.
+                    AxisReference axR = asProj ? AxisReference.GLOBAL : AxisReference.LOCAL;
                     GH_List ghl = obj as GH_List;
                     if (ghl != null)
                     {
