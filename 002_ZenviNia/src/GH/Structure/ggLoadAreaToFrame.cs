@@ -90,12 +90,13 @@ namespace ZenviNia.GH.Structure
                     if (unit != Units.Stress.kPa)
                         UnitsFactor = 1 / Units.GetPressureUnitFactor(unit);
                     // The AsProjection flag picks the axis reference: true gives GLOBAL, false gives
-                    // LOCAL. The Mode flag does not reach the load.
+                    // LOCAL, and it also makes global loads projected. The Mode and Submode flags
+                    // do not reach the load.
                     AxisReference axR = asProj ? AxisReference.GLOBAL : AxisReference.LOCAL;
                     GH_List ghl = obj as GH_List;
                     if (ghl != null)
                     {
-                        List<StructLoad> ListSL = pelnoVan.allocateLoadAreaToFrame(ghl.Value as StructList, lc.Value as StructLoadCase, axR, asProj, combine, cAx, UnitsFactor * Load);
+                        List<StructLoad> ListSL = pelnoVan.allocateLoadAreaToFrame(ghl.Value as StructList, lc.Value as StructLoadCase, axR, asProj, asProj, cAx, UnitsFactor * Load);
                         List<GH_StructLoad> ghSLs = new List<GH_StructLoad>(ListSL.Count);
                         for (int ii = 0; ii < ListSL.Count; ii++)
                         {
@@ -113,7 +114,7 @@ namespace ZenviNia.GH.Structure
                         GH_StructFiniteElement ghfe = obj as GH_StructFiniteElement;
                         if (ghfe != null)
                         {
-                            sl = pelnoVan.allocateLoadAreaToFrame(ghfe.Value, lc.Value as StructLoadCase, axR, asProj, combine, cAx, UnitsFactor * Load);
+                            sl = pelnoVan.allocateLoadAreaToFrame(ghfe.Value, lc.Value as StructLoadCase, axR, asProj, asProj, cAx, UnitsFactor * Load);
                             ghSLs = new List<GH_StructLoad>(1) { new GH_StructLoad(sl) };
                             // sl.ID is read without a null check, so the allocation must return a
                             // load.
@@ -125,7 +126,7 @@ namespace ZenviNia.GH.Structure
                             GH_SAPAreaGoo ghArea = obj as GH_SAPAreaGoo;
                             if (ghArea != null)
                             {
-                                sl = pelnoVan.allocateLoadAreaToFrame(ghArea.Value, lc.Value as StructLoadCase, axR, asProj, combine, cAx, UnitsFactor * Load);
+                                sl = pelnoVan.allocateLoadAreaToFrame(ghArea.Value, lc.Value as StructLoadCase, axR, asProj, asProj, cAx, UnitsFactor * Load);
                                 ghSLs = new List<GH_StructLoad>(1) { new GH_StructLoad(sl) };
                                 mExistData.Add(sl.ID);
                                 DA.SetDataList(0, ghSLs);
