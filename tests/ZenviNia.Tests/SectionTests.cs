@@ -80,6 +80,10 @@ namespace ZenviNia.Tests
             Assert.Equal(0.00496 + 0.015 * 0.015 * (4 - System.Math.PI), sections[1].A, 12);
             // A double channel draws both channels.
             Assert.Equal(2 * FaceArea(new StructChannelProperties("", 0.2, 0.075, 0.0085, 0.0115)), FaceArea(new StructChannelDoubleProperties("", 0.2, 0.075, 0.0085, 0.0115, 0, 0, 0.01)), 9);
+            // A copy of a channel with sloped flanges draws the same face.
+            StructChannelProperties sloped = new StructChannelProperties("", 0.2, 0.075, 0.0085, 0.0115, 0.0115, 0.006, 8);
+            StructBaseProperties copy = sloped.Duplicate();
+            Assert.Equal(FaceArea(sloped), FaceArea(copy), 9);
         }
 
         [Fact]

@@ -189,7 +189,7 @@ namespace ZenviNia.Structure.Props
       mTF = flangeThick;
     }
     internal StructChannelProperties(StructChannelProperties inp) : base(inp) {
-      mTW = inp.tw; mTF = inp.tf; mRootRadius = inp.mRootRadius; mToeRadius = inp.mToeRadius;
+      mTW = inp.tw; mTF = inp.tf; mRootRadius = inp.mRootRadius; mToeRadius = inp.mToeRadius; mFlangeAngle = inp.mFlangeAngle; mSlopePivotY = inp.mSlopePivotY;
     }
     public StructChannelProperties(string name, double depth, double width, double webThick, double flangeThick, double rootRadius, double toeRadius)
       : this(name, depth, width, webThick, flangeThick) {
