@@ -80,6 +80,8 @@ namespace ZenviNia.Tests
             Assert.Equal(0.00496 + 0.015 * 0.015 * (4 - System.Math.PI), sections[1].A, 12);
             // A double channel draws both channels.
             Assert.Equal(2 * FaceArea(new StructChannelProperties("", 0.2, 0.075, 0.0085, 0.0115)), FaceArea(new StructChannelDoubleProperties("", 0.2, 0.075, 0.0085, 0.0115, 0, 0, 0.01)), 9);
+            // A section drawn from a closed outline has the outline's area.
+            Assert.Equal(0.06, FaceArea(new StructGeoPerim(new Polyline(new[] { new Point3d(0, 0, 0), new Point3d(0.2, 0, 0), new Point3d(0.2, 0.3, 0), new Point3d(0, 0.3, 0), new Point3d(0, 0, 0) }))), 9);
             // A copy of a channel with sloped flanges draws the same face.
             StructChannelProperties sloped = new StructChannelProperties("", 0.2, 0.075, 0.0085, 0.0115, 0.0115, 0.006, 8);
             StructBaseProperties copy = sloped.Duplicate();

@@ -239,10 +239,11 @@ namespace ZenviNia.Structure
             {
                 // Geometry that has already been computed is reused.
                 if (mGeom != null) return;
-                // An empty name means the shape comes straight from mPerim. A name containing ';'
-                // is treated as an encoded point list and parsed instead. Any other name leaves
-                // mGeom unchanged.
-                if (string.IsNullOrEmpty(mName))
+                // An empty name, or a name with no ';' on a section that has its perimeter (the
+                // label the polyline constructor writes), means the shape comes straight from
+                // mPerim. A name containing ';' is treated as an encoded point list and parsed
+                // instead. Any other name leaves mGeom unchanged.
+                if (string.IsNullOrEmpty(mName) || (mPerim != null && !mName.Contains(";")))
                 {
                     List<Curve> crvs = new List<Curve>();
                     crvs.Add(new PolylineCurve(mPerim));
