@@ -35,5 +35,29 @@ namespace ZenviNia.Tests
                 File.Delete(file);
             }
         }
+
+        /// <summary>A support written to a file reads back with its fixed directions and spring values.</summary>
+        [Fact]
+        public void BoundaryConditionReadsBackAsWritten()
+        {
+            DatabaseDSTV db = new DatabaseDSTV();
+            Vertex a = new Vertex(db, 1, 0, 0, 0), b = new Vertex(db, 2, 4, 0, 0), k = new Vertex(db, 3, 0, 1, 0);
+            Node node = new Node(db, 1, new SubStructure(db, 1, SubStructureTypeEnum.THREE_DIM, "S1", a, b, k), a);
+            Structure.StructNode structNode = new Structure.StructNode() { Restraint = new Structure.StructNodeRestraint(true, true, false, false, false, false), Support = new Structure.StructNodeSupport(0, 0, 2.5, 0, 0, 0) };
+            Boundary_Condition bc = Boundary_Condition.FromStructNode(db, structNode, node);
+            string file = Path.GetTempFileName();
+            try
+            {
+                db.WriteFile(file);
+                Boundary_Condition back = new DatabaseDSTV(file).OfType<Boundary_Condition>().Single();
+                Assert.Equal(bc.StringSTEP(), back.StringSTEP());
+                Assert.Equal(new[] { true, true, false }, new[] { back.ConstrainedUX, back.ConstrainedUY, back.ConstrainedUZ });
+                Assert.Equal(2.5, back.UZ);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }

@@ -11,8 +11,8 @@ namespace ZenviNia.DSTV
         double mParameter2;
         double mParameter3;
         /// <summary>
-        /// NaN marks "no spring value". It is replaced only when a support stiffness or a KOPPELUNG
-        /// field supplies one.
+        /// NaN marks "no spring value". It is replaced only when a support stiffness, a keyword
+        /// field other than a bearing, or a KOPPELUNG field supplies one.
         /// </summary>
         double mUX = double.NaN;
         double mUY = double.NaN;
@@ -137,6 +137,20 @@ namespace ZenviNia.DSTV
                 ret += val.ToString(System.Globalization.CultureInfo.InvariantCulture);
             return ret + ")  ";
         }
+        /// <summary>
+        /// Reads back a field written by KeywordToString: "FEDER_TYP(2.5)" gives FEDER_TYP and sets
+        /// val to 2.5, "LAGER_TYP(-)" gives LAGER_TYP and leaves val. A field without a keyword
+        /// returns con and leaves val.
+        /// </summary>
+        internal static ConditionKeyword StringToKeyword(string str, ConditionKeyword con, ref double val)
+        {
+            int open = str.IndexOf('(');
+            if (open <= 0 || !Enum.TryParse(str.Substring(0, open), true, out ConditionKeyword key))
+                return con;
+            if (key != ConditionKeyword.LAGER_TYP)
+                val = ParserSTEP.ParseDouble(str);
+            return key;
+        }
         protected override string BuildStringSTEP()
         {
             // Field order: id, node link, three optional parameters, then UX, UY, UZ, MX, MY, MZ,
@@ -163,7 +177,7 @@ namespace ZenviNia.DSTV
             mParameter2 = ParserSTEP.StripDouble(str, ref pos, len);
             mParameter3 = ParserSTEP.StripDouble(str, ref pos, len);
             string check = ParserSTEP.StripField(str, ref pos, len);
-            if (check.ToUpper().StartsWith("KOPPELUNG"))
+            if (check.ToUpper().StartsWith("KOPPELUNG("))
             {
                 // Takes the text between "KOPPELUNG(" (10 characters) and the closing bracket. For
                 // "KOPPELUNG(3.5)", Substring(10, 4) gives "3.5". If TryParse fails, mUX is set to
@@ -171,49 +185,70 @@ namespace ZenviNia.DSTV
                 double.TryParse(check.Substring(10, check.Length - 11), out mUX);
             }
             else
-                ConstrainedUX = check == "-";
+            {
+                KeyUX = StringToKeyword(check, KeyUX, ref mUX);
+                ConstrainedUX = check == "-" || check == "LAGER_TYP(-)";
+            }
             check = ParserSTEP.StripField(str, ref pos, len);
-            if (check.ToUpper().StartsWith("KOPPELUNG"))
+            if (check.ToUpper().StartsWith("KOPPELUNG("))
             {
                 double.TryParse(check.Substring(10, check.Length - 11), out mUY);
             }
             else
-                ConstrainedUY = check == "-";
+            {
+                KeyUY = StringToKeyword(check, KeyUY, ref mUY);
+                ConstrainedUY = check == "-" || check == "LAGER_TYP(-)";
+            }
             check = ParserSTEP.StripField(str, ref pos, len);
-            if (check.ToUpper().StartsWith("KOPPELUNG"))
+            if (check.ToUpper().StartsWith("KOPPELUNG("))
             {
                 double.TryParse(check.Substring(10, check.Length - 11), out mUZ);
             }
             else
-                ConstrainedUZ = check == "-";
+            {
+                KeyUZ = StringToKeyword(check, KeyUZ, ref mUZ);
+                ConstrainedUZ = check == "-" || check == "LAGER_TYP(-)";
+            }
             check = ParserSTEP.StripField(str, ref pos, len);
-            if (check.ToUpper().StartsWith("KOPPELUNG"))
+            if (check.ToUpper().StartsWith("KOPPELUNG("))
             {
                 double.TryParse(check.Substring(10, check.Length - 11), out mMX);
             }
             else
-                ConstrainedMX = check == "-";
+            {
+                KeyMX = StringToKeyword(check, KeyMX, ref mMX);
+                ConstrainedMX = check == "-" || check == "LAGER_TYP(-)";
+            }
             check = ParserSTEP.StripField(str, ref pos, len);
-            if (check.ToUpper().StartsWith("KOPPELUNG"))
+            if (check.ToUpper().StartsWith("KOPPELUNG("))
             {
                 double.TryParse(check.Substring(10, check.Length - 11), out mMY);
             }
             else
-                ConstrainedMY = check == "-";
+            {
+                KeyMY = StringToKeyword(check, KeyMY, ref mMY);
+                ConstrainedMY = check == "-" || check == "LAGER_TYP(-)";
+            }
             check = ParserSTEP.StripField(str, ref pos, len);
-            if (check.ToUpper().StartsWith("KOPPELUNG"))
+            if (check.ToUpper().StartsWith("KOPPELUNG("))
             {
                 double.TryParse(check.Substring(10, check.Length - 11), out mMZ);
             }
             else
-                ConstrainedMZ = check == "-";
+            {
+                KeyMZ = StringToKeyword(check, KeyMZ, ref mMZ);
+                ConstrainedMZ = check == "-" || check == "LAGER_TYP(-)";
+            }
             check = ParserSTEP.StripField(str, ref pos, len);
-            if (check.ToUpper().StartsWith("KOPPELUNG"))
+            if (check.ToUpper().StartsWith("KOPPELUNG("))
             {
                 double.TryParse(check.Substring(10, check.Length - 11), out mMW);
             }
             else
-                ConstrainedMW = check == "-";
+            {
+                KeyMW = StringToKeyword(check, KeyMW, ref mMW);
+                ConstrainedMW = check == "-" || check == "LAGER_TYP(-)";
+            }
         }
         internal void AssignCondition(IfcStructuralPointConnection ssc)
         {
