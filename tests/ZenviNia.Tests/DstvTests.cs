@@ -16,7 +16,7 @@ namespace ZenviNia.Tests
             Vertex a = new Vertex(db, 1, 0, 0, 0), b = new Vertex(db, 2, 4, 0, 0), k = new Vertex(db, 3, 0, 1, 0);
             SubStructure sub = new SubStructure(db, 1, SubStructureTypeEnum.THREE_DIM, "S1", a, b, k);
             List<Node> nodes = new List<Node> { new Node(db, 1, sub, a), new Node(db, 2, sub, b) };
-            Cross_Section section = new Cross_Section(db, "IPE200");
+            Cross_Section section = new Cross_Section(db, "IPE200") { REIHE = "IPE" };
             Element element = new Element(db, 7, ElementTypeEnum.TRUSS, nodes, section, section, new Material(db, "S355")) { K = k };
             string file = Path.GetTempFileName();
             try
@@ -28,6 +28,7 @@ namespace ZenviNia.Tests
                 Assert.Equal(nodes.Select(n => n.StepId), back.N.Select(n => n.StepId));
                 Assert.Equal(k.StepId, back.K.StepId);
                 Assert.Equal("IPE200", back.CS1.BEZ);
+                Assert.Equal("IPE", back.CS1.REIHE);
                 Assert.Equal("S355", back.MAT.BEZ);
             }
             finally

@@ -86,11 +86,11 @@ namespace ZenviNia.DSTV
             StringBuilder sb = new StringBuilder(ParserSTEP.IntOptionalToString(mNR));
             sb.Append("," + mTYPE.ToString());
             sb.Append("," + ParserSTEP.IntOptionalToString(mFAM));
-            // BEZ is quoted and REIHE is written bare, and both are read back with StripString. An
-            // empty BEZ is written as '' rather than $, because only null gives $.
+            // BEZ and REIHE are quoted, and both are read back with StripString. An empty BEZ is
+            // written as '' rather than $, because only null gives $.
             sb.Append("," + (mBEZ == null ? "$" : "'" + mBEZ + "'"));
             // An empty REIHE is written as the unset marker $.
-            sb.Append("," + (mREIHE == "" ? "$" : mREIHE));
+            sb.Append("," + (mREIHE == "" ? "$" : "'" + mREIHE + "'"));
             sb.Append("," + ParserSTEP.DoubleOptionalToString(mC1));
             sb.Append("," + ParserSTEP.DoubleOptionalToString(mC2));
             sb.Append("," + ParserSTEP.DoubleOptionalToString(mW1));
