@@ -296,10 +296,10 @@ namespace ZenviNia.Structure.Props {
                 if (li >= 0) {
                     mSectionOptions.esg = true;
                     li += 4;
-                    // Characters are skipped until one matches the flag character and is not a
-                    // digit; the vector that follows is read as three dot-decimal numbers, and
-                    // fewer than three parts throws.
-                    while (li < str.Length && (string.Compare(str.Substring(li, 1), StringResources.Get(187907), true) != 0 || int.TryParse(str.Substring(li, 1), out int iii)))
+                    // Characters are skipped until the flag character or the first digit; the
+                    // vector that follows the flag, or starts at the digit, is read as three
+                    // dot-decimal numbers, and fewer than three parts throws.
+                    while (li < str.Length && string.Compare(str.Substring(li, 1), StringResources.Get(187907), true) != 0 && !int.TryParse(str.Substring(li, 1), out int iii))
                         li++;
                     if (li < str.Length) {
                         if (string.Compare(str.Substring(li, 1), StringResources.Get(187907), true) == 0) {
