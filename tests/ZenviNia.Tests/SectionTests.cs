@@ -97,6 +97,20 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void TeeIsSentWithItsWebThickness()
+        {
+            ZenviNia.Structure.StructureAnalysisModel model = SolveTests.SmallModel();
+            model.mData.mSections[1].mStructProperty = new StructTapTeeProperties("", 0.3, 0.2, 0.01, 0.01, 0.015);
+            CSiAPIv1.cSapModel sap = SolveTests.Send(model);
+            string file = "", material = "", notes = "", guid = "";
+            double t3 = 0, t2 = 0, tf = 0, tw = 0;
+            int colour = 0;
+            sap.PropFrame.GetTee("R300x200", ref file, ref material, ref t3, ref t2, ref tf, ref tw, ref colour, ref notes, ref guid);
+            ZenviNia.Structure.StructureAnalysisModel.closeAnalysisProgram();
+            Assert.Equal(new[] { 0.3, 0.015, 0.01 }, new[] { t3, tf, tw });
+        }
+
+        [Fact]
         public void ProfilesReadInMillimetresKeepTheirRadii()
         {
             try

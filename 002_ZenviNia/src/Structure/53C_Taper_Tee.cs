@@ -36,6 +36,7 @@ namespace ZenviNia.Structure
                 mb = width;
                 mWebThickTop = webThickTop;
                 mWebThickBot = webThickBot;
+                mTW = (webThickTop + webThickBot) / 2;
                 mTF = flangeThick;
             }
             public StructTapTeeProperties(string name, double[] dims) : base(name)
@@ -45,7 +46,7 @@ namespace ZenviNia.Structure
                 mb = dims[2];
                 // The catalogue row has one web thickness, so top and bottom are equal and the
                 // section is not tapered. dims[5] is not read.
-                mWebThickBot = mWebThickTop = dims[3];
+                mTW = mWebThickBot = mWebThickTop = dims[3];
                 mTF = dims[4];
                 A = dims[6];
                 Iyy = dims[7];
