@@ -86,6 +86,8 @@ namespace ZenviNia.Tests
             StructChannelProperties sloped = new StructChannelProperties("", 0.2, 0.075, 0.0085, 0.0115, 0.0115, 0.006, 8);
             StructBaseProperties copy = sloped.Duplicate();
             Assert.Equal(FaceArea(sloped), FaceArea(copy), 9);
+            // Scaled twice as large, it draws four times the face.
+            Assert.Equal(4 * FaceArea(sloped), FaceArea(sloped.scale(2)), 9);
         }
 
         [Fact]

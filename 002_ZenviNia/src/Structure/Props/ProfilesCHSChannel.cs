@@ -227,7 +227,7 @@ namespace ZenviNia.Structure.Props
       return new StructChannelProperties("", h * scale, b * scale, tw, tf);
     }
     public override StructBaseProperties scale(double scale) {
-      return new StructChannelProperties("", h * scale, b * scale, tw * scale, tf * scale, mRootRadius * scale, mToeRadius * scale);
+      return new StructChannelProperties("", h * scale, b * scale, tw * scale, tf * scale, mRootRadius * scale, mToeRadius * scale, mFlangeAngle) { mSlopePivotY = mSlopePivotY * scale };
     }
     protected override void genGeomXSectWorker(bool forceSecCentroid, double tol) {
       // Both the filleted and the sharp outline are passed on.
