@@ -725,7 +725,7 @@ namespace ZenviNia.Structure.Props {
                 return true;
             }
             if (a is StructChannelProperties scps) {
-                mStructProperty = new StructChannelProperties(nom, scps.h * scale, scps.b * scale, scps.tw * scale, scps.tf * scale, scps.r * scale, scps.er * scale);
+                mStructProperty = new StructChannelProperties(nom, scps.h * scale, scps.b * scale, scps.tw * scale, scps.tf * scale, scps.r * scale, scps.er * scale, scps.mFlangeAngle) { mSlopePivotY = scps.mSlopePivotY * scale };
                 mDef = mStructProperty.ToString();
                 return true;
             }
