@@ -213,56 +213,61 @@ namespace ZenviNia.Structure
                 else if (str.ToUpper().StartsWith(StringResources.Get(150134)))
                 {
                     str = allLines[++i].Trim();
+                    // Consecutive rows for the same case reuse sc, so a case split over several
+                    // rows is added once and each row adds its patterns to it.
+                    SAPLoadCase sc = null;
                     while (!string.IsNullOrEmpty(str.Trim()))
                     {
                         pItems = TextParsing.SplitWords(str);
-                        // sc is reset on every row, so the "same name" test below always passes
-                        // and each matching row adds a new case.
-                        SAPLoadCase sc = null;
                         if (string.Compare(pItems[0], StringResources.Get(150083), true) == 0)
                         {
                             string name = pItems[1];
-                            if (sc == null || string.Compare(name, sc.Name, true) != 0)
+                            bool isNew = sc == null || string.Compare(name, sc.Name, true) != 0;
+                            if (isNew)
                             {
                                 // After removing the marker substring, only two case types are
                                 // created; a row of any other type is skipped.
                                 string type = pItems[3].Replace(StringResources.Get(150108), "");
+                                sc = null;
                                 if (string.Compare(type, StringResources.Get(150096), true) == 0)
                                     sc = new SAPLoadCaseStatic(name, new List<SAPLoadPattern>(), new List<double>());
                                 else if (string.Compare(type, StringResources.Get(150076), true) == 0)
                                     sc = new SAPLoadCaseModalEigen() { Name = name };
-                                if (sc != null)
+                            }
+                            if (sc != null)
+                            {
+                                // The case ID must be set before Add, so the collection keeps
+                                // IDs in sequence.
+                                if (isNew)
                                 {
-                                    // The case ID must be set before Add, so the collection keeps
-                                    // IDs in sequence.
                                     sc.mID = mData.mLoadCases.Last + 1;
                                     mData.mLoadCases.Add(sc);
-                                    for (int j = 2; j < pItems.Count; j++)
+                                }
+                                for (int j = 2; j < pItems.Count; j++)
+                                {
+                                    // Each pattern key is followed by a pattern name. It may
+                                    // then be followed by a scale-factor key and a number,
+                                    // which is 1 when missing. j is moved past all of these.
+                                    if (string.Compare(pItems[j], StringResources.Get(150042), true) == 0)
                                     {
-                                        // Each pattern key is followed by a pattern name. It may
-                                        // then be followed by a scale-factor key and a number,
-                                        // which is 1 when missing. j is moved past all of these.
-                                        if (string.Compare(pItems[j], StringResources.Get(150042), true) == 0)
+                                        j++;
+                                        string sLoadCase = pItems[j];
+                                        // A pattern name that does not match is skipped, and
+                                        // its scale-factor pair is read as ordinary items on
+                                        // the next pass.
+                                        SAPLoadPattern sp = mData.mLoadPatterns[sLoadCase];
+                                        if (sp != null)
                                         {
-                                            j++;
-                                            string sLoadCase = pItems[j];
-                                            // A pattern name that does not match is skipped, and
-                                            // its scale-factor pair is read as ordinary items on
-                                            // the next pass.
-                                            SAPLoadPattern sp = mData.mLoadPatterns[sLoadCase];
-                                            if (sp != null)
+                                            double scaleFactor = 1;
+                                            // This reads two items ahead, so a pattern key near
+                                            // the end of the row can index past the row.
+                                            if (string.Compare(pItems[j + 1], StringResources.Get(150034), true) == 0)
                                             {
-                                                double scaleFactor = 1;
-                                                // This reads two items ahead, so a pattern key near
-                                                // the end of the row can index past the row.
-                                                if (string.Compare(pItems[j + 1], StringResources.Get(150034), true) == 0)
-                                                {
-                                                    if (double.TryParse(pItems[j + 2], out scale))
-                                                        scaleFactor = scale;
-                                                    j += 2;
-                                                }
-                                                sc.mPatternAndFactors.Add(new PatternAndFactor(sp.ID, scaleFactor));
+                                                if (double.TryParse(pItems[j + 2], out scale))
+                                                    scaleFactor = scale;
+                                                j += 2;
                                             }
+                                            sc.mPatternAndFactors.Add(new PatternAndFactor(sp.ID, scaleFactor));
                                         }
                                     }
                                 }
