@@ -573,8 +573,11 @@ namespace ZenviNia.Structure
                 if (!string.IsNullOrEmpty(warningString))
                     valleBex.printMessage(warningString);
             }
-            // If starting the instance fails, myETABSObject is still null here and this line
-            // throws.
+            if (myETABSObject == null)
+            {
+                valleBex.warningsOLE(true);
+                return;
+            }
             StructureModel.ScaleFactors factors = ScaleFactors(myETABSObject.SapModel.GetPresentUnits());
             StructureAnalysisModel.BakeOptions Opts = new StructureAnalysisModel.BakeOptions(this, true, false, false, false);
             double scale = Opts.factor = factors.Factor1;
