@@ -174,6 +174,20 @@ namespace ZenviNia.Tests
             Assert.Equal("R300x200", other.mData.mSections[1].Name);
         }
 
+        /// <summary>The grid command puts the areas it makes between two rows of points into the model.</summary>
+        [Fact]
+        public void GridAreasAreAddedToTheModel()
+        {
+            RhinoDoc doc = RhinoDoc.ActiveDoc = new RhinoDoc();
+            Rhino.Input.ScriptedAnswers.Clear();
+            Rhino.Input.ScriptedAnswers.Add(doc.Objects.AddPoint(new Point3d(0, 0, 0)) + " " + doc.Objects.AddPoint(new Point3d(4, 0, 0)) + " " + doc.Objects.AddPoint(new Point3d(8, 0, 0)),
+                doc.Objects.AddPoint(new Point3d(0, 4, 0)) + " " + doc.Objects.AddPoint(new Point3d(4, 4, 0)) + " " + doc.Objects.AddPoint(new Point3d(8, 4, 0)));
+            StructureAnalysisModel model = new StructureAnalysisModel();
+            Assert.Equal(Rhino.Commands.Result.Success, new ZenviNia.welreLix.ModelAddTools(model).AddGridAreas());
+            Assert.Equal(new[] { 1, 2, 5, 4 }, model.mData.mSAPAreas[1].mNodes);
+            Assert.Equal(new[] { 2, 3, 6, 5 }, model.mData.mSAPAreas[2].mNodes);
+        }
+
         /// <summary>Areas and transforms take geometry the Host's literals can't give, so they are solved alone.</summary>
         [Fact]
         public void AreasAndTransformsRefuseWithoutLicence()

@@ -479,6 +479,7 @@ namespace ZenviNia.welreLix
                 // along row two. For example, rows of 4 points each give 3 areas.
                 var area = new SAPArea(newI++, node, new int[] { pt1[i].mID, pt1[i + 1].mID, pt2[i + 1].mID, pt2[i].mID });
                 area.mGroupID = group;
+                mModel.mData.AddArea(area);
                 s += area.ToString() + "\n";
             }
             Clipboard.SetText(s);
