@@ -258,6 +258,7 @@ namespace ZenviNia
                     genericLicenseCheck();
                 throw new Exception(prefix + " Failed: " + LicenseSettings.licenseOptionsString);
             }
+            SAPFrame n = null;
             try
             {
                 SAPFrame elem = activeGroup.mData.mFrames[id];
@@ -265,7 +266,7 @@ namespace ZenviNia
                     return null;
                 // The copy gets the first free frame ID at or above loId. A group ID is assigned
                 // only if it is positive; otherwise the copy keeps the source group.
-                SAPFrame n = new SAPFrame((IStructBeam)elem);
+                n = new SAPFrame((IStructBeam)elem);
                 n.mID = activeGroup.mData.mFrames.findLowestAvailableID(loId);
                 if (group > 0)
                     n.mGroupID = group;
@@ -308,8 +309,13 @@ namespace ZenviNia
                 }
                 return n;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // A copy that fails once it is added (its orientation node could not be copied)
+                // is taken out of the model again, as null is returned for it.
+                valleBex.printMessage("transform Element " + id.ToString() + " Exception: " + ex.Message + "\r" + ex.StackTrace);
+                if (n != null && activeGroup.mData.mFrames[n.mID] == n)
+                    activeGroup.mData.DeleteFrame(n, false);
             }
             return null;
         }
