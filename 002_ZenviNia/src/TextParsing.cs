@@ -595,9 +595,7 @@ internal static class TextParsing
         Tuple<double, double, double>[] buffer = new Tuple<double, double, double>[capacity];
         if (points == StringResources.Get(191785))
         {
-            // The sentinel input returns the 100-slot buffer itself, every slot null, rather than
-            // an empty array.
-            return buffer;
+            return new Tuple<double, double, double>[0];
         }
         string text = "";
         int i = 2;
@@ -679,7 +677,7 @@ internal static class TextParsing
         Tuple<double, double>[] buffer = new Tuple<double, double>[capacity];
         if (points == StringResources.Get(191762))
         {
-            return buffer;
+            return new Tuple<double, double>[0];
         }
         string text = "";
         int i = 2;

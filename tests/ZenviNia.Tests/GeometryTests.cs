@@ -147,6 +147,14 @@ namespace ZenviNia.Tests
             Assert.StartsWith("B\tC", cells[1]);
         }
 
+        /// <summary>The text that stands for no points gives no points.</summary>
+        [Fact]
+        public void EmptyPointListsGiveNoPoints()
+        {
+            Assert.Empty(TextParsing.ParsePoints3d(StringResources.Get(191785)));
+            Assert.Empty(TextParsing.ParsePoints2d(StringResources.Get(191762)));
+        }
+
         /// <summary>A member's solid runs from its start extension before the start to its end extension past the end; a member running straight on from another takes no miter cut at their joint, and the run drawn as one takes the end miter of its last member.</summary>
         [Fact]
         public void ExtrusionSpansTheMemberAndItsExtensions()
