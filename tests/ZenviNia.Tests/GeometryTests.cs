@@ -155,7 +155,7 @@ namespace ZenviNia.Tests
             Assert.Empty(TextParsing.ParsePoints2d(StringResources.Get(191762)));
         }
 
-        /// <summary>A member's solid runs from its start extension before the start to its end extension past the end; a member running straight on from another takes no miter cut at their joint, and the run drawn as one takes the end miter of its last member.</summary>
+        /// <summary>A member's solid runs from its start extension before the start to its end extension past the end; a member running straight on from another takes no miter cut at their joint, and the run drawn as one takes the end miter of its last member and lists that member as included.</summary>
         [Fact]
         public void ExtrusionSpansTheMemberAndItsExtensions()
         {
@@ -175,6 +175,7 @@ namespace ZenviNia.Tests
             prop.mSectionOptions.mMiterEnd = true;
             RhinoDoc doc = new RhinoDoc();
             Assert.Equal(2, model.mData.mFrames[1].CreateElem(doc));
+            Assert.Equal(new[] { 2 }, model.mData.mFrames[1].ElementsIncludes(doc));
             Extrusion run = (Extrusion)doc.Objects.Find(model.mData.mFrames[1].Guid).Geometry;
             Assert.True(run.IsMiteredAtEnd);
         }

@@ -1379,10 +1379,10 @@ namespace ZenviNia.Structure.Elements
 			if (strUserAttr != null && strUserAttr != "")
 			{
 				String[] split = strUserAttr.Split(new char[] { ' ', '<', '=', ';' });
-				if (split.Length < 3)
+				if (split.Length < 5)
 					return null;
-				int startIndex = Int32.Parse(split[1]);
-				int endIndex = Int32.Parse(split[2]);
+				int startIndex = Int32.Parse(split[2]);
+				int endIndex = Int32.Parse(split[4]);
 				for (int i = startIndex; i <= endIndex; i++)
 				{
 					if (i != mID)
