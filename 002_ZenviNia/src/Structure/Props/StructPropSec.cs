@@ -53,6 +53,7 @@ namespace ZenviNia.Structure.Props {
                 mAreaMod = psm.mAreaMod; mI2Mod = psm.mI2Mod; mI3Mod = psm.mI3Mod;
                 mTorsionMod = psm.mTorsionMod; mShear2Mod = psm.mShear2Mod; mShear3Mod = psm.mShear3Mod;
                 mMassMod = psm.mMassMod; mWeightMod = psm.mWeightMod;
+                mEnabled = psm.mEnabled; mExtraMod = psm.mExtraMod;
             }
             public Section_Analysis(double areaMod, double shear2Mod, double shear3Mod, double JMod, double I2Mod, double I3Mod,
                 double massMod, double weightMod) {
