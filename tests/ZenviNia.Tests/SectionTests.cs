@@ -231,6 +231,22 @@ namespace ZenviNia.Tests
         }
 
         [Fact]
+        public void SpringMatrixReadsDotDecimalsInAnyCulture()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                StructSpringMatrix matrix = StructSpringMatrix.Parse("USE_SM 1 M 1.5 0 0 0 0 0 2.25 0 0 0 0 3 0 0 0 4 0 0 5 0 6");
+                Assert.Equal(new[] { 1.5, 2.25, 3, 4, 5, 6 }, new[] { matrix.K11, matrix.K22, matrix.K33, matrix.K44, matrix.K55, matrix.K66 });
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void HingeBackboneKeepsItsNegativePointsUnlessSymmetric()
         {
             SAPNonInteractingHingeDeformationControl.SAPDisplacementControlParams points = new SAPNonInteractingHingeDeformationControl.SAPDisplacementControlParams();

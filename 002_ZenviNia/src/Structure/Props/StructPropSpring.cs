@@ -2,6 +2,7 @@ using Rhino.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 
 using ZenviNia.Ifc;
 using ZenviNia.Structure.Props;
@@ -128,14 +129,15 @@ namespace ZenviNia.Structure.Props
                     // than returning null.
                     StructSpringMatrix ssm = new StructSpringMatrix(int.Parse(arrText[1]), arrText[2]);
                     // TryParse leaves a term at 0 when its text is not a number, so malformed
-                    // values yield zero stiffness instead of an error. It uses the current
-                    // culture.
-                    _ = double.TryParse(arrText[3], out ssm.K11);
+                    // values yield zero stiffness instead of an error. It uses the fixed number
+                    // format.
+                    NumberStyles style = NumberStyles.Float | NumberStyles.AllowThousands;
+                    _ = double.TryParse(arrText[3], style, valleBex.ni, out ssm.K11);
                     // Every index up to 23 must exist; a shorter record throws an index error.
-                    double.TryParse(arrText[4], out ssm.K12); double.TryParse(arrText[5], out ssm.K13); double.TryParse(arrText[6], out ssm.K14); double.TryParse(arrText[7], out ssm.K15); double.TryParse(arrText[8], out ssm.K16);
-                    double.TryParse(arrText[9], out ssm.K22); double.TryParse(arrText[10], out ssm.K23); double.TryParse(arrText[11], out ssm.K24); double.TryParse(arrText[12], out ssm.K25); double.TryParse(arrText[13], out ssm.K26);
-                    double.TryParse(arrText[14], out ssm.K33); double.TryParse(arrText[15], out ssm.K34); double.TryParse(arrText[16], out ssm.K35); double.TryParse(arrText[17], out ssm.K36); double.TryParse(arrText[18], out ssm.K44);
-                    double.TryParse(arrText[19], out ssm.K45); double.TryParse(arrText[20], out ssm.K46); double.TryParse(arrText[21], out ssm.K55); double.TryParse(arrText[22], out ssm.K56); double.TryParse(arrText[23], out ssm.K66);
+                    double.TryParse(arrText[4], style, valleBex.ni, out ssm.K12); double.TryParse(arrText[5], style, valleBex.ni, out ssm.K13); double.TryParse(arrText[6], style, valleBex.ni, out ssm.K14); double.TryParse(arrText[7], style, valleBex.ni, out ssm.K15); double.TryParse(arrText[8], style, valleBex.ni, out ssm.K16);
+                    double.TryParse(arrText[9], style, valleBex.ni, out ssm.K22); double.TryParse(arrText[10], style, valleBex.ni, out ssm.K23); double.TryParse(arrText[11], style, valleBex.ni, out ssm.K24); double.TryParse(arrText[12], style, valleBex.ni, out ssm.K25); double.TryParse(arrText[13], style, valleBex.ni, out ssm.K26);
+                    double.TryParse(arrText[14], style, valleBex.ni, out ssm.K33); double.TryParse(arrText[15], style, valleBex.ni, out ssm.K34); double.TryParse(arrText[16], style, valleBex.ni, out ssm.K35); double.TryParse(arrText[17], style, valleBex.ni, out ssm.K36); double.TryParse(arrText[18], style, valleBex.ni, out ssm.K44);
+                    double.TryParse(arrText[19], style, valleBex.ni, out ssm.K45); double.TryParse(arrText[20], style, valleBex.ni, out ssm.K46); double.TryParse(arrText[21], style, valleBex.ni, out ssm.K55); double.TryParse(arrText[22], style, valleBex.ni, out ssm.K56); double.TryParse(arrText[23], style, valleBex.ni, out ssm.K66);
                     return ssm;
                 }
             }
