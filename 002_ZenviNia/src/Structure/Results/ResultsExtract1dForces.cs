@@ -140,18 +140,18 @@ namespace ZenviNia.Structure.Results
                                     string s = stepType[lastStep];
                                     types.Add(s);
                                     types.Add(s);
-                                    ax.Add(p[lastStep]);
-                                    ax.Add(p[m]);
-                                    sMajor.Add(v2[lastStep]);
-                                    sMajor.Add(v2[m]);
-                                    sMinor.Add(v3[lastStep]);
-                                    sMinor.Add(v3[m]);
-                                    tor.Add(t[lastStep]);
-                                    tor.Add(t[m]);
-                                    mMajor.Add(m2[lastStep]);
-                                    mMajor.Add(m2[m]);
-                                    mMinor.Add(m3[lastStep]);
-                                    mMinor.Add(m3[m]);
+                                    ax.Add(fixAxial(p[lastStep]));
+                                    ax.Add(fixAxial(p[m]));
+                                    sMajor.Add(fixMajorShear(v2[lastStep]));
+                                    sMajor.Add(fixMajorShear(v2[m]));
+                                    sMinor.Add(fixMinorShear(v3[lastStep]));
+                                    sMinor.Add(fixMinorShear(v3[m]));
+                                    tor.Add(fixTorsion(t[lastStep]));
+                                    tor.Add(fixTorsion(t[m]));
+                                    mMajor.Add(fixMajorMoment(m2[lastStep]));
+                                    mMajor.Add(fixMajorMoment(m2[m]));
+                                    mMinor.Add(fixMinorMoment(m3[lastStep]));
+                                    mMinor.Add(fixMinorMoment(m3[m]));
                                     lastStep = k;
                                 }
                             }
@@ -164,18 +164,18 @@ namespace ZenviNia.Structure.Results
                                 stations.Add(fr.mNodes[1]);
                                 int m = numberResults - 1;
                                 types = new List<string>() { type, type };
-                                ax.Add(p[0]);
-                                ax.Add(p[m]);
-                                sMajor.Add(v2[0]);
-                                sMajor.Add(v2[m]);
-                                sMinor.Add(v3[0]);
-                                sMinor.Add(v3[m]);
-                                tor.Add(t[0]);
-                                tor.Add(t[m]);
-                                mMajor.Add(m2[0]);
-                                mMajor.Add(m2[m]);
-                                mMinor.Add(m3[0]);
-                                mMinor.Add(m3[m]);
+                                ax.Add(fixAxial(p[0]));
+                                ax.Add(fixAxial(p[m]));
+                                sMajor.Add(fixMajorShear(v2[0]));
+                                sMajor.Add(fixMajorShear(v2[m]));
+                                sMinor.Add(fixMinorShear(v3[0]));
+                                sMinor.Add(fixMinorShear(v3[m]));
+                                tor.Add(fixTorsion(t[0]));
+                                tor.Add(fixTorsion(t[m]));
+                                mMajor.Add(fixMajorMoment(m2[0]));
+                                mMajor.Add(fixMajorMoment(m2[m]));
+                                mMinor.Add(fixMinorMoment(m3[0]));
+                                mMinor.Add(fixMinorMoment(m3[m]));
                             }
                         }
                         positions.Add(stations);
