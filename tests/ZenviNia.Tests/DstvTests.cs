@@ -37,6 +37,17 @@ namespace ZenviNia.Tests
             }
         }
 
+        /// <summary>A cold-formed C section made into a DSTV section is written with its dimensions and keeps its own girth.</summary>
+        [Fact]
+        public void ColdFormedSectionKeepsItsGirth()
+        {
+            Structure.Props.StructCProperties c = new Structure.Props.StructCProperties("", 200, 75, 20, 2, 3);
+            Cross_Section section = Cross_Section.Create(new DatabaseDSTV(), new Structure.Props.StructPropSec() { StructProperty = c });
+
+            Assert.Contains("($,C,$,'',$,200.,75.,2.,$,3.,$,", section.StringSTEP());
+            Assert.Equal(20, c.mGirth);
+        }
+
         /// <summary>A support written to a file reads back with its fixed directions and spring values.</summary>
         [Fact]
         public void BoundaryConditionReadsBackAsWritten()

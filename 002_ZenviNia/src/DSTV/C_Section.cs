@@ -62,9 +62,9 @@ namespace ZenviNia.DSTV
                 case Structure.Props.StructChannelProperties cP when !(cP is Structure.Props.StructCProperties):
                     return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.U, mC1 = cP.h, mC2 = cP.b, mW1 = cP.tw, mW2 = cP.tf, mRS = cP.mRootRadius};
                 case Structure.Props.StructCProperties cP:
-                    // This writes into the caller's dimension object, so the side effect outlives
-                    // this call, even though mGirth is not used in the section built here.
-                    cP.mGirth = 15;
+                    // The girth is set on a copy, so the caller's dimension object keeps its own.
+                    // mGirth is not used in the section built here.
+                    cP = new Structure.Props.StructCProperties(cP) { mGirth = 15 };
                     return new Cross_Section(db, pSec.Name) { TYPE = Cross_SectionTypeEnum.C, mC1 = cP.h, mC2 = cP.b, mW1 = cP.tw, mRS = cP.mRootRadius};
                 case Structure.Props.StructCHSProperties chs:
                     // For a circular hollow section, the wall thickness t is stored in C2, not in
