@@ -227,6 +227,21 @@ namespace ZenviNia.Tests
             Assert.Equal(new[] { 1, 2, 3 }, Assert.IsType<IfcLineIndex>(read.Segments.Single()));
         }
         /// <summary>
+        /// A sectioned spine on an arc whose second profile gives no curve falls back to the loft, which
+        /// gives no solid from one curve.
+        /// </summary>
+        [Fact]
+        public void SectionedSpineWithAProfileGivingNoCurveGivesNoSolid()
+        {
+            DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4NotAssigned);
+            IfcIndexedPolyCurve arc = new IfcIndexedPolyCurve(new IfcCartesianPointList2D(db, new[] { new Point2d(0, 0), new Point2d(2, 1), new Point2d(4, 0) }), new IfcSegmentIndexSelect[] { new IfcArcIndex(1, 2, 3) });
+            IfcSectionedSpine spine = new IfcSectionedSpine(new IfcCompositeCurve(new IfcCompositeCurveSegment(IfcTransitionCode.CONTINUOUS, true, arc)),
+                new[] { new IfcRectangleProfileDef(db, "R", 0.2, 0.1), new IfcProfileDef(db, "None") },
+                new[] { new IfcAxis2Placement3D(new IfcCartesianPoint(db, 0, 0, 0)), new IfcAxis2Placement3D(new IfcCartesianPoint(db, 4, 0, 0)) });
+
+            Assert.Null(spine.getBrep(new IfcRepresentationItem.GeometryGenerateOptions(db), null));
+        }
+        /// <summary>
         /// Copying a profile bounded by a polyline into another model copies its outline with it.
         /// </summary>
         [Fact]

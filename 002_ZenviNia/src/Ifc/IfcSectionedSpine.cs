@@ -89,16 +89,20 @@ namespace ZenviNia.Ifc
             LIST<IfcAxis2Placement3D> crossSectionPositions = CrossSectionPositions;
             Curve ic = SpineCurve.Curve(opt, cache);
             // With exactly two profiles on a non-linear spine, a join along the spine is tried
-            // first. A null or invalid result falls through to the plain loft below.
+            // first when both profiles yield a curve. A missing curve, or a null or invalid
+            // result, falls through to the plain loft below.
             if (crossSections.Count == 2 && !ic.IsLinear(tolerance))
             {
                 Curve c0 = crossSections[0].generateCurve(opt, cache);
                 Curve c1 = crossSections[1].generateCurve(opt, cache);
-                c0.Transform(crossSectionPositions[0].Transform());
-                c1.Transform(crossSectionPositions[1].Transform());
-                Brep res = SolviFen.SolviFen.sweepProfiles(ic, new List<Curve>() { c0, c1 }, crossSections[0].mProfileType == IfcProfileTypeEnum.AREA, Vector3d.Unset, Database.Tolerance, Database.ToleranceAngleRadians);
-                if (res != null && res.IsValid)
-                    return res;
+                if (c0 != null && c1 != null)
+                {
+                    c0.Transform(crossSectionPositions[0].Transform());
+                    c1.Transform(crossSectionPositions[1].Transform());
+                    Brep res = SolviFen.SolviFen.sweepProfiles(ic, new List<Curve>() { c0, c1 }, crossSections[0].mProfileType == IfcProfileTypeEnum.AREA, Vector3d.Unset, Database.Tolerance, Database.ToleranceAngleRadians);
+                    if (res != null && res.IsValid)
+                        return res;
+                }
             }
             List<Curve> bcs = new List<Curve>();
             bool closedProfile = false;
