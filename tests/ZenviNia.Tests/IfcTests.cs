@@ -227,6 +227,19 @@ namespace ZenviNia.Tests
             Assert.Equal(new[] { 1, 2, 3 }, Assert.IsType<IfcLineIndex>(read.Segments.Single()));
         }
         /// <summary>
+        /// A curve of a line then an arc, trimmed from halfway along the line, starts halfway along the line.
+        /// </summary>
+        [Fact]
+        public void IndexedPolyCurveTrimmedInsideItsLineStartsAtTheTrim()
+        {
+            DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4NotAssigned);
+            IfcCartesianPointList2D points = new IfcCartesianPointList2D(db, new[] { new Point2d(0, 0), new Point2d(4, 0), new Point2d(6, 2), new Point2d(4, 4) });
+            IfcIndexedPolyCurve curve = new IfcIndexedPolyCurve(points, new IfcSegmentIndexSelect[] { new IfcLineIndex(1, 2), new IfcArcIndex(2, 3, 4) });
+            Curve trimmed = curve.generateTrimmedCurve(0.5, 1, new IfcRepresentationItem.GeometryGenerateOptions(db), null);
+
+            Assert.Equal(new Point3d(2, 0, 0), trimmed.PointAtStart);
+        }
+        /// <summary>
         /// A sectioned spine on an arc whose second profile gives no curve falls back to the loft, which
         /// gives no solid from one curve.
         /// </summary>

@@ -528,7 +528,7 @@ namespace ZenviNia.Ifc
                     double d = distance + 1;
                     if (d > t0)
                     {
-                        Line sub = new Line(sc.PointAtStart + (distance > t0 ? 0 : distance - t0) * v3d, d <= t1 ? sc.PointAtEnd : sc.PointAtStart + (t1 - distance) * v3d);
+                        Line sub = new Line(sc.PointAtStart + (distance > t0 ? 0 : t0 - distance) * v3d, d <= t1 ? sc.PointAtEnd : sc.PointAtStart + (t1 - distance) * v3d);
                         if (sub.Length > Database.Tolerance)
                             pc2.Append(sub);
                     }
