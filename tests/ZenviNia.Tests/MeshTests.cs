@@ -89,6 +89,21 @@ namespace ZenviNia.Tests
             Assert.Equal(15, mesh.Faces.Sum(f => (Vector3d.CrossProduct(v[f.B] - v[f.A], v[f.C] - v[f.A]).Length + Vector3d.CrossProduct(v[f.C] - v[f.A], v[f.D] - v[f.A]).Length) / 2), 6);
         }
 
+        /// <summary>A four-sided patch whose first edge, an arc, is divided into more points than its third is meshed row by row, each row from its own point on the arc.</summary>
+        [Fact]
+        public void FourSidedPatchWithLongerFirstEdgeIsMeshedRowByRow()
+        {
+            PolyCurve outline = new PolyCurve();
+            outline.Append(new Arc(new Point3d(0, 0, 0), new Point3d(5, -4, 0), new Point3d(10, 0, 0)));
+            outline.Append(new Line(new Point3d(10, 0, 0), new Point3d(8, 2, 0)));
+            outline.Append(new Line(new Point3d(8, 2, 0), new Point3d(2, 2, 0)));
+            outline.Append(new Line(new Point3d(2, 2, 0), new Point3d(0, 0, 0)));
+            Mesh mesh = global::welreLix.MeshTools.MeshPatch(Brep.CreatePlanarBreps(outline, 0.001)[0], 1, 0.1);
+            Point3d[] v = mesh.Vertices.ToPoint3dArray();
+
+            Assert.Equal(v.Length, v.Distinct().Count());
+        }
+
         /// <summary>A cube read from IFC as twelve triangles on its eight points is meshed, as a shell and as a faceted brep, as six quads, one a side, each corner unwelded into a vertex for each of its three sides.</summary>
         [Fact]
         public void TriangulatedCubeIsMeshedAsSixQuads()

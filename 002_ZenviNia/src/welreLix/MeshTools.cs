@@ -1140,7 +1140,7 @@ namespace welreLix
                 {
                     r = new List<int>();
                     r.Add(pRow0[forwardRegion]);
-                    var ln = new LineCurve(A_ts[lastIndex], C_ts[startIndex2]);
+                    var ln = new LineCurve(A_ts[forwardRegion], C_ts[startIndex2]);
                     count = (int)(ln.GetLength() / pipeRadius);
                     if (count > 1)
                     {
