@@ -210,6 +210,11 @@ namespace ZenviNia
             mSectionCuts.addAll(source.mSectionCuts);
             mLayoutLines.addAll(source.mLayoutLines);
             mFixedLanes.addAll(source.mFixedLanes);
+            mVehicles.addAll(source.mVehicles);
+            mConstraints.addAll(source.mConstraints);
+            mLists.addAll(source.mLists);
+            mJointPatterns.addAll(source.mJointPatterns);
+            mJointPatternsByXYZ.addAll(source.mJointPatternsByXYZ);
         }
         #endregion
         /// <summary>

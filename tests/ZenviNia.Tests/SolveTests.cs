@@ -311,6 +311,21 @@ namespace ZenviNia.Tests
             Assert.Equal(new[] { "Constraint3_" }, point.Value<string[]>("Constraints", 0));
         }
 
+        /// <summary>A copy of a model keeps its lists, constraints, vehicles and joint patterns.</summary>
+        [Fact]
+        public void ModelCopyKeepsItsListsConstraintsVehiclesAndJointPatterns()
+        {
+            StructureAnalysisModel model = SmallModel();
+            model.mData.mLists.Add(new StructList(1, "ENDS", new[] { 1, 2 }, new int[0], new int[0]) { Model = model });
+            model.mData.mConstraints.Add(new SAPConstraintBody("BODY", model.mData.mLists[1], true, true, true, false, false, false) { ID = 1, Model = model });
+            model.mData.mVehicles.Add(new SAPVehicle("TRUCK", false, new SAPVehicleLoad[0]) { ID = 1 });
+            JointPattern pattern = new JointPattern(1, "PATTERN");
+            model.mData.mJointPatterns.Add(pattern);
+            model.mData.mJointPatternsByXYZ.Add(new JointPatternByXYZ(1, pattern, 0, 0, 1, 0, JointPatternByXYZ.Restriction.AllValues));
+            SAPModelData copy = new StructureAnalysisModel(model).mData;
+            Assert.Equal(new[] { 1, 1, 1, 1, 1 }, new[] { copy.mLists.Last, copy.mConstraints.Last, copy.mVehicles.Last, copy.mJointPatterns.Last, copy.mJointPatternsByXYZ.Last });
+        }
+
         /// <summary>The cold-formed Eurocode sends its national annex in the program's numbering, CEN Default being 1.</summary>
         [Fact]
         public void ColdFormedEurocodeSendsTheChosenCountry()
