@@ -326,6 +326,17 @@ namespace ZenviNia.Tests
             Assert.Equal(new[] { 1, 1, 1, 1, 1 }, new[] { copy.mLists.Last, copy.mConstraints.Last, copy.mVehicles.Last, copy.mJointPatterns.Last, copy.mJointPatternsByXYZ.Last });
         }
 
+        /// <summary>A section cut whose normal points along negative global X is sent with its local axes.</summary>
+        [Fact]
+        public void SectionCutFacingNegativeXIsSentWithItsLocalAxes()
+        {
+            cSapModel sap = new cSapModel();
+            Polyline quad = new Polyline(new[] { new Point3d(0, 0, 0), new Point3d(0, 0, 1), new Point3d(0, 1, 1), new Point3d(0, 1, 0) });
+            new SAPSectionCut(1, "CUT", "ALL", quad, Plane.WorldXY) { Model = SmallModel() }.updateCOM(sap, 1);
+            object[] axes = sap.Table("SectCut")["CUT"].Get("LocalAxesAdvancedAnalysis");
+            Assert.Equal(new[] { -1.0, 0, 0 }, (double[])axes?[5]);
+        }
+
         /// <summary>The cold-formed Eurocode sends its national annex in the program's numbering, CEN Default being 1.</summary>
         [Fact]
         public void ColdFormedEurocodeSendsTheChosenCountry()

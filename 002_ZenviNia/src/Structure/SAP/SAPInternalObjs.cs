@@ -143,7 +143,7 @@ namespace ZenviNia.Structure.SAP
                     }
                     result = new Plane(centre, xDir, yDir);
                 }
-                else if (Math.Cos(BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.XAxis, zDir)) > Model.mCosAngleTolerance)
+                else if (Math.Abs(Math.Cos(BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.XAxis, zDir))) > Model.mCosAngleTolerance)
                 {
                     // zDir × Z, then y × zDir, gives a right-handed frame whose x lies in the
                     // plane that contains the normal and global Z.
