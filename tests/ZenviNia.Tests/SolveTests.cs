@@ -337,6 +337,18 @@ namespace ZenviNia.Tests
             Assert.Equal(new[] { -1.0, 0, 0 }, (double[])axes?[5]);
         }
 
+        /// <summary>A grid line along X is sent visible, as one along Y is.</summary>
+        [Fact]
+        public void GridLineAlongXIsSentVisible()
+        {
+            StructureAnalysisModel model = SmallModel();
+            model.mData.mAxes.Add(new SAPGridAxis(1, "GLOBAL", STRUCTAXISTYPE.CART, Plane.WorldXY, null, null));
+            GridGeneratorTable table = new GridGeneratorTable(new cSapModel());
+            new SAPGridLine(1, "A", 1, SAPGridLine.GRIDLINETYPE.X, 2, null) { Model = model }.addToModel(null, 1, table);
+            table.mSecProps.Single().tryGetValue("Visible", out string visible);
+            Assert.Equal("Yes", visible);
+        }
+
         /// <summary>The cold-formed Eurocode sends its national annex in the program's numbering, CEN Default being 1.</summary>
         [Fact]
         public void ColdFormedEurocodeSendsTheChosenCountry()

@@ -121,7 +121,7 @@ namespace ZenviNia.Structure.SAP
                     values["GridType"] = mGridLineType.ToString(valleBex.ni);
                     values["Ordinate"] = (mOrdinate * f).ToString(valleBex.ni);
                 }
-                values["Visible"] = (mGridLineType == GRIDLINETYPE.Y ? "Yes" : "No");
+                values["Visible"] = "Yes";
                 values["BubbleLoc"] = "End";
             }
             return true;
