@@ -264,8 +264,8 @@ namespace ZenviNia.Tests
 
         /// <summary>
         /// Element definitions are read back: an element record gives an element of its id and nodes, and a
-        /// frame whose end joint number has no node in the model takes the joint of that name, and a mass record
-        /// takes its type from the field after the name.
+        /// frame whose end joint number has no node in the model takes the joint of that name, a joint record read
+        /// with a scale factor is scaled by it, and a mass record takes its type from the field after the name.
         /// </summary>
         [Fact]
         public void ElementDefinitionsAreRead()
@@ -278,6 +278,9 @@ namespace ZenviNia.Tests
             SAPFrame frame = SAPFrame.Parse("s1898493 s1898401 s1898007", model);
             Assert.Equal(1, frame.NodeA);
             Assert.Equal("7", model.mData.mJoints[frame.NodeB].Name);
+
+            SAPNode joint = SAPNode.parseFields(model, new List<string> { "Point 9", "X=2", "Y=3", "Z=4" }, 1000);
+            Assert.Equal(new Point3d(2000, 3000, 4000), joint.ModelPoint);
 
             StructPropMass mass = StructPropMass.Parse("MASS 1 M1 2 12.5 1 1 1 0 0 0");
             Assert.Equal(new[] { 2, 12.5 }, new[] { mass.mIType, mass.mMass });

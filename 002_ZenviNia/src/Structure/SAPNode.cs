@@ -45,7 +45,7 @@ namespace ZenviNia.Structure
         }
         internal static SAPNode parseFields(StructureAnalysisModel model, List<String> fields, double m1)
         {
-            return parseFields(model, fields, 1.0, 1.0);
+            return parseFields(model, fields, m1, 1.0);
         }
         /// <summary>
         /// Reads a row that begins with "Point " and is followed by key=value fields. A non-numeric
