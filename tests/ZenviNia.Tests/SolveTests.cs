@@ -352,6 +352,16 @@ namespace ZenviNia.Tests
             Assert.Equal("Yes", visible);
         }
 
+        /// <summary>A frame gives its own model's section name, whatever another model's frame gave for that section id.</summary>
+        [Fact]
+        public void FrameGivesItsOwnModelsSectionName()
+        {
+            string first = SmallModel().mData.mFrames[1].AnalysisSection;
+            StructureAnalysisModel model = SmallModel();
+            model.mData.mSections[1].Name = "I200";
+            Assert.Equal(new[] { "R300x200", "I200" }, new[] { first, model.mData.mFrames[1].AnalysisSection });
+        }
+
         /// <summary>The cold-formed Eurocode sends its national annex in the program's numbering, CEN Default being 1.</summary>
         [Fact]
         public void ColdFormedEurocodeSendsTheChosenCountry()

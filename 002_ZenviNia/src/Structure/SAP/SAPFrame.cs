@@ -122,8 +122,9 @@ namespace ZenviNia.Structure.SAP
                     String strSec = props[ind].Substring(9);
                     // Section lookups are cached in static fields shared by every frame, so a run
                     // of members with the same section skips the name search; the cache is not
-                    // thread-local.
-                    if (string.Compare(strSec, sLastSectionName, true) == 0)
+                    // thread-local, and is taken only while the section of the cached id still
+                    // bears the cached name.
+                    if (string.Compare(strSec, sLastSectionName, true) == 0 && sm.mData.mSections[sLastSectionId]?.Name == sLastSectionName)
                         frame.propID = sLastSectionId;
                     else
                     {
@@ -153,7 +154,7 @@ namespace ZenviNia.Structure.SAP
             string conn = StringResources.Get(189757) + mID.ToString() + StringResources.Get(189751) + mNodes[0].ToString() + StringResources.Get(189698) + mNodes[1].ToString() + StringResources.Get(189725) + (mCurvePoint.IsValid ? StringResources.Get(190183) : StringResources.Get(190180)) + StringResources.Get(190203) + RotationAngleInternal.ToString(valleBex.niDOT);
             if (propID > 0)
             {
-                if (propID == sLastSectionId)
+                if (propID == sLastSectionId && Model.mData.mSections[propID]?.Name == sLastSectionName)
                     conn += StringResources.Get(190197) + sLastSectionName;
                 else
                 {
@@ -188,7 +189,7 @@ namespace ZenviNia.Structure.SAP
         }
         internal string AnalysisSectionName()
         {
-            if (propID == sLastSectionId)
+            if (propID == sLastSectionId && Model.mData.mSections[propID]?.Name == sLastSectionName)
                 return sLastSectionName;
             else
             {
