@@ -362,6 +362,18 @@ namespace ZenviNia.Tests
             Assert.Equal(new[] { "R300x200", "I200" }, new[] { first, model.mData.mFrames[1].AnalysisSection });
         }
 
+        /// <summary>A frame's text line writes its section name substituted, and its section name stays plain, whichever is asked first.</summary>
+        [Fact]
+        public void FrameSectionNameAndTextLineKeepTheirForms()
+        {
+            StructureAnalysisModel model = SmallModel();
+            model.mData.mSections[1].Name = "R s190146 1";
+            SAPFrame frame = model.mData.mFrames[1];
+            string line = frame.ToString();
+            Assert.Equal("R s190146 1", frame.AnalysisSection);
+            Assert.Equal(new[] { true, true }, new[] { line, frame.ToString() }.Select(l => l.Contains("R s190174 1")));
+        }
+
         /// <summary>The cold-formed Eurocode sends its national annex in the program's numbering, CEN Default being 1.</summary>
         [Fact]
         public void ColdFormedEurocodeSendsTheChosenCountry()

@@ -155,14 +155,14 @@ namespace ZenviNia.Structure.SAP
             if (propID > 0)
             {
                 if (propID == sLastSectionId && Model.mData.mSections[propID]?.Name == sLastSectionName)
-                    conn += StringResources.Get(190197) + sLastSectionName;
+                    conn += StringResources.Get(190197) + sLastSectionName.Replace(StringResources.Get(190146), StringResources.Get(190174));
                 else
                 {
                     StructPropSec sect = Model.mData.mSections[propID];
                     if (sect != null)
                     {
                         conn += StringResources.Get(190197) + sect.Name.Replace(StringResources.Get(190146), StringResources.Get(190174));
-                        sLastSectionName = sect.Name.Replace(StringResources.Get(190146), StringResources.Get(190174));
+                        sLastSectionName = sect.Name;
                         sLastSectionId = propID;
                     }
                 }
