@@ -238,6 +238,19 @@ namespace ZenviNia.Tests
             Assert.Equal("", start);
         }
 
+        /// <summary>A designer section's shape of no name of its own whose library import fails is built once, from its own properties.</summary>
+        [Fact]
+        public void DesignerShapeThatFailsToImportIsBuiltOnce()
+        {
+            StructureAnalysisModel model = SmallModel();
+            cSapModel sap = Send(model);
+            SAPSectDesignerShape shape = new SAPSectDesignerShape(new SAPSect(2, "", model.mData.mMaterials[1]) { mStructProperty = new StructRectProperties("", 0.3, 0.2) }, 0, 0, 0) { mStrDefinition = "LIBRARY.PRO" };
+            new SAPSectDesignerProp(3, "SD", model.mData.mMaterials[1], SAPSectDesignerProp.DesignType.No_Design, null, new List<SAPSectDesignerShape> { shape }).convert(sap, new StructureAnalysisModel.BakeOptions(), null);
+            string[] shapes = sap.Table("PropFrame")["SD"].Value<string[]>("SDShapes", 0);
+            StructureAnalysisModel.closeAnalysisProgram();
+            Assert.Single(shapes);
+        }
+
         /// <summary>A gap link the program refuses (here one without a name) is not reported as sent.</summary>
         [Fact]
         public void GapLinkTheProgramRefusesIsNotReportedAsSent()

@@ -72,12 +72,13 @@ namespace ZenviNia.Structure.SAP
                     // raw offsets together with the factor, which scales them.
                     if (!string.IsNullOrEmpty(shape.mStrDefinition))
                     {
-                        // Only a zero return from ImportProp counts as success. If it fails, the
-                        // shape is built again from its own properties below.
+                        // Only a zero return from ImportProp counts as success, and only then is the
+                        // shape made from the imported property. If it fails, the shape is built
+                        // from its own properties below instead.
                         done = model.PropFrame.ImportProp(shape.mName, properties, shape.mStrDefinition, section, col, shape.mNote, shape.Guid == Guid.Empty ? "" : shape.Guid.ToString()) == 0;
 
                         // A failure here is only reported and does not stop the bake.
-                        if (!shape.mStructProperty.SetConcrete(model, mName, shape.mName, properties, shape.mName, col, shape.mXcentre, 
+                        if (done && !shape.mStructProperty.SetConcrete(model, mName, shape.mName, properties, shape.mName, col, shape.mXcentre, 
                             shape.mYcentre, shape.mTheta, factor))
                             valleBex.printMessage("Function createProp1218: could not create Designer Section " + mID.ToString() + ": " + mDef + " from import");
                     }
