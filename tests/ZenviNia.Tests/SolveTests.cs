@@ -342,15 +342,25 @@ namespace ZenviNia.Tests
             Assert.Equal(new[] { 1, 1, 1, 1, 1 }, new[] { copy.mLists.Last, copy.mConstraints.Last, copy.mVehicles.Last, copy.mJointPatterns.Last, copy.mJointPatternsByXYZ.Last });
         }
 
-        /// <summary>A section cut whose normal points along negative global X is sent with its local axes.</summary>
+        /// <summary>A section cut, and a wall of a section that follows the global axes, whose normal points along negative global X are sent with their local axes.</summary>
         [Fact]
-        public void SectionCutFacingNegativeXIsSentWithItsLocalAxes()
+        public void SectionCutAndWallFacingNegativeXAreSentWithTheirLocalAxes()
         {
             cSapModel sap = new cSapModel();
             Polyline quad = new Polyline(new[] { new Point3d(0, 0, 0), new Point3d(0, 0, 1), new Point3d(0, 1, 1), new Point3d(0, 1, 0) });
             new SAPSectionCut(1, "CUT", "ALL", quad, Plane.WorldXY) { Model = SmallModel() }.updateCOM(sap, 1);
             object[] axes = sap.Table("SectCut")["CUT"].Get("LocalAxesAdvancedAnalysis");
             Assert.Equal(new[] { -1.0, 0, 0 }, (double[])axes?[5]);
+
+            StructureAnalysisModel model = SmallModel();
+            model.mData.mAreaProps.Add(new SAPShell(1, "WALL"));
+            for (int i = 1; i < 4; i++)
+                model.mData.AddJoint(new SAPNode(2 + i, quad[i]));
+            sap = Send(model);
+            StructureAnalysisModel.closeAnalysisProgram();
+            sap.PropArea.SetShell_1("WALL", 1, false, "S355", 0, 0.2, 0.2, -1, "", "");
+            new SAPArea(1, 1, new[] { 1, 3, 4, 5 }) { Model = model }.bakeToSAP(sap, new StructureAnalysisModel.BakeOptions(), null);
+            Assert.Equal(new[] { 0.0, 0, 1 }, (double[])sap.Table("Area").Items.Single().Get("LocalAxesAdvanced")?[6]);
         }
 
         /// <summary>A grid line along X is sent visible, as one along Y is.</summary>

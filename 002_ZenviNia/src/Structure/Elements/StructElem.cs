@@ -659,7 +659,7 @@ namespace ZenviNia.Structure.Elements
 			y.Unitize();
 			Vector3d ortho = Vector3d.CrossProduct(x, y);
 			Point3d p = getMidPoint();
-			if (Math.Cos(ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.XAxis, ortho)) > Model.mCosAngleTolerance)
+			if (Math.Abs(Math.Cos(ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.XAxis, ortho))) > Model.mCosAngleTolerance)
 			{
 				Vector3d xx = Vector3d.CrossProduct(ortho, Vector3d.ZAxis);
 				xx.Unitize();
@@ -779,8 +779,9 @@ namespace ZenviNia.Structure.Elements
 					return new Plane(pt, xx, yy);
 				}
 				// With an orthogonal property the local axes follow the global axes. Z is used as
-				// reference unless the normal lies within the minimum angle of global X.
-				if (Math.Cos(ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.XAxis, ortho)) > Model.mCosAngleTolerance)
+				// reference when the normal lies within the minimum angle of global X, either way,
+				// and X otherwise.
+				if (Math.Abs(Math.Cos(ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(Vector3d.XAxis, ortho))) > Model.mCosAngleTolerance)
 				{
 					Vector3d xx = Vector3d.CrossProduct(ortho, Vector3d.ZAxis);
 					xx.Unitize();
