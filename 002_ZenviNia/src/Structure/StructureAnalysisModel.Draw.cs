@@ -222,8 +222,7 @@ namespace ZenviNia.Structure
                         if (string.Compare(pItems[0], StringResources.Get(150083), true) == 0)
                         {
                             string name = pItems[1];
-                            bool isNew = sc == null || string.Compare(name, sc.Name, true) != 0;
-                            if (isNew)
+                            if (sc == null || string.Compare(name, sc.Name, true) != 0)
                             {
                                 // After removing the marker substring, only two case types are
                                 // created; a row of any other type is skipped.
@@ -233,16 +232,16 @@ namespace ZenviNia.Structure
                                     sc = new SAPLoadCaseStatic(name, new List<SAPLoadPattern>(), new List<double>());
                                 else if (string.Compare(type, StringResources.Get(150076), true) == 0)
                                     sc = new SAPLoadCaseModalEigen() { Name = name };
-                            }
-                            if (sc != null)
-                            {
-                                // The case ID must be set before Add, so the collection keeps
-                                // IDs in sequence.
-                                if (isNew)
+                                if (sc != null)
                                 {
+                                    // The case ID must be set before Add, so the collection keeps
+                                    // IDs in sequence.
                                     sc.mID = mData.mLoadCases.Last + 1;
                                     mData.mLoadCases.Add(sc);
                                 }
+                            }
+                            if (sc != null)
+                            {
                                 for (int j = 2; j < pItems.Count; j++)
                                 {
                                     // Each pattern key is followed by a pattern name. It may
